@@ -1,0 +1,34 @@
+using FCGroupConfig;
+using BralaNo.IActor.Eme2DALI;
+using IntesisBox;
+using QuameTix.Halo;
+using QuameTix.Properties;
+using QuameTix.Protocols;
+using QuameTix.Protocols.CANbus;
+using QuameTix.Protocols.DALI;
+using QuameTix.Protocols.KNX;
+using QuameTix.Protocols.MSTP;
+using QuameTix.Protocols.RS485;
+using IntesisHomeXMLWAGO;
+using System.Windows.Forms;
+using System.Xml.XPath;
+
+namespace QuameTix.Projects
+{
+    public partial class IntesisProjectKnxDali : IntesisProject
+    {
+        /// <summary>
+        /// Records one KNX group address and the lighting device, group, port, signal and instance
+        /// it maps to; as a struct it is copied on assignment, so edits to a copy are lost.
+        /// </summary>
+        struct GroupAddressDALI
+        {
+            public string groupAddress;
+            public int ecgIdx;
+            public int groupIdx;
+            public int portIdx;
+            public int signalIdx;
+            public int instanceIndex;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace QuameTix.Protocols.DALI
+{
+    /// <summary>
+    /// A is 0 and is the default port.
+    /// </summary>
+    public enum DaliPortType {
+        A, B
+    }
+}

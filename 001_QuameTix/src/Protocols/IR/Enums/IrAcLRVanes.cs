@@ -1,0 +1,12 @@
+namespace QuameTix.Protocols.IR.Enums
+{
+    /// <summary>
+    /// AUTO is 0 and is the default.
+    /// </summary>
+    public enum IrAcLRVanes
+    {
+        AUTO,
+        SWING,
+        AVAILABLE_POSITIONS
+    }
+}

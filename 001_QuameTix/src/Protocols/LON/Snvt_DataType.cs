@@ -1,0 +1,17 @@
+namespace QuameTix.Protocols.LON {
+    /// <summary>
+    /// NOT_DEFINED is set to 10, leaving 8 and 9 unused after BITFIELDS.
+    /// </summary>
+    public enum Snvt_DataType {
+        BIT8_SIG,
+        BIT8_UNSIG,
+        BIT16_SIG,
+        BIT16_UNSIG,
+        BIT32_SIG,
+        BIT32_UNSIG,
+        BIT32_FLOAT,
+        BITFIELDS,
+        NOT_DEFINED = 10
+    }
+
+}

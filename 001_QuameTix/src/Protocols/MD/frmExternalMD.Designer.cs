@@ -1,0 +1,398 @@
+namespace QuameTix.Protocols.MD
+{
+    partial class frmExternalMD
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmExternalMD));
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle2 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle3 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle4 = new System.Windows.Forms.DataGridViewCellStyle();
+            this.dgv_units = new System.Windows.Forms.DataGridView();
+            this.Column1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.col_mask = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.col_port = new System.Windows.Forms.DataGridViewComboBoxColumn();
+            this.col_IP = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.panel3 = new System.Windows.Forms.Panel();
+            this.p_line = new System.Windows.Forms.Panel();
+            this.metroLabel2 = new IntesisLabel();
+            this.l_availableUnits = new IntesisLabel();
+            this.label4 = new IntesisLabel();
+            this.b_discoverUnits = new IntesisButton();
+            this.label2 = new IntesisLabel();
+            this.p_globalParams = new System.Windows.Forms.Panel();
+            this.cb_temperatureMode = new ComboBoxEx();
+            this.panel4 = new System.Windows.Forms.Panel();
+            this.metroLabel6 = new IntesisLabel();
+            this.metroLabel5 = new IntesisLabel();
+            this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
+            this.p_consumptionFunc = new System.Windows.Forms.Panel();
+            this.p_consumption = new System.Windows.Forms.Panel();
+            this.cb_enableConsumption = new IntesisCheckBox();
+            this.panel6 = new System.Windows.Forms.Panel();
+            this.metroLabel7 = new IntesisLabel();
+            this.tv_lines = new TriStateTreeView();
+            this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.dataGridViewTextBoxColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.dataGridViewComboBoxColumn1 = new System.Windows.Forms.DataGridViewComboBoxColumn();
+            this.dataGridViewTextBoxColumn3 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.tt_pa = new MetroFramework.Components.MetroToolTip();
+            ((System.ComponentModel.ISupportInitialize)(this.dgv_units)).BeginInit();
+            this.p_line.SuspendLayout();
+            this.p_globalParams.SuspendLayout();
+            this.tableLayoutPanel1.SuspendLayout();
+            this.p_consumption.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // dgv_units
+            // 
+            this.dgv_units.AllowUserToAddRows = false;
+            this.dgv_units.AllowUserToDeleteRows = false;
+            this.dgv_units.AllowUserToResizeRows = false;
+            this.dgv_units.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.AllCells;
+            this.dgv_units.BackgroundColor = System.Drawing.Color.White;
+            this.dgv_units.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.dgv_units.CellBorderStyle = System.Windows.Forms.DataGridViewCellBorderStyle.SingleHorizontal;
+            this.dgv_units.ColumnHeadersBorderStyle = System.Windows.Forms.DataGridViewHeaderBorderStyle.Single;
+            dataGridViewCellStyle1.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
+            dataGridViewCellStyle1.BackColor = System.Drawing.SystemColors.Control;
+            dataGridViewCellStyle1.Font = new System.Drawing.Font("Segoe UI", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            dataGridViewCellStyle1.ForeColor = System.Drawing.SystemColors.WindowText;
+            dataGridViewCellStyle1.SelectionBackColor = System.Drawing.SystemColors.Control;
+            dataGridViewCellStyle1.SelectionForeColor = System.Drawing.Color.Black;
+            dataGridViewCellStyle1.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
+            this.dgv_units.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle1;
+            resources.ApplyResources(this.dgv_units, "dgv_units");
+            this.dgv_units.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
+            this.dgv_units.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+            this.Column1,
+            this.col_mask,
+            this.col_port,
+            this.col_IP});
+            dataGridViewCellStyle2.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
+            dataGridViewCellStyle2.BackColor = System.Drawing.SystemColors.Window;
+            dataGridViewCellStyle2.Font = new System.Drawing.Font("Segoe UI", 8F);
+            dataGridViewCellStyle2.ForeColor = System.Drawing.SystemColors.ControlText;
+            dataGridViewCellStyle2.SelectionBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(100)))), ((int)(((byte)(200)))));
+            dataGridViewCellStyle2.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
+            dataGridViewCellStyle2.WrapMode = System.Windows.Forms.DataGridViewTriState.False;
+            this.dgv_units.DefaultCellStyle = dataGridViewCellStyle2;
+            this.dgv_units.EditMode = System.Windows.Forms.DataGridViewEditMode.EditOnEnter;
+            this.dgv_units.EnableHeadersVisualStyles = false;
+            this.dgv_units.GridColor = System.Drawing.SystemColors.ControlLight;
+            this.dgv_units.Name = "dgv_units";
+            this.dgv_units.RowHeadersBorderStyle = System.Windows.Forms.DataGridViewHeaderBorderStyle.Single;
+            dataGridViewCellStyle3.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
+            dataGridViewCellStyle3.BackColor = System.Drawing.Color.White;
+            dataGridViewCellStyle3.Font = new System.Drawing.Font("Segoe UI", 8.25F);
+            dataGridViewCellStyle3.ForeColor = System.Drawing.SystemColors.WindowText;
+            dataGridViewCellStyle3.SelectionBackColor = System.Drawing.SystemColors.Highlight;
+            dataGridViewCellStyle3.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
+            dataGridViewCellStyle3.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
+            this.dgv_units.RowHeadersDefaultCellStyle = dataGridViewCellStyle3;
+            this.dgv_units.RowHeadersVisible = false;
+            this.dgv_units.RowHeadersWidthSizeMode = System.Windows.Forms.DataGridViewRowHeadersWidthSizeMode.DisableResizing;
+            dataGridViewCellStyle4.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.dgv_units.RowsDefaultCellStyle = dataGridViewCellStyle4;
+            this.dgv_units.RowTemplate.Height = 25;
+            this.dgv_units.ShowCellToolTips = false;
+            this.dgv_units.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgv_units_CellMouseDown);
+            this.dgv_units.CellMouseEnter += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_units_CellMouseEnter);
+            this.dgv_units.CellMouseLeave += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_units_CellMouseLeave);
+            this.dgv_units.CellValidated += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_units_CellValidated);
+            this.dgv_units.CellValidating += new System.Windows.Forms.DataGridViewCellValidatingEventHandler(this.dgv_units_CellValidating);
+            this.dgv_units.CurrentCellDirtyStateChanged += new System.EventHandler(this.dgv_units_CurrentCellDirtyStateChanged);
+            // 
+            // Column1
+            // 
+            this.Column1.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.None;
+            resources.ApplyResources(this.Column1, "Column1");
+            this.Column1.Name = "Column1";
+            this.Column1.Resizable = System.Windows.Forms.DataGridViewTriState.False;
+            this.Column1.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            // 
+            // col_mask
+            // 
+            this.col_mask.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.None;
+            resources.ApplyResources(this.col_mask, "col_mask");
+            this.col_mask.Name = "col_mask";
+            this.col_mask.Resizable = System.Windows.Forms.DataGridViewTriState.False;
+            this.col_mask.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            // 
+            // col_port
+            // 
+            this.col_port.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.None;
+            resources.ApplyResources(this.col_port, "col_port");
+            this.col_port.Name = "col_port";
+            this.col_port.Resizable = System.Windows.Forms.DataGridViewTriState.False;
+            // 
+            // col_IP
+            // 
+            this.col_IP.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.Fill;
+            resources.ApplyResources(this.col_IP, "col_IP");
+            this.col_IP.Name = "col_IP";
+            this.col_IP.Resizable = System.Windows.Forms.DataGridViewTriState.False;
+            this.col_IP.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            // 
+            // panel3
+            // 
+            this.panel3.BackColor = System.Drawing.Color.LightGray;
+            resources.ApplyResources(this.panel3, "panel3");
+            this.panel3.Name = "panel3";
+            // 
+            // p_line
+            // 
+            this.p_line.Controls.Add(this.panel3);
+            this.p_line.Controls.Add(this.metroLabel2);
+            this.p_line.Controls.Add(this.l_availableUnits);
+            this.p_line.Controls.Add(this.label4);
+            this.p_line.Controls.Add(this.dgv_units);
+            this.p_line.Controls.Add(this.b_discoverUnits);
+            this.p_line.Controls.Add(this.label2);
+            resources.ApplyResources(this.p_line, "p_line");
+            this.p_line.Name = "p_line";
+            // 
+            // metroLabel2
+            // 
+            resources.ApplyResources(this.metroLabel2, "metroLabel2");
+            this.metroLabel2.ForeColor = System.Drawing.Color.DimGray;
+            this.metroLabel2.IntesisStyle = IntesisLabelStyle.Title;
+            this.metroLabel2.Name = "metroLabel2";
+            // 
+            // l_availableUnits
+            // 
+            resources.ApplyResources(this.l_availableUnits, "l_availableUnits");
+            this.l_availableUnits.ForeColor = System.Drawing.Color.Black;
+            this.l_availableUnits.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_availableUnits.Name = "l_availableUnits";
+            // 
+            // label4
+            // 
+            resources.ApplyResources(this.label4, "label4");
+            this.label4.ForeColor = System.Drawing.Color.Black;
+            this.label4.IntesisStyle = IntesisLabelStyle.Small;
+            this.label4.Name = "label4";
+            // 
+            // b_discoverUnits
+            // 
+            this.b_discoverUnits.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
+            this.b_discoverUnits.ForeColor = System.Drawing.Color.DimGray;
+            resources.ApplyResources(this.b_discoverUnits, "b_discoverUnits");
+            this.b_discoverUnits.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_discoverUnits.Name = "b_discoverUnits";
+            this.b_discoverUnits.UseVisualStyleBackColor = false;
+            this.b_discoverUnits.Click += new System.EventHandler(this.b_discoverUnits_Click);
+            // 
+            // label2
+            // 
+            resources.ApplyResources(this.label2, "label2");
+            this.label2.ForeColor = System.Drawing.Color.Black;
+            this.label2.IntesisStyle = IntesisLabelStyle.Small;
+            this.label2.Name = "label2";
+            // 
+            // p_globalParams
+            // 
+            this.p_globalParams.Controls.Add(this.cb_temperatureMode);
+            this.p_globalParams.Controls.Add(this.panel4);
+            this.p_globalParams.Controls.Add(this.metroLabel6);
+            this.p_globalParams.Controls.Add(this.metroLabel5);
+            resources.ApplyResources(this.p_globalParams, "p_globalParams");
+            this.p_globalParams.Name = "p_globalParams";
+            // 
+            // cb_temperatureMode
+            // 
+            this.cb_temperatureMode.BackColor = System.Drawing.Color.White;
+            this.cb_temperatureMode.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
+            this.cb_temperatureMode.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            resources.ApplyResources(this.cb_temperatureMode, "cb_temperatureMode");
+            this.cb_temperatureMode.FormattingEnabled = true;
+            this.cb_temperatureMode.GreyedBackColor = false;
+            this.cb_temperatureMode.Highlighted = false;
+            this.cb_temperatureMode.Items.AddRange(new object[] {
+            resources.GetString("cb_temperatureMode.Items"),
+            resources.GetString("cb_temperatureMode.Items1")});
+            this.cb_temperatureMode.Name = "cb_temperatureMode";
+            this.cb_temperatureMode.SelectedIndexChanged += new System.EventHandler(this.cb_temperatureMode_SelectedIndexChanged);
+            // 
+            // panel4
+            // 
+            this.panel4.BackColor = System.Drawing.Color.LightGray;
+            resources.ApplyResources(this.panel4, "panel4");
+            this.panel4.Name = "panel4";
+            // 
+            // metroLabel6
+            // 
+            resources.ApplyResources(this.metroLabel6, "metroLabel6");
+            this.metroLabel6.ForeColor = System.Drawing.Color.Black;
+            this.metroLabel6.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel6.Name = "metroLabel6";
+            // 
+            // metroLabel5
+            // 
+            resources.ApplyResources(this.metroLabel5, "metroLabel5");
+            this.metroLabel5.ForeColor = System.Drawing.Color.DimGray;
+            this.metroLabel5.IntesisStyle = IntesisLabelStyle.Title;
+            this.metroLabel5.Name = "metroLabel5";
+            // 
+            // tableLayoutPanel1
+            // 
+            resources.ApplyResources(this.tableLayoutPanel1, "tableLayoutPanel1");
+            this.tableLayoutPanel1.Controls.Add(this.p_consumptionFunc, 1, 3);
+            this.tableLayoutPanel1.Controls.Add(this.p_consumption, 1, 2);
+            this.tableLayoutPanel1.Controls.Add(this.p_line, 1, 0);
+            this.tableLayoutPanel1.Controls.Add(this.tv_lines, 0, 0);
+            this.tableLayoutPanel1.Controls.Add(this.p_globalParams, 1, 1);
+            this.tableLayoutPanel1.Name = "tableLayoutPanel1";
+            // 
+            // p_consumptionFunc
+            // 
+            resources.ApplyResources(this.p_consumptionFunc, "p_consumptionFunc");
+            this.p_consumptionFunc.Name = "p_consumptionFunc";
+            // 
+            // p_consumption
+            // 
+            this.p_consumption.Controls.Add(this.cb_enableConsumption);
+            this.p_consumption.Controls.Add(this.panel6);
+            this.p_consumption.Controls.Add(this.metroLabel7);
+            resources.ApplyResources(this.p_consumption, "p_consumption");
+            this.p_consumption.Name = "p_consumption";
+            // 
+            // cb_enableConsumption
+            // 
+            resources.ApplyResources(this.cb_enableConsumption, "cb_enableConsumption");
+            this.cb_enableConsumption.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_enableConsumption.Name = "cb_enableConsumption";
+            this.cb_enableConsumption.CheckedChanged += new System.EventHandler(this.cb_enableConsumption_CheckedChanged);
+            // 
+            // panel6
+            // 
+            this.panel6.BackColor = System.Drawing.Color.LightGray;
+            resources.ApplyResources(this.panel6, "panel6");
+            this.panel6.Name = "panel6";
+            // 
+            // metroLabel7
+            // 
+            resources.ApplyResources(this.metroLabel7, "metroLabel7");
+            this.metroLabel7.ForeColor = System.Drawing.Color.DimGray;
+            this.metroLabel7.IntesisStyle = IntesisLabelStyle.Title;
+            this.metroLabel7.Name = "metroLabel7";
+            // 
+            // tv_lines
+            // 
+            this.tv_lines.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            resources.ApplyResources(this.tv_lines, "tv_lines");
+            this.tv_lines.ItemHeight = 22;
+            this.tv_lines.Name = "tv_lines";
+            this.tv_lines.Nodes.AddRange(new System.Windows.Forms.TreeNode[] {
+            ((System.Windows.Forms.TreeNode)(resources.GetObject("tv_lines.Nodes"))),
+            ((System.Windows.Forms.TreeNode)(resources.GetObject("tv_lines.Nodes1")))});
+            this.tv_lines.SelectedNodes = ((System.Collections.Generic.List<System.Windows.Forms.TreeNode>)(resources.GetObject("tv_lines.SelectedNodes")));
+            this.tv_lines.AfterCheck += new System.Windows.Forms.TreeViewEventHandler(this.tv_lines_AfterCheck);
+            this.tv_lines.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.tv_lines_AfterSelect);
+            // 
+            // dataGridViewTextBoxColumn1
+            // 
+            this.dataGridViewTextBoxColumn1.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.None;
+            resources.ApplyResources(this.dataGridViewTextBoxColumn1, "dataGridViewTextBoxColumn1");
+            this.dataGridViewTextBoxColumn1.Name = "dataGridViewTextBoxColumn1";
+            this.dataGridViewTextBoxColumn1.Resizable = System.Windows.Forms.DataGridViewTriState.False;
+            this.dataGridViewTextBoxColumn1.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            // 
+            // dataGridViewTextBoxColumn2
+            // 
+            this.dataGridViewTextBoxColumn2.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.None;
+            resources.ApplyResources(this.dataGridViewTextBoxColumn2, "dataGridViewTextBoxColumn2");
+            this.dataGridViewTextBoxColumn2.Name = "dataGridViewTextBoxColumn2";
+            this.dataGridViewTextBoxColumn2.Resizable = System.Windows.Forms.DataGridViewTriState.False;
+            this.dataGridViewTextBoxColumn2.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            // 
+            // dataGridViewComboBoxColumn1
+            // 
+            this.dataGridViewComboBoxColumn1.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.None;
+            resources.ApplyResources(this.dataGridViewComboBoxColumn1, "dataGridViewComboBoxColumn1");
+            this.dataGridViewComboBoxColumn1.Name = "dataGridViewComboBoxColumn1";
+            this.dataGridViewComboBoxColumn1.Resizable = System.Windows.Forms.DataGridViewTriState.False;
+            // 
+            // dataGridViewTextBoxColumn3
+            // 
+            this.dataGridViewTextBoxColumn3.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.Fill;
+            resources.ApplyResources(this.dataGridViewTextBoxColumn3, "dataGridViewTextBoxColumn3");
+            this.dataGridViewTextBoxColumn3.Name = "dataGridViewTextBoxColumn3";
+            this.dataGridViewTextBoxColumn3.Resizable = System.Windows.Forms.DataGridViewTriState.False;
+            this.dataGridViewTextBoxColumn3.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            // 
+            // tt_pa
+            // 
+            this.tt_pa.Style = MetroFramework.MetroColorStyle.Teal;
+            this.tt_pa.StyleManager = null;
+            this.tt_pa.Theme = MetroFramework.MetroThemeStyle.Light;
+            // 
+            // frmExternalMD
+            // 
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
+            this.BackColor = System.Drawing.Color.White;
+            resources.ApplyResources(this, "$this");
+            this.Controls.Add(this.tableLayoutPanel1);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.Name = "frmExternalMD";
+            this.Load += new System.EventHandler(this.frmExternalMD_Load);
+            ((System.ComponentModel.ISupportInitialize)(this.dgv_units)).EndInit();
+            this.p_line.ResumeLayout(false);
+            this.p_line.PerformLayout();
+            this.p_globalParams.ResumeLayout(false);
+            this.p_globalParams.PerformLayout();
+            this.tableLayoutPanel1.ResumeLayout(false);
+            this.p_consumption.ResumeLayout(false);
+            this.p_consumption.PerformLayout();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        #endregion
+
+        private IntesisButton b_discoverUnits;
+        private IntesisLabel label2;
+        public System.Windows.Forms.DataGridView dgv_units;
+        private IntesisLabel label4;
+        private IntesisLabel l_availableUnits;
+        public TriStateTreeView tv_lines;
+        private System.Windows.Forms.Panel panel3;
+        private IntesisLabel metroLabel2;
+        private System.Windows.Forms.Panel p_line;
+        protected internal MetroFramework.Components.MetroToolTip tt_pa;
+        private System.Windows.Forms.Panel p_globalParams;
+        public ComboBoxEx cb_temperatureMode;
+        private System.Windows.Forms.Panel panel4;
+        private IntesisLabel metroLabel6;
+        private IntesisLabel metroLabel5;
+        private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
+        private System.Windows.Forms.DataGridViewTextBoxColumn Column1;
+        private System.Windows.Forms.DataGridViewTextBoxColumn col_mask;
+        private System.Windows.Forms.DataGridViewComboBoxColumn col_port;
+        private System.Windows.Forms.DataGridViewTextBoxColumn col_IP;
+        private System.Windows.Forms.Panel p_consumption;
+        private IntesisCheckBox cb_enableConsumption;
+        private System.Windows.Forms.Panel panel6;
+        private IntesisLabel metroLabel7;
+        private System.Windows.Forms.Panel p_consumptionFunc;
+        private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
+        private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
+        private System.Windows.Forms.DataGridViewComboBoxColumn dataGridViewComboBoxColumn1;
+        private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn3;
+    }
+}

@@ -1,0 +1,22 @@
+namespace QuameTix.Protocols.WMP
+{
+    /// <summary>
+    /// HWP Commands
+    /// </summary>
+    public enum WmpCommand
+    {
+        /// <summary>
+        /// Request a data packet from the HW (APP -> BOX).
+        /// </summary>
+        GET,
+        /// <summary>
+        /// Injection of a new data packet into the HW (APP -> BOX).
+        /// </summary>
+        SET,
+        /// <summary>
+        /// Sends the HW data packet (BOX -> APP).
+        /// This is either a response to a GET data request, or as a result of a change on the HW (Event).
+        /// </summary>
+        GET_SET
+    }
+}

@@ -1,0 +1,11 @@
+namespace QuameTix
+{
+    public enum FileValidation
+    {
+        IDLE,
+        WAITING,
+        OK,
+        NOT_RECEIVED,
+        ERROR
+    }
+}
