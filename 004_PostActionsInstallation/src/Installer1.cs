@@ -54,6 +54,7 @@ namespace PostActionsInstallation
 			int level = 0;
 
 			foreach (string dll in dlls) {
+				result = false;
 				DirSearch(dir, dll, ref result, ref level);
 				// Returns false at the first library not found and skips the rest.
 				if (result == false) { return result; }
