@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Comm.GUI;
 using QuameTix.Properties;
 using Ookii.Dialogs.WinForms;
 
@@ -70,7 +69,7 @@ namespace QuameTix
     protected override void OnPaint(PaintEventArgs e)
     {
       SuspendLayout();
-      Color corporativeColor = IntesisOem.CorporativeColor;
+      Color corporativeColor = JalvirixOem.CorporativeColor;
       Color gray240 = Color.FromArgb(240 , 240 , 240);
       Color gray80  = Color.FromArgb(80 , 80 , 80);
       SolidBrush brush = new SolidBrush(corporativeColor);

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using Comm.GUI;
 using QuameTix.Properties;
 
 namespace QuameTix
@@ -55,7 +54,7 @@ namespace QuameTix
     #region "Draw Tabs"
     protected override void OnPaint(PaintEventArgs e)
     {
-      Color corporativeColor = IntesisOem.CorporativeColor;
+      Color corporativeColor = JalvirixOem.CorporativeColor;
       SolidBrush brush = new SolidBrush(corporativeColor);
 
       Color whiteColor = Color.White;

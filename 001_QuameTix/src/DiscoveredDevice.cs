@@ -1,4 +1,4 @@
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using System.Text.RegularExpressions;
 
 namespace QuameTix
@@ -91,7 +91,7 @@ namespace QuameTix
             }
             if (information.Contains(":APPLIC:"))
             {
-                AppLicenseComment = IntesisLicense.GetLicenseComment(AppLicense, AppName);
+                AppLicenseComment = JalvirixLicense.GetLicenseComment(AppLicense, AppName);
             }
             // A LICENSE field comes in hex and is stored in decimal. It runs after APPLIC, so it
             // overwrites AppLicense when both are present.
@@ -101,7 +101,7 @@ namespace QuameTix
             }
             if (information.Contains(":LICENSE:"))
             {
-                AppLicenseComment = IntesisLicense.GetLicenseComment(AppLicense, AppName);
+                AppLicenseComment = JalvirixLicense.GetLicenseComment(AppLicense, AppName);
             }
             // RCF overrides any license comment computed above.
             if (information.Contains(":RCF:"))
@@ -199,7 +199,7 @@ namespace QuameTix
             {
                 Platform = "700 Series";
                 AppId = GetThisInfoValue(information, "APPID");
-                AppLicenseComment = IntesisLicense.GetLicenseCommentS700(AppLicense, AppId);
+                AppLicenseComment = JalvirixLicense.GetLicenseCommentS700(AppLicense, AppId);
             }
             if (information.Contains(":PLATFORM:"))
             {

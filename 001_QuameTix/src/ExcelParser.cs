@@ -16,13 +16,13 @@ namespace QuameTix
     public class ExcelParser
     {
         private XLWorkbook _workBook;
-        private JalvirixProject _project;
+        private IntesisProject _project;
         private IXLRange _range;
 
         public XLWorkbook WorkBook { get { return _workBook; } }
-        public JalvirixProject mProject { get { return _project; } }
+        public IntesisProject mProject { get { return _project; } }
 
-        public ExcelParser(string filename, JalvirixProject project)
+        public ExcelParser(string filename, IntesisProject project)
         {
             _workBook = new XLWorkbook(filename);
 

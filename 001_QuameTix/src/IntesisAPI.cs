@@ -32,7 +32,7 @@ namespace QuameTix
             RestClient client = new RestClient(url);
             // Timeout is in milliseconds, so a call that takes longer than 5 seconds is abandoned.
             client.Timeout = 5000;
-            client.UserAgent = IntesisOem.GetAssemblyName();
+            client.UserAgent = JalvirixOem.GetAssemblyName();
             RestRequest request = new RestRequest(Method.GET);
             IRestResponse response = client.Execute(request);
 

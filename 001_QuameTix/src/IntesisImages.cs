@@ -8,7 +8,7 @@ namespace QuameTix
 
         public static Bitmap ConvertImageByOem(Bitmap imageBase, bool enabled = true)
         {
-            Color colorFinal = enabled ? IntesisOem.CorporativeColor : IntesisOem.DisabledColor;
+            Color colorFinal = enabled ? JalvirixOem.CorporativeColor : JalvirixOem.DisabledColor;
 
             return SetImageColor(imageBase, colorFinal);
         }

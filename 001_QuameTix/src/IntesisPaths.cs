@@ -25,7 +25,7 @@ namespace QuameTix
         /// Writes every remembered folder to the "SW" section. Any exception is logged and reported
         /// as false, so the keys written before the failure stay saved.
         /// </summary>
-        public static bool SavePaths(IntesisConfig mConfig)
+        public static bool SavePaths(JalvirixConfig mConfig)
         {
             try
             {
@@ -56,7 +56,7 @@ namespace QuameTix
         /// Reads every folder back from the "SW" section, passing the current value as the default
         /// so a missing key keeps what the property already held.
         /// </summary>
-        public static bool LoadPaths(IntesisConfig mConfig)
+        public static bool LoadPaths(JalvirixConfig mConfig)
         {
             try
             {

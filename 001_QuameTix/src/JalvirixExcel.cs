@@ -19,9 +19,9 @@ namespace QuameTix
 
         private string _fileName;
         private DataGridView _signals;
-        private JalvirixProject _project;
+        private IntesisProject _project;
 
-        public JalvirixExcel(string fileName, DataGridView signals, JalvirixProject project)
+        public JalvirixExcel(string fileName, DataGridView signals, IntesisProject project)
         {
             _fileName = fileName;
             _signals = signals;

@@ -917,10 +917,10 @@ namespace QuameTix
                     return Projects.JalvirixProjectKnxHs.GetLicenseComment(appLicense);
 
                 case AppId.IBOX_KNX_MBUS:
-                    return Projects.JalvirixProjectKnxMbus.GetLicenseComment(appLicense);
+                    return Projects.IntesisProjectKnxMbus.GetLicenseComment(appLicense);
 
                 case AppId.IBOX_MBS_BAC:
-                    return Projects.JalvirixProjectMbsBacnet.GetLicenseComment(appLicense);
+                    return Projects.IntesisProjectMbsBacnet.GetLicenseComment(appLicense);
 
                 case AppId.IBOX_BAC_DALI:
                     return Projects.JalvirixProjectBacnetDali.GetLicenseComment(appLicense);
@@ -949,16 +949,16 @@ namespace QuameTix
                     return Projects.JalvirixProjectBACnetPA.GetLicenseComment(appLicense);
 
                 case AppId.PA_AC_MBS:
-                    return Projects.JalvirixProjectMBSPA.GetLicenseComment(appLicense);
+                    return Projects.IntesisProjectMBSPA.GetLicenseComment(appLicense);
 
                 case AppId.PA_AC_KNX:
-                    return Projects.JalvirixProjectKnxPA.GetLicenseComment(appLicense);
+                    return Projects.IntesisProjectKnxPA.GetLicenseComment(appLicense);
 
                 case AppId.FJ_AC_MBS:
                     return Projects.JalvirixProjectMbsFj.GetLicenseComment(appLicense);
 
                 case AppId.MD_AC_BAC:
-                    return Projects.JalvirixProjectBACnetMD.GetLicenseComment(appLicense);
+                    return Projects.IntesisProjectBACnetMD.GetLicenseComment(appLicense);
 
                 case AppId.SCY_1DALI:
                     return Projects.JalvirixProjectBacnetDali.GetLicenseComment(appLicense);
@@ -970,7 +970,7 @@ namespace QuameTix
                     return Projects.JalvirixProjectKnxLg.GetLicenseComment(appLicense);
 
                 case AppId.LG_AC_MBS:
-                    return Projects.JalvirixProjectMBSLg.GetLicenseComment(appLicense);
+                    return Projects.IntesisProjectMBSLg.GetLicenseComment(appLicense);
 
                 case AppId.IBOX_MBTCP_OCPP:
                     return Projects.JalvirixProjectMBSOCPP.GetLicenseComment(appLicense);
@@ -979,7 +979,7 @@ namespace QuameTix
                     return Projects.JalvirixProjectBacnetPrt.GetLicenseComment(appLicense);
 
                 case AppId.MH_AC_MBS:
-                    return Projects.Internal_MBS.JalvirixProjectMBSMH_RT.GetLicenseComment(appLicense);
+                    return Projects.Internal_MBS.IntesisProjectMBSMH_RT.GetLicenseComment(appLicense);
 
                 case AppId.MH_AC_KNX:
                     return Projects.JalvirixProjectKnxMh_RT.GetLicenseComment(appLicense);
@@ -991,7 +991,7 @@ namespace QuameTix
                     return Projects.Internal_BAC.JalvirixProjectBACnetME_RT.GetLicenseComment(appLicense);
 
                 case AppId.FJ_AC_BAC:
-                    return Projects.Internal_BAC.RT_AIR.JalvirixProjectBACnetFJ_RT.GetLicenseComment(appLicense);
+                    return Projects.Internal_BAC.RT_AIR.IntesisProjectBACnetFJ_RT.GetLicenseComment(appLicense);
 
                 case AppId.PA_AHU_MBS:
                     return Projects.JalvirixProjectMBSPAAHU.GetLicenseComment(appLicense);
@@ -1017,7 +1017,7 @@ namespace QuameTix
                     return Projects.JalvirixProjectBacNetKnx_RT.GetLicenseComment(appLicense);
 
                 case AppId.IBOX_BAC_MBM:
-                    return Projects.JalvirixProjectBacnetMbm_RT.GetLicenseComment(appLicense);
+                    return Projects.IntesisProjectBacnetMbm_RT.GetLicenseComment(appLicense);
 
                 case AppId.IBOX_KNX_MBM:
                     return Projects.JalvirixProjectKnxMbm_RT.GetLicenseComment(appLicense);
@@ -1050,7 +1050,7 @@ namespace QuameTix
                     return Projects.JalvirixProjectKnxSm_RT.GetLicenseComment(appLicense);
 
                 case AppId.HS_AC_BAC:
-                    return Projects.JalvirixProjectBacnetHs_RT.GetLicenseComment(appLicense);
+                    return Projects.IntesisProjectBacnetHs_RT.GetLicenseComment(appLicense);
 
                 case AppId.IBOX_KNX_BAC:
                     return Projects.JalvirixProjectKnxBacnet_RT.GetLicenseComment(appLicense);
@@ -1059,7 +1059,7 @@ namespace QuameTix
                     return Projects.JalvirixProjectKnxHs_RT.GetLicenseComment(appLicense);
 
                 case AppId.IBOX_KNX_MBUS:
-                    return Projects.JalvirixProjectKnxMbus.GetLicenseComment(appLicense);
+                    return Projects.IntesisProjectKnxMbus.GetLicenseComment(appLicense);
 
                 case AppId.IBOX_BAC_DALI:
                     return Projects.JalvirixProjectBacnetDali_RT.GetLicenseComment(appLicense);
@@ -1086,16 +1086,16 @@ namespace QuameTix
                     return Projects.JalvirixProjectMbsHs_RT.GetLicenseComment(appLicense);
 
                 case AppId.PA_AC_BAC:
-                    return Projects.JalvirixProjectBACnetPA_RT.GetLicenseComment(appLicense);
+                    return Projects.IntesisProjectBACnetPA_RT.GetLicenseComment(appLicense);
 
                 case AppId.PA_AC_MBS:
-                    return Projects.JalvirixProjectMBSPA_RT.GetLicenseComment(appLicense);
+                    return Projects.IntesisProjectMBSPA_RT.GetLicenseComment(appLicense);
 
                 case AppId.PA_AC_KNX:
                     return Projects.JalvirixProjectKnxPA_RT.GetLicenseComment(appLicense);
 
                 case AppId.FJ_AC_MBS:
-                    return Projects.JalvirixProjectMbsFj_RT.GetLicenseComment(appLicense);
+                    return Projects.IntesisProjectMbsFj_RT.GetLicenseComment(appLicense);
 
                 case AppId.MD_AC_BAC:
                     return Projects.JalvirixProjectBACnetMD_RT.GetLicenseComment(appLicense);
@@ -1110,7 +1110,7 @@ namespace QuameTix
                     return Projects.JalvirixProjectKnxLg.GetLicenseComment(appLicense);
 
                 case AppId.LG_AC_MBS:
-                    return Projects.JalvirixProjectMBSLg.GetLicenseComment(appLicense);
+                    return Projects.IntesisProjectMBSLg.GetLicenseComment(appLicense);
 
                 case AppId.IBOX_MBTCP_OCPP:
                     return Projects.JalvirixProjectMBSOCPP.GetLicenseComment(appLicense);
@@ -1119,7 +1119,7 @@ namespace QuameTix
                     return Projects.JalvirixProjectBacnetPrt.GetLicenseComment(appLicense);
 
                 case AppId.MH_AC_MBS:
-                    return Projects.Internal_MBS.JalvirixProjectMBSMH_RT.GetLicenseComment(appLicense);
+                    return Projects.Internal_MBS.IntesisProjectMBSMH_RT.GetLicenseComment(appLicense);
 
                 case AppId.MH_AC_KNX:
                     return Projects.JalvirixProjectKnxMh_RT.GetLicenseComment(appLicense);
@@ -1131,7 +1131,7 @@ namespace QuameTix
                     return Projects.Internal_BAC.JalvirixProjectBACnetME_RT.GetLicenseComment(appLicense);
 
                 case AppId.MD_AC_KNX:
-                    return Projects.Internal_KNX.RT_AIR.JalvirixProjectKnxMD_RT.GetLicenseComment(appLicense);
+                    return Projects.Internal_KNX.RT_AIR.IntesisProjectKnxMD_RT.GetLicenseComment(appLicense);
 
                 case AppId.MD_AC_MBS:
                     return Projects.Internal_MBS.RT_AIR.JalvirixProjectMBSMD_RT.GetLicenseComment(appLicense);
@@ -1140,7 +1140,7 @@ namespace QuameTix
                     return Projects.Internal_KNX.RT_AIR.JalvirixProjectKNXFJ_RT.GetLicenseComment(appLicense);
 
                 case AppId.FJ_AC_BAC:
-                    return Projects.Internal_BAC.RT_AIR.JalvirixProjectBACnetFJ_RT.GetLicenseComment(appLicense);
+                    return Projects.Internal_BAC.RT_AIR.IntesisProjectBACnetFJ_RT.GetLicenseComment(appLicense);
 
                 default:
                     return "";
@@ -1158,7 +1158,7 @@ namespace QuameTix
             switch ((AppId)appId)
             {
                 case AppId.MH_AC_MBS:
-                    return Projects.Internal_MBS.JalvirixProjectMBSMH_RT.GetLicenseString(appLicense);
+                    return Projects.Internal_MBS.IntesisProjectMBSMH_RT.GetLicenseString(appLicense);
 
                 case AppId.MH_AC_KNX:
                     return Projects.JalvirixProjectKnxMh_RT.GetLicenseString(appLicense);
@@ -1167,16 +1167,16 @@ namespace QuameTix
                     return Projects.Internal_BAC.JalvirixProjectBACnetMH_RT.GetLicenseString(appLicense);
 
                 case AppId.FJ_AC_MBS:
-                    return Projects.JalvirixProjectMbsFj_RT.GetLicenseString(appLicense);
+                    return Projects.IntesisProjectMbsFj_RT.GetLicenseString(appLicense);
 
                 case AppId.FJ_AC_KNX:
                     return Projects.Internal_KNX.RT_AIR.JalvirixProjectKNXFJ_RT.GetLicenseString(appLicense);
 
                 case AppId.FJ_AC_BAC:
-                    return Projects.Internal_BAC.RT_AIR.JalvirixProjectBACnetFJ_RT.GetLicenseString(appLicense);
+                    return Projects.Internal_BAC.RT_AIR.IntesisProjectBACnetFJ_RT.GetLicenseString(appLicense);
 
                 case AppId.MD_AC_KNX:
-                    return Projects.Internal_KNX.RT_AIR.JalvirixProjectKnxMD_RT.GetLicenseString(appLicense);
+                    return Projects.Internal_KNX.RT_AIR.IntesisProjectKnxMD_RT.GetLicenseString(appLicense);
 
                 case AppId.MD_AC_MBS:
                     return Projects.Internal_MBS.RT_AIR.JalvirixProjectMBSMD_RT.GetLicenseString(appLicense);
@@ -1188,10 +1188,10 @@ namespace QuameTix
                     return Projects.JalvirixProjectMbsHs_RT.GetLicenseString(appLicense);
 
                 case AppId.PA_AC_BAC:
-                    return Projects.JalvirixProjectBACnetPA_RT.GetLicenseString(appLicense);
+                    return Projects.IntesisProjectBACnetPA_RT.GetLicenseString(appLicense);
 
                 case AppId.PA_AC_MBS:
-                    return Projects.JalvirixProjectMBSPA_RT.GetLicenseString(appLicense);
+                    return Projects.IntesisProjectMBSPA_RT.GetLicenseString(appLicense);
 
                 case AppId.PA_AC_KNX:
                     return Projects.JalvirixProjectKnxPA_RT.GetLicenseString(appLicense);
@@ -1481,8 +1481,8 @@ namespace QuameTix
                             appIdStr = $"{cId.GetDescriptionFromEnumValue(useSameAppId, overridedNameProtocol)}";
                         break;
                     case (AppId.MD_AC_KNX):
-                        if (QuameTix.Projects.Internal_KNX.RT_AIR.JalvirixProjectKnxMD_RT.GetLicenseString(appLicense) != "-")
-                            appIdStr = $"{cId.GetDescriptionFromEnumValue(useSameAppId, overridedNameProtocol)} ({QuameTix.Projects.Internal_KNX.RT_AIR.JalvirixProjectKnxMD_RT.GetLicenseString(appLicense)})";
+                        if (QuameTix.Projects.Internal_KNX.RT_AIR.IntesisProjectKnxMD_RT.GetLicenseString(appLicense) != "-")
+                            appIdStr = $"{cId.GetDescriptionFromEnumValue(useSameAppId, overridedNameProtocol)} ({QuameTix.Projects.Internal_KNX.RT_AIR.IntesisProjectKnxMD_RT.GetLicenseString(appLicense)})";
                         else
                             appIdStr = $"{cId.GetDescriptionFromEnumValue(useSameAppId, overridedNameProtocol)}";
                         break;
@@ -1500,48 +1500,48 @@ namespace QuameTix
             }
         }
 
-        internal static List<Common_classes.Models.JalvirixOrderCode> InitializeAllOrderCodes()
+        internal static List<Common_classes.Models.IntesisOrderCode> InitializeAllOrderCodes()
         {
             // Each code is a pattern. Lowercase letters appear to mark variable positions, and two
             // entries are listed as exceptions to the usual layout.
-            List<Common_classes.Models.JalvirixOrderCode> myOrderCodes = new List<JalvirixOrderCode>()
+            List<Common_classes.Models.IntesisOrderCode> myOrderCodes = new List<IntesisOrderCode>()
             {
-	            new JalvirixOrderCode("INASCBACcccvvoo"),
-	            new JalvirixOrderCode("INASCKNXcccvvoo"),
-                new JalvirixOrderCode("INBACKNXcccvvoo"),
-                new JalvirixOrderCode("INBACDAL064vvoo"),
-                new JalvirixOrderCode("INBACDAL128vvoo"),
-                new JalvirixOrderCode("INBACHITcccOvoo"),
-                new JalvirixOrderCode("INBACHIScccOvoo"),
-                new JalvirixOrderCode("INBACLONcccvvoo"),
-                new JalvirixOrderCode("INBACMBMcccvvoo"),
-                new JalvirixOrderCode("INBACMEBcccvvoo"),
-                new JalvirixOrderCode("INBACMID004I000"), // Exception
-                new JalvirixOrderCode("INBACPANcccOvoo"),
-		        new JalvirixOrderCode("INBACRTRcccvvoo"),
-                new JalvirixOrderCode("INBACSAMcccOvoo"),
-                new JalvirixOrderCode("INKNXBACcccvvoo"),
-                new JalvirixOrderCode("INKNXDAL064vvoo"),
-                new JalvirixOrderCode("INKNXFGLcccOvoo"),
-                new JalvirixOrderCode("INKNXHITcccOvoo"),
-                new JalvirixOrderCode("INKNXHIScccOvoo"),
-                new JalvirixOrderCode("INKNXMBMcccvvoo"),
-                new JalvirixOrderCode("INKNXMEBcccvvoo"),
-                new JalvirixOrderCode("INKNXMITcccCvoo"),
-                new JalvirixOrderCode("INKNXPANcccOvoo"),
-                new JalvirixOrderCode("INKNXSAMcccOvoo"),
-                new JalvirixOrderCode("INMBSBACcccvvoo"),
-                new JalvirixOrderCode("INMBSDAL064vvoo"),
-                new JalvirixOrderCode("INMBSDAL128vvoo"),
-                new JalvirixOrderCode("INMBSFGLcccOvoo"),
-                new JalvirixOrderCode("INMBSHITcccOvoo"),
-                new JalvirixOrderCode("INMBSHIScccOvoo"),
-                new JalvirixOrderCode("INMBSKNXcccvvoo"),
-                new JalvirixOrderCode("INMBSMEBcccvvoo"),
-                new JalvirixOrderCode("INMBSMITcccCvoo"),
-                new JalvirixOrderCode("INMBSPANcccOv00"), // Exception ONLY UHI Case
-                new JalvirixOrderCode("INMBSRTRxxx0000"),
-                new JalvirixOrderCode("INMBSSAMcccOvoo"),
+	            new IntesisOrderCode("INASCBACcccvvoo"),
+	            new IntesisOrderCode("INASCKNXcccvvoo"),
+                new IntesisOrderCode("INBACKNXcccvvoo"),
+                new IntesisOrderCode("INBACDAL064vvoo"),
+                new IntesisOrderCode("INBACDAL128vvoo"),
+                new IntesisOrderCode("INBACHITcccOvoo"),
+                new IntesisOrderCode("INBACHIScccOvoo"),
+                new IntesisOrderCode("INBACLONcccvvoo"),
+                new IntesisOrderCode("INBACMBMcccvvoo"),
+                new IntesisOrderCode("INBACMEBcccvvoo"),
+                new IntesisOrderCode("INBACMID004I000"), // Exception
+                new IntesisOrderCode("INBACPANcccOvoo"),
+		        new IntesisOrderCode("INBACRTRcccvvoo"),
+                new IntesisOrderCode("INBACSAMcccOvoo"),
+                new IntesisOrderCode("INKNXBACcccvvoo"),
+                new IntesisOrderCode("INKNXDAL064vvoo"),
+                new IntesisOrderCode("INKNXFGLcccOvoo"),
+                new IntesisOrderCode("INKNXHITcccOvoo"),
+                new IntesisOrderCode("INKNXHIScccOvoo"),
+                new IntesisOrderCode("INKNXMBMcccvvoo"),
+                new IntesisOrderCode("INKNXMEBcccvvoo"),
+                new IntesisOrderCode("INKNXMITcccCvoo"),
+                new IntesisOrderCode("INKNXPANcccOvoo"),
+                new IntesisOrderCode("INKNXSAMcccOvoo"),
+                new IntesisOrderCode("INMBSBACcccvvoo"),
+                new IntesisOrderCode("INMBSDAL064vvoo"),
+                new IntesisOrderCode("INMBSDAL128vvoo"),
+                new IntesisOrderCode("INMBSFGLcccOvoo"),
+                new IntesisOrderCode("INMBSHITcccOvoo"),
+                new IntesisOrderCode("INMBSHIScccOvoo"),
+                new IntesisOrderCode("INMBSKNXcccvvoo"),
+                new IntesisOrderCode("INMBSMEBcccvvoo"),
+                new IntesisOrderCode("INMBSMITcccCvoo"),
+                new IntesisOrderCode("INMBSPANcccOv00"), // Exception ONLY UHI Case
+                new IntesisOrderCode("INMBSRTRxxx0000"),
+                new IntesisOrderCode("INMBSSAMcccOvoo"),
             };
             return myOrderCodes;
         }

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using JalvirixApi;
 using QuameTix;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -150,7 +149,7 @@ namespace QuameTix
         internal static SwApiListModel GetSoftwareFromServer()
         {
             string json;
-            if (JalvirixAPI.GetApiResponse(URL_SERVER + URL_SOFTWARE, out json, false) && !string.IsNullOrEmpty(json))
+            if (IntesisAPI.GetApiResponse(URL_SERVER + URL_SOFTWARE, out json, false) && !string.IsNullOrEmpty(json))
             {
                 SwApiResult softwaresResult;
                 try

@@ -79,7 +79,7 @@ namespace QuameTix
 
             // A failed request and an empty body are both reported as ERROR_REQUEST, which is the
             // only error that lets the S700 path fall back to locally known firmware.
-            if (JalvirixAPI.GetApiResponse(FW_URL + resource, out responseString) && (!string.IsNullOrEmpty(responseString)))
+            if (IntesisAPI.GetApiResponse(FW_URL + resource, out responseString) && (!string.IsNullOrEmpty(responseString)))
             {
                 try
                 {
@@ -265,7 +265,7 @@ namespace QuameTix
                 SwApiResult aRes;
                 string responseString;
 
-                if (JalvirixAPI.GetApiResponse(url, out responseString) && (!string.IsNullOrEmpty(responseString)))
+                if (IntesisAPI.GetApiResponse(url, out responseString) && (!string.IsNullOrEmpty(responseString)))
                 {
                     try
                     {
@@ -295,7 +295,7 @@ namespace QuameTix
                     {
                         // The id is appended directly, so the configured URL must end with a
                         // separator.
-                        if (JalvirixAPI.GetApiResponse(url + versionId, out responseString) && (!string.IsNullOrEmpty(responseString)))
+                        if (IntesisAPI.GetApiResponse(url + versionId, out responseString) && (!string.IsNullOrEmpty(responseString)))
                         {
                             SoftwareResult aRetVal;
                             try

@@ -30,7 +30,7 @@ namespace QuameTix
         private string[] _informationGw;
         private string[] _availableLicense;
         private string[] _orderCodes;
-        private JalvirixProject _project;
+        private IntesisProject _project;
         private PlatformGw _platform;
         private bool _isDualTemplate;
 
@@ -112,8 +112,8 @@ namespace QuameTix
             _isDualTemplate = isDualTemplate;
             _internalProtocolStr = internalProtocol;
             _externalProtocolStr = externalProtocol;
-            _internalProtocol = JalvirixProtocols.GetIntProtocolByName(internalProtocol);
-            _externalProtocol = JalvirixProtocols.GetExtProtocolByName(externalProtocol);
+            _internalProtocol = IntesisProtocols.GetIntProtocolByName(internalProtocol);
+            _externalProtocol = IntesisProtocols.GetExtProtocolByName(externalProtocol);
             // Models must be set before the platform, because the default platform is chosen from
             // them.
             _deviceModels = GetDevicesModels();

@@ -59,7 +59,7 @@ namespace QuameTix
         /// order of the nodes added here is the order they take in the image: header, IBOX,
         /// internal, external, then the optional dual and extra nodes.
         /// </summary>
-        public static byte[] GenerateXBLFile(JalvirixProject project, DiscoveredDevice connectedDevice)
+        public static byte[] GenerateXBLFile(IntesisProject project, DiscoveredDevice connectedDevice)
         {
             try
             {
@@ -169,7 +169,7 @@ namespace QuameTix
         /// <param name="project"></param>
         /// <param name="connectedDevice"></param>
         /// <returns></returns>
-        private static bool CreateXBLHeaderNode(ref DateTime xblTime, JalvirixProject project, DiscoveredDevice connectedDevice, out XblNode headerNode, out string messageError)
+        private static bool CreateXBLHeaderNode(ref DateTime xblTime, IntesisProject project, DiscoveredDevice connectedDevice, out XblNode headerNode, out string messageError)
         {
             // Header children are tags 1 to 6. The length passed to the constructor leaves out the
             // app-id node, and UpdateNodeLenghtAndData is called at the end to bring length and
@@ -244,7 +244,7 @@ namespace QuameTix
         /// </summary>
         /// <param name="project"></param>
         /// <returns></returns>
-        private static bool CreateXBLIBOXNode(JalvirixProject project, out XblNode iboxNode, out string messageError)
+        private static bool CreateXBLIBOXNode(IntesisProject project, out XblNode iboxNode, out string messageError)
         {
             // The IBOX tag numbers used directly here are 1 to 6 for network and name, 7 to 11 for
             // conversions, links, remap and USB, and 14 for DNS. The time zone, NTP, security,
@@ -450,7 +450,7 @@ namespace QuameTix
         /// output, each as 4 big-endian bytes followed by a zero pad byte. Each element then adds
         /// 10 bytes: input 4+1 and output 4+1. For example 2 elements take 11 + 20 = 31 bytes.
         /// </summary>
-        private static XblElement CreateRemappingXBLNode(JalvirixProject mProject)
+        private static XblElement CreateRemappingXBLNode(IntesisProject mProject)
         {
             if (mProject.ActiveMappings == null || mProject.ActiveMappings.Count == 0)
             {
@@ -494,7 +494,7 @@ namespace QuameTix
 
         }
 
-        private static XblElement CreateLinkTablesXBL(JalvirixProject mProject)
+        private static XblElement CreateLinkTablesXBL(IntesisProject mProject)
         {
             if (mProject.ProjectLinkTable == null || mProject.ProjectLinkTable.ItemCount == 0)
             {
@@ -509,7 +509,7 @@ namespace QuameTix
         /// Each conversion takes 17 bytes: a type byte whose bit 7 marks the last conversion,
         /// followed by four 4-byte parameters in the machine's own byte order.
         /// </summary>
-        private static XblElement CreateConversionsXBLNode(JalvirixProject mProject)
+        private static XblElement CreateConversionsXBLNode(IntesisProject mProject)
         {
             if (mProject.ActiveConversions == null || mProject.ActiveConversions.Count == 0)
             {
@@ -578,7 +578,7 @@ namespace QuameTix
         /// <summary>
         /// Does nothing when the image cannot be parsed; a failed project update is only logged.
         /// </summary>
-        internal static void UpdateProjectInfoFromXBL(byte[] xblBytes, ref JalvirixProject myProject)
+        internal static void UpdateProjectInfoFromXBL(byte[] xblBytes, ref IntesisProject myProject)
         {
             List<XblElement> xblElements = XBLParser.ExtractXBLInformation(xblBytes);
 

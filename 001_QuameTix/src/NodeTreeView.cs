@@ -403,7 +403,7 @@ namespace QuameTix
         /// are paired by position, and each copied device gets a new gateway based on the original
         /// one, with an empty serial and the next free bus address.
         /// </summary>
-        internal void CreateDevicesCloned(NodeTreeView origin, List<IsIrGateway> gateways, IsIrGwWorkingMode workingMode, IntesisProjectMBSIR projectMbs, IntesisProjectBacnetIr projectBac)
+        internal void CreateDevicesCloned(NodeTreeView origin, List<IsIrGateway> gateways, IsIrGwWorkingMode workingMode, JalvirixProjectMBSIR projectMbs, JalvirixProjectBacnetIr projectBac)
         {
             for (int i = 0; i < Nodes.Count; i++)
             {

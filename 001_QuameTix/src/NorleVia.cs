@@ -465,7 +465,7 @@ namespace QuameTix
         /// Filters are written before operations. The reader splits them again by type, so this
         /// order only affects the layout of the file.
         /// </summary>
-        internal static XmlElement GetConversionsNode(XmlDocument xDoc, JalvirixProject project)
+        internal static XmlElement GetConversionsNode(XmlDocument xDoc, IntesisProject project)
         {
             var retVal = xDoc.CreateElement("Conversions");
             XmlElement convNode;
@@ -501,7 +501,7 @@ namespace QuameTix
             return retVal;
         }
 
-        internal static XmlElement GetRemappingsNode(XmlDocument xDoc, JalvirixProject project)
+        internal static XmlElement GetRemappingsNode(XmlDocument xDoc, IntesisProject project)
         {
             var retVal = xDoc.CreateElement("RemapLUTs");
             XmlElement remapNode;

@@ -35,7 +35,7 @@ namespace QuameTix
             // gives OutputPath "site." plus ProjectExtension, and FileName is that name without a
             // directory.
             InputPath = args[2].ToString();
-            OutputPath = args[4].ToString() + "." + IntesisOem.ProjectExtension;
+            OutputPath = args[4].ToString() + "." + JalvirixOem.ProjectExtension;
             FileName = Path.GetFileName(OutputPath);
         }
 

@@ -17,14 +17,14 @@ namespace QuameTix
     public class ProjectParser
     {
         /// <summary>
-        /// <see cref="QuameTix.Projects.JalvirixProject"/> that is parsed from the file.
+        /// <see cref="QuameTix.Projects.IntesisProject"/> that is parsed from the file.
         /// </summary>
-        private JalvirixProject _project;
+        private IntesisProject _project;
 
         /// <summary>
-        /// <see cref="QuameTix.Projects.JalvirixProject"/> that is parsed from the file.
+        /// <see cref="QuameTix.Projects.IntesisProject"/> that is parsed from the file.
         /// </summary>
-        public JalvirixProject Project
+        public IntesisProject Project
         {
             get { return _project; }
         }
@@ -718,10 +718,10 @@ namespace QuameTix
         /// <param name="extName">Name of the external protocol.</param>
         /// <param name="platform">Platform Gw</param>
         /// <param name="initializeForm">True to create the UI, false for console application.</param>
-        /// <returns><see cref="JalvirixProject"/> initialized project for the giving protocol combination.</returns>
-        JalvirixProject GetProject(string intName, string extName, PlatformGw platform, bool initializeForm = true)
+        /// <returns><see cref="IntesisProject"/> initialized project for the giving protocol combination.</returns>
+        IntesisProject GetProject(string intName, string extName, PlatformGw platform, bool initializeForm = true)
         {
-            JalvirixProject project =null;
+            IntesisProject project =null;
 
             // NONE is handled the same as KTS. A combination that is not listed leaves project
             // null, which the caller reports as INVALID_PROJECT.
@@ -744,7 +744,7 @@ namespace QuameTix
                                     project = new JalvirixProjectBacnetMbus(Internal_Protocol.BACNET, External_Protocol.MBUS, initializeForm);
                                     break;
                                 case "Fujitsu VRF":
-                                    project = new JalvirixProjectBacnetFj(Internal_Protocol.BACNET, External_Protocol.FUJITSU, initializeForm);
+                                    project = new IntesisProjectBacnetFj(Internal_Protocol.BACNET, External_Protocol.FUJITSU, initializeForm);
                                     break;
                                 case "Samsung NASA":
                                     project = new JalvirixProjectBacnetSm(Internal_Protocol.BACNET, External_Protocol.SM, initializeForm);
@@ -775,12 +775,12 @@ namespace QuameTix
                                     project = new JalvirixProjectBacNetRouter(Internal_Protocol.BACNETROUTER, External_Protocol.DUMMY, initializeForm);
                                     break;
                                 case "Midea":
-                                    project = new JalvirixProjectBACnetMD(Internal_Protocol.BACNET, External_Protocol.MD, initializeForm);
+                                    project = new IntesisProjectBACnetMD(Internal_Protocol.BACNET, External_Protocol.MD, initializeForm);
                                     break;
                                 case "AC and VRF":
                                     // "AC and VRF" reuses the Midea project class with the ACA
                                     // protocol.
-                                    project = new JalvirixProjectBACnetMD(Internal_Protocol.BACNET, External_Protocol.ACA, initializeForm);
+                                    project = new IntesisProjectBACnetMD(Internal_Protocol.BACNET, External_Protocol.ACA, initializeForm);
                                     break;
                                 case "EtherNet/IP":
                                     project = new JalvirixProjectBacnetPrt(Internal_Protocol.BACNET, External_Protocol.EIP, initializeForm);
@@ -817,7 +817,7 @@ namespace QuameTix
                                     project = new JalvirixProjectKnxBacnet(Internal_Protocol.KNX, External_Protocol.BACNET, initializeForm);
                                     break;
                                 case "M-Bus":
-                                    project = new JalvirixProjectKnxMbus(Internal_Protocol.KNX, External_Protocol.MBUS, initializeForm);
+                                    project = new IntesisProjectKnxMbus(Internal_Protocol.KNX, External_Protocol.MBUS, initializeForm);
                                     break;
                                 case "DALI":
                                     project = new JalvirixProjectKnxDali(Internal_Protocol.KNX, External_Protocol.DALI, initializeForm);
@@ -826,7 +826,7 @@ namespace QuameTix
                                     project = new JalvirixProjectKnxFj(Internal_Protocol.KNX_HVAC, External_Protocol.FUJITSU, initializeForm);
                                     break;
                                 case "Panasonic":
-                                    project = new JalvirixProjectKnxPA(Internal_Protocol.KNX_HVAC, External_Protocol.PA, initializeForm);
+                                    project = new IntesisProjectKnxPA(Internal_Protocol.KNX_HVAC, External_Protocol.PA, initializeForm);
                                     break;
                                 case "LG":
                                     project = new JalvirixProjectKnxLg(Internal_Protocol.KNX_HVAC, External_Protocol.LG, initializeForm);
@@ -861,13 +861,13 @@ namespace QuameTix
                                     project = new JalvirixProjectMbsHs(Internal_Protocol.MBS, External_Protocol.HITACHI, initializeForm);
                                     break;
                                 case "BACnet Client":
-                                    project = new JalvirixProjectMbsBacnet(Internal_Protocol.MBS, External_Protocol.BACNET, initializeForm);
+                                    project = new IntesisProjectMbsBacnet(Internal_Protocol.MBS, External_Protocol.BACNET, initializeForm);
                                     break;
                                 case "Modbus Router":
                                     project = new JalvirixProjectMBSRouter(Internal_Protocol.MBS, External_Protocol.MBSROUTER, initializeForm);
                                     break;
                                 case "Panasonic":
-                                    project = new JalvirixProjectMBSPA(Internal_Protocol.MBS, External_Protocol.PA, initializeForm);
+                                    project = new IntesisProjectMBSPA(Internal_Protocol.MBS, External_Protocol.PA, initializeForm);
                                     break;
                                 case "Panasonic AHU":
                                     project = new JalvirixProjectMBSPAAHU(Internal_Protocol.MBS, External_Protocol.PAAHU, initializeForm);
@@ -876,7 +876,7 @@ namespace QuameTix
                                     project = new JalvirixProjectMbsFj(Internal_Protocol.MBS, External_Protocol.FUJITSU, initializeForm);
                                     break;
                                 case "LG":
-                                    project = new JalvirixProjectMBSLg(Internal_Protocol.MBS, External_Protocol.LG, initializeForm);
+                                    project = new IntesisProjectMBSLg(Internal_Protocol.MBS, External_Protocol.LG, initializeForm);
                                     break;
                                 case "OCPP":
                                     project = new JalvirixProjectMBSOCPP(Internal_Protocol.MBS, External_Protocol.OCPP, initializeForm);
@@ -886,7 +886,7 @@ namespace QuameTix
                                     project = new JalvirixProjectMBSIR(Internal_Protocol.MBS_ARRAY, External_Protocol.IR, initializeForm);
                                     break;
                                 case "Mitsubishi Heavy Industries":
-                                    project = new Projects.Internal_MBS.JalvirixProjectMBSMH_RT(Internal_Protocol.MBS, External_Protocol.MH, initializeForm);
+                                    project = new Projects.Internal_MBS.IntesisProjectMBSMH_RT(Internal_Protocol.MBS, External_Protocol.MH, initializeForm);
                                     break;
                             }
                             break;
@@ -930,19 +930,19 @@ namespace QuameTix
                                     project = new JalvirixProjectWmpMe(Internal_Protocol.WMP, External_Protocol.ME, initializeForm);
                                     break;
                                 case "Samsung NASA":
-                                    project = new JalvirixProjectWmpSm(Internal_Protocol.WMP, External_Protocol.SM, initializeForm);
+                                    project = new IntesisProjectWmpSm(Internal_Protocol.WMP, External_Protocol.SM, initializeForm);
                                     break;
                                 case "Fujitsu VRF":
-                                    project = new JalvirixProjectWmpFj(Internal_Protocol.WMP, External_Protocol.FUJITSU, initializeForm);
+                                    project = new IntesisProjectWmpFj(Internal_Protocol.WMP, External_Protocol.FUJITSU, initializeForm);
                                     break;
                                 case "Hisense":
-                                    project = new JalvirixProjectWmpHs(Internal_Protocol.WMP, External_Protocol.HISENSE, initializeForm);
+                                    project = new IntesisProjectWmpHs(Internal_Protocol.WMP, External_Protocol.HISENSE, initializeForm);
                                     break;
                                 case "Hitachi":
-                                    project = new JalvirixProjectWmpHs(Internal_Protocol.WMP, External_Protocol.HITACHI, initializeForm);
+                                    project = new IntesisProjectWmpHs(Internal_Protocol.WMP, External_Protocol.HITACHI, initializeForm);
                                     break;
                                 case "Mitsubishi Heavy Industries":
-                                    project = new Projects.Internal_WMP.JalvirixProjectWMPMH_RT(Internal_Protocol.WMP, External_Protocol.MH, initializeForm);
+                                    project = new Projects.Internal_WMP.IntesisProjectWMPMH_RT(Internal_Protocol.WMP, External_Protocol.MH, initializeForm);
                                     break;
                             }
                             break;
@@ -962,13 +962,13 @@ namespace QuameTix
                                     project = new JalvirixProjectBacNetKnx_RT(Internal_Protocol.BACNET, External_Protocol.KNX, initializeForm);
                                     break;
                                 case "Modbus Master":
-                                    project = new JalvirixProjectBacnetMbm_RT(Internal_Protocol.BACNET, External_Protocol.MBM, initializeForm);
+                                    project = new IntesisProjectBacnetMbm_RT(Internal_Protocol.BACNET, External_Protocol.MBM, initializeForm);
                                     break;
                                 case "M-Bus":
                                     project = new JalvirixProjectBacnetMbus(Internal_Protocol.BACNET, External_Protocol.MBUS, initializeForm);
                                     break;
                                 case "Fujitsu VRF":
-                                    project = new Projects.Internal_BAC.RT_AIR.JalvirixProjectBACnetFJ_RT(Internal_Protocol.BACNET, External_Protocol.FUJITSU, initializeForm);
+                                    project = new Projects.Internal_BAC.RT_AIR.IntesisProjectBACnetFJ_RT(Internal_Protocol.BACNET, External_Protocol.FUJITSU, initializeForm);
                                     break;
                                 case "Samsung NASA":
                                     project = new JalvirixProjectBacnetSm_RT(Internal_Protocol.BACNET, External_Protocol.SM, initializeForm);
@@ -977,10 +977,10 @@ namespace QuameTix
                                     project = new JalvirixProjectBacnetDali_RT(Internal_Protocol.BACNET, External_Protocol.DALI, initializeForm);
                                     break;
                                 case "Hisense":
-                                    project = new JalvirixProjectBacnetHs_RT(Internal_Protocol.BACNET, External_Protocol.HISENSE, initializeForm);
+                                    project = new IntesisProjectBacnetHs_RT(Internal_Protocol.BACNET, External_Protocol.HISENSE, initializeForm);
                                     break;
                                 case "Hitachi":
-                                    project = new JalvirixProjectBacnetHs_RT(Internal_Protocol.BACNET, External_Protocol.HITACHI, initializeForm);
+                                    project = new IntesisProjectBacnetHs_RT(Internal_Protocol.BACNET, External_Protocol.HITACHI, initializeForm);
                                     break;
                                 case "PROFINET":
                                     project = new JalvirixProjectBacnetPrt(Internal_Protocol.BACNET, External_Protocol.PROFINET, initializeForm);
@@ -989,7 +989,7 @@ namespace QuameTix
                                     project = new JalvirixProjectBacnetLon(Internal_Protocol.BACNET, External_Protocol.LON, initializeForm);
                                     break;
                                 case "Panasonic":
-                                    project = new JalvirixProjectBACnetPA_RT(Internal_Protocol.BACNET, External_Protocol.PA, initializeForm);
+                                    project = new IntesisProjectBACnetPA_RT(Internal_Protocol.BACNET, External_Protocol.PA, initializeForm);
                                     break;
                                 case "BACnet Router":
                                     project = new JalvirixProjectBacNetRouter(Internal_Protocol.BACNETROUTER, External_Protocol.DUMMY, initializeForm);
@@ -998,7 +998,7 @@ namespace QuameTix
                                     project = new JalvirixProjectBACnetMD_RT(Internal_Protocol.BACNET, External_Protocol.MD, initializeForm);
                                     break;
                                 case "AC and VRF":
-                                    project = new JalvirixProjectBACnetMD(Internal_Protocol.BACNET, External_Protocol.ACA, initializeForm);
+                                    project = new IntesisProjectBACnetMD(Internal_Protocol.BACNET, External_Protocol.ACA, initializeForm);
                                     break;
                                 case "EtherNet/IP":
                                     project = new JalvirixProjectBacnetPrt(Internal_Protocol.BACNET, External_Protocol.EIP, initializeForm);
@@ -1039,7 +1039,7 @@ namespace QuameTix
                                     project = new JalvirixProjectKnxBacnet_RT(Internal_Protocol.KNX, External_Protocol.BACNET, initializeForm);
                                     break;
                                 case "M-Bus":
-                                    project = new JalvirixProjectKnxMbus(Internal_Protocol.KNX, External_Protocol.MBUS, initializeForm);
+                                    project = new IntesisProjectKnxMbus(Internal_Protocol.KNX, External_Protocol.MBUS, initializeForm);
                                     break;
                                 case "DALI":
                                     project = new JalvirixProjectKnxDali(Internal_Protocol.KNX, External_Protocol.DALI, initializeForm);
@@ -1057,10 +1057,10 @@ namespace QuameTix
                                     project = new JalvirixProjectKnxMh_RT(Internal_Protocol.KNX_HVAC, External_Protocol.MH, initializeForm);
                                     break;
                                 case "Midea":
-                                    project = new Projects.Internal_KNX.RT_AIR.JalvirixProjectKnxMD_RT(Internal_Protocol.KNX_HVAC, External_Protocol.MD, initializeForm);
+                                    project = new Projects.Internal_KNX.RT_AIR.IntesisProjectKnxMD_RT(Internal_Protocol.KNX_HVAC, External_Protocol.MD, initializeForm);
                                     break;
                                 case "Carrier":
-                                    project = new Projects.Internal_KNX.RT_AIR.JalvirixProjectKnxMD_RT(Internal_Protocol.KNX_HVAC, External_Protocol.CARRIER, initializeForm);
+                                    project = new Projects.Internal_KNX.RT_AIR.IntesisProjectKnxMD_RT(Internal_Protocol.KNX_HVAC, External_Protocol.CARRIER, initializeForm);
                                     break;
                             }
                             break;
@@ -1095,13 +1095,13 @@ namespace QuameTix
                                     project = new JalvirixProjectMBSRouter(Internal_Protocol.MBS, External_Protocol.MBSROUTER, initializeForm);
                                     break;
                                 case "Panasonic":
-                                    project = new JalvirixProjectMBSPA_RT(Internal_Protocol.MBS, External_Protocol.PA, initializeForm);
+                                    project = new IntesisProjectMBSPA_RT(Internal_Protocol.MBS, External_Protocol.PA, initializeForm);
                                     break;
                                 case "Fujitsu VRF":
-                                    project = new JalvirixProjectMbsFj_RT(Internal_Protocol.MBS, External_Protocol.FUJITSU, initializeForm);
+                                    project = new IntesisProjectMbsFj_RT(Internal_Protocol.MBS, External_Protocol.FUJITSU, initializeForm);
                                     break;
                                 case "LG":
-                                    project = new JalvirixProjectMBSLg(Internal_Protocol.MBS, External_Protocol.LG, initializeForm);
+                                    project = new IntesisProjectMBSLg(Internal_Protocol.MBS, External_Protocol.LG, initializeForm);
                                     break;
                                 case "OCPP":
                                     project = new JalvirixProjectMBSOCPP(Internal_Protocol.MBS, External_Protocol.OCPP, initializeForm);
@@ -1113,7 +1113,7 @@ namespace QuameTix
                                     project = new JalvirixProjectMBSPAAHU(Internal_Protocol.MBS, External_Protocol.PAAHU, initializeForm);
                                     break;
                                 case "Mitsubishi Heavy Industries":
-                                    project = new Projects.Internal_MBS.JalvirixProjectMBSMH_RT(Internal_Protocol.MBS, External_Protocol.MH, initializeForm);
+                                    project = new Projects.Internal_MBS.IntesisProjectMBSMH_RT(Internal_Protocol.MBS, External_Protocol.MH, initializeForm);
                                     break;
                                 case "Midea":
                                     project = new Projects.Internal_MBS.RT_AIR.JalvirixProjectMBSMD_RT(Internal_Protocol.MBS, External_Protocol.MD, initializeForm);
@@ -1159,25 +1159,25 @@ namespace QuameTix
                                     project = new JalvirixProjectWmpMe_RT(Internal_Protocol.WMP, External_Protocol.ME, initializeForm);
                                     break;
                                 case "Samsung NASA":
-                                    project = new JalvirixProjectWmpSm_RT(Internal_Protocol.WMP, External_Protocol.SM, initializeForm);
+                                    project = new IntesisProjectWmpSm_RT(Internal_Protocol.WMP, External_Protocol.SM, initializeForm);
                                     break;
                                 case "Fujitsu VRF":
                                     project = new JalvirixProjectWmpFj_RT(Internal_Protocol.WMP, External_Protocol.FUJITSU, initializeForm);
                                     break;
                                 case "Hisense":
-                                    project = new JalvirixProjectWmpHs_RT(Internal_Protocol.WMP, External_Protocol.HISENSE, initializeForm);
+                                    project = new IntesisProjectWmpHs_RT(Internal_Protocol.WMP, External_Protocol.HISENSE, initializeForm);
                                     break;
                                 case "Hitachi":
-                                    project = new JalvirixProjectWmpHs_RT(Internal_Protocol.WMP, External_Protocol.HITACHI, initializeForm);
+                                    project = new IntesisProjectWmpHs_RT(Internal_Protocol.WMP, External_Protocol.HITACHI, initializeForm);
                                     break;
                                 case "Mitsubishi Heavy Industries":
-                                    project = new Projects.Internal_WMP.JalvirixProjectWMPMH_RT(Internal_Protocol.WMP, External_Protocol.MH, initializeForm);
+                                    project = new Projects.Internal_WMP.IntesisProjectWMPMH_RT(Internal_Protocol.WMP, External_Protocol.MH, initializeForm);
                                     break;
                                 case "Midea":
-                                    project = new JalvirixProjectWMPMD_RT(Internal_Protocol.WMP, External_Protocol.MD, initializeForm);
+                                    project = new IntesisProjectWMPMD_RT(Internal_Protocol.WMP, External_Protocol.MD, initializeForm);
                                     break;
                                 case "Carrier":
-                                    project = new JalvirixProjectWMPMD_RT(Internal_Protocol.WMP, External_Protocol.CARRIER, initializeForm);
+                                    project = new IntesisProjectWMPMD_RT(Internal_Protocol.WMP, External_Protocol.CARRIER, initializeForm);
                                     break;
                             }
                             break;
@@ -1195,11 +1195,11 @@ namespace QuameTix
         /// <param name="error">Any error that could occur. See <see cref="ProjectError.INVALID_PROJECT"/></param>
         /// <param name="platform">platform</param>
         /// <param name="initializeForm">True to initialize the User Interface, false to a by console application.</param>
-        /// <returns><see cref="JalvirixProject"/> initialized project for the giving protocol combination.</returns>
-        public JalvirixProject InitializeDefaultproject(string _internalName, string _externalName, out ProjectError error, PlatformGw platform, bool initializeForm = true)
+        /// <returns><see cref="IntesisProject"/> initialized project for the giving protocol combination.</returns>
+        public IntesisProject InitializeDefaultproject(string _internalName, string _externalName, out ProjectError error, PlatformGw platform, bool initializeForm = true)
         {
             error = ProjectError.OK;
-            JalvirixProject project;
+            IntesisProject project;
             try
             {
                 // Project constructors may throw. Any exception is logged and reported as
@@ -1336,8 +1336,8 @@ namespace QuameTix
         /// Parses the Connection values for a project XML setting.
         /// </summary>
         /// <param name="xmlNode">XmlNode representing the Connection node</param>
-        /// <param name="project"><see cref="JalvirixProject"/> to parse.</param>
-        void ParseConnectionValuesFromXML(XmlNode xmlNode, JalvirixProject project)
+        /// <param name="project"><see cref="IntesisProject"/> to parse.</param>
+        void ParseConnectionValuesFromXML(XmlNode xmlNode, IntesisProject project)
         {
             project.ConnectionPort = xmlNode.Attributes["Port"].Value;
             project.ConnectionPwd = xmlNode.Attributes["Pwd"].Value;

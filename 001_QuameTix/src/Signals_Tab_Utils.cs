@@ -14,15 +14,15 @@ namespace QuameTix
     {
         private DataGridView _dgv;
         private System.ComponentModel.IContainer components;
-        public IntesisCheckBox cb_autoBacName;
-        public IntesisButton b_autoEnumBacInstance;
+        public JalvirixCheckBox cb_autoBacName;
+        public JalvirixButton b_autoEnumBacInstance;
         private MetroFramework.Components.MetroToolTip tt_signals;
         private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
-        public IntesisButton b_enum;
-        public IntesisButton b_knxEnum;
-        public IntesisCheckBox cb_autoASCIIString;
-        public IntesisLabel l_prtInputBlob;
-        public IntesisLabel l_prtOutputBlob;
+        public JalvirixButton b_enum;
+        public JalvirixButton b_knxEnum;
+        public JalvirixCheckBox cb_autoASCIIString;
+        public JalvirixLabel l_prtInputBlob;
+        public JalvirixLabel l_prtOutputBlob;
 
         public event EventHandler AutoBacNameEnabledChanged;
         public event EventHandler AutoEnumBacInstance;
@@ -171,22 +171,22 @@ namespace QuameTix
         {
             System.ComponentModel.ComponentResourceManager resources =
                 new System.ComponentModel.ComponentResourceManager(typeof(Signals_Tab_Utils));
-            this.b_autoEnumBacInstance = new IntesisButton();
-            this.cb_autoBacName = new IntesisCheckBox();
+            this.b_autoEnumBacInstance = new JalvirixButton();
+            this.cb_autoBacName = new JalvirixCheckBox();
             this.tt_signals = new MetroFramework.Components.MetroToolTip();
-            this.b_enum = new IntesisButton();
-            this.b_knxEnum = new IntesisButton();
-            this.cb_autoASCIIString = new IntesisCheckBox();
+            this.b_enum = new JalvirixButton();
+            this.b_knxEnum = new JalvirixButton();
+            this.cb_autoASCIIString = new JalvirixCheckBox();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
-            this.l_prtInputBlob = new IntesisLabel();
-            this.l_prtOutputBlob = new IntesisLabel();
+            this.l_prtInputBlob = new JalvirixLabel();
+            this.l_prtOutputBlob = new JalvirixLabel();
             this.flowLayoutPanel1.SuspendLayout();
             this.SuspendLayout();
             // 
             // b_autoEnumBacInstance
             // 
             resources.ApplyResources(this.b_autoEnumBacInstance, "b_autoEnumBacInstance");
-            this.b_autoEnumBacInstance.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_autoEnumBacInstance.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_autoEnumBacInstance.Name = "b_autoEnumBacInstance";
             this.tt_signals.SetToolTip(this.b_autoEnumBacInstance, resources.GetString("b_autoEnumBacInstance.ToolTip"));
             this.b_autoEnumBacInstance.Click += new System.EventHandler(this.b_autoEnumBacInstance_Click);
@@ -196,7 +196,7 @@ namespace QuameTix
             resources.ApplyResources(this.cb_autoBacName, "cb_autoBacName");
             this.cb_autoBacName.Checked = true;
             this.cb_autoBacName.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.cb_autoBacName.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_autoBacName.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_autoBacName.Name = "cb_autoBacName";
             this.tt_signals.SetToolTip(this.cb_autoBacName, resources.GetString("cb_autoBacName.ToolTip"));
             this.cb_autoBacName.CheckedChanged += new System.EventHandler(this.cb_autoBacName_CheckedChanged);
@@ -210,7 +210,7 @@ namespace QuameTix
             // b_enum
             // 
             resources.ApplyResources(this.b_enum, "b_enum");
-            this.b_enum.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_enum.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_enum.Name = "b_enum";
             this.tt_signals.SetToolTip(this.b_enum, resources.GetString("b_enum.ToolTip"));
             this.b_enum.Click += new System.EventHandler(this.b_enum_Click);
@@ -218,7 +218,7 @@ namespace QuameTix
             // b_knxEnum
             // 
             resources.ApplyResources(this.b_knxEnum, "b_knxEnum");
-            this.b_knxEnum.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_knxEnum.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_knxEnum.Name = "b_knxEnum";
             this.tt_signals.SetToolTip(this.b_knxEnum, resources.GetString("b_knxEnum.ToolTip"));
             this.b_knxEnum.Click += new System.EventHandler(this.b_knxEnum_Click);
@@ -228,7 +228,7 @@ namespace QuameTix
             resources.ApplyResources(this.cb_autoASCIIString, "cb_autoASCIIString");
             this.cb_autoASCIIString.Checked = true;
             this.cb_autoASCIIString.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.cb_autoASCIIString.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_autoASCIIString.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_autoASCIIString.Name = "cb_autoASCIIString";
             this.tt_signals.SetToolTip(this.cb_autoASCIIString, resources.GetString("cb_autoASCIIString.ToolTip"));
             // 
@@ -250,7 +250,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.l_prtInputBlob, "l_prtInputBlob");
             this.l_prtInputBlob.ForeColor = System.Drawing.Color.Black;
-            this.l_prtInputBlob.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_prtInputBlob.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_prtInputBlob.Name = "l_prtInputBlob";
             this.tt_signals.SetToolTip(this.l_prtInputBlob, resources.GetString("l_prtInputBlob.ToolTip"));
             // 
@@ -258,7 +258,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.l_prtOutputBlob, "l_prtOutputBlob");
             this.l_prtOutputBlob.ForeColor = System.Drawing.Color.Black;
-            this.l_prtOutputBlob.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_prtOutputBlob.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_prtOutputBlob.Name = "l_prtOutputBlob";
             this.tt_signals.SetToolTip(this.l_prtOutputBlob, resources.GetString("l_prtOutputBlob.ToolTip"));
             // 

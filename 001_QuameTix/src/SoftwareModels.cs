@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using FileDlgExtenders;
-using JalvirixApi;
 using Newtonsoft.Json;
 
 namespace QuameTix

@@ -39,7 +39,7 @@ namespace QuameTix
             {
                 // A failed request and an empty body are both reported as ERROR_REQUEST, and the
                 // method then returns null.
-                if (JalvirixAPI.GetApiResponse(_manufacturersUrl, out myresponse, false) && !String.IsNullOrEmpty(myresponse))
+                if (IntesisAPI.GetApiResponse(_manufacturersUrl, out myresponse, false) && !String.IsNullOrEmpty(myresponse))
                 {
                     try
                     {
@@ -89,7 +89,7 @@ namespace QuameTix
 
             try
             {
-                if (JalvirixAPI.GetApiResponse(_templatesUrl, out myresponse, false) && !String.IsNullOrEmpty(myresponse))
+                if (IntesisAPI.GetApiResponse(_templatesUrl, out myresponse, false) && !String.IsNullOrEmpty(myresponse))
                 {
                     try
                     {

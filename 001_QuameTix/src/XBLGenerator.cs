@@ -1,5 +1,5 @@
 using QuameTix.Common_classes.Functionallity.Other;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Other_devices.USBGateway;
 using QuameTix.Projects;
 using QuameTix.Signals;
@@ -240,7 +240,7 @@ namespace QuameTix
             result = XblResult.OK;
 
             // Generate XBLFile
-            byte[] searchFile = IntesisXBL.GenerateXBLFile(project, null);
+            byte[] searchFile = JalvirixXBL.GenerateXBLFile(project, null);
             if (searchFile == null || searchFile.Length == 0)
             {
                 result = XblResult.GENERATION_XBL_FAILED;

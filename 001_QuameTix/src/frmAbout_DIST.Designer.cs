@@ -22,9 +22,9 @@ namespace QuameTix
         protected internal System.Windows.Forms.Panel panel1;
         protected internal System.Windows.Forms.PictureBox pb_logoIntesis;
         protected internal System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
-        private IntesisLabel label1;
-        private IntesisLabel l_version;
-        private IntesisButton b_save;
+        private JalvirixLabel label1;
+        private JalvirixLabel l_version;
+        private JalvirixButton b_save;
 
         //NOTE: The following procedure is required by the Windows Form Designer
         //It can be modified using the Windows Form Designer.  
@@ -35,9 +35,9 @@ namespace QuameTix
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmAbout_DIST));
             panel1 = new System.Windows.Forms.Panel();
             tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
-            label1 = new IntesisLabel();
-            l_version = new IntesisLabel();
-            b_save = new IntesisButton();
+            label1 = new JalvirixLabel();
+            l_version = new JalvirixLabel();
+            b_save = new JalvirixButton();
             pb_logoIntesis = new System.Windows.Forms.PictureBox();
             panel1.SuspendLayout();
             tableLayoutPanel1.SuspendLayout();
@@ -63,14 +63,14 @@ namespace QuameTix
             // 
             resources.ApplyResources(label1, "label1");
             label1.ForeColor = System.Drawing.Color.DimGray;
-            label1.IntesisStyle = IntesisLabelStyle.Title;
+            label1.JalvirixStyle = JalvirixLabelStyle.Title;
             label1.Name = "label1";
             // 
             // l_version
             // 
             resources.ApplyResources(l_version, "l_version");
             l_version.ForeColor = System.Drawing.Color.DimGray;
-            l_version.IntesisStyle = IntesisLabelStyle.Title;
+            l_version.JalvirixStyle = JalvirixLabelStyle.Title;
             l_version.Name = "l_version";
             // 
             // b_save
@@ -78,7 +78,7 @@ namespace QuameTix
             resources.ApplyResources(b_save, "b_save");
             b_save.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             b_save.ForeColor = System.Drawing.Color.DimGray;
-            b_save.IntesisStyle = IntesisButtonStyle.OEM;
+            b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             b_save.Name = "b_save";
             b_save.UseVisualStyleBackColor = false;
             b_save.Click += new System.EventHandler(b_close_Click);

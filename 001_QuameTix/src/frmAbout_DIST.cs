@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 using QuameTix.Forms.OEM;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 
 namespace QuameTix
 {
@@ -20,7 +20,7 @@ namespace QuameTix
             InitializeComponent();
 
             // UA
-            IntesisAnalytics.TrackScreen(this.Name);
+            JalvirixAnalytics.TrackScreen(this.Name);
         }
 
 #endregion

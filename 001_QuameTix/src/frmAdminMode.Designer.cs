@@ -9,12 +9,12 @@ namespace QuameTix
         protected internal Panel panel1;
         protected internal TextBox l_sn;
         protected internal TextBox l_adminKey;
-        private IntesisButton b_cancel;
-        private IntesisButton b_save;
-        private IntesisLabel label1;
-        private IntesisLabel label5;
-        private IntesisTextBox tb_pwd;
-        private IntesisLabel label2;
+        private JalvirixButton b_cancel;
+        private JalvirixButton b_save;
+        private JalvirixLabel label1;
+        private JalvirixLabel label5;
+        private JalvirixTextBox tb_pwd;
+        private JalvirixLabel label2;
 
         protected override void Dispose(bool disposing)
         {
@@ -33,13 +33,13 @@ namespace QuameTix
             var resources = new System.ComponentModel.ComponentResourceManager(typeof(frmAdminMode));
             panel1 = new Panel();
             l_adminKey = new TextBox();
-            label2 = new IntesisLabel();
+            label2 = new JalvirixLabel();
             l_sn = new TextBox();
-            label1 = new IntesisLabel();
-            label5 = new IntesisLabel();
-            tb_pwd = new IntesisTextBox();
-            b_cancel = new IntesisButton();
-            b_save = new IntesisButton();
+            label1 = new JalvirixLabel();
+            label5 = new JalvirixLabel();
+            tb_pwd = new JalvirixTextBox();
+            b_cancel = new JalvirixButton();
+            b_save = new JalvirixButton();
             panel1.SuspendLayout();
             SuspendLayout();
             // 
@@ -70,7 +70,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(label2, "label2");
             label2.ForeColor = Color.Black;
-            label2.IntesisStyle = IntesisLabelStyle.Small;
+            label2.JalvirixStyle = JalvirixLabelStyle.Small;
             label2.Name = "label2";
             // 
             // l_sn
@@ -87,34 +87,34 @@ namespace QuameTix
             // 
             resources.ApplyResources(label1, "label1");
             label1.ForeColor = Color.Black;
-            label1.IntesisStyle = IntesisLabelStyle.Small;
+            label1.JalvirixStyle = JalvirixLabelStyle.Small;
             label1.Name = "label1";
             // 
             // label5
             // 
             resources.ApplyResources(label5, "label5");
             label5.ForeColor = Color.Black;
-            label5.IntesisStyle = IntesisLabelStyle.Small;
+            label5.JalvirixStyle = JalvirixLabelStyle.Small;
             label5.Name = "label5";
             // 
             // tb_pwd
             // 
             resources.ApplyResources(tb_pwd, "tb_pwd");
             tb_pwd.ForeColor = Color.FromArgb(0, 0, 0);
-            tb_pwd.IntesisStyle = IntesisTextBoxStyle.OEM;
+            tb_pwd.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             tb_pwd.Name = "tb_pwd";
             // 
             // b_cancel
             // 
             resources.ApplyResources(b_cancel, "b_cancel");
-            b_cancel.IntesisStyle = IntesisButtonStyle.OEM;
+            b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             b_cancel.Name = "b_cancel";
             b_cancel.Click += b_cancel_Click;
             // 
             // b_save
             // 
             resources.ApplyResources(b_save, "b_save");
-            b_save.IntesisStyle = IntesisButtonStyle.OEM;
+            b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             b_save.Name = "b_save";
             b_save.Click += b_apply_Click;
             // 

@@ -28,7 +28,7 @@ namespace QuameTix
             adminKey = _adminKey;
             mComm = _mComm;
             InitializeComponent();
-            IntesisAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
         }
 
         private void frmAdminMode_Load(object sender, EventArgs e)

@@ -9,10 +9,10 @@ namespace QuameTix
         protected internal Panel panel1;
         private NumericBoxEx nb_increment;
         private NumericBoxEx nb_startValue;
-        private IntesisButton b_save;
-        private IntesisButton b_cancel;
-        private IntesisLabel label1;
-        private IntesisLabel label7;
+        private JalvirixButton b_save;
+        private JalvirixButton b_cancel;
+        private JalvirixLabel label1;
+        private JalvirixLabel label7;
 
         protected override void Dispose(bool disposing)
         {
@@ -32,10 +32,10 @@ namespace QuameTix
             panel1 = new Panel();
             nb_startValue = new NumericBoxEx();
             nb_increment = new NumericBoxEx();
-            label1 = new IntesisLabel();
-            label7 = new IntesisLabel();
-            b_save = new IntesisButton();
-            b_cancel = new IntesisButton();
+            label1 = new JalvirixLabel();
+            label7 = new JalvirixLabel();
+            b_save = new JalvirixButton();
+            b_cancel = new JalvirixButton();
             panel1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize) nb_startValue).BeginInit();
             ((System.ComponentModel.ISupportInitialize) nb_increment).BeginInit();
@@ -55,14 +55,14 @@ namespace QuameTix
             // nb_startValue
             // 
             resources.ApplyResources(nb_startValue, "nb_startValue");
-            nb_startValue.IntesisStyle = LorriVia.OEM;
+            nb_startValue.JalvirixStyle = LorriVia.OEM;
             nb_startValue.Maximum = new decimal(new int[] {4194303, 0, 0, 0});
             nb_startValue.Name = "nb_startValue";
             // 
             // nb_increment
             // 
             resources.ApplyResources(nb_increment, "nb_increment");
-            nb_increment.IntesisStyle = LorriVia.OEM;
+            nb_increment.JalvirixStyle = LorriVia.OEM;
             nb_increment.Maximum = new decimal(new int[] {255, 0, 0, 0});
             nb_increment.Minimum = new decimal(new int[] {1, 0, 0, 0});
             nb_increment.Name = "nb_increment";
@@ -72,27 +72,27 @@ namespace QuameTix
             // 
             resources.ApplyResources(label1, "label1");
             label1.ForeColor = Color.Black;
-            label1.IntesisStyle = IntesisLabelStyle.Small;
+            label1.JalvirixStyle = JalvirixLabelStyle.Small;
             label1.Name = "label1";
             // 
             // label7
             // 
             resources.ApplyResources(label7, "label7");
             label7.ForeColor = Color.Black;
-            label7.IntesisStyle = IntesisLabelStyle.Small;
+            label7.JalvirixStyle = JalvirixLabelStyle.Small;
             label7.Name = "label7";
             // 
             // b_save
             // 
             resources.ApplyResources(b_save, "b_save");
-            b_save.IntesisStyle = IntesisButtonStyle.OEM;
+            b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             b_save.Name = "b_save";
             b_save.Click += b_save_Click;
             // 
             // b_cancel
             // 
             resources.ApplyResources(b_cancel, "b_cancel");
-            b_cancel.IntesisStyle = IntesisButtonStyle.OEM;
+            b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             b_cancel.Name = "b_cancel";
             b_cancel.Click += b_cancel_Click;
             // 

@@ -23,7 +23,7 @@ namespace QuameTix
             Owner = Program.GetMainForm(null);
             InitializeComponent();
             _incr = new Protocols.ASCII.AsciiAutoEnumStruct();
-            IntesisAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
         }
 
         private void b_cancel_Click(object sender, System.EventArgs e)

@@ -350,12 +350,12 @@ namespace QuameTix
                     filter = JalvirixUtils.FileUtils.EDialogFilter.FWFile_ISIR4THGEN;
                 }
 
-                updateFileName = JalvirixUtils.FileUtils.OpenFileDialog(JalvirixPaths.PathFwFile, filter);
+                updateFileName = JalvirixUtils.FileUtils.OpenFileDialog(IntesisPaths.PathFwFile, filter);
 
                 if (!string.IsNullOrEmpty(updateFileName))
                 {
                     // The chosen folder is remembered as the starting folder for the next browse.
-                    JalvirixPaths.PathFwFile = Path.GetDirectoryName(updateFileName);
+                    IntesisPaths.PathFwFile = Path.GetDirectoryName(updateFileName);
                     LoadCertificateInfo(updateFileName);
                 }
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using SelroTor;
-using SelroTor.ProtocolObjects;
 
 namespace QuameTix
 {

@@ -155,9 +155,9 @@ namespace QuameTix
             var tabs = new TabOrderManager(this);
             tabs.SetTabOrder();
 
-            Icon = IntesisOem.Icon;
+            Icon = JalvirixOem.Icon;
             SetOEMIcons();
-            IntesisAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
         }
 
         private void frmDiagnosticBox_SizeChanged(object sender, EventArgs e)
@@ -282,7 +282,7 @@ namespace QuameTix
 
         internal void EnableLogs()
         {
-            b_autoLogs.Image = (Image) IntesisImages.SetImageColor(Resources.diag_log, IntesisColors.DIAG_LOG_ENABLED);
+            b_autoLogs.Image = (Image) IntesisImages.SetImageColor(Resources.diag_log, JalvirixColors.DIAG_LOG_ENABLED);
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using JalvirixButtons;
 
 namespace QuameTix
 {

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using SelroTor;
 using QuameTix.Common_classes.Models;
 using QuameTix.Forms;
-using JalvirixButtons;
 using QuameTix.Properties;
 using System.Collections.Concurrent;
 using Resources = QuameTix.Properties.Resources;

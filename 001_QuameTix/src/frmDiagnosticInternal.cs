@@ -1,4 +1,3 @@
-using Common_classes;
 using QuameTix.Common_classes.Models;
 using QuameTix.Forms.Controls;
 using QuameTix.Properties;

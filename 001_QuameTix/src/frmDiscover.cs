@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using SelroTor;
 using SelroTor.Enums;
 using QuameTix.Forms;
-using Hms.Net.Module;
 using System.Text.RegularExpressions;
 using QuameTix.JalvirixUtils;
 using QuameTix.Forms.Security;
@@ -269,7 +268,7 @@ namespace QuameTix
             if (System.IO.Directory.Exists(directoryPath))
             {
                 // We now save the new path
-                JalvirixPaths.PathSaveProject = directoryPath;
+                IntesisPaths.PathSaveProject = directoryPath;
                 ret = true;
             }
 
@@ -317,7 +316,7 @@ namespace QuameTix
 
             string saveFilePath = QuameTix.JalvirixUtils.FileUtils.SaveFileDialog(
                                               //set the initial directory to the same as the file
-                                              JalvirixPaths.PathSaveProject,
+                                              IntesisPaths.PathSaveProject,
                                               //set the save as filter for jalvirix files
                                               QuameTix.JalvirixUtils.FileUtils.GetFilter(QuameTix.JalvirixUtils.FileUtils.EDialogFilter.ProjectFile, new string[] { PROJECT_EXTENSION }),
                                               //set the save as  title      

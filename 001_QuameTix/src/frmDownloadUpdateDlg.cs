@@ -26,10 +26,10 @@ namespace QuameTix {
 
         protected internal IContainer components;
         protected internal WinForms.Panel panel2;
-        protected internal IntesisLabel labelInformation;
+        protected internal JalvirixLabel labelInformation;
         protected internal WinForms.ProgressBar progressBar;
         protected internal WinForms.PictureBox pictureBoxIcon;
-        protected internal IntesisButton b_cancel;
+        protected internal JalvirixButton b_cancel;
 
         /// <summary>
         /// Download URL path
@@ -79,7 +79,7 @@ namespace QuameTix {
         /// <param name="file_name">Output file name</param>
         public frmDownloadUpdateDlg(string file_url, bool execute = true, string file_name = "") {
             InitializeComponent();
-            IntesisAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
 
             _downloadURL = file_url;
             _fileName = file_name;
@@ -300,9 +300,9 @@ namespace QuameTix {
         private void InitializeComponent() {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(frmDownloadUpdateDlg));
             panel2 = new WinForms.Panel();
-            b_cancel = new IntesisButton();
+            b_cancel = new JalvirixButton();
             pictureBoxIcon = new WinForms.PictureBox();
-            labelInformation = new IntesisLabel();
+            labelInformation = new JalvirixLabel();
             progressBar = new WinForms.ProgressBar();
             panel2.SuspendLayout();
             ((ISupportInitialize)pictureBoxIcon).BeginInit();
@@ -319,7 +319,7 @@ namespace QuameTix {
             // 
             // b_cancel
             // 
-            b_cancel.IntesisStyle = IntesisButtonStyle.OEM;
+            b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             resources.ApplyResources(b_cancel, "b_cancel");
             b_cancel.Name = "b_cancel";
             b_cancel.Click += b_cancel_Click;
@@ -335,7 +335,7 @@ namespace QuameTix {
             // 
             resources.ApplyResources(labelInformation, "labelInformation");
             labelInformation.ForeColor = Color.Black;
-            labelInformation.IntesisStyle = IntesisLabelStyle.Small;
+            labelInformation.JalvirixStyle = JalvirixLabelStyle.Small;
             labelInformation.Name = "labelInformation";
             // 
             // progressBar

@@ -32,20 +32,20 @@ namespace QuameTix
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(QuameTix.frmExport));
             this.p_export = new QuameTix.TransparentPanel();
-            this.b_cancel = new QuameTix.IntesisButton();
+            this.b_cancel = new QuameTix.JalvirixButton();
             this.tc_exportMode = new QuameTix.CustomTabControlLeft();
             this.tp_excel = new System.Windows.Forms.TabPage();
-            this.label1 = new QuameTix.IntesisLabel();
-            this.b_export = new QuameTix.IntesisButton();
+            this.label1 = new QuameTix.JalvirixLabel();
+            this.b_export = new QuameTix.JalvirixButton();
             this.tp_edeBacnet = new System.Windows.Forms.TabPage();
-            this.label2 = new QuameTix.IntesisLabel();
-            this.b_exportEDE = new QuameTix.IntesisButton();
+            this.label2 = new QuameTix.JalvirixLabel();
+            this.b_exportEDE = new QuameTix.JalvirixButton();
             this.tp_gsdPRT = new System.Windows.Forms.TabPage();
-            this.metroLabel1 = new QuameTix.IntesisLabel();
-            this.b_exportGSD = new QuameTix.IntesisButton();
+            this.metroLabel1 = new QuameTix.JalvirixLabel();
+            this.b_exportGSD = new QuameTix.JalvirixButton();
             this.tp_csvKnx = new System.Windows.Forms.TabPage();
-            this.intesisLabel1 = new QuameTix.IntesisLabel();
-            this.b_exportCSV = new QuameTix.IntesisButton();
+            this.intesisLabel1 = new QuameTix.JalvirixLabel();
+            this.b_exportCSV = new QuameTix.JalvirixButton();
             this.p_export.SuspendLayout();
             this.tc_exportMode.SuspendLayout();
             this.tp_excel.SuspendLayout();
@@ -66,7 +66,7 @@ namespace QuameTix
             resources.ApplyResources(this.b_cancel, "b_cancel");
             this.b_cancel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_cancel.ForeColor = System.Drawing.Color.DimGray;
-            this.b_cancel.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.UseVisualStyleBackColor = false;
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
@@ -95,14 +95,14 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.label1, "label1");
             this.label1.ForeColor = System.Drawing.Color.Black;
-            this.label1.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label1.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label1.Name = "label1";
             // 
             // b_export
             // 
             this.b_export.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_export.ForeColor = System.Drawing.Color.DimGray;
-            this.b_export.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_export.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_export, "b_export");
             this.b_export.Name = "b_export";
             this.b_export.UseVisualStyleBackColor = false;
@@ -120,14 +120,14 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.label2, "label2");
             this.label2.ForeColor = System.Drawing.Color.Black;
-            this.label2.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label2.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label2.Name = "label2";
             // 
             // b_exportEDE
             // 
             this.b_exportEDE.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_exportEDE.ForeColor = System.Drawing.Color.DimGray;
-            this.b_exportEDE.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_exportEDE.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_exportEDE, "b_exportEDE");
             this.b_exportEDE.Name = "b_exportEDE";
             this.b_exportEDE.UseVisualStyleBackColor = false;
@@ -145,14 +145,14 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.metroLabel1, "metroLabel1");
             this.metroLabel1.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel1.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.metroLabel1.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.metroLabel1.Name = "metroLabel1";
             // 
             // b_exportGSD
             // 
             this.b_exportGSD.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_exportGSD.ForeColor = System.Drawing.Color.DimGray;
-            this.b_exportGSD.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_exportGSD.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_exportGSD, "b_exportGSD");
             this.b_exportGSD.Name = "b_exportGSD";
             this.b_exportGSD.UseVisualStyleBackColor = false;
@@ -170,7 +170,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.intesisLabel1, "intesisLabel1");
             this.intesisLabel1.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel1.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.intesisLabel1.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.intesisLabel1.Name = "intesisLabel1";
             // 
             // b_exportCSV
@@ -178,7 +178,7 @@ namespace QuameTix
             this.b_exportCSV.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_exportCSV.ForeColor = System.Drawing.Color.DimGray;
             resources.ApplyResources(this.b_exportCSV, "b_exportCSV");
-            this.b_exportCSV.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_exportCSV.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_exportCSV.Name = "b_exportCSV";
             this.b_exportCSV.UseVisualStyleBackColor = false;
             this.b_exportCSV.Click += new System.EventHandler(this.b_exportCSV_Click);
@@ -218,15 +218,15 @@ namespace QuameTix
         protected internal System.Windows.Forms.TabPage tp_excel;
         protected internal System.Windows.Forms.TabPage tp_edeBacnet;
         protected internal System.Windows.Forms.TabPage tp_gsdPRT;
-        private IntesisLabel label1;
-        private IntesisButton b_export;
-        private IntesisButton b_cancel;
-        private IntesisLabel label2;
-        private IntesisButton b_exportEDE;
-        private IntesisLabel metroLabel1;
-        private IntesisButton b_exportGSD;
+        private JalvirixLabel label1;
+        private JalvirixButton b_export;
+        private JalvirixButton b_cancel;
+        private JalvirixLabel label2;
+        private JalvirixButton b_exportEDE;
+        private JalvirixLabel metroLabel1;
+        private JalvirixButton b_exportGSD;
         private System.Windows.Forms.TabPage tp_csvKnx;
-        private IntesisLabel intesisLabel1;
-        private IntesisButton b_exportCSV;
+        private JalvirixLabel intesisLabel1;
+        private JalvirixButton b_exportCSV;
     }
 }

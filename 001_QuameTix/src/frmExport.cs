@@ -3,7 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using QuameTix.Common_classes;
 using QuameTix.Common_classes.Enums;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.KNX;
 using MetroFramework;
 using MetroFramework.Forms;
@@ -72,7 +72,7 @@ namespace QuameTix
             project = proj;
             _projectName = projectName;
 
-            IntesisAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
         }
 
         #region Directory path
@@ -100,7 +100,7 @@ namespace QuameTix
         {
             try
             {
-                string saveFileName = IntesisUtils.FileUtils.SaveFileDialog(IntesisPaths.PathExportFile, FileUtils.GetFilter(FileUtils.EDialogFilter.Excel, null), "Save file", "", true);
+                string saveFileName = JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathExportFile, FileUtils.GetFilter(FileUtils.EDialogFilter.Excel, null), "Save file", "", true);
 
                 // The export only runs when the folder exists and has been stored as
                 // PathExportFile, so the next dialog opens in the same place. If the folder is
@@ -108,7 +108,7 @@ namespace QuameTix
                 if (!string.IsNullOrEmpty(saveFileName) && SetExportDirectoryPath(Path.GetDirectoryName(saveFileName)))
                 {
                     //Generates the Excel file with the signal list
-                    IntesisExcel excelGen = new IntesisExcel(saveFileName, _signals , project);
+                    JalvirixExcel excelGen = new JalvirixExcel(saveFileName, _signals , project);
 
                     Cursor.Current = Cursors.WaitCursor;
                     // DoEvents lets the wait cursor be painted before Generate blocks the UI
@@ -197,7 +197,7 @@ namespace QuameTix
                 Cursor.Current = Cursors.WaitCursor;
                 Application.DoEvents();
 
-                string saveFileName = QuameTix.IntesisUtils.FileUtils.SaveFileDialog(IntesisPaths.PathEde,
+                string saveFileName = QuameTix.JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathEde,
                     FileUtils.GetFilter(FileUtils.EDialogFilter.ZipFile, null), "Save file", "", true);
 
                 if (!string.IsNullOrEmpty(saveFileName))
@@ -264,7 +264,7 @@ namespace QuameTix
                 // Unlike the other exports, this one does not record the chosen folder and does
                 // not open Explorer on success; later GSD saves start again from the project save
                 // path.
-                string saveFileName = QuameTix.IntesisUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.Xml, "Save file", true,
+                string saveFileName = QuameTix.JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.Xml, "Save file", true,
                     "GSDML-V2.35-ExampleVendor_PROFINET_BACnet-20200603", new []{"zip"});
 
                 if (!string.IsNullOrEmpty(saveFileName))
@@ -297,7 +297,7 @@ namespace QuameTix
                 Cursor.Current = Cursors.WaitCursor;
                 Application.DoEvents();
 
-                string saveFileName = QuameTix.IntesisUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.Xml, "Save file", true,
+                string saveFileName = QuameTix.JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.Xml, "Save file", true,
                     "GA", new[] { "csv" });
 
                 if (!string.IsNullOrEmpty(saveFileName))
@@ -320,7 +320,7 @@ namespace QuameTix
                         {
                             ede = new Protocols.KNX.ExportKnxCsvFile(
                                 (Protocols.KNX.Internal.HVAC.InternalKnx_Hvac)project.GetInternalProtocol(),
-                                ((Projects.IntesisProjectKnxLg)project).mExternal.LgObjects);
+                                ((Projects.JalvirixProjectKnxLg)project).mExternal.LgObjects);
                         }
                         else if (project.mInternal.GetType() == typeof(QuameTix.Protocols.KNX.Internal.HVAC.InternalKnx_Hvac))
                         {

@@ -3,7 +3,6 @@ using System;
 using System.Windows.Forms;
 using SelroTor;
 using SelroTor.Enums;
-using SelroTor.ProtocolObjects;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 
 namespace QuameTix

@@ -18,11 +18,11 @@ namespace QuameTix
     public class frmExtraSummary : MetroForm
     {
         #region Attributes
-        private JalvirixProject _mProject;
+        private IntesisProject _mProject;
         protected internal System.ComponentModel.IContainer components;
         #endregion
 
-        public frmExtraSummary(JalvirixProject project)
+        public frmExtraSummary(IntesisProject project)
         {
             this.Owner = Program.GetMainForm();
             _mProject = project;            

@@ -81,7 +81,7 @@ namespace QuameTix {
 		private const int TIMEOUT_FW_UPDATE_IP = 60000;
 		Thread waitFwUpdate;
 
-		JalvirixProject _mProject;
+		IntesisProject _mProject;
 
 		protected internal System.ComponentModel.IContainer components;
 		private TransparentPanel p_firmware;
@@ -252,7 +252,7 @@ namespace QuameTix {
 		/// filePath may be empty, in which case nothing loads until Browse or Check update.
 		/// btnEnabled false hides both file sources. The form becomes owned by the main form.
 		/// </summary>
-		public frmFirmware(SelroTor.V6CommObject mComm, DiscoveredDevice device, string filePath = "", bool btnEnabled = true, bool markInAnalytics = false, GwManager gwManager = null, JalvirixProject mProject = null) {
+		public frmFirmware(SelroTor.V6CommObject mComm, DiscoveredDevice device, string filePath = "", bool btnEnabled = true, bool markInAnalytics = false, GwManager gwManager = null, IntesisProject mProject = null) {
 			InitializeComponent();
 			this.Owner = Program.GetMainForm(null);
 
@@ -654,7 +654,7 @@ namespace QuameTix {
 				if (_infoDevice != null && !String.IsNullOrEmpty(_infoDevice.AppName)) {
 					string errorMsg;
 					JalvirixLicense.FwmUpdateWarningRequired(_infoDevice, _infoFirmware, out errorMsg);
-					if (JalvirixProject.FwmUpdateWarningRequired(_infoDevice, _infoFirmware, out errorMsg)) {
+					if (IntesisProject.FwmUpdateWarningRequired(_infoDevice, _infoFirmware, out errorMsg)) {
 						MetroFramework.MetroMessageBox.Show(this.TopLevelControl, errorMsg, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
 					}
 				}
@@ -728,10 +728,10 @@ namespace QuameTix {
 				} else if (_infoDevice.AppName == "IS_IR_485_1_E" || _infoDevice.AppName == "IN485UNI001I100") {
 					filter = FileUtils.EDialogFilter.FWFile_ISIR4THGEN;
 				}
-				updateFileName = FileUtils.OpenFileDialog(JalvirixPaths.PathFwFile, filter, "Open file", false);
+				updateFileName = FileUtils.OpenFileDialog(IntesisPaths.PathFwFile, filter, "Open file", false);
 
 				if (!string.IsNullOrEmpty(updateFileName)) {
-					JalvirixPaths.PathFwFile = Path.GetDirectoryName(updateFileName);
+					IntesisPaths.PathFwFile = Path.GetDirectoryName(updateFileName);
 					LoadFirmwareInfo(updateFileName);
 				}
 			} catch (Exception ex) {

@@ -21,7 +21,7 @@ namespace QuameTix
         public event EventHandler InternalExtraCallback;
         public event EventHandler InternalSummaryCallback;
         public event EventHandler WiringDiagramCallback;
-        private JalvirixProject project;
+        private IntesisProject project;
 
         /// <summary>
         /// Required because isn't needed to call the SaveConfigParams() on loading custom panels
@@ -31,7 +31,7 @@ namespace QuameTix
         /// <summary>
         /// The controls keep their designer values until LoadConfig runs.
         /// </summary>
-        public frmGateway(JalvirixProject mproject)
+        public frmGateway(IntesisProject mproject)
         {
             InitializeComponent();
             SetCustomToolTips();

@@ -498,7 +498,7 @@ namespace QuameTix
 
 		private bool IsContainedInChilds(string parentOrderCode, string templateString)
 		{
-			List<JalvirixOrderCode> allOrderCodes = JalvirixLicense.InitializeAllOrderCodes();
+			List<IntesisOrderCode> allOrderCodes = JalvirixLicense.InitializeAllOrderCodes();
 			// Any() guards Find, which would otherwise return null. Only the first order code
 			// found inside the parent decides which children are searched.
 			return allOrderCodes.Any(x => parentOrderCode.Contains(x.OrderCode.ToUpper())) && allOrderCodes.Find(x => parentOrderCode.Contains(x.OrderCode.ToUpper())).ChildOrderCodes.Any(x => x.Contains(templateString));

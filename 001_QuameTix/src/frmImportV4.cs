@@ -55,13 +55,13 @@ namespace QuameTix
 
             // Browse for folder
             Ookii.Dialogs.WinForms.VistaFolderBrowserDialog folderBrowser = new Ookii.Dialogs.WinForms.VistaFolderBrowserDialog();
-            folderBrowser.SelectedPath = JalvirixPaths.PathV4Folder;
+            folderBrowser.SelectedPath = IntesisPaths.PathV4Folder;
             string newV4Folder;
             if (folderBrowser.ShowDialog(this) == DialogResult.OK)
             {
                 newV4Folder = folderBrowser.SelectedPath;
                 // The chosen folder is remembered even if it then fails to load as a project.
-                JalvirixPaths.PathV4Folder = newV4Folder;
+                IntesisPaths.PathV4Folder = newV4Folder;
             }
             else
             {

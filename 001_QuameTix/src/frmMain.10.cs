@@ -38,7 +38,7 @@ using DeviceId;
 using QuameTix.Forms;
 using QuameTix.Enums;
 using QuameTix.Projects;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using System.Threading;
 using QuameTix.Properties;
 using QuameTix.Protocols.BAC.Internal;
@@ -49,24 +49,17 @@ using QuameTix.Protocols.KNX.Internal;
 using QuameTix.Protocols.Modbus.Internal;
 using QuameTix.Protocols.Modbus.External;
 using QuameTix.Protocols.IntesisBus.External;
-using IntesisApi.App;
 using static WeifenLuo.WinFormsUI.Docking.DockPanel;
-using IntesisApi.App.Models;
 using System.Linq.Expressions;
 using QuameTix.Common_classes;
 using SimpleGoogleAnalytics;
 using CSharpAnalytics;
 using CSharpAnalytics.Protocol;
 using Microsoft.Web.WebView2.WinForms;
-using IntesisApi.Models.Common;
-using QuameTix.IntesisUtils.services;
+using QuameTix.JalvirixUtils.services;
 using SharpColorPicker.Models;
-using IntesisApi.Core;
-using IntesisApi.Models.Response;
 using System.Timers;
 using DropDownControls;
-using IntesisSignalsApi.Models;
-using IntesisSignalsApi.Core;
 using SharpColorPicker;
 using MetroFramework.Components;
 using QuameTix.Forms.EntitiesFormat.Ports;
@@ -74,7 +67,7 @@ using System.Windows.Forms.DataVisualization.Charting;
 using QuameTix.Forms.CebBrowser;
 using DeviceId.Windows;
 using System.Windows.Forms.VisualStyles;
-using static QuameTix.IntesisUtils.SupportedFwDataBM;
+using static QuameTix.JalvirixUtils.SupportedFwDataBM;
 namespace QuameTix
 {
     using static Enums.SignalEnums;
@@ -206,7 +199,7 @@ namespace QuameTix
 
             UpdateNeedSaveStatus(ct_mainControlTab.SelectedTab, false);
 
-            byte[] projectData = IntesisXBL.GenerateXBLFile(mProject, ConnectedDevice);
+            byte[] projectData = JalvirixXBL.GenerateXBLFile(mProject, ConnectedDevice);
 
             // Null or empty XBL data means generation failed, so nothing is sent.
             if (projectData == null || projectData.Length == 0)
@@ -216,7 +209,7 @@ namespace QuameTix
                 return;
             }
 
-            byte[] zipedData = IntesisXBL.CompressProjectFile(saveProjectPath, saveFileName);
+            byte[] zipedData = JalvirixXBL.CompressProjectFile(saveProjectPath, saveFileName);
 
             // The device receives one buffer: the generated XBL bytes first, then the zipped
             // project file; the last argument passes the zip length so the receiver can split the

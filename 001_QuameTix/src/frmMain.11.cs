@@ -13,7 +13,7 @@ namespace QuameTix
     using QuameTix.EventArguments;
     using QuameTix.Files;
     using QuameTix.Forms;
-    using QuameTix.IntesisUtils;
+    using QuameTix.JalvirixUtils;
     using QuameTix.Metering;
     using QuameTix.Products;
     using QuameTix.Projects;
@@ -59,14 +59,14 @@ namespace QuameTix
                 string filter = string.Format("Project Files (*.{0})|*.{0}", PROJECT_EXTENSION);
                 // A second filter entry is added only when an extra project extension is
                 // configured, so the dialog offers both file types.
-                if (IntesisOem.ProjectExtraExtension != string.Empty)
+                if (JalvirixOem.ProjectExtraExtension != string.Empty)
                 {
-                    filter = filter + "|" + string.Format("Project Files (*.{0})|*.{0}", IntesisOem.ProjectExtraExtension);
+                    filter = filter + "|" + string.Format("Project Files (*.{0})|*.{0}", JalvirixOem.ProjectExtraExtension);
                 }
 
                 var openFileDialog = new CustomOpenFileDialog()
                 {
-                    FileDlgCaption = IntesisOem.SelectFileString,
+                    FileDlgCaption = JalvirixOem.SelectFileString,
                     FileDlgInitialDirectory = IntesisPaths.PathLoadProject,
                     FileDlgDefaultViewMode = Win32Types.FolderViewMode.List,
                     FileDlgFilter = filter,
@@ -236,13 +236,13 @@ namespace QuameTix
                     this.b_subConnect.Visible = true;
                     this.ts_save.Enabled = true;
                     this.p_connected.Visible = true;
-                    this.pb_logoIntesis.BackgroundImage = IntesisOem.GetLogo;
-                    this.pb_logoIntesis.Size = IntesisOem.GetLogoSize;
+                    this.pb_logoIntesis.BackgroundImage = JalvirixOem.GetLogo;
+                    this.pb_logoIntesis.Size = JalvirixOem.GetLogoSize;
                     // An imported project has no file on disk yet. It is marked as needing a save,
                     // and its name is made from the config name plus the project extension.
                     this.NeedSave = true;
                     this.saveFileName = $"{mProject.ConfigName}.{PROJECT_EXTENSION}";
-                    this.Text = $"{saveFileName} - {IntesisOem.ApplicationName} - {VersioningUtils.GetSWVersionString()}";
+                    this.Text = $"{saveFileName} - {JalvirixOem.ApplicationName} - {VersioningUtils.GetSWVersionString()}";
                     Invalidate();
                     this.UpdateNeedSaveStatus(ct_mainControlTab.SelectedTab, false);
                 }
@@ -282,7 +282,7 @@ namespace QuameTix
             // A plain comm object is created for the import setup steps. InitializeComms later
             // replaces it with one that has all its event handlers wired.
             _mComm = new V6CommObject(true);
-            mServer = new IntesisServer();
+            mServer = new JalvirixServer();
             this.UpdateSendReceiveControlsStatus();
             this.CreateDeviceInfoTab();
             this.DisconnectFromDevice();
@@ -620,9 +620,9 @@ namespace QuameTix
 
             // A configured forced template skips the wizard, and a project is created straight
             // from the templates folder next to the executable.
-            if (IntesisOem.ForcedTemplate != null)
+            if (JalvirixOem.ForcedTemplate != null)
             {
-                string forcedTemplatePath = Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location) + "\\templates\\" + IntesisOem.ForcedTemplate;
+                string forcedTemplatePath = Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location) + "\\templates\\" + JalvirixOem.ForcedTemplate;
                 ForceCreateNewProject(forcedTemplatePath);
             }
             else
@@ -679,7 +679,7 @@ namespace QuameTix
                 }
                 CloseFormDiscover();
 
-                if (CommonUtils.CheckConnection(IntesisOem.NewsURL))
+                if (CommonUtils.CheckConnection(JalvirixOem.NewsURL))
                 {
                     InitializeWebBrowser();
                     if (isEdgeInstalled)

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Schema;
 using ClosedXML.Excel;
-using CSCustomSerialSHICP;
 using DeviceId;
 using FileDialogExtenders;
 using QuameTix.Binding;
@@ -457,7 +456,7 @@ namespace QuameTix
 
         private void b_shrink_MouseLeave(object sender, EventArgs e)
         {
-            b_shrink.BackColor = IntesisOem.CorporativeColor;
+            b_shrink.BackColor = JalvirixOem.CorporativeColor;
             if (!Compressed)
                 b_shrink.BackgroundImage = QuameTix.Properties.Resources.compress_up;
             else
@@ -593,7 +592,7 @@ namespace QuameTix
             {
                 // Grouped combo values are converted to a units index before being applied. The
                 // validation checks below still use the raw formatted text.
-                formattedValue = QuameTix.Protocols.BAC.IntesisBACnet.GetIndexUnitsFromFull(e.FormattedValue.ToString());
+                formattedValue = QuameTix.Protocols.BAC.JalvirixBACnet.GetIndexUnitsFromFull(e.FormattedValue.ToString());
 
             }
 
@@ -789,7 +788,7 @@ namespace QuameTix
                 {
                     // The caption is changed only on the first edit after a save, so the asterisk
                     // is never added twice.
-                    this.Text = this.Text.Replace(" - " + IntesisOem.ApplicationName, " * - " + IntesisOem.ApplicationName);
+                    this.Text = this.Text.Replace(" - " + JalvirixOem.ApplicationName, " * - " + JalvirixOem.ApplicationName);
                     this.Invalidate();
                     this.Update();
                     NeedSave = true;

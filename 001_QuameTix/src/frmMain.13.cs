@@ -3,18 +3,14 @@
 using CSharpAnalytics;
 using CSharpAnalytics.Protocol;
 using DeviceId;
-using Hms.Net.Module;
-using IntesisBox;
-using IntesisBox.Utils;
+using JalvirixBox;
+using JalvirixBox.Utils;
 using QuameTix.Code;
 using QuameTix.Common_classes;
 using QuameTix.Projects;
 using SelroTor;
-using SelroTor.Communications;
 using SelroTor.Enums;
-using SelroTor.Projects;
 using LorriVia;
-using LorriVia.Enums;
 using MetroFramework;
 using MetroFramework.Forms;
 using System;
@@ -31,9 +27,8 @@ using WeifenLuo.WinFormsUI.Docking;
 using WeifenLuo.WinFormsUI.Docking.ThemeVS2012Light;
 using Ude;
 using SharpColorPicker;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using ClosedXML.Excel;
-using CustomControl;
 using Microsoft.Web.WebView2.Core;
 using IO = System.IO;
 using GlobalizationResources = SelroTor.Resources.Resources;
@@ -65,7 +60,7 @@ namespace QuameTix
     {
       try
       {
-        string recentFileList = String.Format("{0}\\{1}\\{2}.recent.xml", Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), IntesisOem.ApplicationName, IntesisOem.RecentFilesCode);
+        string recentFileList = String.Format("{0}\\{1}\\{2}.recent.xml", Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode);
         if (!File.Exists(recentFileList))
         {
           return false;
@@ -158,7 +153,7 @@ namespace QuameTix
       link.Description = xmlNode.Attributes["ProjectPath"].Value;
       linkLabel.Links.Clear();
       linkLabel.Links.Add(link);
-      linkLabel.LinkColor = IntesisOem.CorporativeColor;
+      linkLabel.LinkColor = JalvirixOem.CorporativeColor;
       linkLabel.ForeColor = Color.DimGray;
       linkLabel.ActiveLinkColor = Color.DimGray;
 
@@ -267,15 +262,15 @@ namespace QuameTix
     /// </summary>
     private void InitializeAnalytics()
     {
-      if (IntesisOem.AnalyticsEnabled)
+      if (JalvirixOem.AnalyticsEnabled)
       {
-        _intesisAnalytics4 = new IntesisAnalytics4();
-        IntesisAnalytics.Initialize();
+        _intesisAnalytics4 = new JalvirixAnalytics4();
+        JalvirixAnalytics.Initialize();
       }
       // Short pause after initialization before the first screen is tracked. TrackScreen also runs
       // when analytics is disabled.
       Thread.Sleep(100);
-      IntesisAnalytics.TrackScreen(Name);
+      JalvirixAnalytics.TrackScreen(Name);
     }
 
     /// <summary>
@@ -311,7 +306,7 @@ namespace QuameTix
       IntesisPaths.SavePaths(mConfig);
 
       //Save analytic
-      IntesisAnalytics.SaveUserEnabledAnalytics(mConfig);
+      JalvirixAnalytics.SaveUserEnabledAnalytics(mConfig);
     }
 
     /// <summary>
@@ -451,15 +446,15 @@ namespace QuameTix
       if (_mComm.Connected)
       {
         b_subConnect.BackgroundImage = Properties.Resources.tick_disabled;
-        b_subConnect.BackColor = IntesisOem.CorporativeColorConnected;
+        b_subConnect.BackColor = JalvirixOem.CorporativeColorConnected;
       }
       else if (_mComm.IsConnecting)
       {
-        b_subConnect.BackColor = IntesisColors.SUB_WAITING;
+        b_subConnect.BackColor = JalvirixColors.SUB_WAITING;
       }
       else
       {
-        b_subConnect.BackColor = IntesisColors.SUB_DISCONNECTED;
+        b_subConnect.BackColor = JalvirixColors.SUB_DISCONNECTED;
         b_subConnect.BackgroundImage = Properties.Resources.disabled_white;
       }
     }
@@ -592,7 +587,7 @@ namespace QuameTix
 
       byte[] inputFile = File.ReadAllBytes(fileToXBl);
 
-      IntesisXBL.UpdateProjectInfoFromXBL(inputFile, ref mProject);
+      JalvirixXBL.UpdateProjectInfoFromXBL(inputFile, ref mProject);
     }
 
     /// <summary>
@@ -925,7 +920,7 @@ namespace QuameTix
     /// </summary>
     private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      Form aboutFrm = IntesisOem.About;
+      Form aboutFrm = JalvirixOem.About;
       aboutFrm.StartPosition = FormStartPosition.CenterParent;
       aboutFrm.ShowDialog();
     }
@@ -939,7 +934,7 @@ namespace QuameTix
       // Updating only goes ahead if SaveProject returns true.
       if(!SaveProject())
         return;
-      IntesisUpdater.Start(IntesisOem.UpdateURL);
+      IntesisUpdater.Start(JalvirixOem.UpdateURL);
     }
 
     /// <summary>

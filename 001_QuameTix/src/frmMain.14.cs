@@ -5,14 +5,14 @@ using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
-using IntesisUtils = QuameTix.IntesisUtils;
+using JalvirixUtils = QuameTix.JalvirixUtils;
 using SimpleGoogleAnalytics;
 using System.Text.RegularExpressions;
 using System.ComponentModel;
 using QuameTix.Projects;
 using QuameTix.Forms;
 using System.Diagnostics;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using System.Threading;
 using QuameTix.Forms.Security;
 using QuameTix.Properties;
@@ -217,14 +217,14 @@ namespace QuameTix
             // modal test-version notice instead.
             if (VersioningUtils.IsOfficialVersion(VersioningUtils.GetSWVersionString(), true))
             {
-                if (IntesisOem.UpdateAvailable)
+                if (JalvirixOem.UpdateAvailable)
                 {
-                    IntesisUpdater.Start(IntesisOem.UpdateURL, false);
+                    IntesisUpdater.Start(JalvirixOem.UpdateURL, false);
                 }
-                if (IntesisOem.NpsAvailable)
+                if (JalvirixOem.NpsAvailable)
                 {
 
-                    IntesisNps.Start();
+                    JalvirixNps.Start();
                 }
             }
             else
@@ -380,15 +380,15 @@ namespace QuameTix
             // application name. With no connected device the project is never treated as low.
             if (ConnectedDevice != null && ConnectedDevice.Platform != "700 Series")
             {
-                isLowPjt = IntesisLicense.IsLowProject(mProject.ApplicationID, ConnectedDevice.AppName);
+                isLowPjt = JalvirixLicense.IsLowProject(mProject.ApplicationID, ConnectedDevice.AppName);
             }
             else if (ConnectedDevice != null)
             {
-                isLowPjt = IntesisLicense.IsLowProjectRt(mProject.ApplicationID, ConnectedDevice.AppId);
+                isLowPjt = JalvirixLicense.IsLowProjectRt(mProject.ApplicationID, ConnectedDevice.AppId);
             }
 
             using (frmSecuritySettings frmSettings = new frmSecuritySettings(mProject.SecurityConfig, mProject.CertificatesConfig, isLowPjt,
-                mProject.UsesCloudConection(), IntesisLicense.CustomPortAvailable(mProject.ApplicationID)))
+                mProject.UsesCloudConection(), JalvirixLicense.CustomPortAvailable(mProject.ApplicationID)))
             {
                 frmSettings.StartPosition = FormStartPosition.CenterParent;
                 frmSettings.ShowDialog();
@@ -434,7 +434,7 @@ namespace QuameTix
                     // The suggested backup name is the config name with "_V6" added, for example
                     // "Plant" becomes "Plant_V6".
                     string defaultFileName = mProject.ConfigName + "_V6";
-                    string path = IntesisUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, IntesisUtils.FileUtils.GetFilter(IntesisUtils.FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", defaultFileName, true);
+                    string path = JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, JalvirixUtils.FileUtils.GetFilter(JalvirixUtils.FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", defaultFileName, true);
                     if (!string.IsNullOrEmpty(path))
                     {
                         saveProjectPath = path;
@@ -458,7 +458,7 @@ namespace QuameTix
             {
                 // No project selected. Open a SaveFileDialog to save the current project as software700 RT
                 String path = "";
-                path = IntesisUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, IntesisUtils.FileUtils.EDialogFilter.ProjectFile, "Save file", true, mProject.ConfigName, PROJECT_EXTENSION);
+                path = JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, JalvirixUtils.FileUtils.EDialogFilter.ProjectFile, "Save file", true, mProject.ConfigName, PROJECT_EXTENSION);
                 if (!string.IsNullOrEmpty(path))
                 {
                     saveProjectPath = path;

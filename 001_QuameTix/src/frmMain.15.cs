@@ -39,48 +39,6 @@ namespace QuameTix
             public static extern void _disableProcessWindowsGhosting();
         }
 
-        private delegate void IncrementProgressBarCallback(MetroProgressBar pb);
-
-        private delegate void StartMarqueeProgressBarCallback(MetroProgressBar pb);
-
-        private delegate void AddRowInDataGridViewCallback(DataGridView dgv, DataGridViewRow dgvRow);
-
-        private delegate void UpdateControlCallback(Control ctrl);
-
-        private delegate void SuspendLayoutCallback(Control ctrl);
-
-        private delegate void ResumeLayoutCallback(Control ctrl);
-
-        private delegate void SetControlLocationCallback(Control ctrl, Point location);
-
-        private delegate void SetControlImageCallback(Control ctrl, Image image);
-
-        private delegate void SetLabelPropertiesCallback(Label l, string text, Color col, Color backColor);
-
-        private delegate void SetTextInLabelCallback(Control l, string text, Font f, Color c);
-
-        private delegate void SetControlVisibleCallback(Control ctrl, bool visible);
-
-        private delegate void SetControlPropertiesCallback(Control ctrl, Color backColor, bool enabled, bool visible);
-
-        private delegate void ShowMessageBoxCallback(Form form, string message);
-
-        private delegate void ClearRowsCallback(DataGridView dgv);
-
-        private delegate void SetControlTooltipCallback(Control ctrl, string message);
-
-        private delegate void EnablebuttonCallback(Button b, bool enabled);
-
-        private delegate void SetSelectedIndexCallback(DataGridView dgv, int index);
-
-        private delegate void SetElementInComboBoxCallback(ComboBox cb, object s);
-
-        private delegate void AddItemInListBoxCallback(ListBox lb, List<DiscoveredDevice> device);
-
-        private delegate int GetSelectedTabCallback();
-
-        private delegate void AddNewDiscoverDeviceSHICPCallback(DiscoveredDevice newDevice);
-
         #endregion Enums and delegates
 
         #region Fields

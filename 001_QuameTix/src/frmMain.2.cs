@@ -14,8 +14,8 @@ using QuameTix.Forms;
 using QuameTix.Forms.Console;
 using QuameTix.Forms.FindAndReplace;
 using QuameTix.Forms.Firmware;
-using QuameTix.IntesisUtils;
-using QuameTix.IntesisUtils.IFTParser;
+using QuameTix.JalvirixUtils;
+using QuameTix.JalvirixUtils.IFTParser;
 using QuameTix.Projects;
 using QuameTix.Properties;
 
@@ -120,7 +120,7 @@ namespace QuameTix
 
             if (!string.IsNullOrEmpty(tab))
             {
-                IntesisAnalytics.TrackTabClicked(tab);
+                JalvirixAnalytics.TrackTabClicked(tab);
             }
 
             // The search window is told the new tab only while it is still open, since it may have
@@ -163,7 +163,7 @@ namespace QuameTix
 
             if (!string.IsNullOrEmpty(ct_configControlTab.SelectedTab.Text))
             {
-                IntesisAnalytics.TrackTabClicked(ct_configControlTab.SelectedTab.Text);
+                JalvirixAnalytics.TrackTabClicked(ct_configControlTab.SelectedTab.Text);
             }
         }
 
@@ -184,7 +184,7 @@ namespace QuameTix
             // LanguagesSupported is a ';'-separated list of menu indexes, for example "0;1;3"
             // shows the first, second and fourth language items. Every entry must parse as an
             // integer and be within the drop-down range, or this throws.
-            foreach (var lang in IntesisOem.LanguagesSupported.Split(';'))
+            foreach (var lang in JalvirixOem.LanguagesSupported.Split(';'))
             {
                 var numLang = Convert.ToInt32(lang);
                 languageToolStripMenuItem.DropDownItems[numLang].Visible = true;
@@ -382,14 +382,14 @@ namespace QuameTix
 
         private void SetOEMResources()
         {
-            ms_generalMenu.BackColor = IntesisOem.CorporativeColor;
-            b_shrink.BackColor = IntesisOem.CorporativeColor;
-            dgv_signals.DefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
-            dgv_signals.RowsDefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
-            dgv_deviceInfo.RowsDefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
-            dgv_deviceInfo.DefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
-            this.Icon = IntesisOem.Icon;
-            ts_updateProject.Text = IntesisOem.UpdateProjectText;
+            ms_generalMenu.BackColor = JalvirixOem.CorporativeColor;
+            b_shrink.BackColor = JalvirixOem.CorporativeColor;
+            dgv_signals.DefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
+            dgv_signals.RowsDefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
+            dgv_deviceInfo.RowsDefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
+            dgv_deviceInfo.DefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
+            this.Icon = JalvirixOem.Icon;
+            ts_updateProject.Text = JalvirixOem.UpdateProjectText;
         }
 
         private void SetOEMProperties()
@@ -400,19 +400,19 @@ namespace QuameTix
             p_moduleRecent.Location = new Point(p_moduleRecent.Location.X, p_moduleRecent.Location.Y - 70);
             p_moduleImport.Location = new Point(p_moduleImport.Location.X, p_moduleImport.Location.Y - 70);
             
-            if (!IntesisOem.ImportAvailable)
+            if (!JalvirixOem.ImportAvailable)
             {
                 p_moduleImport.Visible = false;
             }
 
-            if (!IntesisOem.CheckForUpdateAvailable)
+            if (!JalvirixOem.CheckForUpdateAvailable)
             {
                 checkForUpdatesToolStripMenuItem.Visible = false;
             }
 
-            p_moduleNews.Visible = IntesisOem.NewsAvailable;
+            p_moduleNews.Visible = JalvirixOem.NewsAvailable;
 
-            if (!IntesisOem.ImportUSBHostAvailable)
+            if (!JalvirixOem.ImportUSBHostAvailable)
             {
                 link_ImportUSB.Visible = false;
 
@@ -423,14 +423,14 @@ namespace QuameTix
                 HideDropDownItem("ts_export");
             }
 
-            if (!IntesisOem.SelectorLenguageAvailable)
+            if (!JalvirixOem.SelectorLenguageAvailable)
             {
                 link_language.Visible = false;
                 intesisLabel1.Visible = false;
             }
 
             #region IE modifications
-            QuameTix.IntesisUtils.CommonUtils.ModifyIERegistry();
+            QuameTix.JalvirixUtils.CommonUtils.ModifyIERegistry();
             #endregion
 
             LoadNews();
@@ -572,7 +572,7 @@ namespace QuameTix
         private void SetCaptionText(string projectFilename = "")
         {
             this.IsMainForm = true;
-            this.AppName = string.Format("{0} - {1}", IntesisOem.ApplicationName, VersioningUtils.GetSWVersionString());
+            this.AppName = string.Format("{0} - {1}", JalvirixOem.ApplicationName, VersioningUtils.GetSWVersionString());
             // With no file name given, the current save name is used. A name of one character or
             // less, including the " " placeholder, gives an empty caption.
             if (string.IsNullOrEmpty(projectFilename))
@@ -629,18 +629,18 @@ namespace QuameTix
                         // For a newer project version, the user is asked to update only when the
                         // OEM allows updates; otherwise the user is only told the tool cannot open
                         // it.
-                        if (IntesisOem.UpdateAvailable)
+                        if (JalvirixOem.UpdateAvailable)
                         {
-                            message = string.Format(Resources.message_newerMapsVersion, IntesisOem.ApplicationName);
+                            message = string.Format(Resources.message_newerMapsVersion, JalvirixOem.ApplicationName);
                             msBoxButton = MessageBoxButtons.YesNo;
                             actionOnYes = () =>
                             {
-                                IntesisUpdater.Start(IntesisOem.UpdateURL, true);
+                                IntesisUpdater.Start(JalvirixOem.UpdateURL, true);
                             };
                         }
                         else
                         {
-                            message = string.Format(Resources.message_OemCannotUpdateConfigurationTool, IntesisOem.ApplicationName);
+                            message = string.Format(Resources.message_OemCannotUpdateConfigurationTool, JalvirixOem.ApplicationName);
                             msBoxButton = MessageBoxButtons.OK;
                         }
                         break;
@@ -679,12 +679,12 @@ namespace QuameTix
             {
                 if (pb_logoIntesis.InvokeRequired)
                 {
-                    Invoke(new Action(() => { pb_logoIntesis.BackgroundImage = IntesisOem.GetLogo; pb_logoIntesis.Size = IntesisOem.GetLogoSize; }));
+                    Invoke(new Action(() => { pb_logoIntesis.BackgroundImage = JalvirixOem.GetLogo; pb_logoIntesis.Size = JalvirixOem.GetLogoSize; }));
                 }
                 else
                 {
-                    pb_logoIntesis.BackgroundImage = IntesisOem.GetLogo;
-                    pb_logoIntesis.Size = IntesisOem.GetLogoSize;
+                    pb_logoIntesis.BackgroundImage = JalvirixOem.GetLogo;
+                    pb_logoIntesis.Size = JalvirixOem.GetLogoSize;
                 }
             }
 

@@ -7,8 +7,8 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using Intesis.Windows.Extensions;
-using Intesis.WindowsAPICodePack.Dialogs;
+using Jalvirix.Windows.Extensions;
+using Jalvirix.WindowsAPICodePack.Dialogs;
 using QuameTix.Block;
 using QuameTix.Common_classes.Functionallity;
 using QuameTix.Common_classes.Functionallity.MultiGW.Entities;
@@ -18,9 +18,9 @@ using QuameTix.Common_classes.Functionallity.Security;
 using QuameTix.Authorizations;
 using QuameTix.Common_classes.Resources;
 using QuameTix.Forms;
-using QuameTix.IntesisUtils;
-using QuameTix.IntesisUtils.Logs;
-using QuameTix.IntesisUtils.Serialization;
+using QuameTix.JalvirixUtils;
+using QuameTix.JalvirixUtils.Logs;
+using QuameTix.JalvirixUtils.Serialization;
 using QuameTix.Projects;
 using QuameTix.Resources.glossary;
 using MetroFramework;
@@ -358,7 +358,7 @@ namespace QuameTix
                     {
                         this.Invoke(new Action(() =>
                         {
-                            string messageToShow = string.Format(Properties.Resources.message_appnameChanged, IntesisLicense.GetTemplateByAppId(((int)mProject.ApplicationID).ToString(), mProject.GetProjectLicense().ToString(), mProject.UseSameAppId), ConnectedDevice.AppName, IntesisLicense.GetTemplateAppname(ConnectedDevice.AppName, ConnectedDevice.AppLicense));
+                            string messageToShow = string.Format(Properties.Resources.message_appnameChanged, JalvirixLicense.GetTemplateByAppId(((int)mProject.ApplicationID).ToString(), mProject.GetProjectLicense().ToString(), mProject.UseSameAppId), ConnectedDevice.AppName, JalvirixLicense.GetTemplateAppname(ConnectedDevice.AppName, ConnectedDevice.AppLicense));
                             MetroMessageBox.Show(this.TopLevelControl, messageToShow, "",
                              MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
@@ -655,11 +655,11 @@ namespace QuameTix
             int.TryParse(applic, out license);
             // Only devices that are not 700 Series are checked here; 700 Series devices are
             // checked by AppId in AppIdReceived.
-            if (ConnectedDevice.Platform != "700 Series" && !IntesisLicense.CheckDeviceAppname(mProject.ApplicationID, appname, license, mProject.GetProjectLicense()))
+            if (ConnectedDevice.Platform != "700 Series" && !JalvirixLicense.CheckDeviceAppname(mProject.ApplicationID, appname, license, mProject.GetProjectLicense()))
             {
                 this.Invoke(new Action(() =>
                 {
-                    string messageToShow = string.Format(Properties.Resources.message_appnameChanged, IntesisLicense.GetTemplateByAppId(((int)mProject.ApplicationID).ToString(), mProject.GetProjectLicense().ToString(), mProject.UseSameAppId), appname, IntesisLicense.GetTemplateAppname(appname, applic));
+                    string messageToShow = string.Format(Properties.Resources.message_appnameChanged, JalvirixLicense.GetTemplateByAppId(((int)mProject.ApplicationID).ToString(), mProject.GetProjectLicense().ToString(), mProject.UseSameAppId), appname, JalvirixLicense.GetTemplateAppname(appname, applic));
                     MetroMessageBox.Show(Application.OpenForms[0], messageToShow, "",
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }));
@@ -671,7 +671,7 @@ namespace QuameTix
                 {
                     // The security level is set before the licence is updated and before the
                     // panels are set up again.
-                    mProject.SecurityConfig.IsLow = IntesisLicense.IsLowProject(mProject.ApplicationID, appname);
+                    mProject.SecurityConfig.IsLow = JalvirixLicense.IsLowProject(mProject.ApplicationID, appname);
                     mProject.UpdateProjectLicense(applic);
 
                     if (p_configInternal != null && p_configInternal.Controls.Count > 0)
@@ -709,11 +709,11 @@ namespace QuameTix
             string appId = data[2];
             int license = -1;
             int.TryParse(applic, out license);
-            if (ConnectedDevice.Platform == "700 Series" && !IntesisLicense.CheckDeviceAppId(mProject.ApplicationID, appId, license, mProject.GetProjectLicense()))
+            if (ConnectedDevice.Platform == "700 Series" && !JalvirixLicense.CheckDeviceAppId(mProject.ApplicationID, appId, license, mProject.GetProjectLicense()))
             {
                 this.Invoke(new Action(() =>
                 {
-                    string messageToShow = string.Format(Properties.Resources.message_appnameChanged, IntesisLicense.GetTemplateByAppId(((int)mProject.ApplicationID).ToString(), mProject.GetProjectLicense().ToString(), mProject.UseSameAppId), appname, IntesisLicense.GetTemplateByAppId(appId, applic, mProject.UseSameAppId));
+                    string messageToShow = string.Format(Properties.Resources.message_appnameChanged, JalvirixLicense.GetTemplateByAppId(((int)mProject.ApplicationID).ToString(), mProject.GetProjectLicense().ToString(), mProject.UseSameAppId), appname, JalvirixLicense.GetTemplateByAppId(appId, applic, mProject.UseSameAppId));
                     MetroMessageBox.Show(Application.OpenForms[0], messageToShow, "",
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }));
@@ -723,7 +723,7 @@ namespace QuameTix
             {
                 // The else branch also runs for devices that are not 700 Series, because for them
                 // the failing check above is skipped.
-                mProject.SecurityConfig.IsLow = IntesisLicense.IsLowProjectRt(mProject.ApplicationID, appId);
+                mProject.SecurityConfig.IsLow = JalvirixLicense.IsLowProjectRt(mProject.ApplicationID, appId);
                 mProject.UpdateProjectLicense(applic);
 
                 if (p_configInternal != null && p_configInternal.Controls.Count > 0)
@@ -844,9 +844,9 @@ namespace QuameTix
             {
                 bool isGwCustomized = false;
                 // Failures to send analytics are logged but never interrupt the transfer flow.
-                IntesisAnalytics.TrackInfoDevice(ConnectedDevice.SerialNumber, ((int)mProject.ApplicationID).ToString(), isGwCustomized);
+                JalvirixAnalytics.TrackInfoDevice(ConnectedDevice.SerialNumber, ((int)mProject.ApplicationID).ToString(), isGwCustomized);
                 Thread.Sleep(100);
-                _intesisAnalytics4.TrackSNIntoGA4(ConnectedDevice.SerialNumber, ((int)mProject.ApplicationID).ToString(), ConnectedDevice.CompIds, IntesisAnalytics.UserAnalyticsEnabled, isGwCustomized);
+                _intesisAnalytics4.TrackSNIntoGA4(ConnectedDevice.SerialNumber, ((int)mProject.ApplicationID).ToString(), ConnectedDevice.CompIds, JalvirixAnalytics.UserAnalyticsEnabled, isGwCustomized);
             }
             catch (Exception e)
             {

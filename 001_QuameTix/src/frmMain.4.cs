@@ -11,7 +11,7 @@ using DeviceId;
 using DeviceId.Encoders;
 using DeviceId.Formatters;
 using QuameTix.Forms.CustomEventArgs;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
 using SelroTor;
 using SelroTor.Enums;
@@ -249,7 +249,7 @@ namespace QuameTix
                 // When the gateway reports that external configuration changed, the project is
                 // updated from the received XBL data, saved, and loaded again so the forms show
                 // the merged values.
-                IntesisXBL.UpdateProjectInfoFromXBL(xblData, ref mProject);
+                JalvirixXBL.UpdateProjectInfoFromXBL(xblData, ref mProject);
 
                 Invoke(new MethodInvoker(ModifyIBOXParameters));
 
@@ -290,7 +290,7 @@ namespace QuameTix
 
             if (externalUpload)
             {
-                IntesisXBL.UpdateProjectInfoFromXBL(xblData, ref mProject);
+                JalvirixXBL.UpdateProjectInfoFromXBL(xblData, ref mProject);
 
                 Invoke(new MethodInvoker(() =>
                 {
@@ -598,17 +598,17 @@ namespace QuameTix
                         {
                             if (!_mComm.BLMode) 
                             {
-                               SetLabelProperties(l_connected, Properties.Resources.state_connectedSerial + " " + _mComm.portSerial, Color.White, IntesisOem.CorporativeColorConnected);
+                               SetLabelProperties(l_connected, Properties.Resources.state_connectedSerial + " " + _mComm.portSerial, Color.White, JalvirixOem.CorporativeColorConnected);
                             }
                             else
                             {
                                 
-                                SetLabelProperties(l_connected, Properties.Resources.state_connectedSerial + " " + _mComm.portSerial + " (BOOT LOADER MODE)", Color.White, IntesisOem.CorporativeColorConnected);
+                                SetLabelProperties(l_connected, Properties.Resources.state_connectedSerial + " " + _mComm.portSerial + " (BOOT LOADER MODE)", Color.White, JalvirixOem.CorporativeColorConnected);
                             }
                         }
                         else
                         {
-                            SetLabelProperties(l_connected, Properties.Resources.state_connected + " " + _mComm.addressIP, Color.White, IntesisOem.CorporativeColorConnected);
+                            SetLabelProperties(l_connected, Properties.Resources.state_connected + " " + _mComm.addressIP, Color.White, JalvirixOem.CorporativeColorConnected);
                         }
 
                         b_subConnect.BackgroundImage = Properties.Resources.tick_disabled;
@@ -618,7 +618,7 @@ namespace QuameTix
 
                         // The licence for the project's application can hide a connection type;
                         // when hidden, the control is both disabled and invisible in every state.
-                        if (mProject != null && IntesisLicense.HideConnectionUSB(mProject.ApplicationID))
+                        if (mProject != null && JalvirixLicense.HideConnectionUSB(mProject.ApplicationID))
                         {
                             SetControlProperties(rb_connectionUSB, rb_connectionUSB.BackColor, false, false);
                         }
@@ -627,7 +627,7 @@ namespace QuameTix
                             SetControlProperties(rb_connectionUSB, rb_connectionUSB.BackColor, false, true);
                         }
 
-                        if (mProject != null && IntesisLicense.HideConnectionIP(mProject.ApplicationID))
+                        if (mProject != null && JalvirixLicense.HideConnectionIP(mProject.ApplicationID))
                         {
                             SetControlProperties(rb_connectionIP, rb_connectionIP.BackColor, false, false);
                         }
@@ -641,8 +641,8 @@ namespace QuameTix
                         SetControlProperties(b_refresh, b_refresh.BackColor, false, true);
                         SetControlProperties(tb_connectionPwd, tb_connectionPwd.BackColor, false, tb_connectionPwd.Visible);
 
-                        SetControlProperties(p_connected, IntesisOem.CorporativeColorConnected, true, true);
-                        SetControlProperties(b_subConnect, IntesisOem.CorporativeColorConnected, true, true);
+                        SetControlProperties(p_connected, JalvirixOem.CorporativeColorConnected, true, true);
+                        SetControlProperties(b_subConnect, JalvirixOem.CorporativeColorConnected, true, true);
 
                         SetControlTooltip(b_subConnect, Properties.Resources.tooltip_b_disconnect);
 
@@ -668,16 +668,16 @@ namespace QuameTix
                 case CommStatus.NotConnected:
                     {
                         b_subConnect.BackgroundImage = Properties.Resources.disabled_white;
-                        SetControlProperties(b_subConnect, IntesisColors.SUB_DISCONNECTED, true, true);
+                        SetControlProperties(b_subConnect, JalvirixColors.SUB_DISCONNECTED, true, true);
 
-                        SetLabelProperties(l_connected, Properties.Resources.state_notConnected, IntesisColors.SUB_FORECOLOR, IntesisColors.SUB_DISCONNECTED);
+                        SetLabelProperties(l_connected, Properties.Resources.state_notConnected, JalvirixColors.SUB_FORECOLOR, JalvirixColors.SUB_DISCONNECTED);
 
                         Enablebutton(b_connect, true);
                         Enablebutton(b_disconnect, false);
 
-                        SetControlProperties(p_connected, IntesisColors.SUB_DISCONNECTED, true, true);
+                        SetControlProperties(p_connected, JalvirixColors.SUB_DISCONNECTED, true, true);
 
-                        if (mProject != null && IntesisLicense.HideConnectionUSB(mProject.ApplicationID))
+                        if (mProject != null && JalvirixLicense.HideConnectionUSB(mProject.ApplicationID))
                         {
                             SetControlProperties(rb_connectionUSB, rb_connectionUSB.BackColor, false, false);
                         }
@@ -686,7 +686,7 @@ namespace QuameTix
                             SetControlProperties(rb_connectionUSB, rb_connectionUSB.BackColor, true, true);
                         }
 
-                        if (mProject != null && IntesisLicense.HideConnectionIP(mProject.ApplicationID))
+                        if (mProject != null && JalvirixLicense.HideConnectionIP(mProject.ApplicationID))
                         {
                             SetControlProperties(rb_connectionIP, rb_connectionIP.BackColor, false, false);
                         }
@@ -734,14 +734,14 @@ namespace QuameTix
                         Enablebutton(b_disconnect, false);
 
                         b_subConnect.BackgroundImage =  Properties.Resources.disabled_white;
-                        b_subConnect.BackColor = IntesisColors.SUB_WAITING;
+                        b_subConnect.BackColor = JalvirixColors.SUB_WAITING;
 
-                        SetControlProperties(p_connected, IntesisColors.SUB_WAITING, true, true);
+                        SetControlProperties(p_connected, JalvirixColors.SUB_WAITING, true, true);
 
-                        SetLabelProperties(l_connected, "Connecting...", IntesisColors.SUB_FORECOLOR, IntesisColors.SUB_WAITING);
+                        SetLabelProperties(l_connected, "Connecting...", JalvirixColors.SUB_FORECOLOR, JalvirixColors.SUB_WAITING);
 
                         // p_connected is set to the waiting colour twice with the same values.
-                        SetControlProperties(p_connected, IntesisColors.SUB_WAITING, true, true);
+                        SetControlProperties(p_connected, JalvirixColors.SUB_WAITING, true, true);
 
 
                         SetControlProperties(tb_connectionPwd, tb_connectionPwd.BackColor, true, tb_connectionPwd.Visible);
@@ -782,7 +782,7 @@ namespace QuameTix
                         // next device.
                         if (rb_connectionIP.Checked)
                         {
-                            if (!IntesisUtils.DeviceUtils.DeviceAlreadyDiscovered(new DiscoveredDevice(receivedString), _discoveredDevices))
+                            if (!JalvirixUtils.DeviceUtils.DeviceAlreadyDiscovered(new DiscoveredDevice(receivedString), _discoveredDevices))
                             {
                                 // The list is locked only on the IP path, where replies from
                                 // several devices can be added while the list is read elsewhere.
@@ -796,7 +796,7 @@ namespace QuameTix
                         {
                             deviceInfo += receivedString;
 
-                            if (!IntesisUtils.DeviceUtils.DeviceAlreadyDiscovered(new DiscoveredDevice(deviceInfo), _discoveredDevices))
+                            if (!JalvirixUtils.DeviceUtils.DeviceAlreadyDiscovered(new DiscoveredDevice(deviceInfo), _discoveredDevices))
                             {
                                 _discoveredDevices.Add(new DiscoveredDevice(deviceInfo));
                             }
@@ -1061,7 +1061,7 @@ namespace QuameTix
                 return;
             }
 
-            switch (IntesisUtils.CommonUtils.GetConsoleLineType(line, mProject))
+            switch (JalvirixUtils.CommonUtils.GetConsoleLineType(line, mProject))
             {
                 case DiagnosticLineType.INTERNAL:
                     _frmDiagnosticInternal.WriteInformation("> " + line, false);

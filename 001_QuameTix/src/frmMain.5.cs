@@ -10,7 +10,7 @@ using System.Timers;
 using System.Windows.Forms;
 using QuameTix.Common_classes.Functionallity;
 using QuameTix.Extensions;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
 using SelroTor;
 using MetroFramework;
@@ -35,11 +35,11 @@ namespace QuameTix
             // component id and the API manager, every other platform uses the plain download. Both
             // write to the same downloadedFirmwarePath, so the branches must stay mutually
             // exclusive.
-            if ((!connectionIsV7 && IntesisOem.AutoUpdateFirmwareAvailable &&
+            if ((!connectionIsV7 && JalvirixOem.AutoUpdateFirmwareAvailable &&
                  mServer.DownloadFirmwareIfNeed(ConnectedDevice.AppVersion, ConnectedDevice.RcVersion,
                      ConnectedDevice.AppId, out var downloadedFirmwarePath, false, true))
                  ||
-                 (connectionIsV7 && IntesisOem.AutoUpdateFirmwareAvailable && mServer.DownloadFirmwareS700IfNeed(
+                 (connectionIsV7 && JalvirixOem.AutoUpdateFirmwareAvailable && mServer.DownloadFirmwareS700IfNeed(
                      ConnectedDevice.AppVersion, ConnectedDevice.RcVersion,
                      DeviceUtils.GetFirstCompId(ConnectedDevice.CompIds), ConnectedDevice.AppId, out downloadedFirmwarePath,
                      false, true, gwApiManager)))
@@ -84,7 +84,7 @@ namespace QuameTix
                     mServer.CancelFWUpdate = false;
                 }
             }
-            else if (IntesisOem.AutoUpdateFirmwareLocal && IntesisUtils.FileUtils.LocalFirmwareExist(ConnectedDevice.AppName, ConnectedDevice.AppVersion, ConnectedDevice.SerialNumber, out var localFirmwarePath))
+            else if (JalvirixOem.AutoUpdateFirmwareLocal && JalvirixUtils.FileUtils.LocalFirmwareExist(ConnectedDevice.AppName, ConnectedDevice.AppVersion, ConnectedDevice.SerialNumber, out var localFirmwarePath))
             {
                 //Firmware was preloaded
                 Invoke(new Action(() =>

@@ -1,6 +1,5 @@
-using HMS_Tools;
 using QuameTix.Forms.Controls.PsswdStrengthIndicator;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using SelroTor;
 using SelroTor.Enums;
@@ -20,7 +19,7 @@ using System.Linq;
 using System.Net.NetworkInformation;
 using System.Threading;
 using System.Windows.Forms;
-using static QuameTix.IntesisUtils.MapsRestClient;
+using static QuameTix.JalvirixUtils.MapsRestClient;
 
 namespace QuameTix
 {
@@ -80,7 +79,7 @@ namespace QuameTix
         }
         private void ResultTemplateMissmatch()
         {
-            string template = IntesisLicense.GetTemplateByAppId(((int)mProject.ApplicationID).ToString(),
+            string template = JalvirixLicense.GetTemplateByAppId(((int)mProject.ApplicationID).ToString(),
                                                         mProject.GetProjectLicense().ToString(), mProject.UseSameAppId, mProject.OverridedNameProtocol());
 
             using (frmProductPage restart = new frmProductPage(string.Format(Resources.message_mismatchTemplate, template)))
@@ -353,9 +352,9 @@ namespace QuameTix
                 else
                 {
                     errorMessagge = string.Format(Resources.message_appnameChanged,
-                                                     IntesisLicense.GetTemplateByAppId(((int)mProject.ApplicationID).ToString(),
+                                                     JalvirixLicense.GetTemplateByAppId(((int)mProject.ApplicationID).ToString(),
                                                         mProject.GetProjectLicense().ToString(), mProject.UseSameAppId),
-                                                     appName, IntesisLicense.GetTemplateAppname(appName, appLicense));
+                                                     appName, JalvirixLicense.GetTemplateAppname(appName, appLicense));
                 }
                 MetroMessageBox.Show(TopLevelControl, errorMessagge, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 SetConnectButtonState(true);
@@ -387,9 +386,9 @@ namespace QuameTix
                     else
                     {
                         errorMessagge = string.Format(Resources.message_appnameChanged,
-                                                         IntesisLicense.GetTemplateByAppId(((int)mProject.ApplicationID).ToString(),
+                                                         JalvirixLicense.GetTemplateByAppId(((int)mProject.ApplicationID).ToString(),
                                                             mProject.GetProjectLicense().ToString(), mProject.UseSameAppId),
-                                                         appName, IntesisLicense.GetTemplateAppname(appName,
+                                                         appName, JalvirixLicense.GetTemplateAppname(appName,
                                                                         appLicense).Replace('_', '-'));
                     }
                 }
@@ -746,7 +745,7 @@ namespace QuameTix
             // limit.
             if (maxSignals == -1)
                 maxSignals = mProject.GetMaxSignalsDisconnected();
-            l_signalsCounter.ForeColor = countActiveSignals <= maxSignals ? IntesisColors.SIGNALS_COUNT_OK : IntesisColors.SIGNALS_COUNT_NOK;
+            l_signalsCounter.ForeColor = countActiveSignals <= maxSignals ? JalvirixColors.SIGNALS_COUNT_OK : JalvirixColors.SIGNALS_COUNT_NOK;
             string msg = $"{countActiveSignals.ToString()} / {(maxSignals == -1 ? "-" : maxSignals.ToString())}";
             SetTextInLabel(l_signalsCounter, msg, l_signalsCounter.Font, l_signalsCounter.ForeColor);
         }

@@ -2,7 +2,7 @@ using DeviceId;
 using DropDownControls;
 using QuameTix.Forms;
 using QuameTix.Forms.FindAndReplace;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
 using SelroTor;
 using LorriVia;
@@ -391,7 +391,7 @@ namespace QuameTix
         /// </summary>
         private void ManageExtraProtocol()
         {
-            if (IntesisOem.ExtraProtocoAvailable)
+            if (JalvirixOem.ExtraProtocoAvailable)
             {
                 
                 if (mProject.InternalExtraProtocol == Extra_Protocol.NONE)

@@ -313,41 +313,41 @@ namespace QuameTix
         /// </summary>
         private bool ControlContainsText(Control control, string searchText, bool caseSensitive)
         {
-            if (control is IntesisTextBox)
+            if (control is JalvirixTextBox)
             {
-                var c = (IntesisTextBox)control;
+                var c = (JalvirixTextBox)control;
                 if (caseSensitive)
                     return c.Text.Contains(searchText);
                 else
                     return c.Text.ToUpper().Contains(searchText.ToUpper());
             }
-            else if (control is IntesisLabel)
+            else if (control is JalvirixLabel)
             {
-                var c = (IntesisLabel)control;
+                var c = (JalvirixLabel)control;
                 if (caseSensitive)
                     return c.Text.Contains(searchText);
                 else
                     return c.Text.ToUpper().Contains(searchText.ToUpper());
             }
-            else if (control is IntesisRadioButton)
+            else if (control is JalvirixRadioButton)
             {
-                var c = (IntesisRadioButton)control;
+                var c = (JalvirixRadioButton)control;
                 if (caseSensitive)
                     return c.Text.Contains(searchText);
                 else
                     return c.Text.ToUpper().Contains(searchText.ToUpper());
             }
-            else if (control is IntesisButton)
+            else if (control is JalvirixButton)
             {
-                var c = (IntesisButton)control;
+                var c = (JalvirixButton)control;
                 if (caseSensitive)
                     return c.Text.Contains(searchText);
                 else
                     return c.Text.ToUpper().Contains(searchText.ToUpper());
             }
-            else if (control is IntesisCheckBox)
+            else if (control is JalvirixCheckBox)
             {
-                var c = (IntesisCheckBox)control;
+                var c = (JalvirixCheckBox)control;
                 if (caseSensitive)
                     return c.Text.Contains(searchText);
                 else
@@ -642,7 +642,7 @@ namespace QuameTix
             InitializeComms();
             // A new server object is created on every open. InitializeServer then attaches the
             // firmware handlers to it.
-            mServer = new IntesisServer();
+            mServer = new JalvirixServer();
 
             mpb_loadProject.Increment(10);
 

@@ -671,11 +671,11 @@ namespace QuameTix
         {
             if (saveProjectPath == null)
             {
-                string path = FileUtils.SaveFileDialog(JalvirixPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", mProject.ConfigName, true);
+                string path = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", mProject.ConfigName, true);
                 if (!string.IsNullOrEmpty(path))
                 {
                     saveProjectPath = path;
-                    JalvirixPaths.PathSaveProject = Path.GetDirectoryName(saveProjectPath);
+                    IntesisPaths.PathSaveProject = Path.GetDirectoryName(saveProjectPath);
                 }
                 else
                     return;
@@ -699,10 +699,10 @@ namespace QuameTix
             if (saveProjectPath != null)
                 saveFileName = Path.GetFileNameWithoutExtension(saveProjectPath);
 
-            string path = FileUtils.SaveFileDialog(JalvirixPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", saveFileName, true);
+            string path = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", saveFileName, true);
             if (!string.IsNullOrEmpty(path))
             {
-                JalvirixPaths.PathSaveProject = Path.GetDirectoryName(path);
+                IntesisPaths.PathSaveProject = Path.GetDirectoryName(path);
                 saveProjectPath = path;
             }
             else

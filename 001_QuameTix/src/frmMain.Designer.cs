@@ -36,13 +36,13 @@ namespace QuameTix
             this.splitContainerMain = new System.Windows.Forms.SplitContainer();
             this.flp_startMenu = new System.Windows.Forms.FlowLayoutPanel();
             this.b_back = new System.Windows.Forms.Button();
-            this.l_started = new QuameTix.IntesisLabel();
+            this.l_started = new QuameTix.JalvirixLabel();
             this.p_moduleNews = new System.Windows.Forms.Panel();
-            this.label32 = new QuameTix.IntesisLabel();
+            this.label32 = new QuameTix.JalvirixLabel();
             this.link_news = new System.Windows.Forms.LinkLabel();
             this.p_moduleStart = new System.Windows.Forms.Panel();
             this.link_UpdateFirmware = new System.Windows.Forms.LinkLabel();
-            this.label28 = new QuameTix.IntesisLabel();
+            this.label28 = new QuameTix.JalvirixLabel();
             this.link_donwloadProject = new System.Windows.Forms.LinkLabel();
             this.link_ImportUSB = new System.Windows.Forms.LinkLabel();
             this.link_NewProject = new System.Windows.Forms.LinkLabel();
@@ -54,16 +54,16 @@ namespace QuameTix
             this.link_recent3 = new System.Windows.Forms.LinkLabel();
             this.link_recent2 = new System.Windows.Forms.LinkLabel();
             this.link_recent1 = new System.Windows.Forms.LinkLabel();
-            this.label19 = new QuameTix.IntesisLabel();
+            this.label19 = new QuameTix.JalvirixLabel();
             this.p_moduleImport = new System.Windows.Forms.Panel();
-            this.label31 = new QuameTix.IntesisLabel();
+            this.label31 = new QuameTix.JalvirixLabel();
             this.link_ImportV4 = new System.Windows.Forms.LinkLabel();
             this.panel2 = new System.Windows.Forms.Panel();
-            this.intesisLabel1 = new QuameTix.IntesisLabel();
+            this.intesisLabel1 = new QuameTix.JalvirixLabel();
             this.link_language = new System.Windows.Forms.LinkLabel();
-            this.b_wizardNext = new QuameTix.IntesisButton();
+            this.b_wizardNext = new QuameTix.JalvirixButton();
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
-            this.l_connected = new QuameTix.IntesisLabel();
+            this.l_connected = new QuameTix.JalvirixLabel();
             this.ms_generalMenu = new QuameTix.MyMenuStrip();
             this.lINKBOXToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.projectToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -101,42 +101,42 @@ namespace QuameTix
             this.p_welcomePanel = new QuameTix.TransparentPanel();
             this.p_connected = new QuameTix.TransparentPanel();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
-            this.l_timeClock = new QuameTix.IntesisLabel();
+            this.l_timeClock = new QuameTix.JalvirixLabel();
             this.panel9 = new System.Windows.Forms.Panel();
-            this.l_subExternalName = new QuameTix.IntesisLabel();
+            this.l_subExternalName = new QuameTix.JalvirixLabel();
             this.panel5 = new System.Windows.Forms.Panel();
-            this.l_subInternalName = new QuameTix.IntesisLabel();
+            this.l_subInternalName = new QuameTix.JalvirixLabel();
             this.splitter2 = new System.Windows.Forms.Splitter();
             this.b_subConnect = new System.Windows.Forms.PictureBox();
             this.mpb_loadProject = new MetroFramework.Controls.MetroProgressBar();
             this.tt_common = new MetroFramework.Components.MetroToolTip();
-            this.b_connect = new QuameTix.IntesisButton();
-            this.b_disconnect = new QuameTix.IntesisButton();
-            this.b_Check = new QuameTix.IntesisButton();
-            this.b_insertMultipleRows = new QuameTix.IntesisButton();
-            this.b_insertRow = new QuameTix.IntesisButton();
-            this.b_deleteRow = new QuameTix.IntesisButton();
+            this.b_connect = new QuameTix.JalvirixButton();
+            this.b_disconnect = new QuameTix.JalvirixButton();
+            this.b_Check = new QuameTix.JalvirixButton();
+            this.b_insertMultipleRows = new QuameTix.JalvirixButton();
+            this.b_insertRow = new QuameTix.JalvirixButton();
+            this.b_deleteRow = new QuameTix.JalvirixButton();
             this.ct_mainControlTab = new QuameTix.CustomControlTabTop();
             this.tp_mainTab = new System.Windows.Forms.TabPage();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.b_identifyHICP = new QuameTix.IntesisButton();
-            this.b_editConfigIpSettings = new QuameTix.IntesisButton();
-            this.tb_projectName = new QuameTix.IntesisTextBox();
+            this.b_identifyHICP = new QuameTix.JalvirixButton();
+            this.b_editConfigIpSettings = new QuameTix.JalvirixButton();
+            this.tb_projectName = new QuameTix.JalvirixTextBox();
             this.tlp_connection = new System.Windows.Forms.TableLayoutPanel();
             this.tb_connectionPwd = new QuameTix.Forms.Controls.PsswdStrengthIndicator.PasswordTextBox();
-            this.rb_connectionUSB = new QuameTix.IntesisRadioButton();
-            this.l_connectDevice = new QuameTix.IntesisLabel();
-            this.b_refresh = new QuameTix.IntesisButton();
-            this.tb_connectionDevice = new QuameTix.IntesisTextBox();
-            this.rb_connectionIP = new QuameTix.IntesisRadioButton();
-            this.label1 = new QuameTix.IntesisLabel();
-            this.label29 = new QuameTix.IntesisLabel();
+            this.rb_connectionUSB = new QuameTix.JalvirixRadioButton();
+            this.l_connectDevice = new QuameTix.JalvirixLabel();
+            this.b_refresh = new QuameTix.JalvirixButton();
+            this.tb_connectionDevice = new QuameTix.JalvirixTextBox();
+            this.rb_connectionIP = new QuameTix.JalvirixRadioButton();
+            this.label1 = new QuameTix.JalvirixLabel();
+            this.label29 = new QuameTix.JalvirixLabel();
             this.dgv_deviceInfo = new System.Windows.Forms.DataGridView();
             this.ch_description = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.ch_value = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.lb_devices = new QuameTix.FlickerFreeListBox();
-            this.l_connectionPwd = new QuameTix.IntesisLabel();
-            this.label27 = new QuameTix.IntesisLabel();
+            this.l_connectionPwd = new QuameTix.JalvirixLabel();
+            this.label27 = new QuameTix.JalvirixLabel();
             this.panel8 = new System.Windows.Forms.Panel();
             this.pictureBox6 = new System.Windows.Forms.PictureBox();
             this.pictureBox5 = new System.Windows.Forms.PictureBox();
@@ -156,17 +156,17 @@ namespace QuameTix
             this.mps_loading = new MetroFramework.Controls.MetroProgressSpinner();
             this.dgv_signals = new System.Windows.Forms.DataGridView();
             this.fl_specific_controls = new System.Windows.Forms.FlowLayoutPanel();
-            this.label3 = new QuameTix.IntesisLabel();
-            this.l_signalsCounter = new QuameTix.IntesisLabel();
+            this.label3 = new QuameTix.JalvirixLabel();
+            this.l_signalsCounter = new QuameTix.JalvirixLabel();
             this.fl_signals = new System.Windows.Forms.FlowLayoutPanel();
             this.n_rowsAdd = new QuameTix.NumericBoxEx();
-            this.b_moveDown = new QuameTix.IntesisButton();
-            this.b_moveUp = new QuameTix.IntesisButton();
+            this.b_moveDown = new QuameTix.JalvirixButton();
+            this.b_moveUp = new QuameTix.JalvirixButton();
             this.b_signalsFontSize = new System.Windows.Forms.PictureBox();
-            this.b_export = new QuameTix.IntesisButton();
-            this.b_import = new QuameTix.IntesisButton();
-            this.b_signalsConfig = new QuameTix.IntesisButton();
-            this.cb_signalsHideDisabled = new QuameTix.IntesisCheckBox();
+            this.b_export = new QuameTix.JalvirixButton();
+            this.b_import = new QuameTix.JalvirixButton();
+            this.b_signalsConfig = new QuameTix.JalvirixButton();
+            this.cb_signalsHideDisabled = new QuameTix.JalvirixCheckBox();
             this.tp_uploadDownload = new System.Windows.Forms.TabPage();
             this.tp_diagnosticTab = new System.Windows.Forms.TabPage();
             this.p_diagnostic = new WeifenLuo.WinFormsUI.Docking.DockPanel();
@@ -262,7 +262,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.l_started, "l_started");
             this.l_started.ForeColor = System.Drawing.Color.DimGray;
-            this.l_started.IntesisStyle = QuameTix.IntesisLabelStyle.Default;
+            this.l_started.JalvirixStyle = QuameTix.JalvirixLabelStyle.Default;
             this.l_started.Name = "l_started";
             // 
             // p_moduleNews
@@ -276,7 +276,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.label32, "label32");
             this.label32.ForeColor = System.Drawing.Color.DimGray;
-            this.label32.IntesisStyle = QuameTix.IntesisLabelStyle.Title;
+            this.label32.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label32.Name = "label32";
             // 
             // link_news
@@ -313,7 +313,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.label28, "label28");
             this.label28.ForeColor = System.Drawing.Color.DimGray;
-            this.label28.IntesisStyle = QuameTix.IntesisLabelStyle.Title;
+            this.label28.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label28.Name = "label28";
             // 
             // link_donwloadProject
@@ -432,7 +432,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.label19, "label19");
             this.label19.ForeColor = System.Drawing.Color.DimGray;
-            this.label19.IntesisStyle = QuameTix.IntesisLabelStyle.Title;
+            this.label19.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label19.Name = "label19";
             // 
             // p_moduleImport
@@ -446,7 +446,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.label31, "label31");
             this.label31.ForeColor = System.Drawing.Color.DimGray;
-            this.label31.IntesisStyle = QuameTix.IntesisLabelStyle.Title;
+            this.label31.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label31.Name = "label31";
             // 
             // link_ImportV4
@@ -469,7 +469,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.intesisLabel1, "intesisLabel1");
             this.intesisLabel1.ForeColor = System.Drawing.Color.DimGray;
-            this.intesisLabel1.IntesisStyle = QuameTix.IntesisLabelStyle.Title;
+            this.intesisLabel1.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.intesisLabel1.Name = "intesisLabel1";
             // 
             // link_language
@@ -484,7 +484,7 @@ namespace QuameTix
             // b_wizardNext
             // 
             resources.ApplyResources(this.b_wizardNext, "b_wizardNext");
-            this.b_wizardNext.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_wizardNext.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_wizardNext.Name = "b_wizardNext";
             this.b_wizardNext.Click += new System.EventHandler(this.b_wizardNext_Click);
             // 
@@ -499,7 +499,7 @@ namespace QuameTix
             resources.ApplyResources(this.l_connected, "l_connected");
             this.l_connected.BackColor = System.Drawing.Color.Transparent;
             this.l_connected.ForeColor = System.Drawing.Color.Black;
-            this.l_connected.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.l_connected.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.l_connected.Name = "l_connected";
             // 
             // ms_generalMenu
@@ -802,7 +802,7 @@ namespace QuameTix
             resources.ApplyResources(this.l_timeClock, "l_timeClock");
             this.l_timeClock.BackColor = System.Drawing.Color.Transparent;
             this.l_timeClock.ForeColor = System.Drawing.Color.White;
-            this.l_timeClock.IntesisStyle = QuameTix.IntesisLabelStyle.Default;
+            this.l_timeClock.JalvirixStyle = QuameTix.JalvirixLabelStyle.Default;
             this.l_timeClock.Name = "l_timeClock";
             // 
             // panel9
@@ -816,7 +816,7 @@ namespace QuameTix
             resources.ApplyResources(this.l_subExternalName, "l_subExternalName");
             this.l_subExternalName.BackColor = System.Drawing.Color.Transparent;
             this.l_subExternalName.ForeColor = System.Drawing.Color.White;
-            this.l_subExternalName.IntesisStyle = QuameTix.IntesisLabelStyle.Default;
+            this.l_subExternalName.JalvirixStyle = QuameTix.JalvirixLabelStyle.Default;
             this.l_subExternalName.Name = "l_subExternalName";
             // 
             // panel5
@@ -830,7 +830,7 @@ namespace QuameTix
             resources.ApplyResources(this.l_subInternalName, "l_subInternalName");
             this.l_subInternalName.BackColor = System.Drawing.Color.Transparent;
             this.l_subInternalName.ForeColor = System.Drawing.Color.White;
-            this.l_subInternalName.IntesisStyle = QuameTix.IntesisLabelStyle.Default;
+            this.l_subInternalName.JalvirixStyle = QuameTix.JalvirixLabelStyle.Default;
             this.l_subInternalName.Name = "l_subInternalName";
             // 
             // splitter2
@@ -865,7 +865,7 @@ namespace QuameTix
             // 
             this.b_connect.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_connect.ForeColor = System.Drawing.Color.DimGray;
-            this.b_connect.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_connect.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_connect, "b_connect");
             this.b_connect.Name = "b_connect";
             this.b_connect.UseVisualStyleBackColor = false;
@@ -876,7 +876,7 @@ namespace QuameTix
             this.b_disconnect.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             resources.ApplyResources(this.b_disconnect, "b_disconnect");
             this.b_disconnect.ForeColor = System.Drawing.Color.DimGray;
-            this.b_disconnect.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_disconnect.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_disconnect.Name = "b_disconnect";
             this.b_disconnect.UseVisualStyleBackColor = false;
             this.b_disconnect.Click += new System.EventHandler(this.b_disconnect_Click);
@@ -886,7 +886,7 @@ namespace QuameTix
             resources.ApplyResources(this.b_Check, "b_Check");
             this.b_Check.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_Check.ForeColor = System.Drawing.Color.DimGray;
-            this.b_Check.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_Check.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_Check.Name = "b_Check";
             this.b_Check.UseVisualStyleBackColor = false;
             this.b_Check.Click += new System.EventHandler(this.b_Check_Click);
@@ -896,7 +896,7 @@ namespace QuameTix
             resources.ApplyResources(this.b_insertMultipleRows, "b_insertMultipleRows");
             this.b_insertMultipleRows.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_insertMultipleRows.ForeColor = System.Drawing.Color.DimGray;
-            this.b_insertMultipleRows.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_insertMultipleRows.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_insertMultipleRows.Name = "b_insertMultipleRows";
             this.b_insertMultipleRows.UseVisualStyleBackColor = false;
             this.b_insertMultipleRows.Click += new System.EventHandler(this.b_insertMultipleRows_Click);
@@ -906,7 +906,7 @@ namespace QuameTix
             resources.ApplyResources(this.b_insertRow, "b_insertRow");
             this.b_insertRow.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_insertRow.ForeColor = System.Drawing.Color.DimGray;
-            this.b_insertRow.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_insertRow.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_insertRow.Name = "b_insertRow";
             this.b_insertRow.UseVisualStyleBackColor = false;
             this.b_insertRow.Click += new System.EventHandler(this.b_insertRow_Click);
@@ -916,7 +916,7 @@ namespace QuameTix
             resources.ApplyResources(this.b_deleteRow, "b_deleteRow");
             this.b_deleteRow.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_deleteRow.ForeColor = System.Drawing.Color.DimGray;
-            this.b_deleteRow.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_deleteRow.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_deleteRow.Name = "b_deleteRow";
             this.b_deleteRow.UseVisualStyleBackColor = false;
             this.b_deleteRow.Click += new System.EventHandler(this.b_deleteRow_Click);
@@ -960,7 +960,7 @@ namespace QuameTix
             // 
             // b_identifyHICP
             // 
-            this.b_identifyHICP.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_identifyHICP.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_identifyHICP, "b_identifyHICP");
             this.b_identifyHICP.Name = "b_identifyHICP";
             this.b_identifyHICP.UseVisualStyleBackColor = true;
@@ -968,7 +968,7 @@ namespace QuameTix
             // 
             // b_editConfigIpSettings
             // 
-            this.b_editConfigIpSettings.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_editConfigIpSettings.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_editConfigIpSettings, "b_editConfigIpSettings");
             this.b_editConfigIpSettings.Name = "b_editConfigIpSettings";
             this.b_editConfigIpSettings.UseVisualStyleBackColor = true;
@@ -978,7 +978,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.tb_projectName, "tb_projectName");
             this.tb_projectName.ForeColor = System.Drawing.Color.FromArgb(0, 0, 0);
-            this.tb_projectName.IntesisStyle = QuameTix.IntesisTextBoxStyle.OEM;
+            this.tb_projectName.JalvirixStyle = QuameTix.JalvirixTextBoxStyle.OEM;
             this.tb_projectName.Name = "tb_projectName";
             // 
             // tlp_connection
@@ -1014,7 +1014,7 @@ namespace QuameTix
             // rb_connectionUSB
             // 
             this.rb_connectionUSB.ForeColor = System.Drawing.Color.Black;
-            this.rb_connectionUSB.IntesisStyle = QuameTix.IntesisRadioButtonStyle.OEM;
+            this.rb_connectionUSB.JalvirixStyle = QuameTix.JalvirixRadioButtonStyle.OEM;
             resources.ApplyResources(this.rb_connectionUSB, "rb_connectionUSB");
             this.rb_connectionUSB.Name = "rb_connectionUSB";
             this.rb_connectionUSB.CheckedChanged += new System.EventHandler(this.rb_connectionUSB_CheckedChanged);
@@ -1023,14 +1023,14 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.l_connectDevice, "l_connectDevice");
             this.l_connectDevice.ForeColor = System.Drawing.Color.Black;
-            this.l_connectDevice.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.l_connectDevice.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.l_connectDevice.Name = "l_connectDevice";
             // 
             // b_refresh
             // 
             this.b_refresh.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_refresh.ForeColor = System.Drawing.Color.DimGray;
-            this.b_refresh.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_refresh.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_refresh, "b_refresh");
             this.b_refresh.Name = "b_refresh";
             this.b_refresh.UseVisualStyleBackColor = false;
@@ -1040,7 +1040,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.tb_connectionDevice, "tb_connectionDevice");
             this.tb_connectionDevice.ForeColor = System.Drawing.Color.FromArgb(0, 0, 0);
-            this.tb_connectionDevice.IntesisStyle = QuameTix.IntesisTextBoxStyle.OEM;
+            this.tb_connectionDevice.JalvirixStyle = QuameTix.JalvirixTextBoxStyle.OEM;
             this.tb_connectionDevice.Name = "tb_connectionDevice";
             this.tb_connectionDevice.TextChanged += new System.EventHandler(this.ConnectionControlTextChanged);
             this.tb_connectionDevice.KeyDown += new System.Windows.Forms.KeyEventHandler(this.tb_connectionDevice_KeyDown);
@@ -1048,7 +1048,7 @@ namespace QuameTix
             // rb_connectionIP
             // 
             this.rb_connectionIP.ForeColor = System.Drawing.Color.Black;
-            this.rb_connectionIP.IntesisStyle = QuameTix.IntesisRadioButtonStyle.OEM;
+            this.rb_connectionIP.JalvirixStyle = QuameTix.JalvirixRadioButtonStyle.OEM;
             resources.ApplyResources(this.rb_connectionIP, "rb_connectionIP");
             this.rb_connectionIP.Name = "rb_connectionIP";
             this.rb_connectionIP.CheckedChanged += new System.EventHandler(this.rb_connectionIP_CheckedChanged);
@@ -1057,14 +1057,14 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.label1, "label1");
             this.label1.ForeColor = System.Drawing.Color.Black;
-            this.label1.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label1.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label1.Name = "label1";
             // 
             // label29
             // 
             resources.ApplyResources(this.label29, "label29");
             this.label29.ForeColor = System.Drawing.Color.Black;
-            this.label29.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label29.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label29.Name = "label29";
             // 
             // dgv_deviceInfo
@@ -1129,14 +1129,14 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.l_connectionPwd, "l_connectionPwd");
             this.l_connectionPwd.ForeColor = System.Drawing.Color.Black;
-            this.l_connectionPwd.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.l_connectionPwd.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.l_connectionPwd.Name = "l_connectionPwd";
             // 
             // label27
             // 
             resources.ApplyResources(this.label27, "label27");
             this.label27.ForeColor = System.Drawing.Color.DimGray;
-            this.label27.IntesisStyle = QuameTix.IntesisLabelStyle.Title;
+            this.label27.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label27.Name = "label27";
             // 
             // panel8
@@ -1340,14 +1340,14 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.label3, "label3");
             this.label3.ForeColor = System.Drawing.Color.Black;
-            this.label3.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label3.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label3.Name = "label3";
             // 
             // l_signalsCounter
             // 
             resources.ApplyResources(this.l_signalsCounter, "l_signalsCounter");
             this.l_signalsCounter.ForeColor = System.Drawing.Color.Black;
-            this.l_signalsCounter.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.l_signalsCounter.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.l_signalsCounter.Name = "l_signalsCounter";
             // 
             // fl_signals
@@ -1370,7 +1370,7 @@ namespace QuameTix
             // n_rowsAdd
             // 
             resources.ApplyResources(this.n_rowsAdd, "n_rowsAdd");
-            this.n_rowsAdd.IntesisStyle = QuameTix.IntesisNumericBoxStyle.OEM;
+            this.n_rowsAdd.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
             this.n_rowsAdd.Maximum = new decimal(new int[] {
             500,
             0,
@@ -1393,7 +1393,7 @@ namespace QuameTix
             // 
             this.b_moveDown.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_moveDown.ForeColor = System.Drawing.Color.DimGray;
-            this.b_moveDown.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_moveDown.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_moveDown, "b_moveDown");
             this.b_moveDown.Name = "b_moveDown";
             this.b_moveDown.UseVisualStyleBackColor = false;
@@ -1403,7 +1403,7 @@ namespace QuameTix
             // 
             this.b_moveUp.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_moveUp.ForeColor = System.Drawing.Color.DimGray;
-            this.b_moveUp.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_moveUp.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_moveUp, "b_moveUp");
             this.b_moveUp.Name = "b_moveUp";
             this.b_moveUp.UseVisualStyleBackColor = false;
@@ -1423,7 +1423,7 @@ namespace QuameTix
             // 
             this.b_export.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_export.ForeColor = System.Drawing.Color.DimGray;
-            this.b_export.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_export.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_export, "b_export");
             this.b_export.Name = "b_export";
             this.b_export.UseVisualStyleBackColor = false;
@@ -1433,7 +1433,7 @@ namespace QuameTix
             // 
             this.b_import.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_import.ForeColor = System.Drawing.Color.DimGray;
-            this.b_import.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_import.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_import, "b_import");
             this.b_import.Name = "b_import";
             this.b_import.UseVisualStyleBackColor = false;
@@ -1443,7 +1443,7 @@ namespace QuameTix
             // 
             this.b_signalsConfig.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_signalsConfig.ForeColor = System.Drawing.Color.DimGray;
-            this.b_signalsConfig.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_signalsConfig.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_signalsConfig, "b_signalsConfig");
             this.b_signalsConfig.Name = "b_signalsConfig";
             this.b_signalsConfig.UseVisualStyleBackColor = false;
@@ -1452,7 +1452,7 @@ namespace QuameTix
             // cb_signalsHideDisabled
             // 
             this.cb_signalsHideDisabled.ForeColor = System.Drawing.Color.Black;
-            this.cb_signalsHideDisabled.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.cb_signalsHideDisabled.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             resources.ApplyResources(this.cb_signalsHideDisabled, "cb_signalsHideDisabled");
             this.cb_signalsHideDisabled.Name = "cb_signalsHideDisabled";
             this.cb_signalsHideDisabled.CheckedChanged += new System.EventHandler(this.cb_signalsHideDisabled_CheckedChanged);

@@ -163,7 +163,7 @@ public partial class frmMain : MetroForm
     private JalvirixServer mServer;
     private SelroTorLog mLog;
     private JalvirixConfig mConfig;
-    private JalvirixProject mProject;
+    private IntesisProject mProject;
     private string templateProjectPath;
     private string saveProjectPath;
     private string saveFileName;

@@ -21,22 +21,22 @@ namespace QuameTix
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmMultiGateway));
             this.p_generalConfig = new System.Windows.Forms.Panel();
             this.panel2 = new System.Windows.Forms.Panel();
-            this.intesisLabel4 = new IntesisLabel();
-            this.tb_projectDescription = new IntesisTextBox();
-            this.label13 = new IntesisLabel();
-            this.label5 = new IntesisLabel();
-            this.tb_configName = new IntesisTextBox();
+            this.intesisLabel4 = new JalvirixLabel();
+            this.tb_projectDescription = new JalvirixTextBox();
+            this.label13 = new JalvirixLabel();
+            this.label5 = new JalvirixLabel();
+            this.tb_configName = new JalvirixTextBox();
             this.p_generalConfigNode = new System.Windows.Forms.Panel();
-            this.tb_nodeName = new IntesisTextBox();
+            this.tb_nodeName = new JalvirixTextBox();
             this.cb_nodeType = new ComboBoxEx();
-            this.intesisLabel3 = new IntesisLabel();
-            this.intesisLabel2 = new IntesisLabel();
+            this.intesisLabel3 = new JalvirixLabel();
+            this.intesisLabel2 = new JalvirixLabel();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.intesisLabel1 = new IntesisLabel();
+            this.intesisLabel1 = new JalvirixLabel();
             this.p_addDelete = new System.Windows.Forms.Panel();
-            this.b_clone = new IntesisButton();
-            this.b_addDevice = new IntesisButton();
-            this.b_delete = new IntesisButton();
+            this.b_clone = new JalvirixButton();
+            this.b_addDevice = new JalvirixButton();
+            this.b_delete = new JalvirixButton();
             this.panel5 = new System.Windows.Forms.Panel();
             this.tt_common = new MetroFramework.Components.MetroToolTip();
             this.tv_gateways = new TreeViewGateways();
@@ -66,14 +66,14 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.intesisLabel4, "intesisLabel4");
             this.intesisLabel4.ForeColor = System.Drawing.Color.DimGray;
-            this.intesisLabel4.IntesisStyle = IntesisLabelStyle.Title;
+            this.intesisLabel4.JalvirixStyle = JalvirixLabelStyle.Title;
             this.intesisLabel4.Name = "intesisLabel4";
             // 
             // tb_projectDescription
             // 
             resources.ApplyResources(this.tb_projectDescription, "tb_projectDescription");
             this.tb_projectDescription.ForeColor = System.Drawing.Color.FromArgb(0, 0, 0);
-            this.tb_projectDescription.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_projectDescription.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_projectDescription.Name = "tb_projectDescription";
             this.tb_projectDescription.Validated += new System.EventHandler(this.GatewayConfigChanged);
             // 
@@ -81,21 +81,21 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.label13, "label13");
             this.label13.ForeColor = System.Drawing.Color.Black;
-            this.label13.IntesisStyle = IntesisLabelStyle.Small;
+            this.label13.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label13.Name = "label13";
             // 
             // label5
             // 
             resources.ApplyResources(this.label5, "label5");
             this.label5.ForeColor = System.Drawing.Color.Black;
-            this.label5.IntesisStyle = IntesisLabelStyle.Small;
+            this.label5.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label5.Name = "label5";
             // 
             // tb_configName
             // 
             resources.ApplyResources(this.tb_configName, "tb_configName");
             this.tb_configName.ForeColor = System.Drawing.Color.FromArgb(0, 0, 0);
-            this.tb_configName.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_configName.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_configName.Name = "tb_configName";
             this.tb_configName.Validated += new System.EventHandler(this.tb_configName_Validated);
             // 
@@ -114,7 +114,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.tb_nodeName, "tb_nodeName");
             this.tb_nodeName.ForeColor = System.Drawing.Color.FromArgb(0, 0, 0);
-            this.tb_nodeName.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_nodeName.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_nodeName.Name = "tb_nodeName";
             this.tb_nodeName.Validated += new System.EventHandler(this.NodeChanged);
             // 
@@ -136,14 +136,14 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.intesisLabel3, "intesisLabel3");
             this.intesisLabel3.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel3.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel3.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel3.Name = "intesisLabel3";
             // 
             // intesisLabel2
             // 
             resources.ApplyResources(this.intesisLabel2, "intesisLabel2");
             this.intesisLabel2.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel2.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel2.Name = "intesisLabel2";
             // 
             // panel1
@@ -156,7 +156,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.intesisLabel1, "intesisLabel1");
             this.intesisLabel1.ForeColor = System.Drawing.Color.DimGray;
-            this.intesisLabel1.IntesisStyle = IntesisLabelStyle.Title;
+            this.intesisLabel1.JalvirixStyle = JalvirixLabelStyle.Title;
             this.intesisLabel1.Name = "intesisLabel1";
             // 
             // p_addDelete
@@ -173,7 +173,7 @@ namespace QuameTix
             this.b_clone.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_clone.ForeColor = System.Drawing.Color.DimGray;
             resources.ApplyResources(this.b_clone, "b_clone");
-            this.b_clone.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_clone.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_clone.Name = "b_clone";
             this.b_clone.UseVisualStyleBackColor = false;
             this.b_clone.Click += new System.EventHandler(this.b_clone_Click);
@@ -183,7 +183,7 @@ namespace QuameTix
             this.b_addDevice.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_addDevice.ForeColor = System.Drawing.Color.DimGray;
             resources.ApplyResources(this.b_addDevice, "b_addDevice");
-            this.b_addDevice.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_addDevice.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_addDevice.Name = "b_addDevice";
             this.b_addDevice.UseVisualStyleBackColor = false;
             this.b_addDevice.Click += new System.EventHandler(this.b_addDevice_Click);
@@ -193,7 +193,7 @@ namespace QuameTix
             this.b_delete.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             resources.ApplyResources(this.b_delete, "b_delete");
             this.b_delete.ForeColor = System.Drawing.Color.DimGray;
-            this.b_delete.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_delete.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_delete.Name = "b_delete";
             this.b_delete.UseVisualStyleBackColor = false;
             this.b_delete.Click += new System.EventHandler(this.b_deleteDevice_Click);
@@ -251,24 +251,24 @@ namespace QuameTix
 
         private MetroFramework.Components.MetroToolTip tt_common;
         private System.Windows.Forms.Panel p_generalConfig;
-        private IntesisTextBox tb_projectDescription;
-        private IntesisLabel label13;
-        private IntesisLabel label5;
-        private IntesisTextBox tb_configName;
+        private JalvirixTextBox tb_projectDescription;
+        private JalvirixLabel label13;
+        private JalvirixLabel label5;
+        private JalvirixTextBox tb_configName;
         private TreeViewGateways tv_gateways;
-        public IntesisButton b_addDevice;
-        public IntesisButton b_delete;
+        public JalvirixButton b_addDevice;
+        public JalvirixButton b_delete;
         private System.Windows.Forms.Panel p_generalConfigNode;
-        private IntesisTextBox tb_nodeName;
+        private JalvirixTextBox tb_nodeName;
         private ComboBoxEx cb_nodeType;
-        private IntesisLabel intesisLabel3;
-        private IntesisLabel intesisLabel2;
+        private JalvirixLabel intesisLabel3;
+        private JalvirixLabel intesisLabel2;
         private System.Windows.Forms.Panel panel1;
-        private IntesisLabel intesisLabel1;
+        private JalvirixLabel intesisLabel1;
         private System.Windows.Forms.Panel panel2;
-        private IntesisLabel intesisLabel4;
+        private JalvirixLabel intesisLabel4;
         private System.Windows.Forms.Panel p_addDelete;
         private System.Windows.Forms.Panel panel5;
-        public IntesisButton b_clone;
+        public JalvirixButton b_clone;
     }
 }

@@ -18,8 +18,8 @@ namespace QuameTix
         /// ValidateMaxGateways checks clones against it.
         /// </summary>
         private const int MAX_GATEWAYS = 128;
-        IntesisProjectMBSIR projectMbs;
-        IntesisProjectBacnetIr projectBac;
+        JalvirixProjectMBSIR projectMbs;
+        JalvirixProjectBacnetIr projectBac;
         IsIrGwWorkingMode workingMode;
         private List<Common_classes.IsIrGateway> gateways;
         private List<NodeTreeView> nodes;
@@ -34,11 +34,11 @@ namespace QuameTix
             InitializeComponent();
             SetCustomToolTips();
 
-            if (mproject.GetType() == typeof(IntesisProjectMBSIR))
+            if (mproject.GetType() == typeof(JalvirixProjectMBSIR))
             {
                 this.workingMode = IsIrGwWorkingMode.MODBUS;
             }
-            else if (mproject.GetType() == typeof(IntesisProjectBacnetIr))
+            else if (mproject.GetType() == typeof(JalvirixProjectBacnetIr))
             {
                 this.workingMode = IsIrGwWorkingMode.BACNET;
             }
@@ -47,18 +47,18 @@ namespace QuameTix
             // BACnet project type.
             if (this.workingMode == IsIrGwWorkingMode.MODBUS)
             {
-                this.projectMbs = (IntesisProjectMBSIR)mproject;
+                this.projectMbs = (JalvirixProjectMBSIR)mproject;
                 this.gateways = this.projectMbs.Gateways;
                 this.nodes = this.projectMbs.Nodes;
             }
             else
             {
-                this.projectBac = (IntesisProjectBacnetIr)mproject;
+                this.projectBac = (JalvirixProjectBacnetIr)mproject;
                 this.gateways = this.projectBac.Gateways;
                 this.nodes = this.projectBac.Nodes;
             }
             
-            IntesisAnalytics.TrackScreen(this.Name);
+            JalvirixAnalytics.TrackScreen(this.Name);
 
         }
 

@@ -56,14 +56,14 @@ namespace QuameTix
                 object webResponseObj;
                 string errorMessage;
                 TokenResult tokenResult = new TokenResult();
-                if (JalvirixAPI.TryParseJsonString(response.Content, tokenResult.GetType(), out webResponseObj, out errorMessage))
+                if (IntesisAPI.TryParseJsonString(response.Content, tokenResult.GetType(), out webResponseObj, out errorMessage))
                 {
                     tokenResult = (TokenResult)webResponseObj;
                     //now we can create the rating mode
                     var payload = GetRatingValues(softwareId);
 
                     var urlRating = "https://api-tools.vendor.example/v1/" + string.Format("software-type/{0}/rating", JalvirixOem.SlugSoftware);
-                    JalvirixAPI.PostApiResponseWithToken("Bearer", tokenResult.access_token, urlRating, payload);
+                    IntesisAPI.PostApiResponseWithToken("Bearer", tokenResult.access_token, urlRating, payload);
                     UpdateWindowsRegister(softwareId, true);
                     this.Close();
                 }

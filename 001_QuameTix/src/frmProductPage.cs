@@ -1,4 +1,4 @@
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using MetroFramework.Forms;
 using System;
 using System.Windows.Forms;

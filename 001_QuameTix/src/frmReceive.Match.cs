@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using SelroTor;
-using SelroTor.ProtocolObjects;
 using System.Linq;
 using System.IO.Compression;
 using System.IO;

@@ -16,11 +16,11 @@ namespace QuameTix
 
         protected internal IContainer components;
         protected internal WinForms.Panel panel1;
-        protected internal IntesisLabel labelTitle;
-        protected internal IntesisLabel labelDescription;
+        protected internal JalvirixLabel labelTitle;
+        protected internal JalvirixLabel labelDescription;
         protected internal WinForms.RadioButton radioButtonNo;
         protected internal WinForms.RadioButton radioButtonYes;
-        protected internal IntesisButton b_save;
+        protected internal JalvirixButton b_save;
         private ComboBoxEx comboBoxRemindLater;
         #endregion
 
@@ -42,7 +42,7 @@ namespace QuameTix
         public frmRemindLater() {
             Owner = Program.GetMainForm();
             InitializeComponent();
-            IntesisAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
         }
         #endregion
 
@@ -125,11 +125,11 @@ namespace QuameTix
         private void InitializeComponent() {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(frmRemindLater));
             panel1 = new WinForms.Panel();
-            b_save = new IntesisButton();
+            b_save = new JalvirixButton();
             radioButtonNo = new WinForms.RadioButton();
             radioButtonYes = new WinForms.RadioButton();
-            labelDescription = new IntesisLabel();
-            labelTitle = new IntesisLabel();
+            labelDescription = new JalvirixLabel();
+            labelTitle = new JalvirixLabel();
             comboBoxRemindLater = new ComboBoxEx();
             panel1.SuspendLayout();
             SuspendLayout();
@@ -148,7 +148,7 @@ namespace QuameTix
             // b_save
             // 
             resources.ApplyResources(b_save, "b_save");
-            b_save.IntesisStyle = IntesisButtonStyle.OEM;
+            b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             b_save.Name = "b_save";
             b_save.Click += b_save_Click;
             // 
@@ -170,14 +170,14 @@ namespace QuameTix
             // 
             resources.ApplyResources(labelDescription, "labelDescription");
             labelDescription.ForeColor = Color.Black;
-            labelDescription.IntesisStyle = IntesisLabelStyle.Small;
+            labelDescription.JalvirixStyle = JalvirixLabelStyle.Small;
             labelDescription.Name = "labelDescription";
             // 
             // labelTitle
             // 
             resources.ApplyResources(labelTitle, "labelTitle");
             labelTitle.ForeColor = Color.Black;
-            labelTitle.IntesisStyle = IntesisLabelStyle.Small;
+            labelTitle.JalvirixStyle = JalvirixLabelStyle.Small;
             labelTitle.Name = "labelTitle";
             // 
             // comboBoxRemindLater

@@ -19,24 +19,24 @@ namespace QuameTix
             this.p_usb = new System.Windows.Forms.Panel();
             this.p_customPort = new System.Windows.Forms.Panel();
             this.nb_port = new NumericBoxEx();
-            this.ch_customPort = new IntesisCheckBox();
-            this.intesisLabel7 = new IntesisLabel();
+            this.ch_customPort = new JalvirixCheckBox();
+            this.intesisLabel7 = new JalvirixLabel();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.intesisLabel6 = new IntesisLabel();
-            this.intesisLabel5 = new IntesisLabel();
-            this.metroLabel4 = new IntesisLabel();
+            this.intesisLabel6 = new JalvirixLabel();
+            this.intesisLabel5 = new JalvirixLabel();
+            this.metroLabel4 = new JalvirixLabel();
             this.nb_certUpdateInterval = new NumericBoxEx();
-            this.intesisLabel4 = new IntesisLabel();
-            this.cb_certUpdateDisable = new IntesisCheckBox();
-            this.intesisLabel3 = new IntesisLabel();
-            this.intesisLabel2 = new IntesisLabel();
-            this.intesisLabel1 = new IntesisLabel();
-            this.cb_udpDisable = new IntesisCheckBox();
+            this.intesisLabel4 = new JalvirixLabel();
+            this.cb_certUpdateDisable = new JalvirixCheckBox();
+            this.intesisLabel3 = new JalvirixLabel();
+            this.intesisLabel2 = new JalvirixLabel();
+            this.intesisLabel1 = new JalvirixLabel();
+            this.cb_udpDisable = new JalvirixCheckBox();
             this.panel2 = new System.Windows.Forms.Panel();
-            this.label11 = new IntesisLabel();
-            this.cb_tcpDisable = new IntesisCheckBox();
-            this.b_cancel = new IntesisButton();
-            this.b_save = new IntesisButton();
+            this.label11 = new JalvirixLabel();
+            this.cb_tcpDisable = new JalvirixCheckBox();
+            this.b_cancel = new JalvirixButton();
+            this.b_save = new JalvirixButton();
             this.tt_security = new MetroFramework.Components.MetroToolTip();
             this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -82,13 +82,13 @@ namespace QuameTix
             // nb_port
             // 
             resources.ApplyResources(this.nb_port, "nb_port");
-            this.nb_port.IntesisStyle = LorriVia.OEM;
+            this.nb_port.JalvirixStyle = LorriVia.OEM;
             this.nb_port.Name = "nb_port";
             // 
             // ch_customPort
             // 
             resources.ApplyResources(this.ch_customPort, "ch_customPort");
-            this.ch_customPort.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.ch_customPort.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.ch_customPort.Name = "ch_customPort";
             this.ch_customPort.UseVisualStyleBackColor = true;
             this.ch_customPort.CheckedChanged += new System.EventHandler(this.ch_customPort_CheckedChanged);
@@ -97,7 +97,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.intesisLabel7, "intesisLabel7");
             this.intesisLabel7.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel7.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel7.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel7.Name = "intesisLabel7";
             // 
             // panel1
@@ -110,27 +110,27 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.intesisLabel6, "intesisLabel6");
             this.intesisLabel6.ForeColor = System.Drawing.Color.DimGray;
-            this.intesisLabel6.IntesisStyle = IntesisLabelStyle.Title;
+            this.intesisLabel6.JalvirixStyle = JalvirixLabelStyle.Title;
             this.intesisLabel6.Name = "intesisLabel6";
             // 
             // intesisLabel5
             // 
             resources.ApplyResources(this.intesisLabel5, "intesisLabel5");
             this.intesisLabel5.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel5.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel5.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel5.Name = "intesisLabel5";
             // 
             // metroLabel4
             // 
             resources.ApplyResources(this.metroLabel4, "metroLabel4");
             this.metroLabel4.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel4.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel4.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel4.Name = "metroLabel4";
             // 
             // nb_certUpdateInterval
             // 
             resources.ApplyResources(this.nb_certUpdateInterval, "nb_certUpdateInterval");
-            this.nb_certUpdateInterval.IntesisStyle = LorriVia.OEM;
+            this.nb_certUpdateInterval.JalvirixStyle = LorriVia.OEM;
             this.nb_certUpdateInterval.Maximum = new decimal(new int[] { 255, 0, 0, 0 });
             this.nb_certUpdateInterval.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.nb_certUpdateInterval.Name = "nb_certUpdateInterval";
@@ -140,13 +140,13 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.intesisLabel4, "intesisLabel4");
             this.intesisLabel4.ForeColor = System.Drawing.Color.DimGray;
-            this.intesisLabel4.IntesisStyle = IntesisLabelStyle.Default;
+            this.intesisLabel4.JalvirixStyle = JalvirixLabelStyle.Default;
             this.intesisLabel4.Name = "intesisLabel4";
             // 
             // cb_certUpdateDisable
             // 
             resources.ApplyResources(this.cb_certUpdateDisable, "cb_certUpdateDisable");
-            this.cb_certUpdateDisable.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_certUpdateDisable.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_certUpdateDisable.Name = "cb_certUpdateDisable";
             this.cb_certUpdateDisable.CheckedChanged += new System.EventHandler(this.cb_certUpdateDisable_CheckedChanged);
             // 
@@ -154,27 +154,27 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.intesisLabel3, "intesisLabel3");
             this.intesisLabel3.ForeColor = System.Drawing.Color.DimGray;
-            this.intesisLabel3.IntesisStyle = IntesisLabelStyle.Default;
+            this.intesisLabel3.JalvirixStyle = JalvirixLabelStyle.Default;
             this.intesisLabel3.Name = "intesisLabel3";
             // 
             // intesisLabel2
             // 
             resources.ApplyResources(this.intesisLabel2, "intesisLabel2");
             this.intesisLabel2.ForeColor = System.Drawing.Color.DimGray;
-            this.intesisLabel2.IntesisStyle = IntesisLabelStyle.Default;
+            this.intesisLabel2.JalvirixStyle = JalvirixLabelStyle.Default;
             this.intesisLabel2.Name = "intesisLabel2";
             // 
             // intesisLabel1
             // 
             resources.ApplyResources(this.intesisLabel1, "intesisLabel1");
             this.intesisLabel1.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel1.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel1.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel1.Name = "intesisLabel1";
             // 
             // cb_udpDisable
             // 
             resources.ApplyResources(this.cb_udpDisable, "cb_udpDisable");
-            this.cb_udpDisable.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_udpDisable.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_udpDisable.Name = "cb_udpDisable";
             // 
             // panel2
@@ -187,26 +187,26 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.label11, "label11");
             this.label11.ForeColor = System.Drawing.Color.DimGray;
-            this.label11.IntesisStyle = IntesisLabelStyle.Title;
+            this.label11.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label11.Name = "label11";
             // 
             // cb_tcpDisable
             // 
             resources.ApplyResources(this.cb_tcpDisable, "cb_tcpDisable");
-            this.cb_tcpDisable.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_tcpDisable.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_tcpDisable.Name = "cb_tcpDisable";
             // 
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
             // 
             // b_save
             // 
             resources.ApplyResources(this.b_save, "b_save");
-            this.b_save.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_save.Name = "b_save";
             this.b_save.Click += new System.EventHandler(this.b_save_Click);
             // 
@@ -281,24 +281,24 @@ namespace QuameTix
         protected internal System.Windows.Forms.DataGridViewButtonColumn dataGridViewButtonColumn2;
         protected internal System.Windows.Forms.Panel panel2;
         protected internal MetroFramework.Components.MetroToolTip tt_security;
-        private IntesisButton b_cancel;
-        private IntesisButton b_save;
-        private IntesisCheckBox cb_tcpDisable;
-        private IntesisLabel label11;
-        private IntesisCheckBox cb_udpDisable;
-        private IntesisLabel intesisLabel3;
-        private IntesisLabel intesisLabel2;
-        private IntesisLabel intesisLabel1;
-        private IntesisLabel intesisLabel4;
-        private IntesisLabel intesisLabel7;
-        private IntesisCheckBox ch_customPort;
+        private JalvirixButton b_cancel;
+        private JalvirixButton b_save;
+        private JalvirixCheckBox cb_tcpDisable;
+        private JalvirixLabel label11;
+        private JalvirixCheckBox cb_udpDisable;
+        private JalvirixLabel intesisLabel3;
+        private JalvirixLabel intesisLabel2;
+        private JalvirixLabel intesisLabel1;
+        private JalvirixLabel intesisLabel4;
+        private JalvirixLabel intesisLabel7;
+        private JalvirixCheckBox ch_customPort;
         private NumericBoxEx nb_port;
         private System.Windows.Forms.Panel p_customPort;
-        private IntesisCheckBox cb_certUpdateDisable;
-        private IntesisLabel intesisLabel5;
-        private IntesisLabel metroLabel4;
+        private JalvirixCheckBox cb_certUpdateDisable;
+        private JalvirixLabel intesisLabel5;
+        private JalvirixLabel metroLabel4;
         private NumericBoxEx nb_certUpdateInterval;
         protected internal System.Windows.Forms.Panel panel1;
-        private IntesisLabel intesisLabel6;
+        private JalvirixLabel intesisLabel6;
     }
 }

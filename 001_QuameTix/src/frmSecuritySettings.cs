@@ -22,7 +22,7 @@ namespace QuameTix
             // Controls exist only after this call, so the visibility assignment below must stay
             // after it.
             InitializeComponent();
-            IntesisAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
             p_customPort.Visible = customPortAvailable;
         }
 

@@ -11,12 +11,12 @@ namespace QuameTix
   public class frmSignalsConfiguration : MetroFramework.Forms.MetroForm
   {
     protected internal System.ComponentModel.IContainer components;
-    protected internal IntesisButton b_save;
-    protected internal IntesisButton b_cancel;
-    protected internal IntesisLabel l_Common;
+    protected internal JalvirixButton b_save;
+    protected internal JalvirixButton b_cancel;
+    protected internal JalvirixLabel l_Common;
     protected internal System.Windows.Forms.Panel panel1;
-    protected internal IntesisLabel l_External;
-    protected internal IntesisLabel l_Internal;
+    protected internal JalvirixLabel l_External;
+    protected internal JalvirixLabel l_Internal;
     protected internal System.Windows.Forms.FlowLayoutPanel flp_external;
     protected internal System.Windows.Forms.FlowLayoutPanel flp_common;
     protected internal System.Windows.Forms.FlowLayoutPanel flp_internal;
@@ -43,7 +43,7 @@ namespace QuameTix
       this._externalIdxSelectables = externalIdxSelectables;
       // Fields are set before InitializeComponent because the Load handler it wires reads them.
       this.InitializeComponent();
-      IntesisAnalytics.TrackScreen(this.Name);
+      JalvirixAnalytics.TrackScreen(this.Name);
     }
 
     public System.Collections.Generic.List<DataGridViewColumn> CommonCols
@@ -145,11 +145,11 @@ namespace QuameTix
 
     private void AddCheckBoxToPanel(FlowLayoutPanel flp, string name, bool isChecked, bool selectable = true)
     {
-      IntesisCheckBox checkB = new IntesisCheckBox {
+      JalvirixCheckBox checkB = new JalvirixCheckBox {
         Text = name,
         Height = 15,
         Checked = isChecked,
-        IntesisStyle = IntesisCheckboxStyle.OEM,
+        JalvirixStyle = JalvirixCheckboxStyle.OEM,
         TabIndex = flp.Controls.Count,
         Visible = selectable
       };
@@ -173,7 +173,7 @@ namespace QuameTix
       for (int i = 0; i < this.flp_common.Controls.Count; i++)
       {
         System.Windows.Forms.DataGridViewColumn gridViewColumn = new System.Windows.Forms.DataGridViewColumn();
-        if (((IntesisCheckBox)this.flp_common.Controls[i]).Checked)
+        if (((JalvirixCheckBox)this.flp_common.Controls[i]).Checked)
         {
           gridViewColumn.Visible = true;
         }
@@ -186,7 +186,7 @@ namespace QuameTix
       for (int i = 0; i < this.flp_internal.Controls.Count; i++)
       {
         System.Windows.Forms.DataGridViewColumn gridViewColumn = new System.Windows.Forms.DataGridViewColumn();
-        if (((IntesisCheckBox)this.flp_internal.Controls[i]).Checked)
+        if (((JalvirixCheckBox)this.flp_internal.Controls[i]).Checked)
         {
           gridViewColumn.Visible = true;
         }
@@ -199,7 +199,7 @@ namespace QuameTix
       for (int i = 0; i < this.flp_external.Controls.Count; i++)
       {
         System.Windows.Forms.DataGridViewColumn gridViewColumn = new System.Windows.Forms.DataGridViewColumn();
-        if (((IntesisCheckBox)this.flp_external.Controls[i]).Checked)
+        if (((JalvirixCheckBox)this.flp_external.Controls[i]).Checked)
         {
           gridViewColumn.Visible = true;
         }
@@ -281,29 +281,29 @@ namespace QuameTix
     private void InitializeComponent()
     {
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmSignalsConfiguration));
-      this.b_save = new IntesisButton();
-      this.b_cancel = new IntesisButton();
-      this.l_Common = new IntesisLabel();
+      this.b_save = new JalvirixButton();
+      this.b_cancel = new JalvirixButton();
+      this.l_Common = new JalvirixLabel();
       this.panel1 = new System.Windows.Forms.Panel();
       this.flp_common = new System.Windows.Forms.FlowLayoutPanel();
       this.flp_internal = new System.Windows.Forms.FlowLayoutPanel();
       this.flp_external = new System.Windows.Forms.FlowLayoutPanel();
-      this.l_External = new IntesisLabel();
-      this.l_Internal = new IntesisLabel();
+      this.l_External = new JalvirixLabel();
+      this.l_Internal = new JalvirixLabel();
       this.panel1.SuspendLayout();
       this.SuspendLayout();
       // 
       // b_save
       // 
       resources.ApplyResources(this.b_save, "b_save");
-      this.b_save.IntesisStyle = IntesisButtonStyle.OEM;
+      this.b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
       this.b_save.Name = "b_save";
       this.b_save.Click += new System.EventHandler(this.b_Save_Click);
       // 
       // b_cancel
       // 
       resources.ApplyResources(this.b_cancel, "b_cancel");
-      this.b_cancel.IntesisStyle = IntesisButtonStyle.OEM;
+      this.b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
       this.b_cancel.Name = "b_cancel";
       this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
       // 
@@ -312,7 +312,7 @@ namespace QuameTix
       resources.ApplyResources(this.l_Common, "l_Common");
       this.l_Common.BackColor = System.Drawing.Color.White;
       this.l_Common.ForeColor = System.Drawing.Color.Black;
-      this.l_Common.IntesisStyle = IntesisLabelStyle.Small;
+      this.l_Common.JalvirixStyle = JalvirixLabelStyle.Small;
       this.l_Common.Name = "l_Common";
       // 
       // panel1
@@ -348,7 +348,7 @@ namespace QuameTix
       resources.ApplyResources(this.l_External, "l_External");
       this.l_External.BackColor = System.Drawing.Color.White;
       this.l_External.ForeColor = System.Drawing.Color.Black;
-      this.l_External.IntesisStyle = IntesisLabelStyle.Small;
+      this.l_External.JalvirixStyle = JalvirixLabelStyle.Small;
       this.l_External.Name = "l_External";
       // 
       // l_Internal
@@ -356,7 +356,7 @@ namespace QuameTix
       resources.ApplyResources(this.l_Internal, "l_Internal");
       this.l_Internal.BackColor = System.Drawing.Color.White;
       this.l_Internal.ForeColor = System.Drawing.Color.Black;
-      this.l_Internal.IntesisStyle = IntesisLabelStyle.Small;
+      this.l_Internal.JalvirixStyle = JalvirixLabelStyle.Small;
       this.l_Internal.Name = "l_Internal";
       // 
       // frmSignalsConfiguration

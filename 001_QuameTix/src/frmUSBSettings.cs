@@ -16,7 +16,7 @@ namespace QuameTix
         // VARIABLES
         // ===========================================================		
         // Private Variables      
-        private JalvirixProject _mProject;
+        private IntesisProject _mProject;
         private string _saveProjectPath;
         private string _saveFileName;
         private AppMode _appMode;
@@ -36,7 +36,7 @@ namespace QuameTix
         // ===========================================================
         // FUNCTIONS - 'Overrides/Events/Deleg/Handlers'
         // ===========================================================
-        public frmUSBSettings(UsbConfig usb, string saveProjectPath, string saveFileName, JalvirixProject proj, AppMode appMode)
+        public frmUSBSettings(UsbConfig usb, string saveProjectPath, string saveFileName, IntesisProject proj, AppMode appMode)
         {
             this.Owner = (System.Windows.Forms.Form)Program.GetMainForm();
             _appMode = appMode;

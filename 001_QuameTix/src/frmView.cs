@@ -59,11 +59,11 @@ namespace QuameTix
 
             // Each preview goes through ConvertImageByOem at load. Each picture box sits in the
             // same table row as its radio button.
-            pb_layout1.BackgroundImage = JalvirixImages.ConvertImageByOem(Properties.Resources.diag_preset_p1, true);
-            pb_layout2.BackgroundImage = JalvirixImages.ConvertImageByOem(Properties.Resources.diag_preset_p2, true);
-            pb_layout3.BackgroundImage = JalvirixImages.ConvertImageByOem(Properties.Resources.diag_preset_p3, true);
-            pb_layout4.BackgroundImage = JalvirixImages.ConvertImageByOem(Properties.Resources.diag_preset_p4, true);
-            pb_layout5.BackgroundImage = JalvirixImages.ConvertImageByOem(Properties.Resources.diag_preset_p5, true);
+            pb_layout1.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.diag_preset_p1, true);
+            pb_layout2.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.diag_preset_p2, true);
+            pb_layout3.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.diag_preset_p3, true);
+            pb_layout4.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.diag_preset_p4, true);
+            pb_layout5.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.diag_preset_p5, true);
         }
     }
 }

@@ -1,6 +1,6 @@
 using QuameTix.Common_classes.Functionallity;
 using QuameTix.Forms.S700;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
 using SelroTor;
 using Ionic.Zip;
@@ -48,7 +48,7 @@ namespace QuameTix
         public frmWiringDiagrams(GwManager gwApiManager, DiscoveredDevice connectedDevice, IntesisProject project, V6CommObject mComm)
         {
             InitializeComponent();
-            IntesisAnalytics.TrackScreen(this.Name);
+            JalvirixAnalytics.TrackScreen(this.Name);
             _gwApiManager = gwApiManager;
             _applicationID = project.ApplicationID;
             _connectedDevice = connectedDevice;
@@ -114,11 +114,11 @@ namespace QuameTix
                 }
 
                 // Only worked out when connected, so the low panel never shows offline.
-                isLow = IntesisLicense.IsLowProjectRt(_applicationID, _connectedDevice.AppId);
+                isLow = JalvirixLicense.IsLowProjectRt(_applicationID, _connectedDevice.AppId);
 
                 // When connected, the license suffix needs both the device and the project to
                 // require license info.
-                if (IntesisLicense.NeedLicenseInfo(_connectedDevice.AppId) && _needLicenseInfo)
+                if (JalvirixLicense.NeedLicenseInfo(_connectedDevice.AppId) && _needLicenseInfo)
                 {
                     slug += "-128";
                 }

@@ -401,7 +401,7 @@ namespace QuameTix
 
         private bool IsContainedInChilds(string parentOrderCode, string templateString)
         {
-            List<JalvirixOrderCode> orderCodes = JalvirixLicense.InitializeAllOrderCodes();
+            List<IntesisOrderCode> orderCodes = JalvirixLicense.InitializeAllOrderCodes();
             // Finds the first known order code that the row's code contains, then checks whether
             // any of its child codes contains the typed text. An empty typed text matches any
             // child, so in that case every row with a known parent is shown.

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using QuameTix.Common_classes;
 using SelroTor;
-using SelroTor.Rcf;
 using QuameTix.Protocols.IR.Models;
 using System.IO;
 using System.Collections.Generic;
@@ -47,7 +46,7 @@ namespace QuameTix.Forms
         public event EventHandler InitDiagnosticCallback;
         #endregion
 
-        public frmSendMulti(JalvirixProject mproject, V6CommObject mComm, DiscoveredDevice connDev, JalvirixServer mServer)
+        public frmSendMulti(IntesisProject mproject, V6CommObject mComm, DiscoveredDevice connDev, JalvirixServer mServer)
         {
             // Exact type match, so a subclass of either project type matches neither branch.
             if(mproject.GetType() == typeof(JalvirixProjectMBSIR))
@@ -700,7 +699,7 @@ namespace QuameTix.Forms
                     l_checkConnected.Font = new Font(l_checkConnected.Font, FontStyle.Regular);
                     l_checkConnected.Update();
 
-                    pb_checkConnected.BackgroundImage = JalvirixImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
+                    pb_checkConnected.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
                     pb_checkConnected.Visible = true;
                     pb_checkConnected.Update();
                     break;
@@ -715,7 +714,7 @@ namespace QuameTix.Forms
                     l_checkProject.Font = new Font(l_checkProject.Font, FontStyle.Regular);
                     l_checkProject.Update();
 
-                    pb_checkProject.BackgroundImage = JalvirixImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
+                    pb_checkProject.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
                     pb_checkProject.Visible = true;
                     pb_checkProject.Update();
 
@@ -737,13 +736,13 @@ namespace QuameTix.Forms
                     l_checkGeneration.Update();
 
                     pb_checkGeneration.Visible = true;
-                    pb_checkGeneration.BackgroundImage = JalvirixImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
+                    pb_checkGeneration.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
                     pb_checkGeneration.Update();
                     break;
 
                 case SendStatusEnum.SENDING_START:
                     l_checkSending.Visible = true;
-                    pb_checkGeneration.BackgroundImage = JalvirixImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
+                    pb_checkGeneration.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
                     pb_transferXBL.Visible = true;
                     l_checkSending.Font = new Font(l_checkGeneration.Font, FontStyle.Bold);
                     l_checkSending.Update();

@@ -18,7 +18,7 @@ namespace QuameTix.Forms
          * *******************************
          */
         //Project attribute
-        JalvirixProject mProject;
+        IntesisProject mProject;
 
         //Comm attribute
         private V6CommObject commObject;
@@ -155,7 +155,7 @@ namespace QuameTix.Forms
          *  PUBLIC METHODS
          * *******************************
          */
-        public frmSendSingle(JalvirixProject project, V6CommObject mComm, DiscoveredDevice connDev, JalvirixServer mServer, SelroTorLog log)
+        public frmSendSingle(IntesisProject project, V6CommObject mComm, DiscoveredDevice connDev, JalvirixServer mServer, SelroTorLog log)
         {
             this.mProject = project;
             this.commObject = mComm;
@@ -383,7 +383,7 @@ namespace QuameTix.Forms
 
             // Cancelling the dialog returns before generating anything. A chosen folder is
             // remembered for the next save only if it exists.
-            string selectedPath = FileUtils.SaveFileDialog(JalvirixPaths.PathSaveXBL, FileUtils.EDialogFilter.xbl, "Save file", true, "config_file", null);
+            string selectedPath = FileUtils.SaveFileDialog(IntesisPaths.PathSaveXBL, FileUtils.EDialogFilter.xbl, "Save file", true, "config_file", null);
             if (!string.IsNullOrEmpty(selectedPath))
             {
                 path = selectedPath;
@@ -417,7 +417,7 @@ namespace QuameTix.Forms
 
             if (Directory.Exists(directoryPath))
             {
-                JalvirixPaths.PathSaveXBL = directoryPath;
+                IntesisPaths.PathSaveXBL = directoryPath;
                 succeed = true;
             }
 
@@ -507,7 +507,7 @@ namespace QuameTix.Forms
                 case SendStatusEnum.CHECK_CONN_END:
                     l_checkConnected.Font = new System.Drawing.Font(l_checkConnected.Font, System.Drawing.FontStyle.Regular);
                     l_checkConnected.Update();
-                    pb_checkConnected.BackgroundImage = JalvirixImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
+                    pb_checkConnected.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
                     pb_checkConnected.Visible = true;
                     pb_checkConnected.Update();
                     break;
@@ -521,7 +521,7 @@ namespace QuameTix.Forms
                 case SendStatusEnum.CHECK_PROJECT_END:
                     l_checkProject.Font = new System.Drawing.Font(l_checkProject.Font, System.Drawing.FontStyle.Regular);
                     l_checkProject.Update();
-                    pb_checkProject.BackgroundImage = JalvirixImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
+                    pb_checkProject.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
                     pb_checkProject.Visible = true;
                     pb_checkProject.Update();
                     // This undoes a marquee left from an earlier transfer, so the next run starts
@@ -541,7 +541,7 @@ namespace QuameTix.Forms
                     l_checkGeneration.Font = new System.Drawing.Font(l_checkGeneration.Font, System.Drawing.FontStyle.Regular);
                     l_checkGeneration.Update();
                     pb_checkGeneration.Visible = true;
-                    pb_checkGeneration.BackgroundImage = JalvirixImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
+                    pb_checkGeneration.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
                     pb_checkGeneration.Update();
                     break;
 
@@ -549,7 +549,7 @@ namespace QuameTix.Forms
                 // Maximum. Step 1024 matches the per-event increment.
                 case SendStatusEnum.SENDING_START:
                     l_checkSending.Visible = true;
-                    pb_checkGeneration.BackgroundImage = JalvirixImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
+                    pb_checkGeneration.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
                     this.pb_transferXBL.Visible = true;
                     l_checkSending.Font = new System.Drawing.Font(l_checkGeneration.Font, System.Drawing.FontStyle.Bold);
                     l_checkSending.Update();
@@ -603,7 +603,7 @@ namespace QuameTix.Forms
                 {
                     l_checkConnected.Font = new System.Drawing.Font(l_checkConnected.Font, System.Drawing.FontStyle.Regular);
                     l_checkConnected.Update();
-                    pb_checkConnected.BackgroundImage = JalvirixImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
+                    pb_checkConnected.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.check_JALVIRIX, true);
                     pb_checkConnected.Visible = true;
                     pb_checkConnected.Update();
                 }

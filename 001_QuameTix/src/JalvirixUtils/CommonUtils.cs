@@ -160,7 +160,7 @@ namespace QuameTix.JalvirixUtils
         /// Classifies a console line by its first character plus the project's protocol prefix; the
         /// signal subtypes need a hex field followed by '='.
         /// </summary>
-        internal static QuameTix.Protocols.DiagnosticLineType GetConsoleLineType(string line, QuameTix.Projects.JalvirixProject project)
+        internal static QuameTix.Protocols.DiagnosticLineType GetConsoleLineType(string line, QuameTix.Projects.IntesisProject project)
         {
             // Determine if this is an internal or external diagnostic line.
             QuameTix.Protocols.DiagnosticLineType diagnosticLineType;

@@ -163,7 +163,7 @@ namespace QuameTix.JalvirixUtils
         /// <param name="_mProject"></param>
         /// <param name="zipBytes"></param>
         /// <returns></returns>
-        public static byte[] GenerateProjectZIPHeader(JalvirixProject _mProject, byte[] zipBytes)
+        public static byte[] GenerateProjectZIPHeader(IntesisProject _mProject, byte[] zipBytes)
         {
             // Header : project_headers
             //-- UINT32 : length of the full project  (4 bytes)

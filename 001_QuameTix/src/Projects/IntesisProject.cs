@@ -23,7 +23,7 @@ using QuameTix.Protocols.MH;
 using QuameTix.Protocols.LON.External;
 using QuameTix.Protocols.IR;
 using QuameTix.Protocols.AHU;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using System.Linq;
 using System.Net;
 using QuameTix.Projects;
@@ -38,7 +38,6 @@ using QuameTix.Protocols.WMP.Internal;
 using QuameTix.Bramelin;
 using wyDay.Controls;
 using QuameTix.Common_classes.Functionallity.Security;
-using AddressOrigins;
 using System.Data.Common;
 using System.Security.Cryptography;
 using System.Text;
@@ -530,7 +529,7 @@ namespace QuameTix.Projects
             errorMessage = "";
             // Only the device whose AppName is "IN-STC-485/TCP" is checked; every other device
             // returns false, with an empty message.
-            if (infoDevice.AppName == "IN-STC-485/TCP" && IntesisProjectI4bBacnet.FwmUpdateWarningRequired(infoDevice.AppVersion, infoFirmware.AppVersion, out errorMessage))
+            if (infoDevice.AppName == "IN-STC-485/TCP" && JalvirixProjectI4bBacnet.FwmUpdateWarningRequired(infoDevice.AppVersion, infoFirmware.AppVersion, out errorMessage))
             {
                 return true;
             }
@@ -684,7 +683,7 @@ namespace QuameTix.Projects
                 // The conversion cell comes right after all external and internal columns. For
                 // example, 5 internal plus 7 external columns puts it at index 12.
                 int indexConversions = mExternal.GetExternalCols().Count + mInternal.GetInternalCols().Count;
-                return IntesisConversion.CheckThisConversionValue((string)row.Cells[indexConversions].Value, listMAPStates);
+                return JalvirixConversion.CheckThisConversionValue((string)row.Cells[indexConversions].Value, listMAPStates);
             }
             return RowValidation.OK;
         }
@@ -838,13 +837,13 @@ namespace QuameTix.Projects
             AddressesStorer = new StoredHvacAddresses(node);
         }
 
-        public virtual bool ParseInternalProtocolFromV4(IntesisIni iniFile, string signalsFile, string externalName, out ProjectErrorV4 error)
+        public virtual bool ParseInternalProtocolFromV4(JalvirixIni iniFile, string signalsFile, string externalName, out ProjectErrorV4 error)
         {
             error = ProjectErrorV4.OK;
             return false;
         }
 
-        public virtual bool ParseExternalProtocolFromV4(IntesisIni iniFile, string signalsFile, string externalName, out List<ConversionV4> conversions, out ProjectErrorV4 error)
+        public virtual bool ParseExternalProtocolFromV4(JalvirixIni iniFile, string signalsFile, string externalName, out List<ConversionV4> conversions, out ProjectErrorV4 error)
         {
             error = ProjectErrorV4.OK;
             conversions = null;
@@ -1063,7 +1062,7 @@ namespace QuameTix.Projects
         }
 
         /// <summary>
-        /// Initialize the comms from the external form for further use of the communications in both the Internal and External IntesisBox Comms Objects
+        /// Initialize the comms from the external form for further use of the communications in both the Internal and External JalvirixBox Comms Objects
         /// </summary>
         /// <param name="commObject"></param>
         /// <param name="frmExternal"></param>
@@ -1118,13 +1117,13 @@ namespace QuameTix.Projects
         {
             if (IsGeneralRow(objectIndex))
             {
-                return IntesisColors.BACK_CELL_GENERAL;
+                return JalvirixColors.BACK_CELL_GENERAL;
             }
             else if (IsVirtualRow(objectIndex))
             {
-                return IntesisColors.BACK_CELL_VIRTUAL;
+                return JalvirixColors.BACK_CELL_VIRTUAL;
             }
-            return IntesisColors.BACK_CELL_DEFAULT;
+            return JalvirixColors.BACK_CELL_DEFAULT;
         }
 
         /// <summary>
@@ -1253,7 +1252,7 @@ namespace QuameTix.Projects
                             }
                             break;
                     }
-                    return IntesisLicense.CheckDeviceAppname(ApplicationID, appId);
+                    return JalvirixLicense.CheckDeviceAppname(ApplicationID, appId);
                 }
             }
             catch (Exception ex)
@@ -1289,7 +1288,7 @@ namespace QuameTix.Projects
             GetDeviceInfo(connMode, discoveredDevices, connectDevice, out device);
             if (device != null)
             {
-                bool fwBlanco = IntesisLicense.IsFwBlanco(appId);
+                bool fwBlanco = JalvirixLicense.IsFwBlanco(appId);
                 // A non-numeric license is treated as -1.
                 if (!Int32.TryParse(device.AppLicense, out licence))
                 {
@@ -1300,11 +1299,11 @@ namespace QuameTix.Projects
                 // projects pass a single license.
                 if (IsCarrier())
                 {
-                    appIdMatches = IntesisLicense.CheckDeviceAppId(ApplicationID, appId, licence, GetProjectLicenses(), fwBlanco, new int[] { compId });
+                    appIdMatches = JalvirixLicense.CheckDeviceAppId(ApplicationID, appId, licence, GetProjectLicenses(), fwBlanco, new int[] { compId });
                 }
                 else
                 {
-                    appIdMatches = IntesisLicense.CheckDeviceAppId(ApplicationID, appId, licence, GetProjectLicense(), fwBlanco);
+                    appIdMatches = JalvirixLicense.CheckDeviceAppId(ApplicationID, appId, licence, GetProjectLicense(), fwBlanco);
                 }
                 if (appIdMatches)
                 {
@@ -1356,7 +1355,7 @@ namespace QuameTix.Projects
             }
             else
             {
-                if (IntesisLicense.CheckDeviceAppId(ApplicationID, appId, -1, -1, false))
+                if (JalvirixLicense.CheckDeviceAppId(ApplicationID, appId, -1, -1, false))
                 {
                     if (!this.Serie700Allowed())
                     {
@@ -1410,14 +1409,14 @@ namespace QuameTix.Projects
                 appIdInt = -1;
             }
             bool condition = false;
-            if (IntesisLicense.IsDaliFw((AppId)appIdInt) && IntesisLicense.IsDaliFw(ApplicationID))
+            if (JalvirixLicense.IsDaliFw((AppId)appIdInt) && JalvirixLicense.IsDaliFw(ApplicationID))
             {
                 if (appLic == GetProjectLicense())
                 {
                     condition = true;
                 }
             }
-            else if (IntesisLicense.IsMideaFw((AppId)appIdInt))
+            else if (JalvirixLicense.IsMideaFw((AppId)appIdInt))
             {
                 if (IsCarrier())
                 {
@@ -2196,7 +2195,7 @@ namespace QuameTix.Projects
                 project.SetAttribute("CreatedBy", "EvteLin");
                 // This is the tool's own OEM code; the attribute is written again with the
                 // comma-joined OemCodes list when that list is not empty.
-                project.SetAttribute("OEMCode", ((int)IntesisOem.Code).ToString());
+                project.SetAttribute("OEMCode", ((int)JalvirixOem.Code).ToString());
                 project.SetAttribute("ProjectName", nameFileProject);
                 project.SetAttribute("ProjectDescription", this.ProjectDescription);
                 project.SetAttribute("DeviceOrderCode", this.OrderCode);
@@ -2242,7 +2241,7 @@ namespace QuameTix.Projects
                 int port;
                 // If ConnectionDevice cannot be split into an IP and a port, the Device attribute
                 // is saved empty and the port falls back to 23.
-                if (!QuameTix.IntesisUtils.TypeUtils.ConvertStringToIPPort(ConnectionDevice, out ip, out port, 23))
+                if (!QuameTix.JalvirixUtils.TypeUtils.ConvertStringToIPPort(ConnectionDevice, out ip, out port, 23))
                 {
                     ip = "";
                     port = 23;

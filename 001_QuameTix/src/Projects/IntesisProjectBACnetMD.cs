@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Enums;
 using QuameTix.Exceptions;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Projects.Internal_BAC;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;
@@ -233,9 +233,9 @@ namespace QuameTix.Projects
                     // index among the enabled units of the line, so disabled units leave no gaps.
                     if (actualMdObj.UnitIndex != -1)
                     {
-                        divisionIdx = IntesisMD.GetRelativeIUIndex(actualMdObj, mExternal.LinesList[line].EnabledUnitList);
+                        divisionIdx = JalvirixMD.GetRelativeIUIndex(actualMdObj, mExternal.LinesList[line].EnabledUnitList);
                     }
-                    actualBacObj.ExternalID = IntesisMD.ConstructMDExternalID(actualMdObj, divisionIdx, false);
+                    actualBacObj.ExternalID = JalvirixMD.ConstructMDExternalID(actualMdObj, divisionIdx, false);
                     mInternal.EnabledBacObjects[i] = actualBacObj;
                 }
                 // Resets the ID generator before the alarm, fault and state tables are built. This
@@ -508,15 +508,15 @@ namespace QuameTix.Projects
                     {
                         if (mInternal.BacObjects[i].IsGeneral)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         }
                         else if (mInternal.BacObjects[i].IsVirtual)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(actual.Cells[1].Value))
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                         }
                         cell.Style.ForeColor = foreColor;
                     }
@@ -567,14 +567,14 @@ namespace QuameTix.Projects
 
                     if (frmConv.SaveResults)
                     {
-                        mInternal.BacObjects[i] = IntesisConversion.ReplaceConversions(mInternal.BacObjects[i], frmConv.InternalObject, frmConv.MAPIndex);
-                        mExternal.MdObjects[i] = IntesisConversion.ReplaceConversions(mExternal.MdObjects[i], frmConv.ExternalObject);
+                        mInternal.BacObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.BacObjects[i], frmConv.InternalObject, frmConv.MAPIndex);
+                        mExternal.MdObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.MdObjects[i], frmConv.ExternalObject);
                         if(frmConv.InternalObject.FilterIDs.Count != 0 || 
                            frmConv.InternalObject.OperationIDs.Count != 0 || 
                            frmConv.ExternalObject.FilterIDs.Count != 0 || 
                            frmConv.ExternalObject.OperationIDs.Count != 0 || 
-                           (frmConv.MAPIndex != -1 && frmConv.MAPIndex != 255 &&  IntesisBACnet.ObjectIsMultistate(mInternal.BacObjects[i]))){
-                            actualCell.Value = IntesisConversion.CreateStringFromConversions(frmConv.InternalObject.FilterIDs, frmConv.InternalObject.OperationIDs, frmConv.ExternalObject.FilterIDs, frmConv.ExternalObject.OperationIDs, frmConv.MAPIndex);
+                           (frmConv.MAPIndex != -1 && frmConv.MAPIndex != 255 &&  JalvirixBACnet.ObjectIsMultistate(mInternal.BacObjects[i]))){
+                            actualCell.Value = JalvirixConversion.CreateStringFromConversions(frmConv.InternalObject.FilterIDs, frmConv.InternalObject.OperationIDs, frmConv.ExternalObject.FilterIDs, frmConv.ExternalObject.OperationIDs, frmConv.MAPIndex);
                             e.Text = Resources.text_enabled;
                         }
                         else{
@@ -595,7 +595,7 @@ namespace QuameTix.Projects
                 mExternal.MdObjects[i].OperationIDs.Count != 0 ||
                 mInternal.BacObjects[i].MapIndex != -1 )
             {
-                convParams.Value = IntesisConversion.CreateStringFromConversions(mInternal.BacObjects[i].FilterIDs, mInternal.BacObjects[i].OperationIDs, mExternal.MdObjects[i].FilterIDs, mExternal.MdObjects[i].OperationIDs, mInternal.BacObjects[i].MapIndex);
+                convParams.Value = JalvirixConversion.CreateStringFromConversions(mInternal.BacObjects[i].FilterIDs, mInternal.BacObjects[i].OperationIDs, mExternal.MdObjects[i].FilterIDs, mExternal.MdObjects[i].OperationIDs, mInternal.BacObjects[i].MapIndex);
                 gPlots.Value = Resources.text_enabled;
             }
             else {
@@ -679,7 +679,7 @@ namespace QuameTix.Projects
         {
             if (!mExternal.IsEnabledDevice(mExternal.MdObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             else {
                 return Color.Black;
@@ -1195,7 +1195,7 @@ namespace QuameTix.Projects
 
             // An unchanged unit still refreshes the grid, but only when both the grid and save
             // flags are set.
-            if (IntesisMD.MDUnitsEqual(newUnit, mExternal.LinesList[lineIdx].UnitsList[unitIndex]))
+            if (JalvirixMD.MDUnitsEqual(newUnit, mExternal.LinesList[lineIdx].UnitsList[unitIndex]))
             {
                 if (updateGrid & updateNeedSave)
                 {
@@ -1232,7 +1232,7 @@ namespace QuameTix.Projects
             int unitIndex = (int)args.Args[1];
             bool updateGrid = (bool)args.Args[2];
 
-            if (IntesisMD.MDUnitsEqual(unit, mExternal.LinesList[lineIdx].UnitsList[unitIndex]))
+            if (JalvirixMD.MDUnitsEqual(unit, mExternal.LinesList[lineIdx].UnitsList[unitIndex]))
             {
                 return;
             }//nothing changed
@@ -1387,7 +1387,7 @@ namespace QuameTix.Projects
             int lineIdx = (int)args.Args[0];
             int unitIndex = (int)args.Args[1];
 
-            if (IntesisMD.MDUnitsEqual(unit, mExternal.LinesList[lineIdx].UnitsList[unitIndex])) { return; }
+            if (JalvirixMD.MDUnitsEqual(unit, mExternal.LinesList[lineIdx].UnitsList[unitIndex])) { return; }
             mExternal.LinesList[lineIdx].UnitsList[unitIndex] = unit;
             UpdateNeedSave("", e);
         }
@@ -1507,7 +1507,7 @@ namespace QuameTix.Projects
 
             int unitIdx = unit.Index;
             int maxValue = 62;
-            MdType actualType = IntesisMD.GetTypeByUnitType(unit.Type);
+            MdType actualType = JalvirixMD.GetTypeByUnitType(unit.Type);
             if (mExternal.TemperatureMode == MdTemperatureMode.FAHRENHEIT) { maxValue = 64; }
             CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_ONOFF_S,              idx++, BacnetType.BI, true, -1,  0, false, false);
             CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_ONOFF_C,              idx++, BacnetType.BO, true, -1,  0, false, false);
@@ -1705,7 +1705,7 @@ namespace QuameTix.Projects
             List<DataGridViewColumn> result = new List<DataGridViewColumn>();
             
             if (ConversionsEnabled()) {
-                result.AddRange(IntesisConversion.GetColumnHeaders());
+                result.AddRange(JalvirixConversion.GetColumnHeaders());
             }
 
             return result;
@@ -1781,8 +1781,8 @@ namespace QuameTix.Projects
             {
                 unitType = mExternal.LinesList[currentMd.LineIndex].UnitsList[currentMd.UnitIndex].Type;
             }
-            MdType actualType = IntesisMD.GetTypeByUnitType(unitType);
-            return IntesisMD.GetSignalAllowedValues(currentMd.SignalIndex, currentMd.UnitIndex, mExternal.TemperatureMode, actualType);
+            MdType actualType = JalvirixMD.GetTypeByUnitType(unitType);
+            return JalvirixMD.GetSignalAllowedValues(currentMd.SignalIndex, currentMd.UnitIndex, mExternal.TemperatureMode, actualType);
         }
 
         /// <summary>
@@ -1954,16 +1954,16 @@ namespace QuameTix.Projects
             mFilters.Clear();
             // The operation IDs 0 to 2 point to remap tables 0 to 2 below. The third number is the
             // remap index.
-            mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0f, 0f, 0f, 0f));
-            mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1f, 0f, 0f, 0f));
-            mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2f, 0f, 0f, 0f));
+            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0f, 0f, 0f, 0f));
+            mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1f, 0f, 0f, 0f));
+            mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2f, 0f, 0f, 0f));
             mRemappings.Clear();
             // Remap 0 maps five mode states 0..4 to 1, 4, 3, 2, 0. Example: state 0 ("Auto" in the
             // mode texts) maps to 1.
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 5, 0f, 0f, new float[] { 0f, 1f, 2f, 3f, 4f }, new float[] { 1f, 4f, 3f, 2f, 0f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 5, 0f, 0f, new float[] { 0f, 1f, 2f, 3f, 4f }, new float[] { 1f, 4f, 3f, 2f, 0f }));
             // Remap 1 maps fan states 0..3 to 0, 3, 4, 5.
-            mRemappings.Add(IntesisConversion.CreateRemapping(1, 4, 0f, 0f, new float[] { 0f, 1f, 2f, 3f },       new float[] { 0f, 3f, 4f, 5f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(2, 2, 0f, 0f, new float[] { 0f, 1f },              new float[] { 0f, 10f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 4, 0f, 0f, new float[] { 0f, 1f, 2f, 3f },       new float[] { 0f, 3f, 4f, 5f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 2, 0f, 0f, new float[] { 0f, 1f },              new float[] { 0f, 10f }));
         }
 
         private void InitializeStateTexts()
@@ -1972,13 +1972,13 @@ namespace QuameTix.Projects
             mInternal.BinaryStateValues.Clear();
 
             //Conversion stateText
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(0, 5, new string[] { "Auto", "Heat", "Dry", "Fan", "Cool" }, ""));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(1, 4, new string[] { "Auto", "Low", "Med", "High" }, ""));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(0, "Off", "On", ""));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(1, "Swing Off", "Swing On", ""));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(2, "No Error", "Error", ""));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(3, "Unlock", "Lock", ""));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(4, "No force", "Force", ""));
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(0, 5, new string[] { "Auto", "Heat", "Dry", "Fan", "Cool" }, ""));
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(1, 4, new string[] { "Auto", "Low", "Med", "High" }, ""));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(0, "Off", "On", ""));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(1, "Swing Off", "Swing On", ""));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(2, "No Error", "Error", ""));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(3, "Unlock", "Lock", ""));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(4, "No force", "Force", ""));
         }
         #endregion
 

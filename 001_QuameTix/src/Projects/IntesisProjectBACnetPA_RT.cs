@@ -314,7 +314,7 @@ namespace QuameTix.Projects
                         BACNetSrvObject tempBacObj = new BACNetSrvObject(mInternal.BacObjects[i]);
                         // ExternalID temporarily holds the position in the enabled lists. It is
                         // read back through BacObjectIdTable below and replaced in the last loop
-                        // with the external ID built by IntesisPA.
+                        // with the external ID built by JalvirixPA.
                         tempBacObj.ExternalID = (short)mInternal.EnabledBacObjects.Count;
 
                         if (mInternal.AutoBacName)
@@ -370,14 +370,14 @@ namespace QuameTix.Projects
                     // signals keep both indexes at -1.
                     if (tempPAObj.UnitID != -1)
                     {
-                        idxIU = IntesisPA.GetRelativeIUIndex(tempPAObj, mExternal.LinesList[lineIdx].EnabledUnitList);
+                        idxIU = JalvirixPA.GetRelativeIUIndex(tempPAObj, mExternal.LinesList[lineIdx].EnabledUnitList);
                     }
                     else if (tempPAObj.OuID != -1)
                     {
-                        idxOU = IntesisPA.GetRelativeOUIndex(tempPAObj, mExternal.LinesList[lineIdx].EnabledOuUnits);
+                        idxOU = JalvirixPA.GetRelativeOUIndex(tempPAObj, mExternal.LinesList[lineIdx].EnabledOuUnits);
                     }
 
-                    tempBacObj.ExternalID = IntesisPA.ConstructPAExternalID(tempPAObj, idxIU, idxOU);
+                    tempBacObj.ExternalID = JalvirixPA.ConstructPAExternalID(tempPAObj, idxIU, idxOU);
                     mInternal.EnabledBacObjects[i] = tempBacObj;
                 }
 
@@ -536,14 +536,14 @@ namespace QuameTix.Projects
                     lineIdx = tempPAObj.LineIndex;
                     if (tempPAObj.UnitID != -1)
                     {
-                        idxIU = IntesisPA.GetRelativeIUIndex(tempPAObj, mExternal.LinesList[lineIdx].EnabledUnitList);
+                        idxIU = JalvirixPA.GetRelativeIUIndex(tempPAObj, mExternal.LinesList[lineIdx].EnabledUnitList);
                     }
                     else if (tempPAObj.OuID != -1)
                     {
-                        idxOU = IntesisPA.GetRelativeOUIndex(tempPAObj, mExternal.LinesList[lineIdx].EnabledOuUnits);
+                        idxOU = JalvirixPA.GetRelativeOUIndex(tempPAObj, mExternal.LinesList[lineIdx].EnabledOuUnits);
                     }
 
-                    tempBacObj.ExternalID = IntesisPA.ConstructPAExternalID(tempPAObj, idxIU, idxOU);
+                    tempBacObj.ExternalID = JalvirixPA.ConstructPAExternalID(tempPAObj, idxIU, idxOU);
                     mInternal.EnabledBacObjects[i] = tempBacObj;
                 }
 
@@ -868,15 +868,15 @@ namespace QuameTix.Projects
                         // style they came with.
                         if (mInternal.BacObjects[i].IsGeneral)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         }
                         else if (mInternal.BacObjects[i].IsVirtual)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(dataRow.Cells[1].Value))
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                         }
 
                         cell.Style.ForeColor = foreColor;
@@ -941,15 +941,15 @@ namespace QuameTix.Projects
 
                         if (frm.SaveResults)
                         {
-                            mInternal.BacObjects[i] = IntesisConversion.ReplaceConversions(mInternal.BacObjects[i], frm.InternalObject, frm.MAPIndex);
-                            mExternal.PaObjects[i] = IntesisConversion.ReplaceConversions(mExternal.PaObjects[i], frm.ExternalObject);
+                            mInternal.BacObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.BacObjects[i], frm.InternalObject, frm.MAPIndex);
+                            mExternal.PaObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.PaObjects[i], frm.ExternalObject);
 
                             // The row shows "-" when no filters or operations remain on either
                             // side and no remap applies. A remap counts only on multistate objects
                             // with an index other than -1 or 255.
                             if (frm.InternalObject.FilterIDs.Count == 0 && frm.InternalObject.OperationIDs.Count == 0 &&
                                 frm.ExternalObject.FilterIDs.Count == 0 && frm.ExternalObject.OperationIDs.Count == 0 &&
-                                (frm.MAPIndex == -1 || frm.MAPIndex == 255 || !IntesisBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))
+                                (frm.MAPIndex == -1 || frm.MAPIndex == 255 || !JalvirixBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))
                             {
                                 //No conversions
                                 senderLabelCell.Value = "";
@@ -957,7 +957,7 @@ namespace QuameTix.Projects
                             }
                             else
                             {
-                                senderLabelCell.Value = IntesisConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
+                                senderLabelCell.Value = JalvirixConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
                                                  frm.ExternalObject.FilterIDs, frm.ExternalObject.OperationIDs, frm.MAPIndex);
                                 e.Text = Properties.Resources.text_enabled;
                             }
@@ -980,7 +980,7 @@ namespace QuameTix.Projects
                 mInternal.BacObjects[i].MapIndex != -1)
             {
 
-                labelCell.Value = IntesisConversion.CreateStringFromConversions(mInternal.BacObjects[i].FilterIDs, mInternal.BacObjects[i].OperationIDs,
+                labelCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.BacObjects[i].FilterIDs, mInternal.BacObjects[i].OperationIDs,
                                                  mExternal.PaObjects[i].FilterIDs, mExternal.PaObjects[i].OperationIDs, mInternal.BacObjects[i].MapIndex);
 
                 cell.Value = Properties.Resources.text_enabled;
@@ -1129,7 +1129,7 @@ namespace QuameTix.Projects
             // object is active.
             if (!mExternal.IsEnabledDevice(mExternal.PaObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             else
             {
@@ -1787,7 +1787,7 @@ namespace QuameTix.Projects
             bool isEnabled = unit.Enabled;
 
             //Check if unit has changed
-            if (IntesisPA.PAUnitsEqual(unit, mExternal.LinesList[lineIndex].UnitsList[unitIdx]))
+            if (JalvirixPA.PAUnitsEqual(unit, mExternal.LinesList[lineIndex].UnitsList[unitIdx]))
             {
                 if (signUpd && isAlone)
                 {
@@ -1844,7 +1844,7 @@ namespace QuameTix.Projects
             int newOU = unit.OutdoorUnit;
 
             //Check if the info changed
-            if (IntesisPA.PAUnitsEqual(unit, mExternal.LinesList[lineIndex].UnitsList[unitIdx]))
+            if (JalvirixPA.PAUnitsEqual(unit, mExternal.LinesList[lineIndex].UnitsList[unitIdx]))
             {
                 return;
             }
@@ -2279,7 +2279,7 @@ namespace QuameTix.Projects
             int unitIndex = (int)eventArgs.Args[1];
 
             //if the Unit is the same, it doesn't make any change
-            if (IntesisPA.PAUnitsEqual(newUnit, mExternal.LinesList[lineIndex].UnitsList[unitIndex]))
+            if (JalvirixPA.PAUnitsEqual(newUnit, mExternal.LinesList[lineIndex].UnitsList[unitIndex]))
             {
                 return;
             }
@@ -3190,7 +3190,7 @@ namespace QuameTix.Projects
             List<DataGridViewColumn> specificColumns = new List<DataGridViewColumn>();
             if (ConversionsEnabled())
             {
-                specificColumns.AddRange(IntesisConversion.GetColumnHeaders());
+                specificColumns.AddRange(JalvirixConversion.GetColumnHeaders());
             }
 
             return specificColumns;
@@ -3275,7 +3275,7 @@ namespace QuameTix.Projects
             PAObject tempObj = mExternal.PaObjects[objIndex];
             // The external tooltip is keyed by the external signal index, the internal one by the
             // signal index.
-            return IntesisPA.GetSignalAllowedValues(tempObj.SignalIndex, tempObj.OuID, tempObj.UnitID, mExternal.TemperatureMode, PlatformGw.RT_AIR);
+            return JalvirixPA.GetSignalAllowedValues(tempObj.SignalIndex, tempObj.OuID, tempObj.UnitID, mExternal.TemperatureMode, PlatformGw.RT_AIR);
         }
 
         /// <summary>
@@ -3532,7 +3532,7 @@ namespace QuameTix.Projects
 
         public override bool NeedRecreateSignals(Version projVersion)
         {
-            if (projVersion == new Version("0.0.0.0") || projVersion < IntesisUtils.VersioningUtils.GetSWVersion())
+            if (projVersion == new Version("0.0.0.0") || projVersion < JalvirixUtils.VersioningUtils.GetSWVersion())
             {
                 return true;
             }
@@ -3592,13 +3592,13 @@ namespace QuameTix.Projects
             mFilters.Clear();
 
             //Create Operations
-            mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(3, ConversionType.LUT_REMAP, 3, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(4, ConversionType.LUT_REMAP, 4, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(5, ConversionType.ARITH, 3, 1, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(6, ConversionType.ARITH, -3, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(3, ConversionType.LUT_REMAP, 3, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(4, ConversionType.LUT_REMAP, 4, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(5, ConversionType.ARITH, 3, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(6, ConversionType.ARITH, -3, 1, 0, 0));
 
             //Create Remappings
             mRemappings.Clear();
@@ -3606,11 +3606,11 @@ namespace QuameTix.Projects
             // Each remapping maps the gateway values in the first array to the BACnet values in
             // the second, position by position. Example: in remapping 0, value 4 becomes 0 and
             // value 0 becomes 1.
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 5, 0, 0, new float[] { 0, 1, 2, 3, 4 }, new float[] { 1, 4, 3, 2, 0 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(1, 7, 0, 0, new float[] { 0, 1, 2, 3, 4, 5, 6 }, new float[] { 1, 4, 3, 2, 0, 5, 6 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(2, 7, 0, 0, new float[] { 0, 1, 2, 3, 4, 5, 6 }, new float[] { 0, 2, 3, 4, 5, 6, 1 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(3, 3, 0, 0, new float[] { 0, 1, 2 }, new float[] { 1, 2, 0 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(4, 4, 0, 0, new float[] { 0, 1, 2, 3 }, new float[] { 0, 1, 3, 5 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 5, 0, 0, new float[] { 0, 1, 2, 3, 4 }, new float[] { 1, 4, 3, 2, 0 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 7, 0, 0, new float[] { 0, 1, 2, 3, 4, 5, 6 }, new float[] { 1, 4, 3, 2, 0, 5, 6 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 7, 0, 0, new float[] { 0, 1, 2, 3, 4, 5, 6 }, new float[] { 0, 2, 3, 4, 5, 6, 1 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(3, 3, 0, 0, new float[] { 0, 1, 2 }, new float[] { 1, 2, 0 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(4, 4, 0, 0, new float[] { 0, 1, 2, 3 }, new float[] { 0, 1, 3, 5 }));
         }
 
         private void InitializeStateTexts()
@@ -3620,24 +3620,24 @@ namespace QuameTix.Projects
 
             // The first argument is the index objects use as their state index, the second the
             // number of states. The count must equal the number of texts given.
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(0, 5, new string[] { "Heat", "Cool", "Fan", "Dry", "Auto" }));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(1, 4, new string[] { "Auto", "Low", "Med", "High" }));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(2, 7, new string[] { "Stop", "Pos1", "Pos2", "Pos3", "Pos4", "Pos5", "Swing" }));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(3, 6, new string[] { "Auto", "Low", "Low+", "Med", "Med+", "High" }));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(4, 7, new string[] { "Heat", "Cool", "Fan", "Dry", "Auto", "AutoHeat", "AutoCool" }));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(5, 5, new string[] { "Not Defined", "TBD", "GHP", "PAC", "VRF" }));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(6, 3, new string[] { "Occupied", "Unoccupied", "Disable" }));
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(0, 5, new string[] { "Heat", "Cool", "Fan", "Dry", "Auto" }));
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(1, 4, new string[] { "Auto", "Low", "Med", "High" }));
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(2, 7, new string[] { "Stop", "Pos1", "Pos2", "Pos3", "Pos4", "Pos5", "Swing" }));
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(3, 6, new string[] { "Auto", "Low", "Low+", "Med", "Med+", "High" }));
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(4, 7, new string[] { "Heat", "Cool", "Fan", "Dry", "Auto", "AutoHeat", "AutoCool" }));
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(5, 5, new string[] { "Not Defined", "TBD", "GHP", "PAC", "VRF" }));
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(6, 3, new string[] { "Occupied", "Unoccupied", "Disable" }));
 
             // Binary state indexes 0..7 match the values passed as state index when creating
             // BI/BO/BV objects. Example: 2 is Off/On and 7 is the allow flags.
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(0, "Disabled", "Enabled"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(1, "Off", "Current mode"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(2, "Off", "On"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(3, "No error", "Error"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(4, "Body sensor", "Remote control sensor"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(5, "Normal", "Alarm"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(6, "No reset", "Reset"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(7, "Allow", "Not allow"));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(0, "Disabled", "Enabled"));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(1, "Off", "Current mode"));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(2, "Off", "On"));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(3, "No error", "Error"));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(4, "Body sensor", "Remote control sensor"));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(5, "Normal", "Alarm"));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(6, "No reset", "Reset"));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(7, "Allow", "Not allow"));
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace QuameTix.Projects
     /// <summary>
     /// BACnet <-> DALI project
     /// </summary>
-    public partial class IntesisProjectBacnetDali : IntesisProject
+    public partial class JalvirixProjectBacnetDali : IntesisProject
     {
         /// <summary>
         /// Signals enums for BACnet <-> DALI
@@ -156,12 +156,12 @@ namespace QuameTix.Projects
         InternalMbs mExtraMBS;
 
         /// <summary>
-        /// Use this class for Intesis operations
+        /// Use this class for Jalvirix operations
         /// </summary>
         public QuameTix.Protocols.BAC.Internal.InternalBacNet mInternal { get; set; }
 
         /// <summary>
-        /// Use this class for Intesis operations
+        /// Use this class for Jalvirix operations
         /// </summary>
         public QuameTix.Protocols.DALI.External.ExternalDali mExternal { get; set; }
 
@@ -212,7 +212,7 @@ namespace QuameTix.Projects
         {
             get
             {
-                if (IntesisOem.Code == OemCode.BRARETIX)
+                if (JalvirixOem.Code == OemCode.BRARETIX)
                 {
                     // With more than one DALI port the two-port application ID is returned; a
                     // single port gives the one-port ID.
@@ -231,7 +231,7 @@ namespace QuameTix.Projects
         /// <param name="_internal">Protocol for internal</param>
         /// <param name="_external">Protocol for external</param>
         /// <param name="initializeForm">False when protocol is used in backgroud - don't create any form/gridcontols associated to protocol, True otherwise</param>
-        public IntesisProjectBacnetDali(Internal_Protocol _internal, External_Protocol _external, bool initializeForm = true)
+        public JalvirixProjectBacnetDali(Internal_Protocol _internal, External_Protocol _external, bool initializeForm = true)
             : base(_internal, _external, initializeForm)
         {
             AddressesStorer = new StoredHvacAddresses();
@@ -252,7 +252,7 @@ namespace QuameTix.Projects
 
             //MAPS-1349
             this.mExtraMBS = new InternalMbs(true, initializeForm, 30000, false);
-            OemCodes.Add((int)IntesisOem.Code);
+            OemCodes.Add((int)JalvirixOem.Code);
         }
 
         public override bool NeedLicenseInfo()
@@ -553,7 +553,7 @@ namespace QuameTix.Projects
                         // channel lookup on the next line throws and the whole step fails.
                         DaliObject object_ = new DaliObject(mExternal.EnabledDlbjects[bac.ExternalID]);
 
-                        bac.ExternalID = IntesisDali.ConstructDaliExternalID(object_, mExternal.PortsList[object_.PortIndex].ChannelID);
+                        bac.ExternalID = JalvirixDali.ConstructDaliExternalID(object_, mExternal.PortsList[object_.PortIndex].ChannelID);
                         this.mInternal.EnabledBacObjects[i] = bac;
                     }
 
@@ -669,7 +669,7 @@ namespace QuameTix.Projects
                 DaliObject object_ = mExternal.EnabledDlbjects[cntDali];
                 // This is the device-side ID built from the DALI object and its port channel; it
                 // is the value recorded for the DALI side in the link entries below.
-                int extIdDali = IntesisDali.ConstructDaliExternalID(object_, mExternal.PortsList[object_.PortIndex].ChannelID);
+                int extIdDali = JalvirixDali.ConstructDaliExternalID(object_, mExternal.PortsList[object_.PortIndex].ChannelID);
 
                 //DALI --> BAC
                 IndxSearch = mInternal.EnabledBacObjects.FindIndex(x => x.ConfigID == mExternal.EnabledDlbjects[cntDali].ConfigID);

@@ -17,7 +17,7 @@ using QuameTix.Commands;
 
 namespace QuameTix.Projects
 {
-    public partial class IntesisProjectBacnetDali_RT : IntesisProject
+    public partial class JalvirixProjectBacnetDali_RT : IntesisProject
     {
         /// <summary>
         /// Splits one spreadsheet row into an internal (BACnet side) part and an external part,

@@ -9,61 +9,19 @@ namespace QuameTix.Projects
   /// <summary>
   /// Bacnet project for Dali Gateway - RT version
   /// </summary>
-  public class IntesisProjectBacnetDali_RT : IntesisProject
+  public partial class JalvirixProjectBacnetDali_RT : IntesisProject
   {
     #region Bacnet to Dali Protocol Specific Constants
 
-    /// <summary>
-    /// Each constant equals the signal index that the switches below take as idxSignal or
-    /// signalSpecIndex. For example, SIG_BAC_DALI_FADETIME is 10, which is case 10 "Fade Time".
-    /// Keep the two in step when a value changes.
-    /// </summary>
-    public const int SIG_BAC_DALI_FADETIME = 10;
-    public const int SIG_BAC_DALI_FADERATE = 11;
-    public const int SIG_BAC_DALI_ARC_POWERLVL = 12;
-    public const int SIG_BAC_DALI_ARC_POWERONOFF = 13;
-    public const int SIG_BAC_DALI_STEP_UPDOWN = 14;
-    public const int SIG_BAC_DALI_RECALL_MINLEVEL = 15;
-    public const int SIG_BAC_DALI_RECALL_MAXLEVEL = 16;
-    public const int SIG_BAC_DALI_GOTO_SCENE = 17;
-    public const int SIG_BAC_DALI_STORE_CURRLEVEL_ASSCENE = 18;
-    public const int SIG_BAC_DALI_CLEARREMOVE_SCENE = 19;
-    public const int SIG_BAC_DALI_SET_FADERATE = 21;
-    public const int SIG_BAC_DALI_SET_MINLVL = 22;
-    public const int SIG_BAC_DALI_SET_MAXLVL = 23;
-    public const int SIG_BAC_DALI_SET_SYSFAILURE_LVL = 25;
-    public const int SIG_BAC_DALI_BURNINTIME_PERIOD = 26;
 
 
 
-    /// <summary>
-    /// Emergency signals use indexes 27 to 58. In GetBACInstanceFromUnit they map to offsets 15 to
-    /// 32 on the unit base.
-    /// </summary>
-    public const int SIG_BAC_DALI_EMG_FAIL_STATUS = 27;
-    public const int SIG_BAC_DALI_EMG_MODE = 28;
-    public const int SIG_BAC_DALI_EMG_STATUS = 29;
-    public const int SIG_BAC_DALI_EMG_BATTCHARGE = 30;
-    public const int SIG_BAC_DALI_EMG_FUNCTEST_TIMING = 31;
 
 
 
-    public const int SIG_BAC_DALI_EMG_OPERATIONTIME = 38;
-    public const int SIG_BAC_DALI_EMG_EMERGENCY_LEVEL = 39;
-    public const int SIG_BAC_DALI_EMG_EMERGENCY_MINLEVEL = 40;
-    public const int SIG_BAC_DALI_EMG_EMERGENCY_MAXLEVEL = 41;
-    public const int SIG_BAC_DALI_EMG_RATED_DURATION = 42;
-    public const int SIG_BAC_DALI_EMG_FEATURES = 43;
-    public const int SIG_BAC_DALI_EMG_EMERGENCY_TIME = 44;
-
-    public const int SIG_BAC_DALI_EMG_STOP_TEST = 50;
 
 
-    /// <summary>
-    /// This value is the same as case 100 "Remove from Scene" in both switches. That case adds 6803
-    /// to the base.
-    /// </summary>
-    public const int SIG_BAC_DALI_BDCAST_CLEARREMOVE_SCENE = 100;
+
 
 
 
@@ -662,30 +620,30 @@ namespace QuameTix.Projects
           // PadLeft pads to at least two digits, so 7 becomes "07" and 123 stays "123". Example:
           // unit 7 with instance 3 gives "I" + port + "07_03_".
           if (instanceIdx != -1)
-            strDaliSignalid = "I" + IntesisDali.GetPortTypeString(port) + 
+            strDaliSignalid = "I" + JalvirixDali.GetPortTypeString(port) + 
               idx.ToString().PadLeft(2, '0') + "_" +
               instanceIdx.ToString().PadLeft(2, '0') + "_";
           else
-            strDaliSignalid = "U" + IntesisDali.GetPortTypeString(port) + 
+            strDaliSignalid = "U" + JalvirixDali.GetPortTypeString(port) + 
               idx.ToString().PadLeft(2, '0') + "_";
           break;
         case DaliSignalType.GROUP:
           // For a group, idx is the group number, for example "G" + port + "05_".
-          strDaliSignalid = "G" + IntesisDali.GetPortTypeString(port) +
+          strDaliSignalid = "G" + JalvirixDali.GetPortTypeString(port) +
             idx.ToString().PadLeft(2, '0') + "_";
           break;
         case DaliSignalType.INSTANCE:
-          strDaliSignalid = "I" + IntesisDali.GetPortTypeString(port) +
+          strDaliSignalid = "I" + JalvirixDali.GetPortTypeString(port) +
             idx.ToString().PadLeft(2, '0') + "_" +
             instanceIdx.ToString().PadLeft(2, '0') + "_";
           break;
         case DaliSignalType.BDCAST:
           // Broadcast names carry no index, so idx is ignored.
-          strDaliSignalid = "B" + IntesisDali.GetPortTypeString(port) + "_";
+          strDaliSignalid = "B" + JalvirixDali.GetPortTypeString(port) + "_";
           break;
         case DaliSignalType.AREA:
           // Area names add a dash before the number, unlike the other types.
-          strDaliSignalid = "A" + IntesisDali.GetPortTypeString(port) + 
+          strDaliSignalid = "A" + JalvirixDali.GetPortTypeString(port) + 
             "-" + idx.ToString().PadLeft(2, '0') + "_";
           break;
         default:

@@ -1,7 +1,6 @@
 using ClosedXML.Excel;
-using GarroRa.UI;
 using QuameTix.Common;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;
@@ -487,9 +486,9 @@ namespace QuameTix.Projects
 
                     Color foreColor;
                     if (!mExternal.IsEnabledDevice(mExternal.FjObjects[i]))
-                        foreColor = IntesisColors.FORE_CELL_DISABLED;
+                        foreColor = JalvirixColors.FORE_CELL_DISABLED;
                     else
-                        foreColor = IntesisColors.FORE_CELL_ENABLED;
+                        foreColor = JalvirixColors.FORE_CELL_ENABLED;
 
                     foreach (DataGridViewCell cell in row.Cells)
                     {
@@ -497,11 +496,11 @@ namespace QuameTix.Projects
                         // colour when cell 1 is true. Otherwise the existing colour is kept. The
                         // fore colour depends only on whether the unit is enabled.
                         if (mInternal.BacObjects[i].IsGeneral)
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         else if (mInternal.BacObjects[i].IsVirtual)
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         else if (Convert.ToBoolean(row.Cells[1].Value))
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
 
                         cell.Style.ForeColor = foreColor;
                     }
@@ -553,14 +552,14 @@ namespace QuameTix.Projects
                     using (frmSelectConversion frm = new frmSelectConversion(mFilters, mOperations, 
                         bomCopy, fjCopy, Internal_Protocol.BACNET, External_Protocol.FUJITSU, 
                         mInternal.MapTables, mInternal.BacObjects[i].MapIndex, 
-                        IntesisBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))
+                        JalvirixBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))
                     {
                         frm.StartPosition = FormStartPosition.CenterParent;
                         frm.ShowDialog();
                         if (frm.SaveResults)
                         {
-                            mInternal.BacObjects[i] = IntesisConversion.ReplaceConversions(mInternal.BacObjects[i], frm.InternalObject, frm.MAPIndex);
-                            mExternal.FjObjects[i] = IntesisConversion.ReplaceConversions(mExternal.FjObjects[i], frm.ExternalObject);
+                            mInternal.BacObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.BacObjects[i], frm.InternalObject, frm.MAPIndex);
+                            mExternal.FjObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.FjObjects[i], frm.ExternalObject);
 
                             // The summary is shown when either side has a filter or operation, or
                             // when a multistate object has a map. MapIndex -1 and 255 both count
@@ -573,11 +572,11 @@ namespace QuameTix.Projects
                                     (
                                         (frm.MAPIndex != -1) 
                                         && (frm.MAPIndex != 255) 
-                                        && (IntesisBACnet.ObjectIsMultistate(mInternal.BacObjects[i]))
+                                        && (JalvirixBACnet.ObjectIsMultistate(mInternal.BacObjects[i]))
                                     )
                                )
                             {
-                                c.Value = IntesisConversion.CreateStringFromConversions(
+                                c.Value = JalvirixConversion.CreateStringFromConversions(
                                     frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
                                     frm.ExternalObject.FilterIDs, frm.ExternalObject.OperationIDs,
                                     frm.MAPIndex);
@@ -606,7 +605,7 @@ namespace QuameTix.Projects
                     || mExternal.FjObjects[i].OperationIDs.Count != 0
                     || mInternal.BacObjects[i].MapIndex != -1)
             {
-                CellConversion.Value = IntesisConversion.CreateStringFromConversions(
+                CellConversion.Value = JalvirixConversion.CreateStringFromConversions(
                         mInternal.BacObjects[i].FilterIDs, mInternal.BacObjects[i].OperationIDs,
                         mExternal.FjObjects[i].FilterIDs, mExternal.FjObjects[i].OperationIDs,
                         mInternal.BacObjects[i].MapIndex);
@@ -679,7 +678,7 @@ namespace QuameTix.Projects
         public override Color GetRowForeColor(int objectIndex)
         {
             if (!mExternal.IsEnabledDevice(mExternal.FjObjects[objectIndex]))
-                    return IntesisColors.FORE_CELL_DISABLED;
+                    return JalvirixColors.FORE_CELL_DISABLED;
 
             return Color.Black;
         }
@@ -2151,7 +2150,7 @@ namespace QuameTix.Projects
         {
             List<DataGridViewColumn> colHeader = new List<DataGridViewColumn>();
             if(ConversionsEnabled())
-                colHeader.AddRange(IntesisConversion.GetColumnHeaders());
+                colHeader.AddRange(JalvirixConversion.GetColumnHeaders());
 
             return colHeader;
         }
@@ -2485,44 +2484,44 @@ namespace QuameTix.Projects
             mInternal.MultiStateValues.Clear();
             mInternal.BinaryStateValues.Clear();
 
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(0,
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(0,
                 7, new string[] { "Low", "High", "Med", "Auto", "Quiet", "Med-Low", "Med-High" }));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(1,
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(1,
                 5, new string[] { "Cool", "Heat", "Fan", "Dry", "Auto" }));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(2,
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(2,
                 65, new string[] { "-/-/-/-/-/-/-", "-/-/-/-/-/-/FL", "-/-/-/-/-/ON/-", "-/-/-/-/-/ON/FL", "-/-/-/-/OP/-/-", "-/-/-/-/OP/-/FL", "-/-/-/-/OP/ON/-", "-/-/-/-/OP/ON/FL", "-/-/-/MD/-/-/-", "-/-/-/MD/-/-/FL", "-/-/-/MD/-/ON/-", "-/-/-/MD/-/ON/FL", "-/-/-/MD/OP/-/-", "-/-/-/MD/OP/-/FL", "-/-/-/MD/OP/ON/-", "-/-/-/MD/OP/ON/FL", "-/-/TP/-/-/-/-", "-/-/TP/-/-/-/FL", "-/-/TP/-/-/ON/-", "-/-/TP/-/-/ON/FL", "-/-/TP/-/OP/-/-", "-/-/TP/-/OP/-/FL", "-/-/TP/-/OP/ON/-", "-/-/TP/-/OP/ON/FL", "-/-/TP/MD/-/-/-", "-/-/TP/MD/-/-/FL", "-/-/TP/MD/-/ON/-", "-/-/TP/MD/-/ON/FL", "-/-/TP/MD/OP/-/-", "-/-/TP/MD/OP/-/FL", "-/-/TP/MD/OP/ON/-", "-/-/TP/MD/OP/ON/FL", "-/TR/-/-/-/-/-", "-/TR/-/-/-/-/FL", "-/TR/-/-/-/ON/-", "-/TR/-/-/-/ON/FL", "-/TR/-/-/OP/-/-", "-/TR/-/-/OP/-/FL", "-/TR/-/-/OP/ON/-", "-/TR/-/-/OP/ON/FL", "-/TR/-/MD/-/-/-", "-/TR/-/MD/-/-/FL", "-/TR/-/MD/-/ON/-", "-/TR/-/MD/-/ON/FL", "-/TR/-/MD/OP/-/-", "-/TR/-/MD/OP/-/FL", "-/TR/-/MD/OP/ON/-", "-/TR/-/MD/OP/ON/FL", "-/TR/TP/-/-/-/-", "-/TR/TP/-/-/-/FL", "-/TR/TP/-/-/ON/-", "-/TR/TP/-/-/ON/FL", "-/TR/TP/-/OP/-/-", "-/TR/TP/-/OP/-/FL", "-/TR/TP/-/OP/ON/-", "-/TR/TP/-/OP/ON/FL", "-/TR/TP/MD/-/-/-", "-/TR/TP/MD/-/-/FL", "-/TR/TP/MD/-/ON/-", "-/TR/TP/MD/-/ON/FL", "-/TR/TP/MD/OP/-/-", "-/TR/TP/MD/OP/-/FL", "-/TR/TP/MD/OP/ON/-", "-/TR/TP/MD/OP/ON/FL", "ALL/-/-/-/-/-/-" }));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(3,
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(3,
                 5, new string[] { "1", "2", "3", "4", "Swing" }));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(4,
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(4,
                 6, new string[] { "1", "2", "3", "4", "5", "Swing" }));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(5,
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(5,
                 8, new string[] { "Not Set", "100%", "90%", "80%", "70%", "60%", "50%", "40%" }));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(6,
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(6,
                 0x10, new string[] { "Not Set","-/-/E", "-/A/-", "-/A/E", "1/-/-", "1/-/E", "1/A/-", "1/A/E", "2/-/-", "2/-/E", "2/A/-", "2/A/E", "3/-/-", "3/-/E", "3/A/-", "3/A/E" }));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(7,
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(7,
                 7, new string[] { "Stop", "Level1-Quiet", "Level1-Ability", "Level2-Quiet", "Level2-Ability", "Level3-Quiet", "Level3-Ability" }));
-            mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(8,
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(8,
                 4, new string[] { "None", "Master", "Slave", "External" }));
 
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(0,
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(0,
                 "Not Used", "Energy Saving"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(1,
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(1,
                 "Off", "On"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(2,
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(2,
                 "Normal", "Abnormal"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(3,
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(3,
                 "Not Exists", "Exists"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(4,
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(4,
                 "Invalid", "Valid"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(5,
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(5,
                 "Unsigned", "Signed"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(6,
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(6,
                 "Reset", "Not Reset"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(7,
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(7,
                 "Reset", "Set"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(8,
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(8,
                 "Normal", "Stop"));
-            mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(9,
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(9,
                 "Normal", "Fault"));
         }
 

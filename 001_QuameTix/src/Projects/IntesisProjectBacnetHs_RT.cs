@@ -16,7 +16,7 @@ using QuameTix.Protocols.MB;
 using ClosedXML.Excel;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Enums;
-using static QuameTix.Protocols.BAC.IntesisBACnet;
+using static QuameTix.Protocols.BAC.JalvirixBACnet;
 using QuameTix.Common_classes.Controls;
 
 namespace QuameTix.Projects
@@ -417,14 +417,14 @@ namespace QuameTix.Projects
                     // outdoor index. Global signals keep -1 for both.
                     if (hsObj.UnitID != -1)
                     {
-                        hsIdx = IntesisHs.GetRelativeIUIndex(hsObj, mExternal.EnabledUnitList);
+                        hsIdx = JalvirixHs.GetRelativeIUIndex(hsObj, mExternal.EnabledUnitList);
                     }
                     else if (hsObj.Ouid != -1)
                     {
-                        ouIdx = IntesisHs.GetRelativeOUIndex(hsObj, mExternal.EnabledOUUnits);
+                        ouIdx = JalvirixHs.GetRelativeOUIndex(hsObj, mExternal.EnabledOUUnits);
                     }
 
-                    bacObj.ExternalID = IntesisHs.ConstructHSExternalID(hsObj, hsIdx, ouIdx);
+                    bacObj.ExternalID = JalvirixHs.ConstructHSExternalID(hsObj, hsIdx, ouIdx);
                     mInternal.EnabledBacObjects[i] = bacObj;
                 }
 
@@ -760,15 +760,15 @@ namespace QuameTix.Projects
                         // rows whose second cell is true.
                         if (mInternal.BacObjects[i].IsGeneral)
                         {
-                            cel.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            cel.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         }
                         else if (mInternal.BacObjects[i].IsVirtual)
                         {
-                            cel.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            cel.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(row.Cells[1].Value) == true)
                         {
-                            cel.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            cel.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                         }
                         cel.Style.ForeColor = _foreColor;
                     }
@@ -822,15 +822,15 @@ namespace QuameTix.Projects
                         _frmSelectConversion.ShowDialog();
                         if (_frmSelectConversion.SaveResults)
                         {
-                            mInternal.BacObjects[i] = IntesisConversion.ReplaceConversions(mInternal.BacObjects[i], _frmSelectConversion.InternalObject, _frmSelectConversion.MAPIndex);
-                            mExternal.HsObjects[i] = IntesisConversion.ReplaceConversions(mExternal.HsObjects[i], _frmSelectConversion.ExternalObject);
+                            mInternal.BacObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.BacObjects[i], _frmSelectConversion.InternalObject, _frmSelectConversion.MAPIndex);
+                            mExternal.HsObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.HsObjects[i], _frmSelectConversion.ExternalObject);
 
                             if (_frmSelectConversion.InternalObject.FilterIDs.Count != 0 || _frmSelectConversion.InternalObject.OperationIDs.Count != 0 ||
                                 _frmSelectConversion.ExternalObject.FilterIDs.Count != 0 || _frmSelectConversion.ExternalObject.OperationIDs.Count != 0 ||
                                 (_frmSelectConversion.MAPIndex != -1 && _frmSelectConversion.MAPIndex != 255 
-                                && IntesisBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))
+                                && JalvirixBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))
                             {
-                                _conversionCell.Value = IntesisConversion.CreateStringFromConversions(_frmSelectConversion.InternalObject.FilterIDs, _frmSelectConversion.InternalObject.OperationIDs,
+                                _conversionCell.Value = JalvirixConversion.CreateStringFromConversions(_frmSelectConversion.InternalObject.FilterIDs, _frmSelectConversion.InternalObject.OperationIDs,
                                                                                                      _frmSelectConversion.ExternalObject.FilterIDs, _frmSelectConversion.ExternalObject.OperationIDs, _frmSelectConversion.MAPIndex);
                                 e.Text = Properties.Resources.text_enabled;
 
@@ -853,7 +853,7 @@ namespace QuameTix.Projects
             if (mInternal.BacObjects[i].FilterIDs.Count != 0 || mInternal.BacObjects[i].OperationIDs.Count != 0 || mExternal.HsObjects[i].FilterIDs.Count != 0 ||
                                 mExternal.HsObjects[i].OperationIDs.Count != 0 || mInternal.BacObjects[i].MapIndex != -1)
             {
-                cellTb.Value = IntesisConversion.CreateStringFromConversions(mInternal.BacObjects[i].FilterIDs, mInternal.BacObjects[i].OperationIDs,
+                cellTb.Value = JalvirixConversion.CreateStringFromConversions(mInternal.BacObjects[i].FilterIDs, mInternal.BacObjects[i].OperationIDs,
                                                                              mExternal.HsObjects[i].FilterIDs, mExternal.HsObjects[i].OperationIDs, mInternal.BacObjects[i].MapIndex);
                 cell.Value = Properties.Resources.text_enabled;
             }
@@ -995,7 +995,7 @@ namespace QuameTix.Projects
         public override Color GetRowForeColor(int objectIndex)
         {
             if (!mExternal.IsEnabledDevice(mExternal.HsObjects[objectIndex]))
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             else
                 return Color.Black;
         }
@@ -1679,7 +1679,7 @@ namespace QuameTix.Projects
 
             // An unchanged unit only triggers a refresh, and only when the caller asked for both a
             // refresh and a save.
-            if (IntesisHs.HSUnitsEqual(editedUnit, mExternal.UnitList[i]))
+            if (JalvirixHs.HSUnitsEqual(editedUnit, mExternal.UnitList[i]))
             {
                 if (refreshSignals && saveConfig)
                 {
@@ -1733,7 +1733,7 @@ namespace QuameTix.Projects
 
             int prevOuIndex = mExternal.UnitList[i].OutdoorUnit;
             int newOuIndex = editedUnit.OutdoorUnit;
-            if (IntesisHs.HSUnitsEqual(editedUnit, mExternal.UnitList[i]))
+            if (JalvirixHs.HSUnitsEqual(editedUnit, mExternal.UnitList[i]))
                 return;
             else
             {
@@ -2090,7 +2090,7 @@ namespace QuameTix.Projects
             int i = (int)args.Args[0];
             // This only stores the unit and flags a save. Signals are neither created nor deleted,
             // so any change that affects signals must go through ModifyUnit or AddRemoveUnit.
-            if (IntesisHs.HSUnitsEqual(editedUnit, mExternal.UnitList[i]))
+            if (JalvirixHs.HSUnitsEqual(editedUnit, mExternal.UnitList[i]))
                 return;
             mExternal.UnitList[i] = editedUnit;
             UpdateNeedSave("", e);
@@ -2865,7 +2865,7 @@ namespace QuameTix.Projects
             List<DataGridViewColumn> columns = new List<DataGridViewColumn>();
             if (ConversionsEnabled())
             {
-                columns.AddRange(IntesisConversion.GetColumnHeaders());
+                columns.AddRange(JalvirixConversion.GetColumnHeaders());
             }
             return columns;
         }
@@ -2955,7 +2955,7 @@ namespace QuameTix.Projects
 
         public override string GetExternalDiagnosticTooltip(int objIndex)
         {
-            return IntesisHs.GetSignalAllowedValues(mExternal.HsObjects[objIndex].SignalIndex, mExternal.HsObjects[objIndex].Ouid, mExternal.HsObjects[objIndex].UnitID,
+            return JalvirixHs.GetSignalAllowedValues(mExternal.HsObjects[objIndex].SignalIndex, mExternal.HsObjects[objIndex].Ouid, mExternal.HsObjects[objIndex].UnitID,
                                                     mExternal.TemperatureMode, mExternal.WorkingMode, mExternal.HsObjects[objIndex].IsStatus);
         }
 
@@ -3122,7 +3122,7 @@ namespace QuameTix.Projects
         /// <returns>Whether recreation must be performed or not</returns>
         public override bool NeedRecreateSignals(Version projVersion)
         {
-            if (projVersion == new Version("0.0.0.0") || projVersion < IntesisUtils.VersioningUtils.GetSWVersion())
+            if (projVersion == new Version("0.0.0.0") || projVersion < JalvirixUtils.VersioningUtils.GetSWVersion())
             {
                 return true;
             }
@@ -3192,49 +3192,49 @@ namespace QuameTix.Projects
                 // Operations 0, 1 and 2 are LUT remaps that point at the remapping tables with the
                 // same index. Operations 3 and 4 are arithmetic with opposite factors (3 and -3)
                 // and exist only in COMMON mode. Consumption signals in kWh use operation 3.
-                mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 0, 0, 0));
-                mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1, 0, 0, 0));
-                mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2, 0, 0, 0));
-                mOperations.Add(IntesisConversion.CreateConversion(3, ConversionType.ARITH, 3, 1, 0, 0));
-                mOperations.Add(IntesisConversion.CreateConversion(4, ConversionType.ARITH, -3, 1, 0, 0));
+                mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 0, 0, 0));
+                mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1, 0, 0, 0));
+                mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2, 0, 0, 0));
+                mOperations.Add(JalvirixConversion.CreateConversion(3, ConversionType.ARITH, 3, 1, 0, 0));
+                mOperations.Add(JalvirixConversion.CreateConversion(4, ConversionType.ARITH, -3, 1, 0, 0));
 
                 // Each table maps the input values to the output values position by position. For
                 // example, this table maps 1 to 3 and 3 to 1, and leaves 0, 2 and 4 unchanged.
-                mRemappings.Add(IntesisConversion.CreateRemapping(0, 5, 0, 0,
+                mRemappings.Add(JalvirixConversion.CreateRemapping(0, 5, 0, 0,
                                                                 new float[] { 0, 1, 2, 3, 4 },
                                                                    new float[] { 0, 3, 2, 1, 4 }
                                                                 ));
                 // Eight vane values are rotated by one position: input 0 maps to 7, and inputs 1
                 // to 7 map to 0 to 6.
-                mRemappings.Add(IntesisConversion.CreateRemapping(1, 8, 0, 0,
+                mRemappings.Add(JalvirixConversion.CreateRemapping(1, 8, 0, 0,
                                                                 new float[] { 0, 1, 2, 3, 4, 5, 6, 7 },
                                                                    new float[] { 7, 0, 1, 2, 3, 4, 5, 6 }
                                                                 ));
-                mRemappings.Add(IntesisConversion.CreateRemapping(2, 5, 0, 0,
+                mRemappings.Add(JalvirixConversion.CreateRemapping(2, 5, 0, 0,
                                                                 new float[] { 0, 1, 2, 3, 4 },
                                                                    new float[] { 4, 0, 1, 2, 3 }
                                                                 ));
             }
             else
             {
-                mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 0, 0, 0));
-                mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1, 0, 0, 0));
-                mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2, 0, 0, 0));
+                mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 0, 0, 0));
+                mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1, 0, 0, 0));
+                mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2, 0, 0, 0));
 
 
                 // The tables differ from COMMON mode, so SetConversions must use the index
                 // matching the current mode. This table maps input 4 to 5, so its output range
                 // differs from its input range.
-                mRemappings.Add(IntesisConversion.CreateRemapping(0, 5, 0, 0,
+                mRemappings.Add(JalvirixConversion.CreateRemapping(0, 5, 0, 0,
                                                                 new float[] { 0, 1, 2, 3, 4 },
                                                                    new float[] { 3, 0, 2, 1, 5 }
                                                                 ));
-                mRemappings.Add(IntesisConversion.CreateRemapping(1, 5, 0, 0,
+                mRemappings.Add(JalvirixConversion.CreateRemapping(1, 5, 0, 0,
                                                                 new float[] { 0, 1, 2, 3, 4 },
                                                                    new float[] { 3, 0, 2, 1, 4 }
                                                                 ));
 
-                mRemappings.Add(IntesisConversion.CreateRemapping(2, 8, 0, 0,
+                mRemappings.Add(JalvirixConversion.CreateRemapping(2, 8, 0, 0,
                                                                 new float[] { 0, 1, 2, 3, 4, 5, 6, 7 },
                                                                    new float[] { 7, 0, 1, 2, 3, 4, 5, 6 }
                                                                 ));

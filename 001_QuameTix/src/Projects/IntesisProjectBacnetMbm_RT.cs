@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using System.Xml;
 using ClosedXML.Excel;
 using QuameTix.Common;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;
@@ -151,7 +151,7 @@ namespace QuameTix.Projects
         /// port and BBMD flag come from the file; everything else is fixed to defaults. A missing
         /// or non-numeric Device or Port value throws, and the import reports PARSE_INT_PROTOCOL.
         /// </summary>
-        public override bool ParseInternalProtocolFromV4(IntesisIni iniFile, string signalsFile, string externalName, out ProjectErrorV4 error)
+        public override bool ParseInternalProtocolFromV4(JalvirixIni iniFile, string signalsFile, string externalName, out ProjectErrorV4 error)
         {
             error = ProjectErrorV4.OK;
             try
@@ -198,7 +198,7 @@ namespace QuameTix.Projects
         /// between TCP and RTU; any other name leaves the external side unchanged and still
         /// succeeds.
         /// </summary>
-        public override bool ParseExternalProtocolFromV4(IntesisIni iniFile, string signalsFile, string externalName,out List<ConversionV4> conversions, out ProjectErrorV4 error)
+        public override bool ParseExternalProtocolFromV4(JalvirixIni iniFile, string signalsFile, string externalName,out List<ConversionV4> conversions, out ProjectErrorV4 error)
         {
             conversions = null;
             error = ProjectErrorV4.OK;
@@ -433,7 +433,7 @@ namespace QuameTix.Projects
                     int conversionIndex = -1;
                     // The conversion is reused if an equal one is already present. Imported
                     // conversions get the "V4_" prefix.
-                    IntesisConversion.AddConversionIfNotContained(conversion.Conversion, mOperations, out conversionIndex, "V4_");
+                    JalvirixConversion.AddConversionIfNotContained(conversion.Conversion, mOperations, out conversionIndex, "V4_");
                     mInternal.BacObjects[conversion.ConfigID].OperationIDs.Add(new ConversionId { IsInverted = false, ConversionIndex = (short)conversionIndex });
                     mExternal.MbmObjects[conversion.ConfigID].OperationIDs.Add(new ConversionId { IsInverted = true, ConversionIndex = (short)conversionIndex });
                 }
@@ -1171,11 +1171,11 @@ namespace QuameTix.Projects
                     Color foreGroundColor;
                     if (!mExternal.IsEnabledDevice(mExternal.MbmObjects[i]))
                     {
-                        foreGroundColor = IntesisColors.FORE_CELL_DISABLED;
+                        foreGroundColor = JalvirixColors.FORE_CELL_DISABLED;
                     }
                     else
                     {
-                        foreGroundColor = IntesisColors.FORE_CELL_ENABLED;
+                        foreGroundColor = JalvirixColors.FORE_CELL_ENABLED;
                     }
 
                     foreach (DataGridViewCell cell in row.Cells)
@@ -1184,7 +1184,7 @@ namespace QuameTix.Projects
                         // column 1 (the active flag) is true.
                         if (mInternal.BacObjects[i].IsVirtual)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(row.Cells[1].Value))
                         {
@@ -1274,23 +1274,23 @@ namespace QuameTix.Projects
                     ConversionObject conversionObjectExternal = new ConversionObject(mExternal.MbmObjects[i]);
                     using (frmSelectConversion frm = new frmSelectConversion(mFilters, mOperations,
                         conversionObject, conversionObjectExternal, Internal_Protocol.BACNET, External_Protocol.MBM,
-                        mInternal.MapTables, mInternal.BacObjects[i].MapIndex, IntesisBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))
+                        mInternal.MapTables, mInternal.BacObjects[i].MapIndex, JalvirixBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))
                     {
                         frm.StartPosition = FormStartPosition.CenterParent;
                         frm.ShowDialog();
 
                         if (frm.SaveResults)
                         {
-                            mInternal.BacObjects[i] = IntesisConversion.ReplaceConversions(mInternal.BacObjects[i],frm.InternalObject,frm.MAPIndex);
-                            mExternal.MbmObjects[i] = IntesisConversion.ReplaceConversions(mExternal.MbmObjects[i], frm.ExternalObject);
+                            mInternal.BacObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.BacObjects[i],frm.InternalObject,frm.MAPIndex);
+                            mExternal.MbmObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.MbmObjects[i], frm.ExternalObject);
 
                             // "Enabled" is shown when either side has a filter or operation, or a
                             // multistate object has a real map (not -1 or 255).
                             if (frm.InternalObject.FilterIDs.Count != 0 || frm.InternalObject.OperationIDs.Count != 0 ||
                                 frm.ExternalObject.FilterIDs.Count != 0 || frm.ExternalObject.OperationIDs.Count != 0 ||
-                                (frm.MAPIndex != -1 && frm.MAPIndex != 255 && IntesisBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))
+                                (frm.MAPIndex != -1 && frm.MAPIndex != 255 && JalvirixBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))
                             {
-                                conversionCell.Value = IntesisConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
+                                conversionCell.Value = JalvirixConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
                                     frm.ExternalObject.FilterIDs, frm.ExternalObject.OperationIDs, frm.MAPIndex);
                                 e.Text = Resources.text_enabled;
                             }
@@ -1312,7 +1312,7 @@ namespace QuameTix.Projects
                 mExternal.MbmObjects[i].FilterIDs.Count != 0 || mExternal.MbmObjects[i].OperationIDs.Count != 0 ||
                 mInternal.BacObjects[i].MapIndex != -1)
             {
-                readCell.Value = IntesisConversion.CreateStringFromConversions(mInternal.BacObjects[i].FilterIDs, 
+                readCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.BacObjects[i].FilterIDs, 
                     mInternal.BacObjects[i].OperationIDs, mExternal.MbmObjects[i].FilterIDs, 
                     mExternal.MbmObjects[i].OperationIDs, mInternal.BacObjects[i].MapIndex);
                 buttonCell.Value = Resources.text_enabled;
@@ -1371,23 +1371,23 @@ namespace QuameTix.Projects
         private void SaveConversionsFromRow(DataGridViewRow oldDataRow, int indexCfg)
         {
             mInternal.BacObjects[indexCfg].OperationIDs =
-                IntesisConversion.ConvertStringToConversion(true,false, 
+                JalvirixConversion.ConvertStringToConversion(true,false, 
                 oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
             
             mInternal.BacObjects[indexCfg].FilterIDs =
-                IntesisConversion.ConvertStringToConversion(true,true, 
+                JalvirixConversion.ConvertStringToConversion(true,true, 
                 oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
 
             mInternal.BacObjects[indexCfg].MapIndex =
-                IntesisConversion.ConvertStringToMapIndex(oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
+                JalvirixConversion.ConvertStringToMapIndex(oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
 
 
             mExternal.MbmObjects[indexCfg].OperationIDs =
-                IntesisConversion.ConvertStringToConversion(false,false,
+                JalvirixConversion.ConvertStringToConversion(false,false,
                     oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
             
             mExternal.MbmObjects[indexCfg].FilterIDs =
-                IntesisConversion.ConvertStringToConversion(false,true,
+                JalvirixConversion.ConvertStringToConversion(false,true,
                     oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
                 
             
@@ -1477,11 +1477,11 @@ namespace QuameTix.Projects
         {
             if (!mExternal.IsEnabledDevice(mExternal.MbmObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             else
             {
-                return IntesisColors.FORE_CELL_ENABLED;
+                return JalvirixColors.FORE_CELL_ENABLED;
             }
         }
 
@@ -1701,24 +1701,24 @@ namespace QuameTix.Projects
                     // objects need the reverse. Virtual objects are exempt.
                     if (!objects[i].IsVirtual)
                     {
-                        if (IntesisBACnet.ObjectIsInput(objects[i]) && mbmObjects[i].ReadFunc == ModbusFunction.NO_FUNCTION)
+                        if (JalvirixBACnet.ObjectIsInput(objects[i]) && mbmObjects[i].ReadFunc == ModbusFunction.NO_FUNCTION)
                         {
                             firstError = mbmObjects[i].ConfigID;
                             return Internal_BAC.Resources.warning_inputBac_R_lon;
                         }
 
-                        if (IntesisBACnet.ObjectIsInput(objects[i]) && mbmObjects[i].WriteFunc != ModbusFunction.NO_FUNCTION)
+                        if (JalvirixBACnet.ObjectIsInput(objects[i]) && mbmObjects[i].WriteFunc != ModbusFunction.NO_FUNCTION)
                         {
                             firstError = mbmObjects[i].ConfigID;
                             return Internal_BAC.Resources.warning_inputBac_W_lon;
                         }
-                        if (IntesisBACnet.ObjectIsOutput(objects[i]) && mbmObjects[i].WriteFunc == ModbusFunction.NO_FUNCTION)
+                        if (JalvirixBACnet.ObjectIsOutput(objects[i]) && mbmObjects[i].WriteFunc == ModbusFunction.NO_FUNCTION)
                         {
                             firstError = mbmObjects[i].ConfigID;
                             return Internal_BAC.Resources.warning_outputBac_W_lon;
                         }
 
-                        if (IntesisBACnet.ObjectIsOutput(objects[i]) && mbmObjects[i].ReadFunc != ModbusFunction.NO_FUNCTION)
+                        if (JalvirixBACnet.ObjectIsOutput(objects[i]) && mbmObjects[i].ReadFunc != ModbusFunction.NO_FUNCTION)
                         {
                             firstError = mbmObjects[i].ConfigID;
                             return Internal_BAC.Resources.warning_outputBac_R_lon;
@@ -2591,9 +2591,9 @@ namespace QuameTix.Projects
             for (int i = 0; i < template.Filters.Count; i++)
             {
                 int tableIndex = -1;
-                if (IntesisConversion.ConversionContained(template.Filters[i], mFilters, out tableIndex))
+                if (JalvirixConversion.ConversionContained(template.Filters[i], mFilters, out tableIndex))
                 {
-                    IntesisBACnet.UpdateConversionIdxObjects(i, tableIndex, tempBacObjects, objectsEffected,
+                    JalvirixBACnet.UpdateConversionIdxObjects(i, tableIndex, tempBacObjects, objectsEffected,
                         true);
                     IntesisMb.UpdateConversionIdxObjects(i, tableIndex, tempMBMObjects, mbmObjectsEffected,
                         true);
@@ -2602,7 +2602,7 @@ namespace QuameTix.Projects
                 {
                     mFilters.Add(template.Filters[i]);
                     tableIndex = mFilters.Count - 1;
-                    IntesisBACnet.UpdateConversionIdxObjects(i, tableIndex, tempBacObjects, objectsEffected,
+                    JalvirixBACnet.UpdateConversionIdxObjects(i, tableIndex, tempBacObjects, objectsEffected,
                         true);
                     IntesisMb.UpdateConversionIdxObjects(i, tableIndex, tempMBMObjects,
                         mbmObjectsEffected, true);
@@ -2615,9 +2615,9 @@ namespace QuameTix.Projects
             for (int i = 0; i < template.Operations.Count; i++)
             {
                 int tableIndex = -1;
-                if (IntesisConversion.ConversionContained(template.Operations[i], mOperations, out tableIndex))
+                if (JalvirixConversion.ConversionContained(template.Operations[i], mOperations, out tableIndex))
                 {
-                    IntesisBACnet.UpdateConversionIdxObjects(i, tableIndex, tempBacObjects, objectsEffected,
+                    JalvirixBACnet.UpdateConversionIdxObjects(i, tableIndex, tempBacObjects, objectsEffected,
                         false);
                     IntesisMb.UpdateConversionIdxObjects(i, tableIndex, tempMBMObjects, mbmObjectsEffected,
                         false);
@@ -2626,7 +2626,7 @@ namespace QuameTix.Projects
                 {
                     mOperations.Add(template.Operations[i]);
                     tableIndex = mOperations.Count - 1;
-                    IntesisBACnet.UpdateConversionIdxObjects(i, tableIndex, tempBacObjects, objectsEffected,
+                    JalvirixBACnet.UpdateConversionIdxObjects(i, tableIndex, tempBacObjects, objectsEffected,
                         false);
                     IntesisMb.UpdateConversionIdxObjects(i, tableIndex, tempMBMObjects,
                         mbmObjectsEffected, false);
@@ -2644,9 +2644,9 @@ namespace QuameTix.Projects
             for (int i = 0; i < template.BinaryStates.Count; i++)
             {
                 int indexLUT = 0;
-                if (IntesisBACnet.LUTContained(template.BinaryStates[i], mInternal.BinaryStateValues, out indexLUT))
+                if (JalvirixBACnet.LUTContained(template.BinaryStates[i], mInternal.BinaryStateValues, out indexLUT))
                 {
-                    IntesisBACnet.UpdateStateIndexObject(i, indexLUT, tempBacObjects, objectsEffected, true, false);
+                    JalvirixBACnet.UpdateStateIndexObject(i, indexLUT, tempBacObjects, objectsEffected, true, false);
                 }
                 else
                 {
@@ -2655,7 +2655,7 @@ namespace QuameTix.Projects
                         Index = mInternal.BinaryStateValues.Count
                     });
                     indexLUT = mInternal.BinaryStateValues.Count - 1;
-                    IntesisBACnet.UpdateStateIndexObject(i, indexLUT, tempBacObjects, objectsEffected, true, false);
+                    JalvirixBACnet.UpdateStateIndexObject(i, indexLUT, tempBacObjects, objectsEffected, true, false);
                 }
             }
 
@@ -2663,9 +2663,9 @@ namespace QuameTix.Projects
             for (int i = 0; i < template.MultistateStates.Count; i++)
             {
                 int indexLUT = 0;
-                if (IntesisBACnet.LUTContained(template.MultistateStates[i], mInternal.MultiStateValues, out indexLUT))
+                if (JalvirixBACnet.LUTContained(template.MultistateStates[i], mInternal.MultiStateValues, out indexLUT))
                 {
-                    IntesisBACnet.UpdateStateIndexObject(i, indexLUT, tempBacObjects, objectsEffected, false, false);
+                    JalvirixBACnet.UpdateStateIndexObject(i, indexLUT, tempBacObjects, objectsEffected, false, false);
                 }
                 else
                 {
@@ -2674,7 +2674,7 @@ namespace QuameTix.Projects
                         Index = mInternal.MultiStateValues.Count
                     });
                     indexLUT = mInternal.MultiStateValues.Count - 1;
-                    IntesisBACnet.UpdateStateIndexObject(i, indexLUT, tempBacObjects, objectsEffected, false, false);
+                    JalvirixBACnet.UpdateStateIndexObject(i, indexLUT, tempBacObjects, objectsEffected, false, false);
                 }
             }
 
@@ -2682,15 +2682,15 @@ namespace QuameTix.Projects
             for (int i = 0; i < template.MAPTable.Count; i++)
             {
                 int indexLUT = -1;
-                if (IntesisBACnet.LUTContained(template.MAPTable[i], mInternal.MapTables, out indexLUT))
+                if (JalvirixBACnet.LUTContained(template.MAPTable[i], mInternal.MapTables, out indexLUT))
                 {
-                    IntesisBACnet.UpdateStateIndexObject(i, indexLUT, tempBacObjects, objectsEffected, false, true);
+                    JalvirixBACnet.UpdateStateIndexObject(i, indexLUT, tempBacObjects, objectsEffected, false, true);
                 }
                 else
                 {
                     mInternal.MapTables.Add(template.MAPTable[i]);
                     indexLUT = mInternal.MapTables.Count - 1;
-                    IntesisBACnet.UpdateStateIndexObject(i, indexLUT, tempBacObjects, objectsEffected, false, true);
+                    JalvirixBACnet.UpdateStateIndexObject(i, indexLUT, tempBacObjects, objectsEffected, false, true);
                 }
             }
             objectsEffected.Clear();
@@ -2907,7 +2907,7 @@ namespace QuameTix.Projects
 
             if (ConversionsEnabled())
             {
-	            result.AddRange(IntesisConversion.GetColumnHeaders());
+	            result.AddRange(JalvirixConversion.GetColumnHeaders());
             }
             return result;
 		}
@@ -3057,7 +3057,7 @@ namespace QuameTix.Projects
 				{
 					bacNetObject.Prefix = mInternal.GetPrefixFromObject(bacNetObject);
 				}
-				bacNetObject.Name = IntesisBACnet.TruncateNameAndPrefix(mInternal.MAX_BACNAME_LEN, bacNetObject);
+				bacNetObject.Name = JalvirixBACnet.TruncateNameAndPrefix(mInternal.MAX_BACNAME_LEN, bacNetObject);
 				CellModificationModel cellModModel = new CellModificationModel();
 				cellModModel.ColIndex = mInternal.COL_BACNAME;
 				cellModModel.ObjIndex = bacNetObject.ConfigID;
@@ -3139,7 +3139,7 @@ namespace QuameTix.Projects
         {
 	        //Distributed checks
 	        if (!mInternal.CheckThisValue(firstRowIndex, rowIndex, value, columnIndex,
-		        !mInternal.BacObjects[rowIndex].IsVirtual, IntesisBACnet.ObjectIsAnalog(mInternal.BacObjects[rowIndex])))
+		        !mInternal.BacObjects[rowIndex].IsVirtual, JalvirixBACnet.ObjectIsAnalog(mInternal.BacObjects[rowIndex])))
 	        {
 		        return false; 
             }
@@ -3180,7 +3180,7 @@ namespace QuameTix.Projects
 	        try
 	        {
                 Version versionOld = new Version(connectedDevice.AppVersion);
-                switch (IntesisLicense.GetCompIdFromAppName(connectedDevice.AppName))
+                switch (JalvirixLicense.GetCompIdFromAppName(connectedDevice.AppName))
                 {
                     case AppId.IBOX_BAC_MBM:
                         Version v1011 = new Version("1.0.11.0");

@@ -10,7 +10,7 @@ using QuameTix.Protocols.SM;
 
 namespace QuameTix.Projects
 {
-    public partial class IntesisProjectKnxSm_RT : IntesisProject
+    public partial class JalvirixProjectKnxSm_RT : IntesisProject
     {
 
        
@@ -164,14 +164,14 @@ namespace QuameTix.Projects
                         {
                             // Internal and external objects at the same index are replaced
                             // together, so the pair stays consistent.
-                            mInternal.KnxObjects[i] = IntesisConversion.ReplaceConversions(mInternal.KnxObjects[i], f.InternalObject);
-                            mExternal.SmObjects[i] = IntesisConversion.ReplaceConversions(mExternal.SmObjects[i], f.ExternalObject);
+                            mInternal.KnxObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.KnxObjects[i], f.InternalObject);
+                            mExternal.SmObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.SmObjects[i], f.ExternalObject);
                             // If any of the four filter or operation lists is non-empty, the row
                             // counts as having conversions. Only when all four are empty does the
                             // cell fall back to an empty summary and "-".
                             if (f.InternalObject.FilterIDs.Count != 0 || f.InternalObject.OperationIDs.Count != 0 || f.ExternalObject.FilterIDs.Count != 0 || f.ExternalObject.OperationIDs.Count != 0)
                             {
-                                textBoxCell.Value = IntesisConversion.CreateStringFromConversions(f.InternalObject.FilterIDs, f.InternalObject.OperationIDs,
+                                textBoxCell.Value = JalvirixConversion.CreateStringFromConversions(f.InternalObject.FilterIDs, f.InternalObject.OperationIDs,
                                                                                             f.ExternalObject.FilterIDs, f.ExternalObject.OperationIDs);
                                 e.Text = Properties.Resources.text_enabled;
                             }
@@ -196,7 +196,7 @@ namespace QuameTix.Projects
             // shows the enabled text.
             if (mInternal.KnxObjects[i].FilterIDs.Count != 0 || mInternal.KnxObjects[i].OperationIDs.Count != 0 || mExternal.SmObjects[i].FilterIDs.Count != 0 || mExternal.SmObjects[i].OperationIDs.Count != 0)
             {
-                tBox.Value = IntesisConversion.CreateStringFromConversions(mInternal.KnxObjects[i].FilterIDs, mInternal.KnxObjects[i].OperationIDs,
+                tBox.Value = JalvirixConversion.CreateStringFromConversions(mInternal.KnxObjects[i].FilterIDs, mInternal.KnxObjects[i].OperationIDs,
                                                                            mExternal.SmObjects[i].FilterIDs, mExternal.SmObjects[i].OperationIDs);
 
                 tb.Value = Properties.Resources.text_enabled;
@@ -255,8 +255,8 @@ namespace QuameTix.Projects
         //Used in update rows from info to store/load user addreses when placed in project tabs
         private void StoreUserAddress(int idxConfig)
         {
-            string listeningAddress = IntesisKnx.GetListeningGAString(mInternal.KnxObjects[idxConfig].ListeningGAList);
-            string flags = IntesisKnx.GetFlagsStringFromObject(mInternal.KnxObjects[idxConfig]);
+            string listeningAddress = JalvirixKnx.GetListeningGAString(mInternal.KnxObjects[idxConfig].ListeningGAList);
+            string flags = JalvirixKnx.GetFlagsStringFromObject(mInternal.KnxObjects[idxConfig]);
             // The port is always -1 here. The signal is identified by signal index, indoor unit
             // and outdoor unit only.
             var characteristics = new HvacCharacter
@@ -336,8 +336,8 @@ namespace QuameTix.Projects
             // Groups alternate colours by parity, so group 4 and group 6 share a colour and group
             // 5 gets the other.
             if (groupID % 2 == 0)
-                return IntesisColors.GetBaseColor(5, false);
-            return IntesisColors.GetBaseColor(5, true);
+                return JalvirixColors.GetBaseColor(5, false);
+            return JalvirixColors.GetBaseColor(5, true);
         }
 
 
@@ -350,7 +350,7 @@ namespace QuameTix.Projects
             //Get the external device respective of the internal device
             if (!mExternal.IsEnabledDevice(mExternal.SmObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             return Color.Black;
         }
@@ -720,7 +720,7 @@ namespace QuameTix.Projects
             {
                 case "tb_physicalAddress":
 
-                    var physAddr = IntesisKnx.ConvertStringToPhysicalKNXAddress(control.Text);
+                    var physAddr = JalvirixKnx.ConvertStringToPhysicalKNXAddress(control.Text);
                     // Assigning the same address does not mark the project as changed.
                     if (mInternal.PhysicalAddress != physAddr) save = true;
                     mInternal.PhysicalAddress = physAddr ;
@@ -753,7 +753,7 @@ namespace QuameTix.Projects
             bool afterEnabled = unit.Enabled;
 
             // An unchanged unit only refreshes the grid when both flags ask for it.
-            if (IntesisSM.SMUnitsEqual(unit, mExternal.UnitList[unitIndex]))
+            if (JalvirixSM.SMUnitsEqual(unit, mExternal.UnitList[unitIndex]))
             {
                 if (updateSignalsGridView && updateProject)
                 {
@@ -803,7 +803,7 @@ namespace QuameTix.Projects
             int outletutitPosBeforeEnabled = mExternal.UnitList[unitIndex].OutdoorUnit;
             int outletutitPosAfterEnabled = unit.OutdoorUnit;
 
-            if (IntesisSM.SMUnitsEqual(unit, mExternal.UnitList[unitIndex]))
+            if (JalvirixSM.SMUnitsEqual(unit, mExternal.UnitList[unitIndex]))
             {
                 return;
             }
@@ -869,7 +869,7 @@ namespace QuameTix.Projects
             int unitIndex = (int)a.Args[0];
 
             //We compare both entries, if are not equal it means that we have changed it 
-            if (IntesisSM.SMUnitsEqual(unit, mExternal.UnitList[unitIndex]))
+            if (JalvirixSM.SMUnitsEqual(unit, mExternal.UnitList[unitIndex]))
             {
                 return;
             }

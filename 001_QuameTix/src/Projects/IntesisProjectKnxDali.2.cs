@@ -1,6 +1,4 @@
-using FCGroupConfig;
-using BralaNo.IActor.Eme2DALI;
-using IntesisBox;
+using JalvirixBox;
 using QuameTix.Halo;
 using QuameTix.Properties;
 using QuameTix.Protocols;
@@ -9,13 +7,12 @@ using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.MSTP;
 using QuameTix.Protocols.RS485;
-using IntesisHomeXMLWAGO;
 using System.Windows.Forms;
 using System.Xml.XPath;
 
 namespace QuameTix.Projects
 {
-    public partial class IntesisProjectKnxDali : IntesisProject
+    public partial class JalvirixProjectKnxDali : IntesisProject
     {
         /// <summary>
         /// Records one KNX group address and the lighting device, group, port, signal and instance

@@ -13,7 +13,7 @@ using QuameTix.Properties;
 
 namespace QuameTix.Projects
 {
-    public partial class IntesisProjectKnxDali : IntesisProject
+    public partial class JalvirixProjectKnxDali : IntesisProject
     {
 
         #region constant for DALI homekit lights. Detailed description has to be find in DALI object
@@ -186,7 +186,7 @@ namespace QuameTix.Projects
         }
         #region  toda la inicialización del proyecto
 
-        public IntesisProjectKnxDali(Internal_Protocol _internal, External_Protocol _external, bool initializeForm = true)
+        public JalvirixProjectKnxDali(Internal_Protocol _internal, External_Protocol _external, bool initializeForm = true)
             : base(_internal, _external, initializeForm)
         {
 
@@ -317,35 +317,35 @@ namespace QuameTix.Projects
                 }
                 if (unitIdx < 8)
                 {
-                    IntesisKnx.ConvertStringToKNXAddress("1/" + (unitIdx).ToString() + "/" + (signalIdx).ToString(), out k);
+                    JalvirixKnx.ConvertStringToKNXAddress("1/" + (unitIdx).ToString() + "/" + (signalIdx).ToString(), out k);
                 }
                 else if (unitIdx < 16)
                 {
-                    IntesisKnx.ConvertStringToKNXAddress("2/" + (unitIdx - 8).ToString() + "/" + (signalIdx).ToString(), out k);
+                    JalvirixKnx.ConvertStringToKNXAddress("2/" + (unitIdx - 8).ToString() + "/" + (signalIdx).ToString(), out k);
                 }
                 else if (unitIdx < 24)
                 {
-                    IntesisKnx.ConvertStringToKNXAddress("3/" + (unitIdx - 16).ToString() + "/" + (signalIdx).ToString(), out k);
+                    JalvirixKnx.ConvertStringToKNXAddress("3/" + (unitIdx - 16).ToString() + "/" + (signalIdx).ToString(), out k);
                 }
                 else if (unitIdx < 32)
                 {
-                    IntesisKnx.ConvertStringToKNXAddress("4/" + (unitIdx - 24).ToString() + "/" + (signalIdx).ToString(), out k);
+                    JalvirixKnx.ConvertStringToKNXAddress("4/" + (unitIdx - 24).ToString() + "/" + (signalIdx).ToString(), out k);
                 }
                 else if (unitIdx < 40)
                 {
-                    IntesisKnx.ConvertStringToKNXAddress("5/" + (unitIdx - 32).ToString() + "/" + (signalIdx).ToString(), out k);
+                    JalvirixKnx.ConvertStringToKNXAddress("5/" + (unitIdx - 32).ToString() + "/" + (signalIdx).ToString(), out k);
                 }
                 else if (unitIdx < 48)
                 {
-                    IntesisKnx.ConvertStringToKNXAddress("6/" + (unitIdx - 40).ToString() + "/" + (signalIdx).ToString(), out k);
+                    JalvirixKnx.ConvertStringToKNXAddress("6/" + (unitIdx - 40).ToString() + "/" + (signalIdx).ToString(), out k);
                 }
                 else if (unitIdx < 56)
                 {
-                    IntesisKnx.ConvertStringToKNXAddress("7/" + (unitIdx - 48).ToString() + "/" + (signalIdx).ToString(), out k);
+                    JalvirixKnx.ConvertStringToKNXAddress("7/" + (unitIdx - 48).ToString() + "/" + (signalIdx).ToString(), out k);
                 }
                 else if (unitIdx < 64)
                 {
-                    IntesisKnx.ConvertStringToKNXAddress("8/" + (unitIdx - 56).ToString() + "/" + (signalIdx).ToString(), out k);
+                    JalvirixKnx.ConvertStringToKNXAddress("8/" + (unitIdx - 56).ToString() + "/" + (signalIdx).ToString(), out k);
                 }
                 else
                 {
@@ -360,26 +360,26 @@ namespace QuameTix.Projects
                     int addressAux = 10 * (unitIdx % 16) + instanceIdx;
                     if (unitIdx < 16)
                     {
-                        IntesisKnx.ConvertStringToKNXAddress("12/0/" + (addressAux).ToString(), out k);
+                        JalvirixKnx.ConvertStringToKNXAddress("12/0/" + (addressAux).ToString(), out k);
                     }
                     else if (unitIdx < 32)
                     {
-                        IntesisKnx.ConvertStringToKNXAddress("12/1/" + (addressAux).ToString(), out k);
+                        JalvirixKnx.ConvertStringToKNXAddress("12/1/" + (addressAux).ToString(), out k);
                     }
                     else if (unitIdx < 48)
                     {
-                        IntesisKnx.ConvertStringToKNXAddress("12/2/" + (addressAux).ToString(), out k);
+                        JalvirixKnx.ConvertStringToKNXAddress("12/2/" + (addressAux).ToString(), out k);
                     }
                     else if (unitIdx < 64)
                     {
-                        IntesisKnx.ConvertStringToKNXAddress("12/3/" + (addressAux).ToString(), out k);
+                        JalvirixKnx.ConvertStringToKNXAddress("12/3/" + (addressAux).ToString(), out k);
                     }
                     else
                     {
                         // Units of 64 or more get raw address 0, and the converted string here is
                         // discarded; the final return converts the same zero value.
                         k = 0;
-                        IntesisKnx.ConvertKNXAddressToString(k, 3, mInternal.UseExtendedAddresses);
+                        JalvirixKnx.ConvertKNXAddressToString(k, 3, mInternal.UseExtendedAddresses);
                     }
             }
             else if (groupIdx != -1)
@@ -387,19 +387,19 @@ namespace QuameTix.Projects
                 signalIdx -= SIG_KNX_DALI_GROUP_ARCPOWER_LVL;
                 if (groupIdx < 8)
                 {
-                    IntesisKnx.ConvertStringToKNXAddress("9/" + (groupIdx).ToString() + "/" + (signalIdx).ToString(), out k);
+                    JalvirixKnx.ConvertStringToKNXAddress("9/" + (groupIdx).ToString() + "/" + (signalIdx).ToString(), out k);
                 }
                 else
                 {
-                    IntesisKnx.ConvertStringToKNXAddress("10/" + (groupIdx - 8).ToString() + "/" + (signalIdx).ToString(), out k);
+                    JalvirixKnx.ConvertStringToKNXAddress("10/" + (groupIdx - 8).ToString() + "/" + (signalIdx).ToString(), out k);
                 }
             }
             else 
             {
                 signalIdx -= SIG_KNX_DALI_BDCAST_ARCPOWER_LVL;
-                IntesisKnx.ConvertStringToKNXAddress("11/0/" + (signalIdx).ToString(), out k);
+                JalvirixKnx.ConvertStringToKNXAddress("11/0/" + (signalIdx).ToString(), out k);
             }
-            return IntesisKnx.ConvertKNXAddressToString(k, 3, mInternal.UseExtendedAddresses);
+            return JalvirixKnx.ConvertKNXAddressToString(k, 3, mInternal.UseExtendedAddresses);
         }
 
         #region xml and xbl methods
@@ -512,7 +512,7 @@ namespace QuameTix.Projects
                 {
                     KnxComObject knxObjAux = new KnxComObject(mInternal.EnabledKnxObjects[n]);
                     DaliObject dlObjAux = new DaliObject(mExternal.EnabledDlbjects[knxObjAux.ExternalID]);
-                    knxObjAux.ExternalID = IntesisDali.ConstructDaliExternalID(dlObjAux, mExternal.PortsList[dlObjAux.PortIndex].ChannelID);
+                    knxObjAux.ExternalID = JalvirixDali.ConstructDaliExternalID(dlObjAux, mExternal.PortsList[dlObjAux.PortIndex].ChannelID);
                     mInternal.EnabledKnxObjects[n] = knxObjAux;
                 }
             }
@@ -736,25 +736,25 @@ namespace QuameTix.Projects
                     // priority.
                     if (!mExternal.IsEnabledDevice(mExternal.DlObjects[i]))
                     {
-                        foreColor = IntesisColors.FORE_CELL_DISABLED;
+                        foreColor = JalvirixColors.FORE_CELL_DISABLED;
                     }
                     else
                     {
-                        foreColor = IntesisColors.FORE_CELL_ENABLED;
+                        foreColor = JalvirixColors.FORE_CELL_ENABLED;
                     }
                     foreach (DataGridViewCell cell in row.Cells)
                     {
                         if (mInternal.KnxObjects[i].IsGeneral)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         }
                         else if (mInternal.KnxObjects[i].IsVirtual)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(row.Cells[1].Value))
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                         }
                         cell.Style.ForeColor = foreColor;
                     }

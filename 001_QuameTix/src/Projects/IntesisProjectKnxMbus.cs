@@ -200,12 +200,12 @@ namespace QuameTix.Projects
                             case MbusCode.FORCE_BUS_READ:
                                 mExternal.IdxForceBusReading = j;    // Trigger flag
                                 // The ExternalID from the first pass is replaced by the index
-                                // IntesisMbus.GetExternalIdx derives from the code and device.
-                                kT.ExternalID = (short)IntesisMbus.GetExternalIdx(mT.Code, mT.DeviceIndex);            // Follows device status
+                                // JalvirixMbus.GetExternalIdx derives from the code and device.
+                                kT.ExternalID = (short)JalvirixMbus.GetExternalIdx(mT.Code, mT.DeviceIndex);            // Follows device status
                                 break;
                             case MbusCode.CONT_POLLING:
                                 mExternal.IdxContPolling = j;       // Trigger flag
-                                kT.ExternalID = (short)IntesisMbus.GetExternalIdx(mT.Code, mT.DeviceIndex);            // Follows device status
+                                kT.ExternalID = (short)JalvirixMbus.GetExternalIdx(mT.Code, mT.DeviceIndex);            // Follows device status
                                 break;
                             case MbusCode.BUS_ACTIVITY:
                                 mExternal.IdxBusActivity = j;      // No external obj
@@ -220,7 +220,7 @@ namespace QuameTix.Projects
                                     tempD.IdxForceDevReading = j;    // Trigger flag
                                     mExternal.EnabledDevices[idxdev] = tempD;
                                 }
-                                kT.ExternalID = (short)IntesisMbus.GetExternalIdx(mT.Code, mT.DeviceIndex);            // Follows device status
+                                kT.ExternalID = (short)JalvirixMbus.GetExternalIdx(mT.Code, mT.DeviceIndex);            // Follows device status
                                 break;
                             // If no enabled device matches, the status object keeps the ExternalID
                             // it got in the first pass.
@@ -230,7 +230,7 @@ namespace QuameTix.Projects
                                     MbusDevice tempD = new MbusDevice(mExternal.EnabledDevices[idxdev]);
                                     tempD.IdxStatus = j;             // Device status flag
                                     mExternal.EnabledDevices[idxdev] = tempD;
-                                    kT.ExternalID = (short)IntesisMbus.GetExternalIdx(mT.Code, mT.DeviceIndex);            // Follows device status
+                                    kT.ExternalID = (short)JalvirixMbus.GetExternalIdx(mT.Code, mT.DeviceIndex);            // Follows device status
                                 }
                                 break;
                         }
@@ -494,7 +494,7 @@ namespace QuameTix.Projects
 
             }
 
-            IntesisKnx.UpdateFlagsValueFromRWObject(dataGridViewRow, mExternal.MbusObjects[i].GetRwMode(), mInternal.COL_R, mInternal.COL_T, mInternal.COL_W, mInternal.COL_U, mInternal.COL_RI, false);
+            JalvirixKnx.UpdateFlagsValueFromRWObject(dataGridViewRow, mExternal.MbusObjects[i].GetRwMode(), mInternal.COL_R, mInternal.COL_T, mInternal.COL_W, mInternal.COL_U, mInternal.COL_RI, false);
             return dataGridViewRow;
         }
 
@@ -520,8 +520,8 @@ namespace QuameTix.Projects
 
                     //=> Change cell color in case of general and virtual objects
                     Color foreColor;
-                    if (!mExternal.IsEnabledDevice(mExternal.MbusObjects[i])) { foreColor = IntesisColors.FORE_CELL_DISABLED; }
-                    else { foreColor = IntesisColors.FORE_CELL_ENABLED; }
+                    if (!mExternal.IsEnabledDevice(mExternal.MbusObjects[i])) { foreColor = JalvirixColors.FORE_CELL_DISABLED; }
+                    else { foreColor = JalvirixColors.FORE_CELL_ENABLED; }
 
                     foreach (DataGridViewCell dataGridViewCell in row.Cells)
                     {
@@ -530,15 +530,15 @@ namespace QuameTix.Projects
                         // otherwise their back color is left as it is.
                         if (mInternal.KnxObjects[i].IsGeneral)
                         {
-                            dataGridViewCell.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            dataGridViewCell.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         }
                         else if (mInternal.KnxObjects[i].IsVirtual)
                         {
-                            dataGridViewCell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            dataGridViewCell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(row.Cells[1].Value))
                         {
-                            dataGridViewCell.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            dataGridViewCell.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                         }
 
                         dataGridViewCell.Style.ForeColor = foreColor;
@@ -591,13 +591,13 @@ namespace QuameTix.Projects
                     conFrm.ShowDialog();
                     if (conFrm.SaveResults)
                     {
-                        mInternal.KnxObjects[i] = IntesisConversion.ReplaceConversions(mInternal.KnxObjects[i], conFrm.InternalObject);
-                        mExternal.MbusObjects[i] = IntesisConversion.ReplaceConversions(mExternal.MbusObjects[i], conFrm.ExternalObject);
+                        mInternal.KnxObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.KnxObjects[i], conFrm.InternalObject);
+                        mExternal.MbusObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.MbusObjects[i], conFrm.ExternalObject);
                         // The hidden cell keeps the encoded conversions and the button shows only
                         // whether any exist. SaveConversionsFromRow reads the hidden cell back.
                         if (conFrm.InternalObject.FilterIDs.Count != 0 || conFrm.InternalObject.OperationIDs.Count != 0 || conFrm.ExternalObject.FilterIDs.Count != 0 || conFrm.ExternalObject.OperationIDs.Count != 0)
                         {
-                            hiddenCell.Value = IntesisConversion.CreateStringFromConversions(conFrm.InternalObject.FilterIDs, conFrm.InternalObject.OperationIDs, conFrm.ExternalObject.FilterIDs, conFrm.ExternalObject.OperationIDs);
+                            hiddenCell.Value = JalvirixConversion.CreateStringFromConversions(conFrm.InternalObject.FilterIDs, conFrm.InternalObject.OperationIDs, conFrm.ExternalObject.FilterIDs, conFrm.ExternalObject.OperationIDs);
                             e.Text = Properties.Resources.text_enabled;
                         }
                         else
@@ -618,7 +618,7 @@ namespace QuameTix.Projects
 
             if (mInternal.KnxObjects[i].FilterIDs.Count != 0 || mInternal.KnxObjects[i].OperationIDs.Count != 0 || mExternal.MbusObjects[i].FilterIDs.Count != 0 || mExternal.MbusObjects[i].OperationIDs.Count != 0)
             {
-                convHiddenCell.Value = IntesisConversion.CreateStringFromConversions(mInternal.KnxObjects[i].FilterIDs, mInternal.KnxObjects[i].OperationIDs, mExternal.MbusObjects[i].FilterIDs, mExternal.MbusObjects[i].OperationIDs);
+                convHiddenCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.KnxObjects[i].FilterIDs, mInternal.KnxObjects[i].OperationIDs, mExternal.MbusObjects[i].FilterIDs, mExternal.MbusObjects[i].OperationIDs);
                 comColumn.Value = Properties.Resources.text_enabled;
             }
             else
@@ -676,11 +676,11 @@ namespace QuameTix.Projects
             // The combined string holds the filters and operations of both sides. The two flags
             // choose the side (KNX or M-Bus) and the kind (operation or filter). A null Value in
             // this cell would throw here.
-            mInternal.KnxObjects[indexCfg].OperationIDs = IntesisConversion.ConvertStringToConversion(true, false, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
-            mInternal.KnxObjects[indexCfg].FilterIDs = IntesisConversion.ConvertStringToConversion(true, true, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
+            mInternal.KnxObjects[indexCfg].OperationIDs = JalvirixConversion.ConvertStringToConversion(true, false, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
+            mInternal.KnxObjects[indexCfg].FilterIDs = JalvirixConversion.ConvertStringToConversion(true, true, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
 
-            mExternal.MbusObjects[indexCfg].OperationIDs = IntesisConversion.ConvertStringToConversion(false, false, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
-            mExternal.MbusObjects[indexCfg].FilterIDs = IntesisConversion.ConvertStringToConversion(false, true, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
+            mExternal.MbusObjects[indexCfg].OperationIDs = JalvirixConversion.ConvertStringToConversion(false, false, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
+            mExternal.MbusObjects[indexCfg].FilterIDs = JalvirixConversion.ConvertStringToConversion(false, true, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
         }
 
 
@@ -780,7 +780,7 @@ namespace QuameTix.Projects
 
         public override System.Drawing.Color GetRowForeColor(int objectIndex)
         {
-            if (!mExternal.IsEnabledDevice(mExternal.MbusObjects[objectIndex])) { return IntesisColors.FORE_CELL_DISABLED; }
+            if (!mExternal.IsEnabledDevice(mExternal.MbusObjects[objectIndex])) { return JalvirixColors.FORE_CELL_DISABLED; }
             return Color.Black;
         }
 
@@ -1001,7 +1001,7 @@ namespace QuameTix.Projects
         }
 
         /// <summary>
-        /// Creates the needed message to send to the IntesisBox
+        /// Creates the needed message to send to the JalvirixBox
         /// </summary>
         /// <param name="value">New value to send</param>
         /// <param name="rowIndex">Row that has been clicked</param>
@@ -1255,7 +1255,7 @@ namespace QuameTix.Projects
                 case "tb_physicalAddress":
                     // The save flag is set only when the value really changes. Re-entering the
                     // same address does not mark the project as changed.
-                    int newPhysicalAddress = IntesisKnx.ConvertStringToPhysicalKNXAddress(temp.Text);
+                    int newPhysicalAddress = JalvirixKnx.ConvertStringToPhysicalKNXAddress(temp.Text);
                     if (mInternal.PhysicalAddress != newPhysicalAddress)
                     {
                         needSave = true;
@@ -1341,7 +1341,7 @@ namespace QuameTix.Projects
                 int knxIdx = mInternal.KnxObjects.Count;
                 // The copy gets a new KNX index at the end of the list. Listening addresses are
                 // not copied (an empty string is passed).
-                mInternal.CreateKNXObject(knxIdx, knxIdx, IntesisKnx.ConvertDPTValueToString(kTemp.Dpt), kTemp.Description, kTemp.U, kTemp.T, kTemp.Ri, kTemp.W, kTemp.R, kTemp.Enabled, kTemp.Priority, kTemp.UpdateGA, kTemp.SendingGA.AddressString, "", false, false, false, "", -1, false);
+                mInternal.CreateKNXObject(knxIdx, knxIdx, JalvirixKnx.ConvertDPTValueToString(kTemp.Dpt), kTemp.Description, kTemp.U, kTemp.T, kTemp.Ri, kTemp.W, kTemp.R, kTemp.Enabled, kTemp.Priority, kTemp.UpdateGA, kTemp.SendingGA.AddressString, "", false, false, false, "", -1, false);
                 KnxComObject kref = new KnxComObject(mInternal.KnxObjects[mInternal.KnxObjects.Count - 1]);
                 kref.FilterIDs = kTemp.FilterIDs;
                 kref.OperationIDs = kTemp.OperationIDs;
@@ -1409,7 +1409,7 @@ namespace QuameTix.Projects
 
                     // Created objects are always enabled, even when they were imported as
                     // disabled. The M-Bus code is forced to MEASURE, whatever the template held.
-                    mInternal.CreateKNXObject(knxIdx, knxIdx, IntesisKnx.ConvertDPTValueToString(tempKNXobjects[i].Dpt), tempKNXobjects[i].Description, tempKNXobjects[i].U, tempKNXobjects[i].T, tempKNXobjects[i].Ri, tempKNXobjects[i].W, tempKNXobjects[i].R, true, tempKNXobjects[i].Priority, tempKNXobjects[i].UpdateGA, tempKNXobjects[i].SendingGA.AddressString, "", false, false, false, "", -1, false);
+                    mInternal.CreateKNXObject(knxIdx, knxIdx, JalvirixKnx.ConvertDPTValueToString(tempKNXobjects[i].Dpt), tempKNXobjects[i].Description, tempKNXobjects[i].U, tempKNXobjects[i].T, tempKNXobjects[i].Ri, tempKNXobjects[i].W, tempKNXobjects[i].R, true, tempKNXobjects[i].Priority, tempKNXobjects[i].UpdateGA, tempKNXobjects[i].SendingGA.AddressString, "", false, false, false, "", -1, false);
                     KnxComObject kTemp = new KnxComObject(mInternal.KnxObjects[mInternal.KnxObjects.Count - 1]);
                     kTemp.FilterIDs = tempKNXobjects[i].FilterIDs;
                     kTemp.OperationIDs = tempKNXobjects[i].OperationIDs;
@@ -1454,17 +1454,17 @@ namespace QuameTix.Projects
             for (int i = 0; i < template.Filters.Count; i++)
             {
                 int indexProject = -1;
-                if (IntesisConversion.ConversionContained(template.Filters[i], mFilters, out indexProject))
+                if (JalvirixConversion.ConversionContained(template.Filters[i], mFilters, out indexProject))
                 {
-                    IntesisKnx.UpdateConversionIdxObjects(i, indexProject, tempKNXObjects, knxIndexes, isFilter: true);
-                    IntesisMbus.UpdateConversionIdxObjects(i, indexProject, tempMBUSObjects, mbusIndexes, isFilter: true);
+                    JalvirixKnx.UpdateConversionIdxObjects(i, indexProject, tempKNXObjects, knxIndexes, isFilter: true);
+                    JalvirixMbus.UpdateConversionIdxObjects(i, indexProject, tempMBUSObjects, mbusIndexes, isFilter: true);
                 }
                 else
                 {
                     mFilters.Add(template.Filters[i]);
                     indexProject = mFilters.Count - 1;
-                    IntesisKnx.UpdateConversionIdxObjects(i, indexProject, tempKNXObjects, knxIndexes, isFilter: true);
-                    IntesisMbus.UpdateConversionIdxObjects(i, indexProject, tempMBUSObjects, mbusIndexes, isFilter: true);
+                    JalvirixKnx.UpdateConversionIdxObjects(i, indexProject, tempKNXObjects, knxIndexes, isFilter: true);
+                    JalvirixMbus.UpdateConversionIdxObjects(i, indexProject, tempMBUSObjects, mbusIndexes, isFilter: true);
                 }
             }
 
@@ -1476,17 +1476,17 @@ namespace QuameTix.Projects
             for (int i = 0; i < template.Operations.Count; i++)
             {
                 int intex = -1;
-                if (IntesisConversion.ConversionContained(template.Operations[i], mOperations, out intex))
+                if (JalvirixConversion.ConversionContained(template.Operations[i], mOperations, out intex))
                 {
-                    IntesisKnx.UpdateConversionIdxObjects(i, intex, tempKNXObjects, knxIndexes, isFilter: false);
-                    IntesisMbus.UpdateConversionIdxObjects(i, intex, tempMBUSObjects, mbusIndexes, isFilter: false);
+                    JalvirixKnx.UpdateConversionIdxObjects(i, intex, tempKNXObjects, knxIndexes, isFilter: false);
+                    JalvirixMbus.UpdateConversionIdxObjects(i, intex, tempMBUSObjects, mbusIndexes, isFilter: false);
                 }
                 else
                 {
                     mOperations.Add(template.Operations[i]);
                     intex = mOperations.Count - 1;
-                    IntesisKnx.UpdateConversionIdxObjects(i, intex, tempKNXObjects, knxIndexes, isFilter: false);
-                    IntesisMbus.UpdateConversionIdxObjects(i, intex, tempMBUSObjects, mbusIndexes, isFilter: false);
+                    JalvirixKnx.UpdateConversionIdxObjects(i, intex, tempKNXObjects, knxIndexes, isFilter: false);
+                    JalvirixMbus.UpdateConversionIdxObjects(i, intex, tempMBUSObjects, mbusIndexes, isFilter: false);
                 }
             }
         }
@@ -1611,11 +1611,11 @@ namespace QuameTix.Projects
                 // GetUnitsFromRegister picks the DPT and the two scale factors (default 0 and 1).
                 // A conversion is added only when the register produces one, and it is reused if
                 // an identical one already exists.
-                string dptReal = IntesisKnx.GetUnitsFromRegister(reg.Units, out uf1, out uf2);
+                string dptReal = JalvirixKnx.GetUnitsFromRegister(reg.Units, out uf1, out uf2);
                 Conversion conv = reg.GetConversion(uf1, uf2);
                 if (conv != null)
                 {
-                    IntesisConversion.AddConversionIfNotContained(conv, mOperations, out extTemp, "(" + reg.Units + ") Operation_");
+                    JalvirixConversion.AddConversionIfNotContained(conv, mOperations, out extTemp, "(" + reg.Units + ") Operation_");
                 }
                 mInternal.CreateKNXObject(idxInt, idxInt, dptReal, reg.Description, false, true, false, false, true, true, 3, 0, null, "", false, false, false, "", -1, false);
                 // extTemp is the operation index, or -1 when there is no conversion. The meter
@@ -1673,7 +1673,7 @@ namespace QuameTix.Projects
             List<DataGridViewColumn> specificColumnHeaders = new List<DataGridViewColumn>();
             if (ConversionsEnabled())
             {
-                specificColumnHeaders.AddRange(IntesisConversion.GetColumnHeaders());
+                specificColumnHeaders.AddRange(JalvirixConversion.GetColumnHeaders());
             }
             return specificColumnHeaders;
         }
@@ -1681,7 +1681,7 @@ namespace QuameTix.Projects
         public override void LoadInternalConfigOptions(Control _form)
         {
             frmInternalKNX frmInternal = (frmInternalKNX)_form;
-            frmInternal.tb_physicalAddress.Text = IntesisKnx.ConvertKNXPhysicalAddressToString(mInternal.PhysicalAddress);
+            frmInternal.tb_physicalAddress.Text = JalvirixKnx.ConvertKNXPhysicalAddressToString(mInternal.PhysicalAddress);
             frmInternal.cb_useExtAddresses.Checked = mInternal.UseExtendedAddresses;
         }
 
@@ -1696,7 +1696,7 @@ namespace QuameTix.Projects
             frmExternal.cb_readOnStart.Checked = mExternal.ReadOnStart;
             frmExternal.cb_resetOnStart.Checked = mExternal.EesetOnStart;
             frmExternal.cb_resetSubcode.Checked = mExternal.EnableResetSubcode;
-            frmExternal.cb_appResetSubcode.SelectedIndex = IntesisMbus.GetIndexByResetSubCode(mExternal.ResetSubCode);
+            frmExternal.cb_appResetSubcode.SelectedIndex = JalvirixMbus.GetIndexByResetSubCode(mExternal.ResetSubCode);
 
             frmExternal.nb_pollPeriod.Value = (decimal)mExternal.TimePolling;
             frmExternal.cb_baudrate.Text = mExternal.Baudrate.ToString();

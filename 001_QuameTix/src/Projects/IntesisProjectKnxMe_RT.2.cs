@@ -13,7 +13,7 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects
 {
-    public partial class IntesisProjectKnxMe_RT : IntesisProject
+    public partial class JalvirixProjectKnxMe_RT : IntesisProject
     {
         /// <summary>
         /// Create com objects for unit error signals and ME signals
@@ -286,8 +286,8 @@ namespace QuameTix.Projects
                 return;
             }
 
-            // Stored flags are a string that IntesisKnx parses into the five flag outputs.
-            IntesisKnx.GetFlagsFromString(addressFlags, out u, out t, out ri, out w, out r);
+            // Stored flags are a string that JalvirixKnx parses into the five flag outputs.
+            JalvirixKnx.GetFlagsFromString(addressFlags, out u, out t, out ri, out w, out r);
         }
 
         public override List<int> GetListVisibleCols()
@@ -504,7 +504,7 @@ namespace QuameTix.Projects
             List<DataGridViewColumn> listSpecificColumn = new List<DataGridViewColumn >();
             if (ConversionsEnabled())
             {
-                listSpecificColumn.AddRange(IntesisConversion.GetColumnHeaders());
+                listSpecificColumn.AddRange(JalvirixConversion.GetColumnHeaders());
             }
             return listSpecificColumn;
         }
@@ -518,14 +518,14 @@ namespace QuameTix.Projects
             form.autocheckNode = true;
 
             form.tb_physicalAddress.Text =
-                IntesisKnx.ConvertKNXPhysicalAddressToString(mInternal.PhysicalAddress);
+                JalvirixKnx.ConvertKNXPhysicalAddressToString(mInternal.PhysicalAddress);
             form.cb_useExtAddresses.Checked = mInternal.UseExtendedAddresses;
 
             #region Operating mode
 
             // Only one base DPT item is added here, so SelectedIndex below works only if the
             // stored enum value is a valid index into the list.
-            form.cb_opModeBaseDPT.Items.Add(IntesisMe.GetDPTDescription(
+            form.cb_opModeBaseDPT.Items.Add(JalvirixMe.GetDPTDescription(
                 BaseDptHvac.DPT_5X_LEG_ME));
             form.cb_opModeBaseDPT.SelectedIndex = (int)mInternal.OperatingModeConfig.OpmodeDpt;
             form.cb_opModeDPT1001.Checked = mInternal.OperatingModeConfig.Dpt1100Enabled;
@@ -688,7 +688,7 @@ namespace QuameTix.Projects
             else
                 type = MEGroupType.IC;
 
-            return IntesisMe.GetSignalAllowedValues(obj.SignalIndex, type, 4);
+            return JalvirixMe.GetSignalAllowedValues(obj.SignalIndex, type, 4);
         }
 
         public override string GetInternalDiagnosticTooltip(int objIndex)

@@ -1,7 +1,5 @@
-using Hms.Library.Tags;
-using Hms.Library.Tags.BuildingAutomation;
-using IntesisBox;
-using IntesisBox.Drivers;
+using JalvirixBox;
+using JalvirixBox.Drivers;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Concrete;
 using QuameTix.Protocols.KNX;
@@ -17,7 +15,7 @@ using System.Linq;
 
 namespace QuameTix.Projects
 {
-    public partial class IntesisProjectKnxMe_RT : IntesisProject
+    public partial class JalvirixProjectKnxMe_RT : IntesisProject
     {
 
         #region CHECK MAXIMUM SIGNALS LIMIT

@@ -1,7 +1,7 @@
 using QuameTix.Enums;
 using QuameTix.Exceptions;
 using QuameTix.IntesisProject;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Protocols;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
@@ -230,34 +230,34 @@ namespace QuameTix.Projects
                 int signalwPos = OUIndex * 10 + signalIdx;
                 int lineID = (signalwPos / 255) + 1;
                 signalwPos = signalwPos % 255;
-                Protocols.KNX.IntesisKnx.ConvertStringToKNXAddress("0/" + lineID.ToString() + "/" + signalwPos.ToString(), out gaValue);
+                Protocols.KNX.JalvirixKnx.ConvertStringToKNXAddress("0/" + lineID.ToString() + "/" + signalwPos.ToString(), out gaValue);
             }
             else if (IUIndex < SIG_KNX_PA_IU_S_MODE_AUTOCOOL)
             {
                 // Example: IU 0 with spec 58 gives "1/1/59".
-                Protocols.KNX.IntesisKnx.ConvertStringToKNXAddress(((IUIndex + 1)).ToString() + "/1/" + signalIdx.ToString(), out gaValue);
+                Protocols.KNX.JalvirixKnx.ConvertStringToKNXAddress(((IUIndex + 1)).ToString() + "/1/" + signalIdx.ToString(), out gaValue);
             }
             else if (IUIndex < SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS)
             {
                 // Example: IU 20 falls in the second band, giving main group 20+1-15 = 6 and
                 // "6/2/x".
-                Protocols.KNX.IntesisKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_MODE_AUTOCOOL).ToString() + "/2/" + signalIdx.ToString(), out gaValue);
+                Protocols.KNX.JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_MODE_AUTOCOOL).ToString() + "/2/" + signalIdx.ToString(), out gaValue);
             }
             else if (IUIndex < SIG_KNX_PA_IU_S_VANES_POS1)
             {
-                Protocols.KNX.IntesisKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS).ToString() + "/3/" + signalIdx.ToString(), out gaValue);
+                Protocols.KNX.JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS).ToString() + "/3/" + signalIdx.ToString(), out gaValue);
             }
             else if (IUIndex < SIG_KNX_PA_IU_S_AC_TEMP)
             {
-                Protocols.KNX.IntesisKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_VANES_POS1).ToString() + "/4/" + signalIdx.ToString(), out gaValue);
+                Protocols.KNX.JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_VANES_POS1).ToString() + "/4/" + signalIdx.ToString(), out gaValue);
             }
             else
             {
-                Protocols.KNX.IntesisKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_AC_TEMP).ToString() + "/5/" + signalIdx.ToString(), out gaValue);
+                Protocols.KNX.JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_AC_TEMP).ToString() + "/5/" + signalIdx.ToString(), out gaValue);
             }
             // Turns the packed value back into 3-level text, using the extended form when the
             // project enables it.
-            return Protocols.KNX.IntesisKnx.ConvertKNXAddressToString(gaValue, 3, mInternal.UseExtendedAddresses);
+            return Protocols.KNX.JalvirixKnx.ConvertKNXAddressToString(gaValue, 3, mInternal.UseExtendedAddresses);
         }
 
         public override bool HasS700ProjectAvailable
@@ -432,15 +432,15 @@ namespace QuameTix.Projects
                     // objects keep both at -1.
                     if (paObject.UnitID != -1)
                     {
-                        iuIdx = IntesisPA.GetRelativeIUIndex(paObject, mExternal.LinesList[lineIdx].EnabledUnitList);
+                        iuIdx = JalvirixPA.GetRelativeIUIndex(paObject, mExternal.LinesList[lineIdx].EnabledUnitList);
                     }
                     else if (paObject.OuID != -1)
                     {
-                        ouIdx = IntesisPA.GetRelativeOUIndex(paObject, mExternal.LinesList[lineIdx].EnabledOuUnits);
+                        ouIdx = JalvirixPA.GetRelativeOUIndex(paObject, mExternal.LinesList[lineIdx].EnabledOuUnits);
                     }
                     // Replaces the temporary position with the packed PA address, built from
                     // indexes relative to the enabled units only.
-                    knxObject.ExternalID = IntesisPA.ConstructPAExternalID(paObject, iuIdx, ouIdx);
+                    knxObject.ExternalID = JalvirixPA.ConstructPAExternalID(paObject, iuIdx, ouIdx);
                     mInternal.EnabledKnxObjects[i] = knxObject;
                 }
             }
@@ -681,15 +681,15 @@ namespace QuameTix.Projects
                     {
                         if (mInternal.KnxObjects[i].IsGeneral)
                         {
-                            cellToAdd.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            cellToAdd.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         }
                         else if (mInternal.KnxObjects[i].IsVirtual)
                         {
-                            cellToAdd.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            cellToAdd.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(rowToAdd.Cells[1].Value))
                         {
-                            cellToAdd.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            cellToAdd.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                         }
                         cellToAdd.Style.ForeColor = foreColor;
                     }
@@ -746,12 +746,12 @@ namespace QuameTix.Projects
                         frmSel.ShowDialog();
                         if (frmSel.SaveResults)
                         {
-                            mInternal.KnxObjects[configID] = IntesisConversion.ReplaceConversions(mInternal.KnxObjects[configID], frmSel.InternalObject);
-                            mExternal.PaObjects[configID] = IntesisConversion.ReplaceConversions(mExternal.PaObjects[configID], frmSel.ExternalObject);
+                            mInternal.KnxObjects[configID] = JalvirixConversion.ReplaceConversions(mInternal.KnxObjects[configID], frmSel.InternalObject);
+                            mExternal.PaObjects[configID] = JalvirixConversion.ReplaceConversions(mExternal.PaObjects[configID], frmSel.ExternalObject);
                             if (frmSel.InternalObject.FilterIDs.Count != 0 || frmSel.InternalObject.OperationIDs.Count != 0 ||
                                 frmSel.ExternalObject.FilterIDs.Count != 0 || frmSel.ExternalObject.OperationIDs.Count != 0)
                             {
-                                cellToModify.Value = IntesisConversion.CreateStringFromConversions(frmSel.InternalObject.FilterIDs, frmSel.InternalObject.OperationIDs,
+                                cellToModify.Value = JalvirixConversion.CreateStringFromConversions(frmSel.InternalObject.FilterIDs, frmSel.InternalObject.OperationIDs,
                                     frmSel.ExternalObject.FilterIDs, frmSel.ExternalObject.OperationIDs, -1);
                                 e.Text = Properties.Resources.text_enabled;
                             }
@@ -771,7 +771,7 @@ namespace QuameTix.Projects
             if (mInternal.KnxObjects[i].FilterIDs.Count != 0 || mInternal.KnxObjects[i].OperationIDs.Count != 0 ||
                 mExternal.PaObjects[i].FilterIDs.Count != 0 || mExternal.PaObjects[i].OperationIDs.Count != 0)
             {
-                textCell.Value = IntesisConversion.CreateStringFromConversions(mInternal.KnxObjects[i].FilterIDs, mInternal.KnxObjects[i].OperationIDs,
+                textCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.KnxObjects[i].FilterIDs, mInternal.KnxObjects[i].OperationIDs,
                     mExternal.PaObjects[i].FilterIDs, mExternal.PaObjects[i].OperationIDs, -1);
                 buttonCell.Value = Properties.Resources.text_enabled;
             }
@@ -822,8 +822,8 @@ namespace QuameTix.Projects
 
         private void StoreUserAddress(int idxConfig)
         {
-            string listeningGAStr = Protocols.KNX.IntesisKnx.GetListeningGAString(mInternal.KnxObjects[idxConfig].ListeningGAList);
-            string flagsStr = Protocols.KNX.IntesisKnx.GetFlagsStringFromObject(mInternal.KnxObjects[idxConfig]);
+            string listeningGAStr = Protocols.KNX.JalvirixKnx.GetListeningGAString(mInternal.KnxObjects[idxConfig].ListeningGAList);
+            string flagsStr = Protocols.KNX.JalvirixKnx.GetFlagsStringFromObject(mInternal.KnxObjects[idxConfig]);
             HvacCharacter obj = new HvacCharacter()
             {
                 Signal = mExternal.PaObjects[idxConfig].SignalSpecIndex,
@@ -885,16 +885,16 @@ namespace QuameTix.Projects
         private Color GetColorTemplate(int groupID, bool dark)
         {
             if (groupID % 2 == 0)
-                return IntesisColors.GetBaseColor(5, false);
+                return JalvirixColors.GetBaseColor(5, false);
             else
-                return IntesisColors.GetBaseColor(5, true);
+                return JalvirixColors.GetBaseColor(5, true);
         }
 
         public override Color GetRowForeColor(int objectIndex)
         {
             if (!mExternal.IsEnabledDevice(mExternal.PaObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             return Color.Black;
         }
@@ -1189,7 +1189,7 @@ namespace QuameTix.Projects
             int lineIdx = (int)eventArgs.Args[0];
             int idx = (int)eventArgs.Args[1];
 
-            if (IntesisPA.PAUnitsEqual(unit, mExternal.LinesList[lineIdx].UnitsList[idx]))
+            if (JalvirixPA.PAUnitsEqual(unit, mExternal.LinesList[lineIdx].UnitsList[idx]))
             {
                 return;
             }
@@ -1654,7 +1654,7 @@ namespace QuameTix.Projects
             switch (control.Name)
             {
                 case "tb_physicalAddress":
-                    int physicalAddress = IntesisKnx.ConvertStringToPhysicalKNXAddress(control.Text);
+                    int physicalAddress = JalvirixKnx.ConvertStringToPhysicalKNXAddress(control.Text);
                     if (mInternal.PhysicalAddress != physicalAddress)
                     {
                         changed = true;
@@ -1698,7 +1698,7 @@ namespace QuameTix.Projects
             int newOUIndex = unit.OutdoorUnit;
             bool oldValidUnit = mExternal.LinesList[lineIdx].UnitsList[idx].Enabled;
             bool newValidUnit = unit.Enabled;
-            if (IntesisPA.PAUnitsEqual(unit, mExternal.LinesList[lineIdx].UnitsList[idx]))
+            if (JalvirixPA.PAUnitsEqual(unit, mExternal.LinesList[lineIdx].UnitsList[idx]))
             {
                 if (firstEvent && secondEvent)
                 {
@@ -1748,7 +1748,7 @@ namespace QuameTix.Projects
             int oldOUIndex = mExternal.LinesList[lineIdx].UnitsList[idx].OutdoorUnit;
             int newOUIndex = unit.OutdoorUnit;
 
-            if (IntesisPA.PAUnitsEqual(unit, mExternal.LinesList[lineIdx].UnitsList[idx]))
+            if (JalvirixPA.PAUnitsEqual(unit, mExternal.LinesList[lineIdx].UnitsList[idx]))
             {
                 return;
             }
@@ -2249,7 +2249,7 @@ namespace QuameTix.Projects
                 r = isStatus;
                 return;
             }
-            Protocols.KNX.IntesisKnx.GetFlagsFromString(flagStr, out u, out t, out ri, out w, out r);
+            Protocols.KNX.JalvirixKnx.GetFlagsFromString(flagStr, out u, out t, out ri, out w, out r);
         }
 
         /// <summary>
@@ -2852,70 +2852,70 @@ namespace QuameTix.Projects
             mFilters.Clear();
 
             // IU
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_C_ONOFF,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_C_ONOFF,
                     ConversionType.LUT_REMAP, 0, 0));                  // PA Control On/Off/All
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_S_ONOFF,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_S_ONOFF,
                     ConversionType.LUT_REMAP, 1, 0));                  // PA Status On/Off/All
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_C_OPMODE_HVAC,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_C_OPMODE_HVAC,
                     ConversionType.LUT_REMAP, 2, 0));                  // PA Control Mode HVAC
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_S_OPMODE_HVAC,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_S_OPMODE_HVAC,
                     ConversionType.LUT_REMAP, 3, 4));                  // PA Status Mode HVAC
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_C_OPMODE_1BYTE,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_C_OPMODE_1BYTE,
                     ConversionType.LUT_REMAP, 4, 0));                  // PA Control Mode 1Byte
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_S_OPMODE_1BYTE,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_S_OPMODE_1BYTE,
                     ConversionType.LUT_REMAP, 5, 4));                  // PA Status Mode 1Byte
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_C_OPMODE_LEGACY,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_C_OPMODE_LEGACY,
                     ConversionType.LUT_REMAP, 6, 0));                  // PA Control Mode Legacy
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_S_OPMODE_LEGACY,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_S_OPMODE_LEGACY,
                     ConversionType.LUT_REMAP, 7, 0));                  // PA Status Mode Legacy
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_C_MODE_COOLHEAT,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_C_MODE_COOLHEAT,
                     ConversionType.LUT_REMAP, 8, 4));                  // PA Control Mode Cool_Heat
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_S_MODE_COOLHEAT,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_S_MODE_COOLHEAT,
                     ConversionType.LUT_REMAP, 9, 4));                  // PA Status Mode Cool_Heat
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_C_MODEON_HEAT,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_C_MODEON_HEAT,
                     ConversionType.LUT_REMAP, 10, 4));                 // PA Control Mode On+Heat
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_C_MODEON_COOL,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_C_MODEON_COOL,
                     ConversionType.LUT_REMAP, 11, 4));                 // PA Control Mode On+Cool
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_C_MODE_AUTO,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_C_MODE_AUTO,
                     ConversionType.LUT_REMAP, 12, 4));                 // PA Control Mode Auto
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_S_MODE_AUTO,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_S_MODE_AUTO,
                     ConversionType.LUT_REMAP, 13, 4));                 // PA Status Mode Auto
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_S_MODE_AUTOHEAT,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_S_MODE_AUTOHEAT,
                     ConversionType.LUT_REMAP, 14, 0));                 // PA Status Mode AutoHeat
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_S_MODE_AUTOCOOL,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_S_MODE_AUTOCOOL,
                     ConversionType.LUT_REMAP, 15, 1));                 // PA Status Mode AutoCool
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_C_MODE_HEAT,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_C_MODE_HEAT,
                     ConversionType.LUT_REMAP, 16, 0));                 // PA Control Mode Heat
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_S_MODE_HEAT,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_S_MODE_HEAT,
                     ConversionType.LUT_REMAP, 17, 1));                 // PA Status Mode Heat
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_C_MODE_COOL,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_C_MODE_COOL,
                     ConversionType.LUT_REMAP, 18, 0));                 // PA Control Mode Cool
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_S_MODE_COOL,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_S_MODE_COOL,
                     ConversionType.LUT_REMAP, 19, 0));                 // PA Status Mode Cool
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_C_MODE_FAN,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_C_MODE_FAN,
                     ConversionType.ARITH, -5, 1));                     // PA Control Mode Fan
 
-            mOperations.Add(IntesisConversion.CreateConversion(SIG_KNX_PA_IU_S_MODE_FAN,
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_PA_IU_S_MODE_FAN,
                     ConversionType.LUT_REMAP, 20, 0));                 // PA Status Mode Fan
 
             // Initialize Remapping List
@@ -2924,89 +2924,89 @@ namespace QuameTix.Projects
 
             // Remap 0 maps the value at each position of the first array to the same position of
             // the second: 0,1,3,9,14 become 0,1,4,3,2, so 3 maps to 4 and 9 to 3.
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 5, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 5, 0, 0,
                 new float[] { 0, 1, 3, 9, 14 },
                 new float[] { 0, 1, 4, 3, 2 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(1, 5, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 5, 0, 0,
                 new float[] { 1, 2, 3, 4, 5 },
                 new float[] { 4, 1, 3, 2, 0 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(2, 3, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 3, 0, 0,
                 new float[] { 1, 2, 3 },
                 new float[] { 1, 3, 5 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(3, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(3, 1, 0, 0,
                 new float[] { 1 },
                 new float[] { 0 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(4, 5, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(4, 5, 0, 0,
                 new float[] { 1, 2, 3, 4, 5 },
                 new float[] { 2, 3, 4, 5, 6 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(5, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(5, 1, 0, 0,
                 new float[] { 1 },
                 new float[] { 1 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(6, 7, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(6, 7, 0, 0,
                 new float[] { 0, 1, 2, 3, 4, 5, 6 },
                 new float[] { 4, 1, 3, 2, 0, 5, 6 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(7, 2, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(7, 2, 0, 0,
                 new float[] { 0, 1 },
                 new float[] { 4, 1 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(8, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(8, 1, 0, 0,
                 new float[] { 1 },
                 new float[] { 0 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(9, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(9, 1, 0, 0,
                 new float[] { 1 },
                 new float[] { 5 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(10, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(10, 1, 0, 0,
                 new float[] { 1 },
                 new float[] { 6 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(11, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(11, 1, 0, 0,
                 new float[] { 1 },
                 new float[] { 4 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(12, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(12, 1, 0, 0,
                 new float[] { 1 },
                 new float[] { 3 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(13, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(13, 1, 0, 0,
                 new float[] { 1 },
                 new float[] { 2 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(14, 5, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(14, 5, 0, 0,
                 new float[] { 1, 2, 3, 4, 5 },
                 new float[] { 1, 2, 3, 4, 5 }));
 
             // The percentage thresholds match the allowed-values text: up to 49 maps to 1, up to
             // 82 to 3, up to 100 to 5.
-            mRemappings.Add(IntesisConversion.CreateRemapping(15, 3, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(15, 3, 0, 0,
                 new float[] { 49, 82, 100 },
                 new float[] { 1, 3, 5 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(16, 5, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(16, 5, 0, 0,
                 new float[] { 20, 40, 60, 80, 100 },
                 new float[] { 1, 2, 3, 4, 5 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(17, 5, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(17, 5, 0, 0,
                 new float[] { 29, 49, 69, 89, 100 },
                 new float[] { 2, 3, 4, 5, 6 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(18, 5, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(18, 5, 0, 0,
                 new float[] { 20, 40, 60, 80, 100 },
                 new float[] { 2, 3, 4, 5, 6 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(19, 5, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(19, 5, 0, 0,
                 new float[] { 1, 2, 3, 4, 5 },
                 new float[] { 0, 1, 2, 3, 4 }));
 
-            mRemappings.Add(IntesisConversion.CreateRemapping(20, 2, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(20, 2, 0, 0,
                 new float[] { 0, 1 },
                 new float[] { 1, 0 }));
         }
@@ -3543,7 +3543,7 @@ namespace QuameTix.Projects
             List<DataGridViewColumn> specCols = new List<DataGridViewColumn>();
             if (ConversionsEnabled())
             {
-                specCols.AddRange(IntesisConversion.GetColumnHeaders());
+                specCols.AddRange(JalvirixConversion.GetColumnHeaders());
             }
             return specCols;
         }
@@ -3552,14 +3552,14 @@ namespace QuameTix.Projects
         {
             frmInternalKNX_HVAC form = (frmInternalKNX_HVAC)_form;
             form.autocheckNode = true;
-            form.tb_physicalAddress.Text = IntesisKnx.ConvertKNXPhysicalAddressToString(mInternal.PhysicalAddress);
+            form.tb_physicalAddress.Text = JalvirixKnx.ConvertKNXPhysicalAddressToString(mInternal.PhysicalAddress);
             form.cb_useExtAddresses.Checked = mInternal.UseExtendedAddresses;
 
             form.cb_opModeSetback.Visible = false;
             form.label20.Visible = false;
             // Adds the legacy DPT as an extra combo entry. SelectedIndex is the enum cast to int,
             // which assumes the enum order matches the combo order.
-            form.cb_opModeBaseDPT.Items.Add(IntesisPA.GetDPTDescription(Protocols.KNX.BaseDptHvac.DPT_5X_LEG_ME));
+            form.cb_opModeBaseDPT.Items.Add(JalvirixPA.GetDPTDescription(Protocols.KNX.BaseDptHvac.DPT_5X_LEG_ME));
             form.cb_opModeBaseDPT.SelectedIndex = (int)mInternal.OperatingModeConfig.OpmodeDpt;
             form.cb_opModeDPT1001.Checked = mInternal.OperatingModeConfig.Dpt1100Enabled;
             form.cb_opModeDPT5001.Checked = mInternal.OperatingModeConfig.Dpt5001Enabled;
@@ -3703,7 +3703,7 @@ namespace QuameTix.Projects
         public override string GetExternalDiagnosticTooltip(int objIndex)
         {
             PAObject paObj = mExternal.PaObjects[objIndex];
-            return IntesisPA.GetSignalAllowedValues(paObj.SignalIndex, paObj.OuID, paObj.UnitID, mExternal.TemperatureMode, PlatformGw.KTS);
+            return JalvirixPA.GetSignalAllowedValues(paObj.SignalIndex, paObj.OuID, paObj.UnitID, mExternal.TemperatureMode, PlatformGw.KTS);
         }
 
         public override string GetInternalDiagnosticTooltip(int objIndex)

@@ -10,7 +10,7 @@ using System;
 
 namespace QuameTix.Projects
 {
-    public partial class IntesisProjectKnxPA_RT : IntesisProject
+    public partial class JalvirixProjectKnxPA_RT : IntesisProject
     {
 
         #region PA Lines/Units Management
@@ -502,7 +502,7 @@ namespace QuameTix.Projects
             {
                 case "tb_physicalAddress":
                     {
-                        int addr = IntesisKnx.ConvertStringToPhysicalKNXAddress(control.Text);
+                        int addr = JalvirixKnx.ConvertStringToPhysicalKNXAddress(control.Text);
                         if (mInternal.PhysicalAddress != addr) { needUpdate = true; }
                         mInternal.PhysicalAddress = addr;
                         break;
@@ -536,7 +536,7 @@ namespace QuameTix.Projects
 
             // An unchanged unit causes no signal changes. On the last unit of a bulk add, the grid
             // and save flag are still refreshed once.
-            if (IntesisPA.PAUnitsEqual(u, mExternal.LinesList[lineIdx].UnitsList[unitIndex]))
+            if (JalvirixPA.PAUnitsEqual(u, mExternal.LinesList[lineIdx].UnitsList[unitIndex]))
             {
                 if (addSignals && isLastSignal)
                 {
@@ -581,7 +581,7 @@ namespace QuameTix.Projects
             int previousOu = mExternal.LinesList[lineIdx].UnitsList[unitIndex].OutdoorUnit;
             int currentOu = u.OutdoorUnit;
 
-            if (IntesisPA.PAUnitsEqual(u, mExternal.LinesList[lineIdx].UnitsList[unitIndex]))
+            if (JalvirixPA.PAUnitsEqual(u, mExternal.LinesList[lineIdx].UnitsList[unitIndex]))
             {
                 return;
             }

@@ -13,7 +13,7 @@ using QuameTix.Common_classes.Models.Consumption;
 
 namespace QuameTix.Projects
 {
-    public partial class IntesisProjectKnxPA_RT : IntesisProject
+    public partial class JalvirixProjectKnxPA_RT : IntesisProject
     {
         /// <summary>
         /// Maps a signal to the data point type text shown in the grid. The pair (iuIndex, ouIndex)
@@ -633,7 +633,7 @@ namespace QuameTix.Projects
             var specificColumns = new List<DataGridViewColumn>();
             if (ConversionsEnabled())
             {
-                specificColumns.AddRange(IntesisConversion.GetColumnHeaders());
+                specificColumns.AddRange(JalvirixConversion.GetColumnHeaders());
             }
 
             return specificColumns;
@@ -647,7 +647,7 @@ namespace QuameTix.Projects
             // While autocheckNode is set, filling the controls below should not count as user
             // changes. It is cleared at the end of the method.
             frmInternal.autocheckNode = true;
-            frmInternal.tb_physicalAddress.Text = IntesisKnx.ConvertKNXPhysicalAddressToString(mInternal.PhysicalAddress);
+            frmInternal.tb_physicalAddress.Text = JalvirixKnx.ConvertKNXPhysicalAddressToString(mInternal.PhysicalAddress);
             frmInternal.cb_useExtAddresses.Checked = mInternal.UseExtendedAddresses;
 
             // The setback option is hidden here, but it is still loaded from the config so the
@@ -657,7 +657,7 @@ namespace QuameTix.Projects
 
             // The legacy 5.x entry is added last, so its position in the list must match the enum
             // value of DPT_5X_LEG_ME for the SelectedIndex cast below to work.
-            frmInternal.cb_opModeBaseDPT.Items.Add(IntesisPA.GetDPTDescription(BaseDptHvac.DPT_5X_LEG_ME));
+            frmInternal.cb_opModeBaseDPT.Items.Add(JalvirixPA.GetDPTDescription(BaseDptHvac.DPT_5X_LEG_ME));
             // SelectedIndex comes straight from the enum value. The combo items must stay in enum
             // order, or the wrong option will be shown.
             frmInternal.cb_opModeBaseDPT.SelectedIndex = (int)mInternal.OperatingModeConfig.OpmodeDpt;
@@ -830,7 +830,7 @@ namespace QuameTix.Projects
         public override string GetExternalDiagnosticTooltip(int objIndex)
         {
             var objCfg = mExternal.PaObjects[objIndex];
-            var allValues = IntesisPA.GetSignalAllowedValues(objCfg.SignalIndex, objCfg.OuID, objCfg.UnitID, mExternal.TemperatureMode, PlatformGw.RT_AIR);
+            var allValues = JalvirixPA.GetSignalAllowedValues(objCfg.SignalIndex, objCfg.OuID, objCfg.UnitID, mExternal.TemperatureMode, PlatformGw.RT_AIR);
             return allValues;
         }
 

@@ -11,7 +11,7 @@ using System.Xml;
 
 namespace QuameTix.Projects
 {
-    public partial class IntesisProjectKnxPA_RT : IntesisProject
+    public partial class JalvirixProjectKnxPA_RT : IntesisProject
     {
         #region Constants
 
@@ -133,7 +133,7 @@ namespace QuameTix.Projects
         public InternalKnx_Hvac mInternal { get; set; }
         public ExternalPA mExternal { get; set; }
 
-        public IntesisProjectKnxPA_RT(Internal_Protocol _internal, External_Protocol _external, bool initializeForm = true) : base(_internal, _external, initializeForm)
+        public JalvirixProjectKnxPA_RT(Internal_Protocol _internal, External_Protocol _external, bool initializeForm = true) : base(_internal, _external, initializeForm)
         {
             this.AddressesStorer = new StoredHvacAddresses();
             mInternal = new InternalKnx_Hvac(initializeForm, DptSpecificSelection.COMMON);
@@ -206,7 +206,7 @@ namespace QuameTix.Projects
                 else mainAddress = (aux / 255) + 3;
                 aux = aux % 255;
 
-                IntesisKnx.ConvertStringToKNXAddress("0" + '/' + mainAddress.ToString() + '/' + aux.ToString(), out groupAdress);
+                JalvirixKnx.ConvertStringToKNXAddress("0" + '/' + mainAddress.ToString() + '/' + aux.ToString(), out groupAdress);
             }
             else
             {
@@ -217,23 +217,23 @@ namespace QuameTix.Projects
                     // restarts at 1 in each block. Example: line 0, IUIndex 17 gives 3/2/signal.
                     if (IUIndex < SIG_KNX_PA_IU_S_MODE_AUTOCOOL)
                     {
-                        IntesisKnx.ConvertStringToKNXAddress(((int)(IUIndex + 1)).ToString() + "/1/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress(((int)(IUIndex + 1)).ToString() + "/1/" + ((int)(signalIdx)).ToString(), out groupAdress);
                     }
                     else if (IUIndex < SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS)
                     {
-                        IntesisKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_MODE_AUTOCOOL).ToString() + "/2/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_MODE_AUTOCOOL).ToString() + "/2/" + ((int)(signalIdx)).ToString(), out groupAdress);
                     }
                     else if (IUIndex < SIG_KNX_PA_IU_S_VANES_POS1)
                     {
-                        IntesisKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS).ToString() + "/3/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS).ToString() + "/3/" + ((int)(signalIdx)).ToString(), out groupAdress);
                     }
                     else if (IUIndex < SIG_KNX_PA_IU_S_AC_TEMP)
                     {
-                        IntesisKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_VANES_POS1).ToString() + "/4/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_VANES_POS1).ToString() + "/4/" + ((int)(signalIdx)).ToString(), out groupAdress);
                     }
                     else
                     {
-                        IntesisKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_AC_TEMP).ToString() + "/5/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_AC_TEMP).ToString() + "/5/" + ((int)(signalIdx)).ToString(), out groupAdress);
                     }
                 }else{
                     // On lines other than line 0, the first block's main group is shifted by 15,
@@ -242,30 +242,30 @@ namespace QuameTix.Projects
                     // IUIndex 17 gives 18/2/signal.
                     if (IUIndex < SIG_KNX_PA_IU_S_MODE_AUTOCOOL)
                     {
-                        IntesisKnx.ConvertStringToKNXAddress(((int)(IUIndex + 1 + SIG_KNX_PA_IU_S_MODE_AUTOCOOL)).ToString() + "/1/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress(((int)(IUIndex + 1 + SIG_KNX_PA_IU_S_MODE_AUTOCOOL)).ToString() + "/1/" + ((int)(signalIdx)).ToString(), out groupAdress);
                     }
                     else if (IUIndex < SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS)
                     {
-                        IntesisKnx.ConvertStringToKNXAddress((IUIndex + 1).ToString() + "/2/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1).ToString() + "/2/" + ((int)(signalIdx)).ToString(), out groupAdress);
                     }
                     else if (IUIndex < SIG_KNX_PA_IU_S_VANES_POS1)
                     {
-                        IntesisKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_MODE_AUTOCOOL).ToString() + "/3/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_MODE_AUTOCOOL).ToString() + "/3/" + ((int)(signalIdx)).ToString(), out groupAdress);
                     }
                     else if (IUIndex < SIG_KNX_PA_IU_S_AC_TEMP)
                     {
-                        IntesisKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS).ToString() + "/4/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS).ToString() + "/4/" + ((int)(signalIdx)).ToString(), out groupAdress);
                     }
                     else
                     {
-                        IntesisKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_VANES_POS1).ToString() + "/5/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_VANES_POS1).ToString() + "/5/" + ((int)(signalIdx)).ToString(), out groupAdress);
                     }
                 }
             }
 
             // The address is always formatted with 3 levels. The extended-address flag set on the
             // internal protocol decides the final text form.
-            return IntesisKnx.ConvertKNXAddressToString(groupAdress, 3, mInternal.UseExtendedAddresses);
+            return JalvirixKnx.ConvertKNXAddressToString(groupAdress, 3, mInternal.UseExtendedAddresses);
         }
 
         #region IntesisProject Members
@@ -508,10 +508,10 @@ namespace QuameTix.Projects
                     // Indoor takes precedence over outdoor. Relative indices are counted among the
                     // enabled units of the line, so disabled units leave no gaps in the generated
                     // IDs.
-                    if (pAObject.UnitID != -1) IUIndex = IntesisPA.GetRelativeIUIndex(pAObject, mExternal.LinesList[lineIndex].EnabledUnitList);
-                    else if (pAObject.OuID != -1) OUIndex = IntesisPA.GetRelativeOUIndex(pAObject, mExternal.LinesList[lineIndex].EnabledOuUnits);
+                    if (pAObject.UnitID != -1) IUIndex = JalvirixPA.GetRelativeIUIndex(pAObject, mExternal.LinesList[lineIndex].EnabledUnitList);
+                    else if (pAObject.OuID != -1) OUIndex = JalvirixPA.GetRelativeOUIndex(pAObject, mExternal.LinesList[lineIndex].EnabledOuUnits);
 
-                    auxKnxObject.ExternalID = (IntesisPA.ConstructPAExternalID(pAObject, IUIndex, OUIndex, false));
+                    auxKnxObject.ExternalID = (JalvirixPA.ConstructPAExternalID(pAObject, IUIndex, OUIndex, false));
 
                     this.mInternal.EnabledKnxObjects[i] = auxKnxObject;
                 }

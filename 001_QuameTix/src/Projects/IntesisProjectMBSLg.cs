@@ -2,7 +2,7 @@ using QuameTix.Common;
 using QuameTix.Enums;
 using QuameTix.FormGenerator;
 using QuameTix.IO;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols;
 using QuameTix.Protocols.IP.XML;
@@ -304,10 +304,10 @@ namespace QuameTix.Projects
                     // Global signals (IUIndex -1) keep relative unit index -1.
                     if (tempLgObj.IUIndex != -1)
                     {
-                        idxUnitToSet = IntesisLG.GetRelativeIUIndex(tempLgObj, mExternal.EnabledUnitList);
+                        idxUnitToSet = JalvirixLG.GetRelativeIUIndex(tempLgObj, mExternal.EnabledUnitList);
                     }
 
-                    tempObj.ExternalID = IntesisLG.ConstructLgExternalID(tempLgObj, idxUnitToSet, tempObj.ReadWrite == MbsReadWrite.READWRITE);
+                    tempObj.ExternalID = JalvirixLG.ConstructLgExternalID(tempLgObj, idxUnitToSet, tempObj.ReadWrite == MbsReadWrite.READWRITE);
                     mInternal.EnabledMbsObjects[i] = tempObj;
                 }
                 #endregion
@@ -536,11 +536,11 @@ namespace QuameTix.Projects
                         // Row colouring priority: general, then virtual, then default when cell 1
                         // is true. Rows matching none of these keep the grid's colour.
                         if (mInternal.MbsObjects[index].IsGeneral)
-                            dataGridViewCell.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            dataGridViewCell.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         else if (mInternal.MbsObjects[index].IsVirtual)
-                            dataGridViewCell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            dataGridViewCell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         else if (Convert.ToBoolean(dataGridViewRow.Cells[1].Value))
-                            dataGridViewCell.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            dataGridViewCell.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
 
                         dataGridViewCell.Style.ForeColor = foreColor;
                     }
@@ -593,8 +593,8 @@ namespace QuameTix.Projects
                         if (selectConversionForm.SaveResults)
                         {
                             //Update cell
-                            mInternal.MbsObjects[rowIndex] = IntesisConversion.ReplaceConversions(mInternal.MbsObjects[rowIndex], selectConversionForm.InternalObject);
-                            mExternal.LgObjects[rowIndex] = IntesisConversion.ReplaceConversions(mExternal.LgObjects[rowIndex], selectConversionForm.ExternalObject);
+                            mInternal.MbsObjects[rowIndex] = JalvirixConversion.ReplaceConversions(mInternal.MbsObjects[rowIndex], selectConversionForm.InternalObject);
+                            mExternal.LgObjects[rowIndex] = JalvirixConversion.ReplaceConversions(mExternal.LgObjects[rowIndex], selectConversionForm.ExternalObject);
                             // When no filters and no operations are left on either side, the text
                             // is cleared and the button shows "-".
                             if (selectConversionForm.InternalObject.FilterIDs.Count == 0 && selectConversionForm.InternalObject.OperationIDs.Count == 0 &&
@@ -605,7 +605,7 @@ namespace QuameTix.Projects
                             }
                             else
                             {
-                                cellConvText.Value = IntesisConversion.CreateStringFromConversions(selectConversionForm.InternalObject.FilterIDs, selectConversionForm.InternalObject.OperationIDs,
+                                cellConvText.Value = JalvirixConversion.CreateStringFromConversions(selectConversionForm.InternalObject.FilterIDs, selectConversionForm.InternalObject.OperationIDs,
                                     selectConversionForm.ExternalObject.FilterIDs, selectConversionForm.ExternalObject.OperationIDs);
                                 e.Text = Resources.text_enabled;
                             }
@@ -623,7 +623,7 @@ namespace QuameTix.Projects
             }
             else
             {
-                numCell.Value = IntesisConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs,
+                numCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs,
                             mExternal.LgObjects[i].FilterIDs, mExternal.LgObjects[i].OperationIDs);
                 buttonCell.Value = Resources.text_enabled;
             }
@@ -726,7 +726,7 @@ namespace QuameTix.Projects
         public override Color GetRowForeColor(int objectIndex)
         {
             if (!mExternal.IsEnabledDevice(mExternal.LgObjects[objectIndex]))
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             else
                 return Color.Black;
         }
@@ -1137,7 +1137,7 @@ namespace QuameTix.Projects
             bool oldState = mExternal.UnitList[idx].Enabled;
             bool newState = tempUnit.Enabled;
 
-            if (IntesisLG.LGUnitsEqual(tempUnit, mExternal.UnitList[idx]))
+            if (JalvirixLG.LGUnitsEqual(tempUnit, mExternal.UnitList[idx]))
             {
                 if (toUpdate && needToSave)
                 {
@@ -1174,7 +1174,7 @@ namespace QuameTix.Projects
             LGIUUnit tempUnit = new LGIUUnit((LGIUUnit)sender);
             int idx = (int)pairs.Args[0];
             bool toUpdate = (bool)pairs.Args[1];
-            if (IntesisLG.LGUnitsEqual(tempUnit, mExternal.UnitList[idx]))
+            if (JalvirixLG.LGUnitsEqual(tempUnit, mExternal.UnitList[idx]))
             {
                 return;
             }
@@ -1383,7 +1383,7 @@ namespace QuameTix.Projects
             LGIUUnit tempUnit = new LGIUUnit((LGIUUnit)sender);
             int idx = (int)pairs.Args[0];
 
-            if (IntesisLG.LGUnitsEqual(tempUnit, mExternal.UnitList[idx]))
+            if (JalvirixLG.LGUnitsEqual(tempUnit, mExternal.UnitList[idx]))
             {
                 return;
             }
@@ -1835,7 +1835,7 @@ namespace QuameTix.Projects
 
             if (ConversionsEnabled())
             {
-                list.AddRange(IntesisConversion.GetColumnHeaders());
+                list.AddRange(JalvirixConversion.GetColumnHeaders());
             }
 
             return list;
@@ -1897,7 +1897,7 @@ namespace QuameTix.Projects
         public override string GetExternalDiagnosticTooltip(int objIndex)
         {
             var obj = mExternal.LgObjects[objIndex];
-            return IntesisLG.GetSignalAllowedValues(obj.SignalIndex, obj.IUIndex, mExternal.TemperatureMode);
+            return JalvirixLG.GetSignalAllowedValues(obj.SignalIndex, obj.IUIndex, mExternal.TemperatureMode);
         }
         public override string GetInternalDiagnosticTooltip(int objIndex)
         {
@@ -2217,29 +2217,29 @@ namespace QuameTix.Projects
             mFilters.Clear();
 
             //Op0 Remap In: 0; Out: 0
-            mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(3, ConversionType.LUT_REMAP, 3, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(4, ConversionType.LUT_REMAP, 4, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(5, ConversionType.LUT_REMAP, 5, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(6, ConversionType.LUT_REMAP, 6, 1, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(7, ConversionType.ARITH, -3, 1, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(8, ConversionType.ARITH, -1, 1, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(9, ConversionType.LUT_REMAP, 7, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(3, ConversionType.LUT_REMAP, 3, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(4, ConversionType.LUT_REMAP, 4, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(5, ConversionType.LUT_REMAP, 5, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(6, ConversionType.LUT_REMAP, 6, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(7, ConversionType.ARITH, -3, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(8, ConversionType.ARITH, -1, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(9, ConversionType.LUT_REMAP, 7, 0, 0, 0));
 
             mRemappings.Clear();
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 1, 0, 0, new float[] { 1f }, new float[] { 1f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(1, 1, 0, 0, new float[] { 1f }, new float[] { 0 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(2, 1, 0, 0, new float[] { 1f }, new float[] { 4f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(3, 1, 0, 0, new float[] { 1f }, new float[] { 2f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(4, 1, 0, 0, new float[] { 1f }, new float[] { 3f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 1, 0, 0, new float[] { 1f }, new float[] { 1f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 1, 0, 0, new float[] { 1f }, new float[] { 0 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 1, 0, 0, new float[] { 1f }, new float[] { 4f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(3, 1, 0, 0, new float[] { 1f }, new float[] { 2f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(4, 1, 0, 0, new float[] { 1f }, new float[] { 3f }));
             // Pairs: 0→4, 1→1, 2→2, 3→3, 4→0. Only codes 0 and 4 swap.
-            mRemappings.Add(IntesisConversion.CreateRemapping(5, 5, 0, 0, new float[] { 0, 1f, 2f, 3f, 4f }, new float[] { 4f, 1f, 2f, 3f, 0 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(5, 5, 0, 0, new float[] { 0, 1f, 2f, 3f, 4f }, new float[] { 4f, 1f, 2f, 3f, 0 }));
             // Pairs: 0→0, 1→255.
-            mRemappings.Add(IntesisConversion.CreateRemapping(6, 2, 0, 0, new float[] { 0, 1f }, new float[] { 0, 255f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(6, 2, 0, 0, new float[] { 0, 1f }, new float[] { 0, 255f }));
             // Pairs: 0→4, 1→1, 4→0.
-            mRemappings.Add(IntesisConversion.CreateRemapping(7, 3, 0, 0, new float[] { 0, 1f, 4f }, new float[] { 4f, 1f, 0 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(7, 3, 0, 0, new float[] { 0, 1f, 4f }, new float[] { 4f, 1f, 0 }));
         }
 
         /// <summary>

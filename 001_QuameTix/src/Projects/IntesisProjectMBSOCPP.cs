@@ -16,7 +16,7 @@ using LorriVia;
 
 namespace QuameTix.Projects
 {
-    public partial class IntesisProjectMBSOCPP : IntesisProject
+    public partial class JalvirixProjectMBSOCPP : IntesisProject
     {
         private void PopulateExtraParameters(ref DataGridViewRow row, int i)
         {
@@ -56,8 +56,8 @@ namespace QuameTix.Projects
                         {
                             // Only the conversion settings picked in the dialog are merged into
                             // the stored objects. All other fields are kept.
-                            mInternal.MbsObjects[i] = IntesisConversion.ReplaceConversions(mInternal.MbsObjects[i], frm.InternalObject);
-                            mExternal.OcppObjects[i] = IntesisConversion.ReplaceConversions(mExternal.OcppObjects[i], frm.ExternalObject);
+                            mInternal.MbsObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.MbsObjects[i], frm.InternalObject);
+                            mExternal.OcppObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.OcppObjects[i], frm.ExternalObject);
 
                             // The cell shows the enabled text if any of the four filter or
                             // operation lists is non-empty. When all four are empty it falls back
@@ -65,7 +65,7 @@ namespace QuameTix.Projects
                             if (frm.InternalObject.FilterIDs.Count != 0 || frm.InternalObject.OperationIDs.Count != 0 ||
                                 frm.ExternalObject.FilterIDs.Count != 0 || frm.ExternalObject.OperationIDs.Count != 0)
                             {
-                                selectedInfoCell.Value = IntesisConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs,
+                                selectedInfoCell.Value = JalvirixConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs,
                                                                                                frm.InternalObject.OperationIDs,
                                                                                                frm.ExternalObject.FilterIDs,
                                                                                                frm.ExternalObject.OperationIDs);
@@ -94,7 +94,7 @@ namespace QuameTix.Projects
             if (mInternal.MbsObjects[i].FilterIDs.Count != 0 || mInternal.MbsObjects[i].OperationIDs.Count != 0 ||
                 mExternal.OcppObjects[i].FilterIDs.Count != 0 || mExternal.OcppObjects[i].OperationIDs.Count != 0)
             {
-                infoCell.Value = IntesisConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs,
+                infoCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs,
                                                                                mInternal.MbsObjects[i].OperationIDs,
                                                                                mExternal.OcppObjects[i].FilterIDs,
                                                                                mExternal.OcppObjects[i].OperationIDs);
@@ -213,7 +213,7 @@ namespace QuameTix.Projects
             bool isDeviceEnabled = this.mExternal.IsEnabledDevice(ocppObject);
             if (!isDeviceEnabled)
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             else
             {
@@ -694,7 +694,7 @@ namespace QuameTix.Projects
                 bool wasCharger = this.mExternal.ChargersList[chargerIdx].Enabled;
                 bool isCharger = newCharger.Enabled;
 
-                if (IntesisOCPP.OCPPChargerEqual(newCharger, mExternal.ChargersList[chargerIdx]))
+                if (JalvirixOCPP.OCPPChargerEqual(newCharger, mExternal.ChargersList[chargerIdx]))
                 {
                     // An unchanged charger still refreshes the grid when both applyChanges and
                     // forceRefresh are set.
@@ -761,7 +761,7 @@ namespace QuameTix.Projects
             int chargerIdx = (int)args.Args[0];
             bool applyChanges = (bool)args.Args[1];
 
-            if (IntesisOCPP.OCPPChargerEqual(newCharger, mExternal.ChargersList[chargerIdx]))
+            if (JalvirixOCPP.OCPPChargerEqual(newCharger, mExternal.ChargersList[chargerIdx]))
             {
                 return;
             }

@@ -17,9 +17,9 @@ namespace QuameTix.Projects {
     using SelroTor;
     using System.Drawing;
     using Forms;
-    using IntesisUtils;
+    using JalvirixUtils;
     using MetroFramework;
-    using DrabeTix = QuameTix.IntesisUtils.Logs.DrabeTix;
+    using DrabeTix = QuameTix.JalvirixUtils.Logs.DrabeTix;
 
     public class IntesisProjectMBSPA : IntesisProject
     {
@@ -291,17 +291,17 @@ namespace QuameTix.Projects {
                         // Indoor-unit signals use the unit's position among the enabled units of
                         // its line. Outdoor-unit signals use the OU's position among the enabled
                         // OUs. Global signals keep both at -1.
-                        unitIndex = Protocols.PA.IntesisPA.GetRelativeIUIndex(enabledPA, mExternal.LinesList[iLine].EnabledUnitList);
+                        unitIndex = Protocols.PA.JalvirixPA.GetRelativeIUIndex(enabledPA, mExternal.LinesList[iLine].EnabledUnitList);
                     }
                     else if (enabledPA.OuID != -1)
                     {
-                        ouIndex = Protocols.PA.IntesisPA.GetRelativeOUIndex(enabledPA, mExternal.LinesList[iLine].EnabledOuUnits);
+                        ouIndex = Protocols.PA.JalvirixPA.GetRelativeOUIndex(enabledPA, mExternal.LinesList[iLine].EnabledOuUnits);
                     }
 
                     // ExternalID is now replaced by the PA identifier built from the line, the
                     // unit index relative to the enabled units or OUs, and the signal. The
                     // temporary position is no longer needed.
-                    enabledMBS.ExternalID = Protocols.PA.IntesisPA.ConstructPAExternalID(enabledPA, unitIndex, ouIndex, true);
+                    enabledMBS.ExternalID = Protocols.PA.JalvirixPA.ConstructPAExternalID(enabledPA, unitIndex, ouIndex, true);
                     mInternal.EnabledMbsObjects[enIndex] = enabledMBS;
                 }
             }
@@ -388,14 +388,14 @@ namespace QuameTix.Projects {
 
                     if (enabledPA.UnitID != -1)
                     {
-                        unitIndex = Protocols.PA.IntesisPA.GetRelativeIUIndex(enabledPA, mExternal.LinesList[iLine].EnabledUnitList);
+                        unitIndex = Protocols.PA.JalvirixPA.GetRelativeIUIndex(enabledPA, mExternal.LinesList[iLine].EnabledUnitList);
                     }
                     else if (enabledPA.OuID != -1)
                     {
-                        ouIndex = Protocols.PA.IntesisPA.GetRelativeOUIndex(enabledPA, mExternal.LinesList[iLine].EnabledOuUnits);
+                        ouIndex = Protocols.PA.JalvirixPA.GetRelativeOUIndex(enabledPA, mExternal.LinesList[iLine].EnabledOuUnits);
                     }
 
-                    enabledMBS.ExternalID = Protocols.PA.IntesisPA.ConstructPAExternalID(enabledPA, unitIndex, ouIndex, false);
+                    enabledMBS.ExternalID = Protocols.PA.JalvirixPA.ConstructPAExternalID(enabledPA, unitIndex, ouIndex, false);
                     mInternal.EnabledMbsObjects[enIndex] = enabledMBS;
                 }
 
@@ -711,15 +711,15 @@ namespace QuameTix.Projects {
                     {
                         if (mInternal.MbsObjects[i].IsGeneral)
                         {
-                            dataGridViewCell.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            dataGridViewCell.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         }
                         else if (mInternal.MbsObjects[i].IsVirtual)
                         {
-                            dataGridViewCell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            dataGridViewCell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(row.Cells[1].Value))
                         {
-                            dataGridViewCell.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            dataGridViewCell.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                         }
 
                         dataGridViewCell.Style.ForeColor = colFore;
@@ -770,9 +770,9 @@ namespace QuameTix.Projects {
                         frmSelectConversion.ShowDialog();
                         if (frmSelectConversion.SaveResults)
                         {
-                            mInternal.MbsObjects[rowIndex] = IntesisConversion.ReplaceConversions(mInternal.MbsObjects[rowIndex],
+                            mInternal.MbsObjects[rowIndex] = JalvirixConversion.ReplaceConversions(mInternal.MbsObjects[rowIndex],
                                 frmSelectConversion.InternalObject);
-                            mExternal.PaObjects[rowIndex] = IntesisConversion.ReplaceConversions(mExternal.PaObjects[rowIndex],
+                            mExternal.PaObjects[rowIndex] = JalvirixConversion.ReplaceConversions(mExternal.PaObjects[rowIndex],
                                 frmSelectConversion.ExternalObject);
 
                             // The row shows the conversion text and "enabled" only if some filter
@@ -783,7 +783,7 @@ namespace QuameTix.Projects {
                                 || frmSelectConversion.ExternalObject.FilterIDs.Count != 0
                                 || frmSelectConversion.ExternalObject.OperationIDs.Count != 0)
                             {
-                                cellToEdit.Value = IntesisConversion.CreateStringFromConversions(frmSelectConversion.InternalObject.FilterIDs, frmSelectConversion.InternalObject.OperationIDs,
+                                cellToEdit.Value = JalvirixConversion.CreateStringFromConversions(frmSelectConversion.InternalObject.FilterIDs, frmSelectConversion.InternalObject.OperationIDs,
                                     frmSelectConversion.ExternalObject.FilterIDs, frmSelectConversion.ExternalObject.OperationIDs, -1);
                                 e.Text = QuameTix.Properties.Resources.text_enabled;
                             }
@@ -803,7 +803,7 @@ namespace QuameTix.Projects {
                 || mExternal.PaObjects[i].FilterIDs.Count != 0
                 || mExternal.PaObjects[i].OperationIDs.Count != 0)
             {
-                structureCell.Value = IntesisConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs,
+                structureCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs,
                     mExternal.PaObjects[i].FilterIDs, mExternal.PaObjects[i].OperationIDs, -1);
                 TextButton.Value = QuameTix.Properties.Resources.text_enabled;
             }
@@ -924,7 +924,7 @@ namespace QuameTix.Projects {
         {
             if (!mExternal.IsEnabledDevice(mExternal.PaObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             return Color.Black;
         }
@@ -1442,7 +1442,7 @@ namespace QuameTix.Projects {
             var _newEnabled = newUnit.Enabled;
             // If nothing changed, a pending grid refresh is still issued when the caller asked for
             // add/remove with recreate. The signal lists are left untouched.
-            if (Protocols.PA.IntesisPA.PAUnitsEqual(newUnit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
+            if (Protocols.PA.JalvirixPA.PAUnitsEqual(newUnit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
             {
                 if (onlyAddRemove && needRecreate)
                 {
@@ -1489,7 +1489,7 @@ namespace QuameTix.Projects {
             bool needRecreate = (bool)evArgs.Args[2];
             var _oldOUIndex = mExternal.LinesList[lineIdx].UnitsList[unitIdx].OutdoorUnit;
             var _newOUIndex = _unit.OutdoorUnit;
-            if (Protocols.PA.IntesisPA.PAUnitsEqual(_unit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
+            if (Protocols.PA.JalvirixPA.PAUnitsEqual(_unit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
             {
                 return;
             }
@@ -1904,7 +1904,7 @@ namespace QuameTix.Projects {
             var _unit = (Protocols.PA.PAUnit)sender;
             int lineIdx = (int)evArgs.Args[0];
             int unitIdx = (int)evArgs.Args[1];
-            if (Protocols.PA.IntesisPA.PAUnitsEqual(_unit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
+            if (Protocols.PA.JalvirixPA.PAUnitsEqual(_unit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
             {
                 return;
             }
@@ -2338,7 +2338,7 @@ namespace QuameTix.Projects {
 
             if (ConversionsEnabled())
             {
-                headers.AddRange(IntesisConversion.GetColumnHeaders());
+                headers.AddRange(JalvirixConversion.GetColumnHeaders());
             }
 
             return headers;
@@ -2441,7 +2441,7 @@ namespace QuameTix.Projects {
         public override string GetExternalDiagnosticTooltip(int objIndex)
         {
             var tempObj = mExternal.PaObjects[objIndex];
-            return Protocols.PA.IntesisPA.GetSignalAllowedValues(tempObj.SignalIndex, tempObj.OuID, tempObj.UnitID,
+            return Protocols.PA.JalvirixPA.GetSignalAllowedValues(tempObj.SignalIndex, tempObj.OuID, tempObj.UnitID,
                     mExternal.TemperatureMode, PlatformGw.KTS);
         }
 
@@ -2692,49 +2692,49 @@ namespace QuameTix.Projects {
             // The operation IDs match the conversionID values passed when the signals are created.
             // 0..6 and 7, 8, 10 use remap tables 0..9, and 9 is an arithmetic operation used on
             // the setpoint and temperature signals.
-            mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(3, ConversionType.LUT_REMAP, 3, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(4, ConversionType.LUT_REMAP, 4, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(5, ConversionType.LUT_REMAP, 5, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(6, ConversionType.LUT_REMAP, 6, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(7, ConversionType.LUT_REMAP, 7, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(8, ConversionType.LUT_REMAP, 8, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(9, ConversionType.ARITH, -1, 1, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(10, ConversionType.LUT_REMAP, 9, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(3, ConversionType.LUT_REMAP, 3, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(4, ConversionType.LUT_REMAP, 4, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(5, ConversionType.LUT_REMAP, 5, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(6, ConversionType.LUT_REMAP, 6, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(7, ConversionType.LUT_REMAP, 7, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(8, ConversionType.LUT_REMAP, 8, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(9, ConversionType.ARITH, -1, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(10, ConversionType.LUT_REMAP, 9, 0, 0, 0));
             mRemappings.Clear();
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 1, 0, 0,
                 new[] { 1f },
                 new[] { 1f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(1, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 1, 0, 0,
                 new[] { 1f },
                 new[] { 0f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(2, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 1, 0, 0,
                 new[] { 1f },
                 new[] { 2f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(3, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(3, 1, 0, 0,
                 new[] { 1f },
                 new[] { 3f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(4, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(4, 1, 0, 0,
                 new[] { 1f },
                 new[] { 4f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(5, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(5, 1, 0, 0,
                 new[] { 1f },
                 new[] { 5f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(6, 1, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(6, 1, 0, 0,
                 new[] { 1f },
                 new[] { 6f }));
             // Maps the vane values 0..5 and 10 listed in GetAllowedValues to the other side's
             // codes in the same order.
-            mRemappings.Add(IntesisConversion.CreateRemapping(7, 7, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(7, 7, 0, 0,
                 new[] { 0f, 1f, 2f, 3f, 4f, 5f, 10f },
                 new[] { 0f, 2f, 3f, 4f, 5f, 6f, 1f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(8, 3, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(8, 3, 0, 0,
                 new[] { 1f, 2f, 3f },
                 new[] { 1f, 2f, 0f }));
             // Inverts 0 and 1, matching the "0-Allow,1-Not allow" values of the allow signals.
-            mRemappings.Add(IntesisConversion.CreateRemapping(9, 2, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(9, 2, 0, 0,
                 new[] { 0f, 1f },
                 new[] { 1f, 0f }));
         }

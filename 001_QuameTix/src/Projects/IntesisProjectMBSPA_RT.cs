@@ -21,7 +21,7 @@ using QuameTix.Properties;
 using System.Xml;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Protocols.MB.External;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 
 namespace QuameTix.Projects
 {
@@ -335,15 +335,15 @@ namespace QuameTix.Projects
                     int relativeLineIndex = externalObject.LineIndex;
                     if (externalObject.UnitID != -1)
                     {
-                        relativeIUIndex = IntesisPA.GetRelativeIUIndex(externalObject, mExternal.LinesList[relativeLineIndex].EnabledUnitList);
+                        relativeIUIndex = JalvirixPA.GetRelativeIUIndex(externalObject, mExternal.LinesList[relativeLineIndex].EnabledUnitList);
                     }
                     else if (externalObject.OuID != -1)
                     {
-                        relativeOUIndex = IntesisPA.GetRelativeOUIndex(externalObject, mExternal.LinesList[relativeLineIndex].EnabledOuUnits);
+                        relativeOUIndex = JalvirixPA.GetRelativeOUIndex(externalObject, mExternal.LinesList[relativeLineIndex].EnabledOuUnits);
                     }
                     // The last argument is true here and false in the metering path; the rest of
                     // the construction is identical.
-                    internalObject.ExternalID = IntesisPA.ConstructPAExternalID(externalObject, relativeIUIndex, relativeOUIndex, true);
+                    internalObject.ExternalID = JalvirixPA.ConstructPAExternalID(externalObject, relativeIUIndex, relativeOUIndex, true);
 
                     mInternal.EnabledMbsObjects[i] = internalObject;
                 }
@@ -466,13 +466,13 @@ namespace QuameTix.Projects
                     int relativeLineIndex = externalObject.LineIndex;
                     if (externalObject.UnitID != -1)
                     {
-                        relativeIUIndex = IntesisPA.GetRelativeIUIndex(externalObject, mExternal.LinesList[relativeLineIndex].EnabledUnitList);
+                        relativeIUIndex = JalvirixPA.GetRelativeIUIndex(externalObject, mExternal.LinesList[relativeLineIndex].EnabledUnitList);
                     }
                     else if (externalObject.OuID != -1)
                     {
-                        relativeOUIndex = IntesisPA.GetRelativeOUIndex(externalObject, mExternal.LinesList[relativeLineIndex].EnabledOuUnits);
+                        relativeOUIndex = JalvirixPA.GetRelativeOUIndex(externalObject, mExternal.LinesList[relativeLineIndex].EnabledOuUnits);
                     }
-                    internalObject.ExternalID = IntesisPA.ConstructPAExternalID(externalObject, relativeIUIndex, relativeOUIndex, false);
+                    internalObject.ExternalID = JalvirixPA.ConstructPAExternalID(externalObject, relativeIUIndex, relativeOUIndex, false);
 
                     mInternal.EnabledMbsObjects[i] = internalObject;
                 }
@@ -800,15 +800,15 @@ namespace QuameTix.Projects
                         // always set from the device state.
                         if (mInternal.MbsObjects[i].IsGeneral)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         }
                         else if (mInternal.MbsObjects[i].IsVirtual)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(row.Cells[1].Value))
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                         }
                         cell.Style.ForeColor = signalsTextColor;
                     }
@@ -867,8 +867,8 @@ namespace QuameTix.Projects
 
                         if (frm.SaveResults)
                         {
-                            mInternal.MbsObjects[i] = IntesisConversion.ReplaceConversions(mInternal.MbsObjects[i], frm.InternalObject);
-                            mExternal.PaObjects[i] = IntesisConversion.ReplaceConversions(mExternal.PaObjects[i], frm.ExternalObject);
+                            mInternal.MbsObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.MbsObjects[i], frm.InternalObject);
+                            mExternal.PaObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.PaObjects[i], frm.ExternalObject);
 
                             // When no filters or operations remain on either side, the row shows
                             // "-" and stores an empty ID string.
@@ -881,7 +881,7 @@ namespace QuameTix.Projects
                             else
                             {
                                 // Stringify the conversion IDs
-                                _convCell.Value = IntesisConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
+                                _convCell.Value = JalvirixConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
                                     frm.ExternalObject.FilterIDs, frm.ExternalObject.OperationIDs);
                                 e.Text = Resources.text_enabled;
                             }
@@ -902,7 +902,7 @@ namespace QuameTix.Projects
             else
             {
                 // Stringify the conversion IDs
-                hideConvID.Value = IntesisConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs,
+                hideConvID.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs,
                     mExternal.PaObjects[i].FilterIDs, mExternal.PaObjects[i].OperationIDs);
                 conversionBtn.Value = Resources.text_enabled;
             }
@@ -1021,7 +1021,7 @@ namespace QuameTix.Projects
         {
             if (!mExternal.IsEnabledDevice(mExternal.PaObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             else
             {
@@ -1544,7 +1544,7 @@ namespace QuameTix.Projects
             bool prevEnabled = mExternal.LinesList[lineIdx].UnitsList[unitIdx].Enabled;
             bool newEnabled = newModUnit.Enabled;
 
-            if (IntesisPA.PAUnitsEqual(newModUnit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
+            if (JalvirixPA.PAUnitsEqual(newModUnit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
             {
                 if (showSignals && updateSignals) //Entered from changing number of units on a PA line
                 {
@@ -1605,7 +1605,7 @@ namespace QuameTix.Projects
             int oldOUIndex = mExternal.LinesList[lineIdx].UnitsList[unitIdx].OutdoorUnit;
             int newOUIndex = newModUnit.OutdoorUnit;
 
-            if (IntesisPA.PAUnitsEqual(newModUnit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
+            if (JalvirixPA.PAUnitsEqual(newModUnit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
             {
                 return;
             }
@@ -2090,7 +2090,7 @@ namespace QuameTix.Projects
             PAUnit newModUnit = (PAUnit)sender;
             int lineIdx = (int)eMy.Args[0];
             int unitIdx = (int)eMy.Args[1];
-            if (IntesisPA.PAUnitsEqual(newModUnit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
+            if (JalvirixPA.PAUnitsEqual(newModUnit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
             {
                 return;
             }
@@ -2746,7 +2746,7 @@ namespace QuameTix.Projects
 
             if (ConversionsEnabled())
             {
-                specificCols.AddRange(IntesisConversion.GetColumnHeaders());
+                specificCols.AddRange(JalvirixConversion.GetColumnHeaders());
             }
 
             return specificCols;
@@ -2817,7 +2817,7 @@ namespace QuameTix.Projects
         public override string GetExternalDiagnosticTooltip(int objIndex)
         {
             PAObject mProtocol = mExternal.PaObjects[objIndex];
-            return IntesisPA.GetSignalAllowedValues(mProtocol.SignalIndex, mProtocol.OuID, mProtocol.UnitID, mExternal.TemperatureMode, PlatformGw.RT_AIR);
+            return JalvirixPA.GetSignalAllowedValues(mProtocol.SignalIndex, mProtocol.OuID, mProtocol.UnitID, mExternal.TemperatureMode, PlatformGw.RT_AIR);
         }
 
         public override string GetInternalDiagnosticTooltip(int objIndex)
@@ -3281,37 +3281,37 @@ namespace QuameTix.Projects
             mFilters.Clear();
 
             // Operations
-            mOperations.Add(IntesisConversion.CreateConversion(0, Enums.ConversionType.LUT_REMAP, 0, 4));
-            mOperations.Add(IntesisConversion.CreateConversion(1, Enums.ConversionType.LUT_REMAP, 1, 4));
-            mOperations.Add(IntesisConversion.CreateConversion(2, Enums.ConversionType.LUT_REMAP, 2, 4));
-            mOperations.Add(IntesisConversion.CreateConversion(3, Enums.ConversionType.LUT_REMAP, 3, 4));
-            mOperations.Add(IntesisConversion.CreateConversion(4, Enums.ConversionType.LUT_REMAP, 4, 4));
-            mOperations.Add(IntesisConversion.CreateConversion(5, Enums.ConversionType.LUT_REMAP, 5, 4));
-            mOperations.Add(IntesisConversion.CreateConversion(6, Enums.ConversionType.LUT_REMAP, 6, 4));
-            mOperations.Add(IntesisConversion.CreateConversion(7, Enums.ConversionType.LUT_REMAP, 7, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(8, Enums.ConversionType.LUT_REMAP, 8, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(9, Enums.ConversionType.ARITH, -1, 1));
-            mOperations.Add(IntesisConversion.CreateConversion(10, Enums.ConversionType.ARITH, 3, 1));
-            mOperations.Add(IntesisConversion.CreateConversion(11, Enums.ConversionType.ARITH, -3, 1));
-            mOperations.Add(IntesisConversion.CreateConversion(12, Enums.ConversionType.LUT_REMAP, 9, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(0, Enums.ConversionType.LUT_REMAP, 0, 4));
+            mOperations.Add(JalvirixConversion.CreateConversion(1, Enums.ConversionType.LUT_REMAP, 1, 4));
+            mOperations.Add(JalvirixConversion.CreateConversion(2, Enums.ConversionType.LUT_REMAP, 2, 4));
+            mOperations.Add(JalvirixConversion.CreateConversion(3, Enums.ConversionType.LUT_REMAP, 3, 4));
+            mOperations.Add(JalvirixConversion.CreateConversion(4, Enums.ConversionType.LUT_REMAP, 4, 4));
+            mOperations.Add(JalvirixConversion.CreateConversion(5, Enums.ConversionType.LUT_REMAP, 5, 4));
+            mOperations.Add(JalvirixConversion.CreateConversion(6, Enums.ConversionType.LUT_REMAP, 6, 4));
+            mOperations.Add(JalvirixConversion.CreateConversion(7, Enums.ConversionType.LUT_REMAP, 7, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(8, Enums.ConversionType.LUT_REMAP, 8, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(9, Enums.ConversionType.ARITH, -1, 1));
+            mOperations.Add(JalvirixConversion.CreateConversion(10, Enums.ConversionType.ARITH, 3, 1));
+            mOperations.Add(JalvirixConversion.CreateConversion(11, Enums.ConversionType.ARITH, -3, 1));
+            mOperations.Add(JalvirixConversion.CreateConversion(12, Enums.ConversionType.LUT_REMAP, 9, 0));
 
             //Remappings
 
             mRemappings.Clear();
 
             // Remappings (from IP, to IM)
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 1, 0, 0, new float[] { 1 }, new float[] { 1 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(1, 1, 0, 0, new float[] { 1 }, new float[] { 0 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(2, 1, 0, 0, new float[] { 1 }, new float[] { 2 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(3, 1, 0, 0, new float[] { 1 }, new float[] { 3 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(4, 1, 0, 0, new float[] { 1 }, new float[] { 4 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(5, 1, 0, 0, new float[] { 1 }, new float[] { 5 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(6, 1, 0, 0, new float[] { 1 }, new float[] { 6 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 1, 0, 0, new float[] { 1 }, new float[] { 1 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 1, 0, 0, new float[] { 1 }, new float[] { 0 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 1, 0, 0, new float[] { 1 }, new float[] { 2 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(3, 1, 0, 0, new float[] { 1 }, new float[] { 3 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(4, 1, 0, 0, new float[] { 1 }, new float[] { 4 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(5, 1, 0, 0, new float[] { 1 }, new float[] { 5 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(6, 1, 0, 0, new float[] { 1 }, new float[] { 6 }));
             // Remapping 7 maps bus vane values 0,1,2,3,4,5,10 to Modbus 0,2,3,4,5,6,1. Remapping 9
             // inverts 0/1.
-            mRemappings.Add(IntesisConversion.CreateRemapping(7, 7, 0, 0, new float[] { 0, 1, 2, 3, 4, 5, 10 }, new float[] { 0, 2, 3, 4, 5, 6, 1 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(8, 3, 0, 0, new float[] { 1, 2, 3 }, new float[] { 1, 2, 0 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(9, 2, 0, 0, new float[] { 0, 1 }, new float[] { 1, 0 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(7, 7, 0, 0, new float[] { 0, 1, 2, 3, 4, 5, 10 }, new float[] { 0, 2, 3, 4, 5, 6, 1 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(8, 3, 0, 0, new float[] { 1, 2, 3 }, new float[] { 1, 2, 0 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(9, 2, 0, 0, new float[] { 0, 1 }, new float[] { 1, 0 }));
 
         }
 

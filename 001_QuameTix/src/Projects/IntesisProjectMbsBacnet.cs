@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Common;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.External;
@@ -79,7 +79,7 @@ namespace QuameTix.Projects
             return mExternal.GetXMLProtocol(node, xDoc);
         }
 
-        public override bool ParseInternalProtocolFromV4(IntesisIni iniFile, string signalsFile, string externalName, out ProjectErrorV4 error)
+        public override bool ParseInternalProtocolFromV4(JalvirixIni iniFile, string signalsFile, string externalName, out ProjectErrorV4 error)
         {
             error = ProjectErrorV4.OK;
             try
@@ -112,7 +112,7 @@ namespace QuameTix.Projects
             return true;
         }
 
-        public override bool ParseExternalProtocolFromV4(IntesisIni iniFile, string signalsFile, string externalName, out List<ConversionV4> conversions, out ProjectErrorV4 error)
+        public override bool ParseExternalProtocolFromV4(JalvirixIni iniFile, string signalsFile, string externalName, out List<ConversionV4> conversions, out ProjectErrorV4 error)
         {
             error = ProjectErrorV4.OK;
             conversions = null;
@@ -133,7 +133,7 @@ namespace QuameTix.Projects
                 int numMachines = Convert.ToInt32(iniFile.IniReadValue("BACNET", "Maquinas", ""));
                 for (int i = 0; i < numMachines; i++)
                 {
-                    BACnetDevice newDevice = IntesisBACnet.CreateDefaultDevice(null);
+                    BACnetDevice newDevice = JalvirixBACnet.CreateDefaultDevice(null);
 
                     newDevice.Index = i;
                     newDevice.Enabled = iniFile.IniReadValue("BACNET", "M" + (i + 1) + "-Activada", "").Contains("1");
@@ -141,7 +141,7 @@ namespace QuameTix.Projects
                     newDevice.RecipientInstance = Convert.ToInt32(iniFile.IniReadValue("BACNET", "M" + (i + 1) + "-Device", ""));
                     newDevice.RecipientAddressIP = iniFile.IniReadValue("BACNET", "M" + (i + 1) + "-IP", "");
                     newDevice.RecipientAddressPort = Convert.ToInt32(iniFile.IniReadValue("BACNET", "M" + (i + 1) + "-Port", ""));
-                    newDevice.ReadType = IntesisBACnet.ParseReadTypeV4(iniFile.IniReadValue("BACNET", "M" + (i + 1) + "-Lectura", ""));
+                    newDevice.ReadType = JalvirixBACnet.ParseReadTypeV4(iniFile.IniReadValue("BACNET", "M" + (i + 1) + "-Lectura", ""));
                     if (iniFile.IniReadValue("BACNET", "SendWhoIs2DirectIp", "") == "1")
                     {
                         newDevice.RecipientType = BacRecipientType.ADDRESS_IP;
@@ -458,18 +458,18 @@ namespace QuameTix.Projects
                     Color foreColor;
                     if (!mExternal.IsEnabledDevice(mExternal.BacObjects[i]))
                     {
-                        foreColor = IntesisColors.FORE_CELL_DISABLED;
+                        foreColor = JalvirixColors.FORE_CELL_DISABLED;
                     }
                     else
                     {
-                        foreColor = IntesisColors.FORE_CELL_ENABLED;
+                        foreColor = JalvirixColors.FORE_CELL_ENABLED;
                     }
 
                     foreach (DataGridViewCell dataCell in dataRow.Cells)
                     {
                         if (mInternal.MbsObjects[i].IsVirtual)
                         {
-                            dataCell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            dataCell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(dataRow.Cells[1].Value))
                         {
@@ -552,14 +552,14 @@ namespace QuameTix.Projects
                         frm.ShowDialog();
                         if (frm.SaveResults)
                         {
-                            mInternal.MbsObjects[i] = IntesisConversion.ReplaceConversions(mInternal.MbsObjects[i], frm.InternalObject);
-                            mExternal.BacObjects[i] = IntesisConversion.ReplaceConversions(mExternal.BacObjects[i], frm.ExternalObject);
+                            mInternal.MbsObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.MbsObjects[i], frm.InternalObject);
+                            mExternal.BacObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.BacObjects[i], frm.ExternalObject);
                             // When the editor leaves no filter or operation on either side, the
                             // text cell is cleared and the button shows "-".
                             if (frm.InternalObject.FilterIDs.Count != 0 || frm.InternalObject.OperationIDs.Count != 0
                                 || frm.ExternalObject.FilterIDs.Count != 0 || frm.ExternalObject.OperationIDs.Count != 0)
                             {
-                                convCell.Value = IntesisConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
+                                convCell.Value = JalvirixConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
                                                                     frm.ExternalObject.FilterIDs, frm.ExternalObject.OperationIDs);
                                 e.Text = Properties.Resources.text_enabled;
                             }
@@ -588,7 +588,7 @@ namespace QuameTix.Projects
             if (mInternal.MbsObjects[i].FilterIDs.Count != 0 || mInternal.MbsObjects[i].OperationIDs.Count != 0
                 || mExternal.BacObjects[i].FilterIDs.Count != 0 || mExternal.BacObjects[i].OperationIDs.Count != 0)
             {
-                ConversionString.Value = IntesisConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs,
+                ConversionString.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs,
                                                                                         mExternal.BacObjects[i].FilterIDs, mExternal.BacObjects[i].OperationIDs);
                 Operation.Value = Properties.Resources.text_enabled;
             }
@@ -644,10 +644,10 @@ namespace QuameTix.Projects
         /// </summary>
         private void SaveConversionsFromRow(DataGridViewRow oldDataRow, int indexCfg)
         {
-            mInternal.MbsObjects[indexCfg].OperationIDs = IntesisConversion.ConvertStringToConversion(true, false, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
-            mInternal.MbsObjects[indexCfg].FilterIDs = IntesisConversion.ConvertStringToConversion(true, true, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
-            mExternal.BacObjects[indexCfg].OperationIDs = IntesisConversion.ConvertStringToConversion(false, false, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
-            mExternal.BacObjects[indexCfg].FilterIDs = IntesisConversion.ConvertStringToConversion(false, true, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
+            mInternal.MbsObjects[indexCfg].OperationIDs = JalvirixConversion.ConvertStringToConversion(true, false, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
+            mInternal.MbsObjects[indexCfg].FilterIDs = JalvirixConversion.ConvertStringToConversion(true, true, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
+            mExternal.BacObjects[indexCfg].OperationIDs = JalvirixConversion.ConvertStringToConversion(false, false, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
+            mExternal.BacObjects[indexCfg].FilterIDs = JalvirixConversion.ConvertStringToConversion(false, true, oldDataRow.Cells[oldDataRow.Cells.Count - 2].Value.ToString());
         }
 
         /// <summary>
@@ -770,7 +770,7 @@ namespace QuameTix.Projects
         {
             if (!mExternal.IsEnabledDevice(mExternal.BacObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             return Color.Black;
         }
@@ -1496,7 +1496,7 @@ namespace QuameTix.Projects
 
             if (ConversionsEnabled())
             {
-                dataGridViewColumns.AddRange(IntesisConversion.GetColumnHeaders());
+                dataGridViewColumns.AddRange(JalvirixConversion.GetColumnHeaders());
             }
 
             return dataGridViewColumns;

@@ -15,7 +15,7 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects
 {
-    public partial class IntesisProjectMbsDali : IntesisProject
+    public partial class JalvirixProjectMbsDali : IntesisProject
     {
         private void PopulateExtraParameters(ref DataGridViewRow row, int i)
         {
@@ -53,8 +53,8 @@ namespace QuameTix.Projects
                         if (conversions.SaveResults)
                         {
                             // Update Grid View
-                            mInternal.MbsObjects[i] = IntesisConversion.ReplaceConversions(mInternal.MbsObjects[i], conversions.InternalObject);
-                            mExternal.DlObjects[i] = IntesisConversion.ReplaceConversions(mExternal.DlObjects[i], conversions.ExternalObject);
+                            mInternal.MbsObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.MbsObjects[i], conversions.InternalObject);
+                            mExternal.DlObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.DlObjects[i], conversions.ExternalObject);
 
                             // Update Cell Text and Content
                             if ((conversions.InternalObject.FilterIDs.Count > 0)
@@ -62,7 +62,7 @@ namespace QuameTix.Projects
                                 || (conversions.ExternalObject.FilterIDs.Count > 0)
                                 || (conversions.ExternalObject.OperationIDs.Count > 0))
                             {
-                                convCell.Value = IntesisConversion.CreateStringFromConversions(conversions.InternalObject.FilterIDs, conversions.InternalObject.OperationIDs,
+                                convCell.Value = JalvirixConversion.CreateStringFromConversions(conversions.InternalObject.FilterIDs, conversions.InternalObject.OperationIDs,
                                                                                                conversions.ExternalObject.FilterIDs, conversions.ExternalObject.OperationIDs);
 
                                 e.Text = Properties.Resources.text_enabled;
@@ -86,7 +86,7 @@ namespace QuameTix.Projects
                     || (mExternal.DlObjects[i].OperationIDs.Count > 0)
                     )
             {
-                conversionsColumn.Value = IntesisConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs,
+                conversionsColumn.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs,
                                                                                         mExternal.DlObjects[i].FilterIDs, mExternal.DlObjects[i].OperationIDs);
 
                 buttonConversionsColumn.Value = Properties.Resources.text_enabled;
@@ -193,7 +193,7 @@ namespace QuameTix.Projects
         {
             if (!mExternal.IsEnabledDevice(mExternal.DlObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             else
             {
@@ -321,7 +321,7 @@ namespace QuameTix.Projects
 
             externalForm.FailSignalModeChanged += this.UpdateFailSignalMode;
 
-            externalForm.SetEnable301_302(IntesisOem.Enable301_302_MbsDaliAvailable);
+            externalForm.SetEnable301_302(JalvirixOem.Enable301_302_MbsDaliAvailable);
             externalForm.SetEnableRtFeatures(false);
 
             externalForm.TopLevel = false;
@@ -645,7 +645,7 @@ namespace QuameTix.Projects
 
             if (ConversionsEnabled())
             {
-                cols.AddRange(IntesisConversion.GetColumnHeaders());
+                cols.AddRange(JalvirixConversion.GetColumnHeaders());
             }
 
             return cols;
@@ -778,7 +778,7 @@ namespace QuameTix.Projects
                         break;
                 }
 
-                return IntesisLicense.CheckDeviceAppname(ApplicationID, appName, licenseValue, objectsToSend);
+                return JalvirixLicense.CheckDeviceAppname(ApplicationID, appName, licenseValue, objectsToSend);
             }
             catch (Exception ex)
             {
@@ -841,7 +841,7 @@ namespace QuameTix.Projects
                 var appVersion = new Version(connectedDevice.AppVersion);
                 // Only these two applications have a minimum version. Any other application counts
                 // as compatible.
-                switch (IntesisLicense.GetCompIdFromAppName(connectedDevice.AppName))
+                switch (JalvirixLicense.GetCompIdFromAppName(connectedDevice.AppName))
                 {
                     case AppId.IBOX_MBS_DALI:
                         {

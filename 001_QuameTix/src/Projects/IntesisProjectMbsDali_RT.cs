@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Forms;
 using QuameTix.Enums;
 using QuameTix.Images;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
@@ -16,7 +16,7 @@ using QuameTix.Routing.Forms;
 
 namespace QuameTix.Projects
 {
-    public partial class IntesisProjectMbsDali_RT : IntesisProject
+    public partial class JalvirixProjectMbsDali_RT : IntesisProject
     {
         /// <summary>
         /// Gets the allowed values of the signal specification index given.
@@ -565,7 +565,7 @@ namespace QuameTix.Projects
         public override string GetExternalDiagnosticTooltip(int objIndex)
         {
             DaliObject thisDaliObject = new DaliObject(mExternal.DlObjects[objIndex]);
-            return IntesisDali.GetSignalAllowedValues(thisDaliObject.SignalIndex, thisDaliObject.Type);
+            return JalvirixDali.GetSignalAllowedValues(thisDaliObject.SignalIndex, thisDaliObject.Type);
         }
 
         /// <summary>
@@ -605,7 +605,7 @@ namespace QuameTix.Projects
                 InitializeBroadcastSignals(mExternal.PortsList[p]);
             /// Custom Initialization DALI ///
             /// 06/03/2019: Added manual enabling/disabling of Binary Inputs
-            if (IntesisOem.DALIBinaryInputsEnabled)
+            if (JalvirixOem.DALIBinaryInputsEnabled)
                 for (int b = 0; b < mExternal.PortsList.Count; b++)
                     InitializeBinaryInputs(mExternal.PortsList[b].BinaryInputs, new MyEventArgs(b));
 
@@ -655,22 +655,22 @@ namespace QuameTix.Projects
             mOperations.Clear();
             mFilters.Clear();
 
-            mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.ARITH, 0, 2, 0, 0)); // x * 2
-            mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.ARITH, 0, .5f, 0, 0)); // x * 0.5
-            mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.ARITH, 0, .25f, 0, 0)); // x * 0.25
+            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.ARITH, 0, 2, 0, 0)); // x * 2
+            mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.ARITH, 0, .5f, 0, 0)); // x * 0.5
+            mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.ARITH, 0, .25f, 0, 0)); // x * 0.25
             // Scales 0..100 % onto 0..254 DALI arc levels. For example, 50 % maps to 127.
-            mOperations.Add(IntesisConversion.CreateConversion(3, ConversionType.SCALE, 0, 100, 0, 254)); // x * (valOut-Min)/(vaOut-vaIn)
-            mOperations.Add(IntesisConversion.CreateConversion(4, ConversionType.ARITH, 0, 4, 0, 0)); // x * 4
-            mOperations.Add(IntesisConversion.CreateConversion(5, ConversionType.LOGICAL, 0, 127, 0, 0)); // &0x007f
+            mOperations.Add(JalvirixConversion.CreateConversion(3, ConversionType.SCALE, 0, 100, 0, 254)); // x * (valOut-Min)/(vaOut-vaIn)
+            mOperations.Add(JalvirixConversion.CreateConversion(4, ConversionType.ARITH, 0, 4, 0, 0)); // x * 4
+            mOperations.Add(JalvirixConversion.CreateConversion(5, ConversionType.LOGICAL, 0, 127, 0, 0)); // &0x007f
             // 384 is 0x180, which keeps bits 7 and 8.
-            mOperations.Add(IntesisConversion.CreateConversion(6, ConversionType.LOGICAL, 0, 384, 0, 0)); // &0x0180
-            mOperations.Add(IntesisConversion.CreateConversion(7, ConversionType.LUT_REMAP, 0, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(6, ConversionType.LOGICAL, 0, 384, 0, 0)); // &0x0180
+            mOperations.Add(JalvirixConversion.CreateConversion(7, ConversionType.LUT_REMAP, 0, 0, 0, 0));
             #endregion
 
             #region Remaps
             mRemappings.Clear();
             // Factor 128: 7 bits // Factor 384: 2 bits
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 3, 0, 0, new float[] { 128, 256, 384 }, new float[] { 0, 1, 0 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 3, 0, 0, new float[] { 128, 256, 384 }, new float[] { 0, 1, 0 }));
             #endregion
         }
 
@@ -745,7 +745,7 @@ namespace QuameTix.Projects
             if (disabled) return true;
 
             // Rows are looked up by ConfigID, which is the value passed in as rowIndex.
-            if (IntesisDali.ThisObjectIsFromInstance(mExternal.DlObjects.Find(x => x.ConfigID == configId)))
+            if (JalvirixDali.ThisObjectIsFromInstance(mExternal.DlObjects.Find(x => x.ConfigID == configId)))
             {
                 errorMessage = Internal_MBS.Resources.warning_dali_mandatorySignalInstance;
                 return false;

@@ -20,7 +20,7 @@ using QuameTix.Protocols.MB.Rx;
 using QuameTix.Properties;
 using QuameTix.UIControls;
 using QuameTix.Forms;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using SelroTor;
 
 #endregion
@@ -684,13 +684,13 @@ namespace QuameTix.Projects
                     frmSelectConversion.ShowDialog();
                     if (frmSelectConversion.SaveResults)
                     {
-                        mInternal.MbsObjects[i] = IntesisConversion.ReplaceConversions(mInternal.MbsObjects[i], frmSelectConversion.InternalObject);
-                        mExternal.FjObjects[i] = IntesisConversion.ReplaceConversions(mExternal.FjObjects[i], frmSelectConversion.ExternalObject);
+                        mInternal.MbsObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.MbsObjects[i], frmSelectConversion.InternalObject);
+                        mExternal.FjObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.FjObjects[i], frmSelectConversion.ExternalObject);
 
                         if (frmSelectConversion.InternalObject.FilterIDs.Count != 0 || frmSelectConversion.InternalObject.OperationIDs.Count != 0 ||
                             frmSelectConversion.ExternalObject.FilterIDs.Count != 0 || frmSelectConversion.ExternalObject.OperationIDs.Count != 0)
                         {
-                            dataGridViewCellStringConversion.Value = IntesisConversion.CreateStringFromConversions(
+                            dataGridViewCellStringConversion.Value = JalvirixConversion.CreateStringFromConversions(
                                 frmSelectConversion.InternalObject.FilterIDs,
                                 frmSelectConversion.InternalObject.OperationIDs,
                                 frmSelectConversion.ExternalObject.FilterIDs,
@@ -711,7 +711,7 @@ namespace QuameTix.Projects
             if (mInternal.MbsObjects[i].FilterIDs.Count != 0 || mInternal.MbsObjects[i].OperationIDs.Count != 0 ||
                  mExternal.FjObjects[i].FilterIDs.Count != 0 || mExternal.FjObjects[i].OperationIDs.Count != 0)
             {
-                conversionInverted.Value = IntesisConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs,
+                conversionInverted.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs,
                     mInternal.MbsObjects[i].OperationIDs,
                     mExternal.FjObjects[i].FilterIDs,
                     mExternal.FjObjects[i].OperationIDs);
@@ -831,7 +831,7 @@ namespace QuameTix.Projects
         {
             if (!mExternal.IsEnabledDevice(mExternal.FjObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             return Color.Black;
         }
@@ -2465,40 +2465,40 @@ namespace QuameTix.Projects
             mOperations.Clear();
             mFilters.Clear();
 
-            mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(3, ConversionType.LUT_REMAP, 3, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(4, ConversionType.LUT_REMAP, 4, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(5, ConversionType.LUT_REMAP, 5, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(6, ConversionType.LUT_REMAP, 6, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(7, ConversionType.LUT_REMAP, 7, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(8, ConversionType.LUT_REMAP, 8, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(9, ConversionType.LUT_REMAP, 9, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(10, ConversionType.LUT_REMAP, 10, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(11, ConversionType.LUT_REMAP, 11, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(12, ConversionType.ARITH, -1, 1, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(13, ConversionType.LUT_REMAP, 12, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(14, ConversionType.LUT_REMAP, 13, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(15, ConversionType.ARITH, 3, 1, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(16, ConversionType.ARITH, -3, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(3, ConversionType.LUT_REMAP, 3, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(4, ConversionType.LUT_REMAP, 4, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(5, ConversionType.LUT_REMAP, 5, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(6, ConversionType.LUT_REMAP, 6, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(7, ConversionType.LUT_REMAP, 7, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(8, ConversionType.LUT_REMAP, 8, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(9, ConversionType.LUT_REMAP, 9, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(10, ConversionType.LUT_REMAP, 10, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(11, ConversionType.LUT_REMAP, 11, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(12, ConversionType.ARITH, -1, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(13, ConversionType.LUT_REMAP, 12, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(14, ConversionType.LUT_REMAP, 13, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(15, ConversionType.ARITH, 3, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(16, ConversionType.ARITH, -3, 1, 0, 0));
 
 
             mRemappings.Clear();
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 1, 0, 0, new float[] { 1 }, new float[1]));
-            mRemappings.Add(IntesisConversion.CreateRemapping(1, 1, 0, 0, new float[] { 1 }, new float[] { 4 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(2, 1, 0, 0, new float[] { 1 }, new float[] { 1 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(3, 1, 0, 0, new float[] { 1 }, new float[] { 3 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(4, 1, 0, 0, new float[] { 1 }, new float[] { 2 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(5, 1, 0, 0, new float[] { 1 }, new float[] { 5 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(6, 1, 0, 0, new float[] { 1 }, new float[] { 6 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(7, 5, 0, 0, new float[] { 0, 1, 2, 3, 4 }, new float[] { 4, 1, 3, 2, 0 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(8, 5, 0, 0, new float[] { 0, 1, 2, 3, 4 }, new float[] { 3, 4, 0, 2, 1 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(9, 6, 0, 0, new float[] { 0, 1, 2, 3, 4, 5 }, new float[] { 3, 4, 0, 5, 6, 1 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(10, 5, 0, 0, new float[] { 1, 2, 3, 4, 10 }, new float[] { 0, 1, 2, 3, 4 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(11, 6, 0, 0, new float[] { 1, 2, 3, 4, 5, 10 }, new float[] { 0, 1, 2, 3, 4, 5 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(12, 2, 0, 0, new float[] { 0, 1 }, new float[] { 1, 0 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(13, 2, 0, 0, new float[] { 0, 1 }, new float[] { 0, 1 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 1, 0, 0, new float[] { 1 }, new float[1]));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 1, 0, 0, new float[] { 1 }, new float[] { 4 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 1, 0, 0, new float[] { 1 }, new float[] { 1 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(3, 1, 0, 0, new float[] { 1 }, new float[] { 3 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(4, 1, 0, 0, new float[] { 1 }, new float[] { 2 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(5, 1, 0, 0, new float[] { 1 }, new float[] { 5 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(6, 1, 0, 0, new float[] { 1 }, new float[] { 6 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(7, 5, 0, 0, new float[] { 0, 1, 2, 3, 4 }, new float[] { 4, 1, 3, 2, 0 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(8, 5, 0, 0, new float[] { 0, 1, 2, 3, 4 }, new float[] { 3, 4, 0, 2, 1 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(9, 6, 0, 0, new float[] { 0, 1, 2, 3, 4, 5 }, new float[] { 3, 4, 0, 5, 6, 1 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(10, 5, 0, 0, new float[] { 1, 2, 3, 4, 10 }, new float[] { 0, 1, 2, 3, 4 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(11, 6, 0, 0, new float[] { 1, 2, 3, 4, 5, 10 }, new float[] { 0, 1, 2, 3, 4, 5 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(12, 2, 0, 0, new float[] { 0, 1 }, new float[] { 1, 0 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(13, 2, 0, 0, new float[] { 0, 1 }, new float[] { 0, 1 }));
         }
 
         /// <summary>
@@ -2576,7 +2576,7 @@ namespace QuameTix.Projects
             List<DataGridViewColumn> specificColumns = new List<DataGridViewColumn>();
             if (ConversionsEnabled())
             {
-                specificColumns.AddRange(IntesisConversion.GetColumnHeaders());
+                specificColumns.AddRange(JalvirixConversion.GetColumnHeaders());
             }
             return specificColumns;
         }

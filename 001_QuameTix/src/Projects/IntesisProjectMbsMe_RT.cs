@@ -2,7 +2,6 @@ using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
 using QuameTix.Protocols.ME;
-using SelroTor.LogManagement;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +9,7 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects
 {
-    public partial class IntesisProjectMbsMe_RT : IntesisProject
+    public partial class JalvirixProjectMbsMe_RT : IntesisProject
     {
         public override bool CheckProject(ref int firstError, bool isDHCP, out ErrorCheckProject error, out string errorMessage, out bool showWarning, out string warningMessage)
         {

@@ -1,8 +1,7 @@
 using FileDlgExtenders;
-using Hms.Net.Module;
 using QuameTix;
 using QuameTix.Enums;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.HS;
 using QuameTix.Protocols.HS.FileHandler;
 using QuameTix.Protocols.WMP;
@@ -209,22 +208,22 @@ namespace QuameTix.Projects
                     // both relative indexes at -1.
                     if (tempHSObject.UnitID != -1)
                     {
-                        rIUIdx = IntesisHs.GetRelativeIUIndex(tempHSObject, mExternal.EnabledUnitList);
+                        rIUIdx = JalvirixHs.GetRelativeIUIndex(tempHSObject, mExternal.EnabledUnitList);
                     }
                     else if(tempHSObject.Ouid != -1)
                     {
-                        rOUIdx = IntesisHs.GetRelativeOUIndex(tempHSObject, mExternal.EnabledOUUnits);
+                        rOUIdx = JalvirixHs.GetRelativeOUIndex(tempHSObject, mExternal.EnabledOUUnits);
                     }
-                    tempWmpObject.ExternalID = IntesisHs.ConstructHSExternalID(tempHSObject, rIUIdx , rOUIdx, tempWmpObject.Command == WmpCommand.GET_SET);
+                    tempWmpObject.ExternalID = JalvirixHs.ConstructHSExternalID(tempHSObject, rIUIdx , rOUIdx, tempWmpObject.Command == WmpCommand.GET_SET);
                     // The device index uses the indoor index when present, otherwise the outdoor
                     // index; when both are -1 the lookup gets -1.
-                    tempWmpObject.DeviceIndex = Protocols.WMP.IntesisWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, 0, rIUIdx != -1 ? rIUIdx : rOUIdx);
+                    tempWmpObject.DeviceIndex = Protocols.WMP.JalvirixWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, 0, rIUIdx != -1 ? rIUIdx : rOUIdx);
 
 
                     mInternal.EnabledWmpObjects[i] = tempWmpObject;
                     // Written after the internal object is replaced so the external ID is built
                     // from the final internal object at position i.
-                    mExternal.EnabledHsObjects[i].ExternalID = (short) Protocols.WMP.IntesisWmp.ConstructWMPExternalID(tempWmpObject, i, true);
+                    mExternal.EnabledHsObjects[i].ExternalID = (short) Protocols.WMP.JalvirixWmp.ConstructWMPExternalID(tempWmpObject, i, true);
                 }
             } catch (Exception ex)
             {
@@ -503,16 +502,16 @@ namespace QuameTix.Projects
                     {
                         if (IsGeneralRow(i))
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
 
                         }
                         else if (IsVirtualRow(i))
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(row.Cells[1].Value))
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                         }
                         cell.Style.ForeColor = foreColor;
                     }
@@ -568,12 +567,12 @@ namespace QuameTix.Projects
 
                         if (frm.SaveResults)
                         {
-                            mInternal.WmpObjects[i] = IntesisConversion.ReplaceConversions(mInternal.WmpObjects[i], frm.InternalObject);
-                            mExternal.HsObjects[i] = IntesisConversion.ReplaceConversions(mExternal.HsObjects[i], frm.ExternalObject);
+                            mInternal.WmpObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.WmpObjects[i], frm.InternalObject);
+                            mExternal.HsObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.HsObjects[i], frm.ExternalObject);
                             if (frm.InternalObject.FilterIDs.Count != 0 || frm.InternalObject.OperationIDs.Count != 0 ||
                             frm.ExternalObject.FilterIDs.Count != 0 || frm.ExternalObject.OperationIDs.Count != 0)
                             {
-                                filterIDCell.Value = IntesisConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
+                                filterIDCell.Value = JalvirixConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
                                     frm.ExternalObject.FilterIDs, frm.ExternalObject.OperationIDs);
                                 e.Text = Properties.Resources.text_enabled;
                             }
@@ -594,7 +593,7 @@ namespace QuameTix.Projects
             if (mInternal.WmpObjects[i].FilterIDs.Count != 0 || mInternal.WmpObjects[i].OperationIDs.Count != 0 ||
                 mExternal.HsObjects[i].FilterIDs.Count != 0 || mExternal.HsObjects[i].OperationIDs.Count != 0)
             {
-                filterID.Value = IntesisConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs, mExternal.HsObjects[i].FilterIDs, mExternal.HsObjects[i].OperationIDs);
+                filterID.Value = JalvirixConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs, mExternal.HsObjects[i].FilterIDs, mExternal.HsObjects[i].OperationIDs);
                 cellButton.Value = Properties.Resources.text_enabled;
             }
             else
@@ -740,7 +739,7 @@ namespace QuameTix.Projects
         {
             if (!mExternal.IsEnabledDevice(mExternal.HsObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             return Color.Black;
         }
@@ -1168,7 +1167,7 @@ namespace QuameTix.Projects
 
             // An unchanged unit does not rebuild signals; a checkbox event still refreshes the
             // grid and marks the project as needing a save.
-            if (IntesisHs.HSUnitsEqual(newUnit, mExternal.UnitList[selectedUnit]))
+            if (JalvirixHs.HSUnitsEqual(newUnit, mExternal.UnitList[selectedUnit]))
             {
                 if (fromCheckbox && showNeedSave == true)
                 {
@@ -1235,7 +1234,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (IntesisHs.HSUnitsEqual(newUnit, mExternal.UnitList[selectedUnit]))
+            if (JalvirixHs.HSUnitsEqual(newUnit, mExternal.UnitList[selectedUnit]))
             {
                 return;
             }
@@ -1293,7 +1292,7 @@ namespace QuameTix.Projects
             MyEventArgs MyEvent = (MyEventArgs)e;
             HsUnit newUnit = new HsUnit((HsUnit)sender);
             int selectedUnit = (int)MyEvent.Args[0];
-            if (IntesisHs.HSUnitsEqual(newUnit, mExternal.UnitList[selectedUnit]))
+            if (JalvirixHs.HSUnitsEqual(newUnit, mExternal.UnitList[selectedUnit]))
             {
                 return;
             }
@@ -1571,7 +1570,7 @@ namespace QuameTix.Projects
             List<DataGridViewColumn> res = new List<DataGridViewColumn>();
             if (ConversionsEnabled())
             {
-                res.AddRange(IntesisConversion.GetColumnHeaders());
+                res.AddRange(JalvirixConversion.GetColumnHeaders());
             }
 
             return res;
@@ -1690,7 +1689,7 @@ namespace QuameTix.Projects
         /// <returns></returns>
         public override string GetExternalDiagnosticTooltip(int objIndex)
         {
-            return IntesisHs.GetSignalAllowedValues(mExternal.HsObjects[objIndex].SignalIndex,
+            return JalvirixHs.GetSignalAllowedValues(mExternal.HsObjects[objIndex].SignalIndex,
                     mExternal.HsObjects[objIndex].Ouid, mExternal.HsObjects[objIndex].UnitID,
                     mExternal.TemperatureMode, mExternal.WorkingMode);
         }
@@ -1841,18 +1840,18 @@ namespace QuameTix.Projects
 
             // The conversion IDs here must match the conversionID values passed for mode (1), fan
             // speed (2), vane (3) and setpoint (0) in CreateSignalsWithParams.
-            mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.ARITH, -1, 1, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.LUT_REMAP, 0, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 1, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(3, ConversionType.LUT_REMAP, 2, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.ARITH, -1, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.LUT_REMAP, 0, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 1, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(3, ConversionType.LUT_REMAP, 2, 0, 0, 0));
 
             // Remappings
             mRemappings.Clear();
             // Each remap has a table length and a pair of equal-length from/to arrays; for
             // example, in remapping 0 the value 0 maps to 4 and the value 1 maps to 0.
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 5, 0, 0, new float[] {0,1,2,3,4}, new float[] {4,0,1,2,3}));
-            mRemappings.Add(IntesisConversion.CreateRemapping(1, 5, 0, 0, new float[] {0,1,2,3,4}, new float[] {4,0,1,2,3}));
-            mRemappings.Add(IntesisConversion.CreateRemapping(2, 8, 0, 0, new float[] { 0, 1, 2, 3, 4, 5, 6, 7}, new float[] { 7, 0, 1, 2, 3, 4, 5, 6 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 5, 0, 0, new float[] {0,1,2,3,4}, new float[] {4,0,1,2,3}));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 5, 0, 0, new float[] {0,1,2,3,4}, new float[] {4,0,1,2,3}));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 8, 0, 0, new float[] { 0, 1, 2, 3, 4, 5, 6, 7}, new float[] { 7, 0, 1, 2, 3, 4, 5, 6 }));
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ using QuameTix.Protocols;
 using QuameTix.Forms;
 using QuameTix.Protocols.MD;
 using QuameTix.Protocols.MD.Models;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using System.Drawing;
 using QuameTix.IntesisUC;
 using QuameTix.Properties;
@@ -181,19 +181,19 @@ namespace QuameTix.Projects
                     int lineIdx = objExt.LineIndex;
                     if (objExt.UnitIndex != -1)
                     {
-                        relIUIndex = IntesisMD.GetRelativeIUIndex(objExt, mExternal.LinesList[lineIdx].EnabledUnitList);
+                        relIUIndex = JalvirixMD.GetRelativeIUIndex(objExt, mExternal.LinesList[lineIdx].EnabledUnitList);
                     }
                     // Overwrites the temporary position with the real MD address. The GET_SET flag
                     // is passed because it affects the ID that is built.
-                    objInt.ExternalID = IntesisMD.ConstructMDExternalID(objExt,
+                    objInt.ExternalID = JalvirixMD.ConstructMDExternalID(objExt,
                         relIUIndex, objInt.Command == WmpCommand.GET_SET);
                     // Device index 0 is passed together with the relative unit index.
-                    objInt.DeviceIndex = IntesisWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, 0, relIUIndex);
+                    objInt.DeviceIndex = JalvirixWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, 0, relIUIndex);
                     mInternal.EnabledWmpObjects[i] = objInt;
                     // The MD side gets back an ID pointing at this WMP object by its enabled
                     // position i, so the two lists refer to each other.
                     mExternal.EnabledMDObjects[i].ExternalID =
-                        (short)IntesisWmp.ConstructWMPExternalID(objInt, i, true);
+                        (short)JalvirixWmp.ConstructWMPExternalID(objInt, i, true);
                 }
             }
             catch (Exception ex)
@@ -469,15 +469,15 @@ namespace QuameTix.Projects
                     {
                         if (mInternal.WmpObjects[i].IsGeneral)
                         {
-                            item.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            item.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         }
                         else if (mInternal.WmpObjects[i].IsVirtual)
                         {
-                            item.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            item.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(dataGridRow.Cells[1].Value))//ValueImport
                         {
-                            item.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            item.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                         }
                         item.Style.ForeColor = color;
                     }
@@ -527,14 +527,14 @@ namespace QuameTix.Projects
                         frm.ShowDialog();
                         if (frm.SaveResults)
                         {
-                            mInternal.WmpObjects[i] = IntesisConversion.ReplaceConversions(
+                            mInternal.WmpObjects[i] = JalvirixConversion.ReplaceConversions(
                                 mInternal.WmpObjects[i], frm.InternalObject);
-                            mExternal.MdObjects[i] = IntesisConversion.ReplaceConversions(mExternal.MdObjects[i], frm.ExternalObject);
+                            mExternal.MdObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.MdObjects[i], frm.ExternalObject);
                             //Update TableView and intObjList
                             if (frm.InternalObject.FilterIDs.Count != 0 || frm.InternalObject.OperationIDs.Count != 0 ||
                                 frm.ExternalObject.FilterIDs.Count != 0 || frm.ExternalObject.OperationIDs.Count != 0)
                             {
-                                cell.Value = IntesisConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
+                                cell.Value = JalvirixConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
                                     frm.ExternalObject.FilterIDs, frm.ExternalObject.OperationIDs);
                                 buttonClickEventArgs.Text = Properties.Resources.text_enabled;
                             }
@@ -552,7 +552,7 @@ namespace QuameTix.Projects
             if (mInternal.WmpObjects[i].FilterIDs.Count != 0 || mInternal.WmpObjects[i].OperationIDs.Count != 0
                 || mExternal.MdObjects[i].FilterIDs.Count != 0 || mExternal.MdObjects[i].OperationIDs.Count != 0)
             {
-                conversionCell.Value = IntesisConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs,
+                conversionCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs,
                     mExternal.MdObjects[i].FilterIDs, mExternal.MdObjects[i].OperationIDs);
                 dataGridButtonCell.Value = Properties.Resources.text_enabled;
             }
@@ -625,7 +625,7 @@ namespace QuameTix.Projects
             // Signals belonging to a disabled unit are drawn in the disabled colour.
             if (!mExternal.IsEnabledDevice(mExternal.MdObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             return Color.Black;
         }
@@ -949,7 +949,7 @@ namespace QuameTix.Projects
 
             // If nothing changed in the unit, signals are left alone. The grid and save flag are
             // refreshed only when both flags ask for it.
-            if (IntesisMD.MDUnitsEqual(unit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
+            if (JalvirixMD.MDUnitsEqual(unit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
             {
                 if (isEnabled && updateNeedSave)
                 {
@@ -994,7 +994,7 @@ namespace QuameTix.Projects
             var isEnabled = (bool)eventArgs.Args[2];
 
             // An unchanged unit is ignored.
-            if (IntesisMD.MDUnitsEqual(tempUnit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
+            if (JalvirixMD.MDUnitsEqual(tempUnit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
             {
                 return;
             }
@@ -1037,7 +1037,7 @@ namespace QuameTix.Projects
             List<DataGridViewColumn> ret = new List<DataGridViewColumn>();
             if (ConversionsEnabled())
             {
-                ret.AddRange(IntesisConversion.GetColumnHeaders());
+                ret.AddRange(JalvirixConversion.GetColumnHeaders());
             }
             return ret;
         }
@@ -1102,8 +1102,8 @@ namespace QuameTix.Projects
             {
                 unitType = mExternal.LinesList[user_object.LineIndex].UnitsList[user_object.UnitIndex].Type;
             }
-            MdType type = IntesisMD.GetTypeByUnitType(unitType);
-            return IntesisMD.GetSignalAllowedValues(user_object.SignalIndex, user_object.UnitIndex, mExternal.TemperatureMode, type);
+            MdType type = JalvirixMD.GetTypeByUnitType(unitType);
+            return JalvirixMD.GetSignalAllowedValues(user_object.SignalIndex, user_object.UnitIndex, mExternal.TemperatureMode, type);
         }
 
         public override string GetInternalDiagnosticTooltip(int objIndex)
@@ -1354,7 +1354,7 @@ namespace QuameTix.Projects
             int unitIdx = (int)eventArgs.Args[1];
             // Unit edits that do not affect signals only store the unit and mark the project as
             // needing a save.
-            if (IntesisMD.MDUnitsEqual(tempUnit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
+            if (JalvirixMD.MDUnitsEqual(tempUnit, mExternal.LinesList[lineIdx].UnitsList[unitIdx]))
             {
                 return;
             }
@@ -1499,7 +1499,7 @@ namespace QuameTix.Projects
 
             // Operation 0 is the arithmetic conversion used by the setpoint signal, which has
             // conversionID 0.
-            mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.ARITH, -1f, 1f, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.ARITH, -1f, 1f, 0, 0));
 
             // Operation mode
             float[] origRemap = { 0, 1, 2, 3, 4 };
@@ -1507,25 +1507,25 @@ namespace QuameTix.Projects
             float[] destRemap = { 0, 1, 2, 3, 4 };
             // The operation with ID n uses remapping n-1: operation 1 uses remap 0 (mode), 2 uses
             // 1 (fan speed), 3 uses 2 (vane). The order of the Add calls fixes these IDs.
-            mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.LUT_REMAP, 0f, 0f, 0f, 0f));
+            mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.LUT_REMAP, 0f, 0f, 0f, 0f));
             mRemappings.Add(
-                IntesisConversion.CreateRemapping(0, origRemap.Length, 0, 0, origRemap, destRemap));
+                JalvirixConversion.CreateRemapping(0, origRemap.Length, 0, 0, origRemap, destRemap));
 
             // Fan speed
             float[] origRemap2 = { 0, 1, 2, 3, 4, 5 };
             float[] destRemap2 = { 0, 1, 2, 3, 4, 5 };
-            mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 1f, 0f, 0f, 0f));
+            mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 1f, 0f, 0f, 0f));
             mRemappings.Add(
-                IntesisConversion.CreateRemapping(1, origRemap2.Length, 0, 0, origRemap2, destRemap2));
+                JalvirixConversion.CreateRemapping(1, origRemap2.Length, 0, 0, origRemap2, destRemap2));
 
             // Vane position
             float[] origRemap3 = new float[] { 0, 10 };
             // For vane position, 0 maps to 14 and 10 maps to 10. That signal is created with
             // conversionInverted set to true.
             float[] destRemap3 = new float[] { 14, 10 };
-            mOperations.Add(IntesisConversion.CreateConversion(3, ConversionType.LUT_REMAP, 2f, 0f, 0f, 0f));
+            mOperations.Add(JalvirixConversion.CreateConversion(3, ConversionType.LUT_REMAP, 2f, 0f, 0f, 0f));
             mRemappings.Add(
-                IntesisConversion.CreateRemapping(2, origRemap3.Length, 0, 0, origRemap3, destRemap3));
+                JalvirixConversion.CreateRemapping(2, origRemap3.Length, 0, 0, origRemap3, destRemap3));
 
         }
 

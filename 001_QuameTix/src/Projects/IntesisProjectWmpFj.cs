@@ -1,5 +1,5 @@
 using QuameTix.Enums;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols;
 using QuameTix.Protocols.FJ;
@@ -195,12 +195,12 @@ namespace QuameTix.Projects
                     // the count of enabled indoor units. For example, with 3 indoor units, outdoor
                     // unit 1 maps to device 4. This matches the order in which MountDevicesArray
                     // adds devices.
-                    internalObject.DeviceIndex = IntesisWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, 0, externalObject.IsIndoorSignal ? externalObject.AirUnitID : (mExternal.EnabledIndoorUnits.Count + externalObject.AirUnitID));
+                    internalObject.DeviceIndex = JalvirixWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, 0, externalObject.IsIndoorSignal ? externalObject.AirUnitID : (mExternal.EnabledIndoorUnits.Count + externalObject.AirUnitID));
                     mInternal.EnabledWmpObjects[i] = internalObject;
                     
                     // The external object at index i is tied back to the internal object at the
                     // same index, so each side refers to the other.
-                    mExternal.EnabledFJObjects[i].ExternalID = IntesisWmp.ConstructWMPExternalID(internalObject, i, true);
+                    mExternal.EnabledFJObjects[i].ExternalID = JalvirixWmp.ConstructWMPExternalID(internalObject, i, true);
                 }
 
                 
@@ -538,13 +538,13 @@ namespace QuameTix.Projects
 
                         if (popUp.SaveResults)
                         {
-                            mInternal.WmpObjects[i] = IntesisConversion.ReplaceConversions(mInternal.WmpObjects[i], popUp.InternalObject);
-                            mExternal.FjObjects[i] = IntesisConversion.ReplaceConversions(mExternal.FjObjects[i], popUp.ExternalObject);
+                            mInternal.WmpObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.WmpObjects[i], popUp.InternalObject);
+                            mExternal.FjObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.FjObjects[i], popUp.ExternalObject);
                             // The conversion text is filled only when either side has a filter or
                             // an operation. Otherwise it is cleared and the button shows "-".
                             if (popUp.InternalObject.FilterIDs.Count != 0 || popUp.InternalObject.OperationIDs.Count != 0 || popUp.ExternalObject.FilterIDs.Count != 0 || popUp.ExternalObject.OperationIDs.Count != 0)
                             {
-                                currentCell.Value = IntesisConversion.CreateStringFromConversions(popUp.InternalObject.FilterIDs, popUp.InternalObject.OperationIDs, popUp.ExternalObject.FilterIDs, popUp.ExternalObject.OperationIDs, -1);
+                                currentCell.Value = JalvirixConversion.CreateStringFromConversions(popUp.InternalObject.FilterIDs, popUp.InternalObject.OperationIDs, popUp.ExternalObject.FilterIDs, popUp.ExternalObject.OperationIDs, -1);
                                 e.Text = Resources.text_enabled;
                             }
                             else
@@ -562,7 +562,7 @@ namespace QuameTix.Projects
             };
             if (mInternal.WmpObjects[i].FilterIDs.Count != 0 || mInternal.WmpObjects[i].OperationIDs.Count != 0 || mExternal.FjObjects[i].FilterIDs.Count != 0 || mExternal.FjObjects[i].OperationIDs.Count != 0)
             {
-                originalValueExtra.Value = IntesisConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs, mExternal.FjObjects[i].FilterIDs, mExternal.FjObjects[i].OperationIDs, -1);
+                originalValueExtra.Value = JalvirixConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs, mExternal.FjObjects[i].FilterIDs, mExternal.FjObjects[i].OperationIDs, -1);
                 conversionCell.Value = Resources.text_enabled;
             }
             else
@@ -655,7 +655,7 @@ namespace QuameTix.Projects
         public override Color GetRowForeColor(int objectIndex)
         {
             if (!mExternal.IsEnabledDevice(mExternal.FjObjects[objectIndex]))
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
 
             return Color.Black;
         }
@@ -1314,9 +1314,9 @@ namespace QuameTix.Projects
         }
 
         /// <summary>
-        /// Returns a string with the allowed values for the corresponding signal index in IntesisWmp.cs
+        /// Returns a string with the allowed values for the corresponding signal index in JalvirixWmp.cs
         /// </summary>
-        /// <param name="signalIndex">Index of the signal in IntesisWmp.cs</param>
+        /// <param name="signalIndex">Index of the signal in JalvirixWmp.cs</param>
         /// <returns>String with allowed values.</returns>
         private string GetAllowedValues(int iuIndex, int ouIndex, int signalIndex)
         {
@@ -1361,9 +1361,9 @@ namespace QuameTix.Projects
         }
 
         /// <summary>
-        /// Returns a string with the description for the corresponding signal index in IntesisWmp.cs
+        /// Returns a string with the description for the corresponding signal index in JalvirixWmp.cs
         /// </summary>
-        /// <param name="signalIndex">Index of the signal in IntesisWmp.cs</param>
+        /// <param name="signalIndex">Index of the signal in JalvirixWmp.cs</param>
         /// <returns>Signal description</returns>
         private string GetSignalName(int iuIndex, int ouIndex, int signalIndex)
         {
@@ -1536,27 +1536,27 @@ namespace QuameTix.Projects
 
             // CONVERSIONS
             // Default conversion (Unspecified)
-            mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.ARITH, -1, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.ARITH, -1, 1, 0, 0));
 
             // Remapping operations
-            mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.LUT_REMAP, 0, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 1, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(3, ConversionType.LUT_REMAP, 2, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(4, ConversionType.LUT_REMAP, 3, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(5, ConversionType.LUT_REMAP, 4, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(6, ConversionType.LUT_REMAP, 5, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.LUT_REMAP, 0, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 1, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(3, ConversionType.LUT_REMAP, 2, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(4, ConversionType.LUT_REMAP, 3, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(5, ConversionType.LUT_REMAP, 4, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(6, ConversionType.LUT_REMAP, 5, 0, 0, 0));
 
             // REMAPPINGS
             mRemappings.Clear();
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 2, 0, 0, new float[] { 0, 1 }, new float[] { 1, 0 })); // Filter: On/Off Remapper 
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 2, 0, 0, new float[] { 0, 1 }, new float[] { 1, 0 })); // Filter: On/Off Remapper 
             // The remapping changes mode codes from one side to the other. For example, 0 becomes
             // 4 and 4 becomes 0.
-            mRemappings.Add(IntesisConversion.CreateRemapping(1, 5, 0, 0, new float[] { 0, 1, 2, 3, 4 }, new float[] { 4, 1, 3, 2, 0 })); // Filter: Operation Mode Remapper
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 5, 0, 0, new float[] { 0, 1, 2, 3, 4 }, new float[] { 4, 1, 3, 2, 0 })); // Filter: Operation Mode Remapper
             // Fan-speed code 10 maps to position 4 here.
-            mRemappings.Add(IntesisConversion.CreateRemapping(2, 5, 0, 0, new float[] { 1, 2, 3, 4, 10 }, new float[] { 0, 1, 2, 3, 4 })); // Filter: Fan Speed Remapper
-            mRemappings.Add(IntesisConversion.CreateRemapping(3, 5, 0, 0, new float[] { 0, 1, 2, 3, 4 }, new float[] { 3, 4, 0, 2, 1 })); // Filter: Vane Position UD Remapper
-            mRemappings.Add(IntesisConversion.CreateRemapping(4, 6, 0, 0, new float[] { 0, 1, 2, 3, 4, 5 }, new float[] { 3, 4, 0, 5, 6, 1 })); // Filter: Vane Position LR Remapper
-            mRemappings.Add(IntesisConversion.CreateRemapping(5, 6, 0, 0, new float[] { 1, 2, 3, 4, 5, 10 }, new float[] { 0, 1, 2, 3, 4, 5 })); // Filter: Fan Speed+Med Remapper
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 5, 0, 0, new float[] { 1, 2, 3, 4, 10 }, new float[] { 0, 1, 2, 3, 4 })); // Filter: Fan Speed Remapper
+            mRemappings.Add(JalvirixConversion.CreateRemapping(3, 5, 0, 0, new float[] { 0, 1, 2, 3, 4 }, new float[] { 3, 4, 0, 2, 1 })); // Filter: Vane Position UD Remapper
+            mRemappings.Add(JalvirixConversion.CreateRemapping(4, 6, 0, 0, new float[] { 0, 1, 2, 3, 4, 5 }, new float[] { 3, 4, 0, 5, 6, 1 })); // Filter: Vane Position LR Remapper
+            mRemappings.Add(JalvirixConversion.CreateRemapping(5, 6, 0, 0, new float[] { 1, 2, 3, 4, 5, 10 }, new float[] { 0, 1, 2, 3, 4, 5 })); // Filter: Fan Speed+Med Remapper
         }
 
         /// <summary>
@@ -1616,7 +1616,7 @@ namespace QuameTix.Projects
 
             if (ConversionsEnabled())
             {
-                newCols.AddRange(IntesisConversion.GetColumnHeaders());
+                newCols.AddRange(JalvirixConversion.GetColumnHeaders());
             }
 
             return newCols;

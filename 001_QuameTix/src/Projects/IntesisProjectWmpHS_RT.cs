@@ -6,8 +6,8 @@ using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Enums;
-using QuameTix.IntesisUtils;
-using QuameTix.IntesisUtils.Logs;
+using QuameTix.JalvirixUtils;
+using QuameTix.JalvirixUtils.Logs;
 using QuameTix.Properties;
 using QuameTix.Protocols;
 using QuameTix.Protocols.HS;
@@ -305,24 +305,24 @@ namespace QuameTix.Projects
 
                     if (hsObj.UnitID != -1)
                     {
-                        iuId = IntesisHs.GetRelativeIUIndex(hsObj, mExternal.EnabledUnitList);
+                        iuId = JalvirixHs.GetRelativeIUIndex(hsObj, mExternal.EnabledUnitList);
                     }
                     else if (hsObj.Ouid != -1)
                     {
-                        ouId = IntesisHs.GetRelativeOUIndex(hsObj, mExternal.EnabledOUUnits);
+                        ouId = JalvirixHs.GetRelativeOUIndex(hsObj, mExternal.EnabledOUUnits);
                     }
 
                     // The export id depends on the unit's position among the enabled units, not on
                     // its raw index. The last argument flags objects that are readable and
                     // writable.
-                    wmpObj.ExternalID = IntesisHs.ConstructHSExternalID(hsObj, iuId, ouId, wmpObj.Command == WmpCommand.GET_SET);
+                    wmpObj.ExternalID = JalvirixHs.ConstructHSExternalID(hsObj, iuId, ouId, wmpObj.Command == WmpCommand.GET_SET);
                     // Device index comes from the indoor-unit position when there is one,
                     // otherwise from the outdoor-unit position.
-                    wmpObj.DeviceIndex = IntesisWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, 0, iuId != -1 ? iuId : ouId);
+                    wmpObj.DeviceIndex = JalvirixWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, 0, iuId != -1 ? iuId : ouId);
                     mInternal.EnabledWmpObjects[i] = wmpObj;
                     // The HS side's ExternalID is overwritten with the WMP id built from the final
                     // WMP object and its index in the enabled list.
-                    mExternal.EnabledHsObjects[i].ExternalID = (short)IntesisWmp.ConstructWMPExternalID(wmpObj, i, true);
+                    mExternal.EnabledHsObjects[i].ExternalID = (short)JalvirixWmp.ConstructWMPExternalID(wmpObj, i, true);
                 }
             }
             catch (Exception e)
@@ -528,7 +528,7 @@ namespace QuameTix.Projects
         }
         #endregion // Project License & Limits
 
-        #region Intesis Messagebox Custom RT
+        #region Jalvirix Messagebox Custom RT
 
         /// <summary>
         /// This method is responsible of updating the information in the protocol.
@@ -623,11 +623,11 @@ namespace QuameTix.Projects
                         //Paint cell background depending on object enabled value
                         if (mInternal.WmpObjects[i].IsGeneral)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         }
                         else if (mInternal.WmpObjects[i].IsVirtual)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else
                         {
@@ -637,7 +637,7 @@ namespace QuameTix.Projects
                             if (Convert.ToBoolean(row.Cells[1].Value))
                             {
                                 //Enabled state
-                                cell.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                                cell.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                             }
                         }
 
@@ -706,15 +706,15 @@ namespace QuameTix.Projects
                         {
                             // Both sides are written back at the same index to keep the lists
                             // parallel.
-                            mInternal.WmpObjects[i] = IntesisConversion.ReplaceConversions(mInternal.WmpObjects[i], frm.InternalObject);
-                            mExternal.HsObjects[i] = IntesisConversion.ReplaceConversions(mExternal.HsObjects[i], frm.ExternalObject);
+                            mInternal.WmpObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.WmpObjects[i], frm.InternalObject);
+                            mExternal.HsObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.HsObjects[i], frm.ExternalObject);
 
                             // If there are no filters or operations on either side, the link text
                             // is cleared and the button shows "-".
                             if (frm.InternalObject.FilterIDs.Count != 0 || frm.InternalObject.OperationIDs.Count != 0 ||
                                 frm.ExternalObject.FilterIDs.Count != 0 || frm.ExternalObject.OperationIDs.Count != 0)
                             {
-                                linksCell.Value = IntesisConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs, frm.ExternalObject.FilterIDs,
+                                linksCell.Value = JalvirixConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs, frm.ExternalObject.FilterIDs,
                                     frm.ExternalObject.OperationIDs, -1);
                                 e.Text = Resources.text_enabled;
                             }
@@ -737,7 +737,7 @@ namespace QuameTix.Projects
             if (mInternal.WmpObjects[i].FilterIDs.Count != 0 || mInternal.WmpObjects[i].OperationIDs.Count != 0 ||
                 mExternal.HsObjects[i].FilterIDs.Count != 0 || mExternal.HsObjects[i].OperationIDs.Count != 0)
             {
-                hidden.Value = IntesisConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs,
+                hidden.Value = JalvirixConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs,
                     mExternal.HsObjects[i].FilterIDs, mExternal.HsObjects[i].OperationIDs, -1);
                 conversionsInformation.Value = Resources.text_enabled;
             }
@@ -881,7 +881,7 @@ namespace QuameTix.Projects
             // disabled colour, whatever the signal's own enabled flag.
             if (!mExternal.IsEnabledDevice(mExternal.HsObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             return Color.Black;
         }
@@ -1387,7 +1387,7 @@ namespace QuameTix.Projects
 
             // If nothing changed, the grid is refreshed and save requested only when both
             // refreshGrid and save are set.
-            if (IntesisHs.HSUnitsEqual(newUnit, mExternal.UnitList[unitIndex]))
+            if (JalvirixHs.HSUnitsEqual(newUnit, mExternal.UnitList[unitIndex]))
             {
                 if (refreshGrid && save)
                 {
@@ -1467,7 +1467,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (IntesisHs.HSUnitsEqual(newUnit, mExternal.UnitList[unitIndex]))
+            if (JalvirixHs.HSUnitsEqual(newUnit, mExternal.UnitList[unitIndex]))
             {
                 return;
             }
@@ -1553,7 +1553,7 @@ namespace QuameTix.Projects
             HsUnit newUnit = new HsUnit((HsUnit)sender);
             int unitIndex = (int)mArgs.Args[0];
 
-            if (!IntesisHs.HSUnitsEqual(newUnit, mExternal.UnitList[unitIndex]))
+            if (!JalvirixHs.HSUnitsEqual(newUnit, mExternal.UnitList[unitIndex]))
             {
                 mExternal.UnitList[unitIndex] = newUnit;
                 UpdateNeedSave("", e);
@@ -1900,7 +1900,7 @@ namespace QuameTix.Projects
 
             if (ConversionsEnabled())
             {
-                columns.AddRange(IntesisConversion.GetColumnHeaders());
+                columns.AddRange(JalvirixConversion.GetColumnHeaders());
             }
 
             return columns;
@@ -2029,7 +2029,7 @@ namespace QuameTix.Projects
         {
             // The tooltip is built from the HS object at the same index, using the current
             // temperature and working mode.
-            return IntesisHs.GetSignalAllowedValues(mExternal.HsObjects[objIndex].SignalIndex, mExternal.HsObjects[objIndex].Ouid, mExternal.HsObjects[objIndex].UnitID,
+            return JalvirixHs.GetSignalAllowedValues(mExternal.HsObjects[objIndex].SignalIndex, mExternal.HsObjects[objIndex].Ouid, mExternal.HsObjects[objIndex].UnitID,
                 mExternal.TemperatureMode, mExternal.WorkingMode, false);
         }
 
@@ -2147,7 +2147,7 @@ namespace QuameTix.Projects
         }
         #endregion XBL Protocol Values Conversion Methods
 
-        #region Intesis Project Recreation
+        #region Jalvirix Project Recreation
         /// <summary>
         /// This method is needed to know if the project is necessary to re-create the configuration tab. This can be necessary after update the application to correct the configuration with the possible changes for the last version.
         /// </summary>
@@ -2231,28 +2231,28 @@ namespace QuameTix.Projects
             mOperations.Clear();
             mFilters.Clear();
             // 0: OnOff -> 1: SubOne -> 0
-            mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.ARITH, -1, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.ARITH, -1, 1, 0, 0));
             // 1: ModeHisense -> 2: ModeSignalSpec
-            mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.LUT_REMAP, 0, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.LUT_REMAP, 0, 0, 0, 0));
             // 2: ModeSignalSpec -> 2: ModeSignalSpec
-            mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 1, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 1, 0, 0, 0));
             // 3: FanSpHisense -> 3: FanSpSignalSpec
-            mOperations.Add(IntesisConversion.CreateConversion(3, ConversionType.LUT_REMAP, 2, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(3, ConversionType.LUT_REMAP, 2, 0, 0, 0));
 
             // Each remap pairs two equal-length tables by position. For example, in remap 0 the
             // value 0 maps to 4 and 1 maps to 0. The length argument (5 or 8) must match the table
             // size.
             mRemappings.Clear();
             // 0: ModeHisense: {4, 0, 1, 2, 3}, ModeSignalSpec: {0, 1, 2, 3, 4}
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 5, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 5, 0, 0,
                 new float[] { 0, 1, 2, 3, 4 },
                 new float[] { 4, 0, 1, 2, 3 }));
             // 1: ModeSignalSpec: {0, 1, 2, 3, 4}, ModeHisense: {4, 0, 1, 2, 3}
-            mRemappings.Add(IntesisConversion.CreateRemapping(1, 5, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 5, 0, 0,
                 new float[] { 0, 1, 2, 3, 4 },
                 new float[] { 4, 0, 1, 2, 3 }));
             // 2: FanSp: {0, 1, 2, 3, 4, 5, 6, 7}, SignalSpecIndex: {7, 0, 1, 2, 3, 4, 5, 6}
-            mRemappings.Add(IntesisConversion.CreateRemapping(2, 8, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 8, 0, 0,
                 new float[] { 0, 1, 2, 3, 4, 5, 6, 7 },
                 new float[] { 7, 0, 1, 2, 3, 4, 5, 6 }));
         }
@@ -2286,7 +2286,7 @@ namespace QuameTix.Projects
                 return false;
             }
         }
-        #endregion // Intesis Project Recreation
+        #endregion // Jalvirix Project Recreation
 
         #region Check Custom Row Methods.
         /// <summary>

@@ -1,6 +1,6 @@
 using QuameTix;
 using QuameTix.Enums;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Protocols;
 using QuameTix.Protocols.SM;
 using QuameTix.Protocols.WMP;
@@ -167,19 +167,19 @@ namespace QuameTix.Projects
                     int relatRelOIdx = -1;
                     if (tmpSM.UnitID != -1)
                     {
-                        relatRelUIdx = IntesisSM.GetRelativeIUIndexNotChiller(tmpSM, mExternal.EnabledUnitList);
+                        relatRelUIdx = JalvirixSM.GetRelativeIUIndexNotChiller(tmpSM, mExternal.EnabledUnitList);
                     }
                     else if (tmpSM.OUid != -1)
                     {
-                        relatRelOIdx = IntesisSM.GetRelativeOUIndex(tmpSM, mExternal.EnabledOUUnits);
+                        relatRelOIdx = JalvirixSM.GetRelativeOUIndex(tmpSM, mExternal.EnabledOUUnits);
                     }
 
-                    tmpWMP.ExternalID = IntesisSM.ConstructSMExternalID(tmpSM, relatRelUIdx, relatRelOIdx, tmpWMP.Command == WmpCommand.GET_SET);
+                    tmpWMP.ExternalID = JalvirixSM.ConstructSMExternalID(tmpSM, relatRelUIdx, relatRelOIdx, tmpWMP.Command == WmpCommand.GET_SET);
                     // Device lookup uses whichever relative index was found; when both stay -1, -1
                     // is passed.
-                    tmpWMP.DeviceIndex = IntesisWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, 0, (relatRelUIdx != -1 ? relatRelUIdx : relatRelOIdx));
+                    tmpWMP.DeviceIndex = JalvirixWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, 0, (relatRelUIdx != -1 ? relatRelUIdx : relatRelOIdx));
                     mInternal.EnabledWmpObjects[idxConfig] = tmpWMP;
-                    mExternal.EnabledSMObjects[idxConfig].ExternalID = IntesisWmp.ConstructWMPExternalID(tmpWMP, idxConfig, true);
+                    mExternal.EnabledSMObjects[idxConfig].ExternalID = JalvirixWmp.ConstructWMPExternalID(tmpWMP, idxConfig, true);
                 }
             }
             catch (Exception ex)
@@ -454,15 +454,15 @@ namespace QuameTix.Projects
                     {
                         if (mInternal.WmpObjects[i].IsGeneral)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         }
                         else if (mInternal.WmpObjects[i].IsVirtual)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(temp.Cells[1].Value))
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                         }
                         cell.Style.ForeColor = foreColor;
                     }
@@ -521,14 +521,14 @@ namespace QuameTix.Projects
                         // Check results
                         if (frm.SaveResults)
                         {
-                            mInternal.WmpObjects[i] = IntesisConversion.ReplaceConversions(mInternal.WmpObjects[i], frm.InternalObject);
-                            mExternal.SmObjects[i] = IntesisConversion.ReplaceConversions(mExternal.SmObjects[i], frm.ExternalObject);
+                            mInternal.WmpObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.WmpObjects[i], frm.InternalObject);
+                            mExternal.SmObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.SmObjects[i], frm.ExternalObject);
 
                             // Update Values in Grid
                             if (frm.InternalObject.FilterIDs.Count != 0 || frm.InternalObject.OperationIDs.Count != 0 ||
                                 frm.ExternalObject.FilterIDs.Count != 0 || frm.ExternalObject.OperationIDs.Count != 0)
                             {
-                                convCell.Value = IntesisConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
+                                convCell.Value = JalvirixConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
                                                                                                frm.ExternalObject.FilterIDs, frm.ExternalObject.OperationIDs);
                                 e.Text = Properties.Resources.text_enabled;
                             }
@@ -550,7 +550,7 @@ namespace QuameTix.Projects
             if (mInternal.WmpObjects[i].FilterIDs.Count != 0 || mInternal.WmpObjects[i].OperationIDs.Count != 0 ||
                 mExternal.SmObjects[i].FilterIDs.Count != 0 || mExternal.SmObjects[i].OperationIDs.Count != 0)
             {
-                convMapText.Value = IntesisConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs,
+                convMapText.Value = JalvirixConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs,
                                                                                   mExternal.SmObjects[i].FilterIDs, mExternal.SmObjects[i].OperationIDs);
                 convMapCell.Value = Properties.Resources.text_enabled;
             }
@@ -656,7 +656,7 @@ namespace QuameTix.Projects
             }
             else
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
         }
 
@@ -1008,7 +1008,7 @@ namespace QuameTix.Projects
             bool newEnabled = tmpSender.Enabled;
 
             // An unchanged unit only refreshes the view, and only when both flags are set.
-            if (IntesisSM.SMUnitsEqual(tmpSender, mExternal.UnitList[idxUnit]))
+            if (JalvirixSM.SMUnitsEqual(tmpSender, mExternal.UnitList[idxUnit]))
             {
                 if (updateSignals & updateViewReq)
                 {
@@ -1085,7 +1085,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (IntesisSM.SMUnitsEqual(tmpSender, mExternal.UnitList[idxUnit]))
+            if (JalvirixSM.SMUnitsEqual(tmpSender, mExternal.UnitList[idxUnit]))
             {
                 return;
             }
@@ -1147,7 +1147,7 @@ namespace QuameTix.Projects
             SMUnit tmpSender = new SMUnit((SMUnit)sender);
             int idxUnit = (int)args.Args[0];
 
-            if (IntesisSM.SMUnitsEqual(tmpSender, mExternal.UnitList[idxUnit]))
+            if (JalvirixSM.SMUnitsEqual(tmpSender, mExternal.UnitList[idxUnit]))
             {
                 return;
             }
@@ -1480,7 +1480,7 @@ namespace QuameTix.Projects
             List<DataGridViewColumn> specific = new List<DataGridViewColumn>();
             if (ConversionsEnabled())
             {
-                specific.AddRange(IntesisConversion.GetColumnHeaders());
+                specific.AddRange(JalvirixConversion.GetColumnHeaders());
             }
             return specific;
         }
@@ -1564,7 +1564,7 @@ namespace QuameTix.Projects
         {
             var sig = new SMObject(mExternal.SmObjects[objIndex]);
 
-            return IntesisSM.GetSignalAllowedValues(sig.SignalIndex, sig.OUid, sig.UnitID, mExternal.TemperatureMode);
+            return JalvirixSM.GetSignalAllowedValues(sig.SignalIndex, sig.OUid, sig.UnitID, mExternal.TemperatureMode);
         }
 
         public override string GetInternalDiagnosticTooltip(int objIndex)
@@ -1721,28 +1721,28 @@ namespace QuameTix.Projects
             mOperations.Clear();
             mFilters.Clear();
 
-            mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.ARITH, -1, 1, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.LUT_REMAP, 0, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 1, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(3, ConversionType.LUT_REMAP, 2, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(4, ConversionType.LUT_REMAP, 3, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(5, ConversionType.LUT_REMAP, 4, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(6, ConversionType.LUT_REMAP, 5, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.ARITH, -1, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.LUT_REMAP, 0, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 1, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(3, ConversionType.LUT_REMAP, 2, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(4, ConversionType.LUT_REMAP, 3, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(5, ConversionType.LUT_REMAP, 4, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(6, ConversionType.LUT_REMAP, 5, 0, 0, 0));
 
             mRemappings.Clear();
             // Table 0 inverts 0/1. Table 5 maps 0 and 10 to 0 and 1. The others map values to
             // themselves, listing only the values allowed.
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 2, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 2, 0, 0,
                 new float[] { 0, 1 }, new float[] { 1, 0 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(1, 5, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 5, 0, 0,
                 new float[] { 0, 1, 2, 3, 4 }, new float[] { 0, 1, 2, 3, 4 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(2, 2, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 2, 0, 0,
                 new float[] { 1, 4 }, new float[] { 1, 4 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(3, 3, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(3, 3, 0, 0,
                 new float[] { 0, 1, 4 }, new float[] { 0, 1, 4 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(4, 4, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(4, 4, 0, 0,
                 new float[] { 0, 1, 2, 3 }, new float[] { 0, 1, 2, 3 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(5, 2, 0, 0,
+            mRemappings.Add(JalvirixConversion.CreateRemapping(5, 2, 0, 0,
                 new float[] { 0, 10 }, new float[] { 0, 1 }));
         }
 

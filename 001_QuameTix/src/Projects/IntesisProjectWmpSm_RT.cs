@@ -165,20 +165,20 @@ namespace QuameTix.Projects
                     int ouRelativeIndex = -1;
                     //search relative index independantly if it's a unit or an outdoor
                     if (smObject.UnitID != -1)
-                        iuRelativeIndex = IntesisSM.GetRelativeIUIndexNotChiller(smObject, mExternal.EnabledUnitList);//if there are more than one unit linked to that ou, look for the first unit of the list
+                        iuRelativeIndex = JalvirixSM.GetRelativeIUIndexNotChiller(smObject, mExternal.EnabledUnitList);//if there are more than one unit linked to that ou, look for the first unit of the list
                     else if (smObject.OUid != -1)
-                        ouRelativeIndex = IntesisSM.GetRelativeOUIndex(smObject, mExternal.EnabledOUUnits);
+                        ouRelativeIndex = JalvirixSM.GetRelativeOUIndex(smObject, mExternal.EnabledOUUnits);
 
                     //construct externalID for that object
-                    thisWmpObject.ExternalID = IntesisSM.ConstructSMExternalID(smObject, iuRelativeIndex, ouRelativeIndex, thisWmpObject.Command == WmpCommand.GET_SET);
+                    thisWmpObject.ExternalID = JalvirixSM.ConstructSMExternalID(smObject, iuRelativeIndex, ouRelativeIndex, thisWmpObject.Command == WmpCommand.GET_SET);
                     //construct deviceIndex for that object. WMP only has a protocol for IU, so:
-                    thisWmpObject.DeviceIndex = IntesisWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, (int)WmpDeviceType.INDOOR, iuRelativeIndex != -1 ? iuRelativeIndex : ouRelativeIndex);
+                    thisWmpObject.DeviceIndex = JalvirixWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, (int)WmpDeviceType.INDOOR, iuRelativeIndex != -1 ? iuRelativeIndex : ouRelativeIndex);
 
                     mInternal.EnabledWmpObjects[i] = thisWmpObject;
 
                     // Each enabled SM object gets the WMP external id of its partner at the same
                     // enabled position i.
-                    mExternal.EnabledSMObjects[i].ExternalID = IntesisWmp.ConstructWMPExternalID(thisWmpObject, i, true);
+                    mExternal.EnabledSMObjects[i].ExternalID = JalvirixWmp.ConstructWMPExternalID(thisWmpObject, i, true);
 
                 }
 
@@ -413,15 +413,15 @@ namespace QuameTix.Projects
                     {
                         if (mInternal.WmpObjects[i].IsGeneral)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         }
                         else if (mInternal.WmpObjects[i].IsVirtual)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(dataRow.Cells[1].Value))
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                         }
                         cell.Style.ForeColor = ForeColor;
                     }
@@ -482,13 +482,13 @@ namespace QuameTix.Projects
 
                         if (f.SaveResults)
                         {
-                            mInternal.WmpObjects[i] = IntesisConversion.ReplaceConversions(mInternal.WmpObjects[i], f.InternalObject);
+                            mInternal.WmpObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.WmpObjects[i], f.InternalObject);
 
-                            mExternal.SmObjects[i] = IntesisConversion.ReplaceConversions(mExternal.SmObjects[i], f.ExternalObject);
+                            mExternal.SmObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.SmObjects[i], f.ExternalObject);
                             //3. change cell value
                             if ((f.InternalObject.FilterIDs.Count != 0) || (f.InternalObject.OperationIDs.Count != 0) || (f.ExternalObject.FilterIDs.Count != 0) || (f.ExternalObject.OperationIDs.Count != 0))
                             {
-                                errorCell.Value = IntesisConversion.CreateStringFromConversions(f.InternalObject.FilterIDs,
+                                errorCell.Value = JalvirixConversion.CreateStringFromConversions(f.InternalObject.FilterIDs,
                                                                                         f.InternalObject.OperationIDs,
                                                                                         f.ExternalObject.FilterIDs,
                                                                                         f.ExternalObject.OperationIDs,
@@ -514,7 +514,7 @@ namespace QuameTix.Projects
             if ((mInternal.WmpObjects[i].FilterIDs.Count != 0) || (mInternal.WmpObjects[i].OperationIDs.Count != 0) ||
             (mExternal.SmObjects[i].FilterIDs.Count != 0) || (mExternal.SmObjects[i].OperationIDs.Count != 0))
             {
-                textcell.Value = IntesisConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs,
+                textcell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs,
                                                                                 mInternal.WmpObjects[i].OperationIDs,
                                                                                 mExternal.SmObjects[i].FilterIDs,
                                                                                 mExternal.SmObjects[i].OperationIDs,
@@ -606,7 +606,7 @@ namespace QuameTix.Projects
 
         public override Color GetRowForeColor(int objectIndex)
         {
-            return mExternal.IsEnabledDevice(mExternal.SmObjects[objectIndex]) ? Color.Black : IntesisColors.FORE_CELL_DISABLED;
+            return mExternal.IsEnabledDevice(mExternal.SmObjects[objectIndex]) ? Color.Black : JalvirixColors.FORE_CELL_DISABLED;
         }
 
         #endregion
@@ -814,7 +814,7 @@ namespace QuameTix.Projects
                 //there are just 2 sides, that's why we compare with Internal
                 if (columnIndex == 1)//WMP (internal)
                     sUpdate = mInternal.CreateInternalUpdateValueLine(value, cfgId);
-                else//External to IntesisBox
+                else//External to JalvirixBox
                     sUpdate = mExternal.CreateExternalUpdateValueLine(value, cfgId);
 
                 return sUpdate;
@@ -836,7 +836,7 @@ namespace QuameTix.Projects
                 {
                     createdLine = mInternal.CreateInternalAskValueLine(objConfigID);
                 }
-                else //External to IntesisBox
+                else //External to JalvirixBox
                 {
                     createdLine = mExternal.CreateExternalAskValueLine(objConfigID);
                 }
@@ -901,7 +901,7 @@ namespace QuameTix.Projects
 
             // When nothing changed, the grid is refreshed only if the caller asked for both adding
             // and refreshing.
-            if (IntesisSM.SMUnitsEqual(_unit, mExternal.UnitList.ElementAt(unitIndex)))
+            if (JalvirixSM.SMUnitsEqual(_unit, mExternal.UnitList.ElementAt(unitIndex)))
             {
                 if (addToList && refreshGridView)
                 {
@@ -979,7 +979,7 @@ namespace QuameTix.Projects
 
                 // Unlike AddRemoveUnit, the AcNum pass above has already run before this equality
                 // check, so an unchanged unit still gets its outdoor AcNums recomputed.
-                if (IntesisSM.SMUnitsEqual(_unit, mExternal.UnitList.ElementAt(unitIndex)))
+                if (JalvirixSM.SMUnitsEqual(_unit, mExternal.UnitList.ElementAt(unitIndex)))
                 return;// unit not modified, don't reorder or recreate signals
 
             //replace unit in unit list
@@ -1037,7 +1037,7 @@ namespace QuameTix.Projects
             var _unit = new SMUnit((SMUnit)sender);
             var unitIndex = (int)myArgs.Args[0];
 
-            if (IntesisSM.SMUnitsEqual(_unit, mExternal.UnitList.ElementAt(unitIndex)))
+            if (JalvirixSM.SMUnitsEqual(_unit, mExternal.UnitList.ElementAt(unitIndex)))
                 return;// unit not modified, don't reorder or recreate signals
 
             //replace unit in unit list
@@ -1381,7 +1381,7 @@ namespace QuameTix.Projects
         {
             var ret = new List<DataGridViewColumn>();
             if (ConversionsEnabled())
-                ret.AddRange(IntesisConversion.GetColumnHeaders());
+                ret.AddRange(JalvirixConversion.GetColumnHeaders());
 
             return ret;
         }
@@ -1431,7 +1431,7 @@ namespace QuameTix.Projects
         public override string GetExternalDiagnosticTooltip(int objIndex)
         {
             var smObject = new SMObject(mExternal.SmObjects[objIndex]);
-            return IntesisSM.GetSignalAllowedValues(smObject.SignalIndex, smObject.OUid,smObject.UnitID,mExternal.TemperatureMode);
+            return JalvirixSM.GetSignalAllowedValues(smObject.SignalIndex, smObject.OUid,smObject.UnitID,mExternal.TemperatureMode);
         }
 
         public override string GetInternalDiagnosticTooltip(int objIndex)
@@ -1524,7 +1524,7 @@ namespace QuameTix.Projects
 
         public override bool NeedRecreateSignals(Version projVersion)
         {
-            if (projVersion == new Version("0.0.0.0") || projVersion < IntesisUtils.VersioningUtils.GetSWVersion())
+            if (projVersion == new Version("0.0.0.0") || projVersion < JalvirixUtils.VersioningUtils.GetSWVersion())
                 return true;
             return false;
         }
@@ -1575,32 +1575,32 @@ namespace QuameTix.Projects
 
             // The operation ids 0 to 6 here are referred to by the conversionID arguments used
             // when creating objects; for example fan speed uses 5 and vane uses 6.
-            mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.ARITH, -1f, 1f, 0f, 0f));//default inverted
-            mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.LUT_REMAP, 0, 0f, 0f, 0f));
-            mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 1, 0f, 0f, 0f));
-            mOperations.Add(IntesisConversion.CreateConversion(3, ConversionType.LUT_REMAP, 2, 0f, 0f, 0f));
-            mOperations.Add(IntesisConversion.CreateConversion(4, ConversionType.LUT_REMAP, 3, 0f, 0f, 0f));
-            mOperations.Add(IntesisConversion.CreateConversion(5, ConversionType.LUT_REMAP, 4, 0f, 0f, 0f));
-            mOperations.Add(IntesisConversion.CreateConversion(6, ConversionType.LUT_REMAP, 5, 0f, 0f, 0f));
+            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.ARITH, -1f, 1f, 0f, 0f));//default inverted
+            mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.LUT_REMAP, 0, 0f, 0f, 0f));
+            mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 1, 0f, 0f, 0f));
+            mOperations.Add(JalvirixConversion.CreateConversion(3, ConversionType.LUT_REMAP, 2, 0f, 0f, 0f));
+            mOperations.Add(JalvirixConversion.CreateConversion(4, ConversionType.LUT_REMAP, 3, 0f, 0f, 0f));
+            mOperations.Add(JalvirixConversion.CreateConversion(5, ConversionType.LUT_REMAP, 4, 0f, 0f, 0f));
+            mOperations.Add(JalvirixConversion.CreateConversion(6, ConversionType.LUT_REMAP, 5, 0f, 0f, 0f));
 
             mRemappings.Clear();
 
             //remappings for onoff
             //from SM
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 2, 0, 0, new[] { 0f, 1f },
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 2, 0, 0, new[] { 0f, 1f },
                 new[] { 1f, 0f }));
             //remappings for mode, two way conversions, internal/external and modes-speeds are the same
             //from SM
-            mRemappings.Add(IntesisConversion.CreateRemapping(1, 5, 0, 0, new[] { 0f /* Auto */ , 1f /* Heat */, 2f /* Dry */, 3f /* Fan */, 4f /* Cool */},
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 5, 0, 0, new[] { 0f /* Auto */ , 1f /* Heat */, 2f /* Dry */, 3f /* Fan */, 4f /* Cool */},
                 new[] { 0f, 1f, 2f, 3f, 4f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(2, 2, 0, 0, new[] { 1f /* Heat */, 4f /* Cool */},
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 2, 0, 0, new[] { 1f /* Heat */, 4f /* Cool */},
                 new[] { 1f, 4f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(3, 3, 0, 0, new[] { 0f /* Auto */ , 1f /* Heat */, 4f /* Cool */},
+            mRemappings.Add(JalvirixConversion.CreateRemapping(3, 3, 0, 0, new[] { 0f /* Auto */ , 1f /* Heat */, 4f /* Cool */},
                 new[] { 0f, 1f, 4f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(4, 4, 0, 0, new[] { 0f /* Auto */ , 1f /* Heat */, 2f /* Dry */, 3f /* Fan */},
+            mRemappings.Add(JalvirixConversion.CreateRemapping(4, 4, 0, 0, new[] { 0f /* Auto */ , 1f /* Heat */, 2f /* Dry */, 3f /* Fan */},
                 new[] { 0f, 1f, 2f, 3f }));
             // Maps 0 to 0 and 10 to 1.
-            mRemappings.Add(IntesisConversion.CreateRemapping(5, 2, 0, 0, new[] { 0f, 10f },
+            mRemappings.Add(JalvirixConversion.CreateRemapping(5, 2, 0, 0, new[] { 0f, 10f },
                 new[] { 0f, 1f }));
         }
         #endregion

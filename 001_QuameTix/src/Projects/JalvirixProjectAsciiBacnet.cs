@@ -16,7 +16,7 @@ using SelroTor;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectAsciiBacnet : JalvirixProject
+    public class JalvirixProjectAsciiBacnet : IntesisProject
     {
         #region Variables
 

@@ -18,7 +18,7 @@ using QuameTix.Projects.Internal_ASCII;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectAsciiBacnet_RT : JalvirixProject
+    public class JalvirixProjectAsciiBacnet_RT : IntesisProject
     {
         #region CONSTANTS
         private const string ERROR_MAXOBJECTS = "MAXOBJECTS";

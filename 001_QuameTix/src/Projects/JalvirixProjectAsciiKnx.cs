@@ -12,7 +12,6 @@ using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.External;
 using QuameTix.Properties;
 using QuameTix.Projects.Internal_ASCII;
-using Hms.Net.Parser.Knx;
 using QuameTix.Screens;
 using MetroFramework;
 using Newtonsoft.Json;
@@ -20,7 +19,7 @@ using QuameTix.Helpers;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectAsciiKnx : JalvirixProject
+    public class JalvirixProjectAsciiKnx : IntesisProject
     {
         public InternalAscii mInternal { get; set; }
         public ExternalKnx mExternal { get; set; }

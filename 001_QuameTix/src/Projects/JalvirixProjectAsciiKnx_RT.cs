@@ -15,9 +15,9 @@ using QuameTix.JalvirixUtils;
 namespace QuameTix.Projects
 {
     /// <summary>
-    /// Jalvirix Project Ascii - Knx class objects that implements JalvirixProject base class
+    /// Jalvirix Project Ascii - Knx class objects that implements IntesisProject base class
     /// </summary>
-    public class JalvirixProjectAsciiKnx_RT : JalvirixProject
+    public class JalvirixProjectAsciiKnx_RT : IntesisProject
     {
         private const string ERROR_MAXOBJECTS = "MAXOBJECTS";
 
@@ -25,7 +25,7 @@ namespace QuameTix.Projects
         public InternalAscii mInternal { get; set; }
         public ExternalKnx mExternal { get; set; }
 
-        // Events from JalvirixProject that will be implemented in this class
+        // Events from IntesisProject that will be implemented in this class
         public override event EventHandler UpdateSignalsGridView;
         public override event EventHandler UpdateThisSignalGridView;
         public override event EventHandler UpdateNeedSave;

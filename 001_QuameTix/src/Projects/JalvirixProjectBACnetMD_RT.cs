@@ -27,7 +27,7 @@ namespace QuameTix.Projects
     using ClosedXML.Excel;
     using Resources = QuameTix.Properties.Resources;
 
-    public class JalvirixProjectBACnetMD_RT : JalvirixProject
+    public class JalvirixProjectBACnetMD_RT : IntesisProject
     {
         private const int SIG_BAC_MD_GLOBAL_ONOFF = 0;
 

@@ -27,7 +27,7 @@ namespace QuameTix.Projects
     /// <summary>
     /// Definition of Jalvirix PAcon project object
     /// </summary>
-    public class JalvirixProjectBACnetPA : JalvirixProject
+    public class JalvirixProjectBACnetPA : IntesisProject
     {
         #region signalconstants
 

@@ -41,7 +41,7 @@ namespace QuameTix.Projects
     /// and mExternal.KnxObjects[i] describe the same signal, so every add, delete, move and sort
     /// must be applied to both lists together.
     /// </summary>
-    public class JalvirixProjectBacNetKnx : JalvirixProject
+    public class JalvirixProjectBacNetKnx : IntesisProject
     {
         private InternalMbs mExtraMBS;
 

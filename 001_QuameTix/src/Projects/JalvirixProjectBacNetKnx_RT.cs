@@ -21,7 +21,7 @@ using static QuameTix.Protocols.KNX.JalvirixKnx;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectBacNetKnx_RT : JalvirixProject
+    public class JalvirixProjectBacNetKnx_RT : IntesisProject
     {
         public InternalBacNet mInternal { get; set; }
         public ExternalKnx mExternal { get; set; }

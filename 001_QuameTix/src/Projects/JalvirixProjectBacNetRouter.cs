@@ -18,7 +18,7 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectBacNetRouter : JalvirixProject
+    public class JalvirixProjectBacNetRouter : IntesisProject
     {
         private InternalBacNetRouter mInternal;
         private ExternalDummy mExternal;

@@ -13,7 +13,7 @@ namespace QuameTix.Projects
     /// <summary>
     /// Bacnet DALI project class
     /// </summary>
-    public partial class JalvirixProjectBacnetDali : JalvirixProject
+    public partial class JalvirixProjectBacnetDali : IntesisProject
     {
         #region FUNCTIONS
         /// <summary>

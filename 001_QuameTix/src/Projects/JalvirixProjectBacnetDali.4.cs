@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali : JalvirixProject
+    public partial class JalvirixProjectBacnetDali : IntesisProject
     {
         #region Functions Inputs View
         private void ModifyInstanceUpdate(object sender, EventArgs e)

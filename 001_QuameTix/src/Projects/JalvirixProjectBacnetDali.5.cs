@@ -1,4 +1,3 @@
-using Hms.iMAPS.Module.Bacnet;
 using QuameTix.Generic;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.DALI;
@@ -9,7 +8,7 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali : JalvirixProject
+    public partial class JalvirixProjectBacnetDali : IntesisProject
     {
         #region configuration_creator
 

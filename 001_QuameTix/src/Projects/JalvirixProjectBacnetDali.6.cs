@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali : JalvirixProject
+    public partial class JalvirixProjectBacnetDali : IntesisProject
     {
         /// <summary>
         /// Builds a BACnet instance number in two steps: a base from the signal type, port and

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali : JalvirixProject
+    public partial class JalvirixProjectBacnetDali : IntesisProject
     {
         /// <summary>
         /// Create inputs for broadcast with parameters

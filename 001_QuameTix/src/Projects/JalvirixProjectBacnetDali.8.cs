@@ -15,7 +15,7 @@ using QuameTix.UI;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali : JalvirixProject
+    public partial class JalvirixProjectBacnetDali : IntesisProject
     {
         //Delete Signals in grid before press REMOVE button in ECG dialog.
         private void DeleteECGSignals(int portIndex, DaliEcg newECG, int index = -1)

@@ -24,7 +24,7 @@ using QuameTix.Protocols.DALI;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali : JalvirixProject
+    public partial class JalvirixProjectBacnetDali : IntesisProject
     {
         /// <summary>
         /// Checks a row content to see it has the integrity level required

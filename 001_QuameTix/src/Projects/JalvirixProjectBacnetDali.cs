@@ -23,7 +23,7 @@ using QuameTix.Protocols.BAC.ErrorParameters;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali : JalvirixProject
+    public partial class JalvirixProjectBacnetDali : IntesisProject
     {
         private void CreateLinkTables()
         {

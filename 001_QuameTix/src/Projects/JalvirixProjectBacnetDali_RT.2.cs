@@ -10,11 +10,11 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali_RT : JalvirixProject
+    public partial class JalvirixProjectBacnetDali_RT : IntesisProject
     {
         #region VIRTUAL METHODS WPF PROJECTS XML
         /// <summary>
-        /// This methos is called from JalvirixProject.cs before Pre XBL actions.
+        /// This methos is called from IntesisProject.cs before Pre XBL actions.
         /// It must initialize the variable declared in the abstract project class
         /// </summary>
         public void PreXBLActionsWithExtra()
@@ -256,7 +256,7 @@ namespace QuameTix.Projects
 
 
         /// <summary>
-        /// This methods is called from JalvirixProject.cs just before XBL to protocol conversions.
+        /// This methods is called from IntesisProject.cs just before XBL to protocol conversions.
         /// At this point, all the main variables (BacObjects, DlObjects,...) are updated from the gridview
         /// </summary>
         /// <returns>True if pre-xbl actions are performed correctly and the program can continue with the XBL methods, 
@@ -269,7 +269,7 @@ namespace QuameTix.Projects
 
 
         /// <summary>
-        /// This methos is called from JalvirixProject.cs after Post XBL actions
+        /// This methos is called from IntesisProject.cs after Post XBL actions
         /// </summary>
         public override bool CheckProjectAfterXblActions(out string messageError)
         {
@@ -285,7 +285,7 @@ namespace QuameTix.Projects
 
         #region VIRTUAL METHODS - XBL CONFIG
         /// <summary>
-        /// This methos is called from JalvirixProject.cs before calling xbl to protocol conversions.
+        /// This methos is called from IntesisProject.cs before calling xbl to protocol conversions.
         /// When we have loaded the xbl file, we need to convert the xbl info to known variables
         /// (port parameters, BACNet parameters,...)
         /// </summary>

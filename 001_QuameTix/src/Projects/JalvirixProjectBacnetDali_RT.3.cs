@@ -11,7 +11,7 @@ using System.Linq;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali_RT : JalvirixProject
+    public partial class JalvirixProjectBacnetDali_RT : IntesisProject
     {
         public override bool CheckDeviceMatches(List<DiscoveredDevice> discoveredDevices, SelroTor.Enums.ConnMode connMode, string connectDevice)
         {

@@ -13,7 +13,7 @@ using QuameTix.Protocols.DALI.Inputs;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali_RT : JalvirixProject
+    public partial class JalvirixProjectBacnetDali_RT : IntesisProject
     {
         private void InitializeECGs(object sender, MyEventArgs e)
         {

@@ -9,13 +9,11 @@ using QuameTix.Forms;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.DALI;
 using QuameTix.Util;
-using SelroTor.Core;
-using SelroTor.DALI;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali_RT : JalvirixProject
+    public partial class JalvirixProjectBacnetDali_RT : IntesisProject
     {
 
         /// <summary>

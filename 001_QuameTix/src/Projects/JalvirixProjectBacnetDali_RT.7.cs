@@ -15,133 +15,63 @@ using QuameTix.Protocols.DALI.Inputs;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali_RT : JalvirixProject
+    public partial class JalvirixProjectBacnetDali_RT : IntesisProject
     {
 
-        /// <summary>
-        /// Group signal codes run from 73 to 90 and broadcast codes from 93 to 109. Each group code
-        /// has a broadcast code at a matching offset, so keep both ranges in step when adding a
-        /// signal.
-        /// </summary>
-        public const int SIG_BAC_DALI_GROUP_ARCPOWER_LVL = 73;
 
-        public const int SIG_BAC_DALI_GROUP_ARC_POWERONOFF = 74;
 
-        public const int SIG_BAC_DALI_GROUP_STEP_UPDOWN = 75;
 
-        public const int SIG_BAC_DALI_GROUP_RECALL_MINLEVEL = 76;
 
-        public const int SIG_BAC_DALI_GROUP_RECALL_MAXLEVEL = 77;
 
-        public const int SIG_BAC_DALI_GROUP_GOTO_SCENE = 78;
 
-        public const int SIG_BAC_DALI_GROUP_STORE_CURRLEVAN_ASSCENE = 79;
 
-        public const int SIG_BAC_DALI_GROUP_CLEARREMOVE_SCENE = 80;
 
-        public const int SIG_BAC_DALI_GROUP_SET_FADETIME = 81;
 
-        public const int SIG_BAC_DALI_GROUP_SET_FADERATE = 82;
 
-        public const int SIG_BAC_DALI_GROUP_SET_MINLVL = 83;
 
-        public const int SIG_BAC_DALI_GROUP_SET_MAXLVL = 84;
 
-        public const int SIG_BAC_DALI_GROUP_SET_POWERON_LVLTIME = 85;
 
-        public const int SIG_BAC_DALI_GROUP_SET_SYSFAILURE_LVL = 86;
 
-        public const int SIG_BAC_DALI_GROUP_LIGHT_ACTIVE = 87;
 
-        public const int SIG_BAC_DALI_GROUP_ARC_COL_LVL = 88;
 
-        public const int SIG_BAC_DALI_GROUP_ARC_COL_WHITE_LVL = 89;
 
-        public const int SIG_BAC_DALI_GROUP_COL_STEP_WARM_COOL = 90;
 
-        /// <summary>
-        /// Broadcast codes follow the group codes in the same order, except that fade rate and fade
-        /// time are swapped (101 and 102 against 82 and 81).
-        /// </summary>
-        public const int SIG_BAC_DALI_BDCAST_ARCPOWER_LVL = 93;
 
-        public const int SIG_BAC_DALI_BDCAST_ARC_POWER_ONOFF = 94;
 
-        public const int SIG_BAC_DALI_BDCAST_STEP_UPDOWN = 95;
 
-        public const int SIG_BAC_DALI_BDCAST_RECALL_MINLEVEL = 96;
 
-        public const int SIG_BAC_DALI_BDCAST_RECALL_MAXLEVEL = 97;
 
-        public const int SIG_BAC_DALI_BDCAST_GOTO_SCENE = 98;
 
-        public const int SIG_BAC_DALI_BDCAST_STORE_CURRLVL_ASSCENE = 99;
 
-        public const int SIG_BAC_DALI_BDCAST_CLEARREMOVE_SCENE = 100;
 
-        public const int SIG_BAC_DALI_BDCAST_SET_FADERATE = 101;
 
-        public const int SIG_BAC_DALI_BDCAST_SET_FADETIME = 102;
 
-        public const int SIG_BAC_DALI_BDCAST_SET_MINLVL = 103;
 
-        public const int SIG_BAC_DALI_BDCAST_SET_MAXLVL = 104;
 
-        public const int SIG_BAC_DALI_BDCAST_SET_POWERON_LVL = 105;
 
-        public const int SIG_BAC_DALI_BDCAST_SET_SYSFAILURE_LVL = 106;
 
-        public const int SIG_BAC_DALI_BDCAST_ARC_COL_LVL = 107;
 
-        public const int SIG_BAC_DALI_BDCAST_ARC_COL_WHITE_LVL = 108;
 
-        public const int SIG_BAC_DALI_BDCAST_COL_STEP_WARM_COOL = 109;
 
         // LUMINARY RT 
 
-        public const int SIG_BAC_COLOUR_ARC_LEVEL = 128;
 
-        public const int SIG_BAC_COLOUR_ARC_WHITE_RGBW = 129;
 
-        public const int SIG_BAC_COLOUR_TC_STEP_WARMER_COOLER = 130;
 
-        public const int SIG_BAC_COLOUR_ACTUAL_COLOR_LEVEL = 131;
 
-        public const int SIG_BAC_COLOUR_ACTUAL_COLOR_LEVEL_RGBW = 132;
 
-        public const int SIG_BAC_COLOUR_POWER_ON = 133;
 
-        public const int SIG_BAC_COLOUR_POWER_ON_WHITE_RGBW = 134;
 
-        public const int SIG_BAC_COLOUR_SYSTEM_FAIL = 135;
 
-        public const int SIG_BAC_COLOUR_SYSTEM_FAIL_WHITE_RGBW = 136;
 
-        public const int SIG_BAC_COLOUR_MIN_RANGE = 137;
 
-        public const int SIG_BAC_COLOUR_MAX_RANGE = 138;
 
-        public const int SIG_BAC_COLOUR_SET_POWER_ON = 139;
 
-        public const int SIG_BAC_COLOUR_SET_POWER_ON_WHITE_RGBW = 140;
 
-        public const int SIG_BAC_COLOUR_SET_SYSTEM_FAIL = 141;
 
-        public const int SIG_BAC_DIAG_RATED_MEDIAN_USE_FUL_LIFE_OF_LUMINAIRE = 163;
 
-        public const int SIG_BAC_AREA_DAYLIGHT_ACTIVE = 168;
 
-        /// <summary>
-        /// This holds the controller-side point list that the create methods append to. It must be
-        /// set before any create method runs.
-        /// </summary>
-        public InternalBacNet mInternal { get; set; }
 
-        /// <summary>
-        /// This holds the bus-side object list and its ports. It must be set before any create
-        /// method runs, and GetInputAndInstanceIndex also reads its PortsList.
-        /// </summary>
-        public ExternalDali mExternal { get; set; }
  
         /// <summary>
         /// Creates every controller-side point for one lighting group, then the matching bus-side

@@ -17,7 +17,7 @@ using QuameTix.Protocols.DALI.Operations.Bacnet;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali_RT : JalvirixProject
+    public partial class JalvirixProjectBacnetDali_RT : IntesisProject
 	{
 		private void CreateSignalsWithParamsInstance(int portIndex, int inputDeviceIndex, DaliInstance instance, int configID, int inputDeviceToClone = -1, int instanceToClone = -1)
 		{

@@ -14,7 +14,7 @@ using QuameTix.Control;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali_RT : JalvirixProject
+    public partial class JalvirixProjectBacnetDali_RT : IntesisProject
     {
         #region Texts for signal tooltips
         /// <summary>

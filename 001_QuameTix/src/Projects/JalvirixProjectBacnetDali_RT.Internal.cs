@@ -13,7 +13,7 @@ using static QuameTix.Protocols.DALI.DaliObject;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali_RT : JalvirixProject
+    public partial class JalvirixProjectBacnetDali_RT : IntesisProject
     {
         /// <summary>
         /// Turns on every internal signal tied to an RGB or RGBW DALI object in one of the given

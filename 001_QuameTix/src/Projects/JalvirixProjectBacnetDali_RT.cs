@@ -15,7 +15,7 @@ using QuameTix;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectBacnetDali_RT : JalvirixProject
+    public partial class JalvirixProjectBacnetDali_RT : IntesisProject
     {
         #region Signals - Enums
 
@@ -454,7 +454,7 @@ namespace QuameTix.Projects
         /// <see cref="ExternalDali"/> is created
         /// </summary>
         /// <remarks>
-        /// This constructor calls base constructor <see cref="JalvirixProject"/>
+        /// This constructor calls base constructor <see cref="IntesisProject"/>
         /// </remarks>
         public JalvirixProjectBacnetDali_RT(Internal_Protocol _internal, External_Protocol _external, bool initializeForm = true)
             : base(_internal, _external, initializeForm)

@@ -18,7 +18,7 @@ using QuameTix.Protocols.BAC.Internal;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectBacnetHs : JalvirixProject
+    public class JalvirixProjectBacnetHs : IntesisProject
     {
         #region CONSTANTS
         private const int SIG_BAC_HI_GLOBAL_ONOFF = 0;
@@ -198,7 +198,7 @@ namespace QuameTix.Projects
                     int mbObjectIndex = enabledModBuses.FindIndex(x => x.ConfigID == enabledObj.ConfigID);
                     if(mbObjectIndex != -1)
                     {
-                        enabledObj.ExternalID = JalvirixMb.ConstructMBMExternalID(enabledModBuses[mbObjectIndex], mbObjectIndex, mExternal.CsnetConfig.MbmProtocol.RtuNodes.Count);
+                        enabledObj.ExternalID = IntesisMb.ConstructMBMExternalID(enabledModBuses[mbObjectIndex], mbObjectIndex, mExternal.CsnetConfig.MbmProtocol.RtuNodes.Count);
                     }else
                     {
                         bool useLinkTable;

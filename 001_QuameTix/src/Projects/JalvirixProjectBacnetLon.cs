@@ -23,7 +23,7 @@ namespace QuameTix.Projects
     /// index i in the other, and every edit below keeps both lists the same length and in the same
     /// ConfigID order.
     /// </summary>
-    public class JalvirixProjectBacnetLon : JalvirixProject
+    public class JalvirixProjectBacnetLon : IntesisProject
     {
         #region Variables
         public InternalBacNet mInternal { get; set; }
@@ -218,7 +218,7 @@ namespace QuameTix.Projects
                         mExternal.Devices.Last().Name = "Unknown";
                 }
                 // The SNVT table must be loaded before the signals are parsed.
-                mExternal.SnvtCollection = JalvirixLon.PopulateSNVTTable();
+                mExternal.SnvtCollection = IntesisLon.PopulateSNVTTable();
                 mExternal.ParseLonObjectsFromBACV4(signalsFile);
                 foreach (LonDevice dev in mExternal.Devices)
                 {

@@ -24,7 +24,7 @@ using FileDlgExtenders;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectBacnetMbm : JalvirixProject
+    public class JalvirixProjectBacnetMbm : IntesisProject
     {
         public InternalBacNet mInternal { get; set; }
         public ExternalMbm mExternal { get; set; }
@@ -545,7 +545,7 @@ namespace QuameTix.Projects
                             // The BACnet ExternalID is derived from the sorted MBM index and the
                             // number of enabled RTU nodes. Because of that, it has to be computed
                             // after SortMBMArray and not before.
-                            bACObject.ExternalID = JalvirixMb.ConstructMBMExternalID(mbmObject, mExternal.EnabledMbmObjects.IndexOf(mbmObject), mExternal.EnabledRtuNodes.Count);
+                            bACObject.ExternalID = IntesisMb.ConstructMBMExternalID(mbmObject, mExternal.EnabledMbmObjects.IndexOf(mbmObject), mExternal.EnabledRtuNodes.Count);
                         }
                     }
                     foreach (MbmObject mbmObject in mExternal.EnabledMBMErrorObjects)
@@ -553,7 +553,7 @@ namespace QuameTix.Projects
                         BACNetSrvObject bACObject = mInternal.EnabledBacObjects.Find(x => x.ConfigID == mbmObject.ConfigID);
                         if (bACObject != null)
                         {
-                            bACObject.ExternalID = JalvirixMb.ConstructMBMExternalID(mbmObject, mExternal.EnabledMBMErrorObjects.IndexOf(mbmObject), mExternal.EnabledRtuNodes.Count);
+                            bACObject.ExternalID = IntesisMb.ConstructMBMExternalID(mbmObject, mExternal.EnabledMBMErrorObjects.IndexOf(mbmObject), mExternal.EnabledRtuNodes.Count);
                         }
                     }
                     // The id generator is reset before the alarm, fault and state tables are
@@ -681,7 +681,7 @@ namespace QuameTix.Projects
                         int errorMbmObjIndex = mExternal.EnabledMBMErrorObjects.FindIndex(f => f.ConfigID == bacObj.ConfigID);
                         if (mExternal.EnabledMBMErrorObjects[errorMbmObjIndex].DeviceIndex != -1)
                         {
-                            linkOffset = JalvirixMb.GetEnabledDeviceFromObject(mExternal.EnabledMBMErrorObjects[errorMbmObjIndex], mExternal.EnabledRtuNodes, mExternal.EnabledTCPNodes).ErrExternalID;
+                            linkOffset = IntesisMb.GetEnabledDeviceFromObject(mExternal.EnabledMBMErrorObjects[errorMbmObjIndex], mExternal.EnabledRtuNodes, mExternal.EnabledTCPNodes).ErrExternalID;
                             ProjectLinkTable.UpdateLinkTable(linkOffset, count);
                         }
                         else
@@ -740,11 +740,11 @@ namespace QuameTix.Projects
                     int linkOffset = mInternal.EnabledBacObjects[mbmObjIndex].ExternalID;
                     // A per-port read signal has no place in EnabledMbmObjects, so its position is
                     // computed with index -1 and the count of enabled RTU nodes.
-                    ProjectLinkTable.UpdateLinkTable(linkOffset, JalvirixMb.ConstructMBMExternalID(mExternal.EnabledMBMErrorObjects[i], -1, mExternal.EnabledRtuNodes.Count));
+                    ProjectLinkTable.UpdateLinkTable(linkOffset, IntesisMb.ConstructMBMExternalID(mExternal.EnabledMBMErrorObjects[i], -1, mExternal.EnabledRtuNodes.Count));
 
                     int extraMbsObjIndex = mExtraMBS.EnabledMbsObjects.FindIndex(f => f.ConfigID == mExternal.EnabledMBMErrorObjects[i].ConfigID);
                     linkOffset = mExtraMBS.EnabledMbsObjects[extraMbsObjIndex].ExternalID + (int)MBS_Format.BIT_OFFSET;
-                    ProjectLinkTable.UpdateLinkTable(linkOffset, JalvirixMb.ConstructMBMExternalID(mExternal.EnabledMBMErrorObjects[i], -1, mExternal.EnabledRtuNodes.Count));
+                    ProjectLinkTable.UpdateLinkTable(linkOffset, IntesisMb.ConstructMBMExternalID(mExternal.EnabledMBMErrorObjects[i], -1, mExternal.EnabledRtuNodes.Count));
                 }
             }
             for (int i = 0; i < mExtraMBS.EnabledMbsObjects.Count; i++)
@@ -762,7 +762,7 @@ namespace QuameTix.Projects
                     int mbmObjIndex = mExternal.EnabledMBMErrorObjects.FindIndex(f => f.ConfigID == mExtraMBS.EnabledMbsObjects[i].ConfigID);
                     if (mExternal.EnabledMBMErrorObjects[mbmObjIndex].DeviceIndex != -1)
                     {
-                        linkOffset = JalvirixMb.GetEnabledDeviceFromObject(mExternal.EnabledMBMErrorObjects[mbmObjIndex], mExternal.EnabledRtuNodes, mExternal.EnabledTCPNodes).ErrExternalID;
+                        linkOffset = IntesisMb.GetEnabledDeviceFromObject(mExternal.EnabledMBMErrorObjects[mbmObjIndex], mExternal.EnabledRtuNodes, mExternal.EnabledTCPNodes).ErrExternalID;
                         ProjectLinkTable.UpdateLinkTable(linkOffset + (int)MBS_Format.BIT_OFFSET, i);
                     }
                     else
@@ -2411,14 +2411,14 @@ namespace QuameTix.Projects
                 if (JalvirixConversion.ConversionContained(template.Filters[j], this.mFilters, out index))
                 {
                     JalvirixBACnet.UpdateConversionIdxObjects(j, index, tempBacObjects, indexes, true);
-                    JalvirixMb.UpdateConversionIdxObjects(j, index, tempMBMObjects, indexesTemp, true);
+                    IntesisMb.UpdateConversionIdxObjects(j, index, tempMBMObjects, indexesTemp, true);
                 }
                 else
                 {
                     mFilters.Add(template.Filters[j]);
                     index = mFilters.Count - 1;
                     JalvirixBACnet.UpdateConversionIdxObjects(j, index, tempBacObjects, indexes, true);
-                    JalvirixMb.UpdateConversionIdxObjects(j, index, tempMBMObjects, indexesTemp, true);
+                    IntesisMb.UpdateConversionIdxObjects(j, index, tempMBMObjects, indexesTemp, true);
                 }
             }
             indexes.Clear();
@@ -2431,14 +2431,14 @@ namespace QuameTix.Projects
                 if (JalvirixConversion.ConversionContained(template.Operations[j], this.mOperations, out index))
                 {
                     JalvirixBACnet.UpdateConversionIdxObjects(j, index, tempBacObjects, indexes, false);
-                    JalvirixMb.UpdateConversionIdxObjects(j, index, tempMBMObjects, indexesTemp, false);
+                    IntesisMb.UpdateConversionIdxObjects(j, index, tempMBMObjects, indexesTemp, false);
                 }
                 else
                 {
                     mOperations.Add(template.Operations[j]);
                     index = mOperations.Count - 1;
                     JalvirixBACnet.UpdateConversionIdxObjects(j, index, tempBacObjects, indexes, false);
-                    JalvirixMb.UpdateConversionIdxObjects(j, index, tempMBMObjects, indexesTemp, false);
+                    IntesisMb.UpdateConversionIdxObjects(j, index, tempMBMObjects, indexesTemp, false);
                 }
             }
         }
@@ -2907,7 +2907,7 @@ namespace QuameTix.Projects
             }
 
             if (!this.mExternal.CheckThisValue(firstRowIndex, rowIndex, columnIndex - this.mInternal.ColumnsCount,
-                JalvirixMb.ObjectIsBinary(this.mExternal.MbmObjects[rowIndex]), JalvirixMb.ObjectIsBitField(this.mExternal.MbmObjects[rowIndex])))
+                IntesisMb.ObjectIsBinary(this.mExternal.MbmObjects[rowIndex]), IntesisMb.ObjectIsBitField(this.mExternal.MbmObjects[rowIndex])))
             {
                 return false;
             }
@@ -3085,7 +3085,7 @@ namespace QuameTix.Projects
                 {
                     // Without link tables, a BACnet ExternalID must match the value computed from
                     // the MBM position. Objects that use link tables are exempt.
-                    if (bacObject.ExternalID != JalvirixMb.ConstructMBMExternalID(mbeMbmObject, objectIndex, this.mExternal.EnabledRtuNodes.Count) && !bacObject.UseLinkTables)
+                    if (bacObject.ExternalID != IntesisMb.ConstructMBMExternalID(mbeMbmObject, objectIndex, this.mExternal.EnabledRtuNodes.Count) && !bacObject.UseLinkTables)
                         return false;
                 }
                 else

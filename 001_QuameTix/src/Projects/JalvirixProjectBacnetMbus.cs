@@ -18,7 +18,7 @@ using ClosedXML.Excel;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectBacnetMbus : JalvirixProject
+    public class JalvirixProjectBacnetMbus : IntesisProject
     {
         #region Variables
         public QuameTix.Protocols.BAC.Internal.InternalBacNet mInternal { get; set; }

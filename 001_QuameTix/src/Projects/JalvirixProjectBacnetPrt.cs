@@ -18,7 +18,7 @@ using Resources = QuameTix.Properties.Resources;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectBacnetPrt : JalvirixProject
+    public class JalvirixProjectBacnetPrt : IntesisProject
     {
         public Protocols.BAC.Internal.InternalBacNet mInternal { get; set; }
 
@@ -1072,7 +1072,7 @@ namespace QuameTix.Projects
         }
 
         /// <summary>
-        /// Derive the disconnection from the device into the JalvirixProject
+        /// Derive the disconnection from the device into the IntesisProject
         /// </summary>
         private void DisconnectFromDevice(object sender, EventArgs e)
         {

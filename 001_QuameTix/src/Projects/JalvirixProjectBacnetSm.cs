@@ -1,7 +1,6 @@
 using ClosedXML.Excel;
 using DropDownControls;
 using SelroTor;
-using SelroTor.JalvirixObject;
 using QuameTix.Enums;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;
@@ -20,7 +19,7 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectBacnetSm : JalvirixProject
+    public class JalvirixProjectBacnetSm : IntesisProject
     {
         #region Signals specification
         

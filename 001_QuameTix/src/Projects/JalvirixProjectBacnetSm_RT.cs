@@ -23,7 +23,7 @@ using System.Windows.Forms;
 using System.Xml;
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectBacnetSm_RT : JalvirixProject
+    public class JalvirixProjectBacnetSm_RT : IntesisProject
     {
         public InternalBacNet mInternal { get; set; }
         public ExternalSM mExternal { get; set; }

@@ -17,7 +17,7 @@ using SelroTor;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectI4BMbm: JalvirixProject
+    public class JalvirixProjectI4BMbm: IntesisProject
     {
         #region Attributes
         public override AppId ApplicationID
@@ -141,7 +141,7 @@ namespace QuameTix.Projects
                     I4BObject i4bObject = mInternal.EnabledI4BObjects.Find(x => x.ConfigID == mExternal.EnabledMbmObjects[i].ConfigID);
                     if (i4bObject != null)
                     {
-                        i4bObject.ExternalID = JalvirixMb.ConstructMBMExternalID(mExternal.EnabledMbmObjects[i], i, mExternal.EnabledRtuNodes.Count);
+                        i4bObject.ExternalID = IntesisMb.ConstructMBMExternalID(mExternal.EnabledMbmObjects[i], i, mExternal.EnabledRtuNodes.Count);
                     }
                     else
                     {
@@ -159,7 +159,7 @@ namespace QuameTix.Projects
                         int indexOfErrObejctInList = mExternal.EnabledMBMErrorObjects[i].ExternalID;
                         // This relies on ExternalID still holding the index saved in the first
                         // loop; nothing between the two loops may overwrite it.
-                        mInternal.EnabledI4BObjects[indexOfErrObejctInList].ExternalID = JalvirixMb.ConstructMBMExternalID(mExternal.EnabledMBMErrorObjects[i], -1, mExternal.EnabledRtuNodes.Count);
+                        mInternal.EnabledI4BObjects[indexOfErrObejctInList].ExternalID = IntesisMb.ConstructMBMExternalID(mExternal.EnabledMBMErrorObjects[i], -1, mExternal.EnabledRtuNodes.Count);
                     }                  
                 }
 
@@ -202,7 +202,7 @@ namespace QuameTix.Projects
                             //Case it is device comm error, save the external ID on device comm error
                             if (mbmObject.DeviceIndex != -1)
                             {
-                                var indexInEnabledDevices = JalvirixMb.GetEnabledDeviceFromObject(mbmObject, mExternal.EnabledRtuNodes, mExternal.EnabledTCPNodes);
+                                var indexInEnabledDevices = IntesisMb.GetEnabledDeviceFromObject(mbmObject, mExternal.EnabledRtuNodes, mExternal.EnabledTCPNodes);
                                 indexInEnabledDevices.ErrExternalID = JalvirixI4B.ConstructI4BExternalID(i4bObject, mInternal.EnabledWidgets[i4bObject.WidgetIdx]);
                             }
                             else //Case it is a Comms Error from RTU Node, save the external ID into RTU Array
@@ -285,7 +285,7 @@ namespace QuameTix.Projects
                             {
                                 //Search the index of the MBM object wath the same configID than the I4B object and store it in the MBM object
                                 int mbmIndex = mExternal.EnabledMbmObjects.FindIndex(x => x.ConfigID == signal.ConfigID);
-                                if (JalvirixMb.ObjectIsReadable(mExternal.EnabledMbmObjects[mbmIndex]))
+                                if (IntesisMb.ObjectIsReadable(mExternal.EnabledMbmObjects[mbmIndex]))
                                 {
                                     mExternal.EnabledMbmObjects[mbmIndex].OperationIDs.Add(new ConversionId { ConversionIndex = (short)operations.Count, IsInverted = true });
                                 }
@@ -293,7 +293,7 @@ namespace QuameTix.Projects
                             else
                             {
                                 int mbmIndex = mExternal.EnabledMBMErrorObjects.FindIndex(x => x.ConfigID == signal.ConfigID);
-                                if (JalvirixMb.ObjectIsReadable(mExternal.EnabledMBMErrorObjects[mbmIndex]))
+                                if (IntesisMb.ObjectIsReadable(mExternal.EnabledMBMErrorObjects[mbmIndex]))
                                 {
                                     mExternal.EnabledMBMErrorObjects[mbmIndex].OperationIDs.Add(new ConversionId { ConversionIndex = (short)operations.Count, IsInverted = true });
                                 }
@@ -1757,7 +1757,7 @@ namespace QuameTix.Projects
             if (!mInternal.CheckThisValue(firstRowIndex, rowIndex, columnIndex))
                 return false;
 
-            if (!mExternal.CheckThisValue(firstRowIndex, rowIndex, columnIndex - mInternal.ColumnsCount, JalvirixMb.ObjectIsBinary(mExternal.MbmObjects[rowIndex]), JalvirixMb.ObjectIsBitField(mExternal.MbmObjects[rowIndex])))
+            if (!mExternal.CheckThisValue(firstRowIndex, rowIndex, columnIndex - mInternal.ColumnsCount, IntesisMb.ObjectIsBinary(mExternal.MbmObjects[rowIndex]), IntesisMb.ObjectIsBitField(mExternal.MbmObjects[rowIndex])))
                 return false;
 
             // Columns past the internal and external blocks are conversion columns, and these need

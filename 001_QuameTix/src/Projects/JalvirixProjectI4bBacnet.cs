@@ -25,7 +25,7 @@ namespace QuameTix.Projects
     /// the same grid row. Every insert, delete, move and reorder must touch both lists in the same
     /// way, or the rows come apart.
     /// </summary>
-    public class JalvirixProjectI4bBacnet : JalvirixProject
+    public class JalvirixProjectI4bBacnet : IntesisProject
     {
         private SelroTor.V6CommObject _mComm;
         public InternalI4B mInternal { get; set; }

@@ -15,7 +15,7 @@ using QuameTix.Protocols.BAC;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectKnxBacnet : JalvirixProject
+    public class JalvirixProjectKnxBacnet : IntesisProject
     {
         public override event EventHandler UpdateSignalsGridView;
         public override event EventHandler UpdateThisSignalGridView;
@@ -32,7 +32,7 @@ namespace QuameTix.Projects
         public Protocols.KNX.Internal.InternalKnx mInternal { get; set; }
         public Protocols.BAC.External.ExternalBacNet mExternal { get; set; }
         #endregion
-        #region JalvirixProject class methods
+        #region IntesisProject class methods
 
         public override AppId ApplicationID
         {

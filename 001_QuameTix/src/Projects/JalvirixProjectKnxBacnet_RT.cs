@@ -21,7 +21,7 @@ namespace QuameTix.Projects
     /// BacObjects[i], so every insert, delete, move or reorder must be applied to both lists in the
     /// same way.
     /// </summary>
-    public class JalvirixProjectKnxBacnet_RT : JalvirixProject
+    public class JalvirixProjectKnxBacnet_RT : IntesisProject
     {
         /// <summary>
         /// Communication object handed in by InitializeExternalComms; it stays null until that

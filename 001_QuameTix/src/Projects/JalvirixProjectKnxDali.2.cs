@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Hms.Net.Module;
 using JalvirixBox;
 using QuameTix.Operations;
 using QuameTix.Protocols.DALI;
@@ -15,7 +14,7 @@ using QuameTix.UI;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxDali : JalvirixProject
+    public partial class JalvirixProjectKnxDali : IntesisProject
     {
         #region Delete signals methods
 

@@ -14,7 +14,7 @@ namespace QuameTix.Projects
     /// <summary>
     /// Object containing the main configuration of an JalvirixKnxDali Project
     /// </summary>
-    public partial class JalvirixProjectKnxDali : JalvirixProject
+    public partial class JalvirixProjectKnxDali : IntesisProject
     {
         public void CloneDeviceSignals(int portIndex, int deviceToClone, DaliEcg newDevice)
         {

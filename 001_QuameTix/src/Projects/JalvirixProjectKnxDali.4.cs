@@ -5,7 +5,7 @@ using QuameTix.Protocols;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxDali : JalvirixProject
+    public partial class JalvirixProjectKnxDali : IntesisProject
     {
         /// <summary>
         /// Creates every data point for one lighting control unit on both buses: first the

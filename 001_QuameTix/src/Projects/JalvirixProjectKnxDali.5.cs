@@ -12,7 +12,7 @@ using QuameTix.Protocols.DALI.Inputs;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxDali : JalvirixProject
+    public partial class JalvirixProjectKnxDali : IntesisProject
     {
         #region Create Signals
         /// <summary>

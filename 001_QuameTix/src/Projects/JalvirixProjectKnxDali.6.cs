@@ -18,7 +18,7 @@ using QuameTix.Interfaces;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxDali : JalvirixProject
+    public partial class JalvirixProjectKnxDali : IntesisProject
     {
         //Delete ECG.
         private void DeleteECGSignals(int portIndex, DaliEcg newECG, int index = -1)

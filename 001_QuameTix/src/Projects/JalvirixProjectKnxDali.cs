@@ -16,7 +16,7 @@ using System.Windows.Forms;
 namespace QuameTix.Projects
 {
 
-    public partial class JalvirixProjectKnxDali : JalvirixProject
+    public partial class JalvirixProjectKnxDali : IntesisProject
     {
         /// <summary>
         /// Adds a conversion summary text cell and a button cell to the row. The button reopens the

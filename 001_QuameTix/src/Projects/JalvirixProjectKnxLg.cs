@@ -21,7 +21,7 @@ namespace QuameTix.Projects
     /// <summary>
     /// JalvirixProjectKnxLg class. This represents the projects from KNX to LG.
     /// </summary>
-    public class JalvirixProjectKnxLg : JalvirixProject
+    public class JalvirixProjectKnxLg : IntesisProject
     {
         /// <summary>
         /// Broadcast signal indices, used for rows whose unit index is -1. They share numbers with

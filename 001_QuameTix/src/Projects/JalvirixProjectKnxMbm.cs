@@ -17,7 +17,7 @@ using MetroFramework;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectKnxMbm : JalvirixProject
+    public class JalvirixProjectKnxMbm : IntesisProject
     {
         #region Variables
         public InternalKnx mInternal { get; set; }
@@ -406,7 +406,7 @@ namespace QuameTix.Projects
                     {
                         int KnxIndex = mExternal.EnabledMBMErrorObjects[i].ExternalID;
                         KnxComObject newInternalObject = new KnxComObject(mInternal.EnabledKnxObjects[KnxIndex]);
-                        newInternalObject.ExternalID = JalvirixMb.ConstructMBMExternalID(mExternal.EnabledMBMErrorObjects[i], -1, mExternal.EnabledRtuNodes.Count);
+                        newInternalObject.ExternalID = IntesisMb.ConstructMBMExternalID(mExternal.EnabledMBMErrorObjects[i], -1, mExternal.EnabledRtuNodes.Count);
                         mInternal.EnabledKnxObjects[KnxIndex] = newInternalObject;
                     }
                 }
@@ -664,8 +664,8 @@ namespace QuameTix.Projects
             // flags can follow the cells before anything is saved.
             MbmObject mbmObj = new MbmObject(mExternal.MbmObjects[indexCfg])
             {
-                ReadFunc = (ModbusFunction)JalvirixMb.GetIndexFromString(readStr),
-                WriteFunc = (ModbusFunction)JalvirixMb.GetIndexFromString(writeStr)
+                ReadFunc = (ModbusFunction)IntesisMb.GetIndexFromString(readStr),
+                WriteFunc = (ModbusFunction)IntesisMb.GetIndexFromString(writeStr)
             };
 
             // Virtual rows lock every protocol column, because their content is fixed by the
@@ -1521,14 +1521,14 @@ namespace QuameTix.Projects
                 if (JalvirixConversion.ConversionContained(template.Filters[i], mFilters, out convIndex))
                 {
                     JalvirixKnx.UpdateConversionIdxObjects(i, convIndex, tempKNXObjects, idObjects, true);
-                    JalvirixMb.UpdateConversionIdxObjects(i, convIndex, tempMBMObjects, exObjects, true);
+                    IntesisMb.UpdateConversionIdxObjects(i, convIndex, tempMBMObjects, exObjects, true);
                 }
                 else
                 {
                     mFilters.Add(template.Filters[i]);
                     convIndex = mFilters.Count - 1;
                     JalvirixKnx.UpdateConversionIdxObjects(i, convIndex, tempKNXObjects, idObjects, true);
-                    JalvirixMb.UpdateConversionIdxObjects(i, convIndex, tempMBMObjects, exObjects, true);
+                    IntesisMb.UpdateConversionIdxObjects(i, convIndex, tempMBMObjects, exObjects, true);
                 }
             }
             // The remapping bookkeeping is cleared between filters and operations, because the two
@@ -1541,14 +1541,14 @@ namespace QuameTix.Projects
                 if (JalvirixConversion.ConversionContained(template.Operations[i], mOperations, out convIndex))
                 {
                     JalvirixKnx.UpdateConversionIdxObjects(i, convIndex, tempKNXObjects, idObjects, false);
-                    JalvirixMb.UpdateConversionIdxObjects(i, convIndex, tempMBMObjects, exObjects, false);
+                    IntesisMb.UpdateConversionIdxObjects(i, convIndex, tempMBMObjects, exObjects, false);
                 }
                 else
                 {
                     mOperations.Add(template.Operations[i]);
                     convIndex = mOperations.Count - 1;
                     JalvirixKnx.UpdateConversionIdxObjects(i, convIndex, tempKNXObjects, idObjects, false);
-                    JalvirixMb.UpdateConversionIdxObjects(i, convIndex, tempMBMObjects, exObjects, false);
+                    IntesisMb.UpdateConversionIdxObjects(i, convIndex, tempMBMObjects, exObjects, false);
                 }
             }
         }
@@ -1861,7 +1861,7 @@ namespace QuameTix.Projects
             {
                 return false;
             }
-            if (!mExternal.CheckThisValue(firstRowIndex, rowIndex, (columnIndex - mInternal.ColumnsCount), JalvirixMb.ObjectIsBinary(mExternal.MbmObjects[rowIndex]), JalvirixMb.ObjectIsBitField(mExternal.MbmObjects[rowIndex])))
+            if (!mExternal.CheckThisValue(firstRowIndex, rowIndex, (columnIndex - mInternal.ColumnsCount), IntesisMb.ObjectIsBinary(mExternal.MbmObjects[rowIndex]), IntesisMb.ObjectIsBitField(mExternal.MbmObjects[rowIndex])))
             {
                 return false;
             }

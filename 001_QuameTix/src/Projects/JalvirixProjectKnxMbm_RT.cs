@@ -15,7 +15,7 @@ namespace QuameTix.Projects
     /// one belongs with entry i of the other. Every add, delete, move or sort below has to touch
     /// both lists the same way, or the pairs fall out of step.
     /// </summary>
-    public class JalvirixProjectKnxMbm_RT : JalvirixProject
+    public class JalvirixProjectKnxMbm_RT : IntesisProject
     {
         #region public properties
 
@@ -454,7 +454,7 @@ namespace QuameTix.Projects
                     {
                         var idx = mExternal.EnabledMBMErrorObjects[i].ExternalID;
                         Protocols.KNX.KnxComObject extInternalObject = new Protocols.KNX.KnxComObject(mInternal.EnabledKnxObjects[idx]);
-                        extInternalObject.ExternalID = (Protocols.MB.JalvirixMb.ConstructMBMExternalID(mExternal.EnabledMBMErrorObjects[i], -1, mExternal.EnabledRtuNodes.Count));
+                        extInternalObject.ExternalID = (Protocols.MB.IntesisMb.ConstructMBMExternalID(mExternal.EnabledMBMErrorObjects[i], -1, mExternal.EnabledRtuNodes.Count));
                         mInternal.EnabledKnxObjects[idx] = extInternalObject;
                     }
                 }
@@ -739,8 +739,8 @@ namespace QuameTix.Projects
             // mode derived from it drives the KNX flags without changing the stored object.
             Protocols.MB.MbmObject mbmObject = new Protocols.MB.MbmObject(mExternal.MbmObjects[objctIndex])
             {
-                ReadFunc = (Protocols.MB.ModbusFunction)Protocols.MB.JalvirixMb.GetIndexFromString(readFuncName),
-                WriteFunc = (Protocols.MB.ModbusFunction)Protocols.MB.JalvirixMb.GetIndexFromString(writeFuncName)
+                ReadFunc = (Protocols.MB.ModbusFunction)Protocols.MB.IntesisMb.GetIndexFromString(readFuncName),
+                WriteFunc = (Protocols.MB.ModbusFunction)Protocols.MB.IntesisMb.GetIndexFromString(writeFuncName)
             };
 
             // Virtual rows are locked apart from the listening and sending group addresses. Their
@@ -1650,7 +1650,7 @@ namespace QuameTix.Projects
                 if (JalvirixConversion.ConversionContained(template.Filters[i], mFilters, out conversionIndex))
                 {
                     Protocols.KNX.JalvirixKnx.UpdateConversionIdxObjects(i, conversionIndex, tempKNXObjects, tempFilterIdxs, true);
-                    Protocols.MB.JalvirixMb.UpdateConversionIdxObjects(i, conversionIndex, tempMBMObjects, tempOperationIdxs, true);
+                    Protocols.MB.IntesisMb.UpdateConversionIdxObjects(i, conversionIndex, tempMBMObjects, tempOperationIdxs, true);
                 }
                 else
                 {
@@ -1658,7 +1658,7 @@ namespace QuameTix.Projects
                     conversionIndex = mFilters.Count - 1;
 
                     Protocols.KNX.JalvirixKnx.UpdateConversionIdxObjects(i, conversionIndex, tempKNXObjects, tempFilterIdxs, true);
-                    Protocols.MB.JalvirixMb.UpdateConversionIdxObjects(i, conversionIndex, tempMBMObjects, tempOperationIdxs, true);
+                    Protocols.MB.IntesisMb.UpdateConversionIdxObjects(i, conversionIndex, tempMBMObjects, tempOperationIdxs, true);
                 }
             }
 
@@ -1671,7 +1671,7 @@ namespace QuameTix.Projects
                 if (JalvirixConversion.ConversionContained(template.Operations[i], mOperations, out conversionIndex))
                 {
                     Protocols.KNX.JalvirixKnx.UpdateConversionIdxObjects(i, conversionIndex, tempKNXObjects, tempFilterIdxs, false);
-                    Protocols.MB.JalvirixMb.UpdateConversionIdxObjects(i, conversionIndex, tempMBMObjects, tempOperationIdxs, false);
+                    Protocols.MB.IntesisMb.UpdateConversionIdxObjects(i, conversionIndex, tempMBMObjects, tempOperationIdxs, false);
                 }
                 else
                 {
@@ -1679,7 +1679,7 @@ namespace QuameTix.Projects
                     conversionIndex = mOperations.Count - 1;
 
                     Protocols.KNX.JalvirixKnx.UpdateConversionIdxObjects(i, conversionIndex, tempKNXObjects, tempFilterIdxs, false);
-                    Protocols.MB.JalvirixMb.UpdateConversionIdxObjects(i, conversionIndex, tempMBMObjects, tempOperationIdxs, false);
+                    Protocols.MB.IntesisMb.UpdateConversionIdxObjects(i, conversionIndex, tempMBMObjects, tempOperationIdxs, false);
                 }
             }
         }
@@ -2059,7 +2059,7 @@ namespace QuameTix.Projects
         public override bool CheckThisValue(int firstRowIndex, int rowIndex, int columnIndex, object value)
         {
             if (!mInternal.CheckThisValue(firstRowIndex, rowIndex, columnIndex)) return false;
-            if (!mExternal.CheckThisValue(firstRowIndex, rowIndex, columnIndex - mInternal.ColumnsCount, Protocols.MB.JalvirixMb.ObjectIsBinary(mExternal.MbmObjects[rowIndex]), Protocols.MB.JalvirixMb.ObjectIsBitField(mExternal.MbmObjects[rowIndex]))) return false;
+            if (!mExternal.CheckThisValue(firstRowIndex, rowIndex, columnIndex - mInternal.ColumnsCount, Protocols.MB.IntesisMb.ObjectIsBinary(mExternal.MbmObjects[rowIndex]), Protocols.MB.IntesisMb.ObjectIsBitField(mExternal.MbmObjects[rowIndex]))) return false;
             if ((columnIndex > mInternal.GetInternalCols().Count + mExternal.GetExternalCols().Count) && !CheckConversionMultiAllowed(firstRowIndex, rowIndex)) return false;
 
             return true;

@@ -15,7 +15,7 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxMe : JalvirixProject
+    public partial class JalvirixProjectKnxMe : IntesisProject
     {
         #region INTERACTION WITH DATAGRIDVIEW
 

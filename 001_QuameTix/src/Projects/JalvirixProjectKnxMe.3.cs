@@ -10,7 +10,7 @@ using QuameTix.Protocols.ME.Tables;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxMe : JalvirixProject
+    public partial class JalvirixProjectKnxMe : IntesisProject
     {
         /// <summary>
         /// Rebuilding every list is the only way to apply a new sensor setting, because the sensor

@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxMe : JalvirixProject
+    public partial class JalvirixProjectKnxMe : IntesisProject
     {
         /// <summary>
         /// Builds every object for one group in two passes, first the bus objects and then the

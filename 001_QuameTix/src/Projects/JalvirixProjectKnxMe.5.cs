@@ -10,7 +10,7 @@ using SelroTor;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxMe : JalvirixProject
+    public partial class JalvirixProjectKnxMe : IntesisProject
     {
         /// <summary>
         /// Builds one KNX object for a unit signal and registers it with the internal protocol. A

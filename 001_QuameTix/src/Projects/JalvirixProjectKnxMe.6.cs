@@ -13,37 +13,13 @@ namespace QuameTix.Projects
     /// <summary>
     /// This class manages the KNX to ME gateway. Only specific related data is introduced here
     /// </summary>
-    public partial class JalvirixProjectKnxMe : JalvirixProject
+    public partial class JalvirixProjectKnxMe : IntesisProject
     {
         #region SigIDs
 
-        /// <summary>
-        /// These ids follow on from the literal ids 0 to 14 used in InitializeConversions. They
-        /// must not collide with those ids or with each other.
-        /// </summary>
-        public const int SIG_KNX_ME_S_HEATMODE_IC = 15;
-        public const int SIG_KNX_ME_C_COOLMODE_IC = 16;
-        public const int SIG_KNX_ME_S_COOLMODE_IC = 17;
-        public const int SIG_KNX_ME_C_FANMODE_IC = 18;
-        public const int SIG_KNX_ME_S_FANMODE_IC = 19;
-        public const int SIG_KNX_ME_C_DRYMODE_IC = 20;
-        public const int SIG_KNX_ME_S_DRYMODE_IC = 21;
-        public const int SIG_KNX_ME_S_AUTOHEATMODE_IC = 22;
-        public const int SIG_KNX_ME_S_AUTOCOOLMODE_IC = 23;
-        public const int SIG_KNX_ME_C_SBACKMODE_IC = 24;
-        public const int SIG_KNX_ME_S_SBACKMODE_IC = 25;
-        public const int SIG_KNX_ME_S_SBACK_HEATMODE_IC = 26;
-        public const int SIG_KNX_ME_S_SBACK_COOLMODE_IC = 27;
-        public const int SIG_KNX_ME_C_MODE_LS = 28;
-        public const int SIG_KNX_ME_S_MODE_LS = 29;
-        public const int SIG_KNX_ME_C_AUTOMODE_LS = 30;
-        public const int SIG_KNX_ME_S_AUTOMODE_LS = 31;
-        public const int SIG_KNX_ME_C_RECOVMODE_LS = 32;
         #endregion
 
         #region Properties
-        public InternalKnx_Hvac mInternal { get; set; }
-        public ExternalME mExternal { get; set; }
         #endregion
 
         #region Override KnxMe functions

@@ -1,6 +1,6 @@
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxMe : JalvirixProject
+    public partial class JalvirixProjectKnxMe : IntesisProject
     {
         /// <summary>
         /// Private record linking a KNX group address to controller, group and signal positions.

@@ -14,7 +14,7 @@ using Mapping = QuameTix.Protocols.Mapping;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxMe : JalvirixProject
+    public partial class JalvirixProjectKnxMe : IntesisProject
     {
         /// <summary>
         /// The ALL_ constants (0-14) index the global signals. The C_/S_ constants (0-133) index

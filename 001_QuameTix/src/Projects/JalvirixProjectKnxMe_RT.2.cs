@@ -17,15 +17,10 @@ using Color = System.Drawing.Color;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectKnxMe_RT : JalvirixProject
+    public partial class JalvirixProjectKnxMe_RT : IntesisProject
     {
-        public InternalKnx_Hvac mInternal { get; set; }
-        public ExternalME mExternal { get; set; }
 
-        public const int SIG_KNX_ME_S_HEATMODE_IC = 15;
-        public const int SIG_KNX_ME_C_FANSPEED_ENUM3 = 50;
 
-        private readonly Mutex enableGroupsMutex;
 
         /// <summary>
         /// The switch chooses the controller and group limits for the licence code; a code that is

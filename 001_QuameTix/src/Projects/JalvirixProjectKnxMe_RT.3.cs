@@ -8,7 +8,7 @@ using QuameTix.Protocols.ME;
 namespace QuameTix.Projects {
     // this class represent a RT envirnoment for KNX devices
 
-    public partial class JalvirixProjectKnxMe_RT : JalvirixProject {
+    public partial class JalvirixProjectKnxMe_RT : IntesisProject {
         /// <summary>
         /// Returns the ID just after the highest ConfigID for this controller, for example 7 when
         /// its highest is 6. A controller with no signals returns 0.

@@ -12,7 +12,7 @@ using static QuameTix.Common_classes.Models.Consumption;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxMe_RT : JalvirixProject
+    public partial class JalvirixProjectKnxMe_RT : IntesisProject
     {
         /// <summary>
         /// For some specific signals returns the allowed values (contained in the unit hint)

@@ -11,7 +11,7 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxMe_RT : JalvirixProject
+    public partial class JalvirixProjectKnxMe_RT : IntesisProject
     {
         #region Conversion configuration
         public void InitializeConversions()

@@ -15,7 +15,7 @@ using System.Xml;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxMe_RT : JalvirixProject
+    public partial class JalvirixProjectKnxMe_RT : IntesisProject
     {
         #region "Signal definition (Management)"
         /// <summary>

@@ -11,7 +11,7 @@ namespace QuameTix.Projects
     /// <summary>
     /// Project for KNX-ME in RT 
     /// </summary>
-    public partial class JalvirixProjectKnxMe_RT : JalvirixProject
+    public partial class JalvirixProjectKnxMe_RT : IntesisProject
     {
         /// <summary>
         /// Creates the signals with parameters.

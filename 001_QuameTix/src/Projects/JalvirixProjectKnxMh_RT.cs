@@ -24,7 +24,7 @@ using SelroTor;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectKnxMh_RT : JalvirixProject
+    public class JalvirixProjectKnxMh_RT : IntesisProject
     {
         //********************************
         //          KNX MH DEFINES

@@ -11,7 +11,7 @@ using QuameTix.Common_classes.Functionallity.Specific;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxPA_RT : JalvirixProject
+    public partial class JalvirixProjectKnxPA_RT : IntesisProject
     {
         /// <summary>
         /// Creates, for one indoor unit, all bus objects and then all unit-side objects. Which ones

@@ -16,7 +16,7 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxPA_RT : JalvirixProject
+    public partial class JalvirixProjectKnxPA_RT : IntesisProject
     {
         #region Methods
 

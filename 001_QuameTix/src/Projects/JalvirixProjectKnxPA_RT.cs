@@ -31,7 +31,7 @@ using QuameTix.Protocols.KNX.Internal.VRV;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxPA_RT : JalvirixProject
+    public partial class JalvirixProjectKnxPA_RT : IntesisProject
     {
         #region General Methods 
 

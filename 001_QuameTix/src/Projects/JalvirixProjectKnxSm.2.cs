@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxSm : JalvirixProject
+    public partial class JalvirixProjectKnxSm : IntesisProject
     {
         /// <summary>
         /// Populates extra parameters for a datagridview row

@@ -25,12 +25,10 @@ using QuameTix.Protocols.CN;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.SM;
 using QuameTix.Utils;
-using JalvirixWinforms.utils.jalvirixhome;
 using ModernForms.Addons;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
-using SharpVisual.Controls;
 using System;
 using System.CodeDom.Compiler;
 using System.IO.Compression;
@@ -45,7 +43,7 @@ namespace QuameTix.Projects
     //
     // Summary:
     //     Class for project config KNX SM
-    public partial class JalvirixProjectKnxSm : JalvirixProject
+    public partial class JalvirixProjectKnxSm : IntesisProject
     {
         #region Methods
 

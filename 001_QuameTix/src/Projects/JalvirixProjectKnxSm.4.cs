@@ -9,7 +9,7 @@ using QuameTix.JalvirixUtils;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxSm : JalvirixProject
+    public partial class JalvirixProjectKnxSm : IntesisProject
     {
         //**********************************************
         //********* PRIVATE METHODS ********************

@@ -15,7 +15,6 @@ using QuameTix.Protocols.KNX.Internal.Lighting;
 using QuameTix.Protocols.OpenWebNet;
 using QuameTix.Protocols.SM;
 using QuameTix.XMLClasses;
-using JalvirixShared;
 using LorriVia;
 using System;
 using System.Windows.Forms;
@@ -24,7 +23,7 @@ using System.Linq;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxSm : JalvirixProject
+    public partial class JalvirixProjectKnxSm : IntesisProject
     {
         /* Initializes the default conversions */
         public void InitializeConversions()

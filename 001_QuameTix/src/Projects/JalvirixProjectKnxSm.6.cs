@@ -11,7 +11,7 @@ using MetroFramework.Forms;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxSm : JalvirixProject
+    public partial class JalvirixProjectKnxSm : IntesisProject
     {
         #region Public methods
         public void CreateBroadcastSignals(int configIDOffset = 0)

@@ -1,6 +1,5 @@
 #region References
 using CBOR;
-using Hms.Component.Protocol;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.SM;
@@ -21,7 +20,7 @@ namespace QuameTix.Projects
     /// signal lists in parallel, so position i in KnxObjects and position i in SmObjects describe
     /// the same signal.
     /// </summary>
-    public class JalvirixProjectKnxSm : JalvirixProject
+    public partial class JalvirixProjectKnxSm : IntesisProject
     {
         #region Constants 
 

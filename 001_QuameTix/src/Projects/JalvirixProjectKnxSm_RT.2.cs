@@ -11,7 +11,7 @@ using QuameTix.Common_classes.Models.Consumption;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxSm_RT : JalvirixProject
+    public partial class JalvirixProjectKnxSm_RT : IntesisProject
     {
         /// <summary>
         /// Creates every KNX group object for one unit and then the unit-bus datapoints that pair

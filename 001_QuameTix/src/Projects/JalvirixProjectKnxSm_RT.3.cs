@@ -10,7 +10,7 @@ using System.Linq;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxSm_RT : JalvirixProject
+    public partial class JalvirixProjectKnxSm_RT : IntesisProject
     {
         /// <summary>
         /// Builds one KNX object for a signal. Index convention: idxUnit and ouIndex both -1 means

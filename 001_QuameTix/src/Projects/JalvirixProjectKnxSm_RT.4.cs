@@ -10,7 +10,7 @@ using QuameTix.Protocols.KNX;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectKnxSm_RT : JalvirixProject
+    public partial class JalvirixProjectKnxSm_RT : IntesisProject
     {
         /// <summary>
         /// Method to initialize the conversions and remapping tables

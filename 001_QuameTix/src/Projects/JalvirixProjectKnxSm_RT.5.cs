@@ -11,13 +11,9 @@ using Newtonsoft.Json;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectKnxSm_RT: JalvirixProject
+    public partial class JalvirixProjectKnxSm_RT: IntesisProject
     {
-        private const int SIG_KNX_SM_IU_C_MODE_COOL = 16;
-        private V6CommObject _mComm;
         #region " Properties "
-        public InternalKnx_Hvac mInternal { get; set; }
-        public ExternalSM mExternal { get; set; }
         #endregion
 
         #region" Initializers "

@@ -11,7 +11,7 @@ using System.Xml;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectKnxSm_RT : JalvirixProject
+    public partial class JalvirixProjectKnxSm_RT : IntesisProject
     {
         // Signals of Outdoor units
         private const int SIG_KNX_SM_OU_COMM_ERROR = 0;

@@ -16,7 +16,7 @@ using System.Xml;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectMBSIR : JalvirixProject
+    public class JalvirixProjectMBSIR : IntesisProject
     {
         private SelroTor.V6CommObject _mComm;
 

@@ -17,7 +17,7 @@ using MetroFramework;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectMBSKNX : JalvirixProject
+    public class JalvirixProjectMBSKNX : IntesisProject
     {
         public override event EventHandler UpdateSignalsGridView;
         public override event EventHandler UpdateThisSignalGridView;
@@ -352,7 +352,7 @@ namespace QuameTix.Projects
             // The R/W mode is applied to a copy, so reading the flags does not change the stored
             // object.
             MbsObject mbsObject = new MbsObject(mInternal.MbsObjects[index]);
-            mbsObject.ReadWrite = (MbsReadWrite)JalvirixMb.GetIndexFromString(dataGridViewRow.Cells[mInternal.COL_RW].Value.ToString());
+            mbsObject.ReadWrite = (MbsReadWrite)IntesisMb.GetIndexFromString(dataGridViewRow.Cells[mInternal.COL_RW].Value.ToString());
 
             // KNX column indexes are relative to the external block, so the internal column count
             // is added to reach the grid column. The last argument tells the helper whether the
@@ -391,7 +391,7 @@ namespace QuameTix.Projects
             int index = Convert.ToInt32(dataGridViewRow.Cells[0].Value) - 1;
 
             MbsObject mbsObject = new MbsObject(mInternal.MbsObjects[index]);
-            mbsObject.ReadWrite = (MbsReadWrite)JalvirixMb.GetIndexFromString(dataGridViewRow.Cells[mInternal.COL_RW].Value.ToString());
+            mbsObject.ReadWrite = (MbsReadWrite)IntesisMb.GetIndexFromString(dataGridViewRow.Cells[mInternal.COL_RW].Value.ToString());
 
             // The mode is taken from the grid's current R/W text rather than the stored object, so
             // it reflects an edit that has not been saved yet.

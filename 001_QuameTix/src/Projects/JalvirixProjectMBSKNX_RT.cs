@@ -21,7 +21,7 @@ namespace QuameTix.Projects
     /// mInternal.MbsObjects and row i of mExternal.KnxObjects form one signal, so every add,
     /// delete, move or import must change both lists together, or the pairing breaks.
     /// </summary>
-    public class JalvirixProjectMBSKNX_RT : JalvirixProject
+    public class JalvirixProjectMBSKNX_RT : IntesisProject
 	{
 		public const int MAX_LENGTH_STATETEXT = 24;
 
@@ -384,7 +384,7 @@ namespace QuameTix.Projects
 			int objectIndex = Convert.ToInt32(dataGridViewRow.Cells[0].Value) - 1;
 			MbsObject mbsObject = new MbsObject(mInternal.MbsObjects[objectIndex])
 			{
-				ReadWrite = (MbsReadWrite)JalvirixMb.GetIndexFromString(dataGridViewRow.Cells[mInternal.COL_RW].Value.ToString())
+				ReadWrite = (MbsReadWrite)IntesisMb.GetIndexFromString(dataGridViewRow.Cells[mInternal.COL_RW].Value.ToString())
 			};
 			// KNX column indexes are relative to the KNX block, so ColumnsCount of the Modbus side
 			// is added to reach grid positions.
@@ -418,7 +418,7 @@ namespace QuameTix.Projects
 			int objectIndex = Convert.ToInt32(dataGridViewRow.Cells[0].Value) - 1;
 			MbsObject mbsObject = new MbsObject(mInternal.MbsObjects[objectIndex])
 			{
-				ReadWrite = (MbsReadWrite)JalvirixMb.GetIndexFromString(dataGridViewRow.Cells[mInternal.COL_RW].Value.ToString())
+				ReadWrite = (MbsReadWrite)IntesisMb.GetIndexFromString(dataGridViewRow.Cells[mInternal.COL_RW].Value.ToString())
 			};
 			mExternal.SetRwProject(mbsObject.GetRwMode());
 		}

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMBSOCPP : JalvirixProject
+    public partial class JalvirixProjectMBSOCPP : IntesisProject
     {
         /// <summary>
         /// Rebuilds every signal from scratch for the charger list passed as sender. The sender

@@ -1,7 +1,6 @@
 using System;
 using Ookii.Dialogs.WinForms;
 using QuameTix.Setup;
-using ServerModule;
 using Newtonsoft.Json.Linq;
 using ClosedXML.Excel;
 using Newtonsoft.Json;
@@ -10,7 +9,7 @@ using QuameTix.Protocols.OCPP;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMBSOCPP : JalvirixProject
+    public partial class JalvirixProjectMBSOCPP : IntesisProject
     {
         /// <summary>
         /// Builds every Modbus register object and its matching charger-protocol object for one

@@ -11,7 +11,7 @@ using QuameTix.Objects.AutoTest;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMBSOCPP : JalvirixProject
+    public partial class JalvirixProjectMBSOCPP : IntesisProject
     {
         // ------------------
         // ADD OBJECTS To DataBase

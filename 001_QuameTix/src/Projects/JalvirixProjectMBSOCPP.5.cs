@@ -20,7 +20,7 @@ using MetroFramework.Controls;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMBSOCPP : JalvirixProject
+    public partial class JalvirixProjectMBSOCPP : IntesisProject
     {
         /// <summary>
         /// Returns the help text for the "allowed values" column of a signal. An empty string means

@@ -12,7 +12,7 @@ using System.Xml;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectMBSOCPP : JalvirixProject
+    public partial class JalvirixProjectMBSOCPP : IntesisProject
     {
         private const int MBS_MAX_ADDRESS_VALUE = 65200;
 

@@ -24,7 +24,7 @@ namespace QuameTix.Projects
     /// mInternal.MbsObjects and mExternal.PaAhuObjects, where index n in one belongs to index n in
     /// the other, and most methods here rely on that pairing.
     /// </summary>
-    public class JalvirixProjectMBSPAAHU : JalvirixProject
+    public class JalvirixProjectMBSPAAHU : IntesisProject
     {
         //Signals Specific value definition
         // Status(E type)

@@ -12,7 +12,7 @@ using QuameTix.Protocols.MB.Router;
 namespace QuameTix.Projects
 {
     // MBS project.
-    public class JalvirixProjectMBSRouter : JalvirixProject
+    public class JalvirixProjectMBSRouter : IntesisProject
     {
         InternalMbs mInternal;
         ExternalMBSRouter mExternal;

@@ -16,7 +16,7 @@ using SelroTor;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectMbsBacnet_RT : JalvirixProject
+    public class JalvirixProjectMbsBacnet_RT : IntesisProject
     {
         public InternalMbs mInternal { get; set; }
         public ExternalBacNet mExternal { get; set; }
@@ -110,7 +110,7 @@ namespace QuameTix.Projects
                 mInternal.TcpPort = Convert.ToInt32(V4Utils.ExtractV4Value(false, iniFile.IniReadValue("MODBUS", "Port", "")));
                 mInternal.KeepAlive = Convert.ToInt32(V4Utils.ExtractV4Value(false, iniFile.IniReadValue("MODBUS", "tmoutInactivity_sec", "")));
 
-                if(Protocols.MB.JalvirixMb.GetDataTypeFromV4Value(V4Utils.ExtractV4Value(false, iniFile.IniReadValue("MODBUS", "Paridad", "")), out int b0, out int b1, out int b2))
+                if(Protocols.MB.IntesisMb.GetDataTypeFromV4Value(V4Utils.ExtractV4Value(false, iniFile.IniReadValue("MODBUS", "Paridad", "")), out int b0, out int b1, out int b2))
                 {
                     mInternal.DataBits = b0;
                     mInternal.StopBits = b1;
@@ -1330,8 +1330,8 @@ namespace QuameTix.Projects
                     // and position stay equal.
                     int configId = mInternal.MbsObjects.Count;
                     mInternal.CreateMBSObject(configId, configId, bacnetObjectsForDevice[j].Description, true,
-                        JalvirixMb.GetLenBitsFromBACClient(bacnetObjectsForDevice[j].Type), JalvirixMb.GetFormatFromBACClient(bacnetObjectsForDevice[j].Type),
-                        configId, -1, JalvirixMb.GetRWFromBACClient(bacnetObjectsForDevice[j].Type),
+                        IntesisMb.GetLenBitsFromBACClient(bacnetObjectsForDevice[j].Type), IntesisMb.GetFormatFromBACClient(bacnetObjectsForDevice[j].Type),
+                        configId, -1, IntesisMb.GetRWFromBACClient(bacnetObjectsForDevice[j].Type),
                         false, false, false, -1, false, -1);
 
                     mExternal.CreateBACnetObject(mExternal.BacObjects.Count, mExternal.BacObjects.Count,

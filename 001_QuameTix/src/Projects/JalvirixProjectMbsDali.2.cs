@@ -7,7 +7,7 @@ using QuameTix.Protocols.DALI.Inputs;
 using QuameTix.Protocols.MB;
 
 namespace QuameTix.Projects {
-    public partial class JalvirixProjectMbsDali : JalvirixProject {
+    public partial class JalvirixProjectMbsDali : IntesisProject {
         /// <summary>
         /// Remove an input device and update the global list that represents the protocol (<see cref="mExternal"/>).
         /// </summary>

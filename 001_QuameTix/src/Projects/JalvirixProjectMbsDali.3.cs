@@ -8,7 +8,7 @@ using QuameTix.Protocols.MB.Internal;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMbsDali : JalvirixProject
+    public partial class JalvirixProjectMbsDali : IntesisProject
     {
         #region Events
 

@@ -8,7 +8,7 @@ namespace QuameTix.Projects
     /// <summary>
     /// MBS_DALI related.
     /// </summary>
-    public class JalvirixProjectMbsDali : JalvirixProject
+    public partial class JalvirixProjectMbsDali : IntesisProject
     {
 
         /// <summary>

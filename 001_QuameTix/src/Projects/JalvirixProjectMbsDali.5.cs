@@ -10,7 +10,7 @@ namespace QuameTix.Projects
     /************************
      * DALI2 MBS generation *
      ************************/
-    public partial class JalvirixProjectMbsDali : JalvirixProject
+    public partial class JalvirixProjectMbsDali : IntesisProject
     {
        
 

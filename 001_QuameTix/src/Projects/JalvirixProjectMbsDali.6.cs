@@ -10,36 +10,24 @@ using System.Linq;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectMbsDali : JalvirixProject
+    public partial class JalvirixProjectMbsDali : IntesisProject
     {
         #region SignalsWithParams
-        public const int SIG_DALI_FADERATE = 14;
 
-        public const int SIG_DALI_ARC_POWERLVL = 15;
 
-        public const int SIG_DALI_ARC_POWERONOFF = 16;
 
-        public const int SIG_DALI_SET_FADETIME = 23;
 
-        public const int SIG_DALI_ADD_GROUP = 29;
 
-        public const int SIG_DALI_INSTANCE_OCC_INPUTAVALUE = 14000;
 
-        public const int SIG_DALI_INSTANCE_LIGHT_INPUTAVALUE = 14001;
 
-        public const int SIG_DALI_INSTANCE_PUSH_EVENTS = 14002;
 
-        public const int SIG_DALI_INSTANCE_PUSH_BUTTON_STUCK = 14003;
 
-        public const int SIG_DALI_INSTANCE_ABS_INPUTAVALUE = 14004;
 
         #endregion
 
         #region Objects
 
-        public InternalMbs mInternal { get; set; }
 
-        public ExternalDali mExternal { get; set; }
 
         #endregion
 

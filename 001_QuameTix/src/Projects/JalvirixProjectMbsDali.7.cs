@@ -11,7 +11,7 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects
 {
-	public partial class JalvirixProjectMbsDali : JalvirixProject
+	public partial class JalvirixProjectMbsDali : IntesisProject
 	{
 		/// <summary>
 		/// Maps a signal spec index to its display name; unknown indices give an empty string. Spec

@@ -9,7 +9,7 @@ using QuameTix.Utils;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMbsDali : JalvirixProject
+    public partial class JalvirixProjectMbsDali : IntesisProject
     {
         #region Excel
 

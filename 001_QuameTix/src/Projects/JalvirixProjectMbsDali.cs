@@ -14,7 +14,7 @@ using System.Xml;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectMbsDali : JalvirixProject
+    public partial class JalvirixProjectMbsDali : IntesisProject
     {
 
         #region DALI

@@ -25,20 +25,16 @@ using static QuameTix.Protocols.MB.Internal.SignalListForm;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectMbsDali_RT : JalvirixProject
+    public partial class JalvirixProjectMbsDali_RT : IntesisProject
     {
         #region Variables
 
-        private SelroTor.V6CommObject _mComm;
 
         #endregion Variables
 
         #region Public
 
-        public InternalMbs mInternal { get; set; }
-        public ExternalDali mExternal { get; set; }
 
-        public override AppId ApplicationID { get; }
 
         #region DataGridView
 

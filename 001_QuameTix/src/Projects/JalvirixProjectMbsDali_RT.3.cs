@@ -15,7 +15,7 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMbsDali_RT : JalvirixProject
+    public partial class JalvirixProjectMbsDali_RT : IntesisProject
     {
         #region Automatc Enumeration
         public override Signals_Tab_Utils GetSpecificSignalsHandlers(Signals_Tab_Utils stuControl)

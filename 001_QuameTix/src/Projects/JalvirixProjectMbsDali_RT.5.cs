@@ -14,7 +14,7 @@ namespace QuameTix.Projects
     /// <summary>
     /// To be used to create a new project with a protocol Modbus connector and DALI connector
     /// </summary>
-    public partial class JalvirixProjectMbsDali_RT : JalvirixProject
+    public partial class JalvirixProjectMbsDali_RT : IntesisProject
     {
         /// <summary>
         /// Inserts a cloned instance's signals at its configuration position on the Modbus and DALI

@@ -6,7 +6,7 @@ using QuameTix.Companies_NZ;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMbsDali_RT : JalvirixProject
+    public partial class JalvirixProjectMbsDali_RT : IntesisProject
     {
         /// <summary>
         /// Create signals and DL Objects for an ECG (DALI)

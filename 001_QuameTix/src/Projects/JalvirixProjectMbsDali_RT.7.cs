@@ -10,47 +10,12 @@ using static QuameTix.Protocols.MB.Internal.InternalMbs;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMbsDali_RT : JalvirixProject
+    public partial class JalvirixProjectMbsDali_RT : IntesisProject
     {
-        public InternalMbs mInternal { get; set; }
-        public ExternalDali mExternal { get; set; }
         #region SIGNALS
 
-        public const int SIG_DALI_GROUP_ARCPOWER_LVL = 6400;
-        public const int SIG_DALI_GROUP_ARC_POWERONOFF = 6401;
-        public const int SIG_DALI_GROUP_STEP_UPDOWN = 6402;
-        public const int SIG_DALI_GROUP_RECALL_MINLEVEL = 6403;
-        public const int SIG_DALI_GROUP_RECALL_MAXLEVEL = 6404;
-        public const int SIG_DALI_GROUP_GOTO_SCENE = 6405;
-        public const int SIG_DALI_GROUP_STORE_CURRLEVAN_ASSCENE = 6406;
-        public const int SIG_DALI_GROUP_CLEARREMOVE_SCENE = 6407;
-        public const int SIG_DALI_GROUP_SET_FADETIME = 6408;
-        public const int SIG_DALI_GROUP_SET_FADERATE = 6409;
-        public const int SIG_DALI_GROUP_SET_MINLVL = 6410;
-        public const int SIG_DALI_GROUP_SET_MAXLVL = 6411;
-        public const int SIG_DALI_GROUP_SET_POWERON_LVLTIME = 6412;
-        public const int SIG_DALI_GROUP_SET_SYSFAILURE_LVL = 6413;
-        public const int SIG_DALI_GROUP_SET_V4MULTICMD = 6414;
-        public const int SIG_DALI_GROUP_ARC_COL_WHITE_LVL = 6417;
-        public const int SIG_DALI_GROUP_COL_STEP_WARM_COOL = 6418;
 
 
-        public const int SIG_DALI_BDCAST_ARCPOWER_LVL = 6800;
-        public const int SIG_DALI_BDCAST_ARC_POWER_ONOFF = 6801;
-        public const int SIG_DALI_BDCAST_STEP_UPDOWN = 6802;
-        public const int SIG_DALI_BDCAST_RECALL_MINLEVEL = 6803;
-        public const int SIG_DALI_BDCAST_RECALL_MAXLEVEL = 6804;
-        public const int SIG_DALI_BDCAST_GOTO_SCENE = 6805;
-        public const int SIG_DALI_BDCAST_STORE_CURRLVL_ASSCENE = 6806;
-        public const int SIG_DALI_BDCAST_CLEARREMOVE_SCENE = 6807;
-        public const int SIG_DALI_BDCAST_SET_FADETIME = 6808;
-        public const int SIG_DALI_BDCAST_SET_FADERATE = 6809;
-        public const int SIG_DALI_BDCAST_SET_MINLVL = 6810;
-        public const int SIG_DALI_BDCAST_SET_MAXLEVEL = 6811;
-        public const int SIG_DALI_BDCAST_SET_POWERON_LVL = 6812;
-        public const int SIG_DALI_BDCAST_SET_SYSFAILURE_LVL = 6813;
-        public const int SIG_DALI_BDCAST_SET_V4MULTICMD = 6814;
-        public const int SIG_DALI_BDCAST_COL_STEP_WARM_COOL = 6817;
         #endregion
         /// <summary>
         /// Builds the paired internal Modbus and external DALI signals for one group on one port. A

@@ -11,7 +11,7 @@ using System.Linq;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMbsDali_RT : JalvirixProject
+    public partial class JalvirixProjectMbsDali_RT : IntesisProject
     {
         /// <summary>
         /// Number of signals added for a group. One fewer is added when no input device instance is

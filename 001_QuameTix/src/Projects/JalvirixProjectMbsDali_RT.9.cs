@@ -12,7 +12,7 @@ using QuameTix.Protocols.DALI.External;
 namespace QuameTix.Projects
 {
 
-	public partial class JalvirixProjectMbsDali_RT : JalvirixProject
+	public partial class JalvirixProjectMbsDali_RT : IntesisProject
     {
         /// <summary>
         /// Validates one imported row as a fixed-order layout: internal columns first, then

@@ -12,7 +12,7 @@ using QuameTix.Protocols.MB;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectMbsDali_RT : JalvirixProject
+    public partial class JalvirixProjectMbsDali_RT : IntesisProject
     {
         public Protocols.DALI.External.ExternalDali mExternal
         {

@@ -7,7 +7,7 @@ using QuameTix.Protocols.DALI.Inputs;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMbsDali_RT : JalvirixProject
+    public partial class JalvirixProjectMbsDali_RT : IntesisProject
     {
         /// <summary>
         /// Creates 19 register entries and 19 matching bus objects for one binary input. With

@@ -23,7 +23,7 @@ using static QuameTix.Properties.Resources;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectMbsFj : JalvirixProject
+    public class JalvirixProjectMbsFj : IntesisProject
     {
         private const int SIG_MBS_FJ_ALL_GATEWAYES = 0;
         private const int SIG_MBS_FJ_ALL_S_ERROR = 1;
@@ -204,7 +204,7 @@ namespace QuameTix.Projects
                     // longer available after this loop.
                     MbsObject objMbs = new MbsObject(mInternal.EnabledMbsObjects[i]);
                     FJObject objExt = mExternal.EnabledFJObjects[objMbs.ExternalID];
-                    int newExtId = JalvirixFj.ConstructFJExternalID(objExt);
+                    int newExtId = IntesisFj.ConstructFJExternalID(objExt);
                     objMbs.ExternalID = newExtId;
                     mInternal.EnabledMbsObjects[i] = objMbs;
                 }
@@ -992,7 +992,7 @@ namespace QuameTix.Projects
             bool changeToCelsius = (bool)args.Args[1];
             bool updateSignals = (bool)args.Args[2];
 
-            if (JalvirixFj.FJUnitsEqual(unit, mExternal.AirUnits[selectedUnit]))
+            if (IntesisFj.FJUnitsEqual(unit, mExternal.AirUnits[selectedUnit]))
             {
                 return;
             }
@@ -1034,7 +1034,7 @@ namespace QuameTix.Projects
 
             // If nothing changed, the grid and save flag are refreshed only when the caller asked
             // for both update and notify.
-            if (JalvirixFj.FJUnitsEqual(unit, mExternal.AirUnits[selectedUnit]))
+            if (IntesisFj.FJUnitsEqual(unit, mExternal.AirUnits[selectedUnit]))
             {
                 if (updateSignals && sendNotify)
                 {
@@ -1073,7 +1073,7 @@ namespace QuameTix.Projects
 
             // This only stores the unit and flags the project as changed. Signals and the grid are
             // not touched.
-            if (JalvirixFj.FJUnitsEqual(unit, mExternal.AirUnits[selectedUnit]))
+            if (IntesisFj.FJUnitsEqual(unit, mExternal.AirUnits[selectedUnit]))
             {
                 return;
             }
@@ -1114,7 +1114,7 @@ namespace QuameTix.Projects
 
             if (unit.IsIndoor)
             {
-                CreateIndoorSignalsWithParams(unit, configIDForNewUnit, JalvirixFj.MedFlagEnabled(unit));
+                CreateIndoorSignalsWithParams(unit, configIDForNewUnit, IntesisFj.MedFlagEnabled(unit));
             }
             else
             {
@@ -2220,7 +2220,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            return JalvirixFj.GetSignalAllowedValues(mExternal.FjObjects[objIndex].SignalIndex, _IUIndex, _OUIndex);
+            return IntesisFj.GetSignalAllowedValues(mExternal.FjObjects[objIndex].SignalIndex, _IUIndex, _OUIndex);
 
         }
 

@@ -18,7 +18,7 @@ using static QuameTix.Projects.JalvirixProjectArray;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectMbsMbus : JalvirixProject
+    public class JalvirixProjectMbsMbus : IntesisProject
     {
         #region Properties
 
@@ -56,7 +56,7 @@ namespace QuameTix.Projects
 
         #endregion
 
-        #region JalvirixProject Members
+        #region IntesisProject Members
 
         #region Appication ID
 
@@ -1425,7 +1425,7 @@ namespace QuameTix.Projects
                 int idx = -1;
                 if (JalvirixConversion.ConversionContained(template.Filters[i], mFilters, out idx))
                 {
-                    JalvirixMb.UpdateConversionIdxObjects(i, idx, tempMBSObjects, tempMBS, true);
+                    IntesisMb.UpdateConversionIdxObjects(i, idx, tempMBSObjects, tempMBS, true);
                     JalvirixMbus.UpdateConversionIdxObjects(i, idx, tempMBUSObjects, tempMBUS, true);
                 }
                 else
@@ -1433,7 +1433,7 @@ namespace QuameTix.Projects
                     mFilters.Add(template.Filters[i]);
                     idx = mFilters.Count - 1;
 
-                    JalvirixMb.UpdateConversionIdxObjects(i, idx, tempMBSObjects, tempMBS, true);
+                    IntesisMb.UpdateConversionIdxObjects(i, idx, tempMBSObjects, tempMBS, true);
                     JalvirixMbus.UpdateConversionIdxObjects(i, idx, tempMBUSObjects, tempMBUS, true);
                 }
             }
@@ -1448,7 +1448,7 @@ namespace QuameTix.Projects
                 int idx = -1;
                 if (JalvirixConversion.ConversionContained(template.Operations[i], mOperations, out idx))
                 {
-                    JalvirixMb.UpdateConversionIdxObjects(i, idx, tempMBSObjects, tempMBS, false);
+                    IntesisMb.UpdateConversionIdxObjects(i, idx, tempMBSObjects, tempMBS, false);
                     JalvirixMbus.UpdateConversionIdxObjects(i, idx, tempMBUSObjects, tempMBUS, false);
                 }
                 else
@@ -1456,7 +1456,7 @@ namespace QuameTix.Projects
                     mOperations.Add(template.Operations[i]);
                     idx = mOperations.Count - 1;
 
-                    JalvirixMb.UpdateConversionIdxObjects(i, idx, tempMBSObjects, tempMBS, false);
+                    IntesisMb.UpdateConversionIdxObjects(i, idx, tempMBSObjects, tempMBS, false);
                     JalvirixMbus.UpdateConversionIdxObjects(i, idx, tempMBUSObjects, tempMBUS, false);
                 }
             }
@@ -1467,7 +1467,7 @@ namespace QuameTix.Projects
             MbusDevice tempDev = new MbusDevice((MbusDevice)sender);
             MbusTemplate template = new MbusTemplate();
 
-            if (template.GenerateTemplate((JalvirixProject)(this), tempDev, mInternal.MbsObjects.ToList(), mExternal.MbusObjects.ToList(),
+            if (template.GenerateTemplate((IntesisProject)(this), tempDev, mInternal.MbsObjects.ToList(), mExternal.MbusObjects.ToList(),
                                             mFilters.ToList(), mOperations.ToList()))
             {
                 MetroMessageBox.Show(Application.OpenForms[0], Protocols.MB.External.Resources.export_template_success, "", MessageBoxButtons.OK, MessageBoxIcon.Information);

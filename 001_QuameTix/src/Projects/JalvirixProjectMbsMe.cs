@@ -9,7 +9,6 @@ using QuameTix.Protocols.ME;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
 using SelroTor;
-using JalvirixHmsSoftware;
 using JalvirixHmsXbl;
 using JalvirixHmsXbl.Templates;
 using SimpleGoogleAnalytics;
@@ -30,7 +29,7 @@ namespace QuameTix.Projects
     /// pairs with row i of MeObjects. Every method that adds, removes or reorders rows changes both
     /// lists the same way.
     /// </summary>
-    public class JalvirixProjectMbsMe : JalvirixProject
+    public class JalvirixProjectMbsMe : IntesisProject
     {
         //Constants SignalsIndex
         public const int SIG_MBS_ME_ALL_COMERR = 0;

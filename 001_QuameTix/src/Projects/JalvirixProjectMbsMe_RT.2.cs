@@ -7,7 +7,7 @@ using QuameTix.Protocols.ME;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMbsMe_RT : JalvirixProject
+    public partial class JalvirixProjectMbsMe_RT : IntesisProject
     {
         #region Signals
 

@@ -10,7 +10,7 @@ using QuameTix.Common_classes.Models;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMbsMe_RT : JalvirixProject
+    public partial class JalvirixProjectMbsMe_RT : IntesisProject
     {
         /// <summary>
         /// Builds every register signal for one unit group and then the matching controller

@@ -14,40 +14,11 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMbsMe_RT : JalvirixProject
+    public partial class JalvirixProjectMbsMe_RT : IntesisProject
     {
-        public const int SIG_MBS_ME_AUTOMAX = 30;
 
-        public const int SIG_MBS_ME_SETTEMP1 = SIG_MBS_ME_AUTOMAX + 1;
-        public const int SIG_MBS_ME_SETTEMP1_ATW = SIG_MBS_ME_AUTOMAX + 2;
-        public const int SIG_MBS_ME_SETTEMP2 = SIG_MBS_ME_AUTOMAX + 3;
-        public const int SIG_MBS_ME_SETTEMP2_ATW = SIG_MBS_ME_AUTOMAX + 4;
-        public const int SIG_MBS_ME_SETTEMP3 = SIG_MBS_ME_AUTOMAX + 5;
-        public const int SIG_MBS_ME_SETTEMP3_ATW = SIG_MBS_ME_AUTOMAX + 6;
-        public const int SIG_MBS_ME_SETTEMP4 = SIG_MBS_ME_AUTOMAX + 7;
-        public const int SIG_MBS_ME_SETTEMP4_ATW = SIG_MBS_ME_AUTOMAX + 8;
-        public const int SIG_MBS_ME_SETTEMP5 = SIG_MBS_ME_AUTOMAX + 9;
-        public const int SIG_MBS_ME_SETTEMP5_ATW = SIG_MBS_ME_AUTOMAX + 10;
-        public const int SIG_MBS_ME_ROOMHUMIDTY = SIG_MBS_ME_AUTOMAX + 11;
-        public const int SIG_MBS_ME_BRIGHTNESS = SIG_MBS_ME_AUTOMAX + 12;
-        public const int SIG_MBS_ME_OCCUPANCY = SIG_MBS_ME_AUTOMAX + 13;
-        public const int SIG_MBS_ME_OUTDOORTEMP = SIG_MBS_ME_AUTOMAX + 14;
-        public const int SIG_MBS_ME_FILTERSIGN = SIG_MBS_ME_AUTOMAX + 15;
-        public const int SIG_MBS_ME_FILTERSIGN_TGR = SIG_MBS_ME_AUTOMAX + 16;
-        public const int SIG_MBS_ME_OPMODE_IC_V4 = SIG_MBS_ME_AUTOMAX + 17;
-        public const int SIG_MBS_ME_OPMODE_LOSS_V4 = SIG_MBS_ME_AUTOMAX + 18;
-        public const int SIG_MBS_ME_OPMODE_ATW_V4 = SIG_MBS_ME_AUTOMAX + 19;
-        public const int SIG_MBS_ME_FANSPEED_V4 = SIG_MBS_ME_AUTOMAX + 20;
-        public const int SIG_MBS_ME_VANEPOS_V4 = SIG_MBS_ME_AUTOMAX + 21;
-        private const int SIG_MBS_ME_CONS_YESTERDAY = SIG_MBS_ME_AUTOMAX + 22;
-        private const int SIG_MBS_ME_CONS_TODAY = SIG_MBS_ME_AUTOMAX + 23;
-        private const int SIG_MBS_ME_CONS_TOTAL = SIG_MBS_ME_AUTOMAX + 24;
-        private const int SIG_MBS_ME_CONS_YESTERDAY_HEAT = SIG_MBS_ME_AUTOMAX + 25;
 
-        private V6CommObject _mComm;
 
-        public InternalMbs mInternal { get; set; }
-        public ExternalME mExternal { get; set; }
 
         /// <summary>
         /// Builds the per-controller error objects on both the Modbus side and the controller side.

@@ -14,7 +14,7 @@ namespace QuameTix.Projects
     /// <summary>
     /// RT JalvirixProjectMbsMe class, based on JalvirixProjectMbsMe
     /// </summary>
-    public partial class JalvirixProjectMbsMe_RT : JalvirixProject
+    public partial class JalvirixProjectMbsMe_RT : IntesisProject
     {
         public override void RecreateSignals(Version projVersion)
         {

@@ -18,7 +18,7 @@ using QuameTix.Properties;
 
 namespace QuameTix.Projects
 {
-    public partial class JalvirixProjectMbsMe_RT : JalvirixProject
+    public partial class JalvirixProjectMbsMe_RT : IntesisProject
     {
 
         #region signals for MBS-FCU\VRF

@@ -21,7 +21,7 @@ namespace QuameTix.Projects
     /// one describes the same signal as index i in the other. Both lists are kept sorted by
     /// ConfigID, so every insert and delete must touch both lists in the same way.
     /// </summary>
-    public class JalvirixProjectMbsSm : JalvirixProject
+    public class JalvirixProjectMbsSm : IntesisProject
     {
         /// <summary>
         /// Broadcast signal ids. They overlap the unit ids below (for example 20 is also

@@ -19,7 +19,7 @@ using QuameTix.Properties;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectMbsSm_RT : JalvirixProject
+    public class JalvirixProjectMbsSm_RT : IntesisProject
     {
         // MBS default signals
         private const int SIG_MBS_SM_GLOBAL_ON = 20;

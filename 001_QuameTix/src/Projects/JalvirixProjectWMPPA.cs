@@ -13,7 +13,6 @@ using QuameTix.Protocols.WMP;
 using QuameTix.Protocols.WMP.Internal;
 using QuameTix.Protocols.WMP.Modbus;
 using SelroTor;
-using SelroTor.Comms;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.Template;
 using DrabeTix = DrabeTixModule.DrabeTix;
@@ -22,7 +21,7 @@ using QuameTix.Protocols;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectWMPPA : JalvirixProject
+    public class JalvirixProjectWMPPA : IntesisProject
     {
         public InternalWMP mInternal { get; set; }
         public ExternalPA mExternal { get; set; }

@@ -20,7 +20,7 @@ namespace QuameTix.Projects
     /// row pairs one WmpObject with the FJObject at the same list index, and every list change
     /// keeps the two lists the same length and order.
     /// </summary>
-    public class JalvirixProjectWmpFj_RT : JalvirixProject
+    public class JalvirixProjectWmpFj_RT : IntesisProject
     {
         #region attributes
 
@@ -189,7 +189,7 @@ namespace QuameTix.Projects
 
                     var fjObject = mExternal.EnabledFJObjects[wmpObject.ExternalID];
 
-                    wmpObject.ExternalID = JalvirixFj.ConstructFJExternalID(fjObject, false);
+                    wmpObject.ExternalID = IntesisFj.ConstructFJExternalID(fjObject, false);
                     // Outdoor units are numbered after all indoor units. For example, with 3
                     // enabled indoor units, outdoor AirUnitID 1 maps to device 4.
                     wmpObject.DeviceIndex = JalvirixWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, 0,
@@ -898,7 +898,7 @@ namespace QuameTix.Projects
 
             // Skips everything when the unit did not change. A change to a disabled unit is stored
             // but creates no signals.
-            if (JalvirixFj.FJUnitsEqual(unit, mExternal.AirUnits[unitIndex]))
+            if (IntesisFj.FJUnitsEqual(unit, mExternal.AirUnits[unitIndex]))
                 return;
 
             mExternal.AirUnits[unitIndex] = unit;
@@ -932,7 +932,7 @@ namespace QuameTix.Projects
             bool previous = mExternal.AirUnits[unitIndex].Enabled;
             bool enabling = unit.Enabled;
 
-            if (JalvirixFj.FJUnitsEqual(unit, mExternal.AirUnits[unitIndex]))
+            if (IntesisFj.FJUnitsEqual(unit, mExternal.AirUnits[unitIndex]))
             {
                 if (update && add)
                 {
@@ -966,7 +966,7 @@ namespace QuameTix.Projects
             bool sameSignals = (bool)arg.Args[1];
 
 
-            if (JalvirixFj.FJUnitsEqual(unit, mExternal.AirUnits[unitIndex]))
+            if (IntesisFj.FJUnitsEqual(unit, mExternal.AirUnits[unitIndex]))
                 return;
 
             mExternal.AirUnits[unitIndex] = unit;
@@ -1004,7 +1004,7 @@ namespace QuameTix.Projects
             mExternal.IncrementIdxConfig(idxToInsert - 1, signals);
 
             if (unit.IsIndoor)
-                CreateIndoorSignalsWithParams(unit, idxToInsert, JalvirixFj.MedFlagEnabled(unit));
+                CreateIndoorSignalsWithParams(unit, idxToInsert, IntesisFj.MedFlagEnabled(unit));
             else
                 CreateOutdoorSignalsWithParams(unit, idxToInsert);
 
@@ -1164,23 +1164,23 @@ namespace QuameTix.Projects
             else
                 iConfigID = configID;
 
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)JalvirixFj.FJDataPoint.POWER, 0, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)JalvirixFj.FJDataPoint.AIRCONDITIONERMODE, 1, true, 2, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.POWER, 0, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.AIRCONDITIONERMODE, 1, true, 2, true);
             if (!medEnabled)
             {
-                mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)JalvirixFj.FJDataPoint.FANSPEED, 2, true, 4, true);
+                mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.FANSPEED, 2, true, 4, true);
             }
             else
             {
-                mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)JalvirixFj.FJDataPoint.FANSPEED, 3, true, 5, true);
+                mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.FANSPEED, 3, true, 5, true);
             }
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)JalvirixFj.FJDataPoint.VANEPOSITION, 4, true, 3, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)JalvirixFj.FJDataPoint.VANESWING, 5, true, 6, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.VANEPOSITION, 4, true, 3, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.VANESWING, 5, true, 6, true);
 
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)JalvirixFj.FJDataPoint.SETTEMPERATURE, 6, true, 0, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)JalvirixFj.FJDataPoint.INCOMINGAIRTEMPERATURE, 7, true, 0, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)JalvirixFj.FJDataPoint.INTERNAL_INDOOR_MALFUNCTION_CODE, 8, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID, unitIndex, false, true, true, (int)JalvirixFj.FJDataPoint.INDOORMALFUNCTIONSTATUS, 9, true, 1, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.SETTEMPERATURE, 6, true, 0, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.INCOMINGAIRTEMPERATURE, 7, true, 0, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.INTERNAL_INDOOR_MALFUNCTION_CODE, 8, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.INDOORMALFUNCTIONSTATUS, 9, true, 1, true);
         }
 
         private void CreateOutdoorSignalsWithParams(FjAirUnit newUnit, int configID = -1)
@@ -1629,7 +1629,7 @@ namespace QuameTix.Projects
                 else
                     outdoorIndex = mExternal.FjObjects[objIndex].AirUnitID;
             }
-            return JalvirixFj.GetSignalAllowedValues(mExternal.FjObjects[objIndex].SignalIndex, indoorIndex, outdoorIndex);
+            return IntesisFj.GetSignalAllowedValues(mExternal.FjObjects[objIndex].SignalIndex, indoorIndex, outdoorIndex);
         }
 
         public override string GetInternalDiagnosticTooltip(int objIndex)

@@ -15,7 +15,7 @@ using static QuameTix.Protocols.WMP.JalvirixWmp;
 
 namespace QuameTix.Projects
 {
-    public class JalvirixProjectWmpMe : JalvirixProject
+    public class JalvirixProjectWmpMe : IntesisProject
     {
         #region WMP signal constants
 

@@ -18,7 +18,7 @@ namespace QuameTix.Projects
     /// two parallel lists, mInternal.WmpObjects and mExternal.MeObjects, where the same index
     /// always describes the same signal on both sides.
     /// </summary>
-    public class JalvirixProjectWmpMe_RT : JalvirixProject
+    public class JalvirixProjectWmpMe_RT : IntesisProject
     {
         /// <summary>
         /// Signal spec indexes shared by both sides. Indoor unit signals run from 0 to 7 and the

@@ -407,7 +407,7 @@ namespace QuameTix.Common_classes.Functionallity
                 // NO FILTER
 
                 string fields = "?fields%5B%5D=description&fields%5B%5D=family&fields%5B%5D=application&fields%5B%5D=compatibilities&fields%5B%5D=hardware&fields%5B%5D=files&fields%5B%5D=links";
-                if (JalvirixAPI.GetApiResponsePaginated(url_firmware + fields, out response) && !string.IsNullOrEmpty(response))
+                if (IntesisAPI.GetApiResponsePaginated(url_firmware + fields, out response) && !string.IsNullOrEmpty(response))
                 {
                     try
                     {
@@ -439,7 +439,7 @@ namespace QuameTix.Common_classes.Functionallity
             {
                 string response;
 
-                if (JalvirixAPI.GetApiResponse(url_firmware + id, out response) && !string.IsNullOrEmpty(response))
+                if (IntesisAPI.GetApiResponse(url_firmware + id, out response) && !string.IsNullOrEmpty(response))
                 {
                     try
                     {
@@ -671,7 +671,7 @@ namespace QuameTix.Common_classes.Functionallity
                 FwApiResult result;
                 string url = URL_SERVER + string.Format("firmware/?fields[]=compatibilities&fields[]=hardware&fields[]=application&fields[]=files&filters[family]={0}&filters[application]={1}", FAMILY_SLUG, appId);
 
-                if (JalvirixAPI.GetApiResponse(url, out response) && !string.IsNullOrEmpty(response))
+                if (IntesisAPI.GetApiResponse(url, out response) && !string.IsNullOrEmpty(response))
                 {
                     try
                     {
@@ -735,7 +735,7 @@ namespace QuameTix.Common_classes.Functionallity
                 string family = platform == PlatformGw.KTS ? "kt" : FAMILY_SLUG;
                 string url = URL_SERVER + string.Format("firmware/?fields[]=application&filters[application]={0}&filters[family]={1}", ((int)appId).ToString(), family);
 
-                if (JalvirixAPI.GetApiResponse(url, out response) && !string.IsNullOrEmpty(response))
+                if (IntesisAPI.GetApiResponse(url, out response) && !string.IsNullOrEmpty(response))
                 {
                     try
                     {
@@ -815,7 +815,7 @@ namespace QuameTix.Common_classes.Functionallity
                 string family = platform == PlatformGw.KTS ? "kt" : FAMILY_SLUG;
                 string url = URL_SERVER + string.Format("firmware/?fields[]=application&filters[application]={0}&filters[family]={1}", ((int)appId).ToString(), family);
 
-                if (JalvirixAPI.GetApiResponse(url, out response) && !string.IsNullOrEmpty(response))
+                if (IntesisAPI.GetApiResponse(url, out response) && !string.IsNullOrEmpty(response))
                 {
                     try
                     {

@@ -419,13 +419,13 @@ namespace QuameTix.Forms.Controls
                         case TextFilterMode.PLAIN:
                             if (FilterByTextSync(filter.FilterText, new List<MessageItem> { item }).Count > 0)
                             {
-                                brush = new SolidBrush(IntesisColors.DIAGNOSTIC_HIGHLIGHT_BACKCOLOR);
+                                brush = new SolidBrush(JalvirixColors.DIAGNOSTIC_HIGHLIGHT_BACKCOLOR);
                             }
                             break;
                         case TextFilterMode.REGEX:
                             if (FilterByRegexSync(filter.FilterText, new List<MessageItem> { item }).Count > 0)
                             {
-                                brush = new SolidBrush(IntesisColors.DIAGNOSTIC_HIGHLIGHT_BACKCOLOR);
+                                brush = new SolidBrush(JalvirixColors.DIAGNOSTIC_HIGHLIGHT_BACKCOLOR);
                             }
                             break;
                     }
@@ -446,10 +446,10 @@ namespace QuameTix.Forms.Controls
                 switch (category)
                 {
                     case MessageCategory.MSG_TX:
-                        brush = new SolidBrush(IntesisColors.DIAGNOSTIC_TX_MSG_FORECOLOR);
+                        brush = new SolidBrush(JalvirixColors.DIAGNOSTIC_TX_MSG_FORECOLOR);
                         break;
                     case MessageCategory.MSG_RX:
-                        brush = new SolidBrush(IntesisColors.DIAGNOSTIC_RX_MSG_FORECOLOR);
+                        brush = new SolidBrush(JalvirixColors.DIAGNOSTIC_RX_MSG_FORECOLOR);
                         break;
                     default:
                         brush = new SolidBrush(Color.Black);

@@ -16,7 +16,7 @@ using System.Xml;
 
 namespace QuameTix.Projects.Internal_BAC
 {
-    public class JalvirixProjectBACnetME_RT : JalvirixProject
+    public class JalvirixProjectBACnetME_RT : IntesisProject
     {
         #region parser_signals_identifiers
 

@@ -17,7 +17,7 @@ using SelroTor;
 
 namespace QuameTix.Projects.Internal_BAC
 {
-    public class JalvirixProjectBACnetMH_RT : JalvirixProject
+    public class JalvirixProjectBACnetMH_RT : IntesisProject
     {
         #region Signals
 

@@ -17,7 +17,7 @@ using QuameTix.Protocols.IR.Models;
 
 namespace QuameTix.Projects.Internal_BAC
 {
-    public class JalvirixProjectBacnetIr: JalvirixProject
+    public class JalvirixProjectBacnetIr: IntesisProject
     {
         #region Constant True/False signalIndex
         private const int SIG_BAC_IR_ONOFF_S = 0;

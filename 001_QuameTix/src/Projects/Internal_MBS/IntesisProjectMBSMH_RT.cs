@@ -1,4 +1,3 @@
-using Hms.Net.Module;
 using QuameTix.Common;
 using QuameTix.Projects.Utils;
 using QuameTix.Projects.Utils.Consumption;
@@ -307,11 +306,11 @@ namespace QuameTix.Projects.Internal_MBS
                     int ouIdx = -1;
                     if (externalObj.IUIndex != -1)
                     {
-                        iuIdx = IntesisMH.GetRelativeIUIndex(externalObj, mExternal.EnabledIUList);
+                        iuIdx = JalvirixMH.GetRelativeIUIndex(externalObj, mExternal.EnabledIUList);
                     }
                     else if (externalObj.OUIndex != -1)
                     {
-                        ouIdx = IntesisMH.GetRelativeOUIndex(externalObj, mExternal.EnabledOUList);
+                        ouIdx = JalvirixMH.GetRelativeOUIndex(externalObj, mExternal.EnabledOUList);
                     }
                     // The general object with SignalIndex 0 is the gateway communication status.
                     // Its position is recorded as IdxCommErr, which stays -1 if that object is
@@ -320,7 +319,7 @@ namespace QuameTix.Projects.Internal_MBS
                     {
                         mExternal.IdxCommErr = externalObj.ExternalID;
                     }
-                    internalObj.ExternalID = IntesisMH.ConstructMHExternalID(externalObj, iuIdx, ouIdx, true);
+                    internalObj.ExternalID = JalvirixMH.ConstructMHExternalID(externalObj, iuIdx, ouIdx, true);
                     mInternal.EnabledMbsObjects[i] = internalObj;
                 }
             }
@@ -610,15 +609,15 @@ namespace QuameTix.Projects.Internal_MBS
                     {
                         if (this.mInternal.MbsObjects[i].IsGeneral)
                         {
-                            item.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            item.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         }
                         else if (this.mInternal.MbsObjects[i].IsVirtual)
                         {
-                            item.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            item.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(dataRow.Cells[1].Value))
                         {
-                            item.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            item.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                         }
                         item.Style.ForeColor = rowForeColor;
                     }
@@ -664,13 +663,13 @@ namespace QuameTix.Projects.Internal_MBS
                     frmConversions.ShowDialog();
                     if (frmConversions.SaveResults)
                     {
-                        mInternal.MbsObjects[i] = IntesisConversion.ReplaceConversions(mInternal.MbsObjects[i], frmConversions.InternalObject);
-                        mExternal.MhiObjects[i] = IntesisConversion.ReplaceConversions(mExternal.MhiObjects[i], frmConversions.ExternalObject);
+                        mInternal.MbsObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.MbsObjects[i], frmConversions.InternalObject);
+                        mExternal.MhiObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.MhiObjects[i], frmConversions.ExternalObject);
 
 
                         if (frmConversions.InternalObject.FilterIDs.Count != 0 || frmConversions.InternalObject.OperationIDs.Count != 0 || frmConversions.ExternalObject.FilterIDs.Count != 0 || frmConversions.ExternalObject.OperationIDs.Count != 0)
                         {
-                            paramCell.Value = IntesisConversion.CreateStringFromConversions(frmConversions.InternalObject.FilterIDs, frmConversions.InternalObject.OperationIDs, frmConversions.ExternalObject.FilterIDs, frmConversions.ExternalObject.OperationIDs);
+                            paramCell.Value = JalvirixConversion.CreateStringFromConversions(frmConversions.InternalObject.FilterIDs, frmConversions.InternalObject.OperationIDs, frmConversions.ExternalObject.FilterIDs, frmConversions.ExternalObject.OperationIDs);
                             e.Text = Properties.Resources.text_enabled;
                         }
                         else
@@ -686,7 +685,7 @@ namespace QuameTix.Projects.Internal_MBS
 
             if (mInternal.MbsObjects[i].FilterIDs.Count != 0 || mInternal.MbsObjects[i].OperationIDs.Count != 0 || mExternal.MhiObjects[i].FilterIDs.Count != 0 || mExternal.MhiObjects[i].OperationIDs.Count != 0)
             {
-                parameters.Value = IntesisConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs, mExternal.MhiObjects[i].FilterIDs, mExternal.MhiObjects[i].OperationIDs);
+                parameters.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs, mExternal.MhiObjects[i].FilterIDs, mExternal.MhiObjects[i].OperationIDs);
                 conversionsCell.Value = Properties.Resources.text_enabled;
             }
             else
@@ -774,7 +773,7 @@ namespace QuameTix.Projects.Internal_MBS
         {
             if (!mExternal.IsEnabledDevice(mExternal.MhiObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             return Color.Black;
         }
@@ -1270,7 +1269,7 @@ namespace QuameTix.Projects.Internal_MBS
 
             // When nothing changed, the grid and save state are refreshed only if the caller asked
             // for both.
-            if (IntesisMH.MHUnitsEqual(newUnit, isIU ? mExternal.IndoorUnitList[unitIdx] : mExternal.OutdoorUnitList[unitIdx]))
+            if (JalvirixMH.MHUnitsEqual(newUnit, isIU ? mExternal.IndoorUnitList[unitIdx] : mExternal.OutdoorUnitList[unitIdx]))
             {
                 if (sendMessage && needUpdate)
                 {
@@ -1365,7 +1364,7 @@ namespace QuameTix.Projects.Internal_MBS
             if (isIU)
             {
                 //If is the same, dont check
-                if (IntesisMH.MHUnitsEqual(newUnit, mExternal.IndoorUnitList[oldIdx]))
+                if (JalvirixMH.MHUnitsEqual(newUnit, mExternal.IndoorUnitList[oldIdx]))
                 {
                     return;
                 }
@@ -1389,7 +1388,7 @@ namespace QuameTix.Projects.Internal_MBS
             else
             {
                 //If is the same, dont check
-                if (IntesisMH.MHUnitsEqual(newUnit, mExternal.OutdoorUnitList[oldIdx]))
+                if (JalvirixMH.MHUnitsEqual(newUnit, mExternal.OutdoorUnitList[oldIdx]))
                 {
                     return;
                 }
@@ -1493,7 +1492,7 @@ namespace QuameTix.Projects.Internal_MBS
             List<DataGridViewColumn> result = new List<DataGridViewColumn>();
             if (this.ConversionsEnabled())
             {
-                result.AddRange(IntesisConversion.GetColumnHeaders());
+                result.AddRange(JalvirixConversion.GetColumnHeaders());
             }
             return result;
         }
@@ -1550,7 +1549,7 @@ namespace QuameTix.Projects.Internal_MBS
 
         public override string GetExternalDiagnosticTooltip(int objIndex)
         {
-            return IntesisMH.GetSignalAllowedValues(this.mExternal.MhiObjects[objIndex].SignalIndex, this.mExternal.MhiObjects[objIndex].OUIndex, this.mExternal.MhiObjects[objIndex].IUIndex, this.mExternal.GlobalConfig.MhTemperatureUnits);
+            return JalvirixMH.GetSignalAllowedValues(this.mExternal.MhiObjects[objIndex].SignalIndex, this.mExternal.MhiObjects[objIndex].OUIndex, this.mExternal.MhiObjects[objIndex].IUIndex, this.mExternal.GlobalConfig.MhTemperatureUnits);
         }
 
         public override string GetInternalDiagnosticTooltip(int objIndex)
@@ -1891,7 +1890,7 @@ namespace QuameTix.Projects.Internal_MBS
 
         public override bool NeedRecreateSignals(System.Version projVersion)
         {
-            if (projVersion == new System.Version("0.0.0.0") || projVersion < IntesisUtils.VersioningUtils.GetSWVersion())
+            if (projVersion == new System.Version("0.0.0.0") || projVersion < JalvirixUtils.VersioningUtils.GetSWVersion())
             {
                 return true;
             }
@@ -2862,7 +2861,7 @@ namespace QuameTix.Projects.Internal_MBS
             if (isIU)
             {
                 //If is the same, dont check
-                if (IntesisMH.MHUnitsEqual(newUnit, mExternal.IndoorUnitList[oldIdx]))
+                if (JalvirixMH.MHUnitsEqual(newUnit, mExternal.IndoorUnitList[oldIdx]))
                 {
                     return;
                 }
@@ -2872,7 +2871,7 @@ namespace QuameTix.Projects.Internal_MBS
             else
             {
                 //If is the same, dont check
-                if (IntesisMH.MHUnitsEqual(newUnit, mExternal.OutdoorUnitList[oldIdx]))
+                if (JalvirixMH.MHUnitsEqual(newUnit, mExternal.OutdoorUnitList[oldIdx]))
                 {
                     return;
                 }
@@ -3048,10 +3047,10 @@ namespace QuameTix.Projects.Internal_MBS
             this.mOperations.Clear();
             this.mFilters.Clear();
 
-            this.mOperations.Add(IntesisConversion.CreateConversion(0, Enums.ConversionType.ARITH, -1, 1, 0, 0));
-            this.mOperations.Add(IntesisConversion.CreateConversion(1, Enums.ConversionType.ARITH, -1, 10, 0, 0));
-            this.mOperations.Add(IntesisConversion.CreateConversion(2, Enums.ConversionType.ARITH, 3, 1, 0, 0));
-            this.mOperations.Add(IntesisConversion.CreateConversion(3, Enums.ConversionType.ARITH, -3, 1, 0, 0));
+            this.mOperations.Add(JalvirixConversion.CreateConversion(0, Enums.ConversionType.ARITH, -1, 1, 0, 0));
+            this.mOperations.Add(JalvirixConversion.CreateConversion(1, Enums.ConversionType.ARITH, -1, 10, 0, 0));
+            this.mOperations.Add(JalvirixConversion.CreateConversion(2, Enums.ConversionType.ARITH, 3, 1, 0, 0));
+            this.mOperations.Add(JalvirixConversion.CreateConversion(3, Enums.ConversionType.ARITH, -3, 1, 0, 0));
 
         }
 

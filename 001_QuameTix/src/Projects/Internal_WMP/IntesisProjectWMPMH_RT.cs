@@ -1,4 +1,4 @@
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.IntesisXbl;
 using QuameTix.IntesisXbl.Files;
 using QuameTix.Protocols;
@@ -8,7 +8,6 @@ using QuameTix.Protocols.MH.Tools;
 using QuameTix.Protocols.WMP;
 using QuameTix.Protocols.WMP.Internal;
 using SelroTor;
-using IntesisShared;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -219,21 +218,21 @@ namespace QuameTix.Projects.Internal_WMP
                     // for both.
                     if (_mhObj.IUIndex != -1)
                     {
-                        _relativeIU = IntesisMH.GetRelativeIUIndex(_mhObj, mExternal.EnabledIUList);
+                        _relativeIU = JalvirixMH.GetRelativeIUIndex(_mhObj, mExternal.EnabledIUList);
                     }
                     else if (_mhObj.OUIndex != -1)
                     {
-                        _relativeOU = IntesisMH.GetRelativeOUIndex(_mhObj, mExternal.EnabledOUList);
+                        _relativeOU = JalvirixMH.GetRelativeOUIndex(_mhObj, mExternal.EnabledOUList);
                     }
 
-                    _wmpObj.ExternalID = IntesisMH.ConstructMHExternalID(_mhObj, _relativeIU, _relativeOU, _wmpObj.Command == WmpCommand.GET_SET);
+                    _wmpObj.ExternalID = JalvirixMH.ConstructMHExternalID(_mhObj, _relativeIU, _relativeOU, _wmpObj.Command == WmpCommand.GET_SET);
                     // The device index comes from the relative IU or OU index. Devices exist only
                     // for enabled indoor units.
-                    _wmpObj.DeviceIndex = IntesisWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, 0, _relativeIU != -1 ? _relativeIU : _relativeOU);
+                    _wmpObj.DeviceIndex = JalvirixWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, 0, _relativeIU != -1 ? _relativeIU : _relativeOU);
                     mInternal.EnabledWmpObjects[i] = _wmpObj;
                     // The external object's ID is derived from the final internal object at the
                     // same position i.
-                    mExternal.EnabledMhiObjects[i].ExternalID = (short)IntesisWmp.ConstructWMPExternalID(_wmpObj, i, true);
+                    mExternal.EnabledMhiObjects[i].ExternalID = (short)JalvirixWmp.ConstructWMPExternalID(_wmpObj, i, true);
                 }
             }
             catch (Exception ex)
@@ -459,15 +458,15 @@ namespace QuameTix.Projects.Internal_WMP
                     {
                         if (mInternal.WmpObjects[i].IsGeneral)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_GENERAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_GENERAL;
                         }
                         else if (mInternal.WmpObjects[i].IsVirtual)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_VIRTUAL;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_VIRTUAL;
                         }
                         else if (Convert.ToBoolean(dataGridViewRow.Cells[1].Value) == true)
                         {
-                            cell.Style.BackColor = IntesisColors.BACK_CELL_DEFAULT;
+                            cell.Style.BackColor = JalvirixColors.BACK_CELL_DEFAULT;
                         }
 
                         cell.Style.ForeColor = _col;
@@ -523,12 +522,12 @@ namespace QuameTix.Projects.Internal_WMP
                     dlg.ShowDialog();
                     if (dlg.SaveResults)
                     {
-                        mInternal.WmpObjects[i] = IntesisConversion.ReplaceConversions(mInternal.WmpObjects[i], dlg.InternalObject);
-                        mExternal.MhiObjects[i] = IntesisConversion.ReplaceConversions(mExternal.MhiObjects[i], dlg.ExternalObject);
+                        mInternal.WmpObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.WmpObjects[i], dlg.InternalObject);
+                        mExternal.MhiObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.MhiObjects[i], dlg.ExternalObject);
 
                         if (dlg.InternalObject.FilterIDs.Count != 0 || dlg.InternalObject.OperationIDs.Count != 0 || dlg.ExternalObject.FilterIDs.Count != 0 || dlg.ExternalObject.OperationIDs.Count != 0)
                         {
-                            _cellStr.Value = IntesisConversion.CreateStringFromConversions(dlg.InternalObject.FilterIDs, dlg.InternalObject.OperationIDs, dlg.ExternalObject.FilterIDs, dlg.ExternalObject.OperationIDs);
+                            _cellStr.Value = JalvirixConversion.CreateStringFromConversions(dlg.InternalObject.FilterIDs, dlg.InternalObject.OperationIDs, dlg.ExternalObject.FilterIDs, dlg.ExternalObject.OperationIDs);
                             e.Text = Properties.Resources.text_enabled;
                         }
 
@@ -548,7 +547,7 @@ namespace QuameTix.Projects.Internal_WMP
             
             if (mInternal.WmpObjects[i].FilterIDs.Count != 0 || mInternal.WmpObjects[i].OperationIDs.Count != 0 || mExternal.MhiObjects[i].FilterIDs.Count != 0 || mExternal.MhiObjects[i].OperationIDs.Count != 0)
             {
-                conversionsCell.Value = IntesisConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs, mExternal.MhiObjects[i].FilterIDs, mExternal.MhiObjects[i].OperationIDs);
+                conversionsCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs, mExternal.MhiObjects[i].FilterIDs, mExternal.MhiObjects[i].OperationIDs);
                 conversionBtnCell.Value = Properties.Resources.text_enabled;
             }
 
@@ -668,7 +667,7 @@ namespace QuameTix.Projects.Internal_WMP
         {
             if (!mExternal.IsEnabledDevice(mExternal.MhiObjects[objectIndex]))
             {
-                return IntesisColors.FORE_CELL_DISABLED;
+                return JalvirixColors.FORE_CELL_DISABLED;
             }
             return Color.Black;
         }
@@ -1010,7 +1009,7 @@ namespace QuameTix.Projects.Internal_WMP
             bool _currentEnabled = _MHUnit.Enabled;
 
             //no changes made
-            if (IntesisMH.MHUnitsEqual(_MHUnit, _isIndoor ? mExternal.IndoorUnitList[_unitIndex] : mExternal.OutdoorUnitList[_unitIndex]))
+            if (JalvirixMH.MHUnitsEqual(_MHUnit, _isIndoor ? mExternal.IndoorUnitList[_unitIndex] : mExternal.OutdoorUnitList[_unitIndex]))
             {
                 // When nothing changed, the grid and save flag are refreshed only when both append
                 // and changeEnabled are true.
@@ -1101,7 +1100,7 @@ namespace QuameTix.Projects.Internal_WMP
 
             if (_isIndoor)
             {
-                if (IntesisMH.MHUnitsEqual(_MHUnit, mExternal.IndoorUnitList[_unitIndex]))
+                if (JalvirixMH.MHUnitsEqual(_MHUnit, mExternal.IndoorUnitList[_unitIndex]))
                 {
                     return;
                 }
@@ -1119,7 +1118,7 @@ namespace QuameTix.Projects.Internal_WMP
             }
             else
             {
-                if (IntesisMH.MHUnitsEqual(_MHUnit, mExternal.OutdoorUnitList[_unitIndex]))
+                if (JalvirixMH.MHUnitsEqual(_MHUnit, mExternal.OutdoorUnitList[_unitIndex]))
                 {
                     return;
                 }
@@ -1228,7 +1227,7 @@ namespace QuameTix.Projects.Internal_WMP
             MyEventArgs args = (MyEventArgs)e;
             MhUnit _MHUnit = new MhUnit((MhUnit)sender);
             int _unitIndex = (int)args.Args[0];
-            if (IntesisMH.MHUnitsEqual(_MHUnit,mExternal.IndoorUnitList[_unitIndex]))
+            if (JalvirixMH.MHUnitsEqual(_MHUnit,mExternal.IndoorUnitList[_unitIndex]))
             {
                 return;
             }
@@ -1467,7 +1466,7 @@ namespace QuameTix.Projects.Internal_WMP
             //Valid for all the projects
             if (ConversionsEnabled())
             {
-                colHeaders.AddRange(IntesisConversion.GetColumnHeaders());
+                colHeaders.AddRange(JalvirixConversion.GetColumnHeaders());
             }
 
             return (colHeaders);
@@ -1535,7 +1534,7 @@ namespace QuameTix.Projects.Internal_WMP
 
         public override string GetExternalDiagnosticTooltip(int objIndex)
         {
-            return (IntesisMH.GetSignalAllowedValues(mExternal.MhiObjects[objIndex].SignalIndex, mExternal.MhiObjects[objIndex].OUIndex, mExternal.MhiObjects[objIndex].IUIndex, mExternal.GlobalConfig.MhTemperatureUnits));
+            return (JalvirixMH.GetSignalAllowedValues(mExternal.MhiObjects[objIndex].SignalIndex, mExternal.MhiObjects[objIndex].OUIndex, mExternal.MhiObjects[objIndex].IUIndex, mExternal.GlobalConfig.MhTemperatureUnits));
         }
 
         public override string GetInternalDiagnosticTooltip(int objIndex)
@@ -1673,20 +1672,20 @@ namespace QuameTix.Projects.Internal_WMP
 
             // Operation IDs must match the conversion IDs passed to CreateMhWmpObject and
             // CreateMhiObject. Operations 1..4 point to remap tables 0..3.
-            mOperations.Add(IntesisConversion.CreateConversion(0, Enums.ConversionType.ARITH, -1.000f, 1.000f, 0.000f, 0.000f));
-            mOperations.Add(IntesisConversion.CreateConversion(1, Enums.ConversionType.LUT_REMAP, 0.000f, 0.000f, 0.000f, 0.000f));
-            mOperations.Add(IntesisConversion.CreateConversion(2, Enums.ConversionType.LUT_REMAP, 1.000f, 0.000f, 0.000f, 0.000f));
-            mOperations.Add(IntesisConversion.CreateConversion(3, Enums.ConversionType.LUT_REMAP, 2.000f, 0.000f, 0.000f, 0.000f));
-            mOperations.Add(IntesisConversion.CreateConversion(4, Enums.ConversionType.LUT_REMAP, 3.000f, 0.000f, 0.000f, 0.000f));
+            mOperations.Add(JalvirixConversion.CreateConversion(0, Enums.ConversionType.ARITH, -1.000f, 1.000f, 0.000f, 0.000f));
+            mOperations.Add(JalvirixConversion.CreateConversion(1, Enums.ConversionType.LUT_REMAP, 0.000f, 0.000f, 0.000f, 0.000f));
+            mOperations.Add(JalvirixConversion.CreateConversion(2, Enums.ConversionType.LUT_REMAP, 1.000f, 0.000f, 0.000f, 0.000f));
+            mOperations.Add(JalvirixConversion.CreateConversion(3, Enums.ConversionType.LUT_REMAP, 2.000f, 0.000f, 0.000f, 0.000f));
+            mOperations.Add(JalvirixConversion.CreateConversion(4, Enums.ConversionType.LUT_REMAP, 3.000f, 0.000f, 0.000f, 0.000f));
             
 
             mRemappings.Clear();
             // Each remap maps source values onto target values in order, by position. For example,
             // remap 1 sends 0 to 3 and 4 to 0, and remap 3 sends 10 to 0.
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 2, 0.000f, 0.000f, new float[] { 0.000f, 1.000f }, new float[] { 1.000f, 0.000f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(1, 5, 0.000f, 0.000f, new float[] { 0.000f, 1.000f, 2.000f, 3.000f, 4.000f }, new float[] { 3.000f, 1.000f, 4.000f, 2.000f, 0.000f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(2, 4, 0.000f, 0.000f, new float[] { 1.000f, 2.000f, 3.000f, 4.000f }, new float[] { 0.000f, 1.000f, 2.000f, 3.000f }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(3, 5, 0.000f, 0.000f, new float[] { 1.000f, 2.000f, 3.000f, 4.000f,10.000f}, new float[] { 1.000f, 2.000f, 3.000f, 4.000f,0.000f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 2, 0.000f, 0.000f, new float[] { 0.000f, 1.000f }, new float[] { 1.000f, 0.000f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 5, 0.000f, 0.000f, new float[] { 0.000f, 1.000f, 2.000f, 3.000f, 4.000f }, new float[] { 3.000f, 1.000f, 4.000f, 2.000f, 0.000f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 4, 0.000f, 0.000f, new float[] { 1.000f, 2.000f, 3.000f, 4.000f }, new float[] { 0.000f, 1.000f, 2.000f, 3.000f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(3, 5, 0.000f, 0.000f, new float[] { 1.000f, 2.000f, 3.000f, 4.000f,10.000f}, new float[] { 1.000f, 2.000f, 3.000f, 4.000f,0.000f }));
         }
 
         public override bool CheckBWCompatibility(DiscoveredDevice connectedDevice)

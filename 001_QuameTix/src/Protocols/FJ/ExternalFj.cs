@@ -416,7 +416,7 @@ namespace QuameTix.Protocols.FJ
                 for (int jj = 0; jj < tempFJObjects.Count; jj++)
                 {
                     byte[] tempExternal = JalvirixBinaryOps.GetExternalIdBytes(tempFJObjects[jj].ExternalID, tempFJObjects[jj].UseLinkTable);
-                    int signalTag = JalvirixFj.GetSignalNodeNumber(tempFJObjects[jj].SignalIndex, EnabledIndoorUnits[j].IsIndoor);
+                    int signalTag = IntesisFj.GetSignalNodeNumber(tempFJObjects[jj].SignalIndex, EnabledIndoorUnits[j].IsIndoor);
                     var signalFoundInArray = false;
                     // Different signal indexes can map to the same tag, so only the first object
                     // for each tag is written and later ones are dropped.
@@ -507,7 +507,7 @@ namespace QuameTix.Protocols.FJ
                 {
                     byte[] arrayConvIndex = { BitConverter.GetBytes(fjObjs[i].ConversionID)[0], };
 
-                    int signalTag = JalvirixFj.GetSignalNodeNumber(fjObjs[i].SignalIndex, isIndoor);
+                    int signalTag = IntesisFj.GetSignalNodeNumber(fjObjs[i].SignalIndex, isIndoor);
                     var signalFoundInArray = false;
                     foreach (var obj in mainNode.Items)
                     {
@@ -569,7 +569,7 @@ namespace QuameTix.Protocols.FJ
                 for (int jj = 0; jj < tempFJObjects.Count; jj++)
                 {
                     byte[] tempExternal = JalvirixBinaryOps.GetExternalIdBytes(tempFJObjects[jj].ExternalID, tempFJObjects[jj].UseLinkTable);
-                    int signalTag = JalvirixFj.GetSignalNodeNumber(tempFJObjects[jj].SignalIndex, EnabledOutdoorUnits[j].IsIndoor);
+                    int signalTag = IntesisFj.GetSignalNodeNumber(tempFJObjects[jj].SignalIndex, EnabledOutdoorUnits[j].IsIndoor);
                     var signalFoundInArray = false;
                     foreach (var obj in ouArrNode.Items[j])
                     {
@@ -1124,7 +1124,7 @@ namespace QuameTix.Protocols.FJ
             {
                 if (eachMeter.Enabled)
                 {
-                    eachMeter.ExternalID = JalvirixFj.ConstructFJExternalID(0, i);
+                    eachMeter.ExternalID = IntesisFj.ConstructFJExternalID(0, i);
                     eachMeter.ConversionID = 255;
                 }
                 else
@@ -1185,7 +1185,7 @@ namespace QuameTix.Protocols.FJ
                 int meterIndex = ConsumptionFunc.GetMeterIndexOfObject(eachObject, mExtraMBM.TcpNodes);
 
                 //Assign its external value
-                eachObject.ExternalID = JalvirixFj.ConstructFJExternalID(1, meterIndex);
+                eachObject.ExternalID = IntesisFj.ConstructFJExternalID(1, meterIndex);
 
                 //Check if kWh units conversion needed
                 if ((ConsumptionFunc.Meters[meterIndex].MbUnits == MeterUnits.KWH) && (conversionIndex != -1))
@@ -1309,9 +1309,9 @@ namespace QuameTix.Protocols.FJ
 
             // Column offsets let the same layout be read from tables that have extra leading
             // columns.
-            FjObj.IsIndoorSignal = JalvirixFj.GetIsIndoorSignalFromString((string)row.Cells[_COL_UNITTYPE + offsetColumn].Value);
+            FjObj.IsIndoorSignal = IntesisFj.GetIsIndoorSignalFromString((string)row.Cells[_COL_UNITTYPE + offsetColumn].Value);
 
-            FjObj.AirUnitID = JalvirixFj.GetAirUnitIndexFromString(row.Cells[_COL_UNITDESC + offsetColumn].Value.ToString(), FjObj.IsIndoorSignal);
+            FjObj.AirUnitID = IntesisFj.GetAirUnitIndexFromString(row.Cells[_COL_UNITDESC + offsetColumn].Value.ToString(), FjObj.IsIndoorSignal);
 
             FjObj.IsFixed = true;
             FjObj.IsVirtual = isError;
@@ -1462,7 +1462,7 @@ namespace QuameTix.Protocols.FJ
                 // the caller asks for it and the status index has a control counterpart.
                 if (useControlStatus && (index == -1))
                 {
-                    var ctrlSignal = JalvirixFj.GetControlSignalFromStatus(signalID);
+                    var ctrlSignal = IntesisFj.GetControlSignalFromStatus(signalID);
                     if (ctrlSignal != -1)
                     {
                         if (unitID == 0x1FF)
@@ -1611,7 +1611,7 @@ namespace QuameTix.Protocols.FJ
                     }
                     break;
                 case _COL_UNITTYPE:
-                    if (!JalvirixFj.CheckUnitTypeString((string)value))
+                    if (!IntesisFj.CheckUnitTypeString((string)value))
                     {
                         errorMessage = "";
                         error = RowValidation.ERROR_FORMAT;
@@ -1724,7 +1724,7 @@ namespace QuameTix.Protocols.FJ
         internal string CreateExternalUpdateValueLine(string value, int objConfigID, bool forceStatusSignal = false)
         {
             //Construct FJ ID
-            var temExtId = JalvirixFj.CreateSignalVieweLineNoPrefix(GetSortedObject(objConfigID), value, forceStatusSignal);
+            var temExtId = IntesisFj.CreateSignalVieweLineNoPrefix(GetSortedObject(objConfigID), value, forceStatusSignal);
             
             // An empty result means no line can be built for this object, so no "1FV:" prefix is
             // added.
@@ -1749,7 +1749,7 @@ namespace QuameTix.Protocols.FJ
 
             // The ID is written as uppercase hex and padded to 8 digits. The trailing '?' turns
             // the line into a read request instead of a write.
-            string temExtId = JalvirixFj.ConstructFJExternalID(FJObj, forceStatusSignal).ToString("X");
+            string temExtId = IntesisFj.ConstructFJExternalID(FJObj, forceStatusSignal).ToString("X");
             temExtId = temExtId.PadLeft(8, '0');
 
             return "1FV:" + temExtId + "?";

@@ -13,8 +13,6 @@ using QuameTix.Common_classes;
 
 using static QuameTix.Protocols.HS.JalvirixHs;
 
-using FileHelper;
-using FileHelper.FileHelpers;
 using QuameTix.Classes.License;
 using QuameTix.JalvirixUtils;
 using SelroTor;
@@ -355,7 +353,7 @@ namespace QuameTix.Protocols.HS
                 if (possibleMbmObjects.Count == 1)
                 {
                     var mbmObjIndex = CsnetConfig.MbmProtocol.EnabledMbmObjects.IndexOf(possibleMbmObjects.First());
-                    return JalvirixMb.ConstructMBMExternalID(CsnetConfig.MbmProtocol.EnabledMbmObjects[mbmObjIndex],
+                    return IntesisMb.ConstructMBMExternalID(CsnetConfig.MbmProtocol.EnabledMbmObjects[mbmObjIndex],
                                                             mbmObjIndex, CsnetConfig.MbmProtocol.RtuNodes.Count);
                 }
                 // With several matches every one gets the same conversion, and a link table
@@ -366,7 +364,7 @@ namespace QuameTix.Protocols.HS
                     List<int> tmpConversions = new List<int>();
                     foreach (MbmObject possibleMbm in possibleMbmObjects)
                     {
-                        tmpExtIDs.Add(JalvirixMb.ConstructMBMExternalID(possibleMbm,
+                        tmpExtIDs.Add(IntesisMb.ConstructMBMExternalID(possibleMbm,
                                                                          CsnetConfig.MbmProtocol.EnabledMbmObjects.IndexOf(possibleMbm), CsnetConfig.MbmProtocol.RtuNodes.Count));
                         tmpConversions.Add(conversionId);
                     }

@@ -39,24 +39,24 @@ namespace QuameTix.Protocols.HS
         protected internal DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
         protected internal DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
         protected internal MetroToolTip tt_scanSM;
-        private IntesisLabel label3;
-        private IntesisLabel label10;
-        private IntesisLabel l_scanInfo;
-        private IntesisButton b_scanStop;
-        private IntesisLabel l_percentScan;
+        private JalvirixLabel label3;
+        private JalvirixLabel label10;
+        private JalvirixLabel l_scanInfo;
+        private JalvirixButton b_scanStop;
+        private JalvirixLabel l_percentScan;
         private MetroProgressBar pb_scan;
-        private IntesisButton b_scanStart;
-        private IntesisButton b_cancel;
-        private IntesisButton b_save;
-        private IntesisLabel label13;
-        private IntesisLabel label6;
-        private IntesisRadioButton rb_saveAdd;
-        private IntesisRadioButton rb_saveReplace;
+        private JalvirixButton b_scanStart;
+        private JalvirixButton b_cancel;
+        private JalvirixButton b_save;
+        private JalvirixLabel label13;
+        private JalvirixLabel label6;
+        private JalvirixRadioButton rb_saveAdd;
+        private JalvirixRadioButton rb_saveReplace;
         private DataGridViewCheckBoxColumn dataGridViewCheckBoxColumn1;
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn3;
         private DataGridViewTextBoxColumn Column1;
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn4;
-        private IntesisLabel l_unitsFound;
+        private JalvirixLabel l_unitsFound;
 
         public int ExportMode { get; set; }
 
@@ -92,7 +92,7 @@ namespace QuameTix.Protocols.HS
             _isHitachi = isHitachi;
             ScannedUnits = new List<HsUnit>();
             InitializeComponent();
-            IntesisAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
             savingUnitMutex = new Mutex();
         }
         #endregion
@@ -100,17 +100,17 @@ namespace QuameTix.Protocols.HS
         #region GUI Methods
         private void SetCustomTooltips()
         {
-            Text = string.Format(Resources.frmDiscoverHS_Text, IntesisHs.GetHSHIName(_isHitachi));
+            Text = string.Format(Resources.frmDiscoverHS_Text, JalvirixHs.GetHSHIName(_isHitachi));
             //tt_scanSM
-            tt_scanSM.SetToolTip(b_scanStart, string.Format(Resources.tooltip_hsScanStart, IntesisHs.GetHSHIName(_isHitachi)));
+            tt_scanSM.SetToolTip(b_scanStart, string.Format(Resources.tooltip_hsScanStart, JalvirixHs.GetHSHIName(_isHitachi)));
             tt_scanSM.SetToolTip(b_scanStop, Resources.tooltip_hsScanStop);
             tt_scanSM.SetToolTip(b_save, Resources.tooltip_b_save);
             tt_scanSM.SetToolTip(b_cancel, Resources.tooltip_b_cancel);
         }
         private void SetOEMResources()
         {
-            dgv_units.RowsDefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
-            dgv_units.DefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
+            dgv_units.RowsDefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
+            dgv_units.DefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
             dgv_units.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.False;
         }
         /// <summary>
@@ -248,7 +248,7 @@ namespace QuameTix.Protocols.HS
                 startScan = true;
                 // Commands carry a "1" and a brand prefix. Replies are matched in InfoReceived
                 // against that same prefix.
-                _mComm.SendString("1" + IntesisHs.GetHSHIPrefix(_isHitachi) + ":CMD:BUSSCAN", true);
+                _mComm.SendString("1" + JalvirixHs.GetHSHIPrefix(_isHitachi) + ":CMD:BUSSCAN", true);
 
                 ArrangeControls(true);
                 // The background thread lets the watchdog run without blocking the click handler.
@@ -383,7 +383,7 @@ namespace QuameTix.Protocols.HS
         private void StopScanning()
         {
             isScanning = false;
-            _mComm.SendString("1" + IntesisHs.GetHSHIPrefix(_isHitachi) + ":CMD:STOPBUSSCAN", true);
+            _mComm.SendString("1" + JalvirixHs.GetHSHIPrefix(_isHitachi) + ":CMD:STOPBUSSCAN", true);
             ArrangeControls(false);
             // Invoke blocks until the UI thread runs this empty delegate, so the control updates
             // queued above have been handled before returning.
@@ -401,7 +401,7 @@ namespace QuameTix.Protocols.HS
                 // startScan is then cleared so that later OK lines are ignored.
                 if (startScan)
                 {
-                    if (line.Contains("1" + IntesisHs.GetHSHIPrefix(_isHitachi) + ":CMD:OK"))
+                    if (line.Contains("1" + JalvirixHs.GetHSHIPrefix(_isHitachi) + ":CMD:OK"))
                     {
                         StartScanning();
                         startScan = false;
@@ -409,7 +409,7 @@ namespace QuameTix.Protocols.HS
                 }
                 // A generic command error aborts the pending start. It also sends STOPBUSSCAN, so
                 // the gateway is told to stop even if the scan had begun.
-                if (line.Contains("1" + IntesisHs.GetHSHIPrefix(_isHitachi) + ":CMD:ERR"))
+                if (line.Contains("1" + JalvirixHs.GetHSHIPrefix(_isHitachi) + ":CMD:ERR"))
                 {
                     startScan = false;
                     Invoke(new Action(() => MetroMessageBox.Show(this, Resources.message_sm_scanFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Information)));
@@ -417,7 +417,7 @@ namespace QuameTix.Protocols.HS
                 }
                 // A bus-scan error only resets the UI. Unlike the plain CMD:ERR branch, it does
                 // not send STOPBUSSCAN.
-                if (line.Contains("1" + IntesisHs.GetHSHIPrefix(_isHitachi) + ":CMD:BUSSCAN:ERR"))
+                if (line.Contains("1" + JalvirixHs.GetHSHIPrefix(_isHitachi) + ":CMD:BUSSCAN:ERR"))
                 {
                     Invoke(new Action(() => MetroMessageBox.Show(this, Resources.message_sm_scanFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Information)));
                     isScanning = false;
@@ -433,7 +433,7 @@ namespace QuameTix.Protocols.HS
                         savingUnitMutex.WaitOne();
                         try
                         {
-                            IntesisHs.ParseScannedUnit(line, ScannedUnits);
+                            JalvirixHs.ParseScannedUnit(line, ScannedUnits);
                             // Outdoor units are counted as distinct OutdoorUnit values, so several
                             // indoor units on one outdoor unit count once.
                             List<int> outdoorAux = ScannedUnits.Select(x => x.OutdoorUnit).Distinct().ToList();
@@ -499,7 +499,7 @@ namespace QuameTix.Protocols.HS
             row.Cells.Add(new DataGridViewCheckBoxCell { Value = unit.Enabled });
             row.Cells.Add(new DataGridViewTextBoxCell { Value = (unit.OutdoorUnit + extraForHitachi).ToString().PadLeft(2, '0') });
             row.Cells.Add(new DataGridViewTextBoxCell { Value = (unit.IndoorUnit + extraForHitachi).ToString().PadLeft(2, '0') });
-            row.Cells.Add(new DataGridViewTextBoxCell { Value = IntesisHs.GetTypeTextFromIndex(unit.Type) });
+            row.Cells.Add(new DataGridViewTextBoxCell { Value = JalvirixHs.GetTypeTextFromIndex(unit.Type) });
             return row;
         }
 
@@ -546,26 +546,26 @@ namespace QuameTix.Protocols.HS
             DataGridViewCellStyle dataGridViewCellStyle1 = new DataGridViewCellStyle();
             this.tt_scanSM = new MetroToolTip();
             this.p_scan = new TransparentPanel();
-            this.l_unitsFound = new IntesisLabel();
-            this.rb_saveAdd = new IntesisRadioButton();
-            this.rb_saveReplace = new IntesisRadioButton();
+            this.l_unitsFound = new JalvirixLabel();
+            this.rb_saveAdd = new JalvirixRadioButton();
+            this.rb_saveReplace = new JalvirixRadioButton();
             this.panel1 = new Panel();
-            this.label3 = new IntesisLabel();
-            this.label10 = new IntesisLabel();
-            this.l_scanInfo = new IntesisLabel();
-            this.b_scanStop = new IntesisButton();
-            this.l_percentScan = new IntesisLabel();
-            this.b_scanStart = new IntesisButton();
-            this.b_cancel = new IntesisButton();
-            this.b_save = new IntesisButton();
-            this.label13 = new IntesisLabel();
+            this.label3 = new JalvirixLabel();
+            this.label10 = new JalvirixLabel();
+            this.l_scanInfo = new JalvirixLabel();
+            this.b_scanStop = new JalvirixButton();
+            this.l_percentScan = new JalvirixLabel();
+            this.b_scanStart = new JalvirixButton();
+            this.b_cancel = new JalvirixButton();
+            this.b_save = new JalvirixButton();
+            this.label13 = new JalvirixLabel();
             this.dgv_units = new DataGridView();
             this.dataGridViewCheckBoxColumn1 = new DataGridViewCheckBoxColumn();
             this.dataGridViewTextBoxColumn3 = new DataGridViewTextBoxColumn();
             this.Column1 = new DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn4 = new DataGridViewTextBoxColumn();
             this.panel3 = new Panel();
-            this.label6 = new IntesisLabel();
+            this.label6 = new JalvirixLabel();
             this.pb_scan = new MetroProgressBar();
             this.dataGridViewTextBoxColumn1 = new DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn2 = new DataGridViewTextBoxColumn();
@@ -605,14 +605,14 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.l_unitsFound, "l_unitsFound");
             this.l_unitsFound.ForeColor = System.Drawing.Color.Black;
-            this.l_unitsFound.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_unitsFound.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_unitsFound.Name = "l_unitsFound";
             // 
             // rb_saveAdd
             // 
             resources.ApplyResources(this.rb_saveAdd, "rb_saveAdd");
             this.rb_saveAdd.ForeColor = System.Drawing.Color.Black;
-            this.rb_saveAdd.IntesisStyle = IntesisRadioButtonStyle.OEM;
+            this.rb_saveAdd.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_saveAdd.Name = "rb_saveAdd";
             // 
             // rb_saveReplace
@@ -620,7 +620,7 @@ namespace QuameTix.Protocols.HS
             resources.ApplyResources(this.rb_saveReplace, "rb_saveReplace");
             this.rb_saveReplace.Checked = true;
             this.rb_saveReplace.ForeColor = System.Drawing.Color.Black;
-            this.rb_saveReplace.IntesisStyle = IntesisRadioButtonStyle.OEM;
+            this.rb_saveReplace.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_saveReplace.Name = "rb_saveReplace";
             this.rb_saveReplace.TabStop = true;
             // 
@@ -634,21 +634,21 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.label3, "label3");
             this.label3.ForeColor = System.Drawing.Color.DimGray;
-            this.label3.IntesisStyle = IntesisLabelStyle.Title;
+            this.label3.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label3.Name = "label3";
             // 
             // label10
             // 
             resources.ApplyResources(this.label10, "label10");
             this.label10.ForeColor = System.Drawing.Color.Black;
-            this.label10.IntesisStyle = IntesisLabelStyle.Small;
+            this.label10.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label10.Name = "label10";
             // 
             // l_scanInfo
             // 
             resources.ApplyResources(this.l_scanInfo, "l_scanInfo");
             this.l_scanInfo.ForeColor = System.Drawing.Color.Black;
-            this.l_scanInfo.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_scanInfo.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_scanInfo.Name = "l_scanInfo";
             // 
             // b_scanStop
@@ -656,7 +656,7 @@ namespace QuameTix.Protocols.HS
             this.b_scanStop.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             resources.ApplyResources(this.b_scanStop, "b_scanStop");
             this.b_scanStop.ForeColor = System.Drawing.Color.DimGray;
-            this.b_scanStop.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_scanStop.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_scanStop.Name = "b_scanStop";
             this.b_scanStop.UseVisualStyleBackColor = false;
             this.b_scanStop.Click += new EventHandler(this.b_scanStop_Click);
@@ -665,7 +665,7 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.l_percentScan, "l_percentScan");
             this.l_percentScan.ForeColor = System.Drawing.Color.Black;
-            this.l_percentScan.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_percentScan.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_percentScan.Name = "l_percentScan";
             // 
             // b_scanStart
@@ -673,7 +673,7 @@ namespace QuameTix.Protocols.HS
             this.b_scanStart.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_scanStart.ForeColor = System.Drawing.Color.DimGray;
             resources.ApplyResources(this.b_scanStart, "b_scanStart");
-            this.b_scanStart.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_scanStart.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_scanStart.Name = "b_scanStart";
             this.b_scanStart.UseVisualStyleBackColor = false;
             this.b_scanStart.Click += new EventHandler(this.b_scanStart_Click);
@@ -681,14 +681,14 @@ namespace QuameTix.Protocols.HS
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.Click += new EventHandler(this.b_cancel_Click);
             // 
             // b_save
             // 
             resources.ApplyResources(this.b_save, "b_save");
-            this.b_save.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_save.Name = "b_save";
             this.b_save.Click += new EventHandler(this.b_save_Click);
             // 
@@ -696,7 +696,7 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.label13, "label13");
             this.label13.ForeColor = System.Drawing.Color.Black;
-            this.label13.IntesisStyle = IntesisLabelStyle.Small;
+            this.label13.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label13.Name = "label13";
             // 
             // dgv_units
@@ -768,7 +768,7 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.label6, "label6");
             this.label6.ForeColor = System.Drawing.Color.DimGray;
-            this.label6.IntesisStyle = IntesisLabelStyle.Title;
+            this.label6.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label6.Name = "label6";
             // 
             // pb_scan

@@ -1,7 +1,7 @@
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Forms;
 using QuameTix.Forms.EnergyMeters;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using SelroTor;
 using MetroFramework;
@@ -61,7 +61,7 @@ namespace QuameTix.Protocols.HS
             TabOrderManager tom = new TabOrderManager(this);
             tom.SetTabOrder();
 
-            IntesisAnalytics.TrackScreen(this.Name);
+            JalvirixAnalytics.TrackScreen(this.Name);
             // Double buffering to reduce flickering
             dgv_units.GetType().GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dgv_units, true, null);
             SetCustomTooltips();
@@ -119,12 +119,12 @@ namespace QuameTix.Protocols.HS
 
         private void SetOEMResources()
         {
-            dgv_units.RowsDefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
-            dgv_units.DefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
+            dgv_units.RowsDefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
+            dgv_units.DefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
         }
         private void SetCustomTooltips()
         {
-            tt_hi.SetToolTip(b_discoverUnits, string.Format(QuameTix.Properties.Resources.hs_b_scanTooltip, IntesisHs.GetHSHIName(isHitachi)));
+            tt_hi.SetToolTip(b_discoverUnits, string.Format(QuameTix.Properties.Resources.hs_b_scanTooltip, JalvirixHs.GetHSHIName(isHitachi)));
             tt_hi.SetToolTip(cb_workingMode, Resources.tt_cb_workingMode);
             tt_hi.SetToolTip(tb_tcpIP, Resources.tt_tb_tcpIP);
             tt_hi.SetToolTip(nb_tcpPort, Resources.tt_nb_tcpPort);
@@ -134,7 +134,7 @@ namespace QuameTix.Protocols.HS
             tt_hi.SetToolTip(nb_tcpConnTimeout, QuameTix.Protocols.MB.External.Resources.tt_mbm_nb_tcpConnTimeout);
             tt_hi.SetToolTip(nb_tcpRxTimeout, QuameTix.Protocols.MB.External.Resources.tt_mbm_nb_tcpRxTimeout);
             tt_hi.SetToolTip(nb_tcpTimeInterFrameSlave, QuameTix.Protocols.MB.External.Resources.tt_mbm_nb_tcpTimeInterFrameSlave);
-            tt_hi.SetToolTip(b_discoverUnits, string.Format(QuameTix.Properties.Resources.hs_b_scanTooltip, IntesisHs.GetHSHIName(isHitachi)));
+            tt_hi.SetToolTip(b_discoverUnits, string.Format(QuameTix.Properties.Resources.hs_b_scanTooltip, JalvirixHs.GetHSHIName(isHitachi)));
             
             dgv_units.Columns[COL_ENABLED].ToolTipText = QuameTix.Properties.Resources.sm_unitTooltip;
             dgv_units.Columns[COL_TYPE].ToolTipText = QuameTix.Properties.Resources.sm_typeTooltip;
@@ -798,7 +798,7 @@ namespace QuameTix.Protocols.HS
         /// </summary>
         private void tb_tcpIP_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (!CommonUtils.ValidateIp((sender as IntesisTextBox).Text))
+            if (!CommonUtils.ValidateIp((sender as JalvirixTextBox).Text))
             {
                 MetroMessageBox.Show(this, QuameTix.Properties.Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 e.Cancel = true;
@@ -816,15 +816,15 @@ namespace QuameTix.Protocols.HS
 
         protected internal System.ComponentModel.IContainer components;
         protected internal Panel panel2;
-        protected internal IntesisLabel label3;
+        protected internal JalvirixLabel label3;
         protected internal Panel panel1;
-        protected internal IntesisLabel label1;
+        protected internal JalvirixLabel label1;
         public NumericBoxEx nb_delayInterframe;
         public NumericBoxEx nb_ansTout;
-        protected internal IntesisLabel label6;
-        protected internal IntesisLabel label5;
-        protected internal IntesisButton b_discoverUnits;
-        protected internal IntesisLabel label2;
+        protected internal JalvirixLabel label6;
+        protected internal JalvirixLabel label5;
+        protected internal JalvirixButton b_discoverUnits;
+        protected internal JalvirixLabel label2;
         public DataGridView dgv_units;
         protected internal DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
         protected internal DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
@@ -833,48 +833,48 @@ namespace QuameTix.Protocols.HS
         protected internal DataGridViewTextBoxColumn dataGridViewTextBoxColumn4;
         protected internal Panel panel3;
         protected internal MetroFramework.Components.MetroToolTip tt_hi;
-        protected internal IntesisLabel label4;
-        protected internal IntesisLabel l_availableUnits;
+        protected internal JalvirixLabel label4;
+        protected internal JalvirixLabel l_availableUnits;
         protected internal DataGridViewTextBoxColumn dataGridViewTextBoxColumn5;
         private Panel p_globalParams;
         public ComboBoxEx cb_temperatureMode;
         private Panel panel4;
-        private IntesisLabel lbl_temperature;
-        private IntesisLabel metroLabel5;
+        private JalvirixLabel lbl_temperature;
+        private JalvirixLabel metroLabel5;
         private NumericBoxEx nb_slaveNum;
-        private IntesisLabel label18;
-        private IntesisCheckBox cb_tcpAdvanced;
+        private JalvirixLabel label18;
+        private JalvirixCheckBox cb_tcpAdvanced;
         protected internal Panel p_tcpAdvanced;
-        private IntesisLabel label29;
+        private JalvirixLabel label29;
         private NumericBoxEx nb_tcpRxTimeout;
-        private IntesisLabel label30;
+        private JalvirixLabel label30;
         private NumericBoxEx nb_tcpConnTimeout;
         private NumericBoxEx nb_tcpTimeInterFrame;
         private NumericBoxEx nb_tcpRetryTimeout;
-        private IntesisLabel label28;
-        private IntesisLabel label22;
-        private IntesisLabel l_tcpRxTimeout;
-        private IntesisLabel label19;
-        private IntesisLabel label26;
+        private JalvirixLabel label28;
+        private JalvirixLabel label22;
+        private JalvirixLabel l_tcpRxTimeout;
+        private JalvirixLabel label19;
+        private JalvirixLabel label26;
         private NumericBoxEx nb_tcpTimeInterFrameSlave;
-        private IntesisLabel label27;
-        private IntesisLabel label25;
-        private IntesisLabel label24;
+        private JalvirixLabel label27;
+        private JalvirixLabel label25;
+        private JalvirixLabel label24;
         private NumericBoxEx nb_tcpPort;
-        private IntesisLabel label23;
-        private IntesisLabel label20;
+        private JalvirixLabel label23;
+        private JalvirixLabel label20;
         private Panel p_csnetConfig;
-        protected internal IntesisLabel intesisLabel1;
+        protected internal JalvirixLabel intesisLabel1;
         private Panel panel5;
         public ComboBoxEx cb_workingMode;
-        private IntesisLabel metroLabel9;
+        private JalvirixLabel metroLabel9;
         private Panel p_modeConfig;
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn6;
-        private IntesisTextBox tb_tcpIP;
+        private JalvirixTextBox tb_tcpIP;
         private Panel p_scan;
         protected internal Panel panel6;
         private FlowLayoutPanel flowLayoutPanel1;
-        protected internal IntesisLabel intesisLabel2;
+        protected internal JalvirixLabel intesisLabel2;
         protected internal Panel panel7;
         private DataGridViewTextBoxColumn col_unitId;
         private DataGridViewTextBoxColumn col_unitType;
@@ -884,9 +884,9 @@ namespace QuameTix.Protocols.HS
         private DataGridViewTextBoxColumn col_desc;
         private DataGridViewTextBoxColumn col_unitPsc6rad;
         private Panel p_consumption;
-        private IntesisCheckBox cb_enableConsumption;
+        private JalvirixCheckBox cb_enableConsumption;
         private Panel panel8;
-        private IntesisLabel metroLabel7;
+        private JalvirixLabel metroLabel7;
         private Panel p_consumptionFunc;
 
         protected override void Dispose(bool disposing)
@@ -918,58 +918,58 @@ namespace QuameTix.Protocols.HS
             this.panel3 = new Panel();
             this.nb_delayInterframe = new NumericBoxEx();
             this.nb_ansTout = new NumericBoxEx();
-            this.label6 = new IntesisLabel();
-            this.label5 = new IntesisLabel();
-            this.label3 = new IntesisLabel();
+            this.label6 = new JalvirixLabel();
+            this.label5 = new JalvirixLabel();
+            this.label3 = new JalvirixLabel();
             this.tt_hi = new MetroFramework.Components.MetroToolTip();
             this.p_tcpAdvanced = new Panel();
-            this.label29 = new IntesisLabel();
+            this.label29 = new JalvirixLabel();
             this.nb_tcpRxTimeout = new NumericBoxEx();
-            this.label30 = new IntesisLabel();
+            this.label30 = new JalvirixLabel();
             this.nb_tcpConnTimeout = new NumericBoxEx();
             this.nb_tcpTimeInterFrame = new NumericBoxEx();
             this.nb_tcpRetryTimeout = new NumericBoxEx();
-            this.label22 = new IntesisLabel();
-            this.label28 = new IntesisLabel();
-            this.l_tcpRxTimeout = new IntesisLabel();
+            this.label22 = new JalvirixLabel();
+            this.label28 = new JalvirixLabel();
+            this.l_tcpRxTimeout = new JalvirixLabel();
             this.nb_tcpTimeInterFrameSlave = new NumericBoxEx();
-            this.label27 = new IntesisLabel();
-            this.label25 = new IntesisLabel();
-            this.label26 = new IntesisLabel();
-            this.label19 = new IntesisLabel();
-            this.label24 = new IntesisLabel();
+            this.label27 = new JalvirixLabel();
+            this.label25 = new JalvirixLabel();
+            this.label26 = new JalvirixLabel();
+            this.label19 = new JalvirixLabel();
+            this.label24 = new JalvirixLabel();
             this.p_modeConfig = new Panel();
             this.cb_workingMode = new ComboBoxEx();
-            this.intesisLabel1 = new IntesisLabel();
-            this.metroLabel9 = new IntesisLabel();
+            this.intesisLabel1 = new JalvirixLabel();
+            this.metroLabel9 = new JalvirixLabel();
             this.panel4 = new Panel();
             this.p_csnetConfig = new Panel();
             this.nb_slaveNum = new NumericBoxEx();
-            this.label20 = new IntesisLabel();
-            this.tb_tcpIP = new IntesisTextBox();
-            this.label18 = new IntesisLabel();
-            this.cb_tcpAdvanced = new IntesisCheckBox();
-            this.label23 = new IntesisLabel();
+            this.label20 = new JalvirixLabel();
+            this.tb_tcpIP = new JalvirixTextBox();
+            this.label18 = new JalvirixLabel();
+            this.cb_tcpAdvanced = new JalvirixCheckBox();
+            this.label23 = new JalvirixLabel();
             this.nb_tcpPort = new NumericBoxEx();
             this.panel5 = new Panel();
-            this.l_availableUnits = new IntesisLabel();
-            this.label4 = new IntesisLabel();
-            this.label1 = new IntesisLabel();
+            this.l_availableUnits = new JalvirixLabel();
+            this.label4 = new JalvirixLabel();
+            this.label1 = new JalvirixLabel();
             this.p_scan = new Panel();
-            this.intesisLabel2 = new IntesisLabel();
+            this.intesisLabel2 = new JalvirixLabel();
             this.panel7 = new Panel();
-            this.b_discoverUnits = new IntesisButton();
-            this.label2 = new IntesisLabel();
+            this.b_discoverUnits = new JalvirixButton();
+            this.label2 = new JalvirixLabel();
             this.p_globalParams = new Panel();
             this.panel6 = new Panel();
             this.cb_temperatureMode = new ComboBoxEx();
-            this.lbl_temperature = new IntesisLabel();
-            this.metroLabel5 = new IntesisLabel();
+            this.lbl_temperature = new JalvirixLabel();
+            this.metroLabel5 = new JalvirixLabel();
             this.flowLayoutPanel1 = new FlowLayoutPanel();
             this.p_consumption = new Panel();
-            this.cb_enableConsumption = new IntesisCheckBox();
+            this.cb_enableConsumption = new JalvirixCheckBox();
             this.panel8 = new Panel();
-            this.metroLabel7 = new IntesisLabel();
+            this.metroLabel7 = new JalvirixLabel();
             this.p_consumptionFunc = new Panel();
             this.dataGridViewTextBoxColumn1 = new DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn2 = new DataGridViewTextBoxColumn();
@@ -1142,7 +1142,7 @@ namespace QuameTix.Protocols.HS
             // nb_delayInterframe
             // 
             resources.ApplyResources(this.nb_delayInterframe, "nb_delayInterframe");
-            this.nb_delayInterframe.IntesisStyle = LorriVia.OEM;
+            this.nb_delayInterframe.JalvirixStyle = LorriVia.OEM;
             this.nb_delayInterframe.Maximum = new decimal(new int[] { 2500, 0, 0, 0 });
             this.nb_delayInterframe.Name = "nb_delayInterframe";
             this.nb_delayInterframe.Value = new decimal(new int[] { 2, 0, 0, 0 });
@@ -1150,7 +1150,7 @@ namespace QuameTix.Protocols.HS
             // nb_ansTout
             // 
             resources.ApplyResources(this.nb_ansTout, "nb_ansTout");
-            this.nb_ansTout.IntesisStyle = LorriVia.OEM;
+            this.nb_ansTout.JalvirixStyle = LorriVia.OEM;
             this.nb_ansTout.Maximum = new decimal(new int[] { 2500, 0, 0, 0 });
             this.nb_ansTout.Name = "nb_ansTout";
             this.nb_ansTout.Value = new decimal(new int[] { 2, 0, 0, 0 });
@@ -1159,21 +1159,21 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.label6, "label6");
             this.label6.ForeColor = Color.Black;
-            this.label6.IntesisStyle = IntesisLabelStyle.Small;
+            this.label6.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label6.Name = "label6";
             // 
             // label5
             // 
             resources.ApplyResources(this.label5, "label5");
             this.label5.ForeColor = Color.Black;
-            this.label5.IntesisStyle = IntesisLabelStyle.Small;
+            this.label5.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label5.Name = "label5";
             // 
             // label3
             // 
             resources.ApplyResources(this.label3, "label3");
             this.label3.ForeColor = Color.DimGray;
-            this.label3.IntesisStyle = IntesisLabelStyle.Title;
+            this.label3.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label3.Name = "label3";
             // 
             // tt_hi
@@ -1206,13 +1206,13 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.label29, "label29");
             this.label29.ForeColor = Color.Black;
-            this.label29.IntesisStyle = IntesisLabelStyle.Small;
+            this.label29.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label29.Name = "label29";
             // 
             // nb_tcpRxTimeout
             // 
             resources.ApplyResources(this.nb_tcpRxTimeout, "nb_tcpRxTimeout");
-            this.nb_tcpRxTimeout.IntesisStyle = LorriVia.OEM;
+            this.nb_tcpRxTimeout.JalvirixStyle = LorriVia.OEM;
             this.nb_tcpRxTimeout.Maximum = new decimal(new int[] { 30000, 0, 0, 0 });
             this.nb_tcpRxTimeout.Minimum = new decimal(new int[] { 100, 0, 0, 0 });
             this.nb_tcpRxTimeout.Name = "nb_tcpRxTimeout";
@@ -1223,13 +1223,13 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.label30, "label30");
             this.label30.ForeColor = Color.Black;
-            this.label30.IntesisStyle = IntesisLabelStyle.Small;
+            this.label30.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label30.Name = "label30";
             // 
             // nb_tcpConnTimeout
             // 
             resources.ApplyResources(this.nb_tcpConnTimeout, "nb_tcpConnTimeout");
-            this.nb_tcpConnTimeout.IntesisStyle = LorriVia.OEM;
+            this.nb_tcpConnTimeout.JalvirixStyle = LorriVia.OEM;
             this.nb_tcpConnTimeout.Maximum = new decimal(new int[] { 30000, 0, 0, 0 });
             this.nb_tcpConnTimeout.Minimum = new decimal(new int[] { 100, 0, 0, 0 });
             this.nb_tcpConnTimeout.Name = "nb_tcpConnTimeout";
@@ -1239,7 +1239,7 @@ namespace QuameTix.Protocols.HS
             // nb_tcpTimeInterFrame
             // 
             resources.ApplyResources(this.nb_tcpTimeInterFrame, "nb_tcpTimeInterFrame");
-            this.nb_tcpTimeInterFrame.IntesisStyle = LorriVia.OEM;
+            this.nb_tcpTimeInterFrame.JalvirixStyle = LorriVia.OEM;
             this.nb_tcpTimeInterFrame.Maximum = new decimal(new int[] { 100000, 0, 0, 0 });
             this.nb_tcpTimeInterFrame.Name = "nb_tcpTimeInterFrame";
             this.nb_tcpTimeInterFrame.Value = new decimal(new int[] { 100, 0, 0, 0 });
@@ -1248,7 +1248,7 @@ namespace QuameTix.Protocols.HS
             // nb_tcpRetryTimeout
             // 
             resources.ApplyResources(this.nb_tcpRetryTimeout, "nb_tcpRetryTimeout");
-            this.nb_tcpRetryTimeout.IntesisStyle = LorriVia.OEM;
+            this.nb_tcpRetryTimeout.JalvirixStyle = LorriVia.OEM;
             this.nb_tcpRetryTimeout.Maximum = new decimal(new int[] { 30000, 0, 0, 0 });
             this.nb_tcpRetryTimeout.Minimum = new decimal(new int[] { 100, 0, 0, 0 });
             this.nb_tcpRetryTimeout.Name = "nb_tcpRetryTimeout";
@@ -1259,27 +1259,27 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.label22, "label22");
             this.label22.ForeColor = Color.Black;
-            this.label22.IntesisStyle = IntesisLabelStyle.Small;
+            this.label22.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label22.Name = "label22";
             // 
             // label28
             // 
             resources.ApplyResources(this.label28, "label28");
             this.label28.ForeColor = Color.Black;
-            this.label28.IntesisStyle = IntesisLabelStyle.Small;
+            this.label28.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label28.Name = "label28";
             // 
             // l_tcpRxTimeout
             // 
             resources.ApplyResources(this.l_tcpRxTimeout, "l_tcpRxTimeout");
             this.l_tcpRxTimeout.ForeColor = Color.Black;
-            this.l_tcpRxTimeout.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_tcpRxTimeout.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_tcpRxTimeout.Name = "l_tcpRxTimeout";
             // 
             // nb_tcpTimeInterFrameSlave
             // 
             resources.ApplyResources(this.nb_tcpTimeInterFrameSlave, "nb_tcpTimeInterFrameSlave");
-            this.nb_tcpTimeInterFrameSlave.IntesisStyle = LorriVia.OEM;
+            this.nb_tcpTimeInterFrameSlave.JalvirixStyle = LorriVia.OEM;
             this.nb_tcpTimeInterFrameSlave.Maximum = new decimal(new int[] { 10000, 0, 0, 0 });
             this.nb_tcpTimeInterFrameSlave.Name = "nb_tcpTimeInterFrameSlave";
             this.nb_tcpTimeInterFrameSlave.Value = new decimal(new int[] { 10, 0, 0, 0 });
@@ -1289,35 +1289,35 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.label27, "label27");
             this.label27.ForeColor = Color.Black;
-            this.label27.IntesisStyle = IntesisLabelStyle.Small;
+            this.label27.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label27.Name = "label27";
             // 
             // label25
             // 
             resources.ApplyResources(this.label25, "label25");
             this.label25.ForeColor = Color.Black;
-            this.label25.IntesisStyle = IntesisLabelStyle.Small;
+            this.label25.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label25.Name = "label25";
             // 
             // label26
             // 
             resources.ApplyResources(this.label26, "label26");
             this.label26.ForeColor = Color.Black;
-            this.label26.IntesisStyle = IntesisLabelStyle.Small;
+            this.label26.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label26.Name = "label26";
             // 
             // label19
             // 
             resources.ApplyResources(this.label19, "label19");
             this.label19.ForeColor = Color.Black;
-            this.label19.IntesisStyle = IntesisLabelStyle.Small;
+            this.label19.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label19.Name = "label19";
             // 
             // label24
             // 
             resources.ApplyResources(this.label24, "label24");
             this.label24.ForeColor = Color.Black;
-            this.label24.IntesisStyle = IntesisLabelStyle.Small;
+            this.label24.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label24.Name = "label24";
             // 
             // p_modeConfig
@@ -1347,14 +1347,14 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.intesisLabel1, "intesisLabel1");
             this.intesisLabel1.ForeColor = Color.DimGray;
-            this.intesisLabel1.IntesisStyle = IntesisLabelStyle.Title;
+            this.intesisLabel1.JalvirixStyle = JalvirixLabelStyle.Title;
             this.intesisLabel1.Name = "intesisLabel1";
             // 
             // metroLabel9
             // 
             resources.ApplyResources(this.metroLabel9, "metroLabel9");
             this.metroLabel9.ForeColor = Color.Black;
-            this.metroLabel9.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel9.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel9.Name = "metroLabel9";
             // 
             // panel4
@@ -1378,7 +1378,7 @@ namespace QuameTix.Protocols.HS
             // nb_slaveNum
             // 
             resources.ApplyResources(this.nb_slaveNum, "nb_slaveNum");
-            this.nb_slaveNum.IntesisStyle = LorriVia.OEM;
+            this.nb_slaveNum.JalvirixStyle = LorriVia.OEM;
             this.nb_slaveNum.Maximum = new decimal(new int[] { 255, 0, 0, 0 });
             this.nb_slaveNum.Name = "nb_slaveNum";
             this.nb_slaveNum.Value = new decimal(new int[] { 1, 0, 0, 0 });
@@ -1388,14 +1388,14 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.label20, "label20");
             this.label20.ForeColor = Color.Black;
-            this.label20.IntesisStyle = IntesisLabelStyle.Small;
+            this.label20.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label20.Name = "label20";
             // 
             // tb_tcpIP
             // 
             resources.ApplyResources(this.tb_tcpIP, "tb_tcpIP");
             this.tb_tcpIP.ForeColor = Color.FromArgb(0, 0, 0);
-            this.tb_tcpIP.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_tcpIP.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_tcpIP.Name = "tb_tcpIP";
             this.tb_tcpIP.Validating += new System.ComponentModel.CancelEventHandler(this.tb_tcpIP_Validating);
             this.tb_tcpIP.Validated += new EventHandler(this.CsnetParamValidated);
@@ -1404,13 +1404,13 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.label18, "label18");
             this.label18.ForeColor = Color.Black;
-            this.label18.IntesisStyle = IntesisLabelStyle.Small;
+            this.label18.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label18.Name = "label18";
             // 
             // cb_tcpAdvanced
             // 
             resources.ApplyResources(this.cb_tcpAdvanced, "cb_tcpAdvanced");
-            this.cb_tcpAdvanced.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_tcpAdvanced.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_tcpAdvanced.Name = "cb_tcpAdvanced";
             this.cb_tcpAdvanced.CheckedChanged += new EventHandler(this.cb_tcpAdvanced_CheckedChanged);
             // 
@@ -1418,13 +1418,13 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.label23, "label23");
             this.label23.ForeColor = Color.Black;
-            this.label23.IntesisStyle = IntesisLabelStyle.Small;
+            this.label23.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label23.Name = "label23";
             // 
             // nb_tcpPort
             // 
             resources.ApplyResources(this.nb_tcpPort, "nb_tcpPort");
-            this.nb_tcpPort.IntesisStyle = LorriVia.OEM;
+            this.nb_tcpPort.JalvirixStyle = LorriVia.OEM;
             this.nb_tcpPort.Maximum = new decimal(new int[] { 100000, 0, 0, 0 });
             this.nb_tcpPort.Name = "nb_tcpPort";
             this.nb_tcpPort.Validated += new EventHandler(this.CsnetParamValidated);
@@ -1443,21 +1443,21 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.l_availableUnits, "l_availableUnits");
             this.l_availableUnits.ForeColor = Color.Black;
-            this.l_availableUnits.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_availableUnits.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_availableUnits.Name = "l_availableUnits";
             // 
             // label4
             // 
             resources.ApplyResources(this.label4, "label4");
             this.label4.ForeColor = Color.Black;
-            this.label4.IntesisStyle = IntesisLabelStyle.Small;
+            this.label4.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label4.Name = "label4";
             // 
             // label1
             // 
             resources.ApplyResources(this.label1, "label1");
             this.label1.ForeColor = Color.DimGray;
-            this.label1.IntesisStyle = IntesisLabelStyle.Title;
+            this.label1.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label1.Name = "label1";
             // 
             // p_scan
@@ -1473,7 +1473,7 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.intesisLabel2, "intesisLabel2");
             this.intesisLabel2.ForeColor = Color.DimGray;
-            this.intesisLabel2.IntesisStyle = IntesisLabelStyle.Title;
+            this.intesisLabel2.JalvirixStyle = JalvirixLabelStyle.Title;
             this.intesisLabel2.Name = "intesisLabel2";
             // 
             // panel7
@@ -1486,7 +1486,7 @@ namespace QuameTix.Protocols.HS
             // 
             this.b_discoverUnits.BackColor = Color.FromArgb(224, 236, 224);
             this.b_discoverUnits.ForeColor = Color.DimGray;
-            this.b_discoverUnits.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_discoverUnits.JalvirixStyle = JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_discoverUnits, "b_discoverUnits");
             this.b_discoverUnits.Name = "b_discoverUnits";
             this.b_discoverUnits.UseVisualStyleBackColor = false;
@@ -1496,7 +1496,7 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.label2, "label2");
             this.label2.ForeColor = Color.Black;
-            this.label2.IntesisStyle = IntesisLabelStyle.Small;
+            this.label2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label2.Name = "label2";
             // 
             // p_globalParams
@@ -1532,14 +1532,14 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.lbl_temperature, "lbl_temperature");
             this.lbl_temperature.ForeColor = Color.Black;
-            this.lbl_temperature.IntesisStyle = IntesisLabelStyle.Small;
+            this.lbl_temperature.JalvirixStyle = JalvirixLabelStyle.Small;
             this.lbl_temperature.Name = "lbl_temperature";
             // 
             // metroLabel5
             // 
             resources.ApplyResources(this.metroLabel5, "metroLabel5");
             this.metroLabel5.ForeColor = Color.DimGray;
-            this.metroLabel5.IntesisStyle = IntesisLabelStyle.Title;
+            this.metroLabel5.JalvirixStyle = JalvirixLabelStyle.Title;
             this.metroLabel5.Name = "metroLabel5";
             // 
             // flowLayoutPanel1
@@ -1567,7 +1567,7 @@ namespace QuameTix.Protocols.HS
             // cb_enableConsumption
             // 
             resources.ApplyResources(this.cb_enableConsumption, "cb_enableConsumption");
-            this.cb_enableConsumption.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_enableConsumption.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_enableConsumption.Name = "cb_enableConsumption";
             this.cb_enableConsumption.CheckedChanged += new EventHandler(this.cb_enableConsumption_CheckedChanged);
             // 
@@ -1581,7 +1581,7 @@ namespace QuameTix.Protocols.HS
             // 
             resources.ApplyResources(this.metroLabel7, "metroLabel7");
             this.metroLabel7.ForeColor = Color.DimGray;
-            this.metroLabel7.IntesisStyle = IntesisLabelStyle.Title;
+            this.metroLabel7.JalvirixStyle = JalvirixLabelStyle.Title;
             this.metroLabel7.Name = "metroLabel7";
             // 
             // p_consumptionFunc

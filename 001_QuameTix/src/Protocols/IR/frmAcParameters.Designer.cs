@@ -32,40 +32,40 @@ namespace QuameTix.Protocols.IR
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmAcParameters));
             this.metroPanel1 = new MetroFramework.Controls.MetroPanel();
-            this.b_cancel = new QuameTix.IntesisButton();
-            this.b_save = new QuameTix.IntesisButton();
-            this.b_setDefault = new QuameTix.IntesisButton();
+            this.b_cancel = new QuameTix.JalvirixButton();
+            this.b_save = new QuameTix.JalvirixButton();
+            this.b_setDefault = new QuameTix.JalvirixButton();
             this.panel5 = new System.Windows.Forms.Panel();
             this.panel10 = new System.Windows.Forms.Panel();
-            this.intesisLabel9 = new QuameTix.IntesisLabel();
-            this.ch_lrAvailable = new QuameTix.IntesisCheckBox();
-            this.ch_lrSwing = new QuameTix.IntesisCheckBox();
-            this.ch_lrAuto = new QuameTix.IntesisCheckBox();
+            this.intesisLabel9 = new QuameTix.JalvirixLabel();
+            this.ch_lrAvailable = new QuameTix.JalvirixCheckBox();
+            this.ch_lrSwing = new QuameTix.JalvirixCheckBox();
+            this.ch_lrAuto = new QuameTix.JalvirixCheckBox();
             this.panel4 = new System.Windows.Forms.Panel();
             this.panel9 = new System.Windows.Forms.Panel();
-            this.intesisLabel8 = new QuameTix.IntesisLabel();
-            this.ch_udAvailable = new QuameTix.IntesisCheckBox();
-            this.ch_udWide = new QuameTix.IntesisCheckBox();
-            this.ch_udSwing = new QuameTix.IntesisCheckBox();
-            this.ch_udAuto = new QuameTix.IntesisCheckBox();
+            this.intesisLabel8 = new QuameTix.JalvirixLabel();
+            this.ch_udAvailable = new QuameTix.JalvirixCheckBox();
+            this.ch_udWide = new QuameTix.JalvirixCheckBox();
+            this.ch_udSwing = new QuameTix.JalvirixCheckBox();
+            this.ch_udAuto = new QuameTix.JalvirixCheckBox();
             this.panel3 = new System.Windows.Forms.Panel();
             this.panel8 = new System.Windows.Forms.Panel();
-            this.intesisLabel7 = new QuameTix.IntesisLabel();
-            this.ch_airLR = new QuameTix.IntesisCheckBox();
-            this.ch_airUD = new QuameTix.IntesisCheckBox();
+            this.intesisLabel7 = new QuameTix.JalvirixLabel();
+            this.ch_airLR = new QuameTix.JalvirixCheckBox();
+            this.ch_airUD = new QuameTix.JalvirixCheckBox();
             this.panel2 = new System.Windows.Forms.Panel();
             this.panel7 = new System.Windows.Forms.Panel();
-            this.intesisLabel6 = new QuameTix.IntesisLabel();
-            this.ch_fanAvailable = new QuameTix.IntesisCheckBox();
-            this.ch_fanAuto = new QuameTix.IntesisCheckBox();
+            this.intesisLabel6 = new QuameTix.JalvirixLabel();
+            this.ch_fanAvailable = new QuameTix.JalvirixCheckBox();
+            this.ch_fanAuto = new QuameTix.JalvirixCheckBox();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.ch_modeFan = new QuameTix.IntesisCheckBox();
+            this.ch_modeFan = new QuameTix.JalvirixCheckBox();
             this.panel6 = new System.Windows.Forms.Panel();
-            this.intesisLabel5 = new QuameTix.IntesisLabel();
-            this.ch_modeDry = new QuameTix.IntesisCheckBox();
-            this.ch_modeAuto = new QuameTix.IntesisCheckBox();
-            this.ch_modeHeat = new QuameTix.IntesisCheckBox();
-            this.ch_modeCool = new QuameTix.IntesisCheckBox();
+            this.intesisLabel5 = new QuameTix.JalvirixLabel();
+            this.ch_modeDry = new QuameTix.JalvirixCheckBox();
+            this.ch_modeAuto = new QuameTix.JalvirixCheckBox();
+            this.ch_modeHeat = new QuameTix.JalvirixCheckBox();
+            this.ch_modeCool = new QuameTix.JalvirixCheckBox();
             this.metroPanel1.SuspendLayout();
             this.panel5.SuspendLayout();
             this.panel4.SuspendLayout();
@@ -96,7 +96,7 @@ namespace QuameTix.Protocols.IR
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.UseVisualStyleBackColor = true;
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
@@ -104,7 +104,7 @@ namespace QuameTix.Protocols.IR
             // b_save
             // 
             resources.ApplyResources(this.b_save, "b_save");
-            this.b_save.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_save.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_save.Name = "b_save";
             this.b_save.UseVisualStyleBackColor = true;
             this.b_save.Click += new System.EventHandler(this.b_save_Click);
@@ -112,7 +112,7 @@ namespace QuameTix.Protocols.IR
             // b_setDefault
             // 
             resources.ApplyResources(this.b_setDefault, "b_setDefault");
-            this.b_setDefault.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_setDefault.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_setDefault.Name = "b_setDefault";
             this.b_setDefault.UseVisualStyleBackColor = true;
             // 
@@ -136,27 +136,27 @@ namespace QuameTix.Protocols.IR
             // 
             resources.ApplyResources(this.intesisLabel9, "intesisLabel9");
             this.intesisLabel9.ForeColor = System.Drawing.Color.DimGray;
-            this.intesisLabel9.IntesisStyle = QuameTix.IntesisLabelStyle.Title;
+            this.intesisLabel9.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.intesisLabel9.Name = "intesisLabel9";
             // 
             // ch_lrAvailable
             // 
             resources.ApplyResources(this.ch_lrAvailable, "ch_lrAvailable");
-            this.ch_lrAvailable.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_lrAvailable.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_lrAvailable.Name = "ch_lrAvailable";
             this.ch_lrAvailable.UseVisualStyleBackColor = true;
             // 
             // ch_lrSwing
             // 
             resources.ApplyResources(this.ch_lrSwing, "ch_lrSwing");
-            this.ch_lrSwing.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_lrSwing.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_lrSwing.Name = "ch_lrSwing";
             this.ch_lrSwing.UseVisualStyleBackColor = true;
             // 
             // ch_lrAuto
             // 
             resources.ApplyResources(this.ch_lrAuto, "ch_lrAuto");
-            this.ch_lrAuto.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_lrAuto.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_lrAuto.Name = "ch_lrAuto";
             this.ch_lrAuto.UseVisualStyleBackColor = true;
             // 
@@ -181,34 +181,34 @@ namespace QuameTix.Protocols.IR
             // 
             resources.ApplyResources(this.intesisLabel8, "intesisLabel8");
             this.intesisLabel8.ForeColor = System.Drawing.Color.DimGray;
-            this.intesisLabel8.IntesisStyle = QuameTix.IntesisLabelStyle.Title;
+            this.intesisLabel8.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.intesisLabel8.Name = "intesisLabel8";
             // 
             // ch_udAvailable
             // 
             resources.ApplyResources(this.ch_udAvailable, "ch_udAvailable");
-            this.ch_udAvailable.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_udAvailable.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_udAvailable.Name = "ch_udAvailable";
             this.ch_udAvailable.UseVisualStyleBackColor = true;
             // 
             // ch_udWide
             // 
             resources.ApplyResources(this.ch_udWide, "ch_udWide");
-            this.ch_udWide.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_udWide.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_udWide.Name = "ch_udWide";
             this.ch_udWide.UseVisualStyleBackColor = true;
             // 
             // ch_udSwing
             // 
             resources.ApplyResources(this.ch_udSwing, "ch_udSwing");
-            this.ch_udSwing.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_udSwing.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_udSwing.Name = "ch_udSwing";
             this.ch_udSwing.UseVisualStyleBackColor = true;
             // 
             // ch_udAuto
             // 
             resources.ApplyResources(this.ch_udAuto, "ch_udAuto");
-            this.ch_udAuto.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_udAuto.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_udAuto.Name = "ch_udAuto";
             this.ch_udAuto.UseVisualStyleBackColor = true;
             // 
@@ -231,20 +231,20 @@ namespace QuameTix.Protocols.IR
             // 
             resources.ApplyResources(this.intesisLabel7, "intesisLabel7");
             this.intesisLabel7.ForeColor = System.Drawing.Color.DimGray;
-            this.intesisLabel7.IntesisStyle = QuameTix.IntesisLabelStyle.Title;
+            this.intesisLabel7.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.intesisLabel7.Name = "intesisLabel7";
             // 
             // ch_airLR
             // 
             resources.ApplyResources(this.ch_airLR, "ch_airLR");
-            this.ch_airLR.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_airLR.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_airLR.Name = "ch_airLR";
             this.ch_airLR.UseVisualStyleBackColor = true;
             // 
             // ch_airUD
             // 
             resources.ApplyResources(this.ch_airUD, "ch_airUD");
-            this.ch_airUD.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_airUD.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_airUD.Name = "ch_airUD";
             this.ch_airUD.UseVisualStyleBackColor = true;
             // 
@@ -267,20 +267,20 @@ namespace QuameTix.Protocols.IR
             // 
             resources.ApplyResources(this.intesisLabel6, "intesisLabel6");
             this.intesisLabel6.ForeColor = System.Drawing.Color.DimGray;
-            this.intesisLabel6.IntesisStyle = QuameTix.IntesisLabelStyle.Title;
+            this.intesisLabel6.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.intesisLabel6.Name = "intesisLabel6";
             // 
             // ch_fanAvailable
             // 
             resources.ApplyResources(this.ch_fanAvailable, "ch_fanAvailable");
-            this.ch_fanAvailable.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_fanAvailable.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_fanAvailable.Name = "ch_fanAvailable";
             this.ch_fanAvailable.UseVisualStyleBackColor = true;
             // 
             // ch_fanAuto
             // 
             resources.ApplyResources(this.ch_fanAuto, "ch_fanAuto");
-            this.ch_fanAuto.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_fanAuto.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_fanAuto.Name = "ch_fanAuto";
             this.ch_fanAuto.UseVisualStyleBackColor = true;
             // 
@@ -299,7 +299,7 @@ namespace QuameTix.Protocols.IR
             // ch_modeFan
             // 
             resources.ApplyResources(this.ch_modeFan, "ch_modeFan");
-            this.ch_modeFan.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_modeFan.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_modeFan.Name = "ch_modeFan";
             this.ch_modeFan.UseVisualStyleBackColor = true;
             // 
@@ -313,34 +313,34 @@ namespace QuameTix.Protocols.IR
             // 
             resources.ApplyResources(this.intesisLabel5, "intesisLabel5");
             this.intesisLabel5.ForeColor = System.Drawing.Color.DimGray;
-            this.intesisLabel5.IntesisStyle = QuameTix.IntesisLabelStyle.Title;
+            this.intesisLabel5.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.intesisLabel5.Name = "intesisLabel5";
             // 
             // ch_modeDry
             // 
             resources.ApplyResources(this.ch_modeDry, "ch_modeDry");
-            this.ch_modeDry.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_modeDry.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_modeDry.Name = "ch_modeDry";
             this.ch_modeDry.UseVisualStyleBackColor = true;
             // 
             // ch_modeAuto
             // 
             resources.ApplyResources(this.ch_modeAuto, "ch_modeAuto");
-            this.ch_modeAuto.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_modeAuto.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_modeAuto.Name = "ch_modeAuto";
             this.ch_modeAuto.UseVisualStyleBackColor = true;
             // 
             // ch_modeHeat
             // 
             resources.ApplyResources(this.ch_modeHeat, "ch_modeHeat");
-            this.ch_modeHeat.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_modeHeat.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_modeHeat.Name = "ch_modeHeat";
             this.ch_modeHeat.UseVisualStyleBackColor = true;
             // 
             // ch_modeCool
             // 
             resources.ApplyResources(this.ch_modeCool, "ch_modeCool");
-            this.ch_modeCool.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.ch_modeCool.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_modeCool.Name = "ch_modeCool";
             this.ch_modeCool.UseVisualStyleBackColor = true;
             // 
@@ -374,39 +374,39 @@ namespace QuameTix.Protocols.IR
         #endregion
 
         private MetroFramework.Controls.MetroPanel metroPanel1;
-        private IntesisButton b_cancel;
-        private IntesisButton b_save;
-        private IntesisButton b_setDefault;
+        private JalvirixButton b_cancel;
+        private JalvirixButton b_save;
+        private JalvirixButton b_setDefault;
         private System.Windows.Forms.Panel panel5;
-        private IntesisCheckBox ch_lrAvailable;
-        private IntesisCheckBox ch_lrSwing;
-        private IntesisCheckBox ch_lrAuto;
+        private JalvirixCheckBox ch_lrAvailable;
+        private JalvirixCheckBox ch_lrSwing;
+        private JalvirixCheckBox ch_lrAuto;
         private System.Windows.Forms.Panel panel4;
-        private IntesisCheckBox ch_udAvailable;
-        private IntesisCheckBox ch_udWide;
-        private IntesisCheckBox ch_udSwing;
-        private IntesisCheckBox ch_udAuto;
+        private JalvirixCheckBox ch_udAvailable;
+        private JalvirixCheckBox ch_udWide;
+        private JalvirixCheckBox ch_udSwing;
+        private JalvirixCheckBox ch_udAuto;
         private System.Windows.Forms.Panel panel3;
-        private IntesisCheckBox ch_airLR;
-        private IntesisCheckBox ch_airUD;
+        private JalvirixCheckBox ch_airLR;
+        private JalvirixCheckBox ch_airUD;
         private System.Windows.Forms.Panel panel2;
-        private IntesisCheckBox ch_fanAvailable;
-        private IntesisCheckBox ch_fanAuto;
+        private JalvirixCheckBox ch_fanAvailable;
+        private JalvirixCheckBox ch_fanAuto;
         private System.Windows.Forms.Panel panel1;
-        private IntesisCheckBox ch_modeFan;
-        private IntesisCheckBox ch_modeDry;
-        private IntesisCheckBox ch_modeAuto;
-        private IntesisCheckBox ch_modeHeat;
-        private IntesisCheckBox ch_modeCool;
+        private JalvirixCheckBox ch_modeFan;
+        private JalvirixCheckBox ch_modeDry;
+        private JalvirixCheckBox ch_modeAuto;
+        private JalvirixCheckBox ch_modeHeat;
+        private JalvirixCheckBox ch_modeCool;
         protected internal System.Windows.Forms.Panel panel10;
-        private IntesisLabel intesisLabel9;
+        private JalvirixLabel intesisLabel9;
         protected internal System.Windows.Forms.Panel panel9;
-        private IntesisLabel intesisLabel8;
+        private JalvirixLabel intesisLabel8;
         protected internal System.Windows.Forms.Panel panel8;
-        private IntesisLabel intesisLabel7;
+        private JalvirixLabel intesisLabel7;
         protected internal System.Windows.Forms.Panel panel7;
-        private IntesisLabel intesisLabel6;
+        private JalvirixLabel intesisLabel6;
         protected internal System.Windows.Forms.Panel panel6;
-        private IntesisLabel intesisLabel5;
+        private JalvirixLabel intesisLabel5;
     }
 }

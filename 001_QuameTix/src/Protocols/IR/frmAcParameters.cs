@@ -26,7 +26,7 @@ namespace QuameTix.Protocols.IR
         {
             InitializeComponent();
             PopulateControls(parameters);
-            IntesisAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
         }
 
         /// <summary>

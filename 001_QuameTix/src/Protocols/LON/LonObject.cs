@@ -232,10 +232,10 @@ namespace QuameTix.Protocols.LON
             // SNVT
             comboCell = new DataGridViewComboBoxCell();
             comboCell.DropDownWidth = 250;
-            comboCell = JalvirixLon.AddAllSNVTItemsToCombo(comboCell, SnvtCollection, UnvtCollection);
+            comboCell = IntesisLon.AddAllSNVTItemsToCombo(comboCell, SnvtCollection, UnvtCollection);
             comboCell.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             comboCell.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
-            comboCell.Value = JalvirixLon.ConvertSNVTValueToString(SnvtNumber, SnvtItem, SnvtCollection, UnvtCollection);
+            comboCell.Value = IntesisLon.ConvertSNVTValueToString(SnvtNumber, SnvtItem, SnvtCollection, UnvtCollection);
 
             row.Cells.Add(comboCell);
             if (IsFixed)
@@ -265,10 +265,10 @@ namespace QuameTix.Protocols.LON
 
             //Sync
             comboCell = new DataGridViewComboBoxCell();
-            comboCell = JalvirixLon.PopulateRWComboBox(comboCell);
+            comboCell = IntesisLon.PopulateRWComboBox(comboCell);
             comboCell.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             comboCell.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
-            comboCell.Value = JalvirixLon.ParseRWModeString(RwMode);
+            comboCell.Value = IntesisLon.ParseRWModeString(RwMode);
             row.Cells.Add(comboCell);
             comboCell.ReadOnly = false;
             comboCell.ReadOnly = IsFixed;

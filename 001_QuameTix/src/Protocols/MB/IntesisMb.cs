@@ -3,7 +3,7 @@ namespace QuameTix.Protocols.MB
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using QuameTix.IntesisUtils;
+	using QuameTix.JalvirixUtils;
 	using QuameTix.Protocols.BAC;
 	using QuameTix.Protocols.MB.External;
 
@@ -1317,7 +1317,7 @@ namespace QuameTix.Protocols.MB
 		internal static int GetRWFromBACClient(BacnetType typeIndex)
 		{
 			//if LPV, CLC, TPC, then input cell is read only
-			if (IntesisBACnet.TypeIsInput(typeIndex))
+			if (JalvirixBACnet.TypeIsInput(typeIndex))
 			{
 				return 0;
 			}

@@ -489,15 +489,15 @@ namespace QuameTix.Protocols.MB
             };
             // "-" is the entry for no function, which matches NO_FUNCTION when shown.
             cellCombo.Items.Add( "-" );
-            cellCombo.Items.Add( JalvirixMb.GetFunctionFromIndex( ModbusFunction.READ_COILS ) );
-            cellCombo.Items.Add( JalvirixMb.GetFunctionFromIndex( ModbusFunction.READ_DISC_INPUTS ) );
-            cellCombo.Items.Add( JalvirixMb.GetFunctionFromIndex( ModbusFunction.READ_HOLD_REGS ) );
-            cellCombo.Items.Add( JalvirixMb.GetFunctionFromIndex( ModbusFunction.READ_INPUT_REGS ) );
+            cellCombo.Items.Add( IntesisMb.GetFunctionFromIndex( ModbusFunction.READ_COILS ) );
+            cellCombo.Items.Add( IntesisMb.GetFunctionFromIndex( ModbusFunction.READ_DISC_INPUTS ) );
+            cellCombo.Items.Add( IntesisMb.GetFunctionFromIndex( ModbusFunction.READ_HOLD_REGS ) );
+            cellCombo.Items.Add( IntesisMb.GetFunctionFromIndex( ModbusFunction.READ_INPUT_REGS ) );
 
             cellCombo.FlatStyle = FlatStyle.Flat;
             cellCombo.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
 
-            cellCombo.Value = JalvirixMb.GetFunctionFromIndex( ReadFunc );
+            cellCombo.Value = IntesisMb.GetFunctionFromIndex( ReadFunc );
 
             row.Cells.Add( cellCombo );
 
@@ -511,15 +511,15 @@ namespace QuameTix.Protocols.MB
                 DropDownWidth = 50
             };
             cellCombo.Items.Add( "-" );
-            cellCombo.Items.Add( JalvirixMb.GetFunctionFromIndex( ModbusFunction.WRITE_SINGLE_COIL ) );
-            cellCombo.Items.Add( JalvirixMb.GetFunctionFromIndex( ModbusFunction.WRITE_SINGLE_REG ) );
-            cellCombo.Items.Add( JalvirixMb.GetFunctionFromIndex( ModbusFunction.WRITE_MULT_COILS ) );
-            cellCombo.Items.Add( JalvirixMb.GetFunctionFromIndex( ModbusFunction.WRITE_MULT_REGS ) );
+            cellCombo.Items.Add( IntesisMb.GetFunctionFromIndex( ModbusFunction.WRITE_SINGLE_COIL ) );
+            cellCombo.Items.Add( IntesisMb.GetFunctionFromIndex( ModbusFunction.WRITE_SINGLE_REG ) );
+            cellCombo.Items.Add( IntesisMb.GetFunctionFromIndex( ModbusFunction.WRITE_MULT_COILS ) );
+            cellCombo.Items.Add( IntesisMb.GetFunctionFromIndex( ModbusFunction.WRITE_MULT_REGS ) );
 
             cellCombo.FlatStyle = FlatStyle.Flat;
             cellCombo.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
 
-            cellCombo.Value = JalvirixMb.GetFunctionFromIndex( WriteFunc );
+            cellCombo.Value = IntesisMb.GetFunctionFromIndex( WriteFunc );
 
             row.Cells.Add( cellCombo );
 
@@ -532,11 +532,11 @@ namespace QuameTix.Protocols.MB
             {
                 DropDownWidth = 50
             };
-            cellCombo = JalvirixMb.PopulateDataLengthComboBox( cellCombo, false, IsFixed );
+            cellCombo = IntesisMb.PopulateDataLengthComboBox( cellCombo, false, IsFixed );
             cellCombo.FlatStyle = FlatStyle.Flat;
             cellCombo.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
 
-            cellCombo.Value = JalvirixMb.GetLenBitStringFromIndex( DataLength );
+            cellCombo.Value = IntesisMb.GetLenBitStringFromIndex( DataLength );
 
             row.Cells.Add( cellCombo );
 
@@ -563,11 +563,11 @@ namespace QuameTix.Protocols.MB
             {
                 DropDownWidth = 50
             };
-            cellCombo = JalvirixMb.PopulateFormatComboBox( cellCombo, false, IsFixed, false );
+            cellCombo = IntesisMb.PopulateFormatComboBox( cellCombo, false, IsFixed, false );
             cellCombo.FlatStyle = FlatStyle.Flat;
             cellCombo.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
 
-            cellCombo.Value = JalvirixMb.GetFormatStringFromIndex( Format );
+            cellCombo.Value = IntesisMb.GetFormatStringFromIndex( Format );
 
             row.Cells.Add( cellCombo );
 
@@ -601,7 +601,7 @@ namespace QuameTix.Protocols.MB
             cellCombo.FlatStyle = FlatStyle.Flat;
             cellCombo.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
 
-            cellCombo.Value = JalvirixMb.GetByteOrderFromIndex( ByteOrder );
+            cellCombo.Value = IntesisMb.GetByteOrderFromIndex( ByteOrder );
 
             row.Cells.Add( cellCombo );
 
@@ -662,7 +662,7 @@ namespace QuameTix.Protocols.MB
             }
 
             cellText = new DataGridViewTextBoxCell();
-            cellText.Value = JalvirixMb.GetBitLength( NumOfBits );
+            cellText.Value = IntesisMb.GetBitLength( NumOfBits );
             cellText.MaxInputLength = MAX_STRING_LENGTH;
 
             row.Cells.Add( cellText );
@@ -821,11 +821,11 @@ namespace QuameTix.Protocols.MB
 
             if ( Port < rtuNodes.Count )
             {
-                return JalvirixMb.GetBaseFromIndex( rtuNodes[Port].ContainedDevices[DeviceIndex].Base );
+                return IntesisMb.GetBaseFromIndex( rtuNodes[Port].ContainedDevices[DeviceIndex].Base );
             }
             else
             {
-                return JalvirixMb.GetBaseFromIndex( tcpNodes[Port - rtuNodes.Count].ContainedDevices[DeviceIndex].Base );
+                return IntesisMb.GetBaseFromIndex( tcpNodes[Port - rtuNodes.Count].ContainedDevices[DeviceIndex].Base );
             }
         }
 

@@ -87,7 +87,7 @@ namespace QuameTix.Protocols.MB
             this.ConversionID = 255;
             this.Description = objectNode.SelectSingleNode("Description").InnerText;
             this.DataLength = Convert.ToInt16(objectNode.SelectSingleNode("LenBits").InnerText);
-            this.Format = JalvirixMb.GetFormatFromIndex(Convert.ToInt16(objectNode.SelectSingleNode("Format").InnerText));
+            this.Format = IntesisMb.GetFormatFromIndex(Convert.ToInt16(objectNode.SelectSingleNode("Format").InnerText));
             this.Bit = Convert.ToInt16(objectNode.SelectSingleNode("Bit").InnerText);
             this.Address = Convert.ToInt32(objectNode.SelectSingleNode("Address").InnerText);
             this.ReadWrite = (MbsReadWrite)Convert.ToInt16(objectNode.SelectSingleNode("ReadWrite").InnerText);
@@ -386,7 +386,7 @@ namespace QuameTix.Protocols.MB
 
             DataGridViewComboBoxCell cellCombo = new DataGridViewComboBoxCell();
             cellCombo.DropDownWidth = 50;
-            cellCombo = JalvirixMb.PopulateDataLengthComboBox(cellCombo, true, false);
+            cellCombo = IntesisMb.PopulateDataLengthComboBox(cellCombo, true, false);
             cellCombo.FlatStyle = FlatStyle.Flat;
             cellCombo.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
             cellCombo.Value = this.DataLength.ToString();
@@ -395,14 +395,14 @@ namespace QuameTix.Protocols.MB
 
             cellCombo = new DataGridViewComboBoxCell();
             cellCombo.DropDownWidth = 50;
-            cellCombo = JalvirixMb.PopulateFormatComboBox(cellCombo, true, IsFixed, stringFormatAvailable);
+            cellCombo = IntesisMb.PopulateFormatComboBox(cellCombo, true, IsFixed, stringFormatAvailable);
             cellCombo.FlatStyle = FlatStyle.Flat;
             cellCombo.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
             // A STRING signal on a gateway without string support is switched to NO_FORMAT on the
             // object itself, not only in the grid.
             if (Format == MbmObjectType.STRING && !stringFormatAvailable)
                 Format = MbmObjectType.NO_FORMAT;
-            cellCombo.Value = JalvirixMb.GetFormatStringFromIndex(this.Format);
+            cellCombo.Value = IntesisMb.GetFormatStringFromIndex(this.Format);
             row.Cells.Add(cellCombo);
             cellCombo.ReadOnly = DataLength == 1 || IsFixed;
 
@@ -431,10 +431,10 @@ namespace QuameTix.Protocols.MB
 
             cellCombo = new DataGridViewComboBoxCell();
             cellCombo.DropDownWidth = 50;
-            cellCombo = JalvirixMb.PopulateReadWriteComboBoxMBS(cellCombo);
+            cellCombo = IntesisMb.PopulateReadWriteComboBoxMBS(cellCombo);
             cellCombo.FlatStyle = FlatStyle.Flat;
             cellCombo.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
-            cellCombo.Value = JalvirixMb.GetRWFromIndexMBS(this.ReadWrite);
+            cellCombo.Value = IntesisMb.GetRWFromIndexMBS(this.ReadWrite);
             row.Cells.Add(cellCombo);
             if (IsFixed)
                 cellCombo.ReadOnly = true;
@@ -483,7 +483,7 @@ namespace QuameTix.Protocols.MB
 
             DataGridViewComboBoxCell cellCombo = new DataGridViewComboBoxCell();
             cellCombo.DropDownWidth = 50;
-            cellCombo = JalvirixMb.PopulateDataLengthComboBox(cellCombo, true, false);
+            cellCombo = IntesisMb.PopulateDataLengthComboBox(cellCombo, true, false);
             cellCombo.FlatStyle = FlatStyle.Flat;
             cellCombo.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
             cellCombo.Value = this.DataLength.ToString();
@@ -492,10 +492,10 @@ namespace QuameTix.Protocols.MB
 
             cellCombo = new DataGridViewComboBoxCell();
             cellCombo.DropDownWidth = 50;
-            cellCombo = JalvirixMb.PopulateFormatComboBox(cellCombo, true, IsFixed, false);
+            cellCombo = IntesisMb.PopulateFormatComboBox(cellCombo, true, IsFixed, false);
             cellCombo.FlatStyle = FlatStyle.Flat;
             cellCombo.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
-            cellCombo.Value = JalvirixMb.GetFormatStringFromIndex(this.Format);
+            cellCombo.Value = IntesisMb.GetFormatStringFromIndex(this.Format);
             row.Cells.Add(cellCombo);
             cellCombo.ReadOnly = DataLength == 1 || IsFixed;
 
@@ -523,10 +523,10 @@ namespace QuameTix.Protocols.MB
 
             cellCombo = new DataGridViewComboBoxCell();
             cellCombo.DropDownWidth = 50;
-            cellCombo = JalvirixMb.PopulateReadWriteComboBoxMBS(cellCombo);
+            cellCombo = IntesisMb.PopulateReadWriteComboBoxMBS(cellCombo);
             cellCombo.FlatStyle = FlatStyle.Flat;
             cellCombo.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
-            cellCombo.Value = JalvirixMb.GetRWFromIndexMBS(this.ReadWrite);
+            cellCombo.Value = IntesisMb.GetRWFromIndexMBS(this.ReadWrite);
             row.Cells.Add(cellCombo);
             if (IsFixed)
                 cellCombo.ReadOnly = true;

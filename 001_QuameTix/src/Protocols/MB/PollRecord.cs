@@ -51,7 +51,7 @@ namespace QuameTix.Protocols.MB
             cellText.ReadOnly = true; ;
 
             cellText = new DataGridViewTextBoxCell();
-            cellText.Value = JalvirixMb.GetFunctionFromIndex(this.Function);
+            cellText.Value = IntesisMb.GetFunctionFromIndex(this.Function);
             row.Cells.Add(cellText);
             cellText.ReadOnly = true;
 

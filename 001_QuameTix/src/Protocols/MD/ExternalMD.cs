@@ -117,7 +117,7 @@ namespace QuameTix.Protocols.MD
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = true,
                 CellTemplate = defaultCellTemplate,
-                ToolTipText = string.Format(Resources.ch_type_tooltip, IntesisMD.GetMDACAName(_isIxdalin, _isCarrier))
+                ToolTipText = string.Format(Resources.ch_type_tooltip, JalvirixMD.GetMDACAName(_isIxdalin, _isCarrier))
             };
             ch_iu = new DataGridViewColumn
             {
@@ -135,7 +135,7 @@ namespace QuameTix.Protocols.MD
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = true,
                 CellTemplate = defaultCellTemplate,
-                ToolTipText = string.Format(Resources.ch_line_tooltip, IntesisMD.GetMDACAName(_isIxdalin, _isCarrier))
+                ToolTipText = string.Format(Resources.ch_line_tooltip, JalvirixMD.GetMDACAName(_isIxdalin, _isCarrier))
             };
         }
 
@@ -249,7 +249,7 @@ namespace QuameTix.Protocols.MD
                 int conversionId = 0xFF;
                 if (EnabledMDObjects[i].FilterIDs.Count > 0 || EnabledMDObjects[i].OperationIDs.Count > 0)
                 {
-                    conversionId = IntesisConversion.CreateConversionList(EnabledMDObjects[i].FilterIDs, EnabledMDObjects[i].OperationIDs, mFilters, mOperations, activeConversions);
+                    conversionId = JalvirixConversion.CreateConversionList(EnabledMDObjects[i].FilterIDs, EnabledMDObjects[i].OperationIDs, mFilters, mOperations, activeConversions);
                 }
                 // The cast to short keeps 0xFF as 255, not -1.
                 EnabledMDObjects[i].ConversionID = (short)conversionId;
@@ -279,7 +279,7 @@ namespace QuameTix.Protocols.MD
             {
                 if (energyMeter.Enabled)
                 {
-                    energyMeter.ExternalID = IntesisMD.ConstructMDExternalID(0, auxMetersNumber);
+                    energyMeter.ExternalID = JalvirixMD.ConstructMDExternalID(0, auxMetersNumber);
                     energyMeter.ConversionID = 0xFF;
                 }
                 else
@@ -314,7 +314,7 @@ namespace QuameTix.Protocols.MD
             foreach (var mbmObject in mExtraMBM.MbmObjects)
             {
                 int meterIndex = ConsumptionFunc.GetMeterIndexOfObject(mbmObject, mExtraMBM.TcpNodes);
-                mbmObject.ExternalID = IntesisMD.ConstructMDExternalID(1, meterIndex);
+                mbmObject.ExternalID = JalvirixMD.ConstructMDExternalID(1, meterIndex);
                 // Only kWh meters get the extra inverted operation, and only when a conversion
                 // index is supplied.
                 if(ConsumptionFunc.Meters[meterIndex].MbUnits == MeterUnits.KWH && conversionIndex != -1)
@@ -471,8 +471,8 @@ namespace QuameTix.Protocols.MD
             {
                 ConfigID = offsetCfgId,
                 ExternalID = (short)offsetCfgId,
-                FilterIDs = IntesisConversion.ConvertStringToConversion(false,true,row.Cells[row.Cells.Count-2].Value.ToString()),
-                OperationIDs = IntesisConversion.ConvertStringToConversion(false, false, row.Cells[row.Cells.Count - 2].Value.ToString())
+                FilterIDs = JalvirixConversion.ConvertStringToConversion(false,true,row.Cells[row.Cells.Count-2].Value.ToString()),
+                OperationIDs = JalvirixConversion.ConvertStringToConversion(false, false, row.Cells[row.Cells.Count - 2].Value.ToString())
         };
         }
 
@@ -485,14 +485,14 @@ namespace QuameTix.Protocols.MD
             // Checks if maxLines is 1, the line that we have added is line 2
             if (MaxLines == 1 && LinesList.Count > 1 && LinesList[1].Enabled)
             {
-                errorMessage = string.Format(Resources.license_maxLines, IntesisMD.GetMDACAName(_isIxdalin, _isCarrier));
+                errorMessage = string.Format(Resources.license_maxLines, JalvirixMD.GetMDACAName(_isIxdalin, _isCarrier));
                 return false;
             }
 
             // Checks the MaxUnits of the first line
             if (LinesList[0].UnitsList.Count(x => x.Enabled) > MaxUnits && MaxUnits != -1)
             {
-                errorMessage = string.Format(Resources.license_maxUnits, MaxUnits, IntesisMD.GetMDACAName(_isIxdalin, _isCarrier));
+                errorMessage = string.Format(Resources.license_maxUnits, MaxUnits, JalvirixMD.GetMDACAName(_isIxdalin, _isCarrier));
                 return false;
             }
 
@@ -512,7 +512,7 @@ namespace QuameTix.Protocols.MD
             // caps the whole project as well.
             if (numberOfEnabledUnits > MaxUnits && MaxUnits != -1)
             {
-                errorMessage = string.Format(Resources.error_maxUnits, IntesisMD.GetMDACAName(_isIxdalin, _isCarrier)) + MaxUnits.ToString();
+                errorMessage = string.Format(Resources.error_maxUnits, JalvirixMD.GetMDACAName(_isIxdalin, _isCarrier)) + MaxUnits.ToString();
                 return false;
             }
 
@@ -624,11 +624,11 @@ namespace QuameTix.Protocols.MD
             {
                 // The relative index is the unit's position among the enabled units of its line,
                 // matching the index used by ParseExternalChangeOfValue.
-                iuIndex = IntesisMD.GetRelativeIUIndex(sortedObject, LinesList[lineIdx].EnabledUnitList);
+                iuIndex = JalvirixMD.GetRelativeIUIndex(sortedObject, LinesList[lineIdx].EnabledUnitList);
             }
             // The external id is printed in hex and padded to eight digits, so a line looks like
             // "1MD:0000ABCD?".
-            string idExternal = IntesisMD.ConstructMDExternalID(sortedObject, iuIndex, false).ToString("X");
+            string idExternal = JalvirixMD.ConstructMDExternalID(sortedObject, iuIndex, false).ToString("X");
 
             idExternal = idExternal.PadLeft(8, '0');
             return "1" + _myPrefix + ":" + idExternal + "?";
@@ -642,7 +642,7 @@ namespace QuameTix.Protocols.MD
             int lineIdx = sortedObject.LineIndex;
             if (sortedObject.UnitIndex != -1)
             {
-                iuIndex = IntesisMD.GetRelativeIUIndex(sortedObject, LinesList[lineIdx].EnabledUnitList);
+                iuIndex = JalvirixMD.GetRelativeIUIndex(sortedObject, LinesList[lineIdx].EnabledUnitList);
             }
             MdUnitType type = MdUnitType.V4_UNKNOWNIU;
             // Global signals (UnitIndex -1) and objects without a line keep the unknown unit type.
@@ -650,8 +650,8 @@ namespace QuameTix.Protocols.MD
             {
                 type = LinesList[sortedObject.LineIndex].UnitsList[sortedObject.UnitIndex].Type;
             }
-            MdType mdType = IntesisMD.GetTypeByUnitType(type);
-            decodedLine = IntesisMD.CreateSignalViewerLineNoPrefix(sortedObject, value, mdType, TemperatureMode, iuIndex);
+            MdType mdType = JalvirixMD.GetTypeByUnitType(type);
+            decodedLine = JalvirixMD.CreateSignalViewerLineNoPrefix(sortedObject, value, mdType, TemperatureMode, iuIndex);
             // An empty decoded line is passed through without the prefix so the caller can tell
             // nothing was built.
             if (decodedLine == "")
@@ -772,14 +772,14 @@ namespace QuameTix.Protocols.MD
             // Checks if maxLines is 1, the line that we have added is line 2
             if (MaxLines == 1 && LinesList.Count > 1 && LinesList[1].Enabled)
             {
-                errorMessage = string.Format(Resources.license_maxLines, IntesisMD.GetMDACAName(_isIxdalin, _isCarrier));
+                errorMessage = string.Format(Resources.license_maxLines, JalvirixMD.GetMDACAName(_isIxdalin, _isCarrier));
                 return false;
             }
 
             // Checks the MaxUnits of the first line
             if (LinesList[0].UnitsList.Count(x => x.Enabled) > MaxUnits && MaxUnits != -1)
             {
-                errorMessage = string.Format(Resources.license_maxUnits, MaxUnits, IntesisMD.GetMDACAName(_isIxdalin, _isCarrier));
+                errorMessage = string.Format(Resources.license_maxUnits, MaxUnits, JalvirixMD.GetMDACAName(_isIxdalin, _isCarrier));
                 return false;
             }
             // Checks the MaxUnits of the second line
@@ -787,7 +787,7 @@ namespace QuameTix.Protocols.MD
             {
                 if (LinesList[1].UnitsList.Count(x => x.Enabled) > MaxUnits && MaxUnits != -1)
                 {
-                    errorMessage = string.Format(Resources.license_maxUnits, MaxUnits, IntesisMD.GetMDACAName(_isIxdalin, _isCarrier));
+                    errorMessage = string.Format(Resources.license_maxUnits, MaxUnits, JalvirixMD.GetMDACAName(_isIxdalin, _isCarrier));
                     return false;
                 }
             }
@@ -798,11 +798,11 @@ namespace QuameTix.Protocols.MD
         public override bool CheckIntegrityXBL(XblNode protocolXblNode)
         {
             // The protocol node must hold a tag-1 node containing a port array.
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 1))
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 1))
             {
                 return false;
             }
-            if (!CheckPortsInfoFromXBL(IntesisXBL.FindNodeByTag(protocolXblNode.Items, 1)))
+            if (!CheckPortsInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 1)))
             {
                 return false;
             }
@@ -811,31 +811,31 @@ namespace QuameTix.Protocols.MD
 
         private bool CheckOccupancyInfoFromXbl(XblNode occNode)
         {
-            if (!IntesisXBL.CheckElementsByTag(occNode.Items, 1))
+            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, 1))
             {
                 return false;
             }
-            if (!IntesisXBL.CheckElementsByTag(occNode.Items, 2))
+            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, 2))
             {
                 return false;
             }
-            if (!IntesisXBL.CheckElementsByTag(occNode.Items, 3))
+            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, 3))
             {
                 return false;
             }
-            if (!IntesisXBL.CheckElementsByTag(occNode.Items, 4))
+            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, 4))
             {
                 return false;
             }
-            if (!IntesisXBL.CheckElementsByTag(occNode.Items, 5))
+            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, 5))
             {
                 return false;
             }
-            if (!IntesisXBL.CheckElementsByTag(occNode.Items, 6))
+            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, 6))
             {
                 return false;
             }
-            if (!IntesisXBL.CheckElementsByTag(occNode.Items, 7))
+            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, 7))
             {
                 return false;
             }
@@ -849,14 +849,14 @@ namespace QuameTix.Protocols.MD
             XblArray portArrayAux = (XblArray)portsNode.Items[0];
             for (int i = 0; i < portArrayAux.Items.Count(); i++)
             {
-                if (IntesisXBL.CheckArrayByTag(portArrayAux, i, 1))
+                if (JalvirixXBL.CheckArrayByTag(portArrayAux, i, 1))
                 {
-                    if (!CheckOuUnitsInfoFromXBL(IntesisXBL.FindNodeByTag(portArrayAux, i, 1)))
+                    if (!CheckOuUnitsInfoFromXBL(JalvirixXBL.FindNodeByTag(portArrayAux, i, 1)))
                         return false;
                 }
-                if (IntesisXBL.CheckArrayByTag(portArrayAux, i, 2))
+                if (JalvirixXBL.CheckArrayByTag(portArrayAux, i, 2))
                 {
-                    if (!CheckIuUnitsInfoFromXBL(IntesisXBL.FindNodeByTag(portArrayAux, i, 2)))
+                    if (!CheckIuUnitsInfoFromXBL(JalvirixXBL.FindNodeByTag(portArrayAux, i, 2)))
                         return false;
                 }
 
@@ -901,7 +901,7 @@ namespace QuameTix.Protocols.MD
             }
             for (int i = 0; i < cgArray.Items.Count(); i++)
             {
-                if (!IntesisXBL.CheckArrayByTag(cgArray, i, 1))
+                if (!JalvirixXBL.CheckArrayByTag(cgArray, i, 1))
                     return false;
             }
             return true;
@@ -917,9 +917,9 @@ namespace QuameTix.Protocols.MD
             for (int i = 0; i < cgArray.Items.Count(); i++)
             {
                 // Every indoor unit entry needs both tag 1 and tag 3.
-                if (!IntesisXBL.CheckArrayByTag(cgArray, i, 1))
+                if (!JalvirixXBL.CheckArrayByTag(cgArray, i, 1))
                     return false;
-                if (!IntesisXBL.CheckArrayByTag(cgArray, i, 3))
+                if (!JalvirixXBL.CheckArrayByTag(cgArray, i, 3))
                     return false;
             }
             return true;

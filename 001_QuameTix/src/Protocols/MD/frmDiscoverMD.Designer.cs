@@ -1,4 +1,3 @@
-using JalvirixLibrary;
 
 namespace QuameTix.Protocols.MD
 {

@@ -30,22 +30,22 @@ namespace QuameTix.Protocols.MD
             this.col_IP = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.panel3 = new System.Windows.Forms.Panel();
             this.p_line = new System.Windows.Forms.Panel();
-            this.metroLabel2 = new IntesisLabel();
-            this.l_availableUnits = new IntesisLabel();
-            this.label4 = new IntesisLabel();
-            this.b_discoverUnits = new IntesisButton();
-            this.label2 = new IntesisLabel();
+            this.metroLabel2 = new JalvirixLabel();
+            this.l_availableUnits = new JalvirixLabel();
+            this.label4 = new JalvirixLabel();
+            this.b_discoverUnits = new JalvirixButton();
+            this.label2 = new JalvirixLabel();
             this.p_globalParams = new System.Windows.Forms.Panel();
             this.cb_temperatureMode = new ComboBoxEx();
             this.panel4 = new System.Windows.Forms.Panel();
-            this.metroLabel6 = new IntesisLabel();
-            this.metroLabel5 = new IntesisLabel();
+            this.metroLabel6 = new JalvirixLabel();
+            this.metroLabel5 = new JalvirixLabel();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.p_consumptionFunc = new System.Windows.Forms.Panel();
             this.p_consumption = new System.Windows.Forms.Panel();
-            this.cb_enableConsumption = new IntesisCheckBox();
+            this.cb_enableConsumption = new JalvirixCheckBox();
             this.panel6 = new System.Windows.Forms.Panel();
-            this.metroLabel7 = new IntesisLabel();
+            this.metroLabel7 = new JalvirixLabel();
             this.tv_lines = new TriStateTreeView();
             this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -171,21 +171,21 @@ namespace QuameTix.Protocols.MD
             // 
             resources.ApplyResources(this.metroLabel2, "metroLabel2");
             this.metroLabel2.ForeColor = System.Drawing.Color.DimGray;
-            this.metroLabel2.IntesisStyle = IntesisLabelStyle.Title;
+            this.metroLabel2.JalvirixStyle = JalvirixLabelStyle.Title;
             this.metroLabel2.Name = "metroLabel2";
             // 
             // l_availableUnits
             // 
             resources.ApplyResources(this.l_availableUnits, "l_availableUnits");
             this.l_availableUnits.ForeColor = System.Drawing.Color.Black;
-            this.l_availableUnits.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_availableUnits.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_availableUnits.Name = "l_availableUnits";
             // 
             // label4
             // 
             resources.ApplyResources(this.label4, "label4");
             this.label4.ForeColor = System.Drawing.Color.Black;
-            this.label4.IntesisStyle = IntesisLabelStyle.Small;
+            this.label4.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label4.Name = "label4";
             // 
             // b_discoverUnits
@@ -193,7 +193,7 @@ namespace QuameTix.Protocols.MD
             this.b_discoverUnits.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_discoverUnits.ForeColor = System.Drawing.Color.DimGray;
             resources.ApplyResources(this.b_discoverUnits, "b_discoverUnits");
-            this.b_discoverUnits.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_discoverUnits.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_discoverUnits.Name = "b_discoverUnits";
             this.b_discoverUnits.UseVisualStyleBackColor = false;
             this.b_discoverUnits.Click += new System.EventHandler(this.b_discoverUnits_Click);
@@ -202,7 +202,7 @@ namespace QuameTix.Protocols.MD
             // 
             resources.ApplyResources(this.label2, "label2");
             this.label2.ForeColor = System.Drawing.Color.Black;
-            this.label2.IntesisStyle = IntesisLabelStyle.Small;
+            this.label2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label2.Name = "label2";
             // 
             // p_globalParams
@@ -239,14 +239,14 @@ namespace QuameTix.Protocols.MD
             // 
             resources.ApplyResources(this.metroLabel6, "metroLabel6");
             this.metroLabel6.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel6.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel6.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel6.Name = "metroLabel6";
             // 
             // metroLabel5
             // 
             resources.ApplyResources(this.metroLabel5, "metroLabel5");
             this.metroLabel5.ForeColor = System.Drawing.Color.DimGray;
-            this.metroLabel5.IntesisStyle = IntesisLabelStyle.Title;
+            this.metroLabel5.JalvirixStyle = JalvirixLabelStyle.Title;
             this.metroLabel5.Name = "metroLabel5";
             // 
             // tableLayoutPanel1
@@ -275,7 +275,7 @@ namespace QuameTix.Protocols.MD
             // cb_enableConsumption
             // 
             resources.ApplyResources(this.cb_enableConsumption, "cb_enableConsumption");
-            this.cb_enableConsumption.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_enableConsumption.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_enableConsumption.Name = "cb_enableConsumption";
             this.cb_enableConsumption.CheckedChanged += new System.EventHandler(this.cb_enableConsumption_CheckedChanged);
             // 
@@ -289,7 +289,7 @@ namespace QuameTix.Protocols.MD
             // 
             resources.ApplyResources(this.metroLabel7, "metroLabel7");
             this.metroLabel7.ForeColor = System.Drawing.Color.DimGray;
-            this.metroLabel7.IntesisStyle = IntesisLabelStyle.Title;
+            this.metroLabel7.JalvirixStyle = JalvirixLabelStyle.Title;
             this.metroLabel7.Name = "metroLabel7";
             // 
             // tv_lines
@@ -365,30 +365,30 @@ namespace QuameTix.Protocols.MD
 
         #endregion
 
-        private IntesisButton b_discoverUnits;
-        private IntesisLabel label2;
+        private JalvirixButton b_discoverUnits;
+        private JalvirixLabel label2;
         public System.Windows.Forms.DataGridView dgv_units;
-        private IntesisLabel label4;
-        private IntesisLabel l_availableUnits;
+        private JalvirixLabel label4;
+        private JalvirixLabel l_availableUnits;
         public TriStateTreeView tv_lines;
         private System.Windows.Forms.Panel panel3;
-        private IntesisLabel metroLabel2;
+        private JalvirixLabel metroLabel2;
         private System.Windows.Forms.Panel p_line;
         protected internal MetroFramework.Components.MetroToolTip tt_pa;
         private System.Windows.Forms.Panel p_globalParams;
         public ComboBoxEx cb_temperatureMode;
         private System.Windows.Forms.Panel panel4;
-        private IntesisLabel metroLabel6;
-        private IntesisLabel metroLabel5;
+        private JalvirixLabel metroLabel6;
+        private JalvirixLabel metroLabel5;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
         private System.Windows.Forms.DataGridViewTextBoxColumn Column1;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_mask;
         private System.Windows.Forms.DataGridViewComboBoxColumn col_port;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_IP;
         private System.Windows.Forms.Panel p_consumption;
-        private IntesisCheckBox cb_enableConsumption;
+        private JalvirixCheckBox cb_enableConsumption;
         private System.Windows.Forms.Panel panel6;
-        private IntesisLabel metroLabel7;
+        private JalvirixLabel metroLabel7;
         private System.Windows.Forms.Panel p_consumptionFunc;
         private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
         private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;

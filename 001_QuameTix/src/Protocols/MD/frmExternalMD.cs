@@ -51,7 +51,7 @@ namespace QuameTix.Protocols.MD
         private const int COL_IU = 1;
         private const int COL_TYPE = 2;
         private const int COL_DESCRIPTION = 3;
-        private System.Drawing.Color intesisGreen = IntesisOem.CorporativeColor;
+        private System.Drawing.Color intesisGreen = JalvirixOem.CorporativeColor;
         #endregion
         #region Events
         public event EventHandler<MyEventArgs> InitializeMDLine;
@@ -111,20 +111,20 @@ namespace QuameTix.Protocols.MD
 
         private void SetOEMResources()
         {
-            dgv_units.RowsDefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
-            dgv_units.DefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
+            dgv_units.RowsDefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
+            dgv_units.DefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
         }
         /// <summary>
         /// Define los textos de los ToolTips en base al protocolo interno (MD o ACA)
         /// </summary>
         private void SetCustomTooltips()
         {
-            tt_pa.SetToolTip(b_discoverUnits, String.Format(Resources.tooltip_b_discoverUnits, IntesisMD.GetMDACAName(isIxdalin, isCarrier)));
+            tt_pa.SetToolTip(b_discoverUnits, String.Format(Resources.tooltip_b_discoverUnits, JalvirixMD.GetMDACAName(isIxdalin, isCarrier)));
             dgv_units.Columns[COL_ENABLED].ToolTipText = Resources.ch_unit_tooltip;
-            dgv_units.Columns[COL_TYPE].ToolTipText = String.Format(Resources.ch_type_tooltip, IntesisMD.GetMDACAName(isIxdalin, isCarrier));
+            dgv_units.Columns[COL_TYPE].ToolTipText = String.Format(Resources.ch_type_tooltip, JalvirixMD.GetMDACAName(isIxdalin, isCarrier));
             dgv_units.Columns[COL_IU].ToolTipText = Resources.ch_iu_tooltip;
             dgv_units.Columns[COL_DESCRIPTION].ToolTipText = Resources.ch_description_tooltip;
-            metroLabel6.Text = String.Format(Resources.text_unit_temperature, IntesisMD.GetMDACAName(isIxdalin, isCarrier));
+            metroLabel6.Text = String.Format(Resources.text_unit_temperature, JalvirixMD.GetMDACAName(isIxdalin, isCarrier));
         }
         private void SetLabelProperties(Label l, String text)
         {
@@ -413,7 +413,7 @@ namespace QuameTix.Protocols.MD
                 }
                 // A null Type cell or an unparsable value throws here. The error is logged, the
                 // list entry keeps its old unit, and false is returned.
-                mdAux.Type = IntesisMD.GetTypeFromText(dgv_units.Rows[unitIndex].Cells[COL_TYPE].Value.ToString());
+                mdAux.Type = JalvirixMD.GetTypeFromText(dgv_units.Rows[unitIndex].Cells[COL_TYPE].Value.ToString());
                 // CellValidating has already limited this cell to IU_MIN..IU_MAX.
                 mdAux.IUAddress = Convert.ToInt32(dgv_units.Rows[unitIndex].Cells[COL_IU].Value);
                 _lines[lineIndex].UnitsList[unitIndex] = mdAux;
@@ -761,7 +761,7 @@ namespace QuameTix.Protocols.MD
             //Doble buffer al Datagrid
             dgv_units.GetType().GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dgv_units, true, null);
             SetCustomTooltips();
-            IntesisAnalytics.TrackScreen(this.Name);
+            JalvirixAnalytics.TrackScreen(this.Name);
             SetOEMResources();
         }
         #endregion

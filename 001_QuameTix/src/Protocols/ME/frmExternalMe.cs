@@ -2,10 +2,9 @@ using QuameTix.Common_classes.Models.Energy;
 using QuameTix.Common_classes.Models.Energy.Response;
 using QuameTix.Controls;
 using QuameTix.Forms.EnergyMeters;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.ME;
 using SelroTor;
-using LorriVia.Codec.Enums;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System;
@@ -36,8 +35,8 @@ namespace QuameTix.Protocols.ME
 
         public bool EnabledURC { get; set; } = true;
         #endregion
-        #region Intesis Vars
-        private System.Drawing.Color intesisGreen = SelroTor.IntesisOem.CorporativeColor;
+        #region Jalvirix Vars
+        private System.Drawing.Color intesisGreen = SelroTor.JalvirixOem.CorporativeColor;
 
         public QuameTix.Forms.EnergyMeters.frmMeterAssignment _frmMeterAssignment = null;
         private List<MeController> _controllers;
@@ -53,16 +52,16 @@ namespace QuameTix.Protocols.ME
 
         private bool _consumptionEnabled;
 
-        #region Intesis Methods
+        #region Jalvirix Methods
         private void frmExternalME_Load(object sender, EventArgs e)
         {
             //New TabOrderManager
-            IntesisUtils.TabOrderManager tom = new IntesisUtils.TabOrderManager(this);
+            JalvirixUtils.TabOrderManager tom = new JalvirixUtils.TabOrderManager(this);
             tom.SetTabOrder();
 
             SetCustomTooltips();
 
-            IntesisAnalytics.TrackScreen(this.Name);
+            JalvirixAnalytics.TrackScreen(this.Name);
             p_urc.Visible = EnabledURC;
         }
 
@@ -908,7 +907,7 @@ namespace QuameTix.Protocols.ME
             IPAddress ip;
             int port;
 
-            IntesisTextBox tb = (IntesisTextBox)sender;
+            JalvirixTextBox tb = (JalvirixTextBox)sender;
 
             // Accepts either a plain IP or "ip:port". Any other text shows the message and cancels
             // focus change, so Validated and the save do not run.
@@ -1169,37 +1168,37 @@ namespace QuameTix.Protocols.ME
         private CustomPanel p_groupNotAllowed;
         protected internal System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
         protected internal System.Windows.Forms.Panel p_unitOptions;
-        private IntesisLabel label1;
-        private IntesisLabel label17;
-        private IntesisLabel label10;
-        private IntesisLabel label9;
-        private IntesisLabel label11;
-        private IntesisButton b_scanGroups;
-        private IntesisLabel label4;
-        private IntesisLabel label16;
-        private IntesisLabel label3;
-        private IntesisLabel label5;
-        private IntesisLabel label6;
-        private IntesisLabel label8;
-        private IntesisLabel label13;
-        private IntesisTextBox tb_ip;
-        private IntesisLabel label7;
-        private IntesisLabel label2;
-        private IntesisTextBox tb_gp50Description;
-        private IntesisLabel label19;
-        private IntesisTextBox tb_groupDescription;
-        private IntesisLabel label18;
-        private IntesisLabel metroLabel2;
-        private IntesisLabel lb_wmpTypes;
-        public IntesisCheckBox ch_addErrorSignals;
-        private IntesisLabel intesisLabel2;
+        private JalvirixLabel label1;
+        private JalvirixLabel label17;
+        private JalvirixLabel label10;
+        private JalvirixLabel label9;
+        private JalvirixLabel label11;
+        private JalvirixButton b_scanGroups;
+        private JalvirixLabel label4;
+        private JalvirixLabel label16;
+        private JalvirixLabel label3;
+        private JalvirixLabel label5;
+        private JalvirixLabel label6;
+        private JalvirixLabel label8;
+        private JalvirixLabel label13;
+        private JalvirixTextBox tb_ip;
+        private JalvirixLabel label7;
+        private JalvirixLabel label2;
+        private JalvirixTextBox tb_gp50Description;
+        private JalvirixLabel label19;
+        private JalvirixTextBox tb_groupDescription;
+        private JalvirixLabel label18;
+        private JalvirixLabel metroLabel2;
+        private JalvirixLabel lb_wmpTypes;
+        public JalvirixCheckBox ch_addErrorSignals;
+        private JalvirixLabel intesisLabel2;
         private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel2;
         private System.Windows.Forms.Panel p_addErrSignals;
         private System.Windows.Forms.Panel panel4;
         private System.Windows.Forms.Panel p_consumption;
-        private IntesisCheckBox cb_enableConsumption;
+        private JalvirixCheckBox cb_enableConsumption;
         private System.Windows.Forms.Panel panel6;
-        private IntesisLabel metroLabel7;
+        private JalvirixLabel metroLabel7;
         private System.Windows.Forms.Panel p_consumptionFunc;
 
         protected override void Dispose(bool disposing)
@@ -1220,52 +1219,52 @@ namespace QuameTix.Protocols.ME
             this.p_consumption = new System.Windows.Forms.Panel();
             this.panel6 = new System.Windows.Forms.Panel();
             this.p_consumptionFunc = new System.Windows.Forms.Panel();
-            this.cb_enableConsumption = new IntesisCheckBox();
-            this.metroLabel7 = new IntesisLabel();
+            this.cb_enableConsumption = new JalvirixCheckBox();
+            this.metroLabel7 = new JalvirixLabel();
             this.nb_conTout = new NumericBoxEx();
             this.nb_ansTout = new NumericBoxEx();
             this.nb_pollPeriod = new NumericBoxEx();
-            this.label8 = new IntesisLabel();
-            this.label6 = new IntesisLabel();
-            this.label5 = new IntesisLabel();
-            this.label3 = new IntesisLabel();
+            this.label8 = new JalvirixLabel();
+            this.label6 = new JalvirixLabel();
+            this.label5 = new JalvirixLabel();
+            this.label3 = new JalvirixLabel();
             this.p_group = new CustomPanel();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
             this.p_unitOptions = new System.Windows.Forms.Panel();
             this.cb_groupFanSpeed = new ComboBoxEx();
-            this.label2 = new IntesisLabel();
+            this.label2 = new JalvirixLabel();
             this.cb_g50Setpoint = new ComboBoxEx();
-            this.label9 = new IntesisLabel();
+            this.label9 = new JalvirixLabel();
             this.p_urc = new System.Windows.Forms.Panel();
             this.cb_g50URC = new ComboBoxEx();
-            this.label17 = new IntesisLabel();
+            this.label17 = new JalvirixLabel();
             this.p_groupNotAllowed = new CustomPanel();
-            this.metroLabel2 = new IntesisLabel();
-            this.tb_groupDescription = new IntesisTextBox();
-            this.label18 = new IntesisLabel();
+            this.metroLabel2 = new JalvirixLabel();
+            this.tb_groupDescription = new JalvirixTextBox();
+            this.label18 = new JalvirixLabel();
             this.cb_groupType = new ComboBoxEx();
-            this.label16 = new IntesisLabel();
-            this.label1 = new IntesisLabel();
+            this.label16 = new JalvirixLabel();
+            this.label1 = new JalvirixLabel();
             this.p_controller = new CustomPanel();
             this.flowLayoutPanel2 = new System.Windows.Forms.FlowLayoutPanel();
             this.p_addErrSignals = new System.Windows.Forms.Panel();
-            this.intesisLabel2 = new IntesisLabel();
-            this.ch_addErrorSignals = new IntesisCheckBox();
+            this.intesisLabel2 = new JalvirixLabel();
+            this.ch_addErrorSignals = new JalvirixCheckBox();
             this.panel4 = new System.Windows.Forms.Panel();
-            this.label4 = new IntesisLabel();
-            this.b_scanGroups = new IntesisButton();
-            this.tb_gp50Description = new IntesisTextBox();
-            this.label19 = new IntesisLabel();
+            this.label4 = new JalvirixLabel();
+            this.b_scanGroups = new JalvirixButton();
+            this.tb_gp50Description = new JalvirixTextBox();
+            this.label19 = new JalvirixLabel();
             this.cb_g50Type = new ComboBoxEx();
-            this.label13 = new IntesisLabel();
-            this.tb_ip = new IntesisTextBox();
-            this.label7 = new IntesisLabel();
+            this.label13 = new JalvirixLabel();
+            this.tb_ip = new JalvirixTextBox();
+            this.label7 = new JalvirixLabel();
             this.cb_g50Compatibility = new ComboBoxEx();
             this.cb_g50Model = new ComboBoxEx();
-            this.label10 = new IntesisLabel();
-            this.label11 = new IntesisLabel();
+            this.label10 = new JalvirixLabel();
+            this.label11 = new JalvirixLabel();
             this.tv_g50 = new TriStateTreeView();
-            this.lb_wmpTypes = new IntesisLabel();
+            this.lb_wmpTypes = new JalvirixLabel();
             this.tt_me = new MetroFramework.Components.MetroToolTip();
             this.p_consumption.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.nb_conTout)).BeginInit();
@@ -1316,7 +1315,7 @@ namespace QuameTix.Protocols.ME
             // cb_enableConsumption
             // 
             resources.ApplyResources(this.cb_enableConsumption, "cb_enableConsumption");
-            this.cb_enableConsumption.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_enableConsumption.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_enableConsumption.Name = "cb_enableConsumption";
             this.cb_enableConsumption.CheckedChanged += new System.EventHandler(this.cb_enableConsumption_CheckedChanged);
             // 
@@ -1324,13 +1323,13 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.metroLabel7, "metroLabel7");
             this.metroLabel7.ForeColor = System.Drawing.Color.DimGray;
-            this.metroLabel7.IntesisStyle = IntesisLabelStyle.Title;
+            this.metroLabel7.JalvirixStyle = JalvirixLabelStyle.Title;
             this.metroLabel7.Name = "metroLabel7";
             // 
             // nb_conTout
             // 
             resources.ApplyResources(this.nb_conTout, "nb_conTout");
-            this.nb_conTout.IntesisStyle = LorriVia.OEM;
+            this.nb_conTout.JalvirixStyle = LorriVia.OEM;
             this.nb_conTout.Maximum = new decimal(new int[] { 255, 0, 0, 0 });
             this.nb_conTout.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.nb_conTout.Name = "nb_conTout";
@@ -1340,7 +1339,7 @@ namespace QuameTix.Protocols.ME
             // nb_ansTout
             // 
             resources.ApplyResources(this.nb_ansTout, "nb_ansTout");
-            this.nb_ansTout.IntesisStyle = LorriVia.OEM;
+            this.nb_ansTout.JalvirixStyle = LorriVia.OEM;
             this.nb_ansTout.Maximum = new decimal(new int[] { 255, 0, 0, 0 });
             this.nb_ansTout.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.nb_ansTout.Name = "nb_ansTout";
@@ -1350,7 +1349,7 @@ namespace QuameTix.Protocols.ME
             // nb_pollPeriod
             // 
             resources.ApplyResources(this.nb_pollPeriod, "nb_pollPeriod");
-            this.nb_pollPeriod.IntesisStyle = LorriVia.OEM;
+            this.nb_pollPeriod.JalvirixStyle = LorriVia.OEM;
             this.nb_pollPeriod.Maximum = new decimal(new int[] { 65535, 0, 0, 0 });
             this.nb_pollPeriod.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.nb_pollPeriod.Name = "nb_pollPeriod";
@@ -1361,28 +1360,28 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.label8, "label8");
             this.label8.ForeColor = System.Drawing.Color.Black;
-            this.label8.IntesisStyle = IntesisLabelStyle.Small;
+            this.label8.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label8.Name = "label8";
             // 
             // label6
             // 
             resources.ApplyResources(this.label6, "label6");
             this.label6.ForeColor = System.Drawing.Color.Black;
-            this.label6.IntesisStyle = IntesisLabelStyle.Small;
+            this.label6.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label6.Name = "label6";
             // 
             // label5
             // 
             resources.ApplyResources(this.label5, "label5");
             this.label5.ForeColor = System.Drawing.Color.Black;
-            this.label5.IntesisStyle = IntesisLabelStyle.Small;
+            this.label5.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label5.Name = "label5";
             // 
             // label3
             // 
             resources.ApplyResources(this.label3, "label3");
             this.label3.ForeColor = System.Drawing.Color.DimGray;
-            this.label3.IntesisStyle = IntesisLabelStyle.Title;
+            this.label3.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label3.Name = "label3";
             // 
             // p_group
@@ -1433,7 +1432,7 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.label2, "label2");
             this.label2.ForeColor = System.Drawing.Color.Black;
-            this.label2.IntesisStyle = IntesisLabelStyle.Small;
+            this.label2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label2.Name = "label2";
             // 
             // cb_g50Setpoint
@@ -1454,7 +1453,7 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.label9, "label9");
             this.label9.ForeColor = System.Drawing.Color.Black;
-            this.label9.IntesisStyle = IntesisLabelStyle.Small;
+            this.label9.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label9.Name = "label9";
             // 
             // p_urc
@@ -1482,7 +1481,7 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.label17, "label17");
             this.label17.ForeColor = System.Drawing.Color.Black;
-            this.label17.IntesisStyle = IntesisLabelStyle.Small;
+            this.label17.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label17.Name = "label17";
             // 
             // p_groupNotAllowed
@@ -1496,14 +1495,14 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.metroLabel2, "metroLabel2");
             this.metroLabel2.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel2.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel2.Name = "metroLabel2";
             // 
             // tb_groupDescription
             // 
             resources.ApplyResources(this.tb_groupDescription, "tb_groupDescription");
             this.tb_groupDescription.ForeColor = System.Drawing.Color.FromArgb(0, 0, 0);
-            this.tb_groupDescription.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_groupDescription.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_groupDescription.Name = "tb_groupDescription";
             this.tb_groupDescription.Validated += new System.EventHandler(this.tb_groupDescription_Validated);
             // 
@@ -1511,7 +1510,7 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.label18, "label18");
             this.label18.ForeColor = System.Drawing.Color.Black;
-            this.label18.IntesisStyle = IntesisLabelStyle.Small;
+            this.label18.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label18.Name = "label18";
             // 
             // cb_groupType
@@ -1538,14 +1537,14 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.label16, "label16");
             this.label16.ForeColor = System.Drawing.Color.Black;
-            this.label16.IntesisStyle = IntesisLabelStyle.Small;
+            this.label16.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label16.Name = "label16";
             // 
             // label1
             // 
             resources.ApplyResources(this.label1, "label1");
             this.label1.ForeColor = System.Drawing.Color.DimGray;
-            this.label1.IntesisStyle = IntesisLabelStyle.Title;
+            this.label1.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label1.Name = "label1";
             // 
             // p_controller
@@ -1583,13 +1582,13 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.intesisLabel2, "intesisLabel2");
             this.intesisLabel2.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel2.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel2.Name = "intesisLabel2";
             // 
             // ch_addErrorSignals
             // 
             resources.ApplyResources(this.ch_addErrorSignals, "ch_addErrorSignals");
-            this.ch_addErrorSignals.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.ch_addErrorSignals.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.ch_addErrorSignals.Name = "ch_addErrorSignals";
             this.ch_addErrorSignals.UseVisualStyleBackColor = true;
             this.ch_addErrorSignals.CheckedChanged += new System.EventHandler(this.ch_addErrorSignals_CheckedChanged);
@@ -1605,7 +1604,7 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.label4, "label4");
             this.label4.ForeColor = System.Drawing.Color.Black;
-            this.label4.IntesisStyle = IntesisLabelStyle.Small;
+            this.label4.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label4.Name = "label4";
             // 
             // b_scanGroups
@@ -1613,7 +1612,7 @@ namespace QuameTix.Protocols.ME
             this.b_scanGroups.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_scanGroups.ForeColor = System.Drawing.Color.DimGray;
             resources.ApplyResources(this.b_scanGroups, "b_scanGroups");
-            this.b_scanGroups.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_scanGroups.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_scanGroups.Name = "b_scanGroups";
             this.b_scanGroups.UseVisualStyleBackColor = false;
             this.b_scanGroups.Click += new System.EventHandler(this.b_scanGroups_Click);
@@ -1622,7 +1621,7 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.tb_gp50Description, "tb_gp50Description");
             this.tb_gp50Description.ForeColor = System.Drawing.Color.FromArgb(0, 0, 0);
-            this.tb_gp50Description.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_gp50Description.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_gp50Description.Name = "tb_gp50Description";
             this.tb_gp50Description.Validated += new System.EventHandler(this.NoUpdate_Validated);
             // 
@@ -1630,7 +1629,7 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.label19, "label19");
             this.label19.ForeColor = System.Drawing.Color.Black;
-            this.label19.IntesisStyle = IntesisLabelStyle.Small;
+            this.label19.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label19.Name = "label19";
             // 
             // cb_g50Type
@@ -1653,14 +1652,14 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.label13, "label13");
             this.label13.ForeColor = System.Drawing.Color.Black;
-            this.label13.IntesisStyle = IntesisLabelStyle.Small;
+            this.label13.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label13.Name = "label13";
             // 
             // tb_ip
             // 
             resources.ApplyResources(this.tb_ip, "tb_ip");
             this.tb_ip.ForeColor = System.Drawing.Color.FromArgb(0, 0, 0);
-            this.tb_ip.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_ip.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_ip.Name = "tb_ip";
             this.tb_ip.Validating += new System.ComponentModel.CancelEventHandler(this.tb_tcpIP_Validating);
             this.tb_ip.Validated += new System.EventHandler(this.NoUpdate_Validated);
@@ -1669,7 +1668,7 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.label7, "label7");
             this.label7.ForeColor = System.Drawing.Color.Black;
-            this.label7.IntesisStyle = IntesisLabelStyle.Small;
+            this.label7.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label7.Name = "label7";
             // 
             // cb_g50Compatibility
@@ -1706,14 +1705,14 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.label10, "label10");
             this.label10.ForeColor = System.Drawing.Color.Black;
-            this.label10.IntesisStyle = IntesisLabelStyle.Small;
+            this.label10.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label10.Name = "label10";
             // 
             // label11
             // 
             resources.ApplyResources(this.label11, "label11");
             this.label11.ForeColor = System.Drawing.Color.Black;
-            this.label11.IntesisStyle = IntesisLabelStyle.Small;
+            this.label11.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label11.Name = "label11";
             // 
             // tv_g50
@@ -1738,7 +1737,7 @@ namespace QuameTix.Protocols.ME
             // 
             resources.ApplyResources(this.lb_wmpTypes, "lb_wmpTypes");
             this.lb_wmpTypes.ForeColor = System.Drawing.Color.Black;
-            this.lb_wmpTypes.IntesisStyle = IntesisLabelStyle.Small;
+            this.lb_wmpTypes.JalvirixStyle = JalvirixLabelStyle.Small;
             this.lb_wmpTypes.Name = "lb_wmpTypes";
             // 
             // tt_me

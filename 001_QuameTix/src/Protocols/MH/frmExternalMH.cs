@@ -5,7 +5,6 @@ using QuameTix.Protocols.MH.Models;
 using QuameTix.Protocols.MHI.Models;
 using QuameTix.JalvirixUtils;
 using SelroTor;
-using JalvirixMH;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

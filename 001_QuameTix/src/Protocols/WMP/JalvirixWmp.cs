@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using QuameTix.JalvirixUtils;
-using SsrfScc;
 
 namespace QuameTix.Protocols.WMP {
     public static class JalvirixWmp

@@ -2,7 +2,6 @@ using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Common_classes.Models.HVAC_AC;
 using QuameTix.Forms.EnergyMeters;
 using QuameTix.Protocols.FJ;
-using SelroTor.Comms.JalvirixProtocol.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;

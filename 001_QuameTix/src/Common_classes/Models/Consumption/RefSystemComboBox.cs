@@ -1,4 +1,3 @@
-using SelroTor.Comms.JalvirixProtocol.Models;
 
 namespace QuameTix.Common_classes.Models.Consumption
 {

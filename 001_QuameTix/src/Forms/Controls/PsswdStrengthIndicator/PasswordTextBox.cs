@@ -130,7 +130,7 @@ namespace QuameTix.Forms.Controls.PsswdStrengthIndicator
         public PasswordTextBox()
         {
             InitializeComponent();
-            eyeImage.Image = JalvirixImages.SetImageColor(Resources.hidePassword, Color.FromArgb(100, Color.LightGray));
+            eyeImage.Image = IntesisImages.SetImageColor(Resources.hidePassword, Color.FromArgb(100, Color.LightGray));
             lbl_description.Font = FontDescription;
         }
 
@@ -330,7 +330,7 @@ namespace QuameTix.Forms.Controls.PsswdStrengthIndicator
                 
                 
             }
-            eyeImage.Image = JalvirixImages.SetImageColor(Resources.hidePassword, Color.FromArgb(100, Color.LightGray));
+            eyeImage.Image = IntesisImages.SetImageColor(Resources.hidePassword, Color.FromArgb(100, Color.LightGray));
         }
 
         /// <summary>
@@ -347,7 +347,7 @@ namespace QuameTix.Forms.Controls.PsswdStrengthIndicator
                 // eye is held, the strength bar and hint rate the real password.
                 tb_password.Text = realPassword;
             }
-            eyeImage.Image = JalvirixImages.SetImageColor(Resources.showPassword, Color.FromArgb(100, Color.LightGray));
+            eyeImage.Image = IntesisImages.SetImageColor(Resources.showPassword, Color.FromArgb(100, Color.LightGray));
         }
     }    
 }

@@ -7,7 +7,7 @@ using QuameTix.Common.Dialogs;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Enums;
 using QuameTix.IntesisLine;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
@@ -778,7 +778,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
           //Open conversions dialog
           var internalObject = new ConversionObject(mInternal.BacObjects[i]);
           var externalObject = new ConversionObject(mExternal.FjObjects[i]);
-          using (var frmConversions = new frmSelectConversion(mFilters, mOperations, internalObject, externalObject, Internal_Protocol.BACNET, External_Protocol.FUJITSU, mInternal.MapTables, mInternal.BacObjects[i].MapIndex, IntesisBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))
+          using (var frmConversions = new frmSelectConversion(mFilters, mOperations, internalObject, externalObject, Internal_Protocol.BACNET, External_Protocol.FUJITSU, mInternal.MapTables, mInternal.BacObjects[i].MapIndex, JalvirixBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))
           {
             frmConversions.StartPosition = FormStartPosition.CenterParent;
 
@@ -787,16 +787,16 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
             if (frmConversions.SaveResults)
             {
               //Save conversions to objects
-              mInternal.BacObjects[i] = IntesisConversion.ReplaceConversions(mInternal.BacObjects[i], frmConversions.InternalObject, frmConversions.MAPIndex);
-              mExternal.FjObjects[i] = IntesisConversion.ReplaceConversions(mExternal.FjObjects[i], frmConversions.ExternalObject);
+              mInternal.BacObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.BacObjects[i], frmConversions.InternalObject, frmConversions.MAPIndex);
+              mExternal.FjObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.FjObjects[i], frmConversions.ExternalObject);
 
               //Modify list cell
               // Update cell text and tooltip
               if (frmConversions.InternalObject.FilterIDs.Count != 0 || frmConversions.InternalObject.OperationIDs.Count != 0 ||
                   frmConversions.ExternalObject.FilterIDs.Count != 0 || frmConversions.ExternalObject.OperationIDs.Count != 0
-                  || (frmConversions.MAPIndex != -1 && frmConversions.MAPIndex != 255 && IntesisBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))
+                  || (frmConversions.MAPIndex != -1 && frmConversions.MAPIndex != 255 && JalvirixBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))
               {
-                conversionsCell.Value = IntesisConversion.CreateStringFromConversions(frmConversions.InternalObject.FilterIDs,
+                conversionsCell.Value = JalvirixConversion.CreateStringFromConversions(frmConversions.InternalObject.FilterIDs,
                   frmConversions.InternalObject.OperationIDs, frmConversions.ExternalObject.FilterIDs, frmConversions.ExternalObject.OperationIDs, frmConversions.MAPIndex);
                 e.Text = Properties.Resources.text_enabled;
               }
@@ -820,7 +820,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
         mExternal.FjObjects[i].FilterIDs.Count != 0 || mExternal.FjObjects[i].OperationIDs.Count != 0
         || (mInternal.BacObjects[i].MapIndex != -1))
       {
-        conversionTextBoxCell.Value = IntesisConversion.CreateStringFromConversions(mInternal.BacObjects[i].FilterIDs, mInternal.BacObjects[i].OperationIDs,
+        conversionTextBoxCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.BacObjects[i].FilterIDs, mInternal.BacObjects[i].OperationIDs,
           mExternal.FjObjects[i].FilterIDs, mExternal.FjObjects[i].OperationIDs, mInternal.BacObjects[i].MapIndex);
         conversionCell.Value = Properties.Resources.text_enabled;
       }
@@ -928,7 +928,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
         return Color.Black;
       }
       else
-        return IntesisColors.FORE_CELL_DISABLED;
+        return JalvirixColors.FORE_CELL_DISABLED;
 
     }
 
@@ -2636,7 +2636,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
       var columnHeaders = new List<DataGridViewColumn>();
       if (ConversionsEnabled())
       {
-        columnHeaders.AddRange(IntesisConversion.GetColumnHeaders());
+        columnHeaders.AddRange(JalvirixConversion.GetColumnHeaders());
       }
       return columnHeaders;
     }
@@ -2973,12 +2973,12 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
       //Parameters of multistates
       mInternal.MultiStateValues.Clear();
       mInternal.BinaryStateValues.Clear();
-      mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(0, 7, new string[]{"Low",
+      mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(0, 7, new string[]{"Low",
                           "High", "Med", "Auto", "Quiet", "Med-Low", "Med-High"}, ""));
-      mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(1, 5, new string[]{"Cool",
+      mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(1, 5, new string[]{"Cool",
                           "Heat", "Fan", "Dry", "Auto"},""));
       // State table 2 has 65 entries, built as text combinations, followed by one "ALL" entry.
-      mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(2, 65, new string[]{"-/-/-/-/-/-/-",
+      mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(2, 65, new string[]{"-/-/-/-/-/-/-",
                           "-/-/-/-/-/-/FL", "-/-/-/-/-/ON/-", "-/-/-/-/-/ON/FL","-/-/-/-/OP/-/-","-/-/-/-/OP/-/FL","-/-/-/-/OP/ON/-",
                           "-/-/-/-/OP/ON/FL", "-/-/-/MD/-/-/-", "-/-/-/MD/-/-/FL","-/-/-/MD/-/ON/-","-/-/-/MD/-/ON/FL","-/-/-/MD/OP/-/-",
                           "-/-/-/MD/OP/-/FL","-/-/-/MD/OP/ON/-", "-/-/-/MD/OP/ON/FL", "-/-/TP/-/-/-/-", "-/-/TP/-/-/-/FL",
@@ -2991,42 +2991,42 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
                           "-/TR/TP/-/-/ON/-", "-/TR/TP/-/-/ON/FL","-/TR/TP/-/OP/-/-","-/TR/TP/-/OP/-/FL","-/TR/TP/-/OP/ON/-",
                           "-/TR/TP/-/OP/ON/FL", "-/TR/TP/MD/-/-/-", "-/TR/TP/MD/-/-/FL","-/TR/TP/MD/-/ON/-","-/TR/TP/MD/-/ON/FL",
                           "-/TR/TP/MD/OP/-/-", "-/TR/TP/MD/OP/-/FL","-/TR/TP/MD/OP/ON/-","-/TR/TP/MD/OP/ON/FL","ALL/-/-/-/-/-/-"},""));
-      mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(3, 5,
+      mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(3, 5,
                     new string[]{"1", "2", "3", "4", "Swing"},""));
-      mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(4, 6,
+      mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(4, 6,
                     new string[]{"1", "2", "3", "4", "5","Swing"},""));
-      mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(5, 8,
+      mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(5, 8,
                     new string[]{"Not Set", "100%", "90%", "80%", "70%", "60%", "50%", "40%"},""));
-      mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(6, 16,
+      mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(6, 16,
                     new string[]{"Not Set", "-/-/E", "-/A/-", "-/A/E", "1/-/-", "1/-/E", "1/A/-", "1/A/E", "2/-/-", "2/-/E", "2/A/-",
                           "2/A/E", "3/-/-", "3/-/E", "3/A/-","3/A/E"}, ""));
-      mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(7, 7,
+      mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(7, 7,
                     new string[]{"Stop", "Level1-Quiet", "Level1-Ability", "Level2-Quiet", "Level2-Ability", "Level3-Quiet",
                           "Level3-Ability"},""));
 
 
-      mInternal.MultiStateValues.Add(IntesisBACnet.CreateMxStateText(8, 4,
+      mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(8, 4,
                     new string[]{"None", "Master", "Slave", "External"},""));
 
-      mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(0, "Not Used",
+      mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(0, "Not Used",
                 "Energy Saving",""));
-      mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(1, "Off",
+      mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(1, "Off",
                      "On", ""));
-      mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(2, "Normal",
+      mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(2, "Normal",
                      "Abnormal", ""));
-      mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(3, "Not Exists",
+      mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(3, "Not Exists",
                     "Exists", ""));
 
-      mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(4, "Invalid",
+      mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(4, "Invalid",
                     "Valid", ""));
-      mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(5, "Unsigned",
+      mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(5, "Unsigned",
                     "Signed", ""));
-      mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(6, "Reset",
+      mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(6, "Reset",
                     "Not Reset", ""));
-      mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(7, "Reset",
+      mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(7, "Reset",
                     "Set",""));
-      mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(8, "Normal", "Stop", ""));
-      mInternal.BinaryStateValues.Add(IntesisBACnet.CreateBxStateText(9, "Normal", "Fault", ""));
+      mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(8, "Normal", "Stop", ""));
+      mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(9, "Normal", "Fault", ""));
     }
 
     /// <summary>
@@ -3115,11 +3115,11 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
       mFilters.Clear();
       // Operations 0 and 1 are arithmetic conversions with opposite parameters (3 and -3).
       // Operation 2 is a lookup remap. Remapping 0 swaps 0 and 1.
-      mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.ARITH, 3, 1, 0, 0));
-      mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.ARITH, -3, 1, 0, 0));
-      mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 0, 0, 0, 0));
+      mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.ARITH, 3, 1, 0, 0));
+      mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.ARITH, -3, 1, 0, 0));
+      mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 0, 0, 0, 0));
       mRemappings.Clear();
-      mRemappings.Add(IntesisConversion.CreateRemapping(0, 2, 0, 0, new float[] { 0, 1 }, new float[] { 1, 0 }));
+      mRemappings.Add(JalvirixConversion.CreateRemapping(0, 2, 0, 0, new float[] { 0, 1 }, new float[] { 1, 0 }));
     }
 
     internal override bool GetEnabledResetConsumptions()

@@ -6,7 +6,7 @@ using QuameTix.Protocols.KNX;
 
 namespace QuameTix.Projects.Internal_KNX.RT_AIR
 {
-    public partial class IntesisProjectKNXFJ_RT : IntesisProject
+    public partial class JalvirixProjectKNXFJ_RT : IntesisProject
     {
         #region IUS+OUS
         /// <summary>
@@ -197,7 +197,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             else
             {
-                IntesisKnx.GetFlagsFromString(_flags, out u, out t, out ri, out w, out r);
+                JalvirixKnx.GetFlagsFromString(_flags, out u, out t, out ri, out w, out r);
             }
         }
         /// <summary>
@@ -786,7 +786,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
         }
         public override bool NeedRecreateSignals(System.Version projVersion)
         {
-            if ((projVersion == new System.Version("0.0.0.0")) || (projVersion < IntesisUtils.VersioningUtils.GetSWVersion()))
+            if ((projVersion == new System.Version("0.0.0.0")) || (projVersion < JalvirixUtils.VersioningUtils.GetSWVersion()))
             {
                 return true;
             }

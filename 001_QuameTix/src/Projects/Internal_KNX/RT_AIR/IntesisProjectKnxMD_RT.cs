@@ -4,7 +4,7 @@ using QuameTix.Common_classes.Forms.General.CustomControls;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Enums;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols.BI;
 using QuameTix.Protocols.KNX;
@@ -229,13 +229,13 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 // "2/0/105".
                 int plane = (iuIndex / 16) + 1;
                 int line = (iuIndex / 2) % 8;
-                IntesisKnx.ConvertStringToKNXAddress(plane.ToString() + "/" + line.ToString() + "/" + id.ToString(), out newGa);
+                JalvirixKnx.ConvertStringToKNXAddress(plane.ToString() + "/" + line.ToString() + "/" + id.ToString(), out newGa);
             }
 
             // The string is built in three-level form. Whether extended addresses are used follows
             // the current project setting, so a toggle changes later defaults but not addresses
             // already assigned.
-            return IntesisKnx.ConvertKNXAddressToString(newGa, 3, mInternal.UseExtendedAddresses);
+            return JalvirixKnx.ConvertKNXAddressToString(newGa, 3, mInternal.UseExtendedAddresses);
         }
 
         List<GroupAddressMD> defaultGAList;
@@ -496,9 +496,9 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                     int lineIdx = tempMd.LineIndex;
                     // Global objects have unit -1 and keep a relative unit index of -1.
                     if (tempMd.UnitIndex != -1)
-                        relativeUnitIdx = IntesisMD.GetRelativeIUIndex(tempMd, mExternal.LinesList[lineIdx].EnabledUnitList);
+                        relativeUnitIdx = JalvirixMD.GetRelativeIUIndex(tempMd, mExternal.LinesList[lineIdx].EnabledUnitList);
 
-                    tempKnx.ExternalID = IntesisMD.ConstructMDExternalID(tempMd, relativeUnitIdx);
+                    tempKnx.ExternalID = JalvirixMD.ConstructMDExternalID(tempMd, relativeUnitIdx);
                     mInternal.EnabledKnxObjects[knxIndex] = tempKnx;
                 }
 
@@ -825,12 +825,12 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                         frmConv.ShowDialog();
                         if (frmConv.SaveResults)
                         {
-                            mInternal.KnxObjects[i] = IntesisConversion.ReplaceConversions(mInternal.KnxObjects[i], frmConv.InternalObject);
-                            mExternal.MdObjects[i] = IntesisConversion.ReplaceConversions(mExternal.MdObjects[i], frmConv.ExternalObject);
+                            mInternal.KnxObjects[i] = JalvirixConversion.ReplaceConversions(mInternal.KnxObjects[i], frmConv.InternalObject);
+                            mExternal.MdObjects[i] = JalvirixConversion.ReplaceConversions(mExternal.MdObjects[i], frmConv.ExternalObject);
                             if (frmConv.InternalObject.FilterIDs.Count > 0 || frmConv.InternalObject.OperationIDs.Count > 0 ||
                                 frmConv.ExternalObject.FilterIDs.Count > 0 || frmConv.ExternalObject.OperationIDs.Count > 0)
                             {
-                                cellValue.Value = IntesisConversion.CreateStringFromConversions(frmConv.InternalObject.FilterIDs, frmConv.InternalObject.OperationIDs, frmConv.ExternalObject.FilterIDs, frmConv.ExternalObject.OperationIDs);
+                                cellValue.Value = JalvirixConversion.CreateStringFromConversions(frmConv.InternalObject.FilterIDs, frmConv.InternalObject.OperationIDs, frmConv.ExternalObject.FilterIDs, frmConv.ExternalObject.OperationIDs);
                                 e.Text = Properties.Resources.text_enabled;
                             } else {
                                 cellValue.Value = "";
@@ -849,7 +849,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             if (mInternal.KnxObjects[i].FilterIDs.Count > 0 || mInternal.KnxObjects[i].OperationIDs.Count > 0 ||
                                 mExternal.MdObjects[i].FilterIDs.Count > 0 || mExternal.MdObjects[i].OperationIDs.Count > 0)
             {
-                cellConversion.Value = IntesisConversion.CreateStringFromConversions(mInternal.KnxObjects[i].FilterIDs, mInternal.KnxObjects[i].OperationIDs, mExternal.MdObjects[i].FilterIDs, mExternal.MdObjects[i].OperationIDs);
+                cellConversion.Value = JalvirixConversion.CreateStringFromConversions(mInternal.KnxObjects[i].FilterIDs, mInternal.KnxObjects[i].OperationIDs, mExternal.MdObjects[i].FilterIDs, mExternal.MdObjects[i].OperationIDs);
                 extraParam.Value = Properties.Resources.text_enabled;
             } else {
                 extraParam.Value = "-";
@@ -904,8 +904,8 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
         /// </summary>
         private void StoreUserAddress(int idxConfig)
         {
-            string knxGAs = IntesisKnx.GetListeningGAString(mInternal.KnxObjects[idxConfig].ListeningGAList);
-            string flags = IntesisKnx.GetFlagsStringFromObject(mInternal.KnxObjects[idxConfig]);
+            string knxGAs = JalvirixKnx.GetListeningGAString(mInternal.KnxObjects[idxConfig].ListeningGAList);
+            string flags = JalvirixKnx.GetFlagsStringFromObject(mInternal.KnxObjects[idxConfig]);
             HvacCharacter ch = new HvacCharacter
             {
                 Signal = mExternal.MdObjects[idxConfig].SignalSpecIndex,
@@ -966,13 +966,13 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
         private Color GetColorTemplate(int groupID, bool dark)
         {
             if (groupID % 2 == 0)
-                return IntesisColors.GetBaseColor(5, false);
-            return IntesisColors.GetBaseColor(5, true);
+                return JalvirixColors.GetBaseColor(5, false);
+            return JalvirixColors.GetBaseColor(5, true);
         }
 
         public override Color GetRowForeColor(int objectIndex)
         {
-            if (!mExternal.IsEnabledDevice(mExternal.MdObjects[objectIndex])) return IntesisColors.FORE_CELL_DISABLED;
+            if (!mExternal.IsEnabledDevice(mExternal.MdObjects[objectIndex])) return JalvirixColors.FORE_CELL_DISABLED;
 
             return Color.Black;
         }
@@ -1320,7 +1320,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             switch (control.Name)
             {
                 case "tb_physicalAddress":
-                    int newPhysicalAddress = IntesisKnx.ConvertStringToPhysicalKNXAddress(control.Text);
+                    int newPhysicalAddress = JalvirixKnx.ConvertStringToPhysicalKNXAddress(control.Text);
                     if (mInternal.PhysicalAddress != newPhysicalAddress)
                     {
                         needSave = true;
@@ -1370,7 +1370,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             bool newBundleActive = mdUnit.Enabled;
 
             // check if user edited Unit and clicked cancel
-            if (IntesisMD.MDUnitsEqual(mdUnit, mExternal.LinesList[lineIndex].UnitsList[unitIndex]))
+            if (JalvirixMD.MDUnitsEqual(mdUnit, mExternal.LinesList[lineIndex].UnitsList[unitIndex]))
             {//Se canceló la edición
                 if (isIndoor && updateSignals)
                 {
@@ -1414,7 +1414,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             bool isIndoor = (bool)mea.Args[2];
 
             // check if user edited Unit and clicked cancel
-            if (IntesisMD.MDUnitsEqual(mdUnit, mExternal.LinesList[lineIndex].UnitsList[unitIndex]))
+            if (JalvirixMD.MDUnitsEqual(mdUnit, mExternal.LinesList[lineIndex].UnitsList[unitIndex]))
             {//Se canceló la edición
                 return;
             }
@@ -1562,7 +1562,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             MdUnit mdUnit = new MdUnit((MdUnit)sender);
             int lineIndex = (int)mea.Args[0];
             int unitIndex = (int)mea.Args[1];
-            if (IntesisMD.MDUnitsEqual(mdUnit, mExternal.LinesList[lineIndex].UnitsList[unitIndex]))
+            if (JalvirixMD.MDUnitsEqual(mdUnit, mExternal.LinesList[lineIndex].UnitsList[unitIndex]))
             {//Se canceló la edición
                 return;
             }
@@ -2234,7 +2234,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 return;
             }
 
-            IntesisKnx.GetFlagsFromString(flags, out U, out T, out RI, out W, out R);
+            JalvirixKnx.GetFlagsFromString(flags, out U, out T, out RI, out W, out R);
         }
 
         /// <summary>
@@ -2613,46 +2613,46 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
         {
             mOperations.Clear();
             mFilters.Clear();
-            mOperations.Add(IntesisConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(3, ConversionType.LUT_REMAP, 3, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(4, ConversionType.LUT_REMAP, 4, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(5, ConversionType.LUT_REMAP, 5, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(6, ConversionType.LUT_REMAP, 6, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(7, ConversionType.LUT_REMAP, 7, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(8, ConversionType.LUT_REMAP, 8, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(9, ConversionType.LUT_REMAP, 9, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(10, ConversionType.LUT_REMAP, 10, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(11, ConversionType.LUT_REMAP, 11, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(12, ConversionType.LUT_REMAP, 12, 4, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(13, ConversionType.LUT_REMAP, 13, 0, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(14, ConversionType.LUT_REMAP, 14, 1, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(15, ConversionType.LUT_REMAP, 15, 1, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(16, ConversionType.ARITH, 3, 1, 0, 0));
-            mOperations.Add(IntesisConversion.CreateConversion(17, ConversionType.ARITH, -3, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(1, ConversionType.LUT_REMAP, 1, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(2, ConversionType.LUT_REMAP, 2, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(3, ConversionType.LUT_REMAP, 3, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(4, ConversionType.LUT_REMAP, 4, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(5, ConversionType.LUT_REMAP, 5, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(6, ConversionType.LUT_REMAP, 6, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(7, ConversionType.LUT_REMAP, 7, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(8, ConversionType.LUT_REMAP, 8, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(9, ConversionType.LUT_REMAP, 9, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(10, ConversionType.LUT_REMAP, 10, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(11, ConversionType.LUT_REMAP, 11, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(12, ConversionType.LUT_REMAP, 12, 4, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(13, ConversionType.LUT_REMAP, 13, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(14, ConversionType.LUT_REMAP, 14, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(15, ConversionType.LUT_REMAP, 15, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(16, ConversionType.ARITH, 3, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(17, ConversionType.ARITH, -3, 1, 0, 0));
             mRemappings.Clear();
             // Each remap pairs KNX values with MD values by position. For example, remap 0 turns
             // KNX HVAC mode 3 (Cool) into 4, and 9 (Fan) into 3.
-            mRemappings.Add(IntesisConversion.CreateRemapping(0, 5, 0, 0, new float[] { 0, 1, 3, 9, 14 }, new float[] { 0, 1, 4, 3, 2 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(1, 5, 0, 0, new float[] { 0, 1, 3, 9, 14 }, new float[] { 4, 1, 3, 2, 0 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 5, 0, 0, new float[] { 0, 1, 3, 9, 14 }, new float[] { 0, 1, 4, 3, 2 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 5, 0, 0, new float[] { 0, 1, 3, 9, 14 }, new float[] { 4, 1, 3, 2, 0 }));
             // Fan speed 0, 1, 2 (low, medium, high) maps to 3, 4, 5.
-            mRemappings.Add(IntesisConversion.CreateRemapping(2, 3, 0, 0, new float[] { 0, 1, 2 }, new float[] { 3, 4, 5 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(3, 2, 0, 0, new float[] { 1, 0 }, new float[] { 0, 1 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(4, 2, 0, 0, new float[] { 0, 1 }, new float[] { 4, 1 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(5, 1, 0, 0, new float[] { 1 }, new float[] { 0 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(6, 1, 0, 0, new float[] { 1 }, new float[] { 1 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(7, 1, 0, 0, new float[] { 1 }, new float[] { 4 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(8, 1, 0, 0, new float[] { 1 }, new float[] { 3 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(9, 1, 0, 0, new float[] { 1 }, new float[] { 2 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(10, 1, 0, 0, new float[] { 1 }, new float[] { 3 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(11, 1, 0, 0, new float[] { 1 }, new float[] { 4 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(12, 1, 0, 0, new float[] { 1 }, new float[] { 5 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(13, 2, 0, 0, new float[] { 0, 1 }, new float[] { 0, 10 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 3, 0, 0, new float[] { 0, 1, 2 }, new float[] { 3, 4, 5 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(3, 2, 0, 0, new float[] { 1, 0 }, new float[] { 0, 1 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(4, 2, 0, 0, new float[] { 0, 1 }, new float[] { 4, 1 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(5, 1, 0, 0, new float[] { 1 }, new float[] { 0 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(6, 1, 0, 0, new float[] { 1 }, new float[] { 1 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(7, 1, 0, 0, new float[] { 1 }, new float[] { 4 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(8, 1, 0, 0, new float[] { 1 }, new float[] { 3 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(9, 1, 0, 0, new float[] { 1 }, new float[] { 2 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(10, 1, 0, 0, new float[] { 1 }, new float[] { 3 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(11, 1, 0, 0, new float[] { 1 }, new float[] { 4 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(12, 1, 0, 0, new float[] { 1 }, new float[] { 5 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(13, 2, 0, 0, new float[] { 0, 1 }, new float[] { 0, 10 }));
             // Scaling thresholds: up to 49% gives 3, up to 82% gives 4, up to 100% gives 5. This
             // matches the text shown to the user.
-            mRemappings.Add(IntesisConversion.CreateRemapping(14, 3, 0, 0, new float[] { 49, 82, 100 }, new float[] { 3, 4, 5 }));
-            mRemappings.Add(IntesisConversion.CreateRemapping(15, 3, 0, 0, new float[] { 33, 66, 100 }, new float[] { 3, 4, 5 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(14, 3, 0, 0, new float[] { 49, 82, 100 }, new float[] { 3, 4, 5 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(15, 3, 0, 0, new float[] { 33, 66, 100 }, new float[] { 3, 4, 5 }));
         }
 
         /// <summary>
@@ -3054,7 +3054,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             List<DataGridViewColumn> cols = new List<DataGridViewColumn>();
             if (ConversionsEnabled())
             {
-                cols.AddRange(IntesisConversion.GetColumnHeaders());
+                cols.AddRange(JalvirixConversion.GetColumnHeaders());
             }
             return cols;
         }
@@ -3065,7 +3065,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             // autocheckNode is true while the controls are filled, and false again at the end, so
             // the form can tell these changes apart from user edits.
             form.autocheckNode = true;
-            form.tb_physicalAddress.Text = IntesisKnx.ConvertKNXPhysicalAddressToString(mInternal.PhysicalAddress);
+            form.tb_physicalAddress.Text = JalvirixKnx.ConvertKNXPhysicalAddressToString(mInternal.PhysicalAddress);
             form.cb_useExtAddresses.Checked = mInternal.UseExtendedAddresses;
 
             // The setback option is hidden for this gateway.
@@ -3231,8 +3231,8 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             {
                 unitType = mExternal.LinesList[refObj.LineIndex].UnitsList[refObj.UnitIndex].Type;
             }
-            MdType type = IntesisMD.GetTypeByUnitType(unitType);
-            return IntesisMD.GetSignalAllowedValues(refObj.SignalIndex, refObj.UnitIndex, mExternal.TemperatureMode, type);
+            MdType type = JalvirixMD.GetTypeByUnitType(unitType);
+            return JalvirixMD.GetSignalAllowedValues(refObj.SignalIndex, refObj.UnitIndex, mExternal.TemperatureMode, type);
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ using QuameTix.Properties;
 
 namespace QuameTix.Projects.Internal_KNX.RT_AIR
 {
-    public partial class JalvirixProjectKNXFJ_RT: JalvirixProject
+    public partial class JalvirixProjectKNXFJ_RT: IntesisProject
     {
         #region ATTRIBUTES
 
@@ -873,7 +873,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             bool modifyInReal = (bool)args.Args[2];
 
             // Nothing changes if the incoming unit equals the stored one.
-            if (JalvirixFj.FJUnitsEqual(airUnit, mExternal.AirUnits[index]))
+            if (IntesisFj.FJUnitsEqual(airUnit, mExternal.AirUnits[index]))
             {
                 return;
             }
@@ -907,7 +907,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             int index = (int)args.Args[0];
             bool initialize = (bool)args.Args[1];
 
-            if (JalvirixFj.FJUnitsEqual(airUnit, mExternal.AirUnits[index]))
+            if (IntesisFj.FJUnitsEqual(airUnit, mExternal.AirUnits[index]))
             {
                 return;
             }

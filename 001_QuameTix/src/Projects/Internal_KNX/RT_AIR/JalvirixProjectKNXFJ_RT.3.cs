@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using Hms.Net;
 using QuameTix.Common_classes.EvteLin_API;
 using JalvirixBox;
 using System.IO.Ports;
@@ -27,7 +26,7 @@ using QuameTix.Protocols.Generic.HVAC;
 
 namespace QuameTix.Projects.Internal_KNX.RT_AIR
 {
-    public partial class JalvirixProjectKNXFJ_RT : JalvirixProject
+    public partial class JalvirixProjectKNXFJ_RT : IntesisProject
     {
         private void DeleteUnitSignals(int unitIndex)
         {
@@ -45,7 +44,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             var idToInsert = CalculteIdToInsert(unit.Index);
             // The count must match exactly what the indoor or outdoor creator inserts, because
             // both object lists are shifted by this amount before any signal is added.
-            var signals = GetSignalsToAdd(unit, mInternal.OperatingModeConfig, mInternal.FanSpeedConfig, mInternal.VanePositionConfig, mInternal.TempSensorConfig, JalvirixFj.MedFlagEnabled(unit));
+            var signals = GetSignalsToAdd(unit, mInternal.OperatingModeConfig, mInternal.FanSpeedConfig, mInternal.VanePositionConfig, mInternal.TempSensorConfig, IntesisFj.MedFlagEnabled(unit));
             // Objects after idToInsert - 1 are moved up by the signal count in both lists, which
             // leaves a gap of IDs for the new unit's signals. The KNX and FJ lists must stay in
             // step.
@@ -53,7 +52,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             mExternal.IncrementIdxConfig(idToInsert - 1, signals);
             if (unit.IsIndoor)
             {
-                CreateIndoorSignalsWithParams(unit, mInternal.OperatingModeConfig, mInternal.FanSpeedConfig, mInternal.VanePositionConfig, mInternal.TempSensorConfig, JalvirixFj.MedFlagEnabled(unit), idToInsert);
+                CreateIndoorSignalsWithParams(unit, mInternal.OperatingModeConfig, mInternal.FanSpeedConfig, mInternal.VanePositionConfig, mInternal.TempSensorConfig, IntesisFj.MedFlagEnabled(unit), idToInsert);
             }
             else
             {
@@ -247,7 +246,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             bool unitAuxEnabled = unitAux.Enabled;
             // If the unit has not changed, nothing is recreated. The grid is only refreshed when
             // both flags ask for it.
-            if (JalvirixFj.FJUnitsEqual(unitAux, mExternal.AirUnits[indexAirUnit]))
+            if (IntesisFj.FJUnitsEqual(unitAux, mExternal.AirUnits[indexAirUnit]))
             {
                 if (updateAirUnits && updateGridView)
                 {

@@ -6,7 +6,7 @@ using QuameTix.Protocols.KNX;
 
 namespace QuameTix.Projects.Internal_KNX.RT_AIR
 {
-    public partial class JalvirixProjectKNXFJ_RT : JalvirixProject
+    public partial class JalvirixProjectKNXFJ_RT : IntesisProject
     {
         /// <summary>
         /// Builds every bus-side (KNX) and unit-side (FJ) object for one indoor unit, driven by the

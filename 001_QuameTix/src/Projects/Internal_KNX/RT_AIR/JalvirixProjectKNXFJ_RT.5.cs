@@ -13,7 +13,7 @@ using QuameTix.Protocols.KNX.Internal;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 
 namespace QuameTix.Projects.Internal_KNX.RT_AIR {
-	public partial class JalvirixProjectKNXFJ_RT : JalvirixProject {
+	public partial class JalvirixProjectKNXFJ_RT : IntesisProject {
 		/// <summary>
 		/// Fills the conversion and remapping tables that the signals refer to by index. Both
 		/// tables are cleared first, so calling this again replaces the entries instead of adding

@@ -11,7 +11,7 @@ using System.Windows.Forms;
 
 namespace QuameTix.Projects.Internal_KNX.RT_AIR
 {
-    public partial class JalvirixProjectKNXFJ_RT : JalvirixProject
+    public partial class JalvirixProjectKNXFJ_RT : IntesisProject
     {
         public override bool CheckWriteEnabledInternal(int index)
         {
@@ -131,7 +131,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                     airUnitIdInd = mExternal.FjObjects[objIndex].AirUnitID; // Air Conditioner ID
                 }
             }
-            return JalvirixFj.GetSignalAllowedValues(mExternal.FjObjects[objIndex].SignalIndex, indoorUnitIdInd, airUnitIdInd);
+            return IntesisFj.GetSignalAllowedValues(mExternal.FjObjects[objIndex].SignalIndex, indoorUnitIdInd, airUnitIdInd);
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using Hms.Net.Module;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Protocols.BI;
 using QuameTix.Protocols.FJ;
@@ -12,12 +11,11 @@ using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.External;
 using QuameTix.Properties;
 using SelroTor;
-using LinkConversions;
 using DrabeTix = QuameTix.Diagnostics.DrabeTix;
 
 namespace QuameTix.Projects.Internal_KNX.RT_AIR
 {
-    public partial class JalvirixProjectKNXFJ_RT : JalvirixProject
+    public partial class JalvirixProjectKNXFJ_RT : IntesisProject
     {
         // PROJECT CONSTANTS
         // Signal indexes
@@ -497,7 +495,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                     // untouched.
                     var temporalObj = new KnxComObject(mInternal.EnabledKnxObjects[x]);
                     var tmpFjObj = mExternal.EnabledFJObjects[temporalObj.ExternalID];
-                    temporalObj.ExternalID = JalvirixFj.ConstructFJExternalID(tmpFjObj, false);
+                    temporalObj.ExternalID = IntesisFj.ConstructFJExternalID(tmpFjObj, false);
                     mInternal.EnabledKnxObjects[x] = temporalObj;
                 }
             }

@@ -21,7 +21,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
     using System.Xml;
     using TextButton;
 
-    public class JalvirixProjectMBSMD_RT : JalvirixProject
+    public class JalvirixProjectMBSMD_RT : IntesisProject
     {
         #region Attributes
         # region S_Constants

@@ -227,7 +227,7 @@ namespace QuameTix.Protocols.ASCII.Internal
             }
             // "-" is let through so rows used only for linking pass without a type.
             if (tempRow.Cells[COL_READWRITE].Value.ToString() != "-" // IGNORE TYPE FOR LINKING
-                && Protocols.MB.JalvirixMb.GetIndexFromString(tempRow.Cells[_COL_READWRITE].Value.ToString()) == -1)
+                && Protocols.MB.IntesisMb.GetIndexFromString(tempRow.Cells[_COL_READWRITE].Value.ToString()) == -1)
             {
                 return RowValidation.ERROR;
             }
@@ -770,7 +770,7 @@ namespace QuameTix.Protocols.ASCII.Internal
             tempObject.AsciiString = (tempDataRow.Cells[_COL_ASCIISTRING].Value.ToString());
             tempObject.RwMode = (AsciiReadWrite)(JalvirixAscii.GetIndexFromString(tempDataRow.Cells[_COL_READWRITE].Value.ToString()));
             // The A/D column is mapped through JalvirixAscii, while CheckThisExcelRow checks R/W
-            // through JalvirixMb; both must give the same indices.
+            // through IntesisMb; both must give the same indices.
             tempObject.AdMode = (AsciiAdMode)(JalvirixAscii.GetIndexFromString(tempDataRow.Cells[_COL_DIGITAL].Value.ToString()));
             tempObject.SponsEnabled = Convert.ToBoolean(tempDataRow.Cells[_COL_SPONS].Value);
             AsciiObjects[indexChanged] = tempObject;

@@ -6,10 +6,8 @@ using System.Text;
 using System.Xml;
 using System.Windows.Forms;
 using System.Linq;
-using SelroTorLib;
 using QuameTix.Protocols.BAC.Internal;
-using IntesisBACnetAPI;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 
 namespace QuameTix.Protocols.BAC.External
@@ -230,7 +228,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             if (int.TryParse(tempRow.Cells[COL_TYPE].Value.ToString(), out int tempType))
             {
-                if (IntesisBACnet.GetStringFromBacType((BacnetType)tempType) == null)
+                if (JalvirixBACnet.GetStringFromBacType((BacnetType)tempType) == null)
                 {
                     return RowValidation.ERROR;
                 }
@@ -242,7 +240,7 @@ namespace QuameTix.Protocols.BAC.External
                     // A type given as text must be "number:name" and match the number's text form
                     // exactly.
                     tempType = Convert.ToInt32(tempRow.Cells[COL_TYPE].Value.ToString().Split(':')[0]);
-                    if (IntesisBACnet.ParseBacTypeString((BacnetType)tempType) != tempRow.Cells[COL_TYPE].Value.ToString())
+                    if (JalvirixBACnet.ParseBacTypeString((BacnetType)tempType) != tempRow.Cells[COL_TYPE].Value.ToString())
                     {
                         return RowValidation.ERROR;
                     }
@@ -279,8 +277,8 @@ namespace QuameTix.Protocols.BAC.External
             {
                 string[] oneObj = splitFiles[i].Split('\t');
                 int intId = Convert.ToInt32(oneObj[1]) - 1;
-                int instance = IntesisBACnet.ParseBACInstanceFromV4(oneObj[5]);
-                BacnetType type = IntesisBACnet.ParseBacTypeFromV4(oneObj[2]);
+                int instance = JalvirixBACnet.ParseBACInstanceFromV4(oneObj[5]);
+                BacnetType type = JalvirixBACnet.ParseBacTypeFromV4(oneObj[2]);
 
                 // Types starting with "999" become fixed virtual objects with no instance.
                 if (oneObj[2].StartsWith("999"))//major string or event enrollment
@@ -302,8 +300,8 @@ namespace QuameTix.Protocols.BAC.External
             {
                 string[] oneObj = splitFiles[i].Split('\t');
                 int intId = Convert.ToInt32(oneObj[1]) - 1;
-                int instance = IntesisBACnet.ParseBACInstanceFromV4(oneObj[5]);
-                BacnetType type = IntesisBACnet.ParseBacTypeFromV4(oneObj[2]);
+                int instance = JalvirixBACnet.ParseBACInstanceFromV4(oneObj[5]);
+                BacnetType type = JalvirixBACnet.ParseBacTypeFromV4(oneObj[2]);
 
 
                 if (oneObj[2].StartsWith("999"))//major string or event enrollment
@@ -430,7 +428,7 @@ namespace QuameTix.Protocols.BAC.External
                 {
                     //Recover conversion
 
-                    obj.ConversionId = (short)IntesisConversion.CreateConversionList(obj.FilterIDs, obj.OperationIDs, mFilters, mOperations, activeConversions);
+                    obj.ConversionId = (short)JalvirixConversion.CreateConversionList(obj.FilterIDs, obj.OperationIDs, mFilters, mOperations, activeConversions);
                 }
             }
         }
@@ -526,7 +524,7 @@ namespace QuameTix.Protocols.BAC.External
                         this.isBBMD = BitConverter.ToBoolean(item.rawContent, 0);
                         break;
                     case 6:
-                        this._BDTTable = IntesisBACnet.ExtractBDTInfoFromXBL(item.rawContent);
+                        this._BDTTable = JalvirixBACnet.ExtractBDTInfoFromXBL(item.rawContent);
                         break;
                 }
             }
@@ -815,7 +813,7 @@ namespace QuameTix.Protocols.BAC.External
             // Virtual objects store ObjectID 0.
             if (!this.BacObjects[i].IsVirtual)
             {
-                objID = IntesisBACnet.GetObjectID(((BacnetType)this.BacObjects[i].Type), this.BacObjects[i].BacInstance);
+                objID = JalvirixBACnet.GetObjectID(((BacnetType)this.BacObjects[i].Type), this.BacObjects[i].BacInstance);
 
             }
             valueNode = xDoc.CreateElement("ObjectID");
@@ -907,7 +905,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             else
             {
-                bacObj.ObjectId = IntesisBACnet.GetObjectID(type, bacObj.BacInstance);
+                bacObj.ObjectId = JalvirixBACnet.GetObjectID(type, bacObj.BacInstance);
             }
             // Param 85 is also used by ExtractObjectInfoFromRow. ConversionId 255 means no
             // conversion, as in CreateConversionsTable.
@@ -1006,7 +1004,7 @@ namespace QuameTix.Protocols.BAC.External
             {
                 ConfigID = (short)((Convert.ToInt32(tempDataRow.Cells[COL_INDEX].Value.ToString())) - 1),
                 ExternalID = (short)((Convert.ToInt32(tempDataRow.Cells[COL_INDEX].Value.ToString())) - 1),
-                Type = IntesisBACnet.ParseBacType(tempDataRow.Cells[COL_TYPE].Value.ToString())
+                Type = JalvirixBACnet.ParseBacType(tempDataRow.Cells[COL_TYPE].Value.ToString())
             };
 
             if (tempDataRow.Cells[COL_INSTANCE].Value.ToString() == "-")
@@ -1019,7 +1017,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             // For "-" the instance is -1 and it still goes into GetObjectID. For virtual objects
             // CreateObjectNode writes 0 instead.
-            tempObj.ObjectId = IntesisBACnet.GetObjectID(tempObj.Type, tempObj.BacInstance);
+            tempObj.ObjectId = JalvirixBACnet.GetObjectID(tempObj.Type, tempObj.BacInstance);
             tempObj.DeviceIndex = (GetIndexFromDeviceName(tempDataRow.Cells[COL_DEVINDEX].Value.ToString()));
             BacObjects[rowIndex] = tempObj;
         }
@@ -1109,8 +1107,8 @@ namespace QuameTix.Protocols.BAC.External
         public override bool GetWriteEnabled(int index)
         {
             // Virtual objects and objects that ParseBacTypeString... that
-            // IntesisBACnet.ObjectIsOutput reports as output are not writable.
-            if (BacObjects[index].IsVirtual || IntesisBACnet.ObjectIsOutput(BacObjects[index]))
+            // JalvirixBACnet.ObjectIsOutput reports as output are not writable.
+            if (BacObjects[index].IsVirtual || JalvirixBACnet.ObjectIsOutput(BacObjects[index]))
             {
                 return false;
             }
@@ -1139,14 +1137,14 @@ namespace QuameTix.Protocols.BAC.External
             newObject.ConfigID = (short)offsetCfgId;
             newObject.ExternalID = newObject.ConfigID;
             newObject.DeviceIndex = GetIndexFromDeviceName(row.Cells[COL_DEVINDEX + offsetColumn].Value.ToString());
-            newObject.Type = IntesisBACnet.ParseBacType(row.Cells[COL_TYPE + offsetColumn].Value.ToString());
-            newObject.BacInstance = IntesisBACnet.ParseBacInstance(row.Cells[COL_INSTANCE + offsetColumn].Value.ToString());
-            newObject.ObjectId = IntesisBACnet.GetObjectID(newObject.Type, newObject.BacInstance);
+            newObject.Type = JalvirixBACnet.ParseBacType(row.Cells[COL_TYPE + offsetColumn].Value.ToString());
+            newObject.BacInstance = JalvirixBACnet.ParseBacInstance(row.Cells[COL_INSTANCE + offsetColumn].Value.ToString());
+            newObject.ObjectId = JalvirixBACnet.GetObjectID(newObject.Type, newObject.BacInstance);
             newObject.Param = 85;
             // Filters and operations are both read from the second-to-last cell. The boolean
             // argument picks which kind is parsed.
-            newObject.FilterIDs = IntesisConversion.ConvertStringToConversion(false, true, row.Cells[row.Cells.Count - 2].Value.ToString());
-            newObject.OperationIDs = IntesisConversion.ConvertStringToConversion(false, false, row.Cells[row.Cells.Count - 2].Value.ToString());
+            newObject.FilterIDs = JalvirixConversion.ConvertStringToConversion(false, true, row.Cells[row.Cells.Count - 2].Value.ToString());
+            newObject.OperationIDs = JalvirixConversion.ConvertStringToConversion(false, false, row.Cells[row.Cells.Count - 2].Value.ToString());
             newObject.ConversionId = 255;
             if (isError)
             {
@@ -1361,12 +1359,12 @@ namespace QuameTix.Protocols.BAC.External
 
                 if (EnabledBacDevices[i].ReadType == BacDeviceReadType.COV || EnabledBacDevices[i].ReadType == BacDeviceReadType.CONV_UNCONF)
                 {
-                    var tagCov = IntesisXBL.CreateXBLTagData((ushort)this.EnabledBacDevices[i].KeepAliveCOV);
+                    var tagCov = JalvirixXBL.CreateXBLTagData((ushort)this.EnabledBacDevices[i].KeepAliveCOV);
                     var covTimeNode = new XblNode(tag: 4, len: (uint)tagCov.Length, val: tagCov, isNode: false);
                     devsArray.Items[i].Add(covTimeNode);
                 }
 
-                var inter = IntesisXBL.CreateXBLTagData((uint)EnabledBacDevices[i].TimeInterFrame);
+                var inter = JalvirixXBL.CreateXBLTagData((uint)EnabledBacDevices[i].TimeInterFrame);
                 var interFrameTimeNode = new XblNode(tag: 5, len: (uint)inter.Length, val: inter, isNode: false);
                 devsArray.Items[i].Add(interFrameTimeNode);
 
@@ -1439,7 +1437,7 @@ namespace QuameTix.Protocols.BAC.External
 
             // Remote device object ID is stored big-endian at offset 1. The address record layout
             // is flag (1), object ID (4), network number (2), then length (1) and address (8).
-            var bytesObjectId = BitConverter.GetBytes(IntesisBACnet.GetObjectID(BacnetType.DEV, device.RecipientInstance));
+            var bytesObjectId = BitConverter.GetBytes(JalvirixBACnet.GetObjectID(BacnetType.DEV, device.RecipientInstance));
             Array.Reverse(bytesObjectId);
             Buffer.BlockCopy(bytesObjectId, srcOffset: 0, dst: devArray, dstOffset: 1, count: 4);
 
@@ -1914,7 +1912,7 @@ namespace QuameTix.Protocols.BAC.External
                     UpdateObjectInDataGridView(new CellModificationModel()
                     {
                         ColIndex = _COL_INSTANCE+colOffset,
-                        NewValue = IntesisBACnet.GetInstanceString(newObject.BacInstance),
+                        NewValue = JalvirixBACnet.GetInstanceString(newObject.BacInstance),
                         ObjIndex = -1,
                         RowIndex = selCells[i].RowIndex
                     }, new EventArgs());
@@ -1959,7 +1957,7 @@ namespace QuameTix.Protocols.BAC.External
                 case _COL_TYPE:
                     if (args != null)
                     {
-                        if (IntesisBACnet.ValidTypeFromString((string)value, out BacnetType? btype))
+                        if (JalvirixBACnet.ValidTypeFromString((string)value, out BacnetType? btype))
                         {
                             args.Add(btype);
                             break;
@@ -2015,7 +2013,7 @@ namespace QuameTix.Protocols.BAC.External
 
         internal string CreateExternalUpdateValueLine(string value, int objConfigID, string priority)
         {
-            var line = IntesisBACnet.CreateSignalViewerLineNoPrefix(GetSortedObject(objConfigID), EnabledBacObjects.FindIndex(x => x.ConfigID == objConfigID), value, priority);
+            var line = JalvirixBACnet.CreateSignalViewerLineNoPrefix(GetSortedObject(objConfigID), EnabledBacObjects.FindIndex(x => x.ConfigID == objConfigID), value, priority);
 
             if (line == "")
             {
@@ -2080,64 +2078,64 @@ namespace QuameTix.Protocols.BAC.External
         public override bool CheckIntegrityXBL(XblNode protocolXblNode)
         {
             #region General
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, TAG_DEVICE_NAME))
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, TAG_DEVICE_NAME))
             {
                 return false;
             }
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, TAG_MEDIUM))
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, TAG_MEDIUM))
             {
                 return false;
             }
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, TAG_PASSWD))
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, TAG_PASSWD))
             {
                 return false;
             }
 
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, TAG_DEVICE_INSTANCE))
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, TAG_DEVICE_INSTANCE))
             {
                 return false;
             }
 
             //Now we check if the BLN info is ok
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, TAG_BACIP))
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, TAG_BACIP))
             {
-                if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, TAG_BACMSTP))
+                if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, TAG_BACMSTP))
                 {
                     return false;
                 }
             }
 
-            if (IntesisXBL.CheckElementsByTag(protocolXblNode.Items, TAG_BACIP))
+            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, TAG_BACIP))
             {
-                if (!CheckIPInfoFromXBL(IntesisXBL.FindNodeByTag(protocolXblNode.Items, TAG_BACIP)))
+                if (!CheckIPInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, TAG_BACIP)))
                 {
                     return false;
                 }
             }
-            if (IntesisXBL.CheckElementsByTag(protocolXblNode.Items, TAG_BACMSTP))
+            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, TAG_BACMSTP))
             {
-                if (!CheckMSTPInfoFromXBL(IntesisXBL.FindNodeByTag(protocolXblNode.Items, TAG_BACMSTP)))
+                if (!CheckMSTPInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, TAG_BACMSTP)))
                 {
                     return false;
                 }
             }
 
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, TAG_SEQ_COMMS))
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, TAG_SEQ_COMMS))
             {
                 return false;
             }
 
-            if (IntesisXBL.CheckElementsByTag(protocolXblNode.Items, TAG_DEVICES))
+            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, TAG_DEVICES))
             {
-                if (!CheckDevicesInfoFromXBL(IntesisXBL.FindNodeByTag(protocolXblNode.Items, TAG_DEVICES)))
+                if (!CheckDevicesInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, TAG_DEVICES)))
                 {
                     return false;
                 }
             }
 
-            if (IntesisXBL.CheckElementsByTag(protocolXblNode.Items, TAG_OBJECTS))
+            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, TAG_OBJECTS))
             {
-                if (!CheckObjectsInfoFromXBL(IntesisXBL.FindNodeByTag(protocolXblNode.Items, TAG_OBJECTS)))
+                if (!CheckObjectsInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, TAG_OBJECTS)))
                 {
                     return false;
                 }
@@ -2159,7 +2157,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             for (int i = 0; i < arrayNode.Items.Count(); i++)
             {
-                if (!IntesisXBL.CheckArrayByTag(arrayNode, i, TAG_OBJECT_CONFIG))
+                if (!JalvirixXBL.CheckArrayByTag(arrayNode, i, TAG_OBJECT_CONFIG))
                 {
                     return false;
                 }
@@ -2177,11 +2175,11 @@ namespace QuameTix.Protocols.BAC.External
             }
             for (int i = 0; i < arrayNode.Items.Count(); i++)
             {
-                if (!IntesisXBL.CheckArrayByTag(arrayNode, i, TAG_DEVICE_ADDR))
+                if (!JalvirixXBL.CheckArrayByTag(arrayNode, i, TAG_DEVICE_ADDR))
                 {
                     return false;
                 }
-                if (!IntesisXBL.CheckArrayByTag(arrayNode, i, TAG_DEVICE_CONFIG))
+                if (!JalvirixXBL.CheckArrayByTag(arrayNode, i, TAG_DEVICE_CONFIG))
                 {
                     return false;
                 }
@@ -2205,17 +2203,17 @@ namespace QuameTix.Protocols.BAC.External
         #endregion
         private bool CheckIPInfoFromXBL(XblNode ipNode)
         {
-            if (!IntesisXBL.CheckElementsByTag(ipNode.Items, TAG_UDP_PORT))
+            if (!JalvirixXBL.CheckElementsByTag(ipNode.Items, TAG_UDP_PORT))
             {
                 return false;
             }
 
-            if (!IntesisXBL.CheckElementsByTag(ipNode.Items, TAG_FD_FLAG))
+            if (!JalvirixXBL.CheckElementsByTag(ipNode.Items, TAG_FD_FLAG))
             {
                 return false;
             }
 
-            if (!IntesisXBL.CheckElementsByTag(ipNode.Items, TAG_BBMD))
+            if (!JalvirixXBL.CheckElementsByTag(ipNode.Items, TAG_BBMD))
             {
                 return false;
             }
@@ -2224,21 +2222,21 @@ namespace QuameTix.Protocols.BAC.External
 
         private bool CheckMSTPInfoFromXBL(XblNode mstpNode)
         {
-            if (!IntesisXBL.CheckElementsByTag(mstpNode.Items, TAG_MAX_MASTERS))
+            if (!JalvirixXBL.CheckElementsByTag(mstpNode.Items, TAG_MAX_MASTERS))
             {
                 return false;
             }
 
-            if (!IntesisXBL.CheckElementsByTag(mstpNode.Items, TAG_MAX_INFO_FRAMES))
+            if (!JalvirixXBL.CheckElementsByTag(mstpNode.Items, TAG_MAX_INFO_FRAMES))
             {
                 return false;
             }
 
-            if (!IntesisXBL.CheckElementsByTag(mstpNode.Items, TAG_MSTP_ADDR))
+            if (!JalvirixXBL.CheckElementsByTag(mstpNode.Items, TAG_MSTP_ADDR))
             {
                 return false;
             }
-            if (!IntesisXBL.CheckElementsByTag(mstpNode.Items, TAG_BAUDRATE))
+            if (!JalvirixXBL.CheckElementsByTag(mstpNode.Items, TAG_BAUDRATE))
             {
                 return false;
             }

@@ -1,5 +1,4 @@
 using DropDownControls;
-using Hms.Net.Module;
 using JalvirixBox;
 using JalvirixBox.UI.Devices;
 using QuameTix.JalvirixUtils;

@@ -1,5 +1,5 @@
 using QuameTix.Common_classes.Functionallity;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Forms.Controls.PsswdStrengthIndicator;
 using SelroTor;
 using System;
@@ -7,8 +7,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using static QuameTix.IntesisUtils.EDEFileUtils;
-using QuameTix.IntesisUtils;
+using static QuameTix.JalvirixUtils.EDEFileUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Forms.Security;
 using QuameTix.Forms.Controls;
 using QuameTix.Protocols.BAC.Internal;
@@ -19,7 +19,7 @@ namespace QuameTix.Protocols.BAC.External
     {
 
         #region Variables y Enums
-        private List<BACnetDevice> _devices;               // List of IntesisBACnet.Devices
+        private List<BACnetDevice> _devices;               // List of JalvirixBACnet.Devices
         private V6CommObject _mComm;                    // Comm object instance
         int _maxDevices;
         private int updateNodeCounter;
@@ -65,7 +65,7 @@ namespace QuameTix.Protocols.BAC.External
         public frmExternalBacnet()
         {
             InitializeComponent();
-            IntesisAnalytics.TrackScreen(this.Name);
+            JalvirixAnalytics.TrackScreen(this.Name);
         }
 
         /// <summary>
@@ -74,8 +74,8 @@ namespace QuameTix.Protocols.BAC.External
         private void SetOEMResources()
         {
 
-            this.dgv_bdt.RowsDefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
-            this.dgv_bdt.DefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
+            this.dgv_bdt.RowsDefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
+            this.dgv_bdt.DefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
 
         }
 
@@ -323,7 +323,7 @@ namespace QuameTix.Protocols.BAC.External
 
         private void tb_bbmdIP_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (!CommonUtils.ValidateIp(((IntesisTextBox)sender).Text))
+            if (!CommonUtils.ValidateIp(((JalvirixTextBox)sender).Text))
             {
                 MetroFramework.MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;
@@ -343,7 +343,7 @@ namespace QuameTix.Protocols.BAC.External
         private void tb_devInstance_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
             int value;
-            if (!int.TryParse(((IntesisTextBox)sender).Text, out value))
+            if (!int.TryParse(((JalvirixTextBox)sender).Text, out value))
             {
                 MetroFramework.MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_validNumber, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;
@@ -551,7 +551,7 @@ namespace QuameTix.Protocols.BAC.External
         {
             for (int i = 0; i < nb_devToAdd.Value; i++)
             {
-                BACnetDevice device = IntesisBACnet.CreateDefaultDevice(_devices);
+                BACnetDevice device = JalvirixBACnet.CreateDefaultDevice(_devices);
                 if (device != null)
                 {
                     // Index is set to the current count before Add, so it matches the list
@@ -854,7 +854,7 @@ namespace QuameTix.Protocols.BAC.External
         private void integerValidation(object sender, System.ComponentModel.CancelEventArgs e)
         {
             int value;
-            if (!int.TryParse(((IntesisTextBox)sender).Text, out value))
+            if (!int.TryParse(((JalvirixTextBox)sender).Text, out value))
             {
                 MetroFramework.MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_validNumber, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;
@@ -1118,10 +1118,10 @@ namespace QuameTix.Protocols.BAC.External
             this.nb_maxMasters = new NumericBoxEx();
             this.nb_macAddress = new NumericBoxEx();
             this.cb_baudrate = new System.Windows.Forms.ComboBox();
-            this.label10 = new IntesisLabel();
-            this.label13 = new IntesisLabel();
-            this.label11 = new IntesisLabel();
-            this.label12 = new IntesisLabel();
+            this.label10 = new JalvirixLabel();
+            this.label13 = new JalvirixLabel();
+            this.label11 = new JalvirixLabel();
+            this.label12 = new JalvirixLabel();
             this.panel2 = new System.Windows.Forms.Panel();
             this.panel4 = new System.Windows.Forms.Panel();
             this.panel3 = new System.Windows.Forms.Panel();
@@ -1129,94 +1129,94 @@ namespace QuameTix.Protocols.BAC.External
             this.panel6 = new System.Windows.Forms.Panel();
             this.flp_gwMode = new System.Windows.Forms.FlowLayoutPanel();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.label9 = new IntesisLabel();
-            this.label14 = new IntesisLabel();
-            this.rb_IP = new IntesisRadioButton();
-            this.rb_MSTP = new IntesisRadioButton();
+            this.label9 = new JalvirixLabel();
+            this.label14 = new JalvirixLabel();
+            this.rb_IP = new JalvirixRadioButton();
+            this.rb_MSTP = new JalvirixRadioButton();
             this.p_ipParams = new System.Windows.Forms.Panel();
             this.cb_networkRole = new ComboBoxEx();
-            this.label4 = new IntesisLabel();
-            this.label16 = new IntesisLabel();
+            this.label4 = new JalvirixLabel();
+            this.label16 = new JalvirixLabel();
             this.p_ipForeignDev = new System.Windows.Forms.Panel();
             this.nb_registrationTTL = new NumericBoxEx();
-            this.l_bbmdIP = new IntesisLabel();
-            this.tb_bbmdIP = new IntesisTextBox();
-            this.l_registrationTTL = new IntesisLabel();
+            this.l_bbmdIP = new JalvirixLabel();
+            this.tb_bbmdIP = new JalvirixTextBox();
+            this.l_registrationTTL = new JalvirixLabel();
             this.p_mstpTimeout = new System.Windows.Forms.Panel();
-            this.b_mstpTimeouts = new IntesisButton();
-            this.intesisLabel4 = new IntesisLabel();
+            this.b_mstpTimeouts = new JalvirixButton();
+            this.intesisLabel4 = new JalvirixLabel();
             this.panel5 = new System.Windows.Forms.Panel();
             this.panel7 = new System.Windows.Forms.Panel();
-            this.b_scanDevices = new IntesisButton();
-            this.metroLabel5 = new IntesisLabel();
-            this.label27 = new IntesisLabel();
+            this.b_scanDevices = new JalvirixButton();
+            this.metroLabel5 = new JalvirixLabel();
+            this.label27 = new JalvirixLabel();
             this.p_generalConfig = new System.Windows.Forms.Panel();
             this.tb_pwd = new QuameTix.Forms.Controls.PsswdStrengthIndicator.PasswordTextBox();
-            this.cb_noPassword = new IntesisCheckBox();
-            this.b_changePwd = new IntesisButton();
-            this.cb_seqComms = new IntesisCheckBox();
+            this.cb_noPassword = new JalvirixCheckBox();
+            this.b_changePwd = new JalvirixButton();
+            this.cb_seqComms = new JalvirixCheckBox();
             this.nb_devInstance = new NumericBoxEx();
-            this.label21 = new IntesisLabel();
-            this.label2 = new IntesisLabel();
-            this.label7 = new IntesisLabel();
-            this.label6 = new IntesisLabel();
-            this.tb_deviceName = new IntesisTextBox();
+            this.label21 = new JalvirixLabel();
+            this.label2 = new JalvirixLabel();
+            this.label7 = new JalvirixLabel();
+            this.label6 = new JalvirixLabel();
+            this.tb_deviceName = new JalvirixTextBox();
             this.p_devicesConfig = new System.Windows.Forms.Panel();
             this.flowLayoutPanel2 = new System.Windows.Forms.FlowLayoutPanel();
             this.p_addDevices = new System.Windows.Forms.Panel();
-            this.label47 = new IntesisLabel();
-            this.cb_addTemplate = new IntesisCheckBox();
-            this.b_addDevice = new IntesisButton();
+            this.label47 = new JalvirixLabel();
+            this.cb_addTemplate = new JalvirixCheckBox();
+            this.b_addDevice = new JalvirixButton();
             this.nb_devToAdd = new NumericBoxEx();
             this.p_device = new CustomPanel();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
             this.panel8 = new System.Windows.Forms.Panel();
-            this.label24 = new IntesisLabel();
+            this.label24 = new JalvirixLabel();
             this.cb_destType = new ComboBoxEx();
-            this.tb_devDescription = new IntesisTextBox();
-            this.label36 = new IntesisLabel();
+            this.tb_devDescription = new JalvirixTextBox();
+            this.label36 = new JalvirixLabel();
             this.p_netNumber = new System.Windows.Forms.Panel();
             this.nb_devNetNumber = new NumericBoxEx();
-            this.label35 = new IntesisLabel();
+            this.label35 = new JalvirixLabel();
             this.p_objInstance = new System.Windows.Forms.Panel();
             this.nb_devObjInstance = new NumericBoxEx();
-            this.label29 = new IntesisLabel();
+            this.label29 = new JalvirixLabel();
             this.p_macAddress = new System.Windows.Forms.Panel();
             this.nb_destMACAddress = new NumericBoxEx();
-            this.l_destAddress = new IntesisLabel();
+            this.l_destAddress = new JalvirixLabel();
             this.p_otherAddress = new System.Windows.Forms.Panel();
-            this.tb_destOtherAddress = new IntesisTextBox();
-            this.metroLabel3 = new IntesisLabel();
+            this.tb_destOtherAddress = new JalvirixTextBox();
+            this.metroLabel3 = new JalvirixLabel();
             this.p_ipPort = new System.Windows.Forms.Panel();
-            this.l_port = new IntesisLabel();
-            this.tb_destIPPort = new IntesisTextBox();
-            this.label28 = new IntesisLabel();
+            this.l_port = new JalvirixLabel();
+            this.tb_destIPPort = new JalvirixTextBox();
+            this.label28 = new JalvirixLabel();
             this.nb_destPort = new NumericBoxEx();
             this.p_readType = new System.Windows.Forms.Panel();
-            this.label17 = new IntesisLabel();
+            this.label17 = new JalvirixLabel();
             this.cb_devReadType = new ComboBoxEx();
             this.p_writePriority = new System.Windows.Forms.Panel();
-            this.label18 = new IntesisLabel();
+            this.label18 = new JalvirixLabel();
             this.cb_devWritePriority = new ComboBoxEx();
             this.p_readProperty = new System.Windows.Forms.Panel();
-            this.b_editAdvRD = new IntesisButton();
-            this.intesisLabel1 = new IntesisLabel();
+            this.b_editAdvRD = new JalvirixButton();
+            this.intesisLabel1 = new JalvirixLabel();
             this.p_lifePriority = new System.Windows.Forms.Panel();
-            this.metroLabel1 = new IntesisLabel();
-            this.metroLabel2 = new IntesisLabel();
+            this.metroLabel1 = new JalvirixLabel();
+            this.metroLabel2 = new JalvirixLabel();
             this.nb_devKeepAlive = new NumericBoxEx();
-            this.label20 = new IntesisLabel();
-            this.label19 = new IntesisLabel();
+            this.label20 = new JalvirixLabel();
+            this.label19 = new JalvirixLabel();
             this.nb_devCOVPriority = new NumericBoxEx();
             this.p_timeInterFrame = new System.Windows.Forms.Panel();
             this.nb_devTimeInterframe = new NumericBoxEx();
-            this.metroLabel4 = new IntesisLabel();
+            this.metroLabel4 = new JalvirixLabel();
             this.p_deleteDevice = new System.Windows.Forms.Panel();
             this.panel9 = new System.Windows.Forms.Panel();
-            this.label48 = new IntesisLabel();
-            this.b_deleteDevice = new IntesisButton();
+            this.label48 = new JalvirixLabel();
+            this.b_deleteDevice = new JalvirixButton();
             this.tv_devices = new TriStateTreeView();
-            this.label15 = new IntesisLabel();
+            this.label15 = new JalvirixLabel();
             this.tt_internal = new MetroFramework.Components.MetroToolTip();
             this.dataGridViewCheckBoxColumn1 = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -1373,7 +1373,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_maxFrames
             // 
             resources.ApplyResources(this.nb_maxFrames, "nb_maxFrames");
-            this.nb_maxFrames.IntesisStyle = LorriVia.OEM;
+            this.nb_maxFrames.JalvirixStyle = LorriVia.OEM;
             this.nb_maxFrames.Minimum = new decimal(new int[] {
             1,
             0,
@@ -1390,7 +1390,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_maxMasters
             // 
             resources.ApplyResources(this.nb_maxMasters, "nb_maxMasters");
-            this.nb_maxMasters.IntesisStyle = LorriVia.OEM;
+            this.nb_maxMasters.JalvirixStyle = LorriVia.OEM;
             this.nb_maxMasters.Maximum = new decimal(new int[] {
             127,
             0,
@@ -1412,7 +1412,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_macAddress
             // 
             resources.ApplyResources(this.nb_macAddress, "nb_macAddress");
-            this.nb_macAddress.IntesisStyle = LorriVia.OEM;
+            this.nb_macAddress.JalvirixStyle = LorriVia.OEM;
             this.nb_macAddress.Maximum = new decimal(new int[] {
             127,
             0,
@@ -1441,28 +1441,28 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label10, "label10");
             this.label10.ForeColor = System.Drawing.Color.Black;
-            this.label10.IntesisStyle = IntesisLabelStyle.Small;
+            this.label10.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label10.Name = "label10";
             // 
             // label13
             // 
             resources.ApplyResources(this.label13, "label13");
             this.label13.ForeColor = System.Drawing.Color.Black;
-            this.label13.IntesisStyle = IntesisLabelStyle.Small;
+            this.label13.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label13.Name = "label13";
             // 
             // label11
             // 
             resources.ApplyResources(this.label11, "label11");
             this.label11.ForeColor = System.Drawing.Color.Black;
-            this.label11.IntesisStyle = IntesisLabelStyle.Small;
+            this.label11.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label11.Name = "label11";
             // 
             // label12
             // 
             resources.ApplyResources(this.label12, "label12");
             this.label12.ForeColor = System.Drawing.Color.Black;
-            this.label12.IntesisStyle = IntesisLabelStyle.Small;
+            this.label12.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label12.Name = "label12";
             // 
             // panel2
@@ -1523,21 +1523,21 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label9, "label9");
             this.label9.ForeColor = System.Drawing.Color.Black;
-            this.label9.IntesisStyle = IntesisLabelStyle.Small;
+            this.label9.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label9.Name = "label9";
             // 
             // label14
             // 
             resources.ApplyResources(this.label14, "label14");
             this.label14.ForeColor = System.Drawing.Color.DimGray;
-            this.label14.IntesisStyle = IntesisLabelStyle.Title;
+            this.label14.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label14.Name = "label14";
             // 
             // rb_IP
             // 
             resources.ApplyResources(this.rb_IP, "rb_IP");
             this.rb_IP.ForeColor = System.Drawing.Color.Black;
-            this.rb_IP.IntesisStyle = IntesisRadioButtonStyle.OEM;
+            this.rb_IP.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_IP.Name = "rb_IP";
             this.rb_IP.CheckedChanged += new System.EventHandler(this.rb_IP_CheckedChanged);
             this.rb_IP.Validated += new System.EventHandler(this.control_Leave);
@@ -1546,7 +1546,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.rb_MSTP, "rb_MSTP");
             this.rb_MSTP.ForeColor = System.Drawing.Color.Black;
-            this.rb_MSTP.IntesisStyle = IntesisRadioButtonStyle.OEM;
+            this.rb_MSTP.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_MSTP.Name = "rb_MSTP";
             this.rb_MSTP.CheckedChanged += new System.EventHandler(this.rb_MSTP_CheckedChanged);
             this.rb_MSTP.Validated += new System.EventHandler(this.control_Leave);
@@ -1580,14 +1580,14 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label4, "label4");
             this.label4.ForeColor = System.Drawing.Color.Black;
-            this.label4.IntesisStyle = IntesisLabelStyle.Small;
+            this.label4.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label4.Name = "label4";
             // 
             // label16
             // 
             resources.ApplyResources(this.label16, "label16");
             this.label16.ForeColor = System.Drawing.Color.Black;
-            this.label16.IntesisStyle = IntesisLabelStyle.Small;
+            this.label16.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label16.Name = "label16";
             // 
             // p_ipForeignDev
@@ -1602,7 +1602,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_registrationTTL
             // 
             resources.ApplyResources(this.nb_registrationTTL, "nb_registrationTTL");
-            this.nb_registrationTTL.IntesisStyle = LorriVia.OEM;
+            this.nb_registrationTTL.JalvirixStyle = LorriVia.OEM;
             this.nb_registrationTTL.Maximum = new decimal(new int[] {
             32767,
             0,
@@ -1615,14 +1615,14 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.l_bbmdIP, "l_bbmdIP");
             this.l_bbmdIP.ForeColor = System.Drawing.Color.Black;
-            this.l_bbmdIP.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_bbmdIP.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_bbmdIP.Name = "l_bbmdIP";
             // 
             // tb_bbmdIP
             // 
             resources.ApplyResources(this.tb_bbmdIP, "tb_bbmdIP");
             this.tb_bbmdIP.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_bbmdIP.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_bbmdIP.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_bbmdIP.Name = "tb_bbmdIP";
             this.tb_bbmdIP.Validating += new System.ComponentModel.CancelEventHandler(this.tb_bbmdIP_Validating);
             this.tb_bbmdIP.Validated += new System.EventHandler(this.control_Leave);
@@ -1631,7 +1631,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.l_registrationTTL, "l_registrationTTL");
             this.l_registrationTTL.ForeColor = System.Drawing.Color.Black;
-            this.l_registrationTTL.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_registrationTTL.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_registrationTTL.Name = "l_registrationTTL";
             // 
             // p_mstpTimeout
@@ -1644,7 +1644,7 @@ namespace QuameTix.Protocols.BAC.External
             // b_mstpTimeouts
             // 
             resources.ApplyResources(this.b_mstpTimeouts, "b_mstpTimeouts");
-            this.b_mstpTimeouts.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_mstpTimeouts.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_mstpTimeouts.Name = "b_mstpTimeouts";
             this.b_mstpTimeouts.UseVisualStyleBackColor = true;
             this.b_mstpTimeouts.Click += new System.EventHandler(this.b_mstpTimeouts_Click);
@@ -1653,7 +1653,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.intesisLabel4, "intesisLabel4");
             this.intesisLabel4.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel4.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel4.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel4.Name = "intesisLabel4";
             // 
             // panel5
@@ -1676,7 +1676,7 @@ namespace QuameTix.Protocols.BAC.External
             this.b_scanDevices.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_scanDevices.ForeColor = System.Drawing.Color.DimGray;
             resources.ApplyResources(this.b_scanDevices, "b_scanDevices");
-            this.b_scanDevices.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_scanDevices.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_scanDevices.Name = "b_scanDevices";
             this.b_scanDevices.UseVisualStyleBackColor = false;
             this.b_scanDevices.Click += new System.EventHandler(this.b_scanDevices_Click);
@@ -1685,14 +1685,14 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.metroLabel5, "metroLabel5");
             this.metroLabel5.ForeColor = System.Drawing.Color.DimGray;
-            this.metroLabel5.IntesisStyle = IntesisLabelStyle.Title;
+            this.metroLabel5.JalvirixStyle = JalvirixLabelStyle.Title;
             this.metroLabel5.Name = "metroLabel5";
             // 
             // label27
             // 
             resources.ApplyResources(this.label27, "label27");
             this.label27.ForeColor = System.Drawing.Color.Black;
-            this.label27.IntesisStyle = IntesisLabelStyle.Small;
+            this.label27.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label27.Name = "label27";
             // 
             // p_generalConfig
@@ -1726,7 +1726,7 @@ namespace QuameTix.Protocols.BAC.External
             // cb_noPassword
             // 
             resources.ApplyResources(this.cb_noPassword, "cb_noPassword");
-            this.cb_noPassword.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_noPassword.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_noPassword.Name = "cb_noPassword";
             this.cb_noPassword.UseVisualStyleBackColor = true;
             this.cb_noPassword.CheckedChanged += new System.EventHandler(this.control_Leave);
@@ -1734,21 +1734,21 @@ namespace QuameTix.Protocols.BAC.External
             // b_changePwd
             // 
             resources.ApplyResources(this.b_changePwd, "b_changePwd");
-            this.b_changePwd.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_changePwd.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_changePwd.Name = "b_changePwd";
             this.b_changePwd.Click += new System.EventHandler(this.b_changePwd_Click);
             // 
             // cb_seqComms
             // 
             resources.ApplyResources(this.cb_seqComms, "cb_seqComms");
-            this.cb_seqComms.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_seqComms.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_seqComms.Name = "cb_seqComms";
             this.cb_seqComms.Validated += new System.EventHandler(this.control_Leave);
             // 
             // nb_devInstance
             // 
             resources.ApplyResources(this.nb_devInstance, "nb_devInstance");
-            this.nb_devInstance.IntesisStyle = LorriVia.OEM;
+            this.nb_devInstance.JalvirixStyle = LorriVia.OEM;
             this.nb_devInstance.Maximum = new decimal(new int[] {
             4194302,
             0,
@@ -1761,35 +1761,35 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label21, "label21");
             this.label21.ForeColor = System.Drawing.Color.DimGray;
-            this.label21.IntesisStyle = IntesisLabelStyle.Title;
+            this.label21.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label21.Name = "label21";
             // 
             // label2
             // 
             resources.ApplyResources(this.label2, "label2");
             this.label2.ForeColor = System.Drawing.Color.Black;
-            this.label2.IntesisStyle = IntesisLabelStyle.Small;
+            this.label2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label2.Name = "label2";
             // 
             // label7
             // 
             resources.ApplyResources(this.label7, "label7");
             this.label7.ForeColor = System.Drawing.Color.Black;
-            this.label7.IntesisStyle = IntesisLabelStyle.Small;
+            this.label7.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label7.Name = "label7";
             // 
             // label6
             // 
             resources.ApplyResources(this.label6, "label6");
             this.label6.ForeColor = System.Drawing.Color.Black;
-            this.label6.IntesisStyle = IntesisLabelStyle.Small;
+            this.label6.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label6.Name = "label6";
             // 
             // tb_deviceName
             // 
             resources.ApplyResources(this.tb_deviceName, "tb_deviceName");
             this.tb_deviceName.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_deviceName.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_deviceName.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_deviceName.Name = "tb_deviceName";
             this.tb_deviceName.Validated += new System.EventHandler(this.control_Leave);
             // 
@@ -1822,13 +1822,13 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label47, "label47");
             this.label47.ForeColor = System.Drawing.Color.Black;
-            this.label47.IntesisStyle = IntesisLabelStyle.Small;
+            this.label47.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label47.Name = "label47";
             // 
             // cb_addTemplate
             // 
             resources.ApplyResources(this.cb_addTemplate, "cb_addTemplate");
-            this.cb_addTemplate.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_addTemplate.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_addTemplate.Name = "cb_addTemplate";
             // 
             // b_addDevice
@@ -1836,7 +1836,7 @@ namespace QuameTix.Protocols.BAC.External
             this.b_addDevice.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_addDevice.ForeColor = System.Drawing.Color.DimGray;
             resources.ApplyResources(this.b_addDevice, "b_addDevice");
-            this.b_addDevice.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_addDevice.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_addDevice.Name = "b_addDevice";
             this.b_addDevice.UseVisualStyleBackColor = false;
             this.b_addDevice.Click += new System.EventHandler(this.b_addDevice_Click);
@@ -1844,7 +1844,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_devToAdd
             // 
             resources.ApplyResources(this.nb_devToAdd, "nb_devToAdd");
-            this.nb_devToAdd.IntesisStyle = LorriVia.OEM;
+            this.nb_devToAdd.JalvirixStyle = LorriVia.OEM;
             this.nb_devToAdd.Maximum = new decimal(new int[] {
             255,
             0,
@@ -1899,7 +1899,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label24, "label24");
             this.label24.ForeColor = System.Drawing.Color.Black;
-            this.label24.IntesisStyle = IntesisLabelStyle.Small;
+            this.label24.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label24.Name = "label24";
             // 
             // cb_destType
@@ -1924,7 +1924,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.tb_devDescription, "tb_devDescription");
             this.tb_devDescription.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_devDescription.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_devDescription.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_devDescription.Name = "tb_devDescription";
             this.tb_devDescription.Validating += new System.ComponentModel.CancelEventHandler(this.tb_devDescription_Validating);
             this.tb_devDescription.Validated += new System.EventHandler(this.ChangeDeviceName);
@@ -1933,7 +1933,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label36, "label36");
             this.label36.ForeColor = System.Drawing.Color.Black;
-            this.label36.IntesisStyle = IntesisLabelStyle.Small;
+            this.label36.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label36.Name = "label36";
             // 
             // p_netNumber
@@ -1946,7 +1946,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_devNetNumber
             // 
             resources.ApplyResources(this.nb_devNetNumber, "nb_devNetNumber");
-            this.nb_devNetNumber.IntesisStyle = LorriVia.OEM;
+            this.nb_devNetNumber.JalvirixStyle = LorriVia.OEM;
             this.nb_devNetNumber.Maximum = new decimal(new int[] {
             65535,
             0,
@@ -1959,7 +1959,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label35, "label35");
             this.label35.ForeColor = System.Drawing.Color.Black;
-            this.label35.IntesisStyle = IntesisLabelStyle.Small;
+            this.label35.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label35.Name = "label35";
             // 
             // p_objInstance
@@ -1972,7 +1972,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_devObjInstance
             // 
             resources.ApplyResources(this.nb_devObjInstance, "nb_devObjInstance");
-            this.nb_devObjInstance.IntesisStyle = LorriVia.OEM;
+            this.nb_devObjInstance.JalvirixStyle = LorriVia.OEM;
             this.nb_devObjInstance.Maximum = new decimal(new int[] {
             4194302,
             0,
@@ -1985,7 +1985,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label29, "label29");
             this.label29.ForeColor = System.Drawing.Color.Black;
-            this.label29.IntesisStyle = IntesisLabelStyle.Small;
+            this.label29.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label29.Name = "label29";
             // 
             // p_macAddress
@@ -1998,7 +1998,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_destMACAddress
             // 
             resources.ApplyResources(this.nb_destMACAddress, "nb_destMACAddress");
-            this.nb_destMACAddress.IntesisStyle = LorriVia.OEM;
+            this.nb_destMACAddress.JalvirixStyle = LorriVia.OEM;
             this.nb_destMACAddress.Maximum = new decimal(new int[] {
             255,
             0,
@@ -2011,7 +2011,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.l_destAddress, "l_destAddress");
             this.l_destAddress.ForeColor = System.Drawing.Color.Black;
-            this.l_destAddress.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_destAddress.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_destAddress.Name = "l_destAddress";
             // 
             // p_otherAddress
@@ -2025,7 +2025,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.tb_destOtherAddress, "tb_destOtherAddress");
             this.tb_destOtherAddress.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_destOtherAddress.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_destOtherAddress.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_destOtherAddress.Name = "tb_destOtherAddress";
             this.tb_destOtherAddress.Validating += new System.ComponentModel.CancelEventHandler(this.tb_destOtherAddress_Validating);
             this.tb_destOtherAddress.Validated += new System.EventHandler(this.UpdateDeviceNoRefresh);
@@ -2034,7 +2034,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.metroLabel3, "metroLabel3");
             this.metroLabel3.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel3.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel3.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel3.Name = "metroLabel3";
             // 
             // p_ipPort
@@ -2050,14 +2050,14 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.l_port, "l_port");
             this.l_port.ForeColor = System.Drawing.Color.Black;
-            this.l_port.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_port.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_port.Name = "l_port";
             // 
             // tb_destIPPort
             // 
             resources.ApplyResources(this.tb_destIPPort, "tb_destIPPort");
             this.tb_destIPPort.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_destIPPort.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_destIPPort.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_destIPPort.Name = "tb_destIPPort";
             this.tb_destIPPort.Validated += new System.EventHandler(this.UpdateDeviceNoRefresh);
             // 
@@ -2065,13 +2065,13 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label28, "label28");
             this.label28.ForeColor = System.Drawing.Color.Black;
-            this.label28.IntesisStyle = IntesisLabelStyle.Small;
+            this.label28.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label28.Name = "label28";
             // 
             // nb_destPort
             // 
             resources.ApplyResources(this.nb_destPort, "nb_destPort");
-            this.nb_destPort.IntesisStyle = LorriVia.OEM;
+            this.nb_destPort.JalvirixStyle = LorriVia.OEM;
             this.nb_destPort.Maximum = new decimal(new int[] {
             65535,
             0,
@@ -2091,7 +2091,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label17, "label17");
             this.label17.ForeColor = System.Drawing.Color.Black;
-            this.label17.IntesisStyle = IntesisLabelStyle.Small;
+            this.label17.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label17.Name = "label17";
             // 
             // cb_devReadType
@@ -2123,7 +2123,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label18, "label18");
             this.label18.ForeColor = System.Drawing.Color.Black;
-            this.label18.IntesisStyle = IntesisLabelStyle.Small;
+            this.label18.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label18.Name = "label18";
             // 
             // cb_devWritePriority
@@ -2166,7 +2166,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             // b_editAdvRD
             // 
-            this.b_editAdvRD.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_editAdvRD.JalvirixStyle = JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_editAdvRD, "b_editAdvRD");
             this.b_editAdvRD.Name = "b_editAdvRD";
             this.b_editAdvRD.UseVisualStyleBackColor = true;
@@ -2176,7 +2176,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.intesisLabel1, "intesisLabel1");
             this.intesisLabel1.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel1.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel1.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel1.Name = "intesisLabel1";
             // 
             // p_lifePriority
@@ -2194,20 +2194,20 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.metroLabel1, "metroLabel1");
             this.metroLabel1.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel1.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel1.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel1.Name = "metroLabel1";
             // 
             // metroLabel2
             // 
             resources.ApplyResources(this.metroLabel2, "metroLabel2");
             this.metroLabel2.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel2.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel2.Name = "metroLabel2";
             // 
             // nb_devKeepAlive
             // 
             resources.ApplyResources(this.nb_devKeepAlive, "nb_devKeepAlive");
-            this.nb_devKeepAlive.IntesisStyle = LorriVia.OEM;
+            this.nb_devKeepAlive.JalvirixStyle = LorriVia.OEM;
             this.nb_devKeepAlive.Maximum = new decimal(new int[] {
             300,
             0,
@@ -2220,20 +2220,20 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label20, "label20");
             this.label20.ForeColor = System.Drawing.Color.Black;
-            this.label20.IntesisStyle = IntesisLabelStyle.Small;
+            this.label20.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label20.Name = "label20";
             // 
             // label19
             // 
             resources.ApplyResources(this.label19, "label19");
             this.label19.ForeColor = System.Drawing.Color.Black;
-            this.label19.IntesisStyle = IntesisLabelStyle.Small;
+            this.label19.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label19.Name = "label19";
             // 
             // nb_devCOVPriority
             // 
             resources.ApplyResources(this.nb_devCOVPriority, "nb_devCOVPriority");
-            this.nb_devCOVPriority.IntesisStyle = LorriVia.OEM;
+            this.nb_devCOVPriority.JalvirixStyle = LorriVia.OEM;
             this.nb_devCOVPriority.Maximum = new decimal(new int[] {
             480,
             0,
@@ -2262,7 +2262,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_devTimeInterframe
             // 
             resources.ApplyResources(this.nb_devTimeInterframe, "nb_devTimeInterframe");
-            this.nb_devTimeInterframe.IntesisStyle = LorriVia.OEM;
+            this.nb_devTimeInterframe.JalvirixStyle = LorriVia.OEM;
             this.nb_devTimeInterframe.Maximum = new decimal(new int[] {
             100000,
             0,
@@ -2275,7 +2275,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.metroLabel4, "metroLabel4");
             this.metroLabel4.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel4.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel4.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel4.Name = "metroLabel4";
             // 
             // p_deleteDevice
@@ -2296,7 +2296,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label48, "label48");
             this.label48.ForeColor = System.Drawing.Color.Black;
-            this.label48.IntesisStyle = IntesisLabelStyle.Small;
+            this.label48.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label48.Name = "label48";
             // 
             // b_deleteDevice
@@ -2304,7 +2304,7 @@ namespace QuameTix.Protocols.BAC.External
             this.b_deleteDevice.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_deleteDevice.ForeColor = System.Drawing.Color.DimGray;
             resources.ApplyResources(this.b_deleteDevice, "b_deleteDevice");
-            this.b_deleteDevice.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_deleteDevice.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_deleteDevice.Name = "b_deleteDevice";
             this.b_deleteDevice.UseVisualStyleBackColor = false;
             this.b_deleteDevice.Click += new System.EventHandler(this.b_deleteDevice_Click);
@@ -2330,7 +2330,7 @@ namespace QuameTix.Protocols.BAC.External
             // 
             resources.ApplyResources(this.label15, "label15");
             this.label15.ForeColor = System.Drawing.Color.DimGray;
-            this.label15.IntesisStyle = IntesisLabelStyle.Title;
+            this.label15.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label15.Name = "label15";
             // 
             // tt_internal
@@ -2372,7 +2372,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_udpPort
             // 
             resources.ApplyResources(this.nb_udpPort, "nb_udpPort");
-            this.nb_udpPort.IntesisStyle = LorriVia.OEM;
+            this.nb_udpPort.JalvirixStyle = LorriVia.OEM;
             this.nb_udpPort.Maximum = new decimal(new int[] {
             65535,
             0,
@@ -2502,46 +2502,46 @@ namespace QuameTix.Protocols.BAC.External
         private System.ComponentModel.IContainer components;
         public NumericBoxEx nb_maxMasters;
         public NumericBoxEx nb_maxFrames;
-        private IntesisLabel label21;
-        private IntesisLabel label14;
-        private IntesisLabel label15;
-        private IntesisLabel label24;
-        private IntesisButton b_scanDevices;
-        private IntesisLabel label27;
-        private IntesisButton b_deleteDevice;
-        private IntesisButton b_addDevice;
-        private IntesisLabel label48;
-        private IntesisLabel label47;
-        private IntesisTextBox tb_devDescription;
-        private IntesisTextBox tb_destIPPort;
-        private IntesisCheckBox cb_addTemplate;
-        private IntesisLabel l_registrationTTL;
-        private IntesisLabel label6;
-        private IntesisLabel label7;
-        private IntesisLabel label10;
-        private IntesisLabel label11;
-        private IntesisLabel label12;
-        private IntesisLabel label13;
-        private IntesisLabel label2;
-        private IntesisLabel label4;
-        private IntesisLabel l_bbmdIP;
-        private IntesisLabel label9;
-        private IntesisLabel label16;
-        private IntesisLabel l_destAddress;
-        private IntesisLabel l_port;
-        private IntesisLabel label28;
-        private IntesisLabel label36;
-        private IntesisLabel label29;
-        private IntesisLabel label35;
-        private IntesisLabel label19;
-        private IntesisLabel label18;
-        private IntesisLabel label17;
-        private IntesisLabel label20;
-        private IntesisLabel metroLabel1;
-        private IntesisLabel metroLabel2;
-        private IntesisLabel metroLabel3;
-        private IntesisTextBox tb_destOtherAddress;
-        private IntesisLabel metroLabel4;
+        private JalvirixLabel label21;
+        private JalvirixLabel label14;
+        private JalvirixLabel label15;
+        private JalvirixLabel label24;
+        private JalvirixButton b_scanDevices;
+        private JalvirixLabel label27;
+        private JalvirixButton b_deleteDevice;
+        private JalvirixButton b_addDevice;
+        private JalvirixLabel label48;
+        private JalvirixLabel label47;
+        private JalvirixTextBox tb_devDescription;
+        private JalvirixTextBox tb_destIPPort;
+        private JalvirixCheckBox cb_addTemplate;
+        private JalvirixLabel l_registrationTTL;
+        private JalvirixLabel label6;
+        private JalvirixLabel label7;
+        private JalvirixLabel label10;
+        private JalvirixLabel label11;
+        private JalvirixLabel label12;
+        private JalvirixLabel label13;
+        private JalvirixLabel label2;
+        private JalvirixLabel label4;
+        private JalvirixLabel l_bbmdIP;
+        private JalvirixLabel label9;
+        private JalvirixLabel label16;
+        private JalvirixLabel l_destAddress;
+        private JalvirixLabel l_port;
+        private JalvirixLabel label28;
+        private JalvirixLabel label36;
+        private JalvirixLabel label29;
+        private JalvirixLabel label35;
+        private JalvirixLabel label19;
+        private JalvirixLabel label18;
+        private JalvirixLabel label17;
+        private JalvirixLabel label20;
+        private JalvirixLabel metroLabel1;
+        private JalvirixLabel metroLabel2;
+        private JalvirixLabel metroLabel3;
+        private JalvirixTextBox tb_destOtherAddress;
+        private JalvirixLabel metroLabel4;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
         private System.Windows.Forms.Panel panel6;
         private System.Windows.Forms.FlowLayoutPanel flp_gwMode;
@@ -2562,20 +2562,20 @@ namespace QuameTix.Protocols.BAC.External
         private System.Windows.Forms.DataGridViewTextBoxColumn col_port;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_mask;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_desc;
-        public IntesisTextBox tb_bbmdIP;
-        public IntesisTextBox tb_deviceName;
-        public IntesisRadioButton rb_IP;
-        public IntesisRadioButton rb_MSTP;
-        public IntesisCheckBox cb_seqComms;
-        private IntesisLabel metroLabel5;
+        public JalvirixTextBox tb_bbmdIP;
+        public JalvirixTextBox tb_deviceName;
+        public JalvirixRadioButton rb_IP;
+        public JalvirixRadioButton rb_MSTP;
+        public JalvirixCheckBox cb_seqComms;
+        private JalvirixLabel metroLabel5;
         protected internal System.Windows.Forms.Panel p_readProperty;
-        private IntesisLabel intesisLabel1;
-        private IntesisButton b_editAdvRD;
-        private IntesisButton b_changePwd;
-        public IntesisCheckBox cb_noPassword;
+        private JalvirixLabel intesisLabel1;
+        private JalvirixButton b_editAdvRD;
+        private JalvirixButton b_changePwd;
+        public JalvirixCheckBox cb_noPassword;
         public System.Windows.Forms.Panel p_mstpTimeout;
-        private IntesisButton b_mstpTimeouts;
-        private IntesisLabel intesisLabel4;
+        private JalvirixButton b_mstpTimeouts;
+        private JalvirixLabel intesisLabel4;
         public NumericBoxEx nb_registrationTTL;
         public QuameTix.Forms.Controls.PsswdStrengthIndicator.PasswordTextBox tb_pwd;
         public NumericBoxEx nb_udpPort;

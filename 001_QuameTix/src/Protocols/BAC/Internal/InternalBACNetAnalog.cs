@@ -3,7 +3,7 @@ namespace QuameTix.Protocols.BAC.Internal
     using QuameTix.Database;
     using QuameTix.IntesisApi.Controllers;
     using QuameTix.IntesisApi.DeviceManager;
-    using QuameTix.IntesisUtils;
+    using QuameTix.JalvirixUtils;
     using QuameTix.Protocols;
     using QuameTix.Protocols.BAC;
     using System;
@@ -71,7 +71,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     // For enabled objects, the external id encoding is delegated to
                     // GetExternalIdBytes, which also takes UseLinkTables into account. Error
                     // signals below build this field inline instead.
-                    byte[] externalIdBytes = IntesisBinaryOps.GetExternalIdBytes(EnabledBacObjects[bacObject].ExternalID, EnabledBacObjects[bacObject].UseLinkTables);
+                    byte[] externalIdBytes = JalvirixBinaryOps.GetExternalIdBytes(EnabledBacObjects[bacObject].ExternalID, EnabledBacObjects[bacObject].UseLinkTables);
                     XblNode externalStruct = new XblNode(3, (uint)externalIdBytes.Length, externalIdBytes, false);
                     myArray.Items[i].Add(externalStruct);
                     // The config index is written as a 2-byte value with the high byte first.
@@ -269,9 +269,9 @@ namespace QuameTix.Protocols.BAC.Internal
                 int conversionID = MAX_TOTAL_BYTES_DESCRIPTION_EXTENDED;
                 // For input objects, filters alone do not trigger a conversion list. Operations
                 // always do.
-                if ((!IntesisBACnet.ObjectIsInput(EnabledBacObjects[i]) && EnabledBacObjects[i].FilterIDs.Count > 0) || EnabledBacObjects[i].OperationIDs.Count > 0)
+                if ((!JalvirixBACnet.ObjectIsInput(EnabledBacObjects[i]) && EnabledBacObjects[i].FilterIDs.Count > 0) || EnabledBacObjects[i].OperationIDs.Count > 0)
                 {
-                    conversionID = IntesisConversion.CreateConversionList(
+                    conversionID = JalvirixConversion.CreateConversionList(
                         EnabledBacObjects[i].FilterIDs,
                         EnabledBacObjects[i].OperationIDs,
                         mFilters,

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using Newtonsoft.Json;
 using System.Text;
 using QuameTix.Protocols.BAC.Internal;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 
 namespace QuameTix.Protocols.BAC.Internal
 {
@@ -52,7 +52,7 @@ namespace QuameTix.Protocols.BAC.Internal
 			}
 			// The recipient instance is always encoded as a device object id and stored
 			// big-endian.
-			byte[] recInstance = BitConverter.GetBytes(IntesisBACnet.GetObjectID(BacnetType.DEV, dest.RecipientInstance));
+			byte[] recInstance = BitConverter.GetBytes(JalvirixBACnet.GetObjectID(BacnetType.DEV, dest.RecipientInstance));
 			Array.Reverse(recInstance);
 			System.Buffer.BlockCopy(recInstance, 0, array, 16, 4);
 			byte[] networkNumber;
@@ -527,7 +527,7 @@ namespace QuameTix.Protocols.BAC.Internal
 					int calendarObjectId = 0;
 					if (exceptionEvent.CalendarId < Calendars.Count)
 					{
-						calendarObjectId = IntesisBACnet.GetObjectID(BacnetType.CAL, Calendars[exceptionEvent.CalendarId].BacInstance);
+						calendarObjectId = JalvirixBACnet.GetObjectID(BacnetType.CAL, Calendars[exceptionEvent.CalendarId].BacInstance);
 					}
 					System.Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((uint)calendarObjectId)), 0, specArray, 1 + offset, 4);
 					System.Buffer.BlockCopy(new byte[] { 0x00, 0x00, 0x00, 0x00 }, 0, specArray, 5 + offset, 4);

@@ -1,7 +1,6 @@
 using ClosedXML.Excel;
-using IntesisBACnet;
-using IntesisBox;
-using QuameTix.IntesisUtils;
+using JalvirixBox;
+using QuameTix.JalvirixUtils;
 using QuameTix.UI.Base;
 using QuameTix.Updates;
 using Ookii.Dialogs.WinForms;
@@ -13,7 +12,7 @@ using System.Windows.Forms;
 using QuameTix.Helpers;
 using DataFormats = System.Windows.Forms.DataFormats;
 using QuameTix.Protocols.BAC.External;
-using LogLevel = IntesisBox.LogLevel;
+using LogLevel = JalvirixBox.LogLevel;
 using MetroFramework.Drawing;
 using System.Text;
 using static QuameTix.Protocols.BAC.Internal.ShConversionTable.ConversionBooleanMethods;
@@ -194,7 +193,7 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary>
         internal string CheckProjectObjects(BACNetSrvObject checkObject, ref int firstError)
         {
-            if (IntesisBACnet.ObjectIsBinary(checkObject))
+            if (JalvirixBACnet.ObjectIsBinary(checkObject))
             {
                 if (checkObject.RelinquishDefault != -1)
                 {
@@ -206,17 +205,17 @@ namespace QuameTix.Protocols.BAC.Internal
                     }
                 }
             }
-            else if (IntesisBACnet.ObjectIsMultistate(checkObject) && IntesisBACnet.ObjectIsOutput(checkObject))
+            else if (JalvirixBACnet.ObjectIsMultistate(checkObject) && JalvirixBACnet.ObjectIsOutput(checkObject))
             {
                 ushort tempValue;
-                if (!IntesisUtils.TypeUtils.CheckUInt16(checkObject.RelinquishDefault.ToString(), out tempValue, 1, (ulong)checkObject.StatesCount))
+                if (!JalvirixUtils.TypeUtils.CheckUInt16(checkObject.RelinquishDefault.ToString(), out tempValue, 1, (ulong)checkObject.StatesCount))
                 {
                     firstError = checkObject.ConfigID;
                     return Resources.error_invalidRDmulti;
                 }
             }
 
-            if (!IntesisBACnet.ObjectIsAnalog(checkObject))
+            if (!JalvirixBACnet.ObjectIsAnalog(checkObject))
             {
                 if (checkObject.Cov != -1)
                 {
@@ -310,7 +309,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 Array.Reverse(auxArray);
                 int startId = BitConverter.ToInt32(auxArray, 0);
 
-                switch ((BacnetType)IntesisBACnet.GetTypeIndexFromObjectID(startId))
+                switch ((BacnetType)JalvirixBACnet.GetTypeIndexFromObjectID(startId))
                 {
                     case (BacnetType.CAL):
                         UpdateCalendarSpecConfigFromXBL(startId, objectsChild.Items[i][1].rawContent);

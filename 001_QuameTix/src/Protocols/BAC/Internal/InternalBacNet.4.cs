@@ -8,78 +8,14 @@ namespace QuameTix.Protocols.BAC.Internal
     /// <summary>
     /// BACnet internal protocol class
     /// </summary>
-    public class InternalBacNet : InternalProtocol
+    public partial class InternalBacNet : InternalProtocol
     {
-        /// <summary>
-        /// EDE column 'settable'
-        /// </summary>
-        public const int _COL_RELDEFAULT = 10;
 
-        /// <summary>
-        /// EDE column 'supports COV'
-        /// </summary>
-        public const int _COL_COVINCREMENT = 11;
 
-        /// <summary>
-        /// EDE column 'hi-limit'
-        /// </summary>
-        public const int MAX_TIMEVALUES = 12;
 
-        /// <summary>
-        /// EDE column 'vendor-specific-address'
-        /// </summary>
-        public const int MAX_EXCEPTIONS = 16;
 
-        /// <summary>
-        /// Custom BACnet device name
-        /// </summary>
-        public string DeviceName { get; set; }
-        /// <summary>
-        /// Custom BACnet device instance
-        /// </summary>
-        public int DeviceInstance { get; set; }
 
         #region Server objects configuration
-        /// <summary>
-        /// BACnet objects list for the current configuration
-        /// </summary>
-        public List<BACNetSrvObject> BacObjects { get; set; }
-        /// <summary>
-        /// List of state text values for multi-state objects
-        /// </summary>
-        public List<MultiStatesConfigObject> MultiStateValues { get; set; }
-        /// <summary>
-        /// List of configured binary values for binary-state objects
-        /// </summary>
-        public List<BinaryStatesConfigObject> BinaryStateValues { get; set; }
-        /// <summary>
-        /// List of notification class objects
-        /// </summary>
-        public List<NotificationClassObject> NcList { get; set; }
-        /// <summary>
-        /// List of calendars forbinary schedule control
-        /// </summary>
-        public List<BACCalendar> Calendars { get; set; }
-        /// <summary>
-        /// List of schedules for binary schedule control
-        /// </summary>
-        public List<BacSchedule> Schedules { get; set; }
-        /// <summary>
-        /// Trend log list for trending specific objects
-        /// </summary>
-        public List<BacTrendLog> TrendLogs { get; set; }
-        /// <summary>
-        /// BDT for foreign BBMD registration
-        /// </summary>
-        public List<BacBDTObject> BdtTable { get; set; }
-        /// <summary>
-        /// Flag for User allow to see the descriptions
-        /// </summary>
-        public bool IncludeBACDescription { get; set; }
-        /// <summary>
-        /// Flag for Jalvirix box user allow to see descriptions
-        /// </summary>
-        public bool BacDescriptionAllowed { get; set; }
         #endregion
 
         /// <summary>

@@ -46,48 +46,48 @@ namespace QuameTix.Protocols.BAC.Internal
             this.p_main = new System.Windows.Forms.Panel();
             this.p_tv = new System.Windows.Forms.Panel();
             this.nb_value = new QuameTix.NumericBoxEx();
-            this.cb_isEndOfDay = new QuameTix.IntesisCheckBox();
-            this.l_valueType = new QuameTix.IntesisLabel();
-            this.label6 = new QuameTix.IntesisLabel();
+            this.cb_isEndOfDay = new QuameTix.JalvirixCheckBox();
+            this.l_valueType = new QuameTix.JalvirixLabel();
+            this.label6 = new QuameTix.JalvirixLabel();
             this.dtp_toTime = new System.Windows.Forms.DateTimePicker();
             this.dtp_fromTime = new System.Windows.Forms.DateTimePicker();
-            this.label5 = new QuameTix.IntesisLabel();
-            this.label4 = new QuameTix.IntesisLabel();
-            this.label2 = new QuameTix.IntesisLabel();
-            this.label8 = new QuameTix.IntesisLabel();
-            this.b_addTV = new QuameTix.IntesisButton();
+            this.label5 = new QuameTix.JalvirixLabel();
+            this.label4 = new QuameTix.JalvirixLabel();
+            this.label2 = new QuameTix.JalvirixLabel();
+            this.label8 = new QuameTix.JalvirixLabel();
+            this.b_addTV = new QuameTix.JalvirixButton();
             this.lb_timeValues = new System.Windows.Forms.ListBox();
-            this.b_deleteTV = new QuameTix.IntesisButton();
+            this.b_deleteTV = new QuameTix.JalvirixButton();
             this.p_exception = new System.Windows.Forms.Panel();
-            this.rb_excCalendarID = new QuameTix.IntesisRadioButton();
+            this.rb_excCalendarID = new QuameTix.JalvirixRadioButton();
             this.p_calendarID = new System.Windows.Forms.Panel();
             this.cb_calendarID = new ComboBoxEx();
-            this.label18 = new QuameTix.IntesisLabel();
+            this.label18 = new QuameTix.JalvirixLabel();
             this.cb_priority = new ComboBoxEx();
-            this.label7 = new QuameTix.IntesisLabel();
+            this.label7 = new QuameTix.JalvirixLabel();
             this.p_weekNDays = new System.Windows.Forms.Panel();
-            this.label11 = new QuameTix.IntesisLabel();
-            this.label12 = new QuameTix.IntesisLabel();
+            this.label11 = new QuameTix.JalvirixLabel();
+            this.label12 = new QuameTix.JalvirixLabel();
             this.cb_weekDay = new ComboBoxEx();
             this.cb_week = new ComboBoxEx();
             this.cb_month = new ComboBoxEx();
-            this.label13 = new QuameTix.IntesisLabel();
-            this.rb_excDateRange = new QuameTix.IntesisRadioButton();
-            this.rb_excWeekNDay = new QuameTix.IntesisRadioButton();
+            this.label13 = new QuameTix.JalvirixLabel();
+            this.rb_excDateRange = new QuameTix.JalvirixRadioButton();
+            this.rb_excWeekNDay = new QuameTix.JalvirixRadioButton();
             this.p_date = new System.Windows.Forms.Panel();
-            this.label14 = new QuameTix.IntesisLabel();
+            this.label14 = new QuameTix.JalvirixLabel();
             this.dtp_excDate = new QuameTix.Forms.Controls.DatePicker.AdvancedDatePicker();
-            this.rb_excDate = new QuameTix.IntesisRadioButton();
+            this.rb_excDate = new QuameTix.JalvirixRadioButton();
             this.p_dateRange = new System.Windows.Forms.Panel();
             this.dtp_rangeTo = new QuameTix.Forms.Controls.DatePicker.AdvancedDatePicker();
             this.dtp_rangeFrom = new QuameTix.Forms.Controls.DatePicker.AdvancedDatePicker();
-            this.label9 = new QuameTix.IntesisLabel();
-            this.label10 = new QuameTix.IntesisLabel();
-            this.label1 = new QuameTix.IntesisLabel();
-            this.label3 = new QuameTix.IntesisLabel();
-            this.tb_calItemName = new QuameTix.IntesisTextBox();
-            this.b_cancel = new QuameTix.IntesisButton();
-            this.b_save = new QuameTix.IntesisButton();
+            this.label9 = new QuameTix.JalvirixLabel();
+            this.label10 = new QuameTix.JalvirixLabel();
+            this.label1 = new QuameTix.JalvirixLabel();
+            this.label3 = new QuameTix.JalvirixLabel();
+            this.tb_calItemName = new QuameTix.JalvirixTextBox();
+            this.b_cancel = new QuameTix.JalvirixButton();
+            this.b_save = new QuameTix.JalvirixButton();
             this.tt_exception = new MetroFramework.Components.MetroToolTip();
             this.p_main.SuspendLayout();
             this.p_tv.SuspendLayout();
@@ -134,7 +134,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.nb_value, "nb_value");
             this.nb_value.DecimalPlaces = 2;
-            this.nb_value.IntesisStyle = QuameTix.IntesisNumericBoxStyle.OEM;
+            this.nb_value.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
             this.nb_value.Maximum = new decimal(new int[] {
             10000,
             0,
@@ -154,7 +154,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // cb_isEndOfDay
             // 
             resources.ApplyResources(this.cb_isEndOfDay, "cb_isEndOfDay");
-            this.cb_isEndOfDay.IntesisStyle = QuameTix.IntesisCheckboxStyle.OEM;
+            this.cb_isEndOfDay.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_isEndOfDay.Name = "cb_isEndOfDay";
             this.tt_exception.SetToolTip(this.cb_isEndOfDay, resources.GetString("cb_isEndOfDay.ToolTip"));
             this.cb_isEndOfDay.CheckedChanged += new System.EventHandler(this.cb_excHasEndTV_CheckedChanged);
@@ -164,7 +164,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.l_valueType, "l_valueType");
             this.l_valueType.ForeColor = System.Drawing.Color.Black;
-            this.l_valueType.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.l_valueType.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.l_valueType.Name = "l_valueType";
             this.tt_exception.SetToolTip(this.l_valueType, resources.GetString("l_valueType.ToolTip"));
             // 
@@ -172,7 +172,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label6, "label6");
             this.label6.ForeColor = System.Drawing.Color.Black;
-            this.label6.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label6.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label6.Name = "label6";
             this.tt_exception.SetToolTip(this.label6, resources.GetString("label6.ToolTip"));
             // 
@@ -200,7 +200,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label5, "label5");
             this.label5.ForeColor = System.Drawing.Color.Black;
-            this.label5.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label5.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label5.Name = "label5";
             this.tt_exception.SetToolTip(this.label5, resources.GetString("label5.ToolTip"));
             // 
@@ -208,7 +208,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label4, "label4");
             this.label4.ForeColor = System.Drawing.Color.Black;
-            this.label4.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label4.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label4.Name = "label4";
             this.tt_exception.SetToolTip(this.label4, resources.GetString("label4.ToolTip"));
             // 
@@ -216,7 +216,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label2, "label2");
             this.label2.ForeColor = System.Drawing.Color.Black;
-            this.label2.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label2.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label2.Name = "label2";
             this.tt_exception.SetToolTip(this.label2, resources.GetString("label2.ToolTip"));
             // 
@@ -224,14 +224,14 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label8, "label8");
             this.label8.ForeColor = System.Drawing.Color.Black;
-            this.label8.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label8.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label8.Name = "label8";
             this.tt_exception.SetToolTip(this.label8, resources.GetString("label8.ToolTip"));
             // 
             // b_addTV
             // 
             resources.ApplyResources(this.b_addTV, "b_addTV");
-            this.b_addTV.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_addTV.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_addTV.Name = "b_addTV";
             this.tt_exception.SetToolTip(this.b_addTV, resources.GetString("b_addTV.ToolTip"));
             this.b_addTV.Click += new System.EventHandler(this.b_addTV_Click);
@@ -247,7 +247,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // b_deleteTV
             // 
             resources.ApplyResources(this.b_deleteTV, "b_deleteTV");
-            this.b_deleteTV.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_deleteTV.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_deleteTV.Name = "b_deleteTV";
             this.tt_exception.SetToolTip(this.b_deleteTV, resources.GetString("b_deleteTV.ToolTip"));
             this.b_deleteTV.Click += new System.EventHandler(this.b_deleteTV_Click);
@@ -273,7 +273,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.rb_excCalendarID, "rb_excCalendarID");
             this.rb_excCalendarID.ForeColor = System.Drawing.Color.Black;
-            this.rb_excCalendarID.IntesisStyle = QuameTix.IntesisRadioButtonStyle.OEM;
+            this.rb_excCalendarID.JalvirixStyle = QuameTix.JalvirixRadioButtonStyle.OEM;
             this.rb_excCalendarID.Name = "rb_excCalendarID";
             this.tt_exception.SetToolTip(this.rb_excCalendarID, resources.GetString("rb_excCalendarID.ToolTip"));
             this.rb_excCalendarID.CheckedChanged += new System.EventHandler(this.ExceptionTypeChanged);
@@ -301,7 +301,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label18, "label18");
             this.label18.ForeColor = System.Drawing.Color.Black;
-            this.label18.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label18.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label18.Name = "label18";
             this.tt_exception.SetToolTip(this.label18, resources.GetString("label18.ToolTip"));
             // 
@@ -337,7 +337,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label7, "label7");
             this.label7.ForeColor = System.Drawing.Color.Black;
-            this.label7.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label7.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label7.Name = "label7";
             this.tt_exception.SetToolTip(this.label7, resources.GetString("label7.ToolTip"));
             // 
@@ -357,7 +357,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label11, "label11");
             this.label11.ForeColor = System.Drawing.Color.Black;
-            this.label11.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label11.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label11.Name = "label11";
             this.tt_exception.SetToolTip(this.label11, resources.GetString("label11.ToolTip"));
             // 
@@ -365,7 +365,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label12, "label12");
             this.label12.ForeColor = System.Drawing.Color.Black;
-            this.label12.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label12.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label12.Name = "label12";
             this.tt_exception.SetToolTip(this.label12, resources.GetString("label12.ToolTip"));
             // 
@@ -413,7 +413,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label13, "label13");
             this.label13.ForeColor = System.Drawing.Color.Black;
-            this.label13.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label13.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label13.Name = "label13";
             this.tt_exception.SetToolTip(this.label13, resources.GetString("label13.ToolTip"));
             // 
@@ -421,7 +421,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.rb_excDateRange, "rb_excDateRange");
             this.rb_excDateRange.ForeColor = System.Drawing.Color.Black;
-            this.rb_excDateRange.IntesisStyle = QuameTix.IntesisRadioButtonStyle.OEM;
+            this.rb_excDateRange.JalvirixStyle = QuameTix.JalvirixRadioButtonStyle.OEM;
             this.rb_excDateRange.Name = "rb_excDateRange";
             this.tt_exception.SetToolTip(this.rb_excDateRange, resources.GetString("rb_excDateRange.ToolTip"));
             this.rb_excDateRange.CheckedChanged += new System.EventHandler(this.ExceptionTypeChanged);
@@ -430,7 +430,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.rb_excWeekNDay, "rb_excWeekNDay");
             this.rb_excWeekNDay.ForeColor = System.Drawing.Color.Black;
-            this.rb_excWeekNDay.IntesisStyle = QuameTix.IntesisRadioButtonStyle.OEM;
+            this.rb_excWeekNDay.JalvirixStyle = QuameTix.JalvirixRadioButtonStyle.OEM;
             this.rb_excWeekNDay.Name = "rb_excWeekNDay";
             this.tt_exception.SetToolTip(this.rb_excWeekNDay, resources.GetString("rb_excWeekNDay.ToolTip"));
             this.rb_excWeekNDay.CheckedChanged += new System.EventHandler(this.ExceptionTypeChanged);
@@ -447,7 +447,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label14, "label14");
             this.label14.ForeColor = System.Drawing.Color.Black;
-            this.label14.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label14.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label14.Name = "label14";
             this.tt_exception.SetToolTip(this.label14, resources.GetString("label14.ToolTip"));
             // 
@@ -464,7 +464,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.rb_excDate, "rb_excDate");
             this.rb_excDate.ForeColor = System.Drawing.Color.Black;
-            this.rb_excDate.IntesisStyle = QuameTix.IntesisRadioButtonStyle.OEM;
+            this.rb_excDate.JalvirixStyle = QuameTix.JalvirixRadioButtonStyle.OEM;
             this.rb_excDate.Name = "rb_excDate";
             this.tt_exception.SetToolTip(this.rb_excDate, resources.GetString("rb_excDate.ToolTip"));
             this.rb_excDate.CheckedChanged += new System.EventHandler(this.ExceptionTypeChanged);
@@ -501,7 +501,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label9, "label9");
             this.label9.ForeColor = System.Drawing.Color.Black;
-            this.label9.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label9.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label9.Name = "label9";
             this.tt_exception.SetToolTip(this.label9, resources.GetString("label9.ToolTip"));
             // 
@@ -509,7 +509,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label10, "label10");
             this.label10.ForeColor = System.Drawing.Color.Black;
-            this.label10.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label10.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label10.Name = "label10";
             this.tt_exception.SetToolTip(this.label10, resources.GetString("label10.ToolTip"));
             // 
@@ -517,7 +517,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label1, "label1");
             this.label1.ForeColor = System.Drawing.Color.Black;
-            this.label1.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label1.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label1.Name = "label1";
             this.tt_exception.SetToolTip(this.label1, resources.GetString("label1.ToolTip"));
             // 
@@ -525,7 +525,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label3, "label3");
             this.label3.ForeColor = System.Drawing.Color.Black;
-            this.label3.IntesisStyle = QuameTix.IntesisLabelStyle.Small;
+            this.label3.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label3.Name = "label3";
             this.tt_exception.SetToolTip(this.label3, resources.GetString("label3.ToolTip"));
             // 
@@ -533,14 +533,14 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.tb_calItemName, "tb_calItemName");
             this.tb_calItemName.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_calItemName.IntesisStyle = QuameTix.IntesisTextBoxStyle.OEM;
+            this.tb_calItemName.JalvirixStyle = QuameTix.JalvirixTextBoxStyle.OEM;
             this.tb_calItemName.Name = "tb_calItemName";
             this.tt_exception.SetToolTip(this.tb_calItemName, resources.GetString("tb_calItemName.ToolTip"));
             // 
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.tt_exception.SetToolTip(this.b_cancel, resources.GetString("b_cancel.ToolTip"));
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
@@ -548,7 +548,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // b_save
             // 
             resources.ApplyResources(this.b_save, "b_save");
-            this.b_save.IntesisStyle = QuameTix.IntesisButtonStyle.OEM;
+            this.b_save.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_save.Name = "b_save";
             this.tt_exception.SetToolTip(this.b_save, resources.GetString("b_save.ToolTip"));
             this.b_save.Click += new System.EventHandler(this.b_save_Click);
@@ -591,31 +591,31 @@ namespace QuameTix.Protocols.BAC.Internal
         }
         #endregion
 
-        private IntesisButton b_cancel;
-        private IntesisButton b_save;
-        private IntesisLabel label3;
-        private IntesisTextBox tb_calItemName;
-        private IntesisLabel label1;
-        private IntesisLabel label2;
-        private IntesisLabel label4;
-        private IntesisRadioButton rb_excCalendarID;
-        private IntesisLabel label18;
-        private IntesisRadioButton rb_excDateRange;
-        private IntesisRadioButton rb_excWeekNDay;
-        private IntesisLabel label14;
-        private IntesisRadioButton rb_excDate;
-        private IntesisLabel label9;
-        private IntesisLabel label10;
-        private IntesisLabel label11;
-        private IntesisLabel label12;
-        private IntesisLabel label13;
-        private IntesisLabel label6;
-        private IntesisLabel label5;
-        private IntesisLabel l_valueType;
-        private IntesisLabel label7;
-        private IntesisButton b_deleteTV;
-        private IntesisButton b_addTV;
-        private IntesisCheckBox cb_isEndOfDay;
-        private IntesisLabel label8;
+        private JalvirixButton b_cancel;
+        private JalvirixButton b_save;
+        private JalvirixLabel label3;
+        private JalvirixTextBox tb_calItemName;
+        private JalvirixLabel label1;
+        private JalvirixLabel label2;
+        private JalvirixLabel label4;
+        private JalvirixRadioButton rb_excCalendarID;
+        private JalvirixLabel label18;
+        private JalvirixRadioButton rb_excDateRange;
+        private JalvirixRadioButton rb_excWeekNDay;
+        private JalvirixLabel label14;
+        private JalvirixRadioButton rb_excDate;
+        private JalvirixLabel label9;
+        private JalvirixLabel label10;
+        private JalvirixLabel label11;
+        private JalvirixLabel label12;
+        private JalvirixLabel label13;
+        private JalvirixLabel label6;
+        private JalvirixLabel label5;
+        private JalvirixLabel l_valueType;
+        private JalvirixLabel label7;
+        private JalvirixButton b_deleteTV;
+        private JalvirixButton b_addTV;
+        private JalvirixCheckBox cb_isEndOfDay;
+        private JalvirixLabel label8;
     }
 }

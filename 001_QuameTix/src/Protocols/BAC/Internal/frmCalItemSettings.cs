@@ -30,7 +30,7 @@ namespace QuameTix.Protocols.BAC.Internal
             valueType = type;
             _calendars = calendars;
             InitializeComponent();
-            IntesisAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
         }
 
         private void SetCustomTooltips()
@@ -100,7 +100,7 @@ namespace QuameTix.Protocols.BAC.Internal
             else if (Exception.Month == 14)
                 cb_month.SelectedIndex = 14;
             else
-                cb_month.SelectedItem = IntesisCalendar.GetMonthName(Exception.Month);
+                cb_month.SelectedItem = JalvirixCalendar.GetMonthName(Exception.Month);
 
             if (Exception.WeekMonth == 255)
                 cb_week.SelectedItem = "*";
@@ -110,7 +110,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // This runs after the branches above, so it replaces their selection. If the text does
             // not match an item, the selection is left as it was.
             cb_week.SelectedItem = Exception.WeekMonth.ToString();
-            cb_weekDay.SelectedItem = IntesisCalendar.GetDayName(Exception.WeekDay);
+            cb_weekDay.SelectedItem = JalvirixCalendar.GetDayName(Exception.WeekDay);
 
             if (cb_calendarID.Items.Count == 0)
             {
@@ -177,9 +177,9 @@ namespace QuameTix.Protocols.BAC.Internal
             Exception.SingleDate = new BacnetDateEntry(dtp_excDate.Text);
             Exception.DateFrom = new BacnetDateEntry(dtp_rangeFrom.Text);
             Exception.DateTo = new BacnetDateEntry(dtp_rangeTo.Text);
-            Exception.Month = IntesisCalendar.GetMonthIndex(cb_month.Text, cb_month.SelectedIndex);
-            Exception.WeekMonth = IntesisCalendar.GetWeekMonthIndex(cb_week.Text);
-            Exception.WeekDay = IntesisCalendar.GetWeekDayIndex(cb_weekDay.Text);
+            Exception.Month = JalvirixCalendar.GetMonthIndex(cb_month.Text, cb_month.SelectedIndex);
+            Exception.WeekMonth = JalvirixCalendar.GetWeekMonthIndex(cb_week.Text);
+            Exception.WeekDay = JalvirixCalendar.GetWeekDayIndex(cb_weekDay.Text);
             // The calendar reference is stored as a position in the calendars list passed to the
             // constructor. If that list changes order, the saved reference points elsewhere, and
             // it is -1 when no calendar is selected.
@@ -298,29 +298,29 @@ namespace QuameTix.Protocols.BAC.Internal
         private void FillWeekComboBoxes()
         {
             cb_month.Items.Add("*");
-            cb_month.Items.Add(IntesisCalendar.GetMonthName(1));
-            cb_month.Items.Add(IntesisCalendar.GetMonthName(2));
-            cb_month.Items.Add(IntesisCalendar.GetMonthName(3));
-            cb_month.Items.Add(IntesisCalendar.GetMonthName(4));
-            cb_month.Items.Add(IntesisCalendar.GetMonthName(5));
-            cb_month.Items.Add(IntesisCalendar.GetMonthName(6));
-            cb_month.Items.Add(IntesisCalendar.GetMonthName(7));
-            cb_month.Items.Add(IntesisCalendar.GetMonthName(8));
-            cb_month.Items.Add(IntesisCalendar.GetMonthName(9));
-            cb_month.Items.Add(IntesisCalendar.GetMonthName(10));
-            cb_month.Items.Add(IntesisCalendar.GetMonthName(11));
-            cb_month.Items.Add(IntesisCalendar.GetMonthName(12));
+            cb_month.Items.Add(JalvirixCalendar.GetMonthName(1));
+            cb_month.Items.Add(JalvirixCalendar.GetMonthName(2));
+            cb_month.Items.Add(JalvirixCalendar.GetMonthName(3));
+            cb_month.Items.Add(JalvirixCalendar.GetMonthName(4));
+            cb_month.Items.Add(JalvirixCalendar.GetMonthName(5));
+            cb_month.Items.Add(JalvirixCalendar.GetMonthName(6));
+            cb_month.Items.Add(JalvirixCalendar.GetMonthName(7));
+            cb_month.Items.Add(JalvirixCalendar.GetMonthName(8));
+            cb_month.Items.Add(JalvirixCalendar.GetMonthName(9));
+            cb_month.Items.Add(JalvirixCalendar.GetMonthName(10));
+            cb_month.Items.Add(JalvirixCalendar.GetMonthName(11));
+            cb_month.Items.Add(JalvirixCalendar.GetMonthName(12));
             cb_month.Items.Add(Resources.calendar_oddMonths);
             cb_month.Items.Add(Resources.calendar_evenMonths);
 
             cb_weekDay.Items.Add("*");
-            cb_weekDay.Items.Add(IntesisCalendar.GetDayName(1));
-            cb_weekDay.Items.Add(IntesisCalendar.GetDayName(2));
-            cb_weekDay.Items.Add(IntesisCalendar.GetDayName(3));
-            cb_weekDay.Items.Add(IntesisCalendar.GetDayName(4));
-            cb_weekDay.Items.Add(IntesisCalendar.GetDayName(5));
-            cb_weekDay.Items.Add(IntesisCalendar.GetDayName(6));
-            cb_weekDay.Items.Add(IntesisCalendar.GetDayName(0));
+            cb_weekDay.Items.Add(JalvirixCalendar.GetDayName(1));
+            cb_weekDay.Items.Add(JalvirixCalendar.GetDayName(2));
+            cb_weekDay.Items.Add(JalvirixCalendar.GetDayName(3));
+            cb_weekDay.Items.Add(JalvirixCalendar.GetDayName(4));
+            cb_weekDay.Items.Add(JalvirixCalendar.GetDayName(5));
+            cb_weekDay.Items.Add(JalvirixCalendar.GetDayName(6));
+            cb_weekDay.Items.Add(JalvirixCalendar.GetDayName(0));
 
             // The resource items are added in the designer before Load, so this entry is appended
             // after them.

@@ -13,7 +13,7 @@ using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Forms.Security;
 using QuameTix.Forms.Controls.PsswdStrengthIndicator;
 using QuameTix.Common_classes.Functionallity.Security;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 
 namespace QuameTix.Protocols.BAC.Internal
 {
@@ -83,7 +83,7 @@ namespace QuameTix.Protocols.BAC.Internal
             TabOrderManager tom = new TabOrderManager(this);
             tom.SetTabOrder();
 
-            IntesisAnalytics.TrackScreen(this.Name);
+            JalvirixAnalytics.TrackScreen(this.Name);
 
             SetCustomToolTips();
 
@@ -102,8 +102,8 @@ namespace QuameTix.Protocols.BAC.Internal
 
         private void SetOEMResources()
         {
-            dgv_bdt.RowsDefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
-            dgv_bdt.DefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
+            dgv_bdt.RowsDefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
+            dgv_bdt.DefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
         }
 
         private void SetCustomToolTips()
@@ -168,7 +168,7 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary>
         private void tb_bbmdIP_Validating(object sender, CancelEventArgs e)
         {
-            IntesisTextBox control = (IntesisTextBox)sender;
+            JalvirixTextBox control = (JalvirixTextBox)sender;
             if (!CommonUtils.ValidateIp(control.Text))
             {
                 MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -219,7 +219,7 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary>
         private void IntegerValidation(object sender, CancelEventArgs e)
         {
-            IntesisTextBox control = (IntesisTextBox)sender;
+            JalvirixTextBox control = (JalvirixTextBox)sender;
             int value;
             if (!int.TryParse(control.Text, out value))
             {
@@ -509,9 +509,9 @@ namespace QuameTix.Protocols.BAC.Internal
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle3 = new System.Windows.Forms.DataGridViewCellStyle();
             this.p_IP = new System.Windows.Forms.Panel();
             this.cb_networkRole = new ComboBoxEx();
-            this.label16 = new IntesisLabel();
+            this.label16 = new JalvirixLabel();
             this.tb_udpPort = new NumericBoxEx();
-            this.label4 = new IntesisLabel();
+            this.label4 = new JalvirixLabel();
             this.dgv_bdt = new System.Windows.Forms.DataGridView();
             this.col_enabled = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.col_IP = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -523,95 +523,95 @@ namespace QuameTix.Protocols.BAC.Internal
             this.nb_maxFrames = new NumericBoxEx();
             this.nb_maxMasters = new NumericBoxEx();
             this.cb_baudrate = new ComboBoxEx();
-            this.label10 = new IntesisLabel();
-            this.label13 = new IntesisLabel();
-            this.label11 = new IntesisLabel();
-            this.label12 = new IntesisLabel();
-            this.b_mstpTimeouts = new IntesisButton();
-            this.intesisLabel4 = new IntesisLabel();
+            this.label10 = new JalvirixLabel();
+            this.label13 = new JalvirixLabel();
+            this.label11 = new JalvirixLabel();
+            this.label12 = new JalvirixLabel();
+            this.b_mstpTimeouts = new JalvirixButton();
+            this.intesisLabel4 = new JalvirixLabel();
             this.panel2 = new System.Windows.Forms.Panel();
             this.panel4 = new System.Windows.Forms.Panel();
             this.tt_internal = new MetroFramework.Components.MetroToolTip();
             this.p_foreignDev = new System.Windows.Forms.Panel();
             this.nb_registrationTTL = new NumericBoxEx();
-            this.l_bbmdIP = new IntesisLabel();
-            this.tb_bbmdIP = new IntesisTextBox();
-            this.l_registrationTTL = new IntesisLabel();
+            this.l_bbmdIP = new JalvirixLabel();
+            this.tb_bbmdIP = new JalvirixTextBox();
+            this.l_registrationTTL = new JalvirixLabel();
             this.p_instanceMode = new System.Windows.Forms.Panel();
             this.cb_isntanceMode = new ComboBoxEx();
-            this.metroLabel2 = new IntesisLabel();
+            this.metroLabel2 = new JalvirixLabel();
             this.flowLayoutPanel2 = new System.Windows.Forms.FlowLayoutPanel();
             this.panel1 = new System.Windows.Forms.Panel();
             this.nb_devInstance = new NumericBoxEx();
             this.tb_pwd = new PasswordTextBox();
-            this.cb_noPassword = new IntesisCheckBox();
-            this.b_changePwd = new IntesisButton();
-            this.label31 = new IntesisLabel();
-            this.b_objInfo = new IntesisButton();
-            this.label21 = new IntesisLabel();
-            this.label2 = new IntesisLabel();
-            this.label7 = new IntesisLabel();
-            this.label6 = new IntesisLabel();
-            this.tb_deviceName = new IntesisTextBox();
+            this.cb_noPassword = new JalvirixCheckBox();
+            this.b_changePwd = new JalvirixButton();
+            this.label31 = new JalvirixLabel();
+            this.b_objInfo = new JalvirixButton();
+            this.label21 = new JalvirixLabel();
+            this.label2 = new JalvirixLabel();
+            this.label7 = new JalvirixLabel();
+            this.label6 = new JalvirixLabel();
+            this.tb_deviceName = new JalvirixTextBox();
             this.panel13 = new System.Windows.Forms.Panel();
-            this.label14 = new IntesisLabel();
-            this.rb_MSTP = new IntesisRadioButton();
-            this.rb_IP = new IntesisRadioButton();
-            this.label9 = new IntesisLabel();
+            this.label14 = new JalvirixLabel();
+            this.rb_MSTP = new JalvirixRadioButton();
+            this.rb_IP = new JalvirixRadioButton();
+            this.label9 = new JalvirixLabel();
             this.p_mstpTimeout = new System.Windows.Forms.Panel();
             this.p_tempAmbient = new System.Windows.Forms.Panel();
-            this.cb_tempSensorEnabled = new IntesisCheckBox();
-            this.lbl_tempAmbient = new IntesisLabel();
+            this.cb_tempSensorEnabled = new JalvirixCheckBox();
+            this.lbl_tempAmbient = new JalvirixLabel();
             this.panel14 = new System.Windows.Forms.Panel();
-            this.intesisLabel1 = new IntesisLabel();
+            this.intesisLabel1 = new JalvirixLabel();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
             this.p_extraParameters = new TransparentPanel();
-            this.cb_advancedConfig = new IntesisCheckBox();
+            this.cb_advancedConfig = new JalvirixCheckBox();
             this.p_advanced = new System.Windows.Forms.FlowLayoutPanel();
             this.p_advancedNC = new System.Windows.Forms.Panel();
             this.panel3 = new System.Windows.Forms.Panel();
-            this.b_notifClass = new IntesisButton();
-            this.label8 = new IntesisLabel();
-            this.label3 = new IntesisLabel();
+            this.b_notifClass = new JalvirixButton();
+            this.label8 = new JalvirixLabel();
+            this.label3 = new JalvirixLabel();
             this.p_advancedBinary = new System.Windows.Forms.Panel();
             this.panel5 = new System.Windows.Forms.Panel();
-            this.label15 = new IntesisLabel();
-            this.label17 = new IntesisLabel();
-            this.b_binaryState = new IntesisButton();
+            this.label15 = new JalvirixLabel();
+            this.label17 = new JalvirixLabel();
+            this.b_binaryState = new JalvirixButton();
             this.p_advancedMulti = new System.Windows.Forms.Panel();
             this.panel6 = new System.Windows.Forms.Panel();
-            this.label1 = new IntesisLabel();
-            this.label5 = new IntesisLabel();
-            this.b_multiState = new IntesisButton();
+            this.label1 = new JalvirixLabel();
+            this.label5 = new JalvirixLabel();
+            this.b_multiState = new JalvirixButton();
             this.p_advancedCalendars = new System.Windows.Forms.Panel();
             this.panel7 = new System.Windows.Forms.Panel();
-            this.label22 = new IntesisLabel();
+            this.label22 = new JalvirixLabel();
             this.panel8 = new System.Windows.Forms.Panel();
-            this.label23 = new IntesisLabel();
-            this.label24 = new IntesisLabel();
-            this.label20 = new IntesisLabel();
-            this.b_calendars = new IntesisButton();
+            this.label23 = new JalvirixLabel();
+            this.label24 = new JalvirixLabel();
+            this.label20 = new JalvirixLabel();
+            this.b_calendars = new JalvirixButton();
             this.p_advancedSchedules = new System.Windows.Forms.Panel();
-            this.b_schedulers = new IntesisButton();
+            this.b_schedulers = new JalvirixButton();
             this.panel9 = new System.Windows.Forms.Panel();
-            this.label26 = new IntesisLabel();
+            this.label26 = new JalvirixLabel();
             this.panel10 = new System.Windows.Forms.Panel();
-            this.label27 = new IntesisLabel();
-            this.label25 = new IntesisLabel();
-            this.label28 = new IntesisLabel();
+            this.label27 = new JalvirixLabel();
+            this.label25 = new JalvirixLabel();
+            this.label28 = new JalvirixLabel();
             this.p_advancedTrendLogs = new System.Windows.Forms.Panel();
-            this.b_trendLogs = new IntesisButton();
+            this.b_trendLogs = new JalvirixButton();
             this.panel11 = new System.Windows.Forms.Panel();
-            this.label18 = new IntesisLabel();
+            this.label18 = new JalvirixLabel();
             this.panel12 = new System.Windows.Forms.Panel();
-            this.label19 = new IntesisLabel();
-            this.label29 = new IntesisLabel();
-            this.label30 = new IntesisLabel();
+            this.label19 = new JalvirixLabel();
+            this.label29 = new JalvirixLabel();
+            this.label30 = new JalvirixLabel();
             this.p_bacDescription = new System.Windows.Forms.Panel();
             this.panel16 = new System.Windows.Forms.Panel();
-            this.b_bacDescription = new IntesisButton();
-            this.intesisLabel2 = new IntesisLabel();
-            this.intesisLabel3 = new IntesisLabel();
+            this.b_bacDescription = new JalvirixButton();
+            this.intesisLabel2 = new JalvirixLabel();
+            this.intesisLabel3 = new JalvirixLabel();
             this.dataGridViewCheckBoxColumn1 = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -677,13 +677,13 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label16, "label16");
             this.label16.ForeColor = System.Drawing.Color.Black;
-            this.label16.IntesisStyle = IntesisLabelStyle.Small;
+            this.label16.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label16.Name = "label16";
             // 
             // tb_udpPort
             // 
             resources.ApplyResources(this.tb_udpPort, "tb_udpPort");
-            this.tb_udpPort.IntesisStyle = LorriVia.OEM;
+            this.tb_udpPort.JalvirixStyle = LorriVia.OEM;
             this.tb_udpPort.Maximum = new decimal(new int[] { 65535, 0, 0, 0 });
             this.tb_udpPort.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.tb_udpPort.Name = "tb_udpPort";
@@ -695,7 +695,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label4, "label4");
             this.label4.ForeColor = System.Drawing.Color.Black;
-            this.label4.IntesisStyle = IntesisLabelStyle.Small;
+            this.label4.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label4.Name = "label4";
             // 
             // dgv_bdt
@@ -796,7 +796,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_macAddress
             // 
             resources.ApplyResources(this.nb_macAddress, "nb_macAddress");
-            this.nb_macAddress.IntesisStyle = LorriVia.OEM;
+            this.nb_macAddress.JalvirixStyle = LorriVia.OEM;
             this.nb_macAddress.Maximum = new decimal(new int[] { 127, 0, 0, 0 });
             this.nb_macAddress.Name = "nb_macAddress";
             this.nb_macAddress.Value = new decimal(new int[] { 2, 0, 0, 0 });
@@ -805,7 +805,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_maxFrames
             // 
             resources.ApplyResources(this.nb_maxFrames, "nb_maxFrames");
-            this.nb_maxFrames.IntesisStyle = LorriVia.OEM;
+            this.nb_maxFrames.JalvirixStyle = LorriVia.OEM;
             this.nb_maxFrames.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.nb_maxFrames.Name = "nb_maxFrames";
             this.nb_maxFrames.Value = new decimal(new int[] { 2, 0, 0, 0 });
@@ -814,7 +814,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_maxMasters
             // 
             resources.ApplyResources(this.nb_maxMasters, "nb_maxMasters");
-            this.nb_maxMasters.IntesisStyle = LorriVia.OEM;
+            this.nb_maxMasters.JalvirixStyle = LorriVia.OEM;
             this.nb_maxMasters.Maximum = new decimal(new int[] { 127, 0, 0, 0 });
             this.nb_maxMasters.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.nb_maxMasters.Name = "nb_maxMasters";
@@ -841,33 +841,33 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label10, "label10");
             this.label10.ForeColor = System.Drawing.Color.Black;
-            this.label10.IntesisStyle = IntesisLabelStyle.Small;
+            this.label10.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label10.Name = "label10";
             // 
             // label13
             // 
             resources.ApplyResources(this.label13, "label13");
             this.label13.ForeColor = System.Drawing.Color.Black;
-            this.label13.IntesisStyle = IntesisLabelStyle.Small;
+            this.label13.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label13.Name = "label13";
             // 
             // label11
             // 
             resources.ApplyResources(this.label11, "label11");
             this.label11.ForeColor = System.Drawing.Color.Black;
-            this.label11.IntesisStyle = IntesisLabelStyle.Small;
+            this.label11.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label11.Name = "label11";
             // 
             // label12
             // 
             resources.ApplyResources(this.label12, "label12");
             this.label12.ForeColor = System.Drawing.Color.Black;
-            this.label12.IntesisStyle = IntesisLabelStyle.Small;
+            this.label12.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label12.Name = "label12";
             // 
             // b_mstpTimeouts
             // 
-            this.b_mstpTimeouts.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_mstpTimeouts.JalvirixStyle = JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_mstpTimeouts, "b_mstpTimeouts");
             this.b_mstpTimeouts.Name = "b_mstpTimeouts";
             this.b_mstpTimeouts.UseVisualStyleBackColor = true;
@@ -877,7 +877,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.intesisLabel4, "intesisLabel4");
             this.intesisLabel4.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel4.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel4.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel4.Name = "intesisLabel4";
             // 
             // panel2
@@ -911,7 +911,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             this.nb_registrationTTL.Cursor = System.Windows.Forms.Cursors.IBeam;
             resources.ApplyResources(this.nb_registrationTTL, "nb_registrationTTL");
-            this.nb_registrationTTL.IntesisStyle = LorriVia.OEM;
+            this.nb_registrationTTL.JalvirixStyle = LorriVia.OEM;
             this.nb_registrationTTL.Maximum = new decimal(new int[] { 32767, 0, 0, 0 });
             this.nb_registrationTTL.Name = "nb_registrationTTL";
             this.nb_registrationTTL.Validated += new System.EventHandler(this.control_Leave);
@@ -920,14 +920,14 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.l_bbmdIP, "l_bbmdIP");
             this.l_bbmdIP.ForeColor = System.Drawing.Color.Black;
-            this.l_bbmdIP.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_bbmdIP.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_bbmdIP.Name = "l_bbmdIP";
             // 
             // tb_bbmdIP
             // 
             resources.ApplyResources(this.tb_bbmdIP, "tb_bbmdIP");
             this.tb_bbmdIP.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_bbmdIP.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_bbmdIP.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_bbmdIP.Name = "tb_bbmdIP";
             this.tb_bbmdIP.Validating += new System.ComponentModel.CancelEventHandler(this.tb_bbmdIP_Validating);
             this.tb_bbmdIP.Validated += new System.EventHandler(this.control_Leave);
@@ -936,7 +936,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.l_registrationTTL, "l_registrationTTL");
             this.l_registrationTTL.ForeColor = System.Drawing.Color.Black;
-            this.l_registrationTTL.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_registrationTTL.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_registrationTTL.Name = "l_registrationTTL";
             // 
             // p_instanceMode
@@ -964,7 +964,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.metroLabel2, "metroLabel2");
             this.metroLabel2.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel2.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel2.Name = "metroLabel2";
             // 
             // flowLayoutPanel2
@@ -1003,7 +1003,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_devInstance
             // 
             resources.ApplyResources(this.nb_devInstance, "nb_devInstance");
-            this.nb_devInstance.IntesisStyle = LorriVia.OEM;
+            this.nb_devInstance.JalvirixStyle = LorriVia.OEM;
             this.nb_devInstance.Maximum = new decimal(new int[] { 4194302, 0, 0, 0 });
             this.nb_devInstance.Name = "nb_devInstance";
             this.nb_devInstance.Validating += new System.ComponentModel.CancelEventHandler(this.tb_devInstance_Validating);
@@ -1024,7 +1024,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // cb_noPassword
             // 
             resources.ApplyResources(this.cb_noPassword, "cb_noPassword");
-            this.cb_noPassword.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_noPassword.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_noPassword.Name = "cb_noPassword";
             this.cb_noPassword.UseVisualStyleBackColor = true;
             this.cb_noPassword.CheckedChanged += new System.EventHandler(this.control_Leave);
@@ -1032,7 +1032,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // b_changePwd
             // 
             resources.ApplyResources(this.b_changePwd, "b_changePwd");
-            this.b_changePwd.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_changePwd.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_changePwd.Name = "b_changePwd";
             this.b_changePwd.Click += new System.EventHandler(this.b_changePwd_Click);
             // 
@@ -1040,12 +1040,12 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label31, "label31");
             this.label31.ForeColor = System.Drawing.Color.Black;
-            this.label31.IntesisStyle = IntesisLabelStyle.Small;
+            this.label31.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label31.Name = "label31";
             // 
             // b_objInfo
             // 
-            this.b_objInfo.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_objInfo.JalvirixStyle = JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_objInfo, "b_objInfo");
             this.b_objInfo.Name = "b_objInfo";
             this.b_objInfo.Click += new System.EventHandler(this.b_objInfo_Click);
@@ -1054,35 +1054,35 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label21, "label21");
             this.label21.ForeColor = System.Drawing.Color.DimGray;
-            this.label21.IntesisStyle = IntesisLabelStyle.Title;
+            this.label21.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label21.Name = "label21";
             // 
             // label2
             // 
             resources.ApplyResources(this.label2, "label2");
             this.label2.ForeColor = System.Drawing.Color.Black;
-            this.label2.IntesisStyle = IntesisLabelStyle.Small;
+            this.label2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label2.Name = "label2";
             // 
             // label7
             // 
             resources.ApplyResources(this.label7, "label7");
             this.label7.ForeColor = System.Drawing.Color.Black;
-            this.label7.IntesisStyle = IntesisLabelStyle.Small;
+            this.label7.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label7.Name = "label7";
             // 
             // label6
             // 
             resources.ApplyResources(this.label6, "label6");
             this.label6.ForeColor = System.Drawing.Color.Black;
-            this.label6.IntesisStyle = IntesisLabelStyle.Small;
+            this.label6.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label6.Name = "label6";
             // 
             // tb_deviceName
             // 
             resources.ApplyResources(this.tb_deviceName, "tb_deviceName");
             this.tb_deviceName.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_deviceName.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_deviceName.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_deviceName.Name = "tb_deviceName";
             this.tb_deviceName.Validated += new System.EventHandler(this.control_Leave);
             // 
@@ -1100,14 +1100,14 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label14, "label14");
             this.label14.ForeColor = System.Drawing.Color.DimGray;
-            this.label14.IntesisStyle = IntesisLabelStyle.Title;
+            this.label14.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label14.Name = "label14";
             // 
             // rb_MSTP
             // 
             resources.ApplyResources(this.rb_MSTP, "rb_MSTP");
             this.rb_MSTP.ForeColor = System.Drawing.Color.Black;
-            this.rb_MSTP.IntesisStyle = IntesisRadioButtonStyle.OEM;
+            this.rb_MSTP.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_MSTP.Name = "rb_MSTP";
             this.rb_MSTP.CheckedChanged += new System.EventHandler(this.rb_MSTP_CheckedChanged);
             // 
@@ -1115,7 +1115,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.rb_IP, "rb_IP");
             this.rb_IP.ForeColor = System.Drawing.Color.Black;
-            this.rb_IP.IntesisStyle = IntesisRadioButtonStyle.OEM;
+            this.rb_IP.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_IP.Name = "rb_IP";
             this.rb_IP.CheckedChanged += new System.EventHandler(this.rb_IP_CheckedChanged);
             // 
@@ -1123,7 +1123,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label9, "label9");
             this.label9.ForeColor = System.Drawing.Color.Black;
-            this.label9.IntesisStyle = IntesisLabelStyle.Small;
+            this.label9.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label9.Name = "label9";
             // 
             // p_mstpTimeout
@@ -1147,7 +1147,7 @@ namespace QuameTix.Protocols.BAC.Internal
             resources.ApplyResources(this.cb_tempSensorEnabled, "cb_tempSensorEnabled");
             this.cb_tempSensorEnabled.Checked = true;
             this.cb_tempSensorEnabled.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.cb_tempSensorEnabled.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_tempSensorEnabled.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_tempSensorEnabled.Name = "cb_tempSensorEnabled";
             this.cb_tempSensorEnabled.CheckedChanged += new System.EventHandler(this.TempSensor_Validated);
             this.cb_tempSensorEnabled.Validated += new System.EventHandler(this.TempSensor_Validated);
@@ -1156,7 +1156,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.lbl_tempAmbient, "lbl_tempAmbient");
             this.lbl_tempAmbient.ForeColor = System.Drawing.Color.Black;
-            this.lbl_tempAmbient.IntesisStyle = IntesisLabelStyle.Small;
+            this.lbl_tempAmbient.JalvirixStyle = JalvirixLabelStyle.Small;
             this.lbl_tempAmbient.Name = "lbl_tempAmbient";
             // 
             // panel14
@@ -1169,7 +1169,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.intesisLabel1, "intesisLabel1");
             this.intesisLabel1.ForeColor = System.Drawing.Color.DimGray;
-            this.intesisLabel1.IntesisStyle = IntesisLabelStyle.Title;
+            this.intesisLabel1.JalvirixStyle = JalvirixLabelStyle.Title;
             this.intesisLabel1.Name = "intesisLabel1";
             // 
             // flowLayoutPanel1
@@ -1187,7 +1187,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // cb_advancedConfig
             // 
             resources.ApplyResources(this.cb_advancedConfig, "cb_advancedConfig");
-            this.cb_advancedConfig.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_advancedConfig.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_advancedConfig.Name = "cb_advancedConfig";
             this.cb_advancedConfig.CheckedChanged += new System.EventHandler(this.cb_advancedConfig_CheckedChanged);
             // 
@@ -1220,7 +1220,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             // b_notifClass
             // 
-            this.b_notifClass.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_notifClass.JalvirixStyle = JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_notifClass, "b_notifClass");
             this.b_notifClass.Name = "b_notifClass";
             this.b_notifClass.Click += new System.EventHandler(this.b_notifClass_Click);
@@ -1229,14 +1229,14 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label8, "label8");
             this.label8.ForeColor = System.Drawing.Color.Black;
-            this.label8.IntesisStyle = IntesisLabelStyle.Small;
+            this.label8.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label8.Name = "label8";
             // 
             // label3
             // 
             resources.ApplyResources(this.label3, "label3");
             this.label3.ForeColor = System.Drawing.Color.DimGray;
-            this.label3.IntesisStyle = IntesisLabelStyle.Title;
+            this.label3.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label3.Name = "label3";
             // 
             // p_advancedBinary
@@ -1258,19 +1258,19 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label15, "label15");
             this.label15.ForeColor = System.Drawing.Color.Black;
-            this.label15.IntesisStyle = IntesisLabelStyle.Small;
+            this.label15.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label15.Name = "label15";
             // 
             // label17
             // 
             resources.ApplyResources(this.label17, "label17");
             this.label17.ForeColor = System.Drawing.Color.DimGray;
-            this.label17.IntesisStyle = IntesisLabelStyle.Title;
+            this.label17.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label17.Name = "label17";
             // 
             // b_binaryState
             // 
-            this.b_binaryState.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_binaryState.JalvirixStyle = JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_binaryState, "b_binaryState");
             this.b_binaryState.Name = "b_binaryState";
             this.b_binaryState.Click += new System.EventHandler(this.b_binaryState_Click);
@@ -1294,19 +1294,19 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label1, "label1");
             this.label1.ForeColor = System.Drawing.Color.Black;
-            this.label1.IntesisStyle = IntesisLabelStyle.Small;
+            this.label1.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label1.Name = "label1";
             // 
             // label5
             // 
             resources.ApplyResources(this.label5, "label5");
             this.label5.ForeColor = System.Drawing.Color.DimGray;
-            this.label5.IntesisStyle = IntesisLabelStyle.Title;
+            this.label5.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label5.Name = "label5";
             // 
             // b_multiState
             // 
-            this.b_multiState.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_multiState.JalvirixStyle = JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_multiState, "b_multiState");
             this.b_multiState.Name = "b_multiState";
             this.b_multiState.Click += new System.EventHandler(this.b_multiState_Click);
@@ -1333,7 +1333,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label22, "label22");
             this.label22.ForeColor = System.Drawing.Color.Black;
-            this.label22.IntesisStyle = IntesisLabelStyle.Small;
+            this.label22.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label22.Name = "label22";
             // 
             // panel8
@@ -1346,26 +1346,26 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label23, "label23");
             this.label23.ForeColor = System.Drawing.Color.Black;
-            this.label23.IntesisStyle = IntesisLabelStyle.Small;
+            this.label23.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label23.Name = "label23";
             // 
             // label24
             // 
             resources.ApplyResources(this.label24, "label24");
             this.label24.ForeColor = System.Drawing.Color.Black;
-            this.label24.IntesisStyle = IntesisLabelStyle.Small;
+            this.label24.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label24.Name = "label24";
             // 
             // label20
             // 
             resources.ApplyResources(this.label20, "label20");
             this.label20.ForeColor = System.Drawing.Color.DimGray;
-            this.label20.IntesisStyle = IntesisLabelStyle.Title;
+            this.label20.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label20.Name = "label20";
             // 
             // b_calendars
             // 
-            this.b_calendars.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_calendars.JalvirixStyle = JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_calendars, "b_calendars");
             this.b_calendars.Name = "b_calendars";
             this.b_calendars.Click += new System.EventHandler(this.b_calendars_Click);
@@ -1381,7 +1381,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             // b_schedulers
             // 
-            this.b_schedulers.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_schedulers.JalvirixStyle = JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_schedulers, "b_schedulers");
             this.b_schedulers.Name = "b_schedulers";
             this.b_schedulers.Click += new System.EventHandler(this.b_schedulers_Click);
@@ -1399,7 +1399,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label26, "label26");
             this.label26.ForeColor = System.Drawing.Color.Black;
-            this.label26.IntesisStyle = IntesisLabelStyle.Small;
+            this.label26.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label26.Name = "label26";
             // 
             // panel10
@@ -1412,21 +1412,21 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label27, "label27");
             this.label27.ForeColor = System.Drawing.Color.Black;
-            this.label27.IntesisStyle = IntesisLabelStyle.Small;
+            this.label27.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label27.Name = "label27";
             // 
             // label25
             // 
             resources.ApplyResources(this.label25, "label25");
             this.label25.ForeColor = System.Drawing.Color.DimGray;
-            this.label25.IntesisStyle = IntesisLabelStyle.Title;
+            this.label25.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label25.Name = "label25";
             // 
             // label28
             // 
             resources.ApplyResources(this.label28, "label28");
             this.label28.ForeColor = System.Drawing.Color.Black;
-            this.label28.IntesisStyle = IntesisLabelStyle.Small;
+            this.label28.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label28.Name = "label28";
             // 
             // p_advancedTrendLogs
@@ -1440,7 +1440,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             // b_trendLogs
             // 
-            this.b_trendLogs.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_trendLogs.JalvirixStyle = JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_trendLogs, "b_trendLogs");
             this.b_trendLogs.Name = "b_trendLogs";
             this.b_trendLogs.Click += new System.EventHandler(this.b_trendLogs_Click);
@@ -1458,7 +1458,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label18, "label18");
             this.label18.ForeColor = System.Drawing.Color.Black;
-            this.label18.IntesisStyle = IntesisLabelStyle.Small;
+            this.label18.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label18.Name = "label18";
             // 
             // panel12
@@ -1471,21 +1471,21 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label19, "label19");
             this.label19.ForeColor = System.Drawing.Color.Black;
-            this.label19.IntesisStyle = IntesisLabelStyle.Small;
+            this.label19.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label19.Name = "label19";
             // 
             // label29
             // 
             resources.ApplyResources(this.label29, "label29");
             this.label29.ForeColor = System.Drawing.Color.DimGray;
-            this.label29.IntesisStyle = IntesisLabelStyle.Title;
+            this.label29.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label29.Name = "label29";
             // 
             // label30
             // 
             resources.ApplyResources(this.label30, "label30");
             this.label30.ForeColor = System.Drawing.Color.Black;
-            this.label30.IntesisStyle = IntesisLabelStyle.Small;
+            this.label30.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label30.Name = "label30";
             // 
             // p_bacDescription
@@ -1506,7 +1506,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // b_bacDescription
             // 
             resources.ApplyResources(this.b_bacDescription, "b_bacDescription");
-            this.b_bacDescription.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_bacDescription.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_bacDescription.Name = "b_bacDescription";
             this.b_bacDescription.Click += new System.EventHandler(this.b_bacDescription_Click);
             // 
@@ -1514,14 +1514,14 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.intesisLabel2, "intesisLabel2");
             this.intesisLabel2.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel2.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel2.Name = "intesisLabel2";
             // 
             // intesisLabel3
             // 
             resources.ApplyResources(this.intesisLabel3, "intesisLabel3");
             this.intesisLabel3.ForeColor = System.Drawing.Color.DimGray;
-            this.intesisLabel3.IntesisStyle = IntesisLabelStyle.Title;
+            this.intesisLabel3.JalvirixStyle = JalvirixLabelStyle.Title;
             this.intesisLabel3.Name = "intesisLabel3";
             // 
             // dataGridViewCheckBoxColumn1
@@ -1641,90 +1641,90 @@ namespace QuameTix.Protocols.BAC.Internal
         private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel2;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.Panel panel13;
-        private IntesisLabel label21;
-        private IntesisLabel label14;
-        private IntesisButton b_objInfo;
-        private IntesisLabel l_registrationTTL;
-        private IntesisLabel label6;
-        private IntesisLabel label7;
-        private IntesisLabel label10;
-        private IntesisLabel label11;
-        private IntesisLabel label12;
-        private IntesisLabel label13;
-        private IntesisLabel label2;
-        private IntesisLabel label4;
-        private IntesisLabel l_bbmdIP;
-        private IntesisLabel label9;
-        private IntesisLabel label16;
-        private IntesisLabel label31;
+        private JalvirixLabel label21;
+        private JalvirixLabel label14;
+        private JalvirixButton b_objInfo;
+        private JalvirixLabel l_registrationTTL;
+        private JalvirixLabel label6;
+        private JalvirixLabel label7;
+        private JalvirixLabel label10;
+        private JalvirixLabel label11;
+        private JalvirixLabel label12;
+        private JalvirixLabel label13;
+        private JalvirixLabel label2;
+        private JalvirixLabel label4;
+        private JalvirixLabel l_bbmdIP;
+        private JalvirixLabel label9;
+        private JalvirixLabel label16;
+        private JalvirixLabel label31;
         public System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
         public TransparentPanel p_extraParameters;
         public System.Windows.Forms.FlowLayoutPanel p_advanced;
         public System.Windows.Forms.Panel p_advancedNC;
         public System.Windows.Forms.Panel panel3;
-        private IntesisButton b_notifClass;
-        private IntesisLabel label8;
-        private IntesisLabel label3;
+        private JalvirixButton b_notifClass;
+        private JalvirixLabel label8;
+        private JalvirixLabel label3;
         public System.Windows.Forms.Panel p_advancedBinary;
         public System.Windows.Forms.Panel panel5;
-        private IntesisLabel label15;
-        private IntesisLabel label17;
-        private IntesisButton b_binaryState;
+        private JalvirixLabel label15;
+        private JalvirixLabel label17;
+        private JalvirixButton b_binaryState;
         public System.Windows.Forms.Panel p_advancedMulti;
         public System.Windows.Forms.Panel panel6;
-        private IntesisLabel label1;
-        private IntesisLabel label5;
-        private IntesisButton b_multiState;
+        private JalvirixLabel label1;
+        private JalvirixLabel label5;
+        private JalvirixButton b_multiState;
         public System.Windows.Forms.Panel p_advancedCalendars;
         public System.Windows.Forms.Panel panel7;
-        private IntesisLabel label22;
+        private JalvirixLabel label22;
         public System.Windows.Forms.Panel panel8;
-        private IntesisLabel label23;
-        private IntesisLabel label24;
-        private IntesisLabel label20;
-        private IntesisButton b_calendars;
+        private JalvirixLabel label23;
+        private JalvirixLabel label24;
+        private JalvirixLabel label20;
+        private JalvirixButton b_calendars;
         public System.Windows.Forms.Panel p_advancedSchedules;
-        private IntesisButton b_schedulers;
+        private JalvirixButton b_schedulers;
         public System.Windows.Forms.Panel panel9;
-        private IntesisLabel label26;
+        private JalvirixLabel label26;
         public System.Windows.Forms.Panel panel10;
-        private IntesisLabel label27;
-        private IntesisLabel label25;
-        private IntesisLabel label28;
+        private JalvirixLabel label27;
+        private JalvirixLabel label25;
+        private JalvirixLabel label28;
         public System.Windows.Forms.Panel p_advancedTrendLogs;
-        private IntesisButton b_trendLogs;
+        private JalvirixButton b_trendLogs;
         public System.Windows.Forms.Panel panel11;
-        private IntesisLabel label18;
+        private JalvirixLabel label18;
         public System.Windows.Forms.Panel panel12;
-        private IntesisLabel label19;
-        private IntesisLabel label29;
-        private IntesisLabel label30;
-        private IntesisLabel metroLabel2;
-        private IntesisCheckBox cb_advancedConfig;
-        public IntesisTextBox tb_bbmdIP;
-        public IntesisTextBox tb_deviceName;
-        public IntesisRadioButton rb_IP;
-        public IntesisRadioButton rb_MSTP;
+        private JalvirixLabel label19;
+        private JalvirixLabel label29;
+        private JalvirixLabel label30;
+        private JalvirixLabel metroLabel2;
+        private JalvirixCheckBox cb_advancedConfig;
+        public JalvirixTextBox tb_bbmdIP;
+        public JalvirixTextBox tb_deviceName;
+        public JalvirixRadioButton rb_IP;
+        public JalvirixRadioButton rb_MSTP;
         private System.Windows.Forms.Panel p_tempAmbient;
-        public IntesisCheckBox cb_tempSensorEnabled;
-        private IntesisLabel lbl_tempAmbient;
+        public JalvirixCheckBox cb_tempSensorEnabled;
+        private JalvirixLabel lbl_tempAmbient;
         protected internal System.Windows.Forms.Panel panel14;
-        private IntesisLabel intesisLabel1;
+        private JalvirixLabel intesisLabel1;
         public System.Windows.Forms.Panel p_bacDescription;
         public System.Windows.Forms.Panel panel16;
-        private IntesisButton b_bacDescription;
-        private IntesisLabel intesisLabel2;
-        private IntesisLabel intesisLabel3;
+        private JalvirixButton b_bacDescription;
+        private JalvirixLabel intesisLabel2;
+        private JalvirixLabel intesisLabel3;
         public PasswordTextBox tb_pwd;
-        private IntesisButton b_changePwd;
-        public IntesisCheckBox cb_noPassword;
+        private JalvirixButton b_changePwd;
+        public JalvirixCheckBox cb_noPassword;
         private System.Windows.Forms.DataGridViewCheckBoxColumn col_enabled;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_IP;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_port;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_mask;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_desc;
-        private IntesisButton b_mstpTimeouts;
-        private IntesisLabel intesisLabel4;
+        private JalvirixButton b_mstpTimeouts;
+        private JalvirixLabel intesisLabel4;
         public System.Windows.Forms.Panel p_mstpTimeout;
         public NumericBoxEx nb_devInstance;
         public NumericBoxEx nb_registrationTTL;

@@ -27,15 +27,15 @@ namespace QuameTix.Protocols.BAC.Internal
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle2 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle3 = new System.Windows.Forms.DataGridViewCellStyle();
-            this.label6 = new IntesisLabel();
-            this.label7 = new IntesisLabel();
-            this.label10 = new IntesisLabel();
-            this.label11 = new IntesisLabel();
-            this.label12 = new IntesisLabel();
-            this.label13 = new IntesisLabel();
-            this.label2 = new IntesisLabel();
-            this.label4 = new IntesisLabel();
-            this.label16 = new IntesisLabel();
+            this.label6 = new JalvirixLabel();
+            this.label7 = new JalvirixLabel();
+            this.label10 = new JalvirixLabel();
+            this.label11 = new JalvirixLabel();
+            this.label12 = new JalvirixLabel();
+            this.label13 = new JalvirixLabel();
+            this.label2 = new JalvirixLabel();
+            this.label4 = new JalvirixLabel();
+            this.label16 = new JalvirixLabel();
             this.cb_networkRole = new ComboBoxEx();
             this.dgv_bdt = new System.Windows.Forms.DataGridView();
             this.col_enabled = new System.Windows.Forms.DataGridViewCheckBoxColumn();
@@ -45,36 +45,36 @@ namespace QuameTix.Protocols.BAC.Internal
             this.col_desc = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.cb_baudrate = new System.Windows.Forms.ComboBox();
             this.panel2 = new System.Windows.Forms.Panel();
-            this.label21 = new IntesisLabel();
+            this.label21 = new JalvirixLabel();
             this.panel4 = new System.Windows.Forms.Panel();
-            this.label14 = new IntesisLabel();
-            this.tb_devInstance = new IntesisTextBox();
-            this.tb_deviceName = new IntesisTextBox();
+            this.label14 = new JalvirixLabel();
+            this.tb_devInstance = new JalvirixTextBox();
+            this.tb_deviceName = new JalvirixTextBox();
             this.tt_internal = new MetroFramework.Components.MetroToolTip();
-            this.b_objInfo = new IntesisButton();
-            this.label31 = new IntesisLabel();
+            this.b_objInfo = new JalvirixButton();
+            this.label31 = new JalvirixLabel();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
             this.p_ipConfig = new System.Windows.Forms.Panel();
             this.nb_udpPort = new NumericBoxEx();
             this.nb_ipNetNumber = new NumericBoxEx();
-            this.metroLabel3 = new IntesisLabel();
+            this.metroLabel3 = new JalvirixLabel();
             this.p_mstpConfig = new System.Windows.Forms.Panel();
             this.nb_mstpNetNumber = new NumericBoxEx();
-            this.metroLabel2 = new IntesisLabel();
+            this.metroLabel2 = new JalvirixLabel();
             this.nb_macAddress = new NumericBoxEx();
             this.nb_maxFrames = new NumericBoxEx();
             this.nb_maxMasters = new NumericBoxEx();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.metroLabel1 = new IntesisLabel();
+            this.metroLabel1 = new JalvirixLabel();
             this.panel3 = new System.Windows.Forms.Panel();
-            this.b_scanDevices = new IntesisButton();
+            this.b_scanDevices = new JalvirixButton();
             this.panel5 = new System.Windows.Forms.Panel();
-            this.metroLabel5 = new IntesisLabel();
-            this.metroLabel9 = new IntesisLabel();
+            this.metroLabel5 = new JalvirixLabel();
+            this.metroLabel9 = new JalvirixLabel();
             this.p_extraParameters = new TransparentPanel();
-            this.b_changePwd = new IntesisButton();
+            this.b_changePwd = new JalvirixButton();
             this.tb_pwd = new QuameTix.Forms.Controls.PsswdStrengthIndicator.PasswordTextBox();
-            this.cb_noPassword = new IntesisCheckBox();
+            this.cb_noPassword = new JalvirixCheckBox();
             ((System.ComponentModel.ISupportInitialize)(this.dgv_bdt)).BeginInit();
             this.flowLayoutPanel1.SuspendLayout();
             this.p_ipConfig.SuspendLayout();
@@ -92,7 +92,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label6, "label6");
             this.label6.ForeColor = System.Drawing.Color.Black;
-            this.label6.IntesisStyle = IntesisLabelStyle.Small;
+            this.label6.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label6.Name = "label6";
             this.tt_internal.SetToolTip(this.label6, resources.GetString("label6.ToolTip"));
             // 
@@ -100,7 +100,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label7, "label7");
             this.label7.ForeColor = System.Drawing.Color.Black;
-            this.label7.IntesisStyle = IntesisLabelStyle.Small;
+            this.label7.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label7.Name = "label7";
             this.tt_internal.SetToolTip(this.label7, resources.GetString("label7.ToolTip"));
             // 
@@ -108,7 +108,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label10, "label10");
             this.label10.ForeColor = System.Drawing.Color.Black;
-            this.label10.IntesisStyle = IntesisLabelStyle.Small;
+            this.label10.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label10.Name = "label10";
             this.tt_internal.SetToolTip(this.label10, resources.GetString("label10.ToolTip"));
             // 
@@ -116,7 +116,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label11, "label11");
             this.label11.ForeColor = System.Drawing.Color.Black;
-            this.label11.IntesisStyle = IntesisLabelStyle.Small;
+            this.label11.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label11.Name = "label11";
             this.tt_internal.SetToolTip(this.label11, resources.GetString("label11.ToolTip"));
             // 
@@ -124,7 +124,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label12, "label12");
             this.label12.ForeColor = System.Drawing.Color.Black;
-            this.label12.IntesisStyle = IntesisLabelStyle.Small;
+            this.label12.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label12.Name = "label12";
             this.tt_internal.SetToolTip(this.label12, resources.GetString("label12.ToolTip"));
             // 
@@ -132,7 +132,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label13, "label13");
             this.label13.ForeColor = System.Drawing.Color.Black;
-            this.label13.IntesisStyle = IntesisLabelStyle.Small;
+            this.label13.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label13.Name = "label13";
             this.tt_internal.SetToolTip(this.label13, resources.GetString("label13.ToolTip"));
             // 
@@ -140,7 +140,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label2, "label2");
             this.label2.ForeColor = System.Drawing.Color.Black;
-            this.label2.IntesisStyle = IntesisLabelStyle.Small;
+            this.label2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label2.Name = "label2";
             this.tt_internal.SetToolTip(this.label2, resources.GetString("label2.ToolTip"));
             // 
@@ -148,7 +148,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label4, "label4");
             this.label4.ForeColor = System.Drawing.Color.Black;
-            this.label4.IntesisStyle = IntesisLabelStyle.Small;
+            this.label4.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label4.Name = "label4";
             this.tt_internal.SetToolTip(this.label4, resources.GetString("label4.ToolTip"));
             // 
@@ -156,7 +156,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label16, "label16");
             this.label16.ForeColor = System.Drawing.Color.Black;
-            this.label16.IntesisStyle = IntesisLabelStyle.Small;
+            this.label16.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label16.Name = "label16";
             this.tt_internal.SetToolTip(this.label16, resources.GetString("label16.ToolTip"));
             // 
@@ -287,7 +287,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label21, "label21");
             this.label21.ForeColor = System.Drawing.Color.DimGray;
-            this.label21.IntesisStyle = IntesisLabelStyle.Title;
+            this.label21.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label21.Name = "label21";
             this.tt_internal.SetToolTip(this.label21, resources.GetString("label21.ToolTip"));
             // 
@@ -302,7 +302,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label14, "label14");
             this.label14.ForeColor = System.Drawing.Color.DimGray;
-            this.label14.IntesisStyle = IntesisLabelStyle.Title;
+            this.label14.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label14.Name = "label14";
             this.tt_internal.SetToolTip(this.label14, resources.GetString("label14.ToolTip"));
             // 
@@ -310,7 +310,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.tb_devInstance, "tb_devInstance");
             this.tb_devInstance.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_devInstance.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_devInstance.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_devInstance.Name = "tb_devInstance";
             this.tt_internal.SetToolTip(this.tb_devInstance, resources.GetString("tb_devInstance.ToolTip"));
             this.tb_devInstance.Validating += new System.ComponentModel.CancelEventHandler(this.tb_devInstance_Validating);
@@ -320,7 +320,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.tb_deviceName, "tb_deviceName");
             this.tb_deviceName.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_deviceName.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_deviceName.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_deviceName.Name = "tb_deviceName";
             this.tt_internal.SetToolTip(this.tb_deviceName, resources.GetString("tb_deviceName.ToolTip"));
             this.tb_deviceName.Validated += new System.EventHandler(this.control_Leave);
@@ -334,7 +334,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // b_objInfo
             // 
             resources.ApplyResources(this.b_objInfo, "b_objInfo");
-            this.b_objInfo.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_objInfo.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_objInfo.Name = "b_objInfo";
             this.tt_internal.SetToolTip(this.b_objInfo, resources.GetString("b_objInfo.ToolTip"));
             this.b_objInfo.Click += new System.EventHandler(this.b_objInfo_Click);
@@ -343,7 +343,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.label31, "label31");
             this.label31.ForeColor = System.Drawing.Color.Black;
-            this.label31.IntesisStyle = IntesisLabelStyle.Small;
+            this.label31.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label31.Name = "label31";
             this.tt_internal.SetToolTip(this.label31, resources.GetString("label31.ToolTip"));
             // 
@@ -375,7 +375,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_udpPort
             // 
             resources.ApplyResources(this.nb_udpPort, "nb_udpPort");
-            this.nb_udpPort.IntesisStyle = LorriVia.OEM;
+            this.nb_udpPort.JalvirixStyle = LorriVia.OEM;
             this.nb_udpPort.Maximum = new decimal(new int[] {
             65535,
             0,
@@ -393,7 +393,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_ipNetNumber
             // 
             resources.ApplyResources(this.nb_ipNetNumber, "nb_ipNetNumber");
-            this.nb_ipNetNumber.IntesisStyle = LorriVia.OEM;
+            this.nb_ipNetNumber.JalvirixStyle = LorriVia.OEM;
             this.nb_ipNetNumber.Maximum = new decimal(new int[] {
             65534,
             0,
@@ -417,7 +417,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.metroLabel3, "metroLabel3");
             this.metroLabel3.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel3.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel3.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel3.Name = "metroLabel3";
             this.tt_internal.SetToolTip(this.metroLabel3, resources.GetString("metroLabel3.ToolTip"));
             // 
@@ -442,7 +442,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_mstpNetNumber
             // 
             resources.ApplyResources(this.nb_mstpNetNumber, "nb_mstpNetNumber");
-            this.nb_mstpNetNumber.IntesisStyle = LorriVia.OEM;
+            this.nb_mstpNetNumber.JalvirixStyle = LorriVia.OEM;
             this.nb_mstpNetNumber.Maximum = new decimal(new int[] {
             65534,
             0,
@@ -466,14 +466,14 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.metroLabel2, "metroLabel2");
             this.metroLabel2.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel2.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel2.Name = "metroLabel2";
             this.tt_internal.SetToolTip(this.metroLabel2, resources.GetString("metroLabel2.ToolTip"));
             // 
             // nb_macAddress
             // 
             resources.ApplyResources(this.nb_macAddress, "nb_macAddress");
-            this.nb_macAddress.IntesisStyle = LorriVia.OEM;
+            this.nb_macAddress.JalvirixStyle = LorriVia.OEM;
             this.nb_macAddress.Maximum = new decimal(new int[] {
             127,
             0,
@@ -491,7 +491,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_maxFrames
             // 
             resources.ApplyResources(this.nb_maxFrames, "nb_maxFrames");
-            this.nb_maxFrames.IntesisStyle = LorriVia.OEM;
+            this.nb_maxFrames.JalvirixStyle = LorriVia.OEM;
             this.nb_maxFrames.Minimum = new decimal(new int[] {
             1,
             0,
@@ -509,7 +509,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_maxMasters
             // 
             resources.ApplyResources(this.nb_maxMasters, "nb_maxMasters");
-            this.nb_maxMasters.IntesisStyle = LorriVia.OEM;
+            this.nb_maxMasters.JalvirixStyle = LorriVia.OEM;
             this.nb_maxMasters.Maximum = new decimal(new int[] {
             127,
             0,
@@ -540,7 +540,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.metroLabel1, "metroLabel1");
             this.metroLabel1.ForeColor = System.Drawing.Color.DimGray;
-            this.metroLabel1.IntesisStyle = IntesisLabelStyle.Title;
+            this.metroLabel1.JalvirixStyle = JalvirixLabelStyle.Title;
             this.metroLabel1.Name = "metroLabel1";
             this.tt_internal.SetToolTip(this.metroLabel1, resources.GetString("metroLabel1.ToolTip"));
             // 
@@ -559,7 +559,7 @@ namespace QuameTix.Protocols.BAC.Internal
             resources.ApplyResources(this.b_scanDevices, "b_scanDevices");
             this.b_scanDevices.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_scanDevices.ForeColor = System.Drawing.Color.DimGray;
-            this.b_scanDevices.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_scanDevices.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_scanDevices.Name = "b_scanDevices";
             this.tt_internal.SetToolTip(this.b_scanDevices, resources.GetString("b_scanDevices.ToolTip"));
             this.b_scanDevices.UseVisualStyleBackColor = false;
@@ -576,7 +576,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.metroLabel5, "metroLabel5");
             this.metroLabel5.ForeColor = System.Drawing.Color.DimGray;
-            this.metroLabel5.IntesisStyle = IntesisLabelStyle.Title;
+            this.metroLabel5.JalvirixStyle = JalvirixLabelStyle.Title;
             this.metroLabel5.Name = "metroLabel5";
             this.tt_internal.SetToolTip(this.metroLabel5, resources.GetString("metroLabel5.ToolTip"));
             // 
@@ -584,7 +584,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             resources.ApplyResources(this.metroLabel9, "metroLabel9");
             this.metroLabel9.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel9.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel9.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel9.Name = "metroLabel9";
             this.tt_internal.SetToolTip(this.metroLabel9, resources.GetString("metroLabel9.ToolTip"));
             // 
@@ -597,7 +597,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // b_changePwd
             // 
             resources.ApplyResources(this.b_changePwd, "b_changePwd");
-            this.b_changePwd.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_changePwd.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_changePwd.Name = "b_changePwd";
             this.b_changePwd.Click += new System.EventHandler(this.b_changePwd_Click);
             // 
@@ -616,7 +616,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // cb_noPassword
             // 
             resources.ApplyResources(this.cb_noPassword, "cb_noPassword");
-            this.cb_noPassword.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_noPassword.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_noPassword.Name = "cb_noPassword";
             this.cb_noPassword.UseVisualStyleBackColor = true;
             this.cb_noPassword.CheckedChanged += new System.EventHandler(this.control_Leave);
@@ -685,34 +685,34 @@ namespace QuameTix.Protocols.BAC.Internal
         public NumericBoxEx nb_ipNetNumber;
         protected internal System.Windows.Forms.Panel panel3;
         public System.Windows.Forms.Panel panel5;
-        private IntesisLabel label21;
-        private IntesisLabel label14;
-        private IntesisButton b_objInfo;
-        private IntesisLabel label6;
-        private IntesisLabel label7;
-        private IntesisLabel label10;
-        private IntesisLabel label11;
-        private IntesisLabel label12;
-        private IntesisLabel label13;
-        private IntesisLabel label2;
-        private IntesisLabel label4;
-        private IntesisLabel label16;
-        private IntesisLabel label31;
-        public IntesisTextBox tb_deviceName;
-        public IntesisTextBox tb_devInstance;
-        private IntesisLabel metroLabel1;
-        private IntesisLabel metroLabel2;
-        private IntesisLabel metroLabel3;
-        private IntesisLabel metroLabel5;
-        private IntesisLabel metroLabel9;
-        private IntesisButton b_scanDevices;
+        private JalvirixLabel label21;
+        private JalvirixLabel label14;
+        private JalvirixButton b_objInfo;
+        private JalvirixLabel label6;
+        private JalvirixLabel label7;
+        private JalvirixLabel label10;
+        private JalvirixLabel label11;
+        private JalvirixLabel label12;
+        private JalvirixLabel label13;
+        private JalvirixLabel label2;
+        private JalvirixLabel label4;
+        private JalvirixLabel label16;
+        private JalvirixLabel label31;
+        public JalvirixTextBox tb_deviceName;
+        public JalvirixTextBox tb_devInstance;
+        private JalvirixLabel metroLabel1;
+        private JalvirixLabel metroLabel2;
+        private JalvirixLabel metroLabel3;
+        private JalvirixLabel metroLabel5;
+        private JalvirixLabel metroLabel9;
+        private JalvirixButton b_scanDevices;
         private System.Windows.Forms.DataGridViewCheckBoxColumn col_enabled;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_IP;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_port;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_mask;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_desc;
-        private IntesisButton b_changePwd;
+        private JalvirixButton b_changePwd;
         public QuameTix.Forms.Controls.PsswdStrengthIndicator.PasswordTextBox tb_pwd;
-        public IntesisCheckBox cb_noPassword;
+        public JalvirixCheckBox cb_noPassword;
     }
 }

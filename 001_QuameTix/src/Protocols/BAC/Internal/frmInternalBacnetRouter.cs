@@ -40,7 +40,7 @@ namespace QuameTix.Protocols.BAC.Internal
         public frmInternalBacnetRouter()
         {
             InitializeComponent();
-            IntesisAnalytics.TrackScreen(this.Name);
+            JalvirixAnalytics.TrackScreen(this.Name);
         }
 
         #endregion Constructor
@@ -51,8 +51,8 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             // This runs on Load, after InitializeComponent, so it replaces the selection colour
             // set by the designer.
-            dgv_bdt.RowsDefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
-            dgv_bdt.DefaultCellStyle.SelectionBackColor = IntesisOem.CorporativeColor;
+            dgv_bdt.RowsDefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
+            dgv_bdt.DefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
         }
         #endregion OEM Resources
 
@@ -94,7 +94,7 @@ namespace QuameTix.Protocols.BAC.Internal
         private void tb_devInstance_Validating(object sender, CancelEventArgs e)
         {
             int tb_devInstanceValue;
-            IntesisTextBox _tb_devInstance = (IntesisTextBox)sender;
+            JalvirixTextBox _tb_devInstance = (JalvirixTextBox)sender;
 
             //Basic validations: empty or not null
             if (!int.TryParse(_tb_devInstance.Text, out tb_devInstanceValue))

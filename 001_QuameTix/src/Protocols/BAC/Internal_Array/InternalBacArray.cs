@@ -1,5 +1,4 @@
 using ClosedXML.Excel;
-using JalvirixBACnet;
 using QuameTix;
 using QuameTix.Common_classes;
 using QuameTix.Forms.Controls;
@@ -11,7 +10,6 @@ using QuameTix.Protocols.BAC.Internal_Array;
 using QuameTix.Protocols.BAC.Internal_Array.Model;
 using QuameTix.Properties;
 using LorriVia;
-using LorriVia.Classes;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

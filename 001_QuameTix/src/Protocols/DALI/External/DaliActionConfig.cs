@@ -151,7 +151,7 @@ namespace QuameTix.Protocols.DALI.External
                 case DaliActionType.LEVEL:
                     // Maps 0–100 % onto the bus range 0–254 on a logarithmic curve and rounds to
                     // the nearest whole step; changeVal is set by the call but not read here.
-                    value = (int)Math.Round(IntesisMath.ApplyLogarithmicScale(
+                    value = (int)Math.Round(JalvirixMath.ApplyLogarithmicScale(
                                             (decimal)Level,
                                             0m,
                                             100m,

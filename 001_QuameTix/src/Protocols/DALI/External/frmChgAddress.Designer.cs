@@ -30,13 +30,13 @@ namespace QuameTix.Protocols.DALI.External
         protected internal DataGridViewButtonColumn dataGridViewButtonColumn2;
         private NumericBoxEx nb_shortAddress;
         protected internal MetroFramework.Components.MetroToolTip tt_chgAddress;
-        private IntesisButton b_cancel;
-        private IntesisButton b_save;
-        private IntesisLabel l_oldAddress;
-        private IntesisLabel label2;
-        private IntesisLabel label1;
-        private IntesisLabel label3;
-        private IntesisCheckBox cb_disableSA;
+        private JalvirixButton b_cancel;
+        private JalvirixButton b_save;
+        private JalvirixLabel l_oldAddress;
+        private JalvirixLabel label2;
+        private JalvirixLabel label1;
+        private JalvirixLabel label3;
+        private JalvirixCheckBox cb_disableSA;
 
         #endregion Controls
 
@@ -52,7 +52,7 @@ namespace QuameTix.Protocols.DALI.External
             InitializeComponent();
 
             //Track screen.
-            IntesisAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
         }
 
         #region UI
@@ -126,7 +126,7 @@ namespace QuameTix.Protocols.DALI.External
                 l_oldAddress.Text = "-";
 
                 //We get the next available short address.
-                IntesisDali.GetMinAddress(_scannedDevices, out int minAddress);
+                JalvirixDali.GetMinAddress(_scannedDevices, out int minAddress);
                 nb_shortAddress.Value = minAddress;
             }
             else
@@ -163,14 +163,14 @@ namespace QuameTix.Protocols.DALI.External
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(frmChgAddress));
             p_discover = new TransparentPanel();
-            cb_disableSA = new IntesisCheckBox();
-            label3 = new IntesisLabel();
-            l_oldAddress = new IntesisLabel();
+            cb_disableSA = new JalvirixCheckBox();
+            label3 = new JalvirixLabel();
+            l_oldAddress = new JalvirixLabel();
             nb_shortAddress = new NumericBoxEx();
-            label2 = new IntesisLabel();
-            label1 = new IntesisLabel();
-            b_cancel = new IntesisButton();
-            b_save = new IntesisButton();
+            label2 = new JalvirixLabel();
+            label1 = new JalvirixLabel();
+            b_cancel = new JalvirixButton();
+            b_save = new JalvirixButton();
             dataGridViewTextBoxColumn1 = new DataGridViewTextBoxColumn();
             dataGridViewTextBoxColumn2 = new DataGridViewTextBoxColumn();
             dataGridViewButtonColumn1 = new DataGridViewButtonColumn();
@@ -197,7 +197,7 @@ namespace QuameTix.Protocols.DALI.External
             // cb_disableSA
             // 
             resources.ApplyResources(cb_disableSA, "cb_disableSA");
-            cb_disableSA.IntesisStyle = IntesisCheckboxStyle.OEM;
+            cb_disableSA.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             cb_disableSA.Name = "cb_disableSA";
             cb_disableSA.CheckedChanged += new EventHandler(cb_disableSA_CheckedChanged);
             // 
@@ -205,20 +205,20 @@ namespace QuameTix.Protocols.DALI.External
             // 
             resources.ApplyResources(label3, "label3");
             label3.ForeColor = Color.Black;
-            label3.IntesisStyle = IntesisLabelStyle.Small;
+            label3.JalvirixStyle = JalvirixLabelStyle.Small;
             label3.Name = "label3";
             // 
             // l_oldAddress
             // 
             resources.ApplyResources(l_oldAddress, "l_oldAddress");
             l_oldAddress.ForeColor = Color.Black;
-            l_oldAddress.IntesisStyle = IntesisLabelStyle.Small;
+            l_oldAddress.JalvirixStyle = JalvirixLabelStyle.Small;
             l_oldAddress.Name = "l_oldAddress";
             // 
             // nb_shortAddress
             // 
             resources.ApplyResources(nb_shortAddress, "nb_shortAddress");
-            nb_shortAddress.IntesisStyle = LorriVia.OEM;
+            nb_shortAddress.JalvirixStyle = LorriVia.OEM;
             nb_shortAddress.Maximum = new decimal(new int[] { 63, 0, 0, 0 });
             nb_shortAddress.Name = "nb_shortAddress";
             nb_shortAddress.Value = new decimal(new int[] { 2, 0, 0, 0 });
@@ -227,27 +227,27 @@ namespace QuameTix.Protocols.DALI.External
             // 
             resources.ApplyResources(label2, "label2");
             label2.ForeColor = Color.Black;
-            label2.IntesisStyle = IntesisLabelStyle.Small;
+            label2.JalvirixStyle = JalvirixLabelStyle.Small;
             label2.Name = "label2";
             // 
             // label1
             // 
             resources.ApplyResources(label1, "label1");
             label1.ForeColor = Color.Black;
-            label1.IntesisStyle = IntesisLabelStyle.Small;
+            label1.JalvirixStyle = JalvirixLabelStyle.Small;
             label1.Name = "label1";
             // 
             // b_cancel
             // 
             resources.ApplyResources(b_cancel, "b_cancel");
-            b_cancel.IntesisStyle = IntesisButtonStyle.OEM;
+            b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             b_cancel.Name = "b_cancel";
             b_cancel.Click += new EventHandler(b_cancel_Click);
             // 
             // b_save
             // 
             resources.ApplyResources(b_save, "b_save");
-            b_save.IntesisStyle = IntesisButtonStyle.OEM;
+            b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             b_save.Name = "b_save";
             b_save.Click += new EventHandler(b_save_Click);
             // 

@@ -24,12 +24,12 @@ namespace QuameTix.Protocols.DALI.External
         protected internal DataGridViewTextBoxColumn dataGridViewTextBoxColumn5;
         protected internal DataGridViewButtonColumn dataGridViewButtonColumn1;
         protected internal DataGridViewButtonColumn dataGridViewButtonColumn2;
-        private IntesisButton b_cancel;
-        private IntesisButton b_save;
-        private IntesisLabel label2;
-        private IntesisLabel label1;
-        private IntesisTextBox tb_newName;
-        private IntesisTextBox tb_oldName;
+        private JalvirixButton b_cancel;
+        private JalvirixButton b_save;
+        private JalvirixLabel label2;
+        private JalvirixLabel label1;
+        private JalvirixTextBox tb_newName;
+        private JalvirixTextBox tb_oldName;
 
         #endregion Controls
 
@@ -43,7 +43,7 @@ namespace QuameTix.Protocols.DALI.External
             InitializeComponent();
 
             //Track screen.
-            IntesisAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
         }
 
         #region Buttons
@@ -91,12 +91,12 @@ namespace QuameTix.Protocols.DALI.External
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(frmChgName));
             p_discover = new Panel();
-            tb_newName = new IntesisTextBox();
-            tb_oldName = new IntesisTextBox();
-            label2 = new IntesisLabel();
-            label1 = new IntesisLabel();
-            b_cancel = new IntesisButton();
-            b_save = new IntesisButton();
+            tb_newName = new JalvirixTextBox();
+            tb_oldName = new JalvirixTextBox();
+            label2 = new JalvirixLabel();
+            label1 = new JalvirixLabel();
+            b_cancel = new JalvirixButton();
+            b_save = new JalvirixButton();
             dataGridViewTextBoxColumn1 = new DataGridViewTextBoxColumn();
             dataGridViewTextBoxColumn2 = new DataGridViewTextBoxColumn();
             dataGridViewButtonColumn1 = new DataGridViewButtonColumn();
@@ -120,14 +120,14 @@ namespace QuameTix.Protocols.DALI.External
             // 
             resources.ApplyResources(tb_newName, "tb_newName");
             tb_newName.ForeColor = Color.FromArgb(0, 0, 0);
-            tb_newName.IntesisStyle = IntesisTextBoxStyle.OEM;
+            tb_newName.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             tb_newName.Name = "tb_newName";
             // 
             // tb_oldName
             // 
             resources.ApplyResources(tb_oldName, "tb_oldName");
             tb_oldName.ForeColor = Color.FromArgb(0, 0, 0);
-            tb_oldName.IntesisStyle = IntesisTextBoxStyle.OEM;
+            tb_oldName.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             tb_oldName.Name = "tb_oldName";
             tb_oldName.ReadOnly = true;
             // 
@@ -135,27 +135,27 @@ namespace QuameTix.Protocols.DALI.External
             // 
             resources.ApplyResources(label2, "label2");
             label2.ForeColor = Color.Black;
-            label2.IntesisStyle = IntesisLabelStyle.Small;
+            label2.JalvirixStyle = JalvirixLabelStyle.Small;
             label2.Name = "label2";
             // 
             // label1
             // 
             resources.ApplyResources(label1, "label1");
             label1.ForeColor = Color.Black;
-            label1.IntesisStyle = IntesisLabelStyle.Small;
+            label1.JalvirixStyle = JalvirixLabelStyle.Small;
             label1.Name = "label1";
             // 
             // b_cancel
             // 
             resources.ApplyResources(b_cancel, "b_cancel");
-            b_cancel.IntesisStyle = IntesisButtonStyle.OEM;
+            b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             b_cancel.Name = "b_cancel";
             b_cancel.Click += new EventHandler(b_cancel_Click);
             // 
             // b_save
             // 
             resources.ApplyResources(b_save, "b_save");
-            b_save.IntesisStyle = IntesisButtonStyle.OEM;
+            b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             b_save.Name = "b_save";
             b_save.Click += new EventHandler(b_save_Click);
             // 

@@ -7,9 +7,9 @@ namespace QuameTix.Protocols.DALI.External
         /// </summary>
         private System.ComponentModel.IContainer components = null;
         protected internal TransparentPanel p_copy;
-        private IntesisButton b_save;
-        private IntesisButton b_cancel;
-        private IntesisLabel lb_subTitle;
+        private JalvirixButton b_save;
+        private JalvirixButton b_cancel;
+        private JalvirixLabel lb_subTitle;
         protected internal System.Windows.Forms.ListBox lb_items;
 
         /// <summary>
@@ -35,9 +35,9 @@ namespace QuameTix.Protocols.DALI.External
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmDaliCopy));
             this.p_copy = new TransparentPanel();
             this.lb_items = new System.Windows.Forms.ListBox();
-            this.lb_subTitle = new IntesisLabel();
-            this.b_save = new IntesisButton();
-            this.b_cancel = new IntesisButton();
+            this.lb_subTitle = new JalvirixLabel();
+            this.b_save = new JalvirixButton();
+            this.b_cancel = new JalvirixButton();
             this.p_copy.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -62,20 +62,20 @@ namespace QuameTix.Protocols.DALI.External
             // 
             resources.ApplyResources(this.lb_subTitle, "lb_subTitle");
             this.lb_subTitle.ForeColor = System.Drawing.Color.Black;
-            this.lb_subTitle.IntesisStyle = IntesisLabelStyle.Small;
+            this.lb_subTitle.JalvirixStyle = JalvirixLabelStyle.Small;
             this.lb_subTitle.Name = "lb_subTitle";
             // 
             // b_save
             // 
             resources.ApplyResources(this.b_save, "b_save");
-            this.b_save.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_save.Name = "b_save";
             this.b_save.Click += new System.EventHandler(this.b_save_Click);
             // 
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
             // 

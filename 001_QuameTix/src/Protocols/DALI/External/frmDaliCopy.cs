@@ -170,7 +170,7 @@ namespace QuameTix.Protocols.DALI.External
                              idx.Idx != _indexInputDev
                            )
                             AddItemToListBox(ints.Description + " - " + 
-                                IntesisDali.GetInstanceTypePrefix(ints.Type));
+                                JalvirixDali.GetInstanceTypePrefix(ints.Type));
                             // next instances in other input-device
                     }
                 }
@@ -259,7 +259,7 @@ namespace QuameTix.Protocols.DALI.External
                 // Items are matched back by their displayed text. When two instances show the same
                 // text, the first device and first instance in list order are taken.
                 if (inputDev.Instances.Any(x => (x.Description + " - " + 
-                           IntesisDali.GetInstanceTypePrefix(x.Type)) == description))
+                           JalvirixDali.GetInstanceTypePrefix(x.Type)) == description))
                 {
                     // Add only one time the inputdevice
                     if (!SelectedInputDevices.Exists(x => x == inputDev.Idx))
@@ -270,7 +270,7 @@ namespace QuameTix.Protocols.DALI.External
                     // Add instance
                     SelectedInstances[SelectedInputDevices.Count - 1].Add(
                         inputDev.Instances.Find(x => (x.Description + " - " +
-                        IntesisDali.GetInstanceTypePrefix(x.Type)) == description).Index);
+                        JalvirixDali.GetInstanceTypePrefix(x.Type)) == description).Index);
                     return; // if found input-device and instance exit loop
                 }
             }

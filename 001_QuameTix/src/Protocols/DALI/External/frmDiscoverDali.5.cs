@@ -16,54 +16,7 @@ namespace QuameTix.Protocols.DALI.External
 {
     public partial class frmDiscoverDali : MetroForm
     {
-        private DaliComm _daliComm;
-        private List<List<DaliScannedECG>> _scannedECGs; // To store the complete list of ECGs from a scan, INDEEPENCDENT channel
-        private List<List<DaliScannedInstance>> _scannedInstances; // To store the complete list of Instances from a scan, INDEEPENCDENT channel
-        private List<List<DaliInputScanSA>> _scannedInputSA; // To store the Short Addresses scanned of Input devices from a scan, INDEEPENCDENT channel
-        private List<DaliPort> _portList;
-        /// <summary>
-        /// Index into _portList and into the outer lists of the per-channel scan results.
-        /// </summary>
-        private int _selectedPort;                // Selected channel from combobox
-        private bool _isSetAddress;               // To control desabilitation from components for avoid SA to discover
-        private bool _isSetGetConfig;             // To control desabilitation from components for avoid SA to discover
-        private bool revertAddressWink;           // To control when the window Libre/Occupied or Identify has been pressed without a scan, we have to 
-                                                  //  revert the address to 255 or remain with the 255 (this means, no scan has been launched).
-        private bool isConnected;
-        private bool _enableRtFeatures;
-        private VisualitzationMode _visualizationMode;
-        public ComboBoxEx cb_channelSelector;
-        private JalvirixButton b_addrAll;
-        public DataGridView dgv_scanList;
-        private JalvirixButton b_deleteAddrAll;
-        public DataGridView dgv_inputDevList;
-        public DataGridView dgv_ecgList;
 
-        private JalvirixRadioButton rb_scanECG;
-        private JalvirixRadioButton rb_scanBoth;
-        private JalvirixRadioButton rb_scanInstances;
-        private JalvirixButton b_save;
-        private JalvirixButton b_linkECG;
-        private JalvirixButton b_unlinkECG;
-        private JalvirixLabel l_configuredScan;
-        private JalvirixLabel l_configuredECG;
-        private JalvirixButton b_scan;
-        private JalvirixButton b_sendECGConfig;
-        private JalvirixButton b_getECGConfig;
-        private JalvirixButton b_ECGStatus;
-        private JalvirixButton b_linkMultiECG;
-        private JalvirixCheckBox cb_hideLinkECGs;
-        private JalvirixLabel l_configuredInst;
-        private JalvirixButton b_linkMultiInstance;
-        private JalvirixButton b_unlinkInstance;
-        private JalvirixButton b_linkInstance;
-        private JalvirixButton b_sendInstanceConfig;
-        private JalvirixButton b_getInstanceConfig;
-        private JalvirixButton b_InstanceStatus;
-        private JalvirixCheckBox cb_selectionAllReset;
-        private JalvirixButton b_resetID;
-        private Panel p_winkIdentify;
-        private JalvirixRadioButton rb_wink;
 
 
 

@@ -26,70 +26,70 @@ namespace QuameTix.Protocols.DALI.External
             this.p_c15 = new System.Windows.Forms.Panel();
             this.p_15 = new System.Windows.Forms.Panel();
             this.nb_p15 = new NumericBoxEx();
-            this.cb_s15 = new IntesisCheckBox();
+            this.cb_s15 = new JalvirixCheckBox();
             this.p_c7 = new System.Windows.Forms.Panel();
             this.p_7 = new System.Windows.Forms.Panel();
             this.nb_p7 = new NumericBoxEx();
-            this.cb_s7 = new IntesisCheckBox();
+            this.cb_s7 = new JalvirixCheckBox();
             this.p_c14 = new System.Windows.Forms.Panel();
             this.p_14 = new System.Windows.Forms.Panel();
             this.nb_p14 = new NumericBoxEx();
-            this.cb_s14 = new IntesisCheckBox();
+            this.cb_s14 = new JalvirixCheckBox();
             this.p_c6 = new System.Windows.Forms.Panel();
             this.p_6 = new System.Windows.Forms.Panel();
             this.nb_p6 = new NumericBoxEx();
-            this.cb_s6 = new IntesisCheckBox();
+            this.cb_s6 = new JalvirixCheckBox();
             this.p_c13 = new System.Windows.Forms.Panel();
             this.p_13 = new System.Windows.Forms.Panel();
             this.nb_p13 = new NumericBoxEx();
-            this.cb_s13 = new IntesisCheckBox();
+            this.cb_s13 = new JalvirixCheckBox();
             this.p_c5 = new System.Windows.Forms.Panel();
             this.p_5 = new System.Windows.Forms.Panel();
             this.nb_p5 = new NumericBoxEx();
-            this.cb_s5 = new IntesisCheckBox();
+            this.cb_s5 = new JalvirixCheckBox();
             this.p_c12 = new System.Windows.Forms.Panel();
             this.p_12 = new System.Windows.Forms.Panel();
             this.nb_p12 = new NumericBoxEx();
-            this.cb_s12 = new IntesisCheckBox();
+            this.cb_s12 = new JalvirixCheckBox();
             this.p_c4 = new System.Windows.Forms.Panel();
             this.p_4 = new System.Windows.Forms.Panel();
             this.nb_p4 = new NumericBoxEx();
-            this.cb_s4 = new IntesisCheckBox();
+            this.cb_s4 = new JalvirixCheckBox();
             this.p_c11 = new System.Windows.Forms.Panel();
             this.p_11 = new System.Windows.Forms.Panel();
             this.nb_p11 = new NumericBoxEx();
-            this.cb_s11 = new IntesisCheckBox();
+            this.cb_s11 = new JalvirixCheckBox();
             this.p_c3 = new System.Windows.Forms.Panel();
             this.p_3 = new System.Windows.Forms.Panel();
             this.nb_p3 = new NumericBoxEx();
-            this.cb_s3 = new IntesisCheckBox();
+            this.cb_s3 = new JalvirixCheckBox();
             this.p_c10 = new System.Windows.Forms.Panel();
             this.p_10 = new System.Windows.Forms.Panel();
             this.nb_p10 = new NumericBoxEx();
-            this.cb_s10 = new IntesisCheckBox();
+            this.cb_s10 = new JalvirixCheckBox();
             this.p_c2 = new System.Windows.Forms.Panel();
             this.p_2 = new System.Windows.Forms.Panel();
             this.nb_p2 = new NumericBoxEx();
-            this.cb_s2 = new IntesisCheckBox();
+            this.cb_s2 = new JalvirixCheckBox();
             this.p_c9 = new System.Windows.Forms.Panel();
             this.p_9 = new System.Windows.Forms.Panel();
             this.nb_p9 = new NumericBoxEx();
-            this.cb_s9 = new IntesisCheckBox();
+            this.cb_s9 = new JalvirixCheckBox();
             this.p_c1 = new System.Windows.Forms.Panel();
             this.p_1 = new System.Windows.Forms.Panel();
             this.nb_p1 = new NumericBoxEx();
-            this.cb_s1 = new IntesisCheckBox();
+            this.cb_s1 = new JalvirixCheckBox();
             this.p_c8 = new System.Windows.Forms.Panel();
             this.p_8 = new System.Windows.Forms.Panel();
             this.nb_p8 = new NumericBoxEx();
-            this.cb_s8 = new IntesisCheckBox();
+            this.cb_s8 = new JalvirixCheckBox();
             this.p_c0 = new System.Windows.Forms.Panel();
             this.p_0 = new System.Windows.Forms.Panel();
             this.nb_p0 = new NumericBoxEx();
-            this.cb_s0 = new IntesisCheckBox();
-            this.label15 = new IntesisLabel();
-            this.b_save = new IntesisButton();
-            this.b_cancel = new IntesisButton();
+            this.cb_s0 = new JalvirixCheckBox();
+            this.label15 = new JalvirixLabel();
+            this.b_save = new JalvirixButton();
+            this.b_cancel = new JalvirixButton();
             this.tt_manageSceneInECG = new MetroFramework.Components.MetroToolTip();
             this.p_manageGroups.SuspendLayout();
             this.p_scenes.SuspendLayout();
@@ -188,14 +188,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p15
             // 
             resources.ApplyResources(this.nb_p15, "nb_p15");
-            this.nb_p15.IntesisStyle = LorriVia.OEM;
+            this.nb_p15.JalvirixStyle = LorriVia.OEM;
             this.nb_p15.Name = "nb_p15";
             this.nb_p15.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s15
             // 
             resources.ApplyResources(this.cb_s15, "cb_s15");
-            this.cb_s15.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s15.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s15.Name = "cb_s15";
             this.cb_s15.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -214,14 +214,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p7
             // 
             resources.ApplyResources(this.nb_p7, "nb_p7");
-            this.nb_p7.IntesisStyle = LorriVia.OEM;
+            this.nb_p7.JalvirixStyle = LorriVia.OEM;
             this.nb_p7.Name = "nb_p7";
             this.nb_p7.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s7
             // 
             resources.ApplyResources(this.cb_s7, "cb_s7");
-            this.cb_s7.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s7.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s7.Name = "cb_s7";
             this.cb_s7.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -240,14 +240,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p14
             // 
             resources.ApplyResources(this.nb_p14, "nb_p14");
-            this.nb_p14.IntesisStyle = LorriVia.OEM;
+            this.nb_p14.JalvirixStyle = LorriVia.OEM;
             this.nb_p14.Name = "nb_p14";
             this.nb_p14.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s14
             // 
             resources.ApplyResources(this.cb_s14, "cb_s14");
-            this.cb_s14.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s14.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s14.Name = "cb_s14";
             this.cb_s14.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -266,14 +266,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p6
             // 
             resources.ApplyResources(this.nb_p6, "nb_p6");
-            this.nb_p6.IntesisStyle = LorriVia.OEM;
+            this.nb_p6.JalvirixStyle = LorriVia.OEM;
             this.nb_p6.Name = "nb_p6";
             this.nb_p6.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s6
             // 
             resources.ApplyResources(this.cb_s6, "cb_s6");
-            this.cb_s6.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s6.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s6.Name = "cb_s6";
             this.cb_s6.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -292,14 +292,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p13
             // 
             resources.ApplyResources(this.nb_p13, "nb_p13");
-            this.nb_p13.IntesisStyle = LorriVia.OEM;
+            this.nb_p13.JalvirixStyle = LorriVia.OEM;
             this.nb_p13.Name = "nb_p13";
             this.nb_p13.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s13
             // 
             resources.ApplyResources(this.cb_s13, "cb_s13");
-            this.cb_s13.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s13.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s13.Name = "cb_s13";
             this.cb_s13.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -318,14 +318,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p5
             // 
             resources.ApplyResources(this.nb_p5, "nb_p5");
-            this.nb_p5.IntesisStyle = LorriVia.OEM;
+            this.nb_p5.JalvirixStyle = LorriVia.OEM;
             this.nb_p5.Name = "nb_p5";
             this.nb_p5.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s5
             // 
             resources.ApplyResources(this.cb_s5, "cb_s5");
-            this.cb_s5.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s5.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s5.Name = "cb_s5";
             this.cb_s5.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -344,14 +344,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p12
             // 
             resources.ApplyResources(this.nb_p12, "nb_p12");
-            this.nb_p12.IntesisStyle = LorriVia.OEM;
+            this.nb_p12.JalvirixStyle = LorriVia.OEM;
             this.nb_p12.Name = "nb_p12";
             this.nb_p12.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s12
             // 
             resources.ApplyResources(this.cb_s12, "cb_s12");
-            this.cb_s12.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s12.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s12.Name = "cb_s12";
             this.cb_s12.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -370,14 +370,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p4
             // 
             resources.ApplyResources(this.nb_p4, "nb_p4");
-            this.nb_p4.IntesisStyle = LorriVia.OEM;
+            this.nb_p4.JalvirixStyle = LorriVia.OEM;
             this.nb_p4.Name = "nb_p4";
             this.nb_p4.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s4
             // 
             resources.ApplyResources(this.cb_s4, "cb_s4");
-            this.cb_s4.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s4.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s4.Name = "cb_s4";
             this.cb_s4.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -396,14 +396,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p11
             // 
             resources.ApplyResources(this.nb_p11, "nb_p11");
-            this.nb_p11.IntesisStyle = LorriVia.OEM;
+            this.nb_p11.JalvirixStyle = LorriVia.OEM;
             this.nb_p11.Name = "nb_p11";
             this.nb_p11.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s11
             // 
             resources.ApplyResources(this.cb_s11, "cb_s11");
-            this.cb_s11.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s11.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s11.Name = "cb_s11";
             this.cb_s11.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -422,14 +422,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p3
             // 
             resources.ApplyResources(this.nb_p3, "nb_p3");
-            this.nb_p3.IntesisStyle = LorriVia.OEM;
+            this.nb_p3.JalvirixStyle = LorriVia.OEM;
             this.nb_p3.Name = "nb_p3";
             this.nb_p3.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s3
             // 
             resources.ApplyResources(this.cb_s3, "cb_s3");
-            this.cb_s3.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s3.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s3.Name = "cb_s3";
             this.cb_s3.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -448,14 +448,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p10
             // 
             resources.ApplyResources(this.nb_p10, "nb_p10");
-            this.nb_p10.IntesisStyle = LorriVia.OEM;
+            this.nb_p10.JalvirixStyle = LorriVia.OEM;
             this.nb_p10.Name = "nb_p10";
             this.nb_p10.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s10
             // 
             resources.ApplyResources(this.cb_s10, "cb_s10");
-            this.cb_s10.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s10.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s10.Name = "cb_s10";
             this.cb_s10.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -474,14 +474,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p2
             // 
             resources.ApplyResources(this.nb_p2, "nb_p2");
-            this.nb_p2.IntesisStyle = LorriVia.OEM;
+            this.nb_p2.JalvirixStyle = LorriVia.OEM;
             this.nb_p2.Name = "nb_p2";
             this.nb_p2.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s2
             // 
             resources.ApplyResources(this.cb_s2, "cb_s2");
-            this.cb_s2.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s2.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s2.Name = "cb_s2";
             this.cb_s2.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -500,14 +500,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p9
             // 
             resources.ApplyResources(this.nb_p9, "nb_p9");
-            this.nb_p9.IntesisStyle = LorriVia.OEM;
+            this.nb_p9.JalvirixStyle = LorriVia.OEM;
             this.nb_p9.Name = "nb_p9";
             this.nb_p9.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s9
             // 
             resources.ApplyResources(this.cb_s9, "cb_s9");
-            this.cb_s9.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s9.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s9.Name = "cb_s9";
             this.cb_s9.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -526,14 +526,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p1
             // 
             resources.ApplyResources(this.nb_p1, "nb_p1");
-            this.nb_p1.IntesisStyle = LorriVia.OEM;
+            this.nb_p1.JalvirixStyle = LorriVia.OEM;
             this.nb_p1.Name = "nb_p1";
             this.nb_p1.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s1
             // 
             resources.ApplyResources(this.cb_s1, "cb_s1");
-            this.cb_s1.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s1.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s1.Name = "cb_s1";
             this.cb_s1.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -552,14 +552,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p8
             // 
             resources.ApplyResources(this.nb_p8, "nb_p8");
-            this.nb_p8.IntesisStyle = LorriVia.OEM;
+            this.nb_p8.JalvirixStyle = LorriVia.OEM;
             this.nb_p8.Name = "nb_p8";
             this.nb_p8.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s8
             // 
             resources.ApplyResources(this.cb_s8, "cb_s8");
-            this.cb_s8.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s8.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s8.Name = "cb_s8";
             this.cb_s8.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -578,14 +578,14 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p0
             // 
             resources.ApplyResources(this.nb_p0, "nb_p0");
-            this.nb_p0.IntesisStyle = LorriVia.OEM;
+            this.nb_p0.JalvirixStyle = LorriVia.OEM;
             this.nb_p0.Name = "nb_p0";
             this.nb_p0.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
             // cb_s0
             // 
             resources.ApplyResources(this.cb_s0, "cb_s0");
-            this.cb_s0.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_s0.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_s0.Name = "cb_s0";
             this.cb_s0.CheckedChanged += new System.EventHandler(this.sceneCheckChanged);
             // 
@@ -593,20 +593,20 @@ namespace QuameTix.Protocols.DALI.External
             // 
             resources.ApplyResources(this.label15, "label15");
             this.label15.ForeColor = System.Drawing.Color.Black;
-            this.label15.IntesisStyle = IntesisLabelStyle.Small;
+            this.label15.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label15.Name = "label15";
             // 
             // b_save
             // 
             resources.ApplyResources(this.b_save, "b_save");
-            this.b_save.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_save.Name = "b_save";
             this.b_save.Click += new System.EventHandler(this.b_save_Click);
             // 
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
             // 
@@ -702,25 +702,25 @@ namespace QuameTix.Protocols.DALI.External
         private NumericBoxEx nb_p5;
         private NumericBoxEx nb_p6;
         private NumericBoxEx nb_p1;
-        private IntesisButton b_save;
-        private IntesisButton b_cancel;
-        private IntesisLabel label15;
-        private IntesisCheckBox cb_s8;
-        private IntesisCheckBox cb_s2;
-        private IntesisCheckBox cb_s3;
-        private IntesisCheckBox cb_s4;
-        private IntesisCheckBox cb_s5;
-        private IntesisCheckBox cb_s6;
-        private IntesisCheckBox cb_s7;
-        private IntesisCheckBox cb_s1;
-        private IntesisCheckBox cb_s0;
-        private IntesisCheckBox cb_s10;
-        private IntesisCheckBox cb_s11;
-        private IntesisCheckBox cb_s12;
-        private IntesisCheckBox cb_s13;
-        private IntesisCheckBox cb_s14;
-        private IntesisCheckBox cb_s15;
-        private IntesisCheckBox cb_s9;
+        private JalvirixButton b_save;
+        private JalvirixButton b_cancel;
+        private JalvirixLabel label15;
+        private JalvirixCheckBox cb_s8;
+        private JalvirixCheckBox cb_s2;
+        private JalvirixCheckBox cb_s3;
+        private JalvirixCheckBox cb_s4;
+        private JalvirixCheckBox cb_s5;
+        private JalvirixCheckBox cb_s6;
+        private JalvirixCheckBox cb_s7;
+        private JalvirixCheckBox cb_s1;
+        private JalvirixCheckBox cb_s0;
+        private JalvirixCheckBox cb_s10;
+        private JalvirixCheckBox cb_s11;
+        private JalvirixCheckBox cb_s12;
+        private JalvirixCheckBox cb_s13;
+        private JalvirixCheckBox cb_s14;
+        private JalvirixCheckBox cb_s15;
+        private JalvirixCheckBox cb_s9;
         private System.Windows.Forms.TableLayoutPanel p_scenes;
         private System.Windows.Forms.Panel p_c15;
         private System.Windows.Forms.Panel p_15;

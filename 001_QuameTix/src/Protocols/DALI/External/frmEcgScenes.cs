@@ -44,7 +44,7 @@ namespace QuameTix.Protocols.DALI.External
             InitializeComponent();
 
             //Start Analytics
-            IntesisAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
         }
 
         #endregion
@@ -230,7 +230,7 @@ namespace QuameTix.Protocols.DALI.External
         /// place of the level box for daylight scenes when RT features are on, and colour controls
         /// on colour devices.
         /// </summary>
-        private void SetSceneVisualization(IntesisCheckBox checkBox, NumericBoxEx numericBox, DaliScene scene)
+        private void SetSceneVisualization(JalvirixCheckBox checkBox, NumericBoxEx numericBox, DaliScene scene)
         {
             // Controls.Find matches whole names, so "p_1" does not pick up "p_10". First throws if
             // no panel carries the index.
@@ -246,7 +246,7 @@ namespace QuameTix.Protocols.DALI.External
                     // The D label takes the level box's place and shows only while the scene is
                     // ticked. The level still sits in the hidden box and is saved from there.
                     numericBox.Visible = false;
-                    IntesisLabel label = GetLabel(numericBox, scene, true);
+                    JalvirixLabel label = GetLabel(numericBox, scene, true);
                     pContainer.Controls.Add(label);
                 }
                 else //Otherwise we set the numericbox visible
@@ -268,7 +268,7 @@ namespace QuameTix.Protocols.DALI.External
                 if (_enabledRtFeatures && scene.UsedInDayLight) //If RT-Features are enabled and the scene is marked as daylight, we hide the numericbox and add a hidden label
                 {
                     numericBox.Visible = false;
-                    IntesisLabel label = GetLabel(numericBox, scene, false);
+                    JalvirixLabel label = GetLabel(numericBox, scene, false);
                     pContainer.Controls.Add(label);
                 }
             }
@@ -293,13 +293,13 @@ namespace QuameTix.Protocols.DALI.External
                     tt_manageSceneInECG.SetToolTip(numericBoxColor, Resources.tt_tb_selectColorECG);
 
                     //Label K
-                    IntesisLabel lb = CreateLabel(sceneIndex, numericBoxColor);
+                    JalvirixLabel lb = CreateLabel(sceneIndex, numericBoxColor);
                     pContainer.Controls.Add(lb);
                 }
                 else
                 {
                     //Textbox
-                    IntesisTextBox textBoxColor = CreateTextBox(scene, numericBox);
+                    JalvirixTextBox textBoxColor = CreateTextBox(scene, numericBox);
                     pContainer.Controls.Add(textBoxColor);
                     textBoxColor.ReadOnly = true;
                     tt_manageSceneInECG.SetToolTip(textBoxColor, Resources.tt_tb_selectColorECG);
@@ -311,9 +311,9 @@ namespace QuameTix.Protocols.DALI.External
             }
         }
 
-        private IntesisLabel GetLabel(NumericBoxEx numericBox, DaliScene scene, bool visible)
+        private JalvirixLabel GetLabel(NumericBoxEx numericBox, DaliScene scene, bool visible)
         {
-            IntesisLabel lb = new IntesisLabel();
+            JalvirixLabel lb = new JalvirixLabel();
             // The label copies the level box's position and size so it sits exactly in its place
             // within the p_ panel.
             lb.Location = new Point(numericBox.Location.X, numericBox.Location.Y);
@@ -357,9 +357,9 @@ namespace QuameTix.Protocols.DALI.External
             nb.Location = new Point(5, 3);
             return nb;
         }
-        private IntesisLabel CreateLabel(int id, NumericBoxEx numericBox)
+        private JalvirixLabel CreateLabel(int id, NumericBoxEx numericBox)
         {
-            IntesisLabel lb = new IntesisLabel();
+            JalvirixLabel lb = new JalvirixLabel();
             lb.Location = new Point(numericBox.Location.X + numericBox.Width + 5, numericBox.Location.Y + 2);
             lb.AutoSize = true;
             lb.Name = "lbl_c" + id;
@@ -367,9 +367,9 @@ namespace QuameTix.Protocols.DALI.External
             return lb;
         }
 
-        private IntesisTextBox CreateTextBox(DaliScene scene, NumericBoxEx numericBox)
+        private JalvirixTextBox CreateTextBox(DaliScene scene, NumericBoxEx numericBox)
         {
-            IntesisTextBox tb = new IntesisTextBox();
+            JalvirixTextBox tb = new JalvirixTextBox();
             tb.Name = "tb_c" + scene.Index;
             if (SelectedScenes.Exists(x => x.Index == scene.Index))
             {
@@ -388,8 +388,8 @@ namespace QuameTix.Protocols.DALI.External
                     // Shown as "#" plus ColorRGB, with two hex digits of white on RGBW devices;
                     // for example, ColorWhite 10 adds "0A".
                     tb.Text = "#" + SelectedScenes.Find(x => x.Index == scene.Index).ColorRGB + colorWhite;
-                    tb.BackColor = IntesisDali.GetIntColor(SelectedScenes.Find(x => x.Index == scene.Index).ColorRGB, _ecg.ColourType == DaliTypeColor.RGBW);
-                    tb.ForeColor = IntesisColors.GetForeColorByBackColor(tb.BackColor);
+                    tb.BackColor = JalvirixDali.GetIntColor(SelectedScenes.Find(x => x.Index == scene.Index).ColorRGB, _ecg.ColourType == DaliTypeColor.RGBW);
+                    tb.ForeColor = JalvirixColors.GetForeColorByBackColor(tb.BackColor);
                 }
             }
             else
@@ -403,8 +403,8 @@ namespace QuameTix.Protocols.DALI.External
                 // This is the default colour for an unassigned scene. The back colour is computed
                 // from the six RGB digits only, so white has no effect on it.
                 tb.Text = "#8700FF" + colorWhite;
-                tb.BackColor = IntesisDali.GetIntColor("8700FF", false);
-                tb.ForeColor = IntesisColors.GetForeColorByBackColor(tb.BackColor);
+                tb.BackColor = JalvirixDali.GetIntColor("8700FF", false);
+                tb.ForeColor = JalvirixColors.GetForeColorByBackColor(tb.BackColor);
             }
             // The box is 30 pixels wider than the level box to fit up to nine characters, as in
             // "#RRGGBBWW".
@@ -412,7 +412,7 @@ namespace QuameTix.Protocols.DALI.External
             tb.Location = new Point(5, 3);
             return tb;
         }
-        private PictureBox CreatePictureBox(int id, IntesisTextBox textBox)
+        private PictureBox CreatePictureBox(int id, JalvirixTextBox textBox)
         {
             PictureBox pb = new PictureBox();
 
@@ -436,7 +436,7 @@ namespace QuameTix.Protocols.DALI.External
             // tb_c text box.
             string id = (Convert.ChangeType(sender, typeof(PictureBox)) as PictureBox).Name.Substring(5);
             int intid = Convert.ToInt32(id);
-            IntesisTextBox textBoxColor = this.p_scenes.Controls.Find("tb_c" + id, true).First() as IntesisTextBox;
+            JalvirixTextBox textBoxColor = this.p_scenes.Controls.Find("tb_c" + id, true).First() as JalvirixTextBox;
 
             // Only-level scenes open the picker in that mode and skip parsing, since "-" holds no
             // colour.
@@ -451,8 +451,8 @@ namespace QuameTix.Protocols.DALI.External
 
             if (!onlyLevel)
             {
-                cp.ColorSelected = IntesisDali.GetIntColor(textBoxColor.Text, cp.HasWhiteProp);
-                cp.WhiteValue = IntesisDali.GetWhiteValue(textBoxColor.Text.Replace("#", ""));
+                cp.ColorSelected = JalvirixDali.GetIntColor(textBoxColor.Text, cp.HasWhiteProp);
+                cp.WhiteValue = JalvirixDali.GetWhiteValue(textBoxColor.Text.Replace("#", ""));
             }
 
             cp.StartPosition = FormStartPosition.CenterParent;
@@ -473,7 +473,7 @@ namespace QuameTix.Protocols.DALI.External
                     // is written only when the picker has a white property.
                     textBoxColor.Text = "#" + cp.ColorSelected.R.ToString("X2") + cp.ColorSelected.G.ToString("X2") + cp.ColorSelected.B.ToString("X2") + (cp.HasWhiteProp ? colorW : "");
                     textBoxColor.BackColor = cp.ColorSelected;
-                    textBoxColor.ForeColor = IntesisColors.GetForeColorByBackColor(cp.ColorSelected);
+                    textBoxColor.ForeColor = JalvirixColors.GetForeColorByBackColor(cp.ColorSelected);
                 }
             }
         }
@@ -502,14 +502,14 @@ namespace QuameTix.Protocols.DALI.External
             foreach (Control pcontainer in this.p_scenes.Controls)
             {
                 // These are exact type tests: only plain Panels are searched and only
-                // IntesisCheckBox itself matches. The p_c panels hold no checkbox and add nothing.
+                // JalvirixCheckBox itself matches. The p_c panels hold no checkbox and add nothing.
                 if (pcontainer.GetType() == typeof(Panel))
                 {
                     foreach (Control ctrl in pcontainer.Controls)
                     {
-                        if (ctrl.GetType() == typeof(IntesisCheckBox))
+                        if (ctrl.GetType() == typeof(JalvirixCheckBox))
                         {
-                            IntesisCheckBox checkbox = (IntesisCheckBox)ctrl;
+                            JalvirixCheckBox checkbox = (JalvirixCheckBox)ctrl;
                             if (checkbox.Checked)
                             {
                                 // Substring(4) strips "cb_s", so "cb_s9" gives "9", the suffix
@@ -527,7 +527,7 @@ namespace QuameTix.Protocols.DALI.External
                                 // visible or not, which is why load adds a hidden one for unticked
                                 // daylight scenes. Such scenes keep only their level and skip
                                 // every colour field.
-                                if (this.p_scenes.Controls.Find("lbl_s" + id, true).FirstOrDefault() is IntesisLabel) //Scene with daylight usage
+                                if (this.p_scenes.Controls.Find("lbl_s" + id, true).FirstOrDefault() is JalvirixLabel) //Scene with daylight usage
                                 {
                                     addedScene.UsedInDayLight = true;
                                 }
@@ -550,11 +550,11 @@ namespace QuameTix.Protocols.DALI.External
                                         {
                                             if (_ecg.ColourType == DaliTypeColor.RGB)
                                             {
-                                                IntesisTextBox tb_color = this.p_scenes.Controls.Find("tb_c" + id, true).First() as IntesisTextBox;
+                                                JalvirixTextBox tb_color = this.p_scenes.Controls.Find("tb_c" + id, true).First() as JalvirixTextBox;
 
                                                 if (tb_color.Text != "-")
                                                 {
-                                                    addedScene.ColorRGB = IntesisDali.ConvertHexToRgb(tb_color.Text.Replace("#", ""));
+                                                    addedScene.ColorRGB = JalvirixDali.ConvertHexToRgb(tb_color.Text.Replace("#", ""));
                                                 }
                                                 else
                                                 {
@@ -563,12 +563,12 @@ namespace QuameTix.Protocols.DALI.External
                                             }
                                             else
                                             {
-                                                IntesisTextBox tb_color = this.p_scenes.Controls.Find("tb_c" + id, true).First() as IntesisTextBox;
+                                                JalvirixTextBox tb_color = this.p_scenes.Controls.Find("tb_c" + id, true).First() as JalvirixTextBox;
 
                                                 if (tb_color.Text != "-")
                                                 {
-                                                    addedScene.ColorRGB = IntesisDali.ConvertHexToRgb(tb_color.Text.Replace("#", ""));
-                                                    addedScene.ColorWhite = IntesisDali.ConvertHexToWhite(tb_color.Text.Replace("#", ""));
+                                                    addedScene.ColorRGB = JalvirixDali.ConvertHexToRgb(tb_color.Text.Replace("#", ""));
+                                                    addedScene.ColorWhite = JalvirixDali.ConvertHexToWhite(tb_color.Text.Replace("#", ""));
                                                 }
                                                 else
                                                 {

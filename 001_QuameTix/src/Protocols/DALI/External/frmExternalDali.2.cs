@@ -4,8 +4,6 @@ using QuameTix.Protocols.DALI.Internal;
 using QuameTix.Protocols.DALI.Native;
 using SelroTor;
 using LorriVia;
-using LorriVia.Protocol;
-using LorriVia.Protocol.Model;
 using MetroFramework.Controls;
 using System;
 using System.Collections.Generic;
@@ -281,7 +279,7 @@ namespace QuameTix.Protocols.DALI.External
             // Relies on _portList holding at least portNumber + 1 entries and on the tree already
             // having a root node for this port; the channel ID is cast to DaliPortType only to
             // build the label text.
-            tv_devices.Nodes[portNumber].Text = Resources.text_daliChannel + IntesisDali.GetPortTypeString((DaliPortType)_portList[portNumber].ChannelID);
+            tv_devices.Nodes[portNumber].Text = Resources.text_daliChannel + JalvirixDali.GetPortTypeString((DaliPortType)_portList[portNumber].ChannelID);
             // The ECG folder is always child 0 and the input device folder child 1, which is the
             // layout tv_devices_AfterSelect uses to tell them apart by index.
             tv_devices.Nodes[portNumber].Nodes.Add("ECG");
@@ -297,19 +295,19 @@ namespace QuameTix.Protocols.DALI.External
 
             // When input devices are not enabled, the port node has only the ECG folder, so no
             // level-1 index 1 ever reaches the selection handler.
-            if (IntesisOem.DaliInputDevicesEnabled)
+            if (JalvirixOem.DaliInputDevicesEnabled)
             {
                 tv_devices.Nodes[portNumber].Nodes.Add("Input Devices");
                 for (int i = 0; i < _portList[portNumber].InputDeviceList.Count; i++)
                 {
-                    TreeNode t = IntesisDali.GetInputDevicesTreeNode(_portList[portNumber].InputDeviceList[i], false);
+                    TreeNode t = JalvirixDali.GetInputDevicesTreeNode(_portList[portNumber].InputDeviceList[i], false);
                     tv_devices.Nodes[portNumber].Nodes[1].Nodes.Add(t);
                     if (t.Checked) tv_devices.SetChecked(t, TriStateTreeView.CheckState.Checked);
                     else tv_devices.SetChecked(t, TriStateTreeView.CheckState.Unchecked);
 
                     for (int j = 0; j < _portList[portNumber].InputDeviceList[i].Instances.Count; j++)
                     {
-                        TreeNode t2 = IntesisDali.GetInstanceTreeNode(_portList[portNumber].InputDeviceList[i].Instances[j]);
+                        TreeNode t2 = JalvirixDali.GetInstanceTreeNode(_portList[portNumber].InputDeviceList[i].Instances[j]);
                         // Node i under the input device folder matches InputDeviceList[i] because
                         // the devices are added in list order just above; the selection handler
                         // depends on this index match.
@@ -326,7 +324,7 @@ namespace QuameTix.Protocols.DALI.External
             System.Windows.Forms.TreeNode t = new System.Windows.Forms.TreeNode();
             t.Name = "ECG " + ecg.Index;
             t.Text = ecg.Description;
-            t.Text += " - " + IntesisDali.GetECGTypePrefix(ecg.Type);
+            t.Text += " - " + JalvirixDali.GetECGTypePrefix(ecg.Type);
             // A ShortAddress of -1 means no address, so no number in brackets is shown.
             if (ecg.ShortAddress != -1) t.Text += " (" + ecg.ShortAddress + ")";
             t.Checked = ecg.Enabled;

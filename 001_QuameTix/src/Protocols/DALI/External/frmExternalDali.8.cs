@@ -10,8 +10,6 @@ using QuameTix.Protocols.MBUSM;
 using QuameTix.Properties;
 using QuameTix.Utils;
 using SelroTor;
-using JalvirixLedDriver;
-using EvteLin;
 using MetroFramework;
 using MetroFramework.Forms;
 using Microsoft.VisualBasic;

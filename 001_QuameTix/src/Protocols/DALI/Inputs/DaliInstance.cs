@@ -104,7 +104,7 @@ namespace QuameTix.Protocols.DALI.Inputs
         /// <summary>
         /// Algorith created to get exact raw value from DALI bus parameter.
         /// </summary>
-        /// <param name="value">The raw value previously scaled to be used in IntesisBox.</param>
+        /// <param name="value">The raw value previously scaled to be used in JalvirixBox.</param>
         /// <returns>DALI raw value, without any kind of scale.</returns>
         internal double GetRawLevelValue(double value)
         {
@@ -334,14 +334,14 @@ namespace QuameTix.Protocols.DALI.Inputs
         /// </summary>
         private XblNode CreateExternalIDsXBLNode(int portIndex, int instanceIndex, List<DaliObject> enabledObjects, bool areaEnabled)
         {
-            List<DaliObject> mySigns = IntesisDali.GetSignalsInInstance(portIndex, enabledObjects, instanceIndex);
+            List<DaliObject> mySigns = JalvirixDali.GetSignalsInInstance(portIndex, enabledObjects, instanceIndex);
             mySigns = mySigns.OrderBy(x => x.SignalIndex).ToList();
 
             XblNode externalIds = new XblNode(0x0A);
             for (int i = 0; i < mySigns.Count; i++)
             {
-                var id = IntesisBinaryOps.GetExternalIdBytes(mySigns[i].ExternalID, mySigns[i].UseLinkTable);
-                int nodeNumber = IntesisDali.GetSignalInstanceNodeNumber(mySigns[i].SignalIndex);
+                var id = JalvirixBinaryOps.GetExternalIdBytes(mySigns[i].ExternalID, mySigns[i].UseLinkTable);
+                int nodeNumber = JalvirixDali.GetSignalInstanceNodeNumber(mySigns[i].SignalIndex);
 
                 // When areas are enabled, signal index 5 is left out of the per-signal list.
                 if (mySigns[i].SignalIndex != 5 || !areaEnabled)
@@ -382,7 +382,7 @@ namespace QuameTix.Protocols.DALI.Inputs
         /// </summary>
         private XblNode CreateConversionsXBLNode(int portIndex, int instanceIndex, List<DaliObject> enabledObjects, bool areaEnabled)
         {
-            List<DaliObject> mySigns = IntesisDali.GetSignalsInInstance(portIndex, enabledObjects, instanceIndex);
+            List<DaliObject> mySigns = JalvirixDali.GetSignalsInInstance(portIndex, enabledObjects, instanceIndex);
             mySigns = mySigns.OrderBy(x => x.SignalIndex).ToList();
 
             XblNode convertionIds = new XblNode(0x0B);
@@ -392,7 +392,7 @@ namespace QuameTix.Protocols.DALI.Inputs
                 if (mySigns[i].ConversionID != 255)
                 {
                     var cid = new byte[1] { BitConverter.GetBytes(mySigns[i].ConversionID)[0] };
-                    int nodeNumber = IntesisDali.GetSignalInstanceNodeNumber(mySigns[i].SignalIndex);
+                    int nodeNumber = JalvirixDali.GetSignalInstanceNodeNumber(mySigns[i].SignalIndex);
 
                     if (mySigns[i].SignalIndex != 5 || !areaEnabled)
                     {
@@ -422,7 +422,7 @@ namespace QuameTix.Protocols.DALI.Inputs
         }
 
         /// <summary>
-        /// In case of slider, short address doesn't depends of device behavior, is given from an ECG that must be registered as such in IntesisBox MAPS.
+        /// In case of slider, short address doesn't depends of device behavior, is given from an ECG that must be registered as such in JalvirixBox MAPS.
         /// </summary>
         /// <param name="daliEcgs">List of registered ECGs.</param>
         /// <returns>If short address belongs to a registered device or doesn't depend a device.</returns>
@@ -440,17 +440,17 @@ namespace QuameTix.Protocols.DALI.Inputs
         /// </summary>
         private XblNode CreateInstancesExternalIDsXBLNode(int portIndex, int instanceIndex, List<DaliObject> enabledObjects)
         {
-            List<DaliObject> mySigns = IntesisDali.GetSignalsInInstance(portIndex, enabledObjects, instanceIndex);
+            List<DaliObject> mySigns = JalvirixDali.GetSignalsInInstance(portIndex, enabledObjects, instanceIndex);
             mySigns = mySigns.OrderBy(x => x.SignalIndex).ToList();
 
             if (!mySigns.Any() || mySigns.Exists(x => x.SignalIndex == 4 || x.SignalIndex == 5))
                 return null;
-            var id = IntesisBinaryOps.GetExternalIdBytes(mySigns[0].ExternalID, mySigns[0].UseLinkTable);
+            var id = JalvirixBinaryOps.GetExternalIdBytes(mySigns[0].ExternalID, mySigns[0].UseLinkTable);
             return new XblNode(0x04, (uint)id.Length, id);
         }
         private XblNode CreateInstancesConversionsXBLNode(int portIndex, int instanceIndex, List<DaliObject> enabledObjects)
         {
-            List<DaliObject> mySigns = IntesisDali.GetSignalsInInstance(portIndex, enabledObjects, instanceIndex);
+            List<DaliObject> mySigns = JalvirixDali.GetSignalsInInstance(portIndex, enabledObjects, instanceIndex);
             mySigns = mySigns.OrderBy(x => x.SignalIndex).ToList();
 
             // No instance-level conversion is emitted when the first signal's conversion id is
@@ -598,35 +598,35 @@ namespace QuameTix.Protocols.DALI.Inputs
             string askParams = "";
             askParams += "SA[" + sa.ToString("X") + "]:IN[" + InstanceNumber.ToString("X") + "];";
 
-            askParams += IntesisDali.GetEmptyParamString(CFG_R_ALL_RESOLUTION) + ";";
-            askParams += IntesisDali.GetEmptyParamString(CFG_R_ALL_STATUS) + ";";
-            askParams += IntesisDali.GetEmptyParamString(CFG_R_ALL_EVENTFILTER) + ";";
+            askParams += JalvirixDali.GetEmptyParamString(CFG_R_ALL_RESOLUTION) + ";";
+            askParams += JalvirixDali.GetEmptyParamString(CFG_R_ALL_STATUS) + ";";
+            askParams += JalvirixDali.GetEmptyParamString(CFG_R_ALL_EVENTFILTER) + ";";
             switch (Type)
             {
                 case DaliInstanceType.OCCUPANCY:
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_OCC_HOLDTIME) + ";";
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_OCC_REPORTTIME) + ";";
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_OCC_DEADTIME) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_OCC_HOLDTIME) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_OCC_REPORTTIME) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_OCC_DEADTIME) + ";";
                     break;
                 case DaliInstanceType.LIGHT:
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_LGHT_REPORTTIME) + ";";
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_LGHT_DEADTIME) + ";";
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_LGHT_HYSMIN) + ";";
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_LGHT_HYSTIME) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_LGHT_REPORTTIME) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_LGHT_DEADTIME) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_LGHT_HYSMIN) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_LGHT_HYSTIME) + ";";
                     break;
                 case DaliInstanceType.PUSH_BUTTONS:
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_PUSH_SHORT) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_PUSH_SHORT) + ";";
                     // Push buttons also request the minimum short-press and double-press times,
                     // which have no write register.
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_PUSH_SHORTMIN) + ";";
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_PUSH_DOUBLE) + ";";
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_PUSH_DOUBLEMIN) + ";";
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_PUSH_REPEAT) + ";";
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_PUSH_STUCK) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_PUSH_SHORTMIN) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_PUSH_DOUBLE) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_PUSH_DOUBLEMIN) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_PUSH_REPEAT) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_PUSH_STUCK) + ";";
                     break;
                 case DaliInstanceType.ABSOLUTE_ID:
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_ABS_DEAD) + ";";
-                    askParams += IntesisDali.GetEmptyParamString(CFG_R_ABS_REPORT) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_ABS_DEAD) + ";";
+                    askParams += JalvirixDali.GetEmptyParamString(CFG_R_ABS_REPORT) + ";";
                     break;
             }
             return askParams;
@@ -642,7 +642,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             string askMsg = "";
             askMsg += "SA[" + sa.ToString("X") + "]:IN[" + InstanceNumber.ToString("X") + "];";
 
-            askMsg += IntesisDali.GetEmptyParamString(CFG_R_ALL_STATUS) + ";";
+            askMsg += JalvirixDali.GetEmptyParamString(CFG_R_ALL_STATUS) + ";";
 
             return askMsg;
         }
@@ -654,7 +654,7 @@ namespace QuameTix.Protocols.DALI.Inputs
                 // between the leading character and the first "[". A malformed string throws, and
                 // the exception is caught below, which returns false.
                 int reg = Convert.ToInt32(paramString.Substring(1, paramString.IndexOf("[") - 1), 16);
-                string value = IntesisUtils.TypeUtils.ParseParameter(paramString);
+                string value = JalvirixUtils.TypeUtils.ParseParameter(paramString);
                 switch (reg)
                 {
                     // Resolution, status and event filter always report success. The other

@@ -1,5 +1,4 @@
 using System;
-using SelroTor.Xml;
 using System.Globalization;
 using System.Xml;
 

@@ -1,4 +1,3 @@
-using SelroTor.Xml;
 using System;
 using System.Globalization;
 using System.Xml;

@@ -236,7 +236,7 @@ namespace QuameTix.Protocols.IR.Models
         public bool UpdateBrandsCatalogue()
         {
             string jsonObject;
-            if (JalvirixAPI.GetApiResponse(url_brands_catalogue, out jsonObject, true) && !String.IsNullOrEmpty(jsonObject))
+            if (IntesisAPI.GetApiResponse(url_brands_catalogue, out jsonObject, true) && !String.IsNullOrEmpty(jsonObject))
             {
                 // Cifrar resultado
                 string statusMessage;
@@ -270,7 +270,7 @@ namespace QuameTix.Protocols.IR.Models
             string jsonObject;
             RcfApiResult newRcfResult = new RcfApiResult();
 
-            if (JalvirixAPI.GetApiResponse(this.url_rcf_catalogue + "?fields[]=created&fields[]=updated", out jsonObject, true))
+            if (IntesisAPI.GetApiResponse(this.url_rcf_catalogue + "?fields[]=created&fields[]=updated", out jsonObject, true))
             {
                 string statusMessage;
                 if (TryParseJsonString(jsonObject, newRcfResult.GetType(), out object up, out statusMessage))
@@ -340,7 +340,7 @@ namespace QuameTix.Protocols.IR.Models
             string jsonObject;
             FirmApiResult newFirmsModel = new FirmApiResult();
 
-            if (JalvirixAPI.GetApiResponse(url_firmware_catalogue, out jsonObject, false))
+            if (IntesisAPI.GetApiResponse(url_firmware_catalogue, out jsonObject, false))
             {
                 if (TryParseJsonString(jsonObject, newFirmsModel.GetType(), out object up, out string resultMessage))
                     newFirmsModel = (FirmApiResult)up;
@@ -582,7 +582,7 @@ namespace QuameTix.Protocols.IR.Models
                 if (firmApiResult.Items.Any(x => x.AppName == urlSlug))
                 {
                     string fwId = firmApiResult.Items.First(x => x.AppName == urlSlug).Id;
-                    if (JalvirixAPI.GetApiResponse(this.url_firmware_catalogue + fwId, out jsonObject, false) && fwApiModel != null)
+                    if (IntesisAPI.GetApiResponse(this.url_firmware_catalogue + fwId, out jsonObject, false) && fwApiModel != null)
                     {
                         if (TryParseJsonString(jsonObject, fwApiModel.GetType(), out object up, out string resultMessage))
                             fwApiModel = (FirmApiModel)up;
@@ -611,7 +611,7 @@ namespace QuameTix.Protocols.IR.Models
             string jsonObject;
             RcfApiModel rcfModel = new RcfApiModel();
 
-            if (JalvirixAPI.GetApiResponse(this.url_rcf_catalogue + rcfApiModel.id,
+            if (IntesisAPI.GetApiResponse(this.url_rcf_catalogue + rcfApiModel.id,
                 out jsonObject, true))
             {
                 string statusMessage;

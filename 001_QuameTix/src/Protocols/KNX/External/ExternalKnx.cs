@@ -3,7 +3,6 @@ using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.KNX.Properties;
-using ScctLibraryES;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

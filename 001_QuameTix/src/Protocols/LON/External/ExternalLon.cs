@@ -1,4 +1,4 @@
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.MB;
 using System;
 using System.Collections.Generic;
@@ -540,7 +540,7 @@ namespace QuameTix.Protocols.LON.External
                 
                 XblNode aNode1, aNode2;
                 //External ID connected to signal viewer
-                node = IntesisBinaryOps.GetExternalIdBytes(EnabledLonObjects[i].ExternalID,EnabledLonObjects[i].UseLinkTables);
+                node = JalvirixBinaryOps.GetExternalIdBytes(EnabledLonObjects[i].ExternalID,EnabledLonObjects[i].UseLinkTables);
                 aNode1 = new XblNode(12, (uint)node.Length, node);
                 lonObjectsArray.Items[j].Add(aNode1);
 
@@ -638,7 +638,7 @@ namespace QuameTix.Protocols.LON.External
                 {
                     byte[] node;
                     XblNode aNode;
-                    node = IntesisBinaryOps.GetExternalIdBytes(EnabledDevices[i].IdxCommError, EnabledDevices[i].UseLinkTables);
+                    node = JalvirixBinaryOps.GetExternalIdBytes(EnabledDevices[i].IdxCommError, EnabledDevices[i].UseLinkTables);
                     aNode = new XblNode(4, (uint)node.Length, node);
                     devicesArray.Items[i].Add(aNode);
                 }
@@ -844,7 +844,7 @@ namespace QuameTix.Protocols.LON.External
                 int index = 0xFF; //xFF => No conversion issued
                 if ((EnabledLonObjects[i].FilterIDs.Count > 0)||(EnabledLonObjects[i].OperationIDs.Count > 0))
                 {
-                    index = IntesisConversion.CreateConversionList(this.EnabledLonObjects[i].FilterIDs, this.EnabledLonObjects[i].OperationIDs, mFilters, mOperations, activeConversions);
+                    index = JalvirixConversion.CreateConversionList(this.EnabledLonObjects[i].FilterIDs, this.EnabledLonObjects[i].OperationIDs, mFilters, mOperations, activeConversions);
                 }
                 LonObject auxLon = new LonObject(EnabledLonObjects[i]);
                 auxLon.ConversionID = (short)index;
@@ -879,7 +879,7 @@ namespace QuameTix.Protocols.LON.External
             {
                 //Config index
                 ConfigID = (short)idxConfig,
-                //Index at Intesis Array
+                //Index at Jalvirix Array
                 ExternalID = (short)idxExternal,
                 DeviceIndex = deviceIndex, //References the LON DEVICE List
                 RwMode = (LonReadWriteMode)(rwMode),
@@ -1058,8 +1058,8 @@ namespace QuameTix.Protocols.LON.External
             lonObject.SnvtNumber = IntesisLon.GetSNVTIndexFromString(row.Cells[COL_SNVTNAME + offsetColumn].Value.ToString(),SnvtCollection,UnvtCollection);
             lonObject.SnvtItem = IntesisLon.GetSNVTItemFromString(row.Cells[COL_SNVTNAME + offsetColumn].Value.ToString(), lonObject.SnvtNumber, SnvtCollection, UnvtCollection);
             lonObject.RwMode = (LonReadWriteMode)(IntesisLon.GetIndexFromString(row.Cells[COL_RW + offsetColumn].Value.ToString()));
-            lonObject.FilterIDs = IntesisConversion.ConvertStringToConversion(false, true, row.Cells[row.Cells.Count - 2].Value.ToString());
-            lonObject.OperationIDs = IntesisConversion.ConvertStringToConversion(false, false, row.Cells[row.Cells.Count - 2].Value.ToString());
+            lonObject.FilterIDs = JalvirixConversion.ConvertStringToConversion(false, true, row.Cells[row.Cells.Count - 2].Value.ToString());
+            lonObject.OperationIDs = JalvirixConversion.ConvertStringToConversion(false, false, row.Cells[row.Cells.Count - 2].Value.ToString());
 
             if (isVirtual)
             {
@@ -1459,19 +1459,19 @@ namespace QuameTix.Protocols.LON.External
         }
         public override bool CheckIntegrityXBL(XblNode protocolXblNode)
         {
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 1, null)) { return false; }
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 2, null)) { return false; }
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 3, null)) { return false; }
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 4, null)) { return false; }
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 5, null)) { return false; }
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 6, null)) { return false; }
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 7, null)
-                || !CheckDevicesfoFromXBL(IntesisXBL.FindNodeByTag(protocolXblNode.Items, 7, null)))
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 1, null)) { return false; }
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 2, null)) { return false; }
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 3, null)) { return false; }
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 4, null)) { return false; }
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 5, null)) { return false; }
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 6, null)) { return false; }
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 7, null)
+                || !CheckDevicesfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 7, null)))
             {
                 return false;
             }
-            if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 8, null)
-                || !CheckNVFieldsInfoFromXBL(IntesisXBL.FindNodeByTag(protocolXblNode.Items, 8, null)))
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 8, null)
+                || !CheckNVFieldsInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 8, null)))
             {
                 return false;
             }
@@ -1499,7 +1499,7 @@ namespace QuameTix.Protocols.LON.External
             XblArray aArray = (XblArray)portsNode.Items[0];
             for (int j = 0; j < aArray.Items.Count(); j++)
             {
-                if (!IntesisXBL.CheckArrayByTag(aArray, j, 4, null))
+                if (!JalvirixXBL.CheckArrayByTag(aArray, j, 4, null))
                 {
                     return false;
                 }
@@ -1516,12 +1516,12 @@ namespace QuameTix.Protocols.LON.External
             XblArray aArray = (XblArray)portsNode.Items[0];
             for (int j = 0; j < aArray.Items.Count(); j++)
             {
-                if (!IntesisXBL.CheckArrayByTag(aArray, j, 1, null)) { return false; }
-                if (!IntesisXBL.CheckArrayByTag(aArray, j, 2, null)) { return false; }
-                if (!IntesisXBL.CheckArrayByTag(aArray, j, 3, null)) { return false; }
-                if (!IntesisXBL.CheckArrayByTag(aArray, j, 4, null)) { return false; }
-                if (!IntesisXBL.CheckArrayByTag(aArray, j, 6, null)) { return false; }
-                if (!IntesisXBL.CheckArrayByTag(aArray, j, 12, null)) { return false; }
+                if (!JalvirixXBL.CheckArrayByTag(aArray, j, 1, null)) { return false; }
+                if (!JalvirixXBL.CheckArrayByTag(aArray, j, 2, null)) { return false; }
+                if (!JalvirixXBL.CheckArrayByTag(aArray, j, 3, null)) { return false; }
+                if (!JalvirixXBL.CheckArrayByTag(aArray, j, 4, null)) { return false; }
+                if (!JalvirixXBL.CheckArrayByTag(aArray, j, 6, null)) { return false; }
+                if (!JalvirixXBL.CheckArrayByTag(aArray, j, 12, null)) { return false; }
             }
             return true;
         }

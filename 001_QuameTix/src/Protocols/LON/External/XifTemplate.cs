@@ -42,7 +42,7 @@ namespace QuameTix.Protocols.LON.External
         {
             _internalProtocol = internalProtocol;
             _lonProtocol = new ExternalLon(_internalProtocol, initializeForm);
-            _snvtCollection = JalvirixLon.PopulateSNVTTable();
+            _snvtCollection = IntesisLon.PopulateSNVTTable();
         }
         public bool Load(String filePath, Internal_Protocol internalProtocol, String deviceName, bool initializeForm = true)
         {
@@ -61,10 +61,10 @@ namespace QuameTix.Protocols.LON.External
                 ParseTemplateHeader(fileLines[0]);
                 // The device must be registered before ParseLONObjects runs, because
                 // CreateLONObject is always passed device index 0.
-                LONDevice = JalvirixLon.CreateDefaultDevice(0);
+                LONDevice = IntesisLon.CreateDefaultDevice(0);
                 LONDevice.Name = deviceName;
                 _lonProtocol.Devices.Add(LONDevice);
-                _lonProtocol.SnvtCollection = JalvirixLon.PopulateSNVTTable();
+                _lonProtocol.SnvtCollection = IntesisLon.PopulateSNVTTable();
                 // Initialized stays false when any VAR block fails to parse, but objects created
                 // before the failure remain in the protocol lists.
                 if (!ParseLONObjects(fileLines))
@@ -194,7 +194,7 @@ namespace QuameTix.Protocols.LON.External
             if (snvtNumber != -1)
             {
                 bool defaultEnable = GetEnabledValue(snvtNumber, snvtItemIdx);
-                Snvt_Item sdx = JalvirixLon.GetSNVTFromSNVTIndex(snvtNumber, snvtItemIdx, _snvtCollection, new List<Snvt_Item>());
+                Snvt_Item sdx = IntesisLon.GetSNVTFromSNVTIndex(snvtNumber, snvtItemIdx, _snvtCollection, new List<Snvt_Item>());
                 // Only BACnet creates internal objects here. For KNX and Modbus, no objects are
                 // added, while LON objects still are.
                 switch (_internalProtocol)

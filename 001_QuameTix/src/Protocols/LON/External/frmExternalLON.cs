@@ -1,4 +1,4 @@
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Projects;
 
@@ -34,7 +34,7 @@ namespace QuameTix.Protocols.LON.External
 
         public List<LonDevice> _devicesList;
         private Internal_Protocol _internalProtocol;
-        readonly Color intesisGreen = IntesisOem.CorporativeColor;
+        readonly Color intesisGreen = JalvirixOem.CorporativeColor;
         public bool autoCheckNode = false;
         public bool allowCreate = true;
         private const int MAX_DEVICES = 128;
@@ -46,9 +46,9 @@ namespace QuameTix.Protocols.LON.External
         public TreeNode previousSelectedNode;
         private int updateNodeCounter = 0;
         protected internal Panel panel1;
-        private IntesisLabel label1;
+        private JalvirixLabel label1;
         protected internal Panel panel2;
-        private IntesisLabel label2;
+        private JalvirixLabel label2;
         public TriStateTreeView tv_devices;
 
         #endregion [ TreeView ]
@@ -57,26 +57,26 @@ namespace QuameTix.Protocols.LON.External
 
         protected internal Panel p_devInfo;
         protected internal MetroToolTip tt_externalLON;
-        private IntesisButton b_devClone;
-        private IntesisLabel metroLabel5;
-        private IntesisTextBox tb_devName;
-        private IntesisTextBox tb_devNeuronID;
-        private IntesisLabel metroLabel3;
+        private JalvirixButton b_devClone;
+        private JalvirixLabel metroLabel5;
+        private JalvirixTextBox tb_devName;
+        private JalvirixTextBox tb_devNeuronID;
+        private JalvirixLabel metroLabel3;
         public ComboBoxEx cb_domainLength;
-        private IntesisLabel metroLabel6;
+        private JalvirixLabel metroLabel6;
         public NumericBoxEx nb_subnet;
-        private IntesisLabel metroLabel7;
-        private IntesisLabel metroLabel8;
+        private JalvirixLabel metroLabel7;
+        private JalvirixLabel metroLabel8;
         public NumericBoxEx nb_node;
-        public IntesisRadioButton rb_typeNeuronID;
-        public IntesisRadioButton rb_typeSubnet;
-        private IntesisLabel metroLabel9;
-        private IntesisLabel metroLabel10;
+        public JalvirixRadioButton rb_typeNeuronID;
+        public JalvirixRadioButton rb_typeSubnet;
+        private JalvirixLabel metroLabel9;
+        private JalvirixLabel metroLabel10;
         public NumericBoxEx nb_pollPeriod;
-        private IntesisLabel metroLabel2;
-        private IntesisLabel metroLabel13;
-        private IntesisLabel metroLabel12;
-        private IntesisLabel metroLabel11;
+        private JalvirixLabel metroLabel2;
+        private JalvirixLabel metroLabel13;
+        private JalvirixLabel metroLabel12;
+        private JalvirixLabel metroLabel11;
         public NumericBoxEx nb_devNode;
         public NumericBoxEx nb_devSubnet;
 
@@ -88,29 +88,29 @@ namespace QuameTix.Protocols.LON.External
         public FlowLayoutPanel p_advanced;
         public Panel p_advancedNC;
         public Panel panel5;
-        private IntesisButton b_editUNVT;
-        private IntesisLabel label8;
-        private IntesisLabel label3;
-        private IntesisCheckBox cb_advancedConfig;
+        private JalvirixButton b_editUNVT;
+        private JalvirixLabel label8;
+        private JalvirixLabel label3;
+        private JalvirixCheckBox cb_advancedConfig;
 
         #endregion [ Advanced Parameters ]
 
         #region [ AddDevices ]
 
-        private IntesisLabel label25;
-        private IntesisLabel label24;
+        private JalvirixLabel label25;
+        private JalvirixLabel label24;
         private NumericBoxEx nb_devToAdd;
-        private IntesisButton b_deleteDevice;
-        private IntesisButton b_addDevice;
-        public IntesisTextBox tb_domain;
+        private JalvirixButton b_deleteDevice;
+        private JalvirixButton b_addDevice;
+        public JalvirixTextBox tb_domain;
 
         #endregion [ AddDevices ]
 
         #region [ ImportXIF ]
 
         private Panel p_importXIF;
-        private IntesisButton b_importXIF;
-        private IntesisLabel metroLabel4;
+        private JalvirixButton b_importXIF;
+        private JalvirixLabel metroLabel4;
 
         #endregion [ ImportXIF ]
 
@@ -143,7 +143,7 @@ namespace QuameTix.Protocols.LON.External
             tabOrder.SetTabOrder();
             SetCustomTooltips();
 
-            IntesisAnalytics.TrackScreen(this.Name);
+            JalvirixAnalytics.TrackScreen(this.Name);
             // The import panel takes the place of the device details panel. Only one of the two is
             // shown at a time, depending on whether the root or a device is selected.
             p_importXIF.Location = p_devInfo.Location;
@@ -720,7 +720,7 @@ namespace QuameTix.Protocols.LON.External
                 return;
             }
 
-            IntesisProject project = new IntesisProjectBacnetLon(
+            IntesisProject project = new JalvirixProjectBacnetLon(
                 Internal_Protocol.BACNET,
                 External_Protocol.LON,
                 true
@@ -782,49 +782,49 @@ namespace QuameTix.Protocols.LON.External
             this.panel1 = new System.Windows.Forms.Panel();
             this.panel2 = new System.Windows.Forms.Panel();
             this.p_devInfo = new System.Windows.Forms.Panel();
-            this.metroLabel2 = new IntesisLabel();
-            this.metroLabel13 = new IntesisLabel();
-            this.metroLabel12 = new IntesisLabel();
-            this.metroLabel11 = new IntesisLabel();
+            this.metroLabel2 = new JalvirixLabel();
+            this.metroLabel13 = new JalvirixLabel();
+            this.metroLabel12 = new JalvirixLabel();
+            this.metroLabel11 = new JalvirixLabel();
             this.nb_devNode = new NumericBoxEx();
             this.nb_devSubnet = new NumericBoxEx();
-            this.b_devClone = new IntesisButton();
-            this.metroLabel5 = new IntesisLabel();
-            this.tb_devNeuronID = new IntesisTextBox();
-            this.tb_devName = new IntesisTextBox();
-            this.label25 = new IntesisLabel();
-            this.label24 = new IntesisLabel();
-            this.b_deleteDevice = new IntesisButton();
-            this.b_addDevice = new IntesisButton();
-            this.metroLabel10 = new IntesisLabel();
-            this.metroLabel9 = new IntesisLabel();
-            this.rb_typeNeuronID = new IntesisRadioButton();
-            this.rb_typeSubnet = new IntesisRadioButton();
-            this.metroLabel8 = new IntesisLabel();
-            this.metroLabel7 = new IntesisLabel();
-            this.metroLabel6 = new IntesisLabel();
-            this.label1 = new IntesisLabel();
-            this.label2 = new IntesisLabel();
-            this.metroLabel3 = new IntesisLabel();
+            this.b_devClone = new JalvirixButton();
+            this.metroLabel5 = new JalvirixLabel();
+            this.tb_devNeuronID = new JalvirixTextBox();
+            this.tb_devName = new JalvirixTextBox();
+            this.label25 = new JalvirixLabel();
+            this.label24 = new JalvirixLabel();
+            this.b_deleteDevice = new JalvirixButton();
+            this.b_addDevice = new JalvirixButton();
+            this.metroLabel10 = new JalvirixLabel();
+            this.metroLabel9 = new JalvirixLabel();
+            this.rb_typeNeuronID = new JalvirixRadioButton();
+            this.rb_typeSubnet = new JalvirixRadioButton();
+            this.metroLabel8 = new JalvirixLabel();
+            this.metroLabel7 = new JalvirixLabel();
+            this.metroLabel6 = new JalvirixLabel();
+            this.label1 = new JalvirixLabel();
+            this.label2 = new JalvirixLabel();
+            this.metroLabel3 = new JalvirixLabel();
             this.tt_externalLON = new MetroFramework.Components.MetroToolTip();
             this.nb_devToAdd = new NumericBoxEx();
             this.p_extraParameters = new TransparentPanel();
             this.p_advanced = new System.Windows.Forms.FlowLayoutPanel();
             this.p_advancedNC = new System.Windows.Forms.Panel();
             this.panel5 = new System.Windows.Forms.Panel();
-            this.b_editUNVT = new IntesisButton();
-            this.label8 = new IntesisLabel();
-            this.label3 = new IntesisLabel();
-            this.cb_advancedConfig = new IntesisCheckBox();
+            this.b_editUNVT = new JalvirixButton();
+            this.label8 = new JalvirixLabel();
+            this.label3 = new JalvirixLabel();
+            this.cb_advancedConfig = new JalvirixCheckBox();
             this.nb_pollPeriod = new NumericBoxEx();
             this.nb_node = new NumericBoxEx();
             this.nb_subnet = new NumericBoxEx();
             this.cb_domainLength = new ComboBoxEx();
             this.tv_devices = new TriStateTreeView();
-            this.tb_domain = new IntesisTextBox();
+            this.tb_domain = new JalvirixTextBox();
             this.p_importXIF = new System.Windows.Forms.Panel();
-            this.b_importXIF = new IntesisButton();
-            this.metroLabel4 = new IntesisLabel();
+            this.b_importXIF = new JalvirixButton();
+            this.metroLabel4 = new JalvirixLabel();
             this.p_devInfo.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.nb_devNode)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.nb_devSubnet)).BeginInit();
@@ -872,7 +872,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.metroLabel2, "metroLabel2");
             this.metroLabel2.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel2.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel2.Name = "metroLabel2";
             this.tt_externalLON.SetToolTip(this.metroLabel2, resources.GetString("metroLabel2.ToolTip"));
             // 
@@ -880,7 +880,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.metroLabel13, "metroLabel13");
             this.metroLabel13.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel13.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel13.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel13.Name = "metroLabel13";
             this.tt_externalLON.SetToolTip(this.metroLabel13, resources.GetString("metroLabel13.ToolTip"));
             // 
@@ -888,7 +888,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.metroLabel12, "metroLabel12");
             this.metroLabel12.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel12.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel12.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel12.Name = "metroLabel12";
             this.tt_externalLON.SetToolTip(this.metroLabel12, resources.GetString("metroLabel12.ToolTip"));
             // 
@@ -896,14 +896,14 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.metroLabel11, "metroLabel11");
             this.metroLabel11.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel11.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel11.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel11.Name = "metroLabel11";
             this.tt_externalLON.SetToolTip(this.metroLabel11, resources.GetString("metroLabel11.ToolTip"));
             // 
             // nb_devNode
             // 
             resources.ApplyResources(this.nb_devNode, "nb_devNode");
-            this.nb_devNode.IntesisStyle = LorriVia.OEM;
+            this.nb_devNode.JalvirixStyle = LorriVia.OEM;
             this.nb_devNode.Maximum = new decimal(new int[] {
             127,
             0,
@@ -916,7 +916,7 @@ namespace QuameTix.Protocols.LON.External
             // nb_devSubnet
             // 
             resources.ApplyResources(this.nb_devSubnet, "nb_devSubnet");
-            this.nb_devSubnet.IntesisStyle = LorriVia.OEM;
+            this.nb_devSubnet.JalvirixStyle = LorriVia.OEM;
             this.nb_devSubnet.Maximum = new decimal(new int[] {
             255,
             0,
@@ -931,7 +931,7 @@ namespace QuameTix.Protocols.LON.External
             resources.ApplyResources(this.b_devClone, "b_devClone");
             this.b_devClone.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_devClone.ForeColor = System.Drawing.Color.DimGray;
-            this.b_devClone.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_devClone.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_devClone.Name = "b_devClone";
             this.tt_externalLON.SetToolTip(this.b_devClone, resources.GetString("b_devClone.ToolTip"));
             this.b_devClone.UseVisualStyleBackColor = false;
@@ -941,7 +941,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.metroLabel5, "metroLabel5");
             this.metroLabel5.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel5.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel5.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel5.Name = "metroLabel5";
             this.tt_externalLON.SetToolTip(this.metroLabel5, resources.GetString("metroLabel5.ToolTip"));
             // 
@@ -949,7 +949,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.tb_devNeuronID, "tb_devNeuronID");
             this.tb_devNeuronID.ForeColor = System.Drawing.Color.FromArgb(0, 0, 0);
-            this.tb_devNeuronID.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_devNeuronID.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_devNeuronID.Name = "tb_devNeuronID";
             this.tt_externalLON.SetToolTip(this.tb_devNeuronID, resources.GetString("tb_devNeuronID.ToolTip"));
             this.tb_devNeuronID.Validating += new System.ComponentModel.CancelEventHandler(this.tb_devNeuronID_Validating);
@@ -959,7 +959,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.tb_devName, "tb_devName");
             this.tb_devName.ForeColor = System.Drawing.Color.FromArgb(0, 0, 0);
-            this.tb_devName.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_devName.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_devName.Name = "tb_devName";
             this.tt_externalLON.SetToolTip(this.tb_devName, resources.GetString("tb_devName.ToolTip"));
             this.tb_devName.Validating += new System.ComponentModel.CancelEventHandler(this.tb_devName_Validating);
@@ -969,7 +969,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.label25, "label25");
             this.label25.ForeColor = System.Drawing.Color.Black;
-            this.label25.IntesisStyle = IntesisLabelStyle.Small;
+            this.label25.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label25.Name = "label25";
             this.tt_externalLON.SetToolTip(this.label25, resources.GetString("label25.ToolTip"));
             // 
@@ -977,7 +977,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.label24, "label24");
             this.label24.ForeColor = System.Drawing.Color.Black;
-            this.label24.IntesisStyle = IntesisLabelStyle.Small;
+            this.label24.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label24.Name = "label24";
             this.tt_externalLON.SetToolTip(this.label24, resources.GetString("label24.ToolTip"));
             // 
@@ -986,7 +986,7 @@ namespace QuameTix.Protocols.LON.External
             resources.ApplyResources(this.b_deleteDevice, "b_deleteDevice");
             this.b_deleteDevice.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_deleteDevice.ForeColor = System.Drawing.Color.DimGray;
-            this.b_deleteDevice.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_deleteDevice.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_deleteDevice.Name = "b_deleteDevice";
             this.tt_externalLON.SetToolTip(this.b_deleteDevice, resources.GetString("b_deleteDevice.ToolTip"));
             this.b_deleteDevice.UseVisualStyleBackColor = false;
@@ -997,7 +997,7 @@ namespace QuameTix.Protocols.LON.External
             resources.ApplyResources(this.b_addDevice, "b_addDevice");
             this.b_addDevice.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_addDevice.ForeColor = System.Drawing.Color.DimGray;
-            this.b_addDevice.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_addDevice.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_addDevice.Name = "b_addDevice";
             this.tt_externalLON.SetToolTip(this.b_addDevice, resources.GetString("b_addDevice.ToolTip"));
             this.b_addDevice.UseVisualStyleBackColor = false;
@@ -1007,7 +1007,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.metroLabel10, "metroLabel10");
             this.metroLabel10.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel10.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel10.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel10.Name = "metroLabel10";
             this.tt_externalLON.SetToolTip(this.metroLabel10, resources.GetString("metroLabel10.ToolTip"));
             // 
@@ -1015,14 +1015,14 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.metroLabel9, "metroLabel9");
             this.metroLabel9.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel9.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel9.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel9.Name = "metroLabel9";
             this.tt_externalLON.SetToolTip(this.metroLabel9, resources.GetString("metroLabel9.ToolTip"));
             // 
             // rb_typeNeuronID
             // 
             resources.ApplyResources(this.rb_typeNeuronID, "rb_typeNeuronID");
-            this.rb_typeNeuronID.IntesisStyle = IntesisRadioButtonStyle.OEM;
+            this.rb_typeNeuronID.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_typeNeuronID.Name = "rb_typeNeuronID";
             this.tt_externalLON.SetToolTip(this.rb_typeNeuronID, resources.GetString("rb_typeNeuronID.ToolTip"));
             this.rb_typeNeuronID.CheckedChanged += new System.EventHandler(this.rb_typeNeuronID_CheckedChanged);
@@ -1031,7 +1031,7 @@ namespace QuameTix.Protocols.LON.External
             // rb_typeSubnet
             // 
             resources.ApplyResources(this.rb_typeSubnet, "rb_typeSubnet");
-            this.rb_typeSubnet.IntesisStyle = IntesisRadioButtonStyle.OEM;
+            this.rb_typeSubnet.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_typeSubnet.Name = "rb_typeSubnet";
             this.tt_externalLON.SetToolTip(this.rb_typeSubnet, resources.GetString("rb_typeSubnet.ToolTip"));
             this.rb_typeSubnet.CheckedChanged += new System.EventHandler(this.rb_typeNeuronID_CheckedChanged);
@@ -1041,7 +1041,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.metroLabel8, "metroLabel8");
             this.metroLabel8.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel8.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel8.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel8.Name = "metroLabel8";
             this.tt_externalLON.SetToolTip(this.metroLabel8, resources.GetString("metroLabel8.ToolTip"));
             // 
@@ -1049,7 +1049,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.metroLabel7, "metroLabel7");
             this.metroLabel7.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel7.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel7.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel7.Name = "metroLabel7";
             this.tt_externalLON.SetToolTip(this.metroLabel7, resources.GetString("metroLabel7.ToolTip"));
             // 
@@ -1057,7 +1057,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.metroLabel6, "metroLabel6");
             this.metroLabel6.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel6.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel6.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel6.Name = "metroLabel6";
             this.tt_externalLON.SetToolTip(this.metroLabel6, resources.GetString("metroLabel6.ToolTip"));
             // 
@@ -1065,7 +1065,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.label1, "label1");
             this.label1.ForeColor = System.Drawing.Color.DimGray;
-            this.label1.IntesisStyle = IntesisLabelStyle.Title;
+            this.label1.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label1.Name = "label1";
             this.tt_externalLON.SetToolTip(this.label1, resources.GetString("label1.ToolTip"));
             // 
@@ -1073,7 +1073,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.label2, "label2");
             this.label2.ForeColor = System.Drawing.Color.DimGray;
-            this.label2.IntesisStyle = IntesisLabelStyle.Title;
+            this.label2.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label2.Name = "label2";
             this.tt_externalLON.SetToolTip(this.label2, resources.GetString("label2.ToolTip"));
             // 
@@ -1081,7 +1081,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.metroLabel3, "metroLabel3");
             this.metroLabel3.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel3.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel3.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel3.Name = "metroLabel3";
             this.tt_externalLON.SetToolTip(this.metroLabel3, resources.GetString("metroLabel3.ToolTip"));
             // 
@@ -1094,7 +1094,7 @@ namespace QuameTix.Protocols.LON.External
             // nb_devToAdd
             // 
             resources.ApplyResources(this.nb_devToAdd, "nb_devToAdd");
-            this.nb_devToAdd.IntesisStyle = LorriVia.OEM;
+            this.nb_devToAdd.JalvirixStyle = LorriVia.OEM;
             this.nb_devToAdd.Maximum = new decimal(new int[] {
             128,
             0,
@@ -1148,7 +1148,7 @@ namespace QuameTix.Protocols.LON.External
             // b_editUNVT
             // 
             resources.ApplyResources(this.b_editUNVT, "b_editUNVT");
-            this.b_editUNVT.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_editUNVT.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_editUNVT.Name = "b_editUNVT";
             this.tt_externalLON.SetToolTip(this.b_editUNVT, resources.GetString("b_editUNVT.ToolTip"));
             this.b_editUNVT.Click += new System.EventHandler(this.b_editUNVT_Click);
@@ -1157,7 +1157,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.label8, "label8");
             this.label8.ForeColor = System.Drawing.Color.Black;
-            this.label8.IntesisStyle = IntesisLabelStyle.Small;
+            this.label8.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label8.Name = "label8";
             this.tt_externalLON.SetToolTip(this.label8, resources.GetString("label8.ToolTip"));
             // 
@@ -1165,14 +1165,14 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.label3, "label3");
             this.label3.ForeColor = System.Drawing.Color.DimGray;
-            this.label3.IntesisStyle = IntesisLabelStyle.Title;
+            this.label3.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label3.Name = "label3";
             this.tt_externalLON.SetToolTip(this.label3, resources.GetString("label3.ToolTip"));
             // 
             // cb_advancedConfig
             // 
             resources.ApplyResources(this.cb_advancedConfig, "cb_advancedConfig");
-            this.cb_advancedConfig.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_advancedConfig.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_advancedConfig.Name = "cb_advancedConfig";
             this.tt_externalLON.SetToolTip(this.cb_advancedConfig, resources.GetString("cb_advancedConfig.ToolTip"));
             this.cb_advancedConfig.CheckedChanged += new System.EventHandler(this.cb_advancedConfig_CheckedChanged);
@@ -1180,7 +1180,7 @@ namespace QuameTix.Protocols.LON.External
             // nb_pollPeriod
             // 
             resources.ApplyResources(this.nb_pollPeriod, "nb_pollPeriod");
-            this.nb_pollPeriod.IntesisStyle = LorriVia.OEM;
+            this.nb_pollPeriod.JalvirixStyle = LorriVia.OEM;
             this.nb_pollPeriod.Maximum = new decimal(new int[] {
             10000,
             0,
@@ -1204,7 +1204,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.nb_node, "nb_node");
             this.nb_node.ForeColor = System.Drawing.SystemColors.WindowText;
-            this.nb_node.IntesisStyle = LorriVia.OEM;
+            this.nb_node.JalvirixStyle = LorriVia.OEM;
             this.nb_node.Maximum = new decimal(new int[] {
             127,
             0,
@@ -1217,7 +1217,7 @@ namespace QuameTix.Protocols.LON.External
             // nb_subnet
             // 
             resources.ApplyResources(this.nb_subnet, "nb_subnet");
-            this.nb_subnet.IntesisStyle = LorriVia.OEM;
+            this.nb_subnet.JalvirixStyle = LorriVia.OEM;
             this.nb_subnet.Maximum = new decimal(new int[] {
             255,
             0,
@@ -1268,7 +1268,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.tb_domain, "tb_domain");
             this.tb_domain.ForeColor = System.Drawing.Color.FromArgb(0, 0, 0);
-            this.tb_domain.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_domain.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_domain.Name = "tb_domain";
             this.tt_externalLON.SetToolTip(this.tb_domain, resources.GetString("tb_domain.ToolTip"));
             this.tb_domain.Validating += new System.ComponentModel.CancelEventHandler(this.tb_domain_Validating);
@@ -1287,7 +1287,7 @@ namespace QuameTix.Protocols.LON.External
             resources.ApplyResources(this.b_importXIF, "b_importXIF");
             this.b_importXIF.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_importXIF.ForeColor = System.Drawing.Color.DimGray;
-            this.b_importXIF.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_importXIF.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_importXIF.Name = "b_importXIF";
             this.tt_externalLON.SetToolTip(this.b_importXIF, resources.GetString("b_importXIF.ToolTip"));
             this.b_importXIF.UseVisualStyleBackColor = false;
@@ -1297,7 +1297,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.metroLabel4, "metroLabel4");
             this.metroLabel4.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel4.IntesisStyle = IntesisLabelStyle.Small;
+            this.metroLabel4.JalvirixStyle = JalvirixLabelStyle.Small;
             this.metroLabel4.Name = "metroLabel4";
             this.tt_externalLON.SetToolTip(this.metroLabel4, resources.GetString("metroLabel4.ToolTip"));
             // 

@@ -80,7 +80,7 @@ namespace QuameTix.Protocols.LON.External
         #region Helpers
         private void PopulateDataTypes()
         {
-            JalvirixLon.PopulateTypesComboBox(cb_unvtType);
+            IntesisLon.PopulateTypesComboBox(cb_unvtType);
         }
 
         #endregion

@@ -16,7 +16,7 @@ namespace QuameTix.Protocols.LON.External
     public partial class frmXifTemplates : MetroForm
     {
         #region Global variables
-        JalvirixProject _mProject;
+        IntesisProject _mProject;
         XifTemplate _template;
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace QuameTix.Protocols.LON.External
         /// <summary>
         /// Constructor
         /// </summary>
-        public frmXifTemplates(JalvirixProject project, List<LonDevice> devicesList, Internal_Protocol internalProtocol)
+        public frmXifTemplates(IntesisProject project, List<LonDevice> devicesList, Internal_Protocol internalProtocol)
         {
             // The main form is set as owner before the controls are built.
             Owner = QuameTix.Program.GetMainForm(null);

@@ -809,8 +809,8 @@ namespace QuameTix.Protocols.MB.External
                 }
                 mObject.DeviceIndex = Convert.ToInt16(nodeITM.SelectSingleNode("DeviceIndex").InnerText);
                 mObject.IsBroadcast = Convert.ToBoolean(NorleVia.GetInnerTextWithDefault(nodeITM, "IsBroadcast", "False"));
-                mObject.ReadFunc = JalvirixMb.GetModbusFuncFromString(nodeITM.SelectSingleNode("ReadFunc").InnerText);
-                mObject.WriteFunc = JalvirixMb.GetModbusFuncFromString(nodeITM.SelectSingleNode("WriteFunc").InnerText);
+                mObject.ReadFunc = IntesisMb.GetModbusFuncFromString(nodeITM.SelectSingleNode("ReadFunc").InnerText);
+                mObject.WriteFunc = IntesisMb.GetModbusFuncFromString(nodeITM.SelectSingleNode("WriteFunc").InnerText);
                 mObject.DataLength = Convert.ToInt16(nodeITM.SelectSingleNode("LenBits").InnerText);
                 mObject.Format = (MbmObjectType)Convert.ToInt16(nodeITM.SelectSingleNode("Format").InnerText);
                 // The STRING format is not kept when loading from XML and becomes NO_FORMAT.
@@ -1830,7 +1830,7 @@ namespace QuameTix.Protocols.MB.External
             // Address 0 is rejected only when the device uses base 1.
             if (checkObject.Address == 0)
             {
-                ModbusBase? modbusBase = JalvirixMb.GetIndexFromBaseDescription(checkObject.GetBaseDescription(RtuNodes, TcpNodes));
+                ModbusBase? modbusBase = IntesisMb.GetIndexFromBaseDescription(checkObject.GetBaseDescription(RtuNodes, TcpNodes));
                 if (modbusBase == ModbusBase.BASE_1)
                 {
                     firstError = checkObject.ConfigID;
@@ -1863,7 +1863,7 @@ namespace QuameTix.Protocols.MB.External
                 }
 
                 bool isTcp;
-                int port = JalvirixMb.GetPortIndexFromExternalId(portInArray, EnabledRtuNodes.Count, out isTcp);
+                int port = IntesisMb.GetPortIndexFromExternalId(portInArray, EnabledRtuNodes.Count, out isTcp);
                 // A device field of 255 (all eight bits set) marks a communication error for the
                 // port itself rather than for one device. The matching error object is the virtual
                 // one with DeviceIndex -1 on that port.
@@ -1945,7 +1945,7 @@ namespace QuameTix.Protocols.MB.External
                 if (port == -1)
                     return -1;
 
-                string deviceName = JalvirixMb.ExtractDeviceFromCellName(value, DEVNAME_SPLIT);
+                string deviceName = IntesisMb.ExtractDeviceFromCellName(value, DEVNAME_SPLIT);
 
                 if (deviceName == BROADCAST_DEVICE_STRING)
                     return -1;
@@ -1979,7 +1979,7 @@ namespace QuameTix.Protocols.MB.External
                 if (value == "-")
                     return true;
 
-                string devName = JalvirixMb.ExtractDeviceFromCellName(value, DEVNAME_SPLIT);
+                string devName = IntesisMb.ExtractDeviceFromCellName(value, DEVNAME_SPLIT);
 
                 if (port < RtuNodes.Count)
                 {
@@ -2072,9 +2072,9 @@ namespace QuameTix.Protocols.MB.External
                 return "-";
 
             if (port < RtuNodes.Count)
-                return JalvirixMb.GetBaseFromIndex(RtuNodes[port].ContainedDevices[devIndex].Base);
+                return IntesisMb.GetBaseFromIndex(RtuNodes[port].ContainedDevices[devIndex].Base);
             else
-                return JalvirixMb.GetBaseFromIndex(TcpNodes[port - RtuNodes.Count].ContainedDevices[devIndex].Base);
+                return IntesisMb.GetBaseFromIndex(TcpNodes[port - RtuNodes.Count].ContainedDevices[devIndex].Base);
         }
 
         private string GetDeviceSlaveNum(int devIndex, int port)
@@ -2268,12 +2268,12 @@ namespace QuameTix.Protocols.MB.External
             modifiedObject.DeviceIndex = GetDeviceIndexFromDeviceString(tempDataRow.Cells[COL_DEVICE].Value.ToString(), modifiedObject.Port);
             modifiedObject.IsBroadcast = GetBroadcastFromDeviceName(tempDataRow.Cells[COL_DEVICE].Value.ToString(), modifiedObject.Port);
 
-            modifiedObject.WriteFunc = (ModbusFunction)JalvirixMb.GetIndexFromString(tempDataRow.Cells[COL_WRITE].Value.ToString());
-            modifiedObject.ReadFunc = (ModbusFunction)JalvirixMb.GetIndexFromString(tempDataRow.Cells[COL_READ].Value.ToString());
+            modifiedObject.WriteFunc = (ModbusFunction)IntesisMb.GetIndexFromString(tempDataRow.Cells[COL_WRITE].Value.ToString());
+            modifiedObject.ReadFunc = (ModbusFunction)IntesisMb.GetIndexFromString(tempDataRow.Cells[COL_READ].Value.ToString());
 
-            modifiedObject.DataLength = JalvirixMb.GetIndexFromString(tempDataRow.Cells[COL_DATALENGTH].Value.ToString());
-            modifiedObject.Format = (MbmObjectType)JalvirixMb.GetIndexFromString(tempDataRow.Cells[COL_FORMAT].Value.ToString());
-            modifiedObject.ByteOrder = JalvirixMb.GetIndexFromString(tempDataRow.Cells[COL_BYTEORDER].Value.ToString());
+            modifiedObject.DataLength = IntesisMb.GetIndexFromString(tempDataRow.Cells[COL_DATALENGTH].Value.ToString());
+            modifiedObject.Format = (MbmObjectType)IntesisMb.GetIndexFromString(tempDataRow.Cells[COL_FORMAT].Value.ToString());
+            modifiedObject.ByteOrder = IntesisMb.GetIndexFromString(tempDataRow.Cells[COL_BYTEORDER].Value.ToString());
             // A deadband of "-" keeps the value copied from the existing object.
             if (tempDataRow.Cells[COL_DEADBAND].Value.ToString() != "-")
                 modifiedObject.DeadBand = Single.Parse(tempDataRow.Cells[COL_DEADBAND].Value.ToString());
@@ -2315,7 +2315,7 @@ namespace QuameTix.Protocols.MB.External
         {
             try
             {
-                string deviceName = JalvirixMb.ExtractDeviceFromCellName(value, DEVNAME_SPLIT);
+                string deviceName = IntesisMb.ExtractDeviceFromCellName(value, DEVNAME_SPLIT);
                 return deviceName == BROADCAST_DEVICE_STRING;
             }
             catch (Exception e)
@@ -2404,7 +2404,7 @@ namespace QuameTix.Protocols.MB.External
         {
             try
             {
-                string portName = JalvirixMb.ExtractPortFromCellName(value, DEVNAME_SPLIT, out var isRTU);
+                string portName = IntesisMb.ExtractPortFromCellName(value, DEVNAME_SPLIT, out var isRTU);
                 if (portName == "")
                     return -1;
 
@@ -2453,19 +2453,19 @@ namespace QuameTix.Protocols.MB.External
 
             loadedObj.ConfigID = offsetCfgId;
             loadedObj.ExternalID = loadedObj.ConfigID;
-            loadedObj.DataLength = JalvirixMb.GetIndexFromString(row.Cells[COL_DATALENGTH + offsetColumn].Value.ToString());
+            loadedObj.DataLength = IntesisMb.GetIndexFromString(row.Cells[COL_DATALENGTH + offsetColumn].Value.ToString());
             loadedObj.Port = GetPortFromDeviceName(row.Cells[COL_DEVICE + offsetColumn].Value.ToString(), loadedObj.DataLength == -1);
             loadedObj.DeviceIndex = GetDeviceIndexFromDeviceString(row.Cells[COL_DEVICE + offsetColumn].Value.ToString(), loadedObj.Port);
             loadedObj.IsBroadcast = GetBroadcastFromDeviceName(row.Cells[COL_DEVICE + offsetColumn].Value.ToString(), loadedObj.Port);
-            loadedObj.WriteFunc = (ModbusFunction)JalvirixMb.GetIndexFromString(row.Cells[COL_WRITE + offsetColumn].Value.ToString());
-            loadedObj.ReadFunc = (ModbusFunction)JalvirixMb.GetIndexFromString(row.Cells[COL_READ + offsetColumn].Value.ToString());
-            loadedObj.Format = (MbmObjectType)JalvirixMb.GetIndexFromString(row.Cells[COL_FORMAT + offsetColumn].Value.ToString());
-            loadedObj.ByteOrder = JalvirixMb.GetIndexFromString(row.Cells[COL_BYTEORDER + offsetColumn].Value.ToString());
+            loadedObj.WriteFunc = (ModbusFunction)IntesisMb.GetIndexFromString(row.Cells[COL_WRITE + offsetColumn].Value.ToString());
+            loadedObj.ReadFunc = (ModbusFunction)IntesisMb.GetIndexFromString(row.Cells[COL_READ + offsetColumn].Value.ToString());
+            loadedObj.Format = (MbmObjectType)IntesisMb.GetIndexFromString(row.Cells[COL_FORMAT + offsetColumn].Value.ToString());
+            loadedObj.ByteOrder = IntesisMb.GetIndexFromString(row.Cells[COL_BYTEORDER + offsetColumn].Value.ToString());
             if (row.Cells[COL_DEADBAND + offsetColumn].Value.ToString() != "-")
                 loadedObj.DeadBand = Single.Parse(row.Cells[COL_DEADBAND + offsetColumn].Value.ToString());
             // .Value throws if the base text is not recognised. Rows are expected to pass
             // CheckThisExcelRow first.
-            loadedObj.Base = JalvirixMb.GetIndexFromBaseDescription(row.Cells[COL_BASE + offsetColumn].Value.ToString()).Value;
+            loadedObj.Base = IntesisMb.GetIndexFromBaseDescription(row.Cells[COL_BASE + offsetColumn].Value.ToString()).Value;
 
             if (loadedObj.DataLength == -1)
                 loadedObj.IsFixed = true;
@@ -2888,7 +2888,7 @@ namespace QuameTix.Protocols.MB.External
                     break;
                 }
 
-                pr.Add(JalvirixMb.CreatePollRecord(tempStart, stop));
+                pr.Add(IntesisMb.CreatePollRecord(tempStart, stop));
 
                 // Moves forward to the first register where some span has started and not yet
                 // ended. This is the start of the next block.
@@ -3006,7 +3006,7 @@ namespace QuameTix.Protocols.MB.External
                                 return false;
                             }
                         actualPort = port;
-                        JalvirixMb.ExtractPortFromCellName((string)value, DEVNAME_SPLIT, out isRTU);
+                        IntesisMb.ExtractPortFromCellName((string)value, DEVNAME_SPLIT, out isRTU);
 
                         error = RowValidation.OK;
                         // Decodes a diagnostic identifier. Bit 15 is the error flag, bits 11 to 14
@@ -3044,7 +3044,7 @@ namespace QuameTix.Protocols.MB.External
 
                 case _COL_BASE:
                     {
-                        var modbBase = JalvirixMb.GetIndexFromBaseDescription((string)value);
+                        var modbBase = IntesisMb.GetIndexFromBaseDescription((string)value);
                         if (modbBase == null || !CheckValidBase(modbBase))//excel process
                         {
                             error = RowValidation.ERROR_FORMAT;
@@ -3076,7 +3076,7 @@ namespace QuameTix.Protocols.MB.External
 
                 case _COL_READ:
                     {
-                        if (JalvirixMb.GetIndexFromFunction((string)value) == null)
+                        if (IntesisMb.GetIndexFromFunction((string)value) == null)
                         {
                             error = RowValidation.ERROR_FORMAT;
                             return false;
@@ -3087,7 +3087,7 @@ namespace QuameTix.Protocols.MB.External
 
                 case _COL_WRITE:
                     {
-                        if (JalvirixMb.GetIndexFromFunction((string)value) == null)
+                        if (IntesisMb.GetIndexFromFunction((string)value) == null)
                         {
                             error = RowValidation.ERROR_FORMAT;
                             return false;
@@ -3113,12 +3113,12 @@ namespace QuameTix.Protocols.MB.External
                     {
                         if (args != null)
                         {
-                            if (JalvirixMb.GetIndexFromFormatString((string)value) == null)
+                            if (IntesisMb.GetIndexFromFormatString((string)value) == null)
                             {
                                 error = RowValidation.ERROR_FORMAT;
                                 return false;
                             }
-                            args.Add(JalvirixMb.GetIndexFromFormatString((string)value));
+                            args.Add(IntesisMb.GetIndexFromFormatString((string)value));
                         }
                         error = RowValidation.OK;
                         return true;
@@ -3126,7 +3126,7 @@ namespace QuameTix.Protocols.MB.External
 
                 case _COL_BYTEORDER:
                     {
-                        if (JalvirixMb.GetIndexFromByteOrder((string)value) == null)
+                        if (IntesisMb.GetIndexFromByteOrder((string)value) == null)
                         {
                             error = RowValidation.ERROR_FORMAT;
                             return false;
@@ -3450,7 +3450,7 @@ namespace QuameTix.Protocols.MB.External
                 index = dualProtocol.EnabledMbmObjects.FindIndex(x => x.ConfigID == associatedObject.ConfigID);
             }
 
-            if (!JalvirixMb.CreateMBMSignalViewerLineNoPrefix(associatedObject, index, value, EnabledRtuNodes.Count, out externalIdChain, out errorMsg))
+            if (!IntesisMb.CreateMBMSignalViewerLineNoPrefix(associatedObject, index, value, EnabledRtuNodes.Count, out externalIdChain, out errorMsg))
             {
                 if (!string.IsNullOrEmpty(errorMsg))
                     MetroMessageBox.Show(Application.OpenForms[0], errorMsg, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -3473,7 +3473,7 @@ namespace QuameTix.Protocols.MB.External
         internal string CreateExternalAskValueLine(int objConfigID)
         {
             MbmObject associatedObject = GetSortedObject(objConfigID);
-            var asOfId = JalvirixMb.ConstructMBMExternalID(associatedObject, EnabledMbmObjects.FindIndex(x => x.ConfigID == associatedObject.ConfigID), EnabledRtuNodes.Count).ToString("X");
+            var asOfId = IntesisMb.ConstructMBMExternalID(associatedObject, EnabledMbmObjects.FindIndex(x => x.ConfigID == associatedObject.ConfigID), EnabledRtuNodes.Count).ToString("X");
             asOfId = asOfId.PadLeft(8, '0');
 
             return "1MM:" + asOfId + "?";

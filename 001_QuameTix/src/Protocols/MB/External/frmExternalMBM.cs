@@ -532,8 +532,8 @@ namespace QuameTix.Protocols.MB.External
             MbmDevice device = new MbmDevice();
             device.Index = rtuNodes[nodeIndex].ContainedDevices.Count;
             device.Enabled = false;
-            device.SlaveIndex = JalvirixMb.GetFirstFreeAddress(rtuNodes[nodeIndex].ContainedDevices, 1);
-            device.Name = JalvirixMb.GetFirstFreeDeviceName("Device", rtuNodes[nodeIndex].ContainedDevices, device.SlaveIndex);
+            device.SlaveIndex = IntesisMb.GetFirstFreeAddress(rtuNodes[nodeIndex].ContainedDevices, 1);
+            device.Name = IntesisMb.GetFirstFreeDeviceName("Device", rtuNodes[nodeIndex].ContainedDevices, device.SlaveIndex);
             device.Timeout = 1000;
             device.NodeIndex = nodeIndex;
             device.ErrExternalID = -1;
@@ -557,8 +557,8 @@ namespace QuameTix.Protocols.MB.External
             MbmDevice device = new MbmDevice();
             device.Index = tcpNodes[nodeIndex].ContainedDevices.Count;
             device.Enabled = false;
-            device.SlaveIndex = JalvirixMb.GetFirstFreeAddress(tcpNodes[nodeIndex].ContainedDevices, 1);
-            device.Name = JalvirixMb.GetFirstFreeDeviceName("Device", tcpNodes[nodeIndex].ContainedDevices, device.SlaveIndex);
+            device.SlaveIndex = IntesisMb.GetFirstFreeAddress(tcpNodes[nodeIndex].ContainedDevices, 1);
+            device.Name = IntesisMb.GetFirstFreeDeviceName("Device", tcpNodes[nodeIndex].ContainedDevices, device.SlaveIndex);
             device.Timeout = 1000;
             device.NodeIndex = nodeIndex + rtuNodes.Count;
             device.ErrExternalID = -1;
@@ -582,7 +582,7 @@ namespace QuameTix.Protocols.MB.External
         {
             MbmTcpNode node = new MbmTcpNode();
             node.ContainedDevices = new List<MbmDevice>();
-            node.Description = JalvirixMb.GetFirstFreeTCPNodeName("Node", tcpNodes,0);
+            node.Description = IntesisMb.GetFirstFreeTCPNodeName("Node", tcpNodes,0);
             node.Index = tcpNodes.Count;
             node.IPAddress = GetMyIP();
             node.Port = 502;

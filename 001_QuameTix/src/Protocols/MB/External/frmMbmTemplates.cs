@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using QuameTix.Projects;
-using JalvirixHvacApp;
 using MetroFramework.Forms;
 using MetroFramework;
 
@@ -23,7 +22,7 @@ namespace QuameTix.Protocols.MB.External
     {
 
         //Constructor
-        public frmMbmTemplates(JalvirixProject project, List<MbmDevice> devicesList, Internal_Protocol internalProtocol)
+        public frmMbmTemplates(IntesisProject project, List<MbmDevice> devicesList, Internal_Protocol internalProtocol)
         {
             // Owner is set before InitializeComponent so the dialog is parented to the main form
             // from the start.
@@ -393,7 +392,7 @@ namespace QuameTix.Protocols.MB.External
 
             // The slave index is the first address not used by the existing devices, searching
             // from 1.
-            _template.MBMDevice.SlaveIndex = JalvirixMb.GetFirstFreeAddress(_MBMdevicesList, 1);
+            _template.MBMDevice.SlaveIndex = IntesisMb.GetFirstFreeAddress(_MBMdevicesList, 1);
 
             // Row i is assumed to match template object i, because the rows were added in the
             // order PopulateTemplateTable returned them. Column 1 holds the enabled checkbox.
@@ -443,7 +442,7 @@ namespace QuameTix.Protocols.MB.External
 
 
         #region Template
-        private JalvirixProject _mProject;
+        private IntesisProject _mProject;
         private ModbusTemplate _template;
         private List<MbmDevice> _MBMdevicesList;
         private Internal_Protocol _internalProtocol;

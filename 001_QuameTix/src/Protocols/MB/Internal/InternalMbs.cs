@@ -1,4 +1,3 @@
-using Common_classes.Logging;
 using FileDlgExtenders;
 using QuameTix.Common.MAPS_Settings.MAPS_FeaturesOptions;
 using QuameTix.Common_classes.Functionallity.Specific;
@@ -378,11 +377,11 @@ namespace QuameTix.Protocols.MB.Internal
                 string description = signalProperties[2];
                 int valueType = System.Convert.ToInt32(signalProperties[10].Split(new char[] { '-' })[0]);
                 bool enabled = (signalProperties.Length > 14) ? signalProperties[14].Contains("1") : signalProperties[13].Contains("1");
-                int dataLenBits = JalvirixMb.GetV4LenBits(valueType);
-                MbmObjectType dataFormat = JalvirixMb.GetV4Format(valueType);
-                int address = JalvirixMb.GetV4Address(signalProperties[11]);
-                int bitNumber = JalvirixMb.GetV4BitNumber((signalProperties[12]));
-                int rw = JalvirixMb.GetV4ReadWrite(System.Convert.ToInt32(signalProperties[13].Split(new char[] { '-' })[0]));
+                int dataLenBits = IntesisMb.GetV4LenBits(valueType);
+                MbmObjectType dataFormat = IntesisMb.GetV4Format(valueType);
+                int address = IntesisMb.GetV4Address(signalProperties[11]);
+                int bitNumber = IntesisMb.GetV4BitNumber((signalProperties[12]));
+                int rw = IntesisMb.GetV4ReadWrite(System.Convert.ToInt32(signalProperties[13].Split(new char[] { '-' })[0]));
 
                 if (!signalProperties[1].StartsWith("0"))
                 {
@@ -407,10 +406,10 @@ namespace QuameTix.Protocols.MB.Internal
                 string description = signalProperties[4];
                 int valueType = System.Convert.ToInt32(signalProperties[6].Split(new char[] { '-' })[0]);
                 bool enabled = signalProperties[9].Contains("1");
-                int dataLenBits = JalvirixMb.GetV4LenBits(valueType);
-                MbmObjectType dataFormat = JalvirixMb.GetV4Format(valueType);
-                int address = JalvirixMb.GetV4Address(signalProperties[7]);
-                int rw = JalvirixMb.GetV4BACReadWrite(System.Convert.ToInt32(signalProperties[8].Split(new char[] { '-' })[0]));
+                int dataLenBits = IntesisMb.GetV4LenBits(valueType);
+                MbmObjectType dataFormat = IntesisMb.GetV4Format(valueType);
+                int address = IntesisMb.GetV4Address(signalProperties[7]);
+                int rw = IntesisMb.GetV4BACReadWrite(System.Convert.ToInt32(signalProperties[8].Split(new char[] { '-' })[0]));
 
                 // For the objects defining the news, we make them virtual
                 if (!signalProperties[2].StartsWith("999"))
@@ -1002,10 +1001,10 @@ namespace QuameTix.Protocols.MB.Internal
                 mbsObject.Description = tempDataRow.Cells[COL_DESCRIPTION].Value.ToString();
             }
 
-            mbsObject.DataLength = JalvirixMb.GetIndexFromString(tempDataRow.Cells[COL_LENBITS].Value.ToString());
-            mbsObject.Format = (MbmObjectType)JalvirixMb.GetIndexFromString(tempDataRow.Cells[COL_FORMAT].Value.ToString());
-            mbsObject.ReadWrite = (MbsReadWrite)JalvirixMb.GetIndexFromString(tempDataRow.Cells[COL_RW].Value.ToString());
-            mbsObject.StringLength = JalvirixMb.GetStringLengthFromString(tempDataRow.Cells[COL_STRINGLENGTH].Value.ToString());
+            mbsObject.DataLength = IntesisMb.GetIndexFromString(tempDataRow.Cells[COL_LENBITS].Value.ToString());
+            mbsObject.Format = (MbmObjectType)IntesisMb.GetIndexFromString(tempDataRow.Cells[COL_FORMAT].Value.ToString());
+            mbsObject.ReadWrite = (MbsReadWrite)IntesisMb.GetIndexFromString(tempDataRow.Cells[COL_RW].Value.ToString());
+            mbsObject.StringLength = IntesisMb.GetStringLengthFromString(tempDataRow.Cells[COL_STRINGLENGTH].Value.ToString());
             if (tempDataRow.Cells[COL_BIT].Value.ToString() == "-")
             {
                 mbsObject.Bit = -1;
@@ -1439,8 +1438,8 @@ namespace QuameTix.Protocols.MB.Internal
             obj.ConfigID = (short)offsetCfgId;
             obj.ExternalID = obj.ConfigID;
             obj.IsEnabled = System.Convert.ToBoolean(row.Cells[_COL_ENABLED + offsetColumn].Value);
-            obj.ReadWrite = (MbsReadWrite)JalvirixMb.GetIndexFromString(row.Cells[COL_RW + offsetColumn].Value.ToString());
-            obj.StringLength = JalvirixMb.GetStringLengthFromString(row.Cells[COL_STRINGLENGTH + offsetColumn].Value.ToString());
+            obj.ReadWrite = (MbsReadWrite)IntesisMb.GetIndexFromString(row.Cells[COL_RW + offsetColumn].Value.ToString());
+            obj.StringLength = IntesisMb.GetStringLengthFromString(row.Cells[COL_STRINGLENGTH + offsetColumn].Value.ToString());
             // Multi-select editing can leave a leading "\0" in the description. All NULs are
             // stripped and written back to the cell before the description is read.
             if (row.Cells[_COL_DESCRIPTION + offsetColumn].Value.ToString().StartsWith("\0"))
@@ -1449,8 +1448,8 @@ namespace QuameTix.Protocols.MB.Internal
                 row.Cells[_COL_DESCRIPTION + offsetColumn].Value = row.Cells[_COL_DESCRIPTION + offsetColumn].Value.ToString().Replace("\0", "");
             }
             obj.Description = row.Cells[_COL_DESCRIPTION + offsetColumn].Value.ToString();
-            obj.DataLength = JalvirixMb.GetIndexFromString(row.Cells[_COL_LENBITS + offsetColumn].Value.ToString());
-            obj.Format = (MbmObjectType)JalvirixMb.GetIndexFromString(row.Cells[_COL_FORMAT + offsetColumn].Value.ToString());
+            obj.DataLength = IntesisMb.GetIndexFromString(row.Cells[_COL_LENBITS + offsetColumn].Value.ToString());
+            obj.Format = (MbmObjectType)IntesisMb.GetIndexFromString(row.Cells[_COL_FORMAT + offsetColumn].Value.ToString());
             if (row.Cells[_COL_BIT + offsetColumn].Value.ToString() == "-")
             {
                 obj.Bit = -1;
@@ -1759,7 +1758,7 @@ namespace QuameTix.Protocols.MB.Internal
                     error = RowValidation.ERROR_FORMAT;
                     return false;
                 case _COL_FORMAT:
-                    if (JalvirixMb.GetIndexFromFormatString((string)value) != null)
+                    if (IntesisMb.GetIndexFromFormatString((string)value) != null)
                         break;
                     error = RowValidation.ERROR_FORMAT;
                     return false;
@@ -1777,7 +1776,7 @@ namespace QuameTix.Protocols.MB.Internal
                     error = RowValidation.ERROR_FORMAT;
                     return false;
                 case _COL_RW:
-                    if (JalvirixMb.GetMBSFromRWString((string)value) != null)
+                    if (IntesisMb.GetMBSFromRWString((string)value) != null)
                         break;
                     error = RowValidation.ERROR_FORMAT;
                     return false;
@@ -1831,7 +1830,7 @@ namespace QuameTix.Protocols.MB.Internal
             // If objConfigID is not among the enabled signals, FindIndex returns -1 and the
             // indexer throws.
             int idOfObject = _enabledMbsObjects.FindIndex(x => x.ConfigID == objConfigID);
-            if (!JalvirixMb.CreateMBSSignalViewerLineNoPrefix(_enabledMbsObjects[idOfObject], idOfObject, value, out var line, out var message, false))
+            if (!IntesisMb.CreateMBSSignalViewerLineNoPrefix(_enabledMbsObjects[idOfObject], idOfObject, value, out var line, out var message, false))
             {
                 if (!string.IsNullOrEmpty(message))
                 {

@@ -332,9 +332,9 @@ namespace QuameTix.Protocols.MB.Internal
             m.ExternalID = m.ConfigID;
             m.IsEnabled = Convert.ToBoolean(tempDataRow.Cells[COL_ENABLED].Value.ToString());
             m.Description = tempDataRow.Cells[COL_DESCRIPTION].Value.ToString();
-            m.DataLength = JalvirixMb.GetIndexFromString(tempDataRow.Cells[COL_LENBITS].Value.ToString());
-            m.Format = (MbmObjectType) JalvirixMb.GetIndexFromString(tempDataRow.Cells[COL_FORMAT].Value.ToString());
-            m.ReadWrite = (MbsReadWrite) JalvirixMb.GetIndexFromString(tempDataRow.Cells[COL_RW].Value.ToString());
+            m.DataLength = IntesisMb.GetIndexFromString(tempDataRow.Cells[COL_LENBITS].Value.ToString());
+            m.Format = (MbmObjectType) IntesisMb.GetIndexFromString(tempDataRow.Cells[COL_FORMAT].Value.ToString());
+            m.ReadWrite = (MbsReadWrite) IntesisMb.GetIndexFromString(tempDataRow.Cells[COL_RW].Value.ToString());
             m.StringLength = -1;
             // "-" marks a cell with no bit; it is stored as -1, the same value CheckProjectObjects
             // compares bitfields against.
@@ -601,7 +601,7 @@ namespace QuameTix.Protocols.MB.Internal
             auxObj.ConfigID = (short)offsetCfgId;
             auxObj.ExternalID = auxObj.ConfigID;
             auxObj.IsEnabled = Convert.ToBoolean(row.Cells[COL_ENABLED + offsetColumn].Value);
-            auxObj.ReadWrite = (MbsReadWrite)JalvirixMb.GetIndexFromString(row.Cells[COL_RW + offsetColumn].Value.ToString());
+            auxObj.ReadWrite = (MbsReadWrite)IntesisMb.GetIndexFromString(row.Cells[COL_RW + offsetColumn].Value.ToString());
             auxObj.StringLength = -1;
             // A leading NUL in the description is stripped from the cell too, so the grid and the
             // object show the same text.
@@ -611,8 +611,8 @@ namespace QuameTix.Protocols.MB.Internal
                     row.Cells[COL_DESCRIPTION + offsetColumn].Value.ToString().Replace("\0", "");
             }
             auxObj.Description = row.Cells[COL_DESCRIPTION + offsetColumn].Value.ToString();
-            auxObj.DataLength = JalvirixMb.GetIndexFromString(row.Cells[COL_LENBITS + offsetColumn].Value.ToString());
-            auxObj.Format = (MbmObjectType)JalvirixMb.GetIndexFromString(row.Cells[COL_FORMAT + offsetColumn].Value.ToString());
+            auxObj.DataLength = IntesisMb.GetIndexFromString(row.Cells[COL_LENBITS + offsetColumn].Value.ToString());
+            auxObj.Format = (MbmObjectType)IntesisMb.GetIndexFromString(row.Cells[COL_FORMAT + offsetColumn].Value.ToString());
             
             
             if (row.Cells[COL_BIT + offsetColumn].Value.ToString() == "-")
@@ -826,7 +826,7 @@ namespace QuameTix.Protocols.MB.Internal
             // only existing ConfigIDs may be passed.
             int idx = MbsObjects.FindIndex(x => x.ConfigID == objConfigID);
 
-            if (!JalvirixMb.CreateMBSSignalViewerLineNoPrefix(MbsObjects[idx], MbsObjects[idx].Address, value, out line, out error, true))
+            if (!IntesisMb.CreateMBSSignalViewerLineNoPrefix(MbsObjects[idx], MbsObjects[idx].Address, value, out line, out error, true))
             {
                 if (!string.IsNullOrEmpty(error))
                 {

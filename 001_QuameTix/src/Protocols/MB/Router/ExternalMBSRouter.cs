@@ -1,6 +1,4 @@
-using JalvirixBinary;
 using QuameTix.JalvirixUtils;
-using JalvirixXBL;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

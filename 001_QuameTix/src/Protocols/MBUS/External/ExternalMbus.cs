@@ -12,8 +12,7 @@ using QuameTix.Protocols.MB;
 using QuameTix.Properties;
 using QuameTix;
 using QuameTix.Projects;
-using QuameTix.IntesisUtils;
-using DataGridViewSortHelper;
+using QuameTix.JalvirixUtils;
 
 
 namespace QuameTix.Protocols.MBUS.External
@@ -182,7 +181,7 @@ namespace QuameTix.Protocols.MBUS.External
 			{
 				var splittedLine = lineas[i].Split('\t');
 				int primaryIndex = Convert.ToInt32(splittedLine[1]) - 1;
-				var code = IntesisMbus.GetMBUSCodeFromV4(Convert.ToInt32(splittedLine[2].Split('-')[0]));
+				var code = JalvirixMbus.GetMBUSCodeFromV4(Convert.ToInt32(splittedLine[2].Split('-')[0]));
 				int register = -1;
 				var isVirtual = false;
 				var isFixed = false;
@@ -384,7 +383,7 @@ namespace QuameTix.Protocols.MBUS.External
 				{
 					var dataCell = new DataGridViewComboBoxCell();
 					dataCell.DropDownWidth = 50;
-					dataCell = IntesisMbus.AddDescriptionsFromUnitsByMagnitude(dataCell, EnumsUtils.GetEnumValueFromDescription<MbusMagnitud>(tmpDataRow.Cells[_COL_MAGNITUDE].Value.ToString()));
+					dataCell = JalvirixMbus.AddDescriptionsFromUnitsByMagnitude(dataCell, EnumsUtils.GetEnumValueFromDescription<MbusMagnitud>(tmpDataRow.Cells[_COL_MAGNITUDE].Value.ToString()));
 					dataCell.FlatStyle = FlatStyle.Flat;
 					dataCell.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
 					dataCell.Value = EnumsUtils.GetDescriptionFromEnumValue(MbusUnits.NOT_SET);
@@ -470,8 +469,8 @@ namespace QuameTix.Protocols.MBUS.External
 				if (mbusObject.DeviceIndex == 255) mbusObject.IsGeneral = true;
 			}
 			
-			mbusObject.FilterIDs = IntesisConversion.ConvertStringToConversion(false, true, row.Cells[row.Cells.Count - 2].Value.ToString());
-			mbusObject.OperationIDs = IntesisConversion.ConvertStringToConversion(false, false, row.Cells[row.Cells.Count - 2].Value.ToString());
+			mbusObject.FilterIDs = JalvirixConversion.ConvertStringToConversion(false, true, row.Cells[row.Cells.Count - 2].Value.ToString());
+			mbusObject.OperationIDs = JalvirixConversion.ConvertStringToConversion(false, false, row.Cells[row.Cells.Count - 2].Value.ToString());
 			return mbusObject;
 		}
 
@@ -578,7 +577,7 @@ namespace QuameTix.Protocols.MBUS.External
 						new CellModificationModel()
 						{
 							ColIndex = COL_REGISTER + colOffset,
-							NewValue = IntesisMbus.GetRegisterString(temporalObject).ToString(),
+							NewValue = JalvirixMbus.GetRegisterString(temporalObject).ToString(),
 							ObjIndex = -1,
 							RowIndex = cellList[i].RowIndex
 						},
@@ -658,7 +657,7 @@ namespace QuameTix.Protocols.MBUS.External
 			{
 				try
 				{
-					if (IntesisMbus.GetCodeDescription((MbusCode)Convert.ToInt32(tempRow.Cells[COL_CODE].Value.ToString().Split(':')[0])) != tempRow.Cells[COL_CODE].Value.ToString())
+					if (JalvirixMbus.GetCodeDescription((MbusCode)Convert.ToInt32(tempRow.Cells[COL_CODE].Value.ToString().Split(':')[0])) != tempRow.Cells[COL_CODE].Value.ToString())
 					{
 						return RowValidation.ERROR;
 					}
@@ -695,7 +694,7 @@ namespace QuameTix.Protocols.MBUS.External
 				// The timeout lists are indexed by baudrate position; a baudrate missing from the
 				// lists, or a list that is too short, throws and sends the method to the catch
 				// block.
-				var baudrateIndex = IntesisMbus.GetBaudrateIndex(Baudrate);
+				var baudrateIndex = JalvirixMbus.GetBaudrateIndex(Baudrate);
 				var herdTimeoutSND_NKE = new XblNode(3, 2, BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)TimeoutsNKE[baudrateIndex])), false);
 				externalNode.Items.Add(herdTimeoutSND_NKE);
 				var herdTimeoutSND_UD1 = new XblNode(4, 2, BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)TimeoutsUD1[baudrateIndex])), false);
@@ -713,7 +712,7 @@ namespace QuameTix.Protocols.MBUS.External
 
 				if (IdxCommErr != -1)
 				{
-					var aux1 = IntesisBinaryOps.GetExternalIdBytes(IdxCommErr, UseLinkTables_idxCommErr);
+					var aux1 = JalvirixBinaryOps.GetExternalIdBytes(IdxCommErr, UseLinkTables_idxCommErr);
 					var herd_commerr = new XblNode(8, (uint)aux1.Length, aux1, false);
 					externalNode.Items.Add(herd_commerr);
 				}
@@ -721,7 +720,7 @@ namespace QuameTix.Protocols.MBUS.External
 
 				if (IdxBusActivity != -1)
 				{
-					var aux2 = IntesisBinaryOps.GetExternalIdBytes(IdxBusActivity, UseLinkTables_idxBusActivity);
+					var aux2 = JalvirixBinaryOps.GetExternalIdBytes(IdxBusActivity, UseLinkTables_idxBusActivity);
 					var herd_buserr = new XblNode(9, (uint)aux2.Length, aux2, false);
 					externalNode.Items.Add(herd_buserr);
 				}
@@ -729,7 +728,7 @@ namespace QuameTix.Protocols.MBUS.External
 
 				if (IdxForceBusReading != -1)
 				{
-					var aux3 = IntesisBinaryOps.GetExternalIdBytes(IdxForceBusReading, UseLinkTables_idxForceBusReading);
+					var aux3 = JalvirixBinaryOps.GetExternalIdBytes(IdxForceBusReading, UseLinkTables_idxForceBusReading);
 					var herd_forcebusread = new XblNode(10, (uint)aux3.Length, aux3, false);
 					externalNode.Items.Add(herd_forcebusread);
 				}
@@ -737,7 +736,7 @@ namespace QuameTix.Protocols.MBUS.External
 
 				if (IdxContPolling != -1)
 				{
-					var aux4 = IntesisBinaryOps.GetExternalIdBytes(IdxContPolling, UseLinkTables_idxContPolling);
+					var aux4 = JalvirixBinaryOps.GetExternalIdBytes(IdxContPolling, UseLinkTables_idxContPolling);
 					var herd_contpolling = new XblNode(11, (uint)aux4.Length, aux4, false);
 					externalNode.Items.Add(herd_contpolling);
 				}
@@ -760,7 +759,7 @@ namespace QuameTix.Protocols.MBUS.External
 				var herd_IFT = new XblNode(14, 2, BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)TimeInterFrame)), false);
 				externalNode.Items.Add(herd_IFT);
 
-				var herd_resetSubcode = new XblNode(15, 2, IntesisMbus.GetResetSubCodeBytes(EnableResetSubcode, ResetSubCode), false);
+				var herd_resetSubcode = new XblNode(15, 2, JalvirixMbus.GetResetSubCodeBytes(EnableResetSubcode, ResetSubCode), false);
 				externalNode.Items.Add(herd_resetSubcode);
 
 				// Recomputes the parent length and data only after every child is added, so no
@@ -861,8 +860,8 @@ namespace QuameTix.Protocols.MBUS.External
 				TimeInterFrame = tmpValue;
 			}
 
-			TimeoutsNKE = IntesisMbus.ParseTimeouts(NorleVia.GetInnerTextWithDefault(node, "TimeoutsSND_NKE", "10500;5500;3000;1500;1000;500"));
-			TimeoutsUD1 = IntesisMbus.ParseTimeouts(NorleVia.GetInnerTextWithDefault(node, "TimeoutsSND_UD1", "10500;5500;3000;1500;1000;500"));
+			TimeoutsNKE = JalvirixMbus.ParseTimeouts(NorleVia.GetInnerTextWithDefault(node, "TimeoutsSND_NKE", "10500;5500;3000;1500;1000;500"));
+			TimeoutsUD1 = JalvirixMbus.ParseTimeouts(NorleVia.GetInnerTextWithDefault(node, "TimeoutsSND_UD1", "10500;5500;3000;1500;1000;500"));
 			ContinousPoll = Convert.ToBoolean(node.SelectSingleNode("Polling").Attributes["Continuous"].Value);
 			TimePolling = Convert.ToInt32(node.SelectSingleNode("Polling").Attributes["TimePolling"].Value);
 			ReadOnStart = Convert.ToBoolean(node.SelectSingleNode("ReadOnStart").InnerText);
@@ -891,8 +890,8 @@ namespace QuameTix.Protocols.MBUS.External
 				{
 					ConfigID = Convert.ToInt16(itemNode.SelectSingleNode("idxConfig").InnerText),
 					ExternalID = Convert.ToInt16(itemNode.SelectSingleNode("idxExternal").InnerText),
-					FilterIDs = IntesisConversion.ParseConversionIDs(itemNode.SelectSingleNode("IdxFilters").InnerText),
-					OperationIDs = IntesisConversion.ParseConversionIDs(itemNode.SelectSingleNode("IdxOperations").InnerText),
+					FilterIDs = JalvirixConversion.ParseConversionIDs(itemNode.SelectSingleNode("IdxFilters").InnerText),
+					OperationIDs = JalvirixConversion.ParseConversionIDs(itemNode.SelectSingleNode("IdxOperations").InnerText),
 					ConversionID = 255,
 					DeviceIndex = Convert.ToInt16(itemNode.SelectSingleNode("DeviceIndex").InnerText),
 					Code = (MbusCode)Convert.ToInt32(itemNode.SelectSingleNode("Code").InnerText),
@@ -951,10 +950,10 @@ namespace QuameTix.Protocols.MBUS.External
 			tmpNode.InnerText = Baudrate.ToString();
 			node.AppendChild(tmpNode);
 			tmpNode = xDoc.CreateElement("TimeoutsSND_NKE");
-			tmpNode.InnerText = IntesisMbus.GenerateTimeoutsString(TimeoutsNKE);
+			tmpNode.InnerText = JalvirixMbus.GenerateTimeoutsString(TimeoutsNKE);
 			node.AppendChild(tmpNode);
 			tmpNode = xDoc.CreateElement("TimeoutsSND_UD1");
-			tmpNode.InnerText = IntesisMbus.GenerateTimeoutsString(TimeoutsUD1);
+			tmpNode.InnerText = JalvirixMbus.GenerateTimeoutsString(TimeoutsUD1);
 			node.AppendChild(tmpNode);
 			tmpNode = xDoc.CreateElement("Polling");
 			tmpNode.SetAttribute("Continuous", ContinousPoll.ToString());
@@ -1234,7 +1233,7 @@ namespace QuameTix.Protocols.MBUS.External
 				int ConvIndex = 255;
 				if (EnabledMbusObjects[i].FilterIDs.Count > 0 || EnabledMbusObjects[i].OperationIDs.Count > 0)
 				{
-					ConvIndex = IntesisConversion.CreateConversionList(EnabledMbusObjects[i].FilterIDs, EnabledMbusObjects[i].OperationIDs, mFilters, mOperations, activeConversions);
+					ConvIndex = JalvirixConversion.CreateConversionList(EnabledMbusObjects[i].FilterIDs, EnabledMbusObjects[i].OperationIDs, mFilters, mOperations, activeConversions);
 				}
 				var tmpMBUSObject = new MbusObject(EnabledMbusObjects[i])
 				{
@@ -1461,7 +1460,7 @@ namespace QuameTix.Protocols.MBUS.External
 			{
 
 				var errorObject = EnabledMbusErrorObjects.Find(x => x.ConfigID == objConfigID);
-				var errorLine1 = IntesisMbus.CreateSignalViewerLineNoPrefix(
+				var errorLine1 = JalvirixMbus.CreateSignalViewerLineNoPrefix(
 												   errorObject,
 												   GetDiagnosticIndex(errorObject.ConfigID),
 													value);
@@ -1471,7 +1470,7 @@ namespace QuameTix.Protocols.MBUS.External
 			else
 			{
 				var curObject = EnabledMbusObjects.Find(x => x.ConfigID == objConfigID);
-				var line = IntesisMbus.CreateSignalViewerLineNoPrefix(
+				var line = JalvirixMbus.CreateSignalViewerLineNoPrefix(
 												   curObject,
 												   GetDiagnosticIndex(curObject.ConfigID),
 													value);
@@ -1499,46 +1498,46 @@ namespace QuameTix.Protocols.MBUS.External
 
 		public override bool CheckIntegrityXBL(XblNode protocolXblNode)
 		{
-			if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 1))
+			if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 1))
 			{
 				return false;
 			}
-			if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 2))
+			if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 2))
 			{
 				return false;
 			}
-			if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 3))
+			if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 3))
 			{
 				return false;
 			}
-			if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 4))
+			if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 4))
 			{
 				return false;
 			}
-			if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 5))
+			if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 5))
 			{
 				return false;
 			}
-			if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 6))
+			if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 6))
 			{
 				return false;
 			}
-			if (!IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 7))
+			if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 7))
 			{
 				return false;
 			}
 
-			if (IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 12))
+			if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 12))
 			{
-				if (!CheckMBUSDevicesInfoFromXBL(IntesisXBL.FindNodeByTag(protocolXblNode.Items, 12)))
+				if (!CheckMBUSDevicesInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 12)))
 				{
 					return false;
 				}
 			}
 
-			if (IntesisXBL.CheckElementsByTag(protocolXblNode.Items, 13))
+			if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 13))
 			{
-				if (!CheckSignalsInfoFromXBL(IntesisXBL.FindNodeByTag(protocolXblNode.Items, 13)))
+				if (!CheckSignalsInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 13)))
 				{
 					return false;
 				}
@@ -1556,29 +1555,29 @@ namespace QuameTix.Protocols.MBUS.External
 			if (!objectsArray.Items.Any()) return false;
 			for (int i = 0; i < objectsArray.Items.Count(); i++)
 			{
-				if (!IntesisXBL.CheckArrayByTag(objectsArray, i, 1))
+				if (!JalvirixXBL.CheckArrayByTag(objectsArray, i, 1))
 				{
 					return false;
 				}
-				if (IntesisXBL.CheckArrayByTag(objectsArray, i, 2))
+				if (JalvirixXBL.CheckArrayByTag(objectsArray, i, 2))
 				{
-					if (!CheckPrimaryConfigInfoFromXBL(IntesisXBL.FindNodeByTag(
+					if (!CheckPrimaryConfigInfoFromXBL(JalvirixXBL.FindNodeByTag(
 						objectsArray, i, 2)))
 					{
 						return false;
 					}
 				}
 
-				if (IntesisXBL.CheckArrayByTag(objectsArray, i, 3))
+				if (JalvirixXBL.CheckArrayByTag(objectsArray, i, 3))
 				{
-					if (!CheckSecondaryConfigInfoFromXBL(IntesisXBL.FindNodeByTag(
+					if (!CheckSecondaryConfigInfoFromXBL(JalvirixXBL.FindNodeByTag(
 						objectsArray, i, 3)))
 					{
 						return false;
 					}
 				}
 
-				if (!IntesisXBL.CheckArrayByTag(objectsArray, i, 7))
+				if (!JalvirixXBL.CheckArrayByTag(objectsArray, i, 7))
 				{
 					return false;
 				}
@@ -1592,19 +1591,19 @@ namespace QuameTix.Protocols.MBUS.External
 			if (!objectsArray.Items.Any()) return false;
 			for (int i = 0; i < objectsArray.Items.Count(); i++)
 			{
-				if (!IntesisXBL.CheckArrayByTag(objectsArray, i, 1))
+				if (!JalvirixXBL.CheckArrayByTag(objectsArray, i, 1))
 				{
 					return false;
 				}
-				if (!IntesisXBL.CheckArrayByTag(objectsArray, i, 2))
+				if (!JalvirixXBL.CheckArrayByTag(objectsArray, i, 2))
 				{
 					return false;
 				}
-				if (!IntesisXBL.CheckArrayByTag(objectsArray, i, 3))
+				if (!JalvirixXBL.CheckArrayByTag(objectsArray, i, 3))
 				{
 					return false;
 				}
-				if (!IntesisXBL.CheckArrayByTag(objectsArray, i, 4))
+				if (!JalvirixXBL.CheckArrayByTag(objectsArray, i, 4))
 				{
 					return false;
 				}
@@ -1614,7 +1613,7 @@ namespace QuameTix.Protocols.MBUS.External
 
 		private bool CheckPrimaryConfigInfoFromXBL(XblNode objectsNode)
 		{
-			if (!IntesisXBL.CheckElementsByTag(objectsNode.Items, 1))
+			if (!JalvirixXBL.CheckElementsByTag(objectsNode.Items, 1))
 			{
 				return false;
 			}
@@ -1623,11 +1622,11 @@ namespace QuameTix.Protocols.MBUS.External
 
 		private bool CheckSecondaryConfigInfoFromXBL(XblNode objectsNode)
 		{
-			if (!IntesisXBL.CheckElementsByTag(objectsNode.Items, 1))
+			if (!JalvirixXBL.CheckElementsByTag(objectsNode.Items, 1))
 			{
 				return false;
 			}
-			if (!IntesisXBL.CheckElementsByTag(objectsNode.Items, 5))
+			if (!JalvirixXBL.CheckElementsByTag(objectsNode.Items, 5))
 			{
 				return false;
 			}
@@ -1717,8 +1716,8 @@ namespace QuameTix.Protocols.MBUS.External
 				case "cb_appResetSubcode":
 				{
 					var aux = (ComboBox)senderControl;
-					if (!(ResetSubCode == IntesisMbus.GetResetSubcodeByIndex(aux.SelectedIndex))) hasChanged = true;
-					ResetSubCode = IntesisMbus.GetResetSubcodeByIndex(aux.SelectedIndex);
+					if (!(ResetSubCode == JalvirixMbus.GetResetSubcodeByIndex(aux.SelectedIndex))) hasChanged = true;
+					ResetSubCode = JalvirixMbus.GetResetSubcodeByIndex(aux.SelectedIndex);
 					break;
 				}
 				case "cb_baudrate":

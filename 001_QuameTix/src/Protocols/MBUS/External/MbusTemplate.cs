@@ -82,7 +82,7 @@ namespace QuameTix.Protocols.MBUS.External
 		/// <param name="project">Project to be load with the template</param>
 		/// <param name="err">Return a MbusTemplate_error if the something went wrong loading the template</param>
 		/// <returns>true if template is load. False template not load</returns>
-		public bool Load(string filePath, Internal_Protocol internalProtocol, JalvirixProject project, out MbusTemplateError err, bool encrypted = true)
+		public bool Load(string filePath, Internal_Protocol internalProtocol, IntesisProject project, out MbusTemplateError err, bool encrypted = true)
 		{
 			try
 			{
@@ -526,7 +526,7 @@ namespace QuameTix.Protocols.MBUS.External
 		/// they use, renumbered into compact lists. Returns false if anything throws or the save
 		/// fails.
 		/// </summary>
-		internal bool GenerateTemplate(JalvirixProject mProject, MbusDevice dev, List<BACNetSrvObject> _bacObjects, List<MbusObject> _mbusObjects, List<Conversion> mFilters, List<Conversion> mOperations, List<BinaryStatesConfigObject> binaryStates, List<MultiStatesConfigObject> multiStates, List<BACnetMAPState> mapTable)
+		internal bool GenerateTemplate(IntesisProject mProject, MbusDevice dev, List<BACNetSrvObject> _bacObjects, List<MbusObject> _mbusObjects, List<Conversion> mFilters, List<Conversion> mOperations, List<BinaryStatesConfigObject> binaryStates, List<MultiStatesConfigObject> multiStates, List<BACnetMAPState> mapTable)
 		{
 			try
 			{
@@ -794,7 +794,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 		}
 
-		internal bool GenerateTemplate(JalvirixProject mProject, MbusDevice dev, List<QuameTix.Protocols.KNX.KnxComObject> _knxObjects, List<MbusObject> _mbusObjects, List<Conversion> mFilters, List<Conversion> mOperations)
+		internal bool GenerateTemplate(IntesisProject mProject, MbusDevice dev, List<QuameTix.Protocols.KNX.KnxComObject> _knxObjects, List<MbusObject> _mbusObjects, List<Conversion> mFilters, List<Conversion> mOperations)
 		{
 			try
 			{
@@ -949,7 +949,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 		}
 		
-		internal bool GenerateTemplate(JalvirixProject mProject, MbusDevice dev, List<QuameTix.Protocols.MB.MbsObject> _mbsObjects, List<MbusObject> _mbusObjects, List<Conversion> mFilters, List<Conversion> mOperations)
+		internal bool GenerateTemplate(IntesisProject mProject, MbusDevice dev, List<QuameTix.Protocols.MB.MbsObject> _mbsObjects, List<MbusObject> _mbusObjects, List<Conversion> mFilters, List<Conversion> mOperations)
 		{
 			try
 			{

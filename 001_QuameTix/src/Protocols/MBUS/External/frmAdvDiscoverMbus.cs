@@ -1,4 +1,3 @@
-using JalvirixBMS;
 using MetroFramework.Forms;
 using System;
 using System.Collections.Generic;

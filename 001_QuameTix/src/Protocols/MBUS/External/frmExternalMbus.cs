@@ -46,7 +46,7 @@ namespace QuameTix.Protocols.MBUS.External
         int maxRegisters;
         JalvirixLabel metroLabel3;
         JalvirixButton b_templateMBUS;
-        QuameTix.Projects.JalvirixProject _myProject;
+        QuameTix.Projects.IntesisProject _myProject;
         protected internal Panel p_devDeleteMultiple;
         JalvirixButton b_deviceDeleteMultiple;
         JalvirixLabel label31;
@@ -126,7 +126,7 @@ namespace QuameTix.Protocols.MBUS.External
             JalvirixAnalytics.TrackScreen(this.Name);
         }
 
-        public frmExternalMbus(QuameTix.Projects.JalvirixProject myProject)
+        public frmExternalMbus(QuameTix.Projects.IntesisProject myProject)
         {
             _myProject = myProject;
             InitializeComponent();
@@ -558,7 +558,7 @@ namespace QuameTix.Protocols.MBUS.External
                     templatesWindow = new frmMbusTemplates(new Projects.JalvirixProjectBacnetMbus(_internalProtocol, External_Protocol.MBUS, true), _devicesList, Internal_Protocol.BACNET);
                     break;
                 case Internal_Protocol.KNX:
-                    templatesWindow = new frmMbusTemplates(new Projects.JalvirixProjectKnxMbus(_internalProtocol, External_Protocol.MBUS, true), _devicesList, Internal_Protocol.KNX);
+                    templatesWindow = new frmMbusTemplates(new Projects.IntesisProjectKnxMbus(_internalProtocol, External_Protocol.MBUS, true), _devicesList, Internal_Protocol.KNX);
                     break;
                 case Internal_Protocol.MBS:
                     templatesWindow = new frmMbusTemplates(new Projects.JalvirixProjectMbsMbus(_internalProtocol, External_Protocol.MBUS, true), _devicesList, Internal_Protocol.MBS);

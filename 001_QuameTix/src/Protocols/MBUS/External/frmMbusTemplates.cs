@@ -13,7 +13,7 @@ namespace QuameTix.Protocols.MBUS.External
 {
     public partial class frmMbusTemplates : MetroForm
     {
-        JalvirixProject _mProject;
+        IntesisProject _mProject;
         MbusTemplate _template;
         List<MbusDevice> _MBUSdevicesList;
         Internal_Protocol _internalProtocol;
@@ -49,7 +49,7 @@ namespace QuameTix.Protocols.MBUS.External
             SetCustomTooltips();
         }
 
-        public frmMbusTemplates(JalvirixProject project, List<MbusDevice> devicesList, Internal_Protocol internalProtocol)
+        public frmMbusTemplates(IntesisProject project, List<MbusDevice> devicesList, Internal_Protocol internalProtocol)
         {
             // Owner is set before InitializeComponent, so the dialog belongs to the main window
             // from construction.

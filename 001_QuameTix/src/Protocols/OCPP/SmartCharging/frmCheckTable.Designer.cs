@@ -8,25 +8,25 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
         private System.ComponentModel.IContainer components = null;
         private FlickerFreeListBox lb_chargers;
         protected internal TransparentPanel p_checkTable;
-        private IntesisButton b_cancel;
-        private IntesisLabel intesisLabel5;
-        private IntesisLabel intesisLabel4;
-        private IntesisLabel intesisLabel3;
-        private IntesisLabel intesisLabel2;
-        private IntesisLabel intesisLabel1;
-        private IntesisTextBox tb_maxProfiles;
-        private IntesisTextBox tb_maxStackLvl;
-        private IntesisTextBox tb_maxSchedules;
-        private IntesisTextBox tb_allowedUnits;
+        private JalvirixButton b_cancel;
+        private JalvirixLabel intesisLabel5;
+        private JalvirixLabel intesisLabel4;
+        private JalvirixLabel intesisLabel3;
+        private JalvirixLabel intesisLabel2;
+        private JalvirixLabel intesisLabel1;
+        private JalvirixTextBox tb_maxProfiles;
+        private JalvirixTextBox tb_maxStackLvl;
+        private JalvirixTextBox tb_maxSchedules;
+        private JalvirixTextBox tb_allowedUnits;
         private System.Windows.Forms.Panel p_params;
-        private IntesisButton b_check;
-        private IntesisButton b_send;
+        private JalvirixButton b_check;
+        private JalvirixButton b_send;
         private MetroFramework.Controls.MetroProgressBar pb_commissioning;
         private MetroFramework.Components.MetroToolTip tt_cpCommissioning;
-        private IntesisLabel lb_status;
-        private IntesisLabel intesisLabel6;
-        private IntesisTextBox tb_maxConnectors;
-        private IntesisLabel intesisLabel7;
+        private JalvirixLabel lb_status;
+        private JalvirixLabel intesisLabel6;
+        private JalvirixTextBox tb_maxConnectors;
+        private JalvirixLabel intesisLabel7;
         private ComboBoxEx cb_connectorId;
 
 
@@ -55,24 +55,24 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(QuameTix.Protocols.OCPP.SmartCharging.frmCheckTable));
             this.p_checkTable = new TransparentPanel();
-            this.lb_status = new IntesisLabel();
-            this.b_send = new IntesisButton();
-            this.b_check = new IntesisButton();
+            this.lb_status = new JalvirixLabel();
+            this.b_send = new JalvirixButton();
+            this.b_check = new JalvirixButton();
             this.p_params = new System.Windows.Forms.Panel();
             this.cb_connectorId = new ComboBoxEx();
-            this.intesisLabel7 = new IntesisLabel();
-            this.intesisLabel6 = new IntesisLabel();
-            this.tb_maxConnectors = new IntesisTextBox();
-            this.intesisLabel2 = new IntesisLabel();
-            this.tb_maxProfiles = new IntesisTextBox();
-            this.intesisLabel3 = new IntesisLabel();
-            this.tb_maxStackLvl = new IntesisTextBox();
-            this.intesisLabel4 = new IntesisLabel();
-            this.tb_maxSchedules = new IntesisTextBox();
-            this.intesisLabel5 = new IntesisLabel();
-            this.tb_allowedUnits = new IntesisTextBox();
-            this.intesisLabel1 = new IntesisLabel();
-            this.b_cancel = new IntesisButton();
+            this.intesisLabel7 = new JalvirixLabel();
+            this.intesisLabel6 = new JalvirixLabel();
+            this.tb_maxConnectors = new JalvirixTextBox();
+            this.intesisLabel2 = new JalvirixLabel();
+            this.tb_maxProfiles = new JalvirixTextBox();
+            this.intesisLabel3 = new JalvirixLabel();
+            this.tb_maxStackLvl = new JalvirixTextBox();
+            this.intesisLabel4 = new JalvirixLabel();
+            this.tb_maxSchedules = new JalvirixTextBox();
+            this.intesisLabel5 = new JalvirixLabel();
+            this.tb_allowedUnits = new JalvirixTextBox();
+            this.intesisLabel1 = new JalvirixLabel();
+            this.b_cancel = new JalvirixButton();
             this.lb_chargers = new FlickerFreeListBox();
             this.pb_commissioning = new MetroFramework.Controls.MetroProgressBar();
             this.tt_cpCommissioning = new MetroFramework.Components.MetroToolTip();
@@ -97,12 +97,12 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
             // 
             resources.ApplyResources(this.lb_status, "lb_status");
             this.lb_status.ForeColor = System.Drawing.Color.Black;
-            this.lb_status.IntesisStyle = IntesisLabelStyle.Small;
+            this.lb_status.JalvirixStyle = JalvirixLabelStyle.Small;
             this.lb_status.Name = "lb_status";
             // 
             // b_send
             // 
-            this.b_send.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_send.JalvirixStyle = JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_send, "b_send");
             this.b_send.Name = "b_send";
             this.b_send.UseVisualStyleBackColor = true;
@@ -110,7 +110,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
             // 
             // b_check
             // 
-            this.b_check.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_check.JalvirixStyle = JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_check, "b_check");
             this.b_check.Name = "b_check";
             this.b_check.UseVisualStyleBackColor = true;
@@ -150,90 +150,90 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
             // 
             resources.ApplyResources(this.intesisLabel7, "intesisLabel7");
             this.intesisLabel7.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel7.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel7.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel7.Name = "intesisLabel7";
             // 
             // intesisLabel6
             // 
             resources.ApplyResources(this.intesisLabel6, "intesisLabel6");
             this.intesisLabel6.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel6.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel6.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel6.Name = "intesisLabel6";
             // 
             // tb_maxConnectors
             // 
             resources.ApplyResources(this.tb_maxConnectors, "tb_maxConnectors");
             this.tb_maxConnectors.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_maxConnectors.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_maxConnectors.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_maxConnectors.Name = "tb_maxConnectors";
             // 
             // intesisLabel2
             // 
             resources.ApplyResources(this.intesisLabel2, "intesisLabel2");
             this.intesisLabel2.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel2.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel2.Name = "intesisLabel2";
             // 
             // tb_maxProfiles
             // 
             resources.ApplyResources(this.tb_maxProfiles, "tb_maxProfiles");
             this.tb_maxProfiles.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_maxProfiles.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_maxProfiles.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_maxProfiles.Name = "tb_maxProfiles";
             // 
             // intesisLabel3
             // 
             resources.ApplyResources(this.intesisLabel3, "intesisLabel3");
             this.intesisLabel3.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel3.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel3.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel3.Name = "intesisLabel3";
             // 
             // tb_maxStackLvl
             // 
             resources.ApplyResources(this.tb_maxStackLvl, "tb_maxStackLvl");
             this.tb_maxStackLvl.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_maxStackLvl.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_maxStackLvl.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_maxStackLvl.Name = "tb_maxStackLvl";
             // 
             // intesisLabel4
             // 
             resources.ApplyResources(this.intesisLabel4, "intesisLabel4");
             this.intesisLabel4.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel4.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel4.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel4.Name = "intesisLabel4";
             // 
             // tb_maxSchedules
             // 
             resources.ApplyResources(this.tb_maxSchedules, "tb_maxSchedules");
             this.tb_maxSchedules.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_maxSchedules.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_maxSchedules.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_maxSchedules.Name = "tb_maxSchedules";
             // 
             // intesisLabel5
             // 
             resources.ApplyResources(this.intesisLabel5, "intesisLabel5");
             this.intesisLabel5.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel5.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel5.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel5.Name = "intesisLabel5";
             // 
             // tb_allowedUnits
             // 
             resources.ApplyResources(this.tb_allowedUnits, "tb_allowedUnits");
             this.tb_allowedUnits.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_allowedUnits.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_allowedUnits.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_allowedUnits.Name = "tb_allowedUnits";
             // 
             // intesisLabel1
             // 
             resources.ApplyResources(this.intesisLabel1, "intesisLabel1");
             this.intesisLabel1.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel1.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel1.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel1.Name = "intesisLabel1";
             // 
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
             // 

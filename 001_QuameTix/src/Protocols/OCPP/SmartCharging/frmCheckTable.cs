@@ -1,5 +1,5 @@
 using QuameTix.Properties;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using MetroFramework;
 using MetroFramework.Forms;
 using System;
@@ -82,7 +82,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
 
             tb.Text = text;
         }
-        public void SetTextInLabel(IntesisLabel lbl, string text)
+        public void SetTextInLabel(JalvirixLabel lbl, string text)
         {
             if (lbl.InvokeRequired)
             {
@@ -109,7 +109,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
 
         private delegate void AddRowInListBoxCallback(ListBox lb, object item);
         private delegate void SetTextInItemCallback(TextBox tb, string text);
-        private delegate void SetTextInLableCallback(IntesisLabel lbl, string text);
+        private delegate void SetTextInLableCallback(JalvirixLabel lbl, string text);
         private delegate void SetControlPropertiesCallback(Control ctrl, Color backColor, bool enabled, bool visible);
 
         #endregion
@@ -299,7 +299,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
             // The identifier is sent hex-encoded, together with the number of connectors the
             // charger has.
             return string.Format("1OC:CMD:COMMISSIONCP,ID[{0}]:CN[{1}]",
-                                 QuameTix.IntesisUtils.TypeUtils.ConvertStringToHexString(actualCharger.Identifier),
+                                 QuameTix.JalvirixUtils.TypeUtils.ConvertStringToHexString(actualCharger.Identifier),
                                  actualCharger.NumConnectors);
         }
         private string GetCommandCommissioncpinfo()
@@ -432,7 +432,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
         {
             SetControlProperties(p_params, p_params.BackColor, true, true);
             // A value of -1 means the charger did not report that limit, so "-" is shown instead.
-            SetTextInItem(tb_allowedUnits, actualCharger.AllowedUnits == -1 ? "-" : IntesisOCPP.GetAllowedUnits(actualCharger.AllowedUnits));
+            SetTextInItem(tb_allowedUnits, actualCharger.AllowedUnits == -1 ? "-" : JalvirixOCPP.GetAllowedUnits(actualCharger.AllowedUnits));
             SetTextInItem(tb_maxProfiles, actualCharger.MaxProfiles == -1 ? "-" : actualCharger.MaxProfiles.ToString());
             SetTextInItem(tb_maxSchedules, actualCharger.MaxSchedules == -1 ? "-" : actualCharger.MaxSchedules.ToString());
             SetTextInItem(tb_maxStackLvl, actualCharger.MaxStackLevel == -1 ? "-" : actualCharger.MaxStackLevel.ToString());
@@ -523,7 +523,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
                 {
                     ChargingProfileInfo newInfo;
                     bool isNew;
-                    IntesisOCPP.ParseGetConfigCharger(line, ListChargerInfo, out newInfo, out isNew);
+                    JalvirixOCPP.ParseGetConfigCharger(line, ListChargerInfo, out newInfo, out isNew);
                     if (isNew)
                     {
                         AddRowInListBox(lb_chargers, newInfo.Identifier);
@@ -549,7 +549,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
                 {
                     OcppCharger newOcppCharger;
                     bool isNew;
-                    if (!IntesisOCPP.ParseScannedChargers(line, ScannedChargers, out isNew, out newOcppCharger))
+                    if (!JalvirixOCPP.ParseScannedChargers(line, ScannedChargers, out isNew, out newOcppCharger))
                     {
                         DrabeTix.WriteError(String.Format("SCANNING OCPP - Incorrect format in line: {0} ", line), 0);
                     }
@@ -640,7 +640,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
                     SetControlProperties(b_check, b_check.BackColor, true, true);
                     SetControlProperties(b_send, b_send.BackColor, true, true);
 
-                    String msgStatus = IntesisOCPP.GetMessageFromStatusLine(line);
+                    String msgStatus = JalvirixOCPP.GetMessageFromStatusLine(line);
 
                     Invoke((Action)(() =>
                     {

@@ -1034,7 +1034,7 @@ namespace QuameTix.Protocols.PRT.External
 
         internal bool GenerateProfinetGSDFile()
         {
-            string archiveName = FileUtils.SaveFileDialog(JalvirixPaths.PathSaveProject, FileUtils.EDialogFilter.ZIP, "Save file", true, "GSDML-V2.35-TORRELIO-Jalvirix_PROFINET_BACnet-20200603", new string[] { "zip" });
+            string archiveName = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.ZIP, "Save file", true, "GSDML-V2.35-TORRELIO-Jalvirix_PROFINET_BACnet-20200603", new string[] { "zip" });
 
             if (archiveName != null)
             {
@@ -1099,7 +1099,7 @@ namespace QuameTix.Protocols.PRT.External
 
         internal bool GenerateEIPEDSFile()
         {
-            string archiveName = FileUtils.SaveFileDialog(JalvirixPaths.PathSaveProject, FileUtils.EDialogFilter.ZIP, "Save file", true, "EDS-V1.00-TORRELIO-Jalvirix_EthernetIp_BACnet-20200723", new string[] { "zip" });
+            string archiveName = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.ZIP, "Save file", true, "EDS-V1.00-TORRELIO-Jalvirix_EthernetIp_BACnet-20200723", new string[] { "zip" });
 
             if (archiveName != null)
             {

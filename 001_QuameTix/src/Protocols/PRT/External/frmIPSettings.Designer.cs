@@ -31,38 +31,38 @@ namespace QuameTix.Protocols.PRT.External
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmIPSettings));
             this.tt_scanSM = new MetroFramework.Components.MetroToolTip();
             this.p_scan = new QuameTix.Protocols.PRT.External.TransparentPanel();
-            this.b_cancel = new IntesisButton();
+            this.b_cancel = new JalvirixButton();
             this.p_connection1 = new System.Windows.Forms.Panel();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
-            this.lb_link = new IntesisLabel();
-            this.lb_info = new IntesisLabel();
-            this.cb_DHCPConfigured = new IntesisCheckBox();
-            this.intesisLabel5 = new IntesisLabel();
-            this.intesisLabel4 = new IntesisLabel();
-            this.intesisLabel3 = new IntesisLabel();
-            this.tb_hostNameConfigured = new IntesisTextBox();
-            this.tb_DnsConfigured = new IntesisTextBox();
-            this.tb_Dns2Configured = new IntesisTextBox();
-            this.tb_IPConfigured = new IntesisTextBox();
-            this.tb_GatewayConfigured = new IntesisTextBox();
-            this.tb_NetMaskConfigured = new IntesisTextBox();
-            this.tb_hostName = new IntesisTextBox();
-            this.intesisLabel2 = new IntesisLabel();
-            this.l_configDns = new IntesisLabel();
-            this.tb_Dns = new IntesisTextBox();
-            this.tb_Dns2 = new IntesisTextBox();
-            this.l_configDns2 = new IntesisLabel();
-            this.cb_DHCP = new IntesisCheckBox();
-            this.intesisLabel1 = new IntesisLabel();
-            this.label7 = new IntesisLabel();
-            this.label8 = new IntesisLabel();
-            this.tb_IP = new IntesisTextBox();
-            this.tb_Gateway = new IntesisTextBox();
-            this.tb_NetMask = new IntesisTextBox();
-            this.b_refresh = new IntesisButton();
-            this.b_apply = new IntesisButton();
+            this.lb_link = new JalvirixLabel();
+            this.lb_info = new JalvirixLabel();
+            this.cb_DHCPConfigured = new JalvirixCheckBox();
+            this.intesisLabel5 = new JalvirixLabel();
+            this.intesisLabel4 = new JalvirixLabel();
+            this.intesisLabel3 = new JalvirixLabel();
+            this.tb_hostNameConfigured = new JalvirixTextBox();
+            this.tb_DnsConfigured = new JalvirixTextBox();
+            this.tb_Dns2Configured = new JalvirixTextBox();
+            this.tb_IPConfigured = new JalvirixTextBox();
+            this.tb_GatewayConfigured = new JalvirixTextBox();
+            this.tb_NetMaskConfigured = new JalvirixTextBox();
+            this.tb_hostName = new JalvirixTextBox();
+            this.intesisLabel2 = new JalvirixLabel();
+            this.l_configDns = new JalvirixLabel();
+            this.tb_Dns = new JalvirixTextBox();
+            this.tb_Dns2 = new JalvirixTextBox();
+            this.l_configDns2 = new JalvirixLabel();
+            this.cb_DHCP = new JalvirixCheckBox();
+            this.intesisLabel1 = new JalvirixLabel();
+            this.label7 = new JalvirixLabel();
+            this.label8 = new JalvirixLabel();
+            this.tb_IP = new JalvirixTextBox();
+            this.tb_Gateway = new JalvirixTextBox();
+            this.tb_NetMask = new JalvirixTextBox();
+            this.b_refresh = new JalvirixButton();
+            this.b_apply = new JalvirixButton();
             this.panel3 = new System.Windows.Forms.Panel();
-            this.label6 = new IntesisLabel();
+            this.label6 = new JalvirixLabel();
             this.p_scan.SuspendLayout();
             this.p_connection1.SuspendLayout();
             this.flowLayoutPanel1.SuspendLayout();
@@ -89,7 +89,7 @@ namespace QuameTix.Protocols.PRT.External
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
             this.b_cancel.CausesValidation = false;
-            this.b_cancel.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.Click += new System.EventHandler(this.b_close_Click);
             // 
@@ -133,112 +133,112 @@ namespace QuameTix.Protocols.PRT.External
             // 
             resources.ApplyResources(this.lb_link, "lb_link");
             this.lb_link.ForeColor = System.Drawing.Color.Black;
-            this.lb_link.IntesisStyle = IntesisLabelStyle.Small;
+            this.lb_link.JalvirixStyle = JalvirixLabelStyle.Small;
             this.lb_link.Name = "lb_link";
             // 
             // lb_info
             // 
             resources.ApplyResources(this.lb_info, "lb_info");
             this.lb_info.ForeColor = System.Drawing.Color.Black;
-            this.lb_info.IntesisStyle = IntesisLabelStyle.Small;
+            this.lb_info.JalvirixStyle = JalvirixLabelStyle.Small;
             this.lb_info.Name = "lb_info";
             // 
             // cb_DHCPConfigured
             // 
             resources.ApplyResources(this.cb_DHCPConfigured, "cb_DHCPConfigured");
             this.cb_DHCPConfigured.ForeColor = System.Drawing.Color.Black;
-            this.cb_DHCPConfigured.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_DHCPConfigured.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_DHCPConfigured.Name = "cb_DHCPConfigured";
             // 
             // intesisLabel5
             // 
             resources.ApplyResources(this.intesisLabel5, "intesisLabel5");
             this.intesisLabel5.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel5.IntesisStyle = IntesisLabelStyle.Default;
+            this.intesisLabel5.JalvirixStyle = JalvirixLabelStyle.Default;
             this.intesisLabel5.Name = "intesisLabel5";
             // 
             // intesisLabel4
             // 
             resources.ApplyResources(this.intesisLabel4, "intesisLabel4");
             this.intesisLabel4.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel4.IntesisStyle = IntesisLabelStyle.Default;
+            this.intesisLabel4.JalvirixStyle = JalvirixLabelStyle.Default;
             this.intesisLabel4.Name = "intesisLabel4";
             // 
             // intesisLabel3
             // 
             resources.ApplyResources(this.intesisLabel3, "intesisLabel3");
             this.intesisLabel3.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel3.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel3.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel3.Name = "intesisLabel3";
             // 
             // tb_hostNameConfigured
             // 
             resources.ApplyResources(this.tb_hostNameConfigured, "tb_hostNameConfigured");
             this.tb_hostNameConfigured.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_hostNameConfigured.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_hostNameConfigured.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_hostNameConfigured.Name = "tb_hostNameConfigured";
             // 
             // tb_DnsConfigured
             // 
             resources.ApplyResources(this.tb_DnsConfigured, "tb_DnsConfigured");
             this.tb_DnsConfigured.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_DnsConfigured.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_DnsConfigured.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_DnsConfigured.Name = "tb_DnsConfigured";
             // 
             // tb_Dns2Configured
             // 
             resources.ApplyResources(this.tb_Dns2Configured, "tb_Dns2Configured");
             this.tb_Dns2Configured.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_Dns2Configured.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_Dns2Configured.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_Dns2Configured.Name = "tb_Dns2Configured";
             // 
             // tb_IPConfigured
             // 
             resources.ApplyResources(this.tb_IPConfigured, "tb_IPConfigured");
             this.tb_IPConfigured.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_IPConfigured.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_IPConfigured.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_IPConfigured.Name = "tb_IPConfigured";
             // 
             // tb_GatewayConfigured
             // 
             resources.ApplyResources(this.tb_GatewayConfigured, "tb_GatewayConfigured");
             this.tb_GatewayConfigured.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_GatewayConfigured.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_GatewayConfigured.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_GatewayConfigured.Name = "tb_GatewayConfigured";
             // 
             // tb_NetMaskConfigured
             // 
             resources.ApplyResources(this.tb_NetMaskConfigured, "tb_NetMaskConfigured");
             this.tb_NetMaskConfigured.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_NetMaskConfigured.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_NetMaskConfigured.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_NetMaskConfigured.Name = "tb_NetMaskConfigured";
             // 
             // tb_hostName
             // 
             resources.ApplyResources(this.tb_hostName, "tb_hostName");
             this.tb_hostName.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_hostName.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_hostName.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_hostName.Name = "tb_hostName";
             // 
             // intesisLabel2
             // 
             resources.ApplyResources(this.intesisLabel2, "intesisLabel2");
             this.intesisLabel2.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel2.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel2.Name = "intesisLabel2";
             // 
             // l_configDns
             // 
             resources.ApplyResources(this.l_configDns, "l_configDns");
             this.l_configDns.ForeColor = System.Drawing.Color.Black;
-            this.l_configDns.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_configDns.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_configDns.Name = "l_configDns";
             // 
             // tb_Dns
             // 
             resources.ApplyResources(this.tb_Dns, "tb_Dns");
             this.tb_Dns.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_Dns.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_Dns.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_Dns.Name = "tb_Dns";
             this.tb_Dns.Validating += new System.ComponentModel.CancelEventHandler(this.tb_configDns_Validating);
             // 
@@ -246,7 +246,7 @@ namespace QuameTix.Protocols.PRT.External
             // 
             resources.ApplyResources(this.tb_Dns2, "tb_Dns2");
             this.tb_Dns2.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_Dns2.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_Dns2.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_Dns2.Name = "tb_Dns2";
             this.tb_Dns2.Validating += new System.ComponentModel.CancelEventHandler(this.tb_configDns_Validating);
             // 
@@ -254,14 +254,14 @@ namespace QuameTix.Protocols.PRT.External
             // 
             resources.ApplyResources(this.l_configDns2, "l_configDns2");
             this.l_configDns2.ForeColor = System.Drawing.Color.Black;
-            this.l_configDns2.IntesisStyle = IntesisLabelStyle.Small;
+            this.l_configDns2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_configDns2.Name = "l_configDns2";
             // 
             // cb_DHCP
             // 
             resources.ApplyResources(this.cb_DHCP, "cb_DHCP");
             this.cb_DHCP.ForeColor = System.Drawing.Color.Black;
-            this.cb_DHCP.IntesisStyle = IntesisCheckboxStyle.OEM;
+            this.cb_DHCP.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_DHCP.Name = "cb_DHCP";
             this.cb_DHCP.CheckedChanged += new System.EventHandler(this.cb_configDHCP_CheckedChanged);
             // 
@@ -269,28 +269,28 @@ namespace QuameTix.Protocols.PRT.External
             // 
             resources.ApplyResources(this.intesisLabel1, "intesisLabel1");
             this.intesisLabel1.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel1.IntesisStyle = IntesisLabelStyle.Small;
+            this.intesisLabel1.JalvirixStyle = JalvirixLabelStyle.Small;
             this.intesisLabel1.Name = "intesisLabel1";
             // 
             // label7
             // 
             resources.ApplyResources(this.label7, "label7");
             this.label7.ForeColor = System.Drawing.Color.Black;
-            this.label7.IntesisStyle = IntesisLabelStyle.Small;
+            this.label7.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label7.Name = "label7";
             // 
             // label8
             // 
             resources.ApplyResources(this.label8, "label8");
             this.label8.ForeColor = System.Drawing.Color.Black;
-            this.label8.IntesisStyle = IntesisLabelStyle.Small;
+            this.label8.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label8.Name = "label8";
             // 
             // tb_IP
             // 
             resources.ApplyResources(this.tb_IP, "tb_IP");
             this.tb_IP.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_IP.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_IP.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_IP.Name = "tb_IP";
             this.tb_IP.Validating += new System.ComponentModel.CancelEventHandler(this.tb_configIP_Validating);
             // 
@@ -298,7 +298,7 @@ namespace QuameTix.Protocols.PRT.External
             // 
             resources.ApplyResources(this.tb_Gateway, "tb_Gateway");
             this.tb_Gateway.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_Gateway.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_Gateway.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_Gateway.Name = "tb_Gateway";
             this.tb_Gateway.Validating += new System.ComponentModel.CancelEventHandler(this.tb_configGateway_Validating);
             // 
@@ -306,21 +306,21 @@ namespace QuameTix.Protocols.PRT.External
             // 
             resources.ApplyResources(this.tb_NetMask, "tb_NetMask");
             this.tb_NetMask.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_NetMask.IntesisStyle = IntesisTextBoxStyle.OEM;
+            this.tb_NetMask.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_NetMask.Name = "tb_NetMask";
             this.tb_NetMask.Validating += new System.ComponentModel.CancelEventHandler(this.tb_configNetMask_Validating);
             // 
             // b_refresh
             // 
             resources.ApplyResources(this.b_refresh, "b_refresh");
-            this.b_refresh.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_refresh.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_refresh.Name = "b_refresh";
             this.b_refresh.Click += new System.EventHandler(this.b_refresh_Click);
             // 
             // b_apply
             // 
             resources.ApplyResources(this.b_apply, "b_apply");
-            this.b_apply.IntesisStyle = IntesisButtonStyle.OEM;
+            this.b_apply.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_apply.Name = "b_apply";
             this.b_apply.Click += new System.EventHandler(this.b_apply_Click);
             // 
@@ -334,7 +334,7 @@ namespace QuameTix.Protocols.PRT.External
             // 
             resources.ApplyResources(this.label6, "label6");
             this.label6.ForeColor = System.Drawing.Color.DimGray;
-            this.label6.IntesisStyle = IntesisLabelStyle.Title;
+            this.label6.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label6.Name = "label6";
             // 
             // frmIPSettings
@@ -364,37 +364,37 @@ namespace QuameTix.Protocols.PRT.External
         #endregion
         protected internal TransparentPanel p_scan;
         protected internal MetroFramework.Components.MetroToolTip tt_scanSM;
-        private IntesisButton b_refresh;
-        private IntesisButton b_apply;
+        private JalvirixButton b_refresh;
+        private JalvirixButton b_apply;
         protected internal System.Windows.Forms.Panel panel3;
-        private IntesisLabel label6;
+        private JalvirixLabel label6;
         private System.Windows.Forms.Panel p_connection1;
-        private IntesisCheckBox cb_DHCP;
-        private IntesisLabel intesisLabel1;
-        private IntesisLabel label7;
-        private IntesisLabel label8;
-        private IntesisTextBox tb_IP;
-        private IntesisTextBox tb_Gateway;
-        private IntesisTextBox tb_NetMask;
-        private IntesisLabel l_configDns;
-        private IntesisTextBox tb_Dns;
-        private IntesisTextBox tb_Dns2;
-        private IntesisLabel l_configDns2;
-        private IntesisButton b_cancel;
-        private IntesisTextBox tb_hostName;
-        private IntesisLabel intesisLabel2;
-        private IntesisLabel intesisLabel5;
-        private IntesisLabel intesisLabel4;
-        private IntesisLabel lb_link;
-        private IntesisLabel intesisLabel3;
-        private IntesisTextBox tb_hostNameConfigured;
-        private IntesisTextBox tb_DnsConfigured;
-        private IntesisTextBox tb_Dns2Configured;
-        private IntesisTextBox tb_IPConfigured;
-        private IntesisTextBox tb_GatewayConfigured;
-        private IntesisTextBox tb_NetMaskConfigured;
-        private IntesisCheckBox cb_DHCPConfigured;
+        private JalvirixCheckBox cb_DHCP;
+        private JalvirixLabel intesisLabel1;
+        private JalvirixLabel label7;
+        private JalvirixLabel label8;
+        private JalvirixTextBox tb_IP;
+        private JalvirixTextBox tb_Gateway;
+        private JalvirixTextBox tb_NetMask;
+        private JalvirixLabel l_configDns;
+        private JalvirixTextBox tb_Dns;
+        private JalvirixTextBox tb_Dns2;
+        private JalvirixLabel l_configDns2;
+        private JalvirixButton b_cancel;
+        private JalvirixTextBox tb_hostName;
+        private JalvirixLabel intesisLabel2;
+        private JalvirixLabel intesisLabel5;
+        private JalvirixLabel intesisLabel4;
+        private JalvirixLabel lb_link;
+        private JalvirixLabel intesisLabel3;
+        private JalvirixTextBox tb_hostNameConfigured;
+        private JalvirixTextBox tb_DnsConfigured;
+        private JalvirixTextBox tb_Dns2Configured;
+        private JalvirixTextBox tb_IPConfigured;
+        private JalvirixTextBox tb_GatewayConfigured;
+        private JalvirixTextBox tb_NetMaskConfigured;
+        private JalvirixCheckBox cb_DHCPConfigured;
         private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
-        private IntesisLabel lb_info;
+        private JalvirixLabel lb_info;
     }
 }

@@ -3,7 +3,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
-using QuameTix.IntesisUtils;
+using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.PRT.Core.UMC.ProtocolSetup;
 using SelroTor.Enums;
 using MetroFramework;
@@ -153,7 +153,7 @@ namespace QuameTix.Protocols.PRT.External
             }
 
             InitializeComponent();
-            IntesisAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
         }
 
         private void SetCustomTooltips()
@@ -567,10 +567,10 @@ namespace QuameTix.Protocols.PRT.External
 
         private void tb_configIP_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            IntesisTextBox t = (IntesisTextBox)sender;
+            JalvirixTextBox t = (JalvirixTextBox)sender;
             if (t.Text != "" && t.Text != "0.0.0.0")
             {
-                if (!QuameTix.IntesisUtils.CommonUtils.ValidateIp(t.Text))
+                if (!QuameTix.JalvirixUtils.CommonUtils.ValidateIp(t.Text))
                 {
                     MetroMessageBox.Show(this, Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
@@ -580,10 +580,10 @@ namespace QuameTix.Protocols.PRT.External
 
         private void tb_configNetMask_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            IntesisTextBox t = (IntesisTextBox)sender;
+            JalvirixTextBox t = (JalvirixTextBox)sender;
             if (t.Text != "" && t.Text != "0.0.0.0")
             {
-                if (!QuameTix.IntesisUtils.CommonUtils.ValidateIp(t.Text))
+                if (!QuameTix.JalvirixUtils.CommonUtils.ValidateIp(t.Text))
                 {
                     MetroMessageBox.Show(this, Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
@@ -593,10 +593,10 @@ namespace QuameTix.Protocols.PRT.External
 
         private void tb_configGateway_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            IntesisTextBox t = (IntesisTextBox)sender;
+            JalvirixTextBox t = (JalvirixTextBox)sender;
             if (t.Text != "" && t.Text != "0.0.0.0")
             {
-                if (!QuameTix.IntesisUtils.CommonUtils.ValidateIp(t.Text))
+                if (!QuameTix.JalvirixUtils.CommonUtils.ValidateIp(t.Text))
                 {
                     MetroMessageBox.Show(this, Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
@@ -606,10 +606,10 @@ namespace QuameTix.Protocols.PRT.External
 
         private void tb_configDns_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            IntesisTextBox t = (IntesisTextBox)sender;
+            JalvirixTextBox t = (JalvirixTextBox)sender;
             if (t.Text != "" && t.Text != "0.0.0.0")
             {
-                if (!QuameTix.IntesisUtils.CommonUtils.ValidateIp(t.Text))
+                if (!QuameTix.JalvirixUtils.CommonUtils.ValidateIp(t.Text))
                 {
                     MetroMessageBox.Show(this, Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
