@@ -843,7 +843,10 @@ namespace SelroTor
                 udpListener.BeginReceive(new AsyncCallback(ReceiveCallbackUDP), null);
 
                 Exception transmitterException = null;
-                var networkInterfaces = NetworkInterface.GetAllNetworkInterfaces().Where(o => o.OperationalStatus == OperationalStatus.Up);
+                // The SELROTOR_DISCOVER_ADDRESS setting (e.g. 127.0.0.1, a gateway on this machine)
+                // replaces every broadcast below: only that address is asked.
+                string discoverAddress = Environment.GetEnvironmentVariable("SELROTOR_DISCOVER_ADDRESS");
+                var networkInterfaces = NetworkInterface.GetAllNetworkInterfaces().Where(o => o.OperationalStatus == OperationalStatus.Up && string.IsNullOrEmpty(discoverAddress));
                 foreach (NetworkInterface networkInterface in networkInterfaces)
                 {
                     List<UnicastIPAddressInformation> uncastIPAddres = null; 
@@ -904,8 +907,9 @@ namespace SelroTor
 
                 byte[] bMessage = Encoding.ASCII.GetBytes("INFO?");
                 // Sent in every case, also when no interface yielded an address.
-                udpListener.Send(bMessage, bMessage.Length, "255.255.255.255", 23);
-                DrabeTix.WriteMessage($"Sending broadcast INFO? to ip : 255.255.255.255");
+                string broadcastAddress = string.IsNullOrEmpty(discoverAddress) ? "255.255.255.255" : discoverAddress;
+                udpListener.Send(bMessage, bMessage.Length, broadcastAddress, 23);
+                DrabeTix.WriteMessage($"Sending broadcast INFO? to ip : {broadcastAddress}");
 
                 discoverInitiated = true;
             }
