@@ -1,0 +1,314 @@
+// Stand-in for a protocol gateway, as SelroTor's V6CommObject talks to it over TCP: it listens on
+// 127.0.0.1 only, and answers the UDP discovery ("INFO?" on port 23) on 127.0.0.1 and on the
+// loopback broadcast address. It speaks the lines V6CommObject sends and waits for: the login
+// (LOGIN0/LOGIN1/LOGIN2 with Diffie-Hellman, then the session encrypted if the client asks),
+// INFO? answered with INFO: lines up to INFO:END, KEY?/PWD= for admin mode (it knows no valid
+// admin password, so it always answers PWD:ERR), SENDCFG/SENDPROJ/SENDCMPLT and
+// RECVCFG/RECVPROJ/RECVCMPLT with XMODEM, and RESET!. Other lines (keep-alive, console settings)
+// change nothing here.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Numerics;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+
+namespace StandIns
+{
+    public sealed class GatewayStandIn : IDisposable
+    {
+        private const int DiscoveryPort = 23;
+
+        private readonly TcpListener listener;
+        private readonly string password;
+        private readonly DateTime started = DateTime.Now;
+        private readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+        private readonly List<UdpClient> discoverySockets = new List<UdpClient>();
+        private string configurationName = "";
+        private volatile bool stopped;
+
+        public GatewayStandIn(int port, string password)
+        {
+            listener = new TcpListener(IPAddress.Loopback, port);
+            this.password = password ?? "";
+        }
+
+        public string SerialNumber { get; set; } = "SI000001";
+        public string GatewayName { get; set; } = "StandIn";
+        public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
+        public bool AnswersDiscovery => discoverySockets.Count > 0;
+
+        /// <summary>
+        /// The configuration the gateway holds (what RECVCFG returns) until a client sends another.
+        /// </summary>
+        public void LoadConfiguration(string path)
+        {
+            lock (files)
+                files["CFG"] = File.ReadAllBytes(path);
+            configurationName = Path.GetFileName(path);
+        }
+
+        public void Start()
+        {
+            listener.Start();
+            new Thread(Accept) { IsBackground = true, Name = "gateway accept" }.Start();
+
+            // Discovery is answered only where port 23 is free here; the TCP side works without it.
+            try
+            {
+                var direct = new UdpClient(new IPEndPoint(IPAddress.Loopback, DiscoveryPort));
+                var broadcast = new UdpClient(new IPEndPoint(IPAddress.Parse("127.255.255.255"), DiscoveryPort));
+                discoverySockets.Add(direct);
+                discoverySockets.Add(broadcast);
+                foreach (UdpClient socket in discoverySockets)
+                    new Thread(() => AnswerDiscovery(socket, direct)) { IsBackground = true, Name = "gateway discovery" }.Start();
+            }
+            catch (SocketException)
+            {
+                foreach (UdpClient socket in discoverySockets)
+                    socket.Close();
+                discoverySockets.Clear();
+            }
+        }
+
+        public void Dispose()
+        {
+            stopped = true;
+            listener.Stop();
+            foreach (UdpClient socket in discoverySockets)
+                socket.Close();
+        }
+
+        private void Accept()
+        {
+            while (!stopped)
+            {
+                TcpClient client;
+                try
+                {
+                    client = listener.AcceptTcpClient();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                new Thread(() => Serve(client)) { IsBackground = true, Name = "gateway session" }.Start();
+            }
+        }
+
+        private void AnswerDiscovery(UdpClient socket, UdpClient replyFrom)
+        {
+            while (!stopped)
+            {
+                try
+                {
+                    IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                    string request = Encoding.ASCII.GetString(socket.Receive(ref from)).Trim();
+                    if (request == "INFO?")
+                    {
+                        byte[] reply = Encoding.ASCII.GetBytes(string.Join("\r\n", InfoLines()) + "\r\n");
+                        replyFrom.Send(reply, reply.Length, from);
+                    }
+                }
+                catch (Exception)
+                {
+                    if (stopped)
+                        return;
+                }
+            }
+        }
+
+        private IEnumerable<string> InfoLines()
+        {
+            yield return "INFO:GWNAME:" + GatewayName;
+            yield return "INFO:SN:" + SerialNumber;
+            yield return "INFO:APPNAME:STANDIN";
+            yield return "INFO:APPVERSION:1.0.0";
+            yield return "INFO:ETHMAC:02-00-7F-00-00-01";
+            yield return "INFO:NETIP:127.0.0.1";
+            yield return "INFO:NETMASK:255.0.0.0";
+            yield return "INFO:NETGW:0.0.0.0";
+            yield return "INFO:UPTIME:" + (int)(DateTime.Now - started).TotalSeconds;
+            yield return "INFO:DATETIME:" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            yield return "INFO:CFGNAME:" + configurationName;
+            yield return "INFO:STATUS:RUNNING";
+            yield return "INFO:END";
+        }
+
+        private void Serve(TcpClient client)
+        {
+            using (client)
+            {
+                var link = new Link(client);
+                try
+                {
+                    if (Login(link))
+                        Commands(link);
+                }
+                catch (IOException)
+                {
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+            }
+        }
+
+        /// <summary>
+        /// LOGIN0=user;g;p;A (base64, most significant byte first) is answered LOGIN1=B; LOGIN2
+        /// must then decipher, with the key made from the shared secret and the password, to the
+        /// session parameters. A wrong password gets "Client disconnected" in plain text.
+        /// </summary>
+        private bool Login(Link link)
+        {
+            string line;
+            do
+            {
+                line = link.ReadLine(() => stopped);
+                if (line == null)
+                    return false;
+            } while (!line.StartsWith("LOGIN0="));
+
+            string[] parts = line.Substring("LOGIN0=".Length).Split(';');
+            if (parts.Length < 4)
+                return false;
+            BigInteger g = FromNetwork(parts[1]);
+            BigInteger p = FromNetwork(parts[2]);
+            BigInteger a = FromNetwork(parts[3]);
+
+            byte[] secretBytes = new byte[64];
+            using (var random = new RNGCryptoServiceProvider())
+                random.GetBytes(secretBytes);
+            BigInteger b = new BigInteger(secretBytes.Concat(new byte[] { 0 }).ToArray());
+
+            link.WriteLine("LOGIN1=" + ToNetwork(BigInteger.ModPow(g, b, p)));
+
+            line = link.ReadLine(() => stopped);
+            if (line == null || !line.StartsWith("LOGIN2="))
+                return false;
+
+            SessionCipher cipher = new SessionCipher(BigInteger.ModPow(a, b, p), password);
+            string sessionParameters = cipher.OpenSession(line.Substring("LOGIN2=".Length));
+            // The line end the client's writer adds after LOGIN2 is still plain text.
+            link.SkipLineEnds(200);
+
+            if (!sessionParameters.StartsWith("{\"sessionParams\""))
+            {
+                link.WriteLine("SKT6 - Client disconnected");
+                return false;
+            }
+
+            if (sessionParameters.Contains("\"encrypted\":true"))
+            {
+                link.Cipher = cipher;
+                link.WriteLine(GatewayName + " - OK");
+            }
+            else
+            {
+                link.WriteLine("SKT6 - OK");
+            }
+            return true;
+        }
+
+        private void Commands(Link link)
+        {
+            string line;
+            while ((line = link.ReadLine(() => stopped)) != null)
+            {
+                if (line == "INFO?")
+                {
+                    foreach (string info in InfoLines())
+                        link.WriteLine(info);
+                }
+                else if (line == "KEY?")
+                {
+                    link.WriteLine("KEY=" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant());
+                }
+                else if (line.StartsWith("PWD="))
+                {
+                    link.WriteLine("PWD:ERR");
+                }
+                else if (line.ToUpperInvariant() == "RESET!")
+                {
+                    link.WriteLine("RESET:OK");
+                    return;
+                }
+                else if (line.StartsWith("SENDCFG"))
+                {
+                    ReceiveFile(link, "CFG", "CFGFILE", -1);
+                }
+                else if (line.StartsWith("SENDPROJ,"))
+                {
+                    int length;
+                    ReceiveFile(link, "PROJ", "PROJFILE", int.TryParse(line.Split(',').Last(), out length) ? length : -1);
+                }
+                else if (line.StartsWith("SENDCMPLT,"))
+                {
+                    ReceiveFile(link, "CMPLT", "CMPLTFILE", -1);
+                }
+                else if (line == "RECVCFG" || line == "RECVPROJ" || line == "RECVCMPLT")
+                {
+                    SendFile(link, line.Substring("RECV".Length), line);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Takes a file from the client. The announced length cuts the last block's filling;
+        /// without one the trailing CTRL-Z filling is dropped.
+        /// </summary>
+        private void ReceiveFile(Link link, string kind, string reply, int length)
+        {
+            link.WriteLine(reply + ":READY");
+            byte[] data = XModemStandIn.Receive(link);
+            if (data == null)
+            {
+                link.WriteLine(reply + ":ERR");
+                return;
+            }
+
+            data = length >= 0 && length <= data.Length
+                ? data.Take(length).ToArray()
+                : data.Reverse().SkipWhile(x => x == 0x1A).Reverse().ToArray();
+            lock (files)
+                files[kind] = data;
+            if (kind == "CFG")
+                configurationName = "received";
+            link.WriteLine(reply + ":OK");
+        }
+
+        private void SendFile(Link link, string kind, string request)
+        {
+            byte[] data;
+            lock (files)
+                files.TryGetValue(kind, out data);
+            if (data == null || data.Length == 0)
+            {
+                link.WriteLine(request + ":INVALID");
+                return;
+            }
+
+            link.WriteLine(request + ":READY:" + data.Length);
+            if (XModemStandIn.Transmit(link, data))
+                link.WriteLine(request + ":OK");
+        }
+
+        private static BigInteger FromNetwork(string base64)
+        {
+            byte[] bytes = Convert.FromBase64String(base64);
+            Array.Reverse(bytes);
+            return new BigInteger(bytes.Concat(new byte[] { 0 }).ToArray());
+        }
+
+        private static string ToNetwork(BigInteger value)
+        {
+            byte[] bytes = value.ToByteArray();
+            Array.Reverse(bytes);
+            return Convert.ToBase64String(bytes);
+        }
+    }
+}
