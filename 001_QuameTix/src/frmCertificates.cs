@@ -85,8 +85,8 @@ namespace QuameTix
             }
         }
 
-        SelroTor.DiscoveredDevice _infoDevice = null;
-        SelroTor.DiscoveredDevice _infoFirmware = null;
+        DiscoveredDevice _infoDevice = null;
+        DiscoveredDevice _infoFirmware = null;
 
         int totalBytesCert;
 
