@@ -1,0 +1,94 @@
+// Stand-in for the MetroFramework library's form: a Windows Forms form that keeps the Metro style
+// settings the program gives it and draws a coloured band along its top.
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace MetroFramework.Forms
+{
+    public enum MetroFormShadowType
+    {
+        None,
+        Flat,
+        DropShadow,
+        AeroShadow
+    }
+
+    /// <summary>
+    /// The border choices of a Metro form. Their values are the Windows Forms border styles, so the
+    /// form's BorderStyle property is of that type and BorderStyle.X names inside a form's own code
+    /// keep meaning the Windows Forms values.
+    /// </summary>
+    public static class MetroFormBorderStyle
+    {
+        public const BorderStyle None = System.Windows.Forms.BorderStyle.None;
+    }
+
+    public class MetroForm : Form
+    {
+        private MetroColorStyle _style = MetroColorStyle.Blue;
+        private MetroThemeStyle _theme = MetroThemeStyle.Light;
+
+        public MetroColorStyle Style
+        {
+            get { return _style; }
+            set { _style = value; Invalidate(); }
+        }
+
+        public MetroThemeStyle Theme
+        {
+            get { return _theme; }
+            set { _theme = value; BackColor = MetroColors.Back(value); ForeColor = MetroColors.Fore(value); }
+        }
+
+        public MetroFormShadowType ShadowType { get; set; } = MetroFormShadowType.Flat;
+
+        /// <summary>Lets the user resize the form by its border; a form without a border stays so.</summary>
+        public bool Resizable
+        {
+            get { return FormBorderStyle == FormBorderStyle.Sizable || FormBorderStyle == FormBorderStyle.SizableToolWindow; }
+            set
+            {
+                if (value == Resizable || FormBorderStyle == FormBorderStyle.None)
+                    return;
+                if (FormBorderStyle == FormBorderStyle.FixedToolWindow || FormBorderStyle == FormBorderStyle.SizableToolWindow)
+                    FormBorderStyle = value ? FormBorderStyle.SizableToolWindow : FormBorderStyle.FixedToolWindow;
+                else
+                    FormBorderStyle = value ? FormBorderStyle.Sizable : FormBorderStyle.FixedSingle;
+            }
+        }
+
+        /// <summary>Kept as given; the window manager moves the form.</summary>
+        public bool Movable { get; set; } = true;
+
+        private BorderStyle _borderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+
+        /// <summary>None draws no line around the form; any other value draws a one-pixel line.</summary>
+        public BorderStyle BorderStyle
+        {
+            get { return _borderStyle; }
+            set { _borderStyle = value; Invalidate(); }
+        }
+
+        public MetroForm()
+        {
+            BackColor = MetroColors.Back(_theme);
+            ForeColor = MetroColors.Fore(_theme);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            using (var brush = new SolidBrush(MetroColors.Of(_style)))
+            {
+                e.Graphics.FillRectangle(brush, 0, 0, ClientSize.Width, 5);
+            }
+            if (_borderStyle != System.Windows.Forms.BorderStyle.None)
+            {
+                using (var pen = new Pen(MetroColors.Of(_style)))
+                {
+                    e.Graphics.DrawRectangle(pen, 0, 0, ClientSize.Width - 1, ClientSize.Height - 1);
+                }
+            }
+        }
+    }
+}
