@@ -1,4 +1,4 @@
-using CBOR;
+using PeterO.Cbor;
 using Newtonsoft.Json;
 
 namespace QuameTix

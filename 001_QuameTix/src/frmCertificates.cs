@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using SelroTor;
 using SelroTor.Enums;
 using QuameTix.Common_classes.Enums.Errors;
-using CBOR;
+using PeterO.Cbor;
 using QuameTix.JalvirixUtils;
 
 namespace QuameTix

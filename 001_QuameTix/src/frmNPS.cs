@@ -3,7 +3,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Windows.Forms;
-using CBOR;
+using PeterO.Cbor;
 using DeviceId;
 using JalvirixBox.Controls;
 using QuameTix.JalvirixUtils;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Xml.Serialization;
-using CBOR;
+using PeterO.Cbor;
 using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.BAC;

@@ -13,7 +13,7 @@ using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.External;
 using QuameTix.Protocols.MH;
-using CBOR;
+using PeterO.Cbor;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Properties;

@@ -1,4 +1,4 @@
-using CBOR;
+using PeterO.Cbor;
 using JalvirixBox;
 using JalvirixBox.Control._3rd_party.ReverseEngineer;
 using JalvirixBox.Control.XML;

@@ -1,5 +1,5 @@
 #region References
-using CBOR;
+using PeterO.Cbor;
 using Hms.Component.Protocol;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;

@@ -7,7 +7,7 @@ using Hms.Net;
 using QuameTix.Common_classes.EvteLin_API;
 using JalvirixBox;
 using System.IO.Ports;
-using CBOR;
+using PeterO.Cbor;
 using Newtonsoft.Json;
 using System.IO.Compression;
 using RestSharp;
