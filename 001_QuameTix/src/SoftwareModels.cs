@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
-using FileDlgExtenders;
 using JalvirixApi;
 using Newtonsoft.Json;
 

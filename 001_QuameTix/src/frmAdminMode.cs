@@ -9,7 +9,6 @@ using SelroTor;
 using SelroTor.Enums;
 using MetroFramework;
 using MetroFramework.Forms;
-using SimpleAnalytics;
 
 #endregion
 

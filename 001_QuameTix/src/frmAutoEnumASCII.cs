@@ -5,7 +5,6 @@
 using System;
 using System.Windows.Forms;
 using MetroFramework.Forms;
-using SimpleAnalytics;
 
 #endregion
 

@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using QuameTix.Properties;
 using MetroFramework;
-using SimpleAnalytics;
 using WeifenLuo.WinFormsUI.Docking;
 
 #endregion

@@ -1,7 +1,6 @@
 #region Using directives
 
 using CSharpAnalytics;
-using CSharpAnalytics.Protocol;
 using DeviceId;
 using Hms.Net.Module;
 using IntesisBox;
@@ -38,14 +37,9 @@ using Microsoft.Web.WebView2.Core;
 using IO = System.IO;
 using GlobalizationResources = SelroTor.Resources.Resources;
 using System.ComponentModel;
-using Skybound.VisualStyles;
 using System.Management.Instrumentation;
-using DeviceId.Windows;
-using DeviceId.Windows.Wmi;
 using System.Management;
 using QuameTix.SelroToron;
-using DeviceId.Windows.Win32;
-using MetroFramework.Drawing;
 using System.Security.Policy;
 using System.Timers;
 

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
 using IntesisUtils = QuameTix.IntesisUtils;
-using SimpleGoogleAnalytics;
 using System.Text.RegularExpressions;
 using System.ComponentModel;
 using QuameTix.Projects;

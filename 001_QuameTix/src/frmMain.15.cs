@@ -1,6 +1,4 @@
 using CSharpAnalytics;
-using CSharpAnalytics.DI;
-using CSharpAnalytics.Network;
 using QuameTix.LoadingDialogForm;
 using SelroTor;
 using Microsoft.Web.WebView2.Core;

@@ -22,7 +22,6 @@ using QuameTix.Properties;
 using MetroFramework;
 using MetroFramework.Forms;
 
-using PlatGWConfigurator.Forms;
 
 namespace QuameTix
 {

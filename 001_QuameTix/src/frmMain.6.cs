@@ -9,7 +9,6 @@ using MetroFramework;
 using MetroFramework.Forms;
 using Microsoft.VisualBasic.Devices;
 using Microsoft.VisualBasic.FileIO;
-using Skybound.VisualStyles;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

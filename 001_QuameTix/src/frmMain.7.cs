@@ -1,5 +1,4 @@
 using DeviceId;
-using DropDownControls;
 using QuameTix.Forms;
 using QuameTix.Forms.FindAndReplace;
 using QuameTix.IntesisUtils;

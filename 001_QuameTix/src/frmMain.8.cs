@@ -9,7 +9,6 @@ using QuameTix.Properties;
 using QuameTix.Tabs;
 using MetroFramework;
 using MetroFramework.Forms;
-using SimpleGoogleAnalytics;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
 using SelroTor;
@@ -8,7 +7,6 @@ using MetroFramework;
 using MetroFramework.Controls;
 using MetroFramework.Forms;
 using Newtonsoft.Json;
-using SimpleGoogleAnalytics;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

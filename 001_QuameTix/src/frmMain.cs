@@ -11,7 +11,6 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
-using FileDlgExtenders;
 using QuameTix.Common_classes.Functionallity;
 using QuameTix.Common_classes.Functionallity.Security;
 using QuameTix.Exceptions;

@@ -1,4 +1,3 @@
-using SimpleGoogleAnalytics;
 using System;
 using System.Windows.Forms;
 using MetroFramework.Forms;

@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix.Common_classes.Functionallity.Security;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;

@@ -36,7 +36,6 @@ using QuameTix.Protocols.MH.Messages;
 using QuameTix.Common_classes.Functionallity.SystemRequirements;
 using QuameTix.Protocols.WMP.Internal;
 using QuameTix.Bramelin;
-using wyDay.Controls;
 using QuameTix.Common_classes.Functionallity.Security;
 using AddressOrigins;
 using System.Data.Common;

@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix.Common_classes.Models;
 using QuameTix.Protocols;
 using QuameTix.Protocols.KNX;

@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using Hms.Net.Module;
 using QuameTix;
 using QuameTix.Enums;

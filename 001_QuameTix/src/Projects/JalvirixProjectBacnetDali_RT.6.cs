@@ -4,7 +4,6 @@ using System.Diagnostics.Eventing.Reader;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using FileDlgExtenders;
 using QuameTix.Forms;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.DALI;

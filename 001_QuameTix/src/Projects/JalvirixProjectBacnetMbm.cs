@@ -20,7 +20,6 @@ using QuameTix.Properties;
 using QuameTix.Protocols;
 using SelroTor;
 using QuameTix.Protocols.BAC.Internal.BACNetDescriptionMgmt;
-using FileDlgExtenders;
 
 namespace QuameTix.Projects
 {

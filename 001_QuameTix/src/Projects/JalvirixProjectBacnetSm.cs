@@ -1,5 +1,4 @@
 using ClosedXML.Excel;
-using DropDownControls;
 using SelroTor;
 using SelroTor.JalvirixObject;
 using QuameTix.Enums;

@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix.Common_classes;
 using QuameTix.Common_classes.Controllers;
 using QuameTix.Common_classes.Models;

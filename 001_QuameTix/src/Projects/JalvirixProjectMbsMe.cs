@@ -1,4 +1,3 @@
-using DropDownControls;
 using QuameTix.Common;
 using QuameTix.Converters;
 using QuameTix.Converters.BacNET;
@@ -12,7 +11,6 @@ using SelroTor;
 using JalvirixHmsSoftware;
 using JalvirixHmsXbl;
 using JalvirixHmsXbl.Templates;
-using SimpleGoogleAnalytics;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix.JalvirixUtils;
 using QuameTix.Utils;
 using Newtonsoft.Json;

@@ -1,7 +1,5 @@
 using ClosedXML.Excel;
 using CSharpAnalytics;
-using CSharpAnalytics.Activities;
-using FileDlgExtenders;
 using QuameTix.Common;
 using QuameTix.Common.Dialogs;
 using QuameTix.Common_classes.Models.Consumption;

@@ -1,4 +1,3 @@
-using DropDownControls;
 using Hms.Net.Module;
 using JalvirixBox;
 using JalvirixBox.UI.Devices;
@@ -7,7 +6,6 @@ using QuameTix.Properties;
 using SelroTor;
 using MetroFramework;
 using MetroFramework.Controls;
-using SimpleGoogleAnalytics;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -14,7 +14,6 @@ using QuameTix.Helpers;
 using DataFormats = System.Windows.Forms.DataFormats;
 using QuameTix.Protocols.BAC.External;
 using LogLevel = IntesisBox.LogLevel;
-using MetroFramework.Drawing;
 using System.Text;
 using static QuameTix.Protocols.BAC.Internal.ShConversionTable.ConversionBooleanMethods;
 using static QuameTix.Protocols.BAC.Internal.ShConversionTable.ConversionShortMethods;

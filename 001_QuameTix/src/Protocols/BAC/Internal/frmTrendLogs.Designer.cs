@@ -5,7 +5,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using WinFormsApp1;
 
 namespace QuameTix.Protocols.BAC.Internal
 {

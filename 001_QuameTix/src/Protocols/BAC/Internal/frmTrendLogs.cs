@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using WinFormsApp1;
 using static QuameTix.Protocols.BAC.JalvirixBACnet;
 
 namespace QuameTix.Protocols.BAC.Internal

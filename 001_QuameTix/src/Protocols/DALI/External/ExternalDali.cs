@@ -1,4 +1,3 @@
-using DropDownControls.Dropdown_Tree_View;
 using QuameTix.Protocols.DALI.Inputs;
 using SelroTor;
 using System;

@@ -1,11 +1,9 @@
-using DropDownControls;
 using QuameTix.Common;
 using QuameTix.Control;
 using QuameTix.External.Comissioning;
 using QuameTix.Properties;
 using MetroFramework;
 using MetroFramework.Forms;
-using SimpleGoogleAnalyticsAPI;
 using System;
 using System.Collections.Generic;
 using System.Data;

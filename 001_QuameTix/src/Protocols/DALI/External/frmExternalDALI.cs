@@ -2,7 +2,6 @@ using QuameTix.Protocols.DALI.External.Helpers;
 using QuameTix.Protocols.DALI.External.Wizards;
 using QuameTix.UI.MetroControls;
 using QuameTix.UI.Parent_Info;
-using MetroFramework.Drawing;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -2,7 +2,6 @@ using QuameTix.JalvirixJson;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.DALI.Inputs;
 using QuameTix.Utils;
-using SimpleGoogleAnalytics;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

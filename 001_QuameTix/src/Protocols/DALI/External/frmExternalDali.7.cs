@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using FileDlgExtenders;
 using QuameTix.Classes;
 using QuameTix.Properties;
 using QuameTix.Protocols.DALI.Commands;

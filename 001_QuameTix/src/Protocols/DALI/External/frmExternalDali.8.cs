@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix.Enocean;
 using QuameTix.Forms;
 using QuameTix.Forms.Controls;
@@ -17,7 +16,6 @@ using MetroFramework.Forms;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using RestSharp;
-using Skybound.VisualStyles;
 using Svg;
 using System;
 using System.Collections.Generic;

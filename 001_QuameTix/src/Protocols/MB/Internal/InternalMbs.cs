@@ -1,5 +1,4 @@
 using Common_classes.Logging;
-using FileDlgExtenders;
 using QuameTix.Common.MAPS_Settings.MAPS_FeaturesOptions;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.JalvirixUtils;
