@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Enums;
 using QuameTix.Exceptions;
 using QuameTix.IntesisProject;

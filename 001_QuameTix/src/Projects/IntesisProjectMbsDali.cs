@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Common;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;

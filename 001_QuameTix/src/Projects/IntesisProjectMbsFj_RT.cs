@@ -1,3 +1,4 @@
+using TextButton;
 #region Using Directives
 
 using System;

@@ -1,3 +1,4 @@
+using TextButton;
 using SelroTor;
 using QuameTix.Enums;
 using System;

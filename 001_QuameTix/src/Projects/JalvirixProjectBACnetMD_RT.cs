@@ -1,3 +1,4 @@
+using TextButton;
 namespace QuameTix.Projects
 {
     using QuameTix.Common_classes;

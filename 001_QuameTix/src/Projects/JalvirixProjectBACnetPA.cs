@@ -1,3 +1,4 @@
+using TextButton;
 using ClosedXML.Excel;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Common_classes.Models.Consumption;

@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.MB;

@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Enums;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols;

@@ -1,3 +1,4 @@
+using TextButton;
 using CSharpAnalytics;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Common;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.BAC;

@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Common;
 using QuameTix.Protocols;
 using QuameTix.Protocols.I4B;

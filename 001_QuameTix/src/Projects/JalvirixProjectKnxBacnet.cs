@@ -1,3 +1,4 @@
+using TextButton;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;

@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Common;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.External;

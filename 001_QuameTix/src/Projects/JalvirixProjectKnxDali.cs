@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Protocols;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;

@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Crypt;
 using QuameTix.FilterObjects;
 using QuameTix.Loader;

@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Ets;

@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.SM;

@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Protocols.KNX.External;
 using System;
 using System.Collections.Generic;

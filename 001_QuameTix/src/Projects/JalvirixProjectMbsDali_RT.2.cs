@@ -1,3 +1,4 @@
+using TextButton;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

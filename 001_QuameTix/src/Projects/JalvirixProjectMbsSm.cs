@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Common;
 using QuameTix.Enums;
 using QuameTix.JalvirixUtils;

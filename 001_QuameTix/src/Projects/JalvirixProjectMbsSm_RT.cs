@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Common;
 using QuameTix.Common_classes.Models.Consumption;
 using System;

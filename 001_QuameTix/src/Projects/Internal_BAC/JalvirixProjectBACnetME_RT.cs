@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;

@@ -1,3 +1,4 @@
+using TextButton;
 using Hms.Net.Module;
 using QuameTix.Common;
 using QuameTix.Projects.Utils;

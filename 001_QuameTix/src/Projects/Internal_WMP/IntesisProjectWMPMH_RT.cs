@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.IntesisUtils;
 using QuameTix.IntesisXbl;
 using QuameTix.IntesisXbl.Files;

@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Common_classes.Models.HVAC_AC;
 using QuameTix.Forms.EnergyMeters;

@@ -1,3 +1,4 @@
+using TextButton;
 using ClosedXML.Excel;
 using CSharpAnalytics;
 using QuameTix.Common;

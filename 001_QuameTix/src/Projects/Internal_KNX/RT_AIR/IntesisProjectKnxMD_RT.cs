@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Common_classes;
 using QuameTix.Common_classes.Forms.General;
 using QuameTix.Common_classes.Forms.General.CustomControls;

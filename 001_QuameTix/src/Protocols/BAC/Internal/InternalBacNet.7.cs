@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Forms.Controls;
 using QuameTix.Protocols.BAC.Common;
 using QuameTix.Protocols.BAC.Internal;

@@ -1,3 +1,4 @@
+using TextButton;
 using ClosedXML.Excel;
 using QuameTix.Forms.Controls;
 using QuameTix.RalnoMex;

@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.JalvirixUtils;
 using QuameTix.IO_Operations;
 using QuameTix.Properties;

@@ -1,3 +1,4 @@
+using TextButton;
 using QuameTix.Config;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
