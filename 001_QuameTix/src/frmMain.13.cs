@@ -27,7 +27,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using WeifenLuo.WinFormsUI.Docking;
-using WeifenLuo.WinFormsUI.Docking.ThemeVS2012Light;
 using Ude;
 using SharpColorPicker;
 using QuameTix.IntesisUtils;
