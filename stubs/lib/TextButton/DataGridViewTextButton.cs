@@ -26,12 +26,23 @@ namespace TextButton
         }
     }
 
-    public class DataGridViewTextButtonCell : DataGridViewTextBoxCell
+    /// <summary>
+    /// A cell holding a text. It derives from the plain grid cell, not the text box cell, so that
+    /// every grid (Mono's too) gives it its own editing control.
+    /// </summary>
+    public class DataGridViewTextButtonCell : DataGridViewCell
     {
-        /// <summary>Called with the editing control as sender when the cell's button is pressed.</summary>
+        /// <summary>
+        /// Called when the cell's button is pressed; the sender is a control whose parent's parent is
+        /// the grid (see TextButtonEditingControl.PressButton).
+        /// </summary>
         public EventHandler<TextButtonEventArgs> ButtonClickHandler { get; set; }
 
         public override Type EditType => typeof(TextButtonEditingControl);
+
+        public override Type ValueType => typeof(string);
+
+        public override Type FormattedValueType => typeof(string);
 
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
@@ -54,10 +65,21 @@ namespace TextButton
             object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle,
             DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)
         {
-            base.Paint(graphics, clipBounds, cellBounds, rowIndex, cellState, value, formattedValue, errorText, cellStyle, advancedBorderStyle, paintParts);
+            bool selected = (cellState & DataGridViewElementStates.Selected) != 0;
+            if ((paintParts & DataGridViewPaintParts.Background) != 0)
+            {
+                using (var back = new SolidBrush(selected ? cellStyle.SelectionBackColor : cellStyle.BackColor))
+                    graphics.FillRectangle(back, cellBounds);
+            }
+            if ((paintParts & DataGridViewPaintParts.Border) != 0)
+                PaintBorder(graphics, clipBounds, cellBounds, cellStyle, advancedBorderStyle);
             if ((paintParts & DataGridViewPaintParts.ContentForeground) == 0)
                 return;
             int side = Math.Min(cellBounds.Height - 4, TextButtonEditingControl.ButtonWidth);
+            var textBounds = new Rectangle(cellBounds.X + 2, cellBounds.Y, Math.Max(0, cellBounds.Width - side - 8), cellBounds.Height - 1);
+            TextRenderer.DrawText(graphics, formattedValue as string ?? "", cellStyle.Font, textBounds,
+                selected ? cellStyle.SelectionForeColor : cellStyle.ForeColor,
+                TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
             if (side <= 0)
                 return;
             var button = new Rectangle(cellBounds.Right - side - 3, cellBounds.Top + (cellBounds.Height - side) / 2, side, side);
@@ -89,11 +111,17 @@ namespace TextButton
             set { _text.Text = value; }
         }
 
-        /// <summary>Calls the cell's handler and takes the text it leaves when it marks the press handled.</summary>
+        /// <summary>
+        /// Calls the cell's handler and takes the text it leaves when it marks the press handled. The
+        /// handler finds the grid as its sender's parent's parent: where the grid hosts this control
+        /// in an editing panel the sender is this control, where it hosts it directly (Mono) the
+        /// sender is the text box inside it.
+        /// </summary>
         public void PressButton()
         {
             var args = new TextButtonEventArgs(Text);
-            Handler?.Invoke(this, args);
+            Control sender = Parent is DataGridView ? (Control)_text : this;
+            Handler?.Invoke(sender, args);
             if (args.Handled && !IsDisposed)
             {
                 Text = args.Text;
