@@ -1,7 +1,6 @@
 #region Using directives
 
 using CSharpAnalytics;
-using CSharpAnalytics.Protocol;
 using DeviceId;
 using JalvirixBox;
 using JalvirixBox.Utils;
@@ -24,7 +23,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using WeifenLuo.WinFormsUI.Docking;
-using WeifenLuo.WinFormsUI.Docking.ThemeVS2012Light;
 using Ude;
 using SharpColorPicker;
 using QuameTix.JalvirixUtils;
@@ -33,14 +31,9 @@ using Microsoft.Web.WebView2.Core;
 using IO = System.IO;
 using GlobalizationResources = SelroTor.Resources.Resources;
 using System.ComponentModel;
-using Skybound.VisualStyles;
 using System.Management.Instrumentation;
-using DeviceId.Windows;
-using DeviceId.Windows.Wmi;
 using System.Management;
 using QuameTix.SelroToron;
-using DeviceId.Windows.Win32;
-using MetroFramework.Drawing;
 using System.Security.Policy;
 using System.Timers;
 

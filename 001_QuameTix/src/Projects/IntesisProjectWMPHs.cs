@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix;
 using QuameTix.Enums;
 using QuameTix.JalvirixUtils;

@@ -1,3 +1,4 @@
+using TextButton;
 using CSharpAnalytics;
 using System;
 using System.Collections.Generic;
@@ -20,7 +21,6 @@ using QuameTix.Properties;
 using QuameTix.Protocols;
 using SelroTor;
 using QuameTix.Protocols.BAC.Internal.BACNetDescriptionMgmt;
-using FileDlgExtenders;
 
 namespace QuameTix.Projects
 {

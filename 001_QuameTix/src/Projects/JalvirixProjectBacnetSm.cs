@@ -1,5 +1,5 @@
+using TextButton;
 using ClosedXML.Excel;
-using DropDownControls;
 using SelroTor;
 using QuameTix.Enums;
 using QuameTix.Protocols;

@@ -1,4 +1,4 @@
-using FileDlgExtenders;
+using TextButton;
 using QuameTix.Common_classes;
 using QuameTix.Common_classes.Controllers;
 using QuameTix.Common_classes.Models;

@@ -1,4 +1,4 @@
-using CBOR;
+using PeterO.Cbor;
 using JalvirixBox;
 using JalvirixBox.Control._3rd_party.ReverseEngineer;
 using JalvirixBox.Control.XML;
@@ -25,7 +25,6 @@ using QuameTix.Protocols.CN;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.SM;
 using QuameTix.Utils;
-using ModernForms.Addons;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;

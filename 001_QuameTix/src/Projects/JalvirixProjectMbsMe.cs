@@ -1,4 +1,3 @@
-using DropDownControls;
 using QuameTix.Common;
 using QuameTix.Converters;
 using QuameTix.Converters.BacNET;
@@ -11,7 +10,6 @@ using QuameTix.Protocols.MB.Internal;
 using SelroTor;
 using JalvirixHmsXbl;
 using JalvirixHmsXbl.Templates;
-using SimpleGoogleAnalytics;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

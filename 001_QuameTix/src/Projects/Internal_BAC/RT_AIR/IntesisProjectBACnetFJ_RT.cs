@@ -1,7 +1,6 @@
+using TextButton;
 using ClosedXML.Excel;
 using CSharpAnalytics;
-using CSharpAnalytics.Activities;
-using FileDlgExtenders;
 using QuameTix.Common;
 using QuameTix.Common.Dialogs;
 using QuameTix.Common_classes.Models.Consumption;

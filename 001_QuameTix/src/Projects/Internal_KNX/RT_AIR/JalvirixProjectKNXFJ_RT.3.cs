@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using QuameTix.Common_classes.EvteLin_API;
 using JalvirixBox;
 using System.IO.Ports;
-using CBOR;
+using PeterO.Cbor;
 using Newtonsoft.Json;
 using System.IO.Compression;
 using RestSharp;

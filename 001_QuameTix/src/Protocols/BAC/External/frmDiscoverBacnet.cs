@@ -1,4 +1,3 @@
-using DropDownControls;
 using JalvirixBox;
 using JalvirixBox.UI.Devices;
 using QuameTix.JalvirixUtils;
@@ -6,7 +5,6 @@ using QuameTix.Properties;
 using SelroTor;
 using MetroFramework;
 using MetroFramework.Controls;
-using SimpleGoogleAnalytics;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

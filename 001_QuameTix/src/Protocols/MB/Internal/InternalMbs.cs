@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix.Common.MAPS_Settings.MAPS_FeaturesOptions;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.JalvirixUtils;
