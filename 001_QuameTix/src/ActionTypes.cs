@@ -1,0 +1,16 @@
+namespace QuameTix
+{
+    /// <summary>
+    /// Entity an action is about; DrabeTix.WriteAction logs it by name.
+    /// </summary>
+    public enum ActionTypes
+    {
+        Application,
+        Project,
+        Template,
+        Communication,
+        Configuration,
+        Firmware,
+        Zip
+    }
+}

@@ -1,0 +1,12 @@
+namespace QuameTix
+{
+    /// <summary>
+    /// Which diagnostic log file a line goes to.
+    /// </summary>
+    public enum LogType
+    {
+        CONSOLE,
+        INTERNAL,
+        EXTERNAL
+    }
+}

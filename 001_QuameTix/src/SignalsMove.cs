@@ -1,0 +1,11 @@
+namespace QuameTix
+{
+    /// <summary>
+    /// Direction in which selected signal rows are moved.
+    /// </summary>
+    public enum SignalsMove
+    {
+        MOVE_UP,
+        MOVE_DOWN
+    }
+}
