@@ -713,7 +713,7 @@ namespace QuameTix
     private void InternalExtraSummary(object sender, EventArgs e)
     {
       string errorMessage = "";
-      if (mProject.InternalExtraProtocol != InternalProtocol.NONE)
+      if (mProject.InternalExtraProtocol != InternalExtra_Protocol.NONE)
       {
         // Get mInternal.mCustomSignals updated by calling the Pre-XBL ACTIONs.
         if (!mProject.PreXBLActions(out errorMessage))

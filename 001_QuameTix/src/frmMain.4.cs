@@ -18,6 +18,7 @@ using SelroTor.Enums;
 using JetBrains.Annotations;
 using MetroFramework;
 using MetroFramework.Forms;
+using QuameTix.Protocols;
 
 namespace QuameTix
 {

@@ -393,7 +393,7 @@ namespace QuameTix
             if (JalvirixOem.ExtraProtocoAvailable)
             {
                 
-                if (mProject.InternalExtraProtocol == Extra_Protocol.NONE)
+                if (mProject.InternalExtraProtocol == InternalExtra_Protocol.NONE)
                 {
                     InternalExtraVisible(false);
                 }

@@ -613,7 +613,7 @@ namespace QuameTix.Projects
                 ConversionObject tmpBacNet = new ConversionObject(mInternal.BacObjects[i]);
                 ConversionObject tmpDali = new ConversionObject(mExternal.DlObjects[i]);
 
-                using (frmSelectConversion frm = new frmSelectConversion(mFilters, mOperations, tmpBacNet, tmpDali, Protocols.Enums.Internal_Protocol.BACNET, Protocols.Enums.External_Protocol.DALI))
+                using (frmSelectConversion frm = new frmSelectConversion(mFilters, mOperations, tmpBacNet, tmpDali, Internal_Protocol.BACNET, External_Protocol.DALI))
                 {
                     frm.StartPosition = FormStartPosition.CenterParent;
                     frm.ShowDialog();
@@ -700,7 +700,7 @@ namespace QuameTix.Projects
 
         private void StoreUserAddress(int idxConfig)
         {
-            Protocols.DALI.External.DaliCharacter externalAddr = mExternal.GetDaliCharacter(idxConfig);
+            DaliCharacter externalAddr = mExternal.GetDaliCharacter(idxConfig);
             AddressesStorer.AddItem(externalAddr, mInternal.BacObjects[idxConfig].BacInstance.ToString(), mInternal.BacObjects[idxConfig].Active, mInternal.InstanceMode == Protocols.BAC.BacInstanceMode.CUSTOM);
         }
 

@@ -600,7 +600,7 @@ namespace QuameTix.Projects
 
                     ConversionObject internalObj = new ConversionObject(mInternal.BacObjects[i]);
                     ConversionObject externalObj = new ConversionObject(mExternal.PrtObjects[i]);
-                    External_Protocol externalProt = _isProfinet ? External_Protocol.PROFINET : External_Protocol.ETHERNET_IP;
+                    External_Protocol externalProt = _isProfinet ? External_Protocol.PROFINET : External_Protocol.EIP;
 
                     using (var form = new frmSelectConversion(mFilters, mOperations, internalObj, externalObj, Internal_Protocol.BACNET, externalProt, mInternal.MapTables,
                         mInternal.BacObjects[i].MapIndex, JalvirixBACnet.ObjectIsMultistate(mInternal.BacObjects[i])))

@@ -46,7 +46,7 @@ namespace QuameTix.Projects
 
                     var interConv = new ConversionObject(mInternal.KnxObjects[i]);
                     var exter = new ConversionObject(mExternal.DlObjects[i]);
-                    using (var dlg = new frmSelectConversion(mFilters, mOperations, interConv, exter, Protocols.Internal_Protocol.KNX, Protocols.External_Protocol.DALI))
+                    using (var dlg = new frmSelectConversion(mFilters, mOperations, interConv, exter, Internal_Protocol.KNX, External_Protocol.DALI))
                     {
                         dlg.StartPosition = FormStartPosition.CenterParent;
                         dlg.ShowDialog();

@@ -67,7 +67,7 @@ namespace QuameTix.Projects
         public override event EventHandler AutoEnumColMainHandler;
         public override event EventHandler StopUpdateSignalsGridView;
 
-        public JalvirixProjectWmpFj_RT(Internal_Protocol _internal, Protocols.External_Protocol _external, bool initializeForm = true) : base(_internal, _external, initializeForm)
+        public JalvirixProjectWmpFj_RT(Internal_Protocol _internal, External_Protocol _external, bool initializeForm = true) : base(_internal, _external, initializeForm)
         {
             AddressesStorer = new StoredHvacAddresses();
 

@@ -83,11 +83,11 @@ namespace QuameTix.Projects.Internal_BAC
             }
         }
 
-        public override Common_classes.Enums.PlatformGw Platform
+        public override PlatformGw Platform
         {
             get
             {
-                return Common_classes.Enums.PlatformGw.RT_AIR;
+                return PlatformGw.RT_AIR;
             }
         }
 
@@ -4600,7 +4600,7 @@ namespace QuameTix.Projects.Internal_BAC
 
         public override string[] GetAvailableLicense(bool isDualTemplate = false)
         {
-            return this.mExternal.GetAvailableLicense(Common_classes.Enums.PlatformGw.RT_AIR);
+            return this.mExternal.GetAvailableLicense(PlatformGw.RT_AIR);
         }
 
         public override string[] GetOrderCodes(bool isDualTemplate = false)

@@ -127,7 +127,7 @@ namespace QuameTix.Protocols.FJ
                 _frmMeterAssignment.TopLevel = false;
                 p_consumptionFunc.Controls.Add(_frmMeterAssignment);
 
-                _frmMeterAssignment.SetExternalProtocol(Common_classes.Models.Consumption.External_Protocol.FUJITSU);
+                _frmMeterAssignment.SetExternalProtocol(External_Protocol.FUJITSU);
                 _frmMeterAssignment.SaveMetersConfig += new EventHandler(FrmMeterAssignment_SaveMetersConfig);
 
                 _frmMeterAssignment.Show();
@@ -642,7 +642,7 @@ namespace QuameTix.Protocols.FJ
                 tableAssignments.Rows.Clear();
                 foreach (QuameTix.Common_classes.Models.Consumption.MeterAssignment assignment in _consFunction.Assignments)
                 {
-                    tableAssignments.Rows.Add(assignment.GetAssignmentRow(Common_classes.Models.Consumption.External_Protocol.FUJITSU,
+                    tableAssignments.Rows.Add(assignment.GetAssignmentRow(External_Protocol.FUJITSU,
                                                                        _consFunction.Meters,
                                                                        _consFunction.InputMode,
                                                                        _airUnits));

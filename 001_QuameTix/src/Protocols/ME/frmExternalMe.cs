@@ -92,7 +92,7 @@ namespace QuameTix.Protocols.ME
                 // panel.
                 _frmMeterAssignment.TopLevel = false;
                 p_consumptionFunc.Controls.Add(_frmMeterAssignment);
-                _frmMeterAssignment.SetExternalProtocol(Common_classes.Models.Energy.Energy_Controller_Base.External_Protocol.ME);
+                _frmMeterAssignment.SetExternalProtocol(External_Protocol.ME);
                 _frmMeterAssignment.SaveMetersConfig += new EventHandler(FrmMeterAssignment_SaveMetersConfig);
                 _frmMeterAssignment.Show();
 
@@ -1137,7 +1137,7 @@ namespace QuameTix.Protocols.ME
 
                 foreach (var assignment in _consFunction.Assignments)
                 {
-                    dataGridView.Rows.Add((assignment.GetAssignmentRow(Common_classes.Models.Energy.Energy_Controller_Base.External_Protocol.ME, _consFunction.Meters, _consFunction.InputMode)));
+                    dataGridView.Rows.Add((assignment.GetAssignmentRow(External_Protocol.ME, _consFunction.Meters, _consFunction.InputMode)));
                 }
 
                 dataGridView.Enabled = true;
