@@ -1,4 +1,3 @@
-using JalvirixBox.Controls;
 using System.Windows.Forms;
 
 namespace QuameTix
@@ -35,9 +34,9 @@ namespace QuameTix
             this.panel1 = new System.Windows.Forms.Panel();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.linkLabel1 = new System.Windows.Forms.LinkLabel();
-            this.label1 = new JalvirixBox.Controls.JalvirixLabel();
-            this.l_version = new JalvirixBox.Controls.JalvirixLabel();
-            this.b_save = new JalvirixBox.Controls.JalvirixButton();
+            this.label1 = new JalvirixLabel();
+            this.l_version = new JalvirixLabel();
+            this.b_save = new JalvirixButton();
             this.pb_logoJalvirix = new System.Windows.Forms.PictureBox();
             this.panel1.SuspendLayout();
             this.tableLayoutPanel1.SuspendLayout();
@@ -71,14 +70,14 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.label1, "label1");
             this.label1.ForeColor = System.Drawing.Color.DimGray;
-            this.label1.JalvirixStyle = JalvirixBox.Controls.JalvirixLabelStyle.Title;
+            this.label1.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label1.Name = "label1";
             // 
             // l_version
             // 
             resources.ApplyResources(this.l_version, "l_version");
             this.l_version.ForeColor = System.Drawing.Color.DimGray;
-            this.l_version.JalvirixStyle = JalvirixBox.Controls.JalvirixLabelStyle.Title;
+            this.l_version.JalvirixStyle = JalvirixLabelStyle.Title;
             this.l_version.Name = "l_version";
             // 
             // b_save
@@ -86,7 +85,7 @@ namespace QuameTix
             resources.ApplyResources(this.b_save, "b_save");
             this.b_save.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_save.ForeColor = System.Drawing.Color.DimGray;
-            this.b_save.JalvirixStyle = JalvirixBox.Controls.JalvirixButtonStyle.OEM;
+            this.b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_save.Name = "b_save";
             this.b_save.UseVisualStyleBackColor = false;
             this.b_save.Click += new System.EventHandler(this.b_close_Click);

@@ -1,4 +1,3 @@
-using JalvirixBox.Controls;
 using System.ComponentModel;
 using System.Windows.Forms;
 
@@ -35,12 +34,12 @@ namespace QuameTix
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmAbout_PAN));
             this.panel1 = new System.Windows.Forms.Panel();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
-            this.label1 = new JalvirixBox.Controls.JalvirixLabel();
-            this.l_version = new JalvirixBox.Controls.JalvirixLabel();
-            this.label2 = new JalvirixBox.Controls.JalvirixLabel();
+            this.label1 = new JalvirixLabel();
+            this.l_version = new JalvirixLabel();
+            this.label2 = new JalvirixLabel();
             this.linkLabel1 = new System.Windows.Forms.LinkLabel();
-            this.b_save = new JalvirixBox.Controls.JalvirixButton();
-            this.cb_analyticsEnabled = new JalvirixBox.Controls.JalvirixCheckBox();
+            this.b_save = new JalvirixButton();
+            this.cb_analyticsEnabled = new JalvirixCheckBox();
             this.pb_logoJalvirix = new System.Windows.Forms.PictureBox();
             this.panel1.SuspendLayout();
             this.tableLayoutPanel1.SuspendLayout();
@@ -70,7 +69,7 @@ namespace QuameTix
             resources.ApplyResources(this.label1, "label1");
             this.tableLayoutPanel1.SetColumnSpan(this.label1, 2);
             this.label1.ForeColor = System.Drawing.Color.DimGray;
-            this.label1.JalvirixStyle = JalvirixBox.Controls.JalvirixLabelStyle.Title;
+            this.label1.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label1.Name = "label1";
             // 
             // l_version
@@ -78,7 +77,7 @@ namespace QuameTix
             resources.ApplyResources(this.l_version, "l_version");
             this.tableLayoutPanel1.SetColumnSpan(this.l_version, 2);
             this.l_version.ForeColor = System.Drawing.Color.DimGray;
-            this.l_version.JalvirixStyle = JalvirixBox.Controls.JalvirixLabelStyle.Title;
+            this.l_version.JalvirixStyle = JalvirixLabelStyle.Title;
             this.l_version.Name = "l_version";
             // 
             // label2
@@ -86,7 +85,7 @@ namespace QuameTix
             resources.ApplyResources(this.label2, "label2");
             this.tableLayoutPanel1.SetColumnSpan(this.label2, 2);
             this.label2.ForeColor = System.Drawing.Color.DimGray;
-            this.label2.JalvirixStyle = JalvirixBox.Controls.JalvirixLabelStyle.Title;
+            this.label2.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label2.Name = "label2";
             // 
             // linkLabel1
@@ -102,7 +101,7 @@ namespace QuameTix
             resources.ApplyResources(this.b_save, "b_save");
             this.b_save.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_save.ForeColor = System.Drawing.Color.DimGray;
-            this.b_save.JalvirixStyle = JalvirixBox.Controls.JalvirixButtonStyle.OEM;
+            this.b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_save.Name = "b_save";
             this.b_save.UseVisualStyleBackColor = false;
             this.b_save.Click += new System.EventHandler(this.b_close_Click);
@@ -112,7 +111,7 @@ namespace QuameTix
             resources.ApplyResources(this.cb_analyticsEnabled, "cb_analyticsEnabled");
             this.cb_analyticsEnabled.Checked = true;
             this.cb_analyticsEnabled.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.cb_analyticsEnabled.JalvirixStyle = JalvirixBox.Controls.JalvirixCheckboxStyle.OEM;
+            this.cb_analyticsEnabled.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_analyticsEnabled.Name = "cb_analyticsEnabled";
             // 
             // pb_logoJalvirix

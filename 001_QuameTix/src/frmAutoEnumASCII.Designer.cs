@@ -55,14 +55,14 @@ namespace QuameTix
             // nb_startValue
             // 
             resources.ApplyResources(nb_startValue, "nb_startValue");
-            nb_startValue.JalvirixStyle = LorriVia.OEM;
+            nb_startValue.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             nb_startValue.Maximum = new decimal(new int[] {4194303, 0, 0, 0});
             nb_startValue.Name = "nb_startValue";
             // 
             // nb_increment
             // 
             resources.ApplyResources(nb_increment, "nb_increment");
-            nb_increment.JalvirixStyle = LorriVia.OEM;
+            nb_increment.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             nb_increment.Maximum = new decimal(new int[] {255, 0, 0, 0});
             nb_increment.Minimum = new decimal(new int[] {1, 0, 0, 0});
             nb_increment.Name = "nb_increment";

@@ -536,14 +536,14 @@ namespace QuameTix
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle9 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle10 = new System.Windows.Forms.DataGridViewCellStyle();
             this.p_internalExtra = new QuameTix.TransparentPanel();
-            this.label1 = new QuameTix.JalvirixUtils.Components.JalvirixLabel();
-            this.b_export = new QuameTix.JalvirixUtils.Components.JalvirixButton();
-            this.cb_viewExternal = new QuameTix.JalvirixUtils.Components.JalvirixCheckBox();
-            this.cb_viewExtra = new QuameTix.JalvirixUtils.Components.JalvirixCheckBox();
-            this.cb_viewInternal = new QuameTix.JalvirixUtils.Components.JalvirixCheckBox();
-            this.l_misspoll = new QuameTix.JalvirixUtils.Components.JalvirixLabel();
+            this.label1 = new QuameTix.JalvirixLabel();
+            this.b_export = new QuameTix.JalvirixButton();
+            this.cb_viewExternal = new QuameTix.JalvirixCheckBox();
+            this.cb_viewExtra = new QuameTix.JalvirixCheckBox();
+            this.cb_viewInternal = new QuameTix.JalvirixCheckBox();
+            this.l_misspoll = new QuameTix.JalvirixLabel();
             this.dgv_summary = new System.Windows.Forms.DataGridView();
-            this.b_cancel = new QuameTix.JalvirixUtils.Components.JalvirixButton();
+            this.b_cancel = new QuameTix.JalvirixButton();
             this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewButtonColumn1 = new System.Windows.Forms.DataGridViewButtonColumn();
@@ -570,13 +570,13 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.label1, "label1");
             this.label1.ForeColor = System.Drawing.Color.Black;
-            this.label1.JalvirixStyle = QuameTix.JalvirixUtils.Components.JalvirixLabelStyle.Small;
+            this.label1.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label1.Name = "label1";
             // 
             // b_export
             // 
             resources.ApplyResources(this.b_export, "b_export");
-            this.b_export.JalvirixStyle = QuameTix.JalvirixUtils.Components.JalvirixButtonStyle.OEM;
+            this.b_export.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_export.Name = "b_export";
             this.b_export.Click += new System.EventHandler(this.b_export_Click);
             // 
@@ -585,7 +585,7 @@ namespace QuameTix
             resources.ApplyResources(this.cb_viewExternal, "cb_viewExternal");
             this.cb_viewExternal.Checked = true;
             this.cb_viewExternal.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.cb_viewExternal.JalvirixStyle = QuameTix.JalvirixUtils.Components.JalvirixCheckboxStyle.OEM;
+            this.cb_viewExternal.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_viewExternal.Name = "cb_viewExternal";
             this.cb_viewExternal.CheckedChanged += new System.EventHandler(this.cb_viewExternal_CheckedChanged);
             // 
@@ -594,7 +594,7 @@ namespace QuameTix
             resources.ApplyResources(this.cb_viewExtra, "cb_viewExtra");
             this.cb_viewExtra.Checked = true;
             this.cb_viewExtra.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.cb_viewExtra.JalvirixStyle = QuameTix.JalvirixUtils.Components.JalvirixCheckboxStyle.OEM;
+            this.cb_viewExtra.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_viewExtra.Name = "cb_viewExtra";
             this.cb_viewExtra.CheckedChanged += new System.EventHandler(this.cb_viewExtra_CheckedChanged);
             // 
@@ -603,7 +603,7 @@ namespace QuameTix
             resources.ApplyResources(this.cb_viewInternal, "cb_viewInternal");
             this.cb_viewInternal.Checked = true;
             this.cb_viewInternal.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.cb_viewInternal.JalvirixStyle = QuameTix.JalvirixUtils.Components.JalvirixCheckboxStyle.OEM;
+            this.cb_viewInternal.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_viewInternal.Name = "cb_viewInternal";
             this.cb_viewInternal.CheckedChanged += new System.EventHandler(this.cb_viewInternal_CheckedChanged);
             // 
@@ -611,7 +611,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.l_misspoll, "l_misspoll");
             this.l_misspoll.ForeColor = System.Drawing.Color.Black;
-            this.l_misspoll.JalvirixStyle = QuameTix.JalvirixUtils.Components.JalvirixLabelStyle.Small;
+            this.l_misspoll.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.l_misspoll.Name = "l_misspoll";
             // 
             // dgv_summary
@@ -666,7 +666,7 @@ namespace QuameTix
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.JalvirixStyle = QuameTix.JalvirixUtils.Components.JalvirixButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
             // 

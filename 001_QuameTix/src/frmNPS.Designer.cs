@@ -1,4 +1,3 @@
-using JalvirixBox.Controls;
 using System.Windows.Forms;
 
 namespace QuameTix
@@ -32,29 +31,29 @@ namespace QuameTix
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmNPS));
-            this.p_general = new JalvirixBox.Controls.TransparentPanel();
-            this.cb_neverShow = new JalvirixBox.Controls.JalvirixCheckBox();
-            this.b_cancel = new JalvirixBox.Controls.JalvirixButton();
-            this.jalvirixLabel3 = new JalvirixBox.Controls.JalvirixLabel();
-            this.b_save = new JalvirixBox.Controls.JalvirixButton();
-            this.jalvirixLabel4 = new JalvirixBox.Controls.JalvirixLabel();
-            this.tb_comments = new JalvirixBox.Controls.JalvirixTextBox();
+            this.p_general = new TransparentPanel();
+            this.cb_neverShow = new JalvirixCheckBox();
+            this.b_cancel = new JalvirixButton();
+            this.jalvirixLabel3 = new JalvirixLabel();
+            this.b_save = new JalvirixButton();
+            this.jalvirixLabel4 = new JalvirixLabel();
+            this.tb_comments = new JalvirixTextBox();
             this.p_nps = new System.Windows.Forms.Panel();
-            this.rb_0 = new JalvirixBox.Controls.JalvirixRadioButton();
-            this.rb_10 = new JalvirixBox.Controls.JalvirixRadioButton();
-            this.rb_9 = new JalvirixBox.Controls.JalvirixRadioButton();
-            this.rb_8 = new JalvirixBox.Controls.JalvirixRadioButton();
-            this.rb_7 = new JalvirixBox.Controls.JalvirixRadioButton();
-            this.rb_6 = new JalvirixBox.Controls.JalvirixRadioButton();
-            this.rb_5 = new JalvirixBox.Controls.JalvirixRadioButton();
-            this.rb_4 = new JalvirixBox.Controls.JalvirixRadioButton();
-            this.rb_3 = new JalvirixBox.Controls.JalvirixRadioButton();
-            this.rb_2 = new JalvirixBox.Controls.JalvirixRadioButton();
-            this.rb_1 = new JalvirixBox.Controls.JalvirixRadioButton();
-            this.jalvirixLabel6 = new JalvirixBox.Controls.JalvirixLabel();
-            this.jalvirixLabel5 = new JalvirixBox.Controls.JalvirixLabel();
-            this.jalvirixLabel2 = new JalvirixBox.Controls.JalvirixLabel();
-            this.jalvirixLabel1 = new JalvirixBox.Controls.JalvirixLabel();
+            this.rb_0 = new JalvirixRadioButton();
+            this.rb_10 = new JalvirixRadioButton();
+            this.rb_9 = new JalvirixRadioButton();
+            this.rb_8 = new JalvirixRadioButton();
+            this.rb_7 = new JalvirixRadioButton();
+            this.rb_6 = new JalvirixRadioButton();
+            this.rb_5 = new JalvirixRadioButton();
+            this.rb_4 = new JalvirixRadioButton();
+            this.rb_3 = new JalvirixRadioButton();
+            this.rb_2 = new JalvirixRadioButton();
+            this.rb_1 = new JalvirixRadioButton();
+            this.jalvirixLabel6 = new JalvirixLabel();
+            this.jalvirixLabel5 = new JalvirixLabel();
+            this.jalvirixLabel2 = new JalvirixLabel();
+            this.jalvirixLabel1 = new JalvirixLabel();
             this.p_general.SuspendLayout();
             this.p_nps.SuspendLayout();
             this.SuspendLayout();
@@ -76,14 +75,14 @@ namespace QuameTix
             // cb_neverShow
             // 
             resources.ApplyResources(this.cb_neverShow, "cb_neverShow");
-            this.cb_neverShow.JalvirixStyle = JalvirixBox.Controls.JalvirixCheckboxStyle.OEM;
+            this.cb_neverShow.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_neverShow.Name = "cb_neverShow";
             this.cb_neverShow.UseVisualStyleBackColor = true;
             // 
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.JalvirixStyle = JalvirixBox.Controls.JalvirixButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.UseVisualStyleBackColor = true;
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
@@ -92,13 +91,13 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.jalvirixLabel3, "jalvirixLabel3");
             this.jalvirixLabel3.ForeColor = System.Drawing.Color.Black;
-            this.jalvirixLabel3.JalvirixStyle = JalvirixBox.Controls.JalvirixLabelStyle.Default;
+            this.jalvirixLabel3.JalvirixStyle = JalvirixLabelStyle.Default;
             this.jalvirixLabel3.Name = "jalvirixLabel3";
             // 
             // b_save
             // 
             resources.ApplyResources(this.b_save, "b_save");
-            this.b_save.JalvirixStyle = JalvirixBox.Controls.JalvirixButtonStyle.OEM;
+            this.b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_save.Name = "b_save";
             this.b_save.UseVisualStyleBackColor = true;
             this.b_save.Click += new System.EventHandler(this.b_save_Click);
@@ -107,14 +106,14 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.jalvirixLabel4, "jalvirixLabel4");
             this.jalvirixLabel4.ForeColor = System.Drawing.Color.Black;
-            this.jalvirixLabel4.JalvirixStyle = JalvirixBox.Controls.JalvirixLabelStyle.Default;
+            this.jalvirixLabel4.JalvirixStyle = JalvirixLabelStyle.Default;
             this.jalvirixLabel4.Name = "jalvirixLabel4";
             // 
             // tb_comments
             // 
             resources.ApplyResources(this.tb_comments, "tb_comments");
             this.tb_comments.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_comments.JalvirixStyle = JalvirixBox.Controls.JalvirixTextBoxStyle.OEM;
+            this.tb_comments.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.tb_comments.Name = "tb_comments";
             // 
             // p_nps
@@ -138,7 +137,7 @@ namespace QuameTix
             // rb_0
             // 
             resources.ApplyResources(this.rb_0, "rb_0");
-            this.rb_0.JalvirixStyle = JalvirixBox.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_0.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_0.Name = "rb_0";
             this.rb_0.TabStop = true;
             this.rb_0.UseVisualStyleBackColor = true;
@@ -147,7 +146,7 @@ namespace QuameTix
             // rb_10
             // 
             resources.ApplyResources(this.rb_10, "rb_10");
-            this.rb_10.JalvirixStyle = JalvirixBox.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_10.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_10.Name = "rb_10";
             this.rb_10.UseVisualStyleBackColor = true;
             this.rb_10.CheckedChanged += new System.EventHandler(this.rb_rating_CheckedChanged);
@@ -155,7 +154,7 @@ namespace QuameTix
             // rb_9
             // 
             resources.ApplyResources(this.rb_9, "rb_9");
-            this.rb_9.JalvirixStyle = JalvirixBox.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_9.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_9.Name = "rb_9";
             this.rb_9.UseVisualStyleBackColor = true;
             this.rb_9.CheckedChanged += new System.EventHandler(this.rb_rating_CheckedChanged);
@@ -163,7 +162,7 @@ namespace QuameTix
             // rb_8
             // 
             resources.ApplyResources(this.rb_8, "rb_8");
-            this.rb_8.JalvirixStyle = JalvirixBox.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_8.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_8.Name = "rb_8";
             this.rb_8.UseVisualStyleBackColor = true;
             this.rb_8.CheckedChanged += new System.EventHandler(this.rb_rating_CheckedChanged);
@@ -171,7 +170,7 @@ namespace QuameTix
             // rb_7
             // 
             resources.ApplyResources(this.rb_7, "rb_7");
-            this.rb_7.JalvirixStyle = JalvirixBox.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_7.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_7.Name = "rb_7";
             this.rb_7.UseVisualStyleBackColor = true;
             this.rb_7.CheckedChanged += new System.EventHandler(this.rb_rating_CheckedChanged);
@@ -179,7 +178,7 @@ namespace QuameTix
             // rb_6
             // 
             resources.ApplyResources(this.rb_6, "rb_6");
-            this.rb_6.JalvirixStyle = JalvirixBox.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_6.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_6.Name = "rb_6";
             this.rb_6.UseVisualStyleBackColor = true;
             this.rb_6.CheckedChanged += new System.EventHandler(this.rb_rating_CheckedChanged);
@@ -187,7 +186,7 @@ namespace QuameTix
             // rb_5
             // 
             resources.ApplyResources(this.rb_5, "rb_5");
-            this.rb_5.JalvirixStyle = JalvirixBox.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_5.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_5.Name = "rb_5";
             this.rb_5.UseVisualStyleBackColor = true;
             this.rb_5.CheckedChanged += new System.EventHandler(this.rb_rating_CheckedChanged);
@@ -195,7 +194,7 @@ namespace QuameTix
             // rb_4
             // 
             resources.ApplyResources(this.rb_4, "rb_4");
-            this.rb_4.JalvirixStyle = JalvirixBox.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_4.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_4.Name = "rb_4";
             this.rb_4.UseVisualStyleBackColor = true;
             this.rb_4.CheckedChanged += new System.EventHandler(this.rb_rating_CheckedChanged);
@@ -203,7 +202,7 @@ namespace QuameTix
             // rb_3
             // 
             resources.ApplyResources(this.rb_3, "rb_3");
-            this.rb_3.JalvirixStyle = JalvirixBox.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_3.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_3.Name = "rb_3";
             this.rb_3.UseVisualStyleBackColor = true;
             this.rb_3.CheckedChanged += new System.EventHandler(this.rb_rating_CheckedChanged);
@@ -211,7 +210,7 @@ namespace QuameTix
             // rb_2
             // 
             resources.ApplyResources(this.rb_2, "rb_2");
-            this.rb_2.JalvirixStyle = JalvirixBox.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_2.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_2.Name = "rb_2";
             this.rb_2.UseVisualStyleBackColor = true;
             this.rb_2.CheckedChanged += new System.EventHandler(this.rb_rating_CheckedChanged);
@@ -219,7 +218,7 @@ namespace QuameTix
             // rb_1
             // 
             resources.ApplyResources(this.rb_1, "rb_1");
-            this.rb_1.JalvirixStyle = JalvirixBox.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_1.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_1.Name = "rb_1";
             this.rb_1.UseVisualStyleBackColor = true;
             this.rb_1.CheckedChanged += new System.EventHandler(this.rb_rating_CheckedChanged);
@@ -228,28 +227,28 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.jalvirixLabel6, "jalvirixLabel6");
             this.jalvirixLabel6.ForeColor = System.Drawing.Color.DimGray;
-            this.jalvirixLabel6.JalvirixStyle = JalvirixBox.Controls.JalvirixLabelStyle.Title;
+            this.jalvirixLabel6.JalvirixStyle = JalvirixLabelStyle.Title;
             this.jalvirixLabel6.Name = "jalvirixLabel6";
             // 
             // jalvirixLabel5
             // 
             resources.ApplyResources(this.jalvirixLabel5, "jalvirixLabel5");
             this.jalvirixLabel5.ForeColor = System.Drawing.Color.DimGray;
-            this.jalvirixLabel5.JalvirixStyle = JalvirixBox.Controls.JalvirixLabelStyle.Title;
+            this.jalvirixLabel5.JalvirixStyle = JalvirixLabelStyle.Title;
             this.jalvirixLabel5.Name = "jalvirixLabel5";
             // 
             // jalvirixLabel2
             // 
             resources.ApplyResources(this.jalvirixLabel2, "jalvirixLabel2");
             this.jalvirixLabel2.ForeColor = System.Drawing.Color.Black;
-            this.jalvirixLabel2.JalvirixStyle = JalvirixBox.Controls.JalvirixLabelStyle.Default;
+            this.jalvirixLabel2.JalvirixStyle = JalvirixLabelStyle.Default;
             this.jalvirixLabel2.Name = "jalvirixLabel2";
             // 
             // jalvirixLabel1
             // 
             resources.ApplyResources(this.jalvirixLabel1, "jalvirixLabel1");
             this.jalvirixLabel1.ForeColor = System.Drawing.Color.DimGray;
-            this.jalvirixLabel1.JalvirixStyle = JalvirixBox.Controls.JalvirixLabelStyle.Title;
+            this.jalvirixLabel1.JalvirixStyle = JalvirixLabelStyle.Title;
             this.jalvirixLabel1.Name = "jalvirixLabel1";
             // 
             // frmNPS

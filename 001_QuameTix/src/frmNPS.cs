@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 using CBOR;
 using DeviceId;
-using JalvirixBox.Controls;
 using QuameTix.JalvirixUtils;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;

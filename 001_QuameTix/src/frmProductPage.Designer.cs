@@ -28,10 +28,10 @@ namespace QuameTix
         /// </summary>
         private void InitializeComponent()
         {
-            this.panel = new QuameTix.JalvirixUtils.TransparentPanel();
-            this.b_save = new QuameTix.JalvirixUtils.JalvirixButton();
-            this.b_page = new QuameTix.JalvirixUtils.JalvirixButton();
-            this.lb_desc = new QuameTix.JalvirixUtils.JalvirixLabel();
+            this.panel = new QuameTix.TransparentPanel();
+            this.b_save = new QuameTix.JalvirixButton();
+            this.b_page = new QuameTix.JalvirixButton();
+            this.lb_desc = new QuameTix.JalvirixLabel();
             this.panel.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -50,7 +50,7 @@ namespace QuameTix
             // b_save
             // 
             this.b_save.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.b_save.JalvirixStyle = QuameTix.JalvirixUtils.JalvirixButtonStyle.OEM;
+            this.b_save.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_save.Location = new System.Drawing.Point(584, 85);
             this.b_save.Name = "b_save";
             this.b_save.Size = new System.Drawing.Size(75, 23);
@@ -62,7 +62,7 @@ namespace QuameTix
             // b_page
             // 
             this.b_page.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.b_page.JalvirixStyle = QuameTix.JalvirixUtils.JalvirixButtonStyle.OEM;
+            this.b_page.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_page.Location = new System.Drawing.Point(481, 85);
             this.b_page.Name = "b_page";
             this.b_page.Size = new System.Drawing.Size(86, 23);
@@ -78,7 +78,7 @@ namespace QuameTix
             | System.Windows.Forms.AnchorStyles.Right)));
             this.lb_desc.Font = new System.Drawing.Font("Segoe UI Light", 12F);
             this.lb_desc.ForeColor = System.Drawing.Color.Black;
-            this.lb_desc.JalvirixStyle = QuameTix.JalvirixUtils.JalvirixLabelStyle.Default;
+            this.lb_desc.JalvirixStyle = QuameTix.JalvirixLabelStyle.Default;
             this.lb_desc.Location = new System.Drawing.Point(31, 47);
             this.lb_desc.Name = "lb_desc";
             this.lb_desc.Size = new System.Drawing.Size(639, 57);
@@ -110,9 +110,9 @@ namespace QuameTix
 
         #endregion
 
-        private QuameTix.JalvirixUtils.TransparentPanel panel;
-        private JalvirixUtils.JalvirixLabel lb_desc;
-        private JalvirixUtils.JalvirixButton b_save;
-        private JalvirixUtils.JalvirixButton b_page;
+        private QuameTix.TransparentPanel panel;
+        private JalvirixLabel lb_desc;
+        private JalvirixButton b_save;
+        private JalvirixButton b_page;
     }
 }

@@ -82,7 +82,7 @@ namespace QuameTix
             // nb_port
             // 
             resources.ApplyResources(this.nb_port, "nb_port");
-            this.nb_port.JalvirixStyle = LorriVia.OEM;
+            this.nb_port.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_port.Name = "nb_port";
             // 
             // ch_customPort
@@ -130,7 +130,7 @@ namespace QuameTix
             // nb_certUpdateInterval
             // 
             resources.ApplyResources(this.nb_certUpdateInterval, "nb_certUpdateInterval");
-            this.nb_certUpdateInterval.JalvirixStyle = LorriVia.OEM;
+            this.nb_certUpdateInterval.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_certUpdateInterval.Maximum = new decimal(new int[] { 255, 0, 0, 0 });
             this.nb_certUpdateInterval.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.nb_certUpdateInterval.Name = "nb_certUpdateInterval";

@@ -29,20 +29,20 @@ namespace QuameTix
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmWiringDiagrams));
-            this.p_general = new QuameTix.JalvirixUtils.TransparentPanel();
+            this.p_general = new QuameTix.TransparentPanel();
             this.panel1 = new System.Windows.Forms.Panel();
             this.p_noInternet = new System.Windows.Forms.Panel();
-            this.intesisLabel4 = new QuameTix.JalvirixUtils.JalvirixLabel();
+            this.intesisLabel4 = new QuameTix.JalvirixLabel();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
             this.p_detailsLow = new System.Windows.Forms.Panel();
             this.panel5 = new System.Windows.Forms.Panel();
-            this.intesisLabel3 = new QuameTix.JalvirixUtils.JalvirixLabel();
+            this.intesisLabel3 = new QuameTix.JalvirixLabel();
             this.p_button = new System.Windows.Forms.Panel();
-            this.p_productPage = new QuameTix.JalvirixUtils.JalvirixButton();
+            this.p_productPage = new QuameTix.JalvirixButton();
             this.p_details = new System.Windows.Forms.Panel();
-            this.intesisLabel2 = new QuameTix.JalvirixUtils.JalvirixLabel();
+            this.intesisLabel2 = new QuameTix.JalvirixLabel();
             this.p_offline = new System.Windows.Forms.Panel();
-            this.intesisLabel1 = new QuameTix.JalvirixUtils.JalvirixLabel();
+            this.intesisLabel1 = new QuameTix.JalvirixLabel();
             this.img_diagram = new System.Windows.Forms.PictureBox();
             this.p_general.SuspendLayout();
             this.panel1.SuspendLayout();
@@ -81,7 +81,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.intesisLabel4, "intesisLabel4");
             this.intesisLabel4.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel4.JalvirixStyle = QuameTix.JalvirixUtils.JalvirixLabelStyle.Subtitle;
+            this.intesisLabel4.JalvirixStyle = QuameTix.JalvirixLabelStyle.Subtitle;
             this.intesisLabel4.Name = "intesisLabel4";
             // 
             // flowLayoutPanel1
@@ -109,7 +109,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.intesisLabel3, "intesisLabel3");
             this.intesisLabel3.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel3.JalvirixStyle = QuameTix.JalvirixUtils.JalvirixLabelStyle.Subtitle;
+            this.intesisLabel3.JalvirixStyle = QuameTix.JalvirixLabelStyle.Subtitle;
             this.intesisLabel3.Name = "intesisLabel3";
             // 
             // p_button
@@ -121,7 +121,7 @@ namespace QuameTix
             // p_productPage
             // 
             resources.ApplyResources(this.p_productPage, "p_productPage");
-            this.p_productPage.JalvirixStyle = QuameTix.JalvirixUtils.JalvirixButtonStyle.OEM;
+            this.p_productPage.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.p_productPage.Name = "p_productPage";
             this.p_productPage.UseVisualStyleBackColor = true;
             this.p_productPage.Click += new System.EventHandler(this.p_productPage_Click);
@@ -136,7 +136,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.intesisLabel2, "intesisLabel2");
             this.intesisLabel2.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel2.JalvirixStyle = QuameTix.JalvirixUtils.JalvirixLabelStyle.Subtitle;
+            this.intesisLabel2.JalvirixStyle = QuameTix.JalvirixLabelStyle.Subtitle;
             this.intesisLabel2.Name = "intesisLabel2";
             // 
             // p_offline
@@ -150,7 +150,7 @@ namespace QuameTix
             // 
             resources.ApplyResources(this.intesisLabel1, "intesisLabel1");
             this.intesisLabel1.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel1.JalvirixStyle = QuameTix.JalvirixUtils.JalvirixLabelStyle.Subtitle;
+            this.intesisLabel1.JalvirixStyle = QuameTix.JalvirixLabelStyle.Subtitle;
             this.intesisLabel1.Name = "intesisLabel1";
             // 
             // img_diagram
@@ -186,19 +186,19 @@ namespace QuameTix
 
         #endregion
 
-        private QuameTix.JalvirixUtils.TransparentPanel p_general;
+        private QuameTix.TransparentPanel p_general;
         private System.Windows.Forms.PictureBox img_diagram;
         private System.Windows.Forms.Panel p_offline;
-        private JalvirixUtils.JalvirixLabel intesisLabel1;
+        private JalvirixLabel intesisLabel1;
         private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
         private System.Windows.Forms.Panel p_details;
-        private JalvirixUtils.JalvirixLabel intesisLabel2;
+        private JalvirixLabel intesisLabel2;
         private System.Windows.Forms.Panel p_button;
-        private JalvirixUtils.JalvirixButton p_productPage;
+        private JalvirixButton p_productPage;
         private System.Windows.Forms.Panel p_detailsLow;
-        private JalvirixUtils.JalvirixLabel intesisLabel3;
+        private JalvirixLabel intesisLabel3;
         private System.Windows.Forms.Panel p_noInternet;
-        private JalvirixUtils.JalvirixLabel intesisLabel4;
+        private JalvirixLabel intesisLabel4;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.Panel panel5;
     }

@@ -17,7 +17,6 @@ using Resources = QuameTix.Properties.Resources;
 using ClosedXML.Excel;
 using TextButton;
 using MessageBox = System.Windows.Forms.MessageBox;
-using QuameTix.Controls;
 
 namespace QuameTix.Projects
 {

@@ -7,7 +7,6 @@ using SelroTor;
 using QuameTix.Comm.PA;
 using QuameTix.Common;
 using QuameTix.Common_classes.Functionallity.Send;
-using QuameTix.Controls;
 using QuameTix.Controls.ExtendedControls;
 using QuameTix.Enums;
 using QuameTix.Protocols;

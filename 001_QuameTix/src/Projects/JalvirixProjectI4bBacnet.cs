@@ -9,7 +9,7 @@ using QuameTix.Protocols.I4B;
 using QuameTix.Protocols.I4B.Widget;
 using QuameTix.Properties;
 using Form = System.Windows.Forms.Form;
-using DataGridViewTextButtonCell = QuameTix.Controls.DataGridViewTextButtonCell;
+using DataGridViewTextButtonCell = QuameTix.DataGridViewTextButtonCell;
 using MetroFramework;
 using QuameTix.Common;
 using QuameTix.Projects.Internal_I4B;

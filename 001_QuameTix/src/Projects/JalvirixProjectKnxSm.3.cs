@@ -10,7 +10,6 @@ using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Common_classes.HMS;
 using QuameTix.Control;
 using QuameTix.Control.XML;
-using QuameTix.Controls;
 using QuameTix.Forms;
 using QuameTix.HmsNet;
 using QuameTix.JalvirixSHServer;

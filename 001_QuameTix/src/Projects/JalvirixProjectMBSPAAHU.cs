@@ -9,7 +9,6 @@ using QuameTix.JalvirixUtils;
 using QuameTix.Protocols;
 using QuameTix.Protocols.AHU;
 using Resources = QuameTix.Properties.Resources;
-using QuameTix.Controls;
 using Internal = QuameTix.Protocols.MB.Internal;
 using MBS = QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 
 using QuameTix.Protocols;
-using QuameTix.Controls;
 using QuameTix.Protocols.ME;
 using QuameTix.Protocols.IM;
 using QuameTix.Protocols.MB;

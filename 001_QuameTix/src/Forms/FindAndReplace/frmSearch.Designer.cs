@@ -29,7 +29,7 @@ namespace QuameTix.Forms.FindAndReplace
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmSearch));
-            this.mainPanel = new MetroFramework.TransparentPanel();
+            this.mainPanel = new TransparentPanel();
             this.ct_findAndReplace = new QuameTix.CustomTabControlLeft();
             this.tabFind = new System.Windows.Forms.TabPage();
             this.cb_caseSensitive = new JalvirixCheckBox();
@@ -255,7 +255,7 @@ namespace QuameTix.Forms.FindAndReplace
         }
 
         #endregion
-        private MetroFramework.TransparentPanel mainPanel;
+        private TransparentPanel mainPanel;
         private CustomTabControlLeft ct_findAndReplace;
         private System.Windows.Forms.TabPage tabFind;
         private System.Windows.Forms.TabPage tabReplace;

@@ -844,28 +844,28 @@ namespace QuameTix.Protocols.FJ
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmDiscoverFj));
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
             this.tt_scanFJ = new MetroFramework.Components.MetroToolTip();
-            this.p_discover = new QuameTix.Protocols.FJ.TransparentPanel();
-            this.l_selectedIU = new SelroTor.JalvirixLabel();
-            this.l_selectedOU = new SelroTor.JalvirixLabel();
-            this.label9 = new SelroTor.JalvirixLabel();
-            this.label8 = new SelroTor.JalvirixLabel();
-            this.nb_endRange = new SelroTor.NumericBoxEx();
-            this.nb_startRange = new SelroTor.NumericBoxEx();
-            this.cb_priority = new SelroTor.JalvirixCheckBox();
-            this.label7 = new SelroTor.JalvirixLabel();
+            this.p_discover = new QuameTix.TransparentPanel();
+            this.l_selectedIU = new JalvirixLabel();
+            this.l_selectedOU = new JalvirixLabel();
+            this.label9 = new JalvirixLabel();
+            this.label8 = new JalvirixLabel();
+            this.nb_endRange = new NumericBoxEx();
+            this.nb_startRange = new NumericBoxEx();
+            this.cb_priority = new JalvirixCheckBox();
+            this.label7 = new JalvirixLabel();
             this.panel3 = new System.Windows.Forms.Panel();
-            this.label6 = new SelroTor.JalvirixLabel();
-            this.rb_saveAdd = new SelroTor.JalvirixRadioButton();
-            this.rb_saveReplace = new SelroTor.JalvirixRadioButton();
-            this.b_scanStop = new SelroTor.JalvirixButton();
-            this.label4 = new SelroTor.JalvirixLabel();
-            this.label3 = new SelroTor.JalvirixLabel();
-            this.label2 = new SelroTor.JalvirixLabel();
-            this.b_cancel = new SelroTor.JalvirixButton();
-            this.b_save = new SelroTor.JalvirixButton();
+            this.label6 = new JalvirixLabel();
+            this.rb_saveAdd = new JalvirixRadioButton();
+            this.rb_saveReplace = new JalvirixRadioButton();
+            this.b_scanStop = new JalvirixButton();
+            this.label4 = new JalvirixLabel();
+            this.label3 = new JalvirixLabel();
+            this.label2 = new JalvirixLabel();
+            this.b_cancel = new JalvirixButton();
+            this.b_save = new JalvirixButton();
             this.panel2 = new System.Windows.Forms.Panel();
-            this.label1 = new SelroTor.JalvirixLabel();
-            this.l_percentSent = new SelroTor.JalvirixLabel();
+            this.label1 = new JalvirixLabel();
+            this.l_percentSent = new JalvirixLabel();
             this.dgv_airUnits = new System.Windows.Forms.DataGridView();
             this.dataGridViewCheckBoxColumn1 = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.dataGridViewTextBoxColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -873,8 +873,8 @@ namespace QuameTix.Protocols.FJ
             this.dataGridViewTextBoxColumn4 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.Column1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.Column2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.label5 = new SelroTor.JalvirixLabel();
-            this.b_scanStart = new SelroTor.JalvirixButton();
+            this.label5 = new JalvirixLabel();
+            this.b_scanStart = new JalvirixButton();
             this.pb_scan = new MetroFramework.Controls.MetroProgressBar();
             this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn5 = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -924,34 +924,34 @@ namespace QuameTix.Protocols.FJ
             // 
             resources.ApplyResources(this.l_selectedIU, "l_selectedIU");
             this.l_selectedIU.ForeColor = System.Drawing.Color.Black;
-            this.l_selectedIU.JalvirixStyle = SelroTor.JalvirixLabelStyle.Small;
+            this.l_selectedIU.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_selectedIU.Name = "l_selectedIU";
             // 
             // l_selectedOU
             // 
             resources.ApplyResources(this.l_selectedOU, "l_selectedOU");
             this.l_selectedOU.ForeColor = System.Drawing.Color.Black;
-            this.l_selectedOU.JalvirixStyle = SelroTor.JalvirixLabelStyle.Small;
+            this.l_selectedOU.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_selectedOU.Name = "l_selectedOU";
             // 
             // label9
             // 
             resources.ApplyResources(this.label9, "label9");
             this.label9.ForeColor = System.Drawing.Color.Black;
-            this.label9.JalvirixStyle = SelroTor.JalvirixLabelStyle.Small;
+            this.label9.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label9.Name = "label9";
             // 
             // label8
             // 
             resources.ApplyResources(this.label8, "label8");
             this.label8.ForeColor = System.Drawing.Color.Black;
-            this.label8.JalvirixStyle = SelroTor.JalvirixLabelStyle.Small;
+            this.label8.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label8.Name = "label8";
             // 
             // nb_endRange
             // 
             resources.ApplyResources(this.nb_endRange, "nb_endRange");
-            this.nb_endRange.JalvirixStyle = SelroTor.JalvirixNumericBoxStyle.OEM;
+            this.nb_endRange.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_endRange.Maximum = new decimal(new int[] {
             99,
             0,
@@ -967,7 +967,7 @@ namespace QuameTix.Protocols.FJ
             // nb_startRange
             // 
             resources.ApplyResources(this.nb_startRange, "nb_startRange");
-            this.nb_startRange.JalvirixStyle = SelroTor.JalvirixNumericBoxStyle.OEM;
+            this.nb_startRange.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_startRange.Maximum = new decimal(new int[] {
             99,
             0,
@@ -980,14 +980,14 @@ namespace QuameTix.Protocols.FJ
             resources.ApplyResources(this.cb_priority, "cb_priority");
             this.cb_priority.Checked = true;
             this.cb_priority.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.cb_priority.JalvirixStyle = SelroTor.JalvirixCheckboxStyle.OEM;
+            this.cb_priority.JalvirixStyle = JalvirixCheckboxStyle.OEM;
             this.cb_priority.Name = "cb_priority";
             // 
             // label7
             // 
             resources.ApplyResources(this.label7, "label7");
             this.label7.ForeColor = System.Drawing.Color.Black;
-            this.label7.JalvirixStyle = SelroTor.JalvirixLabelStyle.Small;
+            this.label7.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label7.Name = "label7";
             // 
             // panel3
@@ -1000,14 +1000,14 @@ namespace QuameTix.Protocols.FJ
             // 
             resources.ApplyResources(this.label6, "label6");
             this.label6.ForeColor = System.Drawing.Color.DimGray;
-            this.label6.JalvirixStyle = SelroTor.JalvirixLabelStyle.Title;
+            this.label6.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label6.Name = "label6";
             // 
             // rb_saveAdd
             // 
             resources.ApplyResources(this.rb_saveAdd, "rb_saveAdd");
             this.rb_saveAdd.ForeColor = System.Drawing.Color.Black;
-            this.rb_saveAdd.JalvirixStyle = SelroTor.JalvirixRadioButtonStyle.OEM;
+            this.rb_saveAdd.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_saveAdd.Name = "rb_saveAdd";
             // 
             // rb_saveReplace
@@ -1015,7 +1015,7 @@ namespace QuameTix.Protocols.FJ
             resources.ApplyResources(this.rb_saveReplace, "rb_saveReplace");
             this.rb_saveReplace.Checked = true;
             this.rb_saveReplace.ForeColor = System.Drawing.Color.Black;
-            this.rb_saveReplace.JalvirixStyle = SelroTor.JalvirixRadioButtonStyle.OEM;
+            this.rb_saveReplace.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_saveReplace.Name = "rb_saveReplace";
             this.rb_saveReplace.TabStop = true;
             // 
@@ -1024,7 +1024,7 @@ namespace QuameTix.Protocols.FJ
             this.b_scanStop.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             resources.ApplyResources(this.b_scanStop, "b_scanStop");
             this.b_scanStop.ForeColor = System.Drawing.Color.DimGray;
-            this.b_scanStop.JalvirixStyle = SelroTor.JalvirixButtonStyle.OEM;
+            this.b_scanStop.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_scanStop.Name = "b_scanStop";
             this.b_scanStop.UseVisualStyleBackColor = false;
             this.b_scanStop.Click += new System.EventHandler(this.b_scanStop_Click);
@@ -1033,34 +1033,34 @@ namespace QuameTix.Protocols.FJ
             // 
             resources.ApplyResources(this.label4, "label4");
             this.label4.ForeColor = System.Drawing.Color.Black;
-            this.label4.JalvirixStyle = SelroTor.JalvirixLabelStyle.Small;
+            this.label4.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label4.Name = "label4";
             // 
             // label3
             // 
             resources.ApplyResources(this.label3, "label3");
             this.label3.ForeColor = System.Drawing.Color.Black;
-            this.label3.JalvirixStyle = SelroTor.JalvirixLabelStyle.Small;
+            this.label3.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label3.Name = "label3";
             // 
             // label2
             // 
             resources.ApplyResources(this.label2, "label2");
             this.label2.ForeColor = System.Drawing.Color.Black;
-            this.label2.JalvirixStyle = SelroTor.JalvirixLabelStyle.Small;
+            this.label2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label2.Name = "label2";
             // 
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.JalvirixStyle = SelroTor.JalvirixButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
             // 
             // b_save
             // 
             resources.ApplyResources(this.b_save, "b_save");
-            this.b_save.JalvirixStyle = SelroTor.JalvirixButtonStyle.OEM;
+            this.b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_save.Name = "b_save";
             this.b_save.Click += new System.EventHandler(this.b_save_Click);
             // 
@@ -1074,14 +1074,14 @@ namespace QuameTix.Protocols.FJ
             // 
             resources.ApplyResources(this.label1, "label1");
             this.label1.ForeColor = System.Drawing.Color.Black;
-            this.label1.JalvirixStyle = SelroTor.JalvirixLabelStyle.Small;
+            this.label1.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label1.Name = "label1";
             // 
             // l_percentSent
             // 
             resources.ApplyResources(this.l_percentSent, "l_percentSent");
             this.l_percentSent.ForeColor = System.Drawing.Color.Black;
-            this.l_percentSent.JalvirixStyle = SelroTor.JalvirixLabelStyle.Small;
+            this.l_percentSent.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_percentSent.Name = "l_percentSent";
             // 
             // dgv_airUnits
@@ -1165,7 +1165,7 @@ namespace QuameTix.Protocols.FJ
             // 
             resources.ApplyResources(this.label5, "label5");
             this.label5.ForeColor = System.Drawing.Color.Black;
-            this.label5.JalvirixStyle = SelroTor.JalvirixLabelStyle.Small;
+            this.label5.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label5.Name = "label5";
             // 
             // b_scanStart
@@ -1173,7 +1173,7 @@ namespace QuameTix.Protocols.FJ
             this.b_scanStart.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_scanStart.ForeColor = System.Drawing.Color.DimGray;
             resources.ApplyResources(this.b_scanStart, "b_scanStart");
-            this.b_scanStart.JalvirixStyle = SelroTor.JalvirixButtonStyle.OEM;
+            this.b_scanStart.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_scanStart.Name = "b_scanStart";
             this.b_scanStart.UseVisualStyleBackColor = false;
             this.b_scanStart.Click += new System.EventHandler(this.b_scan_Click);

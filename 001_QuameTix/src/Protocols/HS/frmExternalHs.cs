@@ -1142,7 +1142,7 @@ namespace QuameTix.Protocols.HS
             // nb_delayInterframe
             // 
             resources.ApplyResources(this.nb_delayInterframe, "nb_delayInterframe");
-            this.nb_delayInterframe.JalvirixStyle = LorriVia.OEM;
+            this.nb_delayInterframe.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_delayInterframe.Maximum = new decimal(new int[] { 2500, 0, 0, 0 });
             this.nb_delayInterframe.Name = "nb_delayInterframe";
             this.nb_delayInterframe.Value = new decimal(new int[] { 2, 0, 0, 0 });
@@ -1150,7 +1150,7 @@ namespace QuameTix.Protocols.HS
             // nb_ansTout
             // 
             resources.ApplyResources(this.nb_ansTout, "nb_ansTout");
-            this.nb_ansTout.JalvirixStyle = LorriVia.OEM;
+            this.nb_ansTout.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_ansTout.Maximum = new decimal(new int[] { 2500, 0, 0, 0 });
             this.nb_ansTout.Name = "nb_ansTout";
             this.nb_ansTout.Value = new decimal(new int[] { 2, 0, 0, 0 });
@@ -1212,7 +1212,7 @@ namespace QuameTix.Protocols.HS
             // nb_tcpRxTimeout
             // 
             resources.ApplyResources(this.nb_tcpRxTimeout, "nb_tcpRxTimeout");
-            this.nb_tcpRxTimeout.JalvirixStyle = LorriVia.OEM;
+            this.nb_tcpRxTimeout.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_tcpRxTimeout.Maximum = new decimal(new int[] { 30000, 0, 0, 0 });
             this.nb_tcpRxTimeout.Minimum = new decimal(new int[] { 100, 0, 0, 0 });
             this.nb_tcpRxTimeout.Name = "nb_tcpRxTimeout";
@@ -1229,7 +1229,7 @@ namespace QuameTix.Protocols.HS
             // nb_tcpConnTimeout
             // 
             resources.ApplyResources(this.nb_tcpConnTimeout, "nb_tcpConnTimeout");
-            this.nb_tcpConnTimeout.JalvirixStyle = LorriVia.OEM;
+            this.nb_tcpConnTimeout.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_tcpConnTimeout.Maximum = new decimal(new int[] { 30000, 0, 0, 0 });
             this.nb_tcpConnTimeout.Minimum = new decimal(new int[] { 100, 0, 0, 0 });
             this.nb_tcpConnTimeout.Name = "nb_tcpConnTimeout";
@@ -1239,7 +1239,7 @@ namespace QuameTix.Protocols.HS
             // nb_tcpTimeInterFrame
             // 
             resources.ApplyResources(this.nb_tcpTimeInterFrame, "nb_tcpTimeInterFrame");
-            this.nb_tcpTimeInterFrame.JalvirixStyle = LorriVia.OEM;
+            this.nb_tcpTimeInterFrame.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_tcpTimeInterFrame.Maximum = new decimal(new int[] { 100000, 0, 0, 0 });
             this.nb_tcpTimeInterFrame.Name = "nb_tcpTimeInterFrame";
             this.nb_tcpTimeInterFrame.Value = new decimal(new int[] { 100, 0, 0, 0 });
@@ -1248,7 +1248,7 @@ namespace QuameTix.Protocols.HS
             // nb_tcpRetryTimeout
             // 
             resources.ApplyResources(this.nb_tcpRetryTimeout, "nb_tcpRetryTimeout");
-            this.nb_tcpRetryTimeout.JalvirixStyle = LorriVia.OEM;
+            this.nb_tcpRetryTimeout.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_tcpRetryTimeout.Maximum = new decimal(new int[] { 30000, 0, 0, 0 });
             this.nb_tcpRetryTimeout.Minimum = new decimal(new int[] { 100, 0, 0, 0 });
             this.nb_tcpRetryTimeout.Name = "nb_tcpRetryTimeout";
@@ -1279,7 +1279,7 @@ namespace QuameTix.Protocols.HS
             // nb_tcpTimeInterFrameSlave
             // 
             resources.ApplyResources(this.nb_tcpTimeInterFrameSlave, "nb_tcpTimeInterFrameSlave");
-            this.nb_tcpTimeInterFrameSlave.JalvirixStyle = LorriVia.OEM;
+            this.nb_tcpTimeInterFrameSlave.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_tcpTimeInterFrameSlave.Maximum = new decimal(new int[] { 10000, 0, 0, 0 });
             this.nb_tcpTimeInterFrameSlave.Name = "nb_tcpTimeInterFrameSlave";
             this.nb_tcpTimeInterFrameSlave.Value = new decimal(new int[] { 10, 0, 0, 0 });
@@ -1378,7 +1378,7 @@ namespace QuameTix.Protocols.HS
             // nb_slaveNum
             // 
             resources.ApplyResources(this.nb_slaveNum, "nb_slaveNum");
-            this.nb_slaveNum.JalvirixStyle = LorriVia.OEM;
+            this.nb_slaveNum.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_slaveNum.Maximum = new decimal(new int[] { 255, 0, 0, 0 });
             this.nb_slaveNum.Name = "nb_slaveNum";
             this.nb_slaveNum.Value = new decimal(new int[] { 1, 0, 0, 0 });
@@ -1424,7 +1424,7 @@ namespace QuameTix.Protocols.HS
             // nb_tcpPort
             // 
             resources.ApplyResources(this.nb_tcpPort, "nb_tcpPort");
-            this.nb_tcpPort.JalvirixStyle = LorriVia.OEM;
+            this.nb_tcpPort.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_tcpPort.Maximum = new decimal(new int[] { 100000, 0, 0, 0 });
             this.nb_tcpPort.Name = "nb_tcpPort";
             this.nb_tcpPort.Validated += new EventHandler(this.CsnetParamValidated);

@@ -781,51 +781,51 @@ namespace QuameTix.Protocols.LG
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmDiscoverLG));
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
             this.tt_scanLG = new MetroFramework.Components.MetroToolTip();
-            this.p_scan = new QuameTix.Protocols.LG.TransparentPanel();
+            this.p_scan = new QuameTix.TransparentPanel();
             this.p_config = new System.Windows.Forms.Panel();
             this.p_confAdv = new System.Windows.Forms.Panel();
-            this.metroLabel3 = new QuameTix.Protocols.LG.JalvirixLabel();
-            this.b_default = new QuameTix.Protocols.LG.JalvirixButton();
+            this.metroLabel3 = new QuameTix.JalvirixLabel();
+            this.b_default = new QuameTix.JalvirixButton();
             this.nb_timeout = new System.Windows.Forms.NumericUpDown();
-            this.metroLabel6 = new QuameTix.Protocols.LG.JalvirixLabel();
-            this.cb_confAdv = new QuameTix.Protocols.LG.JalvirixCheckBox();
-            this.label10 = new QuameTix.Protocols.LG.JalvirixLabel();
-            this.metroLabel1 = new QuameTix.Protocols.LG.JalvirixLabel();
-            this.metroLabel5 = new QuameTix.Protocols.LG.JalvirixLabel();
-            this.metroLabel4 = new QuameTix.Protocols.LG.JalvirixLabel();
-            this.ch_AC = new QuameTix.Protocols.LG.JalvirixCheckBox();
+            this.metroLabel6 = new QuameTix.JalvirixLabel();
+            this.cb_confAdv = new QuameTix.JalvirixCheckBox();
+            this.label10 = new QuameTix.JalvirixLabel();
+            this.metroLabel1 = new QuameTix.JalvirixLabel();
+            this.metroLabel5 = new QuameTix.JalvirixLabel();
+            this.metroLabel4 = new QuameTix.JalvirixLabel();
+            this.ch_AC = new QuameTix.JalvirixCheckBox();
             this.nb_end = new System.Windows.Forms.NumericUpDown();
-            this.ch_VENT = new QuameTix.Protocols.LG.JalvirixCheckBox();
+            this.ch_VENT = new QuameTix.JalvirixCheckBox();
             this.nb_start = new System.Windows.Forms.NumericUpDown();
-            this.ch_DX = new QuameTix.Protocols.LG.JalvirixCheckBox();
-            this.ch_AWHP = new QuameTix.Protocols.LG.JalvirixCheckBox();
-            this.l_availableUnits = new QuameTix.Protocols.LG.JalvirixLabel();
-            this.label4 = new QuameTix.Protocols.LG.JalvirixLabel();
+            this.ch_DX = new QuameTix.JalvirixCheckBox();
+            this.ch_AWHP = new QuameTix.JalvirixCheckBox();
+            this.l_availableUnits = new QuameTix.JalvirixLabel();
+            this.label4 = new QuameTix.JalvirixLabel();
             this.panel2 = new System.Windows.Forms.Panel();
-            this.label15 = new QuameTix.Protocols.LG.JalvirixLabel();
-            this.l_time = new QuameTix.Protocols.LG.JalvirixLabel();
-            this.rb_saveAdd = new QuameTix.Protocols.LG.JalvirixRadioButton();
-            this.rb_saveReplace = new QuameTix.Protocols.LG.JalvirixRadioButton();
+            this.label15 = new QuameTix.JalvirixLabel();
+            this.l_time = new QuameTix.JalvirixLabel();
+            this.rb_saveAdd = new QuameTix.JalvirixRadioButton();
+            this.rb_saveReplace = new QuameTix.JalvirixRadioButton();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.label3 = new QuameTix.Protocols.LG.JalvirixLabel();
-            this.l_scanInfo = new QuameTix.Protocols.LG.JalvirixLabel();
-            this.b_scanStop = new QuameTix.Protocols.LG.JalvirixButton();
+            this.label3 = new QuameTix.JalvirixLabel();
+            this.l_scanInfo = new QuameTix.JalvirixLabel();
+            this.b_scanStop = new QuameTix.JalvirixButton();
             this.panel4 = new System.Windows.Forms.Panel();
             this.p_pdi = new System.Windows.Forms.Panel();
-            this.cb_SlavesConfig = new QuameTix.Protocols.LG.ComboBoxEx();
-            this.cb_fullSCAN = new QuameTix.Protocols.LG.JalvirixCheckBox();
-            this.metroLabel2 = new QuameTix.Protocols.LG.JalvirixLabel();
-            this.l_percentScan = new QuameTix.Protocols.LG.JalvirixLabel();
-            this.b_scanStart = new QuameTix.Protocols.LG.JalvirixButton();
-            this.b_cancel = new QuameTix.Protocols.LG.JalvirixButton();
-            this.b_save = new QuameTix.Protocols.LG.JalvirixButton();
-            this.label13 = new QuameTix.Protocols.LG.JalvirixLabel();
+            this.cb_SlavesConfig = new QuameTix.ComboBoxEx();
+            this.cb_fullSCAN = new QuameTix.JalvirixCheckBox();
+            this.metroLabel2 = new QuameTix.JalvirixLabel();
+            this.l_percentScan = new QuameTix.JalvirixLabel();
+            this.b_scanStart = new QuameTix.JalvirixButton();
+            this.b_cancel = new QuameTix.JalvirixButton();
+            this.b_save = new QuameTix.JalvirixButton();
+            this.label13 = new QuameTix.JalvirixLabel();
             this.dgv_units = new System.Windows.Forms.DataGridView();
             this.dataGridViewCheckBoxColumn1 = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.dataGridViewTextBoxColumn3 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.Column1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.panel3 = new System.Windows.Forms.Panel();
-            this.label6 = new QuameTix.Protocols.LG.JalvirixLabel();
+            this.label6 = new QuameTix.JalvirixLabel();
             this.pb_scan = new MetroFramework.Controls.MetroProgressBar();
             this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -903,7 +903,7 @@ namespace QuameTix.Protocols.LG
             // 
             resources.ApplyResources(this.metroLabel3, "metroLabel3");
             this.metroLabel3.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel3.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Small;
+            this.metroLabel3.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.metroLabel3.Name = "metroLabel3";
             // 
             // b_default
@@ -911,7 +911,7 @@ namespace QuameTix.Protocols.LG
             this.b_default.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_default.ForeColor = System.Drawing.Color.DimGray;
             resources.ApplyResources(this.b_default, "b_default");
-            this.b_default.JalvirixStyle = QuameTix.Protocols.LG.JalvirixButtonStyle.OEM;
+            this.b_default.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_default.Name = "b_default";
             this.b_default.UseVisualStyleBackColor = false;
             this.b_default.Click += new System.EventHandler(this.b_default_Click);
@@ -947,13 +947,13 @@ namespace QuameTix.Protocols.LG
             // 
             resources.ApplyResources(this.metroLabel6, "metroLabel6");
             this.metroLabel6.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel6.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Small;
+            this.metroLabel6.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.metroLabel6.Name = "metroLabel6";
             // 
             // cb_confAdv
             // 
             resources.ApplyResources(this.cb_confAdv, "cb_confAdv");
-            this.cb_confAdv.JalvirixStyle = QuameTix.Protocols.LG.JalvirixCheckboxStyle.OEM;
+            this.cb_confAdv.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_confAdv.Name = "cb_confAdv";
             this.cb_confAdv.CheckedChanged += new System.EventHandler(this.cb_confAdv_CheckedChanged);
             // 
@@ -961,34 +961,34 @@ namespace QuameTix.Protocols.LG
             // 
             resources.ApplyResources(this.label10, "label10");
             this.label10.ForeColor = System.Drawing.Color.Black;
-            this.label10.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Small;
+            this.label10.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label10.Name = "label10";
             // 
             // metroLabel1
             // 
             resources.ApplyResources(this.metroLabel1, "metroLabel1");
             this.metroLabel1.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel1.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Small;
+            this.metroLabel1.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.metroLabel1.Name = "metroLabel1";
             // 
             // metroLabel5
             // 
             resources.ApplyResources(this.metroLabel5, "metroLabel5");
             this.metroLabel5.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel5.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Small;
+            this.metroLabel5.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.metroLabel5.Name = "metroLabel5";
             // 
             // metroLabel4
             // 
             resources.ApplyResources(this.metroLabel4, "metroLabel4");
             this.metroLabel4.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel4.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Small;
+            this.metroLabel4.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.metroLabel4.Name = "metroLabel4";
             // 
             // ch_AC
             // 
             resources.ApplyResources(this.ch_AC, "ch_AC");
-            this.ch_AC.JalvirixStyle = QuameTix.Protocols.LG.JalvirixCheckboxStyle.OEM;
+            this.ch_AC.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_AC.Name = "ch_AC";
             this.ch_AC.CheckedChanged += new System.EventHandler(this.ValueChanged);
             // 
@@ -1011,7 +1011,7 @@ namespace QuameTix.Protocols.LG
             // ch_VENT
             // 
             resources.ApplyResources(this.ch_VENT, "ch_VENT");
-            this.ch_VENT.JalvirixStyle = QuameTix.Protocols.LG.JalvirixCheckboxStyle.OEM;
+            this.ch_VENT.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_VENT.Name = "ch_VENT";
             this.ch_VENT.CheckedChanged += new System.EventHandler(this.ValueChanged);
             // 
@@ -1029,14 +1029,14 @@ namespace QuameTix.Protocols.LG
             // ch_DX
             // 
             resources.ApplyResources(this.ch_DX, "ch_DX");
-            this.ch_DX.JalvirixStyle = QuameTix.Protocols.LG.JalvirixCheckboxStyle.OEM;
+            this.ch_DX.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_DX.Name = "ch_DX";
             this.ch_DX.CheckedChanged += new System.EventHandler(this.ValueChanged);
             // 
             // ch_AWHP
             // 
             resources.ApplyResources(this.ch_AWHP, "ch_AWHP");
-            this.ch_AWHP.JalvirixStyle = QuameTix.Protocols.LG.JalvirixCheckboxStyle.OEM;
+            this.ch_AWHP.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.ch_AWHP.Name = "ch_AWHP";
             this.ch_AWHP.CheckedChanged += new System.EventHandler(this.ValueChanged);
             // 
@@ -1044,14 +1044,14 @@ namespace QuameTix.Protocols.LG
             // 
             resources.ApplyResources(this.l_availableUnits, "l_availableUnits");
             this.l_availableUnits.ForeColor = System.Drawing.Color.Black;
-            this.l_availableUnits.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Small;
+            this.l_availableUnits.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.l_availableUnits.Name = "l_availableUnits";
             // 
             // label4
             // 
             resources.ApplyResources(this.label4, "label4");
             this.label4.ForeColor = System.Drawing.Color.Black;
-            this.label4.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Small;
+            this.label4.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label4.Name = "label4";
             // 
             // panel2
@@ -1064,21 +1064,21 @@ namespace QuameTix.Protocols.LG
             // 
             resources.ApplyResources(this.label15, "label15");
             this.label15.ForeColor = System.Drawing.Color.DimGray;
-            this.label15.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Title;
+            this.label15.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label15.Name = "label15";
             // 
             // l_time
             // 
             resources.ApplyResources(this.l_time, "l_time");
             this.l_time.ForeColor = System.Drawing.Color.Black;
-            this.l_time.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Small;
+            this.l_time.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.l_time.Name = "l_time";
             // 
             // rb_saveAdd
             // 
             resources.ApplyResources(this.rb_saveAdd, "rb_saveAdd");
             this.rb_saveAdd.ForeColor = System.Drawing.Color.Black;
-            this.rb_saveAdd.JalvirixStyle = QuameTix.Protocols.LG.JalvirixRadioButtonStyle.OEM;
+            this.rb_saveAdd.JalvirixStyle = QuameTix.JalvirixRadioButtonStyle.OEM;
             this.rb_saveAdd.Name = "rb_saveAdd";
             // 
             // rb_saveReplace
@@ -1086,7 +1086,7 @@ namespace QuameTix.Protocols.LG
             resources.ApplyResources(this.rb_saveReplace, "rb_saveReplace");
             this.rb_saveReplace.Checked = true;
             this.rb_saveReplace.ForeColor = System.Drawing.Color.Black;
-            this.rb_saveReplace.JalvirixStyle = QuameTix.Protocols.LG.JalvirixRadioButtonStyle.OEM;
+            this.rb_saveReplace.JalvirixStyle = QuameTix.JalvirixRadioButtonStyle.OEM;
             this.rb_saveReplace.Name = "rb_saveReplace";
             this.rb_saveReplace.TabStop = true;
             // 
@@ -1100,14 +1100,14 @@ namespace QuameTix.Protocols.LG
             // 
             resources.ApplyResources(this.label3, "label3");
             this.label3.ForeColor = System.Drawing.Color.DimGray;
-            this.label3.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Title;
+            this.label3.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label3.Name = "label3";
             // 
             // l_scanInfo
             // 
             resources.ApplyResources(this.l_scanInfo, "l_scanInfo");
             this.l_scanInfo.ForeColor = System.Drawing.Color.Black;
-            this.l_scanInfo.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Small;
+            this.l_scanInfo.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.l_scanInfo.Name = "l_scanInfo";
             // 
             // b_scanStop
@@ -1115,7 +1115,7 @@ namespace QuameTix.Protocols.LG
             this.b_scanStop.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             resources.ApplyResources(this.b_scanStop, "b_scanStop");
             this.b_scanStop.ForeColor = System.Drawing.Color.DimGray;
-            this.b_scanStop.JalvirixStyle = QuameTix.Protocols.LG.JalvirixButtonStyle.OEM;
+            this.b_scanStop.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_scanStop.Name = "b_scanStop";
             this.b_scanStop.UseVisualStyleBackColor = false;
             this.b_scanStop.Click += new System.EventHandler(this.b_scanStop_Click);
@@ -1150,7 +1150,7 @@ namespace QuameTix.Protocols.LG
             // cb_fullSCAN
             // 
             resources.ApplyResources(this.cb_fullSCAN, "cb_fullSCAN");
-            this.cb_fullSCAN.JalvirixStyle = QuameTix.Protocols.LG.JalvirixCheckboxStyle.OEM;
+            this.cb_fullSCAN.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_fullSCAN.Name = "cb_fullSCAN";
             this.cb_fullSCAN.CheckedChanged += new System.EventHandler(this.cb_fullSCAN_CheckedChanged);
             // 
@@ -1158,14 +1158,14 @@ namespace QuameTix.Protocols.LG
             // 
             resources.ApplyResources(this.metroLabel2, "metroLabel2");
             this.metroLabel2.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel2.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Small;
+            this.metroLabel2.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.metroLabel2.Name = "metroLabel2";
             // 
             // l_percentScan
             // 
             resources.ApplyResources(this.l_percentScan, "l_percentScan");
             this.l_percentScan.ForeColor = System.Drawing.Color.Black;
-            this.l_percentScan.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Small;
+            this.l_percentScan.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.l_percentScan.Name = "l_percentScan";
             // 
             // b_scanStart
@@ -1173,7 +1173,7 @@ namespace QuameTix.Protocols.LG
             this.b_scanStart.BackColor = System.Drawing.Color.FromArgb(224, 236, 224);
             this.b_scanStart.ForeColor = System.Drawing.Color.DimGray;
             resources.ApplyResources(this.b_scanStart, "b_scanStart");
-            this.b_scanStart.JalvirixStyle = QuameTix.Protocols.LG.JalvirixButtonStyle.OEM;
+            this.b_scanStart.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_scanStart.Name = "b_scanStart";
             this.b_scanStart.UseVisualStyleBackColor = false;
             this.b_scanStart.Click += new System.EventHandler(this.b_scanStart_Click);
@@ -1181,14 +1181,14 @@ namespace QuameTix.Protocols.LG
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.JalvirixStyle = QuameTix.Protocols.LG.JalvirixButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
             // 
             // b_save
             // 
             resources.ApplyResources(this.b_save, "b_save");
-            this.b_save.JalvirixStyle = QuameTix.Protocols.LG.JalvirixButtonStyle.OEM;
+            this.b_save.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_save.Name = "b_save";
             this.b_save.Click += new System.EventHandler(this.b_save_Click);
             // 
@@ -1196,7 +1196,7 @@ namespace QuameTix.Protocols.LG
             // 
             resources.ApplyResources(this.label13, "label13");
             this.label13.ForeColor = System.Drawing.Color.Black;
-            this.label13.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Small;
+            this.label13.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label13.Name = "label13";
             // 
             // dgv_units
@@ -1263,7 +1263,7 @@ namespace QuameTix.Protocols.LG
             // 
             resources.ApplyResources(this.label6, "label6");
             this.label6.ForeColor = System.Drawing.Color.DimGray;
-            this.label6.JalvirixStyle = QuameTix.Protocols.LG.JalvirixLabelStyle.Title;
+            this.label6.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label6.Name = "label6";
             // 
             // pb_scan

@@ -32,21 +32,21 @@ namespace QuameTix.Protocols.MD
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmDiscoverMD));
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle2 = new System.Windows.Forms.DataGridViewCellStyle();
             this.tt_scanMD = new MetroFramework.Components.MetroToolTip();
-            this.p_scan = new JalvirixLibrary.TransparentPanel();
+            this.p_scan = new TransparentPanel();
             this.panel2 = new System.Windows.Forms.Panel();
-            this.metroLabel4 = new JalvirixLibrary.JalvirixLabel();
-            this.rb_saveAdd = new JalvirixLibrary.JalvirixRadioButton();
-            this.rb_saveReplace = new JalvirixLibrary.JalvirixRadioButton();
+            this.metroLabel4 = new JalvirixLabel();
+            this.rb_saveAdd = new JalvirixRadioButton();
+            this.rb_saveReplace = new JalvirixRadioButton();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.label3 = new JalvirixLibrary.JalvirixLabel();
-            this.label10 = new JalvirixLibrary.JalvirixLabel();
-            this.l_scanInfo = new JalvirixLibrary.JalvirixLabel();
-            this.b_scanStop = new JalvirixLibrary.JalvirixButton();
-            this.l_percentScan = new JalvirixLibrary.JalvirixLabel();
-            this.b_scanStart = new JalvirixLibrary.JalvirixButton();
-            this.b_cancel = new JalvirixLibrary.JalvirixButton();
-            this.b_save = new JalvirixLibrary.JalvirixButton();
-            this.label13 = new JalvirixLibrary.JalvirixLabel();
+            this.label3 = new JalvirixLabel();
+            this.label10 = new JalvirixLabel();
+            this.l_scanInfo = new JalvirixLabel();
+            this.b_scanStop = new JalvirixButton();
+            this.l_percentScan = new JalvirixLabel();
+            this.b_scanStart = new JalvirixButton();
+            this.b_cancel = new JalvirixButton();
+            this.b_save = new JalvirixButton();
+            this.label13 = new JalvirixLabel();
             this.dgv_units = new System.Windows.Forms.DataGridView();
             this.dataGridViewCheckBoxColumn1 = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.Column1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -96,14 +96,14 @@ namespace QuameTix.Protocols.MD
             // 
             resources.ApplyResources(this.metroLabel4, "metroLabel4");
             this.metroLabel4.ForeColor = System.Drawing.Color.DimGray;
-            this.metroLabel4.JalvirixStyle = JalvirixLibrary.JalvirixLabelStyle.Title;
+            this.metroLabel4.JalvirixStyle = JalvirixLabelStyle.Title;
             this.metroLabel4.Name = "metroLabel4";
             // 
             // rb_saveAdd
             // 
             resources.ApplyResources(this.rb_saveAdd, "rb_saveAdd");
             this.rb_saveAdd.ForeColor = System.Drawing.Color.Black;
-            this.rb_saveAdd.JalvirixStyle = JalvirixLibrary.JalvirixRadioButtonStyle.OEM;
+            this.rb_saveAdd.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_saveAdd.Name = "rb_saveAdd";
             // 
             // rb_saveReplace
@@ -111,7 +111,7 @@ namespace QuameTix.Protocols.MD
             resources.ApplyResources(this.rb_saveReplace, "rb_saveReplace");
             this.rb_saveReplace.Checked = true;
             this.rb_saveReplace.ForeColor = System.Drawing.Color.Black;
-            this.rb_saveReplace.JalvirixStyle = JalvirixLibrary.JalvirixRadioButtonStyle.OEM;
+            this.rb_saveReplace.JalvirixStyle = JalvirixRadioButtonStyle.OEM;
             this.rb_saveReplace.Name = "rb_saveReplace";
             this.rb_saveReplace.TabStop = true;
             // 
@@ -125,21 +125,21 @@ namespace QuameTix.Protocols.MD
             // 
             resources.ApplyResources(this.label3, "label3");
             this.label3.ForeColor = System.Drawing.Color.DimGray;
-            this.label3.JalvirixStyle = JalvirixLibrary.JalvirixLabelStyle.Title;
+            this.label3.JalvirixStyle = JalvirixLabelStyle.Title;
             this.label3.Name = "label3";
             // 
             // label10
             // 
             resources.ApplyResources(this.label10, "label10");
             this.label10.ForeColor = System.Drawing.Color.Black;
-            this.label10.JalvirixStyle = JalvirixLibrary.JalvirixLabelStyle.Small;
+            this.label10.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label10.Name = "label10";
             // 
             // l_scanInfo
             // 
             resources.ApplyResources(this.l_scanInfo, "l_scanInfo");
             this.l_scanInfo.ForeColor = System.Drawing.Color.Black;
-            this.l_scanInfo.JalvirixStyle = JalvirixLibrary.JalvirixLabelStyle.Small;
+            this.l_scanInfo.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_scanInfo.Name = "l_scanInfo";
             // 
             // b_scanStop
@@ -147,7 +147,7 @@ namespace QuameTix.Protocols.MD
             this.b_scanStop.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             resources.ApplyResources(this.b_scanStop, "b_scanStop");
             this.b_scanStop.ForeColor = System.Drawing.Color.DimGray;
-            this.b_scanStop.JalvirixStyle = JalvirixLibrary.JalvirixButtonStyle.OEM;
+            this.b_scanStop.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_scanStop.Name = "b_scanStop";
             this.b_scanStop.UseVisualStyleBackColor = false;
             this.b_scanStop.Click += new System.EventHandler(this.b_scanStop_Click);
@@ -156,7 +156,7 @@ namespace QuameTix.Protocols.MD
             // 
             resources.ApplyResources(this.l_percentScan, "l_percentScan");
             this.l_percentScan.ForeColor = System.Drawing.Color.Black;
-            this.l_percentScan.JalvirixStyle = JalvirixLibrary.JalvirixLabelStyle.Small;
+            this.l_percentScan.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_percentScan.Name = "l_percentScan";
             // 
             // b_scanStart
@@ -164,7 +164,7 @@ namespace QuameTix.Protocols.MD
             this.b_scanStart.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_scanStart.ForeColor = System.Drawing.Color.DimGray;
             resources.ApplyResources(this.b_scanStart, "b_scanStart");
-            this.b_scanStart.JalvirixStyle = JalvirixLibrary.JalvirixButtonStyle.OEM;
+            this.b_scanStart.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_scanStart.Name = "b_scanStart";
             this.b_scanStart.UseVisualStyleBackColor = false;
             this.b_scanStart.Click += new System.EventHandler(this.b_scanStart_Click);
@@ -172,14 +172,14 @@ namespace QuameTix.Protocols.MD
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.JalvirixStyle = JalvirixLibrary.JalvirixButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
             // 
             // b_save
             // 
             resources.ApplyResources(this.b_save, "b_save");
-            this.b_save.JalvirixStyle = JalvirixLibrary.JalvirixButtonStyle.OEM;
+            this.b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_save.Name = "b_save";
             this.b_save.Click += new System.EventHandler(this.b_save_Click);
             // 
@@ -187,7 +187,7 @@ namespace QuameTix.Protocols.MD
             // 
             resources.ApplyResources(this.label13, "label13");
             this.label13.ForeColor = System.Drawing.Color.Black;
-            this.label13.JalvirixStyle = JalvirixLibrary.JalvirixLabelStyle.Small;
+            this.label13.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label13.Name = "label13";
             // 
             // dgv_units

@@ -39,11 +39,11 @@ namespace QuameTix.Protocols.ME
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle3 = new System.Windows.Forms.DataGridViewCellStyle();
             this.tt_meScan = new MetroFramework.Components.MetroToolTip();
             this.panel3 = new System.Windows.Forms.Panel();
-            this.label6 = new QuameTix.UserInterface.JalvirixLabel();
+            this.label6 = new QuameTix.JalvirixLabel();
             this.p_scan = new TransparentPanel();
             this.b_exportConfig = new JalvirixButton();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.label3 = new QuameTix.UserInterface.JalvirixLabel();
+            this.label3 = new QuameTix.JalvirixLabel();
             this.label10 = new JalvirixLabel();
             this.l_scanInfo = new JalvirixLabel();
             this.b_scanStop = new JalvirixButton();
@@ -389,17 +389,17 @@ namespace QuameTix.Protocols.ME
 
         #endregion
         protected internal MetroFramework.Components.MetroToolTip tt_meScan;
-        private QuameTix.UserInterface.JalvirixLabel label6;
+        private QuameTix.JalvirixLabel label6;
         public System.Windows.Forms.DataGridView dgv_groups;
         protected internal System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
         protected internal System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
-        private QuameTix.UserInterface.JalvirixLabel label13;
+        private QuameTix.JalvirixLabel label13;
         private JalvirixTextBox tb_type;
-        private QuameTix.UserInterface.JalvirixLabel label2;
+        private QuameTix.JalvirixLabel label2;
         private JalvirixTextBox tb_port;
-        private QuameTix.UserInterface.JalvirixLabel label1;
+        private QuameTix.JalvirixLabel label1;
         private JalvirixTextBox tb_ip;
-        private QuameTix.UserInterface.JalvirixLabel label18;
+        private QuameTix.JalvirixLabel label18;
         private System.Windows.Forms.DataGridViewTextBoxColumn Column1;
         private JalvirixButton b_cancel;
         private JalvirixButton b_save;
@@ -421,7 +421,7 @@ namespace QuameTix.Protocols.ME
         private JalvirixButton b_scanStop;
         private JalvirixLabel l_percentScan;
         private MetroFramework.Controls.MetroProgressBar pb_scan;
-        private QuameTix.UserInterface.JalvirixLabel label3;
+        private QuameTix.JalvirixLabel label3;
         private JalvirixButton b_exportConfig;
     }
 }

@@ -1,6 +1,5 @@
 using QuameTix.Common_classes.Models.Energy;
 using QuameTix.Common_classes.Models.Energy.Response;
-using QuameTix.Controls;
 using QuameTix.Forms.EnergyMeters;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.ME;
@@ -1329,7 +1328,7 @@ namespace QuameTix.Protocols.ME
             // nb_conTout
             // 
             resources.ApplyResources(this.nb_conTout, "nb_conTout");
-            this.nb_conTout.JalvirixStyle = LorriVia.OEM;
+            this.nb_conTout.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_conTout.Maximum = new decimal(new int[] { 255, 0, 0, 0 });
             this.nb_conTout.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.nb_conTout.Name = "nb_conTout";
@@ -1339,7 +1338,7 @@ namespace QuameTix.Protocols.ME
             // nb_ansTout
             // 
             resources.ApplyResources(this.nb_ansTout, "nb_ansTout");
-            this.nb_ansTout.JalvirixStyle = LorriVia.OEM;
+            this.nb_ansTout.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_ansTout.Maximum = new decimal(new int[] { 255, 0, 0, 0 });
             this.nb_ansTout.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.nb_ansTout.Name = "nb_ansTout";
@@ -1349,7 +1348,7 @@ namespace QuameTix.Protocols.ME
             // nb_pollPeriod
             // 
             resources.ApplyResources(this.nb_pollPeriod, "nb_pollPeriod");
-            this.nb_pollPeriod.JalvirixStyle = LorriVia.OEM;
+            this.nb_pollPeriod.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_pollPeriod.Maximum = new decimal(new int[] { 65535, 0, 0, 0 });
             this.nb_pollPeriod.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.nb_pollPeriod.Name = "nb_pollPeriod";

@@ -30,8 +30,8 @@ namespace QuameTix.Forms.Controls.PsswdStrengthIndicator
         {
             this.panel1 = new System.Windows.Forms.Panel();
             this.eyeImage = new System.Windows.Forms.PictureBox();
-            this.tb_password = new QuameTix.Forms.Controls.ReadOnlyTextBox();
-            this.lbl_description = new QuameTix.Forms.Controls.JalvirixLabel();
+            this.tb_password = new QuameTix.ReadOnlyTextBox();
+            this.lbl_description = new QuameTix.JalvirixLabel();
             this.shapeContainer1 = new Microsoft.VisualBasic.PowerPacks.ShapeContainer();
             this.lineShadow = new Microsoft.VisualBasic.PowerPacks.LineShape();
             this.lineIndicator = new Microsoft.VisualBasic.PowerPacks.LineShape();
@@ -71,7 +71,7 @@ namespace QuameTix.Forms.Controls.PsswdStrengthIndicator
             | System.Windows.Forms.AnchorStyles.Right));
             this.tb_password.Font = new System.Drawing.Font("Segoe UI", 9F);
             this.tb_password.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_password.JalvirixStyle = QuameTix.Forms.Controls.JalvirixTextBoxStyle.OEM;
+            this.tb_password.JalvirixStyle = QuameTix.JalvirixTextBoxStyle.OEM;
             this.tb_password.Location = new System.Drawing.Point(0, 0);
             this.tb_password.Margin = new System.Windows.Forms.Padding(3, 5, 3, 3);
             this.tb_password.MaxLength = 16;
@@ -86,7 +86,7 @@ namespace QuameTix.Forms.Controls.PsswdStrengthIndicator
             this.lbl_description.AutoSize = true;
             this.lbl_description.Font = new System.Drawing.Font("Segoe UI", 9F);
             this.lbl_description.ForeColor = System.Drawing.Color.Black;
-            this.lbl_description.JalvirixStyle = QuameTix.Forms.Controls.JalvirixLabelStyle.Small;
+            this.lbl_description.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.lbl_description.Location = new System.Drawing.Point(0, 30);
             this.lbl_description.Name = "lbl_description";
             this.lbl_description.Size = new System.Drawing.Size(74, 15);

@@ -27,51 +27,51 @@ namespace QuameTix.Protocols.BAC.External
 			this.p_discover = new System.Windows.Forms.Panel();
 			this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
 			this.p_mstp = new System.Windows.Forms.Panel();
-			this.nb_mstpTries = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.jalvirixLabel1 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
+			this.nb_mstpTries = new QuameTix.NumericBoxEx();
+			this.jalvirixLabel1 = new QuameTix.JalvirixLabel();
 			this.p_mstpSlaves = new System.Windows.Forms.Panel();
-			this.nb_mstpSlaveTout = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.metroLabel12 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.metroLabel10 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.nb_mstpMACEnd = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.nb_mstpMACStart = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.metroLabel11 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.cb_mstpEnableSlaves = new QuameTix.Protocols.BAC.External.JalvirixCheckBox();
-			this.nb_mstpTout = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.metroLabel2 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.metroLabel3 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.nb_mstpStep = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.metroLabel6 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.nb_mstpEnd = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.nb_mstpStart = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.metroLabel9 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.l_mstpTitle = new QuameTix.Protocols.BAC.External.JalvirixLabel();
+			this.nb_mstpSlaveTout = new QuameTix.NumericBoxEx();
+			this.metroLabel12 = new QuameTix.JalvirixLabel();
+			this.metroLabel10 = new QuameTix.JalvirixLabel();
+			this.nb_mstpMACEnd = new QuameTix.NumericBoxEx();
+			this.nb_mstpMACStart = new QuameTix.NumericBoxEx();
+			this.metroLabel11 = new QuameTix.JalvirixLabel();
+			this.cb_mstpEnableSlaves = new QuameTix.JalvirixCheckBox();
+			this.nb_mstpTout = new QuameTix.NumericBoxEx();
+			this.metroLabel2 = new QuameTix.JalvirixLabel();
+			this.metroLabel3 = new QuameTix.JalvirixLabel();
+			this.nb_mstpStep = new QuameTix.NumericBoxEx();
+			this.metroLabel6 = new QuameTix.JalvirixLabel();
+			this.nb_mstpEnd = new QuameTix.NumericBoxEx();
+			this.nb_mstpStart = new QuameTix.NumericBoxEx();
+			this.metroLabel9 = new QuameTix.JalvirixLabel();
+			this.l_mstpTitle = new QuameTix.JalvirixLabel();
 			this.panel1 = new System.Windows.Forms.Panel();
-			this.b_save = new QuameTix.Protocols.BAC.External.JalvirixButton();
+			this.b_save = new QuameTix.JalvirixButton();
 			this.p_ip = new System.Windows.Forms.Panel();
-			this.nb_IPtries = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.JalvirixLabel2 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
+			this.nb_IPtries = new QuameTix.NumericBoxEx();
+			this.JalvirixLabel2 = new QuameTix.JalvirixLabel();
 			this.p_ipMSTPMasters = new System.Windows.Forms.Panel();
-			this.nb_netNumber = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.nb_ipMACTout = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.metroLabel14 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.metroLabel15 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.nb_ipMACEnd = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.nb_ipMACStart = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.metroLabel16 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.metroLabel13 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.cb_ipEnableMasters = new QuameTix.Protocols.BAC.External.JalvirixCheckBox();
-			this.label11 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.nb_IPtimeout = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.metroLabel5 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.metroLabel8 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.nb_IPstep = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.metroLabel7 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
-			this.nb_IPscanEnd = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.nb_IPscanStart = new QuameTix.Protocols.BAC.External.NumericBoxEx();
-			this.metroLabel4 = new QuameTix.Protocols.BAC.External.JalvirixLabel();
+			this.nb_netNumber = new QuameTix.NumericBoxEx();
+			this.nb_ipMACTout = new QuameTix.NumericBoxEx();
+			this.metroLabel14 = new QuameTix.JalvirixLabel();
+			this.metroLabel15 = new QuameTix.JalvirixLabel();
+			this.nb_ipMACEnd = new QuameTix.NumericBoxEx();
+			this.nb_ipMACStart = new QuameTix.NumericBoxEx();
+			this.metroLabel16 = new QuameTix.JalvirixLabel();
+			this.metroLabel13 = new QuameTix.JalvirixLabel();
+			this.cb_ipEnableMasters = new QuameTix.JalvirixCheckBox();
+			this.label11 = new QuameTix.JalvirixLabel();
+			this.nb_IPtimeout = new QuameTix.NumericBoxEx();
+			this.metroLabel5 = new QuameTix.JalvirixLabel();
+			this.metroLabel8 = new QuameTix.JalvirixLabel();
+			this.nb_IPstep = new QuameTix.NumericBoxEx();
+			this.metroLabel7 = new QuameTix.JalvirixLabel();
+			this.nb_IPscanEnd = new QuameTix.NumericBoxEx();
+			this.nb_IPscanStart = new QuameTix.NumericBoxEx();
+			this.metroLabel4 = new QuameTix.JalvirixLabel();
 			this.panel4 = new System.Windows.Forms.Panel();
-			this.b_cancel = new QuameTix.Protocols.BAC.External.JalvirixButton();
+			this.b_cancel = new QuameTix.JalvirixButton();
 			this.tt_advDiscoverBACnet = new MetroFramework.Components.MetroToolTip();
 			this.p_discover.SuspendLayout();
 			this.tableLayoutPanel1.SuspendLayout();
@@ -147,7 +147,7 @@ namespace QuameTix.Protocols.BAC.External
 			// nb_mstpSlaveTout
 			// 
 			resources.ApplyResources(this.nb_mstpSlaveTout, "nb_mstpSlaveTout");
-			this.nb_mstpSlaveTout.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_mstpSlaveTout.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_mstpSlaveTout.Maximum = new decimal(new int[] {
             1000,
             0,
@@ -164,20 +164,20 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			resources.ApplyResources(this.metroLabel12, "metroLabel12");
 			this.metroLabel12.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel12.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel12.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel12.Name = "metroLabel12";
 			// 
 			// metroLabel10
 			// 
 			resources.ApplyResources(this.metroLabel10, "metroLabel10");
 			this.metroLabel10.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel10.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel10.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel10.Name = "metroLabel10";
 			// 
 			// nb_mstpMACEnd
 			// 
 			resources.ApplyResources(this.nb_mstpMACEnd, "nb_mstpMACEnd");
-			this.nb_mstpMACEnd.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_mstpMACEnd.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_mstpMACEnd.Maximum = new decimal(new int[] {
             254,
             0,
@@ -198,7 +198,7 @@ namespace QuameTix.Protocols.BAC.External
 			// nb_mstpMACStart
 			// 
 			resources.ApplyResources(this.nb_mstpMACStart, "nb_mstpMACStart");
-			this.nb_mstpMACStart.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_mstpMACStart.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_mstpMACStart.Maximum = new decimal(new int[] {
             255,
             0,
@@ -220,20 +220,20 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			resources.ApplyResources(this.metroLabel11, "metroLabel11");
 			this.metroLabel11.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel11.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel11.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel11.Name = "metroLabel11";
 			// 
 			// cb_mstpEnableSlaves
 			// 
 			resources.ApplyResources(this.cb_mstpEnableSlaves, "cb_mstpEnableSlaves");
-			this.cb_mstpEnableSlaves.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixCheckboxStyle.OEM;
+			this.cb_mstpEnableSlaves.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
 			this.cb_mstpEnableSlaves.Name = "cb_mstpEnableSlaves";
 			this.cb_mstpEnableSlaves.CheckedChanged += new System.EventHandler(this.cb_mstpEnableSlaves_CheckedChanged);
 			// 
 			// nb_mstpTout
 			// 
 			resources.ApplyResources(this.nb_mstpTout, "nb_mstpTout");
-			this.nb_mstpTout.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_mstpTout.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_mstpTout.Maximum = new decimal(new int[] {
             1000,
             0,
@@ -250,20 +250,20 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			resources.ApplyResources(this.metroLabel2, "metroLabel2");
 			this.metroLabel2.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel2.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel2.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel2.Name = "metroLabel2";
 			// 
 			// metroLabel3
 			// 
 			resources.ApplyResources(this.metroLabel3, "metroLabel3");
 			this.metroLabel3.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel3.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel3.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel3.Name = "metroLabel3";
 			// 
 			// nb_mstpStep
 			// 
 			resources.ApplyResources(this.nb_mstpStep, "nb_mstpStep");
-			this.nb_mstpStep.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_mstpStep.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_mstpStep.Maximum = new decimal(new int[] {
             65536,
             0,
@@ -280,13 +280,13 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			resources.ApplyResources(this.metroLabel6, "metroLabel6");
 			this.metroLabel6.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel6.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel6.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel6.Name = "metroLabel6";
 			// 
 			// nb_mstpEnd
 			// 
 			resources.ApplyResources(this.nb_mstpEnd, "nb_mstpEnd");
-			this.nb_mstpEnd.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_mstpEnd.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_mstpEnd.Maximum = new decimal(new int[] {
             4194302,
             0,
@@ -302,7 +302,7 @@ namespace QuameTix.Protocols.BAC.External
 			// nb_mstpStart
 			// 
 			resources.ApplyResources(this.nb_mstpStart, "nb_mstpStart");
-			this.nb_mstpStart.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_mstpStart.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_mstpStart.Maximum = new decimal(new int[] {
             4194302,
             0,
@@ -314,14 +314,14 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			resources.ApplyResources(this.metroLabel9, "metroLabel9");
 			this.metroLabel9.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel9.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel9.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel9.Name = "metroLabel9";
 			// 
 			// l_mstpTitle
 			// 
 			resources.ApplyResources(this.l_mstpTitle, "l_mstpTitle");
 			this.l_mstpTitle.ForeColor = System.Drawing.Color.DimGray;
-			this.l_mstpTitle.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Title;
+			this.l_mstpTitle.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
 			this.l_mstpTitle.Name = "l_mstpTitle";
 			// 
 			// panel1
@@ -333,7 +333,7 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			// b_save
 			// 
-			this.b_save.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixButtonStyle.OEM;
+			this.b_save.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
 			resources.ApplyResources(this.b_save, "b_save");
 			this.b_save.Name = "b_save";
 			this.b_save.Click += new System.EventHandler(this.b_save_Click);
@@ -374,7 +374,7 @@ namespace QuameTix.Protocols.BAC.External
 			// nb_netNumber
 			// 
 			resources.ApplyResources(this.nb_netNumber, "nb_netNumber");
-			this.nb_netNumber.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_netNumber.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_netNumber.Maximum = new decimal(new int[] {
             64,
             0,
@@ -385,7 +385,7 @@ namespace QuameTix.Protocols.BAC.External
 			// nb_ipMACTout
 			// 
 			resources.ApplyResources(this.nb_ipMACTout, "nb_ipMACTout");
-			this.nb_ipMACTout.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_ipMACTout.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_ipMACTout.Maximum = new decimal(new int[] {
             1000,
             0,
@@ -402,20 +402,20 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			resources.ApplyResources(this.metroLabel14, "metroLabel14");
 			this.metroLabel14.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel14.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel14.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel14.Name = "metroLabel14";
 			// 
 			// metroLabel15
 			// 
 			resources.ApplyResources(this.metroLabel15, "metroLabel15");
 			this.metroLabel15.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel15.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel15.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel15.Name = "metroLabel15";
 			// 
 			// nb_ipMACEnd
 			// 
 			resources.ApplyResources(this.nb_ipMACEnd, "nb_ipMACEnd");
-			this.nb_ipMACEnd.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_ipMACEnd.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_ipMACEnd.Maximum = new decimal(new int[] {
             254,
             0,
@@ -436,7 +436,7 @@ namespace QuameTix.Protocols.BAC.External
 			// nb_ipMACStart
 			// 
 			resources.ApplyResources(this.nb_ipMACStart, "nb_ipMACStart");
-			this.nb_ipMACStart.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_ipMACStart.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_ipMACStart.Maximum = new decimal(new int[] {
             255,
             0,
@@ -458,20 +458,20 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			resources.ApplyResources(this.metroLabel16, "metroLabel16");
 			this.metroLabel16.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel16.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel16.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel16.Name = "metroLabel16";
 			// 
 			// metroLabel13
 			// 
 			resources.ApplyResources(this.metroLabel13, "metroLabel13");
 			this.metroLabel13.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel13.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel13.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel13.Name = "metroLabel13";
 			// 
 			// cb_ipEnableMasters
 			// 
 			resources.ApplyResources(this.cb_ipEnableMasters, "cb_ipEnableMasters");
-			this.cb_ipEnableMasters.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixCheckboxStyle.OEM;
+			this.cb_ipEnableMasters.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
 			this.cb_ipEnableMasters.Name = "cb_ipEnableMasters";
 			this.cb_ipEnableMasters.CheckedChanged += new System.EventHandler(this.cb_ipEnableMasters_CheckedChanged);
 			// 
@@ -479,13 +479,13 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			resources.ApplyResources(this.label11, "label11");
 			this.label11.ForeColor = System.Drawing.Color.DimGray;
-			this.label11.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Title;
+			this.label11.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
 			this.label11.Name = "label11";
 			// 
 			// nb_IPtimeout
 			// 
 			resources.ApplyResources(this.nb_IPtimeout, "nb_IPtimeout");
-			this.nb_IPtimeout.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_IPtimeout.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_IPtimeout.Maximum = new decimal(new int[] {
             1000,
             0,
@@ -502,20 +502,20 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			resources.ApplyResources(this.metroLabel5, "metroLabel5");
 			this.metroLabel5.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel5.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel5.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel5.Name = "metroLabel5";
 			// 
 			// metroLabel8
 			// 
 			resources.ApplyResources(this.metroLabel8, "metroLabel8");
 			this.metroLabel8.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel8.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel8.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel8.Name = "metroLabel8";
 			// 
 			// nb_IPstep
 			// 
 			resources.ApplyResources(this.nb_IPstep, "nb_IPstep");
-			this.nb_IPstep.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_IPstep.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_IPstep.Maximum = new decimal(new int[] {
             65536,
             0,
@@ -532,13 +532,13 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			resources.ApplyResources(this.metroLabel7, "metroLabel7");
 			this.metroLabel7.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel7.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel7.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel7.Name = "metroLabel7";
 			// 
 			// nb_IPscanEnd
 			// 
 			resources.ApplyResources(this.nb_IPscanEnd, "nb_IPscanEnd");
-			this.nb_IPscanEnd.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_IPscanEnd.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_IPscanEnd.Maximum = new decimal(new int[] {
             4194302,
             0,
@@ -554,7 +554,7 @@ namespace QuameTix.Protocols.BAC.External
 			// nb_IPscanStart
 			// 
 			resources.ApplyResources(this.nb_IPscanStart, "nb_IPscanStart");
-			this.nb_IPscanStart.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_IPscanStart.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_IPscanStart.Maximum = new decimal(new int[] {
             4194302,
             0,
@@ -566,7 +566,7 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			resources.ApplyResources(this.metroLabel4, "metroLabel4");
 			this.metroLabel4.ForeColor = System.Drawing.Color.Black;
-			this.metroLabel4.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.metroLabel4.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.metroLabel4.Name = "metroLabel4";
 			// 
 			// panel4
@@ -577,12 +577,12 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			// b_cancel
 			// 
-			this.b_cancel.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixButtonStyle.OEM;
+			this.b_cancel.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
 			resources.ApplyResources(this.b_cancel, "b_cancel");
 			this.b_cancel.Name = "b_cancel";
 			this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
 			resources.ApplyResources(this.b_cancel, "b_cancel");
-			this.b_cancel.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixButtonStyle.OEM;
+			this.b_cancel.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
 			this.b_cancel.Name = "b_cancel";
 			this.tt_advDiscoverBACnet.SetToolTip(this.b_cancel, resources.GetString("b_cancel.ToolTip"));
 			this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
@@ -596,7 +596,7 @@ namespace QuameTix.Protocols.BAC.External
 			// nb_IPtries
 			// 
 			resources.ApplyResources(this.nb_IPtries, "nb_IPtries");
-			this.nb_IPtries.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_IPtries.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_IPtries.Maximum = new decimal(new int[] {
             10,
             0,
@@ -618,13 +618,13 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			resources.ApplyResources(this.JalvirixLabel2, "JalvirixLabel2");
 			this.JalvirixLabel2.ForeColor = System.Drawing.Color.Black;
-			this.JalvirixLabel2.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.JalvirixLabel2.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.JalvirixLabel2.Name = "JalvirixLabel2";
 			// 
 			// nb_mstpTries
 			// 
 			resources.ApplyResources(this.nb_mstpTries, "nb_mstpTries");
-			this.nb_mstpTries.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixNumericBoxStyle.OEM;
+			this.nb_mstpTries.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
 			this.nb_mstpTries.Maximum = new decimal(new int[] {
             10,
             0,
@@ -646,7 +646,7 @@ namespace QuameTix.Protocols.BAC.External
 			// 
 			resources.ApplyResources(this.jalvirixLabel1, "jalvirixLabel1");
 			this.jalvirixLabel1.ForeColor = System.Drawing.Color.Black;
-			this.jalvirixLabel1.JalvirixStyle = QuameTix.Protocols.BAC.External.JalvirixLabelStyle.Small;
+			this.jalvirixLabel1.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
 			this.jalvirixLabel1.Name = "jalvirixLabel1";
 			// 
 			// frmAdvDiscoverBACnet

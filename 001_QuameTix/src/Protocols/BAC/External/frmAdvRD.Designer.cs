@@ -33,7 +33,7 @@ namespace QuameTix.Protocols.BAC.External
             this.b_cancel = new JalvirixButton();
             this.b_save = new JalvirixButton();
             this.p_config = new System.Windows.Forms.Panel();
-            this.cb_devReadProperty = new QuameTix.UILogic.ComboBoxEx();
+            this.cb_devReadProperty = new QuameTix.ComboBoxEx();
             this.lb_note = new JalvirixLabel();
             this.p_enableRdPvSpecs = new System.Windows.Forms.Panel();
             this.jalvirixLabel4 = new JalvirixLabel();
@@ -184,7 +184,7 @@ namespace QuameTix.Protocols.BAC.External
         private JalvirixButton b_save;
         protected internal System.Windows.Forms.Panel p_config;
         private JalvirixLabel jalvirixLabel1;
-        public QuameTix.UILogic.ComboBoxEx cb_devReadProperty;
+        public QuameTix.ComboBoxEx cb_devReadProperty;
         protected internal System.Windows.Forms.Panel p_enableRdPvSpecs;
         private JalvirixCheckBox cb_devEnabledRDPVSpec;
         private JalvirixLabel jalvirixLabel2;

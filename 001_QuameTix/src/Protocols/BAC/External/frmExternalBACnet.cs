@@ -1373,7 +1373,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_maxFrames
             // 
             resources.ApplyResources(this.nb_maxFrames, "nb_maxFrames");
-            this.nb_maxFrames.JalvirixStyle = LorriVia.OEM;
+            this.nb_maxFrames.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_maxFrames.Minimum = new decimal(new int[] {
             1,
             0,
@@ -1390,7 +1390,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_maxMasters
             // 
             resources.ApplyResources(this.nb_maxMasters, "nb_maxMasters");
-            this.nb_maxMasters.JalvirixStyle = LorriVia.OEM;
+            this.nb_maxMasters.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_maxMasters.Maximum = new decimal(new int[] {
             127,
             0,
@@ -1412,7 +1412,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_macAddress
             // 
             resources.ApplyResources(this.nb_macAddress, "nb_macAddress");
-            this.nb_macAddress.JalvirixStyle = LorriVia.OEM;
+            this.nb_macAddress.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_macAddress.Maximum = new decimal(new int[] {
             127,
             0,
@@ -1602,7 +1602,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_registrationTTL
             // 
             resources.ApplyResources(this.nb_registrationTTL, "nb_registrationTTL");
-            this.nb_registrationTTL.JalvirixStyle = LorriVia.OEM;
+            this.nb_registrationTTL.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_registrationTTL.Maximum = new decimal(new int[] {
             32767,
             0,
@@ -1748,7 +1748,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_devInstance
             // 
             resources.ApplyResources(this.nb_devInstance, "nb_devInstance");
-            this.nb_devInstance.JalvirixStyle = LorriVia.OEM;
+            this.nb_devInstance.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_devInstance.Maximum = new decimal(new int[] {
             4194302,
             0,
@@ -1844,7 +1844,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_devToAdd
             // 
             resources.ApplyResources(this.nb_devToAdd, "nb_devToAdd");
-            this.nb_devToAdd.JalvirixStyle = LorriVia.OEM;
+            this.nb_devToAdd.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_devToAdd.Maximum = new decimal(new int[] {
             255,
             0,
@@ -1946,7 +1946,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_devNetNumber
             // 
             resources.ApplyResources(this.nb_devNetNumber, "nb_devNetNumber");
-            this.nb_devNetNumber.JalvirixStyle = LorriVia.OEM;
+            this.nb_devNetNumber.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_devNetNumber.Maximum = new decimal(new int[] {
             65535,
             0,
@@ -1972,7 +1972,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_devObjInstance
             // 
             resources.ApplyResources(this.nb_devObjInstance, "nb_devObjInstance");
-            this.nb_devObjInstance.JalvirixStyle = LorriVia.OEM;
+            this.nb_devObjInstance.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_devObjInstance.Maximum = new decimal(new int[] {
             4194302,
             0,
@@ -1998,7 +1998,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_destMACAddress
             // 
             resources.ApplyResources(this.nb_destMACAddress, "nb_destMACAddress");
-            this.nb_destMACAddress.JalvirixStyle = LorriVia.OEM;
+            this.nb_destMACAddress.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_destMACAddress.Maximum = new decimal(new int[] {
             255,
             0,
@@ -2071,7 +2071,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_destPort
             // 
             resources.ApplyResources(this.nb_destPort, "nb_destPort");
-            this.nb_destPort.JalvirixStyle = LorriVia.OEM;
+            this.nb_destPort.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_destPort.Maximum = new decimal(new int[] {
             65535,
             0,
@@ -2207,7 +2207,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_devKeepAlive
             // 
             resources.ApplyResources(this.nb_devKeepAlive, "nb_devKeepAlive");
-            this.nb_devKeepAlive.JalvirixStyle = LorriVia.OEM;
+            this.nb_devKeepAlive.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_devKeepAlive.Maximum = new decimal(new int[] {
             300,
             0,
@@ -2233,7 +2233,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_devCOVPriority
             // 
             resources.ApplyResources(this.nb_devCOVPriority, "nb_devCOVPriority");
-            this.nb_devCOVPriority.JalvirixStyle = LorriVia.OEM;
+            this.nb_devCOVPriority.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_devCOVPriority.Maximum = new decimal(new int[] {
             480,
             0,
@@ -2262,7 +2262,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_devTimeInterframe
             // 
             resources.ApplyResources(this.nb_devTimeInterframe, "nb_devTimeInterframe");
-            this.nb_devTimeInterframe.JalvirixStyle = LorriVia.OEM;
+            this.nb_devTimeInterframe.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_devTimeInterframe.Maximum = new decimal(new int[] {
             100000,
             0,
@@ -2372,7 +2372,7 @@ namespace QuameTix.Protocols.BAC.External
             // nb_udpPort
             // 
             resources.ApplyResources(this.nb_udpPort, "nb_udpPort");
-            this.nb_udpPort.JalvirixStyle = LorriVia.OEM;
+            this.nb_udpPort.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_udpPort.Maximum = new decimal(new int[] {
             65535,
             0,

@@ -683,7 +683,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // tb_udpPort
             // 
             resources.ApplyResources(this.tb_udpPort, "tb_udpPort");
-            this.tb_udpPort.JalvirixStyle = LorriVia.OEM;
+            this.tb_udpPort.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.tb_udpPort.Maximum = new decimal(new int[] { 65535, 0, 0, 0 });
             this.tb_udpPort.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.tb_udpPort.Name = "tb_udpPort";
@@ -796,7 +796,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_macAddress
             // 
             resources.ApplyResources(this.nb_macAddress, "nb_macAddress");
-            this.nb_macAddress.JalvirixStyle = LorriVia.OEM;
+            this.nb_macAddress.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_macAddress.Maximum = new decimal(new int[] { 127, 0, 0, 0 });
             this.nb_macAddress.Name = "nb_macAddress";
             this.nb_macAddress.Value = new decimal(new int[] { 2, 0, 0, 0 });
@@ -805,7 +805,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_maxFrames
             // 
             resources.ApplyResources(this.nb_maxFrames, "nb_maxFrames");
-            this.nb_maxFrames.JalvirixStyle = LorriVia.OEM;
+            this.nb_maxFrames.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_maxFrames.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.nb_maxFrames.Name = "nb_maxFrames";
             this.nb_maxFrames.Value = new decimal(new int[] { 2, 0, 0, 0 });
@@ -814,7 +814,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_maxMasters
             // 
             resources.ApplyResources(this.nb_maxMasters, "nb_maxMasters");
-            this.nb_maxMasters.JalvirixStyle = LorriVia.OEM;
+            this.nb_maxMasters.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_maxMasters.Maximum = new decimal(new int[] { 127, 0, 0, 0 });
             this.nb_maxMasters.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.nb_maxMasters.Name = "nb_maxMasters";
@@ -911,7 +911,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 
             this.nb_registrationTTL.Cursor = System.Windows.Forms.Cursors.IBeam;
             resources.ApplyResources(this.nb_registrationTTL, "nb_registrationTTL");
-            this.nb_registrationTTL.JalvirixStyle = LorriVia.OEM;
+            this.nb_registrationTTL.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_registrationTTL.Maximum = new decimal(new int[] { 32767, 0, 0, 0 });
             this.nb_registrationTTL.Name = "nb_registrationTTL";
             this.nb_registrationTTL.Validated += new System.EventHandler(this.control_Leave);
@@ -1003,7 +1003,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_devInstance
             // 
             resources.ApplyResources(this.nb_devInstance, "nb_devInstance");
-            this.nb_devInstance.JalvirixStyle = LorriVia.OEM;
+            this.nb_devInstance.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_devInstance.Maximum = new decimal(new int[] { 4194302, 0, 0, 0 });
             this.nb_devInstance.Name = "nb_devInstance";
             this.nb_devInstance.Validating += new System.ComponentModel.CancelEventHandler(this.tb_devInstance_Validating);

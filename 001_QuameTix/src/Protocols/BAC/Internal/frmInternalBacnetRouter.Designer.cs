@@ -375,7 +375,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_udpPort
             // 
             resources.ApplyResources(this.nb_udpPort, "nb_udpPort");
-            this.nb_udpPort.JalvirixStyle = LorriVia.OEM;
+            this.nb_udpPort.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_udpPort.Maximum = new decimal(new int[] {
             65535,
             0,
@@ -393,7 +393,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_ipNetNumber
             // 
             resources.ApplyResources(this.nb_ipNetNumber, "nb_ipNetNumber");
-            this.nb_ipNetNumber.JalvirixStyle = LorriVia.OEM;
+            this.nb_ipNetNumber.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_ipNetNumber.Maximum = new decimal(new int[] {
             65534,
             0,
@@ -442,7 +442,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_mstpNetNumber
             // 
             resources.ApplyResources(this.nb_mstpNetNumber, "nb_mstpNetNumber");
-            this.nb_mstpNetNumber.JalvirixStyle = LorriVia.OEM;
+            this.nb_mstpNetNumber.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_mstpNetNumber.Maximum = new decimal(new int[] {
             65534,
             0,
@@ -473,7 +473,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_macAddress
             // 
             resources.ApplyResources(this.nb_macAddress, "nb_macAddress");
-            this.nb_macAddress.JalvirixStyle = LorriVia.OEM;
+            this.nb_macAddress.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_macAddress.Maximum = new decimal(new int[] {
             127,
             0,
@@ -491,7 +491,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_maxFrames
             // 
             resources.ApplyResources(this.nb_maxFrames, "nb_maxFrames");
-            this.nb_maxFrames.JalvirixStyle = LorriVia.OEM;
+            this.nb_maxFrames.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_maxFrames.Minimum = new decimal(new int[] {
             1,
             0,
@@ -509,7 +509,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // nb_maxMasters
             // 
             resources.ApplyResources(this.nb_maxMasters, "nb_maxMasters");
-            this.nb_maxMasters.JalvirixStyle = LorriVia.OEM;
+            this.nb_maxMasters.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_maxMasters.Maximum = new decimal(new int[] {
             127,
             0,

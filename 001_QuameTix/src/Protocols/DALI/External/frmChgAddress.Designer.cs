@@ -218,7 +218,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_shortAddress
             // 
             resources.ApplyResources(nb_shortAddress, "nb_shortAddress");
-            nb_shortAddress.JalvirixStyle = LorriVia.OEM;
+            nb_shortAddress.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             nb_shortAddress.Maximum = new decimal(new int[] { 63, 0, 0, 0 });
             nb_shortAddress.Name = "nb_shortAddress";
             nb_shortAddress.Value = new decimal(new int[] { 2, 0, 0, 0 });

@@ -30,7 +30,7 @@ namespace QuameTix.Protocols.DALI.External
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmChgDimCurve));
             this.p_discover = new System.Windows.Forms.Panel();
-            this.cb_newDimmingCurve = new JalvirixBox.ComboBoxEx();
+            this.cb_newDimmingCurve = new ComboBoxEx();
             this.cb_oldDimmingCurve = new JalvirixTextBox();
             this.label2 = new JalvirixLabel();
             this.label1 = new JalvirixLabel();
@@ -72,7 +72,7 @@ namespace QuameTix.Protocols.DALI.External
             // 
             resources.ApplyResources(this.cb_oldDimmingCurve, "cb_oldDimmingCurve");
             this.cb_oldDimmingCurve.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.cb_oldDimmingCurve.JalvirixStyle = JalvirixBsn.JalvirixTextBox.JalvirixTextBoxStyle.OEM;
+            this.cb_oldDimmingCurve.JalvirixStyle = JalvirixTextBoxStyle.OEM;
             this.cb_oldDimmingCurve.Name = "cb_oldDimmingCurve";
             this.cb_oldDimmingCurve.ReadOnly = true;
             // 
@@ -80,27 +80,27 @@ namespace QuameTix.Protocols.DALI.External
             // 
             resources.ApplyResources(this.label2, "label2");
             this.label2.ForeColor = System.Drawing.Color.Black;
-            this.label2.JalvirixStyle = JalvirixBsn.JalvirixLabel.JalvirixLabelStyle.Small;
+            this.label2.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label2.Name = "label2";
             // 
             // label1
             // 
             resources.ApplyResources(this.label1, "label1");
             this.label1.ForeColor = System.Drawing.Color.Black;
-            this.label1.JalvirixStyle = JalvirixBsn.JalvirixLabel.JalvirixLabelStyle.Small;
+            this.label1.JalvirixStyle = JalvirixLabelStyle.Small;
             this.label1.Name = "label1";
             // 
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.JalvirixStyle = JalvirixBsn.JalvirixButton.JalvirixButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
             // 
             // b_save
             // 
             resources.ApplyResources(this.b_save, "b_save");
-            this.b_save.JalvirixStyle = JalvirixBsn.JalvirixButton.JalvirixButtonStyle.OEM;
+            this.b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_save.Name = "b_save";
             this.b_save.Click += new System.EventHandler(this.b_save_Click);
             // 
@@ -170,6 +170,6 @@ namespace QuameTix.Protocols.DALI.External
         private JalvirixLabel label2;
         private JalvirixLabel label1;
         private JalvirixTextBox cb_oldDimmingCurve;
-        private JalvirixBox.ComboBoxEx cb_newDimmingCurve;
+        private ComboBoxEx cb_newDimmingCurve;
     }
 }

@@ -23,7 +23,7 @@ namespace QuameTix.Protocols.DALI.External
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmDaliAreas));
-            this.p_areas = new MetroFramework.TransparentPanel();
+            this.p_areas = new TransparentPanel();
             this.b_save = new JalvirixButton();
             this.b_cancel = new JalvirixButton();
             this.p_target = new System.Windows.Forms.Panel();
@@ -957,7 +957,7 @@ namespace QuameTix.Protocols.DALI.External
 
         #endregion
 
-        private MetroFramework.TransparentPanel p_areas;
+        private TransparentPanel p_areas;
         private JalvirixLabel jalvirixLabel1;
         private System.Windows.Forms.Panel p_treeView;
         private JalvirixRadioButton rb_occupancy;

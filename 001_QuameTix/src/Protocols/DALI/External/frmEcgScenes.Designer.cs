@@ -188,7 +188,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p15
             // 
             resources.ApplyResources(this.nb_p15, "nb_p15");
-            this.nb_p15.JalvirixStyle = LorriVia.OEM;
+            this.nb_p15.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p15.Name = "nb_p15";
             this.nb_p15.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -214,7 +214,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p7
             // 
             resources.ApplyResources(this.nb_p7, "nb_p7");
-            this.nb_p7.JalvirixStyle = LorriVia.OEM;
+            this.nb_p7.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p7.Name = "nb_p7";
             this.nb_p7.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -240,7 +240,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p14
             // 
             resources.ApplyResources(this.nb_p14, "nb_p14");
-            this.nb_p14.JalvirixStyle = LorriVia.OEM;
+            this.nb_p14.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p14.Name = "nb_p14";
             this.nb_p14.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -266,7 +266,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p6
             // 
             resources.ApplyResources(this.nb_p6, "nb_p6");
-            this.nb_p6.JalvirixStyle = LorriVia.OEM;
+            this.nb_p6.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p6.Name = "nb_p6";
             this.nb_p6.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -292,7 +292,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p13
             // 
             resources.ApplyResources(this.nb_p13, "nb_p13");
-            this.nb_p13.JalvirixStyle = LorriVia.OEM;
+            this.nb_p13.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p13.Name = "nb_p13";
             this.nb_p13.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -318,7 +318,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p5
             // 
             resources.ApplyResources(this.nb_p5, "nb_p5");
-            this.nb_p5.JalvirixStyle = LorriVia.OEM;
+            this.nb_p5.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p5.Name = "nb_p5";
             this.nb_p5.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -344,7 +344,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p12
             // 
             resources.ApplyResources(this.nb_p12, "nb_p12");
-            this.nb_p12.JalvirixStyle = LorriVia.OEM;
+            this.nb_p12.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p12.Name = "nb_p12";
             this.nb_p12.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -370,7 +370,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p4
             // 
             resources.ApplyResources(this.nb_p4, "nb_p4");
-            this.nb_p4.JalvirixStyle = LorriVia.OEM;
+            this.nb_p4.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p4.Name = "nb_p4";
             this.nb_p4.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -396,7 +396,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p11
             // 
             resources.ApplyResources(this.nb_p11, "nb_p11");
-            this.nb_p11.JalvirixStyle = LorriVia.OEM;
+            this.nb_p11.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p11.Name = "nb_p11";
             this.nb_p11.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -422,7 +422,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p3
             // 
             resources.ApplyResources(this.nb_p3, "nb_p3");
-            this.nb_p3.JalvirixStyle = LorriVia.OEM;
+            this.nb_p3.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p3.Name = "nb_p3";
             this.nb_p3.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -448,7 +448,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p10
             // 
             resources.ApplyResources(this.nb_p10, "nb_p10");
-            this.nb_p10.JalvirixStyle = LorriVia.OEM;
+            this.nb_p10.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p10.Name = "nb_p10";
             this.nb_p10.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -474,7 +474,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p2
             // 
             resources.ApplyResources(this.nb_p2, "nb_p2");
-            this.nb_p2.JalvirixStyle = LorriVia.OEM;
+            this.nb_p2.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p2.Name = "nb_p2";
             this.nb_p2.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -500,7 +500,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p9
             // 
             resources.ApplyResources(this.nb_p9, "nb_p9");
-            this.nb_p9.JalvirixStyle = LorriVia.OEM;
+            this.nb_p9.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p9.Name = "nb_p9";
             this.nb_p9.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -526,7 +526,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p1
             // 
             resources.ApplyResources(this.nb_p1, "nb_p1");
-            this.nb_p1.JalvirixStyle = LorriVia.OEM;
+            this.nb_p1.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p1.Name = "nb_p1";
             this.nb_p1.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -552,7 +552,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p8
             // 
             resources.ApplyResources(this.nb_p8, "nb_p8");
-            this.nb_p8.JalvirixStyle = LorriVia.OEM;
+            this.nb_p8.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p8.Name = "nb_p8";
             this.nb_p8.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 
@@ -578,7 +578,7 @@ namespace QuameTix.Protocols.DALI.External
             // nb_p0
             // 
             resources.ApplyResources(this.nb_p0, "nb_p0");
-            this.nb_p0.JalvirixStyle = LorriVia.OEM;
+            this.nb_p0.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_p0.Name = "nb_p0";
             this.nb_p0.Value = new decimal(new int[] { 50, 0, 0, 0 });
             // 

@@ -32,7 +32,7 @@ namespace QuameTix.Protocols.DALI.External
             this.panel1 = new System.Windows.Forms.Panel();
             this.b_cancel = new JalvirixButton();
             this.b_save = new JalvirixButton();
-            this.cb_selectedDimCurve = new JalvirixBox.ComboBoxEx();
+            this.cb_selectedDimCurve = new ComboBoxEx();
             this.l_message = new JalvirixLabel();
             this.panel1.SuspendLayout();
             this.SuspendLayout();
@@ -49,13 +49,13 @@ namespace QuameTix.Protocols.DALI.External
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.JalvirixStyle = JalvirixBsn.JalvirixButton.JalvirixButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
             // 
             // b_save
             // 
-            this.b_save.JalvirixStyle = JalvirixBsn.JalvirixButton.JalvirixButtonStyle.OEM;
+            this.b_save.JalvirixStyle = JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_save, "b_save");
             this.b_save.Name = "b_save";
             this.b_save.UseVisualStyleBackColor = true;
@@ -80,7 +80,7 @@ namespace QuameTix.Protocols.DALI.External
             // 
             resources.ApplyResources(this.l_message, "l_message");
             this.l_message.ForeColor = System.Drawing.Color.Black;
-            this.l_message.JalvirixStyle = JalvirixBsn.JalvirixLabel.JalvirixLabelStyle.Small;
+            this.l_message.JalvirixStyle = JalvirixLabelStyle.Small;
             this.l_message.Name = "l_message";
             // 
             // frmSelectDimingCurve

@@ -903,7 +903,7 @@ namespace QuameTix.Protocols.LON.External
             // nb_devNode
             // 
             resources.ApplyResources(this.nb_devNode, "nb_devNode");
-            this.nb_devNode.JalvirixStyle = LorriVia.OEM;
+            this.nb_devNode.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_devNode.Maximum = new decimal(new int[] {
             127,
             0,
@@ -916,7 +916,7 @@ namespace QuameTix.Protocols.LON.External
             // nb_devSubnet
             // 
             resources.ApplyResources(this.nb_devSubnet, "nb_devSubnet");
-            this.nb_devSubnet.JalvirixStyle = LorriVia.OEM;
+            this.nb_devSubnet.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_devSubnet.Maximum = new decimal(new int[] {
             255,
             0,
@@ -1094,7 +1094,7 @@ namespace QuameTix.Protocols.LON.External
             // nb_devToAdd
             // 
             resources.ApplyResources(this.nb_devToAdd, "nb_devToAdd");
-            this.nb_devToAdd.JalvirixStyle = LorriVia.OEM;
+            this.nb_devToAdd.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_devToAdd.Maximum = new decimal(new int[] {
             128,
             0,
@@ -1180,7 +1180,7 @@ namespace QuameTix.Protocols.LON.External
             // nb_pollPeriod
             // 
             resources.ApplyResources(this.nb_pollPeriod, "nb_pollPeriod");
-            this.nb_pollPeriod.JalvirixStyle = LorriVia.OEM;
+            this.nb_pollPeriod.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_pollPeriod.Maximum = new decimal(new int[] {
             10000,
             0,
@@ -1204,7 +1204,7 @@ namespace QuameTix.Protocols.LON.External
             // 
             resources.ApplyResources(this.nb_node, "nb_node");
             this.nb_node.ForeColor = System.Drawing.SystemColors.WindowText;
-            this.nb_node.JalvirixStyle = LorriVia.OEM;
+            this.nb_node.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_node.Maximum = new decimal(new int[] {
             127,
             0,
@@ -1217,7 +1217,7 @@ namespace QuameTix.Protocols.LON.External
             // nb_subnet
             // 
             resources.ApplyResources(this.nb_subnet, "nb_subnet");
-            this.nb_subnet.JalvirixStyle = LorriVia.OEM;
+            this.nb_subnet.JalvirixStyle = JalvirixNumericBoxStyle.OEM;
             this.nb_subnet.Maximum = new decimal(new int[] {
             255,
             0,

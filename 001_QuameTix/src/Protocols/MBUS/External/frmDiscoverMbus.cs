@@ -16,7 +16,6 @@ using Ionic.Zip;
 using MetroFramework.Controls;
 using QuameTix.Projects;
 using QuameTix.Properties;
-using QuameTix.Controls;
 using MetroFramework;
 
 using QuameTix.Protocols.MBUS.External;
@@ -1467,10 +1466,10 @@ namespace QuameTix.Protocols.MBUS.External
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle2 = new System.Windows.Forms.DataGridViewCellStyle();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
             this.p_meters = new System.Windows.Forms.Panel();
-            this.metroLabel2 = new QuameTix.Controls.JalvirixLabel();
-            this.lbl_numMeters = new QuameTix.Controls.JalvirixLabel();
+            this.metroLabel2 = new QuameTix.JalvirixLabel();
+            this.lbl_numMeters = new QuameTix.JalvirixLabel();
             this.dgv_mbusMeters = new System.Windows.Forms.DataGridView();
-            this.Column3 = new QuameTix.Controls.DataGridViewCheckAndTextColumn();
+            this.Column3 = new QuameTix.DataGridViewCheckAndTextColumn();
             this.Column10 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.Column4 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.Column9 = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -1478,11 +1477,11 @@ namespace QuameTix.Protocols.MBUS.External
             this.Column6 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.Column7 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.Column8 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.label2 = new QuameTix.Controls.JalvirixLabel();
+            this.label2 = new QuameTix.JalvirixLabel();
             this.p_meterInfo = new System.Windows.Forms.Panel();
-            this.metroLabel3 = new QuameTix.Controls.JalvirixLabel();
-            this.lbl_numReg = new QuameTix.Controls.JalvirixLabel();
-            this.metroLabel1 = new QuameTix.Controls.JalvirixLabel();
+            this.metroLabel3 = new QuameTix.JalvirixLabel();
+            this.lbl_numReg = new QuameTix.JalvirixLabel();
+            this.metroLabel1 = new QuameTix.JalvirixLabel();
             this.dgv_registers = new System.Windows.Forms.DataGridView();
             this.dataGridViewCheckBoxColumn1 = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.Column1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -1495,53 +1494,53 @@ namespace QuameTix.Protocols.MBUS.External
             this.tt_scanMBUS = new MetroFramework.Components.MetroToolTip();
             this.p_discover = new System.Windows.Forms.Panel();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
-            this.cb_scaleConv = new QuameTix.Controls.JalvirixCheckBox();
+            this.cb_scaleConv = new QuameTix.JalvirixCheckBox();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.rb_saveReplaceSignals = new QuameTix.Controls.JalvirixRadioButton();
-            this.rb_saveAdd = new QuameTix.Controls.JalvirixRadioButton();
-            this.rb_saveReplace = new QuameTix.Controls.JalvirixRadioButton();
+            this.rb_saveReplaceSignals = new QuameTix.JalvirixRadioButton();
+            this.rb_saveAdd = new QuameTix.JalvirixRadioButton();
+            this.rb_saveReplace = new QuameTix.JalvirixRadioButton();
             this.p_configuration = new System.Windows.Forms.Panel();
-            this.intesisLabel4 = new QuameTix.Controls.JalvirixLabel();
-            this.nb_maxSignalsImport = new QuameTix.Controls.NumericBoxEx();
-            this.nb_discoverDelay = new QuameTix.Controls.NumericBoxEx();
-            this.intesisLabel3 = new QuameTix.Controls.JalvirixLabel();
-            this.intesisLabel2 = new QuameTix.Controls.JalvirixLabel();
-            this.intesisLabel1 = new QuameTix.Controls.JalvirixLabel();
-            this.cb_addDifVif = new QuameTix.Controls.JalvirixCheckBox();
-            this.cb_addTariff = new QuameTix.Controls.JalvirixCheckBox();
-            this.b_default = new QuameTix.Controls.JalvirixButton();
-            this.label5 = new QuameTix.Controls.JalvirixLabel();
-            this.rb_primary = new QuameTix.Controls.JalvirixRadioButton();
-            this.cb_baudrate9600 = new QuameTix.Controls.JalvirixCheckBox();
-            this.rb_secondary = new QuameTix.Controls.JalvirixRadioButton();
-            this.cb_baudrate4800 = new QuameTix.Controls.JalvirixCheckBox();
-            this.label3 = new QuameTix.Controls.JalvirixLabel();
-            this.cb_baudrate2400 = new QuameTix.Controls.JalvirixCheckBox();
-            this.label4 = new QuameTix.Controls.JalvirixLabel();
-            this.cb_baudrate1200 = new QuameTix.Controls.JalvirixCheckBox();
-            this.nb_startRange = new QuameTix.Controls.NumericBoxEx();
-            this.cb_baudrate600 = new QuameTix.Controls.JalvirixCheckBox();
-            this.nb_endRange = new QuameTix.Controls.NumericBoxEx();
-            this.cb_baudrate300 = new QuameTix.Controls.JalvirixCheckBox();
-            this.label10 = new QuameTix.Controls.JalvirixLabel();
-            this.rb_singleAddress = new QuameTix.Controls.JalvirixRadioButton();
-            this.b_advParams = new QuameTix.Controls.JalvirixButton();
-            this.label12 = new QuameTix.Controls.JalvirixLabel();
-            this.label14 = new QuameTix.Controls.JalvirixLabel();
+            this.intesisLabel4 = new QuameTix.JalvirixLabel();
+            this.nb_maxSignalsImport = new QuameTix.NumericBoxEx();
+            this.nb_discoverDelay = new QuameTix.NumericBoxEx();
+            this.intesisLabel3 = new QuameTix.JalvirixLabel();
+            this.intesisLabel2 = new QuameTix.JalvirixLabel();
+            this.intesisLabel1 = new QuameTix.JalvirixLabel();
+            this.cb_addDifVif = new QuameTix.JalvirixCheckBox();
+            this.cb_addTariff = new QuameTix.JalvirixCheckBox();
+            this.b_default = new QuameTix.JalvirixButton();
+            this.label5 = new QuameTix.JalvirixLabel();
+            this.rb_primary = new QuameTix.JalvirixRadioButton();
+            this.cb_baudrate9600 = new QuameTix.JalvirixCheckBox();
+            this.rb_secondary = new QuameTix.JalvirixRadioButton();
+            this.cb_baudrate4800 = new QuameTix.JalvirixCheckBox();
+            this.label3 = new QuameTix.JalvirixLabel();
+            this.cb_baudrate2400 = new QuameTix.JalvirixCheckBox();
+            this.label4 = new QuameTix.JalvirixLabel();
+            this.cb_baudrate1200 = new QuameTix.JalvirixCheckBox();
+            this.nb_startRange = new QuameTix.NumericBoxEx();
+            this.cb_baudrate600 = new QuameTix.JalvirixCheckBox();
+            this.nb_endRange = new QuameTix.NumericBoxEx();
+            this.cb_baudrate300 = new QuameTix.JalvirixCheckBox();
+            this.label10 = new QuameTix.JalvirixLabel();
+            this.rb_singleAddress = new QuameTix.JalvirixRadioButton();
+            this.b_advParams = new QuameTix.JalvirixButton();
+            this.label12 = new QuameTix.JalvirixLabel();
+            this.label14 = new QuameTix.JalvirixLabel();
             this.panel2 = new System.Windows.Forms.Panel();
-            this.label15 = new QuameTix.Controls.JalvirixLabel();
+            this.label15 = new QuameTix.JalvirixLabel();
             this.panel4 = new System.Windows.Forms.Panel();
-            this.label11 = new QuameTix.Controls.JalvirixLabel();
-            this.l_scanInfo = new QuameTix.Controls.JalvirixLabel();
-            this.b_scanStop = new QuameTix.Controls.JalvirixButton();
-            this.b_cancel = new QuameTix.Controls.JalvirixButton();
-            this.b_save = new QuameTix.Controls.JalvirixButton();
-            this.l_percentScan = new QuameTix.Controls.JalvirixLabel();
-            this.b_scanStart = new QuameTix.Controls.JalvirixButton();
+            this.label11 = new QuameTix.JalvirixLabel();
+            this.l_scanInfo = new QuameTix.JalvirixLabel();
+            this.b_scanStop = new QuameTix.JalvirixButton();
+            this.b_cancel = new QuameTix.JalvirixButton();
+            this.b_save = new QuameTix.JalvirixButton();
+            this.l_percentScan = new QuameTix.JalvirixLabel();
+            this.b_scanStart = new QuameTix.JalvirixButton();
             this.panel3 = new System.Windows.Forms.Panel();
-            this.label6 = new QuameTix.Controls.JalvirixLabel();
+            this.label6 = new QuameTix.JalvirixLabel();
             this.pb_scan = new MetroFramework.Controls.MetroProgressBar();
-            this.dataGridViewCheckAndTextColumn1 = new QuameTix.Controls.DataGridViewCheckAndTextColumn();
+            this.dataGridViewCheckAndTextColumn1 = new QuameTix.DataGridViewCheckAndTextColumn();
             this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn5 = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -1594,14 +1593,14 @@ namespace QuameTix.Protocols.MBUS.External
             // 
             resources.ApplyResources(this.metroLabel2, "metroLabel2");
             this.metroLabel2.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel2.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.metroLabel2.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.metroLabel2.Name = "metroLabel2";
             // 
             // lbl_numMeters
             // 
             resources.ApplyResources(this.lbl_numMeters, "lbl_numMeters");
             this.lbl_numMeters.ForeColor = System.Drawing.Color.Black;
-            this.lbl_numMeters.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.lbl_numMeters.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.lbl_numMeters.Name = "lbl_numMeters";
             // 
             // dgv_mbusMeters
@@ -1694,7 +1693,7 @@ namespace QuameTix.Protocols.MBUS.External
             // 
             resources.ApplyResources(this.label2, "label2");
             this.label2.ForeColor = System.Drawing.Color.Black;
-            this.label2.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.label2.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label2.Name = "label2";
             // 
             // p_meterInfo
@@ -1710,21 +1709,21 @@ namespace QuameTix.Protocols.MBUS.External
             // 
             resources.ApplyResources(this.metroLabel3, "metroLabel3");
             this.metroLabel3.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel3.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.metroLabel3.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.metroLabel3.Name = "metroLabel3";
             // 
             // lbl_numReg
             // 
             resources.ApplyResources(this.lbl_numReg, "lbl_numReg");
             this.lbl_numReg.ForeColor = System.Drawing.Color.Black;
-            this.lbl_numReg.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.lbl_numReg.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.lbl_numReg.Name = "lbl_numReg";
             // 
             // metroLabel1
             // 
             resources.ApplyResources(this.metroLabel1, "metroLabel1");
             this.metroLabel1.ForeColor = System.Drawing.Color.Black;
-            this.metroLabel1.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.metroLabel1.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.metroLabel1.Name = "metroLabel1";
             // 
             // dgv_registers
@@ -1853,7 +1852,7 @@ namespace QuameTix.Protocols.MBUS.External
             resources.ApplyResources(this.cb_scaleConv, "cb_scaleConv");
             this.cb_scaleConv.Checked = true;
             this.cb_scaleConv.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.cb_scaleConv.JalvirixStyle = QuameTix.Controls.JalvirixCheckboxStyle.OEM;
+            this.cb_scaleConv.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_scaleConv.Name = "cb_scaleConv";
             this.cb_scaleConv.UseVisualStyleBackColor = true;
             // 
@@ -1870,7 +1869,7 @@ namespace QuameTix.Protocols.MBUS.External
             resources.ApplyResources(this.rb_saveReplaceSignals, "rb_saveReplaceSignals");
             this.rb_saveReplaceSignals.Checked = true;
             this.rb_saveReplaceSignals.ForeColor = System.Drawing.Color.Black;
-            this.rb_saveReplaceSignals.JalvirixStyle = QuameTix.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_saveReplaceSignals.JalvirixStyle = QuameTix.JalvirixRadioButtonStyle.OEM;
             this.rb_saveReplaceSignals.Name = "rb_saveReplaceSignals";
             this.rb_saveReplaceSignals.TabStop = true;
             // 
@@ -1878,14 +1877,14 @@ namespace QuameTix.Protocols.MBUS.External
             // 
             resources.ApplyResources(this.rb_saveAdd, "rb_saveAdd");
             this.rb_saveAdd.ForeColor = System.Drawing.Color.Black;
-            this.rb_saveAdd.JalvirixStyle = QuameTix.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_saveAdd.JalvirixStyle = QuameTix.JalvirixRadioButtonStyle.OEM;
             this.rb_saveAdd.Name = "rb_saveAdd";
             // 
             // rb_saveReplace
             // 
             resources.ApplyResources(this.rb_saveReplace, "rb_saveReplace");
             this.rb_saveReplace.ForeColor = System.Drawing.Color.Black;
-            this.rb_saveReplace.JalvirixStyle = QuameTix.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_saveReplace.JalvirixStyle = QuameTix.JalvirixRadioButtonStyle.OEM;
             this.rb_saveReplace.Name = "rb_saveReplace";
             // 
             // p_configuration
@@ -1924,13 +1923,13 @@ namespace QuameTix.Protocols.MBUS.External
             // 
             resources.ApplyResources(this.intesisLabel4, "intesisLabel4");
             this.intesisLabel4.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel4.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.intesisLabel4.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.intesisLabel4.Name = "intesisLabel4";
             // 
             // nb_maxSignalsImport
             // 
             resources.ApplyResources(this.nb_maxSignalsImport, "nb_maxSignalsImport");
-            this.nb_maxSignalsImport.JalvirixStyle = QuameTix.Controls.JalvirixNumericBoxStyle.OEM;
+            this.nb_maxSignalsImport.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
             this.nb_maxSignalsImport.Maximum = new decimal(new int[] {
             3000,
             0,
@@ -1946,7 +1945,7 @@ namespace QuameTix.Protocols.MBUS.External
             // nb_discoverDelay
             // 
             resources.ApplyResources(this.nb_discoverDelay, "nb_discoverDelay");
-            this.nb_discoverDelay.JalvirixStyle = QuameTix.Controls.JalvirixNumericBoxStyle.OEM;
+            this.nb_discoverDelay.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
             this.nb_discoverDelay.Maximum = new decimal(new int[] {
             60,
             0,
@@ -1963,27 +1962,27 @@ namespace QuameTix.Protocols.MBUS.External
             // 
             resources.ApplyResources(this.intesisLabel3, "intesisLabel3");
             this.intesisLabel3.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel3.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.intesisLabel3.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.intesisLabel3.Name = "intesisLabel3";
             // 
             // intesisLabel2
             // 
             resources.ApplyResources(this.intesisLabel2, "intesisLabel2");
             this.intesisLabel2.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel2.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.intesisLabel2.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.intesisLabel2.Name = "intesisLabel2";
             // 
             // intesisLabel1
             // 
             resources.ApplyResources(this.intesisLabel1, "intesisLabel1");
             this.intesisLabel1.ForeColor = System.Drawing.Color.Black;
-            this.intesisLabel1.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.intesisLabel1.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.intesisLabel1.Name = "intesisLabel1";
             // 
             // cb_addDifVif
             // 
             resources.ApplyResources(this.cb_addDifVif, "cb_addDifVif");
-            this.cb_addDifVif.JalvirixStyle = QuameTix.Controls.JalvirixCheckboxStyle.OEM;
+            this.cb_addDifVif.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_addDifVif.Name = "cb_addDifVif";
             this.cb_addDifVif.UseVisualStyleBackColor = true;
             this.cb_addDifVif.CheckedChanged += new System.EventHandler(this.cb_addTariff_DifVif_CheckedChanged);
@@ -1991,7 +1990,7 @@ namespace QuameTix.Protocols.MBUS.External
             // cb_addTariff
             // 
             resources.ApplyResources(this.cb_addTariff, "cb_addTariff");
-            this.cb_addTariff.JalvirixStyle = QuameTix.Controls.JalvirixCheckboxStyle.OEM;
+            this.cb_addTariff.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_addTariff.Name = "cb_addTariff";
             this.cb_addTariff.UseVisualStyleBackColor = true;
             this.cb_addTariff.CheckedChanged += new System.EventHandler(this.cb_addTariff_DifVif_CheckedChanged);
@@ -1999,7 +1998,7 @@ namespace QuameTix.Protocols.MBUS.External
             // b_default
             // 
             resources.ApplyResources(this.b_default, "b_default");
-            this.b_default.JalvirixStyle = QuameTix.Controls.JalvirixButtonStyle.OEM;
+            this.b_default.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_default.Name = "b_default";
             this.b_default.UseVisualStyleBackColor = true;
             this.b_default.Click += new System.EventHandler(this.b_default_Click);
@@ -2008,21 +2007,21 @@ namespace QuameTix.Protocols.MBUS.External
             // 
             resources.ApplyResources(this.label5, "label5");
             this.label5.ForeColor = System.Drawing.Color.Black;
-            this.label5.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.label5.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label5.Name = "label5";
             // 
             // rb_primary
             // 
             resources.ApplyResources(this.rb_primary, "rb_primary");
             this.rb_primary.ForeColor = System.Drawing.Color.Black;
-            this.rb_primary.JalvirixStyle = QuameTix.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_primary.JalvirixStyle = QuameTix.JalvirixRadioButtonStyle.OEM;
             this.rb_primary.Name = "rb_primary";
             this.rb_primary.CheckedChanged += new System.EventHandler(this.rb_primary_CheckedChanged);
             // 
             // cb_baudrate9600
             // 
             resources.ApplyResources(this.cb_baudrate9600, "cb_baudrate9600");
-            this.cb_baudrate9600.JalvirixStyle = QuameTix.Controls.JalvirixCheckboxStyle.OEM;
+            this.cb_baudrate9600.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_baudrate9600.Name = "cb_baudrate9600";
             // 
             // rb_secondary
@@ -2030,7 +2029,7 @@ namespace QuameTix.Protocols.MBUS.External
             resources.ApplyResources(this.rb_secondary, "rb_secondary");
             this.rb_secondary.Checked = true;
             this.rb_secondary.ForeColor = System.Drawing.Color.Black;
-            this.rb_secondary.JalvirixStyle = QuameTix.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_secondary.JalvirixStyle = QuameTix.JalvirixRadioButtonStyle.OEM;
             this.rb_secondary.Name = "rb_secondary";
             this.rb_secondary.TabStop = true;
             this.rb_secondary.CheckedChanged += new System.EventHandler(this.rb_secondary_CheckedChanged);
@@ -2038,14 +2037,14 @@ namespace QuameTix.Protocols.MBUS.External
             // cb_baudrate4800
             // 
             resources.ApplyResources(this.cb_baudrate4800, "cb_baudrate4800");
-            this.cb_baudrate4800.JalvirixStyle = QuameTix.Controls.JalvirixCheckboxStyle.OEM;
+            this.cb_baudrate4800.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_baudrate4800.Name = "cb_baudrate4800";
             // 
             // label3
             // 
             resources.ApplyResources(this.label3, "label3");
             this.label3.ForeColor = System.Drawing.Color.Black;
-            this.label3.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.label3.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label3.Name = "label3";
             // 
             // cb_baudrate2400
@@ -2053,26 +2052,26 @@ namespace QuameTix.Protocols.MBUS.External
             resources.ApplyResources(this.cb_baudrate2400, "cb_baudrate2400");
             this.cb_baudrate2400.Checked = true;
             this.cb_baudrate2400.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.cb_baudrate2400.JalvirixStyle = QuameTix.Controls.JalvirixCheckboxStyle.OEM;
+            this.cb_baudrate2400.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_baudrate2400.Name = "cb_baudrate2400";
             // 
             // label4
             // 
             resources.ApplyResources(this.label4, "label4");
             this.label4.ForeColor = System.Drawing.Color.Black;
-            this.label4.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.label4.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label4.Name = "label4";
             // 
             // cb_baudrate1200
             // 
             resources.ApplyResources(this.cb_baudrate1200, "cb_baudrate1200");
-            this.cb_baudrate1200.JalvirixStyle = QuameTix.Controls.JalvirixCheckboxStyle.OEM;
+            this.cb_baudrate1200.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_baudrate1200.Name = "cb_baudrate1200";
             // 
             // nb_startRange
             // 
             resources.ApplyResources(this.nb_startRange, "nb_startRange");
-            this.nb_startRange.JalvirixStyle = QuameTix.Controls.JalvirixNumericBoxStyle.OEM;
+            this.nb_startRange.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
             this.nb_startRange.Maximum = new decimal(new int[] {
             250,
             0,
@@ -2083,13 +2082,13 @@ namespace QuameTix.Protocols.MBUS.External
             // cb_baudrate600
             // 
             resources.ApplyResources(this.cb_baudrate600, "cb_baudrate600");
-            this.cb_baudrate600.JalvirixStyle = QuameTix.Controls.JalvirixCheckboxStyle.OEM;
+            this.cb_baudrate600.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_baudrate600.Name = "cb_baudrate600";
             // 
             // nb_endRange
             // 
             resources.ApplyResources(this.nb_endRange, "nb_endRange");
-            this.nb_endRange.JalvirixStyle = QuameTix.Controls.JalvirixNumericBoxStyle.OEM;
+            this.nb_endRange.JalvirixStyle = QuameTix.JalvirixNumericBoxStyle.OEM;
             this.nb_endRange.Maximum = new decimal(new int[] {
             250,
             0,
@@ -2105,21 +2104,21 @@ namespace QuameTix.Protocols.MBUS.External
             // cb_baudrate300
             // 
             resources.ApplyResources(this.cb_baudrate300, "cb_baudrate300");
-            this.cb_baudrate300.JalvirixStyle = QuameTix.Controls.JalvirixCheckboxStyle.OEM;
+            this.cb_baudrate300.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_baudrate300.Name = "cb_baudrate300";
             // 
             // label10
             // 
             resources.ApplyResources(this.label10, "label10");
             this.label10.ForeColor = System.Drawing.Color.Black;
-            this.label10.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.label10.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label10.Name = "label10";
             // 
             // rb_singleAddress
             // 
             resources.ApplyResources(this.rb_singleAddress, "rb_singleAddress");
             this.rb_singleAddress.ForeColor = System.Drawing.Color.Black;
-            this.rb_singleAddress.JalvirixStyle = QuameTix.Controls.JalvirixRadioButtonStyle.OEM;
+            this.rb_singleAddress.JalvirixStyle = QuameTix.JalvirixRadioButtonStyle.OEM;
             this.rb_singleAddress.Name = "rb_singleAddress";
             this.rb_singleAddress.CheckedChanged += new System.EventHandler(this.rb_singleAddress_CheckedChanged);
             // 
@@ -2127,7 +2126,7 @@ namespace QuameTix.Protocols.MBUS.External
             // 
             this.b_advParams.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_advParams.ForeColor = System.Drawing.Color.DimGray;
-            this.b_advParams.JalvirixStyle = QuameTix.Controls.JalvirixButtonStyle.OEM;
+            this.b_advParams.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_advParams, "b_advParams");
             this.b_advParams.Name = "b_advParams";
             this.b_advParams.UseVisualStyleBackColor = false;
@@ -2137,14 +2136,14 @@ namespace QuameTix.Protocols.MBUS.External
             // 
             resources.ApplyResources(this.label12, "label12");
             this.label12.ForeColor = System.Drawing.Color.Black;
-            this.label12.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.label12.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label12.Name = "label12";
             // 
             // label14
             // 
             resources.ApplyResources(this.label14, "label14");
             this.label14.ForeColor = System.Drawing.Color.Black;
-            this.label14.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.label14.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label14.Name = "label14";
             // 
             // panel2
@@ -2157,7 +2156,7 @@ namespace QuameTix.Protocols.MBUS.External
             // 
             resources.ApplyResources(this.label15, "label15");
             this.label15.ForeColor = System.Drawing.Color.DimGray;
-            this.label15.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Title;
+            this.label15.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label15.Name = "label15";
             // 
             // panel4
@@ -2170,14 +2169,14 @@ namespace QuameTix.Protocols.MBUS.External
             // 
             resources.ApplyResources(this.label11, "label11");
             this.label11.ForeColor = System.Drawing.Color.DimGray;
-            this.label11.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Title;
+            this.label11.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label11.Name = "label11";
             // 
             // l_scanInfo
             // 
             resources.ApplyResources(this.l_scanInfo, "l_scanInfo");
             this.l_scanInfo.ForeColor = System.Drawing.Color.Black;
-            this.l_scanInfo.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.l_scanInfo.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.l_scanInfo.Name = "l_scanInfo";
             // 
             // b_scanStop
@@ -2185,7 +2184,7 @@ namespace QuameTix.Protocols.MBUS.External
             this.b_scanStop.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             resources.ApplyResources(this.b_scanStop, "b_scanStop");
             this.b_scanStop.ForeColor = System.Drawing.Color.DimGray;
-            this.b_scanStop.JalvirixStyle = QuameTix.Controls.JalvirixButtonStyle.OEM;
+            this.b_scanStop.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_scanStop.Name = "b_scanStop";
             this.b_scanStop.UseVisualStyleBackColor = false;
             this.b_scanStop.Click += new System.EventHandler(this.b_scanStop_Click);
@@ -2193,14 +2192,14 @@ namespace QuameTix.Protocols.MBUS.External
             // b_cancel
             // 
             resources.ApplyResources(this.b_cancel, "b_cancel");
-            this.b_cancel.JalvirixStyle = QuameTix.Controls.JalvirixButtonStyle.OEM;
+            this.b_cancel.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_cancel.Name = "b_cancel";
             this.b_cancel.Click += new System.EventHandler(this.b_cancel_Click);
             // 
             // b_save
             // 
             resources.ApplyResources(this.b_save, "b_save");
-            this.b_save.JalvirixStyle = QuameTix.Controls.JalvirixButtonStyle.OEM;
+            this.b_save.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             this.b_save.Name = "b_save";
             this.b_save.Click += new System.EventHandler(this.b_save_Click);
             // 
@@ -2208,14 +2207,14 @@ namespace QuameTix.Protocols.MBUS.External
             // 
             resources.ApplyResources(this.l_percentScan, "l_percentScan");
             this.l_percentScan.ForeColor = System.Drawing.Color.Black;
-            this.l_percentScan.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Small;
+            this.l_percentScan.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.l_percentScan.Name = "l_percentScan";
             // 
             // b_scanStart
             // 
             this.b_scanStart.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(236)))), ((int)(((byte)(224)))));
             this.b_scanStart.ForeColor = System.Drawing.Color.DimGray;
-            this.b_scanStart.JalvirixStyle = QuameTix.Controls.JalvirixButtonStyle.OEM;
+            this.b_scanStart.JalvirixStyle = QuameTix.JalvirixButtonStyle.OEM;
             resources.ApplyResources(this.b_scanStart, "b_scanStart");
             this.b_scanStart.Name = "b_scanStart";
             this.b_scanStart.UseVisualStyleBackColor = false;
@@ -2231,7 +2230,7 @@ namespace QuameTix.Protocols.MBUS.External
             // 
             resources.ApplyResources(this.label6, "label6");
             this.label6.ForeColor = System.Drawing.Color.DimGray;
-            this.label6.JalvirixStyle = QuameTix.Controls.JalvirixLabelStyle.Title;
+            this.label6.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label6.Name = "label6";
             // 
             // pb_scan

@@ -30,7 +30,7 @@ namespace QuameTix.Protocols.PRT.External
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmIPSettings));
             this.tt_scanSM = new MetroFramework.Components.MetroToolTip();
-            this.p_scan = new QuameTix.Protocols.PRT.External.TransparentPanel();
+            this.p_scan = new QuameTix.TransparentPanel();
             this.b_cancel = new JalvirixButton();
             this.p_connection1 = new System.Windows.Forms.Panel();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();

@@ -12,46 +12,46 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
         /// </summary>
         protected internal System.ComponentModel.IContainer components = null;
 
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label5;
+        private global::QuameTix.JalvirixLabel label5;
         public JalvirixTextBox tb_physicalAddress;
         protected internal MetroFramework.Components.MetroToolTip tt_external;
         protected internal System.Windows.Forms.Panel panel1;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label1;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label2;
+        private global::QuameTix.JalvirixLabel label1;
+        private global::QuameTix.JalvirixLabel label2;
         public JalvirixCheckBox cb_useExtAddresses;
         protected internal System.Windows.Forms.Panel panel2;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label3;
+        private global::QuameTix.JalvirixLabel label3;
         public JalvirixCheckBox cb_opModeDPT1001;
         public JalvirixCheckBox cb_opModeDPT5001;
         protected internal System.Windows.Forms.Panel panel3;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label4;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label6;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label7;
+        private global::QuameTix.JalvirixLabel label4;
+        private global::QuameTix.JalvirixLabel label6;
+        private global::QuameTix.JalvirixLabel label7;
         public JalvirixCheckBox cb_tempSensorEnabled;
         protected internal System.Windows.Forms.Panel panel4;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label9;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label10;
+        private global::QuameTix.JalvirixLabel label9;
+        private global::QuameTix.JalvirixLabel label10;
         public ComboBoxEx cb_fanSpeedDPT;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label11;
+        private global::QuameTix.JalvirixLabel label11;
         public JalvirixCheckBox cb_opModeBitControl;
         public JalvirixCheckBox cb_opModeBitStatus;
         public JalvirixCheckBox cb_fanSpeedBitStatus;
         public JalvirixCheckBox cb_fanSpeedBitControl;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label12;
+        private global::QuameTix.JalvirixLabel label12;
         public ComboBoxEx cb_vanePositionDPT;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label13;
+        private global::QuameTix.JalvirixLabel label13;
         protected internal System.Windows.Forms.Panel panel5;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label14;
+        private global::QuameTix.JalvirixLabel label14;
         public JalvirixCheckBox cb_vanePositionBitStatus;
         public JalvirixCheckBox cb_vanePositionBitControl;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label15;
+        private global::QuameTix.JalvirixLabel label15;
         public JalvirixCheckBox cb_vanePosAutoEnabled;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label16;
+        private global::QuameTix.JalvirixLabel label16;
         public JalvirixCheckBox cb_fanSpeedAutoEnabled;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label17;
+        private global::QuameTix.JalvirixLabel label17;
         public ComboBoxEx cb_opModeBaseDPT;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label18;
-        private global::QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel label19;
+        private global::QuameTix.JalvirixLabel label18;
+        private global::QuameTix.JalvirixLabel label19;
         public JalvirixCheckBox cb_opModeSetback;
         public JalvirixLabel label20;
         protected internal System.Windows.Forms.Panel p_vanesPosition;
@@ -78,48 +78,48 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmInternalKNX_HVAC));
-            this.label5 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.tb_physicalAddress = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixTextBox();
+            this.label5 = new QuameTix.JalvirixLabel();
+            this.tb_physicalAddress = new QuameTix.JalvirixTextBox();
             this.tt_external = new MetroFramework.Components.MetroToolTip();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.label1 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.label2 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.cb_useExtAddresses = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckBox();
+            this.label1 = new QuameTix.JalvirixLabel();
+            this.label2 = new QuameTix.JalvirixLabel();
+            this.cb_useExtAddresses = new QuameTix.JalvirixCheckBox();
             this.panel2 = new System.Windows.Forms.Panel();
-            this.label3 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.cb_opModeDPT1001 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckBox();
-            this.cb_opModeDPT5001 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckBox();
+            this.label3 = new QuameTix.JalvirixLabel();
+            this.cb_opModeDPT1001 = new QuameTix.JalvirixCheckBox();
+            this.cb_opModeDPT5001 = new QuameTix.JalvirixCheckBox();
             this.panel3 = new System.Windows.Forms.Panel();
-            this.label4 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.label6 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.label7 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.cb_tempSensorEnabled = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckBox();
+            this.label4 = new QuameTix.JalvirixLabel();
+            this.label6 = new QuameTix.JalvirixLabel();
+            this.label7 = new QuameTix.JalvirixLabel();
+            this.cb_tempSensorEnabled = new QuameTix.JalvirixCheckBox();
             this.panel4 = new System.Windows.Forms.Panel();
-            this.label9 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.label10 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.label11 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.cb_opModeBitControl = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckBox();
-            this.cb_opModeBitStatus = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckBox();
-            this.cb_fanSpeedBitStatus = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckBox();
-            this.cb_fanSpeedBitControl = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckBox();
-            this.label12 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.label13 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
+            this.label9 = new QuameTix.JalvirixLabel();
+            this.label10 = new QuameTix.JalvirixLabel();
+            this.label11 = new QuameTix.JalvirixLabel();
+            this.cb_opModeBitControl = new QuameTix.JalvirixCheckBox();
+            this.cb_opModeBitStatus = new QuameTix.JalvirixCheckBox();
+            this.cb_fanSpeedBitStatus = new QuameTix.JalvirixCheckBox();
+            this.cb_fanSpeedBitControl = new QuameTix.JalvirixCheckBox();
+            this.label12 = new QuameTix.JalvirixLabel();
+            this.label13 = new QuameTix.JalvirixLabel();
             this.panel5 = new System.Windows.Forms.Panel();
-            this.label14 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.cb_vanePositionBitStatus = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckBox();
-            this.cb_vanePositionBitControl = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckBox();
-            this.label15 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.cb_vanePosAutoEnabled = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckBox();
-            this.label16 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.cb_fanSpeedAutoEnabled = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckBox();
-            this.label17 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.label18 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.label19 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.cb_opModeSetback = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckBox();
-            this.label20 = new QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabel();
-            this.cb_opModeBaseDPT = new QuameTix.Protocols.KNX.Internal.HVAC.ComboBoxEx();
-            this.cb_vanePositionDPT = new QuameTix.Protocols.KNX.Internal.HVAC.ComboBoxEx();
-            this.cb_fanSpeedDPT = new QuameTix.Protocols.KNX.Internal.HVAC.ComboBoxEx();
+            this.label14 = new QuameTix.JalvirixLabel();
+            this.cb_vanePositionBitStatus = new QuameTix.JalvirixCheckBox();
+            this.cb_vanePositionBitControl = new QuameTix.JalvirixCheckBox();
+            this.label15 = new QuameTix.JalvirixLabel();
+            this.cb_vanePosAutoEnabled = new QuameTix.JalvirixCheckBox();
+            this.label16 = new QuameTix.JalvirixLabel();
+            this.cb_fanSpeedAutoEnabled = new QuameTix.JalvirixCheckBox();
+            this.label17 = new QuameTix.JalvirixLabel();
+            this.label18 = new QuameTix.JalvirixLabel();
+            this.label19 = new QuameTix.JalvirixLabel();
+            this.cb_opModeSetback = new QuameTix.JalvirixCheckBox();
+            this.label20 = new QuameTix.JalvirixLabel();
+            this.cb_opModeBaseDPT = new QuameTix.ComboBoxEx();
+            this.cb_vanePositionDPT = new QuameTix.ComboBoxEx();
+            this.cb_fanSpeedDPT = new QuameTix.ComboBoxEx();
             this.p_vanesPosition = new System.Windows.Forms.Panel();
             this.p_vanesPosition.SuspendLayout();
             this.SuspendLayout();
@@ -128,14 +128,14 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             // 
             resources.ApplyResources(this.label5, "label5");
             this.label5.ForeColor = System.Drawing.Color.Black;
-            this.label5.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Small;
+            this.label5.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label5.Name = "label5";
             // 
             // tb_physicalAddress
             // 
             resources.ApplyResources(this.tb_physicalAddress, "tb_physicalAddress");
             this.tb_physicalAddress.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
-            this.tb_physicalAddress.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixTextBoxStyle.OEM;
+            this.tb_physicalAddress.JalvirixStyle = QuameTix.JalvirixTextBoxStyle.OEM;
             this.tb_physicalAddress.Name = "tb_physicalAddress";
             this.tb_physicalAddress.Validating += new System.ComponentModel.CancelEventHandler(this.tb_physicalAddress_Validating);
             this.tb_physicalAddress.Validated += new System.EventHandler(this.UpdateFormInfo);
@@ -156,20 +156,20 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             // 
             resources.ApplyResources(this.label1, "label1");
             this.label1.ForeColor = System.Drawing.Color.DimGray;
-            this.label1.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Title;
+            this.label1.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label1.Name = "label1";
             // 
             // label2
             // 
             resources.ApplyResources(this.label2, "label2");
             this.label2.ForeColor = System.Drawing.Color.Black;
-            this.label2.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Small;
+            this.label2.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label2.Name = "label2";
             // 
             // cb_useExtAddresses
             // 
             resources.ApplyResources(this.cb_useExtAddresses, "cb_useExtAddresses");
-            this.cb_useExtAddresses.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckboxStyle.OEM;
+            this.cb_useExtAddresses.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_useExtAddresses.Name = "cb_useExtAddresses";
             this.cb_useExtAddresses.Validated += new System.EventHandler(this.UpdateFormInfo);
             // 
@@ -183,20 +183,20 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             // 
             resources.ApplyResources(this.label3, "label3");
             this.label3.ForeColor = System.Drawing.Color.DimGray;
-            this.label3.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Title;
+            this.label3.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label3.Name = "label3";
             // 
             // cb_opModeDPT1001
             // 
             resources.ApplyResources(this.cb_opModeDPT1001, "cb_opModeDPT1001");
-            this.cb_opModeDPT1001.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckboxStyle.OEM;
+            this.cb_opModeDPT1001.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_opModeDPT1001.Name = "cb_opModeDPT1001";
             this.cb_opModeDPT1001.CheckedChanged += new System.EventHandler(this.OpMode_Validated);
             // 
             // cb_opModeDPT5001
             // 
             resources.ApplyResources(this.cb_opModeDPT5001, "cb_opModeDPT5001");
-            this.cb_opModeDPT5001.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckboxStyle.OEM;
+            this.cb_opModeDPT5001.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_opModeDPT5001.Name = "cb_opModeDPT5001";
             this.cb_opModeDPT5001.CheckedChanged += new System.EventHandler(this.OpMode_Validated);
             // 
@@ -210,27 +210,27 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             // 
             resources.ApplyResources(this.label4, "label4");
             this.label4.ForeColor = System.Drawing.Color.DimGray;
-            this.label4.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Title;
+            this.label4.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label4.Name = "label4";
             // 
             // label6
             // 
             resources.ApplyResources(this.label6, "label6");
             this.label6.ForeColor = System.Drawing.Color.Black;
-            this.label6.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Small;
+            this.label6.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label6.Name = "label6";
             // 
             // label7
             // 
             resources.ApplyResources(this.label7, "label7");
             this.label7.ForeColor = System.Drawing.Color.Black;
-            this.label7.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Small;
+            this.label7.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label7.Name = "label7";
             // 
             // cb_tempSensorEnabled
             // 
             resources.ApplyResources(this.cb_tempSensorEnabled, "cb_tempSensorEnabled");
-            this.cb_tempSensorEnabled.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckboxStyle.OEM;
+            this.cb_tempSensorEnabled.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_tempSensorEnabled.Name = "cb_tempSensorEnabled";
             this.cb_tempSensorEnabled.CheckedChanged += new System.EventHandler(this.TempSensor_Validated);
             this.cb_tempSensorEnabled.Validated += new System.EventHandler(this.TempSensor_Validated);
@@ -245,48 +245,48 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             // 
             resources.ApplyResources(this.label9, "label9");
             this.label9.ForeColor = System.Drawing.Color.DimGray;
-            this.label9.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Title;
+            this.label9.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label9.Name = "label9";
             // 
             // label10
             // 
             resources.ApplyResources(this.label10, "label10");
             this.label10.ForeColor = System.Drawing.Color.Black;
-            this.label10.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Small;
+            this.label10.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label10.Name = "label10";
             // 
             // label11
             // 
             resources.ApplyResources(this.label11, "label11");
             this.label11.ForeColor = System.Drawing.Color.Black;
-            this.label11.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Small;
+            this.label11.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label11.Name = "label11";
             // 
             // cb_opModeBitControl
             // 
             resources.ApplyResources(this.cb_opModeBitControl, "cb_opModeBitControl");
-            this.cb_opModeBitControl.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckboxStyle.OEM;
+            this.cb_opModeBitControl.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_opModeBitControl.Name = "cb_opModeBitControl";
             this.cb_opModeBitControl.CheckedChanged += new System.EventHandler(this.OpMode_Validated);
             // 
             // cb_opModeBitStatus
             // 
             resources.ApplyResources(this.cb_opModeBitStatus, "cb_opModeBitStatus");
-            this.cb_opModeBitStatus.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckboxStyle.OEM;
+            this.cb_opModeBitStatus.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_opModeBitStatus.Name = "cb_opModeBitStatus";
             this.cb_opModeBitStatus.CheckedChanged += new System.EventHandler(this.OpMode_Validated);
             // 
             // cb_fanSpeedBitStatus
             // 
             resources.ApplyResources(this.cb_fanSpeedBitStatus, "cb_fanSpeedBitStatus");
-            this.cb_fanSpeedBitStatus.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckboxStyle.OEM;
+            this.cb_fanSpeedBitStatus.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_fanSpeedBitStatus.Name = "cb_fanSpeedBitStatus";
             this.cb_fanSpeedBitStatus.CheckedChanged += new System.EventHandler(this.FanSpeed_Validated);
             // 
             // cb_fanSpeedBitControl
             // 
             resources.ApplyResources(this.cb_fanSpeedBitControl, "cb_fanSpeedBitControl");
-            this.cb_fanSpeedBitControl.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckboxStyle.OEM;
+            this.cb_fanSpeedBitControl.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_fanSpeedBitControl.Name = "cb_fanSpeedBitControl";
             this.cb_fanSpeedBitControl.CheckedChanged += new System.EventHandler(this.FanSpeed_Validated);
             // 
@@ -294,14 +294,14 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             // 
             resources.ApplyResources(this.label12, "label12");
             this.label12.ForeColor = System.Drawing.Color.Black;
-            this.label12.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Small;
+            this.label12.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label12.Name = "label12";
             // 
             // label13
             // 
             resources.ApplyResources(this.label13, "label13");
             this.label13.ForeColor = System.Drawing.Color.Black;
-            this.label13.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Small;
+            this.label13.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label13.Name = "label13";
             // 
             // panel5
@@ -314,20 +314,20 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             // 
             resources.ApplyResources(this.label14, "label14");
             this.label14.ForeColor = System.Drawing.Color.DimGray;
-            this.label14.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Title;
+            this.label14.JalvirixStyle = QuameTix.JalvirixLabelStyle.Title;
             this.label14.Name = "label14";
             // 
             // cb_vanePositionBitStatus
             // 
             resources.ApplyResources(this.cb_vanePositionBitStatus, "cb_vanePositionBitStatus");
-            this.cb_vanePositionBitStatus.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckboxStyle.OEM;
+            this.cb_vanePositionBitStatus.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_vanePositionBitStatus.Name = "cb_vanePositionBitStatus";
             this.cb_vanePositionBitStatus.CheckedChanged += new System.EventHandler(this.VanePos_Validated);
             // 
             // cb_vanePositionBitControl
             // 
             resources.ApplyResources(this.cb_vanePositionBitControl, "cb_vanePositionBitControl");
-            this.cb_vanePositionBitControl.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckboxStyle.OEM;
+            this.cb_vanePositionBitControl.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_vanePositionBitControl.Name = "cb_vanePositionBitControl";
             this.cb_vanePositionBitControl.CheckedChanged += new System.EventHandler(this.VanePos_Validated);
             // 
@@ -335,13 +335,13 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             // 
             resources.ApplyResources(this.label15, "label15");
             this.label15.ForeColor = System.Drawing.Color.Black;
-            this.label15.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Small;
+            this.label15.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label15.Name = "label15";
             // 
             // cb_vanePosAutoEnabled
             // 
             resources.ApplyResources(this.cb_vanePosAutoEnabled, "cb_vanePosAutoEnabled");
-            this.cb_vanePosAutoEnabled.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckboxStyle.OEM;
+            this.cb_vanePosAutoEnabled.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_vanePosAutoEnabled.Name = "cb_vanePosAutoEnabled";
             this.cb_vanePosAutoEnabled.CheckedChanged += new System.EventHandler(this.VanePos_Validated);
             // 
@@ -349,13 +349,13 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             // 
             resources.ApplyResources(this.label16, "label16");
             this.label16.ForeColor = System.Drawing.Color.Black;
-            this.label16.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Small;
+            this.label16.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label16.Name = "label16";
             // 
             // cb_fanSpeedAutoEnabled
             // 
             resources.ApplyResources(this.cb_fanSpeedAutoEnabled, "cb_fanSpeedAutoEnabled");
-            this.cb_fanSpeedAutoEnabled.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckboxStyle.OEM;
+            this.cb_fanSpeedAutoEnabled.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_fanSpeedAutoEnabled.Name = "cb_fanSpeedAutoEnabled";
             this.cb_fanSpeedAutoEnabled.CheckedChanged += new System.EventHandler(this.FanSpeed_Validated);
             // 
@@ -363,27 +363,27 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             // 
             resources.ApplyResources(this.label17, "label17");
             this.label17.ForeColor = System.Drawing.Color.Black;
-            this.label17.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Small;
+            this.label17.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label17.Name = "label17";
             // 
             // label18
             // 
             resources.ApplyResources(this.label18, "label18");
             this.label18.ForeColor = System.Drawing.Color.Black;
-            this.label18.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Small;
+            this.label18.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label18.Name = "label18";
             // 
             // label19
             // 
             resources.ApplyResources(this.label19, "label19");
             this.label19.ForeColor = System.Drawing.Color.Black;
-            this.label19.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Small;
+            this.label19.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label19.Name = "label19";
             // 
             // cb_opModeSetback
             // 
             resources.ApplyResources(this.cb_opModeSetback, "cb_opModeSetback");
-            this.cb_opModeSetback.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixCheckboxStyle.OEM;
+            this.cb_opModeSetback.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_opModeSetback.Name = "cb_opModeSetback";
             this.cb_opModeSetback.CheckedChanged += new System.EventHandler(this.OpMode_Validated);
             // 
@@ -391,7 +391,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             // 
             resources.ApplyResources(this.label20, "label20");
             this.label20.ForeColor = System.Drawing.Color.Black;
-            this.label20.JalvirixStyle = QuameTix.Protocols.KNX.Internal.HVAC.JalvirixLabelStyle.Small;
+            this.label20.JalvirixStyle = QuameTix.JalvirixLabelStyle.Small;
             this.label20.Name = "label20";
             // 
             // cb_opModeBaseDPT
