@@ -1,4 +1,3 @@
-using TextButton;
 namespace QuameTix.Projects {
     using MBS;
     using Common;

@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Common;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;

@@ -1,4 +1,3 @@
-using TextButton;
 #region Using Directives
 
 using System;

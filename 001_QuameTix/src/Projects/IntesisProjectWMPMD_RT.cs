@@ -1,4 +1,3 @@
-using TextButton;
 using SelroTor;
 using QuameTix.Enums;
 using System;

@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix;
 using QuameTix.Enums;
 using QuameTix.JalvirixUtils;

@@ -1,4 +1,3 @@
-using TextButton;
 using ClosedXML.Excel;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Common_classes.Models.Consumption;

@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.MB;

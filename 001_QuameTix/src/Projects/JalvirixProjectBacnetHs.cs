@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Enums;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols;

@@ -1,4 +1,3 @@
-using TextButton;
 using CSharpAnalytics;
 using System;
 using System.Collections.Generic;

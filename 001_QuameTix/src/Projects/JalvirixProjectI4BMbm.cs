@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Common;
 using QuameTix.Protocols;
 using QuameTix.Protocols.I4B;

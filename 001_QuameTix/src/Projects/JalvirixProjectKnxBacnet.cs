@@ -1,4 +1,3 @@
-using TextButton;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;

@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Common;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.External;

@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Protocols;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;

@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Crypt;
 using QuameTix.FilterObjects;
 using QuameTix.Loader;

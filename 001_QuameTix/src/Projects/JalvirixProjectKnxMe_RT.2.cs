@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Ets;

@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Common_classes;
 using QuameTix.Common_classes.Controllers;
 using QuameTix.Common_classes.Models;

@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Protocols.KNX.External;
 using System;
 using System.Collections.Generic;

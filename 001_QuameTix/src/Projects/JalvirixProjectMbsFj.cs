@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Common;
 using QuameTix.Enums;
 using QuameTix.Protocols;

@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Common;
 using QuameTix.Common_classes.Models.Consumption;
 using System;

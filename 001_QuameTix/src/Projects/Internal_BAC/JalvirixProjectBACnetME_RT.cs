@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;

@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Common_classes.Models.HVAC_AC;
 using QuameTix.Forms.EnergyMeters;

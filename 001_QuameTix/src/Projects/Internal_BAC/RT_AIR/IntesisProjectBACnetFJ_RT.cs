@@ -1,4 +1,3 @@
-using TextButton;
 using ClosedXML.Excel;
 using CSharpAnalytics;
 using QuameTix.Common;

@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Common_classes;
 using QuameTix.Common_classes.Forms.General;
 using QuameTix.Common_classes.Forms.General.CustomControls;

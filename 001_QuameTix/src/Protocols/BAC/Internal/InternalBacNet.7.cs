@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Forms.Controls;
 using QuameTix.Protocols.BAC.Common;
 using QuameTix.Protocols.BAC.Internal;

@@ -1,4 +1,3 @@
-using TextButton;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,4 +1,3 @@
-using TextButton;
 using ClosedXML.Excel;
 using QuameTix.Forms.Controls;
 using QuameTix.RalnoMex;

@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.JalvirixUtils;
 using QuameTix.IO_Operations;
 using QuameTix.Properties;

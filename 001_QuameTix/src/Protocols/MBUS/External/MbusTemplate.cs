@@ -1,4 +1,3 @@
-using TextButton;
 using QuameTix.Config;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
