@@ -331,20 +331,20 @@ namespace QuameTix
         {
             System.Collections.Generic.List<string[]> productsList = new System.Collections.Generic.List<string[]>();
 
-            productsList.Add(new string[] { Resources.knx_bacip, "BACnet IP Server", "KNX TP-1", "IBOX-BAC-KNX-100/A/B" });
-            productsList.Add(new string[] { Resources.mbsRtu_bacip, "BACnet IP Server", "Modbus RTU Master", "IBOX-BAC-MBRTU-100/A/B" });
-            productsList.Add(new string[] { Resources.mbsTcp_bacip, "BACnet IP Server", "Modbus TCP Master", "IBOX-BAC-MBTCP-100/A/B" });
-            productsList.Add(new string[] { Resources.mbus_bacip, "BACnet IP Server", "M-Bus", "IBOX-BAC-MBUS-100/A/B" });
-            productsList.Add(new string[] { Resources.bacip_ascii, "ASCII Server", "BACnet IP Client", "IBOX-ASCII-BAC-A/B" });
+            productsList.Add(new string[] { Properties.Resources.knx_bacip, "BACnet IP Server", "KNX TP-1", "IBOX-BAC-KNX-100/A/B" });
+            productsList.Add(new string[] { Properties.Resources.mbsRtu_bacip, "BACnet IP Server", "Modbus RTU Master", "IBOX-BAC-MBRTU-100/A/B" });
+            productsList.Add(new string[] { Properties.Resources.mbsTcp_bacip, "BACnet IP Server", "Modbus TCP Master", "IBOX-BAC-MBTCP-100/A/B" });
+            productsList.Add(new string[] { Properties.Resources.mbus_bacip, "BACnet IP Server", "M-Bus", "IBOX-BAC-MBUS-100/A/B" });
+            productsList.Add(new string[] { Properties.Resources.bacip_ascii, "ASCII Server", "BACnet IP Client", "IBOX-ASCII-BAC-A/B" });
 
-            productsList.Add(new string[] { Resources.mbsRtu_knx, "KNX TP-1", "Modbus RTU Master", "IBOX-KNX-MBRTU-100/A/B" });
-            productsList.Add(new string[] { Resources.mbsTcp_knx, "KNX TP-1", "Modbus TCP Master", "IBOX-KNX-MBTCP-100/A/B" }); 
-            productsList.Add(new string[] { Resources.ascii_knx, "KNX TP-1", "ASCII", "IBOX-ASCII-KNX-100/A/B" });
-            productsList.Add(new string[] { Resources.knx_mbs, "Modbus Server", "KNX TP-1", "IBOX-MBS-KNX-100/A/B" });
+            productsList.Add(new string[] { Properties.Resources.mbsRtu_knx, "KNX TP-1", "Modbus RTU Master", "IBOX-KNX-MBRTU-100/A/B" });
+            productsList.Add(new string[] { Properties.Resources.mbsTcp_knx, "KNX TP-1", "Modbus TCP Master", "IBOX-KNX-MBTCP-100/A/B" }); 
+            productsList.Add(new string[] { Properties.Resources.ascii_knx, "KNX TP-1", "ASCII", "IBOX-ASCII-KNX-100/A/B" });
+            productsList.Add(new string[] { Properties.Resources.knx_mbs, "Modbus Server", "KNX TP-1", "IBOX-MBS-KNX-100/A/B" });
 
-            productsList.Add(new string[] { Resources.lon_bacip, "BACnet IP Server", "LON", "IBOX-BAC-LON-100/A/B" });
+            productsList.Add(new string[] { Properties.Resources.lon_bacip, "BACnet IP Server", "LON", "IBOX-BAC-LON-100/A/B" });
 
-            productsList.Add(new string[] { Resources.bacip_mbs, "Modbus Server", "BACnet IP Client", "IBOX-MBS-BAC-100/A/B" });
+            productsList.Add(new string[] { Properties.Resources.bacip_mbs, "Modbus Server", "BACnet IP Client", "IBOX-MBS-BAC-100/A/B" });
 
             return productsList;
         }

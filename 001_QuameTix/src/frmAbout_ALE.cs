@@ -28,7 +28,7 @@ namespace QuameTix
             TabOrderManager tabOrder = new TabOrderManager(this);
             tabOrder.SetTabOrder();
             // lb_version is used as a format string, with the version as its only argument.
-            l_version.Text = String.Format(Resources.lb_version, VersioningUtils.GetSWVersionString());
+            l_version.Text = String.Format(Properties.Resources.lb_version, VersioningUtils.GetSWVersionString());
         }
 
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

@@ -43,7 +43,7 @@ namespace QuameTix
             tm.SetTabOrder();
 
             // lb_version is a format string whose first placeholder receives the software version.
-            l_version.Text = string.Format(Resources.lb_version, VersioningUtils.GetSWVersionString());
+            l_version.Text = string.Format(Properties.Resources.lb_version, VersioningUtils.GetSWVersionString());
 		}
 
         /// <summary>

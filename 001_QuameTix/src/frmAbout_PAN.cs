@@ -31,7 +31,7 @@ namespace QuameTix
         {
             TabOrderManager tabOrder = new TabOrderManager(this);
             tabOrder.SetTabOrder();
-            l_version.Text = String.Format(Resources.lb_version, VersioningUtils.GetSWVersionString());
+            l_version.Text = String.Format(Properties.Resources.lb_version, VersioningUtils.GetSWVersionString());
             this.linkLabel1.LinkColor = JalvirixOem.CorporativeColor;
         }
 

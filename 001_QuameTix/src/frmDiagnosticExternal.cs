@@ -186,14 +186,14 @@ namespace QuameTix
         private void b_dock_MouseEnter(object sender, EventArgs e)
         {
             b_dock.BackColor = Color.White;
-            b_dock.BackgroundImage = Resources.Undock_black;
+            b_dock.BackgroundImage = Properties.Resources.Undock_black;
             b_dock.BackgroundImageLayout = ImageLayout.Stretch;
         }
 
         private void b_dock_MouseLeave(object sender, EventArgs e)
         {
             b_dock.BackColor = jalvirixGreen;
-            b_dock.BackgroundImage = Resources.Undock;
+            b_dock.BackgroundImage = Properties.Resources.Undock;
             b_dock.BackgroundImageLayout = ImageLayout.Stretch;
         }
 
@@ -253,7 +253,7 @@ namespace QuameTix
                 // flag is true, so it is logged.
                 WriteInformation("----LOG DISABLED----", true);
                 b_log.BackColor = jalvirixGreen;
-                b_log.BackgroundImage = Resources.log_icon;
+                b_log.BackgroundImage = Properties.Resources.log_icon;
 
                 // Stop log
                 _mLog.StopLogThread = true;
@@ -262,7 +262,7 @@ namespace QuameTix
             {
                 WriteInformation("----LOG ENABLED----", true);
                 b_log.BackColor = Color.White; 
-                b_log.BackgroundImage = Resources.log_icon_invert;
+                b_log.BackgroundImage = Properties.Resources.log_icon_invert;
 
                 // Start thread
                 _mLog.StopLogThread = false;
@@ -276,12 +276,12 @@ namespace QuameTix
             if (logEnabled)
             {
                 b_log.BackColor = jalvirixGreen;
-                b_log.BackgroundImage = Resources.log_icon;
+                b_log.BackgroundImage = Properties.Resources.log_icon;
             }
             else
             {
                 b_log.BackColor = System.Drawing.Color.White;
-                b_log.BackgroundImage = Resources.log_icon_invert;
+                b_log.BackgroundImage = Properties.Resources.log_icon_invert;
             }
             b_log.BackgroundImageLayout = ImageLayout.Stretch;
         }
@@ -293,12 +293,12 @@ namespace QuameTix
             if (!logEnabled)
             {
                 b_log.BackColor = jalvirixGreen;
-                b_log.BackgroundImage = Resources.log_icon;
+                b_log.BackgroundImage = Properties.Resources.log_icon;
             }
             else
             {
                 b_log.BackColor = System.Drawing.Color.White;
-                b_log.BackgroundImage = Resources.log_icon_invert;
+                b_log.BackgroundImage = Properties.Resources.log_icon_invert;
             }
 
             b_log.BackgroundImageLayout = ImageLayout.Stretch;

@@ -160,14 +160,14 @@ namespace QuameTix
             {
                 WriteInformation("----LOG DISABLED----", true);
                 b_log.BackColor = jalvirixGreen;
-                b_log.BackgroundImage = Resources.log_icon;
+                b_log.BackgroundImage = Properties.Resources.log_icon;
                 _mLog.StopLogThread = true;
             }
             else
             {
                 WriteInformation("----LOG ENABLED----", true);
                 b_log.BackColor = Color.White;
-                b_log.BackgroundImage = Resources.log_icon_invert;
+                b_log.BackgroundImage = Properties.Resources.log_icon_invert;
                 _mLog.StopLogThread = false;
             }
 
@@ -183,12 +183,12 @@ namespace QuameTix
             if (logEnabled)
             {
                 b_log.BackColor = jalvirixGreen;
-                b_log.BackgroundImage = Resources.log_icon;
+                b_log.BackgroundImage = Properties.Resources.log_icon;
             }
             else
             {
                 b_log.BackColor = Color.White;
-                b_log.BackgroundImage = Resources.log_icon_invert;
+                b_log.BackgroundImage = Properties.Resources.log_icon_invert;
             }
 
             b_log.BackgroundImageLayout = ImageLayout.Stretch;
@@ -199,12 +199,12 @@ namespace QuameTix
             if (!logEnabled)
             {
                 b_log.BackColor = jalvirixGreen;
-                b_log.BackgroundImage = Resources.log_icon;
+                b_log.BackgroundImage = Properties.Resources.log_icon;
             }
             else
             {
                 b_log.BackColor = Color.White;
-                b_log.BackgroundImage = Resources.log_icon_invert;
+                b_log.BackgroundImage = Properties.Resources.log_icon_invert;
             }
 
             b_log.BackgroundImageLayout = ImageLayout.Stretch;

@@ -270,7 +270,7 @@ namespace QuameTix
                 if (!string.IsNullOrEmpty(saveFileName))
                 {
                     //Save the GSD/XML file
-                    byte[] byte_array = System.Text.Encoding.UTF8.GetBytes(QuameTix.Protocols.PRT.External.Resources.GSDML_V2_35_HMS_Intesis_PROFINET_BACnet_20200603);
+                    byte[] byte_array = System.Text.Encoding.UTF8.GetBytes(Properties.Resources.GSDML_V2_35_HMS_Intesis_PROFINET_BACnet_20200603);
                     // The bytes are UTF-8 text taken from an embedded resource, so the file
                     // written is the same for every project; nothing from the current project goes
                     // into it.

@@ -72,7 +72,7 @@ namespace QuameTix
             // Passed by ref, so the loader may replace the instance held in _v4Proj.
             if (JalvirixV4.LoadV4ProjectFromPath(ref _v4Proj, newV4Folder) == false)
             {
-                MetroFramework.MetroMessageBox.Show(this, Resources.error_invalidLinkboxPrj, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroFramework.MetroMessageBox.Show(this, Properties.Resources.error_invalidLinkboxPrj, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 p_projInfo.Visible = false;
                 return;
             }
@@ -98,13 +98,13 @@ namespace QuameTix
                 if (JalvirixV4.IsV6Supported(newV4Proj) == true)
                 {
                     l_mapsSupport.ForeColor = System.Drawing.Color.Black;
-                    l_mapsSupport.Text = Resources.text_supportedProject;
+                    l_mapsSupport.Text = Properties.Resources.text_supportedProject;
                     b_save.Enabled = true;
                 }
                 else
                 {
                     l_mapsSupport.ForeColor = System.Drawing.Color.Red;
-                    l_mapsSupport.Text = Resources.text_notSupportedProject;
+                    l_mapsSupport.Text = Properties.Resources.text_notSupportedProject;
                     b_save.Enabled = false;
                 }
             }

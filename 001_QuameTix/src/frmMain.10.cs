@@ -198,7 +198,7 @@ namespace QuameTix
             // Null or empty XBL data means generation failed, so nothing is sent.
             if (projectData == null || projectData.Length == 0)
             {
-                MetroFramework.MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Resources.message_unableGenerateXBL, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroFramework.MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Properties.Resources.message_unableGenerateXBL, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 UpdateSendReceiveControlsStatus();
                 return;
             }
@@ -213,7 +213,7 @@ namespace QuameTix
                 DrabeTix.WriteWarning(string.Format("Zip Lenght is bigger than {0}. ZipLenght = {1}",
                     MAX_ZIPLENGHT, zipedData.Length.ToString()),
                     ActionTypes.Zip);
-                MetroFramework.MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Resources.message_maxFileBytes, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroFramework.MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Properties.Resources.message_maxFileBytes, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 UpdateSendReceiveControlsStatus();
                 return;
             }
@@ -348,7 +348,7 @@ namespace QuameTix
         {
             if (mProject.HideDisabledRows)
             {
-                MetroFramework.MetroMessageBox.Show(this, Resources.message_hiddenNotAvailable, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_hiddenNotAvailable, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             // isLoading is set before the early returns below, so those paths leave it set to
@@ -359,7 +359,7 @@ namespace QuameTix
             // MAX_SIGNALS_TABLE before any row is made.
             if (dgv_signals.Rows.Count + n_rowsAdd.Value > MAX_SIGNALS_TABLE)
             {
-                MetroFramework.MetroMessageBox.Show(this, Resources.message_maxSignalsTable, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_maxSignalsTable, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             UpdateSignalsStart();
@@ -435,7 +435,7 @@ namespace QuameTix
                 // message shows the 1-based row number.
                 if (dataGridViewRow.Cells[0].Style.BackColor == Color.FromArgb(255, 163, 110))
                 {
-                    MetroFramework.MetroMessageBox.Show(this, Resources.message_tableErrorObject + (dataGridViewRow.Index + 1), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_tableErrorObject + (dataGridViewRow.Index + 1), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     dgv_signals.ClearSelection();
                     dataGridViewRow.Selected = true;
                     return false;
@@ -446,7 +446,7 @@ namespace QuameTix
             {
                 if (!TypeUtils.CheckPasswordIntegrity(mProject.ConfigPwd))
                 {
-                    MetroFramework.MetroMessageBox.Show(this, Resources.message_projectPwdNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_projectPwdNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     ct_mainControlTab.SelectedTab = ct_mainControlTab.TabPages[1];
                     ct_configControlTab.SelectedTab = ct_configControlTab.TabPages[0];
                     if (!mProject.MultiGateway())
@@ -474,7 +474,7 @@ namespace QuameTix
             if (mProject.CheckCreateColourSingalsGroupBroadcastDALI(out var removingBroadcast, out var colorsToAdd) &&
                 mProject.CheckGroupBroadcastColourSignals(removingBroadcast, colorsToAdd)&&
                 MetroFramework.MetroMessageBox.Show(
-                Application.OpenForms[0], Resources.updateBroadcastGroupSignalsDali,
+                Application.OpenForms[0], Properties.Resources.updateBroadcastGroupSignalsDali,
                 "", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
             {
                 mProject.CreateColourSingalsGroupBroadcastDALI(removingBroadcast, colorsToAdd);
@@ -512,11 +512,11 @@ namespace QuameTix
                         }
                         break;
                     case ErrorCheckProject.NO_SIGNALS:
-                        MetroFramework.MetroMessageBox.Show(this, Resources.message_projectNoSignals, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_projectNoSignals, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         break;
                     case ErrorCheckProject.SIGNAL:
                         MetroFramework.MetroMessageBox.Show(this,
-                            Resources.message_projectNOK + " " + error + ". " + Resources.message_CheckObject + " " + ((rowError) + 1),
+                            Properties.Resources.message_projectNOK + " " + error + ". " + Properties.Resources.message_CheckObject + " " + ((rowError) + 1),
                             "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         dgv_signals.ClearSelection();
                         foreach (DataGridViewRow row in dgv_signals.Rows)
@@ -551,7 +551,7 @@ namespace QuameTix
                     }
                     else
                     {
-                        if (MetroFramework.MetroMessageBox.Show(this.TopLevelControl, warnigMessage + Resources.message_continue,
+                        if (MetroFramework.MetroMessageBox.Show(this.TopLevelControl, warnigMessage + Properties.Resources.message_continue,
                             "", MessageBoxButtons.OKCancel, MessageBoxIcon.Information)
                             != DialogResult.OK)
                         {
@@ -563,7 +563,7 @@ namespace QuameTix
                 {
                     if (!mProject.CheckBWCompatibility(ConnectedDevice))
                     {
-                        if (MetroFramework.MetroMessageBox.Show(this, Resources.message_fwCompError, "",
+                        if (MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_fwCompError, "",
                         MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                             return false;
                     }
@@ -606,7 +606,7 @@ namespace QuameTix
         {
             if (CheckProject(false))
             {
-                MetroFramework.MetroMessageBox.Show(this, Resources.message_ProjectOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_ProjectOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             b_signalsFontSize.Focus();
         }
@@ -706,14 +706,14 @@ namespace QuameTix
                     }
                     if(!GetHeaderDataBytes(importPath))
                     {
-                        errorMessage = Resources.message_unableImportProject;
+                        errorMessage = Properties.Resources.message_unableImportProject;
                         return;
                     }
 
                     byte[] projectData = new byte[100];
                     if (!GetProjectDataBytes(importPath, ref projectData))
                     {
-                        errorMessage = Resources.message_unableImportProject;
+                        errorMessage = Properties.Resources.message_unableImportProject;
                         return;
                     }
 
@@ -755,7 +755,7 @@ namespace QuameTix
                         Invoke(new Action(() =>
                         {
                             res = MetroFramework.MetroMessageBox.Show(
-                               this, Resources.message_downloadOKAsk,
+                               this, Properties.Resources.message_downloadOKAsk,
                                "",
                                MessageBoxButtons.YesNo,
                                MessageBoxIcon.Question);
@@ -787,7 +787,7 @@ namespace QuameTix
                             Invoke(new Action(() =>
                             {
                                 res2 = MetroFramework.MetroMessageBox.Show(
-                                   this, Resources.message_replaceProject,
+                                   this, Properties.Resources.message_replaceProject,
                                    "",
                                    MessageBoxButtons.YesNo,
                                    MessageBoxIcon.Question);
@@ -811,7 +811,7 @@ namespace QuameTix
             catch (Exception ex)
             {
                 errorMessage = Resources.message_unableImportProject;
-                DrabeTix.WriteError(Resources.message_unableImportProject, ex);
+                DrabeTix.WriteError(Properties.Resources.message_unableImportProject, ex);
                 return;
             }
         }

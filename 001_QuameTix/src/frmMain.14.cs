@@ -329,7 +329,7 @@ namespace QuameTix
                 // This time is only shown for confirmation. The string actually sent is built
                 // again in SetTimeToDevice, so it can be a few seconds later.
                 string dateDevice = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss");
-                if (MetroMessageBox.Show(this, Resources.message_setTimeDevice +
+                if (MetroMessageBox.Show(this, Properties.Resources.message_setTimeDevice +
                     "\n" + dateDevice, "", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
                 {
                     // Removing the handler before adding it keeps exactly one subscription,
@@ -341,7 +341,7 @@ namespace QuameTix
             }
             else
             {
-                MetroMessageBox.Show(this, Resources.message_unableSetTime, "", MessageBoxButtons.OK,
+                MetroMessageBox.Show(this, Properties.Resources.message_unableSetTime, "", MessageBoxButtons.OK,
                          MessageBoxIcon.Asterisk);
             }
         }
@@ -421,7 +421,7 @@ namespace QuameTix
         {
             if (saveProjectPath != null)
             {
-                DialogResult result = MetroMessageBox.Show(this, Resources.message_updateS700Project,
+                DialogResult result = MetroMessageBox.Show(this, Properties.Resources.message_updateS700Project,
                        "", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
                 {
@@ -656,7 +656,7 @@ namespace QuameTix
                         }
                         else
                         {
-                            MetroMessageBox.Show(this, Resources.warning_winkNotSupported, "", MessageBoxButtons.OK,
+                            MetroMessageBox.Show(this, Properties.Resources.warning_winkNotSupported, "", MessageBoxButtons.OK,
                                 MessageBoxIcon.Asterisk);
                         }
                     }

@@ -195,39 +195,39 @@ namespace QuameTix
             switch (language)
             {
                 case "es":
-                    españolToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Resources.check_INTESIS, true);
+                    españolToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Properties.Resources.check_INTESIS, true);
                     break;
                 case "en":
-                    englishToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Resources.check_INTESIS, true);
+                    englishToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Properties.Resources.check_INTESIS, true);
                     break;
                 case "zh":
-                    chineseToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Resources.check_INTESIS, true);
+                    chineseToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Properties.Resources.check_INTESIS, true);
                     break;
                 case "ru":
-                    rusoToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Resources.check_INTESIS, true);
+                    rusoToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Properties.Resources.check_INTESIS, true);
                     break;
                 case "de":
-                    alemanToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Resources.check_INTESIS, true);
+                    alemanToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Properties.Resources.check_INTESIS, true);
                     break;
                 case "fr":
-                    francesToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Resources.check_INTESIS, true);
+                    francesToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Properties.Resources.check_INTESIS, true);
                     break;
                 case "pl":
-                    polacoToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Resources.check_INTESIS, true);
+                    polacoToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Properties.Resources.check_INTESIS, true);
                     break;
                 case "ar":
-                    arabBoolStripMenuItem1.Image = IntesisImages.ConvertImageByOem(Resources.check_INTESIS, true);
+                    arabBoolStripMenuItem1.Image = IntesisImages.ConvertImageByOem(Properties.Resources.check_INTESIS, true);
                     break;
                 case "ja":
-                    japaneseToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Resources.check_INTESIS, true);
+                    japaneseToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Properties.Resources.check_INTESIS, true);
                     break;
                 case "it":
-                    italianoToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Resources.check_INTESIS, true);
+                    italianoToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Properties.Resources.check_INTESIS, true);
                     break;
                 // An unknown or empty language code marks English, matching the fallback used when
                 // the culture is loaded.
                 default:
-                    englishToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Resources.check_INTESIS, true);
+                    englishToolStripMenuItem.Image = IntesisImages.ConvertImageByOem(Properties.Resources.check_INTESIS, true);
                     break;
             }
         }
@@ -272,7 +272,7 @@ namespace QuameTix
                     CultureInfo.DefaultThreadCurrentUICulture = Thread.CurrentThread.CurrentUICulture;
                     CultureInfo.DefaultThreadCurrentCulture = Thread.CurrentThread.CurrentUICulture;
                     mConfig.SaveConfigParam("Language", language, "SW");
-                    MetroMessageBox.Show(this, Resources.message_restartRequired, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MetroMessageBox.Show(this, Properties.Resources.message_restartRequired, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     // The previous culture is restored after the message because the running forms
                     // keep their loaded texts; the new language only takes effect after a restart,
                     // from the saved setting.
@@ -476,24 +476,24 @@ namespace QuameTix
         {
             tt_signals = new MetroFramework.Components.MetroToolTip();
 
-            tt_common.SetToolTip(b_subConnect, Resources.tooltip_b_connect);
-            tt_common.SetToolTip(b_connect, Resources.tooltip_b_connect);
-            tt_common.SetToolTip(b_moveDown, Resources.tooltip_b_moveDown);
-            tt_common.SetToolTip(b_moveUp, Resources.tooltip_b_moveUp);
-            tt_common.SetToolTip(b_Check, Resources.tooltip_b_check);
-            tt_common.SetToolTip(b_insertMultipleRows, Resources.tooltip_b_insertMultipleRows);
-            tt_common.SetToolTip(b_insertRow, Resources.tooltip_b_inertRow);
-            tt_common.SetToolTip(b_deleteRow, Resources.tooltip_b_deleteRow);
-            tt_common.SetToolTip(b_import, Resources.tooltip_b_import);
-            tt_common.SetToolTip(b_export, Resources.tooltip_b_export);
-            tt_common.SetToolTip(b_signalsConfig, Resources.tooltip_b_signalsConfig);
-            tt_common.SetToolTip(b_signalsFontSize, Resources.tooltip_b_signalsFontSize);
-            tt_common.SetToolTip(tb_projectName, Resources.tooltip_tb_projectName);
-            tt_common.SetToolTip(tb_connectionPwd, Resources.tooltip_tb_connectionPwd);
-            tt_common.SetToolTip(b_disconnect, Resources.tooltip_b_disconnect);
-            tt_common.SetToolTip(b_refresh, Resources.tooltip_b_refresh);
-            tt_common.SetToolTip(b_identifyHICP, Resources.tt_b_identifyHICP);
-            tt_common.SetToolTip(b_editConfigIpSettings, Resources.tt_b_editConfigIpSettings);
+            tt_common.SetToolTip(b_subConnect, Properties.Resources.tooltip_b_connect);
+            tt_common.SetToolTip(b_connect, Properties.Resources.tooltip_b_connect);
+            tt_common.SetToolTip(b_moveDown, Properties.Resources.tooltip_b_moveDown);
+            tt_common.SetToolTip(b_moveUp, Properties.Resources.tooltip_b_moveUp);
+            tt_common.SetToolTip(b_Check, Properties.Resources.tooltip_b_check);
+            tt_common.SetToolTip(b_insertMultipleRows, Properties.Resources.tooltip_b_insertMultipleRows);
+            tt_common.SetToolTip(b_insertRow, Properties.Resources.tooltip_b_inertRow);
+            tt_common.SetToolTip(b_deleteRow, Properties.Resources.tooltip_b_deleteRow);
+            tt_common.SetToolTip(b_import, Properties.Resources.tooltip_b_import);
+            tt_common.SetToolTip(b_export, Properties.Resources.tooltip_b_export);
+            tt_common.SetToolTip(b_signalsConfig, Properties.Resources.tooltip_b_signalsConfig);
+            tt_common.SetToolTip(b_signalsFontSize, Properties.Resources.tooltip_b_signalsFontSize);
+            tt_common.SetToolTip(tb_projectName, Properties.Resources.tooltip_tb_projectName);
+            tt_common.SetToolTip(tb_connectionPwd, Properties.Resources.tooltip_tb_connectionPwd);
+            tt_common.SetToolTip(b_disconnect, Properties.Resources.tooltip_b_disconnect);
+            tt_common.SetToolTip(b_refresh, Properties.Resources.tooltip_b_refresh);
+            tt_common.SetToolTip(b_identifyHICP, Properties.Resources.tt_b_identifyHICP);
+            tt_common.SetToolTip(b_editConfigIpSettings, Properties.Resources.tt_b_editConfigIpSettings);
         }
 
         /// <summary>
@@ -517,7 +517,7 @@ namespace QuameTix
             // open.
             if (_mComm != null && _mComm.IsTransfering())
             {
-                DialogResult r = MetroMessageBox.Show(this, Resources.message_transferInProgress, "", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                DialogResult r = MetroMessageBox.Show(this, Properties.Resources.message_transferInProgress, "", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 if (r == DialogResult.Cancel || r == DialogResult.No)
                 {
                     return false;
@@ -562,7 +562,7 @@ namespace QuameTix
             var frmRes = f.ShowDialog();
             if (frmRes == DialogResult.Abort)
             {
-                MetroMessageBox.Show(TopLevelControl, Resources.message_HWTestAborted, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_HWTestAborted, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -611,17 +611,17 @@ namespace QuameTix
                 {
                     case ProjectError.INVALID_PROJECT:
                         own = TopLevelControl;
-                        message = Resources.message_errorInvalidProject;
+                        message = Properties.Resources.message_errorInvalidProject;
                         break;
                     case ProjectError.NOT_RELEASE:
                         own = TopLevelControl;
-                        message = Resources.message_projectNotInRelease;
+                        message = Properties.Resources.message_projectNotInRelease;
                         break;
                     case ProjectError.OEM_REJECT:
                         // The OEM rejection message is owned by this form; the other errors use
                         // the top-level control.
                         own = this;
-                        message = Resources.message_OEM_reject;
+                        message = Properties.Resources.message_OEM_reject;
                         break;
                     case ProjectError.VERSION:
                         own = TopLevelControl;
@@ -630,7 +630,7 @@ namespace QuameTix
                         // it.
                         if (JalvirixOem.UpdateAvailable)
                         {
-                            message = string.Format(Resources.message_newerMapsVersion, JalvirixOem.ApplicationName);
+                            message = string.Format(Properties.Resources.message_newerMapsVersion, JalvirixOem.ApplicationName);
                             msBoxButton = MessageBoxButtons.YesNo;
                             actionOnYes = () =>
                             {
@@ -639,7 +639,7 @@ namespace QuameTix
                         }
                         else
                         {
-                            message = string.Format(Resources.message_OemCannotUpdateConfigurationTool, JalvirixOem.ApplicationName);
+                            message = string.Format(Properties.Resources.message_OemCannotUpdateConfigurationTool, JalvirixOem.ApplicationName);
                             msBoxButton = MessageBoxButtons.OK;
                         }
                         break;
@@ -716,7 +716,7 @@ namespace QuameTix
             }
             if (r_c == false)
             {
-                MetroMessageBox.Show(TopLevelControl, Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 isLoadingIboxConfig = false;
                 return false;
             }
@@ -736,7 +736,7 @@ namespace QuameTix
             }
             if (r_h == false)
             {
-                MetroMessageBox.Show(TopLevelControl, Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 isLoadingIboxConfig = false;
                 return false;
             }
@@ -754,7 +754,7 @@ namespace QuameTix
             }
             if (r_s == false)
             {
-                MetroMessageBox.Show(TopLevelControl, Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 isLoadingIboxConfig = false;
                 return false;
             }
@@ -775,7 +775,7 @@ namespace QuameTix
             catch (Exception ex)
             {
                 DrabeTix.WriteError("Unable to open project", ex);
-                MetroMessageBox.Show(TopLevelControl, Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 // On this failure mProject is set to null, so the handlers added above stay
                 // attached only to the project that was dropped.
                 mProject = null;

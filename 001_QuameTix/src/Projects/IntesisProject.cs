@@ -1176,11 +1176,11 @@ namespace QuameTix.Projects
                 {
                     // This needs at least one open form; with none, Application.OpenForms[0]
                     // throws.
-                    MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdate, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_unableUpdate, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 else
                 {
-                    MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdateIndex + firstError.ToString(), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_unableUpdateIndex + firstError.ToString(), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 return;
             }
@@ -1932,17 +1932,17 @@ namespace QuameTix.Projects
                 // First look for errors on the input from the operator
                 if (!IPAddress.TryParse(ConfigGateway, out _))
                 {
-                    errorMessage = Resources.error_validDefaultGw;
+                    errorMessage = Properties.Resources.error_validDefaultGw;
                     return false;
                 }
                 if (!IPAddress.TryParse(ConfigDns, out _))
                 {
-                    errorMessage = Resources.error_validDns;
+                    errorMessage = Properties.Resources.error_validDns;
                     return false;
                 }
                 if (ConfigDns2 == ConfigDns)
                 {
-                    errorMessage = Resources.error_useDifferentsDns;
+                    errorMessage = Properties.Resources.error_useDifferentsDns;
                     return false;
                 }
             }

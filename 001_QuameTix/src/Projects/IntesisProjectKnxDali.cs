@@ -519,7 +519,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
 
@@ -771,7 +771,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
             }

@@ -554,7 +554,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 DrabeTix.WriteError(e);
-                errorMessage = Resources.message_errorDataGrid + e.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 return false;
             }
@@ -625,7 +625,7 @@ namespace QuameTix.Projects
             {
                 numCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs,
                             mExternal.LgObjects[i].FilterIDs, mExternal.LgObjects[i].OperationIDs);
-                buttonCell.Value = Resources.text_enabled;
+                buttonCell.Value = Properties.Resources.text_enabled;
             }
 
             row.Cells.Add(numCell);

@@ -350,7 +350,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
 
@@ -479,7 +479,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
 
@@ -822,7 +822,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
             }
@@ -903,7 +903,7 @@ namespace QuameTix.Projects
                 // Stringify the conversion IDs
                 hideConvID.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs,
                     mExternal.PaObjects[i].FilterIDs, mExternal.PaObjects[i].OperationIDs);
-                conversionBtn.Value = Resources.text_enabled;
+                conversionBtn.Value = Properties.Resources.text_enabled;
             }
 
             row.Cells.Add(hideConvID);

@@ -330,7 +330,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
             return true;
@@ -631,7 +631,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 UpdateSignalsMutex.ReleaseMutex();
                 return false;
@@ -715,7 +715,7 @@ namespace QuameTix.Projects
                     mInternal.MbsObjects[i].OperationIDs,
                     mExternal.FjObjects[i].FilterIDs,
                     mExternal.FjObjects[i].OperationIDs);
-                conversionCell.Value = Resources.text_enabled;
+                conversionCell.Value = Properties.Resources.text_enabled;
             }
             else
             {

@@ -31,7 +31,7 @@ namespace QuameTix.Projects
             else if (!CheckMEParams())
             {
                 error = ErrorCheckProject.GENERAL;
-                errorMessage = Resources.error_maxGroup;
+                errorMessage = Protocols.MB.Internal.Resources.error_maxGroup;
                 return false;
             }
             else if (!CheckLicense(out errorMessage))

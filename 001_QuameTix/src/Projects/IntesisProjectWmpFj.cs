@@ -208,7 +208,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                messageError = Resources.error_preXBLActions; 
+                messageError = Properties.Resources.error_preXBLActions; 
                 return false;
             }
             return true;
@@ -491,7 +491,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 DrabeTix.WriteError(e);
-                errorMessage = Resources.message_errorDataGrid + e.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 UpdateSignalsMutex.ReleaseMutex();
                 return false;
@@ -563,7 +563,7 @@ namespace QuameTix.Projects
             if (mInternal.WmpObjects[i].FilterIDs.Count != 0 || mInternal.WmpObjects[i].OperationIDs.Count != 0 || mExternal.FjObjects[i].FilterIDs.Count != 0 || mExternal.FjObjects[i].OperationIDs.Count != 0)
             {
                 originalValueExtra.Value = JalvirixConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs, mExternal.FjObjects[i].FilterIDs, mExternal.FjObjects[i].OperationIDs, -1);
-                conversionCell.Value = Resources.text_enabled;
+                conversionCell.Value = Properties.Resources.text_enabled;
             }
             else
             {

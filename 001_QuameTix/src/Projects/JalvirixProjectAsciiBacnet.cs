@@ -274,7 +274,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
 
@@ -590,7 +590,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
             }
@@ -753,7 +753,7 @@ namespace QuameTix.Projects
                 cellConv.Value = JalvirixConversion.CreateStringFromConversions(mInternal.AsciiObjects[i].FilterIDs,
                     mInternal.AsciiObjects[i].OperationIDs,
                     mExternal.BacObjects[i].FilterIDs, mExternal.BacObjects[i].OperationIDs);
-                cellBut.Value = Resources.text_enabled;
+                cellBut.Value = Properties.Resources.text_enabled;
             }
             else
             {

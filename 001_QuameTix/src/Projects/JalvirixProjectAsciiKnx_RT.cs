@@ -238,7 +238,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
             return true;
@@ -516,7 +516,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
             }
@@ -670,7 +670,7 @@ namespace QuameTix.Projects
                 mExternal.KnxObjects[i].OperationIDs.Count != 0)
             {
                 cell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.AsciiObjects[i].FilterIDs, mInternal.AsciiObjects[i].OperationIDs, mExternal.KnxObjects[i].FilterIDs, mExternal.KnxObjects[i].OperationIDs);
-                cellb.Value = Resources.text_enabled;
+                cellb.Value = Properties.Resources.text_enabled;
             }
             else
             {
@@ -1295,9 +1295,9 @@ namespace QuameTix.Projects
                 // Application.OpenForms[0] is used as the owner, so at least one form must be
                 // open.
                 if (lastIndex == -1)
-                    MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdate, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_unableUpdate, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 else
-                    MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdateIndex + lastIndex.ToString(), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_unableUpdateIndex + lastIndex.ToString(), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
                 // Both lists are restored together to keep the index pairing.
                 mInternal.AsciiObjects = mInternal.AsciiObjectsForRestore.ToList();

@@ -479,7 +479,7 @@ namespace QuameTix.Projects
                 // instance.
                 if (!tempValue && JalvirixDali.ThisObjectIsFromInstance(this.mExternal.DlObjects.Find(x => x.ConfigID == configId)))
                 {
-                    errorMessage = Resources.warning_dali_mandatorySignalInstance;
+                    errorMessage = Projects.Internal_MBS.Resources.warning_dali_mandatorySignalInstance;
                     return false;
                 }
             }

@@ -255,13 +255,13 @@ namespace QuameTix.Projects
                     if (sameName.Any())
                     {
                         firstError = sameName.ElementAt(0).ConfigID;
-                        return Resources.warning_duplicatedBacName;
+                        return Protocols.MB.Internal.Resources.warning_duplicatedBacName;
                     }
                 }
                 else
                 {
                     firstError = sameName.ElementAt(0).ConfigID;
-                    return Resources.warning_duplicatedBacName;
+                    return Protocols.MB.Internal.Resources.warning_duplicatedBacName;
                 }
             }
 
@@ -275,7 +275,7 @@ namespace QuameTix.Projects
             if (sameId.Any())
             {
                 firstError = sameId.ElementAt(0).ConfigID;
-                return Resources.warning_duplicatedObjectId;
+                return Protocols.MB.Internal.Resources.warning_duplicatedObjectId;
             }
 
             // An exception in the per-signal check is logged and returned as a generic message, so
@@ -296,7 +296,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                return Resources.warning_generateObjectsColl;
+                return Protocols.MB.Internal.Resources.warning_generateObjectsColl;
             }
         }
 

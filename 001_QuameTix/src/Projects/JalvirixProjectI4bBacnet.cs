@@ -244,7 +244,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
         }
@@ -587,7 +587,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
             }
@@ -690,7 +690,7 @@ namespace QuameTix.Projects
                 textCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.I4BObjects[i].FilterIDs,
                     mInternal.I4BObjects[i].OperationIDs,
                     mExternal.BacObjects[i].FilterIDs, mExternal.BacObjects[i].OperationIDs);
-                buttonCell.Value = Resources.text_enabled;
+                buttonCell.Value = Properties.Resources.text_enabled;
             }
             else
             {

@@ -513,7 +513,7 @@ namespace QuameTix.Projects
                 DrabeTix.WriteError(ex);
                 // Any exception leaves the Enabled lists partly built. The caller gets false and a
                 // generic message, and the detail is written only to the log.
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
             return true;
@@ -825,7 +825,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 UpdateSignalsMutex.ReleaseMutex();
                 return false;

@@ -216,7 +216,7 @@ namespace QuameTix.Projects
 			catch (Exception ex)
 			{
 				DrabeTix.WriteError(ex);
-				messageError = Resources.error_preXBLActions;
+				messageError = Properties.Resources.error_preXBLActions;
 				return false;
 			}
 			return true;
@@ -451,7 +451,7 @@ namespace QuameTix.Projects
 			}
 			catch (Exception ex)
 			{
-				errorMessage = Resources.message_errorDataGrid + ex.Message;
+				errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
 				rows = null;
 				return false;
 			}
@@ -512,7 +512,7 @@ namespace QuameTix.Projects
 			if (mInternal.MbsObjects[i].FilterIDs.Count != 0 || mInternal.MbsObjects[i].OperationIDs.Count != 0 || mExternal.KnxObjects[i].FilterIDs.Count != 0 || mExternal.KnxObjects[i].OperationIDs.Count != 0)
 			{
 				dataGridViewTextBoxCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs, mExternal.KnxObjects[i].FilterIDs, mExternal.KnxObjects[i].OperationIDs);
-				dataGridViewTextButtonCell.Value = Resources.text_enabled;
+				dataGridViewTextButtonCell.Value = Properties.Resources.text_enabled;
 			}
 			else
 			{
@@ -1074,11 +1074,11 @@ namespace QuameTix.Projects
 				{
 					// num is -1 until a checked row is processed. After that it is shown to
 					// identify the row that failed.
-					MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdate, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_unableUpdate, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 				else
 				{
-					MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdateIndex + num, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_unableUpdateIndex + num, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 				mInternal.MbsObjects = mInternal.MbsObjectsForRestore.ToList();
 				mExternal.KnxObjects = mExternal.KnxObjectsForRestore.ToList();

@@ -283,7 +283,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 DrabeTix.WriteError(e);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
 
@@ -554,7 +554,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 DrabeTix.WriteError(e);
-                errorMessage = Resources.message_errorDataGrid + e.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 return false;
             }
@@ -664,7 +664,7 @@ namespace QuameTix.Projects
                     (mExternal as ExternalBacNet).BacObjects[i].FilterIDs,
                     (mExternal as ExternalBacNet).BacObjects[i].OperationIDs);
                 
-                cellButton.Value = Resources.text_enabled;
+                cellButton.Value = Properties.Resources.text_enabled;
             }
             else
                 cellButton.Value = "-";

@@ -334,7 +334,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
             return true;
@@ -469,7 +469,7 @@ namespace QuameTix.Projects
             {
                 if (mInternal.Media != (int)eMedia.RS)
                 {
-                    message = Resources.message_low_mbs;
+                    message = Properties.Resources.message_low_mbs;
                     return true;
                 }
             }
@@ -645,7 +645,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
             }

@@ -134,7 +134,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
             }
@@ -204,7 +204,7 @@ namespace QuameTix.Projects
             if (mInternal.MbsObjects[i].FilterIDs.Count != 0 || mInternal.MbsObjects[i].OperationIDs.Count != 0 || mExternal.DlObjects[i].FilterIDs.Count != 0 || mExternal.DlObjects[i].OperationIDs.Count != 0)
             {
                 textBoxCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs, mExternal.DlObjects[i].FilterIDs, mExternal.DlObjects[i].OperationIDs, -1);
-                cellConversions.Value = Resources.text_enabled;
+                cellConversions.Value = Properties.Resources.text_enabled;
             }
             else
             {

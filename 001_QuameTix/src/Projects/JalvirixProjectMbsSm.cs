@@ -315,7 +315,7 @@ namespace QuameTix.Projects
                 // Any failure aborts the download preparation. The enabled lists may be left
                 // partly built.
                 DrabeTix.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
 
@@ -618,7 +618,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
             }
@@ -691,7 +691,7 @@ namespace QuameTix.Projects
                 colConvValue.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs,
                     mInternal.MbsObjects[i].OperationIDs, mExternal.SmObjects[i].FilterIDs,
                     mExternal.SmObjects[i].OperationIDs, -1);
-                colConvConfig.Value = Resources.text_enabled;
+                colConvConfig.Value = Properties.Resources.text_enabled;
             }
             else
             {

@@ -348,7 +348,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 DrabeTix.WriteError(e);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
 
@@ -577,7 +577,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 DrabeTix.WriteError(e);
-                errorMessage = Resources.message_errorDataGrid + e.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 return false;
             }
@@ -648,7 +648,7 @@ namespace QuameTix.Projects
             {
                 tbCell0.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs,
                                                                             mExternal.SmObjects[i].FilterIDs, mExternal.SmObjects[i].OperationIDs);
-                tbCell1.Value = Resources.text_enabled;
+                tbCell1.Value = Properties.Resources.text_enabled;
             }
             else
             {

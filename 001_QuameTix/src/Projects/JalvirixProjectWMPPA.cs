@@ -172,7 +172,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 DrabeTix.WriteError(e);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
 
@@ -426,7 +426,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 DrabeTix.WriteError(e);
-                errorMessage = Resources.message_errorDataGrid + e.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 return false;
             }
@@ -486,7 +486,7 @@ namespace QuameTix.Projects
             if (mInternal.WmpObjects[i].FilterIDs.Count != 0 || mInternal.WmpObjects[i].OperationIDs.Count != 0 || mExternal.PaObjects[i].FilterIDs.Count != 0 || mExternal.PaObjects[i].OperationIDs.Count != 0)
             {
                 c1.Value = JalvirixConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs, mExternal.PaObjects[i].FilterIDs, mExternal.PaObjects[i].OperationIDs);
-                c2.Value = Resources.text_enabled;
+                c2.Value = Properties.Resources.text_enabled;
             }
             else
                 c2.Value = "-";
@@ -898,10 +898,10 @@ namespace QuameTix.Projects
             {
                 DrabeTix.WriteError(e);
                 if (i == -1)
-                    MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdate, "", MessageBoxButtons.OK, 
+                    MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_unableUpdate, "", MessageBoxButtons.OK, 
                                 MessageBoxIcon.Asterisk);
                 else
-                    MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdateIndex + (i).ToString(), "", MessageBoxButtons.OK,
+                    MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_unableUpdateIndex + (i).ToString(), "", MessageBoxButtons.OK,
                                 MessageBoxIcon.Asterisk);
                 mInternal.WmpObjects = mInternal.WmpObjectsForRestore.ToList();
                 mExternal.PaObjects = mExternal.PAObjectsForRestore.ToList();

@@ -204,7 +204,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
             return true;
@@ -477,7 +477,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 UpdateSignalsMutex.ReleaseMutex();
                 return false;

@@ -100,12 +100,12 @@ namespace QuameTix.Protocols.HS
         #region GUI Methods
         private void SetCustomTooltips()
         {
-            Text = string.Format(Resources.frmDiscoverHS_Text, JalvirixHs.GetHSHIName(_isHitachi));
+            Text = string.Format(Properties.Resources.frmDiscoverHS_Text, JalvirixHs.GetHSHIName(_isHitachi));
             //tt_scanSM
-            tt_scanSM.SetToolTip(b_scanStart, string.Format(Resources.tooltip_hsScanStart, JalvirixHs.GetHSHIName(_isHitachi)));
-            tt_scanSM.SetToolTip(b_scanStop, Resources.tooltip_hsScanStop);
-            tt_scanSM.SetToolTip(b_save, Resources.tooltip_b_save);
-            tt_scanSM.SetToolTip(b_cancel, Resources.tooltip_b_cancel);
+            tt_scanSM.SetToolTip(b_scanStart, string.Format(Properties.Resources.tooltip_hsScanStart, JalvirixHs.GetHSHIName(_isHitachi)));
+            tt_scanSM.SetToolTip(b_scanStop, Properties.Resources.tooltip_hsScanStop);
+            tt_scanSM.SetToolTip(b_save, Properties.Resources.tooltip_b_save);
+            tt_scanSM.SetToolTip(b_cancel, Properties.Resources.tooltip_b_cancel);
         }
         private void SetOEMResources()
         {
@@ -259,7 +259,7 @@ namespace QuameTix.Protocols.HS
             }
             else
             {
-                MetroMessageBox.Show(this, Resources.warning_startScanNotConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MetroMessageBox.Show(this, Properties.Resources.warning_startScanNotConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -283,7 +283,7 @@ namespace QuameTix.Protocols.HS
         {
             if (isScanning)
             {
-                if (MetroMessageBox.Show(this, Resources.message_questionStopScan, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                if (MetroMessageBox.Show(this, Properties.Resources.message_questionStopScan, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     StopScanning();
             }
         }
@@ -293,7 +293,7 @@ namespace QuameTix.Protocols.HS
             // scan running.
             if (isScanning)
             {
-                if (MetroMessageBox.Show(this, Resources.message_questionStopScan, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                if (MetroMessageBox.Show(this, Properties.Resources.message_questionStopScan, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     StopScanning();
                 else return;
             }
@@ -412,14 +412,14 @@ namespace QuameTix.Protocols.HS
                 if (line.Contains("1" + JalvirixHs.GetHSHIPrefix(_isHitachi) + ":CMD:ERR"))
                 {
                     startScan = false;
-                    Invoke(new Action(() => MetroMessageBox.Show(this, Resources.message_sm_scanFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Information)));
+                    Invoke(new Action(() => MetroMessageBox.Show(this, Properties.Resources.message_sm_scanFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Information)));
                     StopScanning();
                 }
                 // A bus-scan error only resets the UI. Unlike the plain CMD:ERR branch, it does
                 // not send STOPBUSSCAN.
                 if (line.Contains("1" + JalvirixHs.GetHSHIPrefix(_isHitachi) + ":CMD:BUSSCAN:ERR"))
                 {
-                    Invoke(new Action(() => MetroMessageBox.Show(this, Resources.message_sm_scanFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Information)));
+                    Invoke(new Action(() => MetroMessageBox.Show(this, Properties.Resources.message_sm_scanFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Information)));
                     isScanning = false;
                     startScan = false;
                     ArrangeControls(false);

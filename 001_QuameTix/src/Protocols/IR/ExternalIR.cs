@@ -208,7 +208,7 @@ namespace QuameTix.Protocols.IR
             {
                 DrabeTix.WriteError(ex);
                 externalNode = null;
-                messageError = Resources.error_createExternalXBLNode;
+                messageError = Properties.Resources.error_createExternalXBLNode;
                 return false;
             }
         }

@@ -394,8 +394,8 @@ namespace QuameTix.Protocols.LG
             // _mComm stays null until InitializeComms is called, and discovery needs a connection.
             if (_mComm == null)
             {
-                DrabeTix.WriteError(Resources.error_mCommNull, 0);
-                MetroMessageBox.Show(this, Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                DrabeTix.WriteError(Properties.Resources.error_mCommNull, 0);
+                MetroMessageBox.Show(this, Properties.Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
             // The dialog gets the current row count, the answer timeout typed in the box, and the

@@ -622,7 +622,7 @@ namespace QuameTix.Protocols.MB
 							ushort unsigned16value;
 							if (!TypeUtils.CheckUInt16(valueString, out unsigned16value, ushort.MinValue, ushort.MaxValue))
 							{
-								errorMessage = Resources.message_mbm_invalidUInt16;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidUInt16;
 								valueLine = "";
 								return false;
 							}
@@ -633,7 +633,7 @@ namespace QuameTix.Protocols.MB
 							uint unsigned32value;
 							if (!TypeUtils.CheckUInt32(valueString, out unsigned32value, uint.MinValue, uint.MaxValue))
 							{
-								errorMessage = Resources.message_mbm_invalidUInt32;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidUInt32;
 								valueLine = "";
 								return false;
 							}
@@ -645,7 +645,7 @@ namespace QuameTix.Protocols.MB
 							// 48-bit unsigned maximum: 2^48 - 1.
 							if (!TypeUtils.CheckUInt48(valueString, out unsigned48value, ulong.MinValue, 281474976710655ul))
 							{
-								errorMessage = Resources.message_mbm_invalidUInt48;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidUInt48;
 								valueLine = "";
 								return false;
 							}
@@ -656,7 +656,7 @@ namespace QuameTix.Protocols.MB
 							ulong unsigned64value;
 							if (!TypeUtils.CheckUInt64(valueString, out unsigned64value, ulong.MinValue, ulong.MaxValue))
 							{
-								errorMessage = Resources.message_mbm_invalidUInt64;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidUInt64;
 								valueLine = "";
 								return false;
 							}
@@ -672,7 +672,7 @@ namespace QuameTix.Protocols.MB
 							short signed16value;
 							if (!TypeUtils.CheckSignedC2_16(valueString, out signed16value, short.MinValue, short.MaxValue))
 							{
-								errorMessage = Resources.message_mbm_invalidSigC216;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidSigC216;
 								valueLine = "";
 								return false;
 							}
@@ -683,7 +683,7 @@ namespace QuameTix.Protocols.MB
 							int signed32value;
 							if (!TypeUtils.CheckSignedC2_32(valueString, out signed32value, int.MinValue, int.MaxValue))
 							{
-								errorMessage = Resources.message_mbm_invalidSigC232;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidSigC232;
 								valueLine = "";
 								return false;
 							}
@@ -695,7 +695,7 @@ namespace QuameTix.Protocols.MB
 							// 48-bit two's-complement range: -2^47 to 2^47 - 1.
 							if (!TypeUtils.CheckSignedC2_48(valueString, out signed48value, -140737488355328L, 140737488355327L))
 							{
-								errorMessage = Resources.message_mbm_invalidSigC248;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidSigC248;
 								valueLine = "";
 								return false;
 							}
@@ -706,7 +706,7 @@ namespace QuameTix.Protocols.MB
 							long signed64value;
 							if (!TypeUtils.CheckSignedC2_64(valueString, out signed64value, long.MinValue, long.MaxValue))
 							{
-								errorMessage = Resources.message_mbm_invalidSigC264;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidSigC264;
 								valueLine = "";
 								return false;
 							}
@@ -725,7 +725,7 @@ namespace QuameTix.Protocols.MB
 							// bits.
 							if (!TypeUtils.CheckSignedC1_16(valueString, out signed16value, -32767L, short.MaxValue))
 							{
-								errorMessage = Resources.message_mbm_invalidSigC116;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidSigC116;
 								valueLine = "";
 								return false;
 							}
@@ -736,7 +736,7 @@ namespace QuameTix.Protocols.MB
 							int signed32value;
 							if (!TypeUtils.CheckSignedC1_32(valueString, out signed32value, -2147483647L, int.MaxValue))
 							{
-								errorMessage = Resources.message_mbm_invalidSigC132;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidSigC132;
 								valueLine = "";
 								return false;
 							}
@@ -747,7 +747,7 @@ namespace QuameTix.Protocols.MB
 							long signed48value;
 							if (!TypeUtils.CheckSignedC1_48(valueString, out signed48value, -140737488355327L, 140737488355327L))
 							{
-								errorMessage = Resources.message_mbm_invalidSigC148;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidSigC148;
 								valueLine = "";
 								return false;
 							}
@@ -758,7 +758,7 @@ namespace QuameTix.Protocols.MB
 							long signed64value;
 							if (!TypeUtils.CheckSignedC1_64(valueString, out signed64value, long.MinValue + 1, long.MaxValue))
 							{
-								errorMessage = Resources.message_mbm_invalidSigC164;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidSigC164;
 								valueLine = "";
 								return false;
 							}
@@ -778,7 +778,7 @@ namespace QuameTix.Protocols.MB
 							// unchanged.
 							if (!TypeUtils.CheckFloat16(valueString, out float16value, -671088.6f, 670670.94f))
 							{
-								errorMessage = Resources.message_mbm_invalidFloat16;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidFloat16;
 								valueLine = "";
 								return false;
 							}
@@ -789,7 +789,7 @@ namespace QuameTix.Protocols.MB
 							float float32value;
 							if (!TypeUtils.CheckFloat32(valueString, out float32value, float.MinValue, float.MaxValue))
 							{
-								errorMessage = Resources.message_mbm_invalidFloat32;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidFloat32;
 								valueLine = "";
 								return false;
 							}
@@ -800,7 +800,7 @@ namespace QuameTix.Protocols.MB
 							double float64value;
 							if (!TypeUtils.CheckDouble(valueString, out float64value, double.MinValue, double.MaxValue))
 							{
-								errorMessage = Resources.message_mbm_invalidFloat64;
+								errorMessage = Protocols.MB.External.Resources.message_mbm_invalidFloat64;
 								valueLine = "";
 								return false;
 							}
@@ -815,7 +815,7 @@ namespace QuameTix.Protocols.MB
 					{
 						// The error text shows the allowed range as 0 to 2^lenBits. lenBits
 						// defaults to 1, and no caller in this file passes another value.
-						errorMessage = string.Format(Resources.message_mbm_invalidBitfields, "0", ((uint)Math.Pow(2, lenBits)).ToString());
+						errorMessage = string.Format(Protocols.MB.External.Resources.message_mbm_invalidBitfields, "0", ((uint)Math.Pow(2, lenBits)).ToString());
 						valueLine = "";
 						return false;
 					}
@@ -825,7 +825,7 @@ namespace QuameTix.Protocols.MB
 				case MbmObjectType.STRING:
 					if (!TypeUtils.CheckStringLength(valueString, stringLenght))
 					{
-						errorMessage = Resources.message_mbm_invalidString;
+						errorMessage = Protocols.MB.External.Resources.message_mbm_invalidString;
 						valueLine = "";
 						return false;
 

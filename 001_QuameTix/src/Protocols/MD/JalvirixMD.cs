@@ -615,7 +615,7 @@ namespace QuameTix.Protocols.MD
 		{
 			if (!ValidateScanStringLine(line))
 			{
-				DrabeTix.WriteError(string.Format(Resources.error_parseScannedIUUnit, line));
+				DrabeTix.WriteError(string.Format(Properties.Resources.error_parseScannedIUUnit, line));
 				return false;
 			}
 

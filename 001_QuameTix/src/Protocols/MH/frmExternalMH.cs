@@ -711,8 +711,8 @@ namespace QuameTix.Protocols.MH
         {
             if (this._mComm == null)
             {
-                DrabeTix.WriteError(Resources.error_mCommNull, 0);
-                MetroFramework.MetroMessageBox.Show(this, Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                DrabeTix.WriteError(Properties.Resources.error_mCommNull, 0);
+                MetroFramework.MetroMessageBox.Show(this, Properties.Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
             // The current row counts are passed as the number of slots the discovery form works
@@ -868,7 +868,7 @@ namespace QuameTix.Protocols.MH
         {
             if (!CommonUtils.ValidateIp(((JalvirixTextBox)sender).Text))
             {
-                MetroFramework.MetroMessageBox.Show(this, Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;
             }
         }

@@ -215,7 +215,7 @@ namespace QuameTix.Protocols.PA
                                         x.OuID == newObject.OuID && x.SignalIndex == newObject.SignalIndex &&
                                         x.SignalSpecIndex == newObject.SignalSpecIndex))
                 {
-                    errorMessage = Resources.error_noObjectsSignal;
+                    errorMessage = Properties.Resources.error_noObjectsSignal;
                     return RowValidation.ERROR;
                 }
             }
@@ -247,7 +247,7 @@ namespace QuameTix.Protocols.PA
             {
                 DrabeTix.WriteError(ex);
                 externalNode = null;
-                messageError = Resources.error_createExternalXBLNode;
+                messageError = Properties.Resources.error_createExternalXBLNode;
                 return false;
             }
         }
@@ -1332,7 +1332,7 @@ namespace QuameTix.Protocols.PA
             // different message.
             if (isRT & isConnected && this.MaxLines == 1 && LinesList.Count > 1 && LinesList[1].Enabled)
             {
-                errorMessage = Resources.message_twoPanasonicLinesNotSupported;
+                errorMessage = Properties.Resources.message_twoPanasonicLinesNotSupported;
                 return false;
             }
             // Units line 1

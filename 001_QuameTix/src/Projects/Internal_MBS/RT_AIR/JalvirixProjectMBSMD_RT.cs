@@ -387,7 +387,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
             catch (Exception e)
             {
                 DrabeTix.WriteError(e);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
             return true;
@@ -707,7 +707,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
             catch (Exception e)
             {
                 DrabeTix.WriteError(e);
-                errorMessage = Resources.message_errorDataGrid + e.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 return false;
             }
@@ -767,7 +767,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
             if (mInternal.MbsObjects[i].FilterIDs.Count != 0 || mInternal.MbsObjects[i].OperationIDs.Count != 0 || mExternal.MdObjects[i].FilterIDs.Count != 0 || mExternal.MdObjects[i].OperationIDs.Count != 0)
             {
                 dataGridViewCell2.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs, mExternal.MdObjects[i].FilterIDs, mExternal.MdObjects[i].OperationIDs);
-                dataGridViewCell1.Value = Resources.text_enabled;
+                dataGridViewCell1.Value = Properties.Resources.text_enabled;
 
             }
             else

@@ -1026,13 +1026,13 @@ namespace QuameTix.Protocols.BAC.External
         {
             if (isBBMD & isDHCP)
             {
-                errorMessage = Resources.error_check_BBMD;
+                errorMessage = Protocols.BAC.Resources.error_check_BBMD;
                 return false;
             }
 
             if (string.IsNullOrEmpty(Password) && !NoPassword)
             {
-                errorMessage = Resources.error_check_Pwd;
+                errorMessage = Protocols.BAC.Resources.error_check_Pwd;
                 return false;
             }
 
@@ -1042,7 +1042,7 @@ namespace QuameTix.Protocols.BAC.External
                 {
                     // Shows the index of the first invalid BDT entry. This is checked only when
                     // the gateway is a BBMD.
-                    errorMessage = string.Format(Resources.error_check_bdtObj, _BDTTable.IndexOf(_BDTTable.First(x => !x.HasValidFields())));
+                    errorMessage = string.Format(Protocols.BAC.Resources.error_check_bdtObj, _BDTTable.IndexOf(_BDTTable.First(x => !x.HasValidFields())));
                     return false;
                 }
             }

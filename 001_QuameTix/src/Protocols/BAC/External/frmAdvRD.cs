@@ -81,10 +81,10 @@ namespace QuameTix.Protocols.BAC.External
 
         private void SetCustomTooltips()
         {
-            tt_advRelDef.SetToolTip(cb_devReadProperty, Resources.tooltip_bc_cb_devReadType);
+            tt_advRelDef.SetToolTip(cb_devReadProperty, Properties.Resources.tooltip_bc_cb_devReadType);
 
-            tt_advRelDef.SetToolTip(b_save, Resources.tooltip_b_save);
-            tt_advRelDef.SetToolTip(b_cancel, Resources.tooltip_b_cancel);
+            tt_advRelDef.SetToolTip(b_save, Properties.Resources.tooltip_b_save);
+            tt_advRelDef.SetToolTip(b_cancel, Properties.Resources.tooltip_b_cancel);
         }
 
         #region Events

@@ -1437,7 +1437,7 @@ namespace QuameTix.Protocols.BAC.External
                 SetTextInLabel(l_exploreStatus, Resources.text_exploring);
                 _isListening = true;
             }
-            else MetroMessageBox.Show(this, Resources.warning_startExploreNotConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            else MetroMessageBox.Show(this, Properties.Resources.warning_startExploreNotConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         private void StopListening()

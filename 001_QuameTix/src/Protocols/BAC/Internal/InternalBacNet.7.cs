@@ -719,16 +719,16 @@ namespace QuameTix.Protocols.BAC.Internal
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = true,
                 CellTemplate = textCell,
-                ToolTipText = Resources.bacnet_descriptionTooltip
+                ToolTipText = Properties.Resources.bacnet_descriptionTooltip
             };
             ch_bacID = new DataGridViewColumn()
             {
-                Name = Resources.bacnet_instance,
+                Name = Properties.Resources.bacnet_instance,
                 Width = 70,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 ReadOnly = false,
                 CellTemplate = textCell,
-                ToolTipText = Resources.bacnet_instanceTooltip
+                ToolTipText = Properties.Resources.bacnet_instanceTooltip
             };
             ch_bacName = new DataGridViewColumn()
             {
@@ -745,7 +745,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             ch_bacType = new DataGridViewColumn()
             {
-                Name = Resources.bacnet_type,
+                Name = Properties.Resources.bacnet_type,
                 Width = 55,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 CellTemplate = textCell,
@@ -754,62 +754,62 @@ namespace QuameTix.Protocols.BAC.Internal
             };
             ch_units = new GroupedComboBoxColumn()
             {
-                Name = Resources.bacnet_units,
+                Name = Properties.Resources.bacnet_units,
                 Width = 150,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 CellTemplate = dropdwonCell,
                 ReadOnly = false,
-                ToolTipText = Resources.bacnet_unitsTooltip
+                ToolTipText = Properties.Resources.bacnet_unitsTooltip
             };
             ch_nc = new DataGridViewTextButtonColumn()
             {
-                Name = Resources.bacnet_nc,
+                Name = Properties.Resources.bacnet_nc,
                 Width = 100,
                 Visible = false,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 ReadOnly = false,
                 CellTemplate = textCell,
-                ToolTipText = Resources.bacnet_ncTooltip
+                ToolTipText = Properties.Resources.bacnet_ncTooltip
             };
             ch_map = new DataGridViewTextButtonColumn()
             {
-                Name = Resources.bacnet_stateText,
+                Name = Properties.Resources.bacnet_stateText,
                 Width = 100,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 CellTemplate = textCell,
                 ReadOnly = false,
                 Visible = false,
-                ToolTipText = Resources.bacnet_stateTextTooltip
+                ToolTipText = Properties.Resources.bacnet_stateTextTooltip
             };
             ch_numStates = new DataGridViewColumn()
             {
-                Name = Resources.bacnet_numStates,
+                Name = Properties.Resources.bacnet_numStates,
                 Width = 80,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 ReadOnly = false,
                 CellTemplate = textCell,
                 Visible = false,
-                ToolTipText = Resources.bacnet_numStates_tooltip
+                ToolTipText = Properties.Resources.bacnet_numStates_tooltip
             };
             ch_relDefault = new DataGridViewColumn()
             {
-                Name = Resources.bacnet_relinquish,
+                Name = Properties.Resources.bacnet_relinquish,
                 Width = 80,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 ReadOnly = false,
                 CellTemplate = textCell,
                 Visible = false,
-                ToolTipText = Resources.bacnet_relinquish_tooltip
+                ToolTipText = Properties.Resources.bacnet_relinquish_tooltip
             };
             ch_covIncrement = new DataGridViewColumn()
             {
-                Name = Resources.bacnet_covIncrement,
+                Name = Properties.Resources.bacnet_covIncrement,
                 Width = 80,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 ReadOnly = false,
                 CellTemplate = textCell,
                 Visible = false,
-                ToolTipText = Resources.bacnet_covIncrement_tooltip
+                ToolTipText = Properties.Resources.bacnet_covIncrement_tooltip
             };
 
         }

@@ -284,7 +284,7 @@ namespace QuameTix.Protocols.BAC.Internal
             {
                 DrabeTix.WriteError(ex);
                 internalNode = null;
-                messageError = Resources.error_createInternalXBLNode;
+                messageError = Properties.Resources.error_createInternalXBLNode;
                 return false;
             }
         }

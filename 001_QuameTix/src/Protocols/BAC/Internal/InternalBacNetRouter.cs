@@ -277,13 +277,13 @@ namespace QuameTix.Protocols.BAC.Internal
             //check some parameters
             if (IsBBMD & isDHCP)
             {
-                errorMessage = Resources.error_check_BBMD;
+                errorMessage = Protocols.BAC.Resources.error_check_BBMD;
                 return false;
             }
 
             if (string.IsNullOrEmpty(Password) && !NoPassword)
             {
-                errorMessage = Resources.error_check_Pwd;
+                errorMessage = Protocols.BAC.Resources.error_check_Pwd;
                 return false;
             }
 
@@ -295,7 +295,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (BdtTable.Any(x => !x.HasValidFields()))
                 {
                     // The message reports the zero-based position of the first invalid row.
-                    errorMessage = string.Format(Resources.error_check_bdtObj, BdtTable.IndexOf(BdtTable.First(x => !x.HasValidFields())));
+                    errorMessage = string.Format(Protocols.BAC.Resources.error_check_bdtObj, BdtTable.IndexOf(BdtTable.First(x => !x.HasValidFields())));
                     return false;
                 }
             }
@@ -303,7 +303,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // The router joins the MS/TP and IP networks, so the two network numbers must differ.
             if (MstpNetNumber == IpNetNumber)
             {
-                errorMessage = Resources.error_check_MstpIp;
+                errorMessage = Protocols.BAC.Resources.error_check_MstpIp;
                 return false;
             }
 

@@ -36,26 +36,26 @@ namespace QuameTix.Protocols.BAC.Internal
         private void SetCustomTooltips()
         {
 
-            tt_exception.SetToolTip((Control)tb_calItemName, Resources.tooltip_sched_tb_excName);
-            tt_exception.SetToolTip((Control)b_addTV, Resources.tooltip_sched_b_addExcTV);
-            tt_exception.SetToolTip((Control)b_deleteTV, Resources.tooltip_sched_b_removeExcTV);
-            tt_exception.SetToolTip((Control)dtp_fromTime, Resources.tooltip_timeValue_fromTime);
-            tt_exception.SetToolTip((Control)dtp_toTime, Resources.tooltip_timeValue_ToTime);
-            tt_exception.SetToolTip((Control)cb_isEndOfDay, Resources.tooltip_timeValue_endOfDay);
-            tt_exception.SetToolTip((Control)nb_value, Resources.tooltip_timeValue_value);
+            tt_exception.SetToolTip((Control)tb_calItemName, Properties.Resources.tooltip_sched_tb_excName);
+            tt_exception.SetToolTip((Control)b_addTV, Properties.Resources.tooltip_sched_b_addExcTV);
+            tt_exception.SetToolTip((Control)b_deleteTV, Properties.Resources.tooltip_sched_b_removeExcTV);
+            tt_exception.SetToolTip((Control)dtp_fromTime, Properties.Resources.tooltip_timeValue_fromTime);
+            tt_exception.SetToolTip((Control)dtp_toTime, Properties.Resources.tooltip_timeValue_ToTime);
+            tt_exception.SetToolTip((Control)cb_isEndOfDay, Properties.Resources.tooltip_timeValue_endOfDay);
+            tt_exception.SetToolTip((Control)nb_value, Properties.Resources.tooltip_timeValue_value);
 
-            tt_exception.SetToolTip((Control)rb_excCalendarID, Resources.tooltip_sched_rb_date);
-            tt_exception.SetToolTip((Control)rb_excDate, Resources.tooltip_sched_rb_date);
-            tt_exception.SetToolTip((Control)rb_excDateRange, Resources.tooltip_sched_rb_date);
-            tt_exception.SetToolTip((Control)rb_excWeekNDay, Resources.tooltip_sched_rb_date);
+            tt_exception.SetToolTip((Control)rb_excCalendarID, Properties.Resources.tooltip_sched_rb_date);
+            tt_exception.SetToolTip((Control)rb_excDate, Properties.Resources.tooltip_sched_rb_date);
+            tt_exception.SetToolTip((Control)rb_excDateRange, Properties.Resources.tooltip_sched_rb_date);
+            tt_exception.SetToolTip((Control)rb_excWeekNDay, Properties.Resources.tooltip_sched_rb_date);
 
-            tt_exception.SetToolTip((Control)cb_priority, Resources.tooltip_sched_cb_priority);
-            tt_exception.SetToolTip((Control)cb_month, Resources.tooltip_cb_month);
-            tt_exception.SetToolTip((Control)cb_week, Resources.tooltip_cb_week);
-            tt_exception.SetToolTip((Control)cb_weekDay, Resources.tooltip_cb_weekDay);
+            tt_exception.SetToolTip((Control)cb_priority, Properties.Resources.tooltip_sched_cb_priority);
+            tt_exception.SetToolTip((Control)cb_month, Properties.Resources.tooltip_cb_month);
+            tt_exception.SetToolTip((Control)cb_week, Properties.Resources.tooltip_cb_week);
+            tt_exception.SetToolTip((Control)cb_weekDay, Properties.Resources.tooltip_cb_weekDay);
 
-            tt_exception.SetToolTip((Control)b_save, Resources.tooltip_b_save);
-            tt_exception.SetToolTip((Control)b_cancel, Resources.tooltip_b_cancel);
+            tt_exception.SetToolTip((Control)b_save, Properties.Resources.tooltip_b_save);
+            tt_exception.SetToolTip((Control)b_cancel, Properties.Resources.tooltip_b_cancel);
         }
 
         private void frmCalItemSettings_Load(object sender, EventArgs e)
@@ -203,7 +203,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (!CheckItemParameters(tempTimeValues[i].StartHour, tempTimeValues[i].StartMinute,
                         tempTimeValues[i].FinishHour, tempTimeValues[i].FinishMinute))
                 {
-                    MetroFramework.MetroMessageBox.Show(TopLevelControl, Resources.message_errorTimeValue1, "",
+                    MetroFramework.MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorTimeValue1, "",
                         MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return false;
                 }
@@ -215,7 +215,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     // 10:00-10:20 gives 11 > 10 and is reported as an overlap.
                     if (tempTimeValues[i].FinishHour > tempTimeValues[i + 1].StartHour)
                     {
-                        MetroFramework.MetroMessageBox.Show(TopLevelControl, Resources.message_errorTimeValue2, "",
+                        MetroFramework.MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorTimeValue2, "",
                             MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return false;
                     }
@@ -227,7 +227,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     {
                         if (tempTimeValues[i].FinishMinute > tempTimeValues[i + 1].StartMinute)
                         {
-                            MetroFramework.MetroMessageBox.Show(TopLevelControl, Resources.message_errorTimeValue2, "",
+                            MetroFramework.MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorTimeValue2, "",
                                 MessageBoxButtons.OK, MessageBoxIcon.Information);
                             return false;
                         }
@@ -310,8 +310,8 @@ namespace QuameTix.Protocols.BAC.Internal
             cb_month.Items.Add(JalvirixCalendar.GetMonthName(10));
             cb_month.Items.Add(JalvirixCalendar.GetMonthName(11));
             cb_month.Items.Add(JalvirixCalendar.GetMonthName(12));
-            cb_month.Items.Add(Resources.calendar_oddMonths);
-            cb_month.Items.Add(Resources.calendar_evenMonths);
+            cb_month.Items.Add(Properties.Resources.calendar_oddMonths);
+            cb_month.Items.Add(Properties.Resources.calendar_evenMonths);
 
             cb_weekDay.Items.Add("*");
             cb_weekDay.Items.Add(JalvirixCalendar.GetDayName(1));
@@ -339,7 +339,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             if (_timeValues.Count >= MAX_TIMEVALUES)
             {
-                MetroFramework.MetroMessageBox.Show(TopLevelControl, Resources.message_maxTimeValues, "",
+                MetroFramework.MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_maxTimeValues, "",
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
@@ -554,7 +554,7 @@ namespace QuameTix.Protocols.BAC.Internal
                         e.Cancel = false;
                     else
                     {
-                        MetroFramework.MetroMessageBox.Show(this, Resources.message_numericValue, "",
+                        MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_numericValue, "",
                             MessageBoxButtons.OK, MessageBoxIcon.Information);
                         // Cancelling validation keeps focus in the box until an allowed value is
                         // entered.
@@ -564,7 +564,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 case 3:
                     if (nb_value.Value == 0)
                     {
-                        MetroFramework.MetroMessageBox.Show(this, Resources.message_numericValue, "",
+                        MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_numericValue, "",
                             MessageBoxButtons.OK, MessageBoxIcon.Information);
                         e.Cancel = true;
                     }

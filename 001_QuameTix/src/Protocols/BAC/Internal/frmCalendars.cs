@@ -67,28 +67,28 @@ namespace QuameTix.Protocols.BAC.Internal
 
         private void SetCustomTooltips()
         {
-            this.tt_calendars.SetToolTip(this.tb_deviceName, Resources.tooltip_tb_deviceName);
-            this.tt_calendars.SetToolTip(this.nb_devInstance, Resources.tooltip_tb_devInstance);
+            this.tt_calendars.SetToolTip(this.tb_deviceName, Properties.Resources.tooltip_tb_deviceName);
+            this.tt_calendars.SetToolTip(this.nb_devInstance, Properties.Resources.tooltip_tb_devInstance);
 
-            this.tt_calendars.SetToolTip(this.b_addCalendar, Resources.tooltip_b_addCalendar);
-            this.tt_calendars.SetToolTip(this.b_removeCalendar, Resources.tooltip_b_removeCalendar);
+            this.tt_calendars.SetToolTip(this.b_addCalendar, Properties.Resources.tooltip_b_addCalendar);
+            this.tt_calendars.SetToolTip(this.b_removeCalendar, Properties.Resources.tooltip_b_removeCalendar);
 
-            this.tt_calendars.SetToolTip(this.tb_entryName, Resources.tooltip_tb_entryName);
-            this.tt_calendars.SetToolTip(this.b_addEntry, Resources.tooltip_b_addEntry);
-            this.tt_calendars.SetToolTip(this.b_removeEntry, Resources.tooltip_b_removeEntry);
+            this.tt_calendars.SetToolTip(this.tb_entryName, Properties.Resources.tooltip_tb_entryName);
+            this.tt_calendars.SetToolTip(this.b_addEntry, Properties.Resources.tooltip_b_addEntry);
+            this.tt_calendars.SetToolTip(this.b_removeEntry, Properties.Resources.tooltip_b_removeEntry);
 
-            this.tt_calendars.SetToolTip(this.rb_date, Resources.tooltip_rb_date);
-            this.tt_calendars.SetToolTip(this.rb_dateRange, Resources.tooltip_rb_date);
-            this.tt_calendars.SetToolTip(this.rb_weekNDays, Resources.tooltip_rb_date);
-            this.tt_calendars.SetToolTip(this.cb_month, Resources.tooltip_cb_month);
-            this.tt_calendars.SetToolTip(this.cb_week, Resources.tooltip_cb_week);
-            this.tt_calendars.SetToolTip(this.cb_weekDay, Resources.tooltip_cb_weekDay);
-            this.tt_calendars.SetToolTip(this.dtp_dateRangeTo, Resources.tooltip_cal_dateRangeTo);
-            this.tt_calendars.SetToolTip(this.dtp_dateRangeFrom, Resources.tooltip_cal_dateRangeFrom);
-            this.tt_calendars.SetToolTip(this.dtp_date, Resources.tooltip_cal_date);
+            this.tt_calendars.SetToolTip(this.rb_date, Properties.Resources.tooltip_rb_date);
+            this.tt_calendars.SetToolTip(this.rb_dateRange, Properties.Resources.tooltip_rb_date);
+            this.tt_calendars.SetToolTip(this.rb_weekNDays, Properties.Resources.tooltip_rb_date);
+            this.tt_calendars.SetToolTip(this.cb_month, Properties.Resources.tooltip_cb_month);
+            this.tt_calendars.SetToolTip(this.cb_week, Properties.Resources.tooltip_cb_week);
+            this.tt_calendars.SetToolTip(this.cb_weekDay, Properties.Resources.tooltip_cb_weekDay);
+            this.tt_calendars.SetToolTip(this.dtp_dateRangeTo, Properties.Resources.tooltip_cal_dateRangeTo);
+            this.tt_calendars.SetToolTip(this.dtp_dateRangeFrom, Properties.Resources.tooltip_cal_dateRangeFrom);
+            this.tt_calendars.SetToolTip(this.dtp_date, Properties.Resources.tooltip_cal_date);
 
-            this.tt_calendars.SetToolTip(this.b_save, Resources.tooltip_b_save);
-            this.tt_calendars.SetToolTip(this.b_cancel, Resources.tooltip_b_cancel);
+            this.tt_calendars.SetToolTip(this.b_save, Properties.Resources.tooltip_b_save);
+            this.tt_calendars.SetToolTip(this.b_cancel, Properties.Resources.tooltip_b_cancel);
         }
 
         #endregion Initialization
@@ -112,8 +112,8 @@ namespace QuameTix.Protocols.BAC.Internal
             this.cb_month.Items.Add(JalvirixCalendar.GetMonthName(10));
             this.cb_month.Items.Add(JalvirixCalendar.GetMonthName(11));
             this.cb_month.Items.Add(JalvirixCalendar.GetMonthName(12));
-            this.cb_month.Items.Add(Resources.calendar_oddMonths);
-            this.cb_month.Items.Add(Resources.calendar_evenMonths);
+            this.cb_month.Items.Add(Properties.Resources.calendar_oddMonths);
+            this.cb_month.Items.Add(Properties.Resources.calendar_evenMonths);
 
             // Monday first and day 0 last; the row index does not equal the day value.
             this.cb_weekDay.Items.Add("*");
@@ -399,7 +399,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // Uses a literal 10 that matches MAX_CALENDARS; both have to change together.
             if (this._calendars.Count >= 10)
             {
-                MetroFramework.MetroMessageBox.Show(this.TopLevelControl, Resources.message_maxCalendars, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroFramework.MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_maxCalendars, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
 
@@ -518,7 +518,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // Caps each calendar at 32 entries.
             if (_calendars[this.currentSelectedCalendar].CalEntries.Count >= 32)
             {
-                MetroFramework.MetroMessageBox.Show(this, Resources.message_maxCalEntries, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_maxCalEntries, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
 
@@ -627,7 +627,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (_calendars[i].BacInstance == this.nb_devInstance.Value && i != this.lb_calendars.SelectedIndex)
                 {
                     e.Cancel = true;
-                    MetroMessageBox.Show(Application.OpenForms[0], Resources.message_bac_instanceDuplicated, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_bac_instanceDuplicated, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
             }
         }
@@ -641,7 +641,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (_calendars[i].Name == this.tb_deviceName.Text && i != this.lb_calendars.SelectedIndex)
                 {
                     e.Cancel = true;
-                    MetroMessageBox.Show(Application.OpenForms[0], Resources.message_bac_calDuplicated, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_bac_calDuplicated, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
             }
         }

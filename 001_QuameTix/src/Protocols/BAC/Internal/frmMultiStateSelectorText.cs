@@ -92,8 +92,8 @@ namespace QuameTix.Protocols.BAC.Internal
         #region Custom Tooltips
         private void SetCustomTooltips()
         {
-            tt_LUT.SetToolTip(b_cancel, Resources.tooltip_b_cancel);
-            tt_LUT.SetToolTip(b_save, Resources.tooltip_b_save);
+            tt_LUT.SetToolTip(b_cancel, Properties.Resources.tooltip_b_cancel);
+            tt_LUT.SetToolTip(b_save, Properties.Resources.tooltip_b_save);
         }
         #endregion
 
@@ -172,7 +172,7 @@ namespace QuameTix.Protocols.BAC.Internal
             catch (Exception ex)
             {
                 DrabeTix.WriteError("Error on CreateLUTTables", ex);
-                MetroMessageBox.Show(this, Resources.message_lutError + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroMessageBox.Show(this, Properties.Resources.message_lutError + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
 

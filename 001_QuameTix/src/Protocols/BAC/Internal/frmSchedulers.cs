@@ -258,8 +258,8 @@ namespace QuameTix.Protocols.BAC.Internal
             cb_month.Items.Add(JalvirixCalendar.GetMonthName(12));
             // These entries sit at indexes 13 and 14, the positions LoadExceptionConfiguration
             // uses for odd and even months.
-            cb_month.Items.Add(Resources.calendar_oddMonths);
-            cb_month.Items.Add(Resources.calendar_evenMonths);
+            cb_month.Items.Add(Properties.Resources.calendar_oddMonths);
+            cb_month.Items.Add(Properties.Resources.calendar_evenMonths);
 
             // Day combo box items
             cb_weekDay.Items.Add("*");
@@ -278,54 +278,54 @@ namespace QuameTix.Protocols.BAC.Internal
 
         private void SetCustomTooltips()
         {
-            tt_schedulers.SetToolTip(b_addScheduler, Resources.tooltip_sched_addSched);
-            tt_schedulers.SetToolTip(b_removeScheduler, Resources.tooltip_sched_removeSched);
+            tt_schedulers.SetToolTip(b_addScheduler, Properties.Resources.tooltip_sched_addSched);
+            tt_schedulers.SetToolTip(b_removeScheduler, Properties.Resources.tooltip_sched_removeSched);
 
-            tt_schedulers.SetToolTip(tb_schName, Resources.tooltip_tb_deviceName);
-            tt_schedulers.SetToolTip(nb_schInstance, Resources.tooltip_tb_devInstance);
-            tt_schedulers.SetToolTip(cb_schType, Resources.tooltip_cb_schType);
-            tt_schedulers.SetToolTip(nb_schedPriority, Resources.tooltip_nb_schedPriority);
-            tt_schedulers.SetToolTip(nb_defValue, Resources.tooltip_tb_defValue);
-            tt_schedulers.SetToolTip(dtp_effPeriodFrom, Resources.tooltip_dtp_effPeriodFrom);
-            tt_schedulers.SetToolTip(dtp_effPeriodTo, Resources.tooltip_dtp_effPeriodTo);
-            tt_schedulers.SetToolTip(b_addObjects, Resources.tooltip_sched_b_addObjects);
-            tt_schedulers.SetToolTip(b_deleteObject, Resources.tooltip_sched_b_deleteObject);
+            tt_schedulers.SetToolTip(tb_schName, Properties.Resources.tooltip_tb_deviceName);
+            tt_schedulers.SetToolTip(nb_schInstance, Properties.Resources.tooltip_tb_devInstance);
+            tt_schedulers.SetToolTip(cb_schType, Properties.Resources.tooltip_cb_schType);
+            tt_schedulers.SetToolTip(nb_schedPriority, Properties.Resources.tooltip_nb_schedPriority);
+            tt_schedulers.SetToolTip(nb_defValue, Properties.Resources.tooltip_tb_defValue);
+            tt_schedulers.SetToolTip(dtp_effPeriodFrom, Properties.Resources.tooltip_dtp_effPeriodFrom);
+            tt_schedulers.SetToolTip(dtp_effPeriodTo, Properties.Resources.tooltip_dtp_effPeriodTo);
+            tt_schedulers.SetToolTip(b_addObjects, Properties.Resources.tooltip_sched_b_addObjects);
+            tt_schedulers.SetToolTip(b_deleteObject, Properties.Resources.tooltip_sched_b_deleteObject);
 
-            tt_schedulers.SetToolTip(cb_weekSchedDay, Resources.tooltip_sched_cb_weekSchedDay);
-            tt_schedulers.SetToolTip(b_addWeekTV, Resources.tooltip_sched_b_addWeekTV);
-            tt_schedulers.SetToolTip(b_deleteWeekTV, Resources.tooltip_sched_b_deleteWeekTV);
-            tt_schedulers.SetToolTip(dtp_weekFromTime, Resources.tooltip_timeValue_fromTime);
-            tt_schedulers.SetToolTip(dtp_weekToTime, Resources.tooltip_timeValue_ToTime);
-            tt_schedulers.SetToolTip(cb_weekSchedEndOfday, Resources.tooltip_timeValue_endOfDay);
-            tt_schedulers.SetToolTip(nb_weekTVValue, Resources.tooltip_timeValue_value);
+            tt_schedulers.SetToolTip(cb_weekSchedDay, Properties.Resources.tooltip_sched_cb_weekSchedDay);
+            tt_schedulers.SetToolTip(b_addWeekTV, Properties.Resources.tooltip_sched_b_addWeekTV);
+            tt_schedulers.SetToolTip(b_deleteWeekTV, Properties.Resources.tooltip_sched_b_deleteWeekTV);
+            tt_schedulers.SetToolTip(dtp_weekFromTime, Properties.Resources.tooltip_timeValue_fromTime);
+            tt_schedulers.SetToolTip(dtp_weekToTime, Properties.Resources.tooltip_timeValue_ToTime);
+            tt_schedulers.SetToolTip(cb_weekSchedEndOfday, Properties.Resources.tooltip_timeValue_endOfDay);
+            tt_schedulers.SetToolTip(nb_weekTVValue, Properties.Resources.tooltip_timeValue_value);
 
-            tt_schedulers.SetToolTip(b_addException, Resources.tooltip_sched_b_addException);
-            tt_schedulers.SetToolTip(b_removeException, Resources.tooltip_sched_b_removeException);
-            tt_schedulers.SetToolTip(tb_excName, Resources.tooltip_sched_tb_excName);
-            tt_schedulers.SetToolTip(cb_priority, Resources.tooltip_sched_cb_priority);
-            tt_schedulers.SetToolTip(b_addExcTV, Resources.tooltip_sched_b_addExcTV);
-            tt_schedulers.SetToolTip(b_removeExcTV, Resources.tooltip_sched_b_removeExcTV);
-            tt_schedulers.SetToolTip(dtp_excTimeFrom, Resources.tooltip_timeValue_fromTime);
-            tt_schedulers.SetToolTip(dtp_excTimeTo, Resources.tooltip_timeValue_ToTime);
-            tt_schedulers.SetToolTip(cb_excEndOfDay, Resources.tooltip_timeValue_endOfDay);
-            tt_schedulers.SetToolTip(nb_excTVValue, Resources.tooltip_timeValue_value);
+            tt_schedulers.SetToolTip(b_addException, Properties.Resources.tooltip_sched_b_addException);
+            tt_schedulers.SetToolTip(b_removeException, Properties.Resources.tooltip_sched_b_removeException);
+            tt_schedulers.SetToolTip(tb_excName, Properties.Resources.tooltip_sched_tb_excName);
+            tt_schedulers.SetToolTip(cb_priority, Properties.Resources.tooltip_sched_cb_priority);
+            tt_schedulers.SetToolTip(b_addExcTV, Properties.Resources.tooltip_sched_b_addExcTV);
+            tt_schedulers.SetToolTip(b_removeExcTV, Properties.Resources.tooltip_sched_b_removeExcTV);
+            tt_schedulers.SetToolTip(dtp_excTimeFrom, Properties.Resources.tooltip_timeValue_fromTime);
+            tt_schedulers.SetToolTip(dtp_excTimeTo, Properties.Resources.tooltip_timeValue_ToTime);
+            tt_schedulers.SetToolTip(cb_excEndOfDay, Properties.Resources.tooltip_timeValue_endOfDay);
+            tt_schedulers.SetToolTip(nb_excTVValue, Properties.Resources.tooltip_timeValue_value);
 
-            tt_schedulers.SetToolTip(dtp_rangeTo, Resources.tooltip_sch_dateRangeTo);
-            tt_schedulers.SetToolTip(dtp_rangeFrom, Resources.tooltip_sch_dateRangeFrom);
-            tt_schedulers.SetToolTip(dtp_excDate, Resources.tooltip_sch_date);
-            tt_schedulers.SetToolTip(cb_calendarID, Resources.tooltip_sch_calendarID);
+            tt_schedulers.SetToolTip(dtp_rangeTo, Properties.Resources.tooltip_sch_dateRangeTo);
+            tt_schedulers.SetToolTip(dtp_rangeFrom, Properties.Resources.tooltip_sch_dateRangeFrom);
+            tt_schedulers.SetToolTip(dtp_excDate, Properties.Resources.tooltip_sch_date);
+            tt_schedulers.SetToolTip(cb_calendarID, Properties.Resources.tooltip_sch_calendarID);
 
-            tt_schedulers.SetToolTip(rb_excDate, Resources.tooltip_sched_rb_date);
-            tt_schedulers.SetToolTip(rb_excDateRange, Resources.tooltip_sched_rb_date);
-            tt_schedulers.SetToolTip(rb_excCalendarID, Resources.tooltip_sched_rb_date);
-            tt_schedulers.SetToolTip(rb_excWeekNDay, Resources.tooltip_sched_rb_date);
+            tt_schedulers.SetToolTip(rb_excDate, Properties.Resources.tooltip_sched_rb_date);
+            tt_schedulers.SetToolTip(rb_excDateRange, Properties.Resources.tooltip_sched_rb_date);
+            tt_schedulers.SetToolTip(rb_excCalendarID, Properties.Resources.tooltip_sched_rb_date);
+            tt_schedulers.SetToolTip(rb_excWeekNDay, Properties.Resources.tooltip_sched_rb_date);
 
-            tt_schedulers.SetToolTip(cb_month, Resources.tooltip_cb_month);
-            tt_schedulers.SetToolTip(cb_week, Resources.tooltip_cb_week);
-            tt_schedulers.SetToolTip(cb_weekDay, Resources.tooltip_cb_weekDay);
+            tt_schedulers.SetToolTip(cb_month, Properties.Resources.tooltip_cb_month);
+            tt_schedulers.SetToolTip(cb_week, Properties.Resources.tooltip_cb_week);
+            tt_schedulers.SetToolTip(cb_weekDay, Properties.Resources.tooltip_cb_weekDay);
 
-            tt_schedulers.SetToolTip(b_save, Resources.tooltip_b_save);
-            tt_schedulers.SetToolTip(b_cancel, Resources.tooltip_b_cancel);
+            tt_schedulers.SetToolTip(b_save, Properties.Resources.tooltip_b_save);
+            tt_schedulers.SetToolTip(b_cancel, Properties.Resources.tooltip_b_cancel);
         }
 
         // -------------------
@@ -496,7 +496,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // is built.
             if (_schedules[currentSelectedSchedule].ExceptionEventList.Count >= MAX_EXCEPTIONS)
             {
-                MetroMessageBox.Show(this.TopLevelControl, Resources.message_maxExceptions, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_maxExceptions, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             // .Date drops the time of the selection, so the exception always starts at midnight.
@@ -988,7 +988,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             if (_schedules.Count >= MAX_SCHEDULES)
             {
-                MetroMessageBox.Show(this.TopLevelControl, Resources.message_maxSchedulers, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_maxSchedulers, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
             BacSchedule nS = new BacSchedule();
@@ -1681,7 +1681,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 {
                     e.Cancel = true;
                     // The first open form is used as the message box owner.
-                    MetroMessageBox.Show(Application.OpenForms[0], Resources.message_bac_schDuplicated, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_bac_schDuplicated, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
         }
@@ -1695,7 +1695,7 @@ namespace QuameTix.Protocols.BAC.Internal
             {
                 if (_schedules[currentSelectedSchedule].ObjIds.Count > 0)
                 {
-                    DialogResult dialogResult = MetroMessageBox.Show(this, Resources.message_schedEDeleteDataPoints, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    DialogResult dialogResult = MetroMessageBox.Show(this, Properties.Resources.message_schedEDeleteDataPoints, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                     if (dialogResult != DialogResult.Yes)
                     {
                         cb_schType.SelectedIndex = _schedules[currentSelectedSchedule].ValueType;
@@ -2106,7 +2106,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             if (_schedules[currentSelectedSchedule].ExceptionEventList[currentSelectedException].TimeValues.Count >= MAX_TIMEVALUES)
             {
-                MetroMessageBox.Show(this.TopLevelControl, Resources.message_maxTimeValues, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_maxTimeValues, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             CreateExcTimeValue();
@@ -2145,7 +2145,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             if (_schedules[currentSelectedSchedule].ExceptionEventList.Count >= MAX_EXCEPTIONS)
             {
-                MetroMessageBox.Show(this.TopLevelControl, Resources.message_maxExceptions, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_maxExceptions, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             CreateException();
@@ -2301,7 +2301,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             if (_schedules[currentSelectedSchedule].WeekSchedule.WeekTimeValues[cb_weekSchedDay.SelectedIndex].Count >= MAX_TIMEVALUES)
             {
-                MetroMessageBox.Show(this.TopLevelControl, Resources.message_maxTimeValues, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_maxTimeValues, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
 
@@ -2680,7 +2680,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (num == nb_schInstance.Value && i != lb_schedulers.SelectedIndex)
                 {
                     e.Cancel = true;
-                    MetroMessageBox.Show(Application.OpenForms[0], Resources.message_bac_instanceDuplicated, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_bac_instanceDuplicated, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
         }

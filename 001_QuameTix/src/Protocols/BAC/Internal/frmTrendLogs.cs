@@ -41,23 +41,23 @@ namespace QuameTix.Protocols.BAC.Internal
 
         private void SetCustomTooltips()
         {
-            tt_trendLogs.SetToolTip(b_addTrendLog, Resources.tooltip_trendLog_b_addTrendLog);
-            tt_trendLogs.SetToolTip(b_removeTrendLog, Resources.tooltip_trendLog_b_removeTrendLog);
-            tt_trendLogs.SetToolTip(tb_trendLogName, Resources.tooltip_trendLog_name);
-            tt_trendLogs.SetToolTip(nb_trendLogInstance, Resources.tooltip_trendLog_instance);
-            tt_trendLogs.SetToolTip(cb_trendMode, Resources.tooltip_trendLog_mode);
-            tt_trendLogs.SetToolTip(nb_trendLogInterval, Resources.tooltip_trendLog_interval);
-            tt_trendLogs.SetToolTip(nb_COVIncrement, Resources.tooltip_trendLog_cov);
-            tt_trendLogs.SetToolTip(cb_trendLogEnabled, Resources.tooltip_trendLog_enabled);
-            tt_trendLogs.SetToolTip(cb_trendLogStopFull, Resources.tooltip_trendLog_stopFull);
-            tt_trendLogs.SetToolTip(rb_trendLogAlways, Resources.tooltip_trendLog_timeRange);
-            tt_trendLogs.SetToolTip(rb_trendLogRange, Resources.tooltip_trendLog_timeRange);
-            tt_trendLogs.SetToolTip(b_addObjects, Resources.tooltip_trendLog_b_addObjects);
-            tt_trendLogs.SetToolTip(b_deleteObject, Resources.tooltip_trendLog_b_deleteObject);
-            tt_trendLogs.SetToolTip(b_save, Resources.tooltip_b_save);
-            tt_trendLogs.SetToolTip(b_cancel, Resources.tooltip_b_cancel);
-            tt_trendLogs.SetToolTip(dtp_startTime, Resources.tooltip_trengLog_startTime);
-            tt_trendLogs.SetToolTip(dtp_stopTime, Resources.tooltip_trengLog_endTime);
+            tt_trendLogs.SetToolTip(b_addTrendLog, Properties.Resources.tooltip_trendLog_b_addTrendLog);
+            tt_trendLogs.SetToolTip(b_removeTrendLog, Properties.Resources.tooltip_trendLog_b_removeTrendLog);
+            tt_trendLogs.SetToolTip(tb_trendLogName, Properties.Resources.tooltip_trendLog_name);
+            tt_trendLogs.SetToolTip(nb_trendLogInstance, Properties.Resources.tooltip_trendLog_instance);
+            tt_trendLogs.SetToolTip(cb_trendMode, Properties.Resources.tooltip_trendLog_mode);
+            tt_trendLogs.SetToolTip(nb_trendLogInterval, Properties.Resources.tooltip_trendLog_interval);
+            tt_trendLogs.SetToolTip(nb_COVIncrement, Properties.Resources.tooltip_trendLog_cov);
+            tt_trendLogs.SetToolTip(cb_trendLogEnabled, Properties.Resources.tooltip_trendLog_enabled);
+            tt_trendLogs.SetToolTip(cb_trendLogStopFull, Properties.Resources.tooltip_trendLog_stopFull);
+            tt_trendLogs.SetToolTip(rb_trendLogAlways, Properties.Resources.tooltip_trendLog_timeRange);
+            tt_trendLogs.SetToolTip(rb_trendLogRange, Properties.Resources.tooltip_trendLog_timeRange);
+            tt_trendLogs.SetToolTip(b_addObjects, Properties.Resources.tooltip_trendLog_b_addObjects);
+            tt_trendLogs.SetToolTip(b_deleteObject, Properties.Resources.tooltip_trendLog_b_deleteObject);
+            tt_trendLogs.SetToolTip(b_save, Properties.Resources.tooltip_b_save);
+            tt_trendLogs.SetToolTip(b_cancel, Properties.Resources.tooltip_b_cancel);
+            tt_trendLogs.SetToolTip(dtp_startTime, Properties.Resources.tooltip_trengLog_startTime);
+            tt_trendLogs.SetToolTip(dtp_stopTime, Properties.Resources.tooltip_trengLog_endTime);
         }
 
         private void frmCalendars_Load(object sender, EventArgs e)
@@ -104,7 +104,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // first one that has none.
             foreach (var tl in TrendLogsArray) {
                 if (tl.ObjectIdList.Count == 0) {
-                    MetroMessageBox.Show(TopLevelControl, Resources.message_bacTLAddObj, "",
+                    MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_bacTLAddObj, "",
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return;
                 }
@@ -210,7 +210,7 @@ namespace QuameTix.Protocols.BAC.Internal
         private bool CreateTrendLog()
         {
             if (TrendLogsArray.Count >= MAX_TL) {
-                MetroMessageBox.Show(TopLevelControl, Resources.message_maxTL, "",
+                MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_maxTL, "",
                     MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
@@ -410,7 +410,7 @@ namespace QuameTix.Protocols.BAC.Internal
             int value = (int)((NumericUpDown)sender).Value;
             // Instances must fit the 22 low bits of the object identifier, so 0 to 4194303.
             if (value < 0 || value > 4194303) {
-                MetroMessageBox.Show(this, Resources.message_rangeBacInstance, "",
+                MetroMessageBox.Show(this, Properties.Resources.message_rangeBacInstance, "",
                     MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;
                 return;
@@ -420,7 +420,7 @@ namespace QuameTix.Protocols.BAC.Internal
             for (int i = 0; i < TrendLogsArray.Count; i++) {
                 if (TrendLogsArray[i].BacInstance == nb_trendLogInstance.Value && i != lb_trendLogs.SelectedIndex) {
                     e.Cancel = true;
-                    MetroMessageBox.Show(Application.OpenForms[0], Resources.message_bac_instanceDuplicated, "",
+                    MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_bac_instanceDuplicated, "",
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
             }
@@ -431,7 +431,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // Mode 1 allows only one monitored point, so switching to it is refused while the grid
             // has more than one.
             if (cb_trendMode.SelectedIndex == 1 && dgv_BACObjects.Rows.Count > 1) {
-                MetroMessageBox.Show(this, Resources.message_trendModeCOVInvalid, "",
+                MetroMessageBox.Show(this, Properties.Resources.message_trendModeCOVInvalid, "",
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;
             }
@@ -455,7 +455,7 @@ namespace QuameTix.Protocols.BAC.Internal
             for (int i = 0; i < TrendLogsArray.Count; i++) {
                 if (TrendLogsArray[i].Name == tb_trendLogName.Text && i != lb_trendLogs.SelectedIndex) {
                     e.Cancel = true;
-                    MetroMessageBox.Show(Application.OpenForms[0], Resources.message_bac_TLDuplicated, "",
+                    MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_bac_TLDuplicated, "",
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
             }
@@ -468,7 +468,7 @@ namespace QuameTix.Protocols.BAC.Internal
         private void dtp_startTime_Validating(object sender, CancelEventArgs e)
         {
             if (dtp_startTime.Value > dtp_stopTime.Value) {
-                MetroMessageBox.Show(TopLevelControl, Resources.message_bac_TLInvalidTime, "",
+                MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_bac_TLInvalidTime, "",
                     MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;
             }

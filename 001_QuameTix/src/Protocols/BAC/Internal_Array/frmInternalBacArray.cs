@@ -208,7 +208,7 @@ namespace QuameTix.Protocols.BAC.Internal_Array
         {
             if (string.IsNullOrWhiteSpace(tb_pwd.Text))
             {
-                MetroMessageBox.Show(this, Resources.message_passwordBacnet, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroMessageBox.Show(this, Properties.Resources.message_passwordBacnet, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 // Keeps focus in the box while the password is blank.
                 e.Cancel = true;
             }

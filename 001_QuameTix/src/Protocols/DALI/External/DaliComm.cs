@@ -792,13 +792,13 @@ namespace QuameTix.Protocols.DALI.External
                 // "1DL:CMD:X:GETCFG:SA[1A]" gives 0x1A = 26.
                 if (!int.TryParse(TypeUtils.ParseParameter(components[0].Split(':')[4]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                 {
-                    DrabeTix.WriteError(String.Format(Resources.error_parseECGConfig, line));
+                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
                     return false;
                 }
 
                 if (readECG.ShortAddress != sa)
                 {
-                    DrabeTix.WriteError(String.Format(Resources.error_parseECGConfig, line));
+                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
                     return false;
                 }
 
@@ -854,19 +854,19 @@ namespace QuameTix.Protocols.DALI.External
                 int sa;
                 if (!int.TryParse(TypeUtils.ParseParameter(saInstComponent.Split(':')[4]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                 {
-                    DrabeTix.WriteError(String.Format(Resources.error_parseECGConfig, line));
+                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
                     return false;
                 }
                 int instance;
                 if (!int.TryParse(TypeUtils.ParseParameter(saInstComponent.Split(':')[5]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out instance))
                 {
-                    DrabeTix.WriteError(String.Format(Resources.error_parseECGConfig, line));
+                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
                     return false;
                 }
 
                 if (readInstance.InstanceNumber != instance)
                 {
-                    DrabeTix.WriteError(String.Format(Resources.error_parseECGConfig, line));
+                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
                     return false;
                 }
 
@@ -915,7 +915,7 @@ namespace QuameTix.Protocols.DALI.External
 
                 if (!int.TryParse(TypeUtils.ParseParameter(line.Split(';')[0].Split(':')[4]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                 {
-                    DrabeTix.WriteError(String.Format(Resources.error_parseECGStatus, line));
+                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGStatus, line));
                     return false;
                 }
 
@@ -961,12 +961,12 @@ namespace QuameTix.Protocols.DALI.External
 
                 if (!int.TryParse(TypeUtils.ParseParameter(SaInstComponent.Split(':')[4]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                 {
-                    DrabeTix.WriteError(String.Format(Resources.error_parseECGConfig, line));
+                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
                     return false;
                 }
                 if (!int.TryParse(TypeUtils.ParseParameter(SaInstComponent.Split(':')[5]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out instanceNum))
                 {
-                    DrabeTix.WriteError(String.Format(Resources.error_parseECGConfig, line));
+                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
                     return false;
                 }
 
@@ -1041,7 +1041,7 @@ namespace QuameTix.Protocols.DALI.External
 
                 if (!int.TryParse(TypeUtils.ParseParameter(line.Split(';')[0].Split(':')[4]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                 {
-                    DrabeTix.WriteError(String.Format(Resources.error_parseECGType, line));
+                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGType, line));
                     return false;
                 }
 
@@ -1496,7 +1496,7 @@ namespace QuameTix.Protocols.DALI.External
                 int sa;
                 if (!int.TryParse(TypeUtils.ParseParameter(components[0]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                 {
-                    DrabeTix.WriteError(String.Format(Resources.error_parseScannedUnit, line));
+                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
                     return false;
                 }
                 scannedECG.ShortAddress = sa;
@@ -1541,7 +1541,7 @@ namespace QuameTix.Protocols.DALI.External
 
                 if (!int.TryParse(TypeUtils.ParseParameter(components[currentIndex]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                 {
-                    DrabeTix.WriteError(String.Format(Resources.error_parseScannedUnit, line));
+                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
                     return false;
                 }
                 scannedECG.RandomAddress = sa;
@@ -1589,7 +1589,7 @@ namespace QuameTix.Protocols.DALI.External
                     {
                         if (!int.TryParse(TypeUtils.ParseParameter(component), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                         {
-                            DrabeTix.WriteError(String.Format(Resources.error_parseScannedUnit, line));
+                            DrabeTix.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
                             return false;
                         }
                     }
@@ -1647,7 +1647,7 @@ namespace QuameTix.Protocols.DALI.External
                     {
                         if (!int.TryParse(TypeUtils.ParseParameter(component), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                         {
-                            DrabeTix.WriteError(String.Format(Resources.error_parseScannedUnit, line));
+                            DrabeTix.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
                             return false;
                         }
                     }
@@ -1678,7 +1678,7 @@ namespace QuameTix.Protocols.DALI.External
 
                 if (scannedInstance.Resolution == 0)
                 {
-                    DrabeTix.WriteError(String.Format(Resources.error_parseScannedUnit, line));
+                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
                     return false;
                 }
 

@@ -58,11 +58,11 @@ namespace QuameTix.Protocols.DALI.External
         #region UI
         private void SetCustomTooltips()
         {
-            tt_chgAddress.SetToolTip(b_save, Resources.tooltip_b_save);
-            tt_chgAddress.SetToolTip(b_cancel, Resources.tooltip_b_cancel);
+            tt_chgAddress.SetToolTip(b_save, Properties.Resources.tooltip_b_save);
+            tt_chgAddress.SetToolTip(b_cancel, Properties.Resources.tooltip_b_cancel);
 
-            tt_chgAddress.SetToolTip(cb_disableSA, Resources.tooltip_dali_cb_disableSA);
-            tt_chgAddress.SetToolTip(nb_shortAddress, Resources.tooltip_dali_nb_shortAddress);
+            tt_chgAddress.SetToolTip(cb_disableSA, Properties.Resources.tooltip_dali_cb_disableSA);
+            tt_chgAddress.SetToolTip(nb_shortAddress, Properties.Resources.tooltip_dali_nb_shortAddress);
         }
         #endregion UI
 

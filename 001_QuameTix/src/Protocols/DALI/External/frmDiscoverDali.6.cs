@@ -28,7 +28,7 @@ namespace QuameTix.Protocols.DALI.External
             // afterwards.
             if (!_daliComm.GetECGType(_scannedECGs[_selectedPort][selectedIndex]))
             {
-                MetroMessageBox.Show(this, string.Format(Resources.message_errorGetECGCfg, _scannedECGs[_selectedPort][selectedIndex].ShortAddress), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroMessageBox.Show(this, string.Format(Properties.Resources.message_errorGetECGCfg, _scannedECGs[_selectedPort][selectedIndex].ShortAddress), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             SetTextInLabel(l_configuredScan, Resources.discover_l_statusScan + " - " + string.Format(Resources.discover_getType, _scannedECGs[_selectedPort][selectedIndex].ShortAddress));
 
@@ -262,7 +262,7 @@ namespace QuameTix.Protocols.DALI.External
 
             if (!_daliComm.SendECGConfiguration(_portList[_selectedPort].EcgList[selectedIndex], out int framesSent))
             {
-                MetroMessageBox.Show(this, string.Format(Resources.message_errorSendECGCfg, _portList[_selectedPort].EcgList[selectedIndex].ShortAddress.ToString()), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroMessageBox.Show(this, string.Format(Properties.Resources.message_errorSendECGCfg, _portList[_selectedPort].EcgList[selectedIndex].ShortAddress.ToString()), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
 
             l_configuredECG.Text = Resources.discover_l_statusECG + " - " + string.Format(Resources.discover_setConfig, _portList[_selectedPort].EcgList[selectedIndex].Description);
@@ -405,7 +405,7 @@ namespace QuameTix.Protocols.DALI.External
         {
             if (!_daliComm.SendInstanceConfiguration(_portList[_selectedPort].InputDeviceList[inpDev], instIndex))
             {
-                MetroMessageBox.Show(this, string.Format(Resources.message_errorSendECGCfg, _portList[_selectedPort].InputDeviceList[inpDev].ShortAddress.ToString()), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroMessageBox.Show(this, string.Format(Properties.Resources.message_errorSendECGCfg, _portList[_selectedPort].InputDeviceList[inpDev].ShortAddress.ToString()), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
 
             l_configuredInst.Text = Resources.discover_l_statusInstances + " - " + string.Format(Resources.discover_setConfigInst, _portList[_selectedPort].InputDeviceList[inpDev].ShortAddress, _portList[_selectedPort].InputDeviceList[inpDev].Instances[instIndex].InstanceNumber);

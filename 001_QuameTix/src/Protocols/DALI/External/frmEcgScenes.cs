@@ -197,7 +197,7 @@ namespace QuameTix.Protocols.DALI.External
             this.tt_manageSceneInECG.SetToolTip(this.nb_p13, Resources.tt_ligthLevel);
             this.tt_manageSceneInECG.SetToolTip(this.nb_p14, Resources.tt_ligthLevel);
             this.tt_manageSceneInECG.SetToolTip(this.nb_p15, Resources.tt_ligthLevel);
-            this.tt_manageSceneInECG.SetToolTip(this.b_save, Resources.tt_b_apply);
+            this.tt_manageSceneInECG.SetToolTip(this.b_save, Properties.Resources.tt_b_apply);
             this.tt_manageSceneInECG.SetToolTip(this.b_cancel, Resources.tt_b_cancel);
         }
 
@@ -419,7 +419,7 @@ namespace QuameTix.Protocols.DALI.External
             pb.Location = new Point(textBox.Location.X + textBox.Width + 5, textBox.Location.Y);
             pb.Size = new Size(25, 25);
             pb.SizeMode = PictureBoxSizeMode.StretchImage;
-            pb.Image = Resources.color;
+            pb.Image = Properties.Resources.color;
             pb.Name = "img_c" + id;
             // Every picture box shares this handler; its name carries the scene index.
             pb.Click += new EventHandler(this.b_colorPickerClick);

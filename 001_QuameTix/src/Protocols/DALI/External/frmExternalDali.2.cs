@@ -78,7 +78,7 @@ namespace QuameTix.Protocols.DALI.External
             tt_externalDALI.SetToolTip(b_areaConfig, Resources.tt_b_areaConfig);
             tt_externalDALI.SetToolTip(rb_areaConfig, Resources.tt_rb_areaConfig);
             tt_externalDALI.SetToolTip(rb_groupConfig, Resources.tt_rb_groupConfig);
-            tt_externalDALI.SetToolTip(intesisLabel48, Resources.tt_intesisLabel48);
+            tt_externalDALI.SetToolTip(intesisLabel48, Properties.Resources.tt_intesisLabel48);
             tt_externalDALI.SetToolTip(cb_instanceType, Resources.tt_cb_instanceType);
             tt_externalDALI.SetToolTip(tb_instanceName, Resources.tt_tb_instanceName);
             tt_externalDALI.SetToolTip(l_instanceNumber, Resources.tt_l_instanceNumber);

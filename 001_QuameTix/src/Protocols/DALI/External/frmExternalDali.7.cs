@@ -22,7 +22,7 @@ namespace QuameTix.Protocols.DALI.External
         /// </summary>
         private void b_instanceDelete_Click(object sender, EventArgs e)
         {
-            DialogResult delete = MetroMessageBox.Show(this, Resources.message_deleteDev, "", MessageBoxButtons.YesNo,
+            DialogResult delete = MetroMessageBox.Show(this, Properties.Resources.message_deleteDev, "", MessageBoxButtons.YesNo,
                 MessageBoxIcon.Question);
             if (delete == DialogResult.Yes)
             {

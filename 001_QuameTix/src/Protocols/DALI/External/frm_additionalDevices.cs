@@ -30,7 +30,7 @@ namespace QuameTix.Protocols.DALI.External
 		/// </summary>
 		public void SetCustomTooltips()
 		{
-			tt_ECGAdditionalsDevices.SetToolTip(b_applyAdditionalDevices, Resources.tt_b_apply);
+			tt_ECGAdditionalsDevices.SetToolTip(b_applyAdditionalDevices, Properties.Resources.tt_b_apply);
 			tt_ECGAdditionalsDevices.SetToolTip(b_cancelAdditionalDevices, Resources.tt_b_cancel);
 			tt_ECGAdditionalsDevices.SetToolTip(p_additionalTypes, Resources.tt_p_additionalTypes);
 		}

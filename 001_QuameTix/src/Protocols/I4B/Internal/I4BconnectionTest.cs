@@ -24,10 +24,10 @@ namespace QuameTix.Protocols.I4B.Internal
         public I4BConnectionTest()
         {
             _allTests = new List<HwTest>();
-            TEST_DEFGATEWAY = InitializeTest("DFGATEWAY", QuameTix.Resources.test_gateway);
-            TEST_INTERNET = InitializeTest("INTERNET", QuameTix.Resources.test_internet);
-            TEST_BROKER = InitializeTest("BROKER", QuameTix.Resources.test_broker);
-            TEST_CONNECTED = InitializeTest("CONNECTED", QuameTix.Resources.test_connected);
+            TEST_DEFGATEWAY = InitializeTest("DFGATEWAY", Protocols.I4B.Internal.Resources.test_gateway);
+            TEST_INTERNET = InitializeTest("INTERNET", Protocols.I4B.Internal.Resources.test_internet);
+            TEST_BROKER = InitializeTest("BROKER", Protocols.I4B.Internal.Resources.test_broker);
+            TEST_CONNECTED = InitializeTest("CONNECTED", Protocols.I4B.Internal.Resources.test_connected);
 
             // List order is the order callers see the checks in: default gateway, internet,
             // broker, then connected.

@@ -1544,7 +1544,7 @@ namespace QuameTix.Protocols.KNX.Internal
                     // An empty sending address is accepted, and CreateKNXObject later assigns one.
                     if (!String.IsNullOrEmpty((string)value) && !JalvirixKnx.ConvertStringToKNXAddress((string)value, out _))
                     {
-                        errorMessage = Protocols.KNX.External.Resources.col_error_KNXSending;
+                        errorMessage = Properties.Resources.col_error_KNXSending;
                         error = RowValidation.ERROR_FORMAT;
                         return false;
                     }
@@ -1552,7 +1552,7 @@ namespace QuameTix.Protocols.KNX.Internal
                 case _COL_LISTENING:
                     if (!JalvirixKnx.ValidKNXAddresses((string)value))
                     {
-                        errorMessage = Protocols.KNX.External.Resources.col_error_KNXListening;
+                        errorMessage = Properties.Resources.col_error_KNXListening;
                         error = RowValidation.ERROR_FORMAT;
                         return false;
                     }

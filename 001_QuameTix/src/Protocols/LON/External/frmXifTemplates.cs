@@ -91,11 +91,11 @@ namespace QuameTix.Protocols.LON.External
         /// </summary>
         void SetCustomTooltips()
         {
-            tt_mbmTemplates.SetToolTip(b_save, Resources.tooltip_b_save);
-            tt_mbmTemplates.SetToolTip(b_cancel, Resources.tooltip_b_cancel);
-            tt_mbmTemplates.SetToolTip(b_browse, Resources.tooltip_mbm_b_browse);
-            tt_mbmTemplates.SetToolTip(cb_importDisabled, Resources.tooltip_mbm_cb_importDisabled);
-            tt_mbmTemplates.SetToolTip(tb_devName, Resources.tooltip_mbm_tb_devName);
+            tt_mbmTemplates.SetToolTip(b_save, Properties.Resources.tooltip_b_save);
+            tt_mbmTemplates.SetToolTip(b_cancel, Properties.Resources.tooltip_b_cancel);
+            tt_mbmTemplates.SetToolTip(b_browse, Properties.Resources.tooltip_mbm_b_browse);
+            tt_mbmTemplates.SetToolTip(cb_importDisabled, Properties.Resources.tooltip_mbm_cb_importDisabled);
+            tt_mbmTemplates.SetToolTip(tb_devName, Properties.Resources.tooltip_mbm_tb_devName);
         }
 
         #region Browse
@@ -429,7 +429,7 @@ namespace QuameTix.Protocols.LON.External
             {
                 if (tb_devName.Text == device.Name)
                 {
-                    MetroMessageBox.Show(TopLevelControl, Resources.message_MBMDeviceNameInvalid, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_MBMDeviceNameInvalid, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
             }
@@ -458,7 +458,7 @@ namespace QuameTix.Protocols.LON.External
             // ImportDisabled have already been written to the template.
             if (askTruncateName)
             {
-                if (MetroMessageBox.Show(this.TopLevelControl, string.Format(Resources.message_BACnetNameExceeds64char, 64), "", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) != System.Windows.Forms.DialogResult.OK)
+                if (MetroMessageBox.Show(this.TopLevelControl, string.Format(Properties.Resources.message_BACnetNameExceeds64char, 64), "", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) != System.Windows.Forms.DialogResult.OK)
                     return;
             }
 

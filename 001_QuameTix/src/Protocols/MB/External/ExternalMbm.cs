@@ -164,134 +164,134 @@ namespace QuameTix.Protocols.MB.External
 
             ch_index = new DataGridViewColumn
             {
-                Name = Resources.mbm_index,
+                Name = Properties.Resources.mbm_index,
                 ReadOnly = true,
                 Width = 55,
                 ValueType = typeof(uint),
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = false,
                 CellTemplate = cellTemplate,
-                ToolTipText = Resources.mbm_indexTooltip
+                ToolTipText = Properties.Resources.mbm_indexTooltip
             };
 
             ch_device = new DataGridViewColumn
             {//COL_NAME_DEV
-                Name = Resources.mbm_device,
+                Name = Properties.Resources.mbm_device,
                 Width = 140,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = true,
                 CellTemplate = cellTemplate,
-                ToolTipText = Resources.mbm_deviceTooltip
+                ToolTipText = Properties.Resources.mbm_deviceTooltip
             };
 
             ch_slaveNum = new DataGridViewColumn
             {
-                Name = Resources.mbm_slaveNum,
+                Name = Properties.Resources.mbm_slaveNum,
                 Width = 70,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = true,
                 CellTemplate = cellTemplate,
-                ToolTipText = Resources.mbm_slaveNumTooltip
+                ToolTipText = Properties.Resources.mbm_slaveNumTooltip
             };
 
             ch_base = new DataGridViewColumn
             {
-                Name = Resources.mbm_base,
+                Name = Properties.Resources.mbm_base,
                 Width = 70,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = true,
                 CellTemplate = cellTemplate,
-                ToolTipText = Resources.mbm_baseTooltip
+                ToolTipText = Properties.Resources.mbm_baseTooltip
             };
 
             ch_read = new DataGridViewColumn
             {
-                Name = Resources.mbm_read,
+                Name = Properties.Resources.mbm_read,
                 Width = 150,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = true,
                 CellTemplate = cellTemplate,
-                ToolTipText = Resources.mbm_readTooltip
+                ToolTipText = Properties.Resources.mbm_readTooltip
             };
 
             ch_write = new DataGridViewColumn
             {
-                Name = Resources.mbm_write,
+                Name = Properties.Resources.mbm_write,
                 Width = 150,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = true,
                 CellTemplate = cellTemplate,
-                ToolTipText = Resources.mbm_writeTooltip
+                ToolTipText = Properties.Resources.mbm_writeTooltip
             };
 
             ch_format1 = new DataGridViewColumn
             {
-                Name = Resources.mbm_lenBits,
+                Name = Properties.Resources.mbm_lenBits,
                 Width = 55,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = true,
                 CellTemplate = cellTemplate,
-                ToolTipText = Resources.mbm_lenBitsTooltip
+                ToolTipText = Properties.Resources.mbm_lenBitsTooltip
             };
 
             ch_format2 = new DataGridViewColumn
             {
-                Name = Resources.mbm_format,
+                Name = Properties.Resources.mbm_format,
                 Width = 100,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = true,
                 CellTemplate = cellTemplate,
-                ToolTipText = Resources.mbm_formatTooltip
+                ToolTipText = Properties.Resources.mbm_formatTooltip
             };
 
             ch_format3 = new DataGridViewColumn
             {
-                Name = Resources.mbm_byteOrder,
+                Name = Properties.Resources.mbm_byteOrder,
                 Width = 65,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = true,
                 CellTemplate = cellTemplate,
-                ToolTipText = Resources.mbm_byteOrderTooltip
+                ToolTipText = Properties.Resources.mbm_byteOrderTooltip
             };
 
             ch_address = new DataGridViewColumn
             {
-                Name = Resources.mbm_address,
+                Name = Properties.Resources.mbm_address,
                 Width = 65,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = true,
                 CellTemplate = cellTemplate,
-                ToolTipText = Resources.mbm_addressTooltip
+                ToolTipText = Properties.Resources.mbm_addressTooltip
             };
 
             ch_bit = new DataGridViewColumn
             {
-                Name = Resources.mbm_bit,
+                Name = Properties.Resources.mbm_bit,
                 Width = 35,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = false,
                 CellTemplate = cellTemplate,
-                ToolTipText = Resources.mbm_bitTooltip
+                ToolTipText = Properties.Resources.mbm_bitTooltip
             };
 
             ch_bitLenght = new DataGridViewColumn
             {
-                Name = Resources.mbm_numOfBits,
+                Name = Properties.Resources.mbm_numOfBits,
                 Width = 35,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = false,
                 CellTemplate = cellTemplate,
-                ToolTipText = Resources.mbm_numOfBitsTooltip
+                ToolTipText = Properties.Resources.mbm_numOfBitsTooltip
             };
 
             ch_deadband = new DataGridViewColumn
             {
-                Name = Resources.mbm_deadband,
+                Name = Properties.Resources.mbm_deadband,
                 Width = 70,
                 SortMode = DataGridViewColumnSortMode.Automatic,
                 Visible = false,
                 CellTemplate = cellTemplate,
-                ToolTipText = Resources.mbm_deadbandTooltip
+                ToolTipText = Properties.Resources.mbm_deadbandTooltip
             };
         }
 
@@ -456,7 +456,7 @@ namespace QuameTix.Protocols.MB.External
             {
                 DrabeTix.WriteError(ex);
                 externalNode = null;
-                messageError = Resources.error_createExternalXBLNode;
+                messageError = Properties.Resources.error_createExternalXBLNode;
                 return false;
             }
         }
@@ -894,7 +894,7 @@ namespace QuameTix.Protocols.MB.External
 
             if (MaxObjects != -1 && EnabledMbmObjects.Count > MaxObjects)
             {
-                errorMessage = Resources.error_maxObjects + MaxObjects;
+                errorMessage = Properties.Resources.error_maxObjects + MaxObjects;
                 return false;
             }
 
@@ -2986,7 +2986,7 @@ namespace QuameTix.Protocols.MB.External
         /// </summary>
         public override bool CheckAllowedValue(int columnIndex, int rowIndex, object value, out string errorMessage, out RowValidation error, List<object> args = null)
         {
-            errorMessage = Resources.error_invalidValue;
+            errorMessage = Properties.Resources.error_invalidValue;
 
             MbmObjectType? frmtValue;
             if (args != null && args.Count > 0)

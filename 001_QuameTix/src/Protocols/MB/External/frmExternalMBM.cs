@@ -107,49 +107,49 @@ namespace QuameTix.Protocols.MB.External
 
         private void SetCustomTooltips()
         {
-            tt_mbm.SetToolTip(rb_typeRTU, Resources.tooltip_mbm_type);
-            tt_mbm.SetToolTip(rb_typeTCP, Resources.tooltip_mbm_type);
-            tt_mbm.SetToolTip(rb_typeBoth, Resources.tooltip_mbm_type);
+            tt_mbm.SetToolTip(rb_typeRTU, Properties.Resources.tooltip_mbm_type);
+            tt_mbm.SetToolTip(rb_typeTCP, Properties.Resources.tooltip_mbm_type);
+            tt_mbm.SetToolTip(rb_typeBoth, Properties.Resources.tooltip_mbm_type);
 
             // A maximum of 1 gets the first tooltip variant, and any other maximum gets the
             // second. UpdateMaxDeadBand changes this maximum.
             if (nb_deadband.Maximum == 1)
-                tt_mbm.SetToolTip(nb_deadband,Resources.tooltip_nb_deadband);
+                tt_mbm.SetToolTip(nb_deadband,Properties.Resources.tooltip_nb_deadband);
             else
-                tt_mbm.SetToolTip(nb_deadband,Resources.tooltip_nb_deadbandNoBoolean);
+                tt_mbm.SetToolTip(nb_deadband,Properties.Resources.tooltip_nb_deadbandNoBoolean);
 
-            tt_mbm.SetToolTip(cb_baudrate, Resources.tooltip_mbm_cb_baudrate);
-            tt_mbm.SetToolTip(cb_dataType, Resources.tooltip_mbm_cb_dataType);
-            tt_mbm.SetToolTip(nb_timeInterFrame, Resources.tooltip_mbm_tb_interframe);
-            tt_mbm.SetToolTip(nb_RTUdevToAdd, Resources.tooltip_mbm_nb_RTUdevToAdd);
-            tt_mbm.SetToolTip(b_templateRTU, Resources.tooltip_mbm_b_templateRTU);
+            tt_mbm.SetToolTip(cb_baudrate, Properties.Resources.tooltip_mbm_cb_baudrate);
+            tt_mbm.SetToolTip(cb_dataType, Properties.Resources.tooltip_mbm_cb_dataType);
+            tt_mbm.SetToolTip(nb_timeInterFrame, Properties.Resources.tooltip_mbm_tb_interframe);
+            tt_mbm.SetToolTip(nb_RTUdevToAdd, Properties.Resources.tooltip_mbm_nb_RTUdevToAdd);
+            tt_mbm.SetToolTip(b_templateRTU, Properties.Resources.tooltip_mbm_b_templateRTU);
             tt_mbm.SetToolTip(cb_addReadSignal, Resources.tt_mbm_cb_addReadSignal);
 
-            tt_mbm.SetToolTip(tb_tcpName, Resources.tooltip_mbm_tb_tcpName);
-            tt_mbm.SetToolTip(tb_tcpIP, Resources.tooltip_mbm_tb_tcpIP);
-            tt_mbm.SetToolTip(nb_tcpPort, Resources.tooltip_mbm_nb_tcpPort);
-            tt_mbm.SetToolTip(nb_TCPdevToAdd, Resources.tooltip_mbm_nb_TCPdevToAdd);
+            tt_mbm.SetToolTip(tb_tcpName, Properties.Resources.tooltip_mbm_tb_tcpName);
+            tt_mbm.SetToolTip(tb_tcpIP, Properties.Resources.tooltip_mbm_tb_tcpIP);
+            tt_mbm.SetToolTip(nb_tcpPort, Properties.Resources.tooltip_mbm_nb_tcpPort);
+            tt_mbm.SetToolTip(nb_TCPdevToAdd, Properties.Resources.tooltip_mbm_nb_TCPdevToAdd);
             tt_mbm.SetToolTip(nb_tcpTimeInterFrame, Resources.tt_mbm_nb_tcpTimeInterFrame);
             tt_mbm.SetToolTip(nb_tcpRetryTimeout, Resources.tt_mbm_nb_tcpRetryTimeout);
             tt_mbm.SetToolTip(nb_tcpConnTimeout, Resources.tt_mbm_nb_tcpConnTimeout);
             tt_mbm.SetToolTip(nb_tcpTimeInterFrameSlave, Resources.tt_mbm_nb_tcpTimeInterFrameSlave);
             tt_mbm.SetToolTip(nb_tcpRxTimeout, Resources.tt_mbm_nb_tcpRxTimeout);
-            tt_mbm.SetToolTip(b_addTCPNode, Resources.tooltip_mbm_b_addTCPNode);
-            tt_mbm.SetToolTip(b_deleteTCPNode, Resources.tooltip_mbm_b_deleteTCPNode);
-            tt_mbm.SetToolTip(b_templateTCP, Resources.tooltip_mbm_b_templateRTU);
+            tt_mbm.SetToolTip(b_addTCPNode, Properties.Resources.tooltip_mbm_b_addTCPNode);
+            tt_mbm.SetToolTip(b_deleteTCPNode, Properties.Resources.tooltip_mbm_b_deleteTCPNode);
+            tt_mbm.SetToolTip(b_templateTCP, Properties.Resources.tooltip_mbm_b_templateRTU);
 
-            tt_mbm.SetToolTip(tb_devName, Resources.tooltip_mbm_tb_devName);
-            tt_mbm.SetToolTip(nb_devIndex, Resources.tooltip_mbm_nb_devIndex);
-            tt_mbm.SetToolTip(b_deviceDelete, Resources.tooltip_mbm_b_deviceDelete);
-            tt_mbm.SetToolTip(nb_devTimeout, Resources.tooltip_mbm_nb_devTimeout);
-            tt_mbm.SetToolTip(b_devExportTemplate, Resources.tooltip_mbm_b_devExportTemplate);
-            tt_mbm.SetToolTip(b_devClone, Resources.tooltip_mbm_b_devClone);
-            tt_mbm.SetToolTip(cb_baseRegister, Resources.tooltip_mbm_cb_regBase);
+            tt_mbm.SetToolTip(tb_devName, Properties.Resources.tooltip_mbm_tb_devName);
+            tt_mbm.SetToolTip(nb_devIndex, Properties.Resources.tooltip_mbm_nb_devIndex);
+            tt_mbm.SetToolTip(b_deviceDelete, Properties.Resources.tooltip_mbm_b_deviceDelete);
+            tt_mbm.SetToolTip(nb_devTimeout, Properties.Resources.tooltip_mbm_nb_devTimeout);
+            tt_mbm.SetToolTip(b_devExportTemplate, Properties.Resources.tooltip_mbm_b_devExportTemplate);
+            tt_mbm.SetToolTip(b_devClone, Properties.Resources.tooltip_mbm_b_devClone);
+            tt_mbm.SetToolTip(cb_baseRegister, Properties.Resources.tooltip_mbm_cb_regBase);
             // b_deviceDelete is assigned twice. The last assignment wins.
-            tt_mbm.SetToolTip(b_deviceDelete, Resources.tooltip_mbm_b_deviceDelete);
+            tt_mbm.SetToolTip(b_deviceDelete, Properties.Resources.tooltip_mbm_b_deviceDelete);
 
-            tt_mbm.SetToolTip(cb_enablePollRecords, Resources.tooltip_mbm_cb_enablePollRecords);
-            tt_mbm.SetToolTip(b_pollRecords, Resources.tooltip_mbm_b_pollRecords);
+            tt_mbm.SetToolTip(cb_enablePollRecords, Properties.Resources.tooltip_mbm_cb_enablePollRecords);
+            tt_mbm.SetToolTip(b_pollRecords, Properties.Resources.tooltip_mbm_b_pollRecords);
         }
 
         /// <summary>
@@ -456,7 +456,7 @@ namespace QuameTix.Protocols.MB.External
 
             if (tmpIndex < rtuNodes.Count)
             {
-                tt_mbm.SetToolTip(nb_devIndex, string.Format(Resources.tooltip_mbm_nb_devIndex, "1", "254"));
+                tt_mbm.SetToolTip(nb_devIndex, string.Format(Properties.Resources.tooltip_mbm_nb_devIndex, "1", "254"));
 
                 nb_devIndex.Minimum = 1;
                 nb_devIndex.Maximum = MAX_DEVICES_NODE;
@@ -473,7 +473,7 @@ namespace QuameTix.Protocols.MB.External
             }
             else
             {
-                tt_mbm.SetToolTip(nb_devIndex, string.Format(Resources.tooltip_mbm_nb_devIndex,"0","255"));
+                tt_mbm.SetToolTip(nb_devIndex, string.Format(Properties.Resources.tooltip_mbm_nb_devIndex,"0","255"));
 
                 p_devAdvanced.Visible = false;
 
@@ -900,7 +900,7 @@ namespace QuameTix.Protocols.MB.External
             // requested = 255 > 254, so the batch is refused.
             if (tcpNodes[tcpNodeIndex].ContainedDevices.Count + devicesCount > MAX_DEVICES_NODE)
             {
-                MetroFramework.MetroMessageBox.Show(this, Resources.message_maxMBMDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_maxMBMDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
 
@@ -935,7 +935,7 @@ namespace QuameTix.Protocols.MB.External
 
             if (rtuNodes[RtuNodeIndex].ContainedDevices.Count + devicesCount > MAX_DEVICES_NODE)
             {
-                MetroFramework.MetroMessageBox.Show(this, Resources.message_maxMBMDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_maxMBMDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
 
@@ -961,7 +961,7 @@ namespace QuameTix.Protocols.MB.External
         /// </summary>
         private void b_deviceDelete_Click(object sender, EventArgs e)
         {
-            DialogResult r = MetroFramework.MetroMessageBox.Show(this, Resources.message_deleteDev, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            DialogResult r = MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_deleteDev, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (r != DialogResult.Yes)
                 return;
             
@@ -986,7 +986,7 @@ namespace QuameTix.Protocols.MB.External
         /// </summary>
         private void b_deviceDeleteMultiple_Click(object sender, EventArgs e)
         {
-            DialogResult r = MetroFramework.MetroMessageBox.Show(this, Resources.message_deleteDev, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            DialogResult r = MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_deleteDev, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
             if (r == DialogResult.No || r == DialogResult.Cancel)
                 return;
@@ -1075,7 +1075,7 @@ namespace QuameTix.Protocols.MB.External
                 AddDevice(tcpNodes[tmpIndex].ContainedDevices.Last(), new MyEventArgs(true));
             }
             else
-                MetroFramework.MetroMessageBox.Show(this, Resources.message_maxTCPNodes, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_maxTCPNodes, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         private void b_deleteTCPNode_Click(object sender, EventArgs e)
@@ -1100,7 +1100,7 @@ namespace QuameTix.Protocols.MB.External
         /// </summary>
         private void DeleteNode()
         {
-            DialogResult r = MetroFramework.MetroMessageBox.Show(this, Resources.message_deleteMBMTCPNode, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            DialogResult r = MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_deleteMBMTCPNode, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
             if (r == DialogResult.No || r == DialogResult.Cancel)
                 return;
@@ -1321,7 +1321,7 @@ namespace QuameTix.Protocols.MB.External
         {
             if (!CommonUtils.ValidateIp(((JalvirixTextBox)sender).Text))
             {
-                MetroFramework.MetroMessageBox.Show(TopLevelControl, Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroFramework.MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 e.Cancel = true;
             }
         }
@@ -1397,7 +1397,7 @@ namespace QuameTix.Protocols.MB.External
 
             if (rtuNodes[nodeIndex].ContainedDevices.Count + 1 > MAX_DEVICES_NODE)
             {
-                MetroFramework.MetroMessageBox.Show(this, Resources.message_maxMBMDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_maxMBMDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
 
@@ -1455,7 +1455,7 @@ namespace QuameTix.Protocols.MB.External
 
             if (tcpNodes[nodeIndex].ContainedDevices.Count + 1 > MAX_DEVICES_NODE)
             {
-                MetroFramework.MetroMessageBox.Show(this, Resources.message_maxMBMDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_maxMBMDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
 
@@ -1539,7 +1539,7 @@ namespace QuameTix.Protocols.MB.External
                     // = 260 > 254, so the clone is refused.
                     if (rtuNodes[realNodeIndex].ContainedDevices.Count + clonesNumber > MAX_DEVICES_NODE)
                     {
-                        MetroFramework.MetroMessageBox.Show(this, Resources.message_maxMBMDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_maxMBMDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return;
                     }
 
@@ -1563,7 +1563,7 @@ namespace QuameTix.Protocols.MB.External
 
                     if (tcpNodes[realNodeIndex].ContainedDevices.Count + clonesNumber > MAX_DEVICES_NODE)
                     {
-                        MetroFramework.MetroMessageBox.Show(this, Resources.message_maxMBMDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_maxMBMDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return;
                     }
 
@@ -1609,7 +1609,7 @@ namespace QuameTix.Protocols.MB.External
             string devName = tb_devName.Text;
             if (devName == "Broadcast")
             {
-                MetroFramework.MetroMessageBox.Show(TopLevelControl, Resources.message_MBMDeviceNameInvalid, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroFramework.MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_MBMDeviceNameInvalid, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 e.Cancel = true;
                 return;
             }
@@ -1622,7 +1622,7 @@ namespace QuameTix.Protocols.MB.External
                 {
                     if (device.Name == devName && (device.Index != tv_devices.SelectedNode.Index))
                     {
-                        MetroFramework.MetroMessageBox.Show(TopLevelControl, Resources.message_MBMDeviceNameInvalid, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MetroFramework.MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_MBMDeviceNameInvalid, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         e.Cancel = true;
                         return;
                     }
@@ -1636,7 +1636,7 @@ namespace QuameTix.Protocols.MB.External
                 {
                     if (device.Name == devName && (device.Index != tv_devices.SelectedNode.Index))
                     {
-                        MetroFramework.MetroMessageBox.Show(TopLevelControl, Resources.message_MBMDeviceNameInvalid, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MetroFramework.MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_MBMDeviceNameInvalid, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         e.Cancel = true;
                         return;
                     }

@@ -29,10 +29,10 @@ namespace QuameTix.Protocols.MB.External
 
         private void SetCustomTooltips()
         {
-            tt_pollRecords.SetToolTip(cb_missRegEnabled, Resources.tooltip_poll_cb_missRegEnabled);
-            tt_pollRecords.SetToolTip(nb_max_data, Resources.tooltip_poll_nb_max_data);
-            tt_pollRecords.SetToolTip(b_save, Resources.tooltip_b_save);
-            tt_pollRecords.SetToolTip(b_cancel, Resources.tooltip_b_cancel);
+            tt_pollRecords.SetToolTip(cb_missRegEnabled, Properties.Resources.tooltip_poll_cb_missRegEnabled);
+            tt_pollRecords.SetToolTip(nb_max_data, Properties.Resources.tooltip_poll_nb_max_data);
+            tt_pollRecords.SetToolTip(b_save, Properties.Resources.tooltip_b_save);
+            tt_pollRecords.SetToolTip(b_cancel, Properties.Resources.tooltip_b_cancel);
         }
 
         #endregion Tooltip

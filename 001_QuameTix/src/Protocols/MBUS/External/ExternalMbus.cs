@@ -106,41 +106,41 @@ namespace QuameTix.Protocols.MBUS.External
 			var dataGridTextbox = new DataGridViewTextBoxCell();
 			ch_index = new DataGridViewColumn
 			{
-				Name = Resources.mbus_index,
+				Name = Properties.Resources.mbus_index,
 				ReadOnly = true,
 				Width = 55,
 				ValueType = typeof(uint),
 				SortMode = DataGridViewColumnSortMode.Automatic,
 				Visible = false,
 				CellTemplate = dataGridTextbox,
-				ToolTipText = Resources.mbus_indexTooltip
+				ToolTipText = Properties.Resources.mbus_indexTooltip
 			};
 			ch_device = new DataGridViewColumn
 			{
-				Name = Resources.mbus_device,
+				Name = Properties.Resources.mbus_device,
 				Width = 140,
 				SortMode = DataGridViewColumnSortMode.Automatic,
 				Visible = true,
 				CellTemplate = dataGridTextbox,
-				ToolTipText = Resources.mbus_deviceTooltip
+				ToolTipText = Properties.Resources.mbus_deviceTooltip
 			};
 			ch_code = new DataGridViewColumn
 			{
-				Name = Resources.mbus_code,
+				Name = Properties.Resources.mbus_code,
 				Width = 140,
 				SortMode = DataGridViewColumnSortMode.Automatic,
 				Visible = true,
 				CellTemplate = dataGridTextbox,
-				ToolTipText = Resources.mbus_codeTooltip
+				ToolTipText = Properties.Resources.mbus_codeTooltip
 			};
 			ch_register = new DataGridViewOptionsButtonColumn
 			{
-				Name = Resources.mbus_register,
+				Name = Properties.Resources.mbus_register,
 				Width = 150,
 				SortMode = DataGridViewColumnSortMode.Automatic,
 				Visible = true,
 				CellTemplate = dataGridTextbox,
-				ToolTipText = Resources.mbus_registerTooltip
+				ToolTipText = Properties.Resources.mbus_registerTooltip
 			};
 			ch_magnitude = new DataGridViewColumn()
 			{
@@ -153,7 +153,7 @@ namespace QuameTix.Protocols.MBUS.External
 			};
 			ch_units = new DataGridViewColumn()
 			{
-				Name = Resources.bacnet_units,
+				Name = Properties.Resources.bacnet_units,
 				Width = 180,
 				SortMode = DataGridViewColumnSortMode.Automatic,
 				CellTemplate = dataGridTextbox,
@@ -1107,7 +1107,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			if (MaxDevices != -1 && EnabledDevices.Count > MaxDevices)
 			{
-				errorMessage = String.Format(Resources.error_mbus_maxDevices, MaxDevices.ToString());
+				errorMessage = String.Format(Properties.Resources.error_mbus_maxDevices, MaxDevices.ToString());
 				return false;
 			}
 
@@ -1405,7 +1405,7 @@ namespace QuameTix.Protocols.MBUS.External
 
 		public override bool CheckAllowedValue(int columnIndex, int rowIndex, object value, out string errorMessage, out RowValidation error, List<object> args = null)
 		{
-			errorMessage = Resources.error_invalidValue;
+			errorMessage = Properties.Resources.error_invalidValue;
 			switch (columnIndex)
 			{
 				// Column 3 is the register column; it accepts "-" or a whole number from 0 to

@@ -339,7 +339,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError(Resources.message_errorDataGrid, ex);
+				DrabeTix.WriteError(Properties.Resources.message_errorDataGrid, ex);
 				// On failure no partial rows are returned; the list is emptied.
 				dataRows.Clear();
 				err = MbusTemplateError.POPULATE_TEMPLATE_TABLE; 
@@ -509,7 +509,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			catch (Exception ex)
 			{
-                DrabeTix.WriteError(Resources.message_errorDataGrid, ex);
+                DrabeTix.WriteError(Properties.Resources.message_errorDataGrid, ex);
                 _cols.Clear();
 				err = MbusTemplateError.POPULATE_TEMPLATE_COLUMNS;
 				return false;

@@ -445,7 +445,7 @@ namespace QuameTix.Protocols.MBUS.External
                     //Comprovem que encara es puguin afegir dispositius
                     if (_devicesList.Count == MAX_DEVICES)
                     {
-                        MetroMessageBox.Show(TopLevelControl, Resources.message_mbus_maxDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                        MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_mbus_maxDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         break;
                     }
                     MbusDevice device = new MbusDevice();
@@ -502,7 +502,7 @@ namespace QuameTix.Protocols.MBUS.External
                     // that would go past MAX_DEVICES adds nothing.
                     if (_devicesList.Count + numNodes > MAX_DEVICES)
                     {
-                        MetroMessageBox.Show(this, Resources.message_mbus_maxDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                        MetroMessageBox.Show(this, Properties.Resources.message_mbus_maxDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         return;
                     }
                     for (int i = 0; i < numNodes; i++)
@@ -547,7 +547,7 @@ namespace QuameTix.Protocols.MBUS.External
         {
             if (_devicesList.Count + 1 > MAX_DEVICES)//Comprovem que encara es puguin afegir dispositius
             {
-                MetroMessageBox.Show(this, Resources.message_mbus_maxDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroMessageBox.Show(this, Properties.Resources.message_mbus_maxDevices, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
 
@@ -633,7 +633,7 @@ namespace QuameTix.Protocols.MBUS.External
             }
             catch (Exception ex)
             {
-                MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Resources.mbus_error_invalidMeterFile, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Properties.Resources.mbus_error_invalidMeterFile, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 DrabeTix.WriteError("Unable to read Meter file. Error: " + ex.Message);
                 // On any read or parse failure the user is told and a device with Index -1 is
                 // returned. Callers must check for -1 before adding it.
@@ -725,7 +725,7 @@ namespace QuameTix.Protocols.MBUS.External
 
         private void b_deleteDevice_Click(object sender, EventArgs e)
         {
-            DialogResult dialogResult = MetroMessageBox.Show(this, Resources.message_deleteDev, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);//Comprovem que es vulgui eliminar el dispositiu
+            DialogResult dialogResult = MetroMessageBox.Show(this, Properties.Resources.message_deleteDev, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);//Comprovem que es vulgui eliminar el dispositiu
             if (dialogResult == DialogResult.No || dialogResult == DialogResult.Cancel)
             {
                 return;
@@ -815,7 +815,7 @@ namespace QuameTix.Protocols.MBUS.External
         {
             if (((JalvirixTextBox)sender).Text.Length != 3)
             {
-                MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Resources.message_errorHex, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Properties.Resources.message_errorHex, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;
             }
         }
@@ -841,8 +841,8 @@ namespace QuameTix.Protocols.MBUS.External
             //check master is connected
             if (_mComm == null)
             {
-                DrabeTix.WriteError(Resources.error_mCommNull);
-                MetroMessageBox.Show(this, Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                DrabeTix.WriteError(Properties.Resources.error_mCommNull);
+                MetroMessageBox.Show(this, Properties.Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
             using (frmDiscoverMbus form = new frmDiscoverMbus(_mComm, maxMeters, maxRegisters, Convert.ToInt32(cb_baudrate.Text), _myProject, _scanConfig, _enableAllScanParameters))

@@ -160,7 +160,7 @@ namespace QuameTix.Protocols.PRT.External
         {
             tt_scanSM.SetToolTip(b_refresh, Properties.Resources.tooltip_b_refresh);
             tt_scanSM.SetToolTip(b_apply, Properties.Resources.tooltip_b_apply);
-            tt_scanSM.SetToolTip(b_cancel, Resources.tooltip_b_cancel);
+            tt_scanSM.SetToolTip(b_cancel, Properties.Resources.tooltip_b_cancel);
             tt_scanSM.SetToolTip(cb_DHCP, Properties.Resources.tooltip_cb_configDHCP);
             tt_scanSM.SetToolTip(tb_IP, Properties.Resources.tooltip_tb_configIP);
             tt_scanSM.SetToolTip(tb_NetMask, Properties.Resources.tooltip_tb_configNetMask);
@@ -572,7 +572,7 @@ namespace QuameTix.Protocols.PRT.External
             {
                 if (!QuameTix.JalvirixUtils.CommonUtils.ValidateIp(t.Text))
                 {
-                    MetroMessageBox.Show(this, Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MetroMessageBox.Show(this, Properties.Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
                 }
             }
@@ -585,7 +585,7 @@ namespace QuameTix.Protocols.PRT.External
             {
                 if (!QuameTix.JalvirixUtils.CommonUtils.ValidateIp(t.Text))
                 {
-                    MetroMessageBox.Show(this, Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MetroMessageBox.Show(this, Properties.Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
                 }
             }
@@ -598,7 +598,7 @@ namespace QuameTix.Protocols.PRT.External
             {
                 if (!QuameTix.JalvirixUtils.CommonUtils.ValidateIp(t.Text))
                 {
-                    MetroMessageBox.Show(this, Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MetroMessageBox.Show(this, Properties.Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
                 }
             }
@@ -611,7 +611,7 @@ namespace QuameTix.Protocols.PRT.External
             {
                 if (!QuameTix.JalvirixUtils.CommonUtils.ValidateIp(t.Text))
                 {
-                    MetroMessageBox.Show(this, Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MetroMessageBox.Show(this, Properties.Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
                 }
             }

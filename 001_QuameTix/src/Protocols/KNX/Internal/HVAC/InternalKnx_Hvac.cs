@@ -1501,7 +1501,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
                         error = RowValidation.OK;
                         return true;
                     }
-                    errorMessage = Protocols.KNX.External.Resources.col_error_KNXSending;
+                    errorMessage = Properties.Resources.col_error_KNXSending;
                     error = RowValidation.ERROR_FORMAT;
                     return false;
                 case _COL_LISTENING:
@@ -1510,7 +1510,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
                         error = RowValidation.OK;
                         return true;
                     }
-                    errorMessage = Protocols.KNX.External.Resources.col_error_KNXListening;
+                    errorMessage = Properties.Resources.col_error_KNXListening;
                     error = RowValidation.ERROR_FORMAT;
                     return false;
                 case _COL_U:
