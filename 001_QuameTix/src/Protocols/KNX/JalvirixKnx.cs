@@ -1,8 +1,5 @@
 using QuameTix.Protocols.BAC;
-using QuameTix.Protocols.CNV;
-using QuameTix.Protocols.FTP;
-using QuameTix.Protocols.M3;
-using QuameTix.Protocols.M3.Lon;
+using QuameTix.Protocols.KNX.External;
 using System;
 using System.Collections.Generic;
 using System.Linq;

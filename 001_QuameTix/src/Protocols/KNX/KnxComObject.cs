@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
+using QuameTix.Protocols.KNX.External;
 
 namespace QuameTix.Protocols.KNX
 {

@@ -2,7 +2,6 @@ using ClosedXML.Excel;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols.BAC;
-using QuameTix.Protocols.KNX.Properties;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,4 +1,3 @@
-using QuameTix.Common_classes.Functionallity.Generic;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
@@ -327,7 +326,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
                 Boolean T = splittedLine[12].Contains("T");
                 Boolean U = splittedLine[13].Contains("U");
                 Boolean Enabled = splittedLine[14].Contains("1");
-                String KnxDpt = JalvirixKnx.GetDPTDefaultFromEIS((Protocols.MB.V4EisValue) eis);
+                String KnxDpt = JalvirixKnx.GetDPTDefaultFromEIS((V4EisValue) eis);
                 // Rows whose field 2 starts with "0" are alarm rows. They become fixed virtual
                 // objects with the fixed alarm DPT instead of the EIS-derived one.
                 bool isAlarm = (splittedLine[2].StartsWith("0"));
@@ -366,7 +365,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
                 Boolean T = splittedLine[13].Contains("T");
                 Boolean U = splittedLine[14].Contains("U");
                 Boolean Enabled = splittedLine[15].Contains("1");
-                String KnxDpt = JalvirixKnx.GetDPTDefaultFromEIS((Protocols.MB.V4EisValue) eis);
+                String KnxDpt = JalvirixKnx.GetDPTDefaultFromEIS((V4EisValue) eis);
                 Int32 deviceIndex = Convert.ToInt32(splittedLine[1]);
                 // deviceIndex is 1-based: with 3 nodes, 1..3 are accepted.
                 if ((deviceIndex - 1) >= tcpNodes.Count)
