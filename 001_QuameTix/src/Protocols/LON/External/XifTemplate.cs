@@ -1,10 +1,10 @@
 using QuameTix.JalvirixUtils;
-using QuameTix.IO_Operations;
 using QuameTix.Properties;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal;
+using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
 using System;
 using System.Collections.Generic;
@@ -53,7 +53,7 @@ namespace QuameTix.Protocols.LON.External
                 _lonProtocol = new ExternalLon(_internalProtocol, initializeForm);
                 _bacnetProtocol = new InternalBacNet(initializeForm);
                 _knxProtocol = new InternalKnx(initializeForm, DptSpecificSelection.COMMON);
-                _mbsProtocol = new InternalMbs(isSerialProtocol: false, initializeForm, mapObjNum: 30000, checkLoadedFromPlugin: false);
+                _mbsProtocol = new InternalMbs(false, initializeForm, 30000, false);
 
                 // Template lines are indexed directly: an empty file throws here and Load returns
                 // false through the catch, and the first line is always taken as the header.
@@ -257,7 +257,7 @@ namespace QuameTix.Protocols.LON.External
                         {
                             units = -1;
                         }
-                        _bacnetProtocol.CreateBacNetObject(name, bacDefaultType, defaultEnable, units, -1, -1, -1, _bacnetProtocol.BacObjects.Count, _bacnetProtocol.BacObjects.Count);
+                        _bacnetProtocol.CreateBacNetObject(name, bacDefaultType, defaultEnable, units, -1, -1, -1, _bacnetProtocol.BacObjects.Count, _bacnetProtocol.BacObjects.Count, false, false);
                         break;
                     default:
                         break;
@@ -269,7 +269,7 @@ namespace QuameTix.Protocols.LON.External
                 switch (_internalProtocol)
                 {
                     case Internal_Protocol.BACNET:
-                        _bacnetProtocol.CreateBacNetObject(name, BacnetType.AV, false, 95, -1, -1, -1, _bacnetProtocol.BacObjects.Count, _bacnetProtocol.BacObjects.Count);
+                        _bacnetProtocol.CreateBacNetObject(name, BacnetType.AV, false, 95, -1, -1, -1, _bacnetProtocol.BacObjects.Count, _bacnetProtocol.BacObjects.Count, false, false);
                         break;
                     default:
                         break;

@@ -1,11 +1,8 @@
 #region
 
 using QuameTix.Enums;
-using QuameTix.External;
 using QuameTix.Forms.Conversions;
-using QuameTix.Protocols.LON.Internal;
 using QuameTix.Properties;
-using QuameTix.Utilities;
 using MetroFramework;
 using MetroFramework.Components;
 using MetroFramework.Forms;
