@@ -48,7 +48,7 @@ namespace QuameTix.Protocols.I4B
         /// Constructor of the JalvirixBox External ID.
         /// </summary>
         /// <returns> The constructed JalvirixBox External ID</returns>
-        public static int ConstructI4BExternalID(Internal.I4BObject relatedI4BObject, Widget.I4BWidget associatedWidget)
+        public static int ConstructI4BExternalID(Internal.I4BObject relatedI4BObject, I4BWidget associatedWidget)
         {
             // Shifting by 3 leaves the low three bits free for a bit index of 0..7 within a binary
             // widget. Example: widget 5, bit 3 gives (5 << 3) | 3 = 43, written as 0000002B by
@@ -66,7 +66,7 @@ namespace QuameTix.Protocols.I4B
         #endregion
 
         #region OBJECTS_CONVERSIONS_REMAPPINGS
-        internal static RemapLut GenerateObjectRemapping(Widget.I4BWidget i4BWidget, Internal.I4BObject signal)
+        internal static RemapLut GenerateObjectRemapping(I4BWidget i4BWidget, Internal.I4BObject signal)
         {
             int nb_rows;
             switch (i4BWidget.Type)
@@ -253,9 +253,9 @@ namespace QuameTix.Protocols.I4B
         /// Unlike CloneDevice, only the widget itself gets a new ID; the index is the current list
         /// count, which assumes indexes are 0..Count-1 with no gaps.
         /// </summary>
-        internal static Widget.I4BWidget CloneWidget(Widget.I4BWidget selectedWidget, List<Widget.I4BWidget> _widgets)
+        internal static I4BWidget CloneWidget(I4BWidget selectedWidget, List<I4BWidget> _widgets)
         {
-            var newWidget = new Widget.I4BWidget(selectedWidget);
+            var newWidget = new I4BWidget(selectedWidget);
             newWidget.Index = _widgets.Count;
             newWidget.Name = GetFirstFreeWidgetName(_widgets, 0, newWidget.Name);
             newWidget.UniqueId = Guid.NewGuid();
@@ -281,7 +281,7 @@ namespace QuameTix.Protocols.I4B
         /// <summary>
         /// Same search as GetFirstFreeDeviceName, over widget names.
         /// </summary>
-        private static string GetFirstFreeWidgetName(List<Widget.I4BWidget> widgetList, int widgetIndex = 0, string firstName = "Widget")
+        private static string GetFirstFreeWidgetName(List<I4BWidget> widgetList, int widgetIndex = 0, string firstName = "Widget")
         {
             int internalIndex = widgetIndex;
             string temporaryName = firstName + " " + widgetIndex.ToString();
@@ -306,7 +306,7 @@ namespace QuameTix.Protocols.I4B
         /// <returns> If the parsing was successful </returns>
         internal static bool ParseCOV(string line, ref int id, ref double value,
             List<Internal.I4BObject> _enabledI4BObjects,
-            List<Widget.I4BWidget> _widgetList)
+            List<I4BWidget> _widgetList)
         {
             try
             {
@@ -375,7 +375,7 @@ namespace QuameTix.Protocols.I4B
         /// when the value fails the range check for the widget type or anything throws. Example:
         /// widget 5 bit 3 with value "1" gives "0000002B=1".
         /// </summary>
-        internal static string CreateSignalViewerLineNoPrefix(Internal.I4BObject associatedObject, Widget.I4BWidget associatedWidget, string value)
+        internal static string CreateSignalViewerLineNoPrefix(Internal.I4BObject associatedObject, I4BWidget associatedWidget, string value)
         {
             try
             {

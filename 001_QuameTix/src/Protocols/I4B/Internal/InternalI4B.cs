@@ -1,6 +1,5 @@
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.I4B.Widget;
-using QuameTix.Protocols.I4BData;
 using System;
 using System.Collections.Generic;
 using System.Linq;
