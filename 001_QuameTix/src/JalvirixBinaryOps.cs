@@ -9,6 +9,16 @@ namespace QuameTix
     internal static class JalvirixBinaryOps
     {
         /// <summary>
+        /// Content sizes in bytes that node builders pass as the length of a value node. A
+        /// collection starts at 0 and gets its length from XBLParser.UpdateNodeLenghtAndData.
+        /// </summary>
+        public const int COLLECTION = 0;
+        public const int BOOL = 1;
+        public const int BYTE = 1;
+        public const int INT_16 = 2;
+        public const int FLOAT = 4;
+
+        /// <summary>
         /// Only the low 16 bits of the id are used. For example, 70000 is cast to ushort and
         /// becomes 4464.
         /// </summary>

@@ -206,7 +206,7 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// Splits the child nodes by type: CTFilter entries go to filters and all others to
+        /// Splits the child nodes by type: FILTER entries go to filters and all others to
         /// operations. A missing attribute or a bad number aborts the whole parse with false,
         /// keeping the entries already added.
         /// </summary>
@@ -227,7 +227,7 @@ namespace QuameTix
                     aConv.Param3 = GetFloatValue(n.Attributes["Param3"].Value);
                     aConv.Param4 = GetFloatValue(n.Attributes["Param4"].Value);
 
-                    if (aConv.Type == Enums.ConversionType.CTFilter)
+                    if (aConv.Type == Enums.ConversionType.FILTER)
                         filters.Add(aConv);
                     else
                         operations.Add(aConv);

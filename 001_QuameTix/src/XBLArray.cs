@@ -24,18 +24,18 @@ namespace QuameTix
         /// <param name="len">Array total size (all items lengths + items ids sizes) </param>
         /// <param name="content">Array raw content</param>
         /// <param name="containsXBL">TRUE if the array items contain subelements</param>
-        /// <param name="numItems">Number of items found in the array</param>
-        public XblArray(uint tagId, uint len, byte[] content, bool containsXBL, int numItems)
+        /// <param name="numElements">Number of items found in the array</param>
+        public XblArray(uint tagId, uint len, byte[] content, bool containsXBL, int numElements)
             : base(tagId, true, len, false, content)
         {
             _containsXBL = containsXBL;
             if (containsXBL)
             {
-                _items = new List<XblElement>[numItems];
+                _items = new List<XblElement>[numElements];
             }
             // Raw item slots are always allocated, whether or not the items hold subelements, one
             // per item.
-            _binaryItems = new byte[numItems][];
+            _binaryItems = new byte[numElements][];
         }
         /// <summary>
         /// Grows Items by size slots while keeping existing entries; it throws if Items was never

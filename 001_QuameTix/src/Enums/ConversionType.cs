@@ -9,6 +9,7 @@ namespace QuameTix.Enums
         SCALE,
         ARITH,
         LOGICAL,
-        LUT_REMAP
+        LUT_REMAP,
+        MAPPING
     }
 }

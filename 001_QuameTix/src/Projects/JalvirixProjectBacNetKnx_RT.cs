@@ -17,7 +17,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using static QuameTix.Protocols.BAC.JalvirixBACnet;
-using static QuameTix.Protocols.JalvirixConversion;
+using static QuameTix.JalvirixConversion;
 using static QuameTix.Protocols.KNX.JalvirixKnx;
 
 namespace QuameTix.Projects

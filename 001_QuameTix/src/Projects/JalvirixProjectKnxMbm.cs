@@ -12,7 +12,7 @@ using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using System.Xml;
-using static QuameTix.Common.JalvirixConversion;
+using static QuameTix.JalvirixConversion;
 using QuameTix.Protocols.KNX;
 using MetroFramework;
 

@@ -55,7 +55,7 @@ namespace QuameTix.Protocols.ME
         private void frmExternalME_Load(object sender, EventArgs e)
         {
             //New TabOrderManager
-            JalvirixUtils.TabOrderManager tom = new JalvirixUtils.TabOrderManager(this);
+            TabOrderManager tom = new TabOrderManager(this);
             tom.SetTabOrder();
 
             SetCustomTooltips();

@@ -934,8 +934,8 @@ namespace QuameTix.Protocols.ASCII.Internal
             sig.RwMode = (AsciiReadWrite)JalvirixAscii.GetIndexFromString(row.Cells[_COL_READWRITE + offsetColumn].Value.ToString());
             // Filters and operations are both read from the second-to-last cell, one call picking
             // IDs and the other not.
-            sig.FilterIDs = JalvirixConversion.ConvertStringToConversion(isFilter: true, isID: true, cellValue: row.Cells[row.Cells.Count - 2].Value.ToString());
-            sig.OperationIDs = JalvirixConversion.ConvertStringToConversion(isFilter: true, isID: false, cellValue: row.Cells[row.Cells.Count - 2].Value.ToString());
+            sig.FilterIDs = JalvirixConversion.ConvertStringToConversion(isInternal: true, isFilter: true, cellValue: row.Cells[row.Cells.Count - 2].Value.ToString());
+            sig.OperationIDs = JalvirixConversion.ConvertStringToConversion(isInternal: true, isFilter: false, cellValue: row.Cells[row.Cells.Count - 2].Value.ToString());
             if (isError)
             {
                 sig.IsFixed = true;

@@ -1089,8 +1089,8 @@ namespace QuameTix.Protocols.BAC.Internal
                 // "-".
                 if (newObject.LutIndex == 255) newObject.LutIndex = -1;
                 if (newObject.MapIndex == 255) newObject.MapIndex = -1;
-                newObject.FilterIDs = GarleVio.ParseConversionIDs(item.SelectSingleNode("IdxFilters").InnerText);
-                newObject.OperationIDs = GarleVio.ParseConversionIDs(item.SelectSingleNode("IdxOperations").InnerText);
+                newObject.FilterIDs = JalvirixConversion.ParseConversionIDs(item.SelectSingleNode("IdxFilters").InnerText);
+                newObject.OperationIDs = JalvirixConversion.ParseConversionIDs(item.SelectSingleNode("IdxOperations").InnerText);
                 // ConversionID 255 is set on every loaded object regardless of the file.
                 newObject.ConversionID = 255;
                 newObject.BacUnits.Index = Convert.ToInt32(item.SelectSingleNode("Units").Attributes["Value"].Value);

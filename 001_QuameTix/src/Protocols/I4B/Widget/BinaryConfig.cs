@@ -425,7 +425,7 @@ namespace QuameTix.Protocols.I4B.Widget
         /// entry when there is a no-signal text. Three items with a no-signal text gives 7 + 12 + 4
         /// = 23 bytes.
         /// </summary>
-        internal I4B.XblNode GetSpecificConfigStruct(I4BWidgetRWMode rwMode)
+        internal XblNode GetSpecificConfigStruct(I4BWidgetRWMode rwMode)
         {
             int structLength = 7 + BinaryItemList.Count * 4;
             if (!string.IsNullOrEmpty(NoSignalText))
@@ -494,7 +494,7 @@ namespace QuameTix.Protocols.I4B.Widget
                 System.Buffer.BlockCopy(BitConverter.GetBytes((ushort)NoSignalTextIdx), 0, structByteArray, writeIdx, 2);
             }
 
-            return new I4B.XblNode(7u, (uint)structByteArray.Length, structByteArray, false);
+            return new XblNode(7u, (uint)structByteArray.Length, structByteArray, false);
         }
 
         /// <summary>

@@ -191,7 +191,7 @@ namespace QuameTix.Protocols.I4B.Widget
         /// item (RW byte, 2-byte text index), plus a 3-byte no-signal entry when there is a
         /// no-signal text. Two items with a no-signal text gives 6 + 6 + 3 = 15 bytes.
         /// </summary>
-        internal I4B.XblNode GetSpecificConfigStruct(I4BWidgetRWMode rwMode)
+        internal XblNode GetSpecificConfigStruct(I4BWidgetRWMode rwMode)
         {
             int structLength = 6 + EnumItemList.Count * 3;
             if (!string.IsNullOrEmpty(NoSignalText))
@@ -246,7 +246,7 @@ namespace QuameTix.Protocols.I4B.Widget
                 System.Buffer.BlockCopy(BitConverter.GetBytes((ushort)NoSignalTextIdx), 0, structByteArray, writeIdx, 2);
             }
 
-            return new I4B.XblNode(7u, (uint)structByteArray.Length, structByteArray, false);
+            return new XblNode(7u, (uint)structByteArray.Length, structByteArray, false);
         }
         
         /// <summary>

@@ -2491,8 +2491,8 @@ namespace QuameTix.Protocols.MB.External
                 loadedObj.Address = (ushort)(Convert.ToInt32(row.Cells[COL_ADDRESS + offsetColumn].Value));
             }
 
-            loadedObj.FilterIDs = JalvirixConversion.ConvertStringToConversion(isOutput: false, isFilter: true, row.Cells[row.Cells.Count - 2].Value.ToString());
-            loadedObj.OperationIDs = JalvirixConversion.ConvertStringToConversion(isOutput: false, isFilter: false, row.Cells[row.Cells.Count - 2].Value.ToString());
+            loadedObj.FilterIDs = JalvirixConversion.ConvertStringToConversion(isInternal: false, isFilter: true, row.Cells[row.Cells.Count - 2].Value.ToString());
+            loadedObj.OperationIDs = JalvirixConversion.ConvertStringToConversion(isInternal: false, isFilter: false, row.Cells[row.Cells.Count - 2].Value.ToString());
 
             if (isVirtual)
             {
