@@ -1,4 +1,3 @@
-using TextButton;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -351,7 +350,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
 
@@ -480,7 +479,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
 
@@ -823,7 +822,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 DrabeTix.WriteError(ex);
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
             }
@@ -904,7 +903,7 @@ namespace QuameTix.Projects
                 // Stringify the conversion IDs
                 hideConvID.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs,
                     mExternal.PaObjects[i].FilterIDs, mExternal.PaObjects[i].OperationIDs);
-                conversionBtn.Value = Resources.text_enabled;
+                conversionBtn.Value = Properties.Resources.text_enabled;
             }
 
             row.Cells.Add(hideConvID);
