@@ -99,7 +99,7 @@ namespace QuameTix
             
 
             TypeDescriptor = mbsObject.Format.ToString();
-            if (mbsObject.ReadWrite == MbsReadWrite.R)
+            if (mbsObject.ReadWrite == MbsReadWrite.READ)
             {
                 RwMode = ConvReadWrite.READ;
             }

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using QuameTix.Enums;
 using QuameTix.Protocols.BAC;
-using TextButton;
 
 namespace QuameTix
 {
@@ -24,7 +22,7 @@ namespace QuameTix
     /// for example "0,0;1,1|2,0||1,1;0,1|-1". The map index is -1 when there is none, and a text
     /// of the four lists alone reads as map -1. A row without conversions holds an empty text.
     /// </summary>
-    public static class JalvirixConversion
+    public static partial class JalvirixConversion
     {
         #region Constants
 
@@ -184,10 +182,7 @@ namespace QuameTix
             }
 
             if (chain.Count == 0)
-            {
-                DrabeTix.WriteError("CreateConversionList: no valid conversion referenced");
                 return 255;
-            }
 
             for (int i = 0; i < chain.Count; i++)
                 chain[i].IsLastConversion = (i == chain.Count - 1);
@@ -261,48 +256,6 @@ namespace QuameTix
                 start++;
             }
             return -1;
-        }
-
-        #endregion
-
-        #region Objects
-
-        /// <summary>
-        /// Gives signalObject the filter and operation lists chosen in frmSelectConversion and
-        /// returns it, so the list entry can be assigned back whether it is a class or a struct.
-        /// </summary>
-        public static T ReplaceConversions<T>(T signalObject, ConversionObject conversionObject)
-        {
-            object target = signalObject;
-            SetMember(target, "FilterIDs", conversionObject.FilterIDs);
-            SetMember(target, "OperationIDs", conversionObject.OperationIDs);
-            return (T)target;
-        }
-
-        /// <summary>
-        /// As above, for a BACnet object that also keeps the index of its state map.
-        /// </summary>
-        public static T ReplaceConversions<T>(T signalObject, ConversionObject conversionObject, int mapIndex)
-        {
-            object target = ReplaceConversions(signalObject, conversionObject);
-            SetMember(target, "MapIndex", mapIndex);
-            return (T)target;
-        }
-
-        private static void SetMember(object target, string name, object value)
-        {
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            Type type = target.GetType();
-            PropertyInfo property = type.GetProperty(name, flags);
-            if (property != null && property.CanWrite)
-            {
-                property.SetValue(target, value, null);
-                return;
-            }
-            FieldInfo field = type.GetField(name, flags);
-            if (field == null)
-                throw new MissingMemberException(type.FullName, name);
-            field.SetValue(target, value);
         }
 
         #endregion

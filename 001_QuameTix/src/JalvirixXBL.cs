@@ -126,7 +126,7 @@ namespace QuameTix
                 }
 
                 // The extra node is built only when at least one side has an extra protocol.
-                if (!(project.InternalExtraProtocol == ExtraProtocol.None && project.ExternalExtraProtocol == ExtraProtocol.None))
+                if (!(project.InternalExtraProtocol == InternalExtra_Protocol.NONE && project.ExternalExtraProtocol == ExternalExtra_Protocol.NONE))
                 {
                     XblNode extraNode;
                     if (!project.CreateExtraXBLNode(out extraNode, out messageError))

@@ -1,8 +1,5 @@
-using QuameTix.Common_classes.Functionallity.Other;
 using QuameTix.JalvirixUtils;
-using QuameTix.Other_devices.USBGateway;
 using QuameTix.Projects;
-using QuameTix.Signals;
 using System;
 using System.IO;
 

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using MetroFramework.Forms;
-using JalvirixBox;
 using QuameTix.Properties;
 
 namespace QuameTix

@@ -57,11 +57,11 @@ namespace QuameTix.JalvirixUtils
                         }
                         // Every other web failure, such as a timeout or name resolution error, is
                         // logged and falls through to false.
-                        QuameTix.Protocols.DrabeTix.WriteError(webex);
+                        DrabeTix.WriteError(webex);
                     }
                     catch (Exception e)
                     {
-                        QuameTix.Protocols.DrabeTix.WriteError(e);
+                        DrabeTix.WriteError(e);
                     }
                 }
             }
@@ -139,7 +139,7 @@ namespace QuameTix.JalvirixUtils
                     }
                     else
                     {
-                        QuameTix.Protocols.DrabeTix.WriteError("Registry Key: Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION does not exists", 0);
+                        DrabeTix.WriteError("Registry Key: Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION does not exists", 0);
                     }
                 }
 
@@ -147,11 +147,11 @@ namespace QuameTix.JalvirixUtils
             }
             catch (System.Security.SecurityException ex)
             {
-                QuameTix.Protocols.DrabeTix.WriteError(ex);
+                DrabeTix.WriteError(ex);
             }
             catch (Exception ex)
             {
-                QuameTix.Protocols.DrabeTix.WriteError(ex);
+                DrabeTix.WriteError(ex);
             }
         }
 
