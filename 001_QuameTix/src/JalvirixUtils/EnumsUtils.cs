@@ -59,11 +59,14 @@ namespace QuameTix.JalvirixUtils
         }
 
         /// <summary>
-        /// The descriptions of all the values, in value order.
+        /// The descriptions of all the values, in the order the enum declares them (so a NOT_SET
+        /// of -1 declared first comes first).
         /// </summary>
         public static List<string> GetDescriptions<T>() where T : struct
         {
-            return Enum.GetValues(typeof(T)).Cast<Enum>().Select(GetDescriptionFromEnumValue).ToList();
+            return typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static)
+                .Select(f => GetDescriptionFromEnumValue((Enum)f.GetValue(null)))
+                .ToList();
         }
     }
 }

@@ -1,0 +1,31 @@
+using QuameTix.JalvirixUtils;
+using QuameTix.Protocols.MBUS;
+using Xunit;
+
+namespace QuameTix.Tests
+{
+    public class EnumsUtilsTests
+    {
+        [Fact]
+        public void Descriptions_AreReadBackToTheirValues()
+        {
+            Assert.Equal("m3/h", MbusUnits.M3_H.GetDescriptionFromEnumValue());
+            Assert.Equal(MbusUnits.M3_H, EnumsUtils.GetEnumValueFromDescription<MbusUnits>("m3/h"));
+            Assert.Equal("-", EnumsUtils.GetDescriptions<MbusUnits>()[0]);
+        }
+
+        [Fact]
+        public void UnknownDescription_GivesTheDefaultValueTheEnumNames()
+        {
+            // The enum's runtime default (0) is S; its [DefaultValue] is NOT_SET.
+            Assert.Equal(MbusUnits.NOT_SET, EnumsUtils.GetEnumValueFromDescription<MbusUnits>("furlongs"));
+        }
+
+        [Fact]
+        public void AppIdName_TakesTheOverridingBrand()
+        {
+            Assert.Equal("CAR_AC_KNX", AppId.MD_AC_KNX.GetDescriptionFromEnumValue(false, "CAR"));
+            Assert.Equal("MD_AC_KNX", AppId.MD_AC_KNX.GetDescriptionFromEnumValue(false));
+        }
+    }
+}
