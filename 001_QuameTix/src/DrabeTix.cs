@@ -42,6 +42,15 @@ namespace QuameTix
         public static MessageManager MessagesManager { get; set; }
         public static System.Text.StringBuilder Messages { get; set; }
 
+        /// <summary>
+        /// Levels callers may pass to WriteError(string, int); the level is not used.
+        /// </summary>
+        public enum LOG_LEVELS
+        {
+            LOG_MDEBUG,
+            LOG_IMPORTANT
+        }
+
 
         //MESSAGES MANAGER---------------------------------
 
@@ -234,6 +243,12 @@ namespace QuameTix
         public static void WriteError(string text, int errorLevel = 0)
         {
 
+            cameFromExceptionMethod = true;
+            WriteError(new Exception(text));
+        }
+
+        public static void WriteError(string text, LOG_LEVELS errorLevel)
+        {
             cameFromExceptionMethod = true;
             WriteError(new Exception(text));
         }

@@ -59,6 +59,15 @@ namespace QuameTix
         public static readonly Color DIAGNOSTIC_HIGHLIGHT_BACKCOLOR = Color.Yellow;
         #endregion
 
+        /// <summary>
+        /// Base colour indexes named by what they paint; IDU is the index the indoor-unit group
+        /// rows alternate on (5, shown white and its darker shade).
+        /// </summary>
+        public enum ColorTemplate
+        {
+            IDU = 5
+        }
+
         #region FUNCTIONS
         /// <summary>
         /// Returns a base color to be used on MAPS
@@ -66,7 +75,7 @@ namespace QuameTix
         /// <param name="colorIndex">Index of color 0-1-2-3-6-7</param>
         /// <param name="darkColor">If is true a 0.95 correction factor is applied</param>
         /// <returns></returns>
-        public static Color GetBaseColor(int colorIndex, bool darkColor)
+        public static Color GetBaseColor(int colorIndex, bool darkColor = false)
         {
             Color baseColor;
 

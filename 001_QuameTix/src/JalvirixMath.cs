@@ -63,7 +63,7 @@ namespace QuameTix
         /// <param name="isInverted">If the operation must be reverted or not.</param>
         /// <returns>The output value.</returns>
         public static decimal EvaluateScaleFunction(decimal input, decimal minIn, decimal maxIn, decimal minOut,
-            decimal maxOut, ref bool validResult, bool isInverted)
+            decimal maxOut, ref bool validResult, bool isInverted = false)
         {
             decimal result;
 

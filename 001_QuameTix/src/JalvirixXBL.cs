@@ -652,8 +652,17 @@ namespace QuameTix
         /// least 4 and no longer than that node's content, and the node must exist, or the call
         /// throws.
         /// </summary>
-        internal static bool CheckArrayByTag(XblArray array, int indexArray, int tagId, object[] param = null, int len = -1, bool reverse = false)
+        internal static bool CheckArrayByTag(XblArray array, int indexArray, int tagId, object[] param = null, int len = -1, bool reverse = false, bool ignoreNullValues = true)
         {
+            // An item never filled, or a null entry in it, is passed over, or fails the check when
+            // ignoreNullValues is false.
+            if (array.Items[indexArray] == null || array.Items[indexArray].Contains(null))
+            {
+                if (!ignoreNullValues)
+                    return false;
+                List<XblElement> present = (array.Items[indexArray] ?? new List<XblElement>()).Where(x => x != null).ToList();
+                return CheckElementsByTag(present, tagId, param, len, reverse);
+            }
             bool check = true;
             if (param != null)
             {
@@ -683,8 +692,14 @@ namespace QuameTix
             return check;
         }
 
-        internal static bool CheckElementsByTag(List<XblElement> elements, int tagId, object[] param = null, int len = -1, bool reverse = false)
+        internal static bool CheckElementsByTag(List<XblElement> elements, int tagId, object[] param = null, int len = -1, bool reverse = false, bool ignoreNullValues = true)
         {
+            if (elements.Contains(null))
+            {
+                if (!ignoreNullValues)
+                    return false;
+                elements = elements.Where(x => x != null).ToList();
+            }
             bool check = true;
             if (param != null)
             {
@@ -717,8 +732,15 @@ namespace QuameTix
         /// with the same tag and a matching value is never found; the result is that first node or
         /// null.
         /// </summary>
-        internal static XblNode FindNodeByTag(XblArray array, int indexArray, int tagId, object[] param = null, int len = -1, bool reverse = false)
+        internal static XblNode FindNodeByTag(XblArray array, int indexArray, int tagId, object[] param = null, int len = -1, bool reverse = false, bool ignoreNullValues = true)
         {
+            if (array.Items[indexArray] == null || array.Items[indexArray].Contains(null))
+            {
+                if (!ignoreNullValues)
+                    return null;
+                List<XblElement> present = (array.Items[indexArray] ?? new List<XblElement>()).Where(x => x != null).ToList();
+                return FindNodeByTag(present, tagId, param, len, reverse);
+            }
             XblNode node = null;
             if (param != null)
             {
@@ -747,8 +769,14 @@ namespace QuameTix
             return node;
         }
 
-        internal static XblNode FindNodeByTag(List<XblElement> elements, int tagId, object[] param = null, int len = -1, bool reverse = false)
+        internal static XblNode FindNodeByTag(List<XblElement> elements, int tagId, object[] param = null, int len = -1, bool reverse = false, bool ignoreNullValues = true)
         {
+            if (elements.Contains(null))
+            {
+                if (!ignoreNullValues)
+                    return null;
+                elements = elements.Where(x => x != null).ToList();
+            }
             XblNode node = null;
             if (param != null)
             {

@@ -6,6 +6,20 @@ namespace QuameTix
 {
     public class LinkTable
     {
+        /// <summary>
+        /// Protocol index of the links of a group of objects that share one external signal; 0
+        /// takes the group's first entry.
+        /// </summary>
+        public enum LinkType
+        {
+            DEFAULT = 0
+        }
+
+        public enum TPFILTERTYPE
+        {
+            FIRST = 0
+        }
+
         #region Properties
 
         private List<LinkTableItem> mLinkItemsArray;
@@ -47,7 +61,7 @@ namespace QuameTix
                 return new LinkTableItem();
         }
 
-        public Int32 CreateNewLinkItem(int protocolID, int externalID, int conversionID, bool isLast)
+        public Int32 CreateNewLinkItem(int protocolID, int externalID, int conversionID, bool isLast = false)
         {
             LinkTableItem item = new LinkTableItem();
             item.IdxLink = mLinkItemsArray.Count;

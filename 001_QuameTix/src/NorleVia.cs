@@ -102,7 +102,7 @@ namespace QuameTix
             return defaultValue;
         }
 
-        public static string GetAttributeWithDefault(XmlNode parentNode, string attributeName, string defaultValue)
+        public static string GetAttributeWithDefault(XmlNode parentNode, string attributeName, string defaultValue = "")
         {
             try
             {

@@ -55,8 +55,8 @@ namespace QuameTix
 
             // Save project
             System.Xml.XmlDocument outputXml = new System.Xml.XmlDocument();
-            project.Project.InternalColumns = new System.Collections.Generic.List<Projects.XmlColumn>();
-            project.Project.ExternalColumns = new System.Collections.Generic.List<Projects.XmlColumn>();
+            project.Project.InternalColumns = new System.Collections.Generic.List<XmlColumn>();
+            project.Project.ExternalColumns = new System.Collections.Generic.List<XmlColumn>();
             if (project.Project.SaveConfiguration(FileName, ref outputXml))
             {
                 if (!NorleVia.SaveXMLToFile(outputXml, OutputPath, false))

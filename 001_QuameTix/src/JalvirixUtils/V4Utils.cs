@@ -8,15 +8,15 @@ namespace QuameTix.JalvirixUtils
         /// <summary>
         /// Extract part of the V4's GET ID:XXX value.
         /// </summary>
-        /// <param name="getBracketsValue">Use true to obtain the value for example FR(110)=>110 </param>
+        /// <param name="isString">Use true to obtain the value in brackets, for example FR(110)=>110 </param>
         /// <param name="value">The value: <value>"ON" o "24 (100)"</value></param>
         /// <returns>Returns the part of the value extracted or 0.  </returns>
-        public static string ExtractV4Value(bool getBracketsValue, string value)
+        public static string ExtractV4Value(bool isString, string value)
         {
             string result = "0";
             try
             {
-                if (getBracketsValue)
+                if (isString)
                 {
                     if (value.Contains("("))
                     {

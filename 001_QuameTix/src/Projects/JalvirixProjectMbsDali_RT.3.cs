@@ -612,7 +612,7 @@ namespace QuameTix.Projects
                         {
 
                             //Delete Conversion 
-                            if (mOperations.FindIndex(x => x.Id == convId.ConversionIndex) != -1)
+                            if (mOperations.FindIndex(x => x.Index == convId.ConversionIndex) != -1)
                             {
                                 // The existence check matches on Id, but the removal is by
                                 // position, with the same number used as the list index.

@@ -412,7 +412,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
     {
       try
       {
-        ActiveConversions = new List<Common_classes.Models.Conversion>();
+        ActiveConversions = new List<Conversion>();
         ActiveMappings = mRemappings;
 
         // Internal conversions

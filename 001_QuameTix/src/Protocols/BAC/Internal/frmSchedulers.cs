@@ -2293,7 +2293,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to SaveWeekTimeValue: " + ex.StackTrace, DrabeTixger.LOG_LEVELS.LOG_IMPORTANT);
+                DrabeTix.WriteError("Unable to SaveWeekTimeValue: " + ex.StackTrace, DrabeTix.LOG_LEVELS.LOG_IMPORTANT);
             }
         }
 

@@ -1403,8 +1403,8 @@ namespace QuameTix.Protocols.PRT.External
             {
                 return false;
             }
-            var firstConv = new QuameTix.Protocols.External.ConversionObject(PrtObjects[firstObjectIndex]);
-            var secondConv = new QuameTix.Protocols.External.ConversionObject(PrtObjects[objectIndex]);
+            var firstConv = new ConversionObject(PrtObjects[firstObjectIndex]);
+            var secondConv = new ConversionObject(PrtObjects[objectIndex]);
             if (firstConv.RwMode != secondConv.RwMode)
             {
                 return false;
