@@ -508,7 +508,7 @@ namespace QuameTix.Protocols.I4B.Widget
             {
                 bitString += i.ToString();
             }
-            return new byte[] { bitString.ConvertBinaryStringToByte(8) };
+            return new byte[] { TypeUtils.ConvertBinaryStringToByte(bitString, 8) };
         }
 
         /// <summary>

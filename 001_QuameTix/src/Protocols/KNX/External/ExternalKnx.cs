@@ -1302,7 +1302,7 @@ namespace QuameTix.Protocols.KNX.External
             }
             // maxSize -1 is passed through unchanged. The callers shown use it to request an
             // untruncated description.
-            return description.GetStringWithTruncate(maxSize);
+            return TypeUtils.GetStringWithTruncate(description, maxSize);
         }
 
         internal void IncrementIdxConfig(int offset, int increment = 1)
@@ -1869,7 +1869,7 @@ namespace QuameTix.Protocols.KNX.External
                 // Only the text before the first ';' is parsed as the value.
                 string[] values = lines[1].Split(';');
                 string stringValue = values[0];
-                value = stringValue.ParseDoubleFromValueString();
+                value = TypeUtils.ParseDoubleFromValueString(stringValue);
             }
         }
 

@@ -581,7 +581,7 @@ namespace QuameTix.Protocols.WMP.Internal
                 _wmpObjects[(index + 1)].ConfigID--;
                 _wmpObjects[(index + 1)].ExternalID--;
 
-                _wmpObjects.SwapListItems(index, index + 1);
+                TypeUtils.SwapListItems(_wmpObjects, index, index + 1);
             }
             else
             {
@@ -591,7 +591,7 @@ namespace QuameTix.Protocols.WMP.Internal
                 _wmpObjects[(index - 1)].ConfigID++;
                 _wmpObjects[(index - 1)].ExternalID++;
 
-                _wmpObjects.SwapListItems(index, index - 1);
+                TypeUtils.SwapListItems(_wmpObjects, index, index - 1);
             }
         }
 
