@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using MetroFramework.Forms;
 using QuameTix.Protocols.MB.External;
-using QuameTix.Standalone_app;
 
 namespace QuameTix.Forms.EnergyMeters
 {

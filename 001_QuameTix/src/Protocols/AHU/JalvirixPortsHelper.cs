@@ -1,12 +1,10 @@
 using QuameTix.JalvirixUtils;
-using QuameTix.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Windows.Forms;
 using System.Xml;
 using static QuameTix.Protocols.AHU.JalvirixPAAHU;
-using static QuameTix.Utils.MsgBox;
 
 namespace QuameTix.Protocols.AHU
 {

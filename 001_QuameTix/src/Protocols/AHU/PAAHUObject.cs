@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using QuameTix.Utils;
 using static QuameTix.Protocols.AHU.JalvirixPAAHU;
 
 namespace QuameTix.Protocols.AHU

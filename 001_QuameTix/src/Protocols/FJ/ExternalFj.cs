@@ -14,7 +14,6 @@ using System.Data;
 using System.Globalization;
 using ClosedXML.Excel;
 using QuameTix.Common_classes.Models.Consumption;
-using static QuameTix.Common_classes.Models.Consumption.MeterFunctions;
 
 namespace QuameTix.Protocols.FJ
 {
@@ -1026,11 +1025,11 @@ namespace QuameTix.Protocols.FJ
         /// <param name="isFixed">Is the signal fixed or not?</param>
         /// <param name="signalIndex">The index of the signal inside the FJ protocol</param>
         /// <param name="signalSpecIndex">The specific index of the signal inside the FJ protocol</param>
-        /// <param name="isIndoorSignal">Is the signal of an indoor signal or not?</param>
+        /// <param name="isIndoorSignal">Is the signal of an indoor signal or not? Outdoor and system signals leave it out.</param>
         /// <param name="conversionID">The conversion ID (-1 if none)</param>
         /// <param name="conversionInverted">True if conversion inverted, false otherwise</param>
         public void CreateFJObject(int idxConfig, int idxExternal, int deviceIndex, bool isVirtual, bool isFixed, bool isStatus,
-            int signalIndex, int signalSpecIndex, bool isIndoorSignal, int conversionID = -1, bool conversionInverted = false)
+            int signalIndex, int signalSpecIndex, bool isIndoorSignal = false, int conversionID = -1, bool conversionInverted = false)
         {
             FJObject tmp = new FJObject
             {

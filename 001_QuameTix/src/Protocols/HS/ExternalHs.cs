@@ -13,7 +13,6 @@ using QuameTix.Common_classes;
 
 using static QuameTix.Protocols.HS.JalvirixHs;
 
-using QuameTix.Classes.License;
 using QuameTix.JalvirixUtils;
 using SelroTor;
 namespace QuameTix.Protocols.HS

@@ -1,5 +1,4 @@
 namespace QuameTix.Protocols.HS {
-    using QuameTix.Extensions;
     using System;
     using System.Windows.Forms;
     using System.Xml;

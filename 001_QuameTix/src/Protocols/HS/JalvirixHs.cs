@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using QuameTix.Mapping;
-using QuameTix.Protocols.HA.KNXGatewayRework;
-using QuameTix.Protocols.HS.IScan;
 
 namespace QuameTix.Protocols.HS
 {
@@ -80,6 +77,45 @@ namespace QuameTix.Protocols.HS
         public const int SIGNAL_ENERGY_CONS_INPUT_ABS = 0x01;
 
         public const string NAME_UNIT = "Unit ";
+
+        // Tags of the binary configuration. The external node holds the line settings (1-13),
+        // the outdoor and indoor unit lists (JalvirixBasicElements, 14 and 15), the outdoor
+        // polling periods (16, 17) and the temperature mode (18).
+        public const int FIELD_HS_MAIN_ELEMENT_TAG = 11;
+        public const int FIELD_HS_ENABLE_RS485 = 1;
+        public const int FIELD_HS_BAUDRATE = 2;
+        public const int FIELD_HS_BITS_DATOS = 3;
+        public const int FIELD_HS_PARIDAD = 4;
+        public const int FIELD_HS_CONTROL_SYSTEM = 5;
+        public const int FIELD_HS_CONTROL_ADDRESS = 6;
+        public const int FIELD_HS_CHECK_DATA_PERIOD = 7;
+        public const int FIELD_HS_DATA_REQ_POLL_PERIOD = 8;
+        public const int FIELD_HS_AUTO_ADDRESSING_INTERVAL = 9;
+        public const int FIELD_HS_AUTO_ADDRESSING_TOUT_0_3 = 10;
+        public const int FIELD_HS_AUTO_ADDRESSING_TOUT_4_7 = 11;
+        public const int FIELD_HS_CONN_CONFIRM_SILENCE_INTER = 12;
+        public const int FIELD_HS_CONTROL_PROCESS_MAX_INTERVAL = 13;
+        public const int FIELD_HS_BASIC_DATA_REQ_POLL_PERIOD_OU = 16;
+        public const int FIELD_HS_CHECK_DATA_REQ_POLL_PERIOD_OU = 17;
+        public const int FIELD_HS_TEMPERATURE_MODE = 18;
+
+        // Each unit list holds an array whose entries are tagged 1.
+        public const int FIELD_OUNITS_INFO_ITEM_TAG = 1;
+        public const int FIELD_HS_IUNITS_INFO_ITEM_TAG = 1;
+
+        // Fields of an outdoor unit entry, in the order they are written.
+        public const int FIELD_HS_OUNIT_ADDRESS = 1;
+        public const int FIELD_HS_OUNIT_EXTERNAL_ID_INDEX = 2;
+        public const int FIELD_HS_OUNIT_CONVERSIONS_IDX = 3;
+
+        // Fields of an indoor unit entry, in the order they are written.
+        public const int FIELD_HS_IUNIT_TYPE = 1;
+        public const int FIELD_HS_OUNIT_RELATION = 2;
+        public const int FIELD_HS_IUNIT_UNIT_ADDRESS = 3;
+        public const int FIELD_HS_IUNIT_EXTERNAL_ID_INDEX = 4;
+        public const int FIELD_HS_IUNIT_CONVERSIONS_IDX = 5;
+        public const int FIELD_HS_IUNIT_PSC6RAD_IN_CSNET = 6;
+        public const int FIELD_HS_IUNIT_USE_FOR_CONSUMPTION = 7;
 
         /// <summary>
         /// Builds one "HEXID=value" line for the signal viewer after checking the value against the
@@ -837,7 +873,7 @@ namespace QuameTix.Protocols.HS
         /// means the signal has no node. The numbering is chosen by isIU alone, so outdoor callers
         /// must pass false.
         /// </summary>
-        internal static int GetSignalNodeNumber(int signalIndex, bool isIU)
+        internal static int GetSignalNodeNumber(int signalIndex, bool isIU = true)
         {
             int nodeNumber = 0;
 

@@ -531,7 +531,7 @@ namespace QuameTix.Protocols.HS
             if (_mComm == null)
             {
                 // Not connected: log the error and warn the user
-                DrabeTix.WriteError(QuameTix.Properties.Resources.error_mCommNull, Log_Level.ERROR);
+                DrabeTix.WriteError(QuameTix.Properties.Resources.error_mCommNull);
                 MetroMessageBox.Show(this, QuameTix.Properties.Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }

@@ -137,7 +137,7 @@ namespace QuameTix.Protocols.LG
 
             // ConfigID and ExternalID both come from the caller's offset.
             newObject.ConfigID = (short) offsetCfgId;
-            newObject.ExternalID = newObject.ConfigID;
+            newObject.ExternalID = (short)newObject.ConfigID;
 
             newObject.IUIndex = JalvirixLG.GetIndexFromGroupName(row.Cells[COL_UNIT + offsetColumn].Value.ToString());
             newObject.IsFixed = true;

@@ -1,7 +1,8 @@
 namespace QuameTix.Protocols.LG
 {
     /// <summary>
-    /// The file is named LGGatewayConfigMode but the type is LGUnitType.
+    /// The file is named LGGatewayConfigMode but the type is LGUnitType. Unknown and NONE are
+    /// the names some callers read for UNKNOWN.
     /// </summary>
     public enum LGUnitType
     {
@@ -9,6 +10,8 @@ namespace QuameTix.Protocols.LG
         AC,
         VENT,
         DX,
-        AWHP
+        AWHP,
+        Unknown = UNKNOWN,
+        NONE = UNKNOWN
     }
 }

@@ -1,5 +1,4 @@
 using QuameTix.Protocols.MD.Models;
-using QuameTix.Protocols.MD.Models.Errors;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using System;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using QuameTix.IO;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.KNX;
 

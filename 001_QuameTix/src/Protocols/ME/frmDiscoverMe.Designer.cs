@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using MetroFramework;
 using SelroTor;
-using QuameTix.UserInterface;
 
 namespace QuameTix.Protocols.ME
 {

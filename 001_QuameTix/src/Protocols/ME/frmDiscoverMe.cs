@@ -102,8 +102,8 @@ namespace QuameTix.Protocols.ME
         /// </summary>
         private void SetOEMResources()
         {
-            dgv_groups.RowsDefaultCellStyle.SelectionBackColor = DrabeTixinMAPS.JalvirixOem.CorporativeColor;
-            dgv_groups.DefaultCellStyle.SelectionBackColor = DrabeTixinMAPS.JalvirixOem.CorporativeColor;
+            dgv_groups.RowsDefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
+            dgv_groups.DefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
         }
 
         private void SetCustomTooltips()

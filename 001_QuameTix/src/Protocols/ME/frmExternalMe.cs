@@ -1,5 +1,3 @@
-using QuameTix.Common_classes.Models.Energy;
-using QuameTix.Common_classes.Models.Energy.Response;
 using QuameTix.Forms.EnergyMeters;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.ME;
@@ -35,7 +33,7 @@ namespace QuameTix.Protocols.ME
         public bool EnabledURC { get; set; } = true;
         #endregion
         #region Jalvirix Vars
-        private System.Drawing.Color intesisGreen = SelroTor.JalvirixOem.CorporativeColor;
+        private System.Drawing.Color intesisGreen = JalvirixOem.CorporativeColor;
 
         public QuameTix.Forms.EnergyMeters.frmMeterAssignment _frmMeterAssignment = null;
         private List<MeController> _controllers;

@@ -215,9 +215,9 @@ namespace QuameTix.Protocols.MH
 
             XblNode nodeTemp;
             // Tag 7 is the temperature unit (1 = Fahrenheit, 0 otherwise) and tag 8 the resolution
-            // (1 = MEDIUM, 0 otherwise). Both are always written, and CheckIntegrityXblMh requires
+            // (1 = one degree, 0 = half a degree). Both are always written, and CheckIntegrityXblMh requires
             // them.
-            if (GlobalConfig.MhTemperatureUnits == Enums.MHTemperatureUnits.FAHREN)
+            if (GlobalConfig.MhTemperatureUnits == JalvirixMH.MHITemperatureMode.FAHRENHEITs)
             {
                 nodeTemp = new XblNode(7, 1, new byte[] { 1 }, false);
             }
@@ -229,7 +229,7 @@ namespace QuameTix.Protocols.MH
             //temp resolution
             nodeData = new byte[1];
             XblNode nodeTempRes;
-            if (GlobalConfig.MHITemperatureResolution == Enums.MHITemperatureResolution.MEDIUM)
+            if (GlobalConfig.MHITemperatureResolution == JalvirixMH.MHITemperatureResolution.ONE_DEGREES_C)
             {
                 nodeTempRes = new XblNode(8, 1, new byte[] { 1 }, false);
             }

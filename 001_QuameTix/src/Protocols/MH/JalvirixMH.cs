@@ -28,6 +28,20 @@ namespace QuameTix.Protocols.MH
         }
 
         /// <summary>
+        /// The indoor control signals whose status signal sits at the next index. With read
+        /// distinction, a value polled for one of them belongs to its status signal.
+        /// </summary>
+        public enum Variables
+        {
+            RUN_MODE = SIGNAL_IU_ONOFF_C,
+            ROOM_TEMP = SIGNAL_IU_MODE_C,
+            TARGET_TEMP_COOL_HEAT = SIGNAL_IU_SETPOINT_C,
+            FAN_SPEED = SIGNAL_IU_FANSPEED_C,
+            FAN_STATUS_EHS = SIGNAL_IU_LOCK_C,
+            VANE_INDIVIDUAL = SIGNAL_IU_VANE_POSITION_C
+        }
+
+        /// <summary>
         /// System-wide signals, used when both the IU and the OU index are -1. These values are
         /// added to 0x8000 to form the external ID.
         /// </summary>

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using static EvteLin.FormBase;
 
 namespace QuameTix.Protocols.MH
 {

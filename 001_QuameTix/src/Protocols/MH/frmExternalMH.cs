@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;
+using static QuameTix.Protocols.MH.JalvirixMH;
 
 namespace QuameTix.Protocols.MH
 {
@@ -941,7 +942,7 @@ namespace QuameTix.Protocols.MH
 
                 for (int i = 0; i < _consFunction.Assignments.Count; i++)
                 {
-                    (p_consumptionFunc.Controls.Find("dgv_consAssign", true)[0] as DataGridView).Rows.Add(_consFunction.Assignments[i].GetAssignmentRow(External_Protocol.MH, _consFunction.Meters, _consFunction.InputMode,null));
+                    (p_consumptionFunc.Controls.Find("dgv_consAssign", true)[0] as DataGridView).Rows.Add(_consFunction.Assignments[i].GetAssignmentRow(External_Protocol.MH, _consFunction.Meters, _consFunction.InputMode));
                 }
                 (p_consumptionFunc.Controls.Find("dgv_consAssign", true)[0] as DataGridView).Enabled = true;
             }

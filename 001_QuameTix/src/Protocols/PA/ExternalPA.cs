@@ -1776,21 +1776,21 @@ namespace QuameTix.Protocols.PA
         public override bool CheckIntegrityXBL(XblNode protocolXblNode)
         {
             //Lines
-            if(!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, (uint)ExtPATags.Lines, null))
+            if(!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, (int)ExtPATags.Lines, null))
             {
                 // The Lines node is mandatory. The occupancy node is validated only if it is
                 // present.
                 return false;
             }
-            if(!CheckPortsInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, (uint)ExtPATags.Lines)))
+            if(!CheckPortsInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, (int)ExtPATags.Lines)))
             {
                 return false;
             }
 
             //OccCfg
-            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, (uint)ExtPATags.OccCfg, null))
+            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, (int)ExtPATags.OccCfg, null))
             {
-                if (!CheckOccupancyInfoFromXbl(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, (uint)ExtPATags.OccCfg)))
+                if (!CheckOccupancyInfoFromXbl(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, (int)ExtPATags.OccCfg)))
                 {
                     return false;
                 } 
@@ -1804,31 +1804,31 @@ namespace QuameTix.Protocols.PA
         /// <returns></returns>
         private bool CheckOccupancyInfoFromXbl(XblNode occNode)
         {
-            if(!JalvirixXBL.CheckElementsByTag(occNode.Items, (uint)ExtOccCfgTags.OccCoolSetp, null))
+            if(!JalvirixXBL.CheckElementsByTag(occNode.Items, (int)ExtOccCfgTags.OccCoolSetp, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, (uint)ExtOccCfgTags.OccHeatSetp, null))
+            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, (int)ExtOccCfgTags.OccHeatSetp, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, (uint)ExtOccCfgTags.UnOccCoolSetp, null))
+            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, (int)ExtOccCfgTags.UnOccCoolSetp, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, (uint)ExtOccCfgTags.UnOccHeatSetp, null))
+            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, (int)ExtOccCfgTags.UnOccHeatSetp, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, (uint)ExtOccCfgTags.ContCheck, null))
+            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, (int)ExtOccCfgTags.ContCheck, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, (uint)ExtOccCfgTags.StandbyUnoc, null))
+            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, (int)ExtOccCfgTags.StandbyUnoc, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, (uint)ExtOccCfgTags.ForceStartup, null))
+            if (!JalvirixXBL.CheckElementsByTag(occNode.Items, (int)ExtOccCfgTags.ForceStartup, null))
             {
                 return false;
             }
@@ -1848,20 +1848,20 @@ namespace QuameTix.Protocols.PA
             {
                 // Every line entry must carry a gateway address. The outdoor and indoor unit nodes
                 // are checked only when they are present.
-                if (!JalvirixXBL.CheckArrayByTag(linesArr, iL, (uint)ExtLineTags.GWAddress, null))
+                if (!JalvirixXBL.CheckArrayByTag(linesArr, iL, (int)ExtLineTags.GWAddress, null))
                 {
                     return false;
                 }
-                if (JalvirixXBL.CheckArrayByTag(linesArr, iL, (uint)ExtLineTags.OUUnits, null))
+                if (JalvirixXBL.CheckArrayByTag(linesArr, iL, (int)ExtLineTags.OUUnits, null))
                 {
-                    if (!CheckOuUnitsInfoFromXBL(JalvirixXBL.FindNodeByTag(linesArr, iL, (uint)ExtLineTags.OUUnits)))
+                    if (!CheckOuUnitsInfoFromXBL(JalvirixXBL.FindNodeByTag(linesArr, iL, (int)ExtLineTags.OUUnits)))
                     {
                         return false;
                     }
                 }
-                if (JalvirixXBL.CheckArrayByTag(linesArr, iL, (uint)ExtLineTags.IUUnits, null))
+                if (JalvirixXBL.CheckArrayByTag(linesArr, iL, (int)ExtLineTags.IUUnits, null))
                 {
-                    if (!CheckIuUnitsInfoFromXBL(JalvirixXBL.FindNodeByTag(linesArr, iL, (uint)ExtLineTags.IUUnits)))
+                    if (!CheckIuUnitsInfoFromXBL(JalvirixXBL.FindNodeByTag(linesArr, iL, (int)ExtLineTags.IUUnits)))
                     {
                         return false;
                     }
@@ -1883,7 +1883,7 @@ namespace QuameTix.Protocols.PA
                 return false;
             for (int iOU = 0; iOU < OUUnitArray.Items.Count(); iOU++)
             {
-                if (!JalvirixXBL.CheckArrayByTag(OUUnitArray, iOU, (uint)ExtLineOUCfgTags.Address))
+                if (!JalvirixXBL.CheckArrayByTag(OUUnitArray, iOU, (int)ExtLineOUCfgTags.Address))
                 {
                     return false;
                 }
@@ -1903,15 +1903,15 @@ namespace QuameTix.Protocols.PA
                 return false;
             for (int iC = 0; iC < line2UnitArray.Items.Count(); iC++)
             {
-                if (!JalvirixXBL.CheckArrayByTag(line2UnitArray, iC, (uint)ExtIUUnitCfgTags.type))
+                if (!JalvirixXBL.CheckArrayByTag(line2UnitArray, iC, (int)ExtIUUnitCfgTags.type))
                 {
                     return false;
                 }
-                if (!JalvirixXBL.CheckArrayByTag(line2UnitArray, iC, (uint)ExtIUUnitCfgTags.indoor))
+                if (!JalvirixXBL.CheckArrayByTag(line2UnitArray, iC, (int)ExtIUUnitCfgTags.indoor))
                 {
                     return false;
                 }
-                if (!JalvirixXBL.CheckArrayByTag(line2UnitArray, iC, (uint)ExtIUUnitCfgTags.outdoor))
+                if (!JalvirixXBL.CheckArrayByTag(line2UnitArray, iC, (int)ExtIUUnitCfgTags.outdoor))
                 {
                     return false;
                 }

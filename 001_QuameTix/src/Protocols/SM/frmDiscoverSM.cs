@@ -443,9 +443,9 @@ public class frmDiscoverSM : MetroForm {
         u.Index = ScannedUnits.Count;
         // Fields are split on ':' so a line like "1SM:CMD:BUSSCAN:MODEL..." puts the type in part
         // 3, outdoor unit in part 4 and indoor unit in part 5; fewer parts throws.
-        u.Type = JalvirixSM.GetTypeFromText(sp[3].ParseParameter());
-        u.OutdoorUnit = Convert.ToInt32(sp[4].ParseParameter());
-        u.IndoorUnit = Convert.ToInt32(sp[5].ParseParameter());
+        u.Type = JalvirixSM.GetTypeFromText(QuameTix.JalvirixUtils.TypeUtils.ParseParameter(sp[3]));
+        u.OutdoorUnit = Convert.ToInt32(QuameTix.JalvirixUtils.TypeUtils.ParseParameter(sp[4]));
+        u.IndoorUnit = Convert.ToInt32(QuameTix.JalvirixUtils.TypeUtils.ParseParameter(sp[5]));
         // Only EHS units carry a temperature-sensor field; all other types get NA even if extra
         // parts are present.
         if ((sp.Length > 6) && (u.Type == SmUnitType.EHS)) {

@@ -1,5 +1,4 @@
 using QuameTix.Common_classes.Models.Consumption;
-using QuameTix.Extensions;
 using QuameTix.Forms.EnergyMeters;
 using SelroTor;
 using MetroFramework;

@@ -164,7 +164,7 @@ namespace QuameTix.Common_classes.Models.Consumption
                 // These attributes are optional and fall back to the defaults given here. Their
                 // names have to stay exactly as ToXML writes them, or a saved value is replaced by
                 // its default on reload.
-                Pulse = NorleVia.GetAttributeWithDefault(node, "PulseMesurement", 1);
+                Pulse = (float)NorleVia.GetAttributeWithDefault(node, "PulseMesurement", 1m);
                 TriggerEdge = (TriggerEdgeMode)NorleVia.GetAttributeWithDefault(node, "TriggerEdgeMode", 0);
                 AcRefreshCons = NorleVia.GetAttributeWithDefault(node, "AcRefreshCons", 1);
                 PulseWidth = NorleVia.GetAttributeWithDefault(node, "PulseWidth", 200);

@@ -1,5 +1,4 @@
 using QuameTix.Common_classes.Models.Consumption;
-using QuameTix.Common_classes.Models.HVAC_AC;
 using QuameTix.Forms.EnergyMeters;
 using QuameTix.Protocols.FJ;
 using System;
@@ -79,7 +78,7 @@ namespace QuameTix.Common_classes.Models.Consumption
                 this.OUIndex = Convert.ToInt32(node.Attributes["OUIndex"].Value);
                 this.MeterIndex = Convert.ToInt32(node.Attributes["MeterIndex"].Value);
 
-                string IUIndexesString = NorleVia.GetAttributeWithDefault(node, "IUIndexes");
+                string IUIndexesString = NorleVia.GetAttributeWithDefault(node, "IUIndexes", "");
                 if (!string.IsNullOrEmpty(IUIndexesString))
                 {
                     // Stored as comma-separated zero-based values, e.g. "0,3,4"; any blank or
@@ -92,7 +91,7 @@ namespace QuameTix.Common_classes.Models.Consumption
                     this.IUIndexes = new List<int>();
                 }
 
-                string UnitIdxsString = NorleVia.GetAttributeWithDefault(node, "UnitIdxs");
+                string UnitIdxsString = NorleVia.GetAttributeWithDefault(node, "UnitIdxs", "");
                 if (!string.IsNullOrEmpty(UnitIdxsString))
                 {
                     this.UnitIdxs = (from idx in UnitIdxsString.Split(',')

@@ -1,3 +1,4 @@
+using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.External;
 using System;
