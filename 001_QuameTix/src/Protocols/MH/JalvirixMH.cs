@@ -137,6 +137,13 @@ namespace QuameTix.Protocols.MH
         /// </summary>
         public const string NAME_UNIT = "Unit ";
 
+        /// <summary>
+        /// Index of a signal that belongs to no indoor unit, no outdoor unit or no port.
+        /// </summary>
+        public const int NO_IU = -1;
+        public const int NO_OU = -1;
+        public const int NO_PORT = -1;
+
         #region SignalViewer helpers
         /// <summary>
         /// Builds one "IIIIIIII=value" line for the signal viewer. The ID is 8 uppercase hex
