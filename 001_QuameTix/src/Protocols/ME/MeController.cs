@@ -88,7 +88,7 @@ namespace QuameTix.Protocols.ME
             {
                 foreach (XmlNode groupNode in groupsNode.SelectNodes("Group"))
                 {
-                    Groups.Add(new MeGroup(groupNode));
+                    Groups.Add(new MeGroup(groupNode) { G50Iindex = Index });
                 }
             }
         }

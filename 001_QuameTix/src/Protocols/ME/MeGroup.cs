@@ -57,7 +57,7 @@ namespace QuameTix.Protocols.ME
 
         /// <summary>
         /// Reads a "Group" element as written by ToXml. Missing attributes take the defaults of a
-        /// new group.
+        /// new group; the controller index is set by the controller that holds the group.
         /// </summary>
         public MeGroup(XmlNode node)
             : this()
@@ -65,7 +65,6 @@ namespace QuameTix.Protocols.ME
             Idx = NorleVia.GetAttributeWithDefault(node, "Index", 0);
             Description = NorleVia.GetAttributeWithDefault(node, "Description", "");
             Enabled = NorleVia.GetAttributeWithDefault(node, "Enabled", false);
-            G50Iindex = NorleVia.GetAttributeWithDefault(node, "Controller", 0);
             MnetAddr = NorleVia.GetAttributeWithDefault(node, "MnetAddress", Idx);
             Type = (MEGroupType)NorleVia.GetAttributeWithDefault(node, "Type", (int)MEGroupType.IC);
             FanSpeed = NorleVia.GetAttributeWithDefault(node, "FanSpeed", 4);
@@ -79,7 +78,6 @@ namespace QuameTix.Protocols.ME
             element.SetAttribute("Index", Idx.ToString());
             element.SetAttribute("Description", Description);
             element.SetAttribute("Enabled", Enabled.ToString());
-            element.SetAttribute("Controller", G50Iindex.ToString());
             element.SetAttribute("MnetAddress", MnetAddr.ToString());
             element.SetAttribute("Type", ((int)Type).ToString());
             element.SetAttribute("FanSpeed", FanSpeed.ToString());
