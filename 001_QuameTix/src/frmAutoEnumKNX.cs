@@ -36,7 +36,7 @@ namespace QuameTix
         /// Checks the typed address and the range the numbering will cover. On success the
         /// result is filled in; otherwise errorMessage says why and the result is left as it was.
         /// </summary>
-        internal bool TryBuildResult(string startAddressText, int increment, int level, out string errorMessage)
+        public bool TryBuildResult(string startAddressText, int increment, int level, out string errorMessage)
         {
             errorMessage = "";
             ushort startAddress;

@@ -1,0 +1,302 @@
+// Tests of the KNX, LON, I4B (cloud), ASCII and WMP protocols. Their classes stay out of the
+// program's build until the files they lean on (DrabeTix, NorleVia, TypeUtils, JalvirixBACnet, the
+// protocol base classes) build; the file is compiled once BUSES_IN_BUILD is defined, or the #if
+// is dropped, when notyetbuilt lists none of them.
+#if BUSES_IN_BUILD
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using QuameTix.Protocols.ASCII;
+using QuameTix.Protocols.ASCII.Internal;
+using QuameTix.Protocols.I4B;
+using QuameTix.Protocols.I4B.Internal;
+using QuameTix.Protocols.KNX;
+using QuameTix.Protocols.KNX.External;
+using QuameTix.Protocols.KNX.Internal;
+using QuameTix.Protocols.LON;
+using QuameTix.Protocols.LON.External;
+using QuameTix.Protocols.WMP;
+using Xunit;
+
+namespace QuameTix.Tests
+{
+    public class KnxLonI4bAsciiWmpTests
+    {
+        private static XmlNode Xml(string text)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(text);
+            return doc.DocumentElement;
+        }
+
+        private static XblNode Child(XblNode node, uint tag)
+        {
+            return (XblNode)node.Items.First(x => x.tagId == tag);
+        }
+
+        // ---- KNX ----
+
+        [Fact]
+        public void KnxObject_ReadFromXml_TakesAddressesAndDatapoint()
+        {
+            XmlNode node = Xml("<KNXObject ID=\"0\"><Description>Light</Description><Active>True</Active><AllowedValues></AllowedValues>" +
+                "<DPT Value=\"257\" /><SendingAddress Value=\"1/2/3\" String=\"1/2/3\" /><ListeningAddresses><Address Value=\"2564\" String=\"1/2/4\" /></ListeningAddresses>" +
+                "<Flags U=\"False\" T=\"True\" Ri=\"False\" W=\"True\" R=\"False\" /><Priority>1</Priority><UpdateGA>0</UpdateGA><IdxExternal>0</IdxExternal><IdxConfig>0</IdxConfig>" +
+                "<IdxOperations></IdxOperations><IdxFilters></IdxFilters></KNXObject>");
+
+            var knxObject = new KnxComObject(node);
+
+            Assert.Equal(2563, knxObject.SendingGA.Address);
+            Assert.Equal("1/2/4", knxObject.ListeningGAList.Single().AddressString);
+            Assert.Equal("1.001: switch", JalvirixKnx.ConvertDPTValueToString(knxObject.Dpt));
+        }
+
+        [Fact]
+        public void InternalKnx_XblNode_ListsEachAddressOnceAndLinksEveryUse()
+        {
+            var knx = new InternalKnx(false) { PhysicalAddress = 4353, Key1 = "0000", Key2 = "0000", Key3 = "0000" };
+            knx.CreateKNXObject(0, 0, "1.001: switch", "On/off", false, true, false, true, false, true, 1, 0, "1/2/4", "", false, false);
+            knx.CreateKNXObject(1, 1, "1.001: switch", "Status", true, false, false, true, false, true, 1, 0, "1/2/3", "1/2/4", false, false);
+            knx.EnabledKnxObjects = knx.KnxObjects.ToList();
+
+            Assert.True(knx.CreateInternalXBLNode(out XblNode node, out string message), message);
+
+            // Two distinct addresses, sorted: 1/2/3 (0x0A03) before 1/2/4 (0x0A04).
+            Assert.Equal(new byte[] { 0, 2, 0x0A, 0x03, 0x0A, 0x04 }, Child(node, 0x09).rawContent);
+            // Object 1 sends to address 2; object 2 sends to address 1 and listens to address 2.
+            Assert.Equal(new byte[] { 0, 3, 0, 2, 0, 1, 0, 1, 0, 2, 0, 2, 0, 2 }, Child(node, 10).rawContent);
+        }
+
+        [Fact]
+        public void GroupAddressList_DropsTextThatIsNoGroupAddress()
+        {
+            List<GroupAddress> addresses = JalvirixKnx.ExtractGroupAddress("1/2/3, 0/0/0, 1.1.1, 3/100");
+
+            Assert.Equal(new ushort[] { 2563, 6244 }, addresses.Select(x => x.Address).ToArray());
+        }
+
+        [Fact]
+        public void AutoEnumKnx_RefusesANumberingThatRunsPastTheLastAddress()
+        {
+            using (var form = new frmAutoEnumKNX(3))
+            {
+                Assert.False(form.TryBuildResult("31/7/255", 1, 3, out string message));
+                Assert.NotEqual("", message);
+                Assert.Equal(-1, form.AutoEnumResult.StartAddress);
+
+                Assert.True(form.TryBuildResult("31/7/253", 1, 3, out message));
+                Assert.Equal(0xFFFD, form.AutoEnumResult.StartAddress);
+            }
+        }
+
+        private static string WriteKnxProj(string name, Action<Ionic.Zip.ZipFile> addEntries)
+        {
+            // The parser unpacks into a temp folder named after the file, so the file itself
+            // lives elsewhere.
+            string folder = Path.Combine(Path.GetTempPath(), "knxproj" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string path = Path.Combine(folder, name + Guid.NewGuid().ToString("N") + ".knxproj");
+            using (var zip = new Ionic.Zip.ZipFile())
+            {
+                addEntries(zip);
+                zip.Save(path);
+            }
+            return path;
+        }
+
+        private const string PROJECT_INFO = "<?xml version=\"1.0\" encoding=\"utf-8\"?><KNX ToolVersion=\"5.7.1\"><Project Id=\"P-0001\">" +
+            "<ProjectInformation Name=\"Test\" GroupAddressStyle=\"ThreeLevel\" /></Project></KNX>";
+
+        private const string PROJECT_DATA = "<?xml version=\"1.0\" encoding=\"utf-8\"?><KNX><Project Id=\"P-0001\"><Installations><Installation>" +
+            "<Topology><Area><Line><DeviceInstance Hardware2ProgramRefId=\"M-0001_H-1-1_HP-0001-01-0001\"><ComObjectInstanceRefs>" +
+            "<ComObjectInstanceRef RefId=\"O-1_R-1\" Links=\"GA-1 GA-2\" /></ComObjectInstanceRefs></DeviceInstance></Line></Area></Topology>" +
+            "<GroupAddresses><GroupRanges><GroupRange Name=\"Lights\"><GroupRange Name=\"Floor 1\">" +
+            "<GroupAddress Id=\"P-0001-0_GA-1\" Name=\"Switch\" Address=\"2563\" DatapointType=\"DPST-1-1\" />" +
+            "<GroupAddress Id=\"P-0001-0_GA-2\" Name=\"Status\" Address=\"2564\" />" +
+            "</GroupRange></GroupRange></GroupRanges></GroupAddresses></Installation></Installations></Project></KNX>";
+
+        private const string CATALOG = "<?xml version=\"1.0\" encoding=\"utf-8\"?><KNX><ManufacturerData><Manufacturer><ApplicationPrograms><ApplicationProgram><Static><ComObjectTable>" +
+            "<ComObject Id=\"M-0001_A-0001-01-0001_O-1\" Name=\"Light\" ObjectSize=\"1 Bit\" DatapointType=\"DPST-1-1\" ReadFlag=\"Disabled\" WriteFlag=\"Enabled\" " +
+            "CommunicationFlag=\"Enabled\" TransmitFlag=\"Enabled\" UpdateFlag=\"Disabled\" ReadOnInitFlag=\"Disabled\" />" +
+            "</ComObjectTable></Static></ApplicationProgram></ApplicationPrograms></Manufacturer></ManufacturerData></KNX>";
+
+        [Fact]
+        public void EtsProject_Import_GivesObjectsWithTheirGroupAddresses()
+        {
+            string file = WriteKnxProj("plain", zip =>
+            {
+                zip.AddEntry("P-0001/project.xml", PROJECT_INFO);
+                zip.AddEntry("P-0001/0.xml", PROJECT_DATA);
+                zip.AddEntry("M-0001/M-0001_A-0001-01-0001.xml", CATALOG);
+            });
+            var parser = new KnxProjectParser();
+
+            Assert.True(parser.InitializeKNXProject(file, out KnxProjectParserError error));
+            Assert.False(parser.NeedPassword);
+            Assert.True(parser.LoadKNXProject());
+            Assert.True(parser.PopulateKNXObjects());
+
+            Assert.Equal(3, parser.ExtractGALevel());
+            KnxProjComObject comObject = parser.comObjects.Single();
+            Assert.True(comObject.W && comObject.T && !comObject.R);
+            Assert.Equal("GA-1", comObject.SendingName);
+            Assert.Equal(new[] { "GA-2" }, comObject.ListeningName);
+            KnxProjGroupAddress address = parser.GAddresses.First(x => x.Index.EndsWith("GA-1"));
+            Assert.Equal(2563, address.Address);
+            Assert.Equal("Lights", address.GpName);
+            Assert.Equal("Floor 1", address.GsName);
+        }
+
+        [Fact]
+        public void EtsProject_WithProtectedData_RefusesAWrongPassword()
+        {
+            string inner = Path.Combine(Path.GetTempPath(), "inner" + Guid.NewGuid().ToString("N") + ".zip");
+            using (var zip = new Ionic.Zip.ZipFile())
+            {
+                zip.Password = "secret";
+                zip.AddEntry("0.xml", PROJECT_DATA);
+                zip.AddEntry("project.xml", PROJECT_INFO);
+                zip.Save(inner);
+            }
+            string file = WriteKnxProj("protected", zip => zip.AddEntry("P-0001.zip", File.ReadAllBytes(inner)));
+            var parser = new KnxProjectParser();
+
+            Assert.True(parser.InitializeKNXProject(file, out KnxProjectParserError error));
+            Assert.True(parser.NeedPassword);
+            Assert.False(parser.UnCompressFile("wrong", out error));
+            Assert.Equal(KnxProjectParserError.UNCOMPRESS_FILE, error);
+            Assert.True(parser.UnCompressFile("secret", out error));
+            Assert.True(parser.LoadKNXProject());
+        }
+
+        // ---- LON ----
+
+        [Fact]
+        public void LonTypeTexts_NameOneItemAndReadBack()
+        {
+            List<Lon_Snvt> snvts = IntesisLon.PopulateSNVTTable();
+            var unvts = new List<Snvt_Item> { new Snvt_Item { Name = "Custom", Type = SnvtDataType.BIT16_UNSIG, A = 1 } };
+
+            string state = IntesisLon.ConvertSNVTValueToString(95, 1, snvts, unvts);
+            string custom = IntesisLon.ConvertSNVTValueToString(0, 0, snvts, unvts);
+
+            Assert.Equal(95, IntesisLon.GetSNVTIndexFromString(state, snvts, unvts));
+            Assert.Equal(1, IntesisLon.GetSNVTItemFromString(state, 95, snvts, unvts));
+            Assert.Equal(0, IntesisLon.GetSNVTIndexFromString(custom, snvts, unvts));
+            Assert.Same(unvts[0], IntesisLon.GetSNVTFromSNVTIndex(0, IntesisLon.GetSNVTItemFromString(custom, 0, snvts, unvts), snvts, unvts));
+            Assert.Equal("-", IntesisLon.ConvertSNVTValueToString(-1, -2, snvts, unvts));
+        }
+
+        [Fact]
+        public void LonSignalViewer_RefusesAValueTheTypeCannotHold()
+        {
+            var lon = new LonObject { SnvtNumber = 105, SnvtItem = 0 };
+            List<Lon_Snvt> snvts = IntesisLon.PopulateSNVTTable();
+
+            // SNVT_temp_p holds hundredths of a degree in 16 signed bits: up to 327.67.
+            Assert.Equal("00000003=21.5", IntesisLon.CreateSignalViewerLineNoPrefix(lon, "00000003", "21,5", snvts, new List<Snvt_Item>()));
+            Assert.Equal("", IntesisLon.CreateSignalViewerLineNoPrefix(lon, "00000003", "400", snvts, new List<Snvt_Item>()));
+        }
+
+        [Fact]
+        public void ExternalLon_XblNode_TakesLayoutFromTheSelectedItem()
+        {
+            var lon = new ExternalLon(Internal_Protocol.BACNET, false) { SnvtCollection = IntesisLon.PopulateSNVTTable(), Domain = new byte[1], LenghtDomain = 1 };
+            lon.Devices.Add(IntesisLon.CreateDefaultDevice(0));
+            lon.CreateLONObject(0, 0, 0, 12, 0, 95, 1, false, false);
+            lon.EnabledDevices = lon.Devices.ToList();
+            lon.EnabledLonObjects = lon.LonObjects.ToList();
+
+            Assert.True(lon.CreateExternalXBLNode(out XblNode node, out string message), message);
+
+            XblArray signals = (XblArray)Child(node, 8).Items[0];
+            List<XblElement> signal = signals.Items[0];
+            Assert.Equal(new byte[] { 95 }, signal.First(x => x.tagId == 2).rawContent);
+            // SNVT_switch.state is the signed byte at offset 1.
+            Assert.Equal(new byte[] { 0, 1 }, signal.First(x => x.tagId == 5).rawContent);
+            Assert.Equal(new byte[] { (byte)SnvtDataType.BIT8_SIG }, signal.First(x => x.tagId == 6).rawContent);
+        }
+
+        // ---- ASCII ----
+
+        [Fact]
+        public void AsciiSignal_ReadFromXml_KeepsItsStringAndModes()
+        {
+            XmlNode node = Xml("<Signal ID=\"2\"><isEnabled>True</isEnabled><idxConfig>2</idxConfig><idxExternal>2</idxExternal>" +
+                "<IdxOperations>1,0</IdxOperations><IdxFilters></IdxFilters><Description>Pump</Description><ASCIIString>D0002</ASCIIString>" +
+                "<ReadWrite>2</ReadWrite><ADMode>1</ADMode><SponsEnabled>True</SponsEnabled><Virtual Status=\"False\" Fixed=\"False\" General=\"False\" /></Signal>");
+
+            var signal = new AsciiObject(node);
+
+            Assert.Equal("D0002", signal.AsciiString);
+            Assert.Equal(AsciiReadWrite.READ_WRITE, signal.RwMode);
+            Assert.Equal(AsciiAdMode.DIGITAL, signal.AdMode);
+            Assert.Equal(255, signal.ConversionID);
+            Assert.Equal("00000002=1", JalvirixAscii.CreateSignalViewerLineNoPrefix(signal, 2, "true"));
+        }
+
+        [Fact]
+        public void InternalAscii_XblNode_SendsOneRecordPerEnabledSignal()
+        {
+            var ascii = new InternalAscii(true, false);
+            ascii.CreateASCIIObject(0, 0, "Pump", true, "d0000", AsciiReadWrite.READ, true, AsciiAdMode.DIGITAL, false, false, false);
+            ascii.CreateASCIIObject(1, 1, "Valve", true, "D0001", AsciiReadWrite.WRITE, false, AsciiAdMode.ANALOG, false, false, false);
+            ascii.EnabledAsciiObjects = ascii.AsciiObjects.ToList();
+
+            Assert.True(ascii.CreateInternalXBLNode(out XblNode node, out string message), message);
+
+            XblArray signals = (XblArray)Child(node, 8).Items[0];
+            Assert.Equal(2, signals.Items.Length);
+            // The string is sent upper-case and null-padded.
+            Assert.StartsWith("D0000", System.Text.Encoding.ASCII.GetString(signals.Items[0].First(x => x.tagId == 1).rawContent));
+            Assert.Equal(new byte[] { (byte)AsciiAdMode.ANALOG }, signals.Items[1].First(x => x.tagId == 2).rawContent);
+        }
+
+        [Fact]
+        public void AsciiSignalViewer_RefusesTextForADigitalSignal()
+        {
+            var signal = new AsciiObject { AdMode = AsciiAdMode.DIGITAL };
+
+            Assert.Equal("", JalvirixAscii.CreateSignalViewerLineNoPrefix(signal, 0, "maybe"));
+            Assert.Equal(-1, JalvirixAscii.GetIndexFromString("-"));
+        }
+
+        // ---- I4B ----
+
+        [Fact]
+        public void I4bForm_AddWidget_ReportsItForTheSelectedDevice()
+        {
+            var device = new I4BDevice { Index = 0, Name = "Device 0", Enabled = true };
+            using (var form = new frmInternalI4B(false))
+            {
+                object added = null;
+                MyEventArgs args = null;
+                form.AddWidget += (s, e) => { added = s; args = e; };
+                form.InitializeDevices(new List<I4BDevice> { device });
+                form.Show();
+
+                ((Button)form.Controls.Find("b_addWidget", true).Single()).PerformClick();
+                form.Close();
+
+                var widget = Assert.IsType<I4BWidget>(added);
+                Assert.Equal("Widget 0", widget.Name);
+                Assert.Equal(0, (int)args.Args[0]);
+                // The form works on its own copy of the device.
+                Assert.Empty(device.Widgets);
+            }
+        }
+
+        // ---- WMP ----
+
+        [Fact]
+        public void WmpCommand_WithoutAText_ShowsNothing()
+        {
+            Assert.Equal("", JalvirixWmp.GetCommandStringFromIndex(WmpCommand.UNKNOWN));
+            Assert.NotEqual("", JalvirixWmp.GetCommandStringFromIndex(WmpCommand.GET_SET));
+        }
+    }
+}
+#endif
