@@ -344,7 +344,7 @@ namespace QuameTix.Protocols.DALI {
                             newScene.OnlyLevel = data[1] == "FFFFFFFF";
 
                             if (data[1] != "FFFFFFFF") {
-                                if (ColourType == DaliTypeColor.TUNABLE_WHITE) {
+                                if (ColourType == DaliTypeColor.TUNEABLE_WHITE) {
                                     newScene.ColorTemp = JalvirixDali.ConvertHexToColorTemp(data[1]);
                                 } else if (ColourType == DaliTypeColor.RGBW) {
                                     newScene.ColorRGB = JalvirixDali.ConvertHexToRgb(data[1]);

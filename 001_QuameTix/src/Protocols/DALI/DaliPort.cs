@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DALI.Hardware;
 using System.Windows.Forms;
 using QuameTix.Protocols.DALI.Inputs;
 

@@ -3,11 +3,9 @@ using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.BAC;
 using System.Windows.Forms;
 using QuameTix.Protocols.MB;
-using static QuameTix.Returns;
 using QuameTix.Protocols.MBUS;
 using QuameTix.Protocols.LON;
 using QuameTix.Protocols.OCPP;
-using QuameTix.Protocols.EIP;
 
 namespace QuameTix.Protocols.DALI
 {

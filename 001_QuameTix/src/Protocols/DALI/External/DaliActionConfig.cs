@@ -22,8 +22,8 @@ namespace QuameTix.Protocols.DALI.External
             ActionType = actionType;
             Level = level;
             Scene = 0;
-            // With up/down support the dimmer starts in STANDARD mode, otherwise in STEP.
-            DimmerMode = hasUpDown ? DaliBiDimmerMode.STANDARD : DaliBiDimmerMode.STEP;
+            // With up/down support the dimmer starts dimming up continuously, otherwise stepping up.
+            DimmerMode = hasUpDown ? DaliBiDimmerMode.UP : DaliBiDimmerMode.STEP_UP;
             Time = 500;
         }
 
@@ -119,7 +119,7 @@ namespace QuameTix.Protocols.DALI.External
                         {
                             value = 0;
                         }
-                        else if (DimmerMode == DaliBiDimmerMode.STEP)
+                        else if (DimmerMode == DaliBiDimmerMode.STEP_UP)
                         {
                             value = 1;
                         }
@@ -137,7 +137,7 @@ namespace QuameTix.Protocols.DALI.External
                         }
                         else
                         {
-                            // Any dimmer mode not listed above, including STANDARD, is sent as 5.
+                            // Any dimmer mode not listed above (OFF) is sent as 5.
                             value = 5;
                         }
                         break;

@@ -501,7 +501,7 @@ namespace QuameTix.Protocols.DALI.External
                     rootArray.Items[i].Add(failsafeLevelNode);
                 }
 
-                if (PortsList[i].FailSignalMode != DaliFailSignalMode.None)
+                if (PortsList[i].FailSignalMode != DaliFailSignalMode.COMM_BALLAST)
                 {
                     XblNode failSignalModeNode = new XblNode((uint)IOTags.FailSignalMode, 1, new byte[] { BitConverter.GetBytes((int)PortsList[i].FailSignalMode)[0] }, false);
                     rootArray.Items[i].Add(failSignalModeNode);
@@ -739,9 +739,9 @@ namespace QuameTix.Protocols.DALI.External
                     ecgArray.Items[idEcg].Add(dimmingNode);
 
                     // A colour-type byte is added for colour gear, or for gear whose
-                    // AdditionalTypes has key 5 even if it maps to false.
+                    // AdditionalTypes has the colour type key, even if it maps to false.
                     if (EnabledDLECG[portID][i].Type == DaliTypeEcg.COLOUR
-                        || EnabledDLECG[portID][i].AdditionalTypes.ContainsKey(5))
+                        || EnabledDLECG[portID][i].AdditionalTypes.ContainsKey(JalvirixDali.GetEcgTypeXblValue(DaliTypeEcg.COLOUR)))
                     {
                         //Create Node: TAG_ProtocolPorts(0x01) > PortArray(0x01) > TAG_ECGArray(0x03) > EcgColourType (0x06).
                         byte[] colourTypeArray = { BitConverter.GetBytes(JalvirixDali.GetColourTypeFeature(EnabledDLECG[portID][i].ColourType))[0] };
@@ -1615,11 +1615,11 @@ namespace QuameTix.Protocols.DALI.External
                 dp.PowerBus = NorleVia.GetInnerTextWithDefault(portNode, "PowerBus", true);
                 dp.FailSafeLevel = NorleVia.GetInnerTextWithDefault(portNode, "FailSafeLevel", 100);
                 dp.EnabledFailsafe = NorleVia.GetInnerTextWithDefault(portNode, "FailSafeEnabled", false);
-                dp.FailSignalMode = (DaliFailSignalMode)NorleVia.GetInnerTextWithDefault(portNode, "FailSignalMode", (int)DaliFailSignalMode.None);
+                dp.FailSignalMode = (DaliFailSignalMode)NorleVia.GetInnerTextWithDefault(portNode, "FailSignalMode", (int)DaliFailSignalMode.COMM_BALLAST);
                 dp.EnableInstEvents = NorleVia.GetInnerTextWithDefault(portNode, "EnableInstanceEvent", true);
                 dp.EnableInstPoll = NorleVia.GetInnerTextWithDefault(portNode, "EnableInstancePoll", false);
                 dp.TimeInterFrame = NorleVia.GetInnerTextWithDefault(portNode, "TimeInterFrame", 30);
-                dp.DimmingCurve = (DALIDimmingCurve)NorleVia.GetInnerTextWithDefault(portNode, "DimmingCurve", (int)DALIDimmingCurve.Linear);
+                dp.DimmingCurve = (DALIDimmingCurve)NorleVia.GetInnerTextWithDefault(portNode, "DimmingCurve", (int)DALIDimmingCurve.LINEAR);
                 dp.LocalMngmntEnabled = NorleVia.GetInnerTextWithDefault(portNode, "LocalMngmntEnabled", true);
                 dp.AreaConfigEnabled = NorleVia.GetInnerTextWithDefault(portNode, "AreaConfigEnabled", false);
                 dp.TimeBetweenPollCycles = NorleVia.GetInnerTextWithDefault(portNode, "TimeBetweenPollCycles", 250);

@@ -1,6 +1,4 @@
 using QuameTix.Common;
-using QuameTix.Control;
-using QuameTix.External.Comissioning;
 using QuameTix.Properties;
 using MetroFramework;
 using MetroFramework.Forms;
@@ -11,8 +9,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using static QuameTix.Protocols.DALI.External.Inputs.DaliInputsCommon;
-using JalvirixBox;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.DALI.Inputs;

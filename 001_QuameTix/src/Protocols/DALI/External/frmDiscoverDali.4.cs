@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using QuameTix.Protocols.DALI.Enumerates;
 using QuameTix.Protocols.DALI.External.Comissioning;
 using MetroFramework;
 using MetroFramework.Controls;

@@ -8,7 +8,6 @@ using QuameTix.JalvirixUtils;
 using MetroFramework;
 using MetroFramework.Forms;
 using QuameTix.Properties;
-using QuameTix.Threading;
 using QuameTix.Protocols.DALI.Inputs;
 using QuameTix.Protocols.DALI.External.Inputs;
 
@@ -250,7 +249,7 @@ namespace QuameTix.Protocols.DALI.External
                             PerformSetECGConfig(selectedIndex, resultCheck != CheckingDimming.SET);
                             if (resultCheck == CheckingDimming.SET)
                             {
-                                PerformSetDimmingCurve(selectedIndex, idxLevels);
+                                PerformSetDimmingCurve(selectedIndex, idxLevels, true);
                             }
                             else if (resultCheck == CheckingDimming.CANCEL)
                             {

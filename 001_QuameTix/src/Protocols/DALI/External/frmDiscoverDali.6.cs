@@ -7,9 +7,7 @@ using System.Windows.Forms;
 using MetroFramework;
 using MetroFramework.Forms;
 using MetroFramework.Controls;
-using JalvirixBox;
 using QuameTix.Properties;
-using QuameTix.frmHelp;
 using QuameTix.Protocols.DALI.Inputs;
 
 namespace QuameTix.Protocols.DALI.External
@@ -333,7 +331,7 @@ namespace QuameTix.Protocols.DALI.External
                 if (daliPort.GroupList[groupIndex].Enabled)
                 {
                     // Any curve other than LOGARITMIC counts as linear here.
-                    if (daliPort.GroupList[groupIndex].DimmingCurve == DimCurve.LOGARITMIC)
+                    if (daliPort.GroupList[groupIndex].DimmingCurve == DALIDimmingCurve.LOGARITHMIC)
                     {
                         lsLogGroup.Add(groupIndex);
                     }

@@ -1,13 +1,7 @@
-using QuameTix.Forms.External;
-using QuameTix.Protocols.DALI.ECG;
 using QuameTix.Protocols.DALI.External.Comissioning;
-using QuameTix.Protocols.DALI.External.DaliTypes;
 using QuameTix.Protocols.DALI.External.ECG;
-using QuameTix.Protocols.DALI.External.Groups;
 using QuameTix.Protocols.DALI.External.Inputs;
-using QuameTix.Protocols.DALI.External.Keypad;
 using QuameTix.Protocols.DALI.Inputs;
-using QuameTix.Protocols.DALI.Keypad;
 using QuameTix.Properties;
 using MetroFramework;
 using System;
@@ -18,7 +12,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using BasicInput = QuameTix.Protocols.DALI.External.Keypad.BasicInput;
 using DaliScannedInstance = QuameTix.Protocols.DALI.Inputs.DaliScannedInstance;
 using DaliInputScanSA = QuameTix.Protocols.DALI.Inputs.DaliInputScanSA;
 

@@ -1,6 +1,4 @@
 using QuameTix.Protocols.DALI.External.Comissioning;
-using QuameTix.Protocols.DALI.External.Commissioning;
-using QuameTix.Protocols.DALI.External.Events;
 using QuameTix.Protocols.DALI.Inputs;
 using System;
 using System.Collections.Generic;
@@ -236,6 +234,21 @@ namespace QuameTix.Protocols.DALI.External
             {
                 ctrl.Enabled = enabled;
                 ctrl.Visible = visible;
+            }
+        }
+
+        /// <summary>
+        /// Enables or disables a control and leaves its visibility as it is.
+        /// </summary>
+        private void SetControlProperties(Control ctrl, bool enabled)
+        {
+            if (ctrl.InvokeRequired)
+            {
+                this.Invoke((Action)(() => ctrl.Enabled = enabled));
+            }
+            else
+            {
+                ctrl.Enabled = enabled;
             }
         }
 

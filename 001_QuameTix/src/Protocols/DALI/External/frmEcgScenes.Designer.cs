@@ -1,5 +1,4 @@
 using QuameTix.Forms.Controls.ColorPicker;
-using QuameTix.Forms.Style;
 
 namespace QuameTix.Protocols.DALI.External
 {

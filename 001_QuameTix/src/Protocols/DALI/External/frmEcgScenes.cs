@@ -1,5 +1,4 @@
 using QuameTix.Forms.Controls.ColorPicker;
-using QuameTix.Forms.Style;
 using QuameTix.Properties;
 using MetroFramework.Forms;
 using System;
@@ -285,7 +284,7 @@ namespace QuameTix.Protocols.DALI.External
 
             if (!scene.UsedInDayLight)
             {
-                if (_ecg.ColourType == DaliTypeColor.TEMPERATURE)
+                if (_ecg.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                 {
                     //Numericbox
                     NumericBoxEx numericBoxColor = CreateNumericBox(scene, numericBox);
@@ -535,7 +534,7 @@ namespace QuameTix.Protocols.DALI.External
                                 {
                                     if (_ecg.Type == DaliTypeEcg.COLOUR) //If it's a colour type, we get the selected controls and we save it
                                     {
-                                        if (_ecg.ColourType == DaliTypeColor.TEMPERATURE)
+                                        if (_ecg.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                                         {
                                             NumericBoxEx nb_color = this.p_scenes.Controls.Find("nb_c" + id, true).First() as NumericBoxEx;
                                             if (nb_color.Text == "-")
@@ -647,7 +646,7 @@ namespace QuameTix.Protocols.DALI.External
                         {
                             pContainer.Visible = true;
 
-                            if (_ecg.ColourType == DaliTypeColor.TEMPERATURE)
+                            if (_ecg.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                             {
                                 // Controls are built only on the first tick. Later ticks reuse
                                 // them, so a colour set before unticking is still there.

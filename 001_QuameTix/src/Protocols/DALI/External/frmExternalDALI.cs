@@ -1,7 +1,3 @@
-using QuameTix.Protocols.DALI.External.Helpers;
-using QuameTix.Protocols.DALI.External.Wizards;
-using QuameTix.UI.MetroControls;
-using QuameTix.UI.Parent_Info;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,7 +1,4 @@
 using DeviceId.Components;
-using QuameTix.Protocols.DALI.Dialogs;
-using QuameTix.Protocols.DALI.Internal;
-using QuameTix.Protocols.DALI.Native;
 using SelroTor;
 using LorriVia;
 using MetroFramework.Controls;
@@ -11,7 +8,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using SHI = LorriVia.SHIUtils;
 
 namespace QuameTix.Protocols.DALI.External
 {

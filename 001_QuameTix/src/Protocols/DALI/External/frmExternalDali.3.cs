@@ -1,7 +1,5 @@
-using QuameTix.JalvirixJson;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.DALI.Inputs;
-using QuameTix.Utils;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -427,7 +425,7 @@ namespace QuameTix.Protocols.DALI.External
                             p_colourRGB.Visible = true;
                             p_colorTemp.Visible = false;
                             break;
-                        case DaliTypeColor.TEMPERATURE:
+                        case DaliTypeColor.TUNEABLE_WHITE:
                             p_colourRGB.Visible = false;
                             p_colorTemp.Visible = true;
                             break;
@@ -461,7 +459,7 @@ namespace QuameTix.Protocols.DALI.External
                     p_colourRGB.Visible = true;
                     p_colorTemp.Visible = false;
                     break;
-                case DaliTypeColor.TEMPERATURE:
+                case DaliTypeColor.TUNEABLE_WHITE:
                     p_colourRGB.Visible = false;
                     p_colorTemp.Visible = true;
                     // Temperature returns before FormatColorControl, so the hex colour boxes are

@@ -5,9 +5,7 @@ using System.Windows.Forms;
 using QuameTix.Common;
 using QuameTix.Protocols.DALI.Inputs;
 using QuameTix.Properties;
-using QuameTix.Utilities;
 using MetroFramework;
-using static QuameTix.Protocols.DALI.DaliConfigExternal;
 
 namespace QuameTix.Protocols.DALI.External
 {
@@ -470,18 +468,16 @@ namespace QuameTix.Protocols.DALI.External
             {
                 if (type.Value)
                 {
-                    switch(type.Key)
+                    // The keys are device type numbers, so they are turned back into types.
+                    switch(JalvirixDali.GetEcgTypeValueFromNumberReceived(type.Key))
                     {
-                        // HVAC is listed but shows no panel.
-                        case (int)DaliTypeEcg.HVAC:
-                            break;
-                        case (int)DaliTypeEcg.EMERGENCY:
+                        case DaliTypeEcg.EMERGENCY:
                             p_emergLights.Visible = true;
                             break;
-                        case (int)DaliTypeEcg.LEDINDICATOR:
+                        case DaliTypeEcg.LED:
                             p_ledModules.Visible = true;
                             break;
-                        case (int)DaliTypeEcg.COLOUR:
+                        case DaliTypeEcg.COLOUR:
                             p_ecgColour.Visible = true;
                             // The colour subtype is taken from the combo box, which
                             // LoadECGInformation has already set from the ECG's ColourType.
@@ -489,7 +485,7 @@ namespace QuameTix.Protocols.DALI.External
                             p_colorType.Visible = true;
                             switch (_colorType)
                             {
-                                case DaliTypeColor.MONO:
+                                case DaliTypeColor.TUNEABLE_WHITE:
                                     p_colourRGB.Visible = false;
                                     p_colorTemp.Visible = true;
                                     break;
@@ -583,10 +579,10 @@ namespace QuameTix.Protocols.DALI.External
             rb_instOccEvNoMovYes.Checked = _instance.OccConfig.NoMovementEvEnabled;
             rb_instOccEvNoMovNo.Checked = !_instance.OccConfig.NoMovementEvEnabled;
 
-            nb_instOccHoldtime.Value = _instance.OccConfig.HoldTime;
+            nb_instOccHoldtime.Value = (decimal)_instance.OccConfig.HoldTime;
             nb_instOccHoldtime.Enabled = _instance.OccConfig.HoldTimeEnabled;
             cb_instOccHoldtimeDis.Checked = !_instance.OccConfig.HoldTimeEnabled;
-            nb_instOccReporttime.Value = _instance.OccConfig.ReportTime;
+            nb_instOccReporttime.Value = (decimal)_instance.OccConfig.ReportTime;
             nb_instOccReporttime.Enabled = _instance.OccConfig.ReportTimeEnabled;
             cb_instOccReporttimeDis.Checked = !_instance.OccConfig.ReportTimeEnabled;
             nb_transitionTime.Value = (decimal)_instance.OccConfig.TransitionTime;
@@ -594,16 +590,16 @@ namespace QuameTix.Protocols.DALI.External
 
             rb_instLightEvIllumYes.Checked = _instance.LightConfig.IlumEvEnabled;
             rb_instLightEvIllumNo.Checked = !_instance.LightConfig.IlumEvEnabled;
-            nb_instLightReporttime.Value = _instance.LightConfig.ReportTime;
+            nb_instLightReporttime.Value = (decimal)_instance.LightConfig.ReportTime;
             nb_instLightReporttime.Enabled = _instance.LightConfig.ReportTimeEnabled;
             cb_instLightReporttimeDis.Checked = !_instance.LightConfig.ReportTimeEnabled;
-            nb_instLightDeadtime.Value = _instance.LightConfig.DeadTime;
-            nb_instLightHysMin.Value = _instance.LightConfig.HysteresisMin;
-            nb_instLightHys.Value = _instance.LightConfig.Hysteresis;
+            nb_instLightDeadtime.Value = (decimal)_instance.LightConfig.DeadTime;
+            nb_instLightHysMin.Value = (decimal)_instance.LightConfig.HysteresisMin;
+            nb_instLightHys.Value = (decimal)_instance.LightConfig.Hysteresis;
 
             rb_instAbsEvPosYes.Checked = _instance.AbsolutConfig.PositionEvEnabled;
             rb_instAbsEvPosNo.Checked = !_instance.AbsolutConfig.PositionEvEnabled;
-            nb_instAbsDeadTime.Value = _instance.AbsolutConfig.DeadTime;
+            nb_instAbsDeadTime.Value = (decimal)_instance.AbsolutConfig.DeadTime;
             nb_instAbsReportTime.Value = _instance.AbsolutConfig.ReportTime;
             nb_instAbsReportTime.Enabled = _instance.AbsolutConfig.ReportTimeEnabled;
             cb_instAbsReportTimeDis.Checked = !_instance.AbsolutConfig.ReportTimeEnabled;
@@ -639,8 +635,8 @@ namespace QuameTix.Protocols.DALI.External
             nb_doubleTime.Value = (decimal)_instance.PushConfig.DoubleTime;
             lb_doubleTimeMin.Text = JalvirixDali.GetStringFromTimeMin(_instance.PushConfig.DoubleTimeMin);
 
-            nb_repeatTime.Value = _instance.PushConfig.RepeatTime;
-            nb_stuckTime.Value = _instance.PushConfig.StuckTime;
+            nb_repeatTime.Value = (decimal)_instance.PushConfig.RepeatTime;
+            nb_stuckTime.Value = (decimal)_instance.PushConfig.StuckTime;
 
             if (selectedNodes.Count > 1)
             {

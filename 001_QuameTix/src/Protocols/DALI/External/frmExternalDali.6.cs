@@ -114,7 +114,7 @@ namespace QuameTix.Protocols.DALI.External
             cb_enableFailsafe.Checked = _portList[portIndex].EnabledFailsafe;
             // NumericUpDown.Value throws if the stored level is outside the control's Minimum and
             // Maximum.
-            nb_failsafeLevel.Value = _portList[portIndex].FailSafeLevel;
+            nb_failsafeLevel.Value = (decimal)_portList[portIndex].FailSafeLevel;
             SetHiddenPanels(p_ecgSummary);
         }
 

@@ -5,9 +5,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using QuameTix.Classes;
 using QuameTix.Properties;
-using QuameTix.Protocols.DALI.Commands;
 using QuameTix.Protocols.DALI.Inputs;
 using MetroFramework;
 

@@ -1,13 +1,8 @@
-using QuameTix.Enocean;
 using QuameTix.Forms;
 using QuameTix.Forms.Controls;
-using QuameTix.Protocols.DALI.Ecg;
 using QuameTix.Protocols.DALI.Inputs;
-using QuameTix.Protocols.DRIVER;
 using QuameTix.Protocols.KNX;
-using QuameTix.Protocols.MBUSM;
 using QuameTix.Properties;
-using QuameTix.Utils;
 using SelroTor;
 using MetroFramework;
 using MetroFramework.Forms;
@@ -324,8 +319,8 @@ public partial class frmExternalDali : Form
 	{
 		switch (type)
 		{
-		case DaliInstanceType.OCCUPANCY_SENSOR:
-		case DaliInstanceType.ABSOLUTE_INPUT:
+		case DaliInstanceType.OCCUPANCY:
+		case DaliInstanceType.ABSOLUTE_ID:
 			metroLabel29.Text = Resources.lbl_eventsActive + " " + Resources.lbl_yesRecommended;
 			break;
 		default:
@@ -672,7 +667,7 @@ public partial class frmExternalDali : Form
 	private void b_colorPickerClick(object sender, EventArgs e)
 	{
 		PictureBox pictureBox = Convert.ChangeType(sender, typeof(PictureBox)) as PictureBox;
-		ColorPicker.ColorPicker colorPicker = new ColorPicker.ColorPicker();
+		QuameTix.Forms.Controls.ColorPicker.ColorPicker colorPicker = new QuameTix.Forms.Controls.ColorPicker.ColorPicker();
 		// Colour type index 2 is the one that carries a white channel.
 		colorPicker.HasWhiteProp = cb_colorType.SelectedIndex == 2;
 		string name;
@@ -760,7 +755,7 @@ public partial class frmExternalDali : Form
 				{
 					switch (colorType)
 					{
-					case DaliTypeColor.COLOUR_TEMPERATURE:
+					case DaliTypeColor.TUNEABLE_WHITE:
 						p_colourRGB.Visible = false;
 						p_colorTemp.Visible = true;
 						break;

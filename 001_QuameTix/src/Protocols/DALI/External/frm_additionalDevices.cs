@@ -55,7 +55,7 @@ namespace QuameTix.Protocols.DALI.External
 				int numberReceived = item.Key;
 				bool isChecked = item.Value;
 				CheckBox cb = new CheckBox();
-				ECGTypes type = JalvirixDali.GetEcgTypeValueFromNumberReceived(numberReceived);
+				DaliTypeEcg type = JalvirixDali.GetEcgTypeValueFromNumberReceived(numberReceived);
 				cb.Name = "cb_" + ((int)type).ToString();
 				cb.Text = JalvirixDali.GetStringFromECGType(type);
 				cb.Location = new System.Drawing.Point(14, offset);
