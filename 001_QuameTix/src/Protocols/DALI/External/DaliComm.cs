@@ -124,6 +124,7 @@ namespace QuameTix.Protocols.DALI.External
         public DaliComm(V6CommObject mComm, DaliPortType port, bool enabled301_302, bool enableRtFeatures = false)
         {
             _port = JalvirixDali.GetPortTypeString(port);
+            InitializeComms(mComm);
             this._identifyTimer = new System.Timers.Timer();
             this._enabled301_302 = enabled301_302;
             this._enabledRtFeatures = enableRtFeatures;

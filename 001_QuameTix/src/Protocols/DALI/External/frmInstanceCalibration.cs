@@ -170,7 +170,6 @@ namespace QuameTix.Protocols.DALI.External
             this.b_cancel = new JalvirixButton();
             this.l_resolution = new JalvirixLabel();
             ((System.ComponentModel.ISupportInitialize)(this.dgv_measures)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.ch_calibration)).BeginInit();
             this.p_buttons.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -189,7 +188,15 @@ namespace QuameTix.Protocols.DALI.External
             // 
             this.ch_calibration.Name = "ch_calibration";
             this.ch_calibration.Dock = DockStyle.Fill;
-            this.ch_calibration.ChartAreas.Add(new ChartArea("ca_calibration"));
+            try
+            {
+                this.ch_calibration.ChartAreas.Add(new ChartArea("ca_calibration"));
+            }
+            catch (NotImplementedException)
+            {
+                // Mono's chart control has no chart areas; the measures grid still works without
+                // the chart, and FillCalibrationChart reports the failure to draw.
+            }
             // 
             // l_resolution
             // 
@@ -249,7 +256,6 @@ namespace QuameTix.Protocols.DALI.External
             this.Load += new EventHandler(this.frmInstanceCalibration_Load);
             this.FormClosed += new FormClosedEventHandler(this.frmInstanceCalibration_FormClosed);
             ((System.ComponentModel.ISupportInitialize)(this.dgv_measures)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.ch_calibration)).EndInit();
             this.p_buttons.ResumeLayout(false);
             this.p_buttons.PerformLayout();
             this.ResumeLayout(false);
