@@ -1,0 +1,172 @@
+// The DALI files come into the program's build only when the core and project files they use
+// do (see notyetbuilt.props); until then these tests are left out by the DALI_BUILT symbol.
+#if DALI_BUILT
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using QuameTix.Protocols.DALI;
+using QuameTix.Protocols.DALI.External;
+using QuameTix.Protocols.DALI.Inputs;
+using Xunit;
+
+namespace QuameTix.Tests
+{
+    public class DaliTests
+    {
+        private static DaliEcg Ecg(int shortAddress)
+        {
+            DaliEcg ecg = JalvirixDali.CreateDefaultECG(new List<DaliEcg>(), shortAddress);
+            ecg.DimmingCurve = DALIDimmingCurve.LOGARITHMIC;
+            return ecg;
+        }
+
+        [Fact]
+        public void EcgConfigReply_FillsLevelsGroupsAndScenes()
+        {
+            var comm = new DaliComm(null, DaliPortType.A, true, true);
+            DaliEcg ecg = Ecg(3);
+
+            Assert.True(comm.ParseECGConfig(ecg, "1DL:CMD:A:GETCFG:SA[3];P07[FE];P08[FF];P0A[4];G[0005];S1[FE]", out string error));
+
+            Assert.Equal(100, ecg.MaxLevel);
+            Assert.True(ecg.PowerDisabled);
+            Assert.Equal(DaliEcgFadeTime.FT2_2, ecg.FadeTime);
+            Assert.Equal(new List<int> { 0, 2 }, ecg.Groups);
+            Assert.Equal(100, ecg.Scenes.Single(x => x.Index == 1).PercentValue);
+        }
+
+        [Fact]
+        public void EcgConfigCommand_MasksDisabledLevelsAndUnusedScenes()
+        {
+            DaliEcg ecg = Ecg(3);
+            ecg.FailDisabled = true;
+            ecg.Groups = new List<int> { 0, 2 };
+            ecg.Scenes.Add(new DaliScene { Index = 1, PercentValue = 100 });
+
+            string command = JalvirixDali.GetAllParamsStringECG(ecg, true, out int count);
+            string[] items = command.TrimEnd(';').Split(';');
+
+            Assert.Equal("SA[3]", items[0]);
+            Assert.Contains("P8D[FF]", items);
+            Assert.Contains("G[0005]", items);
+            Assert.Contains("S0[FF]", items);
+            Assert.Contains("S1[FE]", items);
+            Assert.Equal(items.Length - 1, count);
+        }
+
+        [Fact]
+        public void InstanceConfigReply_FillsOccupancySettings()
+        {
+            var comm = new DaliComm(null, DaliPortType.A, true, true);
+            DaliInstance instance = JalvirixDali.CreateDefaultInstance(0, new List<DaliInstance>(), true, true, 0, 1);
+            instance.Type = DaliInstanceType.OCCUPANCY;
+
+            Assert.True(comm.ParseInstanceConfig(instance, "1DL:CMD:A:IGETCFG:SA[5]:IN[1];P0[8];P1[0];P3[6];", out string error));
+
+            Assert.Equal(8, instance.Resolution);
+            Assert.False(instance.InstanceActive);
+            Assert.Equal(60, instance.OccConfig.HoldTime);
+        }
+
+        [Fact]
+        public void ScanLine_PushButtonWithout301_CannotBeLinked()
+        {
+            const string line = "1DL:CMD:A:IBUSSCAN:SA[5];IN[0];TY[1];RES[8];";
+
+            Assert.True(new DaliComm(null, DaliPortType.A, true).ParseScannedInstance(line, out DaliScannedInstance supported));
+            Assert.Equal(DaliInstanceType.PUSH_BUTTONS, supported.Type);
+            Assert.True(supported.LinkIsAllowed(out _, out _));
+
+            Assert.True(new DaliComm(null, DaliPortType.A, false).ParseScannedInstance(line, out DaliScannedInstance unsupported));
+            Assert.Equal(DaliInstanceType.UNKNOWN, unsupported.Type);
+            Assert.False(unsupported.LinkIsAllowed(out string header, out string content));
+            Assert.NotEqual("", header);
+            Assert.Equal("", content);
+        }
+
+        [Fact]
+        public void ExternalXbl_CarriesEcgAddressAndDeviceTypes()
+        {
+            var dali = new ExternalDali(Internal_Protocol.MBS, false, true, true) { EnableRtFeatures = true };
+            var port = new DaliPort { Index = 0, ChannelID = 0 };
+            DaliEcg ecg = Ecg(3);
+            ecg.AdditionalTypes[DaliTypeEcg.COLOUR.GetEcgTypeXblValue()] = true;
+            port.EcgList.Add(ecg);
+            dali.PortsList = new List<DaliPort> { port };
+            dali.EnabledDLECG = new List<List<DaliEcg>> { new List<DaliEcg> { ecg } };
+            dali.EnabledDlbjects = new List<DaliObject>();
+            dali.EnabledInstances = new List<List<DaliInstance>> { new List<DaliInstance>() };
+            dali.EnabledAreas = new List<List<DaliArea>> { new List<DaliArea>() };
+
+            Assert.True(dali.CreateExternalXBLNode(out XblNode protocol, out string message), message);
+
+            var ports = (XblArray)((XblNode)protocol.Items.Single(x => x.tagId == (uint)IOTags.Ports)).Items[0];
+            var ecgs = (XblArray)((XblNode)ports.Items[0].Single(x => x.tagId == (uint)IOTags.Ecgs)).Items[0];
+            // Count, main type (LED, 6), then the enabled additional type (colour, 8).
+            Assert.Equal(new byte[] { 2, 6, 8 }, ecgs.Items[0].Single(x => x.tagId == (uint)IOTags.EcgDeviceType).rawContent);
+            Assert.Equal(new byte[] { 3 }, ecgs.Items[0].Single(x => x.tagId == (uint)IOTags.ShortAddress).rawContent);
+        }
+
+        [Fact]
+        public void ExternalId_LeadsBackToItsSignal()
+        {
+            var ports = new List<DaliPort> { new DaliPort { ChannelID = 0 }, new DaliPort { ChannelID = 1 } };
+            var signals = new List<DaliObject>
+            {
+                new DaliObject { ConfigID = 7, PortIndex = 0, EcgIndex = 3, Type = DaliSignalType.ECG, SignalIndex = 6, InstanceIndex = -1 },
+                new DaliObject { ConfigID = 8, PortIndex = 1, EcgIndex = 3, Type = DaliSignalType.ECG, SignalIndex = 6, InstanceIndex = -1 }
+            };
+            int id = -1;
+            double value = -1;
+            string external = JalvirixDali.ConstructDaliExternalID(signals[1], 1).ToString("X8");
+
+            Assert.True(JalvirixDali.ParseCOV("1DL:" + external + "=42.5", ref id, ref value, signals, ports));
+
+            Assert.Equal(8, id);
+            Assert.Equal(42.5, value);
+        }
+
+        [Fact]
+        public void ScanAddress_TakenByAnotherEcgIsRefused()
+        {
+            var scanned = new List<DaliScannedECG>
+            {
+                new DaliScannedECG { ShortAddress = 4, RowIndex = 0 },
+                new DaliScannedECG { ShortAddress = -1, RowIndex = 1 }
+            };
+
+            Assert.False(JalvirixDali.CheckIfValidECGAddress(scanned, "4", 1, out _, out string error));
+            Assert.NotEqual("", error);
+            Assert.True(JalvirixDali.CheckIfValidECGAddress(scanned, "4", 0, out int own, out _));
+            Assert.Equal(4, own);
+            Assert.True(JalvirixDali.CheckIfValidECGAddress(scanned, "na", 0, out int none, out _));
+            Assert.Equal(-1, none);
+            Assert.False(JalvirixDali.CheckIfValidECGAddress(scanned, "64", 1, out _, out _));
+        }
+
+        [Fact]
+        public void MinAddress_SkipsUsedOnesAndReportsAFullBus()
+        {
+            var scanned = Enumerable.Range(0, 64).Select(x => new DaliScannedECG { ShortAddress = x }).ToList();
+
+            Assert.False(JalvirixDali.GetMinAddress(scanned, out int full));
+            Assert.Equal(64, full);
+
+            scanned.RemoveAt(10);
+            Assert.True(JalvirixDali.GetMinAddress(scanned, out int free));
+            Assert.Equal(10, free);
+        }
+
+        [Fact]
+        public void TypeReply_KeepsOnlyKnownDistinctAdditionalTypes()
+        {
+            // Hex type numbers: 8 is colour and 33 (51) energy report; 2 has no type of its own.
+            DaliTypeEcg main = JalvirixDali.ParseTypeString("P04[06,06,08,02,33]", out List<DaliTypeEcg> additional);
+
+            Assert.Equal(DaliTypeEcg.LED, main);
+            Assert.Equal(new List<DaliTypeEcg> { DaliTypeEcg.COLOUR, DaliTypeEcg.ENERGY_REPORT }, additional);
+            Assert.Equal(DaliTypeEcg.UNKNOWN, JalvirixDali.ParseTypeString("P04[FF]", out _));
+        }
+    }
+}
+#endif
