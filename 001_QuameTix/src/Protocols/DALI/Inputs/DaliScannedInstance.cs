@@ -91,9 +91,9 @@ namespace QuameTix.Protocols.DALI.Inputs
 
         /// <summary>
         /// Row for the scan grid, with the same columns as DaliScannedECG.GetScanDiscoverRow:
-        /// short address, random address, kind, type, instance number (in place of the
-        /// additional types), linked and identify. The kind cell tells input device rows from ECG
-        /// rows.
+        /// short address, random address, kind, type and instance number, a dash for the
+        /// additional types, reset selection and identify. The kind cell tells input device rows
+        /// from ECG rows.
         /// </summary>
         internal DataGridViewRow GetScanDiscoverRow(bool isLinked, bool hideLinked, bool setVisible, bool typeMissmatch = false)
         {
@@ -131,19 +131,20 @@ namespace QuameTix.Protocols.DALI.Inputs
 
             cell = new DataGridViewTextBoxCell();
             cell.Style.BackColor = color;
-            cell.Value = InstanceNumber == -1 ? "-" : JalvirixDali.GetInstanceTypeString(Type);
+            cell.Value = InstanceNumber == -1 ? "-" : JalvirixDali.GetInstanceTypeString(Type) + " #" + InstanceNumber;
             row.Cells.Add(cell);
 
+            // Input devices have no additional types.
             cell = new DataGridViewTextBoxCell();
             cell.Style.BackColor = color;
-            cell.Value = InstanceNumber == -1 ? "-" : InstanceNumber.ToString();
+            cell.Value = "-";
             row.Cells.Add(cell);
 
+            // Reset selection: unlike ECG rows, an input device can be picked for an ID reset.
             cell = new DataGridViewCheckBoxCell();
             cell.Style.BackColor = color;
-            cell.Value = isLinked;
+            cell.Value = false;
             row.Cells.Add(cell);
-            cell.ReadOnly = true;
 
             // A linked instance is identified from the input device list, so its cell here is
             // plain text.
