@@ -306,14 +306,14 @@ namespace QuameTix.Protocols.MB
             Buffer.BlockCopy( BitConverter.GetBytes( ( ushort )DeviceIndex ), 0, bytes, 0, 1 );
             elements.Add( new XblNode( ( uint )XblCodes.MODBUS_DB_ADDRESS_SLAVE, ( uint )bytes.Length, bytes ) );
 
-            if ( ReadFunc != QuameTix.Common.ModbusFunction.NO_FUNCTION )
+            if ( ReadFunc != ModbusFunction.NO_FUNCTION )
             {
                 bytes = new byte[1];
                 Buffer.BlockCopy( BitConverter.GetBytes( ( ushort )ReadFunc ), 0, bytes, 0, 1 );
                 elements.Add( new XblNode( ( uint )XblCodes.MODBUS_DB_MODBUS_READ, ( uint )bytes.Length, bytes ) );
             }
 
-            if ( WriteFunc != QuameTix.Common.ModbusFunction.NO_FUNCTION )
+            if ( WriteFunc != ModbusFunction.NO_FUNCTION )
             {
                 bytes = new byte[1];
                 Buffer.BlockCopy( BitConverter.GetBytes( ( ushort )WriteFunc ), 0, bytes, 0, 1 );
@@ -381,7 +381,7 @@ namespace QuameTix.Protocols.MB
 
             // A conversion record is written only for readable points, and a ConversionID of 0xFF
             // means no conversion. Only the low byte of the ID is sent.
-            if ( ReadFunc != QuameTix.Common.ModbusFunction.NO_FUNCTION && ConversionID != 0xFF )
+            if ( ReadFunc != ModbusFunction.NO_FUNCTION && ConversionID != 0xFF )
             {
                 bytes = new byte[1];
                 bytes[0] = BitConverter.GetBytes( ConversionID )[0];
@@ -542,10 +542,10 @@ namespace QuameTix.Protocols.MB
 
             // Coil and discrete-input functions carry single bits, so length, format and byte
             // order cannot be edited for them.
-            if ( ReadFunc == QuameTix.Common.ModbusFunction.READ_COILS
-                || ReadFunc == QuameTix.Common.ModbusFunction.READ_DISC_INPUTS
-                || WriteFunc == QuameTix.Common.ModbusFunction.WRITE_SINGLE_COIL
-                || WriteFunc == QuameTix.Common.ModbusFunction.WRITE_MULT_COILS )
+            if ( ReadFunc == ModbusFunction.READ_COILS
+                || ReadFunc == ModbusFunction.READ_DISC_INPUTS
+                || WriteFunc == ModbusFunction.WRITE_SINGLE_COIL
+                || WriteFunc == ModbusFunction.WRITE_MULT_COILS )
             {
                 cellCombo.ReadOnly = true;
             }
@@ -571,10 +571,10 @@ namespace QuameTix.Protocols.MB
 
             row.Cells.Add( cellCombo );
 
-            if ( ReadFunc == QuameTix.Common.ModbusFunction.READ_COILS
-                || ReadFunc == QuameTix.Common.ModbusFunction.READ_DISC_INPUTS
-                || WriteFunc == QuameTix.Common.ModbusFunction.WRITE_SINGLE_COIL
-                || WriteFunc == QuameTix.Common.ModbusFunction.WRITE_MULT_COILS )
+            if ( ReadFunc == ModbusFunction.READ_COILS
+                || ReadFunc == ModbusFunction.READ_DISC_INPUTS
+                || WriteFunc == ModbusFunction.WRITE_SINGLE_COIL
+                || WriteFunc == ModbusFunction.WRITE_MULT_COILS )
             {
                 cellCombo.ReadOnly = true;
             }
@@ -605,10 +605,10 @@ namespace QuameTix.Protocols.MB
 
             row.Cells.Add( cellCombo );
 
-            if ( ReadFunc == QuameTix.Common.ModbusFunction.READ_COILS
-                || ReadFunc == QuameTix.Common.ModbusFunction.READ_DISC_INPUTS
-                || WriteFunc == QuameTix.Common.ModbusFunction.WRITE_SINGLE_COIL
-                || WriteFunc == QuameTix.Common.ModbusFunction.WRITE_MULT_COILS )
+            if ( ReadFunc == ModbusFunction.READ_COILS
+                || ReadFunc == ModbusFunction.READ_DISC_INPUTS
+                || WriteFunc == ModbusFunction.WRITE_SINGLE_COIL
+                || WriteFunc == ModbusFunction.WRITE_MULT_COILS )
             {
                 cellCombo.ReadOnly = true;
             }

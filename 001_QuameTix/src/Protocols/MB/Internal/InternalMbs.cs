@@ -1,4 +1,3 @@
-using QuameTix.Common.MAPS_Settings.MAPS_FeaturesOptions;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
@@ -1858,24 +1857,24 @@ namespace QuameTix.Protocols.MB.Internal
         public override bool CheckIntegrityXBL(XblNode xblProtocolNode)
         {
             //check media
-            if (!JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (uint)MbsConfigTags.MEDIA, null))
+            if (!JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (int)MbsConfigTags.MEDIA, null))
             {
                 return false;
             }
 
             //check RTU/TCP
-            if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (uint)MbsConfigTags.RTU_CONFIG, null) | JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (uint)MbsConfigTags.TCP_CONFIG, null))
+            if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (int)MbsConfigTags.RTU_CONFIG, null) | JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (int)MbsConfigTags.TCP_CONFIG, null))
             {
-                if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (uint)MbsConfigTags.RTU_CONFIG, null))
+                if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (int)MbsConfigTags.RTU_CONFIG, null))
                 {
-                    if (!CheckRtuInfoFromXBL(JalvirixXBL.FindNodeByTag(xblProtocolNode.Items, (uint)MbsConfigTags.RTU_CONFIG)))
+                    if (!CheckRtuInfoFromXBL(JalvirixXBL.FindNodeByTag(xblProtocolNode.Items, (int)MbsConfigTags.RTU_CONFIG)))
                     {
                         return false;
                     }
                 }
-                if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (uint)MbsConfigTags.TCP_CONFIG, null))
+                if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (int)MbsConfigTags.TCP_CONFIG, null))
                 {
-                    if (!CheckTcpInfoFromXBL(JalvirixXBL.FindNodeByTag(xblProtocolNode.Items, (uint)MbsConfigTags.TCP_CONFIG)))
+                    if (!CheckTcpInfoFromXBL(JalvirixXBL.FindNodeByTag(xblProtocolNode.Items, (int)MbsConfigTags.TCP_CONFIG)))
                     {
                         return false;
                     }
@@ -1887,10 +1886,10 @@ namespace QuameTix.Protocols.MB.Internal
             }
 
             //check signals
-            if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (uint)MbsConfigTags.SIGNALS, null))
+            if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (int)MbsConfigTags.SIGNALS, null))
             {
                 //check signals
-                if (!CheckSignalsInfoFromXBL(JalvirixXBL.FindNodeByTag(xblProtocolNode.Items, (uint)MbsConfigTags.SIGNALS)))
+                if (!CheckSignalsInfoFromXBL(JalvirixXBL.FindNodeByTag(xblProtocolNode.Items, (int)MbsConfigTags.SIGNALS)))
                 {
                     return false;
                 }
@@ -1912,17 +1911,17 @@ namespace QuameTix.Protocols.MB.Internal
             {
                 return false;
             }
-            for (int i = 0; i < signalsArray.Items.Count; i++)
+            for (int i = 0; i < signalsArray.Items.Count(); i++)
             {
-                if (!JalvirixXBL.CheckArrayByTag(signalsArray, i, (uint)MbsParamTags.REG_ADDRESS, null))
+                if (!JalvirixXBL.CheckArrayByTag(signalsArray, i, (int)MbsParamTags.REG_ADDRESS, null))
                 {
                     return false;
                 }
-                if (!JalvirixXBL.CheckArrayByTag(signalsArray, i, (uint)MbsParamTags.KNX_RW, null))
+                if (!JalvirixXBL.CheckArrayByTag(signalsArray, i, (int)MbsParamTags.KNX_RW, null))
                 {
                     return false;
                 }
-                if (!JalvirixXBL.CheckArrayByTag(signalsArray, i, (uint)MbsParamTags.KNX_ENABLED, null))
+                if (!JalvirixXBL.CheckArrayByTag(signalsArray, i, (int)MbsParamTags.KNX_ENABLED, null))
                 {
                     return false;
                 }
@@ -1933,27 +1932,27 @@ namespace QuameTix.Protocols.MB.Internal
 
         private bool CheckRtuInfoFromXBL(XblNode rtuNode)
         {
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (uint)RtuConfigTags.BAUDRATE, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (int)RtuConfigTags.BAUDRATE, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (uint)RtuConfigTags.DATABITS, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (int)RtuConfigTags.DATABITS, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (uint)RtuConfigTags.PARITY, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (int)RtuConfigTags.PARITY, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (uint)RtuConfigTags.STOPBITS, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (int)RtuConfigTags.STOPBITS, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (uint)RtuConfigTags.SLAVENO, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (int)RtuConfigTags.SLAVENO, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (uint)RtuConfigTags.RS232_CONNECTION_TYPE, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (int)RtuConfigTags.RS232_CONNECTION_TYPE, null))
             {
                 return false;
             }
@@ -1962,11 +1961,11 @@ namespace QuameTix.Protocols.MB.Internal
 
         private bool CheckTcpInfoFromXBL(XblNode tcpNode)
         {
-            if (!JalvirixXBL.CheckElementsByTag(tcpNode.Items, (uint)TcpConfigTags.PORT, null))
+            if (!JalvirixXBL.CheckElementsByTag(tcpNode.Items, (int)TcpConfigTags.PORT, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(tcpNode.Items, (uint)TcpConfigTags.KEEP_ALIVE_TOUT, null))
+            if (!JalvirixXBL.CheckElementsByTag(tcpNode.Items, (int)TcpConfigTags.KEEP_ALIVE_TOUT, null))
             {
                 return false;
             }

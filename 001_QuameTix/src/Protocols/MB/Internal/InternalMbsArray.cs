@@ -8,9 +8,7 @@ using QuameTix.Common_classes;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols.MB.Internal_Array;
-using QuameTix.Protocols.MB.Internal_Array.UserControls;
 using MetroFramework;
-using QuameTix.JalvirixUtils.Extensions;
 
 namespace QuameTix.Protocols.MB.Internal
 {
@@ -904,7 +902,7 @@ namespace QuameTix.Protocols.MB.Internal
             {
                 return false;
             }
-            for (int i = 0; i < objectNode.Items.Count; i++)
+            for (int i = 0; i < objectNode.Items.Count(); i++)
             {
                 if (!JalvirixXBL.CheckArrayByTag(objectNode, i, XblArrayTags.FORMAT))
                 {
