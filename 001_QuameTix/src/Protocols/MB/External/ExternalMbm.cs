@@ -1471,7 +1471,7 @@ namespace QuameTix.Protocols.MB.External
                 case 2: // INT*8
                     {//Unsigned int16
                         lenBits = 16;
-                        format = (int)MbmObjectType.INTEGER;
+                        format = (int)MbmObjectType.UNSIGNED;
                         byteOrder = isBigEndian ? 0 : 1;
                         return;
                     }
@@ -1479,7 +1479,7 @@ namespace QuameTix.Protocols.MB.External
                 case 3: // FRMT3_MODB // INT16
                     {//Signed Int16
                         lenBits = 16;
-                        format = (int)MbmObjectType.SINTEGER;
+                        format = (int)MbmObjectType.SIGNED_C2;
                         byteOrder = isBigEndian ? 0 : 1;
                         return;
                     }
@@ -1495,7 +1495,7 @@ namespace QuameTix.Protocols.MB.External
                 case 5: // INT16 *2
                     {// unsigned Int32
                         lenBits = 32;
-                        format = (int)MbmObjectType.INTEGER;
+                        format = (int)MbmObjectType.UNSIGNED;
                         byteOrder = isBigEndian ? 0 : 1;
                         return;
                     }
@@ -1503,7 +1503,7 @@ namespace QuameTix.Protocols.MB.External
                 case 6: // FRMT2_MODB  //INT16 *2
                     {
                         lenBits = 32;
-                        format = (int)MbmObjectType.SINTEGER;
+                        format = (int)MbmObjectType.SIGNED_C2;
                         byteOrder = isBigEndian ? 0 : 1;
                         return;
                     }
@@ -1551,7 +1551,7 @@ namespace QuameTix.Protocols.MB.External
                 case 22: // INT 16*2 (LSB-LMSB; LSB-HMSB)
                     {//UInt32 swaped
                         lenBits = 32;
-                        format = (int)MbmObjectType.INTEGER;
+                        format = (int)MbmObjectType.UNSIGNED;
                         byteOrder = isBigEndian ? 2 : 3;
                         return;
                     }
@@ -3485,33 +3485,33 @@ namespace QuameTix.Protocols.MB.External
         /// </summary>
         public override bool CheckIntegrityXBL(XblNode protocolXblNode)
         {
-            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 1, null, ignoreNullValues: false))
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 1, null))
                 return false;
 
-            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 2, null, ignoreNullValues: false))
+            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 2, null))
             {
-                if (!CheckRtuInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 2, null, ignoreNullValues: false)))
+                if (!CheckRtuInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 2, null)))
                     return false;
             }
 
-            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 3, null, ignoreNullValues: false))
+            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 3, null))
             {
-                if (!CheckRTUDevicesInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 3, null, ignoreNullValues: false)))
+                if (!CheckRTUDevicesInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 3, null)))
                     return false;
             }
 
-            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 4, null, ignoreNullValues: false))
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 4, null))
                 return false;
 
-            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 5, null, ignoreNullValues: false))
+            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 5, null))
             {
-                if (!CheckTcpNodeInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 5, null, ignoreNullValues: false)))
+                if (!CheckTcpNodeInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 5, null)))
                     return false;
             }
 
-            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 6, null, ignoreNullValues: false))
+            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 6, null))
             {
-                if (!CheckSignalsInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 6, null, ignoreNullValues: false)))
+                if (!CheckSignalsInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 6, null)))
                     return false;
             }
             return true;
@@ -3525,11 +3525,11 @@ namespace QuameTix.Protocols.MB.External
 
             for (int i = 0; i < childArray.Items.Count(); i++)
             {
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 3, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 3, null))
                     return false;
             }
             return true;
@@ -3543,17 +3543,17 @@ namespace QuameTix.Protocols.MB.External
 
             for (int i = 0; i < childArray.Items.Count(); i++)
             {
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 5, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 5, null))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 6, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 6, null))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 7, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 7, null))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 9, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 9, null))
                     return false;
             }
 
@@ -3562,15 +3562,15 @@ namespace QuameTix.Protocols.MB.External
 
         private bool CheckRtuInfoFromXBL(XblNode rtuNode)
         {
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 1, null, ignoreNullValues: false))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 1, null))
                 return false;
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 2, null, ignoreNullValues: false))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 2, null))
                 return false;
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 3, null, ignoreNullValues: false))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 3, null))
                 return false;
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 4, null, ignoreNullValues: false))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 4, null))
                 return false;
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 5, null, ignoreNullValues: false))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 5, null))
                 return false;
             return true;
         }
@@ -3583,21 +3583,21 @@ namespace QuameTix.Protocols.MB.External
 
             for (int i = 0; i < childArray.Items.Count(); i++)
             {
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 3, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 3, null))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 4, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 4, null))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 5, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 5, null))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 6, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 6, null))
                     return false;
-                if (JalvirixXBL.CheckArrayByTag(childArray, i, 7, null, ignoreNullValues: false))
+                if (JalvirixXBL.CheckArrayByTag(childArray, i, 7, null))
                 {
-                    if (!CheckRTUDevicesTCPNodeInfoFromXBL(JalvirixXBL.FindNodeByTag(childArray, i, 7, null, ignoreNullValues: false)))
+                    if (!CheckRTUDevicesTCPNodeInfoFromXBL(JalvirixXBL.FindNodeByTag(childArray, i, 7, null)))
                         return false;
                 }
             }
@@ -3613,9 +3613,9 @@ namespace QuameTix.Protocols.MB.External
 
             for (int i = 0; i < childArray.Items.Count(); i++)
             {
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null, ignoreNullValues: false))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null))
                     return false;
             }
             return true;
