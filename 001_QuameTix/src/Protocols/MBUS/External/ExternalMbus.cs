@@ -807,7 +807,7 @@ namespace QuameTix.Protocols.MBUS.External
 				MbusObjects[index].ExternalID++;
 				MbusObjects[index + 1].ConfigID--;
 				MbusObjects[index + 1].ExternalID--;
-				MbusObjects.SwapListItems(index, index + 1);
+				TypeUtils.SwapListItems(MbusObjects, index, index + 1);
 			}
 			else
 			{
@@ -815,7 +815,7 @@ namespace QuameTix.Protocols.MBUS.External
 				MbusObjects[index].ExternalID--;
 				MbusObjects[index - 1].ConfigID++;
 				MbusObjects[index - 1].ExternalID++;
-				MbusObjects.SwapListItems(index, index - 1);
+				TypeUtils.SwapListItems(MbusObjects, index, index - 1);
 			}
 		}
 

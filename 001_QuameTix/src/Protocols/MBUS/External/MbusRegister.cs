@@ -1,6 +1,5 @@
 using System;
 using QuameTix.Enums;
-using QuameTix.MIPSx;
 
 namespace QuameTix.Protocols.MBUS.External
 {

@@ -1,4 +1,3 @@
-using QuameTix.Config;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols.BAC;

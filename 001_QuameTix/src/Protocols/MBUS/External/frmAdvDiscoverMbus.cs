@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using MetroFramework;
-using JalvirixBox;
 
 namespace QuameTix.Protocols.MBUS.External
 {

@@ -13,6 +13,10 @@ namespace QuameTix.Protocols.MBUS.External
         public List<int> timeoutsReset;
         public List<int> timeoutsUser;
         public int timeInterFrame;
+        /// <summary>
+        /// Set by Save when any value differs from the one the form was opened with.
+        /// </summary>
+        public bool FormModified { get; private set; }
 
         private void frmAdvTimeouts_Load(object sender, EventArgs e)
         {
@@ -112,6 +116,9 @@ namespace QuameTix.Protocols.MBUS.External
             // New lists are built rather than the caller's being filled, so the lists passed in
             // stay unchanged. Callers must read the fields back after an OK result; on Cancel the
             // fields still hold the original references and value.
+            List<int> oldReset = timeoutsReset;
+            List<int> oldUser = timeoutsUser;
+            int oldInterFrame = timeInterFrame;
             timeoutsReset = new List<int>();
             timeoutsUser = new List<int>();
             // The cast drops any fractional part of the box value.
@@ -128,6 +135,9 @@ namespace QuameTix.Protocols.MBUS.External
             timeoutsUser.Add((int)nb_4800ToutUser.Value);
             timeoutsUser.Add((int)nb_9600ToutUser.Value);
             timeInterFrame = (int)nb_timeInterframe.Value;
+            FormModified = timeInterFrame != oldInterFrame
+                || !System.Linq.Enumerable.SequenceEqual(timeoutsReset, oldReset)
+                || !System.Linq.Enumerable.SequenceEqual(timeoutsUser, oldUser);
         }
         #endregion
 

@@ -9,7 +9,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using QuameTix.JalvirixUtils;
-using QuameTix.JalvirixUtils.MBUS;
 using SelroTor;
 using System.Reflection;
 using Ionic.Zip;
