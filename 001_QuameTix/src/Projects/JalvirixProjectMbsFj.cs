@@ -20,6 +20,7 @@ using System.Xml;
 using QuameTix.JalvirixUtils;
 using WeifenLuo.WinFormsUI.Docking;
 using static QuameTix.Properties.Resources;
+using static QuameTix.Protocols.MB.ModbusConst;
 
 namespace QuameTix.Projects
 {

@@ -35,6 +35,23 @@ namespace QuameTix.Protocols.MB
         public int GatewayIndex { get; set; }
 
         /// <summary>
+        /// Read/write codes as the signal tables pass them: read only and read/write.
+        /// </summary>
+        public enum enumRW
+        {
+            RO = MbsReadWrite.READ,
+            RW = MbsReadWrite.READWRITE
+        }
+
+        /// <summary>
+        /// Bit value of a signal that is not a single bit of its register.
+        /// </summary>
+        public enum enumBitNA
+        {
+            NA = -1
+        }
+
+        /// <summary>
         /// The two ID lists are copied so the new object can change them without touching the
         /// source.
         /// </summary>

@@ -126,6 +126,14 @@ namespace QuameTix.Protocols.MB.Internal
         public int TcpPort { get => _tcpPort; set => _tcpPort = value; }
         private int _keepAlive;
         public int KeepAlive { get => _keepAlive; set => _keepAlive = value; }
+        /// <summary>
+        /// Values of FormatExtra, the format of the extra Modbus registers of a BACnet project:
+        /// ADD_STATE_TEXT gives each signal a 32-bit register that takes two addresses.
+        /// </summary>
+        public enum ExtraDataFormat
+        {
+            ADD_STATE_TEXT = 1
+        }
         private int _formatExtra;
         public int FormatExtra { get => _formatExtra; set => _formatExtra = value; }
 
@@ -680,6 +688,13 @@ namespace QuameTix.Protocols.MB.Internal
         }
 
 
+        /// <summary>
+        /// A new row's signal: 16 bits, format 0, address 0, bit 255, read only.
+        /// </summary>
+        public void CreateMBSObject(int idxConfig, int idxExternal, string description, bool state)
+        {
+            CreateMBSObject(idxConfig, idxExternal, description, state, 16, 0, 0, 255, (int)MbsReadWrite.READ, false, false, false);
+        }
         public void CreateMBSObject(int idxConfig, int idxExternal, string description, bool enabled, int dataLength, int format, int address, int bit, int readWrite, bool isFixed, bool isVirtual, bool isGeneral, int conversionID = -1, bool conversionInverted = false, int slaveIndex = -1)
         {
             CreateMBSObject(idxConfig, idxExternal, description, enabled, dataLength, format, address, bit, readWrite, -1, isFixed, isVirtual, isGeneral, conversionID, conversionInverted, slaveIndex);
@@ -1562,7 +1577,7 @@ namespace QuameTix.Protocols.MB.Internal
         /// and stepping by increment. It writes into the model first and then raises
         /// UpdateObjectInDataGridView for each row so the grid can refresh that cell.
         /// </summary>
-        internal bool AutoEnumRegisters(int startIndex, int increment, DataGridViewSelectedCellCollection cellCollection, int colOffset)
+        internal bool AutoEnumRegisters(int startIndex, int increment, DataGridViewSelectedCellCollection cellCollection, int colOffset = 0)
         {
             List<DataGridViewCell> dataGrid = new List<DataGridViewCell>();
 

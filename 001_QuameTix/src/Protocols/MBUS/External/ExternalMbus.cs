@@ -588,7 +588,7 @@ namespace QuameTix.Protocols.MBUS.External
 			return true;
 		}
 
-		internal void CreateMBUSObject(int idxConfig, int idxExternal, int deviceIndex, MbusCode code, int register, bool isVirtual, bool isFixed, bool isGeneral = false, int conversionID = -1, bool conversionInverted = false, string unit = "-", string magnitud = "-")
+		internal void CreateMBUSObject(int idxConfig, int idxExternal, int deviceIndex, MbusCode code, int register, bool isVirtual = false, bool isFixed = false, bool isGeneral = false, int conversionID = -1, bool conversionInverted = false, string unit = "-", string magnitud = "-")
 		{
 			var temporalObject = new MbusObject
 			{
