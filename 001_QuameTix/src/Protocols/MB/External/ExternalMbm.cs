@@ -3485,33 +3485,33 @@ namespace QuameTix.Protocols.MB.External
         /// </summary>
         public override bool CheckIntegrityXBL(XblNode protocolXblNode)
         {
-            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 1, null))
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 1, null, ignoreNullValues: false))
                 return false;
 
-            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 2, null))
+            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 2, null, ignoreNullValues: false))
             {
-                if (!CheckRtuInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 2, null)))
+                if (!CheckRtuInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 2, null, ignoreNullValues: false)))
                     return false;
             }
 
-            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 3, null))
+            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 3, null, ignoreNullValues: false))
             {
-                if (!CheckRTUDevicesInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 3, null)))
+                if (!CheckRTUDevicesInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 3, null, ignoreNullValues: false)))
                     return false;
             }
 
-            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 4, null))
+            if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 4, null, ignoreNullValues: false))
                 return false;
 
-            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 5, null))
+            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 5, null, ignoreNullValues: false))
             {
-                if (!CheckTcpNodeInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 5, null)))
+                if (!CheckTcpNodeInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 5, null, ignoreNullValues: false)))
                     return false;
             }
 
-            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 6, null))
+            if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 6, null, ignoreNullValues: false))
             {
-                if (!CheckSignalsInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 6, null)))
+                if (!CheckSignalsInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 6, null, ignoreNullValues: false)))
                     return false;
             }
             return true;
@@ -3525,11 +3525,11 @@ namespace QuameTix.Protocols.MB.External
 
             for (int i = 0; i < childArray.Items.Count(); i++)
             {
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null, ignoreNullValues: false))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null, ignoreNullValues: false))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 3, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 3, null, ignoreNullValues: false))
                     return false;
             }
             return true;
@@ -3543,17 +3543,17 @@ namespace QuameTix.Protocols.MB.External
 
             for (int i = 0; i < childArray.Items.Count(); i++)
             {
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null, ignoreNullValues: false))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null, ignoreNullValues: false))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 5, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 5, null, ignoreNullValues: false))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 6, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 6, null, ignoreNullValues: false))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 7, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 7, null, ignoreNullValues: false))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 9, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 9, null, ignoreNullValues: false))
                     return false;
             }
 
@@ -3562,15 +3562,15 @@ namespace QuameTix.Protocols.MB.External
 
         private bool CheckRtuInfoFromXBL(XblNode rtuNode)
         {
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 1, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 1, null, ignoreNullValues: false))
                 return false;
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 2, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 2, null, ignoreNullValues: false))
                 return false;
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 3, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 3, null, ignoreNullValues: false))
                 return false;
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 4, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 4, null, ignoreNullValues: false))
                 return false;
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 5, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, 5, null, ignoreNullValues: false))
                 return false;
             return true;
         }
@@ -3583,21 +3583,21 @@ namespace QuameTix.Protocols.MB.External
 
             for (int i = 0; i < childArray.Items.Count(); i++)
             {
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null, ignoreNullValues: false))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null, ignoreNullValues: false))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 3, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 3, null, ignoreNullValues: false))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 4, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 4, null, ignoreNullValues: false))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 5, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 5, null, ignoreNullValues: false))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 6, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 6, null, ignoreNullValues: false))
                     return false;
-                if (JalvirixXBL.CheckArrayByTag(childArray, i, 7, null))
+                if (JalvirixXBL.CheckArrayByTag(childArray, i, 7, null, ignoreNullValues: false))
                 {
-                    if (!CheckRTUDevicesTCPNodeInfoFromXBL(JalvirixXBL.FindNodeByTag(childArray, i, 7, null)))
+                    if (!CheckRTUDevicesTCPNodeInfoFromXBL(JalvirixXBL.FindNodeByTag(childArray, i, 7, null, ignoreNullValues: false)))
                         return false;
                 }
             }
@@ -3613,9 +3613,9 @@ namespace QuameTix.Protocols.MB.External
 
             for (int i = 0; i < childArray.Items.Count(); i++)
             {
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 1, null, ignoreNullValues: false))
                     return false;
-                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null))
+                if (!JalvirixXBL.CheckArrayByTag(childArray, i, 2, null, ignoreNullValues: false))
                     return false;
             }
             return true;
