@@ -1,6 +1,17 @@
 using QuameTix.Enums;
 using QuameTix.Protocols.MBUS.External;
 using Xunit;
+#if MODBUS_IN_BUILD
+// The Modbus slave and master classes stay out of the program's build until the classes they
+// stand on (the project types, the BACnet and KNX internals) build; the tests below are compiled
+// once MODBUS_IN_BUILD is defined, or the #if is dropped, when notyetbuilt lists none of them.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using QuameTix.Protocols.MB;
+using QuameTix.Protocols.MB.External;
+using QuameTix.Protocols.MB.Internal;
+#endif
 
 namespace QuameTix.Tests
 {
@@ -27,5 +38,149 @@ namespace QuameTix.Tests
             // A zero scale still needs a conversion when the caller asks for a factor.
             Assert.NotNull(new MbusRegister { Scale = "0" }.GetConversion(0, 2));
         }
+
+#if MODBUS_IN_BUILD
+        private static uint[] Tags(IEnumerable<XblElement> items)
+        {
+            return items.Select(x => x.tagId).ToArray();
+        }
+
+        private static InternalMbs SlaveWithSignals(int count)
+        {
+            var mbs = new InternalMbs(true, false);
+            for (int i = 0; i < count; i++)
+            {
+                mbs.CreateMBSObject(i, i, "signal " + i, true, 16, 0, 10 + i, -1, (int)MbsReadWrite.READWRITE, false, false, false);
+            }
+            mbs.EnabledMbsObjects = mbs.MbsObjects.ToList();
+            return mbs;
+        }
+
+        [Fact]
+        public void InternalMbs_XblBlockOfTcpSlave_PassesItsOwnCheck()
+        {
+            InternalMbs mbs = SlaveWithSignals(2);
+
+            Assert.True(mbs.CreateInternalXBLNode(out XblNode node, out string message), message);
+
+            Assert.Equal(2u, node.tagId);
+            // Media, byte order, COV, comm timeout, then TCP (the default media) and the signals;
+            // no RTU block.
+            Assert.Equal(new uint[] { 1, 2, 3, 4, 6, 7 }, Tags(node.Items));
+            Assert.True(mbs.CheckIntegrityXBL(node));
+        }
+
+        [Fact]
+        public void InternalMbs_XblBlockWithoutSignals_FailsTheCheck()
+        {
+            InternalMbs mbs = SlaveWithSignals(0);
+
+            Assert.True(mbs.CreateInternalXBLNode(out XblNode node, out _));
+            Assert.False(mbs.CheckIntegrityXBL(node));
+        }
+
+        [Fact]
+        public void InternalMbs_SlavesBlockOnlyInMultipleMode()
+        {
+            InternalMbs mbs = SlaveWithSignals(2);
+            mbs.MbSlavesArray = new List<MBSlave> { new MBSlave { Address = 2, Description = "unit" } };
+            mbs.EnabledMbsObjects[1].SlaveIndex = 0;
+            mbs.MbSlavesArray[0].SetIndexFirstLast(0, mbs.EnabledMbsObjects);
+
+            mbs.SlaveAddressMode = SlaveAddressMode.SINGLE;
+            mbs.CreateInternalXBLNode(out XblNode single, out _);
+            Assert.DoesNotContain(8u, Tags(single.Items));
+
+            mbs.SlaveAddressMode = SlaveAddressMode.MULTIPLE;
+            mbs.CreateInternalXBLNode(out XblNode multiple, out _);
+            XblNode slaves = (XblNode)multiple.Items.Single(x => x.tagId == 8);
+            List<XblElement> item = ((XblArray)slaves.Items[0]).Items[0];
+            // Address 2, then the slave's only signal, index 1, as first and last.
+            Assert.Equal(new uint[] { 1, 2, 3 }, Tags(item));
+            Assert.Equal(new byte[] { 2 }, ((XblNode)item[0]).rawContent);
+            Assert.Equal(new byte[] { 0, 1 }, ((XblNode)item[1]).rawContent);
+        }
+
+        [Fact]
+        public void ExternalMbm_XblBlockOfOneSerialDevice_PassesItsOwnCheck()
+        {
+            var mbm = new ExternalMbm(Internal_Protocol.BACNET, false);
+            var node = new MbmRtuNode();
+            node.ContainedDevices.Add(new MbmDevice { Index = 0, Name = "meter", SlaveIndex = 5, Enabled = true, Timeout = 500 });
+            mbm.RtuNodes.Add(node);
+            mbm.CreateMBMObject(0, 0, 0, 0, (int)ModbusFunction.READ_HOLD_REGS, (int)ModbusFunction.NO_FUNCTION, 16, 0, 0, -1, 1, 100, false, false);
+            mbm.Media = 0;
+            mbm.EnabledRtuNodes = mbm.RtuNodes.ToList();
+            mbm.EnabledTCPNodes = new List<MbmTcpNode>();
+            mbm.EnabledMbmObjects = mbm.MbmObjects.ToList();
+            mbm.EnabledMBMErrorObjects = new List<MbmObject>();
+            mbm.EnabledPollRecords = new List<PollRecord>();
+
+            Assert.True(mbm.CreateExternalXBLNode(out XblNode block, out string message), message);
+
+            XblNode signals = (XblNode)block.Items.Single(x => x.tagId == 6);
+            uint[] itemTags = Tags(((XblArray)signals.Items[0]).Items[0]);
+            // Port, slave, read function, length, format, byte order, register, external id and
+            // configuration index; no write function and no bit.
+            Assert.Equal(new uint[] { 1, 2, 3, 5, 6, 7, 9, 10, 11 }, itemTags);
+            Assert.True(mbm.CheckIntegrityXBL(block));
+        }
+
+        private static string WriteTemplate(string body)
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + body);
+            return path;
+        }
+
+        [Fact]
+        public void ModbusTemplate_PlainTemplateLoads_WithTheListedManufacturer()
+        {
+            string path = WriteTemplate(
+                "<Template Author=\"-1\" Version=\"1.0.0.0\" MAPSVersion=\"1.2.3.4\">" +
+                "<Conversions><Conversion Description=\"x10\" Id=\"0\" Type=\"2\" Param1=\"10\" Param2=\"1\" Param3=\"0\" Param4=\"0\" /></Conversions>" +
+                "<InternalProtocol ProtocolType=\"KNX\" />" +
+                "<ExternalProtocol ProtocolType=\"ModBus Master\"><Device Index=\"3\" Name=\"meter\" Manufacturer=\"\" SlaveNum=\"7\" BaseRegister=\"0\" Timeout=\"500\" Enabled=\"False\" /><Signals /></ExternalProtocol>" +
+                "</Template>");
+            try
+            {
+                var template = new ModbusTemplate();
+                Assert.True(template.Load(path, Internal_Protocol.KNX, out ModbusTemplateError err, false, "Maker"));
+
+                Assert.Equal(ModbusTemplateError.OK, err);
+                Assert.True(template.Initialized);
+                Assert.Equal("meter", template.MBMDevice.Name);
+                Assert.Equal("Maker", template.MBMDevice.Manufacturer);
+                Assert.Equal(0, template.MBMDevice.Index);
+                Assert.True(template.MBMDevice.Enabled);
+                Assert.Single(template.Operations);
+                Assert.Empty(template.Filters);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void ModbusTemplate_LoadFailures_NameTheStepThatFailed()
+        {
+            var template = new ModbusTemplate();
+            Assert.False(template.Load(Path.Combine(Path.GetTempPath(), "no-such-template.knxmbm"), Internal_Protocol.KNX, out ModbusTemplateError err, false));
+            Assert.Equal(ModbusTemplateError.READ_FILE, err);
+
+            string path = WriteTemplate("<Other />");
+            try
+            {
+                Assert.False(template.Load(path, Internal_Protocol.KNX, out err, false));
+                Assert.Equal(ModbusTemplateError.PARSE_TEMPLATE_HEADER, err);
+                Assert.False(template.Initialized);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+#endif
     }
 }
