@@ -60,6 +60,9 @@ namespace MetroFramework.Forms
         /// <summary>Kept as given; the window manager moves the form.</summary>
         public bool Movable { get; set; } = true;
 
+        /// <summary>Kept as given; the forms only ever set it to false.</summary>
+        public bool ShowMessageCancel { get; set; }
+
         private BorderStyle _borderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 
         /// <summary>None draws no line around the form; any other value draws a one-pixel line.</summary>
