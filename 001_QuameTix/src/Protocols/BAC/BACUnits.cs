@@ -32,7 +32,7 @@ namespace QuameTix.Protocols.BAC
                 if (Index == 255)
                     Index = -1;
 
-                this.Description = MivaRio.GetUnitsDescriptionFromIndex(this.Index);
+                this.Description = JalvirixBACnet.GetUnitsDescriptionFromIndex(this.Index);
             }
         }
 

@@ -88,14 +88,14 @@ namespace QuameTix.Protocols.BAC
             // The type is fixed to SCH and any TypeIndex element in the XML is ignored. The
             // ObjectID is always derived from the type and instance rather than read.
             this.TypeIndex = BacnetType.SCH;
-            this.ObjectID = MivaRio.GetObjectID(this.TypeIndex, this.BacInstance);
+            this.ObjectID = JalvirixBACnet.GetObjectID(this.TypeIndex, this.BacInstance);
             this.ValueType = Convert.ToInt32(schNode.SelectSingleNode("ObjectType").InnerText);
             this.Priority = Convert.ToInt32(schNode.SelectSingleNode("Priority").InnerText);
             // Invariant culture keeps the decimal point as '.', matching ToXml, so a file saved on
             // a comma-decimal system still parses.
             this.ScheduleDefault = Convert.ToSingle(schNode.SelectSingleNode("DefaultValue").InnerText, System.Globalization.CultureInfo.InvariantCulture);
-            this.EffectiveFrom = MivaRio.GetDateEntryFromString(schNode.SelectSingleNode("EffectiveDateFrom").InnerText);
-            this.EffectiveTo = MivaRio.GetDateEntryFromString(schNode.SelectSingleNode("EffectiveDateTo").InnerText);
+            this.EffectiveFrom = JalvirixBACnet.GetDateEntryFromString(schNode.SelectSingleNode("EffectiveDateFrom").InnerText);
+            this.EffectiveTo = JalvirixBACnet.GetDateEntryFromString(schNode.SelectSingleNode("EffectiveDateTo").InnerText);
 
             XmlNode weeklyNode = schNode.SelectSingleNode("WeeklyScheduler");
             // This replaces the weekly schedule built above, so the seven day lists prepared
@@ -111,9 +111,9 @@ namespace QuameTix.Protocols.BAC
                 exEvent.Name = exceptionNode.SelectSingleNode("Name").InnerText;
                 exEvent.Index = Convert.ToInt32(exceptionNode.SelectSingleNode("Id").InnerText);
                 exEvent.Type = (ExceptionType)Convert.ToInt32(exceptionNode.SelectSingleNode("Type").InnerText);
-                exEvent.SingleDate = MivaRio.GetDateEntryFromString(exceptionNode.SelectSingleNode("Date").InnerText);
-                exEvent.DateFrom = MivaRio.GetDateEntryFromString(exceptionNode.SelectSingleNode("DateFrom").InnerText);
-                exEvent.DateTo = MivaRio.GetDateEntryFromString(exceptionNode.SelectSingleNode("DateTo").InnerText);
+                exEvent.SingleDate = JalvirixBACnet.GetDateEntryFromString(exceptionNode.SelectSingleNode("Date").InnerText);
+                exEvent.DateFrom = JalvirixBACnet.GetDateEntryFromString(exceptionNode.SelectSingleNode("DateFrom").InnerText);
+                exEvent.DateTo = JalvirixBACnet.GetDateEntryFromString(exceptionNode.SelectSingleNode("DateTo").InnerText);
                 exEvent.WeekDay = Convert.ToInt32(exceptionNode.SelectSingleNode("WeekDay").InnerText);
                 exEvent.WeekMonth = Convert.ToInt32(exceptionNode.SelectSingleNode("WeekMonth").InnerText);
                 exEvent.Month = Convert.ToInt32(exceptionNode.SelectSingleNode("Month").InnerText);
@@ -195,7 +195,7 @@ namespace QuameTix.Protocols.BAC
             xNodeBas1 = xDoc.CreateElement("ObjIds");
             foreach (int id in this.ObjIds)
             {
-                xNodeBas1.AppendChild(MivaRio.CreateObjectIdsNode(id, xDoc));
+                xNodeBas1.AppendChild(JalvirixBACnet.CreateObjectIdsNode(id, xDoc));
             }
             xNodeBacObject1.AppendChild(xNodeBas1);
 

@@ -132,7 +132,7 @@ namespace QuameTix.Protocols.BAC
             xNodeTrend = xDoc.CreateElement("ObjIds");
             foreach (int id in this.ObjectIdList)
             {
-                xNodeTrend.AppendChild(MivaRio.CreateObjectIdsNode(id, xDoc));
+                xNodeTrend.AppendChild(JalvirixBACnet.CreateObjectIdsNode(id, xDoc));
             }
             xNodeBacObject1.AppendChild(xNodeTrend);
 

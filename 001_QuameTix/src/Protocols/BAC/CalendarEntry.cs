@@ -48,9 +48,9 @@ namespace QuameTix.Protocols.BAC
         {
             this.Type = Convert.ToInt32(entryNode.SelectSingleNode("Type").InnerText);
             this.Description = entryNode.SelectSingleNode("Description").InnerText;
-            this.SingleDate = MivaRio.GetDateEntryFromString(entryNode.SelectSingleNode("Date").InnerText);
-            this.DateFrom = MivaRio.GetDateEntryFromString(entryNode.SelectSingleNode("DateFrom").InnerText);
-            this.DateTo = MivaRio.GetDateEntryFromString(entryNode.SelectSingleNode("DateTo").InnerText);
+            this.SingleDate = JalvirixBACnet.GetDateEntryFromString(entryNode.SelectSingleNode("Date").InnerText);
+            this.DateFrom = JalvirixBACnet.GetDateEntryFromString(entryNode.SelectSingleNode("DateFrom").InnerText);
+            this.DateTo = JalvirixBACnet.GetDateEntryFromString(entryNode.SelectSingleNode("DateTo").InnerText);
             this.DayOfWeek = Convert.ToInt32(entryNode.SelectSingleNode("WeekDay").InnerText);
             this.WeekMonth = Convert.ToInt32(entryNode.SelectSingleNode("WeekMonth").InnerText);
             this.Month = Convert.ToInt32(entryNode.SelectSingleNode("Month").InnerText);

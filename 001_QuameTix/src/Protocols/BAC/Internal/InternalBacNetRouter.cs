@@ -1,6 +1,6 @@
 using ClosedXML.Excel;
 using QuameTix.Forms.Controls;
-using QuameTix.RalnoMex;
+using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using SelroTor;
 using Ookii.Dialogs.WinForms;
@@ -11,8 +11,8 @@ using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using System.Xml;
-using static QuameTix.RalnoMex.TypeUtils;
-using static QuameTix.Protocols.BAC.MivaRio;
+using static QuameTix.JalvirixUtils.TypeUtils;
+using static QuameTix.Protocols.BAC.JalvirixBACnet;
 
 namespace QuameTix.Protocols.BAC.Internal
 {
@@ -816,7 +816,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 //adding looking at the objects
                 for (int j = 0; j < EnabledBacObjects.Count; j++)
                 {
-                    if (MivaRio.ObjectIsMultistate(EnabledBacObjects[j]) && EnabledBacObjects[j].LutIndex == i)
+                    if (JalvirixBACnet.ObjectIsMultistate(EnabledBacObjects[j]) && EnabledBacObjects[j].LutIndex == i)
                     {
                         multistateIndexes.Add(i);
                         added = true;
@@ -827,7 +827,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (!added)
                 {
                     for (int j = 0; j < ErrorSignals.Count; j++) {
-                        if (MivaRio.ObjectIsMultistate(ErrorSignals[j]) && ErrorSignals[j].LutIndex == i) {
+                        if (JalvirixBACnet.ObjectIsMultistate(ErrorSignals[j]) && ErrorSignals[j].LutIndex == i) {
                             multistateIndexes.Add(i);
                             break;
                         }
@@ -845,7 +845,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (multistateIndexes.Contains(EnabledBacObjects[i].LutIndex))
                 {
                     BACNetSrvObject temp = new BACNetSrvObject(EnabledBacObjects[i]);
-                    if (MivaRio.ObjectIsMultistate(temp))
+                    if (JalvirixBACnet.ObjectIsMultistate(temp))
                     {
                         // New index is the table's position among the kept ones. Example: kept
                         // tables 1 and 4 become 0 and 1, so an object on table 4 gets 1.
@@ -859,7 +859,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (multistateIndexes.Contains(ErrorSignals[i].LutIndex))
                 {
                     BACNetSrvObject temp = new BACNetSrvObject(ErrorSignals[i]);
-                    if (MivaRio.ObjectIsMultistate(temp))
+                    if (JalvirixBACnet.ObjectIsMultistate(temp))
                     {
                         temp.LutIndex = multistateIndexes.IndexOf(ErrorSignals[i].LutIndex);
                         ErrorSignals[i] = temp;
@@ -880,7 +880,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 bool added = false;
                 for (int j = 0; j < EnabledBacObjects.Count; j++)
                 {
-                    if (MivaRio.ObjectIsBinary(EnabledBacObjects[j]) && EnabledBacObjects[j].LutIndex == i)
+                    if (JalvirixBACnet.ObjectIsBinary(EnabledBacObjects[j]) && EnabledBacObjects[j].LutIndex == i)
                     {
                         multistateIndexes.Add(i);
                         added = true;
@@ -892,7 +892,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 {
                     for (int j = 0; j < ErrorSignals.Count; j++)
                     {
-                        if (MivaRio.ObjectIsBinary(ErrorSignals[j]) && ErrorSignals[j].LutIndex == i)
+                        if (JalvirixBACnet.ObjectIsBinary(ErrorSignals[j]) && ErrorSignals[j].LutIndex == i)
                         {
                             multistateIndexes.Add(i);
                             break;
@@ -909,7 +909,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (multistateIndexes.Contains(EnabledBacObjects[i].LutIndex))
                 {
                     BACNetSrvObject temp = new BACNetSrvObject(EnabledBacObjects[i]);
-                    if (MivaRio.ObjectIsBinary(temp))
+                    if (JalvirixBACnet.ObjectIsBinary(temp))
                     {
                         temp.LutIndex = multistateIndexes.IndexOf(EnabledBacObjects[i].LutIndex) + auxInt;
                         EnabledBacObjects[i] = temp;
@@ -921,7 +921,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (multistateIndexes.Contains(ErrorSignals[i].LutIndex))
                 {
                     BACNetSrvObject temp = new BACNetSrvObject(ErrorSignals[i]);
-                    if (MivaRio.ObjectIsBinary(temp))
+                    if (JalvirixBACnet.ObjectIsBinary(temp))
                     {
                         temp.LutIndex = multistateIndexes.IndexOf(ErrorSignals[i].LutIndex) + auxInt;
                         ErrorSignals[i] = temp;
@@ -940,7 +940,7 @@ namespace QuameTix.Protocols.BAC.Internal
             _faultValues = new List<string>();
             for (int i = 0; i < EnabledBacObjects.Count; i++)
             {
-                if (MivaRio.ObjectIsMultistate(EnabledBacObjects[i]) && EnabledBacObjects[i].NcConfig.NotificationIndex != -1)
+                if (JalvirixBACnet.ObjectIsMultistate(EnabledBacObjects[i]) && EnabledBacObjects[i].NcConfig.NotificationIndex != -1)
                 {
                     EnabledBacObjects[i].NcConfig.UpdateAlarmValuesId(_alarmValues);
                     EnabledBacObjects[i].NcConfig.UpdateFaultValuesId(_faultValues);
@@ -948,7 +948,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             for (int i = 0; i < ErrorSignals.Count; i++)
             {
-                if (MivaRio.ObjectIsMultistate(ErrorSignals[i]) && ErrorSignals[i].NcConfig.NotificationIndex != -1)
+                if (JalvirixBACnet.ObjectIsMultistate(ErrorSignals[i]) && ErrorSignals[i].NcConfig.NotificationIndex != -1)
                 {
                     ErrorSignals[i].NcConfig.UpdateAlarmValuesId(_alarmValues);
                     ErrorSignals[i].NcConfig.UpdateFaultValuesId(_faultValues);
@@ -1077,7 +1077,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 newObject.BacInstance = Convert.ToInt32(item.SelectSingleNode("BACInstance").InnerText);
                 // ObjectID is derived from type and instance rather than read from the file, so
                 // the stored ObjectID element is never trusted on load.
-                newObject.ObjectID = MivaRio.GetObjectID(newObject.TypeIndex, newObject.BacInstance);
+                newObject.ObjectID = JalvirixBACnet.GetObjectID(newObject.TypeIndex, newObject.BacInstance);
                 newObject.Polarity = Convert.ToBoolean(item.SelectSingleNode("Polarity").InnerText);
                 newObject.LutIndex = Convert.ToInt32(item.SelectSingleNode("LUT").InnerText);
                 newObject.MapIndex = Convert.ToInt32(item.SelectSingleNode("MAP").InnerText);
@@ -1088,8 +1088,8 @@ namespace QuameTix.Protocols.BAC.Internal
                 // "-".
                 if (newObject.LutIndex == 255) newObject.LutIndex = -1;
                 if (newObject.MapIndex == 255) newObject.MapIndex = -1;
-                newObject.FilterIDs = GarleVio.ParseConversionIDs(item.SelectSingleNode("IdxFilters").InnerText);
-                newObject.OperationIDs = GarleVio.ParseConversionIDs(item.SelectSingleNode("IdxOperations").InnerText);
+                newObject.FilterIDs = JalvirixConversion.ParseConversionIDs(item.SelectSingleNode("IdxFilters").InnerText);
+                newObject.OperationIDs = JalvirixConversion.ParseConversionIDs(item.SelectSingleNode("IdxOperations").InnerText);
                 // ConversionID 255 is set on every loaded object regardless of the file.
                 newObject.ConversionID = 255;
                 newObject.BacUnits.Index = Convert.ToInt32(item.SelectSingleNode("Units").Attributes["Value"].Value);
@@ -1104,11 +1104,11 @@ namespace QuameTix.Protocols.BAC.Internal
                 {
                     newObject.StatesCount = Convert.ToInt32(item.SelectSingleNode("NumOfStates").InnerText);
                 }
-                else if (MivaRio.ObjectIsMultistate(newObject) && newObject.LutIndex == -1)
+                else if (JalvirixBACnet.ObjectIsMultistate(newObject) && newObject.LutIndex == -1)
                 {
                     newObject.StatesCount = 65535;
                 }
-                else if (MivaRio.ObjectIsMultistate(newObject) && newObject.LutIndex != -1)
+                else if (JalvirixBACnet.ObjectIsMultistate(newObject) && newObject.LutIndex != -1)
                 {
                     // Requires multistate tables to be parsed already and LutIndex to be within
                     // them, otherwise this indexer throws.
@@ -1143,7 +1143,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             // Example: an object of the type shown as AI with instance 3 gets a prefix like
             // "AI_3_"; the text part comes from GetStringFromBacType.
-            return MivaRio.GetStringFromBacType(newObject.TypeIndex) + "_" + newObject.BacInstance.ToString() + "_";
+            return JalvirixBACnet.GetStringFromBacType(newObject.TypeIndex) + "_" + newObject.BacInstance.ToString() + "_";
         }
 
         /// <summary>
@@ -1418,7 +1418,7 @@ namespace QuameTix.Protocols.BAC.Internal
             {
                 auxButton.Value = "-";
             }
-            else if (MivaRio.ObjectIsMultistate(BacObjects[i]))
+            else if (JalvirixBACnet.ObjectIsMultistate(BacObjects[i]))
             {
                 auxButton.Value = BacObjects[i].LutIndex.ToString() + ": " + _multiStateValues[BacObjects[i].LutIndex].TextsList[0] + "; " + _multiStateValues[BacObjects[i].LutIndex].TextsList[1];
                 if (_multiStateValues[BacObjects[i].LutIndex].ElementsCount > 2)
@@ -1897,7 +1897,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     tempObject.Name = tempDataRow.Cells[_COL_BACNAME].Value.ToString();
                 }
             }
-            tempObject.TypeIndex = MivaRio.ParseBacType(tempDataRow.Cells[_COL_BACTYPE].Value.ToString());
+            tempObject.TypeIndex = JalvirixBACnet.ParseBacType(tempDataRow.Cells[_COL_BACTYPE].Value.ToString());
             tempObject.Description = tempDataRow.Cells[_COL_DESCRIPTION].Value.ToString();
             tempObject.BacInstance = Convert.ToInt32(tempDataRow.Cells[_COL_BACID].Value.ToString());
             tempObject.Active = Convert.ToBoolean(tempDataRow.Cells[_COL_ENABLED].Value);
@@ -1910,7 +1910,7 @@ namespace QuameTix.Protocols.BAC.Internal
             tempObject.RelinquishDefault = (float)GetRDFromString(tempDataRow.Cells[_COL_RELDEFAULT].Value.ToString());
             tempObject.Cov = GetCOVIncrementFromString(tempDataRow.Cells[_COL_COVINCREMENT].Value.ToString());
             // ObjectID is recomputed from the saved type and instance so it always matches them.
-            tempObject.ObjectID = MivaRio.GetObjectID(tempObject.TypeIndex, tempObject.BacInstance);
+            tempObject.ObjectID = JalvirixBACnet.GetObjectID(tempObject.TypeIndex, tempObject.BacInstance);
             BacObjects[indexChanged] = tempObject;
         }
         private double GetRDFromString(string s)
@@ -1964,16 +1964,16 @@ namespace QuameTix.Protocols.BAC.Internal
             // multistate to multistate, binary to binary; any other column is always allowed.
             if (columnIndex == _COL_MAPVALUE)
             {
-                if (MivaRio.ObjectIsMultistate(BacObjects[firstRowIndex]))
+                if (JalvirixBACnet.ObjectIsMultistate(BacObjects[firstRowIndex]))
                 {
-                    if (MivaRio.ObjectIsMultistate(BacObjects[rowIndex]))
+                    if (JalvirixBACnet.ObjectIsMultistate(BacObjects[rowIndex]))
                     {
                         return true;
                     }
                 }
-                else if (MivaRio.ObjectIsBinary(BacObjects[firstRowIndex]))
+                else if (JalvirixBACnet.ObjectIsBinary(BacObjects[firstRowIndex]))
                 {
-                    if (MivaRio.ObjectIsBinary(BacObjects[rowIndex]))
+                    if (JalvirixBACnet.ObjectIsBinary(BacObjects[rowIndex]))
                     {
                         return true;
                     }
@@ -1990,7 +1990,7 @@ namespace QuameTix.Protocols.BAC.Internal
         /// <returns>False if the object is an input; True otherwise.</returns>
         public override bool GetWriteEnabled(int index)
         {
-            if (MivaRio.ObjectIsInput(BacObjects[index]))
+            if (JalvirixBACnet.ObjectIsInput(BacObjects[index]))
             {
                 return false;
             }
@@ -2067,7 +2067,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (temp.tagId == 6)
                 {
                     //BDT TABLE!
-                    BdtTable = MivaRio.ExtractBDTInfoFromXBL(temp.rawContent);
+                    BdtTable = JalvirixBACnet.ExtractBDTInfoFromXBL(temp.rawContent);
                 }
             }
         }
@@ -2234,7 +2234,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         internal string CreateInternalUpdateValueLine(string value, int objConfigID, string priority)
         {
-            string auxline = MivaRio.CreateSignalViewerLineNoPrefix(EnabledBacObjects.Find(x => x.ConfigID == objConfigID), value, priority);
+            string auxline = JalvirixBACnet.CreateSignalViewerLineNoPrefix(EnabledBacObjects.Find(x => x.ConfigID == objConfigID), value, priority);
             // An empty result from the line builder is passed on as empty, without the "0BR:"
             // prefix.
             if (auxline == "")

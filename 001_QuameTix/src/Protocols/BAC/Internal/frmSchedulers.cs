@@ -1,5 +1,5 @@
 using QuameTix.Forms.Controls;
-using QuameTix.Forms.Utils;
+using ScheduleUtils = QuameTix.Protocols.BAC;
 using QuameTix.Properties;
 using MetroFramework;
 using MetroFramework.Components;
@@ -2293,7 +2293,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to SaveWeekTimeValue: " + ex.StackTrace, DrabeTixger.LOG_LEVELS.LOG_IMPORTANT);
+                DrabeTix.WriteError("Unable to SaveWeekTimeValue: " + ex.StackTrace, (int)DrabeTix.LOG_LEVELS.LOG_IMPORTANT);
             }
         }
 
