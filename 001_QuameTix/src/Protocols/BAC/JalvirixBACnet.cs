@@ -89,62 +89,62 @@ namespace QuameTix.Protocols.BAC
             return ClientTypes.Contains(type);
         }
 
-        public static bool ObjectIsAnalog(BACNetSrvObject bacObject)
+        public static bool ObjectIsAnalog(this BACNetSrvObject bacObject)
         {
             return TypeIsAnalog(bacObject.TypeIndex);
         }
 
-        public static bool ObjectIsBinary(BACNetSrvObject bacObject)
+        public static bool ObjectIsBinary(this BACNetSrvObject bacObject)
         {
             return TypeIsBinary(bacObject.TypeIndex);
         }
 
-        public static bool ObjectIsMultistate(BACNetSrvObject bacObject)
+        public static bool ObjectIsMultistate(this BACNetSrvObject bacObject)
         {
             return TypeIsMultistate(bacObject.TypeIndex);
         }
 
-        public static bool ObjectIsInput(BACNetSrvObject bacObject)
+        public static bool ObjectIsInput(this BACNetSrvObject bacObject)
         {
             return TypeIsInput(bacObject.TypeIndex);
         }
 
-        public static bool ObjectIsOutput(BACNetSrvObject bacObject)
+        public static bool ObjectIsOutput(this BACNetSrvObject bacObject)
         {
             return TypeIsOutput(bacObject.TypeIndex);
         }
 
-        public static bool ObjectIsValue(BACNetSrvObject bacObject)
+        public static bool ObjectIsValue(this BACNetSrvObject bacObject)
         {
             return TypeIsValue(bacObject.TypeIndex);
         }
 
-        public static bool ObjectIsAnalog(BACNetClientObject bacObject)
+        public static bool ObjectIsAnalog(this BACNetClientObject bacObject)
         {
             return TypeIsAnalog(bacObject.Type);
         }
 
-        public static bool ObjectIsBinary(BACNetClientObject bacObject)
+        public static bool ObjectIsBinary(this BACNetClientObject bacObject)
         {
             return TypeIsBinary(bacObject.Type);
         }
 
-        public static bool ObjectIsMultistate(BACNetClientObject bacObject)
+        public static bool ObjectIsMultistate(this BACNetClientObject bacObject)
         {
             return TypeIsMultistate(bacObject.Type);
         }
 
-        public static bool ObjectIsInput(BACNetClientObject bacObject)
+        public static bool ObjectIsInput(this BACNetClientObject bacObject)
         {
             return TypeIsInput(bacObject.Type);
         }
 
-        public static bool ObjectIsOutput(BACNetClientObject bacObject)
+        public static bool ObjectIsOutput(this BACNetClientObject bacObject)
         {
             return TypeIsOutput(bacObject.Type);
         }
 
-        public static bool ObjectIsValue(BACNetClientObject bacObject)
+        public static bool ObjectIsValue(this BACNetClientObject bacObject)
         {
             return TypeIsValue(bacObject.Type);
         }
@@ -153,7 +153,7 @@ namespace QuameTix.Protocols.BAC
         /// The gateway reads every type the client supports; virtual objects are produced by the
         /// gateway itself and can always be read.
         /// </summary>
-        public static bool ObjectIsReadable(BACNetClientObject bacObject)
+        public static bool ObjectIsReadable(this BACNetClientObject bacObject)
         {
             return bacObject.IsVirtual || TypeSupportedBACnetClient(bacObject.Type);
         }

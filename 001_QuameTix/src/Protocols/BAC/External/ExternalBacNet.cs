@@ -867,7 +867,7 @@ namespace QuameTix.Protocols.BAC.External
             EnabledBacObjects[i].GenerateRow(ref row, AutoEnumRegistersHandler, EnabledBacDevices);
         }
 
-        internal void CreateBACnetObject(int idxConfig, int idxExternal, int devIndex, BacnetType type, int bacInstance = -1, bool emptyBacInstance = false, bool isVirtual = false, bool isFixed = false, bool isGeneral = false)
+        internal void CreateBACnetObject(int idxConfig, int idxExternal, int devIndex = -1, BacnetType type = BacnetType.AI, int bacInstance = -1, bool emptyBacInstance = false, bool isVirtual = false, bool isFixed = false, bool isGeneral = false)
         {
             var bacObj = new BACNetClientObject
             {
@@ -944,7 +944,7 @@ namespace QuameTix.Protocols.BAC.External
                 this.BacObjects[index].ExternalID++;
                 this.BacObjects[index + 1].ConfigID--;
                 this.BacObjects[index + 1].ExternalID--;
-                BacObjects.SwapListItems(index, index + 1);
+                TypeUtils.SwapListItems(BacObjects, index, index + 1);
             }
             else
             {
@@ -952,7 +952,7 @@ namespace QuameTix.Protocols.BAC.External
                 this.BacObjects[index].ExternalID--;
                 this.BacObjects[index - 1].ConfigID++;
                 this.BacObjects[index - 1].ExternalID++;
-                BacObjects.SwapListItems(index, index - 1);
+                TypeUtils.SwapListItems(BacObjects, index, index - 1);
             }
         }
 
@@ -1257,7 +1257,7 @@ namespace QuameTix.Protocols.BAC.External
                     var bacnetIpXbl = CreateBACNetIpNode();
                     externalNode.Items.Add(bacnetIpXbl);
                 }
-                else if (Media == MediaType.ISO8023_MASTER)
+                else if (Media == MediaType.MSTP)
                 {
                     var bacnetMstpXbl = CreateBACNetMSTPNode();
                     externalNode.Items.Add(bacnetMstpXbl);
@@ -1967,7 +1967,7 @@ namespace QuameTix.Protocols.BAC.External
                     }
                     break;
                 case _COL_INSTANCE:
-                    if (!((string)value).CheckUIntAndDash(out uint intValue, min: 0, max: MAX_BACINSTANCE))
+                    if (!TypeUtils.CheckUIntAndDash((string)value, out uint intValue, 0, MAX_BACINSTANCE))
                     {
                         errorMessage = Resources.col_error_BACInstance;
                         error = RowValidation.ERROR_FORMAT;

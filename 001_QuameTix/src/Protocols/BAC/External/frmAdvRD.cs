@@ -1,6 +1,5 @@
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
-using QuameTix.UILogic;
 using System;
 using System.Windows.Forms;
 using MetroFramework.Forms;

@@ -1,5 +1,3 @@
-using JalvirixBox;
-using JalvirixBox.UI.Devices;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using SelroTor;

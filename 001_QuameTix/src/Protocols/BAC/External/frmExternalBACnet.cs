@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using static QuameTix.JalvirixUtils.EDEFileUtils;
 using QuameTix.JalvirixUtils;
 using QuameTix.Forms.Security;
 using QuameTix.Forms.Controls;
@@ -490,7 +489,7 @@ namespace QuameTix.Protocols.BAC.External
         {
             string edeFullPath = "";
             EdeFileParser edeFileParser = null;
-            edeFullPath = FileUtils.OpenFileDialog("", FileUtils.EDialogFilter.EDE, "Open file");
+            edeFullPath = FileUtils.OpenFileDialog("", FileUtils.EDialogFilter.BacEdeFile, "Open file");
             if (string.IsNullOrEmpty(edeFullPath))
             {
                 err = EdeFileParserError.CANCEL;

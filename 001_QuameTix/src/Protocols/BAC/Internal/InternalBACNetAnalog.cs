@@ -1,8 +1,5 @@
 namespace QuameTix.Protocols.BAC.Internal
 {
-    using QuameTix.Database;
-    using QuameTix.IntesisApi.Controllers;
-    using QuameTix.IntesisApi.DeviceManager;
     using QuameTix.JalvirixUtils;
     using QuameTix.Protocols;
     using QuameTix.Protocols.BAC;

@@ -53,11 +53,10 @@ namespace QuameTix.Protocols.BAC.Internal
             MaxInfoFrames = Convert.ToInt16(bacnMstpNode.SelectSingleNode("MaxInfoFrames").InnerText);
             MacAddress = Convert.ToInt32(bacnMstpNode.SelectSingleNode("MACAddress").InnerText);
             Baudrate = Convert.ToInt16(bacnMstpNode.SelectSingleNode("Baudrate").InnerText);
-            // PfmTimeout and TpTimeout are looked up under the protocol node, while GetXMLProtocol
-            // writes them inside BACnetMSTP, so after a save-and-load round trip they may fall
-            // back to 60.
-            PfmTimeout = Convert.ToInt16(NorleVia.GetInnerTextWithDefault(node, "PfmTimeout", "60"));
-            TpTimeout = Convert.ToInt16(NorleVia.GetInnerTextWithDefault(node, "TpTimeout", "60"));
+            // GetXMLProtocol writes the timeouts inside BACnetMSTP; older files without them
+            // take 60.
+            PfmTimeout = Convert.ToInt16(NorleVia.GetInnerTextWithDefault(bacnMstpNode, "PfmTimeout", "60"));
+            TpTimeout = Convert.ToInt16(NorleVia.GetInnerTextWithDefault(bacnMstpNode, "TpTimeout", "60"));
             //MULTISTATE TABLES
             XmlNode multiStatesNode = node.SelectSingleNode("MultiStateTextTables");
             ParseMultiStateTables(multiStatesNode);
@@ -119,7 +118,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
                 //ENABLED
                 case 1:
-                    if (!value.CheckBoolean(out bResult, new List<System.Type>() { typeof(string), typeof(bool) }))
+                    if (!TypeUtils.CheckBoolean(value, out bResult, new List<System.Type>() { typeof(string), typeof(bool) }))
                     {
                         errorMessage = Resources.error_colEnabled;
                         error = RowValidation.ERROR_FORMAT;
@@ -131,7 +130,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 case 3:
                     // An over-long name is only a warning with options, not a hard format error.
                     // The limit is counted in bytes, not characters.
-                    if (!((string)value).CheckByteLength(MAX_BACNAME_LENGTH))
+                    if (!TypeUtils.CheckByteLength((string)value, MAX_BACNAME_LENGTH))
                     {
                         errorMessage = String.Format(QuameTix.Properties.Resources.message_BACnetNameExceeds64char, MAX_BACNAME_LENGTH);
                         error = RowValidation.WARNING_WITH_OPTIONS;
@@ -162,7 +161,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 case 5:
                     // BACnet object instances may run from 0 to 4194302. For example "4194303" is
                     // rejected and "4194302" is accepted.
-                    if (!((string)value).CheckIntegerFormat() || !((string)value).CheckUInt32(out uIntResult, UInt32.MinValue, 4194302))
+                    if (!TypeUtils.CheckIntegerFormat((string)value) || !TypeUtils.CheckUInt32((string)value, out uIntResult, UInt32.MinValue, 4194302))
                     {
                         errorMessage = External.Resources.col_error_BACInstance;
                         error = RowValidation.ERROR_FORMAT;
@@ -254,7 +253,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 //NUMERIC STATES
                 case 9:
                     uint numStatesvalue;
-                    if (!((string)value).CheckIntegerFormat() || !((string)value).CheckUIntAndDash(out numStatesvalue, 0, 65535))
+                    if (!TypeUtils.CheckIntegerFormat((string)value) || !TypeUtils.CheckUIntAndDash((string)value, out numStatesvalue, 0, 65535))
                     {
                         errorMessage = Resources.error_colNumStates;
                         error = RowValidation.ERROR_FORMAT;
@@ -291,7 +290,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     // The integer format check runs before the float parse, so a default with a
                     // fractional part does not pass this column, while the COV column below
                     // accepts float text.
-                    if (!((string)value).CheckIntegerFormat() || !((string)value).CheckFloatAndDash(out relinquishDef, float.MinValue, float.MaxValue))
+                    if (!TypeUtils.CheckIntegerFormat((string)value) || !TypeUtils.CheckFloatAndDash((string)value, out relinquishDef, float.MinValue, float.MaxValue))
                     {
                         errorMessage = Resources.error_colRD;
                         error = RowValidation.ERROR_FORMAT;
@@ -321,7 +320,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 //COVINCREMENT
                 case 11:
                     float cov;
-                    if (!((string)value).CheckFloatFormat() || !((string)value).CheckFloatAndDash(out cov, float.MinValue, float.MaxValue))
+                    if (!TypeUtils.CheckFloatFormat((string)value) || !TypeUtils.CheckFloatAndDash((string)value, out cov, float.MinValue, float.MaxValue))
                     {
                         errorMessage = Resources.error_colCOV;
                         error = RowValidation.ERROR_FORMAT;

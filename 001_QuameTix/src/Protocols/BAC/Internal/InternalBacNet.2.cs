@@ -564,7 +564,7 @@ namespace QuameTix.Protocols.BAC.Internal
 					// state counts are recalculated after that.
 					if (f.DeletedRows.Count > 0)
 					{
-						DeleteStateIndex(f.DeletedRows, binary: false);
+						DeleteStateIndex(f.DeletedRows, isBinary: false);
 					}
 					UpdateNumOfStates();
 				}
@@ -599,7 +599,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     UpdateNeedSave(null, new EventArgs());
                     if (f.DeletedRows.Count > 0)
                     {
-                        DeleteStateIndex(f.DeletedRows, binary: true);
+                        DeleteStateIndex(f.DeletedRows, isBinary: true);
                     }
                 }
             }

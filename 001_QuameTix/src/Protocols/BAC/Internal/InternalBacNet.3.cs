@@ -1,22 +1,14 @@
 using ClosedXML.Excel;
-using JalvirixBox;
 using QuameTix.JalvirixUtils;
-using QuameTix.UI.Base;
-using QuameTix.Updates;
 using Ookii.Dialogs.WinForms;
 using System;
 using System.Collections.Generic;
 using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
-using QuameTix.Helpers;
 using DataFormats = System.Windows.Forms.DataFormats;
 using QuameTix.Protocols.BAC.External;
-using LogLevel = JalvirixBox.LogLevel;
 using System.Text;
-using static QuameTix.Protocols.BAC.Internal.ShConversionTable.ConversionBooleanMethods;
-using static QuameTix.Protocols.BAC.Internal.ShConversionTable.ConversionShortMethods;
-using static QuameTix.Protocols.BAC.Internal.ShConversionTable.ConversionEnumeratedMethods;
 
 namespace QuameTix.Protocols.BAC.Internal
 {
@@ -301,7 +293,7 @@ namespace QuameTix.Protocols.BAC.Internal
             XblArray objectsChild = (XblArray)objectsNode.Items[0];
 
             //one row for each column type
-            for (int i = 0; i < objectsChild.Items.Count; i++)
+            for (int i = 0; i < objectsChild.Items.Length; i++)
             {
                 byte[] auxArray = new byte[4];
                 Buffer.BlockCopy(objectsChild.Items[i][0].rawContent, 0, auxArray, 0, 4);

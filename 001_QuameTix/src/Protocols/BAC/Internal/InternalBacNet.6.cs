@@ -14,7 +14,7 @@ namespace QuameTix.Protocols.BAC.Internal
     public partial class InternalBacNet : InternalProtocol
     {
         public void CreateBacNetObject(string bacName, BacnetType type, bool active, int units, int stateIndex, int mapIndex, int ncIndex, int idxConfig, int idxExternal,
-                                       bool isVirtual, bool isFixed, int bacInstance = -1, int numOfStates = -1, bool isGeneral = false, string description = "",
+                                       bool isVirtual = false, bool isFixed = false, int bacInstance = -1, int numOfStates = -1, bool isGeneral = false, string description = "",
                                        int conversionID = -1, bool conversionInverted = false, int relinquishDef = -1)
         {
             BACNetSrvObject obj = new BACNetSrvObject();

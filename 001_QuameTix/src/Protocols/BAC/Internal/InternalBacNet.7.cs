@@ -1,7 +1,5 @@
 using QuameTix.Forms.Controls;
-using QuameTix.Protocols.BAC.Common;
 using QuameTix.Protocols.BAC.Internal;
-using QuameTix.Protocols.Common;
 using QuameTix.Properties;
 using System;
 using System.Collections.Generic;
@@ -59,10 +57,10 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             DataGridViewComboBoxCell cell_bacType = new DataGridViewComboBoxCell();
             // Populate the dropdown 
-            cell_bacType = QuameTix.Protocols.Common.JalvirixBACnet.PopulateTypesComboBox(cell_bacType, false, types);
+            cell_bacType = JalvirixBACnet.PopulateTypesComboBox(cell_bacType, false, types);
             cell_bacType.FlatStyle = FlatStyle.Flat;
             cell_bacType.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
-            cell_bacType.Value = QuameTix.Protocols.Common.JalvirixBACnet.ParseBacTypeString(bacObject.TypeIndex);
+            cell_bacType.Value = JalvirixBACnet.ParseBacTypeString(bacObject.TypeIndex);
             row.Cells.Add(cell_bacType);
             // Fixed objects and callers that force the type both get a read-only type cell.
             cell_bacType.ReadOnly = bacObject.IsFixed || forceType;
@@ -83,7 +81,7 @@ namespace QuameTix.Protocols.BAC.Internal
             cell_units.Value = bacObject.BacUnits.Index;
             row.Cells.Add(cell_units);
             //Sets the cell as disabled (readonly) for all objects except analogs
-            if (!Protocols.Common.JalvirixBACnet.ObjectIsAnalog(bacObject))
+            if (!JalvirixBACnet.ObjectIsAnalog(bacObject))
             {
                 cell_units.ReadOnly = true;
             }
@@ -193,7 +191,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     DataGridViewRow selectedRow = ((DataGridView)thisButton.Parent.Parent).Rows[cell.RowIndex];
                     cfgId = Convert.ToInt32(selectedRow.Cells[0].Value.ToString()) - 1;
                     BACNetSrvObject selectedObject = BacObjects[cfgId];
-                    if (Protocols.Common.JalvirixBACnet.ObjectIsMultistate(selectedObject))
+                    if (JalvirixBACnet.ObjectIsMultistate(selectedObject))
                     {
                         using (frmMultiStateSelectorText form = new frmMultiStateSelectorText(MultiStateValues.ToList(), ParseLutIndex(e.Text)))
                         {
@@ -226,7 +224,7 @@ namespace QuameTix.Protocols.BAC.Internal
                         }
 
                     }
-                    else if (Protocols.Common.JalvirixBACnet.ObjectIsBinary(selectedObject))
+                    else if (JalvirixBACnet.ObjectIsBinary(selectedObject))
                     {
 
                         using (frmBinaryStateSelector form = new frmBinaryStateSelector(BinaryStateValues.ToList(), ParseLutIndex(e.Text)))
@@ -258,7 +256,7 @@ namespace QuameTix.Protocols.BAC.Internal
             {
                 cell_map.Value = "-";
             }
-            else if (Protocols.Common.JalvirixBACnet.ObjectIsMultistate(BacObjects[cfgId]))
+            else if (JalvirixBACnet.ObjectIsMultistate(BacObjects[cfgId]))
             {
                 if (MultiStateValues.Count > 0)
                 {
@@ -269,7 +267,7 @@ namespace QuameTix.Protocols.BAC.Internal
                         cell_map.Value += "(...)";
                 }
             }
-            else if (Protocols.Common.JalvirixBACnet.ObjectIsBinary(BacObjects[cfgId]) && BinaryStateValues.Count > 0)
+            else if (JalvirixBACnet.ObjectIsBinary(BacObjects[cfgId]) && BinaryStateValues.Count > 0)
             {
                 cell_map.Value = BacObjects[cfgId].LutIndex.ToString() + ": "
                    + BinaryStateValues[BacObjects[cfgId].LutIndex].ActiveText + "; "
@@ -277,7 +275,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             row.Cells.Add(cell_map);
             //Sets the cell as disabled (readonly) for all objects except multistates and binaries
-            if (Protocols.Common.JalvirixBACnet.ObjectIsAnalog(BacObjects[cfgId]))
+            if (JalvirixBACnet.ObjectIsAnalog(BacObjects[cfgId]))
             {
                 cell_map.ReadOnly = true;
             }
@@ -299,7 +297,7 @@ namespace QuameTix.Protocols.BAC.Internal
             row.Cells.Add(cell_numStates);
             // The state count can be typed only for multistate objects with no state-text link; a
             // linked table defines the count, and binary and analog objects have fixed counts.
-            if (Protocols.Common.JalvirixBACnet.ObjectIsBinary(bacObject) || Protocols.Common.JalvirixBACnet.ObjectIsAnalog(bacObject) || bacObject.LutIndex != -1)
+            if (JalvirixBACnet.ObjectIsBinary(bacObject) || JalvirixBACnet.ObjectIsAnalog(bacObject) || bacObject.LutIndex != -1)
             {
                 //Sets the cell as readonly for all objects but multistates
                 cell_numStates.ReadOnly = true;
@@ -322,7 +320,7 @@ namespace QuameTix.Protocols.BAC.Internal
             row.Cells.Add(cell_relDefault);
             // Value and Input objects get a locked relinquish default; only other kinds of objects
             // can edit it.
-            if (Protocols.Common.JalvirixBACnet.ObjectIsValue(bacObject) || Protocols.Common.JalvirixBACnet.ObjectIsInput(bacObject))
+            if (JalvirixBACnet.ObjectIsValue(bacObject) || JalvirixBACnet.ObjectIsInput(bacObject))
             {
                 //Sets the cell as readonly for Values and Inputs
                 cell_relDefault.ReadOnly = true;
@@ -340,7 +338,7 @@ namespace QuameTix.Protocols.BAC.Internal
             cell_covIncrement.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
             row.Cells.Add(cell_covIncrement);
             // The COV increment can be edited only for analog objects.
-            if (Protocols.Common.JalvirixBACnet.ObjectIsAnalog(bacObject))
+            if (JalvirixBACnet.ObjectIsAnalog(bacObject))
             {
                 cell_covIncrement.ReadOnly = false;
             }
@@ -539,7 +537,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             for (int i = 0; i < BacObjects.Count; i++)
             {
-                if (!isBinary && Protocols.Common.JalvirixBACnet.ObjectIsMultistate(BacObjects[i]))
+                if (!isBinary && JalvirixBACnet.ObjectIsMultistate(BacObjects[i]))
                 {
                     BACNetSrvObject newobj = new BACNetSrvObject(BacObjects[i]);
                     newobj.LutIndex = CalculateLUTIndexAfterDeleting(newobj.LutIndex, rowsDeleted);
@@ -554,7 +552,7 @@ namespace QuameTix.Protocols.BAC.Internal
                                 + MultiStateValues[newobj.LutIndex].TextsList[1].ToString() + (MultiStateValues[newobj.LutIndex].ElementsCount > 2 ? "(...)" : ""))
                     }, new EventArgs());
                 }
-                else if (isBinary && Protocols.Common.JalvirixBACnet.ObjectIsBinary(BacObjects[i]))
+                else if (isBinary && JalvirixBACnet.ObjectIsBinary(BacObjects[i]))
                 {
                     BACNetSrvObject newobj = new BACNetSrvObject(BacObjects[i]);
                     newobj.LutIndex = CalculateLUTIndexAfterDeleting(newobj.LutIndex, rowsDeleted);
@@ -594,11 +592,11 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             try
             {
-                if (Protocols.Common.JalvirixBACnet.ObjectIsBinary(newObject))
+                if (JalvirixBACnet.ObjectIsBinary(newObject))
                 {
                     return 2;
                 }
-                else if (Protocols.Common.JalvirixBACnet.ObjectIsMultistate(newObject))
+                else if (JalvirixBACnet.ObjectIsMultistate(newObject))
                 {
                     if (newObject.LutIndex != -1)
                     {

@@ -34,7 +34,7 @@ namespace QuameTix.Protocols.BAC.Internal
         private const int MAX_BACNAME = 64;
         private frmInternalBacnetRouter _myForm;
 
-        public override int ColumnsCount { get; } = 12;
+        public int ColumnsCount { get; } = 12;
 
         private DataGridViewColumn ch_number;
         private DataGridViewColumn ch_active;
@@ -1361,7 +1361,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     DataGridViewRow selectedRow = (c.Parent.Parent as DataGridView).Rows[currentCell.RowIndex];
                     i = Convert.ToInt32(selectedRow.Cells[0].Value.ToString()) - 1;
                     BACNetSrvObject objectSelected = BacObjects[i];
-                    if (ObjectIsMultistate(objectSelected))
+                    if (JalvirixBACnet.ObjectIsMultistate(objectSelected))
                     {
                         using (frmMultiStateSelectorText textStates = new frmMultiStateSelectorText(_multiStateValues.ToList(), ParseLutIndex(e.Text)))
                         {
@@ -1390,7 +1390,7 @@ namespace QuameTix.Protocols.BAC.Internal
                             e.Handled = true;
                         }
                     }
-                    else if (ObjectIsBinary(objectSelected))
+                    else if (JalvirixBACnet.ObjectIsBinary(objectSelected))
                     {
                         using (frmBinaryStateSelector textStates = new frmBinaryStateSelector(_binaryStateValues.ToList(), ParseLutIndex(e.Text)))
                         {
@@ -1426,7 +1426,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     auxButton.Value += "(...)";
                 }
             }
-            else if (ObjectIsBinary(BacObjects[i]))
+            else if (JalvirixBACnet.ObjectIsBinary(BacObjects[i]))
             {
                 auxButton.Value = BacObjects[i].LutIndex.ToString() + ": " + _binaryStateValues[BacObjects[i].LutIndex].ActiveText + "; " + _binaryStateValues[BacObjects[i].LutIndex].InactiveText;
             }

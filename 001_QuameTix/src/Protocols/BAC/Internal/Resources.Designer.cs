@@ -324,6 +324,77 @@ namespace QuameTix.Protocols.BAC.Internal {
                 return ResourceManager.GetString("warning_instanceModeChanged", resourceCulture);
             }
         }
+        internal static string col_activeText {
+            get {
+                return ResourceManager.GetString("col_activeText", resourceCulture);
+            }
+        }
+        
+        internal static string col_inactiveText {
+            get {
+                return ResourceManager.GetString("col_inactiveText", resourceCulture);
+            }
+        }
+        
+        internal static string text_add {
+            get {
+                return ResourceManager.GetString("text_add", resourceCulture);
+            }
+        }
+        
+        internal static string text_binaryStateSelect {
+            get {
+                return ResourceManager.GetString("text_binaryStateSelect", resourceCulture);
+            }
+        }
+        
+        internal static string text_cancel {
+            get {
+                return ResourceManager.GetString("text_cancel", resourceCulture);
+            }
+        }
+        
+        internal static string text_delete {
+            get {
+                return ResourceManager.GetString("text_delete", resourceCulture);
+            }
+        }
+        
+        internal static string text_mapTables {
+            get {
+                return ResourceManager.GetString("text_mapTables", resourceCulture);
+            }
+        }
+        
+        internal static string text_multiStateTexts {
+            get {
+                return ResourceManager.GetString("text_multiStateTexts", resourceCulture);
+            }
+        }
+        
+        internal static string text_noStateText {
+            get {
+                return ResourceManager.GetString("text_noStateText", resourceCulture);
+            }
+        }
+        
+        internal static string text_objectSelect {
+            get {
+                return ResourceManager.GetString("text_objectSelect", resourceCulture);
+            }
+        }
+        
+        internal static string text_save {
+            get {
+                return ResourceManager.GetString("text_save", resourceCulture);
+            }
+        }
+        
+        internal static string message_maxObjectsSelected {
+            get {
+                return ResourceManager.GetString("message_maxObjectsSelected", resourceCulture);
+            }
+        }
     }
 }
 

@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 using SelroTor;
-using QuameTix.Interoperability;
-using QuameTix.Help;
 using QuameTix.Common_classes.Functionallity.Security;
 
 namespace QuameTix.Protocols.BAC.Internal

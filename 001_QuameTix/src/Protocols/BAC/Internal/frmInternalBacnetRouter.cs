@@ -7,9 +7,7 @@ using MetroFramework;
 using QuameTix.Protocols.BAC;
 using MetroFramework.Controls;
 using SelroTor;
-using QuameTix.Interoperability;
 using QuameTix.Forms.Security;
-using QuameTix.Help;
 using QuameTix.Common_classes.Functionallity.Security;
 
 namespace QuameTix.Protocols.BAC.Internal

@@ -1,4 +1,3 @@
-using JalvirixBox;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.BAC.External;
 

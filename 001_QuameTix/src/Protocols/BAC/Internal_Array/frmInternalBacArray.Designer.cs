@@ -1,5 +1,4 @@
 using QuameTix.Common_classes;
-using QuameTix.Protocols.BAC.Internal_Array.Forms;
 
 namespace QuameTix.Protocols.BAC.Internal_Array
 {

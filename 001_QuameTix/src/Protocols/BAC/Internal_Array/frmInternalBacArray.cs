@@ -2,7 +2,6 @@ using QuameTix.Common_classes;
 using QuameTix.Common_classes.Functionallity.Security;
 using QuameTix.Forms.Security;
 using QuameTix.Protocols.BAC.Internal_Array.Enums;
-using QuameTix.Protocols.BAC.Internal_Array.Forms;
 using QuameTix.Properties;
 using MetroFramework;
 using System;
