@@ -112,7 +112,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 row.Cells[COL_COVINCREMENT].Value = "-";
                 row.Cells[COL_COVINCREMENT].ReadOnly = true;
 
-                int lutIndex = isCorrect ? ParseLutIndex(row.Cells[COL_MAPVALUE].Value.ToString()) : -1;
+                int lutIndex = isCorrect ? ParseLutIndex(GetCellText(row, COL_MAPVALUE)) : -1;
                 if (isBinary)
                 {
                     // Binary objects always have two states.
@@ -188,8 +188,8 @@ namespace QuameTix.Protocols.BAC.Internal
             auxObject.Active = Convert.ToBoolean(tempDataRow.Cells[COL_ENABLED].Value);
             auxObject.BacUnits = JalvirixBACnet.GetUnitsFromIndex(Convert.ToInt32(tempDataRow.Cells[COL_UNITS].Value));
             auxObject.NcConfig = auxObject.NcConfig == null ? new NotificationClassConfig() : new NotificationClassConfig(auxObject.NcConfig);
-            auxObject.NcConfig.NotificationIndex = ParseLutIndex(tempDataRow.Cells[COL_NC].Value.ToString());
-            auxObject.LutIndex = ParseLutIndex(tempDataRow.Cells[COL_MAPVALUE].Value.ToString());
+            auxObject.NcConfig.NotificationIndex = ParseLutIndex(GetCellText(tempDataRow, COL_NC));
+            auxObject.LutIndex = ParseLutIndex(GetCellText(tempDataRow, COL_MAPVALUE));
             auxObject.StatesCount = GetNumOfStatesFromString(tempDataRow.Cells[COL_NUMSTATES].Value.ToString());
             auxObject.RelinquishDefault = GetFloatFromString(tempDataRow.Cells[COL_RELDEFAULT].Value.ToString());
             auxObject.Cov = GetFloatFromString(tempDataRow.Cells[COL_COVINCREMENT].Value.ToString());
@@ -713,11 +713,12 @@ namespace QuameTix.Protocols.BAC.Internal
         #region Cell text
 
         /// <summary>
-        /// "-" (nothing chosen) gives -1; otherwise the number in front of ':' ("3: Off; On").
+        /// "-" or an empty cell (nothing chosen) gives -1; otherwise the number in front of ':'
+        /// ("3: Off; On").
         /// </summary>
         private int ParseLutIndex(string cellText)
         {
-            if (cellText == "-")
+            if (string.IsNullOrEmpty(cellText) || cellText == "-")
             {
                 return -1;
             }

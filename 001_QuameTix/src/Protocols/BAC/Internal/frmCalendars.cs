@@ -413,7 +413,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // 0.
             calendar.BacInstance = JalvirixBACnet.GetNextBACInstance((int)initInstances, this._calendars);
             calendar.TypeIndex = BacnetType.CAL;
-            calendar.ObjectID = JalvirixBACnet.GetObjectID(BacnetType.CAL, calendar.ObjectID);
+            calendar.ObjectID = JalvirixBACnet.GetObjectID(BacnetType.CAL, calendar.BacInstance);
 
             calendar.CalEntries = new List<CalendarEntry>();
 
