@@ -1,5 +1,5 @@
 using QuameTix.Forms.Controls;
-using QuameTix.Forms.Utils;
+using ScheduleUtils = QuameTix.Protocols.BAC;
 using QuameTix.Properties;
 using MetroFramework;
 using MetroFramework.Components;
