@@ -9,7 +9,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using static QuameTix.ExternalProtocol;
+using static QuameTix.Protocols.ExternalProtocol;
 
 namespace QuameTix.Protocols.IR
 {

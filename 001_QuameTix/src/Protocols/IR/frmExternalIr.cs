@@ -6,15 +6,14 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using MetroFramework;
-using QuameTix.Api_classes;
 using QuameTix.Protocols.IR.Models;
 using MetroFramework.Forms;
 using MetroFramework.Controls;
 using QuameTix.Protocols.IR.Enums;
+using Uuid = QuameTix.Protocols.IR.Enums.Uuid;
 using System.IO;
 using QuameTix.Common_classes;
 using System.Xml.Serialization;
-using QuameTix.Helpers;
 using QuameTix.Common_classes.Enums;
 
 namespace QuameTix.Protocols.IR

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using System.Xml;
-using QuameTix.Interfaces;
 using QuameTix.Protocols;
 using QuameTix.JalvirixUtils;
 using SelroTor;

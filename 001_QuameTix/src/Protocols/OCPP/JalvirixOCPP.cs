@@ -37,6 +37,15 @@ namespace QuameTix.Protocols.OCPP
         public const string STRING_CONNECTORS = "Connector";
 
         /// <summary>
+        /// The working modes under the names the register colouring reads them: Local is the
+        /// gateway acting as the central system itself.
+        /// </summary>
+        public static class OcppMode
+        {
+            public const OCPPWorkingMode Local = OCPPWorkingMode.STANDALONE;
+        }
+
+        /// <summary>
         /// Each signal number becomes the low byte of the register ID from ConstructOcppExternalID,
         /// so numbers must stay below 256. The numeric order also decides IsGlobalChargerSignal,
         /// which checks ranges instead of listing signals.

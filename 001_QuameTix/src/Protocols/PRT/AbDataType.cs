@@ -55,6 +55,10 @@ namespace QuameTix.Protocols.PRT
         ABP_BIT4 = 68,
         ABP_BIT5 = 69,
         ABP_BIT6 = 70,
-        ABP_BIT7 = 71
+        ABP_BIT7 = 71,
+        /// <summary>
+        /// The one-bit type of the EtherNet/IP signals, the same code as ABP_BIT1.
+        /// </summary>
+        ABP_BIT = ABP_BIT1
     }
 }

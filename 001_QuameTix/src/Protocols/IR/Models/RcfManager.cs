@@ -11,7 +11,6 @@ using QuameTix.Protocols.IR.API;
 using QuameTix.Protocols.IR.API.Models;
 using QuameTix.Common_classes.Functionallity.Encrypt;
 using QuameTix.JalvirixUtils;
-using QuameTix.Helpers;
 
 namespace QuameTix.Protocols.IR.Models
 {

@@ -364,6 +364,14 @@ namespace QuameTix.Protocols.PRT.External
             return node;
         }
 
+        /// <summary>
+        /// A new grid row's object: no limits or default value, acyclic, editable.
+        /// </summary>
+        public void CreatePRTObject(int cfgId, int extId, AbDataType type, PrtDirection direction)
+        {
+            CreatePRTObject(cfgId, extId, type, direction, 0, 0, 0, false, false, false, false);
+        }
+
         public void CreatePRTObject(int idxConfig, int idxExternal, AbDataType dataType, PrtDirection direction,
             float minValue, float maxValue, float defValue, bool isCyclic, bool isVirtual, bool isFixed, bool isGeneral)
         {
@@ -446,14 +454,14 @@ namespace QuameTix.Protocols.PRT.External
         }
 
         /// <summary>
-        /// Checks if the rows of the given index is Read/Write/RW or Invalid (for columns that has direction - TI_I and TI_O available).
+        /// Checks if the rows of the given index is Read/Write/RW or Invalid (for columns that has direction - INPUT and OUTPUT available).
         /// </summary>
         /// <param name="index">Index of the row.</param>
-        /// <returns>False if the direction is TI_I.</returns>
+        /// <returns>False if the direction is INPUT.</returns>
         public override bool GetWriteEnabled(int index)
         {
             // Input signals are read-only in the grid.
-            if (PrtObjects[index].Direction == PrtDirection.TI_I)
+            if (PrtObjects[index].Direction == PrtDirection.INPUT)
             {
                 return false;
             }
@@ -760,7 +768,7 @@ namespace QuameTix.Protocols.PRT.External
             // leaves zeros. Example: input byte 10, bit 3 gives 0A 00 03.
             byte[] b = new byte[3];
             // Input signals use the input offsets. Every other direction uses the output offsets.
-            if (prtObject.Direction == PrtDirection.TI_I)
+            if (prtObject.Direction == PrtDirection.INPUT)
             {
                 if (prtObject.InputByteOffset != -1)
                 {
@@ -799,7 +807,7 @@ namespace QuameTix.Protocols.PRT.External
             {
                 b = (byte)(b + 2);
             }
-            if (prtObject.Direction == PrtDirection.TI_I)
+            if (prtObject.Direction == PrtDirection.INPUT)
             {
                 b = (byte)(b + 4);
             }
@@ -1034,7 +1042,7 @@ namespace QuameTix.Protocols.PRT.External
 
         internal bool GenerateProfinetGSDFile()
         {
-            string archiveName = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.ZIP, "Save file", true, "GSDML-V2.35-TORRELIO-Jalvirix_PROFINET_BACnet-20200603", new string[] { "zip" });
+            string archiveName = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.ZipFile, "Save file", true, "GSDML-V2.35-TORRELIO-Jalvirix_PROFINET_BACnet-20200603", new string[] { "zip" });
 
             if (archiveName != null)
             {
@@ -1099,7 +1107,7 @@ namespace QuameTix.Protocols.PRT.External
 
         internal bool GenerateEIPEDSFile()
         {
-            string archiveName = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.ZIP, "Save file", true, "EDS-V1.00-TORRELIO-Jalvirix_EthernetIp_BACnet-20200723", new string[] { "zip" });
+            string archiveName = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.ZipFile, "Save file", true, "EDS-V1.00-TORRELIO-Jalvirix_EthernetIp_BACnet-20200723", new string[] { "zip" });
 
             if (archiveName != null)
             {
@@ -1403,8 +1411,8 @@ namespace QuameTix.Protocols.PRT.External
             {
                 return false;
             }
-            var firstConv = new QuameTix.Protocols.External.ConversionObject(PrtObjects[firstObjectIndex]);
-            var secondConv = new QuameTix.Protocols.External.ConversionObject(PrtObjects[objectIndex]);
+            var firstConv = new ConversionObject(PrtObjects[firstObjectIndex]);
+            var secondConv = new ConversionObject(PrtObjects[objectIndex]);
             if (firstConv.RwMode != secondConv.RwMode)
             {
                 return false;

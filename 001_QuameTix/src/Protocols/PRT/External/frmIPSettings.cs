@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using QuameTix.JalvirixUtils;
-using QuameTix.Protocols.PRT.Core.UMC.ProtocolSetup;
 using SelroTor.Enums;
 using MetroFramework;
 using MetroFramework.Forms;
@@ -371,7 +370,7 @@ namespace QuameTix.Protocols.PRT.External
                 // Serial only: after a RESET! the device announces INFO:END. The dialog then waits
                 // 10 s on the UI thread and reads everything again. Over TCP the form has already
                 // closed, and ResetDevice is left true for the caller.
-                if (ResetDevice && line.Contains("INFO:END") && (_mComm.ConnectionMode == ConnMode.Serial))
+                if (ResetDevice && line.Contains("INFO:END") && (_mComm.ConnectionMode == ConnMode.USB))
                 {
                     ResetDevice = false;
                     Invoke(new System.Action(() =>
@@ -397,7 +396,7 @@ namespace QuameTix.Protocols.PRT.External
                         if (MetroMessageBox.Show(this, Properties.Resources.message_apply, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         {
                             ResetDevice = true;
-                            if (_mComm.ConnectionMode == ConnMode.TCP)
+                            if (_mComm.ConnectionMode == ConnMode.IP)
                             {
                                 b_close_Click(null, null);
                             }
