@@ -494,7 +494,7 @@ namespace QuameTix.Protocols.IR.Models
                             FirmApiListModel currentIsIrMnbFw = currentFirmsModel.Items.First(x =>
                                x.AppName == slug);
 
-                            if (currentIsIrMnbFw.Version.ConvertNumericStringToVersion(out version))
+                            if (TypeUtils.ConvertNumericStringToVersion(currentIsIrMnbFw.Version, out version))
                                 return true;
                             else
                             {

@@ -498,7 +498,7 @@ namespace QuameTix.Protocols.PRT.External
         private void ParseScannedLink(string line)
         {
             // Field 3 follows "1", Prefix, "CMD" and "GETNETSTS" when the line is split on ':'.
-            bool Link = Convert.ToBoolean(uint.Parse(line.Split(':')[3].ParseParameter(), System.Globalization.NumberStyles.AllowHexSpecifier) & 0x01);
+            bool Link = Convert.ToBoolean(uint.Parse(TypeUtils.ParseParameter(line.Split(':')[3]), System.Globalization.NumberStyles.AllowHexSpecifier) & 0x01);
             if (Link)
             {
                 SetPropertiesInControl(lb_link, Properties.Resources.text_link, System.Drawing.Color.Green, true);
@@ -519,23 +519,23 @@ namespace QuameTix.Protocols.PRT.External
             string[] ss = line.Split(':');
             if (isGetIP)
             {
-                SetEnabledInCheckBox(cb_DHCP, Convert.ToBoolean(int.Parse(ss[3].ParseParameter())));
-                SetTextInTextBox(tb_IP, GetStringIpFromHexIp(ss[4].ParseParameter()));
-                SetTextInTextBox(tb_NetMask, GetStringIpFromHexIp(ss[5].ParseParameter()));
-                SetTextInTextBox(tb_Gateway, GetStringIpFromHexIp(ss[6].ParseParameter()));
-                SetTextInTextBox(tb_Dns, GetStringIpFromHexIp(ss[7].ParseParameter()));
-                SetTextInTextBox(tb_Dns2, GetStringIpFromHexIp(ss[8].ParseParameter()));
-                SetTextInTextBox(tb_hostName, ss[9].ParseParameter());
+                SetEnabledInCheckBox(cb_DHCP, Convert.ToBoolean(int.Parse(TypeUtils.ParseParameter(ss[3]))));
+                SetTextInTextBox(tb_IP, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[4])));
+                SetTextInTextBox(tb_NetMask, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[5])));
+                SetTextInTextBox(tb_Gateway, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[6])));
+                SetTextInTextBox(tb_Dns, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[7])));
+                SetTextInTextBox(tb_Dns2, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[8])));
+                SetTextInTextBox(tb_hostName, TypeUtils.ParseParameter(ss[9]));
             }
             else
             {
-                SetEnabledInCheckBox(cb_DHCPConfigured, Convert.ToBoolean(int.Parse(ss[3].ParseParameter())));
-                SetTextInTextBox(tb_IPConfigured, GetStringIpFromHexIp(ss[4].ParseParameter()));
-                SetTextInTextBox(tb_NetMaskConfigured, GetStringIpFromHexIp(ss[5].ParseParameter()));
-                SetTextInTextBox(tb_GatewayConfigured, GetStringIpFromHexIp(ss[6].ParseParameter()));
-                SetTextInTextBox(tb_DnsConfigured, GetStringIpFromHexIp(ss[7].ParseParameter()));
-                SetTextInTextBox(tb_Dns2Configured, GetStringIpFromHexIp(ss[8].ParseParameter()));
-                SetTextInTextBox(tb_hostNameConfigured, ss[9].ParseParameter());
+                SetEnabledInCheckBox(cb_DHCPConfigured, Convert.ToBoolean(int.Parse(TypeUtils.ParseParameter(ss[3]))));
+                SetTextInTextBox(tb_IPConfigured, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[4])));
+                SetTextInTextBox(tb_NetMaskConfigured, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[5])));
+                SetTextInTextBox(tb_GatewayConfigured, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[6])));
+                SetTextInTextBox(tb_DnsConfigured, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[7])));
+                SetTextInTextBox(tb_Dns2Configured, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[8])));
+                SetTextInTextBox(tb_hostNameConfigured, TypeUtils.ParseParameter(ss[9]));
             }
 
 

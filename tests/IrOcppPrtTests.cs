@@ -1,0 +1,234 @@
+// Tests of the IR gateways, the OCPP chargers and PROFINET/EtherNet-IP. The classes they use stay
+// out of the program's build until NorleVia, TypeUtils and the multi-gateway project types build;
+// the file is compiled once IR_OCPP_PRT_IN_BUILD is defined, or the #if is dropped, when
+// notyetbuilt lists none of them.
+#if IR_OCPP_PRT_IN_BUILD
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml;
+using PeterO.Cbor;
+using QuameTix.Common_classes;
+using QuameTix.Common_classes.Enums;
+using QuameTix.Common_classes.Enums.Specific;
+using QuameTix.Common_classes.Functionallity.Encrypt;
+using QuameTix.Protocols.IR;
+using QuameTix.Protocols.IR.Enums;
+using QuameTix.Protocols.IR.Models;
+using QuameTix.Protocols.OCPP;
+using QuameTix.Protocols.PRT;
+using QuameTix.Protocols.PRT.External;
+using Xunit;
+
+namespace QuameTix.Tests
+{
+    public class IrOcppPrtTests
+    {
+        /// <summary>
+        /// Calls a method the program keeps internal; out and ref values come back in args.
+        /// </summary>
+        private static object Call(object target, string name, params object[] args)
+        {
+            Type type = target as Type ?? target.GetType();
+            MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                .First(x => x.Name == name && x.GetParameters().Length == args.Length);
+            return method.Invoke(target is Type ? null : target, args);
+        }
+
+        private static XmlNode Xml(string text)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(text);
+            return doc.DocumentElement;
+        }
+
+        private static List<IrBrand> Brands()
+        {
+            var brand = new IrBrand { Id = 13, Name = "Brand" };
+            brand.Models.Add(new IrModel { Name = "Model", RcfPublicId = 120 });
+            return new List<IrBrand> { brand };
+        }
+
+        [Fact]
+        public void IrGateway_ReadBackFromItsXml_KeepsItsSettings()
+        {
+            var gateway = new IsIrGateway(true) { Id = "0-0/1-0/2-0/3-1", GatewayName = "Room 1", Serial = "SN1" };
+            gateway.MbsConfig.SlaveNumber = 7;
+            gateway.RcfConfig.SelectedBrand = 13;
+            gateway.RcfConfig.SelectedModel = 120;
+            gateway.RcfConfig.TempScale = IrAcTempScale.Fº;
+            gateway.BacConfig.DevInstance = 1234;
+
+            var doc = new XmlDocument();
+            var copy = new IsIrGateway((XmlNode)Call(gateway, "ToXml", doc), new Version("1.2.0.0"));
+
+            Assert.Equal(IsIrGwWorkingMode.MODBUS, copy.WorkingMode);
+            Assert.Equal("Room 1", copy.GatewayName);
+            Assert.Equal("SN1", copy.Serial);
+            Assert.Equal(7, copy.MbsConfig.SlaveNumber);
+            Assert.Equal(1234, copy.BacConfig.DevInstance);
+            Assert.Equal(120, copy.RcfConfig.SelectedModel);
+            Assert.Equal(IrAcTempScale.Fº, copy.RcfConfig.TempScale);
+        }
+
+        [Fact]
+        public void IrConfig_FromAnOldFile_TakesThePublicBrandIdAndTheShiftedModel()
+        {
+            XmlNode node = Xml("<Gateway><IrConfig SelectedBrand=\"0\" SelectedModel=\"5\" /></Gateway>");
+
+            var config = new IsIrRcfConfiguration(node, new Version("1.1.0.0"));
+
+            Assert.Equal(13, config.SelectedBrand);
+            Assert.Equal(4, config.SelectedModel);
+        }
+
+        [Fact]
+        public void IrGatewayFile_NamesTheModelAndRefusesASetPointOutOfRange()
+        {
+            var gateway = new IsIrGateway(true);
+            gateway.MbsConfig.SlaveNumber = 9;
+            gateway.RcfConfig.SelectedBrand = 13;
+            gateway.RcfConfig.SelectedModel = 120;
+
+            object[] args = { null, "IS_IR_485_1_E", Brands() };
+            Assert.True((bool)Call(gateway, "GetCborFile", args));
+            CBORObject file = CBORObject.DecodeFromBytes((byte[])args[0]);
+            Assert.Equal(3, file[0][0].AsInt32());
+            Assert.Equal(9, file[0][1][0x30005].AsInt32());
+            Assert.Equal(120, file[1][1][0x50007].AsInt32());
+
+            gateway.RcfConfig.Status.SetPoint = 32;
+            args = new object[] { null, "IS_IR_485_1_E", Brands() };
+            Assert.False((bool)Call(gateway, "GetCborFile", args));
+            Assert.Null(args[0]);
+        }
+
+        [Fact]
+        public void BacnetGateway_PastTheLastInstance_TakesTheFirstFreeOne()
+        {
+            var taken = new IsIrGateway(false);
+            taken.BacConfig.DevInstance = 4194303;
+            taken.BacConfig.MacAddress = 0;
+            var gateway = new IsIrGateway(false);
+
+            Call(gateway.BacConfig, "GetLastFreeAddress", new List<IsIrGateway> { taken });
+
+            Assert.Equal(0, gateway.BacConfig.DevInstance);
+            Assert.Equal(1, gateway.BacConfig.MacAddress);
+        }
+
+        [Fact]
+        public void IrChangeOfValue_ReadsTheHexIndexAndTheUnavailableValue()
+        {
+            var ir = new ExternalIR(false);
+            ir.IrObjects.Add(new IrObject { ConfigID = 3, SignalIndex = 26, GatewayId = 1 });
+
+            object[] args = { "1IR:0000001A=21.5;", 1, 0.0, 0 };
+            Call(ir, "ParseExternalChangeOfValue", args);
+            Assert.Equal(21.5, (double)args[2], 3);
+            Assert.Equal(3, (int)args[3]);
+
+            args = new object[] { "1IR:0000001A=f", 0, 0.0, 0 };
+            Call(ir, "ParseExternalChangeOfValue", args);
+            Assert.Equal(255, (double)args[2]);
+            Assert.Equal(-1, (int)args[3]);
+        }
+
+        [Fact]
+        public void CatalogueText_RoundTripsAndForeignTextIsRefused()
+        {
+            Assert.True(AesEncrypt.EncryptString("{\"items\":[]}", out string cipher, out _));
+            Assert.True(AesEncrypt.DecryptString(cipher, out string plain, out _));
+            Assert.Equal("{\"items\":[]}", plain);
+
+            Assert.False(AesEncrypt.DecryptString("not base64", out plain, out _));
+            Assert.Null(plain);
+        }
+
+        [Fact]
+        public void ScannedCharger_SameIdentifierAgain_RefreshesItsAddressOnly()
+        {
+            var chargers = new List<OcppCharger>();
+            Assert.True(JalvirixOCPP.ParseScannedChargers("1OC:SCAN:CHARGER:[43503031]:[127.0.0.1]:[1.6]", chargers, out bool added, out _));
+            Assert.True(added);
+            Assert.Equal("CP01", chargers[0].Identifier);
+
+            Assert.True(JalvirixOCPP.ParseScannedChargers("1OC:SCAN:CHARGER:[43503031]:[127.0.0.2]:[1.6,2.0]", chargers, out added, out _));
+            Assert.False(added);
+            Assert.Single(chargers);
+            Assert.Equal("127.0.0.2", chargers[0].IP);
+            Assert.Equal(2, chargers[0].ProtocolVersions.Count);
+
+            Assert.False(JalvirixOCPP.ParseScannedChargers("1OC:SCAN", chargers, out added, out _));
+        }
+
+        [Fact]
+        public void ProfileInfoLine_OutOfRangeUnitsAreRefused()
+        {
+            Assert.True(JalvirixOCPP.ValidateProfileInfoStringLine("1OC:PROF:INFO:[10]:[2]:[5]:[INVLD]:[1]:[0]"));
+            Assert.False(JalvirixOCPP.ValidateProfileInfoStringLine("1OC:PROF:INFO:[10]:[4]:[5]:[3]:[1]:[0]"));
+        }
+
+        [Fact]
+        public void OcppSettings_ReadBackFromTheirXml_KeepTheExternalCentralSystem()
+        {
+            var ocpp = new ExternalOcpp(false)
+            {
+                TcpPort = 9100,
+                WorkingMode = OCPPWorkingMode.EXTERNAL,
+                IpCentralSystem = "127.0.0.1",
+                PortCentralSystem = 9200,
+                MeterValuesData = "",
+                ChargingProfiles = new List<QuameTix.Protocols.OCPP.SmartCharging.ChargingProfile>()
+            };
+            var doc = new XmlDocument();
+            XmlElement node = (XmlElement)Call(ocpp, "GetXMLProtocol", doc.CreateElement("External"), doc);
+
+            var copy = new ExternalOcpp(false);
+            Call(copy, "ParseProtocolXML", node);
+
+            Assert.Equal(OCPPWorkingMode.EXTERNAL, copy.WorkingMode);
+            Assert.Equal((ushort)9100, copy.TcpPort);
+            Assert.Equal("127.0.0.1", copy.IpCentralSystem);
+            Assert.Equal((ushort)9200, copy.PortCentralSystem);
+        }
+
+        private static PrtObject Cyclic(short id, AbDataType type)
+        {
+            return new PrtObject { ConfigID = id, DataType = type, Direction = PrtDirection.INPUT, IsCyclic = true, Enabled = true };
+        }
+
+        [Fact]
+        public void Offsets_PackBitsAndAlignWords()
+        {
+            var objects = new List<PrtObject> { Cyclic(0, AbDataType.ABP_BOOL), Cyclic(1, AbDataType.ABP_BOOL), Cyclic(2, AbDataType.ABP_UINT16) };
+            JalvirixPrt.CalculateOffsets(objects, PrtOffsetMode.NOT_ALIGNMENT, true, out _, out _);
+            Assert.Equal(new[] { 0, 0, 1 }, objects.Select(x => x.InputByteOffset));
+            Assert.Equal(new[] { 0, 1 }, objects.Take(2).Select(x => x.InputBitOffset));
+
+            objects = new List<PrtObject> { Cyclic(0, AbDataType.ABP_BOOL), Cyclic(1, AbDataType.ABP_FLOAT) };
+            JalvirixPrt.CalculateOffsets(objects, PrtOffsetMode.ALIGNMENT_16, true, out _, out _);
+            Assert.Equal(new[] { 0, 2 }, objects.Select(x => x.InputByteOffset));
+        }
+
+        [Fact]
+        public void L5xFile_IsWrittenOnlyWithAPath()
+        {
+            var generator = new L5XGenerator(new ExternalPrt(false, false));
+            Assert.False(generator.GenerateFile(null, out EipL5XError error));
+            Assert.Equal(EipL5XError.ERROR_INVALID_FILE, error);
+
+            string path = Path.Combine(Path.GetTempPath(), "h10-test.l5x");
+            Assert.True(generator.GenerateFile(path, out error));
+            Assert.Equal(EipL5XError.NO_ERROR, error);
+            var doc = new XmlDocument();
+            doc.Load(path);
+            Assert.Equal("RSLogix5000Content", doc.DocumentElement.Name);
+            Assert.Equal("IBOX", doc.DocumentElement["Controller"].GetAttribute("Name"));
+            File.Delete(path);
+        }
+    }
+}
+#endif
