@@ -1,4 +1,3 @@
-using QuameTix.Common.MAPS_Settings.MAPS_FeaturesOptions;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
@@ -127,6 +126,14 @@ namespace QuameTix.Protocols.MB.Internal
         public int TcpPort { get => _tcpPort; set => _tcpPort = value; }
         private int _keepAlive;
         public int KeepAlive { get => _keepAlive; set => _keepAlive = value; }
+        /// <summary>
+        /// Values of FormatExtra, the format of the extra Modbus registers of a BACnet project:
+        /// ADD_STATE_TEXT gives each signal a 32-bit register that takes two addresses.
+        /// </summary>
+        public enum ExtraDataFormat
+        {
+            ADD_STATE_TEXT = 1
+        }
         private int _formatExtra;
         public int FormatExtra { get => _formatExtra; set => _formatExtra = value; }
 
@@ -681,6 +688,13 @@ namespace QuameTix.Protocols.MB.Internal
         }
 
 
+        /// <summary>
+        /// A new row's signal: 16 bits, format 0, address 0, bit 255, read only.
+        /// </summary>
+        public void CreateMBSObject(int idxConfig, int idxExternal, string description, bool state)
+        {
+            CreateMBSObject(idxConfig, idxExternal, description, state, 16, 0, 0, 255, (int)MbsReadWrite.READ, false, false, false);
+        }
         public void CreateMBSObject(int idxConfig, int idxExternal, string description, bool enabled, int dataLength, int format, int address, int bit, int readWrite, bool isFixed, bool isVirtual, bool isGeneral, int conversionID = -1, bool conversionInverted = false, int slaveIndex = -1)
         {
             CreateMBSObject(idxConfig, idxExternal, description, enabled, dataLength, format, address, bit, readWrite, -1, isFixed, isVirtual, isGeneral, conversionID, conversionInverted, slaveIndex);
@@ -1563,7 +1577,7 @@ namespace QuameTix.Protocols.MB.Internal
         /// and stepping by increment. It writes into the model first and then raises
         /// UpdateObjectInDataGridView for each row so the grid can refresh that cell.
         /// </summary>
-        internal bool AutoEnumRegisters(int startIndex, int increment, DataGridViewSelectedCellCollection cellCollection, int colOffset)
+        internal bool AutoEnumRegisters(int startIndex, int increment, DataGridViewSelectedCellCollection cellCollection, int colOffset = 0)
         {
             List<DataGridViewCell> dataGrid = new List<DataGridViewCell>();
 
@@ -1858,24 +1872,24 @@ namespace QuameTix.Protocols.MB.Internal
         public override bool CheckIntegrityXBL(XblNode xblProtocolNode)
         {
             //check media
-            if (!JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (uint)MbsConfigTags.MEDIA, null))
+            if (!JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (int)MbsConfigTags.MEDIA, null))
             {
                 return false;
             }
 
             //check RTU/TCP
-            if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (uint)MbsConfigTags.RTU_CONFIG, null) | JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (uint)MbsConfigTags.TCP_CONFIG, null))
+            if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (int)MbsConfigTags.RTU_CONFIG, null) | JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (int)MbsConfigTags.TCP_CONFIG, null))
             {
-                if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (uint)MbsConfigTags.RTU_CONFIG, null))
+                if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (int)MbsConfigTags.RTU_CONFIG, null))
                 {
-                    if (!CheckRtuInfoFromXBL(JalvirixXBL.FindNodeByTag(xblProtocolNode.Items, (uint)MbsConfigTags.RTU_CONFIG)))
+                    if (!CheckRtuInfoFromXBL(JalvirixXBL.FindNodeByTag(xblProtocolNode.Items, (int)MbsConfigTags.RTU_CONFIG)))
                     {
                         return false;
                     }
                 }
-                if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (uint)MbsConfigTags.TCP_CONFIG, null))
+                if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (int)MbsConfigTags.TCP_CONFIG, null))
                 {
-                    if (!CheckTcpInfoFromXBL(JalvirixXBL.FindNodeByTag(xblProtocolNode.Items, (uint)MbsConfigTags.TCP_CONFIG)))
+                    if (!CheckTcpInfoFromXBL(JalvirixXBL.FindNodeByTag(xblProtocolNode.Items, (int)MbsConfigTags.TCP_CONFIG)))
                     {
                         return false;
                     }
@@ -1887,10 +1901,10 @@ namespace QuameTix.Protocols.MB.Internal
             }
 
             //check signals
-            if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (uint)MbsConfigTags.SIGNALS, null))
+            if (JalvirixXBL.CheckElementsByTag(xblProtocolNode.Items, (int)MbsConfigTags.SIGNALS, null))
             {
                 //check signals
-                if (!CheckSignalsInfoFromXBL(JalvirixXBL.FindNodeByTag(xblProtocolNode.Items, (uint)MbsConfigTags.SIGNALS)))
+                if (!CheckSignalsInfoFromXBL(JalvirixXBL.FindNodeByTag(xblProtocolNode.Items, (int)MbsConfigTags.SIGNALS)))
                 {
                     return false;
                 }
@@ -1912,17 +1926,17 @@ namespace QuameTix.Protocols.MB.Internal
             {
                 return false;
             }
-            for (int i = 0; i < signalsArray.Items.Count; i++)
+            for (int i = 0; i < signalsArray.Items.Count(); i++)
             {
-                if (!JalvirixXBL.CheckArrayByTag(signalsArray, i, (uint)MbsParamTags.REG_ADDRESS, null))
+                if (!JalvirixXBL.CheckArrayByTag(signalsArray, i, (int)MbsParamTags.REG_ADDRESS, null))
                 {
                     return false;
                 }
-                if (!JalvirixXBL.CheckArrayByTag(signalsArray, i, (uint)MbsParamTags.KNX_RW, null))
+                if (!JalvirixXBL.CheckArrayByTag(signalsArray, i, (int)MbsParamTags.KNX_RW, null))
                 {
                     return false;
                 }
-                if (!JalvirixXBL.CheckArrayByTag(signalsArray, i, (uint)MbsParamTags.KNX_ENABLED, null))
+                if (!JalvirixXBL.CheckArrayByTag(signalsArray, i, (int)MbsParamTags.KNX_ENABLED, null))
                 {
                     return false;
                 }
@@ -1933,27 +1947,27 @@ namespace QuameTix.Protocols.MB.Internal
 
         private bool CheckRtuInfoFromXBL(XblNode rtuNode)
         {
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (uint)RtuConfigTags.BAUDRATE, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (int)RtuConfigTags.BAUDRATE, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (uint)RtuConfigTags.DATABITS, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (int)RtuConfigTags.DATABITS, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (uint)RtuConfigTags.PARITY, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (int)RtuConfigTags.PARITY, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (uint)RtuConfigTags.STOPBITS, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (int)RtuConfigTags.STOPBITS, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (uint)RtuConfigTags.SLAVENO, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (int)RtuConfigTags.SLAVENO, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (uint)RtuConfigTags.RS232_CONNECTION_TYPE, null))
+            if (!JalvirixXBL.CheckElementsByTag(rtuNode.Items, (int)RtuConfigTags.RS232_CONNECTION_TYPE, null))
             {
                 return false;
             }
@@ -1962,11 +1976,11 @@ namespace QuameTix.Protocols.MB.Internal
 
         private bool CheckTcpInfoFromXBL(XblNode tcpNode)
         {
-            if (!JalvirixXBL.CheckElementsByTag(tcpNode.Items, (uint)TcpConfigTags.PORT, null))
+            if (!JalvirixXBL.CheckElementsByTag(tcpNode.Items, (int)TcpConfigTags.PORT, null))
             {
                 return false;
             }
-            if (!JalvirixXBL.CheckElementsByTag(tcpNode.Items, (uint)TcpConfigTags.KEEP_ALIVE_TOUT, null))
+            if (!JalvirixXBL.CheckElementsByTag(tcpNode.Items, (int)TcpConfigTags.KEEP_ALIVE_TOUT, null))
             {
                 return false;
             }
