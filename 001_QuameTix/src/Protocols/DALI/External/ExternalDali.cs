@@ -2099,7 +2099,7 @@ namespace QuameTix.Protocols.DALI.External
         /// <param name="triggerPoll"></param>
         /// <param name="conversionID">The conversion identifier.</param>
         /// <param name="conversionInverted">if set to <c>true</c> [conversion inverted].</param>
-        public void CreateDaliObject(int idxConfig, int portIndex, int ecgIndex, int groupIndex, int binputIndex, int inputDeviceIndex, int instanceIndex, int areaIndex, bool isVirtual, bool isFixed, bool isStatus, int signalIndex, int signalSpecIndex, DaliSignalType signalType, DaliReadType triggerPoll, int conversionID = -1, bool conversionInverted = false)
+        public void CreateDaliObject(int idxConfig, int portIndex, int ecgIndex, int groupIndex, int binputIndex, int inputDeviceIndex, int instanceIndex, int areaIndex, bool isVirtual, bool isFixed, bool isStatus, int signalIndex, int signalSpecIndex, DaliSignalType signalType, DaliReadType triggerPoll = DaliReadType.NONE, int conversionID = -1, bool conversionInverted = false)
         {
             DaliObject newObj = new DaliObject
             {
@@ -2156,7 +2156,7 @@ namespace QuameTix.Protocols.DALI.External
         /// <param name="triggerPoll"></param>
         /// <param name="conversionID">The conversion identifier.</param>
         /// <param name="conversionInverted">if set to <c>true</c> [conversion inverted].</param>
-        public void CreateDaliObject(int idxConfig, int portIndex, int ecgIndex, int groupIndex, int binputIndex, int inputDeviceIndex, int instanceIndex, bool isVirtual, bool isFixed, bool isStatus, int signalIndex, int signalSpecIndex, DaliSignalType signalType, DaliReadType triggerPoll, int conversionID = -1, bool conversionInverted = false)
+        public void CreateDaliObject(int idxConfig, int portIndex, int ecgIndex, int groupIndex, int binputIndex, int inputDeviceIndex, int instanceIndex, bool isVirtual, bool isFixed, bool isStatus, int signalIndex, int signalSpecIndex, DaliSignalType signalType, DaliReadType triggerPoll = DaliReadType.NONE, int conversionID = -1, bool conversionInverted = false)
         {
             DaliObject newObj = new DaliObject
             {
@@ -2212,7 +2212,7 @@ namespace QuameTix.Protocols.DALI.External
         /// <param name="operationsID">The conversion identifier.</param>
         /// <param name="filtersID"></param>
         /// <param name="conversionInverted">if set to <c>true</c> [conversion inverted].</param>
-        public void CreateDaliObject(int idxConfig, int portIndex, int ecgIndex, int groupIndex, int binputIndex, int inputDeviceIndex, int instanceIndex, bool isVirtual, bool isFixed, bool isStatus, int signalIndex, int signalSpecIndex, DaliSignalType signalType, DaliReadType triggerPoll, int[] operationsID, int[] filtersID, bool conversionInverted = false)
+        public void CreateDaliObject(int idxConfig, int portIndex, int ecgIndex, int groupIndex, int binputIndex, int inputDeviceIndex, int instanceIndex, bool isVirtual, bool isFixed, bool isStatus, int signalIndex, int signalSpecIndex, DaliSignalType signalType, DaliReadType triggerPoll, int[] operationsID, int[] filtersID = null, bool conversionInverted = false)
         {
             DaliObject newObj = new DaliObject
             {

@@ -1471,7 +1471,7 @@ namespace QuameTix.Protocols.MB.External
                 case 2: // INT*8
                     {//Unsigned int16
                         lenBits = 16;
-                        format = (int)MbmObjectType.INTEGER;
+                        format = (int)MbmObjectType.UNSIGNED;
                         byteOrder = isBigEndian ? 0 : 1;
                         return;
                     }
@@ -1479,7 +1479,7 @@ namespace QuameTix.Protocols.MB.External
                 case 3: // FRMT3_MODB // INT16
                     {//Signed Int16
                         lenBits = 16;
-                        format = (int)MbmObjectType.SINTEGER;
+                        format = (int)MbmObjectType.SIGNED_C2;
                         byteOrder = isBigEndian ? 0 : 1;
                         return;
                     }
@@ -1495,7 +1495,7 @@ namespace QuameTix.Protocols.MB.External
                 case 5: // INT16 *2
                     {// unsigned Int32
                         lenBits = 32;
-                        format = (int)MbmObjectType.INTEGER;
+                        format = (int)MbmObjectType.UNSIGNED;
                         byteOrder = isBigEndian ? 0 : 1;
                         return;
                     }
@@ -1503,7 +1503,7 @@ namespace QuameTix.Protocols.MB.External
                 case 6: // FRMT2_MODB  //INT16 *2
                     {
                         lenBits = 32;
-                        format = (int)MbmObjectType.SINTEGER;
+                        format = (int)MbmObjectType.SIGNED_C2;
                         byteOrder = isBigEndian ? 0 : 1;
                         return;
                     }
@@ -1551,7 +1551,7 @@ namespace QuameTix.Protocols.MB.External
                 case 22: // INT 16*2 (LSB-LMSB; LSB-HMSB)
                     {//UInt32 swaped
                         lenBits = 32;
-                        format = (int)MbmObjectType.INTEGER;
+                        format = (int)MbmObjectType.UNSIGNED;
                         byteOrder = isBigEndian ? 2 : 3;
                         return;
                     }
