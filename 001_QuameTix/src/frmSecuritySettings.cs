@@ -1,4 +1,5 @@
 using QuameTix.Common_classes.Functionallity.Security;
+using QuameTix.Projects;
 using System;
 using System.Windows.Forms;
 

@@ -30,12 +30,7 @@ using QuameTix.Projects;
 using QuameTix.Common_classes;
 using System.Net.Sockets;
 using QuameTix.Protocols.MBUS.External;
-using QuameTix.Protocols.MH.Observer;
-using QuameTix.Protocols.MH.ValuesObserver;
-using QuameTix.Protocols.MH.Messages;
-using QuameTix.Common_classes.Functionallity.SystemRequirements;
 using QuameTix.Protocols.WMP.Internal;
-using QuameTix.Bramelin;
 using QuameTix.Common_classes.Functionallity.Security;
 using System.Data.Common;
 using System.Security.Cryptography;
@@ -1236,7 +1231,7 @@ namespace QuameTix.Projects
                                 return true;
                             }
                             break;
-                        case ConnMode.TCP:
+                        case ConnMode.IP:
                             // connectDevice is "ip" or "ip:port"; only the part before the first
                             // colon is compared with the device IP.
                             string connectIP = connectDevice.Split(':')[0];
@@ -1459,7 +1454,7 @@ namespace QuameTix.Projects
                         // USB mode always uses the first discovered device.
                         device = discoveredDevices[0];
                         break;
-                    case ConnMode.TCP:
+                    case ConnMode.IP:
                         string connectIP = connectDevice.Split(':')[0];
                         device = discoveredDevices.FirstOrDefault(x => x.Ip == connectIP);
                         break;
@@ -1478,7 +1473,7 @@ namespace QuameTix.Projects
                     case ConnMode.USB:
                         device = discoveredDevices[0];
                         break;
-                    case ConnMode.TCP:
+                    case ConnMode.IP:
                         string connectIP = connectDevice.Split(':')[0];
                         device = discoveredDevices.FirstOrDefault(x => x.Ip == connectIP);
                         break;
@@ -1517,7 +1512,7 @@ namespace QuameTix.Projects
                         return false;
                     }
                     break;
-                case ConnMode.TCP:
+                case ConnMode.IP:
                     string connectIP = connectDevice.Split(':')[0];
                     device = discoveredDevices.FirstOrDefault(x => x.Ip == connectIP);
                     if(device != null)
@@ -1610,7 +1605,7 @@ namespace QuameTix.Projects
                                 pcbId = discoveredDevices[0].PcbID;
                             }
                             break;
-                        case ConnMode.TCP:
+                        case ConnMode.IP:
                             string connectIP = connectDevice.Split(':')[0];
                             DiscoveredDevice deviceFound = discoveredDevices.FirstOrDefault(x => x.Ip == connectIP);
                             if (deviceFound != null)

@@ -1,5 +1,3 @@
-using QuameTix.Other_devices.USBGateway;
-using QuameTix.Signals;
 using System;
 using System.Xml;
 
@@ -85,7 +83,7 @@ namespace QuameTix.Projects
             return securityNode;
         }
 
-        internal Signals.XblElement GetSecurityXbl()
+        internal XblElement GetSecurityXbl()
         {
             // Node with tag 15 and two children: tag 1 for TCP and tag 2 for UDP. Each child is
             // one byte, 1 for disabled and 0 otherwise.
