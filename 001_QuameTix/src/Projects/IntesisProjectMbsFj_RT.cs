@@ -1534,38 +1534,38 @@ namespace QuameTix.Projects
                 slaveIndex = GetSlaveIndex(indexUnit);
             }
             //MBSObject
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_ONOFF, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, 14, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_MODE, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, 7, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_ONOFF, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, 14, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_MODE, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, 7, false);
             if (!medEnabled)
             {
-                CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_FANSPEED, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, 8, false);
+                CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_FANSPEED, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, 8, false);
             }
             else
             {
-                CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_FANSPEED_MED, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, 9, false);
+                CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_FANSPEED_MED, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, 9, false);
             }
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_VANEPOS_UD, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, 10, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_VANEPOS_LR, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, 11, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_SETPOINT, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, 12, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_AMBTEMP, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, -1, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_TEMPLIMIT, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, -1, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_HEAT_SETP_UPLIM, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, 12, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_HEAT_SETP_LOWLIM, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, 12, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_COOL_SETP_UPLIM, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, 12, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_COOL_SETP_LOWLIM, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, 12, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_AUTO_SETP_UPLIM, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, 12, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_AUTO_SETP_LOWLIM, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, 12, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_UNITERROR, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, -1, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_ERRORCODE, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, -1, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_FILTERALARM, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, -1, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_ALARM_RST, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, false, slaveIndex, 13, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_COMMERROR, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, -1, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_EMGCY, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, -1, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_RCALLOW_FULL, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, -1, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_RCALLOW_ONOFF, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, -1, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_RCALLOW_MODE, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, -1, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_RCALLOW_SETP, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, -1, false);
-            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_THERMOOFF, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_VANEPOS_UD, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, 10, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_VANEPOS_LR, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, 11, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_SETPOINT, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, 12, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_AMBTEMP, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_TEMPLIMIT, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_HEAT_SETP_UPLIM, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, 12, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_HEAT_SETP_LOWLIM, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, 12, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_COOL_SETP_UPLIM, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, 12, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_COOL_SETP_LOWLIM, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, 12, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_AUTO_SETP_UPLIM, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, 12, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_AUTO_SETP_LOWLIM, idxConfigOffset++, 16, 1, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, 12, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_UNITERROR, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_ERRORCODE, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_FILTERALARM, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_ALARM_RST, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, false, slaveIndex, 13, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_COMMERROR, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_EMGCY, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_RCALLOW_FULL, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_RCALLOW_ONOFF, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_RCALLOW_MODE, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_RCALLOW_SETP, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_IU_THERMOOFF, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, false, slaveIndex, -1, false);
             if (mExternal.ConsumptionFunc.Enabled == true)
             {
                 // The conversion ID is only set for kWh values. For Wh it stays -1.
@@ -1576,19 +1576,19 @@ namespace QuameTix.Projects
                 }
                 if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.ONE_OPERATING_MODE)
                 {
-                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_YESTERDAY, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, conversionMultiply, false);
-                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_TODAY, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, conversionMultiply, false);
-                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_TOTAL, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, conversionMultiply, false);
+                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_YESTERDAY, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, conversionMultiply, false);
+                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_TODAY, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, conversionMultiply, false);
+                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_TOTAL, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, conversionMultiply, false);
                 }
                 else if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.COOL_HEAT_MODES)
                 {
-                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_YESTERDAY_HEAT, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, conversionMultiply, false);
-                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_TODAY_HEAT, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, conversionMultiply, false);
-                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_TOTAL_HEAT, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, conversionMultiply, false);
+                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_YESTERDAY_HEAT, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, conversionMultiply, false);
+                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_TODAY_HEAT, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, conversionMultiply, false);
+                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_TOTAL_HEAT, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, conversionMultiply, false);
 
-                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, conversionMultiply, false);
-                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_TODAY_COOL, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, conversionMultiply, false);
-                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_TOTAL_COOL, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, conversionMultiply, false);
+                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, conversionMultiply, false);
+                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_TODAY_COOL, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, conversionMultiply, false);
+                    CreateFJMBSObject(indexUnit, -1, SIG_MBS_FJ_CONSUM_TOTAL_COOL, idxConfigOffset++, SIG_MBS_FJ_CONSUM_YESTERDAY_COOL, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, conversionMultiply, false);
                 }
             }
             //FJObject
@@ -1717,10 +1717,10 @@ namespace QuameTix.Projects
             {
                 slaveIndex = GetSlaveIndex(indexUnit, false);
             }
-            CreateFJMBSObject(-1, indexUnit, SIG_MBS_FJ_OU_S_CAPACITYSAVE, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, -1, false);
-            CreateFJMBSObject(-1, indexUnit, SIG_MBS_FJ_OU_S_FORCEDOFF, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, -1, false);
-            CreateFJMBSObject(-1, indexUnit, SIG_MBS_FJ_OU_S_ERROR, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, -1, false);
-            CreateFJMBSObject(-1, indexUnit, SIG_MBS_FJ_OU_S_ERRORCODE, idxConfigOffset, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(-1, indexUnit, SIG_MBS_FJ_OU_S_CAPACITYSAVE, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(-1, indexUnit, SIG_MBS_FJ_OU_S_FORCEDOFF, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(-1, indexUnit, SIG_MBS_FJ_OU_S_ERROR, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, -1, false);
+            CreateFJMBSObject(-1, indexUnit, SIG_MBS_FJ_OU_S_ERRORCODE, idxConfigOffset, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, false, slaveIndex, -1, false);
 
             //FJOBject
             if (configID == -1)
@@ -1758,24 +1758,24 @@ namespace QuameTix.Projects
                 slaveIndex = GetSlaveIndex(-1, true);
             }
             
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_GATEWAYES, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDWR, true, true, slaveIndex, -1, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_GATEWAYES, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READWRITE, true, true, slaveIndex, -1, false);
 
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_S_ERROR, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, true, slaveIndex, -1, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_S_ERRORCODE, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_RDONLY, true, true, slaveIndex, -1, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_ON, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, true, slaveIndex, 2, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_OFF, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, true, slaveIndex, 0, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_MODE_AUTO, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, true, slaveIndex, 1, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_MODE_HEAT, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, true, slaveIndex, 2, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_MODE_DRY, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, true, slaveIndex, 3, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_MODE_FAN, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, true, slaveIndex, 4, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_MODE_COOL, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, true, slaveIndex, 0, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_FANSPEED_AUTO, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, true, slaveIndex, 3, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_FANSPEED_QUIET, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, true, slaveIndex, 1, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_FANSPEED_LOW, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, true, slaveIndex, 0, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_FANSPEED_MEDLOW, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, true, slaveIndex, 5, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_FANSPEED_MEDHIGH, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, true, slaveIndex, 6, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_FANSPEED_HIGH, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, true, slaveIndex, 2, false);
-            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_SETPOINT, idxConfigOffset, 16, 1, Byte.MaxValue, (int)IntesisRwMbs.MBS_RW_WRONLY, true, true, slaveIndex, 12, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_S_ERROR, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, true, slaveIndex, -1, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_S_ERRORCODE, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.READ, true, true, slaveIndex, -1, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_ON, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, true, slaveIndex, 2, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_OFF, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, true, slaveIndex, 0, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_MODE_AUTO, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, true, slaveIndex, 1, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_MODE_HEAT, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, true, slaveIndex, 2, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_MODE_DRY, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, true, slaveIndex, 3, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_MODE_FAN, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, true, slaveIndex, 4, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_MODE_COOL, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, true, slaveIndex, 0, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_FANSPEED_AUTO, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, true, slaveIndex, 3, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_FANSPEED_QUIET, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, true, slaveIndex, 1, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_FANSPEED_LOW, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, true, slaveIndex, 0, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_FANSPEED_MEDLOW, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, true, slaveIndex, 5, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_FANSPEED_MEDHIGH, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, true, slaveIndex, 6, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_FANSPEED_HIGH, idxConfigOffset++, 16, 0, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, true, slaveIndex, 2, false);
+            CreateFJMBSObject(-1, -1, SIG_MBS_FJ_ALL_C_SETPOINT, idxConfigOffset, 16, 1, Byte.MaxValue, (int)MbsReadWrite.TRIGGER, true, true, slaveIndex, 12, false);
 
             //FJOBjects
             if (configID == -1)

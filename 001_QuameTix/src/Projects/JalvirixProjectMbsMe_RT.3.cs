@@ -41,7 +41,7 @@ namespace QuameTix.Projects
             //MEMBS signals
             //0 ON/OFF
             CreateMEMBSObject(g50Index, group.Idx, 0, ii++, 16, 0, 255,
-                (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
             //1 OPMODE [ c3 ]
             if (mInternal.AddressMode != MbsAddressMode.V4_COMP)
             {
@@ -52,17 +52,17 @@ namespace QuameTix.Projects
                 if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 1, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                 }
                 else if (group.Type == MEGroupType.LC)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 2, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                 }
                 else if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 3, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                 }
             }
             else
@@ -73,17 +73,17 @@ namespace QuameTix.Projects
                 if (group.Type == MEGroupType.AC)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_OPMODE_IC_V4, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 12, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 12, false);
                 }
                 else if (group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_OPMODE_LOSS_V4, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 13, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 13, false);
                 }
                 else if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_OPMODE_ATW_V4, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 14, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 14, false);
                 }
             }
             //2 FAN SPEED [ c3 ]
@@ -98,12 +98,12 @@ namespace QuameTix.Projects
                     if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 4, ii++, 16, 0, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 17, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 17, false);
                     }
                     else if (group.Type == MEGroupType.LC)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 5, ii++, 16, 0, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 20, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 20, false);
                     }
                 }
                 else if (group.FanSpeed == 3)
@@ -111,12 +111,12 @@ namespace QuameTix.Projects
                     if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 4, ii++, 16, 0, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 18, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 18, false);
                     }
                     else if (group.Type == MEGroupType.LC)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 5, ii++, 16, 0, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 21, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 21, false);
                     }
                 }
                 else if (group.FanSpeed == 2)
@@ -124,12 +124,12 @@ namespace QuameTix.Projects
                     if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 4, ii++, 16, 0, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 19, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 19, false);
                     }
                     else if (group.Type == MEGroupType.LC)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 5, ii++, 16, 0, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 22, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 22, false);
                     }
                 }
             }
@@ -140,7 +140,7 @@ namespace QuameTix.Projects
                 if (group.Type == MEGroupType.AC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_FANSPEED_V4, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 15, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 15, false);
                 }
             }
 
@@ -151,7 +151,7 @@ namespace QuameTix.Projects
                 if (group.Type == MEGroupType.AC)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 6, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                 }
             }
             else
@@ -159,7 +159,7 @@ namespace QuameTix.Projects
                 if (group.Type == MEGroupType.AC)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_VANEPOS_V4, ii++, 16, 0, 255,
-                       (byte)RW.READ_WRITE, true, false, slaveAddress, 16, false);
+                       (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 16, false);
                 }
             }
 
@@ -176,18 +176,18 @@ namespace QuameTix.Projects
                     if ((int)mInternal.TempSetpoint == 0)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 7, ii++, 16, 1, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                     }
                     else
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 7, ii++, 16, 1, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
                 else
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 7, ii++, 16, 1, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                 }
 
             }
@@ -202,18 +202,18 @@ namespace QuameTix.Projects
                     if ((int)mInternal.TempSetpoint == 0)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 8, ii++, 16, 1, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                     }
                     else
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 8, ii++, 16, 1, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
                 else
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 8, ii++, 16, 1, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                 }
             }
 
@@ -221,52 +221,52 @@ namespace QuameTix.Projects
             if (group.Type != MEGroupType.LC)
             {
                 CreateMEMBSObject(g50Index, group.Idx, 9, ii++, 16, 1, 255,
-                (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
             }
             //6 AirflowV_AUTO
             if (group.Type == MEGroupType.AC)
             {
                 CreateMEMBSObject(g50Index, group.Idx, 10, ii++, 16, 0, 255,
-                (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
             }
 
             // Signals 11 to 18 are created for every group kind. Signal 15 is write-only, and its
             // matching controller object is the one created with the third flag false.
             CreateMEMBSObject(g50Index, group.Idx, 11, ii++, 16, 0, 255,
-                (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
 
             CreateMEMBSObject(g50Index, group.Idx, 12, ii++, 16, 0, 255,
-                (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
 
             CreateMEMBSObject(g50Index, group.Idx, 13, ii++, 16, 0, 255,
-                (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
 
             CreateMEMBSObject(g50Index, group.Idx, 14, ii++, 16, 1, 255,
-                (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
 
             CreateMEMBSObject(g50Index, group.Idx, 15, ii++, 16, 0, 255,
-                (byte)RW.WRITE_ONLY, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.TRIGGER, true, false, slaveAddress, -1, false);
 
             CreateMEMBSObject(g50Index, group.Idx, 16, ii++, 16, 0, 255,
-                (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
 
             CreateMEMBSObject(g50Index, group.Idx, 17, ii++, 16, 0, 255,
-                (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
 
             CreateMEMBSObject(g50Index, group.Idx, 18, ii++, 16, 0, 255,
-                (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
 
             // LC groups are skipped here too, so an LC group has fewer entries after this point
             // than other kinds.
             if (group.Type != MEGroupType.LC)
             {
                 CreateMEMBSObject(g50Index, group.Idx, 19, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
             }
 
             if (group.Type == MEGroupType.AC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
                 CreateMEMBSObject(g50Index, group.Idx, 20, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
 
             // These three signals exist only on EB_50GU or AE_200 controllers in v248
             // compatibility mode. Each one is further limited by group kind.
@@ -277,15 +277,15 @@ namespace QuameTix.Projects
                 {
                     if (group.Type == MEGroupType.AC)
                         CreateMEMBSObject(g50Index, group.Idx, 21, ii++, 16, 0, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
 
                     if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU) || (group.Type == MEGroupType.LC))
                         CreateMEMBSObject(g50Index, group.Idx, 22, ii++, 16, 0, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
 
                     if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
                         CreateMEMBSObject(g50Index, group.Idx, 23, ii++, 16, 0, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                 }
             }
 
@@ -297,26 +297,26 @@ namespace QuameTix.Projects
                     || (controllerModel == ControllerModel.AE_200))
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 24, ii++, 16, 0, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                 }
 
                 CreateMEMBSObject(g50Index, group.Idx, 25, ii++, 16, 1, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
 
                 CreateMEMBSObject(g50Index, group.Idx, 26, ii++, 16, 1, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
 
                 CreateMEMBSObject(g50Index, group.Idx, 27, ii++, 16, 1, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
 
                 CreateMEMBSObject(g50Index, group.Idx, 28, ii++, 16, 1, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
 
                 CreateMEMBSObject(g50Index, group.Idx, 29, ii++, 16, 1, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
 
                 CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_AUTOMAX, ii++, 16, 1, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
             }
             if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
             {
@@ -330,7 +330,7 @@ namespace QuameTix.Projects
                         // compatibility, while the third to fifth require only the controller
                         // model and DualSetPoint. The ATW blocks never check compatibility.
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP1, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -346,7 +346,7 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP1_ATW, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -359,7 +359,7 @@ namespace QuameTix.Projects
                     if ((compatibility == CompatibilityMode.v248) && group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP2, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -372,7 +372,7 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP2_ATW, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -385,7 +385,7 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP3, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -399,7 +399,7 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP3_ATW, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -412,7 +412,7 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP4, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -425,7 +425,7 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP4_ATW, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -438,7 +438,7 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP5, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -451,7 +451,7 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP5_ATW, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -466,15 +466,15 @@ namespace QuameTix.Projects
                     if (group.Urc)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_ROOMHUMIDTY, ii++, 16, 0, 255,
-                            (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                            (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
 
                         // % Brightness value
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_BRIGHTNESS, ii++, 16, 0, 255,
-                            (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                            (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
 
                         // Occupancy value
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_OCCUPANCY, ii++, 16, 0, 255,
-                            (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                            (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
                     }
                 }
             }
@@ -484,7 +484,7 @@ namespace QuameTix.Projects
             {
                 // The outdoor temperature signal exists only for CEH groups on AE_200.
                 CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_OUTDOORTEMP, ii++, 16, 1, 255,
-                    (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
             }
 
             // Filter sign
@@ -493,9 +493,9 @@ namespace QuameTix.Projects
                 // The filter sign status is read-only and its trigger is write-only. The trigger's
                 // controller object is created with the third flag false, like signal 15.
                 CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_FILTERSIGN, ii++, 16, 0, 255,
-                    (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
                 CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_FILTERSIGN_TGR, ii++, 16, 0, 255,
-                    (byte)RW.WRITE_ONLY, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.TRIGGER, true, false, slaveAddress, -1, false);
             }
 
             // Power consumption values
@@ -512,35 +512,35 @@ namespace QuameTix.Projects
                     // Every consumption signal passes SIG_MBS_ME_SETTEMP1_ATW where the other
                     // signals pass 16.
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_YESTERDAY, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                        (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                        (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
 
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_TODAY, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                        (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                        (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
 
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_TOTAL, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                        (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                        (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
                 }
                 else
                 {
                     // The heat triple comes before the cool triple. The second pass creates its
                     // objects in the same order.
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_YESTERDAY_HEAT, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                       (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                       (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
 
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_TODAY_HEAT, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                        (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                        (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
 
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_TOTAL_HEAT, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                        (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                        (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
 
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_YESTERDAY_COOL, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                        (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                        (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
 
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_TODAY_COOL, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                       (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                       (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
 
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_TOTAL_COOL, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                        (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                        (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
                 }
             }
 

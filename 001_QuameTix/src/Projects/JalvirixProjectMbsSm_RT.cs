@@ -1601,7 +1601,7 @@ namespace QuameTix.Projects
             if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU || unit.Type == SmUnitType.EHS && unit.TempSensor == SmTempSensor.ENABLED)
             {
                 CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_TEMPSETPOINT, opIdx++, 16, 1, 255, MbsReadWrite.READWRITE, true, false, idxSlave, 7);
-                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_AMBTEMP, opIdx++, 16, 1, 255, MbsReadWrite.READONLY, true, false, idxSlave);
+                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_AMBTEMP, opIdx++, 16, 1, 255, MbsReadWrite.READ, true, false, idxSlave);
             }
 
             if (unit.Type == SmUnitType.IU)
@@ -1624,36 +1624,36 @@ namespace QuameTix.Projects
 
             if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU)
             {
-                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_DISCH_SETPOINT_CURRTEMP, opIdx++, 16, 1, 255, MbsReadWrite.READONLY, true, false, idxSlave);
+                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_DISCH_SETPOINT_CURRTEMP, opIdx++, 16, 1, 255, MbsReadWrite.READ, true, false, idxSlave);
             }
 
-            CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_UNITERRORCODE, opIdx++, 16, 1, 255, MbsReadWrite.READONLY, true, false, idxSlave);
+            CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_UNITERRORCODE, opIdx++, 16, 1, 255, MbsReadWrite.READ, true, false, idxSlave);
             if (unit.Type == SmUnitType.CHILLER)
             {
-                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_ERROR_SLAVE_CHILLER, opIdx++, 16, 0, 255, MbsReadWrite.READONLY, true, false, idxSlave);
-                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_SLAVE_CHILLER_INERROR, opIdx++, 16, 0, 255, MbsReadWrite.READONLY, true, false, idxSlave);
+                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_ERROR_SLAVE_CHILLER, opIdx++, 16, 0, 255, MbsReadWrite.READ, true, false, idxSlave);
+                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_SLAVE_CHILLER_INERROR, opIdx++, 16, 0, 255, MbsReadWrite.READ, true, false, idxSlave);
             }
 
             if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU || unit.Type == SmUnitType.ERV || unit.Type == SmUnitType.ERV_PLUS)
             {
-                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_FILTERALARM, opIdx++, 16, 0, 255, MbsReadWrite.READONLY, true, false, idxSlave);
+                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_FILTERALARM, opIdx++, 16, 0, 255, MbsReadWrite.READ, true, false, idxSlave);
             }
 
             if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.ERV || unit.Type == SmUnitType.ERV_PLUS)
             {
-                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_FILTERRESET, opIdx++, 16, 0, 255, MbsReadWrite.READWRITE_VIRTUAL, true, false, idxSlave, 1);
+                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_FILTERRESET, opIdx++, 16, 0, 255, MbsReadWrite.TRIGGER, true, false, idxSlave, 1);
             }
 
             // S_ACN_MBS_SM_STATUS_UNIT Communication Status(RO) | RC Disablement | Buzzer Sound (RW) | Type (RO)
-            CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_COMMSTATUS, opIdx++, 16, 0, 255, MbsReadWrite.READONLY, true, false, idxSlave);
+            CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_COMMSTATUS, opIdx++, 16, 0, 255, MbsReadWrite.READ, true, false, idxSlave);
             CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_RCDISABLEMENT, opIdx++, 16, 0, 255, MbsReadWrite.READWRITE, true, false, idxSlave);
             if (unit.Type == SmUnitType.IU)
             {
-                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_BUZZERSOUND_ON, opIdx++, 16, 0, 255, MbsReadWrite.READWRITE_VIRTUAL, true, false, idxSlave, 0);
-                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_BUZZERSOUND_OFF, opIdx++, 16, 0, 255, MbsReadWrite.READWRITE_VIRTUAL, true, false, idxSlave, 1);
+                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_BUZZERSOUND_ON, opIdx++, 16, 0, 255, MbsReadWrite.TRIGGER, true, false, idxSlave, 0);
+                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_BUZZERSOUND_OFF, opIdx++, 16, 0, 255, MbsReadWrite.TRIGGER, true, false, idxSlave, 1);
             }
 
-            CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_UNIT_TYPE, opIdx++, 16, 0, 255, MbsReadWrite.READONLY, true, false, idxSlave);
+            CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_UNIT_TYPE, opIdx++, 16, 0, 255, MbsReadWrite.READ, true, false, idxSlave);
 
             //Hot water signals
             if (unit.Type == SmUnitType.HE || unit.Type == SmUnitType.HT || unit.Type == SmUnitType.EHS)
@@ -1685,17 +1685,17 @@ namespace QuameTix.Projects
 
             if (unit.Type == SmUnitType.HE || unit.Type == SmUnitType.HT || unit.Type == SmUnitType.EHS)
             {
-                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_HOTWATER_CURRTEMP, opIdx++, 16, 1, 255, MbsReadWrite.READONLY, true, false, idxSlave);
+                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_HOTWATER_CURRTEMP, opIdx++, 16, 1, 255, MbsReadWrite.READ, true, false, idxSlave);
             }
 
             if (unit.Type == SmUnitType.HE || unit.Type == SmUnitType.HT || unit.Type == SmUnitType.EHS)
             {
-                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_WATERIN_TEMP, opIdx++, 16, 1, 255, MbsReadWrite.READONLY, true, false, idxSlave);
+                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_WATERIN_TEMP, opIdx++, 16, 1, 255, MbsReadWrite.READ, true, false, idxSlave);
             }
 
             if (unit.Type == SmUnitType.HE || unit.Type == SmUnitType.HT || unit.Type == SmUnitType.EHS)
             {
-                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_WATEROUT_TEMP, opIdx++, 16, 1, 255, MbsReadWrite.READONLY, true, false, idxSlave);
+                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_WATEROUT_TEMP, opIdx++, 16, 1, 255, MbsReadWrite.READ, true, false, idxSlave);
             }
 
             if (unit.Type == SmUnitType.HE)
@@ -1713,7 +1713,7 @@ namespace QuameTix.Projects
             else if (unit.Type == SmUnitType.CHILLER)
             {
                 CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_WATEROUT_SETPOINT_CHILL, opIdx++, 16, 1, 255, MbsReadWrite.READWRITE, true, false, idxSlave, 7);
-                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_WATEROUT_AVERAGE_TEMP, opIdx++, 16, 1, 255, MbsReadWrite.READONLY, true, false, idxSlave);
+                CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_WATEROUT_AVERAGE_TEMP, opIdx++, 16, 1, 255, MbsReadWrite.READ, true, false, idxSlave);
             }
 
             if (unit.Type == SmUnitType.ERV || unit.Type == SmUnitType.ERV_PLUS)
@@ -1749,21 +1749,21 @@ namespace QuameTix.Projects
                     // Consumption values are 32 bit, so each one spans two registers.
                     // GetAddressFromSignal spaces these signals two addresses apart for that
                     // reason.
-                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_YESTERDAY, opIdx++, 32, 0, 255, MbsReadWrite.READONLY, true, false, idxSlave, conversionID);
-                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_TODAY, opIdx++, 32, 0, 255, MbsReadWrite.READONLY, true, false, idxSlave, conversionID);
-                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_TOTAL, opIdx++, 32, 0, 255, MbsReadWrite.READONLY, true, false, idxSlave, conversionID);
+                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_YESTERDAY, opIdx++, 32, 0, 255, MbsReadWrite.READ, true, false, idxSlave, conversionID);
+                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_TODAY, opIdx++, 32, 0, 255, MbsReadWrite.READ, true, false, idxSlave, conversionID);
+                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_TOTAL, opIdx++, 32, 0, 255, MbsReadWrite.READ, true, false, idxSlave, conversionID);
                 }
                 else //HEAT_COOL
                 {
-                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_YESTERDAY_HEAT, opIdx++, 32, 0, 255, MbsReadWrite.READONLY, true, false, idxSlave, conversionID);
-                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_TODAY_HEAT, opIdx++, 32, 0, 255, MbsReadWrite.READONLY, true, false, idxSlave, conversionID);
-                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_TOTAL_HEAT, opIdx++, 32, 0, 255, MbsReadWrite.READONLY, true, false, idxSlave, conversionID);
+                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_YESTERDAY_HEAT, opIdx++, 32, 0, 255, MbsReadWrite.READ, true, false, idxSlave, conversionID);
+                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_TODAY_HEAT, opIdx++, 32, 0, 255, MbsReadWrite.READ, true, false, idxSlave, conversionID);
+                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_TOTAL_HEAT, opIdx++, 32, 0, 255, MbsReadWrite.READ, true, false, idxSlave, conversionID);
 
-                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_YESTERDAY_COOL, opIdx++, 32, 0, 255, MbsReadWrite.READONLY, true, false, idxSlave, conversionID);
-                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_TODAY_COOL, opIdx++, 32, 0, 255, MbsReadWrite.READONLY, true, false, idxSlave, conversionID);
+                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_YESTERDAY_COOL, opIdx++, 32, 0, 255, MbsReadWrite.READ, true, false, idxSlave, conversionID);
+                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_TODAY_COOL, opIdx++, 32, 0, 255, MbsReadWrite.READ, true, false, idxSlave, conversionID);
                     // The last object uses opIdx without incrementing, because no object follows
                     // it.
-                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_TOTAL_COOL, opIdx, 32, 0, 255, MbsReadWrite.READONLY, true, false, idxSlave, conversionID);
+                    CreateSMMBSObject(unit.Index, -1, SIG_MBS_SM_CONS_TOTAL_COOL, opIdx, 32, 0, 255, MbsReadWrite.READ, true, false, idxSlave, conversionID);
                 }
             }
 
@@ -2010,7 +2010,7 @@ namespace QuameTix.Projects
             CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_VENT_OFF, opIdx++, 16, 0, 255, MbsReadWrite.READWRITE, true, true, idxSlave, 0);
             CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_HOTWATER_ON, opIdx++, 16, 0, 255, MbsReadWrite.READWRITE, true, true, idxSlave, 1);
             CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_HOTWATER_OFF, opIdx++, 16, 0, 255, MbsReadWrite.READWRITE, true, true, idxSlave, 0);
-            CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_OU_ADDR_ERR, opIdx, 16, 0, 255, MbsReadWrite.READONLY, true, true, idxSlave);
+            CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_OU_ADDR_ERR, opIdx, 16, 0, 255, MbsReadWrite.READ, true, true, idxSlave);
 
             // S_ACN_IX_SM_OBJECT_SMUNIT
             if (position == -1)
@@ -2682,8 +2682,8 @@ namespace QuameTix.Projects
             }
 
             //S_ACN_MBS_SM_OBJECT_REGISTER_OU
-            CreateSMMBSObject(-1, ouIndex, SIG_MBS_SM_OU_COMMERR, opIdx++, 16, 0, 255, MbsReadWrite.READONLY, true, true, idxSlave);
-            CreateSMMBSObject(-1, ouIndex, SIG_MBS_SM_OU_MASTER_MODE, opIdx, 16, 0, 255, MbsReadWrite.READONLY, true, true, idxSlave);
+            CreateSMMBSObject(-1, ouIndex, SIG_MBS_SM_OU_COMMERR, opIdx++, 16, 0, 255, MbsReadWrite.READ, true, true, idxSlave);
+            CreateSMMBSObject(-1, ouIndex, SIG_MBS_SM_OU_MASTER_MODE, opIdx, 16, 0, 255, MbsReadWrite.READ, true, true, idxSlave);
 
             //S_ACN_MBS_SM_OBJECT_OUUNIT
             if (configID == -1)

@@ -2132,62 +2132,62 @@ namespace QuameTix.Projects.Internal_MBS
             // they are created enabled.
             bool adminV4 = mInternal.AddressMode != MbsAddressMode.V4_COMP;
 
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_STATUS, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_ONOFF, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_MODE, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_SETPOINT, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_WRITE, true, false, false, true, currentSlaveIndex, 0);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_FANSPEED, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_LOCK, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_VANE_POSITION, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_ROOM_TEMP, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_FILTER_SIGN_STATUS, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_ERROR_CODE, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_COMPRESSOR_STATUS, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_FILTER_SIGN_RESET, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.WRITE_ONLY, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_RC_ERROR_RESET, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.WRITE_ONLY, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_THERMO_ONOFF, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_ONOFF, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_MODE, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_SETPOINT, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READWRITE, true, false, false, true, currentSlaveIndex, 0);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_FANSPEED, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_LOCK, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_VANE_POSITION, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_ROOM_TEMP, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_FILTER_SIGN_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_ERROR_CODE, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_COMPRESSOR_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_FILTER_SIGN_RESET, currentIdx++, 16, 0, -1, (int)MbsReadWrite.TRIGGER, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_RC_ERROR_RESET, currentIdx++, 16, 0, -1, (int)MbsReadWrite.TRIGGER, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_THERMO_ONOFF, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, true, currentSlaveIndex);
 
             if (this.mExternal.GlobalConfig.CommProtocol == MhCommProtocol.CM)
             {
-                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_EXP_VALVE_STATUS, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_DECISION_FREQ_STATUS, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_DEMAND_FREQ_STATUS, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_1_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_2_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_3_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_EXP_VALVE_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_DECISION_FREQ_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_DEMAND_FREQ_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_1_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, false, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_2_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, false, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_3_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, false, false, adminV4, currentSlaveIndex);
                 if (this.mExternal.ConsumptionFunc.Enabled)
                 {
                     //Cuando el consumo es externo el consumo es un 4 octetos unsigned en vez de signed, por eso el conversionID = 2
                     var conversion = this.mExternal.ConsumptionFunc.Units == QuameTix.Common_classes.Models.Consumption.MeterUnits.KWH ? 2 : -1;
                     if (this.mExternal.ConsumptionFunc.SignalMode == QuameTix.Common_classes.Models.Consumption.MeterSignalMode.ON_OFF_MODE)
                     {
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_YESTERDAY, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_YESTERDAY, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                              false, true, currentSlaveIndex, conversion);
 
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TODAY, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TODAY, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                               false, true, currentSlaveIndex, conversion);
 
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TOTAL, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TOTAL, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                               false, true, currentSlaveIndex, conversion);
                     }
                     else if (this.mExternal.ConsumptionFunc.SignalMode == QuameTix.Common_classes.Models.Consumption.MeterSignalMode.COOL_HEAT_MODES)
                     {
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_YESTERDAY_HEAT, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_YESTERDAY_HEAT, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                             false, true, currentSlaveIndex, conversion);
 
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TODAY_HEAT, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TODAY_HEAT, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                             false, true, currentSlaveIndex, conversion);
 
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TOTAL_HEAT, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TOTAL_HEAT, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                         false, true, currentSlaveIndex, conversion);
 
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_YESTERDAY_COOL, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_YESTERDAY_COOL, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                             false, true, currentSlaveIndex, conversion);
 
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TODAY_COOL, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TODAY_COOL, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                             false, true, currentSlaveIndex, conversion);
 
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TOTAL_COOL, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TOTAL_COOL, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                             false, true, currentSlaveIndex, conversion);
                     }
                 }
@@ -2322,30 +2322,30 @@ namespace QuameTix.Projects.Internal_MBS
                 // Only the first instance of each measured quantity is enabled, and only outside
                 // V4_COMP. The second, third and fourth instances always start disabled. This
                 // matches GetActiveFromSignal.
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSSOR_1_FREQ, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSSOR_2_FREQ, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSSOR_1_FREQ, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSSOR_2_FREQ, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
 
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_1_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_2_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_3_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_4_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_1_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_2_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_3_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_4_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_TEMP, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_DISCHARGE_PIPE_TEMP_1, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_DISCHARGE_PIPE_TEMP_2, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_CRACNKCASE_1_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_CRACNKCASE_2_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_1_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_2_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_3_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_4_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_1_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_2_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_3_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_4_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_TEMP, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_DISCHARGE_PIPE_TEMP_1, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_DISCHARGE_PIPE_TEMP_2, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_CRACNKCASE_1_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_CRACNKCASE_2_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
 
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSOR_1_CURRENT, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSOR_2_CURRENT, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSOR_1_CURRENT, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSOR_2_CURRENT, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
 
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HIGH_PRESSURE, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HIGH_PRESSURE, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
                 // The last call does not increment, so exactly 19 IDs are used, starting at the
                 // insertion point.
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_LOW_PRESSURE, currentIdx, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_LOW_PRESSURE, currentIdx, 16, 0, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
             }
 
             if (configID == -1)
@@ -2443,12 +2443,12 @@ namespace QuameTix.Projects.Internal_MBS
             }
 
             // Generals
-            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_STATUS, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, true, true, currentSlaveIndex);
-            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_ONOFF, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, true, true, true, currentSlaveIndex);
-            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_MODE, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, true, true, true, currentSlaveIndex);
-            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_SETPOINT, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_WRITE, true, true, true, true, currentSlaveIndex, 0);
-            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_FANSPEED, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, true, true, true, currentSlaveIndex);
-            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_LOCK, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, true, true, true, currentSlaveIndex);
+            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, true, true, true, currentSlaveIndex);
+            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_ONOFF, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, true, true, true, currentSlaveIndex);
+            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_MODE, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, true, true, true, currentSlaveIndex);
+            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_SETPOINT, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READWRITE, true, true, true, true, currentSlaveIndex, 0);
+            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_FANSPEED, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, true, true, true, currentSlaveIndex);
+            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_LOCK, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, true, true, true, currentSlaveIndex);
 
             // Externals
             if (position == -1)
