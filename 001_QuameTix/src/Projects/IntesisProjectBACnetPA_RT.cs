@@ -2506,7 +2506,7 @@ namespace QuameTix.Projects
                 // 18 otherwise. The constants are used as numbers only.
                 int consValue = (mExternal.ConsumptionFunction.Units == MeterUnits.KWH) ? SIG_BAC_PA_HEAT_SETP_UPLIMIT_S : SIG_BAC_PA_HEAT_EXCHANGTEMP_S;
 
-                if (mExternal.ConsumptionFunction.SignalMode == ConsumptionMode.NORMAL)
+                if (mExternal.ConsumptionFunction.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     CreatePABacNetObject(lineIdx, unitIdx, -1, SIG_BAC_PA_CONS_YESTERDAY, paObjectConfigID++, BacnetType.AI, true, consValue, -1, false, false, units);
                     CreatePABacNetObject(lineIdx, unitIdx, -1, SIG_BAC_PA_CONS_TODAY, paObjectConfigID++, BacnetType.AI, true, consValue, -1, false, false, units);
@@ -2608,7 +2608,7 @@ namespace QuameTix.Projects
                 // Same units rule as the BACnet consumption objects above.
                 int units = (mExternal.ConsumptionFunction.Units == MeterUnits.KWH) ? 5 : -1;
 
-                if (mExternal.ConsumptionFunction.SignalMode == ConsumptionMode.NORMAL)
+                if (mExternal.ConsumptionFunction.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     // The consumption external indexes are also written as signal constants used
                     // as numbers. Example: SIG_BAC_PA_UNITTYPE_S stands for external index 37.
@@ -3137,7 +3137,7 @@ namespace QuameTix.Projects
 
             if (mExternal.ConsumptionFunction.Enabled)
             {
-                if (mExternal.ConsumptionFunction.SignalMode == ConsumptionMode.NORMAL)
+                if (mExternal.ConsumptionFunction.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     signalsAdd += 3;
                 }

@@ -48,6 +48,12 @@ namespace QuameTix.Projects
         public const int MAX_LENGTH_STATETEXT = 24;
         public const int MAX_LENGTH_STRING = 64;
         public const int MAX_LENGTH_PWD = 20;
+        // Signal limits of the licence numbers 100 to 3000.
+        private const int EOL100 = 100;
+        private const int EOL250 = 250;
+        private const int EOL600 = 600;
+        private const int EOL1200 = 1200;
+        private const int EOL3000 = 3000;
         private V6CommObject _mComm;
 
         public InternalBacNet mInternal { get; set; }

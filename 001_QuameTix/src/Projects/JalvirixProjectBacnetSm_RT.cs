@@ -1678,7 +1678,7 @@ namespace QuameTix.Projects
                 // again reuses numeric signal constants: 19 for kWh and 18 for Wh.
                 int dec = mExternal.ConsumptionFunc.Units == MeterUnits.KWH ? 2 : -1;
                 int units = mExternal.ConsumptionFunc.Units == MeterUnits.KWH ? SIG_BAC_SM_DISCH_SETPOINT_COOL_AHU_S : SIG_BAC_SM_DISCH_SETPOINT_COOL_IU_C;
-                if (mExternal.ConsumptionFunc.SignalMode == ConsumptionMode.BASIC)
+                if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     CreateSMBacNetObject(unit, SIG_BAC_SM_CONS_YESTERDAY, -1, num_bac2++, BacnetType.AI, true, units, 255, false, false, dec);
                     CreateSMBacNetObject(unit, SIG_BAC_SM_CONS_TODAY, -1, num_bac2++, BacnetType.AI, true, units, 255, false, false, dec);
@@ -1933,7 +1933,7 @@ namespace QuameTix.Projects
             if (mExternal.ConsumptionFunc.Enabled && unit.Type != SmUnitType.CHILLER)
             {
                 int dec = mExternal.ConsumptionFunc.Units == MeterUnits.KWH ? 2 : -1;
-                if (mExternal.ConsumptionFunc.SignalMode == ConsumptionMode.BASIC)
+                if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     // inverseDecimals with divType 2 pairs with the BACnet side's conversion ID 2,
                     // so kWh values get the decimal handling and Wh values do not.
@@ -2771,7 +2771,7 @@ namespace QuameTix.Projects
             }
             if (mExternal.ConsumptionFunc.Enabled && unit.Type != SmUnitType.CHILLER)
             {
-                if (mExternal.ConsumptionFunc.SignalMode == ConsumptionMode.BASIC)
+                if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     internalSignals += 3;
                 }

@@ -1909,7 +1909,7 @@ namespace QuameTix.Projects
 
             CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_RC_ERROR_RESET_C, currConfigId++, false, true, 0, false, false);
             CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_THERMO_ONOFF_S, currConfigId++, true, true, 0, false, false);
-            if (mExternal.GlobalConfig.CommProtocol == CommProtocolList.CN_CNT)
+            if (mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_EXP_VALVE_S, currConfigId++, true, true, 0, false, false);
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_DECISION_FREQ_S, currConfigId++, true, true, 0, false, false);
@@ -2092,7 +2092,7 @@ namespace QuameTix.Projects
 
             mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, false, 18, SIG_KNX_MH_IU_RC_ERROR_RESET_C);
             mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 25, SIG_KNX_MH_IU_THERMO_ONOFF_S);
-            if (mExternal.GlobalConfig.CommProtocol == CommProtocolList.CN_CNT)
+            if (mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 19, SIG_KNX_MH_IU_EXP_VALVE_S);
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 20, SIG_KNX_MH_IU_DECISION_FREQ_S);
@@ -2857,11 +2857,11 @@ namespace QuameTix.Projects
             retValue += 14;
             // Without CN_CNT, the six CN_CNT-only signals are not created, so they are taken back
             // out of the count.
-            if (mExternal.GlobalConfig.CommProtocol != CommProtocolList.CN_CNT) { retValue -= 6; }
+            if (mExternal.GlobalConfig.CommProtocol != MhiCommunicationProtocol.SUPERLINK2) { retValue -= 6; }
             // Consumption signals are created only inside the CN_CNT block, so they are counted
             // only under the same condition. ON_MODE adds 3 signals; any other mode adds 6,
             // matching the heat and cool triples.
-            if (mExternal.ConsumptionFunc.Enabled && mExternal.GlobalConfig.CommProtocol == CommProtocolList.CN_CNT)
+            if (mExternal.ConsumptionFunc.Enabled && mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.ON_MODE)
                 {
@@ -3063,7 +3063,7 @@ namespace QuameTix.Projects
         /// </summary>
         private int CalculeOuSignalsToAdd()
         {
-            if (mExternal.GlobalConfig.CommProtocol == CommProtocolList.CN_CNT)
+            if (mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 return SIG_KNX_MH_IU_DRY_MODE_C;
             }
@@ -3077,7 +3077,7 @@ namespace QuameTix.Projects
         private void CreateOUSignals(MhUnit unit, int configID = -1)
         {
             var currConfigId = (configID == -1) ? mInternal.KnxObjects.Count : configID;
-            if (mExternal.GlobalConfig.CommProtocol == CommProtocolList.CN_CNT)
+            if (mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 //KNX CONFIG
                 CreateKNXMHObject(JalvirixMH.NO_IU, unit.Index, SIG_KNX_MH_OU_COMPRESSSOR_1_FREQ, currConfigId++, true, true, 0, true, false);
@@ -3103,7 +3103,7 @@ namespace QuameTix.Projects
                 CreateKNXMHObject(JalvirixMH.NO_IU, unit.Index, SIG_KNX_MH_OU_LOW_PRESSURE, currConfigId, true, true, 0, true, false);
             }
             currConfigId = (configID == -1) ? mExternal.MhiObjects.Count : configID;
-            if (mExternal.GlobalConfig.CommProtocol == CommProtocolList.CN_CNT)
+            if (mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 //EXTERNAL CONFIG
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, unit.Index, false, true, true, 0, SIG_KNX_MH_OU_COMPRESSSOR_1_FREQ);

@@ -152,7 +152,7 @@ namespace QuameTix.Projects
                         // The Fahrenheit text uses comma decimals and follows from the Celsius
                         // limits: 18 ºC is 18 × 9/5 + 32 = 64,4 ºF, 30 ºC is 86 ºF, and 16 ºC is
                         // 60,8 ºF. Keep both strings in step when a limit changes.
-                        return mExternal.TemperatureMode == TemperatureMode.Celsius ?
+                        return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ?
                             "Cool:18..30 ºC; Heat: 16..30 ºC"
                             :
                             "Cool:64,4..86 ºF; Heat:60,8..86 ºF";
@@ -262,32 +262,32 @@ namespace QuameTix.Projects
                 case (int)KnxSmSignalSpec.TemperatureSetpointStd:
                     // The setpoint ranges match the general MultiTemperatureSetpoint text, apart
                     // from spacing.
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "Cool:18..30 ºC; Heat:16..30 ºC" : "Cool:64,4..86 ºF; Heat:60,8..86 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "Cool:18..30 ºC; Heat:16..30 ºC" : "Cool:64,4..86 ºF; Heat:60,8..86 ºF";
                 case (int)KnxSmSignalSpec.TemperatureAmbReading:
                     // Example: -41 ºC is -41 × 9/5 + 32 = -41,8 ºF, and 100 ºC is 212 ºF.
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "-41..100 ºC" : "-41,8..212 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "-41..100 ºC" : "-41,8..212 ºF";
                 case (int)KnxSmSignalSpec.FanSpeedReading:
                     // FanSpeedReading gets a temperature unit here and is named "KNX ambient
                     // Temperature" in GetSignalName; keep the two in step.
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "ºC" : "ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "ºC" : "ºF";
                 case (int)KnxSmSignalSpec.DischSetpointCoolIU:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "8..18 ºC" : "46,4..64,4 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "8..18 ºC" : "46,4..64,4 ºF";
                 case (int)KnxSmSignalSpec.DischSetpointCoolIUStatus:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "8..18 ºC" : "46,4..64,4 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "8..18 ºC" : "46,4..64,4 ºF";
                 case (int)KnxSmSignalSpec.DischSetpointCoolAHU:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "8..25 ºC" : "46,4..77 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "8..25 ºC" : "46,4..77 ºF";
                 case (int)KnxSmSignalSpec.DischSetpointCoolAHUStatus:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "8..25 ºC" : "46,4..77 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "8..25 ºC" : "46,4..77 ºF";
                 case (int)KnxSmSignalSpec.DischSetpointHeatIU:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "30..43 ºC" : "86..109,4 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "30..43 ºC" : "86..109,4 ºF";
                 case (int)KnxSmSignalSpec.DischSetpointHeatIUStatus:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "30..43 ºC" : "86..109,4 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "30..43 ºC" : "86..109,4 ºF";
                 case (int)KnxSmSignalSpec.DischSetpointHeatAHU:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "18..43 ºC" : "64,4..109,4 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "18..43 ºC" : "64,4..109,4 ºF";
                 case (int)KnxSmSignalSpec.DischSetpointHeatAHUStatus:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "18..43 ºC" : "64,4..109,4 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "18..43 ºC" : "64,4..109,4 ºF";
                 case (int)KnxSmSignalSpec.DischCurrentTemperature:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "ºC" : "ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "ºC" : "ºF";
                 case (int)KnxSmSignalSpec.UnitErrorCode:
                     return "0-No Error, X-Error (100..999)";
                 case (int)KnxSmSignalSpec.SlaveChillerErrorCode:
@@ -345,43 +345,43 @@ namespace QuameTix.Projects
                 case (int)KnxSmSignalSpec.HotWaterTempSetpointControlHE:
                     // The range depends on the unit kind in the member name (HE, HT or EHS). For
                     // example, HE is 30..75 ºC, which is 86..167 ºF.
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "30..75 ºC" : "86..167 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "30..75 ºC" : "86..167 ºF";
                 case (int)KnxSmSignalSpec.HotWaterTempSetpointStatusHE:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "30..75 ºC" : "86..167 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "30..75 ºC" : "86..167 ºF";
                 case (int)KnxSmSignalSpec.HotWaterTempSetpointControlHT:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "35..75 ºC" : "95..167 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "35..75 ºC" : "95..167 ºF";
                 case (int)KnxSmSignalSpec.HotWaterTempSetpointControlStatusHT:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "35..75 ºC" : "95..167 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "35..75 ºC" : "95..167 ºF";
                 case (int)KnxSmSignalSpec.HotWaterTempSetpointControlEHS:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "30..70 ºC" : "86..158 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "30..70 ºC" : "86..158 ºF";
                 case (int)KnxSmSignalSpec.HotWaterTempSetpointControlStatusEHS:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "30..70 ºC" : "86..158 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "30..70 ºC" : "86..158 ºF";
                 case (int)KnxSmSignalSpec.HotWaterCurrentTemperatureReadingHW:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "ºC" : "ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "ºC" : "ºF";
                 case (int)KnxSmSignalSpec.HotWaterInletTemperatureReadingHW:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "ºC" : "ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "ºC" : "ºF";
                 case (int)KnxSmSignalSpec.HotWaterOutletTemperatureReadingHW:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "ºC" : "ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "ºC" : "ºF";
                 case (int)KnxSmSignalSpec.HotWaterOutletTemperatureSetpointControlHE:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "Cool (5..25 ºC) Heat(15..50 ºC)" : "Cool (41..77 ºF) Heat(59..122 ºF)";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "Cool (5..25 ºC) Heat(15..50 ºC)" : "Cool (41..77 ºF) Heat(59..122 ºF)";
                 case (int)KnxSmSignalSpec.HotWaterOutletTemperatureSetpointStatusHE:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "Cool (5..25 ºC) Heat(15..50 ºC)" : "Cool (41..77 ºF) Heat(59..122 ºF)";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "Cool (5..25 ºC) Heat(15..50 ºC)" : "Cool (41..77 ºF) Heat(59..122 ºF)";
                 case (int)KnxSmSignalSpec.HotWaterOutletTemperatureSetpointControlHT:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "25..80 ºC" : "77..176 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "25..80 ºC" : "77..176 ºF";
                 case (int)KnxSmSignalSpec.HotWaterOutletTemperatureSetpointStatusHT:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "25..80 ºC" : "77..176 ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "25..80 ºC" : "77..176 ºF";
                 case (int)KnxSmSignalSpec.HotWaterOutletTemperatureSetpointControlEHS:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "Cool(5..25 ºC) Heat(15..55 ºC)" : "Cool(41..77 ºF) Heat(59..131 ºF)";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "Cool(5..25 ºC) Heat(15..55 ºC)" : "Cool(41..77 ºF) Heat(59..131 ºF)";
                 case (int)KnxSmSignalSpec.HotWaterOutletTemperatureSetpointStatusEHS:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "Cool(5..25 ºC) Heat(15..55 ºC)" : "Cool(41..77 ºF) Heat(59..131 ºF)";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "Cool(5..25 ºC) Heat(15..55 ºC)" : "Cool(41..77 ºF) Heat(59..131 ºF)";
                 case (int)KnxSmSignalSpec.HotWaterOutletTemperatureSetpointControlChiller:
                     // The chiller range switches with the mode: -10 ºC (14 ºF) to 25 ºC (77 ºF)
                     // for cooling, and 25 ºC to 55 ºC (131 ºF) for heating.
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "CHILLER-Cool/Cool Storage (-10..25 ºC) CHILLER-Heat/Hot Water (25..55 ºC)" : "CHILLER-Cool/Cool Storage (14..77 ºF) CHILLER-Heat/Hot Water (77..131 ºF)";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "CHILLER-Cool/Cool Storage (-10..25 ºC) CHILLER-Heat/Hot Water (25..55 ºC)" : "CHILLER-Cool/Cool Storage (14..77 ºF) CHILLER-Heat/Hot Water (77..131 ºF)";
                 case (int)KnxSmSignalSpec.HotWaterOutletTemperatureSetpointStatusChiller:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "CHILLER-Cool/Cool Storage (-10..25 ºC) CHILLER-Heat/Hot Water (25..55 ºC)" : "CHILLER-Cool/Cool Storage (14..77 ºF) CHILLER-Heat/Hot Water (77..131 ºF)";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "CHILLER-Cool/Cool Storage (-10..25 ºC) CHILLER-Heat/Hot Water (25..55 ºC)" : "CHILLER-Cool/Cool Storage (14..77 ºF) CHILLER-Heat/Hot Water (77..131 ºF)";
                 case (int)KnxSmSignalSpec.HotWaterWaterOutAverageTempReading:
-                    return mExternal.TemperatureMode == TemperatureMode.Celsius ? "ºC" : "ºF";
+                    return mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "ºC" : "ºF";
                 case (int)KnxSmSignalSpec.VentOnOff:
                     return "0-Off, 1-On";
                 case (int)KnxSmSignalSpec.VentOnOffControl:
@@ -466,7 +466,7 @@ namespace QuameTix.Projects
             {
                 // Only names that carry a temperature include the unit; the choice follows the
                 // project's TemperatureMode.
-                if (mExternal.TemperatureMode == TemperatureMode.Celsius)
+                if (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS)
                 {
                     sTemperatureReading = "ºC";
                 }

@@ -2154,7 +2154,7 @@ namespace QuameTix.Projects.Internal_BAC
             // signals plus the 6 bus-I extras. YESTERDAY_HEAT (29) adds the 3 total-only
             // consumption signals, and YESTERDAY_COOL (32) adds the 6 heat/cool ones. Without
             // bus-I the count is THERMO_ONOFF_S + 1 = 20.
-            if (this.mExternal.GlobalConfig.CommProtocol == MHIComProtocol.MHI_BUS_I)
+            if (this.mExternal.GlobalConfig.CommProtocol == Protocols.MH.Models.MhiCommunicationProtocol.SUPERLINK2)
             {
                 if (this.mExternal.ConsumptionFunc.Enabled)
                 {
@@ -2219,7 +2219,7 @@ namespace QuameTix.Projects.Internal_BAC
             CreateMHBACObject(unit.Index, -1, SIG_BAC_MH_IU_RC_ERROR_RESET_C, boID++, BacnetType.BO, true, -1, -1, false, false);
             CreateMHBACObject(unit.Index, -1, SIG_BAC_MH_IU_THERMO_ONOFF_S, boID++, BacnetType.BI, true, -1, -1, false, false);
 
-            if (this.mExternal.GlobalConfig.CommProtocol == MHIComProtocol.MHI_BUS_I)
+            if (this.mExternal.GlobalConfig.CommProtocol == Protocols.MH.Models.MhiCommunicationProtocol.SUPERLINK2)
             {
                 CreateMHBACObject(unit.Index, -1, SIG_BAC_MH_IU_EXP_VALVE_S, boID++, BacnetType.AI, true, 95, -1, false, false);
                 CreateMHBACObject(unit.Index, -1, SIG_BAC_MH_IU_DECISION_FREQ_S, boID++, BacnetType.AI, true, SIG_BAC_MH_IU_CONS_TODAY, -1, false, false);
@@ -2280,7 +2280,7 @@ namespace QuameTix.Projects.Internal_BAC
             mExternal.CreateMhiObject(boID, boID++, unit.Index, -1, false, true, false, 18, SIG_BAC_MH_IU_RC_ERROR_RESET_C);
             mExternal.CreateMhiObject(boID, boID++, unit.Index, -1, false, true, true, SIG_BAC_MH_IU_HEAT_EXCHANGE_LOW_3_TEMP_S, SIG_BAC_MH_IU_THERMO_ONOFF_S);
 
-            if (this.mExternal.GlobalConfig.CommProtocol == MHIComProtocol.MHI_BUS_I)
+            if (this.mExternal.GlobalConfig.CommProtocol == Protocols.MH.Models.MhiCommunicationProtocol.SUPERLINK2)
             {
                 mExternal.CreateMhiObject(boID, boID++, unit.Index, -1, false, true, true, SIG_BAC_MH_IU_THERMO_ONOFF_S, SIG_BAC_MH_IU_EXP_VALVE_S);
                 mExternal.CreateMhiObject(boID, boID++, unit.Index, -1, false, true, true, SIG_BAC_MH_IU_EXP_VALVE_S, SIG_BAC_MH_IU_DECISION_FREQ_S);
@@ -2328,7 +2328,7 @@ namespace QuameTix.Projects.Internal_BAC
                 celsius_units = 64;
             }
 
-            if (this.mExternal.GlobalConfig.CommProtocol == MHIComProtocol.MHI_BUS_I)
+            if (this.mExternal.GlobalConfig.CommProtocol == Protocols.MH.Models.MhiCommunicationProtocol.SUPERLINK2)
             {
                 CreateMHBACObject(-1, unit.Index, SIG_BAC_MH_OU_COMPRESSSOR_1_FREQ, boID++, BacnetType.AI, true, SIG_BAC_MH_IU_CONS_TODAY, -1, true, false);
 
@@ -2361,7 +2361,7 @@ namespace QuameTix.Projects.Internal_BAC
                 boID = configID;
             }
 
-            if (this.mExternal.GlobalConfig.CommProtocol == MHIComProtocol.MHI_BUS_I)
+            if (this.mExternal.GlobalConfig.CommProtocol == Protocols.MH.Models.MhiCommunicationProtocol.SUPERLINK2)
             {
                 mExternal.CreateMhiObject(boID, boID++, -1, unit.Index, false, true, true, SIG_BAC_MH_OU_COMPRESSSOR_1_FREQ, SIG_BAC_MH_OU_COMPRESSSOR_1_FREQ);
                 mExternal.CreateMhiObject(boID, boID++, -1, unit.Index, false, true, true, SIG_BAC_MH_OU_COMPRESSSOR_2_FREQ, SIG_BAC_MH_OU_COMPRESSSOR_2_FREQ);
@@ -2587,7 +2587,7 @@ namespace QuameTix.Projects.Internal_BAC
 
         private int CalculeOuSignalsToAdd()
         {
-            if (this.mExternal.GlobalConfig.CommProtocol == MHIComProtocol.MHI_BUS_I)
+            if (this.mExternal.GlobalConfig.CommProtocol == Protocols.MH.Models.MhiCommunicationProtocol.SUPERLINK2)
             {
                 // This returns 19, which is the number of OU objects CreateOUSignals(unit,
                 // position) adds under bus-I. Any other protocol adds none.

@@ -2087,7 +2087,7 @@ namespace QuameTix.Projects.Internal_MBS
         private int GetSignalsToAddIndoor()
         {
 
-            if (this.mExternal.GlobalConfig.CommProtocol == MhCommProtocol.CM)
+            if (this.mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 if (this.mExternal.ConsumptionFunc.Enabled)
                 {
@@ -2147,7 +2147,7 @@ namespace QuameTix.Projects.Internal_MBS
             CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_RC_ERROR_RESET, currentIdx++, 16, 0, -1, (int)MbsReadWrite.TRIGGER, true, false, false, true, currentSlaveIndex);
             CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_THERMO_ONOFF, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, true, currentSlaveIndex);
 
-            if (this.mExternal.GlobalConfig.CommProtocol == MhCommProtocol.CM)
+            if (this.mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_EXP_VALVE_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, adminV4, currentSlaveIndex);
                 CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_DECISION_FREQ_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, adminV4, currentSlaveIndex);
@@ -2223,7 +2223,7 @@ namespace QuameTix.Projects.Internal_MBS
             mExternal.CreateMhiObject(currentIdx, currentIdx++, unit.Index, -1, false, true, false, 18, SIG_MBS_MH_IU_RC_ERROR_RESET);
             mExternal.CreateMhiObject(currentIdx, currentIdx++, unit.Index, -1, false, true, true, 25, SIG_MBS_MH_IU_THERMO_ONOFF);
 
-            if (this.mExternal.GlobalConfig.CommProtocol == MhCommProtocol.CM)
+            if (this.mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 mExternal.CreateMhiObject(currentIdx, currentIdx++, unit.Index, -1, false, true, true, 19, SIG_MBS_MH_IU_EXP_VALVE_STATUS);
                 mExternal.CreateMhiObject(currentIdx, currentIdx++, unit.Index, -1, false, true, true, 20, SIG_MBS_MH_IU_DECISION_FREQ_STATUS);
@@ -2317,7 +2317,7 @@ namespace QuameTix.Projects.Internal_MBS
 
             bool adminV4 = mInternal.AddressMode != MbsAddressMode.V4_COMP;
             // Outside CM, an OU gets no signals, which matches CalculeOuSignalsToAdd returning 0.
-            if (this.mExternal.GlobalConfig.CommProtocol == MhCommProtocol.CM)
+            if (this.mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 // Only the first instance of each measured quantity is enabled, and only outside
                 // V4_COMP. The second, third and fourth instances always start disabled. This
@@ -2357,7 +2357,7 @@ namespace QuameTix.Projects.Internal_MBS
                 currentIdx = configID;
             }
 
-            if (this.mExternal.GlobalConfig.CommProtocol == MhCommProtocol.CM)
+            if (this.mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 // For OU rows, the MH signal number is the same as SignalSpecIndex.
                 mExternal.CreateMhiObject(currentIdx, currentIdx++, -1, unit.Index, false, true, true, SIG_MBS_MH_OU_COMPRESSSOR_1_FREQ, SIG_MBS_MH_OU_COMPRESSSOR_1_FREQ);
@@ -2817,7 +2817,7 @@ namespace QuameTix.Projects.Internal_MBS
 
         private int CalculeOuSignalsToAdd()
         {
-            if (this.mExternal.GlobalConfig.CommProtocol == MhCommProtocol.CM)
+            if (this.mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 return 19;
             }

@@ -1790,7 +1790,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             {
                 // Operation 16 is applied only for kWh; -1 means no conversion.
                 int conversionIndex = (mExternal.ConsumptionFunc.Units == MeterUnits.KWH) ? 16 : -1;
-                if (mExternal.ConsumptionFunc.SignalMode == ConsumptionMode.COMBINED)
+                if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_CONS_YESTERDAY, idCfg++, false, true, 0, conversionID: conversionIndex);
                     CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_CONS_TODAY, idCfg++, false, true, 0, conversionID: conversionIndex);
@@ -2139,7 +2139,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             if (mExternal.ConsumptionFunc.Enabled)
             {
                 int conversionIndex = (mExternal.ConsumptionFunc.Units == MeterUnits.KWH) ? 16 : -1;
-                if (mExternal.ConsumptionFunc.SignalMode == ConsumptionMode.COMBINED)
+                if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     // CONS_YESTERDAY
                     mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
@@ -2895,7 +2895,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
 
             if (mExternal.ConsumptionFunc.Enabled)
             {
-                if (mExternal.ConsumptionFunc.SignalMode == ConsumptionMode.COMBINED)
+                if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                     result += 3;
                 else
                     result += 6;
