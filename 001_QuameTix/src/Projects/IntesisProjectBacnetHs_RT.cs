@@ -816,7 +816,7 @@ namespace QuameTix.Projects
 
                     ConversionObject _internal = new ConversionObject(mInternal.BacObjects[i]);
                     ConversionObject _external = new ConversionObject(mExternal.HsObjects[i]);
-                    using (FormConversions.frmSelectConversion _frmSelectConversion = new FormConversions.frmSelectConversion(mFilters, mOperations, _internal, _external, Internal_Protocol.BACNET, External_Protocol.HISENSE))
+                    using (frmSelectConversion _frmSelectConversion = new frmSelectConversion(mFilters, mOperations, _internal, _external, Internal_Protocol.BACNET, External_Protocol.HISENSE))
                     {
                         _frmSelectConversion.StartPosition = FormStartPosition.CenterParent;
                         _frmSelectConversion.ShowDialog();

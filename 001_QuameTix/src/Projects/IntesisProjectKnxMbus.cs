@@ -443,7 +443,7 @@ namespace QuameTix.Projects
 
         private void UpdateSignals(object sender, EventArgs e)
         {
-            UpdateSignalsGridView(ApplicationResources.RESOURCE_STRING_EMPTY, e);
+            UpdateSignalsGridView("", e);
         }
         private void UpdateThisSignal(object sender, EventArgs e)
         {
@@ -1113,7 +1113,7 @@ namespace QuameTix.Projects
                 }
 
 
-                UpdateSignalsGridView(ApplicationResources.RESOURCE_STRING_EMPTY, new EventArgs());
+                UpdateSignalsGridView("", new EventArgs());
             }
             catch (Exception e)
             {

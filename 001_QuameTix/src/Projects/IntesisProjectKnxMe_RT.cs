@@ -365,7 +365,7 @@ namespace QuameTix.Projects
             // compatibility mode adds none of them.
             if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // SCOOL HEAT COMMON
                 }
@@ -373,7 +373,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // SCOOL HEAT COMMON
                 }
@@ -381,7 +381,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // COOL SET POINT
                 }
@@ -389,7 +389,7 @@ namespace QuameTix.Projects
             
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // COOL SET POINT
                 }
@@ -397,7 +397,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // HEAT SET POINT
                 }
@@ -405,7 +405,7 @@ namespace QuameTix.Projects
             
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // HEAT SET POINT
                 }
@@ -415,7 +415,7 @@ namespace QuameTix.Projects
             // count them with dual setpoint alone.
             if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     mSignalsToAdd += 2; // COOL SETBACK
                 }
@@ -423,7 +423,7 @@ namespace QuameTix.Projects
             
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // COOL SETBACK
                 }
@@ -431,7 +431,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     mSignalsToAdd += 2; // HEAT SETBACK
                 }
@@ -439,7 +439,7 @@ namespace QuameTix.Projects
             
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // HEAT SETBACK
                 }

@@ -500,7 +500,7 @@ namespace QuameTix.Projects
             // Consumption signals
             if (mExternal.ConsumptionFunction.Enabled)
             {
-                if (mExternal.ConsumptionFunction.SignalMode == ConsumptionSignalModes.ONLY_COUNTER)
+                if (mExternal.ConsumptionFunction.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     addedSignals += 3;
                 }

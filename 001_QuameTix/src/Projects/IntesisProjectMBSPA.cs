@@ -1350,9 +1350,9 @@ namespace QuameTix.Projects {
             bool recreateObjects = false;
             bool hasBaseChanged = false;
             mInternal.UpdateInfoInternal(sender, e, ref changesMade, ref recreateObjects, ref hasBaseChanged);
-            // A change away from MS/TP while line 2 is in use needs the user to choose which port
+            // A change away from TCP-only media while line 2 is in use needs the user to choose which port
             // to give up.
-            if (changesMade && mInternal.Media != (int)FsuSerialMode.FSU_SERIALMODE_MSTP)
+            if (changesMade && mInternal.Media != (int)Protocols.MB.Internal.MbsMedia.TCP)
             {
                 ManageMstpChangeWithDualRtu(sender);
             }
@@ -1843,7 +1843,7 @@ namespace QuameTix.Projects {
                     CreateUnitSignals(newLine.Index, unit);
                 }
             }
-            // Using the second line with any enabled unit conflicts with a non-MS/TP Modbus media.
+            // Using the second line with any enabled unit conflicts with a Modbus media that uses RTU.
             // The user is asked which side to disable.
             if (mExternal.LinesList.Count >= 2 && mExternal.LinesList[1].Enabled)
             {
@@ -2805,9 +2805,9 @@ namespace QuameTix.Projects {
         {
             if (connectedDevice != null && connectedDevice.IsConnected && Convert.ToInt32(connectedDevice.AppId) == (int)AppId.PA_AC_MBS)
             {
-                // A two-line license on a gateway whose Modbus media is not MS/TP triggers a
+                // A two-line license on a gateway whose Modbus media is not TCP only triggers a
                 // warning message. The returned true means the message is set.
-                if (mInternal.Media != (int)FsuSerialMode.FSU_SERIALMODE_MSTP && mExternal.MaxLines == 2)
+                if (mInternal.Media != (int)Protocols.MB.Internal.MbsMedia.TCP && mExternal.MaxLines == 2)
                 {
                     message = Resources.message_low_mbs;
                     return true;
@@ -2863,7 +2863,7 @@ namespace QuameTix.Projects {
 
         private void ManageDualRtuChangeWithMstp()
         {
-            if (mInternal.Media != (int)FsuSerialMode.FSU_SERIALMODE_MSTP)
+            if (mInternal.Media != (int)Protocols.MB.Internal.MbsMedia.TCP)
             {
                 // Here Yes disables Modbus RTU and No disables PA port B, which is the opposite of
                 // the dialog shown after a media change.

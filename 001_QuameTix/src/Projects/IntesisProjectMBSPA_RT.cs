@@ -2251,7 +2251,7 @@ namespace QuameTix.Projects
                 // Conversion 10 (an arithmetic step) is applied to consumption only when the meter
                 // units are kWh; Wh values are passed unchanged.
                 int conversion = mExternal.ConsumptionFunction.Units == MeterUnits.KWH ? 10 : -1;
-                if(mExternal.ConsumptionFunction.SignalMode == ConsumptionSignalMode.ALL_SIGNALS)
+                if(mExternal.ConsumptionFunction.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     CreatePAMBSObject(lineIdx, unitIndex, -1, SIG_MBS_PA_CONS_YESTERDAY, address++, SIG_MBS_PA_CONS_TOTAL, 0, -1, 0, true, false, false, auxSlaveIdx, conversion);
                     CreatePAMBSObject(lineIdx, unitIndex, -1, SIG_MBS_PA_CONS_TODAY, address++, SIG_MBS_PA_CONS_TOTAL, 0, -1, 0, true, false, false, auxSlaveIdx, conversion);
@@ -2329,7 +2329,7 @@ namespace QuameTix.Projects
             if (mExternal.ConsumptionFunction.Enabled)
             {
                 int conversion = mExternal.ConsumptionFunction.Units == MeterUnits.KWH ? 10 : -1;
-                if (mExternal.ConsumptionFunction.SignalMode == ConsumptionSignalMode.ALL_SIGNALS)
+                if (mExternal.ConsumptionFunction.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     mExternal.CreatePAObject(address, address++, lineIdx, unitIndex, -1, false, true, true, false, 37, SIG_MBS_PA_CONS_YESTERDAY, conversion, true);
                     mExternal.CreatePAObject(address, address++, lineIdx, unitIndex, -1, false, true, true, false, 36, SIG_MBS_PA_CONS_TODAY, conversion, true);
@@ -2690,7 +2690,7 @@ namespace QuameTix.Projects
             }
             if (mExternal.ConsumptionFunction.Enabled)
             {
-                if (mExternal.ConsumptionFunction.SignalMode == ConsumptionSignalMode.ALL_SIGNALS)
+                if (mExternal.ConsumptionFunction.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     signalsToAdd += 3;
                 }

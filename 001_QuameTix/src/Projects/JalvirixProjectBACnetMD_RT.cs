@@ -1860,7 +1860,7 @@ namespace QuameTix.Projects
                 int units2 = this.mExternal.ConsumptionFunc.Units == MeterUnits.KWH ? 3 : -1;
                 int iuIndex2 = this.mExternal.ConsumptionFunc.Units == MeterUnits.KWH ? SIG_BAC_MD_CONS_TOTAL : SIG_BAC_MD_CONS_TODAY;
 
-                if (this.mExternal.ConsumptionFunc.SignalMode == ConsumptionSignalModeEnum.Totalizer)
+                if (this.mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_CONS_YESTERDAY, cfgId++, BacnetType.AI, true, iuIndex2, 0, false, false, conversionID: units2);
                     CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_CONS_TODAY, cfgId++, BacnetType.AI, true, iuIndex2, 0, false, false, conversionID: units2);
@@ -1939,7 +1939,7 @@ namespace QuameTix.Projects
             {
                 int convIndex = this.mExternal.ConsumptionFunc.Units == MeterUnits.KWH ? 3 : -1;
 
-                if (this.mExternal.ConsumptionFunc.SignalMode == ConsumptionSignalModeEnum.Totalizer)
+                if (this.mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     // Total consumption
                     mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.CONS_YESTERDAY, SIG_BAC_MD_CONS_YESTERDAY, convIndex: convIndex, invertedConv: true);
@@ -2271,7 +2271,7 @@ namespace QuameTix.Projects
         {
             if (this.mExternal.ConsumptionFunc.Enabled)
             {
-                if (this.mExternal.ConsumptionFunc.SignalMode == ConsumptionSignalModeEnum.Totalizer)
+                if (this.mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     return 20;
                 }

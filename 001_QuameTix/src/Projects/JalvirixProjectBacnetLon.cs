@@ -1570,10 +1570,10 @@ namespace QuameTix.Projects
                 string[] messages = new string[2];
                 string message = ""; ;
                 message = mInternal.CreateInternalAskValueLine(objConfigID);
-                messages[(int)SocketHelper.ConnectionType.INTERNAL] = message;
+                messages[0] = message;
 
                 message = mExternal.CreateExternalAskValueLine(objConfigID);
-                messages[(int)SocketHelper.ConnectionType.EXTERNAL] = message;
+                messages[1] = message;
 
                 return messages;
             }

@@ -218,7 +218,7 @@ namespace QuameTix.Projects
                             new MbmRtuNode()
                         };
 
-                        mExternal.Media = (int)ProjectMedia.RTU;
+                        mExternal.Media = (int)MbsMedia.RTU;
                         int baudrate = Convert.ToInt32(V4Utils.ExtractV4Value(true, iniFile.IniReadValue("Modbus", "Baudios", "")));
                         // Baud rates below 1200 are raised to 1200, so a missing or zero v4 value
                         // still gives a usable port.
@@ -302,7 +302,7 @@ namespace QuameTix.Projects
                         }
                         break;
                     case "Modbus_TCP":
-                        mExternal.Media = (int)ProjectMedia.TCP;
+                        mExternal.Media = (int)MbsMedia.TCP;
                         mExternal.RtuNodes = new List<MbmRtuNode>
                         {
                             new MbmRtuNode(),

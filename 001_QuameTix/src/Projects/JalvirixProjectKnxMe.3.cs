@@ -491,7 +491,7 @@ namespace QuameTix.Projects
                 // The dual-setpoint blocks below need both DualSetPoint and INDOOR compatibility.
                 // For SYS/FU they add 6, plus 4 more when setback is on. For BU/WH/CEH they add
                 // 10.
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++;        // COOL SETPOINT
                     returning_sigToAdd++;        // HEAT SETPOINT
@@ -500,7 +500,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++;        // COOL SETPOINT
                     returning_sigToAdd++;        // HEAT SETPOINT
@@ -509,7 +509,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++;        // COOL SETPOINT OUTDOOR
                     returning_sigToAdd++;        // HEAT SETPOINT OUTDOOR
@@ -518,7 +518,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++;        // COOL SETPOINT OUTDOOR
                     returning_sigToAdd++;        // HEAT SETPOINT OUTDOOR
@@ -527,7 +527,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++; //ECO SETPOINT COOL
                     returning_sigToAdd++; //ECO SETPOINT HEAT
@@ -536,7 +536,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++;        //ECO SETPOINT COOL
                     returning_sigToAdd++;        //ECO SETPOINT HEAT 
@@ -545,7 +545,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     returning_sigToAdd++;        // SETBACK COOL
                     returning_sigToAdd++;        // SETBACK HEAT
@@ -554,7 +554,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++;        //ECO RCU COOL
                     returning_sigToAdd++;        //ECO RCU HEAT 
@@ -563,7 +563,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     returning_sigToAdd++;        //ECO RCU COOL
                     returning_sigToAdd++;        //ECO RCU HEAT
@@ -572,7 +572,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++;        //ECO RCU COOL
                     returning_sigToAdd++;        //ECO RCU HEAT 

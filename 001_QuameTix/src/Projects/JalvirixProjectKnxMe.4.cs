@@ -455,7 +455,7 @@ namespace QuameTix.Projects
             //IU dual setpoint
             if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_DUAL_UPPER, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_DUAL_UPPER, cfgID++, true, true, 0, false, false, -1, false);
@@ -464,7 +464,7 @@ namespace QuameTix.Projects
             //ATW dual setpoint
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_HEAT_ATW, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_HEAT_ATW, cfgID++, true, true, 0, false, false, -1, false);
@@ -473,7 +473,7 @@ namespace QuameTix.Projects
             //IU Dual setpoints
             if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_DUAL_LOWER, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_DUAL_LOWER, cfgID++, true, true, 0, false, false, -1, false);
@@ -482,7 +482,7 @@ namespace QuameTix.Projects
             //ATW Dual setpoints
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_ECO, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_ECO, cfgID++, true, true, 0, false, false, -1, false);
@@ -491,7 +491,7 @@ namespace QuameTix.Projects
             //IU Dual setpoints
             if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_AUTO, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_AUTO, cfgID++, true, true, 0, false, false, -1, false);
@@ -500,7 +500,7 @@ namespace QuameTix.Projects
             //ATW Dual setpoints
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_HWATER, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_HWATER, cfgID++, true, true, 0, false, false, -1, false);
@@ -511,7 +511,7 @@ namespace QuameTix.Projects
             {
                 // The two setback setpoint pairs also require the setback option. Unlike the
                 // setback mode objects, they do not check the controller model.
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_SBACKU, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_SBACKU, cfgID++, true, true, 0, false, false, -1, false);
@@ -520,7 +520,7 @@ namespace QuameTix.Projects
             //ATW Dual setpoints
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_FREEZE, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_FREEZE, cfgID++, true, true, 0, false, false, -1, false);
@@ -529,7 +529,7 @@ namespace QuameTix.Projects
             //IU Dual setpoints
             if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_SBACKL, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_SBACKL, cfgID++, true, true, 0, false, false, -1, false);
@@ -538,7 +538,7 @@ namespace QuameTix.Projects
             //ATW Dual setpoints
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_COOLATW, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_COOLATW, cfgID++, true, true, 0, false, false, -1, false);
@@ -986,7 +986,7 @@ namespace QuameTix.Projects
             //IU dual setpoint upper
             if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_SBACK_COOLMODE_IC, SIG_KNX_ME_C_SPOINT_DUAL_UPPER, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_SBACK_COOLMODE_IC, SIG_KNX_ME_S_SPOINT_DUAL_UPPER, -1, false);
@@ -995,7 +995,7 @@ namespace QuameTix.Projects
             //ATW dual setpoint
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_SBACK_COOLMODE_IC, SIG_KNX_ME_C_SPOINT_HEAT_ATW, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_SBACK_COOLMODE_IC, SIG_KNX_ME_S_SPOINT_HEAT_ATW, -1, false);
@@ -1004,7 +1004,7 @@ namespace QuameTix.Projects
             //IU dual setpoint lower
             if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_MODE_LS, SIG_KNX_ME_C_SPOINT_DUAL_LOWER, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_C_MODE_LS, SIG_KNX_ME_S_SPOINT_DUAL_LOWER, -1, false);
@@ -1013,7 +1013,7 @@ namespace QuameTix.Projects
             //ATW dual setpoint
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_MODE_LS, SIG_KNX_ME_C_SPOINT_ECO, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_C_MODE_LS, SIG_KNX_ME_S_SPOINT_ECO, -1, false);
@@ -1022,7 +1022,7 @@ namespace QuameTix.Projects
             //IU dual setpoint
             if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_MODE_LS, SIG_KNX_ME_C_SPOINT_AUTO, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_MODE_LS, SIG_KNX_ME_S_SPOINT_AUTO, -1, false);
@@ -1031,7 +1031,7 @@ namespace QuameTix.Projects
             //ATW dual setpoint
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_MODE_LS, SIG_KNX_ME_C_SPOINT_HWATER, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_MODE_LS, SIG_KNX_ME_S_SPOINT_HWATER, -1, false);
@@ -1042,7 +1042,7 @@ namespace QuameTix.Projects
             {
                 // As in the bus pass, the setback setpoint pairs additionally need EnableSetback
                 // but not a particular controller model.
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_AUTOMODE_LS, SIG_KNX_ME_C_SPOINT_SBACKU, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_C_AUTOMODE_LS, SIG_KNX_ME_S_SPOINT_SBACKU, -1, false);
@@ -1051,7 +1051,7 @@ namespace QuameTix.Projects
             //ATW common
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_AUTOMODE_LS, SIG_KNX_ME_C_SPOINT_FREEZE, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_C_AUTOMODE_LS, SIG_KNX_ME_S_SPOINT_FREEZE, -1, false);
@@ -1060,7 +1060,7 @@ namespace QuameTix.Projects
             //IU common
             if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_AUTOMODE_LS, SIG_KNX_ME_C_SPOINT_SBACKL, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_AUTOMODE_LS, SIG_KNX_ME_S_SPOINT_SBACKL, -1, false);
@@ -1069,7 +1069,7 @@ namespace QuameTix.Projects
             //ATW common
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_AUTOMODE_LS, SIG_KNX_ME_C_SPOINT_COOLATW, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_AUTOMODE_LS, SIG_KNX_ME_S_SPOINT_COOLATW, -1, false);

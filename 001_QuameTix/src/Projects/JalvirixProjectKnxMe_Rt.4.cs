@@ -487,7 +487,7 @@ namespace QuameTix.Projects
             // changes the same way.
             if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_DUAL_UPPER, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_DUAL_UPPER, idx++, true);
@@ -495,7 +495,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_HEAT_ATW, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_HEAT_ATW, idx++, true);
@@ -504,7 +504,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_DUAL_LOWER, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_DUAL_LOWER, idx++, true);
@@ -512,7 +512,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_ECO, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_ECO, idx++, true);
@@ -521,7 +521,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_AUTO, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_AUTO, idx++, true);
@@ -529,7 +529,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_HWATER, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_HWATER, idx++, true);
@@ -540,7 +540,7 @@ namespace QuameTix.Projects
             // the controller model that the setback mode objects require.
             if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL
                     && opMode.EnableSetback)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_SBACKU, idx++);
@@ -549,7 +549,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_FREEZE, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_FREEZE, idx++, true);
@@ -558,7 +558,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL
                     && opMode.EnableSetback)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_SBACKL, idx++);
@@ -567,7 +567,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_COOLATW, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_COOLATW, idx++, true);
@@ -600,7 +600,7 @@ namespace QuameTix.Projects
 
                 // SINGLE mode gives yesterday, today and total. Every other mode gives those three
                 // separately for heat and then for cool, six objects in all.
-                if (mExternal.ConsumptionFunc.SignalMode == ModeSignalCount.SINGLE)
+                if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     // Consumption objects are status-only and carry the status flag.
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_CONS_YESTERDAY, idx++, true, true, 0, false, false, consumptionOption);
@@ -1152,7 +1152,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_DUAL_UPPER
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_SBACK_COOLMODE_IC, SIG_KNX_ME_C_SPOINT_DUAL_UPPER, -1, false);
@@ -1161,7 +1161,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_HEAT_ATW
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_SBACK_COOLMODE_IC, SIG_KNX_ME_C_SPOINT_HEAT_ATW, -1, false);
@@ -1171,7 +1171,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_DUAL_LOWER
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_MODE_LS, SIG_KNX_ME_C_SPOINT_DUAL_LOWER, -1, false);
@@ -1180,7 +1180,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_ECO_ATW
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_MODE_LS, SIG_KNX_ME_C_SPOINT_ECO, -1, false);
@@ -1189,7 +1189,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_AUTO
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_MODE_LS, SIG_KNX_ME_C_SPOINT_AUTO, -1, false);
@@ -1198,7 +1198,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_HWATER
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_MODE_LS, SIG_KNX_ME_C_SPOINT_HWATER, -1, false);
@@ -1208,7 +1208,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2 
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL 
                     && opMode.EnableSetback)
                 {
                     // ME_SPOINT_SBACKU
@@ -1218,7 +1218,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_FREEZE
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_AUTOMODE_LS, SIG_KNX_ME_C_SPOINT_FREEZE, -1, false);
@@ -1228,7 +1228,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL
                     && opMode.EnableSetback)
                 {
                     // ME_SPOINT_SBACKL
@@ -1238,7 +1238,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_COOLATW
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_AUTOMODE_LS, SIG_KNX_ME_C_SPOINT_COOLATW, -1, false);
@@ -1275,7 +1275,7 @@ namespace QuameTix.Projects
 
                 // Single mode creates three points and any other mode creates six: heat first,
                 // then cool, in the same order as the bus objects.
-                if (mExternal.ConsumptionFunc.SignalMode == ModeSignalCount.SINGLE)
+                if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     // ME_CONS_YESTERDAY
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_C_FANSPEED_SCALE4, SIG_KNX_ME_CONS_YESTERDAY, unitOption, true);

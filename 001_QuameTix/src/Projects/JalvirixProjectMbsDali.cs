@@ -467,7 +467,7 @@ namespace QuameTix.Projects
             // flagged.
             if (connectedDevice != null && connectedDevice.IsConnected && Convert.ToInt32(connectedDevice.AppId) == (int)AppId.IBOX_MBS_DALI)
             {
-                if (mInternal.Media != (int)eMedia.RS)
+                if (mInternal.Media != (int)MbsMedia.RTU)
                 {
                     message = Properties.Resources.message_low_mbs;
                     return true;

@@ -529,7 +529,7 @@ namespace QuameTix.Projects
             // This returns true (limited) only when a connected device reports GW_MBS_DALI and the
             // Modbus side is not on Ethernet. A null or disconnected device is never limited.
             if (connectedDevice != null && connectedDevice.IsConnected &&
-                Convert.ToInt32(connectedDevice.AppId) == (int)AppId.GW_MBS_DALI && mInternal.Media != (int)Media.Ethernet)
+                Convert.ToInt32(connectedDevice.AppId) == (int)AppId.GW_MBS_DALI && mInternal.Media != (int)MbsMedia.TCP)
             {
                 message = Properties.Resources.message_low_mbs;
                 return true;

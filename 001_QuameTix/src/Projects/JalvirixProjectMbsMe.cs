@@ -1441,7 +1441,7 @@ namespace QuameTix.Projects
             }
             if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
             {
-                if (meG50.Compatibility == CompatibilityMode.OFF)
+                if (meG50.Compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     if (groupType == MEGroupType.IC)
                     {
@@ -1475,7 +1475,7 @@ namespace QuameTix.Projects
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
-                    if (meG50.Compatibility == CompatibilityMode.OFF && dualSpTemp)
+                    if (meG50.Compatibility == CompatibilityMode.NEW_MODEL && dualSpTemp)
                     {
                         plusSignals++; //SIG_MBS_ME_SETTEMP1
                     }
@@ -1495,7 +1495,7 @@ namespace QuameTix.Projects
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
-                    if (meG50.Compatibility == CompatibilityMode.OFF && dualSpTemp)
+                    if (meG50.Compatibility == CompatibilityMode.NEW_MODEL && dualSpTemp)
                     {
                         plusSignals++; //SIG_MBS_ME_SETTEMP2
                     }
@@ -1846,7 +1846,7 @@ namespace QuameTix.Projects
             }
             if (controllerModel == ControllerModel.EB_50GU || controllerModel == ControllerModel.AE_200)
             {
-                if (compatibility == CompatibilityMode.OFF)
+                if (compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     if (group.Type == MEGroupType.IC)
                     {
@@ -1879,7 +1879,7 @@ namespace QuameTix.Projects
             {
                 if (controllerModel == ControllerModel.EB_50GU || controllerModel == ControllerModel.AE_200)
                 {
-                    if (compatibility == CompatibilityMode.OFF && group.DualSetPoint)
+                    if (compatibility == CompatibilityMode.NEW_MODEL && group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP1, index++, 16, 1, 255, 2, true, false, 0, true);
                     }
@@ -1899,7 +1899,7 @@ namespace QuameTix.Projects
             {
                 if (controllerModel == ControllerModel.EB_50GU || controllerModel == ControllerModel.AE_200)
                 {
-                    if (compatibility == CompatibilityMode.OFF && group.DualSetPoint)
+                    if (compatibility == CompatibilityMode.NEW_MODEL && group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP2, index++, 16, 1, 255, 2, true, false, 0, true);
                     }
@@ -2167,7 +2167,7 @@ namespace QuameTix.Projects
             }
             if (controllerModel == ControllerModel.EB_50GU || controllerModel == ControllerModel.AE_200)
             {
-                if (compatibility == CompatibilityMode.OFF)
+                if (compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     if (group.Type == MEGroupType.IC)
                     {
@@ -2210,7 +2210,7 @@ namespace QuameTix.Projects
             {
                 if (controllerModel == ControllerModel.EB_50GU || controllerModel == ControllerModel.AE_200)
                 {
-                    if (compatibility == CompatibilityMode.OFF && group.DualSetPoint)
+                    if (compatibility == CompatibilityMode.NEW_MODEL && group.DualSetPoint)
                     {
                         mExternal.CreateMEObject(index, index, group.Idx, g50Index, false, true, true, 27, SIG_MBS_ME_SETTEMP1, 0, false);
                         index++;
@@ -2232,7 +2232,7 @@ namespace QuameTix.Projects
             {
                 if (controllerModel == ControllerModel.EB_50GU || controllerModel == ControllerModel.AE_200)
                 {
-                    if (compatibility == CompatibilityMode.OFF && group.DualSetPoint)
+                    if (compatibility == CompatibilityMode.NEW_MODEL && group.DualSetPoint)
                     {
                         mExternal.CreateMEObject(index, index, group.Idx, g50Index, false, true, true, 28, SIG_MBS_ME_SETTEMP2, 0, false);
                         index++;

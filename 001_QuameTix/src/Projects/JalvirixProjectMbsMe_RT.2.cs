@@ -171,7 +171,7 @@ namespace QuameTix.Projects
             if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
             {
 
-                if (meG50.Compatibility == ControllerCompatibilityMode.VIRTUAL)
+                if (meG50.Compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     if (groupType == MEGroupType.IS)
                     {
@@ -225,7 +225,7 @@ namespace QuameTix.Projects
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
-                    if (meG50.Compatibility == ControllerCompatibilityMode.VIRTUAL)
+                    if (meG50.Compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         if (dualSetPoint)
                         {
@@ -252,7 +252,7 @@ namespace QuameTix.Projects
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
 
-                    if (meG50.Compatibility == ControllerCompatibilityMode.VIRTUAL)
+                    if (meG50.Compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         if (dualSetPoint)
                         {

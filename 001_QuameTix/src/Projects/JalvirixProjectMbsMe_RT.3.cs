@@ -273,7 +273,7 @@ namespace QuameTix.Projects
             if ((controllerModel == ControllerModel.EB_50GU)
                 || (controllerModel == ControllerModel.AE_200))
             {
-                if (compatibility == CompatibilityMode.v248)
+                if (compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     if (group.Type == MEGroupType.AC)
                         CreateMEMBSObject(g50Index, group.Idx, 21, ii++, 16, 0, 255,
@@ -324,7 +324,7 @@ namespace QuameTix.Projects
                     || (controllerModel == ControllerModel.AE_200))
                 {
                     //Setpoint first setting
-                    if ((compatibility == CompatibilityMode.v248) && group.DualSetPoint)
+                    if ((compatibility == CompatibilityMode.NEW_MODEL) && group.DualSetPoint)
                     {
                         // On the AC/FU side, the first two extra setpoints also require v248
                         // compatibility, while the third to fifth require only the controller
@@ -356,7 +356,7 @@ namespace QuameTix.Projects
                     || (controllerModel == ControllerModel.AE_200))
                 {
                     //Setpoint second setting
-                    if ((compatibility == CompatibilityMode.v248) && group.DualSetPoint)
+                    if ((compatibility == CompatibilityMode.NEW_MODEL) && group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP2, ii++, 16, 1, 255,
                             (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
@@ -802,7 +802,7 @@ namespace QuameTix.Projects
             if ((controllerModel == ControllerModel.EB_50GU)
                  || (controllerModel == ControllerModel.AE_200))
             {
-                if (compatibility == CompatibilityMode.v248)
+                if (compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     if (group.Type == MEGroupType.AC)
                     {
@@ -859,7 +859,7 @@ namespace QuameTix.Projects
                     // The AC/FU and ATW objects for each extra setpoint share a slot number (27,
                     // 28, and so on). This works because a group is either AC/FU or ATW, so only
                     // one of them is created.
-                    if ((compatibility == CompatibilityMode.v248) && group.DualSetPoint)
+                    if ((compatibility == CompatibilityMode.NEW_MODEL) && group.DualSetPoint)
                     {
                         mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 27, SIG_MBS_ME_SETTEMP1, 0, false);
                         ii++;
@@ -886,7 +886,7 @@ namespace QuameTix.Projects
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
                 {
-                    if ((compatibility == CompatibilityMode.v248) && group.DualSetPoint)
+                    if ((compatibility == CompatibilityMode.NEW_MODEL) && group.DualSetPoint)
                     {
                         mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 28, SIG_MBS_ME_SETTEMP2, 0, false);
                         ii++;

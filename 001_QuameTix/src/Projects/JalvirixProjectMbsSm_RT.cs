@@ -811,7 +811,7 @@ namespace QuameTix.Projects
             }
             else
             {
-                return JalvirixColors.GetBaseColor(BaseColor.Blue, false);
+                return JalvirixColors.GetBaseColor(6, false);
             }
         }
 

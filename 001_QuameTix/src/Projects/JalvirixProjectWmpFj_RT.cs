@@ -813,7 +813,7 @@ namespace QuameTix.Projects
             string sLineUpdate = "";
             try
             {
-                if (columnIndex == (int)MapTableColumns.COLUMNS_INTERNAL_PROTOCOL)
+                if (columnIndex == 1)
                     sLineUpdate = mInternal.CreateInternalUpdateValueLine(value, cfgId);
                 else
                     sLineUpdate = mExternal.CreateExternalUpdateValueLine(value, cfgId, true);
@@ -832,7 +832,7 @@ namespace QuameTix.Projects
             try
             {
                 string sLineAskValue;
-                if (columnIndex == (int)MapTableColumns.COLUMNS_INTERNAL_PROTOCOL)
+                if (columnIndex == 1)
                     sLineAskValue = mInternal.CreateInternalAskValueLine(objConfigID);
                 else
                     sLineAskValue = mExternal.CreateExternalAskValueLine(objConfigID, true);

@@ -887,11 +887,11 @@ namespace QuameTix.Projects.Internal_BAC
             // Groups alternate between two shades of the same base color by even or odd GroupID.
             if (groupID % 2 == 0)
             {
-                return JalvirixColors.GetBaseColor(TemplateBaseColor.GREEN, false);
+                return JalvirixColors.GetBaseColor(5, false);
             }
             else
             {
-                return JalvirixColors.GetBaseColor(TemplateBaseColor.GREEN, true);
+                return JalvirixColors.GetBaseColor(5, true);
             }
         }
 
@@ -2574,12 +2574,12 @@ namespace QuameTix.Projects.Internal_BAC
             for (int i = 0; i < 50; i++)
             {
                 // The last argument selects the indoor (0) or outdoor (1) kind of error object.
-                this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50.Index, i, true, false, true, true, (int)ErrorType.ERROR_INDOOR, 0);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50.Index, i, true, false, true, true, JalvirixME.SIGNAL_IUOU_ALARMCODE, 0);
             }
 
             for (int i = 50; i < 100; i++)
             {
-                this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50.Index, i, false, false, true, true, (int)ErrorType.ERROR_INDOOR, 1);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50.Index, i, false, false, true, true, JalvirixME.SIGNAL_IUOU_ALARMCODE, 1);
             }
         }
 
@@ -2969,7 +2969,7 @@ namespace QuameTix.Projects.Internal_BAC
 
                 if (controllerModel == ControllerModel.AE_200 || controllerModel == ControllerModel.EB_50GU)
                 {
-                    if (compatibility == CompatibilityMode.XL_ME)
+                    if (compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         totalSignals += 2; //Allow fan speed panel (S/C)
                     }
@@ -2979,7 +2979,7 @@ namespace QuameTix.Projects.Internal_BAC
             {
                 if (controllerModel == ControllerModel.AE_200 || controllerModel == ControllerModel.EB_50GU)
                 {
-                    if (compatibility == CompatibilityMode.XL_ME)
+                    if (compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         totalSignals += 2; //Allow vanes panel (S/C)
                     }
@@ -2989,7 +2989,7 @@ namespace QuameTix.Projects.Internal_BAC
             {
                 if (controllerModel == ControllerModel.AE_200 || controllerModel == ControllerModel.EB_50GU)
                 {
-                    if (compatibility == CompatibilityMode.XL_ME)
+                    if (compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         totalSignals += 2; //Allow timer panel (S/C)
                     }
@@ -3012,7 +3012,7 @@ namespace QuameTix.Projects.Internal_BAC
                 {
                     if (group.DualSetPoint)
                     {
-                        if (compatibility == CompatibilityMode.XL_ME)
+                        if (compatibility == CompatibilityMode.NEW_MODEL)
                         {
                             totalSignals += 4; //CoolDryAuto Upper S/C , Auto Heat Lower S/C
                         }
@@ -3262,7 +3262,7 @@ namespace QuameTix.Projects.Internal_BAC
 
                 if (controllerModel == ControllerModel.AE_200 || controllerModel == ControllerModel.EB_50GU)
                 {
-                    if (compatibility == CompatibilityMode.XL_ME)
+                    if (compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         // ID35 ALLOW_FANSPEED_PANEL_S
                         this.CreateMEBACnetObject(g50Index, group.Idx, SIG_BAC_ME_ALLOW_FANSPEED_PANEL_S, configOffset++, BacnetType.BI, true, -1, -1, false, false);
@@ -3277,7 +3277,7 @@ namespace QuameTix.Projects.Internal_BAC
             {
                 if (controllerModel == ControllerModel.AE_200 || controllerModel == ControllerModel.EB_50GU)
                 {
-                    if (compatibility == CompatibilityMode.XL_ME)
+                    if (compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         // ID37 ALLOW_VANES_PANEL_S
                         this.CreateMEBACnetObject(g50Index, group.Idx, SIG_BAC_ME_ALLOW_VANES_PANEL_S, configOffset++, BacnetType.BI, true, -1, -1, false, false);
@@ -3292,7 +3292,7 @@ namespace QuameTix.Projects.Internal_BAC
             {
                 if (controllerModel == ControllerModel.AE_200 || controllerModel == ControllerModel.EB_50GU)
                 {
-                    if (compatibility == CompatibilityMode.XL_ME)
+                    if (compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         // ID39 ALLOW_TIMER_PANEL_S
                         this.CreateMEBACnetObject(g50Index, group.Idx, SIG_BAC_ME_ALLOW_TIMER_PANEL_S, configOffset++, BacnetType.BI, true, -1, -1, false, false);
@@ -3360,7 +3360,7 @@ namespace QuameTix.Projects.Internal_BAC
                 {
                     if (group.DualSetPoint)
                     {
-                        if (compatibility == CompatibilityMode.XL_ME)
+                        if (compatibility == CompatibilityMode.NEW_MODEL)
                         {
                             //ID55 Cool_dry_Auto_Setpoint_S
                             this.CreateMEBACnetObject(g50Index, group.Idx, SIG_BAC_ME_COOL_DRY_AUTO_UPPER_DUAL_SETPOINT_S, configOffset++, BacnetType.AI, true, SIG_BAC_ME_HEATING_ECO_SETPOINT_C, -1, false, false);
@@ -3664,7 +3664,7 @@ namespace QuameTix.Projects.Internal_BAC
 
                 if (controllerModel == ControllerModel.AE_200 || controllerModel == ControllerModel.EB_50GU)
                 {
-                    if (compatibility == CompatibilityMode.XL_ME)
+                    if (compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         // ID35 ALLOW_FANSPEED_PANEL_S
                         this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 18, 35);
@@ -3679,7 +3679,7 @@ namespace QuameTix.Projects.Internal_BAC
             {
                 if (controllerModel == ControllerModel.AE_200 || controllerModel == ControllerModel.EB_50GU)
                 {
-                    if (compatibility == CompatibilityMode.XL_ME)
+                    if (compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         // ID37 ALLOW_VANES_PANEL_S
                         this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 17, 37);
@@ -3694,7 +3694,7 @@ namespace QuameTix.Projects.Internal_BAC
             {
                 if (controllerModel == ControllerModel.AE_200 || controllerModel == ControllerModel.EB_50GU)
                 {
-                    if (compatibility == CompatibilityMode.XL_ME)
+                    if (compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         // ID39 ALLOW_TIMER_PANEL_S
                         this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 19, 39);
@@ -3762,7 +3762,7 @@ namespace QuameTix.Projects.Internal_BAC
                 {
                     if (group.DualSetPoint)
                     {
-                        if (compatibility == CompatibilityMode.XL_ME)
+                        if (compatibility == CompatibilityMode.NEW_MODEL)
                         {
                             //ID55 Cool_dry_Auto_Setpoint_S
                             this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 27, 55);

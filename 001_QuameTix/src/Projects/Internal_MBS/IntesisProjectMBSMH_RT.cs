@@ -1576,7 +1576,7 @@ namespace QuameTix.Projects.Internal_MBS
                         return string.Format("(0-Cool, 1-Heat, 2-Fan, 3-Auto, 4-Dry)");
                     case SIG_MBS_MH_ALL_SETPOINT:
                         // Setpoint Register
-                        if (mExternal.GlobalConfig.MhTemperatureUnits == MhTemperatureUnits.CELSIUS)
+                        if (mExternal.GlobalConfig.MhTemperatureUnits == JalvirixMH.MHITemperatureMode.CELSIUS)
                         {
                             return string.Format("(16..30ºC) (x10)");
                         }
@@ -1657,7 +1657,7 @@ namespace QuameTix.Projects.Internal_MBS
                         return string.Format("(0-Cool, 1-Heat, 2-Fan, 3-Auto, 4-Dry)");
                     case SIG_MBS_MH_IU_SETPOINT:
                         // Setpoint Register
-                        if (mExternal.GlobalConfig.MhTemperatureUnits == MhTemperatureUnits.CELSIUS)
+                        if (mExternal.GlobalConfig.MhTemperatureUnits == JalvirixMH.MHITemperatureMode.CELSIUS)
                         {
                             return string.Format("(16..30ºC) (x10)");
                         }
@@ -1672,7 +1672,7 @@ namespace QuameTix.Projects.Internal_MBS
                     case SIG_MBS_MH_IU_VANE_POSITION:
                         return string.Format("(0-Swing, 1-Pos1, 2-Pos2, 3-Pos3, 4-Pos4)");
                     case SIG_MBS_MH_IU_ROOM_TEMP:
-                        if (mExternal.GlobalConfig.MhTemperatureUnits == MhTemperatureUnits.CELSIUS)
+                        if (mExternal.GlobalConfig.MhTemperatureUnits == JalvirixMH.MHITemperatureMode.CELSIUS)
                         {
                             return string.Format("(16..30ºC) (x10)");
                         }
@@ -1701,7 +1701,7 @@ namespace QuameTix.Projects.Internal_MBS
                     case SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_1_TEMP:
                     case SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_2_TEMP:
                     case SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_3_TEMP: // TEMP REGISTERS
-                        if (mExternal.GlobalConfig.MhTemperatureUnits == MhTemperatureUnits.CELSIUS)
+                        if (mExternal.GlobalConfig.MhTemperatureUnits == JalvirixMH.MHITemperatureMode.CELSIUS)
                         {
                             return string.Format("(ºC) (x10)");
                         }

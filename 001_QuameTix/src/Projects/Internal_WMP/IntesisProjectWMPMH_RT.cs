@@ -1567,14 +1567,14 @@ namespace QuameTix.Projects.Internal_WMP
                     case SIG_WMP_MH_IU_TEMP_SETPOINT:
                         // The ranges here are shown as text only. In Fahrenheit the setpoint is
                         // 16..30ºC converted, which gives 60.8..86ºF.
-                        if (mExternal.GlobalConfig.MhTemperatureUnits == MhTemperatureUnits.ºC)
+                        if (mExternal.GlobalConfig.MhTemperatureUnits == JalvirixMH.MHITemperatureMode.CELSIUS)
                         {
                             return "16..30ºC";
 
                         }
                         return "60,8..86ºF";
                     case SIG_WMP_MH_IU_ROOM_TEMP:
-                        if (mExternal.GlobalConfig.MhTemperatureUnits == MhTemperatureUnits.ºC)
+                        if (mExternal.GlobalConfig.MhTemperatureUnits == JalvirixMH.MHITemperatureMode.CELSIUS)
                         {
                             return "0..30ºC";
                         }

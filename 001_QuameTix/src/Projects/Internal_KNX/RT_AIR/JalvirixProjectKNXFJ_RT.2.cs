@@ -434,11 +434,11 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
         {
             if (groupID % 2 == 0)
             {
-                return JalvirixColors.GetBaseColor((int)JalvirixColorIndex.BACK_GROUP_STATIC, !true);
+                return JalvirixColors.GetBaseColor(5, !true);
             }
             else
             {
-                return JalvirixColors.GetBaseColor((int)JalvirixColorIndex.BACK_GROUP_STATIC, true);
+                return JalvirixColors.GetBaseColor(5, true);
             }
         }
 
