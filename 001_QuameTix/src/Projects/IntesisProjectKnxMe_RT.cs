@@ -465,10 +465,10 @@ namespace QuameTix.Projects
             // function is enabled, so every group estimate grows by 3 or 6 with it on.
             if (mExternal.ConsumptionFunc.Enabled)
             {
-                if (mExternal.ConsumptionFunc.SignalMode == SensorMode.SInt16)
+                if (mExternal.ConsumptionFunc.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.GENERAL_CONSUMPTION)
                 {
-                    // A single 16-bit signal needs 3 points; any other signal mode splits the
-                    // value into two parts and doubles the count to 6.
+                    // The general mode gives 3 points (yesterday, today, total); the heat/cool
+                    // mode gives those for each, 6.
                     mSignalsToAdd += 3; // 1 EXT SIGNAL CONTROL, INT SIGNAL FOR CONTROL and SIGNAL 100 VALUE FOR STATUS SIM 
                 }
                 else
@@ -529,7 +529,7 @@ namespace QuameTix.Projects
             // Exactly one operating-mode point is created, chosen by the DPT; an OpmodeDpt outside
             // these three values creates none, which shifts all later config IDs down by one
             // compared with the other cases.
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 CreateKNXMEObject(-1, g50.Index, 3, skipCount++, false, true, 0, true, false, 0, false); // ONOFF
             }
@@ -581,7 +581,7 @@ namespace QuameTix.Projects
             mExternal.CreateMEObject(skipCount, skipCount++, -1, g50.Index, true, true, false, 0, 2, -1, false); // G50 STATUS CONTROL
             // This choice mirrors the KNX operating-mode point above, so both sides stay paired
             // for the same DPT.
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 mExternal.CreateMEObject(skipCount, skipCount++, -1, g50.Index, true, true, false, SIG_KNX_ME_S_HEATMODE_ATW, 3, -1, false); // G50 CONTROL MODE
             }

@@ -1306,7 +1306,7 @@ namespace QuameTix.Projects
             }
             // KNX objects
             CreateKNXPAObject(-1, -1, -1, SIG_KNX_PA_C_ONOFF, idxConfigOffset++, false, true, 0, true, true);
-            if (opModeConfig.OpmodeDpt == Protocols.KNX.BaseDptHvac.DPT_HVAC_MODE)
+            if (opModeConfig.OpmodeDpt == Protocols.KNX.BaseDptHvac.DPT_20105)
             {
                 CreateKNXPAObject(-1, -1, -1, SIG_KNX_PA_ALL_C_OPMODE_HVAC, idxConfigOffset++, false, true, 0, true, true, 0);
             }
@@ -1341,7 +1341,7 @@ namespace QuameTix.Projects
             }
             mExternal.CreatePAObject(idxConfigOffset, idxConfigOffset++, -1, -1, -1, true, true, false, 0,
                 SIG_KNX_PA_C_ONOFF, -1);
-            if (opModeConfig.OpmodeDpt == Protocols.KNX.BaseDptHvac.DPT_HVAC_MODE)
+            if (opModeConfig.OpmodeDpt == Protocols.KNX.BaseDptHvac.DPT_20105)
             {
                 mExternal.CreatePAObject(idxConfigOffset, idxConfigOffset++, -1, -1, -1, true, true, false, 1,
                 SIG_KNX_PA_ALL_C_OPMODE_HVAC, -1);
@@ -1828,7 +1828,7 @@ namespace QuameTix.Projects
 
             CreateKNXPAObject(lineIdx, iuIndex, -1, SIG_KNX_PA_C_ONOFF, indoorIndex++, false, true, 0, false, false);
             CreateKNXPAObject(lineIdx, iuIndex, -1, SIG_KNX_PA_S_ONOFF, indoorIndex++, true, true, 0, false, false);
-            if (opMode.OpmodeDpt == Protocols.KNX.BaseDptHvac.DPT_HVAC_MODE)
+            if (opMode.OpmodeDpt == Protocols.KNX.BaseDptHvac.DPT_20105)
             {
                 CreateKNXPAObject(lineIdx, iuIndex, -1, SIG_KNX_PA_IU_C_OPMODE_HVAC, indoorIndex++, false, true, 0, false, false, 0);
                 CreateKNXPAObject(lineIdx, iuIndex, -1, SIG_KNX_PA_IU_S_OPMODE_HVAC, indoorIndex++, true, true, 0, false, false);
@@ -2020,7 +2020,7 @@ namespace QuameTix.Projects
 
             mExternal.CreatePAObject(indoorIndex, indoorIndex++, lineIdx, iuIndex, -1, false, true, true, 0, SIG_KNX_PA_S_ONOFF, -1);
 
-            if (opMode.OpmodeDpt == Protocols.KNX.BaseDptHvac.DPT_HVAC_MODE)
+            if (opMode.OpmodeDpt == Protocols.KNX.BaseDptHvac.DPT_20105)
             {
                 mExternal.CreatePAObject(indoorIndex, indoorIndex++, lineIdx, iuIndex, -1, false, true, false, 1, SIG_KNX_PA_IU_C_OPMODE_HVAC, -1);
                 mExternal.CreatePAObject(indoorIndex, indoorIndex++, lineIdx, iuIndex, -1, false, true, true, 1, SIG_KNX_PA_IU_S_OPMODE_HVAC, 0, true);
@@ -2376,7 +2376,7 @@ namespace QuameTix.Projects
                     case SIG_KNX_PA_IU_S_VANES_SWING:               // Status of vanes position swing -> 0, 1
                         return "0-Swing off; 1-Swing on";
                     case SIG_KNX_PA_IU_C_SETPOINT:                  // Control of temperature setpoint -> 9.001, 9.027
-                        if (mExternal.TemperatureMode == PATemperatureMode.ºC)
+                        if (mExternal.TemperatureMode == PATemperatureMode.CELSIUS)
                         {
                             return "ºC";
                         }
@@ -2385,7 +2385,7 @@ namespace QuameTix.Projects
                             return "ºF";
                         }
                     case SIG_KNX_PA_IU_S_SETPOINT:                  // Status of temperature setpoint -> 9.001, 9.027
-                        if (mExternal.TemperatureMode == PATemperatureMode.ºC)
+                        if (mExternal.TemperatureMode == PATemperatureMode.CELSIUS)
                         {
                             return "ºC";
                         }
@@ -2394,7 +2394,7 @@ namespace QuameTix.Projects
                             return "ºF";
                         }
                     case SIG_KNX_PA_IU_S_AC_TEMP:                   // Status of ambient temperature -> 9.001, 9.027
-                        if (mExternal.TemperatureMode == PATemperatureMode.ºC)
+                        if (mExternal.TemperatureMode == PATemperatureMode.CELSIUS)
                         {
                             return "-35..92,5 ºC";
                         }
@@ -2403,7 +2403,7 @@ namespace QuameTix.Projects
                             return "-31..198,5 ºF";
                         }
                     case SIG_KNX_PA_IU_C_KNX_TEMP:                  // Control of knx temperature -> 9.001, 9.027
-                        if (mExternal.TemperatureMode == PATemperatureMode.ºC)
+                        if (mExternal.TemperatureMode == PATemperatureMode.CELSIUS)
                         {
                             return "ºC";
                         }
@@ -2416,7 +2416,7 @@ namespace QuameTix.Projects
                     case SIG_KNX_PA_IU_S_WIRED_RC:                  // Status of wired remote control -> 0, 1
                         return "0-Body sensor,1-Remote control sensor";
                     case SIG_KNX_PA_IU_C_DISCH_SETPOINT_COOL:       // Control of discharge setpoint cool -> 9.001, 9.027
-                        if (mExternal.TemperatureMode == PATemperatureMode.ºC)
+                        if (mExternal.TemperatureMode == PATemperatureMode.CELSIUS)
                         {
                             return "-10..10 ºC";
                         }
@@ -2425,7 +2425,7 @@ namespace QuameTix.Projects
                             return "14..50 ºF";
                         }
                     case SIG_KNX_PA_IU_S_DISCH_SETPOINT_COOL:       // Status of discharge setpoint cool -> 9.001, 9.027
-                        if (mExternal.TemperatureMode == PATemperatureMode.ºC)
+                        if (mExternal.TemperatureMode == PATemperatureMode.CELSIUS)
                         {
                             return "-10..10 ºC";
                         }
@@ -2434,7 +2434,7 @@ namespace QuameTix.Projects
                             return "14..50 ºF";
                         }
                     case SIG_KNX_PA_IU_C_DISCH_SETPOINT_HEAT:       // Control of discharge setpoint heat -> 9.001, 9.027
-                        if (mExternal.TemperatureMode == PATemperatureMode.ºC)
+                        if (mExternal.TemperatureMode == PATemperatureMode.CELSIUS)
                         {
                             return "-10..10 ºC";
                         }
@@ -2443,7 +2443,7 @@ namespace QuameTix.Projects
                             return "14..50 ºF";
                         }
                     case SIG_KNX_PA_IU_S_DISCH_SETPOINT_HEAT:       // Status of discharge setpoint heat -> 9.001, 9.027
-                        if (mExternal.TemperatureMode == PATemperatureMode.ºC)
+                        if (mExternal.TemperatureMode == PATemperatureMode.CELSIUS)
                         {
                             return "-10..10 ºC";
                         }
@@ -2452,7 +2452,7 @@ namespace QuameTix.Projects
                             return "14..50 ºF";
                         }
                     case SIG_KNX_PA_IU_S_DISCH_CURRTEMP:            // Status of discharge current temp -> 9.001, 9.027
-                        if (mExternal.TemperatureMode == PATemperatureMode.ºC)
+                        if (mExternal.TemperatureMode == PATemperatureMode.CELSIUS)
                         {
                             return "-35..92,5 ºC";
                         }
@@ -2461,7 +2461,7 @@ namespace QuameTix.Projects
                             return "-31..198,5 ºF";
                         }
                     case SIG_KNX_PA_IU_S_EXCHG_TEMP:                // Status of heat exchanger temperature -> 9.001, 9.027
-                        if (mExternal.TemperatureMode == PATemperatureMode.ºC)
+                        if (mExternal.TemperatureMode == PATemperatureMode.CELSIUS)
                         {
                             return "-1..26 ºC";
                         }
@@ -2544,7 +2544,7 @@ namespace QuameTix.Projects
                     case SIG_KNX_PA_ALL_C_VANEPOS_SWING:            // Control of vanes position swing (all units) -> 0, 1
                         return "1-Set swing vanes; 0-Stop swing vanes";
                     case SIG_KNX_PA_ALL_C_SETPOINT:                 // Control of temperature setpoint (all units) -> 9.001, 9.027
-                        if (mExternal.TemperatureMode == PATemperatureMode.ºC)
+                        if (mExternal.TemperatureMode == PATemperatureMode.CELSIUS)
                         {
                             return "ºC";
                         }
@@ -2565,7 +2565,7 @@ namespace QuameTix.Projects
         private string GetSignalName(int iuIndex, int ouIndex, int signalSpecIndex, bool isStatus)
         {
             string temperatureUnits;
-            if (mExternal.TemperatureMode == PATemperatureMode.ºC)
+            if (mExternal.TemperatureMode == PATemperatureMode.CELSIUS)
                 temperatureUnits = "ºC";
             else
                 temperatureUnits = "ºF";
@@ -3018,7 +3018,7 @@ namespace QuameTix.Projects
         private string GetDPTString(int iuIndex, int ouIndex, int signalSpecIndex)
         {
             string temperatureUnitsRat;
-            if (mExternal.TemperatureMode == PATemperatureMode.ºC)
+            if (mExternal.TemperatureMode == PATemperatureMode.CELSIUS)
                 temperatureUnitsRat = "9.001: temperature (ºC)";
             else
                 temperatureUnitsRat = "9.027: temperature (ºF)";
@@ -3254,7 +3254,7 @@ namespace QuameTix.Projects
 
             numSignal++;                    // SIG_KNX_PA_C_ONOFF
             numSignal++;                    // SIG_KNX_PA_S_ONOFF
-            if (opMode.OpmodeDpt == Protocols.KNX.BaseDptHvac.DPT_HVAC_MODE)
+            if (opMode.OpmodeDpt == Protocols.KNX.BaseDptHvac.DPT_20105)
             {
                 numSignal++;                // SIG_KNX_PA_IU_C_OPMODE_HVAC
                 numSignal++;                // SIG_KNX_PA_IU_S_OPMODE_HVAC
@@ -3440,7 +3440,7 @@ namespace QuameTix.Projects
             int numSignal = 0;
 
             numSignal++;                    // SIG_KNX_PA_ALL_C_ONOFF
-            if (opMode.OpmodeDpt == Protocols.KNX.BaseDptHvac.DPT_HVAC_MODE)
+            if (opMode.OpmodeDpt == Protocols.KNX.BaseDptHvac.DPT_20105)
             {
                 numSignal++;                // SIG_KNX_PA_ALL_C_OPMODE_HVAC
             }

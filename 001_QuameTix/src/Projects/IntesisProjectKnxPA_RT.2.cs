@@ -113,7 +113,7 @@ namespace QuameTix.Projects
             CreateKNXPAObject(-1, -1, -1,
                 0, configIt++, false, true, 0, true, true, -1, isHmsSignal: false);
             //OPMODE
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 CreateKNXPAObject(-1, -1, -1,
                     1, configIt++, false, true, 0, true, true, 0, isHmsSignal: false);
@@ -167,7 +167,7 @@ namespace QuameTix.Projects
             mExternal.CreatePAObject(configIt, configIt++, -1, -1, -1, true, true, false,
                 0, 0, -1, isHmsSignal: false);
             //OPMODE
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 mExternal.CreatePAObject(configIt, configIt++, -1, -1, -1, true, true, false,
                     1, 1, -1, isHmsSignal: false);

@@ -28,7 +28,7 @@ namespace QuameTix.Projects
             // The temperature type follows the gateway's unit setting, so every temperature signal
             // shows 9.001 in Celsius mode and 9.027 in any other mode. The text changes when the
             // mode changes, without rebuilding the signals.
-            if (mExternal.TemperatureMode == ExternalCommon.Common.TempUnits.CELSIUS) tUnit = "9.001: temperature (ºC)";
+            if (mExternal.TemperatureMode == PATemperatureMode.CELSIUS) tUnit = "9.001: temperature (ºC)";
             else tUnit = "9.027: temperature (ºF)";
 
             // Global signals
@@ -294,7 +294,7 @@ namespace QuameTix.Projects
             addedSignals++; //SIGIN_IU_ONOFF
 
             //OpMode
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_VALUE1)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 addedSignals++; //SIGOUT_OPMODE
                 addedSignals++; //SIGIN_OPMODE
@@ -524,7 +524,7 @@ namespace QuameTix.Projects
             addedSignals++; //SIGOUT_GLOBAL_ONOFF
 
             //OpMode
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_VALUE1)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                 addedSignals++; //SIGOUT_GLOBAL_OPMODE
             else if (opMode.OpmodeDpt == BaseDptHvac.DPT_5X)
                 addedSignals++; //SIGOUT_GLOBAL_OPMODE_5X

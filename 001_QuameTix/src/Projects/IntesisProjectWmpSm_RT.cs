@@ -172,7 +172,7 @@ namespace QuameTix.Projects
                     //construct externalID for that object
                     thisWmpObject.ExternalID = JalvirixSM.ConstructSMExternalID(smObject, iuRelativeIndex, ouRelativeIndex, thisWmpObject.Command == WmpCommand.GET_SET);
                     //construct deviceIndex for that object. WMP only has a protocol for IU, so:
-                    thisWmpObject.DeviceIndex = JalvirixWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, (int)WmpDeviceType.INDOOR, iuRelativeIndex != -1 ? iuRelativeIndex : ouRelativeIndex);
+                    thisWmpObject.DeviceIndex = JalvirixWmp.GetDeviceIndex(mInternal.WmpEnabledDevices, 0, iuRelativeIndex != -1 ? iuRelativeIndex : ouRelativeIndex);
 
                     mInternal.EnabledWmpObjects[i] = thisWmpObject;
 

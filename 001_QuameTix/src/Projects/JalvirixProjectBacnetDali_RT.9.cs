@@ -465,7 +465,7 @@ namespace QuameTix.Projects
             errorMessage = string.Empty;
 
             //check enable/disable Dali config
-            if (colIndex == (int)GenConfigGridColumns.ACTIVE)
+            if (colIndex == InternalBacNet._COL_ENABLED)
             {
                 bool tempValue;
                 List<Type> l = new List<Type> { typeof(string), typeof(bool) };

@@ -1062,7 +1062,7 @@ namespace QuameTix.Projects
             form.AutoScroll = true;
             form.Dock = DockStyle.Fill;
             //Change to MBSSV layout
-            form.ApplyExtraOptions((int)InternalExtTabProtocol.MBSSV, mExtraMBS.FormatExtra);
+            form.ApplyExtraOptions(1, mExtraMBS.FormatExtra);
             return form;
         }
 

@@ -1592,7 +1592,7 @@ namespace QuameTix.Projects
                 CreateKNXLGObject(unit.Index, SIG_KNX_LG_IU_C_ONOFF, index++, false, true);
                 CreateKNXLGObject(unit.Index, SIG_KNX_LG_IU_S_ONOFF, index++, true, true);
                 // Only one operating-mode object pair is created, chosen by the base DPT.
-                if (opMode.OpmodeDpt == BaseDptHvac.DPT_201_LEG)
+                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                 {
                     CreateKNXLGObject(unit.Index, SIG_KNX_LG_IU_C_OPMODE_HVAC, index++, false, true, 0, false, false, 0);
                     CreateKNXLGObject(unit.Index, SIG_KNX_LG_IU_S_OPMODE_HVAC, index++, true, true);
@@ -1817,7 +1817,7 @@ namespace QuameTix.Projects
                 // and the second is index + 1.
                 mExternal.CreateLGObject(index++, index, unit.Index, false, true, false, 0, SIG_KNX_LG_IU_C_ONOFF, -1, false);
                 mExternal.CreateLGObject(index++, index, unit.Index, false, true, true, 0, SIG_KNX_LG_IU_S_ONOFF, -1, false);
-                if (opMode.OpmodeDpt == BaseDptHvac.DPT_201_LEG)
+                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                 {
                     mExternal.CreateLGObject(index++, index, unit.Index, false, true, false, 3, SIG_KNX_LG_IU_C_OPMODE_HVAC, -1, false);
                     mExternal.CreateLGObject(index++, index, unit.Index, false, true, true, 3, SIG_KNX_LG_IU_S_OPMODE_HVAC, 0, true);
@@ -2877,7 +2877,7 @@ namespace QuameTix.Projects
             if (unit.Type != LGUnitType.VENT)
             {
                 sigsToAdd +=2; // On-off
-                if (opMode.OpmodeDpt == BaseDptHvac.DPT_201_LEG)
+                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                     sigsToAdd +=2;
                 else if (opMode.OpmodeDpt == BaseDptHvac.DPT_5X)
                     sigsToAdd += 2;
@@ -3086,7 +3086,7 @@ namespace QuameTix.Projects
 
             //Internal
             CreateKNXLGObject(-1, SIG_KNX_LG_ALL_ONOFF, index ++, false, true, 0, true, true);
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_201_LEG)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
                 CreateKNXLGObject(-1, SIG_KNX_LG_ALL_MODE_HVAC, index ++, false, true, 0, true, true, 0);
             if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X)
                 CreateKNXLGObject(-1, SIG_KNX_LG_ALL_MODE_1BYTE, index ++, false, true, 0, true, true, 1);
@@ -3111,7 +3111,7 @@ namespace QuameTix.Projects
             // Here the first argument is the current index and the second is the same value,
             // because the increment happens after it is read. This differs from the unit objects.
             mExternal.CreateLGObject(index, index ++, -1, true, true, false, 0, SIG_KNX_LG_ALL_ONOFF, -1, false);
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_201_LEG)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
                 mExternal.CreateLGObject(index, index ++, -1, true, true, false, 3, SIG_KNX_LG_ALL_MODE_HVAC, -1, false);
             if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X)
                 mExternal.CreateLGObject(index, index ++, -1, true, true, false, 3, SIG_KNX_LG_ALL_MODE_1BYTE, -1, false);
@@ -3137,7 +3137,7 @@ namespace QuameTix.Projects
             int lgObjectsToAdd = 0;
 
             lgObjectsToAdd++; // OnOff
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_201_LEG)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
                 lgObjectsToAdd++;
             if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X)
                 lgObjectsToAdd++;

@@ -631,7 +631,7 @@ namespace QuameTix.Projects
             CreateKNXMEObject(-1, g50.Index, 2, i++, false, true, 0, true, false, -1, false);
             // Only one operating-mode object is created, chosen by OpmodeDpt. If OpmodeDpt matches
             // none of the three options, this slot is skipped.
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1xx)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
                 CreateKNXMEObject(-1, g50.Index, 3, i++, false, true, 0, true, false, 0, false);
             else if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X)
                 CreateKNXMEObject(-1, g50.Index, 4, i++, false, true, 0, true, false, SIG_KNX_ME_S_SBACK_COOLMODE_IC, false);
@@ -664,7 +664,7 @@ namespace QuameTix.Projects
 
             // This mirrors the KNX operating-mode choice above, so the two lists stay the same
             // length.
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1xx)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
                 mExternal.CreateMEObject(i, i++, -1, g50.Index, true, true, false, SIG_KNX_ME_S_HEATMODE_ATW, 3, -1, false);
             else if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X)
                 mExternal.CreateMEObject(i, i++, -1, g50.Index, true, true, false, SIG_KNX_ME_S_HEATMODE_ATW, 4, -1, false);

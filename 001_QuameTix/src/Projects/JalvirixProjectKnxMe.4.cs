@@ -35,7 +35,7 @@ namespace QuameTix.Projects
             {
                 //main operation mode
                 //status dpt operation mode
-                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20102)
+                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                 {
                     // Only one of the three operation-mode encodings is created. If OpmodeDpt
                     // matches none of them, no main mode objects exist for the group.
@@ -577,7 +577,7 @@ namespace QuameTix.Projects
             {
                 //main operation mode
                 //status dpt operation mode
-                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20102)
+                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, 1, 2, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, 1, 3, SIG_KNX_ME_S_MODE_LS, false);

@@ -517,7 +517,7 @@ namespace QuameTix.Projects
             {
                 type = MEGroupType.IC;
             }
-            return JalvirixMe.GetSignalAllowedValues(MeObject.SignalIndex, type, ProtocolMode.OMNIBUS, -1);
+            return JalvirixMe.GetSignalAllowedValues(MeObject.SignalIndex, type, 4, -1);
         }
 
         /// <summary>

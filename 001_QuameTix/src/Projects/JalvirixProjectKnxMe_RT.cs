@@ -566,9 +566,9 @@ namespace QuameTix.Projects
                         List<int> distinctAssociatedSignalIndexes = groupOnlyObjects.Select(x => x.SignalIndex).Distinct().ToList();
                         foreach (int signalIndex in distinctAssociatedSignalIndexes)
                         {
-                            List<MeObject> grouppedObjects = groupOnlyObjects.Where(x => x.SignalIndex == signalIndex && x.IsStatus && x.SignalIndex != (int)MeSignal.MIRAIE_NOT_MAPPED).ToList();
+                            List<MeObject> grouppedObjects = groupOnlyObjects.Where(x => x.SignalIndex == signalIndex && x.IsStatus && x.SignalIndex != -1).ToList();
                             // A link entry is created only when more than one status object in the
-                            // same group shares a signal index. Objects for MIRAIE_NOT_MAPPED are
+                            // same group shares a signal index. Objects with no signal (-1) are
                             // left out of the count.
                             if (grouppedObjects.Count > 1)
                             {

@@ -61,7 +61,7 @@ namespace QuameTix.Projects
                 // Only one operating-mode encoding is created. The three DPT choices are
                 // exclusive, and a value that matches none of them creates no operating-mode pair
                 // at all.
-                if (opMode.OpmodeDpt == BaseDptHvac.DPT_1XX)
+                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, 2, idx++, false, true, 0, false, false, 0);
                     CreateKNXMEObject(group.Idx, g50Index, 3, idx++, true);
@@ -650,7 +650,7 @@ namespace QuameTix.Projects
             // passed through unchanged.
             if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
             {
-                if (opMode.OpmodeDpt == BaseDptHvac.DPT_1XX)
+                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                 {
                     // ME_OPMODE
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, 1, 2, -1, false);

@@ -493,7 +493,7 @@ namespace QuameTix.Projects
                                 externalIDList.Add(signal.ExternalID);
                                 conversionIDList.Add(signal.ConversionID);
                             }
-                            var indexLink = ProjectLinkTable.CreateLinkTableCollection((int)LinkTableType.NUMERIC, externalIDList, conversionIDList);
+                            var indexLink = ProjectLinkTable.CreateLinkTableCollection((int)LinkTable.LinkType.DEFAULT, externalIDList, conversionIDList);
                             for (var i = 0; i < grouppedObjects.Count; i++)
                             {
                                 if (grouppedObjects[i].SignalIndex == signalIndex)
@@ -1766,7 +1766,7 @@ namespace QuameTix.Projects
             CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_STATUS, currConfigId++, true, true, 0, false, false);
             CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_ONOFF_C, currConfigId++, false, true, 0, false, false);
             CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_ONOFF_S, currConfigId++, true, true, 0, false, false);
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_HVAC)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_OPMODE_HVAC_C, currConfigId++, false, true, 0, false, false, 0);
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_OPMODE_HVAC_S, currConfigId++, true, true, 0, false, false);
@@ -1948,7 +1948,7 @@ namespace QuameTix.Projects
             mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, true, true, true, 0, SIG_KNX_MH_IU_STATUS);
             mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, false, 1, SIG_KNX_MH_IU_ONOFF_C);
             mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 2, SIG_KNX_MH_IU_ONOFF_S);
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_HVAC)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, false, 3, SIG_KNX_MH_IU_OPMODE_HVAC_C);
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 4, SIG_KNX_MH_IU_OPMODE_HVAC_S, 0, true);
@@ -2768,7 +2768,7 @@ namespace QuameTix.Projects
             int retValue = 0;
             //Status and On/Off
             retValue += 3;
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_HVAC)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 retValue += 2;
             }
@@ -2988,7 +2988,7 @@ namespace QuameTix.Projects
             int retValue = 0;            
             retValue++;
             retValue++;
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_HVAC)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 retValue++;
             }
@@ -3015,7 +3015,7 @@ namespace QuameTix.Projects
             var currConfigId = (configID == -1) ? mInternal.KnxObjects.Count : configID;
             CreateKNXMHObject(JalvirixMH.NO_IU, JalvirixMH.NO_OU, SIG_KNX_MH_ALL_STATUS, currConfigId++, true, true, 0, true, true);
             CreateKNXMHObject(JalvirixMH.NO_IU, JalvirixMH.NO_OU, SIG_KNX_MH_ALL_ONOFF, currConfigId++, false, true, 0, true, true);
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_HVAC)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
                 CreateKNXMHObject(JalvirixMH.NO_IU, JalvirixMH.NO_OU, SIG_KNX_MH_ALL_OPMODE_HVAC, currConfigId++, false, true, 0, true, true, 0);
             if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X)
                 CreateKNXMHObject(JalvirixMH.NO_IU, JalvirixMH.NO_OU, SIG_KNX_MH_ALL_OPMODE, currConfigId++, false, true, 0, true, true, 1);
@@ -3030,7 +3030,7 @@ namespace QuameTix.Projects
             //EXTERNAL CONFIG
             mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, JalvirixMH.NO_OU, true, true, true, 0, SIG_KNX_MH_ALL_STATUS);
             mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, JalvirixMH.NO_OU, true, true, false, 1, SIG_KNX_MH_ALL_ONOFF);
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_HVAC)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, JalvirixMH.NO_OU, true, true, false, 2, SIG_KNX_MH_ALL_OPMODE_HVAC);
             if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X)
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, JalvirixMH.NO_OU, true, true, false, 2, SIG_KNX_MH_ALL_OPMODE);
@@ -3158,7 +3158,7 @@ namespace QuameTix.Projects
             // The combo is set from the config, an item for the legacy DPT is added, and the
             // selection is then overwritten from the enum value, so the enum order must match the
             // item order.
-            if (mInternal.OperatingModeConfig.OpmodeDpt == BaseDptHvac.DPT_HVAC)
+            if (mInternal.OperatingModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 frmInternal.cb_opModeBaseDPT.SelectedIndex = 0;
             }

@@ -47,7 +47,7 @@ namespace QuameTix.Projects
 
 
             // DPT MODES
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_NONE)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 // The mode DPT branches are exclusive. An OpmodeDpt value other than these three
                 // creates no mode DPT objects at all. The unit-side pass below uses the same three
@@ -339,7 +339,7 @@ namespace QuameTix.Projects
 			mExternal.CreatePAObject(id, id++, lineIdx, castedIndex, -1, false, true, true, 0, 1);
 
 			// DPT MODES
-			if (opMode.OpmodeDpt == BaseDptHvac.DPT_NONE)
+			if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
 			{
 				// The three DPT branches mirror the bus pass. Each creates one command and one
 				// status, so the object count stays the same on both sides.

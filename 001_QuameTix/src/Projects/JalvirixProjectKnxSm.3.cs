@@ -80,7 +80,7 @@ namespace QuameTix.Projects
                 {
                     // Exactly one of the three operating-mode formats applies, or none if
                     // OpmodeDpt matches none of them. Each format adds a control/status pair.
-                    if (opMode.OpmodeDpt == BaseDptHvac.DPT_2024)
+                    if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                     {
                         CreateKNXSMObject(unit.Index, -1, 2, signalID++, false, true, 0, false, false, 0, false);
                         CreateKNXSMObject(unit.Index, -1, 3, signalID++, write: true);
@@ -426,7 +426,7 @@ namespace QuameTix.Projects
                 mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 0, sig1: 1, sig2: -1);
                 if (unit.Type != SmUnitType.HT)
                 {
-                    if (opMode.OpmodeDpt == BaseDptHvac.DPT_2024)
+                    if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                     {
                         mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: 2, sig2: -1);
                         // exchange_sig2 with a second signal marks a status object that also

@@ -59,7 +59,7 @@ namespace QuameTix.Projects
             // Exactly one operating-mode row is made, chosen by the base DPT. The SM block below
             // makes the matching row under the same condition, so both sides keep the same count
             // and order.
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1X_STD)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 CreateKNXSMObject(-1, -1, 2, configIDIterator++, false, true, 0, true, true, 0);
             }
@@ -91,7 +91,7 @@ namespace QuameTix.Projects
             //create SM objects
             mExternal.CreateSMObject(configIDIterator, configIDIterator++, -1, true, true, true, 0, 0);
             mExternal.CreateSMObject(configIDIterator, configIDIterator++, -1, true, true, false, 1, 1);
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1X_STD)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 mExternal.CreateSMObject(configIDIterator, configIDIterator++, -1, true, true, false, 2, 2);
             }

@@ -634,7 +634,7 @@ namespace QuameTix.Projects
             //Power
             if ((mExternal.ConsumptionFunc.Enabled) && (unit.Type != SmUnitType.CHILLER))
             {
-                if (mExternal.ConsumptionFunc.SignalMode == ConsumptionFunctionType.STANDARD)
+                if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     rtn = rtn + 3;
                 }

@@ -81,7 +81,7 @@ namespace QuameTix.Projects
             CreateKNXSMObject(-1, -1, 1, iter++, false, true, 0, true, true, -1, false);
 
             //Operating Mode
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 CreateKNXSMObject(-1, -1, 2, iter++, false, true, 0, true, true, 0, false);
             }
@@ -131,7 +131,7 @@ namespace QuameTix.Projects
             mExternal.CreateSMObject(iter, iter++, -1, true, true, true, 0, 0, -1, -1, false);
             mExternal.CreateSMObject(iter, iter++, -1, true, true, false, 1, 1, -1, -1, false);
 
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 mExternal.CreateSMObject(iter, iter++, -1, true, true, false, 2, 2, -1, -1, false);
             }

@@ -459,7 +459,7 @@ namespace QuameTix.Projects
                             // ConversionID values before they are overwritten below. Doing the
                             // overwrite first would put link-table indexes into the table instead
                             // of object positions.
-                            linkTableIndex = ProjectLinkTable.CreateLinkTableCollection(LT_DPT_ADD_MODE.ADD, objects, converters);
+                            linkTableIndex = ProjectLinkTable.CreateLinkTableCollection((int)LinkTable.LinkType.DEFAULT, objects, converters);
                             // Overwrite all the objects with this link table
                             for (i = 0; i < grouppedObjects.Count; i++)
                             {

@@ -475,7 +475,7 @@ namespace QuameTix.Projects
             CreateMEMBSObject(g50.Index, -1, 25, idxconfig++, 0x10, 0, 0xFF, 1, true, true, slaveAddress, 7);
             CreateMEMBSObject(g50.Index, -1, 26, idxconfig++, 0x10, 0, 0xFF, 1, true, true, slaveAddress, 8);
 
-            if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == TempSetpointMode.NORMAL)
+            if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.x1)
             {
                 // The last Modbus object does not advance idxconfig, which is reset for the ME
                 // list right after. Both lists get 30 objects.

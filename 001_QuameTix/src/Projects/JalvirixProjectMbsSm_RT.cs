@@ -134,7 +134,7 @@ namespace QuameTix.Projects
             mInternal.UpdateObjectInDataGridView += UpdateThisSignal;
             mInternal.AutoEnumRegistersHandler += AutoEnumRegistersHandler;
             mExternal = new ExternalSM(initializeForm);
-            OemCodes.Add(Oem.OEM_SM__PRIMERO_RT);
+            OemCodes.Add(0);
         }
 
         public override bool Serie700Allowed()

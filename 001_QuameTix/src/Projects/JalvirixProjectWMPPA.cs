@@ -15,7 +15,6 @@ using QuameTix.Protocols.WMP.Modbus;
 using SelroTor;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.Template;
-using DrabeTix = DrabeTixModule.DrabeTix;
 using MetroFramework;
 using QuameTix.Protocols;
 

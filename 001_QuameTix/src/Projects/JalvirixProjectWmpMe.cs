@@ -1671,7 +1671,7 @@ namespace QuameTix.Projects
             {
                 type = MEGroupType.IC;
             }
-            return GetSignalAllowedValues(tableInfo.SignalIndex, type, (int)MeSpecification.PORT, -1);
+            return GetSignalAllowedValues(tableInfo.SignalIndex, type, 4, -1);
         }
 
         public override string GetInternalDiagnosticTooltip(int objIndex)

@@ -86,4 +86,13 @@ namespace QuameTix.Projects
         REMAP_05 = 4,
         REMAP_06 = 5
     }
+
+    /// <summary>
+    /// PCB id a gateway reports for the board whose BACnet/IP side has no advanced functions (80),
+    /// as the BACnet-DALI projects compare it.
+    /// </summary>
+    internal enum PcbId
+    {
+        IPHCI = 80
+    }
 }

@@ -2,9 +2,8 @@ namespace QuameTix.Projects
 {
     /// <summary>
     /// OEM codes a project type lists in its OemCodes, the OEMs whose builds offer it (compared
-    /// with (int)JalvirixOem.Code). JALVIRIX_OEM is the tool's own code. Which OEM the second
-    /// brand stands for is not recorded anywhere in the program; it is taken as EVVEDEX (2), the
-    /// other code of the same maker that shares its software server.
+    /// with (int)JalvirixOem.Code): the tool's own code and 2, as the RT twin of the BACnet-Modbus
+    /// master project lists them.
     /// </summary>
     internal static class OemCode_UsrManual
     {
@@ -13,13 +12,13 @@ namespace QuameTix.Projects
     }
 
     /// <summary>
-    /// OEM codes of the Modbus-M-Bus project's OemCodes. As above, the brands are not recorded in
-    /// the program: JalvirixHome is taken as the maker's own code and Talnodor as LORVOLIN (7), the
-    /// maker's remaining code.
+    /// OEM codes project types list in their OemCodes. JalvirixHome is the code every sibling of
+    /// the types that name it lists (0). The program does not record which code Talnodor is; it is
+    /// taken as 2, the second code most two-OEM project types list beside 0.
     /// </summary>
     internal enum OEM
     {
         JalvirixHome = OemCode.JALVIRIX,
-        Talnodor = OemCode.LORVOLIN
+        Talnodor = OemCode.EVVEDEX
     }
 }

@@ -117,7 +117,7 @@ namespace QuameTix.Projects.Internal_BAC
             mInternal.UpdateSignalsGridView += UpdateSignals;
             mExternal = new ExternalMH(initializeForm);
             mExternal.SuperLinkIEnabled = false;
-            OemCodes.Add(MhOemCodeValues.MITSUBISHI);
+            OemCodes.Add(0);
         }
 
         public override bool Serie700Allowed()

@@ -82,7 +82,7 @@ namespace QuameTix.Projects.Internal_WMP
 
             ConstructWMPDicationaryValues();
 
-            OemCodes.Add(IntesisName.INTESISHOME);
+            OemCodes.Add((int)OEM.JalvirixHome);
         }
 
         private void ConstructWMPDicationaryValues()

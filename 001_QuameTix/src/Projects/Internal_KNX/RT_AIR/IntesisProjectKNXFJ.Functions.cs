@@ -91,7 +91,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             // At most one of general signals 5 and 6 is created, depending on the operating-mode
             // DPT. If the DPT is neither of the two checked here, neither is created and the later
             // objects move down one index.
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 CreateKNXFJObject(-1, -1, idxKNXObjTemp++, 5, false, true, 0, true, true, (int)ConversionStateID.State2String);
             }
@@ -125,7 +125,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             // This choice must match the KNX branch above so that KNX and FJ objects stay aligned
             // one to one. Both DPT variants map to FJ signal 5, and only the KNX signal index
             // differs.
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 mExternal.CreateFJObject(idxConfigOffset, idxConfigOffset++, -1, true, true, false, 5, 5);
             }

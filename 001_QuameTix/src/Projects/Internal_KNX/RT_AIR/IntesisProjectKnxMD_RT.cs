@@ -1500,7 +1500,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
 
             CreateKNXMDObject(-1, -1, SIG_KNX_MD_ALL_ONOFF, idCfg++, false, true, 0, true, true);
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1X)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 // The trailing number is the conversion ID, here operation 0.
                 CreateKNXMDObject(-1, -1, SIG_KNX_MD_ALL_OPMODE_HVAC, idCfg++, false, true, 0, true, true, 0);
@@ -1531,7 +1531,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 idCfg = configID;
             }
             mExternal.CreateMDObject(idCfg, idCfg++, -1, -1, true, true, false, SIG_KNX_MD_ALL_ONOFF, SIG_KNX_MD_ALL_ONOFF);
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1X)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 // The MD signal number comes before the KNX signal constant. All three
                 // operating-mode variants use MD signal 1.
@@ -1676,7 +1676,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_IU_ON_OFF_C, idCfg++, false, true, 0, isVirtual: false);
             CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_IU_ON_OFF_S, idCfg++, true, true, 0, isVirtual: false);
 
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_1X)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_IU_OPMODE_HVAC_C, idCfg++, false, true, 0, isVirtual: false, conversionID: 0);
                 CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_IU_OPMODE_HVAC_S, idCfg++, true, true, 0, isVirtual: false);
@@ -1835,7 +1835,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             // All operating-mode formats, the cool/heat bit and the mode bits read or write MD
             // signal 1. In PreXBLActions, status objects that share that signal are merged into
             // one link table entry.
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_1X)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 // OPMODE_HVAC_C
                 mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
@@ -2827,7 +2827,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             int result = 0;
 
             result += 3; //Comm_err; OnOff control and status
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_1X)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 result += 2;
             }
@@ -3017,7 +3017,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
 
             result += 1; //ON_OFF
 
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1X)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 result += 1;
             }
@@ -3072,7 +3072,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             form.cb_opModeSetback.Visible = false;
             form.label20.Visible = false;
 
-            if (mInternal.OperatingModeConfig.OpmodeDpt == BaseDptHvac.DPT_1X)
+            if (mInternal.OperatingModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 form.cb_opModeBaseDPT.SelectedIndex = 0;
             }

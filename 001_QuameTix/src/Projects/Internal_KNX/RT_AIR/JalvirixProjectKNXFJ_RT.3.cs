@@ -78,7 +78,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             inputSignals += 3;
             // The two listed mode DPTs each add one control and one status signal.
-            if (opMode.OpmodeDpt == DptHvacMode.DPT_VALUE1 || opMode.OpmodeDpt == BaseDptHvac.DPT_5X)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105 || opMode.OpmodeDpt == BaseDptHvac.DPT_5X)
             {
                 inputSignals += 2;
             }

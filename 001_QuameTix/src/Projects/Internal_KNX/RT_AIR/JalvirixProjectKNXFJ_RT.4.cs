@@ -38,7 +38,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             CreateKNXFJObject(unitID, -1, counter++, 2, true, true, 0, false, false, -1, false);
             // At most one of these two operating-mode pairs is created, because OpmodeDpt matches
             // only one value.
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_1XX)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 CreateKNXFJObject(unitID, -1, counter++, 3, false, true, 0, false, false, 1, false);
                 CreateKNXFJObject(unitID, -1, counter++, 4, true, true, 0, false, false, -1, false);
@@ -334,7 +334,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             mExternal.CreateFJObject(counter, counter++, unitID, false, true, true, 2, 2, true, -1, false);
             // The branches below follow the same conditions and order as the KNX block above, so
             // both sides get matching sets of objects for the same options.
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_1XX)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 mExternal.CreateFJObject(counter, counter++, unitID, false, true, false, 3, 3, true, -1, false);
                 mExternal.CreateFJObject(counter, counter++, unitID, false, true, true, 4, 4, true, 1, true);

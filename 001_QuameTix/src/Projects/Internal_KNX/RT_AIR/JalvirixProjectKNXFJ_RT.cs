@@ -180,7 +180,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             mInternal.ParseDefaultGANode += ParseDefaultGANode;
             mExternal = new ExternalFj(initializeForm);
             defaultGAList = new List<GroupAddressFJ>();
-            OemCodes.Add((int)VariousConstants.OemCodes.JALVIRIXHOME_CODE);
+            OemCodes.Add((int)OEM.JalvirixHome);
         }
 
         private void AutoEnumKNXGroupAddress(object sender, EventArgs e)
