@@ -1833,7 +1833,7 @@ namespace QuameTix.Projects
             // In COMMON mode an outdoor unit gets 8 signals; in any other mode it gets only the
             // real-frequency signal. This count must match what CreateThisOUSignals creates, or
             // the config IDs shifted by IncrementIdxConfig will leave gaps or overlaps.
-            int signalsToAdd = mExternal.WorkingMode == HsConfigMode.COMMON ? 8 : 1;
+            int signalsToAdd = mExternal.WorkingMode == HsConfigMode.HLINK ? 8 : 1;
             // Existing objects from configIDOffset onwards are moved up by signalsToAdd in both
             // lists, which opens a free range for the new objects. Both lists must be shifted the
             // same way because the BACnet and Hs objects are paired by config ID.
@@ -1867,7 +1867,7 @@ namespace QuameTix.Projects
             if (mExternal.TemperatureMode == HsTemperatureMode.FAHRENHEIT)
                 tempUnit = 64;
 
-            if (mExternal.WorkingMode == HsConfigMode.COMMON)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 // Each call consumes one config ID through the post-increment. The last call in
                 // the block takes position without incrementing, because nothing follows it.
@@ -1876,7 +1876,7 @@ namespace QuameTix.Projects
             }
             CreateHSBacNetObject(null, ouIndex, SIG_BAC_HI_OU_REALFREQ_S, position++, BacnetType.AI, true, 27, -1, true, false);
 
-            if (mExternal.WorkingMode == HsConfigMode.COMMON)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 CreateHSBacNetObject(null, ouIndex, SIG_BAC_HI_OU_CURRENT_S, position++, BacnetType.AI, true, 3, -1, true, false);
                 CreateHSBacNetObject(null, ouIndex, SIG_BAC_HI_OU_VALVEOPEN_S, position++, BacnetType.AI, true, 98, -1, true, false);
@@ -1892,14 +1892,14 @@ namespace QuameTix.Projects
                 position = configID;
             // C# evaluates arguments left to right, so in these calls the first argument receives
             // position and the second receives position + 1.
-            if (mExternal.WorkingMode == HsConfigMode.COMMON)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(position++, position, -1, ouIndex, true, true, true, 0, SIG_BAC_HI_OU_AIRTEMP_S, -1, false);
                 mExternal.CreateHIObject(position++, position, -1, ouIndex, true, true, true, 1, SIG_BAC_HI_OU_TOPTEMP_S, -1, false);
             }
             mExternal.CreateHIObject(position++, position, -1, ouIndex, true, true, true, 4, SIG_BAC_HI_OU_REALFREQ_S, -1, false);
 
-            if (mExternal.WorkingMode == HsConfigMode.COMMON)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(position++, position, -1, ouIndex, true, true, true, 5, SIG_BAC_HI_OU_CURRENT_S, -1, false);
                 mExternal.CreateHIObject(position++, position, -1, ouIndex, true, true, true, 6, SIG_BAC_HI_OU_VALVEOPEN_S, -1, false);
@@ -2192,7 +2192,7 @@ namespace QuameTix.Projects
             // Signals created only under isCommon must match the COMMON counts in GetSignalsToAdd.
             // Each conditional block here must have the same condition in the Hs-object section
             // below, or the two lists stop pairing by config ID.
-            bool isCommon = mExternal.WorkingMode == HsConfigMode.COMMON;
+            bool isCommon = mExternal.WorkingMode == HsConfigMode.HLINK;
 
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_ONOFF_S, position++, BacnetType.BI, true, -1, 0, false, false);
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_ONOFF_C, position++, BacnetType.BO, true, -1, 0, false, false);
@@ -2399,7 +2399,7 @@ namespace QuameTix.Projects
             // The conversion indexes refer to the operations built by InitializeConversions for
             // the same working mode. COMMON uses 0 for mode, 1 for vane and 2 for fan speed. The
             // other mode uses 1 for mode and 2 for vane, and the fan speed has no conversion.
-            if (mExternal.WorkingMode == HsConfigMode.COMMON)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 SetObjectConversion(SIG_BAC_HI_GLOBAL_MODE, 0, HvacSignalType.GLOBAL, true, true);
                 SetObjectConversion(SIG_BAC_HI_GLOBAL_FANSPEED, 2, HvacSignalType.GLOBAL, true, true);
@@ -2489,7 +2489,7 @@ namespace QuameTix.Projects
             // lets IsGeneralRow and IsVirtualRow recognise them.
             CreateHSBacNetObject(null, -1, SIG_BAC_HI_GLOBAL_ONOFF, configPosition++, BacnetType.BO, true, -1, -1, true, true);
             CreateHSBacNetObject(null, -1, SIG_BAC_HI_GLOBAL_MODE, configPosition++, BacnetType.MO, true, -1, 0, true, true, 0);
-            if (mExternal.WorkingMode == HsConfigMode.COMMON)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 CreateHSBacNetObject(null, -1, SIG_BAC_HI_GLOBAL_FANSPEED, configPosition++, BacnetType.MO, true, -1, 1, true, true, 2);
             }
@@ -2509,7 +2509,7 @@ namespace QuameTix.Projects
             // pairs line up.
             mExternal.CreateHIObject(configPosition, configPosition++, -1, -1, true, true, false, 0, SIG_BAC_HI_GLOBAL_ONOFF, -1, false);
             mExternal.CreateHIObject(configPosition, configPosition++, -1, -1, true, true, false, 1, SIG_BAC_HI_GLOBAL_MODE, -1, false);
-            if (mExternal.WorkingMode == HsConfigMode.COMMON)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(configPosition, configPosition++, -1, -1, true, true, false, 2, SIG_BAC_HI_GLOBAL_FANSPEED, -1, false);
             }
@@ -2814,7 +2814,7 @@ namespace QuameTix.Projects
             // same settings. For example, COMMON without consumption gives 38, plus 3 for
             // ALL_MODES (41) or plus 6 for COOL_HEAT_MODES (44). 27 is the count when the mode is
             // not COMMON.
-            if (mExternal.WorkingMode == HsConfigMode.COMMON)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 if (mExternal.ConsumptionFunc.Enabled)
                 {
@@ -3187,7 +3187,7 @@ namespace QuameTix.Projects
             mFilters.Clear();
             mRemappings.Clear();
 
-            if (mExternal.WorkingMode == HsConfigMode.COMMON)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 // Operations 0, 1 and 2 are LUT remaps that point at the remapping tables with the
                 // same index. Operations 3 and 4 are arithmetic with opposite factors (3 and -3)

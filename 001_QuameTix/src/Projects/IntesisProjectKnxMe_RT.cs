@@ -37,7 +37,7 @@ namespace QuameTix.Projects
             // AC1 and FU groups get the full operating-mode set plus setpoints and setback; LC,
             // BU, WH and CEH each use a reduced set below. Any other group type skips this block
             // and only gets the common points further down.
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 mSignalsToAdd += 1; // STATUS SIGNALS FOR ON/OFF & ONLY ON/OFF
 
@@ -165,7 +165,7 @@ namespace QuameTix.Projects
             // Fan points are only counted for AC1, LC and FU groups. group.FanSpeed is the number
             // of speeds; for either DPT only 2, 3 or 4 speeds add points, and any other value adds
             // none.
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1)
                 {
@@ -259,7 +259,7 @@ namespace QuameTix.Projects
 
             // Vane points are counted for AC1 only. AutoEnabled is checked twice, so auto vane
             // adds 4 points in total.
-            if (group.Type == MEGroupType.AC1)
+            if (group.Type == MEGroupType.IC)
             {
                 if (vanePos.DptValue == DptVanePosition.DPT_VALUE1)
                 {
@@ -301,7 +301,7 @@ namespace QuameTix.Projects
                     mSignalsToAdd += 2; // AUTO MODE
                 }
             }
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 mSignalsToAdd += 2; // COOL & HEAT DEMAND
             }
@@ -315,14 +315,14 @@ namespace QuameTix.Projects
             {
                 mSignalsToAdd += 1; // TARGET HUMIDITY
             }
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (tempSensor.Enabled)
                 {
                     mSignalsToAdd += 1; // TEMP ROOM & DEW
                 }
             }
-            if (group.Type == MEGroupType.AC1)
+            if (group.Type == MEGroupType.IC)
             {
                 mSignalsToAdd += 2; // FAN SPEED GROUPED & ITS STATUS
             }
@@ -338,7 +338,7 @@ namespace QuameTix.Projects
                 mSignalsToAdd += 1; // FILTER RESET
                 mSignalsToAdd += 1; // FILTER RESET
             }
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 mSignalsToAdd += 1; // FILTER RESET
                 mSignalsToAdd += 1; // FILTER RESET
@@ -350,7 +350,7 @@ namespace QuameTix.Projects
             mSignalsToAdd += 1; // SETTINGS RESET
             mSignalsToAdd += 1; // INT BOX OVER LOAD
 
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (opMode.EnableSetback)
                 {
@@ -363,7 +363,7 @@ namespace QuameTix.Projects
 
             // Dual setpoint points are counted only when compatibility mode is Off; any other
             // compatibility mode adds none of them.
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -379,7 +379,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -395,7 +395,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -413,7 +413,7 @@ namespace QuameTix.Projects
             
             // Cool and heat setback for AC1 and FU also need EnableSetback, while BU, WH and CEH
             // count them with dual setpoint alone.
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
@@ -429,7 +429,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
@@ -456,7 +456,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 mSignalsToAdd += 2; // ERROR MEMORY CLEAR
             }

@@ -1797,13 +1797,13 @@ namespace QuameTix.Projects
             }
 
             // <<MD>/COM_INFO<x1>/IU_INFO<1-x2>>>
-            mExternal.CreateMDObject(cfgId, cfgId++, -1, -1, true, true, false, (int)JalvirixMD.MD_GSIGNAL_POS.ONOFF, SIG_BAC_MD_GLOBAL_ONOFF);
-            mExternal.CreateMDObject(cfgId, cfgId++, -1, -1, true, true, false, (int)JalvirixMD.MD_GSIGNAL_POS.SETMODE, SIG_BAC_MD_GLOBAL_MODE);
-            mExternal.CreateMDObject(cfgId, cfgId++, -1, -1, true, true, false, (int)JalvirixMD.MD_GSIGNAL_POS.FANSPEED, SIG_BAC_MD_GLOBAL_FANSPEED);
-            mExternal.CreateMDObject(cfgId, cfgId++, -1, -1, true, true, false, (int)JalvirixMD.MD_GSIGNAL_POS.VANEPOS, SIG_BAC_MD_GLOBAL_VANEPOS);
-            mExternal.CreateMDObject(cfgId, cfgId++, -1, -1, true, true, false, (int)JalvirixMD.MD_GSIGNAL_POS.SETPOINT, SIG_BAC_MD_GLOBAL_SETPOINT);
-            mExternal.CreateMDObject(cfgId, cfgId++, -1, -1, true, true, false, (int)JalvirixMD.MD_GSIGNAL_POS.OPMODE, SIG_BAC_MD_GLOBAL_OPMODE_FORCE);
-            mExternal.CreateMDObject(cfgId, cfgId, -1, -1, true, true, false, (int)JalvirixMD.MD_GSIGNAL_POS.RC_LOCK, SIG_BAC_MD_GLOBAL_RC_LOCK);
+            mExternal.CreateMDObject(cfgId, cfgId++, -1, -1, true, true, false, JalvirixMD.SIG_ALL_ONOFF, SIG_BAC_MD_GLOBAL_ONOFF);
+            mExternal.CreateMDObject(cfgId, cfgId++, -1, -1, true, true, false, JalvirixMD.SIG_ALL_MODE, SIG_BAC_MD_GLOBAL_MODE);
+            mExternal.CreateMDObject(cfgId, cfgId++, -1, -1, true, true, false, JalvirixMD.SIG_ALL_FANSPEED, SIG_BAC_MD_GLOBAL_FANSPEED);
+            mExternal.CreateMDObject(cfgId, cfgId++, -1, -1, true, true, false, JalvirixMD.SIG_ALL_VANES_UD, SIG_BAC_MD_GLOBAL_VANEPOS);
+            mExternal.CreateMDObject(cfgId, cfgId++, -1, -1, true, true, false, JalvirixMD.SIG_ALL_SETPOINT, SIG_BAC_MD_GLOBAL_SETPOINT);
+            mExternal.CreateMDObject(cfgId, cfgId++, -1, -1, true, true, false, JalvirixMD.SIG_ALL_MODE_FORCE, SIG_BAC_MD_GLOBAL_OPMODE_FORCE);
+            mExternal.CreateMDObject(cfgId, cfgId, -1, -1, true, true, false, JalvirixMD.SIG_ALL_RC_LOCK, SIG_BAC_MD_GLOBAL_RC_LOCK);
         }
 
         private void CreateSignalsWithParams(int lineIdx, MdUnit unit, int configID = -1)
@@ -1893,47 +1893,47 @@ namespace QuameTix.Projects
             // <<MD>/LINE_INFO<x1-x2>/UNIT_INFO<y1-y2>/IU_INFO<x1-y2>>>
 
             // 0 - On Off read
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.ONOFF, SIG_BAC_MD_ONOFF_S);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_ONOFF, SIG_BAC_MD_ONOFF_S);
 
             // 1 - On Off write
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, (int)JalvirixMD.MD_SIGNAL_POS.ONOFF, SIG_BAC_MD_ONOFF_C);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, JalvirixMD.SIG_IU_ONOFF, SIG_BAC_MD_ONOFF_C);
 
             // 2 - MODE_READ
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.SETMODE, SIG_BAC_MD_MODE_S, convIndex: 0, invertedConv: true);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_MODE, SIG_BAC_MD_MODE_S, convIndex: 0, invertedConv: true);
 
             // 3 - MODE_WRITE
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, (int)JalvirixMD.MD_SIGNAL_POS.SETMODE, SIG_BAC_MD_MODE_C);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, JalvirixMD.SIG_IU_MODE, SIG_BAC_MD_MODE_C);
 
             // 4 - SETPOINT_READ
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.SETPOINT, SIG_BAC_MD_SETPOINT_S);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_SETPOINT, SIG_BAC_MD_SETPOINT_S);
 
             // 5 - SETPOINT_WRITE
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, (int)JalvirixMD.MD_SIGNAL_POS.SETPOINT, SIG_BAC_MD_SETPOINT_C);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, JalvirixMD.SIG_IU_SETPOINT, SIG_BAC_MD_SETPOINT_C);
 
             // 6 - FANSPEED_READ
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.FANSPEED, SIG_BAC_MD_FANSPEED_S, convIndex: 1, invertedConv: true);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_FANSPEED, SIG_BAC_MD_FANSPEED_S, convIndex: 1, invertedConv: true);
 
             // 7 - FANSPEED_WRITE
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, (int)JalvirixMD.MD_SIGNAL_POS.FANSPEED, SIG_BAC_MD_FANSPEED_C);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, JalvirixMD.SIG_IU_FANSPEED, SIG_BAC_MD_FANSPEED_C);
 
             // 8 - VANEPOS_READ
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.VANEPOS, SIG_BAC_MD_VANEPOS_S, convIndex: 2, invertedConv: true);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_VANES_UD, SIG_BAC_MD_VANEPOS_S, convIndex: 2, invertedConv: true);
 
             // 9 - VANEPOS_WRITE
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, (int)JalvirixMD.MD_SIGNAL_POS.VANEPOS, SIG_BAC_MD_VANEPOS_C);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, JalvirixMD.SIG_IU_VANES_UD, SIG_BAC_MD_VANEPOS_C);
 
             // ROOMTEMP_READ
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.RMTEMP, SIG_BAC_MD_ROOMTEMP_S);
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.ERROR, SIG_BAC_MD_UNIT_ERRORCODE_S);
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.ERR_COMM, SIG_BAC_MD_COMMERROR_S);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_ROOMTEMP, SIG_BAC_MD_ROOMTEMP_S);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_ERRORCODE, SIG_BAC_MD_UNIT_ERRORCODE_S);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_COMMERROR, SIG_BAC_MD_COMMERROR_S);
 
             // Remote control lock read / write
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.RC_LOCKSTATUS, SIG_BAC_MD_RC_LOCK_S);
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, (int)JalvirixMD.MD_SIGNAL_POS.RC_LOCKSTATUS, SIG_BAC_MD_RC_LOCK_C);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_RC_LOCK, SIG_BAC_MD_RC_LOCK_S);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, JalvirixMD.SIG_IU_RC_LOCK, SIG_BAC_MD_RC_LOCK_C);
 
             // Operation mode forcing read / write
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.OPMODE_FORCE, SIG_BAC_MD_OPMODE_FORCE_S);
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, (int)JalvirixMD.MD_SIGNAL_POS.OPMODE_FORCE, SIG_BAC_MD_OPMODE_FORCE_C);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_MODE_FORCE, SIG_BAC_MD_OPMODE_FORCE_S);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, JalvirixMD.SIG_IU_MODE_FORCE, SIG_BAC_MD_OPMODE_FORCE_C);
 
             if (this.mExternal.ConsumptionFunc.Enabled)
             {
@@ -1942,20 +1942,20 @@ namespace QuameTix.Projects
                 if (this.mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     // Total consumption
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.CONS_YESTERDAY, SIG_BAC_MD_CONS_YESTERDAY, convIndex: convIndex, invertedConv: true);
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.CONS_TODAY, SIG_BAC_MD_CONS_TODAY, convIndex: convIndex, invertedConv: true);
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.CONS_TOTAL, SIG_BAC_MD_CONS_TOTAL, convIndex: convIndex, invertedConv: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_YEST, SIG_BAC_MD_CONS_YESTERDAY, convIndex: convIndex, invertedConv: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TODAY, SIG_BAC_MD_CONS_TODAY, convIndex: convIndex, invertedConv: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TOTAL, SIG_BAC_MD_CONS_TOTAL, convIndex: convIndex, invertedConv: true);
                 }
                 else
                 {
                     // Heat / Cool consumption
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.CONS_YESTERDAY_HEAT, 20, convIndex: convIndex, invertedConv: true);
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.CONS_TODAY_HEAT, SIG_BAC_MD_CONS_TODAY_HEAT, convIndex: convIndex, invertedConv: true);
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.CONS_TOTAL_HEAT, SIG_BAC_MD_CONS_TOTAL_HEAT, convIndex: convIndex, invertedConv: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_YEST_HEAT, 20, convIndex: convIndex, invertedConv: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TODAY_HEAT, SIG_BAC_MD_CONS_TODAY_HEAT, convIndex: convIndex, invertedConv: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TOTAL_HEAT, SIG_BAC_MD_CONS_TOTAL_HEAT, convIndex: convIndex, invertedConv: true);
 
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.CONS_YESTERDAY_COOL, SIG_BAC_MD_CONS_YESTERDAY_COOL, convIndex: convIndex, invertedConv: true);
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.CONS_TODAY_COOL, 24, convIndex: convIndex, invertedConv: true);
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, (int)JalvirixMD.MD_SIGNAL_POS.CONS_TOTAL_COOL, SIG_BAC_MD_CONS_TOTAL_COOL, convIndex: convIndex, invertedConv: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_YEST_COOL, SIG_BAC_MD_CONS_YESTERDAY_COOL, convIndex: convIndex, invertedConv: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TODAY_COOL, 24, convIndex: convIndex, invertedConv: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TOTAL_COOL, SIG_BAC_MD_CONS_TOTAL_COOL, convIndex: convIndex, invertedConv: true);
                 }
             }
         }

@@ -1317,7 +1317,7 @@ namespace QuameTix.Projects
             // The count must match CreateThisOUSignals, or the gap opened by IncrementIdxConfig is
             // wrong.
             int signalsToCreate;
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 signalsToCreate = 8;
             }
@@ -1353,13 +1353,13 @@ namespace QuameTix.Projects
             {
                 units = 64;
             }
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 CreateHSBacNetObject(null, ouIndex, SIG_BAC_HI_OU_AIRTEMP_S, bacId++, BacnetType.AI, true, units, -1, true);
                 CreateHSBacNetObject(null, ouIndex, SIG_BAC_HI_OU_TOPTEMP_S, bacId++, BacnetType.AI, true, units, -1, true);
             }
             CreateHSBacNetObject(null, ouIndex, SIG_BAC_HI_OU_REALFREQ_S, bacId++, BacnetType.AI, true, 27, -1, true);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 CreateHSBacNetObject(null, ouIndex, SIG_BAC_HI_OU_CURRENT_S, bacId++, BacnetType.AI, true, 3, -1, true);
                 CreateHSBacNetObject(null, ouIndex, SIG_BAC_HI_OU_VALVEOPEN_S, bacId++, BacnetType.AI, true, 98, -1, true);
@@ -1377,13 +1377,13 @@ namespace QuameTix.Projects
             {
                 bacId = configID;
             }
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(bacId++, bacId, -1, ouIndex, true, true, true, 0, SIG_BAC_HI_OU_AIRTEMP_S, -1, false);
                 mExternal.CreateHIObject(bacId++, bacId, -1, ouIndex, true, true, true, 1, SIG_BAC_HI_OU_TOPTEMP_S, -1, false);
             }
             mExternal.CreateHIObject(bacId++, bacId, -1, ouIndex, true, true, true, 4, SIG_BAC_HI_OU_REALFREQ_S, -1, false);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(bacId++, bacId, -1, ouIndex, true, true, true, 5, SIG_BAC_HI_OU_CURRENT_S, -1, false);
                 mExternal.CreateHIObject(bacId++, bacId, -1, ouIndex, true, true, true, 6, SIG_BAC_HI_OU_VALVEOPEN_S, -1, false);
@@ -1576,7 +1576,7 @@ namespace QuameTix.Projects
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_MODE_C, bacId++, BacnetType.MO, true, -1, 0, false, false, 0, false);
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_SETPOINT_S, bacId++, BacnetType.AI, true, units);
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_SETPOINT_C, bacId++, BacnetType.AO, true, units);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 CreateHSBacNetObject(unit, -1, SIG_BAC_HI_FANSPEED_S, bacId++, BacnetType.MI, true, -1, 1);
                 CreateHSBacNetObject(unit, -1, SIG_BAC_HI_FANSPEED_C, bacId++, BacnetType.MO, true, -1, 1, false, false, 2, false);
@@ -1596,39 +1596,39 @@ namespace QuameTix.Projects
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_GASPIPE, bacId++, BacnetType.AI, true, units);
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_LIQUIDPIPE, bacId++, BacnetType.AI, true, units);
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_ERRORCODE, bacId++, BacnetType.AI, true, 95);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 CreateHSBacNetObject(unit, -1, SIG_BAC_HI_FILTERSIGN, bacId++, BacnetType.BI, true, -1, 1);
                 CreateHSBacNetObject(unit, -1, SIG_BAC_HI_FILTERRESET, bacId++, BacnetType.BO, true, -1, -1);
             }
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_COMMSTATUS, bacId++, BacnetType.BI, true, -1, 2);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 CreateHSBacNetObject(unit, -1, SIG_BAC_HI_ALLOW_ONOFF_RC_S, bacId++, BacnetType.BI, true, -1, 3);
             }
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_ALLOW_ONOFF_RC_C, bacId++, BacnetType.BO, true, -1, 3);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 CreateHSBacNetObject(unit, -1, SIG_BAC_HI_ALLOW_MODE_RC_S, bacId++, BacnetType.BI, true, -1, 3);
             }
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_ALLOW_MODE_RC_C, bacId++, BacnetType.BO, true, -1, 3);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 CreateHSBacNetObject(unit, -1, SIG_BAC_HI_ALLOW_SETPOINT_RC_S, bacId++, BacnetType.BI, true, -1, 3);
             }
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_ALLOW_SETPOINT_RC_C, bacId++, BacnetType.BO, true, -1, 3);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 CreateHSBacNetObject(unit, -1, SIG_BAC_HI_ALLOW_FAN_RC_S, bacId++, BacnetType.BI, true, -1, 3);
             }
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_ALLOW_FAN_RC_C, bacId++, BacnetType.BO, true, -1, 3);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 CreateHSBacNetObject(unit, -1, SIG_BAC_HI_TYPE, bacId++, BacnetType.MI, true, -1, 3);
             }
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_ADDRESS, bacId++, BacnetType.AI, true, units);
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_SYSADDRESS, bacId++, BacnetType.AI, true, units);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 CreateHSBacNetObject(unit, -1, SIG_BAC_HI_DEHUM, bacId++, BacnetType.BI, true, -1, 4);
                 CreateHSBacNetObject(unit, -1, SIG_BAC_HI_DEHUM_CORRECT_S, bacId++, BacnetType.MI, true, -1, 4);
@@ -1638,7 +1638,7 @@ namespace QuameTix.Projects
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_VALVE_OPEN, bacId++, BacnetType.AI, true, units);
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_OPCONDITION, bacId++, BacnetType.MI, true, -1, 5);
             CreateHSBacNetObject(unit, -1, SIG_BAC_HI_SW_TEMP, bacId++, BacnetType.AI, true, units);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 CreateHSBacNetObject(unit, -1, SIG_BAC_HI_SW_CONFIG, bacId, BacnetType.BI, true, -1, 7);
             }
@@ -1661,7 +1661,7 @@ namespace QuameTix.Projects
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, false, 1, SIG_BAC_HI_MODE_C, -1, false);
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 2, SIG_BAC_HI_SETPOINT_S, -1, false);
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, false, 2, SIG_BAC_HI_SETPOINT_C, -1, false);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 3, SIG_BAC_HI_FANSPEED_S, 2, true);
                 mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, false, 3, SIG_BAC_HI_FANSPEED_C, -1, false);
@@ -1679,39 +1679,39 @@ namespace QuameTix.Projects
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 8, SIG_BAC_HI_GASPIPE, -1, false);
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 9, SIG_BAC_HI_LIQUIDPIPE, -1, false);
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 10, SIG_BAC_HI_ERRORCODE, -1, false);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 11, SIG_BAC_HI_FILTERSIGN, -1, false);
                 mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, false, 12, SIG_BAC_HI_FILTERRESET, -1, false);
             }
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 13, SIG_BAC_HI_COMMSTATUS, -1, false);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 14, SIG_BAC_HI_ALLOW_ONOFF_RC_S, -1, false);
             }
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, false, 14, SIG_BAC_HI_ALLOW_ONOFF_RC_C, -1, false);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 15, SIG_BAC_HI_ALLOW_MODE_RC_S, -1, false);
             }
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, false, 15, SIG_BAC_HI_ALLOW_MODE_RC_C, -1, false);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 16, SIG_BAC_HI_ALLOW_SETPOINT_RC_S, -1, false);
             }
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, false, 16, SIG_BAC_HI_ALLOW_SETPOINT_RC_C, -1, false);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 17, SIG_BAC_HI_ALLOW_FAN_RC_S, -1, false);
             }
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, false, 17, SIG_BAC_HI_ALLOW_FAN_RC_C, -1, false);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 18, SIG_BAC_HI_TYPE, -1, false);
             }
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 19, SIG_BAC_HI_ADDRESS, -1, false);
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 20, SIG_BAC_HI_SYSADDRESS, -1, false);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 21, SIG_BAC_HI_DEHUM, -1, false);
                 mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 22, SIG_BAC_HI_DEHUM_CORRECT_S, -1, false);
@@ -1721,7 +1721,7 @@ namespace QuameTix.Projects
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 24, SIG_BAC_HI_VALVE_OPEN, -1, false);
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 25, SIG_BAC_HI_OPCONDITION, -1, false);
             mExternal.CreateHIObject(bacId, bacId++, unit.Index, -1, false, true, true, 26, SIG_BAC_HI_SW_TEMP, -1, false);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(bacId, bacId, unit.Index, -1, false, true, true, 27, SIG_BAC_HI_SW_CONFIG, -1, false);
             }
@@ -1729,7 +1729,7 @@ namespace QuameTix.Projects
 
         private void SetConversions()
         {
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 SetObjectConversion(SIG_BAC_HI_GLOBAL_MODE, 0, HvacSignalType.GLOBAL);
                 SetObjectConversion(SIG_BAC_HI_GLOBAL_FANSPEED, 2, HvacSignalType.GLOBAL);
@@ -1824,7 +1824,7 @@ namespace QuameTix.Projects
             }
             CreateHSBacNetObject(null, -1, SIG_BAC_HI_GLOBAL_ONOFF, bacId++, BacnetType.BO, true, -1, -1, true, true);
             CreateHSBacNetObject(null, -1, SIG_BAC_HI_GLOBAL_MODE, bacId++, BacnetType.MO, true, -1, 0, true, true, 0);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 CreateHSBacNetObject(null, -1, SIG_BAC_HI_GLOBAL_FANSPEED, bacId++, BacnetType.MO, true, -1, 1, true, true, 2);
             }
@@ -1844,7 +1844,7 @@ namespace QuameTix.Projects
             }
             mExternal.CreateHIObject(bacId, bacId++, -1, -1, true, true, false, 0, SIG_BAC_HI_GLOBAL_ONOFF, -1, false);
             mExternal.CreateHIObject(bacId, bacId++, -1, -1, true, true, false, 1, SIG_BAC_HI_GLOBAL_MODE, -1, false);
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 mExternal.CreateHIObject(bacId, bacId++, -1, -1, true, true, false, 2, SIG_BAC_HI_GLOBAL_FANSPEED, -1, false);
             }
@@ -2249,7 +2249,7 @@ namespace QuameTix.Projects
         /// </summary>
         private int GetSignalsToAdd(HsUnit unit)
         {
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 return SIG_BAC_HI_FANSPEED_S_CSNET;
             }
@@ -2614,7 +2614,7 @@ namespace QuameTix.Projects
             mOperations.Clear();
             mFilters.Clear();
             mRemappings.Clear();
-            if (mExternal.WorkingMode == HsConfigMode.SYSTEMLINK)
+            if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 // Each LUT_REMAP operation refers to the remapping with the same index, 0..2.
                 mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.LUT_REMAP, 0, 0, 0, 0));

@@ -184,7 +184,7 @@ namespace QuameTix.Projects
             //for the zone signals (bit2 / state2) & (bit3 / state3)
             returning_sigToAdd += 2;
 
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 //mode
                 returning_sigToAdd += 2;
@@ -282,7 +282,7 @@ namespace QuameTix.Projects
 
             // Fan signals apply only to SYS, LC and FU groups. A FanSpeed of 0 or 1 adds nothing
             // through the DPT or bit branches.
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 //fan
                 if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1)
@@ -368,7 +368,7 @@ namespace QuameTix.Projects
             }
 
             // vane position
-            if (group.Type == MEGroupType.SYS)
+            if (group.Type == MEGroupType.IC)
             {
                 if (vanePos.DptValue == DptVanePosition.DPT_VALUE1)
                 {
@@ -416,7 +416,7 @@ namespace QuameTix.Projects
             }
 
             // current Temperature
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 returning_sigToAdd += 2;
             }
@@ -432,7 +432,7 @@ namespace QuameTix.Projects
             }
 
             // temp sensor set point
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (tempSensor.Enabled)
                 {
@@ -441,7 +441,7 @@ namespace QuameTix.Projects
             }
 
             // temperature limits
-            if (group.Type == MEGroupType.SYS)
+            if (group.Type == MEGroupType.IC)
             {
                 returning_sigToAdd++;
                 returning_sigToAdd++;
@@ -461,7 +461,7 @@ namespace QuameTix.Projects
             }
 
             // MODAL SETPOINT
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 returning_sigToAdd++;
                 returning_sigToAdd++;
@@ -473,7 +473,7 @@ namespace QuameTix.Projects
             returning_sigToAdd++; //E200 FAN
             returning_sigToAdd++; //E200 Vane
 
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (opMode.EnableSetback)
                 {
@@ -486,7 +486,7 @@ namespace QuameTix.Projects
             }
 
             //de aqui a abajo es lo mismo para ecoSystem qu para FCU
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // The dual-setpoint blocks below need both DualSetPoint and INDOOR compatibility.
                 // For SYS/FU they add 6, plus 4 more when setback is on. For BU/WH/CEH they add
@@ -507,7 +507,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -525,7 +525,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -543,7 +543,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
@@ -561,7 +561,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
@@ -584,7 +584,7 @@ namespace QuameTix.Projects
             {
                 returning_sigToAdd += 1;            //CEH TYPE
             }
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 returning_sigToAdd++; //Escales operacion 
                 returning_sigToAdd++; //Escales estado 

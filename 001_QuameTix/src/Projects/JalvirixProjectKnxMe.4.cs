@@ -31,7 +31,7 @@ namespace QuameTix.Projects
             CreateKNXMEObject(group.Idx, g50Index, 0, cfgID++, false, true, 0, false, false, -1, false);
             CreateKNXMEObject(group.Idx, g50Index, 1, cfgID++, true, true, 0, false, false, -1, false);
             //Operation mode
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 //main operation mode
                 //status dpt operation mode
@@ -189,7 +189,7 @@ namespace QuameTix.Projects
             }
 
             //Fan speed
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 //enum DPT
                 if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1)
@@ -312,7 +312,7 @@ namespace QuameTix.Projects
             }
 
             //Vane position
-            if (group.Type == MEGroupType.IU)
+            if (group.Type == MEGroupType.IC)
             {
 
                 if (vanePos.DptValue == DptVanePosition.DPT_VALUE1)
@@ -376,7 +376,7 @@ namespace QuameTix.Projects
                 }
             }
             //Common setpoint
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SETPOINT_IC, cfgID++, false, true, 0, false, false, -1, false);
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SETPOINT_IC, cfgID++, true, true, 0, false, false, -1, false);
@@ -393,7 +393,7 @@ namespace QuameTix.Projects
             }
             //Room temp localy
             //This exists only for FU and IU and can be enebled or disabled by user
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (tempSensor.Enabled)
                 {
@@ -401,7 +401,7 @@ namespace QuameTix.Projects
                 }
             }
             //operating status
-            if (group.Type == MEGroupType.IU)
+            if (group.Type == MEGroupType.IC)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_OPSTATUS_LS, cfgID++, false, true, 0, false, false, -1, false);
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_OPSTATUS_LS, cfgID++, true, true, 0, false, false, -1, false);
@@ -421,7 +421,7 @@ namespace QuameTix.Projects
             }
 
             //filter disable, exists only in IU and FU groups
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_FILTER_DIS, cfgID++, false, true, 0, false, false, -1, false);
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_FILTER_DIS, cfgID++, true, true, 0, false, false, -1, false);
@@ -439,7 +439,7 @@ namespace QuameTix.Projects
             //common model obj, exists in all groups
             CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_MODEL, cfgID++, true, true, 0, false, false, -1, false);
             //setback obj, exists in indoor unit and filter unit group
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (opMode.EnableSetback)
                 {
@@ -453,7 +453,7 @@ namespace QuameTix.Projects
             }
 
             //IU dual setpoint
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -471,7 +471,7 @@ namespace QuameTix.Projects
                 }
             }
             //IU Dual setpoints
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -489,7 +489,7 @@ namespace QuameTix.Projects
                 }
             }
             //IU Dual setpoints
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -507,7 +507,7 @@ namespace QuameTix.Projects
                 }
             }
             //IU Dual setpoints
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // The two setback setpoint pairs also require the setback option. Unlike the
                 // setback mode objects, they do not check the controller model.
@@ -527,7 +527,7 @@ namespace QuameTix.Projects
                 }
             }
             //IU Dual setpoints
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
@@ -550,7 +550,7 @@ namespace QuameTix.Projects
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_OUTDOOR_TEMP, cfgID++, true, true, 0, false, false, -1, false);
             }
             //filter status and reset obj
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_FILTER, cfgID++, true, true, 0, false, false, -1, false);
                 // This is the last bus object and nothing is numbered after it, so the counter is
@@ -573,7 +573,7 @@ namespace QuameTix.Projects
             mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, 0, 1, -1, false);
             // The controller-side operation-mode objects mirror the bus-side branch conditions
             // above, one object per bus object.
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 //main operation mode
                 //status dpt operation mode
@@ -725,7 +725,7 @@ namespace QuameTix.Projects
             }
 
             //fan speed
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 //enum dpt fan speed
                 if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1)
@@ -835,7 +835,7 @@ namespace QuameTix.Projects
             }
 
             //vane position
-            if (group.Type == MEGroupType.IU)
+            if (group.Type == MEGroupType.IC)
             {
                 if (vanePos.DptValue == DptVanePosition.DPT_VALUE1)
                 {
@@ -897,7 +897,7 @@ namespace QuameTix.Projects
 
             // When the local temperature sensor is enabled, the setpoint control object takes a
             // different signal value. Its status object keeps 4 either way.
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 //common setpoint
                 int signalVal = 4;
@@ -925,7 +925,7 @@ namespace QuameTix.Projects
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, 5, SIG_KNX_ME_S_AMBTEMP, -1, false);
             }
             //room temp localy
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // This mirrors the bus-side local temperature object, which has the same IU/FU and
                 // sensor-enabled conditions.
@@ -935,7 +935,7 @@ namespace QuameTix.Projects
                 }
             }
             //operating status
-            if (group.Type == MEGroupType.IU)
+            if (group.Type == MEGroupType.IC)
             {
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, 6, SIG_KNX_ME_C_OPSTATUS_LS, -1, false);
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, 6, SIG_KNX_ME_S_OPSTATUS_LS, -1, false);
@@ -953,7 +953,7 @@ namespace QuameTix.Projects
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_HEATMODE_IC, SIG_KNX_ME_C_SPOINT_DIS, -1, false);
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_HEATMODE_IC, SIG_KNX_ME_S_SPOINT_DIS, -1, false);
             }
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 //filter disable, not for LC an ATW
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_COOLMODE_IC, SIG_KNX_ME_C_FILTER_DIS, -1, false);
@@ -971,7 +971,7 @@ namespace QuameTix.Projects
             mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, 12, SIG_KNX_ME_S_MODEL, -1, false);
             // This is mirrored from the bus pass: setback on/off needs the setback option and an
             // AE_200 or EB_50GU controller.
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (opMode.EnableSetback)
                 {
@@ -984,7 +984,7 @@ namespace QuameTix.Projects
                 }
             }
             //IU dual setpoint upper
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -1002,7 +1002,7 @@ namespace QuameTix.Projects
                 }
             }
             //IU dual setpoint lower
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -1020,7 +1020,7 @@ namespace QuameTix.Projects
                 }
             }
             //IU dual setpoint
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -1038,7 +1038,7 @@ namespace QuameTix.Projects
                 }
             }
             //IU dual setpoint
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // As in the bus pass, the setback setpoint pairs additionally need EnableSetback
                 // but not a particular controller model.
@@ -1058,7 +1058,7 @@ namespace QuameTix.Projects
                 }
             }
             //IU common
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
@@ -1081,7 +1081,7 @@ namespace QuameTix.Projects
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_BYPASSMODE_LS, SIG_KNX_ME_S_OUTDOOR_TEMP, -1, false);
             }
             //filter status
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_C_MODE_ATW, SIG_KNX_ME_S_FILTER, -1, false);
                 // This is the last controller object and nothing follows, so cfgID is passed

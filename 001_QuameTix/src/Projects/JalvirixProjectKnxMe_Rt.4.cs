@@ -56,7 +56,7 @@ namespace QuameTix.Projects
             // Operating-mode objects for the KNX and FU group types. Group types are tested one at
             // a time, so a group gets at most one of the type-specific mode blocks (this one, the
             // LC block or the BU/WH/CEH block).
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // Only one operating-mode encoding is created. The three DPT choices are
                 // exclusive, and a value that matches none of them creates no operating-mode pair
@@ -221,7 +221,7 @@ namespace QuameTix.Projects
 
             // Fan-speed objects exist only for KNX, LC and FU groups. group.FanSpeed is the number
             // of speeds the group supports, and it drives every choice below.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 // The enumerated and scaled encodings are created only for 2, 3 or 4 speeds. Any
                 // other FanSpeed value, 0 or 1 included, creates no encoded fan-speed pair.
@@ -333,7 +333,7 @@ namespace QuameTix.Projects
 
             // Vane objects are created for KNX groups only. FU and LC groups with the same options
             // get none of them.
-            if (group.Type == MEGroupType.KNX)
+            if (group.Type == MEGroupType.IC)
             {
                 // As with fan speed, only one encoding is created. A DptValue that matches neither
                 // creates no encoded vane pair.
@@ -399,7 +399,7 @@ namespace QuameTix.Projects
 
             // Indoor-unit groups (KNX, FU) use the IC setpoint objects, and air-to-water groups
             // use the plain setpoint objects. LC groups get no setpoint.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SETPOINT_IC, idx++);
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SETPOINT_IC, idx++, true);
@@ -418,7 +418,7 @@ namespace QuameTix.Projects
 
             // An ambient temperature control is created only when the temperature sensor option is
             // on. It has no matching status object because the status above already exists.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (tempSensor.Enabled)
                 {
@@ -427,7 +427,7 @@ namespace QuameTix.Projects
             }
 
             // Operation-status pair for KNX groups only.
-            if (group.Type == MEGroupType.KNX)
+            if (group.Type == MEGroupType.IC)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_OPSTATUS_LS, idx++);
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_OPSTATUS_LS, idx++, true);
@@ -450,7 +450,7 @@ namespace QuameTix.Projects
             }
 
             // The filter disable pair is created for KNX and FU groups only.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_FILTER_DIS, idx++);
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_FILTER_DIS, idx++, true);
@@ -467,7 +467,7 @@ namespace QuameTix.Projects
 
             // Setback value pair. It needs the same three conditions as the setback mode objects
             // earlier: group type, option and controller model.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (opMode.EnableSetback)
                 {
@@ -485,7 +485,7 @@ namespace QuameTix.Projects
             // the two setback bounds for indoor units; heat, eco, hot water, freeze and cool for
             // air-to-water. Regrouping these blocks is safe only if the controller-side order
             // changes the same way.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -502,7 +502,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -519,7 +519,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -538,7 +538,7 @@ namespace QuameTix.Projects
 
             // The setback bounds need the setback option in addition to dual setpoints, but not
             // the controller model that the setback mode objects require.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL
                     && opMode.EnableSetback)
@@ -556,7 +556,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL
                     && opMode.EnableSetback)
@@ -581,7 +581,7 @@ namespace QuameTix.Projects
             }
             // Filter status and reset are created for KNX, LC and FU groups. The reset is created
             // without the status flag.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_FILTER, idx++, true);
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_FILTER_RST, idx++);
@@ -648,7 +648,7 @@ namespace QuameTix.Projects
             // Controller-side mode points mirror the bus-side blocks one to one. The eighth
             // argument is the bus-object constant the point belongs to, and the ninth is an option
             // passed through unchanged.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                 {
@@ -883,7 +883,7 @@ namespace QuameTix.Projects
 
             // Fan points use the same group-type set, speed-count tests and option-flag branches
             // as the bus side. All of them pass 2 in the seventh argument.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 // Enumerated fan points are created only for 2, 3 or 4 speeds, as on the bus side.
                 if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1)
@@ -986,7 +986,7 @@ namespace QuameTix.Projects
             }
 
             // Vane points exist for KNX groups only and use 3 in the seventh argument.
-            if (group.Type == MEGroupType.KNX)
+            if (group.Type == MEGroupType.IC)
             {
                 if (vanePos.DptValue == DptVanePosition.DPT_VALUE1)
                 {
@@ -1046,7 +1046,7 @@ namespace QuameTix.Projects
             }
             // The setpoint control's category argument changes with the temperature sensor option.
             // It is 4 without the sensor and a constant with it. The status point always uses 4.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 int groupType = 4;
                 if (tempSensor.Enabled)
@@ -1081,7 +1081,7 @@ namespace QuameTix.Projects
 
             // The ambient temperature control point exists only with the sensor option. It lines
             // up with the single bus-side ambient control object.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (tempSensor.Enabled)
                 {
@@ -1090,7 +1090,7 @@ namespace QuameTix.Projects
             }
 
             // Operation-status points for KNX groups only.
-            if (group.Type == MEGroupType.KNX)
+            if (group.Type == MEGroupType.IC)
             {
                 // ME_OPSTATUS_LS
                 mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, 6, SIG_KNX_ME_C_OPSTATUS_LS, -1, false);
@@ -1116,7 +1116,7 @@ namespace QuameTix.Projects
             }
 
             // Filter disable points exist for KNX and FU groups only.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // ME_FILTER_DIS
                 mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_COOLMODE_IC, SIG_KNX_ME_C_FILTER_DIS, -1, false);
@@ -1137,7 +1137,7 @@ namespace QuameTix.Projects
             // ME_MODEL
             mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, true, 12, SIG_KNX_ME_S_MODEL, -1, false);
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (opMode.EnableSetback)
                 {
@@ -1150,7 +1150,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -1169,7 +1169,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -1187,7 +1187,7 @@ namespace QuameTix.Projects
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_C_MODE_LS, SIG_KNX_ME_S_SPOINT_ECO, -1, false);
                 }
             }
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
@@ -1206,7 +1206,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL 
                     && opMode.EnableSetback)
@@ -1226,7 +1226,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL
                     && opMode.EnableSetback)
@@ -1255,7 +1255,7 @@ namespace QuameTix.Projects
             }
 
             // ME_FILTER
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 // The filter status point carries the status flag, while the filter reset point
                 // does not. This matches the bus-side status/reset pair.

@@ -122,7 +122,7 @@ namespace QuameTix.Projects
                     case 8:
                         // Fahrenheit limits are ºC × 1.8 + 32, written with a comma as the decimal
                         // separator: 18 → 64,4, 16 → 60,8 and 30 → 86.
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "Cool:18..30 ºC; Heat: 16..30 ºC" : "Cool:64,4..86 ºF; Heat:60,8..86 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "Cool:18..30 ºC; Heat: 16..30 ºC" : "Cool:64,4..86 ºF; Heat:60,8..86 ºF");
                     case 9:
                         return "0-Off, 1-On";
                     case 10:
@@ -225,34 +225,34 @@ namespace QuameTix.Projects
                     case 39:
                         return "0-Swing Off, 1-Swing On ";
                     case 40:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "Cool:18..30 ºC; Heat:16..30 ºC" : "Cool:64,4..86 ºF; Heat:60,8..86 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "Cool:18..30 ºC; Heat:16..30 ºC" : "Cool:64,4..86 ºF; Heat:60,8..86 ºF");
                     case 41:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "Cool:18..30 ºC; Heat:16..30 ºC" : "Cool:64,4..86 ºF; Heat:60,8..86 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "Cool:18..30 ºC; Heat:16..30 ºC" : "Cool:64,4..86 ºF; Heat:60,8..86 ºF");
                     case 42:
                         // Same conversion as above: -41 × 1.8 + 32 = -41,8, and 100 → 212.
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "-41..100 ºC" : "-41,8..212 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "-41..100 ºC" : "-41,8..212 ºF");
                     case 43:
                         // Entries 43, 52, 83 to 85 and 94 give only the unit symbol, without a
                         // range.
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "ºC" : "ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "ºC" : "ºF");
                     case 44:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "8..18 ºC" : "46,4..64,4 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "8..18 ºC" : "46,4..64,4 ºF");
                     case 45:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "8..18 ºC" : "46,4..64,4 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "8..18 ºC" : "46,4..64,4 ºF");
                     case 46:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "8..25 ºC" : "46,4..77 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "8..25 ºC" : "46,4..77 ºF");
                     case 47:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "8..25 ºC" : "46,4..77 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "8..25 ºC" : "46,4..77 ºF");
                     case 48:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "30..43 ºC" : "86..109,4 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "30..43 ºC" : "86..109,4 ºF");
                     case 49:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "30..43 ºC" : "86..109,4 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "30..43 ºC" : "86..109,4 ºF");
                     case 50:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "18..43 ºC" : "64,4..109,4 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "18..43 ºC" : "64,4..109,4 ºF");
                     case 51:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "18..43 ºC" : "64,4..109,4 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "18..43 ºC" : "64,4..109,4 ºF");
                     case 52:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "ºC" : "ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "ºC" : "ºF");
                     case 53:
                         return "0-No Error, X-Error (100..999)";
                     case 54:
@@ -302,41 +302,41 @@ namespace QuameTix.Projects
                     case 76:
                         return "1-Force mode active, 0-Force mode not active";
                     case 77:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "30..75 ºC" : "86..167 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "30..75 ºC" : "86..167 ºF");
                     case 78:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "30..75 ºC" : "86..167 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "30..75 ºC" : "86..167 ºF");
                     case 79:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "35..75 ºC" : "95..167 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "35..75 ºC" : "95..167 ºF");
                     case 80:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "35..75 ºC" : "95..167 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "35..75 ºC" : "95..167 ºF");
                     case 81:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "30..70 ºC" : "86..158 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "30..70 ºC" : "86..158 ºF");
                     case 82:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "30..70 ºC" : "86..158 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "30..70 ºC" : "86..158 ºF");
                     case 83:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "ºC" : "ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "ºC" : "ºF");
                     case 84:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "ºC" : "ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "ºC" : "ºF");
                     case 85:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "ºC" : "ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "ºC" : "ºF");
                     case 86:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "Cool (5..25 ºC) Heat(15..50 ºC)" : "Cool (41..77 ºF) Heat(59..122 ºF)");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "Cool (5..25 ºC) Heat(15..50 ºC)" : "Cool (41..77 ºF) Heat(59..122 ºF)");
                     case 87:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "Cool (5..25 ºC) Heat(15..50 ºC)" : "Cool (41..77 ºF) Heat(59..122 ºF)");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "Cool (5..25 ºC) Heat(15..50 ºC)" : "Cool (41..77 ºF) Heat(59..122 ºF)");
                     case 88:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "25..80 ºC" : "77..176 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "25..80 ºC" : "77..176 ºF");
                     case 89:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "25..80 ºC" : "77..176 ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "25..80 ºC" : "77..176 ºF");
                     case 90:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "Cool(5..25 ºC) Heat(15..55 ºC)" : "Cool(41..77 ºF) Heat(59..131 ºF)");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "Cool(5..25 ºC) Heat(15..55 ºC)" : "Cool(41..77 ºF) Heat(59..131 ºF)");
                     case 91:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "Cool(5..25 ºC) Heat(15..55 ºC)" : "Cool(41..77 ºF) Heat(59..131 ºF)");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "Cool(5..25 ºC) Heat(15..55 ºC)" : "Cool(41..77 ºF) Heat(59..131 ºF)");
                     case 92:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "CHILLER-Cool/Cool Storage (-10..25 ºC) CHILLER-Heat/Hot Water (25..55 ºC)" : "CHILLER-Cool/Cool Storage (14..77 ºF) CHILLER-Heat/Hot Water (77..131 ºF)");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "CHILLER-Cool/Cool Storage (-10..25 ºC) CHILLER-Heat/Hot Water (25..55 ºC)" : "CHILLER-Cool/Cool Storage (14..77 ºF) CHILLER-Heat/Hot Water (77..131 ºF)");
                     case 93:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "CHILLER-Cool/Cool Storage (-10..25 ºC) CHILLER-Heat/Hot Water (25..55 ºC)" : "CHILLER-Cool/Cool Storage (14..77 ºF) CHILLER-Heat/Hot Water (77..131 ºF)");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "CHILLER-Cool/Cool Storage (-10..25 ºC) CHILLER-Heat/Hot Water (25..55 ºC)" : "CHILLER-Cool/Cool Storage (14..77 ºF) CHILLER-Heat/Hot Water (77..131 ºF)");
                     case 94:
-                        return (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius ? "ºC" : "ºF");
+                        return (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS ? "ºC" : "ºF");
                     case 95:
                         return "0-Off, 1-On";
                     case 96:
@@ -411,7 +411,7 @@ namespace QuameTix.Projects
             // The unit symbol is chosen once from the current TemperatureMode and is appended only
             // to the temperature names, for example "Control_Temperature Setpoint (ºC)".
             string temperatureMode;
-            if (mExternal.TemperatureMode == ExternalSM.TemperatureModeType.ModeCelpius)
+            if (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS)
             {
                 temperatureMode = "ºC";
             }

@@ -100,7 +100,7 @@ namespace QuameTix.Projects
             string tempMode;
 
             // Any mode other than Celsius falls through to the Fahrenheit label.
-            if (mExternal.TemperatureMode == SMTemperatureMode.Celsius)
+            if (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS)
             {
                 tempMode = "9.001: temperature (ºC)";
             }

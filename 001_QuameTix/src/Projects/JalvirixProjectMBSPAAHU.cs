@@ -1524,331 +1524,331 @@ namespace QuameTix.Projects
 
             //CREATE PAABC OBJECT UNIT UNIT
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Unit, i, i++, false, true, true, true, 0, 0
+                PAAHUObjectType.IU, i, i++, false, true, true, true, 0, 0
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Unit, i, i++, false, true, true, true, 1, 1
+                PAAHUObjectType.IU, i, i++, false, true, true, true, 1, 1
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Unit, i, i++, false, true, true, true, 2, 2
+                PAAHUObjectType.IU, i, i++, false, true, true, true, 2, 2
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Unit, i, i++, false, true, true, true, 3, 3, 0, true
+                PAAHUObjectType.IU, i, i++, false, true, true, true, 3, 3, 0, true
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Unit, i, i++, false, true, true, true, 4, 4, 0, true
+                PAAHUObjectType.IU, i, i++, false, true, true, true, 4, 4, 0, true
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Unit, i, i++, false, true, true, true, 5, 5, 0, true
+                PAAHUObjectType.IU, i, i++, false, true, true, true, 5, 5, 0, true
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Unit, i, i++, false, true, true, true, 6, 6, 0, true
+                PAAHUObjectType.IU, i, i++, false, true, true, true, 6, 6, 0, true
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Unit, i, i++, false, true, true, true, 7, 7, 0, true
+                PAAHUObjectType.IU, i, i++, false, true, true, true, 7, 7, 0, true
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Unit, i, i++, false, true, true, true, 8, 8, 0, true
+                PAAHUObjectType.IU, i, i++, false, true, true, true, 8, 8, 0, true
             );
 
             //CREATE PAABC OBJECT UNIT DIAGNOSTIC
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, 0, 9
+                PAAHUObjectType.OU, i, i++, false, true, true, true, 0, 9
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, 1, SIG_MBS_PAAHU_UNIT_COMPRESSOR
+                PAAHUObjectType.OU, i, i++, false, true, true, false, 1, SIG_MBS_PAAHU_UNIT_COMPRESSOR
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, 2, SIG_MBS_PAAHU_UNIT_HIGH_LOAD
+                PAAHUObjectType.OU, i, i++, false, true, true, false, 2, SIG_MBS_PAAHU_UNIT_HIGH_LOAD
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, 3, SIG_MBS_PAAHU_UNIT_DEFROST
+                PAAHUObjectType.OU, i, i++, false, true, true, false, 3, SIG_MBS_PAAHU_UNIT_DEFROST
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, 4, SIG_MBS_PAAHU_UNIT_FREEZE
+                PAAHUObjectType.OU, i, i++, false, true, true, false, 4, SIG_MBS_PAAHU_UNIT_FREEZE
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, 5, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_EP
+                PAAHUObjectType.OU, i, i++, false, true, true, false, 5, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_EP
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, 6, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_BAL
+                PAAHUObjectType.OU, i, i++, false, true, true, false, 6, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_BAL
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, 7, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_SUC
+                PAAHUObjectType.OU, i, i++, false, true, true, false, 7, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_SUC
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, 8, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_DISCH
+                PAAHUObjectType.OU, i, i++, false, true, true, false, 8, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_DISCH
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, 9, SIG_MBS_PAAHU_UNIT_OU_3WAY
+                PAAHUObjectType.OU, i, i++, false, true, true, false, 9, SIG_MBS_PAAHU_UNIT_OU_3WAY
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_COMPRESSOR, SIG_MBS_PAAHU_UNIT_OUT_AMB_TEMP, 0, true
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_COMPRESSOR, SIG_MBS_PAAHU_UNIT_OUT_AMB_TEMP, 0, true
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_HIGH_LOAD, SIG_MBS_PAAHU_UNIT_DN_INV1_TARG_HZ
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_HIGH_LOAD, SIG_MBS_PAAHU_UNIT_DN_INV1_TARG_HZ
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_DEFROST, SIG_MBS_PAAHU_UNIT_DN_INV1_CURR_HZ
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_DEFROST, SIG_MBS_PAAHU_UNIT_DN_INV1_CURR_HZ
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_FREEZE, SIG_MBS_PAAHU_UNIT_COMPR_DISCH_TEMP, 0, true
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_FREEZE, SIG_MBS_PAAHU_UNIT_COMPR_DISCH_TEMP, 0, true
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_EP, SIG_MBS_PAAHU_UNIT_4WAY_VALVE
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_EP, SIG_MBS_PAAHU_UNIT_4WAY_VALVE
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_BAL, SIG_MBS_PAAHU_UNIT_2WAY_VALVE_BYPAS
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_BAL, SIG_MBS_PAAHU_UNIT_2WAY_VALVE_BYPAS
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_SUC, SIG_MBS_PAAHU_UNIT_EXP_VALVE_STEPS
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_SUC, SIG_MBS_PAAHU_UNIT_EXP_VALVE_STEPS
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_DISCH, SIG_MBS_PAAHU_UNIT_FAN_STEPS
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_DISCH, SIG_MBS_PAAHU_UNIT_FAN_STEPS
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_OU_3WAY, SIG_MBS_PAAHU_UNIT_DEFROST_TEMP, 0, true
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_OU_3WAY, SIG_MBS_PAAHU_UNIT_DEFROST_TEMP, 0, true
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_OUT_AMB_TEMP, SIG_MBS_PAAHU_UNIT_IDUPR
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_OUT_AMB_TEMP, SIG_MBS_PAAHU_UNIT_IDUPR
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_DN_INV1_TARG_HZ, SIG_MBS_PAAHU_UNIT_GRSET
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_DN_INV1_TARG_HZ, SIG_MBS_PAAHU_UNIT_GRSET
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_DN_INV1_CURR_HZ, SIG_MBS_PAAHU_UNIT_GROUP_SETTING
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_DN_INV1_CURR_HZ, SIG_MBS_PAAHU_UNIT_GROUP_SETTING
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_COMPR_DISCH_TEMP, SIG_MBS_PAAHU_UNIT_RCPROBPOS
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_COMPR_DISCH_TEMP, SIG_MBS_PAAHU_UNIT_RCPROBPOS
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_4WAY_VALVE, SIG_MBS_PAAHU_UNIT_RCPROBECON
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_4WAY_VALVE, SIG_MBS_PAAHU_UNIT_RCPROBECON
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_2WAY_VALVE_BYPAS, SIG_MBS_PAAHU_UNIT_ODUEEVCON
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_2WAY_VALVE_BYPAS, SIG_MBS_PAAHU_UNIT_ODUEEVCON
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_EXP_VALVE_STEPS, SIG_MBS_PAAHU_UNIT_EXCTINPUT
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_EXP_VALVE_STEPS, SIG_MBS_PAAHU_UNIT_EXCTINPUT
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_FAN_STEPS, SIG_MBS_PAAHU_UNIT_EXTINP
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_FAN_STEPS, SIG_MBS_PAAHU_UNIT_EXTINP
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_DEFROST_TEMP, SIG_MBS_PAAHU_UNIT_FANSPCURA
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_DEFROST_TEMP, SIG_MBS_PAAHU_UNIT_FANSPCURA
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_IDUPR, SIG_MBS_PAAHU_UNIT_FAN5STEPCUR
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_IDUPR, SIG_MBS_PAAHU_UNIT_FAN5STEPCUR
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_GRSET, SIG_MBS_PAAHU_UNIT_FAN5STEPSET
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_GRSET, SIG_MBS_PAAHU_UNIT_FAN5STEPSET
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_GROUP_SETTING, SIG_MBS_PAAHU_UNIT_THERMOST
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_GROUP_SETTING, SIG_MBS_PAAHU_UNIT_THERMOST
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_RCPROBPOS, SIG_MBS_PAAHU_UNIT_THERMOTIME
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_RCPROBPOS, SIG_MBS_PAAHU_UNIT_THERMOTIME
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_RCPROBECON, SIG_MBS_PAAHU_UNIT_DEMAND
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_RCPROBECON, SIG_MBS_PAAHU_UNIT_DEMAND
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_ODUEEVCON, SIG_MBS_PAAHU_UNIT_STBY
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_ODUEEVCON, SIG_MBS_PAAHU_UNIT_STBY
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_EXCTINPUT, SIG_MBS_PAAHU_UNIT_INSPECT
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_EXCTINPUT, SIG_MBS_PAAHU_UNIT_INSPECT
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_EXTINP, SIG_MBS_PAAHU_UNIT_OILALARM
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_EXTINP, SIG_MBS_PAAHU_UNIT_OILALARM
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_FANSPCURA, SIG_MBS_PAAHU_UNIT_IDUALARM
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_FANSPCURA, SIG_MBS_PAAHU_UNIT_IDUALARM
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_FAN5STEPCUR, SIG_MBS_PAAHU_UNIT_ODUALARM
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_FAN5STEPCUR, SIG_MBS_PAAHU_UNIT_ODUALARM
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_FAN5STEPSET, SIG_MBS_PAAHU_UNIT_SUC, 0, true
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_FAN5STEPSET, SIG_MBS_PAAHU_UNIT_SUC, 0, true
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_THERMOST, SIG_MBS_PAAHU_UNIT_THERMOFO1
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_THERMOST, SIG_MBS_PAAHU_UNIT_THERMOFO1
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_THERMOTIME, SIG_MBS_PAAHU_UNIT_THERMOFO0
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_THERMOTIME, SIG_MBS_PAAHU_UNIT_THERMOFO0
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_DEMAND, SIG_MBS_PAAHU_UNIT_FORCETESTR
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_DEMAND, SIG_MBS_PAAHU_UNIT_FORCETESTR
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_STBY, SIG_MBS_PAAHU_UNIT_TESTRUN
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_STBY, SIG_MBS_PAAHU_UNIT_TESTRUN
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_INSPECT, SIG_MBS_PAAHU_UNIT_UNDOPER
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_INSPECT, SIG_MBS_PAAHU_UNIT_UNDOPER
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_OILALARM, SIG_MBS_PAAHU_UNIT_OPMOSETAUTMODE
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_OILALARM, SIG_MBS_PAAHU_UNIT_OPMOSETAUTMODE
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_IDUALARM, SIG_MBS_PAAHU_UNIT_REEXTPOSPROH
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_IDUALARM, SIG_MBS_PAAHU_UNIT_REEXTPOSPROH
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_ODUALARM, SIG_MBS_PAAHU_UNIT_IDUFAN
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_ODUALARM, SIG_MBS_PAAHU_UNIT_IDUFAN
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_SUC, SIG_MBS_PAAHU_UNIT_EXTINPUT
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_SUC, SIG_MBS_PAAHU_UNIT_EXTINPUT
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_THERMOFO1, SIG_MBS_PAAHU_UNIT_FLAPPOSITION
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_THERMOFO1, SIG_MBS_PAAHU_UNIT_FLAPPOSITION
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_THERMOFO0, SIG_MBS_PAAHU_UNIT_MODECOM
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_THERMOFO0, SIG_MBS_PAAHU_UNIT_MODECOM
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_FORCETESTR, SIG_MBS_PAAHU_UNIT_MODEAUTOCOM
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_FORCETESTR, SIG_MBS_PAAHU_UNIT_MODEAUTOCOM
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_TESTRUN, SIG_MBS_PAAHU_UNIT_MODEFIX
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_TESTRUN, SIG_MBS_PAAHU_UNIT_MODEFIX
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_UNDOPER, SIG_MBS_PAAHU_UNIT_FANSPEFORCE1
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_UNDOPER, SIG_MBS_PAAHU_UNIT_FANSPEFORCE1
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_OPMOSETAUTMODE, SIG_MBS_PAAHU_UNIT_FANSPEFORCE2
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_OPMOSETAUTMODE, SIG_MBS_PAAHU_UNIT_FANSPEFORCE2
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_REEXTPOSPROH, SIG_MBS_PAAHU_UNIT_THERMO
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_REEXTPOSPROH, SIG_MBS_PAAHU_UNIT_THERMO
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_IDUFAN, SIG_MBS_PAAHU_UNIT_IDUOFF
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_IDUFAN, SIG_MBS_PAAHU_UNIT_IDUOFF
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_EXTINPUT, SIG_MBS_PAAHU_UNIT_BANFAN
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_EXTINPUT, SIG_MBS_PAAHU_UNIT_BANFAN
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_FLAPPOSITION, SIG_MBS_PAAHU_UNIT_MEC_VALVE_POS_R
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_FLAPPOSITION, SIG_MBS_PAAHU_UNIT_MEC_VALVE_POS_R
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_MODECOM, SIG_MBS_PAAHU_UNIT_DEMAND_LIMIT_RATIO
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_MODECOM, SIG_MBS_PAAHU_UNIT_DEMAND_LIMIT_RATIO
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_MODEAUTOCOM, SIG_MBS_PAAHU_UNIT_ODUCAPAI
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_MODEAUTOCOM, SIG_MBS_PAAHU_UNIT_ODUCAPAI
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_MODEFIX, SIG_MBS_PAAHU_UNIT_ODUMODEL
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_MODEFIX, SIG_MBS_PAAHU_UNIT_ODUMODEL
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_FANSPEFORCE1, SIG_MBS_PAAHU_UNIT_ODUTYPE
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_FANSPEFORCE1, SIG_MBS_PAAHU_UNIT_ODUTYPE
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_FANSPEFORCE2, SIG_MBS_PAAHU_UNIT_EEV_OPERABLE
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_FANSPEFORCE2, SIG_MBS_PAAHU_UNIT_EEV_OPERABLE
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_THERMO, SIG_MBS_PAAHU_UNIT_BLOWOUT_TEMPERATURE
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_THERMO, SIG_MBS_PAAHU_UNIT_BLOWOUT_TEMPERATURE
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_IDUOFF, SIG_MBS_PAAHU_UNIT_RAP_VALVE
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_IDUOFF, SIG_MBS_PAAHU_UNIT_RAP_VALVE
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_BANFAN, SIG_MBS_PAAHU_UNIT_ROMTYPE
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_BANFAN, SIG_MBS_PAAHU_UNIT_ROMTYPE
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_MEC_VALVE_POS_R, SIG_MBS_PAAHU_UNIT_ENERGYSAV
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_MEC_VALVE_POS_R, SIG_MBS_PAAHU_UNIT_ENERGYSAV
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_DEMAND_LIMIT_RATIO, SIG_MBS_PAAHU_UNIT_R32R410A
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_DEMAND_LIMIT_RATIO, SIG_MBS_PAAHU_UNIT_R32R410A
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_ODUCAPAI, SIG_MBS_PAAHU_UNIT_EEVCONT
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_ODUCAPAI, SIG_MBS_PAAHU_UNIT_EEVCONT
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_ODUMODEL, SIG_MBS_PAAHU_UNIT_LOWCAPIDU
+                PAAHUObjectType.OU, i, i++, false, true, true, false, SIG_MBS_PAAHU_UNIT_ODUMODEL, SIG_MBS_PAAHU_UNIT_LOWCAPIDU
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Diagnostic, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_ODUTYPE, SIG_MBS_PAAHU_UNIT_DISP
+                PAAHUObjectType.OU, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_ODUTYPE, SIG_MBS_PAAHU_UNIT_DISP
             );
 
             //CREATE PAABC OBJECT UNIT CONFIGURATION
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Configuration, i, i++, false, true, true, true, 0, SIG_MBS_PAAHU_CONF_TYPE
+                PAAHUObjectType.CFG, i, i++, false, true, true, true, 0, SIG_MBS_PAAHU_CONF_TYPE
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Configuration, i, i++, false, true, true, true, 1, SIG_MBS_PAAHU_CONF_FORMAT
+                PAAHUObjectType.CFG, i, i++, false, true, true, true, 1, SIG_MBS_PAAHU_CONF_FORMAT
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Configuration, i, i++, false, true, true, true, 2, SIG_MBS_PAAHU_CONF_CAPACITY
+                PAAHUObjectType.CFG, i, i++, false, true, true, true, 2, SIG_MBS_PAAHU_CONF_CAPACITY
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Configuration, i, i++, false, true, true, true, 3, SIG_MBS_PAAHU_CONF_INDOOR_ADDR
+                PAAHUObjectType.CFG, i, i++, false, true, true, true, 3, SIG_MBS_PAAHU_CONF_INDOOR_ADDR
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Configuration, i, i++, false, true, true, true, 4, SIG_MBS_PAAHU_CONF_SYS_ADDR
+                PAAHUObjectType.CFG, i, i++, false, true, true, true, 4, SIG_MBS_PAAHU_CONF_SYS_ADDR
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Configuration, i, i++, false, true, true, true, 5, SIG_MBS_PAAHU_CONF_CENTRAL_ADDR
+                PAAHUObjectType.CFG, i, i++, false, true, true, true, 5, SIG_MBS_PAAHU_CONF_CENTRAL_ADDR
             );
 
             //CREATE PAABC OBJECT UNIT CONTRIOL
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, 0, SIG_MBS_PAAHU_CONTR_AIR_INLET, 0, true
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, 0, SIG_MBS_PAAHU_CONTR_AIR_INLET, 0, true
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, 1, SIG_MBS_PAAHU_CONTR_AIR_OUTLET, 0, true
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, 1, SIG_MBS_PAAHU_CONTR_AIR_OUTLET, 0, true
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, 2, SIG_MBS_PAAHU_CONTR_AIR_OUTLET2, 0, true
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, 2, SIG_MBS_PAAHU_CONTR_AIR_OUTLET2, 0, true
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, 3, SIG_MBS_PAAHU_CONTR_CO2_SENSOR_QUALITY
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, 3, SIG_MBS_PAAHU_CONTR_CO2_SENSOR_QUALITY
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, 4, SIG_MBS_PAAHU_CONTR_HUMIDITY_SENSOR
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, 4, SIG_MBS_PAAHU_CONTR_HUMIDITY_SENSOR
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, 5, SIG_MBS_PAAHU_CONTR_AIR_FILTER_DIFF
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, 5, SIG_MBS_PAAHU_CONTR_AIR_FILTER_DIFF
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, 6, SIG_MBS_PAAHU_CONTR_FRESH_AIR_FAN_DIFF
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, 6, SIG_MBS_PAAHU_CONTR_FRESH_AIR_FAN_DIFF
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, 7, SIG_MBS_PAAHU_CONTR_EXHOUST_AIR_DIFF
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, 7, SIG_MBS_PAAHU_CONTR_EXHOUST_AIR_DIFF
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, 8, SIG_MBS_PAAHU_CONTR_EXT_ERROR1
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, 8, SIG_MBS_PAAHU_CONTR_EXT_ERROR1
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, 9, SIG_MBS_PAAHU_CONTR_EXT_ERROR2
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, 9, SIG_MBS_PAAHU_CONTR_EXT_ERROR2
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_COMPRESSOR, SIG_MBS_PAAHU_CONTR_INLET_FAN
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_COMPRESSOR, SIG_MBS_PAAHU_CONTR_INLET_FAN
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_HIGH_LOAD, SIG_MBS_PAAHU_CONTR_EXHOUST_FAN
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_HIGH_LOAD, SIG_MBS_PAAHU_CONTR_EXHOUST_FAN
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_DEFROST, SIG_MBS_PAAHU_CONTR_HEAT_RECOVERY
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_DEFROST, SIG_MBS_PAAHU_CONTR_HEAT_RECOVERY
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_FREEZE, SIG_MBS_PAAHU_CONTR_EXT_HEAT_COOL
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_FREEZE, SIG_MBS_PAAHU_CONTR_EXT_HEAT_COOL
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_EP, SIG_MBS_PAAHU_CONTR_INLET_FAN_ONOFF
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_EP, SIG_MBS_PAAHU_CONTR_INLET_FAN_ONOFF
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_BAL, SIG_MBS_PAAHU_CONTR_EXHOUST_FAN_ONOFF
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_BAL, SIG_MBS_PAAHU_CONTR_EXHOUST_FAN_ONOFF
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_SUC, SIG_MBS_PAAHU_CONTR_HEAT_RECOVERY_REC
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_SUC, SIG_MBS_PAAHU_CONTR_HEAT_RECOVERY_REC
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_DISCH, SIG_MBS_PAAHU_CONTR_DA1
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_SOLE_VALVE_DISCH, SIG_MBS_PAAHU_CONTR_DA1
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_OU_3WAY, SIG_MBS_PAAHU_CONTR_DA2
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_OU_3WAY, SIG_MBS_PAAHU_CONTR_DA2
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_OUT_AMB_TEMP, SIG_MBS_PAAHU_CONTR_HF_ONOFF
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_OUT_AMB_TEMP, SIG_MBS_PAAHU_CONTR_HF_ONOFF
             );
             mExternal.CreatePAAHUObject(
-                PAAHUObjectType.Control, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_DN_INV1_TARG_HZ, SIG_MBS_PAAHU_CONTR_EXT_HEAT_COL_REL
+                PAAHUObjectType.DUMMY, i, i++, false, true, true, true, SIG_MBS_PAAHU_UNIT_DN_INV1_TARG_HZ, SIG_MBS_PAAHU_CONTR_EXT_HEAT_COL_REL
             );
         }
 

@@ -60,7 +60,7 @@ namespace QuameTix.Projects
             int fanSpeed = meG50.Groups[selectedGroup].FanSpeed;
             // ON_OFF;
             numSignals += 1;
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 // VAME;
                 numSignals += 1;
@@ -82,7 +82,7 @@ namespace QuameTix.Projects
             {
                 if (fanSpeed >= 2 && fanSpeed <= 4)
                 {
-                    if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+                    if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
                     {
                         // VAME_FAN;
                         numSignals += 1;
@@ -96,7 +96,7 @@ namespace QuameTix.Projects
             }
             else
             {
-                if (groupType == MEGroupType.IS || groupType == MEGroupType.LC || groupType == MEGroupType.FU)
+                if (groupType == MEGroupType.IC || groupType == MEGroupType.LC || groupType == MEGroupType.FU)
                 {
                     // FAN_SPEED_;
                     numSignals += 1;
@@ -105,7 +105,7 @@ namespace QuameTix.Projects
 
             if (mInternal.AddressMode != MbsAddressMode.V4_COMP)
             {
-                if (groupType == MEGroupType.IS)
+                if (groupType == MEGroupType.IC)
                 {
                     // SLATS
                     numSignals += 1;
@@ -113,13 +113,13 @@ namespace QuameTix.Projects
             }
             else
             {
-                if (groupType == MEGroupType.IS)
+                if (groupType == MEGroupType.IC)
                 {
                     // SLATS
                     numSignals += 1;
                 }
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 // SET_POINT;
                 numSignals += 1;
@@ -134,7 +134,7 @@ namespace QuameTix.Projects
                 // ROOM_TEMP;
                 numSignals += 1;
             }
-            if (groupType == MEGroupType.IS)
+            if (groupType == MEGroupType.IC)
             {
                 // OUTSIDE_TEMP;
                 numSignals += 1;
@@ -161,7 +161,7 @@ namespace QuameTix.Projects
                 // HAS_URC_OR_TOUCH;
                 numSignals += 1;
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.LC || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.LC || groupType == MEGroupType.FU)
             {
                 // ERROR_STATE;
                 numSignals += 1;
@@ -173,7 +173,7 @@ namespace QuameTix.Projects
 
                 if (meG50.Compatibility == CompatibilityMode.NEW_MODEL)
                 {
-                    if (groupType == MEGroupType.IS)
+                    if (groupType == MEGroupType.IC)
                     {
                         // LOCK;
                         numSignals += 1;
@@ -185,14 +185,14 @@ namespace QuameTix.Projects
                     }
 
 
-                    if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+                    if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
                     {
                         // SWING;
                         numSignals += 1;
                     }
                 }
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
@@ -221,7 +221,7 @@ namespace QuameTix.Projects
             }
             // The set point blocks below come in IS/FU and BU/WH/CEH pairs. For IS/FU, cool and
             // auto need VIRTUAL compatibility, but dry, fan and ventilation do not.
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
@@ -247,7 +247,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
@@ -273,7 +273,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
@@ -295,7 +295,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
@@ -317,7 +317,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
@@ -340,7 +340,7 @@ namespace QuameTix.Projects
                 }
             }
             // Interface, scheduler and battery are counted only when the group has Urc set.
-            if (((groupType == MEGroupType.IS || groupType == MEGroupType.FU) && (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)) && urc)
+            if (((groupType == MEGroupType.IC || groupType == MEGroupType.FU) && (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)) && urc)
             {
                 // INTERFACE
                 numSignals += 1;
@@ -356,7 +356,7 @@ namespace QuameTix.Projects
                 // FILTER_CLEAN;
                 numSignals += 1;
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.LC || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.LC || groupType == MEGroupType.FU)
             {
                 // AIR_FLOW;
                 numSignals += 1;

@@ -49,7 +49,7 @@ namespace QuameTix.Projects
                 // number, LC has its own, and BU, WH and CEH share a third. Any other group kind
                 // gets no operating-mode signal, so nothing is added and the index is not
                 // advanced.
-                if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+                if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 1, ii++, 16, 0, 255,
                     (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
@@ -70,7 +70,7 @@ namespace QuameTix.Projects
                 // In V4_COMP mode the operating-mode signal uses the V4 identifiers. The grouping
                 // also differs from the other mode: FU moves to the LC signal here. Each kind
                 // carries its own value in the argument that is -1 for most signals.
-                if (group.Type == MEGroupType.AC)
+                if (group.Type == MEGroupType.IC)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_OPMODE_IC_V4, ii++, 16, 0, 255,
                     (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 12, false);
@@ -95,7 +95,7 @@ namespace QuameTix.Projects
                 // the same cases.
                 if (group.FanSpeed == 4)
                 {
-                    if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+                    if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 4, ii++, 16, 0, 255,
                         (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 17, false);
@@ -108,7 +108,7 @@ namespace QuameTix.Projects
                 }
                 else if (group.FanSpeed == 3)
                 {
-                    if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+                    if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 4, ii++, 16, 0, 255,
                         (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 18, false);
@@ -121,7 +121,7 @@ namespace QuameTix.Projects
                 }
                 else if (group.FanSpeed == 2)
                 {
-                    if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+                    if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 4, ii++, 16, 0, 255,
                         (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 19, false);
@@ -137,7 +137,7 @@ namespace QuameTix.Projects
             {
                 // In V4_COMP mode one fan-speed signal replaces the per-speed-count variants, so
                 // group.FanSpeed is not consulted at all.
-                if (group.Type == MEGroupType.AC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+                if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_FANSPEED_V4, ii++, 16, 0, 255,
                     (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 15, false);
@@ -148,7 +148,7 @@ namespace QuameTix.Projects
             if (mInternal.AddressMode != MbsAddressMode.V4_COMP)
             {
                 // Only AC groups get an airflow direction signal, in either address mode.
-                if (group.Type == MEGroupType.AC)
+                if (group.Type == MEGroupType.IC)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 6, ii++, 16, 0, 255,
                     (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
@@ -156,7 +156,7 @@ namespace QuameTix.Projects
             }
             else
             {
-                if (group.Type == MEGroupType.AC)
+                if (group.Type == MEGroupType.IC)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_VANEPOS_V4, ii++, 16, 0, 255,
                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 16, false);
@@ -164,7 +164,7 @@ namespace QuameTix.Projects
             }
 
             //4 SETPOINT
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // The AC/FU setpoint passes -1 and false in the last two arguments only when
                 // V4_COMP mode has the temperature setpoint option enabled and TempSetpoint casts
@@ -191,7 +191,7 @@ namespace QuameTix.Projects
                 }
 
             }
-            else if (group.Type == MEGroupType.AC || group.Type == MEGroupType.BU || group.Type == MEGroupType.WH ||
+            else if (group.Type == MEGroupType.IC || group.Type == MEGroupType.BU || group.Type == MEGroupType.WH ||
                        group.Type == MEGroupType.CEH)
             {
                 // The AC term in this condition never matches, because the branch above already
@@ -224,7 +224,7 @@ namespace QuameTix.Projects
                 (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
             }
             //6 AirflowV_AUTO
-            if (group.Type == MEGroupType.AC)
+            if (group.Type == MEGroupType.IC)
             {
                 CreateMEMBSObject(g50Index, group.Idx, 10, ii++, 16, 0, 255,
                 (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
@@ -264,7 +264,7 @@ namespace QuameTix.Projects
                     (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
             }
 
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
                 CreateMEMBSObject(g50Index, group.Idx, 20, ii++, 16, 0, 255,
                     (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
 
@@ -275,15 +275,15 @@ namespace QuameTix.Projects
             {
                 if (compatibility == CompatibilityMode.NEW_MODEL)
                 {
-                    if (group.Type == MEGroupType.AC)
+                    if (group.Type == MEGroupType.IC)
                         CreateMEMBSObject(g50Index, group.Idx, 21, ii++, 16, 0, 255,
                             (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
 
-                    if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU) || (group.Type == MEGroupType.LC))
+                    if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU) || (group.Type == MEGroupType.LC))
                         CreateMEMBSObject(g50Index, group.Idx, 22, ii++, 16, 0, 255,
                             (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
 
-                    if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
+                    if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU))
                         CreateMEMBSObject(g50Index, group.Idx, 23, ii++, 16, 0, 255,
                             (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                 }
@@ -291,7 +291,7 @@ namespace QuameTix.Projects
 
             // AC and FU groups always get the signals from 25 through AUTOMAX. Signal 24 comes
             // first, and only on EB_50GU or AE_200.
-            if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
+            if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU))
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -318,7 +318,7 @@ namespace QuameTix.Projects
                 CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_AUTOMAX, ii++, 16, 1, 255,
                     (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
             }
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -350,7 +350,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -376,7 +376,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -403,7 +403,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -429,7 +429,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -455,7 +455,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -488,7 +488,7 @@ namespace QuameTix.Projects
             }
 
             // Filter sign
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 // The filter sign status is read-only and its trigger is write-only. The trigger's
                 // controller object is created with the third flag false, like signal 15.
@@ -562,7 +562,7 @@ namespace QuameTix.Projects
             //**************************************************************************
             if (mInternal.AddressMode != MbsAddressMode.V4_COMP)
             {
-                if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+                if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
                 {
                     // The second-to-last numeric argument carries the signal number used in the
                     // first pass, for example 1, 2 or 3 for operating mode. It must match the
@@ -583,7 +583,7 @@ namespace QuameTix.Projects
             }
             else
             {
-                if (group.Type == MEGroupType.AC)
+                if (group.Type == MEGroupType.IC)
                 {
                     // In V4_COMP mode the value passed before the final flag (12, 13 or 14)
                     // matches the value given to the first-pass signal for the same group kind.
@@ -615,7 +615,7 @@ namespace QuameTix.Projects
                     //Fan speed - 4 speeds
                     if (group.FanSpeed == 4)
                     {
-                        if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
+                        if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU))
                         {
                             // The values 17 to 22 match the values given to the first-pass
                             // fan-speed signals for the same speed count and group kind. For
@@ -632,7 +632,7 @@ namespace QuameTix.Projects
                     //Fan speed - 3 speeds
                     else if (group.FanSpeed == 3)
                     {
-                        if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
+                        if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU))
                         {
                             mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 2, 4, 18, true);
                             ii++;
@@ -646,7 +646,7 @@ namespace QuameTix.Projects
                     else if (group.FanSpeed == 2)
                     {
                         //Fan speed - 2 speeds
-                        if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
+                        if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU))
                         {
                             mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 2, 4, 19, true);
                             ii++;
@@ -661,7 +661,7 @@ namespace QuameTix.Projects
             }
             else 
             {
-                if (group.Type == MEGroupType.AC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+                if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
                 {
                     mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 2, SIG_MBS_ME_FANSPEED_V4, 15, true);
                     ii++;
@@ -673,7 +673,7 @@ namespace QuameTix.Projects
             //**************************************************************************
             if (mInternal.AddressMode != MbsAddressMode.V4_COMP)
             {
-                if (group.Type == MEGroupType.AC)
+                if (group.Type == MEGroupType.IC)
                 {
                     mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 3, 6, -1, false);
                     ii++;
@@ -681,7 +681,7 @@ namespace QuameTix.Projects
             }
             else
             {
-                if (group.Type == MEGroupType.AC)
+                if (group.Type == MEGroupType.IC)
                 {
                     mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 3, SIG_MBS_ME_VANEPOS_V4, 16, true);
                     ii++;
@@ -691,7 +691,7 @@ namespace QuameTix.Projects
             //**************************************************************************
             //* 4 - SIG_MBS_ME_SETPOINT
             //**************************************************************************
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // This mirrors the first-pass setpoint choice: -1 when V4_COMP mode has the
                 // setpoint option enabled and TempSetpoint truncates to 0, otherwise 0. In this
@@ -715,7 +715,7 @@ namespace QuameTix.Projects
                     ii++;
                 }
             }
-            else if (group.Type == MEGroupType.AC || group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
+            else if (group.Type == MEGroupType.IC || group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
                 if ((mInternal.AddressMode == MbsAddressMode.V4_COMP) && (mInternal.TempSetpointEnabled == true))
                 {
@@ -746,7 +746,7 @@ namespace QuameTix.Projects
             //**************************************************************************
             //* 6 - SIG_MBS_ME_AIRFLOW_AUTO
             //**************************************************************************
-            if (group.Type == MEGroupType.AC)
+            if (group.Type == MEGroupType.IC)
             {
                 mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 6, 10, -1, false);
                 ii++;
@@ -791,7 +791,7 @@ namespace QuameTix.Projects
 
             // The object for signal 20 is created only for AC, LC and FU groups, matching the
             // first pass.
-            if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.LC) || (group.Type == MEGroupType.FU))
+            if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.LC) || (group.Type == MEGroupType.FU))
             {
                 mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 16, 20, -1, false);
                 ii++;
@@ -804,17 +804,17 @@ namespace QuameTix.Projects
             {
                 if (compatibility == CompatibilityMode.NEW_MODEL)
                 {
-                    if (group.Type == MEGroupType.AC)
+                    if (group.Type == MEGroupType.IC)
                     {
                         mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 17, 21, -1, false);
                         ii++;
                     }
-                    if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU) || (group.Type == MEGroupType.LC))
+                    if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU) || (group.Type == MEGroupType.LC))
                     {
                         mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 18, 22, -1, false);
                         ii++;
                     }
-                    if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
+                    if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU))
                     {
                         mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 19, 23, -1, false);
                         ii++;
@@ -823,7 +823,7 @@ namespace QuameTix.Projects
             }
             // Signal 24 is gated by model alone. The objects for signals 25 through AUTOMAX are
             // created for every AC or FU group.
-            if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
+            if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU))
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -851,7 +851,7 @@ namespace QuameTix.Projects
             }
 
             //SIG_MBS_ME_SETPOINT1
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -881,7 +881,7 @@ namespace QuameTix.Projects
                 }
             }
             //SIG_MBS_ME_SETPOINT2
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -908,7 +908,7 @@ namespace QuameTix.Projects
                 }
             }
             //SIG_MBS_ME_SETPOINT3
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -935,7 +935,7 @@ namespace QuameTix.Projects
             }
 
             //SIG_MBS_ME_SETPOINT4
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -964,7 +964,7 @@ namespace QuameTix.Projects
             }
 
             //SIG_MBS_ME_SETPOINT5
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -989,7 +989,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -1015,7 +1015,7 @@ namespace QuameTix.Projects
                 ii++;
             }
 
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 //**************************************************************************
                 //* SIG_MBS_ME_FILTERSIGN

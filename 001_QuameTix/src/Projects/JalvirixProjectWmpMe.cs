@@ -251,7 +251,7 @@ namespace QuameTix.Projects
                 {
                     if (group.Enabled)
                     {
-                        if (group.Type == MEGroupType.FU || group.Type == MEGroupType.IU)
+                        if (group.Type == MEGroupType.FU || group.Type == MEGroupType.IC)
                         {
                             // Only enabled FU and IU groups become devices. This is the same set
                             // of types that receives signals in CreateSignalsWithParams, and
@@ -1224,10 +1224,10 @@ namespace QuameTix.Projects
         {
             int signalsNumber = 0;
             MEGroupType type = meG50.Groups[selectedGroup].Type;
-            if (type == MEGroupType.IU || type == MEGroupType.FU)
+            if (type == MEGroupType.IC || type == MEGroupType.FU)
             {
                 signalsNumber = 7;
-                if (type == MEGroupType.IU)
+                if (type == MEGroupType.IC)
                 {
                     signalsNumber++;
                 }
@@ -1383,12 +1383,12 @@ namespace QuameTix.Projects
             // The internal objects are created in the same order as the external ones below, so
             // that after sorting by ConfigID each row pairs matching signals. The vane row exists
             // only for IU groups, in both lists.
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 CreateMEWMPObject(g50Index, group.Idx, SIG_WMP_ME_IU_ONOFF, 0, configIDUsed++, acNum, 2, true, false, false);
                 CreateMEWMPObject(g50Index, group.Idx, SIG_WMP_ME_IU_MODE, 1, configIDUsed++, acNum, 2, true, false, false, 2);
                 CreateMEWMPObject(g50Index, group.Idx, SIG_WMP_ME_IU_FANSPEED, 2, configIDUsed++, acNum, 2, true, false, false, 3);
-                if (group.Type == MEGroupType.IU)
+                if (group.Type == MEGroupType.IC)
                 {
                     CreateMEWMPObject(g50Index, group.Idx, SIG_WMP_ME_IU_VANEPOS, 3, configIDUsed++, acNum, 2, true, false, false, 4);
                 }
@@ -1409,12 +1409,12 @@ namespace QuameTix.Projects
                 configIDUsed = configID;
             }
 
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 mExternal.CreateMEObject(configIDUsed, configIDUsed++, group.Idx, g50Index, false, true, true, 0, 0, -1, false);
                 mExternal.CreateMEObject(configIDUsed, configIDUsed++, group.Idx, g50Index, false, true, true, 1, 1, 2, true);
                 mExternal.CreateMEObject(configIDUsed, configIDUsed++, group.Idx, g50Index, false, true, true, 2, 2, 3, true);
-                if (group.Type == MEGroupType.IU)
+                if (group.Type == MEGroupType.IC)
                 {
                     mExternal.CreateMEObject(configIDUsed, configIDUsed++, group.Idx, g50Index, false, true, true, 3, 3, 4, true);
                 }
