@@ -31,7 +31,6 @@ using QuameTix.Common_classes;
 using System.Net.Sockets;
 using QuameTix.Protocols.MBUS.External;
 using QuameTix.Protocols.WMP.Internal;
-using QuameTix.Common_classes.Functionallity.Security;
 using System.Data.Common;
 using System.Security.Cryptography;
 using System.Text;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Enums;
-using QuameTix.Exceptions;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects.Internal_BAC;
 using QuameTix.Protocols;

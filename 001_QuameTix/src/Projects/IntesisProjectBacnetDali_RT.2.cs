@@ -2,18 +2,12 @@ using NLog;
 using System;
 using System.Collections.Generic;
 using System.Resources;
-using QuameTix.Exceptions;
-using QuameTix.Helpers;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
-using QuameTix.Protocols.DLD;
-using QuameTix.Protocols.FT;
 using System.Windows.Forms;
 using QuameTix.Protocols.MB;
-using QuameTix.Protocols.LN;
-using QuameTix.Commands;
 
 namespace QuameTix.Projects
 {

@@ -17,7 +17,6 @@ using ClosedXML.Excel;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Enums;
 using static QuameTix.Protocols.BAC.JalvirixBACnet;
-using QuameTix.Common_classes.Controls;
 
 namespace QuameTix.Projects
 {

@@ -1,12 +1,7 @@
-using JalvirixBox;
-using QuameTix.Halo;
 using QuameTix.Properties;
 using QuameTix.Protocols;
-using QuameTix.Protocols.CANbus;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.KNX;
-using QuameTix.Protocols.MSTP;
-using QuameTix.Protocols.RS485;
 using System.Windows.Forms;
 using System.Xml.XPath;
 

@@ -1,14 +1,8 @@
-using JalvirixBox;
-using JalvirixBox.Drivers;
 using QuameTix.Common_classes.Functionallity.Specific;
-using QuameTix.Concrete;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.ME;
-using QuameTix.Protocols.ME.Functionallity.Specific;
-using QuameTix.Views;
-using QuameTix.Views.Specific;
 using MetroFramework;
 using System;
 using System.Linq;

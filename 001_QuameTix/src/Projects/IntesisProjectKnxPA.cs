@@ -1,6 +1,4 @@
 using QuameTix.Enums;
-using QuameTix.Exceptions;
-using QuameTix.IntesisProject;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols;
 using QuameTix.Protocols.KNX;

@@ -1,11 +1,8 @@
 using QuameTix.Common;
 using QuameTix.Enums;
-using QuameTix.FormGenerator;
-using QuameTix.IO;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols;
-using QuameTix.Protocols.IP.XML;
 using QuameTix.Protocols.LG;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
@@ -17,7 +14,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
-using QuameTix.Misc;
 
 namespace QuameTix.Projects
 {

@@ -9,8 +9,6 @@ using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
 using QuameTix.Protocols.OCPP;
 using QuameTix.Protocols.OCPP.SmartCharging;
-using QuameTix.UserControls.SignalsTab;
-using QuameTix.Utilitys;
 using SelroTor;
 using LorriVia;
 

@@ -1,5 +1,4 @@
 namespace QuameTix.Projects {
-    using MBS;
     using Common;
     using System;
     using Protocols;

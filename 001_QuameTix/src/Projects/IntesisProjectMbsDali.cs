@@ -4,7 +4,6 @@ using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.DALI.Inputs;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Protocols.MB.MbsProtocol;
 using SelroTor;
 using SelroTor.Enums;
 using System;

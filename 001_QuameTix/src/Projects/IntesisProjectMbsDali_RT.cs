@@ -4,13 +4,10 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
 using QuameTix.Enums;
-using QuameTix.Images;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Routing;
-using QuameTix.Routing.Forms;
 
 // ReSharper disable InconsistentNaming
 

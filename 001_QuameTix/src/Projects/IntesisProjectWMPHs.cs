@@ -2,7 +2,6 @@ using QuameTix;
 using QuameTix.Enums;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.HS;
-using QuameTix.Protocols.HS.FileHandler;
 using QuameTix.Protocols.WMP;
 using QuameTix.Protocols.WMP.Internal;
 using SelroTor;
@@ -14,6 +13,7 @@ using System.Linq;
 using System.Management;
 using System.Windows.Forms;
 using System.Xml;
+using QuameTix.Protocols;
 
 namespace QuameTix.Projects
 {

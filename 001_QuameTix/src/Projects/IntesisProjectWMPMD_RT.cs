@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using static QuameTix.Forms.frmSelectConversion;
 using QuameTix.Protocols.WMP.Internal;
 using QuameTix.Protocols.WMP;
 using QuameTix.Protocols;
@@ -14,7 +13,6 @@ using QuameTix.Protocols.MD;
 using QuameTix.Protocols.MD.Models;
 using QuameTix.JalvirixUtils;
 using System.Drawing;
-using QuameTix.IntesisUC;
 using QuameTix.Properties;
 
 namespace QuameTix.Projects

@@ -731,7 +731,7 @@ namespace QuameTix.Projects
 
                     // The dialog edits copies. The stored objects are replaced only when the user
                     // saves.
-                    using (Projects.frmSelectConversion frm = new Projects.frmSelectConversion(mFilters, mOperations, temporalInternal, temporalExternal, Internal_Protocol.ASCII, External_Protocol.BACNET))
+                    using (frmSelectConversion frm = new frmSelectConversion(mFilters, mOperations, temporalInternal, temporalExternal, Internal_Protocol.ASCII, External_Protocol.BACNET))
                     {
                         //Permit modify history
                         frm.StartPosition = FormStartPosition.CenterParent;

@@ -12,10 +12,8 @@ using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.External;
 using QuameTix.Properties;
 using QuameTix.Projects.Internal_ASCII;
-using QuameTix.Screens;
 using MetroFramework;
 using Newtonsoft.Json;
-using QuameTix.Helpers;
 
 namespace QuameTix.Projects
 {

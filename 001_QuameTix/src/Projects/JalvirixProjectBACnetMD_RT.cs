@@ -4,15 +4,12 @@ namespace QuameTix.Projects
     using QuameTix.Common_classes.Models;
     using QuameTix.Common_classes.Models.Consumption;
     using QuameTix.Enums;
-    using QuameTix.Forms.FormSelectConversion;
-    using QuameTix.Forms.FormSignals;
     using QuameTix.JalvirixUtils;
     using QuameTix.Properties;
     using QuameTix.Protocols;
     using QuameTix.Protocols.BAC;
     using QuameTix.Protocols.BAC.Internal;
     using QuameTix.Protocols.BI;
-    using QuameTix.Protocols.HB;
     using QuameTix.Protocols.MB;
     using QuameTix.Protocols.MB.External;
     using QuameTix.Protocols.MD;

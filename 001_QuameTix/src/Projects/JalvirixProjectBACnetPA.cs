@@ -19,7 +19,6 @@ using System.Windows.Forms;
 using System.Xml;
 using QuameTix.JalvirixUtils;
 using QuameTix.Enums;
-using QuameTix.Common_classes.Models.Conversions;
 using Resources = QuameTix.Properties.Resources;
 
 namespace QuameTix.Projects

@@ -1,13 +1,11 @@
 using ClosedXML.Excel;
 using QuameTix.Forms.Controls.PsswdStrengthIndicator;
-using QuameTix.Forms.Controls.RegexBasedControls;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.Dummy;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Tools;
 using SelroTor;
 using MetroFramework;
 using System;

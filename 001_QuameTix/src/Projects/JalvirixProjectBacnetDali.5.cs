@@ -1,4 +1,3 @@
-using QuameTix.Generic;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.DALI;
 using MetroFramework.Forms;

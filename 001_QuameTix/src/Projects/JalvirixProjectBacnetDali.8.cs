@@ -11,7 +11,6 @@ using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
-using QuameTix.UI;
 
 namespace QuameTix.Projects
 {

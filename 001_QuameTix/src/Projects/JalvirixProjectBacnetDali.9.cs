@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using QuameTix.FileAccess.Excel;
 
 
 
@@ -11,7 +10,6 @@ using QuameTix.Protocols.DALI.External;
 
 
 
-using QuameTix.Languages;
 
 using QuameTix.Protocols.BAC;
 

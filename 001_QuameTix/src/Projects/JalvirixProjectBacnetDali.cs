@@ -12,13 +12,9 @@ using QuameTix.Protocols.DALI.Inputs;
 using TextButton;
 using MetroFramework;
 using QuameTix.Protocols.DALI.External;
-using QuameTix.Protocols.Utils.MultiStateValue;
 using System.Windows.Forms.Design;
-using static QuameTix.JalvirixConstants;
 using LorriVia;
-using static LorriVia.SI_L200;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Protocols.BAC.ErrorParameters;
 
 
 namespace QuameTix.Projects

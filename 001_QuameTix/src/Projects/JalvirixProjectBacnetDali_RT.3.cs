@@ -1,5 +1,3 @@
-using QuameTix.DiscoveringDevices.Discovery;
-using QuameTix.Files;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.DALI;

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using QuameTix.Projects.DALI.Units;
 using System.Xml.Serialization;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.BAC.Internal;
-using QuameTix.Protocols.Units;
 using QuameTix.Protocols.DALI.Inputs;
 
 namespace QuameTix.Projects

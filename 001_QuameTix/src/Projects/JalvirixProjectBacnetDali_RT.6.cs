@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using QuameTix.Forms;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.DALI;
-using QuameTix.Util;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace QuameTix.Projects

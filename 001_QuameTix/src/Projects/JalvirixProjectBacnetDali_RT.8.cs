@@ -5,14 +5,11 @@ using System.Linq;
 
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
-using QuameTix.Protocols.BAC.Objects;
 
 using QuameTix.Protocols.DALI.Inputs;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 
-using QuameTix.Protocols.DALI.Operations;
-using QuameTix.Protocols.DALI.Operations.Bacnet;
 #endregion
 
 namespace QuameTix.Projects

@@ -10,7 +10,6 @@ using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Enums;
-using QuameTix.Control;
 
 namespace QuameTix.Projects
 {

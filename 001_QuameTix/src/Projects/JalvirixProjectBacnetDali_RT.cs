@@ -9,8 +9,6 @@ using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Protocols.HTTP;
-using QuameTix.Protocols.Common;
 using QuameTix;
 
 namespace QuameTix.Projects

@@ -14,6 +14,7 @@ using QuameTix.Common;
 using QuameTix.Protocols.LON.External;
 using QuameTix.Protocols.LON;
 using QuameTix.Protocols.MB.Internal;
+using QuameTix.Protocols;
 
 namespace QuameTix.Projects
 {

@@ -19,7 +19,6 @@ using QuameTix.Protocols.MB.Internal;
 using QuameTix.Properties;
 using QuameTix.Protocols;
 using SelroTor;
-using QuameTix.Protocols.BAC.Internal.BACNetDescriptionMgmt;
 
 namespace QuameTix.Projects
 {

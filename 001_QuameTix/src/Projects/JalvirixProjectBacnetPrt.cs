@@ -1,6 +1,5 @@
 using ClosedXML.Excel;
 using QuameTix.Common;
-using QuameTix.MainForms;
 using QuameTix.Properties;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;

@@ -7,7 +7,6 @@ using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.SM;
 using QuameTix.Projects.Internal_BAC;
 using QuameTix.Properties;
-using QuameTix.Projects.External_SM;
 using System.Linq;
 using System.Collections.Generic;
 using System.Data;

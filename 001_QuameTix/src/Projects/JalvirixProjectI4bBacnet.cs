@@ -16,6 +16,7 @@ using QuameTix.Projects.Internal_I4B;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.External;
 using QuameTix.Protocols.I4B.Internal;
+using QuameTix.Protocols;
 
 namespace QuameTix.Projects
 {

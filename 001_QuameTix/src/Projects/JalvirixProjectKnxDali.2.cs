@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using JalvirixBox;
-using QuameTix.Operations;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.DALI.Inputs;
 using QuameTix.Protocols.KNX;
-using QuameTix.Protocols.KNX.GroupAddresses;
 using QuameTix.Protocols.KNX.Internal;
-using QuameTix.UI;
 
 namespace QuameTix.Projects
 {

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using QuameTix.Comms;
-using QuameTix.Comms.KNX.Baos;
-using QuameTix.Conversions;
 using QuameTix.Forms;
-using QuameTix.PackageFormat;
 using QuameTix.Protocols;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.Inputs;

@@ -10,11 +10,8 @@ using QuameTix.Protocols.KNX.External;
 using QuameTix.Protocols.KNX.Internal;
 using QuameTix.Enums;
 using QuameTix.Protocols.DALI.External;
-using QuameTix.Constants;
 using QuameTix.JalvirixUtils;
-using QuameTix.GuiControls;
 using ClosedXML.Excel;
-using QuameTix.Interfaces;
 
 namespace QuameTix.Projects
 {

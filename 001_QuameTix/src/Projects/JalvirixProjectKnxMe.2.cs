@@ -1,12 +1,7 @@
-using QuameTix.Crypt;
-using QuameTix.FilterObjects;
-using QuameTix.Loader;
-using QuameTix.OperationObjects;
 using QuameTix.Protocols;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.ME;
-using QuameTix.Translator_to_Dll;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

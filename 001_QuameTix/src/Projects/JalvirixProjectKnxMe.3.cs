@@ -5,8 +5,6 @@ using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.ME;
-using QuameTix.Protocols.ME.Internal;
-using QuameTix.Protocols.ME.Tables;
 
 namespace QuameTix.Projects
 {

@@ -3,8 +3,6 @@ using QuameTix.Common_classes;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.ME;
-using QuameTix.Protocols.ME.Objects;
-using QuameTix.Protocols.Modbus;
 using Newtonsoft.Json;
 
 namespace QuameTix.Projects

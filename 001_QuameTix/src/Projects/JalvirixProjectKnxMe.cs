@@ -3,13 +3,10 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml;
-using QuameTix.Dialogs;
-using QuameTix.Projects.UI;
 using QuameTix.Protocols;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.ME;
-using Mapping = QuameTix.Protocols.Mapping;
 
 
 namespace QuameTix.Projects

@@ -1,6 +1,5 @@
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Protocols.KNX;
-using QuameTix.Protocols.KNX.Ets;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.ME;
 using Microsoft.VisualBasic.FileIO;

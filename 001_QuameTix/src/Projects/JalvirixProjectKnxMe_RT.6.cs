@@ -1,5 +1,4 @@
 using QuameTix.Enums;
-using QuameTix.Projects.ProjectAids;
 using QuameTix.Properties;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;

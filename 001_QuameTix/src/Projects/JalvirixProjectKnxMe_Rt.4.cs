@@ -2,7 +2,6 @@ using System;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Protocols.ME;
 using QuameTix.Protocols.KNX;
-using QuameTix.Common_classes.Constants;
 using QuameTix.Common_classes.Models;
 using QuameTix.Common_classes.Models.Consumption;
 

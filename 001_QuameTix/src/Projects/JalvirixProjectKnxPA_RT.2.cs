@@ -1,12 +1,8 @@
 using System;
-using QuameTix.Tools;
-using QuameTix.Common_classes.Logger;
 
 using QuameTix.Common_classes;
-using JalvirixBox;
 using QuameTix.Protocols.PA;
 using QuameTix.Protocols.KNX;
-using QuameTix.Joelib.Ip;
 using QuameTix.Common_classes.Functionallity.Specific;
 
 namespace QuameTix.Projects

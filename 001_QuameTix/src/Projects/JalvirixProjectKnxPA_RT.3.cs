@@ -9,7 +9,6 @@ using QuameTix.Enums;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal;
 using QuameTix.Protocols.KNX.Internal.HVAC;
-using QuameTix.SelroTor;
 using ListViewGroup = System.Windows.Forms.ListViewGroup;
 using System.Windows.Forms;
 

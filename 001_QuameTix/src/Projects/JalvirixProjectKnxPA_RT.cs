@@ -1,16 +1,5 @@
 using QuameTix.Common_classes;
-using QuameTix.Common_classes.Controllers;
 using QuameTix.Common_classes.Models;
-using QuameTix.Common_classes.Models.AutoCreate;
-using QuameTix.Common_classes.Models.Conversions.Datapoints;
-using QuameTix.Common_classes.Models.Devices.Custom;
-using QuameTix.Common_classes.Models.Devices.Custom.KNX;
-using QuameTix.Common_classes.Models.Conversions;
-using QuameTix.Common_classes.Models.Devices;
-using QuameTix.Common_classes.Models.Generic;
-using QuameTix.Common_classes.Models.Messages;
-using QuameTix.Common_classes.Models.Siemens;
-using QuameTix.Log;
 using QuameTix.Properties;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
@@ -26,7 +15,6 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using QuameTix.Protocols.KNX.Internal.VRV;
 
 namespace QuameTix.Projects
 {

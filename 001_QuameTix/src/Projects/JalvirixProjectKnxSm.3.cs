@@ -1,29 +1,9 @@
 using PeterO.Cbor;
-using JalvirixBox;
-using JalvirixBox.Control._3rd_party.ReverseEngineer;
-using JalvirixBox.Control.XML;
 using QuameTix.Common_classes.Functionallity;
-using QuameTix.Common_classes.Functionallity.Comm;
-using QuameTix.Common_classes.Functionallity.Preset;
-using QuameTix.Common_classes.Functionallity.Signal;
 using QuameTix.Common_classes.Functionallity.Specific;
-using QuameTix.Common_classes.HMS;
-using QuameTix.Control;
-using QuameTix.Control.XML;
 using QuameTix.Forms;
-using QuameTix.HmsNet;
-using QuameTix.JalvirixSHServer;
-using QuameTix.JalvirixSHServer.Commands.Global;
-using QuameTix.JalvirixSHServer.Commands.Global.External;
-using QuameTix.JalvirixSHServer.Commands.Global.External.Responses;
-using QuameTix.JalvirixSHServer.Commands.Project.UnitSignalInfo;
-using QuameTix.JalvirixSHServer.Commands.Project.UnitSignalInfo.Data;
-using QuameTix.JalvirixSHServer.Commands.Project.UnitSignalInfo.Responses;
-using QuameTix.Projects.Data;
-using QuameTix.Protocols.CN;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.SM;
-using QuameTix.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
@@ -33,8 +13,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
 using static ClosedXML.Excel.XLPredefinedFormat;
-using static QuameTix.Control._3rd_party.matja_Null.Url;
-using static QuameTix.JalvirixSHServer.Commands.Responses.ProjectConfigSetResponseCmd;
 
 namespace QuameTix.Projects
 {

@@ -10,7 +10,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using static QuameTix.AppGlobal;
 #endregion
 
 namespace QuameTix.Projects

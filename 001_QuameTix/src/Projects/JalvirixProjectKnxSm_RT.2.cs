@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
 using QuameTix.Common_classes;
-using QuameTix.Uniservice;
 using QuameTix.Protocols;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.SM;
-using QuameTix.Core.AppInstallerSharp.Models;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Common_classes.Models.Consumption;
 

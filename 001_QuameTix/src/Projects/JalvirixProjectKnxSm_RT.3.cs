@@ -1,5 +1,4 @@
 using QuameTix.JalvirixUtils;
-using QuameTix.MAPSBuilderInterface;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.SM;

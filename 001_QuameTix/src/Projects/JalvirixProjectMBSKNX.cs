@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Common;
 using QuameTix.JalvirixUtils;
-using QuameTix.Projects.Utils;
 using QuameTix.Protocols;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.MB;

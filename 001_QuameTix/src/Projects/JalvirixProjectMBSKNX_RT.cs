@@ -13,6 +13,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
+using QuameTix.Protocols;
 
 namespace QuameTix.Projects
 {

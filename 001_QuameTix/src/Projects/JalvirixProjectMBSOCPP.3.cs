@@ -1,6 +1,5 @@
 using System;
 using Ookii.Dialogs.WinForms;
-using QuameTix.Setup;
 using Newtonsoft.Json.Linq;
 using ClosedXML.Excel;
 using Newtonsoft.Json;

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using QuameTix.Objects;
 using QuameTix.Protocols;
 using QuameTix.Protocols.OCPP;
-using QuameTix.Protocols.SHCP;
 using QuameTix.Protocols.MB;
 using System.Windows.Forms;
-using QuameTix.Objects.AutoTest;
 
 namespace QuameTix.Projects
 {

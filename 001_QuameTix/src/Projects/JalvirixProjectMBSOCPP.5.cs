@@ -1,7 +1,5 @@
 using QuameTix.Protocols.MB.Internal;
 using QuameTix.Protocols.OCPP;
-using QuameTix.Protocols.OCPP.File;
-using QuameTix.Protocols.OCPP.Generic;
 using DeviceId;
 using System;
 using System.Collections.Generic;
@@ -9,7 +7,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using static QuameTix.JalvirixUtils.ConfigurationUtils;
 using QuameTix.Protocols.MB;
 using static QuameTix.JalvirixUtils.VersioningUtils;
 using System.Management;

@@ -1,9 +1,7 @@
 using System;
 using SelroTor;
 using QuameTix.Protocols;
-using QuameTix.Configuration;
 using QuameTix.Protocols.DALI;
-using static QuameTix.Protocols.TC.TCCommand;
 
 namespace QuameTix.Projects
 {

@@ -1,7 +1,6 @@
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.DALI.Inputs;
-using QuameTix.Protocols.DALI.Outputs;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
 using System;

@@ -598,9 +598,9 @@ namespace QuameTix.Projects
 		{
 			// In CUSTOM mode a stored address for this exact key wins; when none is stored, the
 			// switch below finds no CUSTOM case and returns 0.
-			if (mInternal.AddressMode == MbsAddressMode.CUSTOM && AddressesStorer.Contains(type, signalIndex, idx, instanceIndex, portIndex, convertToDALI: true))
+			if (mInternal.AddressMode == MbsAddressMode.CUSTOM && AddressesStorer.Contains(type, signalIndex, idx, instanceIndex, portIndex, requiresCustom: true))
 			{
-				return Convert.ToInt32(AddressesStorer.GetAddress(type, signalIndex, idx, instanceIndex, portIndex, convertToDALI: true));
+				return Convert.ToInt32(AddressesStorer.GetAddress(type, signalIndex, idx, instanceIndex, portIndex, requiresCustom: true));
 			}
 			switch (mInternal.AddressMode)
 			{

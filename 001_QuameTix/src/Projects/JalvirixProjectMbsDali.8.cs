@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols;
-using QuameTix.Utils;
 
 namespace QuameTix.Projects
 {

@@ -485,7 +485,7 @@ namespace QuameTix.Projects
             {
                 // These two licences cap the table at 10000 objects. Any other numeric licence
                 // sets -1, which GetMaxSignals then returns as is.
-                if (license == (int)AppId.IBOX_MBS_DALI_2CH || license == (int)AppId.IBOX_MBTCP_DALI)
+                if (license == (int)AppId.IBOX_MBS_DALI_2CH || license == 128)
                     mInternal.MaxObjects = 10000;
                 else
                     mInternal.MaxObjects = -1;
@@ -500,7 +500,7 @@ namespace QuameTix.Projects
             if (mExternal.PortsList.Count == 1)
                 return (int)AppId.IBOX_MBS_DALI_2CH;
             else
-                return (int)AppId.IBOX_MBTCP_DALI;
+                return 128;
         }
 
         /// <summary>
@@ -535,7 +535,7 @@ namespace QuameTix.Projects
             switch (Convert.ToInt32(appLicense))
             {
                 case (int)AppId.IBOX_MBS_DALI_2CH: return "Channel A";
-                case (int)AppId.IBOX_MBTCP_DALI: return "Channel A + Channel B";
+                case 128: return "Channel A + Channel B";
                 default: return "-";
             }
         }

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-using QuameTix.Events;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.MB;
@@ -12,16 +11,8 @@ using QuameTix.Protocols.MB.Internal;
 using QuameTix.Properties;
 
 using SelroTor;
-using static QuameTix.Protocols.DALI.DaliConst;
 using static QuameTix.Protocols.MB.ModbusConst;
-using static QuameTix.Protocols.MB.Internal.MbsInternalConst;
 using static QuameTix.Protocols.MB.ModbusConst.SpecIndexes;
-using static QuameTix.Protocols.DALI.External.DaliExternalConst;
-using static QuameTix.Protocols.DALI.DaliConst.ECG;
-using static QuameTix.Protocols.DALI.DaliConst.DaliResult;
-using static QuameTix.ProtocolsJalvirix.ProcessCommandDallasKNX;
-using QuameTix.Protocols.DALI.Conversions;
-using static QuameTix.Protocols.MB.Internal.SignalListForm;
 
 namespace QuameTix.Projects
 {

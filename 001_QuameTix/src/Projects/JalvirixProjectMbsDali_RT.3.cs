@@ -1,11 +1,9 @@
 using QuameTix.Common;
-using QuameTix.Protocols.BASE;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.DALI.Inputs;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Signal_Tabs.Signals;
 using MetroFramework.Forms;
 using Newtonsoft.Json;
 using System;

@@ -1,17 +1,10 @@
-using QuameTix.Locale;
 using QuameTix.Protocols;
-using QuameTix.Protocols.BB.External;
-using QuameTix.Protocols.BIN.External;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.DALI.Inputs;
-using QuameTix.Protocols.Knx.External;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.External;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Protocols.ModbusMaster.External;
-using QuameTix.Protocols.ModbusSlave.External;
-using QuameTix.Tools;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,12 +1,7 @@
 using System.Linq;
-using QuameTix.Language;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.DALI.Inputs;
-using QuameTix.Protocols.DALI.InputType.Instance;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Protocols.MB.Internal.InputType.V3003.InputType;
-using QuameTix.Protocols.DALI.External.InputType.Instances;
-using QuameTix.Protocols.DALI.External.InputType.Level.TypeLevel;
 
 
 namespace QuameTix.Projects

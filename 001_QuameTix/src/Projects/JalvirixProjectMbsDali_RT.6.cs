@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using QuameTix.Protocols.DALI;
-using QuameTix.Projects.ConfigFile;
-using QuameTix.Companies_NZ;
 
 namespace QuameTix.Projects
 {

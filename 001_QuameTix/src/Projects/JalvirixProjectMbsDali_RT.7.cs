@@ -2,8 +2,6 @@ using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.DALI.Inputs;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Protocols.SNEK.External;
-using QuameTix.Protocols.SNEK.Internal;
 using System;
 using System.Linq;
 using static QuameTix.Protocols.MB.Internal.InternalMbs;

@@ -1,10 +1,8 @@
-using JalvirixBox;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.DALI.Inputs;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

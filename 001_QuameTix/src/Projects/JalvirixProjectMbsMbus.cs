@@ -1,5 +1,4 @@
 using QuameTix.Common;
-using QuameTix.Model;
 using QuameTix.Properties;
 using QuameTix.Protocols;
 using QuameTix.Protocols.MB;
@@ -14,7 +13,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using static QuameTix.Projects.JalvirixProjectArray;
 
 namespace QuameTix.Projects
 {

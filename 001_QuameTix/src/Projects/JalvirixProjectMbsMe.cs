@@ -1,6 +1,4 @@
 using QuameTix.Common;
-using QuameTix.Converters;
-using QuameTix.Converters.BacNET;
 using QuameTix.Enums;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols;
@@ -8,8 +6,6 @@ using QuameTix.Protocols.ME;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
 using SelroTor;
-using JalvirixHmsXbl;
-using JalvirixHmsXbl.Templates;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -201,12 +197,12 @@ namespace QuameTix.Projects
             return mExternal.GetXMLProtocol(node, xDoc);
         }
 
-        public override bool CreateInternalXBLNode(out JalvirixHmsXbl.XblNode internalNode, out string messageError)
+        public override bool CreateInternalXBLNode(out XblNode internalNode, out string messageError)
         {
             return mInternal.CreateInternalXBLNode(out internalNode, out messageError);
         }
 
-        public override bool CreateExternalXBLNode(out JalvirixHmsXbl.XblNode externalNode, out string messageError)
+        public override bool CreateExternalXBLNode(out XblNode externalNode, out string messageError)
         {
             return mExternal.CreateExternalXBLNode(out externalNode, out messageError, -1);
         }

@@ -3,7 +3,6 @@ using System.Linq;
 
 using QuameTix.Protocols;
 using QuameTix.Protocols.ME;
-using QuameTix.Protocols.IM;
 using QuameTix.Protocols.MB;
 using QuameTix.Common_classes.Models;
 

@@ -1,11 +1,9 @@
 using QuameTix.Common_classes.Models;
 using QuameTix.JalvirixUtils;
-using QuameTix.JalvirixUtils.Tabs;
 using QuameTix.Protocols;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
 using QuameTix.Protocols.ME;
-using QuameTix.Views;
 using SelroTor;
 using System;
 using System.Collections.Generic;

@@ -12,8 +12,6 @@ using QuameTix.Protocols.ME;
 using QuameTix.Protocols.MB.External;
 using QuameTix.Common_classes.Models.Consumption;
 using System.Drawing;
-using QuameTix.Common_controls;
-using QuameTix.Common_classes.Tools;
 using QuameTix.Properties;
 
 namespace QuameTix.Projects

@@ -1064,7 +1064,7 @@ namespace QuameTix.Projects
             this.mExternal.LoadFormOptions(externalForm, this._mComm);
         }
 
-        public override void InitializeExternalComms(SelroTor.V6CommObject commObject, Control frmExternal, PlatformExplorer.DiscoveredDevice device)
+        public override void InitializeExternalComms(SelroTor.V6CommObject commObject, Control frmExternal, DiscoveredDevice device)
         {
             frmExternalSM externalFormCast = (frmExternalSM)frmExternal;
             this._mComm = commObject;
@@ -2601,7 +2601,7 @@ namespace QuameTix.Projects
         /// </summary>
         /// <param name="connectedDevice">Device to check.</param>
         /// <returns>True if is compatible, false otherwise.</returns>
-        public override bool CheckBWCompatibility(PlatformExplorer.DiscoveredDevice connectedDevice)
+        public override bool CheckBWCompatibility(DiscoveredDevice connectedDevice)
         {
             try
             {

@@ -6,15 +6,12 @@ using System.Management;
 using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Enums;
-using QuameTix.JalvirixTranslations;
 using QuameTix.Properties;
 using QuameTix.Protocols.PA;
 using QuameTix.Protocols.WMP;
 using QuameTix.Protocols.WMP.Internal;
-using QuameTix.Protocols.WMP.Modbus;
 using SelroTor;
 using QuameTix.JalvirixUtils;
-using QuameTix.Protocols.Template;
 using MetroFramework;
 using QuameTix.Protocols;
 

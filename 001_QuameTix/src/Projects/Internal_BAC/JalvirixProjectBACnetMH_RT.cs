@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Enums;
-using QuameTix.Formatter;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;

@@ -1,13 +1,10 @@
 using QuameTix.Common;
-using QuameTix.Projects.Utils;
-using QuameTix.Projects.Utils.Consumption;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BI;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.External;
 using QuameTix.Protocols.MB.Internal;
 using QuameTix.Protocols.MH;
-using QuameTix.Protocols.MH.Constants;
 using QuameTix.Protocols.MH.Models;
 using SelroTor;
 using MetroFramework.Forms;

@@ -1,10 +1,7 @@
 using QuameTix.JalvirixUtils;
-using QuameTix.IntesisXbl;
-using QuameTix.IntesisXbl.Files;
 using QuameTix.Protocols;
 using QuameTix.Protocols.MH;
 using QuameTix.Protocols.MH.Models;
-using QuameTix.Protocols.MH.Tools;
 using QuameTix.Protocols.WMP;
 using QuameTix.Protocols.WMP.Internal;
 using SelroTor;

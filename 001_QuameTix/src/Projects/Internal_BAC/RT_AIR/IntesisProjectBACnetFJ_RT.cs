@@ -1,10 +1,8 @@
 using ClosedXML.Excel;
 using CSharpAnalytics;
 using QuameTix.Common;
-using QuameTix.Common.Dialogs;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Enums;
-using QuameTix.IntesisLine;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;

@@ -1,6 +1,4 @@
 using QuameTix.Common_classes;
-using QuameTix.Common_classes.Forms.General;
-using QuameTix.Common_classes.Forms.General.CustomControls;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Enums;
@@ -19,6 +17,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
+using QuameTix.Protocols;
 
 namespace QuameTix.Projects.Internal_KNX.RT_AIR
 {

@@ -1,6 +1,5 @@
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
-using QuameTix.Common_classes.Colors;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,26 +3,19 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using QuameTix.Common_classes.EvteLin_API;
-using JalvirixBox;
 using System.IO.Ports;
 using PeterO.Cbor;
 using Newtonsoft.Json;
 using System.IO.Compression;
 using RestSharp;
 using ClosedXML.Excel;
-using DataFormats = System.Windows.DataFormats;
-using QuameTix.Protocols.KNX.HVAC;
 
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.FJ;
 using QuameTix.Protocols.KNX;
-using QuameTix.Protocols.Generic;
 using QuameTix.Common_classes.Functionallity.Specific;
 
-using ConsumptionFunc = QuameTix.Common_classes.Models.Consumption.ConsumptionFunc;
 using MeterSignalMode = QuameTix.Common_classes.Models.Consumption.MeterSignalMode;
-using QuameTix.Protocols.Generic.HVAC;
 
 namespace QuameTix.Projects.Internal_KNX.RT_AIR
 {

@@ -3,7 +3,6 @@ using QuameTix.Protocols.FJ;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal;
 using QuameTix.Protocols.KNX.Internal.HVAC;
-using QuameTix.Projects.Generic;
 using System;
 using System.Collections.Generic;
 using System.Linq;

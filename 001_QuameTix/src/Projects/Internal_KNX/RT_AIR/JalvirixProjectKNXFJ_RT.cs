@@ -11,7 +11,6 @@ using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.External;
 using QuameTix.Properties;
 using SelroTor;
-using DrabeTix = QuameTix.Diagnostics.DrabeTix;
 
 namespace QuameTix.Projects.Internal_KNX.RT_AIR
 {
