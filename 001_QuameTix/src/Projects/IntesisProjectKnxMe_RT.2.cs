@@ -188,6 +188,16 @@ namespace QuameTix.Projects
         /// <param name="isGeneral"></param>
         /// <param name="conversionID"></param>
         /// <param name="conversionInverted"></param>
+        /// <summary>
+        /// Group signal with the defaults of the group tables: no update, neither virtual nor
+        /// general, no conversion.
+        /// </summary>
+        void CreateKNXMEObject(int groupIdx, int g50Index, int idxSignal, int idxConfigOffset,
+            bool isStatus = false, bool enabled = true)
+        {
+            CreateKNXMEObject(groupIdx, g50Index, idxSignal, idxConfigOffset, isStatus, enabled, 0, false, false);
+        }
+
         void CreateKNXMEObject(int groupIdx, int g50Index, int idxSignal, int idxConfigOffset,
             bool isStatus, bool enabled, int updateGA, bool isVirtual, bool isGeneral,
             int conversionID = -1, bool conversionInverted = false)

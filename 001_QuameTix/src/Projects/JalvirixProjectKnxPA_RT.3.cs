@@ -20,6 +20,15 @@ namespace QuameTix.Projects
         #region Methods
 
 
+        /// <summary>
+        /// Unit or outdoor-unit signal, neither virtual nor general, with no conversion.
+        /// </summary>
+        private void CreateKNXPAObject(int lineIdx, int unitIdx, int ouIndex, int signalIndex, int idxConfigOffset,
+                                       bool isStatus, bool enabled, int updateGA)
+        {
+            CreateKNXPAObject(lineIdx, unitIdx, ouIndex, signalIndex, idxConfigOffset, isStatus, enabled, updateGA, false, false);
+        }
+
         private void CreateKNXPAObject(int lineIdx, int unitIdx, int ouIndex, int signalIndex,
                                        int idxConfigOffset,
                                        bool isStatus,

@@ -14,6 +14,15 @@ namespace QuameTix.Projects
         //**********************************************
         //********* PRIVATE METHODS ********************
         //**********************************************
+        /// <summary>
+        /// Unit signal with the defaults of the unit tables: enabled, no update, neither virtual nor
+        /// general, no conversion. write marks a status object, one the gateway writes to the bus.
+        /// </summary>
+        private void CreateKNXSMObject(int idxUnit, int ouIndex, int idxSignal, int idx, bool write = false)
+        {
+            CreateKNXSMObject(idxUnit, ouIndex, idxSignal, idx, write, true, 0, false, false);
+        }
+
         private void CreateKNXSMObject(int idxUnit, int ouIndex, int idxSignal, int idx, bool isStatus, bool enabled, int updateGA,
                                        bool isVirtual, bool isGeneral, int conversionID = -1, bool conversionInverted = false)
         {

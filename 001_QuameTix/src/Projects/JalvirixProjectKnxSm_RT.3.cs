@@ -17,6 +17,17 @@ namespace QuameTix.Projects
         /// indoor unit. Stored user values for the signal, looked up by (idxSignal, idxUnit,
         /// ouIndex), take priority over defaults.
         /// </summary>
+        /// <summary>
+        /// Unit signal: no update, neither virtual nor general. _sm_binary_pos is the operation
+        /// that converts the signal (the position of its table in the conversions list), -1 for
+        /// none.
+        /// </summary>
+        private void CreateKNXSMObject(int idxUnit, int ouIndex, int idxSignal, int idx, bool isStatus, bool enabled,
+            int _sm_binary_pos = -1)
+        {
+            CreateKNXSMObject(idxUnit, ouIndex, idxSignal, idx, isStatus, enabled, 0, false, false, _sm_binary_pos);
+        }
+
         private void CreateKNXSMObject(
             int idxUnit,
             int ouIndex,

@@ -13,7 +13,9 @@ namespace QuameTix.Projects
         // ------------------
         // ADD OBJECTS To DataBase
 
-        private void CreateOCPPMBSObject(int chargerIdx, int connectorIdx, int idxSignal, int idxConfigOffset, int lenBits, int format, int bit, int readWrite, int stringLenght, bool isFixed, bool isVirtual, bool isGeneral, bool enabled = true, int conversionID = -1, bool conversionInverted = false)
+        // Arguments left out take the values most signals of the tables use: no bit, read/write,
+        // no string length, fixed, neither virtual nor general.
+        private void CreateOCPPMBSObject(int chargerIdx, int connectorIdx, int idxSignal, int idxConfigOffset, int lenBits, int format, int bit = -1, int readWrite = (int)MbsReadWrite.READWRITE, int stringLenght = -1, bool isFixed = true, bool isVirtual = false, bool isGeneral = false, bool enabled = true, int conversionID = -1, bool conversionInverted = false)
         {
             // Activity is looked up per signal and charger only; the two -1 arguments leave the
             // connector out of the key. The enabled flag is passed in so the storer can combine it
