@@ -603,7 +603,7 @@ namespace QuameTix.Projects
                             {
                                 cellConvText.Value = JalvirixConversion.CreateStringFromConversions(selectConversionForm.InternalObject.FilterIDs, selectConversionForm.InternalObject.OperationIDs,
                                     selectConversionForm.ExternalObject.FilterIDs, selectConversionForm.ExternalObject.OperationIDs);
-                                e.Text = Resources.text_enabled;
+                                e.Text = Properties.Resources.text_enabled;
                             }
                             UpdateNeedSave(("" as object), e);
                         }

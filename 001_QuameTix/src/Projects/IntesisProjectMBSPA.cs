@@ -18,8 +18,7 @@ namespace QuameTix.Projects {
     using Forms;
     using JalvirixUtils;
     using MetroFramework;
-    using DrabeTix = QuameTix.JalvirixUtils.Logs.DrabeTix;
-
+    
     public class IntesisProjectMBSPA : IntesisProject
     {
         //Protocol Manipulation

@@ -878,7 +878,7 @@ namespace QuameTix.Projects
                                 // Stringify the conversion IDs
                                 _convCell.Value = JalvirixConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
                                     frm.ExternalObject.FilterIDs, frm.ExternalObject.OperationIDs);
-                                e.Text = Resources.text_enabled;
+                                e.Text = Properties.Resources.text_enabled;
                             }
 
                             UpdateNeedSave.Invoke("", e);

@@ -545,7 +545,7 @@ namespace QuameTix.Projects
                             if (popUp.InternalObject.FilterIDs.Count != 0 || popUp.InternalObject.OperationIDs.Count != 0 || popUp.ExternalObject.FilterIDs.Count != 0 || popUp.ExternalObject.OperationIDs.Count != 0)
                             {
                                 currentCell.Value = JalvirixConversion.CreateStringFromConversions(popUp.InternalObject.FilterIDs, popUp.InternalObject.OperationIDs, popUp.ExternalObject.FilterIDs, popUp.ExternalObject.OperationIDs, -1);
-                                e.Text = Resources.text_enabled;
+                                e.Text = Properties.Resources.text_enabled;
                             }
                             else
                             {

@@ -732,7 +732,7 @@ namespace QuameTix.Projects
                                     actionDialog.InternalObject.OperationIDs,
                                     actionDialog.ExternalObject.FilterIDs,
                                     actionDialog.ExternalObject.OperationIDs);
-                                e.Text = Resources.text_enabled;
+                                e.Text = Properties.Resources.text_enabled;
                             }
                             else
                             {

@@ -655,7 +655,7 @@ namespace QuameTix.Projects
                         else
                         {
                             cCell2.Value = JalvirixConversion.CreateStringFromConversions(frmConversion.InternalObject.FilterIDs, frmConversion.InternalObject.OperationIDs, frmConversion.ExternalObject.FilterIDs, frmConversion.ExternalObject.OperationIDs);
-                            e.Text = Resources.text_enabled;
+                            e.Text = Properties.Resources.text_enabled;
                         }
                         UpdateNeedSave("", e);
                     }

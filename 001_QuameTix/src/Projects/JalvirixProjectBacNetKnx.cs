@@ -562,7 +562,7 @@ namespace QuameTix.Projects
         {
             // The CFG cell shows a one-based number, so one is subtracted to get the index into
             // BacObjects.
-            int cfgIndex = Convert.ToInt32(dataGridViewRow.Cells[Protocols.Internal_Columns_Utils.COL_CFG].Value) - 1;
+            int cfgIndex = Convert.ToInt32(dataGridViewRow.Cells[InternalBacNet._COL_CONFIGID].Value) - 1;
             int typeIndex = JalvirixBACnet.ParseBacType(dataGridViewRow.Cells[mInternal.COL_BACTYPE].Value.ToString());
 
             var tempBacObject = new BACNetSrvObject(mInternal.BacObjects[cfgIndex])
@@ -587,7 +587,7 @@ namespace QuameTix.Projects
 
         public override void GetRwSignalMode(DataGridViewRow dataGridViewRow)
         {
-            int cfgIndex = Convert.ToInt32(dataGridViewRow.Cells[Protocols.Internal_Columns_Utils.COL_CFG].Value) - 1;
+            int cfgIndex = Convert.ToInt32(dataGridViewRow.Cells[InternalBacNet._COL_CONFIGID].Value) - 1;
             int typeIndex = JalvirixBACnet.ParseBacType(dataGridViewRow.Cells[mInternal.COL_BACTYPE].Value.ToString());
 
             var tempBacObject = new BACNetSrvObject(mInternal.BacObjects[cfgIndex])
@@ -695,7 +695,7 @@ namespace QuameTix.Projects
                 DataGridViewCell currCell = ((DataGridView)textBtn.Parent.Parent).SelectedCells[0];
                 // The row is looked up again when the button is clicked, because rows may have
                 // been moved since the cell was created and i would point at the wrong object.
-                idxSelected = Convert.ToInt32(currCell.OwningRow.Cells[Protocols.Internal_Columns_Utils.COL_CFG].Value) - 1;
+                idxSelected = Convert.ToInt32(currCell.OwningRow.Cells[InternalBacNet._COL_CONFIGID].Value) - 1;
                 // The text cell that holds the conversion string sits directly to the left of the
                 // button cell.
                 DataGridViewCell textboxCell = ((DataGridView)textBtn.Parent.Parent).Rows[currCell.RowIndex].Cells[currCell.ColumnIndex - 1];
@@ -752,7 +752,7 @@ namespace QuameTix.Projects
         public override void UpdateObjectsFromRowInfo(DataGridViewRow oldDataRow, int rowIndex)
         {
             DataGridViewRow dataGridViewRowNew = new DataGridViewRow();
-            int idxConfig = Convert.ToInt32(oldDataRow.Cells[Protocols.Internal_Columns_Utils.COL_CFG].Value) - 1;
+            int idxConfig = Convert.ToInt32(oldDataRow.Cells[InternalBacNet._COL_CONFIGID].Value) - 1;
             for (int i = 0; i < mInternal.GetInternalCols().Count; i++)
             {
                 DataGridViewCell cell = (DataGridViewCell)oldDataRow.Cells[i].Clone();

@@ -736,7 +736,7 @@ namespace QuameTix.Projects
             myForm.TopLevel = false;
             myForm.AutoScroll = true;
             myForm.Dock = DockStyle.Fill;
-            myForm.ApplyExtraOptions((int)Protocols.MB.MbProtocol.Client, this.mExtraMBS.FormatExtra);
+            myForm.ApplyExtraOptions(1, this.mExtraMBS.FormatExtra);
             // The extra Modbus form runs as client, and its slave address mode is switched off.
             myForm.SetSlaveAddressModeEnabled(false);
             return myForm;

@@ -958,7 +958,7 @@ namespace QuameTix.Projects
         }
         #endregion
         #region Signals tab
-        public override QuameTix.Protocols.Signals_Tab_Utils GetSpecificSignalsHandlers(Signals_Tab_Utils stuControl)
+        public override Signals_Tab_Utils GetSpecificSignalsHandlers(Signals_Tab_Utils stuControl)
         {
             stuControl.b_autoEnumBacInstance.Visible = false;
             stuControl.AutoBacNameEnabledChanged += UpdateAutoBacName;

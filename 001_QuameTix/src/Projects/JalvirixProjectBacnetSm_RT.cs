@@ -359,10 +359,10 @@ namespace QuameTix.Projects
                     intobj.ConversionID = (short)cvId;
                     mInternal.EnabledBacObjects[i] = intobj;
                 }
-                mExternal.CreateConversionsTable((List<Filter>)mFilters, (List<Operation>)mOperations, (List<Conversion>)ActiveConversions);
+                mExternal.CreateConversionsTable(mFilters, mOperations, ActiveConversions);
                 if (this.ExternalExtraProtocol == ExternalExtra_Protocol.MBM)
                 {
-                    mExtraMBM.CreateConversionsTable((List<Filter>)mFilters, (List<Operation>)mOperations, (List<Conversion>)ActiveConversions);
+                    mExtraMBM.CreateConversionsTable(mFilters, mOperations, ActiveConversions);
                 }
             }
             catch (Exception ex)
@@ -851,8 +851,8 @@ namespace QuameTix.Projects
 
         public override void UpdateConversionIndexes()
         {
-            mInternal.UpdateConversionIndexes((List<Filter>)mFilters, (List<Operation>)mOperations);
-            mExternal.UpdateConversionIndexes((List<Filter>)mFilters, (List<Operation>)mOperations);
+            mInternal.UpdateConversionIndexes(mFilters, mOperations);
+            mExternal.UpdateConversionIndexes(mFilters, mOperations);
         }
 
         /// <summary>

@@ -664,7 +664,7 @@ namespace QuameTix.Projects
                                     frmSelectConversion.InternalObject.OperationIDs,
                                     frmSelectConversion.ExternalObject.FilterIDs,
                                     frmSelectConversion.ExternalObject.OperationIDs);
-                                e.Text = Resources.text_enabled;
+                                e.Text = Properties.Resources.text_enabled;
                             }
                             else
                             {

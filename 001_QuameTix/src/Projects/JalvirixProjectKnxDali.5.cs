@@ -18,7 +18,7 @@ namespace QuameTix.Projects
         /// ID of both sets, so both sets start at the same number even when the two lists differ in
         /// length.
         /// </summary>
-        private void CreateSignalsWithParamsGroup(int portIndex, DALI.DaliGroup group, int configID)
+        private void CreateSignalsWithParamsGroup(int portIndex, DaliGroup group, int configID)
         {
             int num;
             // With -1 the next ID is the current length of the internal list. With 40 objects

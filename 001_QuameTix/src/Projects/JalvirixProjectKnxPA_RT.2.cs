@@ -302,7 +302,7 @@ namespace QuameTix.Projects
                 int parentConsumptionSignalUnits = mExternal.ConsumptionFunction.Units == Common_classes.Models.Consumption.MeterUnits.KWH ? (int)SIG_KNX_PA_IU_S_MODE_FAN : -1;
                 // SINGLE mode creates three status objects: yesterday, today and total. Any other
                 // mode creates six: the same three for heat, then for cool.
-                if (mExternal.ConsumptionFunction.SignalMode == Common_classes.Models.Consumption.ModeConsumption.SINGLE)
+                if (mExternal.ConsumptionFunction.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     CreateKNXPAObject(lineIdx, castedIndex, -1, (int)SIG_KNX_PA_CONS_YESTERDAY, id++, true, true, 0, false, false, parentConsumptionSignalUnits);
                     CreateKNXPAObject(lineIdx, castedIndex, -1, (int)SIG_KNX_PA_CONS_TODAY, id++, true, true, 0, false, false, parentConsumptionSignalUnits);
@@ -595,7 +595,7 @@ namespace QuameTix.Projects
                 int parentConsumptionSignalUnits = mExternal.ConsumptionFunction.Units == Common_classes.Models.Consumption.MeterUnits.KWH ? (int)SIG_KNX_PA_IU_S_MODE_FAN : -1;
                 // In both modes every consumption object receives the same unit reference computed
                 // just above.
-                if (mExternal.ConsumptionFunction.SignalMode == Common_classes.Models.Consumption.ModeConsumption.SINGLE)
+                if (mExternal.ConsumptionFunction.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     mExternal.CreatePAObject(id, id++, lineIdx, castedIndex, -1, false, true, true, (int)SIG_KNX_PA_IU_S_FANSPEED_MANAUTO, (int)SIG_KNX_PA_CONS_YESTERDAY, parentConsumptionSignalUnits, true);
                     mExternal.CreatePAObject(id, id++, lineIdx, castedIndex, -1, false, true, true, (int)SIG_KNX_PA_IU_C_FANSPEED_MANAUTO, (int)SIG_KNX_PA_CONS_TODAY, parentConsumptionSignalUnits, true);

@@ -239,15 +239,15 @@ namespace QuameTix.Projects
                         // Unit strings follow the project's temperature mode when the signal is
                         // generated. After the mode changes, signals must be regenerated for the
                         // text to update.
-                        return mExternal.TemperatureMode == QuameTix.SelroTor.TempModeFormat.Celsius ? "ºC" : "ºF"; ;
+                        return mExternal.TemperatureMode == Protocols.PA.PATemperatureMode.CELSIUS ? "ºC" : "ºF"; ;
                     case 59:
-                        return mExternal.TemperatureMode == QuameTix.SelroTor.TempModeFormat.Celsius ? "ºC" : "ºF"; ;
+                        return mExternal.TemperatureMode == Protocols.PA.PATemperatureMode.CELSIUS ? "ºC" : "ºF"; ;
                     case 60:
                         // The ranges use a decimal comma, for example 92,5, and show the Celsius
                         // and Fahrenheit limits of the same interval.
-                        return mExternal.TemperatureMode == QuameTix.SelroTor.TempModeFormat.Celsius ? "-35..92,5 ºC" : "-31..198,5 ºF";
+                        return mExternal.TemperatureMode == Protocols.PA.PATemperatureMode.CELSIUS ? "-35..92,5 ºC" : "-31..198,5 ºF";
                     case 61:
-                        return mExternal.TemperatureMode == QuameTix.SelroTor.TempModeFormat.Celsius ? "ºC" : "ºF"; ;
+                        return mExternal.TemperatureMode == Protocols.PA.PATemperatureMode.CELSIUS ? "ºC" : "ºF"; ;
                     case 62:
                         return "0-Body sensor,1-Remote control sensor";
                     case 63:
@@ -255,17 +255,17 @@ namespace QuameTix.Projects
                     case 64:
                         // The Celsius and Fahrenheit strings are chosen together in one
                         // expression, so edit both whenever one range changes.
-                        return mExternal.TemperatureMode == QuameTix.SelroTor.TempModeFormat.Celsius ? "-10..10 ºC" : "14..50 ºF"; //Min./max. value of setpoint offset.
+                        return mExternal.TemperatureMode == Protocols.PA.PATemperatureMode.CELSIUS ? "-10..10 ºC" : "14..50 ºF"; //Min./max. value of setpoint offset.
                     case 65:
-                        return mExternal.TemperatureMode == QuameTix.SelroTor.TempModeFormat.Celsius ? "-10..10 ºC" : "14..50 ºF";
+                        return mExternal.TemperatureMode == Protocols.PA.PATemperatureMode.CELSIUS ? "-10..10 ºC" : "14..50 ºF";
                     case 66:
-                        return mExternal.TemperatureMode == QuameTix.SelroTor.TempModeFormat.Celsius ? "-10..10 ºC" : "14..50 ºF";
+                        return mExternal.TemperatureMode == Protocols.PA.PATemperatureMode.CELSIUS ? "-10..10 ºC" : "14..50 ºF";
                     case 67:
-                        return mExternal.TemperatureMode == QuameTix.SelroTor.TempModeFormat.Celsius ? "-10..10 ºC" : "14..50 ºF";
+                        return mExternal.TemperatureMode == Protocols.PA.PATemperatureMode.CELSIUS ? "-10..10 ºC" : "14..50 ºF";
                     case 68:
-                        return mExternal.TemperatureMode == QuameTix.SelroTor.TempModeFormat.Celsius ? "-35..92,5 ºC" : "-31..198,5 ºF";
+                        return mExternal.TemperatureMode == Protocols.PA.PATemperatureMode.CELSIUS ? "-35..92,5 ºC" : "-31..198,5 ºF";
                     case 69:
-                        return mExternal.TemperatureMode == QuameTix.SelroTor.TempModeFormat.Celsius ? "-1..26 ºC" : "30,2..78,8 ºF";
+                        return mExternal.TemperatureMode == Protocols.PA.PATemperatureMode.CELSIUS ? "-1..26 ºC" : "30,2..78,8 ºF";
                     case 70:
                         return "0-No error, 1-Error";
                     case 71:
@@ -368,7 +368,7 @@ namespace QuameTix.Projects
                     case 8:
                         return "1-Set swing vanes; 0-Stop swing vanes";
                     case 9:
-                        return mExternal.TemperatureMode == QuameTix.SelroTor.TempModeFormat.Celsius ? "ºC" : "ºF"; ;
+                        return mExternal.TemperatureMode == Protocols.PA.PATemperatureMode.CELSIUS ? "ºC" : "ºF"; ;
                     default:
                         return "";
                 }
@@ -384,7 +384,7 @@ namespace QuameTix.Projects
             // The temperature suffix is computed once per call and inserted into every
             // temperature-related name below.
             String TemperatureString;
-            if (mExternal.TemperatureMode == QuameTix.SelroTor.TempModeFormat.Celsius)
+            if (mExternal.TemperatureMode == Protocols.PA.PATemperatureMode.CELSIUS)
                 TemperatureString = "ºC";
             else
                 TemperatureString = "ºF";

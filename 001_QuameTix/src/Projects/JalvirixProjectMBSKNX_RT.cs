@@ -497,7 +497,7 @@ namespace QuameTix.Projects
 							if (frmSelectConversion2.InternalObject.FilterIDs.Count != 0 || frmSelectConversion2.InternalObject.OperationIDs.Count != 0 || frmSelectConversion2.ExternalObject.FilterIDs.Count != 0 || frmSelectConversion2.ExternalObject.OperationIDs.Count != 0)
 							{
 								dataGridViewCell2.Value = JalvirixConversion.CreateStringFromConversions(frmSelectConversion2.InternalObject.FilterIDs, frmSelectConversion2.InternalObject.OperationIDs, frmSelectConversion2.ExternalObject.FilterIDs, frmSelectConversion2.ExternalObject.OperationIDs);
-								e.Text = Resources.text_enabled;
+								e.Text = Properties.Resources.text_enabled;
 							}
 							else
 							{

@@ -54,7 +54,7 @@ namespace QuameTix.Projects
 
                 // Global status signals exist only in GLOBAL working mode. They are inserted at
                 // ConfigID 0, before any per-charger signals.
-                if (mExternal.WorkingMode == Protocols.OCPP.WorkingModeType.GLOBAL)
+                if (mExternal.WorkingMode == Protocols.OCPP.OCPPWorkingMode.MB_SERVER_AS_OCPP_CENTRAL_SYSTEM)
                 {
                     InitializeGlobalSignals();
                 }

@@ -643,7 +643,7 @@ namespace QuameTix.Projects
                     return JalvirixColors.GetBaseColor(5, false);
                 case "Charger information":
                     // In Local mode this group uses the alternate shade.
-                    return mExternal.WorkingMode == JalvirixOCPP.OcppMode.Local ? 
+                    return mExternal.WorkingMode == OCPPWorkingMode.STANDALONE ? 
                             JalvirixColors.GetBaseColor(5, true) :
                             JalvirixColors.GetBaseColor(5, false);
                 case "Authorization Registers":

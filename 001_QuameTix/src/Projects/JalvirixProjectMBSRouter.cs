@@ -1075,25 +1075,25 @@ namespace QuameTix.Projects
             mInternal.CreateMBSObject(currentAddress, currentAddress++, "Active MBTCP connections", true, MAX_LENGTH_STRING, 0, 1, -1, 0, true, false, false, -1, false, -1);
 
             //Tx packets
-            mInternal.CreateMBSObject(currentAddress, currentAddress++, "Modbus TCP Tx Packets", true, MAX_LENGTH_STRING, 0, 3, -1, (int)QuameTix.Protocols.MB.MODBUS_FORMAT.LONGINVERSE, true, false, false, -1, false, -1);
+            mInternal.CreateMBSObject(currentAddress, currentAddress++, "Modbus TCP Tx Packets", true, MAX_LENGTH_STRING, 0, 3, -1, (int)MbsReadWrite.READ, true, false, false, -1, false, -1);
 
             //Rx packets
-            mInternal.CreateMBSObject(currentAddress, currentAddress++, "Modbus TCP Rx Packets", true, MAX_LENGTH_STRING, 0, 5, -1, (int)QuameTix.Protocols.MB.MODBUS_FORMAT.LONGINVERSE, true, false, false, -1, false, -1);
+            mInternal.CreateMBSObject(currentAddress, currentAddress++, "Modbus TCP Rx Packets", true, MAX_LENGTH_STRING, 0, 5, -1, (int)MbsReadWrite.READ, true, false, false, -1, false, -1);
 
             //Tx RTU packets
-            mInternal.CreateMBSObject(currentAddress, currentAddress++, "Modbus RTU Tx packets", true, MAX_LENGTH_STRING, 0, 7, -1, (int)QuameTix.Protocols.MB.MODBUS_FORMAT.LONGINVERSE, true, false, false, -1, false, -1);
+            mInternal.CreateMBSObject(currentAddress, currentAddress++, "Modbus RTU Tx packets", true, MAX_LENGTH_STRING, 0, 7, -1, (int)MbsReadWrite.READ, true, false, false, -1, false, -1);
 
             //Rx RTU packets
-            mInternal.CreateMBSObject(currentAddress, currentAddress++, "Modbus RTU Rx packets", true, MAX_LENGTH_STRING, 0, 9, -1, (int)QuameTix.Protocols.MB.MODBUS_FORMAT.LONGINVERSE, true, false, false, -1, false, -1);
+            mInternal.CreateMBSObject(currentAddress, currentAddress++, "Modbus RTU Rx packets", true, MAX_LENGTH_STRING, 0, 9, -1, (int)MbsReadWrite.READ, true, false, false, -1, false, -1);
 
             //RTU CRC Errors
-            mInternal.CreateMBSObject(currentAddress, currentAddress++, "Modbus RTU CRC Errors", true, MAX_LENGTH_STRING, 0, 11, -1, (int)QuameTix.Protocols.MB.MODBUS_FORMAT.LONGINVERSE, true, false, false, -1, false, -1);
+            mInternal.CreateMBSObject(currentAddress, currentAddress++, "Modbus RTU CRC Errors", true, MAX_LENGTH_STRING, 0, 11, -1, (int)MbsReadWrite.READ, true, false, false, -1, false, -1);
 
             //RTU Serial Timeouts
-            mInternal.CreateMBSObject(currentAddress, currentAddress++, "Modbus RTU Serial Timeouts", true, MAX_LENGTH_STRING, 0, 13, -1, (int)QuameTix.Protocols.MB.MODBUS_FORMAT.LONGINVERSE, true, false, false, -1, false, -1);
+            mInternal.CreateMBSObject(currentAddress, currentAddress++, "Modbus RTU Serial Timeouts", true, MAX_LENGTH_STRING, 0, 13, -1, (int)MbsReadWrite.READ, true, false, false, -1, false, -1);
 
             //RTU Exception Responses
-            mInternal.CreateMBSObject(currentAddress, currentAddress, "Modbus RTU Exception Responses", true, MAX_LENGTH_STRING, 0, 15, -1, (int)QuameTix.Protocols.MB.MODBUS_FORMAT.LONGINVERSE, true, false, false, -1, false, -1);
+            mInternal.CreateMBSObject(currentAddress, currentAddress, "Modbus RTU Exception Responses", true, MAX_LENGTH_STRING, 0, 15, -1, (int)MbsReadWrite.READ, true, false, false, -1, false, -1);
 
             i = 0;
 
@@ -1160,7 +1160,7 @@ namespace QuameTix.Projects
 
         public override int[] GetInternalIdxToHide()
         {
-            return new int[] { (int)Protocols.MB.Internal.tlDataGridView.ParameterSettings.UPDATED };
+            return new int[] { 8 };
         }
 
         public override bool HasGatewayImage { get => true; }

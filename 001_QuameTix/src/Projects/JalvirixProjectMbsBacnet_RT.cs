@@ -639,7 +639,7 @@ namespace QuameTix.Projects
                                     f.InternalObject.FilterIDs, f.InternalObject.OperationIDs,
                                     f.ExternalObject.FilterIDs, f.ExternalObject.OperationIDs);
 
-                                e.Text = Resources.text_enabled;
+                                e.Text = Properties.Resources.text_enabled;
                             }
                             else
                             {

@@ -176,7 +176,7 @@ namespace QuameTix.Projects
                         if (selectConversion.InternalObject.FilterIDs.Count != 0 || selectConversion.InternalObject.OperationIDs.Count != 0 || selectConversion.ExternalObject.FilterIDs.Count != 0 || selectConversion.ExternalObject.OperationIDs.Count != 0)
                         {
                             cellInText.Value = JalvirixConversion.CreateStringFromConversions(selectConversion.InternalObject.FilterIDs, selectConversion.InternalObject.OperationIDs, selectConversion.ExternalObject.FilterIDs, selectConversion.ExternalObject.OperationIDs, -1);
-                            e.Text = Resources.text_enabled;
+                            e.Text = Properties.Resources.text_enabled;
                         }
                         else
                         {

@@ -705,7 +705,7 @@ namespace QuameTix.Projects
             {
                 // A new signal starts disabled as a 16-bit int16 read-only register at address 0.
                 // Its M-Bus device is 255 and its code is MEASURE.
-                mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "", false, 16, (int)Format.int16, 0,
+                mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "", false, 16, (int)MbmObjectType.SIGNED_C2, 0,
                     255, (int)MbsObject.enumRW.RO, false, false, false, -1, false, -1);
 
                 mExternal.CreateMBUSObject(mExternal.MbusObjects.Count, mExternal.MbusObjects.Count, 255, MbusCode.MEASURE,
@@ -726,7 +726,7 @@ namespace QuameTix.Projects
                 #region MBS Objects
 
                 int id = mInternal.MbsObjects[indexRow].ConfigID + 1;
-                mInternal.CreateMBSObject(id, id, "", false, 16, (int)Format.int16, 0,
+                mInternal.CreateMBSObject(id, id, "", false, 16, (int)MbmObjectType.SIGNED_C2, 0,
                     255, (int)MbsObject.enumRW.RO, false, false, false, -1, false, -1);
                 #endregion
 
@@ -761,7 +761,7 @@ namespace QuameTix.Projects
                 int id = mInternal.MbsObjects[indexRow].ConfigID + 1;
                 for (int i = id; i < id + count; i++)
                 {
-                    mInternal.CreateMBSObject(i, i, "", false, 16, (int)Format.int16, 0,
+                    mInternal.CreateMBSObject(i, i, "", false, 16, (int)MbmObjectType.SIGNED_C2, 0,
                     255, (int)MbsObject.enumRW.RO, false, false, false, -1, false, -1);
 
                     mExternal.CreateMBUSObject(i, i, 255, MbusCode.MEASURE,
@@ -1478,15 +1478,15 @@ namespace QuameTix.Projects
         /// </summary>
         private void CreateVirtualErrorSignals(int idxCreated)
         {
-            mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "Comm Error Device " + idxCreated, true, 16, (int)Format.int16,
+            mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "Comm Error Device " + idxCreated, true, 16, (int)MbmObjectType.SIGNED_C2,
                             mInternal.GetMaxAddress(), (int)MbsObject.enumBitNA.NA, (int)MbsObject.enumRW.RO, true, true);
             mExternal.CreateMBUSObject(mExternal.MbusObjects.Count, mExternal.MbusObjects.Count, idxCreated, MbusCode.COMM_ERR, -1, true, true);
 
-            mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "Force reading Device " + idxCreated, true, 16, (int)Format.int16,
+            mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "Force reading Device " + idxCreated, true, 16, (int)MbmObjectType.SIGNED_C2,
                             mInternal.GetMaxAddress(), (int)MbsObject.enumBitNA.NA, (int)MbsObject.enumRW.RW, true, true);
             mExternal.CreateMBUSObject(mExternal.MbusObjects.Count, mExternal.MbusObjects.Count, idxCreated, MbusCode.DEV_FORCE_READ, -1, true, true);
 
-            mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "Status M-BUS Device " + idxCreated, true, 16, (int)Format.int16,
+            mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "Status M-BUS Device " + idxCreated, true, 16, (int)MbmObjectType.SIGNED_C2,
                             mInternal.GetMaxAddress(), (int)MbsObject.enumBitNA.NA, (int)MbsObject.enumRW.RO, true, true);
             mExternal.CreateMBUSObject(mExternal.MbusObjects.Count, mExternal.MbusObjects.Count, idxCreated, MbusCode.DEV_STATUS, -1, true, true);
         }
@@ -1607,7 +1607,7 @@ namespace QuameTix.Projects
 
                 // Imported registers are created enabled, 32 bits long and read-only, at the next
                 // free address.
-                mInternal.CreateMBSObject(tempIndex, tempIndex, item.Description, true, 32, (int)Format.int16,
+                mInternal.CreateMBSObject(tempIndex, tempIndex, item.Description, true, 32, (int)MbmObjectType.SIGNED_C2,
                                             tempAddress, (int)MbsObject.enumBitNA.NA, (int)MbsObject.enumRW.RO);
 
                 mExternal.CreateMBUSObject(tempIndex, tempIndex, (item.MeterIndex + devices), MbusCode.MEASURE, item.RegNum, false, false, false, conversionIndex, false, item.Units, item.Description);

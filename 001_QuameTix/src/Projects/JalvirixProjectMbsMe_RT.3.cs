@@ -506,7 +506,7 @@ namespace QuameTix.Projects
                 // COOL_HEAT mode creates three combined totals. Any other mode creates six:
                 // yesterday, today and total, once for heat and once for cool. The second pass
                 // branches on the same mode and creates the same counts.
-                if (mExternal.ConsumptionFunc.SignalMode == Mode.COOL_HEAT)
+                if (mExternal.ConsumptionFunc.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.COOL_HEAT_MODES)
                 {
                     // Every consumption signal passes SIG_MBS_ME_SETTEMP1_ATW where the other
                     // signals pass 16.
@@ -1041,7 +1041,7 @@ namespace QuameTix.Projects
 
                 // COOL_HEAT creates three objects and any other mode creates six, matching the
                 // counts and order of the first pass.
-                if (mExternal.ConsumptionFunc.SignalMode == Mode.COOL_HEAT)
+                if (mExternal.ConsumptionFunc.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.COOL_HEAT_MODES)
                 {
                     mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true,
                         SIG_MBS_ME_CONS_TOTAL, SIG_MBS_ME_CONS_YESTERDAY, mul, true);

@@ -672,7 +672,7 @@ namespace QuameTix.Projects
                             cellConversion.Value = JalvirixConversion.CreateStringFromConversions(
                                 form.InternalObject.FilterIDs, form.InternalObject.OperationIDs,
                                 form.ExternalObject.FilterIDs, form.ExternalObject.OperationIDs, -1);
-                            e.Text = Resources.text_enabled;
+                            e.Text = Properties.Resources.text_enabled;
                         }
                         else
                         {

@@ -628,7 +628,7 @@ namespace QuameTix.Projects
                                                         selectConversion.InternalObject.OperationIDs,
                                                         selectConversion.ExternalObject.FilterIDs,
                                                         selectConversion.ExternalObject.OperationIDs);
-                            args.Text = Resources.text_enabled;
+                            args.Text = Properties.Resources.text_enabled;
                         }
                         else
                         {

@@ -464,7 +464,7 @@ namespace QuameTix.Projects
                         if (frm.InternalObject.FilterIDs.Count != 0 || frm.InternalObject.OperationIDs.Count != 0 || frm.ExternalObject.FilterIDs.Count != 0 || frm.ExternalObject.OperationIDs.Count != 0)
                         {
                             cell.Value = JalvirixConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs, frm.ExternalObject.FilterIDs, frm.ExternalObject.OperationIDs);
-                            e.Text = Resources.text_enabled;
+                            e.Text = Properties.Resources.text_enabled;
                         }
                         else
                         {

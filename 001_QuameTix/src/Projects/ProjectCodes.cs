@@ -95,4 +95,15 @@ namespace QuameTix.Projects
     {
         IPHCI = 80
     }
+
+    /// <summary>
+    /// How a KNX import replaces the signals of a project, in the order of the import dialog (the
+    /// other KNX project types compare 0, 1 and 2).
+    /// </summary>
+    internal enum ImportMode
+    {
+        ADD_DISABLE_MODE = 0,
+        REMOVE_ALL_MODE = 1,
+        REPLACE_BY_ADDRESS_MODE = 2
+    }
 }

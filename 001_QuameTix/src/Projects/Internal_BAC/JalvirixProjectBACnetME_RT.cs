@@ -2574,12 +2574,12 @@ namespace QuameTix.Projects.Internal_BAC
             for (int i = 0; i < 50; i++)
             {
                 // The last argument selects the indoor (0) or outdoor (1) kind of error object.
-                this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50.Index, i, true, false, true, true, JalvirixME.SIGNAL_IUOU_ALARMCODE, 0);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50.Index, i, true, false, true, true, JalvirixMe.SIGNAL_IUOU_ALARMCODE, 0);
             }
 
             for (int i = 50; i < 100; i++)
             {
-                this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50.Index, i, false, false, true, true, JalvirixME.SIGNAL_IUOU_ALARMCODE, 1);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50.Index, i, false, false, true, true, JalvirixMe.SIGNAL_IUOU_ALARMCODE, 1);
             }
         }
 
@@ -3056,7 +3056,7 @@ namespace QuameTix.Projects.Internal_BAC
             // consumption block in CreateSignalsWithParams.
             if (this.mExternal.ConsumptionFunc.Enabled)
             {
-                if (this.mExternal.ConsumptionFunc.SignalMode == Common_classes.Enums.MeSignalMode.SINGLE)
+                if (this.mExternal.ConsumptionFunc.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     totalSignals += 3;
                 }
@@ -3471,7 +3471,7 @@ namespace QuameTix.Projects.Internal_BAC
                 // used for their numbers, not as signals.
                 int prefix = this.mExternal.ConsumptionFunc.Units == Common_classes.Models.Consumption.MeterUnits.KWH ? SIG_BAC_ME_SETPOINT_IC_S : -1;
                 int scaler = this.mExternal.ConsumptionFunc.Units == Common_classes.Models.Consumption.MeterUnits.KWH ? SIG_BAC_ME_OP_STATUS_S : SIG_BAC_ME_AMB_TEMP_S;
-                if (this.mExternal.ConsumptionFunc.SignalMode == Common_classes.Enums.MeSignalMode.SINGLE)
+                if (this.mExternal.ConsumptionFunc.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     this.CreateMEBACnetObject(g50Index, group.Idx, SIG_BAC_ME_CONS_YESTERDAY, configOffset++, BacnetType.AI, true, scaler, -1, false, false, prefix);
 
@@ -3868,7 +3868,7 @@ namespace QuameTix.Projects.Internal_BAC
                 // The conversion must match the one given to the internal consumption objects
                 // above.
                 int prefix = this.mExternal.ConsumptionFunc.Units == Common_classes.Models.Consumption.MeterUnits.KWH ? SIG_BAC_ME_SETPOINT_IC_S : -1;
-                if (this.mExternal.ConsumptionFunc.SignalMode == Common_classes.Enums.MeSignalMode.SINGLE)
+                if (this.mExternal.ConsumptionFunc.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     // SignalIndex here is passed through constants used only for their numeric
                     // values.

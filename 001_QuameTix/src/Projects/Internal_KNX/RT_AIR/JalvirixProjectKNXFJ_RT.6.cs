@@ -26,7 +26,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
         /// The BACnet naming and instance numbering controls are hidden because this project
         /// numbers KNX group addresses instead.
         /// </summary>
-        public override Generic.Signals_Tab_Utils GetSpecificSignalsHandlers(Generic.Signals_Tab_Utils stuControl)
+        public override Signals_Tab_Utils GetSpecificSignalsHandlers(Signals_Tab_Utils stuControl)
         {
             stuControl.cb_autoBacName.Visible = false;
             stuControl.b_autoEnumBacInstance.Visible = false;

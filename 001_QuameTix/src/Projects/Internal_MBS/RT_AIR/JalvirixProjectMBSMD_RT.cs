@@ -750,7 +750,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
                             if (_frmSelectConversion.InternalObject.FilterIDs.Count != 0 || _frmSelectConversion.InternalObject.OperationIDs.Count != 0 || _frmSelectConversion.ExternalObject.FilterIDs.Count != 0 || _frmSelectConversion.ExternalObject.OperationIDs.Count != 0)
                             {
                                 myCell.Value = JalvirixConversion.CreateStringFromConversions(_frmSelectConversion.InternalObject.FilterIDs, _frmSelectConversion.InternalObject.OperationIDs, _frmSelectConversion.ExternalObject.FilterIDs, _frmSelectConversion.ExternalObject.OperationIDs);
-                                e.Text = Resources.text_enabled;
+                                e.Text = Properties.Resources.text_enabled;
                             }
                             else
                             {
