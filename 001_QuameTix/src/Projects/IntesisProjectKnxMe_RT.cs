@@ -176,7 +176,7 @@ namespace QuameTix.Projects
                         mSignalsToAdd += 2; // 2 FAN SPEED
                     }
                 }
-                else if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2)
+                else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     if (group.FanSpeed == 4)
                     {
@@ -259,7 +259,7 @@ namespace QuameTix.Projects
                 {
                     mSignalsToAdd += 2; // DIRECTION
                 }
-                else if (vanePos.DptValue == DptVanePosition.DPT_VALUE2)
+                else if (vanePos.DptValue == DptVanePosition.DPT_SCALING)
                 {
                     mSignalsToAdd += 2; // DIRECTION
                 }

@@ -365,7 +365,7 @@ namespace QuameTix.Projects
                 addedSignals++; //SIGOUT_FANSPEED_MAXKNX
                 addedSignals++; //SIGIN_FANSPEED_MAXKNX
             }
-            else if (fanSpeed.DptValue == DptFanSpeed.DPT_STEPS_10X)
+            else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 addedSignals++; //SIGOUT_FANSPEED_STEPS10x_COOL_TOP
                 addedSignals++; //SIGIN_FANSPEED_STEPS10x_COOL_TOP
@@ -413,7 +413,7 @@ namespace QuameTix.Projects
                 addedSignals++; //SIGOUT_VANEPOS_MAXKNX
                 addedSignals++; //SIGIN_VANEPOS_MAXKNX
             }
-            else if (vanePosition.DptValue == DptVanePosition.DPT_STEPS_10X)
+            else if (vanePosition.DptValue == DptVanePosition.DPT_SCALING)
             {
                 addedSignals++; //SIGOUT_VANEPOS_STEPS10x_COOL_TOP
                 addedSignals++; //SIGIN_VANEPOS_STEPS10x_COOL_TOP

@@ -33,23 +33,23 @@ namespace QuameTix.Projects
             }
             DaliSignalType group2 = DaliSignalType.GROUP;
             // Each call takes the next consecutive ID, so the order of these calls fixes which ID
-            // each group command gets. Group KNX objects are writable, not cyclic, and do not
-            // follow the link.
-            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_ARCPOWER_LVL, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: false, isFollowLinkEnabled: false, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_ARC_POWERONOFF, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: false, isFollowLinkEnabled: false, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_STEP_UPDOWN, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: false, isFollowLinkEnabled: false, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_RECALL_MINLEVEL, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: false, isFollowLinkEnabled: false, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_RECALL_MAXLEVEL, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: false, isFollowLinkEnabled: false, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_GOTO_SCENE, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: false, isFollowLinkEnabled: false, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_STORE_CURRLEVAN_ASSCENE, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: false, isFollowLinkEnabled: false, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_CLEARREMOVE_SCENE, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: false, isFollowLinkEnabled: false, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_SET_FADETIME, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: false, isFollowLinkEnabled: false, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_SET_FADERATE, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: false, isFollowLinkEnabled: false, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_SET_MINLVL, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: false, isFollowLinkEnabled: false, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_SET_MAXLVL, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: false, isFollowLinkEnabled: false, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_SET_POWERON_LVLTIME, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: false, isFollowLinkEnabled: false, -1, -1, -1, isFeedbackOverridenToKp: false);
+            // each group command gets. Group KNX objects are active, with the update and
+            // write flags set, and neither virtual nor general.
+            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_ARCPOWER_LVL, portIndex, num++, true, true, false, false, true, false, false, false, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_ARC_POWERONOFF, portIndex, num++, true, true, false, false, true, false, false, false, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_STEP_UPDOWN, portIndex, num++, true, true, false, false, true, false, false, false, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_RECALL_MINLEVEL, portIndex, num++, true, true, false, false, true, false, false, false, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_RECALL_MAXLEVEL, portIndex, num++, true, true, false, false, true, false, false, false, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_GOTO_SCENE, portIndex, num++, true, true, false, false, true, false, false, false, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_STORE_CURRLEVAN_ASSCENE, portIndex, num++, true, true, false, false, true, false, false, false, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_CLEARREMOVE_SCENE, portIndex, num++, true, true, false, false, true, false, false, false, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_SET_FADETIME, portIndex, num++, true, true, false, false, true, false, false, false, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_SET_FADERATE, portIndex, num++, true, true, false, false, true, false, false, false, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_SET_MINLVL, portIndex, num++, true, true, false, false, true, false, false, false, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_SET_MAXLVL, portIndex, num++, true, true, false, false, true, false, false, false, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_SET_POWERON_LVLTIME, portIndex, num++, true, true, false, false, true, false, false, false, -1, -1, -1, false);
             // The last call uses num without incrementing because no ID follows it.
-            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_SET_SYSFAILURE_LVL, portIndex, num, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: false, isFollowLinkEnabled: false, -1, -1, -1, isFeedbackOverridenToKp: false);
+            CreateDALIKNXObject(-1, group.Index, -1, SIG_KNX_DALI_GROUP_SET_SYSFAILURE_LVL, portIndex, num, true, true, false, false, true, false, false, false, -1, -1, -1, false);
             // The counter restarts here from the external list's own length or from configID. It
             // does not continue from the internal IDs above.
             if (configID == -1)
@@ -64,20 +64,20 @@ namespace QuameTix.Projects
             // same position above, with numbers 128 to 141 passed in that order. These group
             // objects use no ECG, input device or instance index (-1), and send nothing on link-up
             // when nothing changed.
-            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 128, SIG_KNX_DALI_GROUP_ARCPOWER_LVL, group2, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 129, SIG_KNX_DALI_GROUP_ARC_POWERONOFF, group2, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 130, SIG_KNX_DALI_GROUP_STEP_UPDOWN, group2, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 131, SIG_KNX_DALI_GROUP_RECALL_MINLEVEL, group2, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 132, SIG_KNX_DALI_GROUP_RECALL_MAXLEVEL, group2, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 133, SIG_KNX_DALI_GROUP_GOTO_SCENE, group2, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 134, SIG_KNX_DALI_GROUP_STORE_CURRLEVAN_ASSCENE, group2, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 135, SIG_KNX_DALI_GROUP_CLEARREMOVE_SCENE, group2, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 136, SIG_KNX_DALI_GROUP_SET_FADETIME, group2, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 137, SIG_KNX_DALI_GROUP_SET_FADERATE, group2, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 138, SIG_KNX_DALI_GROUP_SET_MINLVL, group2, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 139, SIG_KNX_DALI_GROUP_SET_MAXLVL, group2, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 140, SIG_KNX_DALI_GROUP_SET_POWERON_LVLTIME, group2, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num, portIndex, -1, group.Index, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 141, SIG_KNX_DALI_GROUP_SET_SYSFAILURE_LVL, group2, DaliReadType.NONE, -1, isOverriden: false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, false, true, false, 128, SIG_KNX_DALI_GROUP_ARCPOWER_LVL, group2, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, false, true, false, 129, SIG_KNX_DALI_GROUP_ARC_POWERONOFF, group2, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, false, true, false, 130, SIG_KNX_DALI_GROUP_STEP_UPDOWN, group2, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, false, true, false, 131, SIG_KNX_DALI_GROUP_RECALL_MINLEVEL, group2, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, false, true, false, 132, SIG_KNX_DALI_GROUP_RECALL_MAXLEVEL, group2, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, false, true, false, 133, SIG_KNX_DALI_GROUP_GOTO_SCENE, group2, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, false, true, false, 134, SIG_KNX_DALI_GROUP_STORE_CURRLEVAN_ASSCENE, group2, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, false, true, false, 135, SIG_KNX_DALI_GROUP_CLEARREMOVE_SCENE, group2, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, false, true, false, 136, SIG_KNX_DALI_GROUP_SET_FADETIME, group2, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, false, true, false, 137, SIG_KNX_DALI_GROUP_SET_FADERATE, group2, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, false, true, false, 138, SIG_KNX_DALI_GROUP_SET_MINLVL, group2, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, false, true, false, 139, SIG_KNX_DALI_GROUP_SET_MAXLVL, group2, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, group.Index, -1, -1, -1, false, true, false, 140, SIG_KNX_DALI_GROUP_SET_POWERON_LVLTIME, group2, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num, portIndex, -1, group.Index, -1, -1, -1, false, true, false, 141, SIG_KNX_DALI_GROUP_SET_SYSFAILURE_LVL, group2, DaliReadType.NONE, -1, false);
         }
 
         /// <summary>
@@ -99,20 +99,20 @@ namespace QuameTix.Projects
                 num = configID;
             }
             // IDs run consecutively from num in call order. The last call does not increment.
-            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_ARCPOWER_LVL, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: true, isFollowLinkEnabled: true, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_ARC_POWER_ONOFF, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: true, isFollowLinkEnabled: true, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_STEP_UPDOWN, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: true, isFollowLinkEnabled: true, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_RECALL_MINLEVEL, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: true, isFollowLinkEnabled: true, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_RECALL_MAXLEVEL, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: true, isFollowLinkEnabled: true, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_GOTO_SCENE, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: true, isFollowLinkEnabled: true, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_STORE_CURRLVL_ASSCENE, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: true, isFollowLinkEnabled: true, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_CLEARREMOVE_SCENE, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: true, isFollowLinkEnabled: true, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_SET_FADETIME, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: true, isFollowLinkEnabled: true, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_SET_FADERATE, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: true, isFollowLinkEnabled: true, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_SET_MINLVL, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: true, isFollowLinkEnabled: true, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_SET_MAXLVL, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: true, isFollowLinkEnabled: true, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_SET_POWERON_LVL, portIndex, num++, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: true, isFollowLinkEnabled: true, -1, -1, -1, isFeedbackOverridenToKp: false);
-            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_SET_SYSFAILURE_LVL, portIndex, num, toSerialize: true, isWriteable: true, hasConfig: false, isKpEnabled: false, isSignalDA: true, isLinkDisEnabled: false, isCyclic: true, isFollowLinkEnabled: true, -1, -1, -1, isFeedbackOverridenToKp: false);
+            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_ARCPOWER_LVL, portIndex, num++, true, true, false, false, true, false, true, true, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_ARC_POWER_ONOFF, portIndex, num++, true, true, false, false, true, false, true, true, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_STEP_UPDOWN, portIndex, num++, true, true, false, false, true, false, true, true, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_RECALL_MINLEVEL, portIndex, num++, true, true, false, false, true, false, true, true, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_RECALL_MAXLEVEL, portIndex, num++, true, true, false, false, true, false, true, true, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_GOTO_SCENE, portIndex, num++, true, true, false, false, true, false, true, true, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_STORE_CURRLVL_ASSCENE, portIndex, num++, true, true, false, false, true, false, true, true, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_CLEARREMOVE_SCENE, portIndex, num++, true, true, false, false, true, false, true, true, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_SET_FADETIME, portIndex, num++, true, true, false, false, true, false, true, true, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_SET_FADERATE, portIndex, num++, true, true, false, false, true, false, true, true, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_SET_MINLVL, portIndex, num++, true, true, false, false, true, false, true, true, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_SET_MAXLVL, portIndex, num++, true, true, false, false, true, false, true, true, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_SET_POWERON_LVL, portIndex, num++, true, true, false, false, true, false, true, true, -1, -1, -1, false);
+            CreateDALIKNXObject(-1, -1, -1, SIG_KNX_DALI_BDCAST_SET_SYSFAILURE_LVL, portIndex, num, true, true, false, false, true, false, true, true, -1, -1, -1, false);
             // The counter restarts for the external list, as in the group method.
             if (configID == -1)
             {
@@ -124,20 +124,20 @@ namespace QuameTix.Projects
             }
             // EcgIndex and GroupIndex are both -1 here. These objects therefore fail the ECG and
             // group conditions in the insertion searches below and only match on port.
-            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 128, SIG_KNX_DALI_BDCAST_ARCPOWER_LVL, bdcast, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 129, SIG_KNX_DALI_BDCAST_ARC_POWER_ONOFF, bdcast, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 130, SIG_KNX_DALI_BDCAST_STEP_UPDOWN, bdcast, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 131, SIG_KNX_DALI_BDCAST_RECALL_MINLEVEL, bdcast, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 132, SIG_KNX_DALI_BDCAST_RECALL_MAXLEVEL, bdcast, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 133, SIG_KNX_DALI_BDCAST_GOTO_SCENE, bdcast, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 134, SIG_KNX_DALI_BDCAST_STORE_CURRLVL_ASSCENE, bdcast, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 135, SIG_KNX_DALI_BDCAST_CLEARREMOVE_SCENE, bdcast, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 136, SIG_KNX_DALI_BDCAST_SET_FADERATE, bdcast, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 137, SIG_KNX_DALI_BDCAST_SET_FADETIME, bdcast, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 138, SIG_KNX_DALI_BDCAST_SET_MINLVL, bdcast, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 139, SIG_KNX_DALI_BDCAST_SET_MAXLVL, bdcast, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 140, SIG_KNX_DALI_BDCAST_SET_POWERON_LVL, bdcast, DaliReadType.NONE, -1, isOverriden: false);
-            mExternal.CreateDaliObject(num, portIndex, -1, -1, -1, -1, -1, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: false, 141, SIG_KNX_DALI_BDCAST_SET_SYSFAILURE_LVL, bdcast, DaliReadType.NONE, -1, isOverriden: false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 128, SIG_KNX_DALI_BDCAST_ARCPOWER_LVL, bdcast, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 129, SIG_KNX_DALI_BDCAST_ARC_POWER_ONOFF, bdcast, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 130, SIG_KNX_DALI_BDCAST_STEP_UPDOWN, bdcast, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 131, SIG_KNX_DALI_BDCAST_RECALL_MINLEVEL, bdcast, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 132, SIG_KNX_DALI_BDCAST_RECALL_MAXLEVEL, bdcast, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 133, SIG_KNX_DALI_BDCAST_GOTO_SCENE, bdcast, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 134, SIG_KNX_DALI_BDCAST_STORE_CURRLVL_ASSCENE, bdcast, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 135, SIG_KNX_DALI_BDCAST_CLEARREMOVE_SCENE, bdcast, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 136, SIG_KNX_DALI_BDCAST_SET_FADERATE, bdcast, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 137, SIG_KNX_DALI_BDCAST_SET_FADETIME, bdcast, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 138, SIG_KNX_DALI_BDCAST_SET_MINLVL, bdcast, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 139, SIG_KNX_DALI_BDCAST_SET_MAXLVL, bdcast, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 140, SIG_KNX_DALI_BDCAST_SET_POWERON_LVL, bdcast, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num, portIndex, -1, -1, -1, -1, -1, false, true, false, 141, SIG_KNX_DALI_BDCAST_SET_SYSFAILURE_LVL, bdcast, DaliReadType.NONE, -1, false);
         }
 
         /// <summary>
@@ -160,11 +160,11 @@ namespace QuameTix.Projects
             // enabled. This is unlike the writable command signals of groups and broadcast.
             if (instance.Type == DaliInstanceType.OCCUPANCY)
             {
-                CreateDALIKNXObject(inputDeviceIndex, -1, instance.Index, SIG_KNX_DALI_OCC_INPVALUE, portIndex, num, toSerialize: true, isWriteable: false, hasConfig: true, isKpEnabled: false, isSignalDA: false, isLinkDisEnabled: true, isCyclic: false, isFollowLinkEnabled: false, instanceToClone, inputDeviceToClone, -1, isFeedbackOverridenToKp: false);
+                CreateDALIKNXObject(inputDeviceIndex, -1, instance.Index, SIG_KNX_DALI_OCC_INPVALUE, portIndex, num, true, false, true, false, false, true, false, false, instanceToClone, inputDeviceToClone, -1, false);
             }
             else if (instance.Type == DaliInstanceType.LIGHT)
             {
-                CreateDALIKNXObject(inputDeviceIndex, -1, instance.Index, SIG_KNX_DALI_LIGHT_INPVALUE, portIndex, num, toSerialize: true, isWriteable: false, hasConfig: true, isKpEnabled: false, isSignalDA: false, isLinkDisEnabled: true, isCyclic: false, isFollowLinkEnabled: false, instanceToClone, inputDeviceToClone, -1, isFeedbackOverridenToKp: false);
+                CreateDALIKNXObject(inputDeviceIndex, -1, instance.Index, SIG_KNX_DALI_LIGHT_INPVALUE, portIndex, num, true, false, true, false, false, true, false, false, instanceToClone, inputDeviceToClone, -1, false);
             }
 
             // The counter restarts from the external list, so with configID -1 the KNX and DALI
@@ -181,7 +181,7 @@ namespace QuameTix.Projects
             {
                 // Input objects, unlike group and broadcast objects, send a telegram on link-up
                 // even with no change. Occupancy uses number 0 and light uses 1.
-                mExternal.CreateDaliObject(num, portIndex, -1, -1, -1, inputDeviceIndex, instance.Index, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: true, 0, SIG_KNX_DALI_OCC_INPVALUE, DaliSignalType.INSTANCE, DaliReadType.NONE, -1, isOverriden: false);
+                mExternal.CreateDaliObject(num, portIndex, -1, -1, -1, inputDeviceIndex, instance.Index, false, true, true, 0, SIG_KNX_DALI_OCC_INPVALUE, DaliSignalType.INSTANCE, DaliReadType.NONE, -1, false);
             }
             else if (instance.Type == DaliInstanceType.LIGHT)
             {
@@ -202,7 +202,7 @@ namespace QuameTix.Projects
                     mOperations.Add(conversion);
                 }
 
-                mExternal.CreateDaliObject(num, portIndex, -1, -1, -1, inputDeviceIndex, instance.Index, toPackage: false, toSerialize: true, sendTelUponLinkUpNoChg: true, 1, SIG_KNX_DALI_LIGHT_INPVALUE, DaliSignalType.INSTANCE, DaliReadType.NONE, operation, isOverriden: false);
+                mExternal.CreateDaliObject(num, portIndex, -1, -1, -1, inputDeviceIndex, instance.Index, false, true, true, 1, SIG_KNX_DALI_LIGHT_INPVALUE, DaliSignalType.INSTANCE, DaliReadType.NONE, operation, false);
             }
         }
         #endregion

@@ -296,7 +296,7 @@ namespace QuameTix.Projects
                     if (group.FanSpeed == 2)
                         returning_sigToAdd += 2;
                 }
-                else if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2)
+                else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     if (group.FanSpeed == 4)
                         returning_sigToAdd += 2;
@@ -373,7 +373,7 @@ namespace QuameTix.Projects
                     //only dpt101
                     returning_sigToAdd += 2;
                 }
-                else if (vanePos.DptValue == DptVanePosition.DPT_VALUE2)
+                else if (vanePos.DptValue == DptVanePosition.DPT_SCALING)
                 {
                     //only dpt104
                     returning_sigToAdd += 2;

@@ -211,7 +211,7 @@ namespace QuameTix.Projects
                     }
                 }
                 //scale dpt
-                else if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE0)
+                else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     if (group.FanSpeed == 4)
                     {
@@ -319,7 +319,7 @@ namespace QuameTix.Projects
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_VANEPOS_ENUM, cfgID++, true, true, 0, false, false, -1, false);
                 }
                 //scale dpt
-                else if (vanePos.DptValue == DptVanePosition.DPT_VALUE0)
+                else if (vanePos.DptValue == DptVanePosition.DPT_SCALING)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_VANEPOS_SCALE, cfgID++, false, true, 0, false, false, SIG_KNX_ME_S_AUTOHEATMODE_IC, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_VANEPOS_SCALE, cfgID++, true, true, 0, false, false, -1, false);
@@ -745,7 +745,7 @@ namespace QuameTix.Projects
                     }
                 }
                 //scale dpt fan speed
-                else if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE0)
+                else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     if (group.FanSpeed == 4)
                     {
@@ -841,7 +841,7 @@ namespace QuameTix.Projects
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, 3, SIG_KNX_ME_S_VANEPOS_ENUM, 2, true);
                 }
                 //scale dpt
-                else if (vanePos.DptValue == DptVanePosition.DPT_VALUE0)
+                else if (vanePos.DptValue == DptVanePosition.DPT_SCALING)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, 3, SIG_KNX_ME_C_VANEPOS_SCALE, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, 3, SIG_KNX_ME_S_VANEPOS_SCALE, SIG_KNX_ME_S_AUTOCOOLMODE_IC, false);

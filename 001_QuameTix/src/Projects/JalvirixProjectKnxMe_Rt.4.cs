@@ -242,7 +242,7 @@ namespace QuameTix.Projects
                         CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_FANSPEED_ENUM2, idx++, true);
                     }
                 }
-                else if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2)
+                else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     if (group.FanSpeed == 4)
                     {
@@ -341,7 +341,7 @@ namespace QuameTix.Projects
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_VANEPOS_ENUM, idx++, false, true, 0, false, false, 2);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_VANEPOS_ENUM, idx++, true);
                 }
-                else if (vanePos.DptValue == DptVanePosition.DPT_VALUE2)
+                else if (vanePos.DptValue == DptVanePosition.DPT_SCALING)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_VANEPOS_SCALE, idx++, false, true, 0, false, false, SIG_KNX_ME_S_AUTOHEATMODE_IC);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_VANEPOS_SCALE, idx++, true);
@@ -903,7 +903,7 @@ namespace QuameTix.Projects
                         mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, true, 2, SIG_KNX_ME_S_FANSPEED_ENUM2, 1, true);
                     }
                 }
-                else if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2)
+                else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     if (group.FanSpeed == 4)
                     {
@@ -992,7 +992,7 @@ namespace QuameTix.Projects
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, 3, SIG_KNX_ME_C_VANEPOS_ENUM, -1, false);
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, true, 3, SIG_KNX_ME_S_VANEPOS_ENUM, 2, true);
                 }
-                else if (vanePos.DptValue == DptVanePosition.DPT_VALUE2)
+                else if (vanePos.DptValue == DptVanePosition.DPT_SCALING)
                 {
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, 3, SIG_KNX_ME_C_VANEPOS_SCALE, -1, false);
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, true, 3, SIG_KNX_ME_S_VANEPOS_SCALE, SIG_KNX_ME_S_AUTOCOOLMODE_IC, false);

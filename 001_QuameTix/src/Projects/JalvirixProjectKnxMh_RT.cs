@@ -1823,7 +1823,7 @@ namespace QuameTix.Projects
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_FAN_ENUM_C, currConfigId++, false, true, 0, false, false, 3);
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_FAN_ENUM_S, currConfigId++, true, true, 0, false, false);
             }
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_FAN_SCAL_C, currConfigId++, false, true, 0, false, false, 6);
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_FAN_SCAL_S, currConfigId++, true, true, 0, false, false);
@@ -1859,7 +1859,7 @@ namespace QuameTix.Projects
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_VANE_POS_ENUM_C, currConfigId++, false, true, 0, false, false, 8);
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_VANE_POS_ENUM_S, currConfigId++, true, true, 0, false, false);
             }
-            else if (vanePosition.DptValue == DptVanePosition.DPT_VALUE2)
+            else if (vanePosition.DptValue == DptVanePosition.DPT_SCALING)
             {
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_VANE_POS_SCAL_C, currConfigId++, false, true, 0, false, false, 14);
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_VANE_POS_SCAL_S, currConfigId++, true, true, 0, false, false);
@@ -2006,7 +2006,7 @@ namespace QuameTix.Projects
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, false, 7, SIG_KNX_MH_IU_FAN_ENUM_C);
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 8, SIG_KNX_MH_IU_FAN_ENUM_S, 3, true);
             }
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, false, 7, SIG_KNX_MH_IU_FAN_SCAL_C);
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 8, SIG_KNX_MH_IU_FAN_SCAL_S, 7, true);
@@ -2042,7 +2042,7 @@ namespace QuameTix.Projects
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, false, 11, SIG_KNX_MH_IU_VANE_POS_ENUM_C);
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 12, SIG_KNX_MH_IU_VANE_POS_ENUM_S, 8, true); 
             }
-            else if (vanePosition.DptValue == DptVanePosition.DPT_VALUE2)
+            else if (vanePosition.DptValue == DptVanePosition.DPT_SCALING)
             {
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, false, 11, SIG_KNX_MH_IU_VANE_POS_SCAL_C);
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 12, SIG_KNX_MH_IU_VANE_POS_SCAL_S, 15, true);
@@ -2803,7 +2803,7 @@ namespace QuameTix.Projects
             {
                 retValue += 2;
             }
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 retValue += 2;
             }
@@ -2824,7 +2824,7 @@ namespace QuameTix.Projects
             {
                 retValue += 2;
             }
-            else if (vanePosition.DptValue == DptVanePosition.DPT_VALUE2)
+            else if (vanePosition.DptValue == DptVanePosition.DPT_SCALING)
             {
                 retValue += 2;
             }

@@ -131,7 +131,7 @@ namespace QuameTix.Projects
             }
 
             //FANSPEED SCALING DPT
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_NONE)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 CreateKNXPAObject(lineIdx, castedIndex, -1, (int)SIG_KNX_PA_IU_C_FANSPEED_SCALE, id++, false, true, 0, false, false, (int)SIG_KNX_PA_IU_S_MODE_AUTOCOOL);
                 CreateKNXPAObject(lineIdx, castedIndex, -1, (int)SIG_KNX_PA_IU_S_FANSPEED_SCALE, id++, true, true, 0);
@@ -189,7 +189,7 @@ namespace QuameTix.Projects
             }
 
             // VANEPOS SCALING DPT
-            else if (vanePosition.DptValue == DptVanePosition.DPT_NONE)
+            else if (vanePosition.DptValue == DptVanePosition.DPT_SCALING)
             {
                 CreateKNXPAObject(lineIdx, castedIndex, -1, (int)SIG_KNX_PA_IU_C_VANES_SCALING, id++, false, true, 0, false, false, (int)SIG_KNX_PA_IU_S_MODE_HEAT);
                 CreateKNXPAObject(lineIdx, castedIndex, -1, (int)SIG_KNX_PA_IU_S_VANES_SCALING, id++, true, true, 0);
@@ -420,7 +420,7 @@ namespace QuameTix.Projects
             }
 
             //FANSPEED SCALING DPT
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_NONE)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 mExternal.CreatePAObject(id, id++, lineIdx, castedIndex, -1, false, true, false, 3, (int)SIG_KNX_PA_IU_C_FANSPEED_SCALE);
                 mExternal.CreatePAObject(id, id++, lineIdx, castedIndex, -1, false, true, true, 3, (int)SIG_KNX_PA_IU_S_FANSPEED_SCALE, (int)SIG_KNX_PA_IU_C_MODE_HEAT, true);
@@ -477,7 +477,7 @@ namespace QuameTix.Projects
             }
 
             // VANEPOS SCALING DPT
-            else if (vanePosition.DptValue == DptVanePosition.DPT_NONE)
+            else if (vanePosition.DptValue == DptVanePosition.DPT_SCALING)
             {
                 mExternal.CreatePAObject(id, id++, lineIdx, castedIndex, -1, false, true, false, 4, (int)SIG_KNX_PA_IU_C_VANES_SCALING);
                 mExternal.CreatePAObject(id, id++, lineIdx, castedIndex, -1, false, true, true, 4, (int)SIG_KNX_PA_IU_S_VANES_SCALING, (int)SIG_KNX_PA_IU_C_MODE_COOL, true);

@@ -169,7 +169,7 @@ namespace QuameTix.Projects
                     CreateKNXSMObject(unit.Index, -1, SIG_KNX_SM_IU_C_FANSPEED_ENUM, signalID++);
                     CreateKNXSMObject(unit.Index, -1, SIG_KNX_SM_IU_S_FANSPEED_ENUM, signalID++, write: true);
                 }
-                if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE3)
+                if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     CreateKNXSMObject(unit.Index, -1, SIG_KNX_SM_IU_C_FANSPEED_SCALE, signalID++, false, true, 0, false, false, 10, false);
                     CreateKNXSMObject(unit.Index, -1, SIG_KNX_SM_IU_S_FANSPEED_SCALE, signalID++, write: true);
@@ -512,7 +512,7 @@ namespace QuameTix.Projects
                     mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 3, sig1: SIG_KNX_SM_IU_C_FANSPEED_ENUM, sig2: -1);
                     mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 3, sig1: SIG_KNX_SM_IU_S_FANSPEED_ENUM, sig2: -1);
                 }
-                if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE3)
+                if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 3, sig1: SIG_KNX_SM_IU_C_FANSPEED_SCALE, sig2: -1);
                     mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 3, sig1: SIG_KNX_SM_IU_S_FANSPEED_SCALE, sig2: SIG_KNX_SM_IU_C_MODEON_COOL, exchange_sig2: true);

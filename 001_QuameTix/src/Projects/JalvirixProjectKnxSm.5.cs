@@ -798,7 +798,7 @@ namespace QuameTix.Projects
                     numSignalsToAdd++; // IU_C_FANSPEED
                     numSignalsToAdd++; // IU_S_FANSPEED
                 }
-                if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE3)
+                if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     numSignalsToAdd++; // IU_C_FANSPEED_LEVEL
                     numSignalsToAdd++; // IU_S_FANSPEED_LEVEL

@@ -425,7 +425,7 @@ namespace QuameTix.Projects
                 {
                     rtn = rtn + 2;
                 }
-                if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2) //5.005
+                if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING) //5.005
                 {
                     rtn = rtn + 2;
                 }

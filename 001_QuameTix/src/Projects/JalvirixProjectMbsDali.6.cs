@@ -120,6 +120,22 @@ namespace QuameTix.Projects
             }
         }
 
+        // Read/write code of the group and broadcast command registers: read/write, and one less
+        // (trigger) for the recall min/max level commands.
+        private const int DALI_GROUP_NUM_VALUES = (int)MbsReadWrite.READWRITE;
+        private const int DALI_BRDCAST_NUM_VALUES = (int)MbsReadWrite.READWRITE;
+
+        /// <summary>
+        /// Group, broadcast and binary-input signal, which have no instance. numberOfValues is the
+        /// read/write code of its register; sendTC and sendDA mark it virtual and general, the
+        /// positions the RT project fills for the same signals.
+        /// </summary>
+        private void CreateDALIMBSObject(int idxECG, int idxSignal, int idxPort, int idxConfigOffset, DaliSignalType signalType,
+            int numberOfValues, bool sendTC = false, bool sendDA = false)
+        {
+            CreateDALIMBSObject(idxECG, idxSignal, idxPort, idxConfigOffset, -1, signalType, numberOfValues, sendTC, sendDA);
+        }
+
         private void CreateDALIMBSObject(int idxECG, int idxSignal, int idxPort, int idxConfigOffset, int idxInstance, DaliSignalType signalType, int readWrite, bool isVirtual, bool isGeneral, int idxDeviceToClone = -1, int idxInputDeviceToClone = -1, int conversionID = -1, bool conversionInverted = false, int bitIndex = 0)
         {
             bool enabledP = GetEnabledProperty(idxPort, idxECG, idxInstance, idxDeviceToClone, idxSignal, signalType, idxInputDeviceToClone);

@@ -221,7 +221,7 @@ namespace QuameTix.Projects
         /// 255 in the slot where the comm-error entry passes its bit offset. This overload always
         /// passes DaliTypeEcg.UNKNOWN to the register lookup.
         /// </summary>
-        private void CreateDALIMBSObject(int idxECG, int idxSignal, int idxPort, int idxConfigOffset, int idxInstance, DaliSignalType signalType, int readWrite, bool isVirtual, bool isGeneral, int idxDeviceToClone = -1, int idxInputDeviceToClone = -1, int conversionID = -1, bool conversionInverted = false, int bitIndex = 0)
+        private void CreateDALIMBSObject(int idxECG, int idxSignal, int idxPort, int idxConfigOffset, int idxInstance, DaliSignalType signalType, int readWrite, bool isVirtual = false, bool isGeneral = false, int idxDeviceToClone = -1, int idxInputDeviceToClone = -1, int conversionID = -1, bool conversionInverted = false, int bitIndex = 0)
         {
             bool status = GetEnabledProperty(idxPort, idxECG, idxInstance, idxDeviceToClone, idxSignal, signalType, idxInputDeviceToClone);
             mInternal.CreateMBSObject(idxConfigOffset, idxConfigOffset, GetSignalDescriptionFromIndex(idxSignal, mExternal.PortsList[idxPort].FailSignalMode) + " " + GetAllowedValues(idxSignal, mExternal.PortsList[idxPort].FailSignalMode), status,

@@ -1735,7 +1735,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_IU_FAN_SPEED_ENUM_C, idCfg++, false, true, 0, isVirtual: false, conversionID: 2);
                 CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_IU_FAN_SPEED_ENUM_S, idCfg++, true, true, 0, isVirtual: false);
             }
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2_1BYTE)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 // The conversion ID takes the value of SIG_KNX_MD_IU_HEAT_MODE_S, which is 14.
                 CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_IU_FAN_SPEED_SCAL_C, idCfg++, false, true, 0, isVirtual: false, conversionID: SIG_KNX_MD_IU_HEAT_MODE_S);
@@ -2003,7 +2003,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                     sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_ENUM_S,
                     conversionID: 2, true);
             }
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2_1BYTE)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 // FAN_SPEED_SCAL_C
                 mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
@@ -2860,7 +2860,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             {
                 result += 2;
             }
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2_1BYTE)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 result += 2;
             }

@@ -94,10 +94,9 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 inputSignals += 5;
             }
 
-            // Whether the fan DPT needs its pair of signals depends on the mode together with the
-            // med flag. DPT_VALUE1 always counts, DPT_5XXX counts only without med, and
-            // DPT_SCALING counts only with med.
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1 && !medEnabled || fanSpeed.DptValue == DptFanSpeed.DPT_5XXX && !medEnabled || fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1 && medEnabled || fanSpeed.DptValue == DptFanSpeed.DPT_SCALING && medEnabled)
+            // The fan DPT needs its pair of signals whichever of the two DPTs is chosen, with or
+            // without med.
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1 && !medEnabled || fanSpeed.DptValue == DptFanSpeed.DPT_SCALING && !medEnabled || fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1 && medEnabled || fanSpeed.DptValue == DptFanSpeed.DPT_SCALING && medEnabled)
             {
                 inputSignals += 2;
             }
@@ -136,7 +135,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 inputSignals += 2;
             }
 
-            if (vanePos.DptValue == DptVanePosition.DPT_VALUE1 || vanePos.DptValue == DptVanePosition.DPT_53X)
+            if (vanePos.DptValue == DptVanePosition.DPT_VALUE1 || vanePos.DptValue == DptVanePosition.DPT_SCALING)
             {
                 inputSignals += 2;
             }
@@ -156,7 +155,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             {
                 inputSignals += 2;
             }
-            if (vanePos.DptValue == DptVanePosition.DPT_53X)
+            if (vanePos.DptValue == DptVanePosition.DPT_SCALING)
             {
                 inputSignals += 2;
             }
