@@ -1323,7 +1323,7 @@ namespace QuameTix.Projects
                     {
                         changeMBS = true;
                     }
-                    mExtraMBS.RegisterBase = (ModbusBase)comboBox9.SelectedIndex;
+                    mExtraMBS.RegisterBase = (Protocols.MB.ModbusBase)comboBox9.SelectedIndex;
                     break;
             }
             if (changeMBS)

@@ -8,7 +8,7 @@ using QuameTix.Protocols;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.ME;
-using static QuameTix.Common_classes.Models.Consumption;
+using QuameTix.Common_classes.Models.Consumption;
 
 namespace QuameTix.Projects
 {

@@ -904,7 +904,7 @@ namespace QuameTix.Projects
             // Global signals are added only in OCPP working mode. In any other mode the rebuilt
             // table holds the per-charger rows alone, and user settings for global rows find no
             // match.
-            if (mExternal.WorkingMode == WorkingMode.OCPP)
+            if (mExternal.WorkingMode == OCPPWorkingMode.MB_SERVER_AS_OCPP_CENTRAL_SYSTEM)
                 InitializeGlobalSignals();
             RestoreUserConfig(_userMBSObjects, _userOCPPObjects);
         }

@@ -1,3 +1,4 @@
+using SelroTor;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -313,7 +314,7 @@ namespace QuameTix.Projects
             mExternal.LoadFormOptions(frmExternal, _mComm);
         }
 
-        public override void InitializeExternalComms(V6CommObject commObject, Control frmExternal, DiscoveredDevice device)
+        public override void InitializeExternalComms(SelroTor.V6CommObject commObject, Control frmExternal, DiscoveredDevice device)
         {
             frmExternalPA_AHU frmExternalSS = (frmExternalPA_AHU)frmExternal;
             _mComm = commObject;

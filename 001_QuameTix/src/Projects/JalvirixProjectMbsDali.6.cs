@@ -152,7 +152,7 @@ namespace QuameTix.Projects
         /// If not check if a special range was set and gets the enable property from the range (address mode)
         /// Finally, if there is not clone and not range, return the default value from signal
         /// </summary>
-        private bool GetEnabledProperty(int idxPort, int idxECG, int idxInstance, int idxDeviceToClone, int idxSignal, DaliSignalType signalType, int idxInputDeviceToClone)
+        private bool GetEnabledProperty(int idxPort, int idxECG, int idxInstance, int idxDeviceToClone, int idxSignal, DaliSignalType signalType, int idxInputDeviceToClone = -1)
         {
             bool enabled = GetEnabledSignal(mInternal.AddressMode, idxSignal);
             // A stored address entry overrides the clone. The default from the address mode

@@ -12,7 +12,6 @@ using QuameTix.Properties;
 
 using SelroTor;
 using static QuameTix.Protocols.MB.ModbusConst;
-using static QuameTix.Protocols.MB.ModbusConst.SpecIndexes;
 
 namespace QuameTix.Projects
 {

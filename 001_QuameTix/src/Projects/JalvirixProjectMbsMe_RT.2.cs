@@ -367,7 +367,7 @@ namespace QuameTix.Projects
             // signals in NORMAL mode and 6 in any other mode.
             if (mExternal.ConsumptionFunc.Enabled)
             {
-                if (mExternal.ConsumptionFunc.SignalMode == ConsumptionFunction.SignalType.NORMAL)
+                if (mExternal.ConsumptionFunc.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     numSignals += 3;
                 }
@@ -535,7 +535,7 @@ namespace QuameTix.Projects
         /// controller's enabled groups. Without one, it is the controller's own slave, or its
         /// error-code slave when isErrorCode is set.
         /// </summary>
-        private int GetSlaveIndex(int g50Index, MeGroup group, bool isErrorCode = false)
+        private int GetSlaveIndex(int g50Index, MeGroup group = null, bool isErrorCode = false)
         {
             int slaveAddress = 0;
             if (group != null)

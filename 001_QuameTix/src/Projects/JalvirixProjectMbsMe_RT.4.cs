@@ -583,7 +583,7 @@ namespace QuameTix.Projects
                     // All nine consumption signals share one unit string, taken from the
                     // consumption meter setting. Any unit other than kWh is reported as Wh.
                     case 60:
-                        if (mExternal.ConsumptionFunc.Units == Consumption.MeterUnits.KWH) { return "[kWh]"; }
+                        if (mExternal.ConsumptionFunc.Units == Common_classes.Models.Consumption.MeterUnits.KWH) { return "[kWh]"; }
                         else { return "[Wh]"; }
                     default:
                         return "";

@@ -2060,7 +2060,7 @@ namespace QuameTix.Projects
 
             mInternal.CreateMBSObject(idxConfigOffset, idxConfigOffset,
                                       GetSignalName(unitIdx, OUIndex, idxSignal, mExternal.TemperatureMode) + " (" + GetAllowedValues(unitIdx, OUIndex, idxSignal, mExternal.TemperatureMode) + ")",
-                                      isEnabled, lenBits, format, GetAddressFromSignal(idxSignal, unitIdx, OUIndex, slaveIndex), bit, readWrite, isFixed, isVirtual, false, conversionID, conversionInverted, slaveIndex);
+                                      isEnabled, lenBits, format, GetAddressFromSignal(idxSignal, unitIdx, OUIndex, slaveIndex), bit, (int)readWrite, isFixed, isVirtual, false, conversionID, conversionInverted, slaveIndex);
         }
 
         /// <summary>
