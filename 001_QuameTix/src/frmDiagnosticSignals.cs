@@ -741,7 +741,7 @@ namespace QuameTix
                     return;
                 }
 
-                if( protocolID == ( int )Modes.INTERNAL )
+                if( protocolID == ( int )DeviceType.Internal )
                 {
                     if( rowIndex < dgv_signals.Rows.Count )
                     {
@@ -875,7 +875,7 @@ namespace QuameTix
         {
             // If data_table data point and JalvirixBox serving as Modbus Router:
             // the config.xml ID is the rowIndex, no need to check in the signals list:
-            if( _externalProtocol == External_Protocol.MBSROUTER && protocolID == ( int )Modes.EXTERNAL )
+            if( _externalProtocol == External_Protocol.MBSROUTER && protocolID == ( int )DeviceType.External )
             {
                 return cfgID;
             }

@@ -1,6 +1,7 @@
 using System;
 using System.IO.Ports;
 using System.Windows.Forms;
+using QuameTix.Forms.UI;
 
 namespace QuameTix
 {
@@ -28,6 +29,14 @@ namespace QuameTix
             // defaults (plain text, filter).
             LoadParams();
             JalvirixAnalytics.TrackScreen(Name);
+        }
+
+        /// <summary>
+        /// Brings the form to the front and gives it the focus once it shows.
+        /// </summary>
+        private void FocusMe()
+        {
+            Shown += (sender, e) => Activate();
         }
 
         private void frmUSBSettings_Load(object sender, EventArgs e)
