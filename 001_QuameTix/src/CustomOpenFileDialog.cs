@@ -1,4 +1,5 @@
 using FileDialogExtenders;
+using Win32Types;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -1,4 +1,3 @@
-using QuameTix.Common_classes.Functionallity.Specific;
 
 namespace QuameTix
 {

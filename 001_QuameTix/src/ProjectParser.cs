@@ -1,6 +1,5 @@
 using QuameTix.Common_classes.Functionallity.Security;
 using QuameTix.JalvirixUtils;
-using QuameTix.Logging;
 using QuameTix.Projects;
 using System;
 using System.Collections.Generic;

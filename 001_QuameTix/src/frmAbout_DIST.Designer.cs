@@ -1,4 +1,3 @@
-using QuameTix.Forms.OEM;
 namespace QuameTix
 {
     public partial class frmAbout_DIST

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
-using QuameTix.Forms.OEM;
 using QuameTix.JalvirixUtils;
 
 namespace QuameTix

@@ -13,7 +13,7 @@ using WeifenLuo.WinFormsUI.Docking;
 
 namespace QuameTix
 {
-    public class frmDiagnosticBox : DockContent
+    public class frmDiagnosticBox : DiagnosticDockContent
     {
         #region Constructor
 

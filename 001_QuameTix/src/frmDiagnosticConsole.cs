@@ -19,7 +19,7 @@ namespace QuameTix
     /// This is the console class which is opened to debug the communication between JalvirixBox and a client.
     /// <para/>It shows a listbox with the messages sent and received.
     /// </summary>
-    public partial class frmDiagnosticConsole : WeifenLuo.WinFormsUI.Docking.DockContent
+    public partial class frmDiagnosticConsole : DiagnosticDockContent
     {
         /// <summary>
         /// Longer messages are truncated only for display; see WriteInformation.

@@ -11,7 +11,7 @@ using WeifenLuo.WinFormsUI.Docking;
 
 namespace QuameTix
 {
-    public class frmDiagnosticExternal : DockContent
+    public class frmDiagnosticExternal : DiagnosticDockContent
     {
         #region Fields
 

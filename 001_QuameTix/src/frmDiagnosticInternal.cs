@@ -12,7 +12,7 @@ using WeifenLuo.WinFormsUI.Docking;
 
 namespace QuameTix
 {
-    public partial class frmDiagnosticInternal : DockContent
+    public partial class frmDiagnosticInternal : DiagnosticDockContent
     {
         private bool logEnabled = false;
 

@@ -11,7 +11,7 @@ using System.Reflection;
 
 namespace QuameTix
 {
-    public partial class frmDiagnosticSignals : DockContent
+    public partial class frmDiagnosticSignals : DiagnosticDockContent
     {
         /// <summary>
         /// Highlight duration constant in milliseconds; the highlight threads below use their own

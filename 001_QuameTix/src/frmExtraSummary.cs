@@ -5,7 +5,6 @@ using System.Linq;
 using System;
 using System.Windows.Forms;
 using QuameTix.JalvirixUtils;
-using QuameTix.JalvirixUtils.Components;
 using System.Drawing;
 using QuameTix.Projects;
 using QuameTix.Properties;

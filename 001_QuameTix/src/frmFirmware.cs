@@ -1,8 +1,6 @@
 using QuameTix;
 using QuameTix.Common_classes.Enums.Errors;
-using QuameTix.Common_classes.Enums.Files;
 using QuameTix.Common_classes.Functionallity;
-using QuameTix.Devices;
 using QuameTix.Forms;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
@@ -17,7 +15,6 @@ using System.Threading;
 using System.Windows.Forms;
 using SelroTor;
 using QuameTix.Forms.Modals;
-using QuameTix.Customization;
 
 namespace QuameTix {
 	public class frmFirmware: MetroFramework.Forms.MetroForm {

@@ -1,4 +1,3 @@
-using QuameTix.Forms.Exports;
 using System;
 using System.Windows.Forms;
 

@@ -45,23 +45,16 @@ using QuameTix.Protocols.BAC.Internal;
 using Ookii.Dialogs.WinForms;
 using QuameTix.Protocols.BAC.External;
 using QuameTix.Protocols.KNX.Internal;
-using QuameTix.Protocols.Modbus.Internal;
-using QuameTix.Protocols.Modbus.External;
-using QuameTix.Protocols.IntesisBus.External;
 using static WeifenLuo.WinFormsUI.Docking.DockPanel;
 using System.Linq.Expressions;
 using QuameTix.Common_classes;
 using CSharpAnalytics;
 using Microsoft.Web.WebView2.WinForms;
-using QuameTix.JalvirixUtils.services;
 using System.Timers;
 using SharpColorPicker;
 using MetroFramework.Components;
-using QuameTix.Forms.EntitiesFormat.Ports;
 using System.Windows.Forms.DataVisualization.Charting;
-using QuameTix.Forms.CebBrowser;
 using System.Windows.Forms.VisualStyles;
-using static QuameTix.JalvirixUtils.SupportedFwDataBM;
 namespace QuameTix
 {
     using static Enums.SignalEnums;

@@ -2,9 +2,6 @@
 
 using CSharpAnalytics;
 using DeviceId;
-using JalvirixBox;
-using JalvirixBox.Utils;
-using QuameTix.Code;
 using QuameTix.Common_classes;
 using QuameTix.Projects;
 using SelroTor;
@@ -29,11 +26,9 @@ using QuameTix.JalvirixUtils;
 using ClosedXML.Excel;
 using Microsoft.Web.WebView2.Core;
 using IO = System.IO;
-using GlobalizationResources = SelroTor.Resources.Resources;
 using System.ComponentModel;
 using System.Management.Instrumentation;
 using System.Management;
-using QuameTix.SelroToron;
 using System.Security.Policy;
 using System.Timers;
 

@@ -1,5 +1,4 @@
 using CSharpAnalytics;
-using QuameTix.LoadingDialogForm;
 using SelroTor;
 using Microsoft.Web.WebView2.Core;
 using MetroFramework.Controls;

@@ -11,11 +11,8 @@ using SelroTor;
 
 using QuameTix.Common;
 using QuameTix.Forms;
-using QuameTix.Forms.Console;
 using QuameTix.Forms.FindAndReplace;
-using QuameTix.Forms.Firmware;
 using QuameTix.JalvirixUtils;
-using QuameTix.JalvirixUtils.IFTParser;
 using QuameTix.Projects;
 using QuameTix.Properties;
 

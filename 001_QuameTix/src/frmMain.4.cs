@@ -10,7 +10,6 @@ using System.Xml;
 using DeviceId;
 using DeviceId.Encoders;
 using DeviceId.Formatters;
-using QuameTix.Forms.CustomEventArgs;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
 using SelroTor;

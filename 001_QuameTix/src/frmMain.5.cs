@@ -9,7 +9,6 @@ using System.Threading;
 using System.Timers;
 using System.Windows.Forms;
 using QuameTix.Common_classes.Functionallity;
-using QuameTix.Extensions;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
 using SelroTor;

@@ -18,7 +18,6 @@ using System.Linq;
 using System.Net.NetworkInformation;
 using System.Threading;
 using System.Windows.Forms;
-using static QuameTix.JalvirixUtils.MapsRestClient;
 
 namespace QuameTix
 {

@@ -1,12 +1,7 @@
-using QuameTix.Ancillary;
 using QuameTix.Forms;
-using QuameTix.Forms.Config;
 using QuameTix.Forms.FindAndReplace;
-using QuameTix.Forms.Info;
-using QuameTix.Forms.Privacy;
 using QuameTix.Projects;
 using QuameTix.Properties;
-using QuameTix.Tabs;
 using MetroFramework;
 using MetroFramework.Forms;
 using System;

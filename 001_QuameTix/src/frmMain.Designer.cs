@@ -1,4 +1,3 @@
-using QuameTix.Languaje;
 
 namespace QuameTix
 {

@@ -1,5 +1,4 @@
 using QuameTix.Common_classes.Functionallity;
-using QuameTix.Forms.S700;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
 using SelroTor;

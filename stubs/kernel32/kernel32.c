@@ -1,13 +1,15 @@
 /*
  * Stand-in for the Windows kernel32.dll console functions that QuameTix's CmdUtils calls
  * (AttachConsole, AllocConsole, GetConsoleWindow, GetConsoleOutputCP, FreeConsole), for running
- * the program's command-line modes under Mono on another system. It is mapped to the program
+ * the program's command-line modes under Mono on another system, and for the thread execution
+ * state PowerManager sets while the diagnostic logs run (SetThreadExecutionState). It is mapped to the program
  * with a dllmap in QuameTix's .config file.
  *
  * A process here has no console window of its own: its "console" is the standard output it
  * inherited. Attaching to the parent's console succeeds when that output is open; allocating one
  * succeeds when none is attached yet; freeing detaches. GetConsoleWindow gives a handle while a
- * console is attached and NULL otherwise, as on Windows.
+ * console is attached and NULL otherwise, as on Windows. There is no power management to tell
+ * here: SetThreadExecutionState keeps the state it is given and returns the previous one.
  */
 #include <fcntl.h>
 #include <stddef.h>
@@ -55,4 +57,15 @@ int FreeConsole(void)
         return 0;
     attached = 0;
     return 1;
+}
+
+static unsigned int execution_state = 0x80000000u; /* ES_CONTINUOUS */
+
+unsigned int SetThreadExecutionState(unsigned int flags)
+{
+    unsigned int previous = execution_state;
+    if (flags == 0)
+        return 0;
+    execution_state = flags;
+    return previous;
 }

@@ -2,9 +2,7 @@ using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using QuameTix.Forms.NewProject;
 using QuameTix.Properties;
-using QuameTix.Utils;
 using Microsoft.Win32;
 using MetroFramework.Forms;
 
