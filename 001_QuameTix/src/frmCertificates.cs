@@ -201,16 +201,16 @@ namespace QuameTix
             // DataSentError throws here.
             switch ((SelroTor.Enums.DataSentError)sender)
             {
-                case DataSentError.NotConnected:
+                case DataSentError.NOT_CONNECTED:
                     messageError = Forms.Resources.error_notConnected;
                     break;
-                case DataSentError.NotReady:
+                case DataSentError.READY_NOT_RECEIVED:
                     messageError = Forms.Resources.error_noReady;
                     break;
-                case DataSentError.InconsitentData:
+                case DataSentError.ERROR_TRANSFER:
                     messageError = Forms.Resources.error_transfer;
                     break;
-                case DataSentError.NotOk:
+                case DataSentError.OK_NOT_RECEIVED:
                     messageError = Forms.Resources.error_noOk;
                     break;
                 default:

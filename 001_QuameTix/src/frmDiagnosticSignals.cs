@@ -1189,7 +1189,7 @@ namespace QuameTix
             frmSignalsConfiguration frmConfg = new frmSignalsConfiguration( commonCols, internalCols, externalCols,
                 JalvirixUtils.ProtocolUtils.GetProtocolName( _internalProtocol ), JalvirixUtils.ProtocolUtils.GetProtocolName( _externalProtocol ),
                 JalvirixUtils.ProtocolUtils.GetInternalIdxSelectables( _internalProtocol ), JalvirixUtils.ProtocolUtils.GetExternalIdxSelectables( _externalProtocol ),
-                representability: false );
+                conversionIsAllowed: false );
 
             frmConfg.StartPosition = FormStartPosition.CenterParent;
 

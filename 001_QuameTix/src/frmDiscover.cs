@@ -387,19 +387,19 @@ namespace QuameTix
                     messageError = QuameTix.Forms.Resources.error_notConnected;
                     break;
 
-                case DataReceptionError.NOT_READY:
+                case DataReceptionError.READY_NOT_RECEIVED:
                     messageError = QuameTix.Forms.Resources.error_noReady;
                     break;
 
-                case DataReceptionError.ERROR_IN_DATA:
+                case DataReceptionError.INVALID_DATA:
                     messageError = QuameTix.Forms.Resources.error_invalidData;
                     break;
 
-                case DataReceptionError.FILE_INVALID:
+                case DataReceptionError.INVALID_PROJECT:
                     messageError = QuameTix.Properties.Resources.message_recProjInvalid;
                     break;
 
-                case DataReceptionError.NO_OK:
+                case DataReceptionError.OK_NOT_RECEIVED:
                     messageError = QuameTix.Forms.Resources.error_noOk;
                     break;
 
@@ -1006,11 +1006,11 @@ namespace QuameTix
                 string portErr = null;
                 switch (errPort)
                 {
-                    case COMPortError.ERR_PORT_BUSY:
+                    case COMPortError.USED:
                         // Show error
                         portErr = string.Format(QuameTix.Properties.Resources.message_portCheckUsed, comPort);
                         break;
-                    case COMPortError.ERR_OPEN:
+                    case COMPortError.UNKNOWN:
                         portErr = QuameTix.Properties.Resources.message_unableConnectUnknown + " -1";
                         break;
                     default:
@@ -1116,7 +1116,7 @@ namespace QuameTix
         /// <returns></returns>
         private void ReceiveComplete(bool isIP)
         {
-            ConnMode ConMode = isIP ? ConnMode.modeIP : ConnMode.modeCOM;
+            ConnMode ConMode = isIP ? ConnMode.IP : ConnMode.USB;
             if (PerformDeviceConnection(ConMode))
             {
                 // The maximum is taken from the expected size reported when the connection was
@@ -1155,7 +1155,7 @@ namespace QuameTix
         /// <returns></returns>
         private void ManageDeviceFirmware(bool isIP)
         {
-            ConnMode ConMode = isIP ? ConnMode.modeIP : ConnMode.modeCOM;
+            ConnMode ConMode = isIP ? ConnMode.IP : ConnMode.USB;
             if (PerformDeviceConnection(ConMode))
             {
                 // The firmware form gets the live connection; the link is closed after the dialog
@@ -1193,12 +1193,12 @@ namespace QuameTix
 
             //INIT CONNECTION
             ConnectionError connRet;
-            if (connectionMode == ConnMode.modeIP)
+            if (connectionMode == ConnMode.IP)
             {
                 // Port 23 matches the discovery port used in DiscoverTCPDevices; the password
                 // comes from the connection field, which is hidden in SHICP mode.
                 connRet = this._mComm.ConnectIPTCP(this._discoveredDevices[connectedDevIdx].Ip, 23, this.tb_connectionPwd.Password, out string errorMsg);
-                if (connRet == ConnectionError.ERR_OPEN)
+                if (connRet == ConnectionError.UNKNOWN)
                 {
                     DrabeTix.WriteError(errorMsg);
                     MetroFramework.MetroMessageBox.Show(this, QuameTix.Properties.Resources.message_unableConnectUnknown + " -2", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -1209,13 +1209,13 @@ namespace QuameTix
             {
                 string serialPort = this.lb_devices.SelectedItem.ToString();
                 connRet = this._mComm.ConnectSerial(serialPort, out string errorMsg);
-                if (connRet == ConnectionError.ERR_OPEN)
+                if (connRet == ConnectionError.UNKNOWN)
                 {
                     DrabeTix.WriteError(errorMsg);
                     MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_portConnFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
-                else if (connRet == ConnectionError.ERR_PORT_BUSY)
+                else if (connRet == ConnectionError.UNAUTOHORIZED)
                 {
                     MetroFramework.MetroMessageBox.Show(this, string.Format(QuameTix.Properties.Resources.message_portCheckUsed, serialPort), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;

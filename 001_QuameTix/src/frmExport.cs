@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using QuameTix.Common_classes;
 using QuameTix.Common_classes.Enums;
+using Errors = QuameTix.Common_classes.Enums.Errors;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.KNX;
 using MetroFramework;
@@ -264,7 +265,7 @@ namespace QuameTix
                 // Unlike the other exports, this one does not record the chosen folder and does
                 // not open Explorer on success; later GSD saves start again from the project save
                 // path.
-                string saveFileName = QuameTix.JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.Xml, "Save file", true,
+                string saveFileName = QuameTix.JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.Custom, "Save file", true,
                     "GSDML-V2.35-ExampleVendor_PROFINET_BACnet-20200603", new []{"zip"});
 
                 if (!string.IsNullOrEmpty(saveFileName))
@@ -297,7 +298,7 @@ namespace QuameTix
                 Cursor.Current = Cursors.WaitCursor;
                 Application.DoEvents();
 
-                string saveFileName = QuameTix.JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.Xml, "Save file", true,
+                string saveFileName = QuameTix.JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.Custom, "Save file", true,
                     "GA", new[] { "csv" });
 
                 if (!string.IsNullOrEmpty(saveFileName))

@@ -79,6 +79,11 @@ namespace QuameTix
 
         public InternalExtra_Protocol ExtraProtocol => (InternalExtra_Protocol)cb_extraType.SelectedIndex;
 
+        /// <summary>
+        /// Whether the chosen extra protocol differs from the one the dialog opened with.
+        /// </summary>
+        public bool FormModified => cb_extraType.SelectedIndex != _extra;
+
         #endregion
 
     }

@@ -458,7 +458,7 @@ namespace QuameTix {
 				SetTextInLabel(l_transfering, QuameTix.Properties.Resources.initializing_process);
 				// An RT Air on USB base class is reconnected on the same port instead of waiting
 				// for messages. The result of the reconnect decides success.
-				if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.USB_BASECLASS && IsRtAir) {
+				if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.USB && IsRtAir) {
 					if (!_mComm.Reconnect(_mComm.portSerial)) {
 						this.fwUpdateDone = true;
 						this.FwUpdateSucces = false;
@@ -571,13 +571,13 @@ namespace QuameTix {
 				case SelroTor.Enums.DataSentError.NOT_CONNECTED:
 					messageError = Forms.Resources.error_notConnected;
 					break;
-				case SelroTor.Enums.DataSentError.NOT_READY:
+				case SelroTor.Enums.DataSentError.READY_NOT_RECEIVED:
 					messageError = Forms.Resources.error_noReady;
 					break;
-				case SelroTor.Enums.DataSentError.TRANSFER_ERROR:
+				case SelroTor.Enums.DataSentError.ERROR_TRANSFER:
 					messageError = Forms.Resources.error_transfer;
 					break;
-				case SelroTor.Enums.DataSentError.NOT_OK:
+				case SelroTor.Enums.DataSentError.OK_NOT_RECEIVED:
 					messageError = Forms.Resources.error_noOk;
 					break;
 				default:

@@ -57,8 +57,6 @@ using System.Windows.Forms.DataVisualization.Charting;
 using System.Windows.Forms.VisualStyles;
 namespace QuameTix
 {
-    using static Enums.SignalEnums;
-    using Select_Language = Forms.Select_Language;
 
     public partial class frmMain : MetroFramework.Forms.MetroForm
     {
@@ -155,7 +153,7 @@ namespace QuameTix
             {
                 path = FileUtils.SaveFileDialog(
                     IntesisPaths.PathSaveProject,
-                    FileUtils.EDialogFilter.XblFile,
+                    FileUtils.EDialogFilter.XblFiles,
                     "Save file", true, mProject.ConfigName, new string[] { PROJECT_EXTENSION });
             }
 
@@ -686,7 +684,7 @@ namespace QuameTix
             errorMessage = "";
             try
             {
-                string importPath = FileUtils.OpenFileDialog("", FileUtils.EDialogFilter.USBImportFile, "Open file");
+                string importPath = FileUtils.OpenFileDialog("", FileUtils.EDialogFilter.UsbMapsProject, "Open file");
 
                 if (File.Exists(importPath))
                 {
@@ -721,7 +719,7 @@ namespace QuameTix
                         string saveProjectFilePath = "";
                         var saveFilePath = FileUtils.SaveFileDialog(
                             IntesisPaths.PathUsbHost, 
-                            FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION),
+                            FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }),
                             "Save file", 
                             mProject != null ? mProject.ConfigName : "", true);
                         if (!string.IsNullOrEmpty(saveFilePath))
@@ -759,7 +757,7 @@ namespace QuameTix
                             string saveProjectFilePath;
                             var saveFilePath = FileUtils.SaveFileDialog(
                             IntesisPaths.PathUsbHost,
-                            FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION),
+                            FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }),
                             "Save file", 
                             mProject.ConfigName, true);
                             if (!string.IsNullOrEmpty(saveFilePath))

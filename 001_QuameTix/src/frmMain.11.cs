@@ -9,13 +9,8 @@ namespace QuameTix
     using System.Security.Policy;
     using System.Threading;
     using System.Windows.Forms;
-    using QuameTix.Devices;
-    using QuameTix.EventArguments;
-    using QuameTix.Files;
     using QuameTix.Forms;
     using QuameTix.JalvirixUtils;
-    using QuameTix.Metering;
-    using QuameTix.Products;
     using QuameTix.Projects;
     using SelroTor;
     using MetroFramework;
@@ -152,7 +147,7 @@ namespace QuameTix
                     {
                         string path = FileUtils.SaveFileDialog(
                             IntesisPaths.PathSaveProject,
-                            FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION),
+                            FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }),
                             "Save file", mProject.ConfigName);
                         string newProjectFilename = Path.GetFileName(path);
                         // An empty path means the save-as dialog was cancelled. That is handled

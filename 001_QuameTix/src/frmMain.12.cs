@@ -769,7 +769,7 @@ namespace QuameTix
         /// in the window caption. Clearing it removes the last two characters of any tab whose name
         /// contains "*", so " *" has to be the suffix.
         /// </summary>
-        private void UpdateNeedSaveStatus(TabPage tab, bool saveStatus)
+        private void UpdateNeedSaveStatus(TabPage tab, bool saveStatus = true)
         {
             if (saveStatus == true)
             {

@@ -565,7 +565,7 @@ namespace QuameTix
     {
       string fileToXBl = FileUtils.OpenFileDialog(
         "",
-        FileUtils.EDialogFilter.CONFIGURATIONS,
+        FileUtils.EDialogFilter.XblFiles,
         "Open file");
 
       if (string.IsNullOrEmpty(fileToXBl))
@@ -781,15 +781,15 @@ namespace QuameTix
         string errorMes = null;
         switch (error)
         {
-          case COMPortError.ConnectionError:
+          case COMPortError.NOT_EXIST:
             errorMes = QuameTix.Properties.Resources.message_portConnFailed;
             break;
 
-          case COMPortError.UnknownError:
+          case COMPortError.UNKNOWN:
             errorMes = QuameTix.Properties.Resources.message_unableConnectUnknown + " -1";
             break;
 
-          case COMPortError.PortOpen:
+          case COMPortError.USED:
             errorMes = string.Format(QuameTix.Properties.Resources.message_portCheckUsed, comPort);
             break;
         }

@@ -433,7 +433,7 @@ namespace QuameTix
                     // The suggested backup name is the config name with "_V6" added, for example
                     // "Plant" becomes "Plant_V6".
                     string defaultFileName = mProject.ConfigName + "_V6";
-                    string path = JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, JalvirixUtils.FileUtils.GetFilter(JalvirixUtils.FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", defaultFileName, true);
+                    string path = JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, JalvirixUtils.FileUtils.GetFilter(JalvirixUtils.FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }), "Save file", defaultFileName, true);
                     if (!string.IsNullOrEmpty(path))
                     {
                         saveProjectPath = path;
@@ -457,7 +457,7 @@ namespace QuameTix
             {
                 // No project selected. Open a SaveFileDialog to save the current project as software700 RT
                 String path = "";
-                path = JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, JalvirixUtils.FileUtils.EDialogFilter.ProjectFile, "Save file", true, mProject.ConfigName, PROJECT_EXTENSION);
+                path = JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, JalvirixUtils.FileUtils.EDialogFilter.ProjectFile, "Save file", true, mProject.ConfigName, new[] { PROJECT_EXTENSION });
                 if (!string.IsNullOrEmpty(path))
                 {
                     saveProjectPath = path;

@@ -38,7 +38,7 @@ namespace QuameTix
             var error = SelroTor.Enums.ConnectionError.OK;
             switch (connMode)
             {
-                case SelroTor.Enums.ConnMode.TCP:
+                case SelroTor.Enums.ConnMode.IP:
                     var ipToConnect = string.Empty;
                     var intPort = 0;
                     // Parses the connection text into host and port, using port 23 when no port is
@@ -78,7 +78,7 @@ namespace QuameTix
                     {
                         // Each failure branch shows its message and then tears the session down,
                         // so the wait thread below is never started for a failed attempt.
-                        case SelroTor.Enums.ConnectionError.WAITINGRESPONSE:
+                        case SelroTor.Enums.ConnectionError.NO_RESPONSE:
                             MetroMessageBox.Show(Application.OpenForms[0],
                                 string.Format(Properties.Resources.message_unableConnectNoResponse, tb_connectionDevice.Text),
                                 "",
@@ -86,7 +86,7 @@ namespace QuameTix
                             DisconnectFromDevice(true, false, false);
                             return;
 
-                        case SelroTor.Enums.ConnectionError.SOCKET:
+                        case SelroTor.Enums.ConnectionError.UNKNOWN:
                             DrabeTix.WriteError(errorDescription, 0);
                             MetroMessageBox.Show(Application.OpenForms[0],
                                 Properties.Resources.message_unableConnectUnknown + " -2", "",
@@ -130,25 +130,25 @@ namespace QuameTix
                     break;
                 // Serial failures only show a message here; the shared check after this switch
                 // performs the teardown for every non-OK result.
-                case SelroTor.Enums.ConnMode.SERIAL:
+                case SelroTor.Enums.ConnMode.USB:
                     var serialPort = tb_connectionDevice.Text;
                     error = _mComm.ConnectSerial(serialPort, out string erroMesage);
                     switch (error)
                     {
-                        case SelroTor.Enums.ConnectionError.WAITINGRESPONSE:
+                        case SelroTor.Enums.ConnectionError.NO_RESPONSE:
                             MetroMessageBox.Show(Application.OpenForms[0],
                                 string.Format(Properties.Resources.message_unableConnectNoResponse, tb_connectionDevice.Text),
                                 "",
                                 MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             break;
 
-                        case SelroTor.Enums.ConnectionError.PORTCHECK:
+                        case SelroTor.Enums.ConnectionError.UNAUTOHORIZED:
                             MetroMessageBox.Show(Application.OpenForms[0],
                                 string.Format(Properties.Resources.message_portCheckUsed, serialPort), "",
                                 MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             break;
 
-                        case SelroTor.Enums.ConnectionError.SOCKET:
+                        case SelroTor.Enums.ConnectionError.UNKNOWN:
                             DrabeTix.WriteError(erroMesage, 0);
                             MetroMessageBox.Show(Application.OpenForms[0],
                                 Properties.Resources.message_portConnFailed, "",
@@ -212,10 +212,10 @@ namespace QuameTix
             var time = 0;
             switch (_mComm.ConnectionMode)
             {
-                case SelroTor.Enums.ConnMode.SERIAL:
+                case SelroTor.Enums.ConnMode.USB:
                     time = CONNECTION_TIMEOUT_SERIAL;
                     break;
-                case SelroTor.Enums.ConnMode.TCP:
+                case SelroTor.Enums.ConnMode.IP:
                     time = CONNECTION_TIMEOUT_TCP;
                     break;
             }
@@ -249,7 +249,7 @@ namespace QuameTix
                 _mComm.IsWaitingAppInfo = false;
                 _mComm.IsConnecting = false;
                 string connectionString;
-                if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.SERIAL)
+                if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.USB)
                 {
                     connectionString = _mComm.portSerial;
                 }
@@ -431,7 +431,7 @@ namespace QuameTix
 
                 // A successful TCP login resets the wrong-password count for this IP.
                 if (listDevicesToBlock != null && listDevicesToBlock.Exists(x => x.IPAddress == _mComm.addressIP)
-                    && _mComm.ConnectionMode == SelroTor.Enums.ConnMode.TCP)
+                    && _mComm.ConnectionMode == SelroTor.Enums.ConnMode.IP)
                 {
                     listDevicesToBlock.Find(x => x.IPAddress == _mComm.addressIP).ResetValues();
 
@@ -606,7 +606,7 @@ namespace QuameTix
         {
             // On TCP the device reset ends the session. Over serial, only RT_AIR is reconnected in
             // place, on the same port.
-            if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.TCP)
+            if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.IP)
             {
                 DisconnectFromDevice(false, false, false);
             }
@@ -786,7 +786,7 @@ namespace QuameTix
         {
             SendSnToGa();
             UpdateSendReceiveControlsStatus();
-            if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.TCP)
+            if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.IP)
             {
                 DisconnectFromDevice(true, false, false);
                 this.Invoke(new Action(() =>
@@ -850,16 +850,16 @@ namespace QuameTix
             // unknown-error text.
             switch ((SelroTor.Enums.DataSentError)sender)
             {
-                case SelroTor.Enums.DataSentError.NOTCONNECTED:
+                case SelroTor.Enums.DataSentError.NOT_CONNECTED:
                     messageError = Properties.Resources.state_notConnected;
                     break;
-                case SelroTor.Enums.DataSentError.READYNOTRECEIVED:
+                case SelroTor.Enums.DataSentError.READY_NOT_RECEIVED:
                     messageError = Properties.Resources.message_readyNotReceived;
                     break;
-                case SelroTor.Enums.DataSentError.XMODEMERROR:
+                case SelroTor.Enums.DataSentError.ERROR_TRANSFER:
                     messageError = Properties.Resources.message_errorXmodem;
                     break;
-                case SelroTor.Enums.DataSentError.OKNOTRECEIVED:
+                case SelroTor.Enums.DataSentError.OK_NOT_RECEIVED:
                     messageError = Properties.Resources.message_okNotReceived;
                     break;
                 default:

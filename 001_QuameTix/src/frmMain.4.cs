@@ -42,7 +42,7 @@ namespace QuameTix
             List<string> connectionMethodInfo = new List<string>();
             if (_mComm != null)
             {
-                if (_mComm.ConnectionMode == ConnMode.IpClient)
+                if (_mComm.ConnectionMode == ConnMode.IP)
                 {
                     connectionMethodInfo.Add(_mComm.addressIP);
                     connectionMethodInfo.Add("Mode: IP");
@@ -101,7 +101,7 @@ namespace QuameTix
             {
                 string newSavePath = string.Empty;
                 //Seleccionem path
-                Invoke(new Action(() => newSavePath = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", "new_project", true)));
+                Invoke(new Action(() => newSavePath = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }), "Save file", "new_project", true)));
                 string newPath;
                 // Cancelling the save dialog discards the download and closes the connection.
                 if (!string.IsNullOrEmpty(newSavePath))
@@ -157,19 +157,19 @@ namespace QuameTix
             // error.
             switch ((DataReceptionError)sender)
             {
-                case DataReceptionError.COMM_NOT_CONNECTED:
+                case DataReceptionError.NOT_CONNECTED:
                     messageError = Properties.Resources.state_notConnected;
                     break;
                 case DataReceptionError.READY_NOT_RECEIVED:
                     messageError = Properties.Resources.message_readyNotReceived;
                     break;
-                case DataReceptionError.RECEIVED_DATA_EMPTY:
+                case DataReceptionError.INVALID_DATA:
                     messageError = Properties.Resources.message_emptyDataReceived;
                     break;
-                case DataReceptionError.RECEIVED_DATA_INCORRECT:
+                case DataReceptionError.INVALID_PROJECT:
                     messageError = Properties.Resources.message_recProjInvalid;
                     break;
-                case DataReceptionError.ACK_NOT_RECEIVED:
+                case DataReceptionError.OK_NOT_RECEIVED:
                     messageError = Properties.Resources.message_okNotReceived;
                     break;
                 default:
@@ -466,7 +466,7 @@ namespace QuameTix
                 StopDiagnosticViewers();
 
                 List<string> connectionMethodInfo = new List<string>();
-                if (_mComm.ConnectionMode == ConnMode.IpClient)
+                if (_mComm.ConnectionMode == ConnMode.IP)
                 {
                     connectionMethodInfo.Add(_mComm.addressIP);
                     connectionMethodInfo.Add("Mode: IP");
@@ -594,7 +594,7 @@ namespace QuameTix
                     {
                         // In boot loader mode the serial label shows this, since the gateway then
                         // runs its loader rather than the application.
-                        if (_mComm.ConnectionMode == ConnMode.SerialClient)
+                        if (_mComm.ConnectionMode == ConnMode.USB)
                         {
                             if (!_mComm.BLMode) 
                             {
@@ -764,7 +764,7 @@ namespace QuameTix
                 // On a serial link received lines arrive off the UI thread, so they are re-posted
                 // to the UI thread and handled there; during discovery they are handled on the
                 // receiving thread so each reply is captured before the discovery ends.
-                if (_mComm.ConnectionMode == ConnMode.SerialClient && InvokeRequired && !_mComm.Discovering)
+                if (_mComm.ConnectionMode == ConnMode.USB && InvokeRequired && !_mComm.Discovering)
                 {
                     BeginInvoke(new EventHandler<EventArgs>(CommReceived), receivedString, e);
                     return;
@@ -1005,7 +1005,7 @@ namespace QuameTix
                                         // Over IP the reset goes through a full disconnect so the
                                         // socket is closed cleanly; over USB only the reset
                                         // command is sent and the port stays open.
-                                        if (_mComm.ConnectionMode == ConnMode.IpClient)
+                                        if (_mComm.ConnectionMode == ConnMode.IP)
                                         {
                                             DisconnectFromDevice(true, true);
                                         }

@@ -12,6 +12,7 @@ using QuameTix.Common_classes.Functionallity;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
 using SelroTor;
+using SelroTor.Enums;
 using MetroFramework;
 using MetroFramework.Components;
 using MetroFramework.Controls;
@@ -158,7 +159,7 @@ namespace QuameTix
 
         /// <summary>
         /// CALLBACK
-        /// Called when the communications layer received a line of text
+        /// Called when the communications layer sends a line of text (shown as sent)
         /// </summary>
         /// <param name="s"></param>
         /// <param name="e"></param>
@@ -171,20 +172,20 @@ namespace QuameTix
             // the general console.
             if (str.StartsWith("0" + mProject.GetInternalPrefix()))
             {
-                _frmDiagnosticInternal.WriteInformation("< " + str);
+                _frmDiagnosticInternal.WriteInformation("< " + str, true);
                 return;
             }
             if (str.StartsWith("1" + mProject.GetExternalPrefix()))
             {
-                _frmDiagnosticExternal.WriteInformation("< " + str);
+                _frmDiagnosticExternal.WriteInformation("< " + str, true);
                 return;
             }
             if (mProject.UseExtraProtocolViewer && str.StartsWith("2" + mProject.GetExternalPrefix()))
             {
-                _frmDiagnosticExternal.WriteInformation("< " + str);
+                _frmDiagnosticExternal.WriteInformation("< " + str, true);
                 return;
             }
-            _frmDiagnosticConsole.WriteInformation("< " + str);
+            _frmDiagnosticConsole.WriteInformation("< " + str, true);
         }
 
         /// <summary>
@@ -646,7 +647,7 @@ namespace QuameTix
                     // as a disconnect; on serial RESET! is sent to the device.
                     if (mLog.NeedReset)
                     {
-                        if (_mComm.ConnectionMode == ConnMode.TCP)
+                        if (_mComm.ConnectionMode == ConnMode.IP)
                         {
                             DisconnectFromDevice(true, true, false);
                         }
@@ -830,13 +831,13 @@ namespace QuameTix
             IsSwapping = false;
 
             //Non TCP is set as Serial mode
-            var connMode = rb_connectionIP.Checked ? ConnMode.TCP : ConnMode.Serial;
+            var connMode = rb_connectionIP.Checked ? ConnMode.IP : ConnMode.USB;
 
             UpdateDiscoveredDevices(connMode, tb_connectionDevice.Text);
 
             // When serial discovery finds nothing, the port itself is queried so a device on it
             // can still be identified.
-            if (_discoveredDevices.Count == 0 && connMode == ConnMode.Serial)
+            if (_discoveredDevices.Count == 0 && connMode == ConnMode.USB)
             {
                 GetInfoOnThisComPort(tb_connectionDevice.Text, false);
             }
@@ -930,7 +931,7 @@ namespace QuameTix
         private bool CheckIpShicpConnection(ConnMode connMode)
         {
             //DO IP Connection WITHOUT GATEWAY AVAILABLE
-            if (connMode == ConnMode.TCP)
+            if (connMode == ConnMode.IP)
             {
                 mProject.GetDiscoveredDevice(connMode, _discoveredDevices, tb_connectionDevice.Text,
                     out var discoveredDevice);
@@ -1031,7 +1032,7 @@ namespace QuameTix
                         DisconnectFromDevice(true, false, false);
                     }
 
-                    if (connMode == ConnMode.TCP)
+                    if (connMode == ConnMode.IP)
                     {
                         // For TCP the device is matched by the IP before any ":port". No match
                         // gives null, which goes on to ResultNeedSwap. Serial assumes the first

@@ -177,7 +177,7 @@ namespace QuameTix
         private void AfterSwapThread(DiscoveredDevice device)
         {
             int count = 0;
-            if (_mComm.ConnectionMode == ConnMode.SERIAL)
+            if (_mComm.ConnectionMode == ConnMode.USB)
             {
                 Thread.Sleep(500);
                 GetInfoOnThisComPort(tb_connectionDevice.Text, true);
@@ -202,7 +202,7 @@ namespace QuameTix
                // On TCP the device is matched by serial number, because its position in the list
                // can change after the refresh. If it is not found, IndexOf returns -1, which
                // clears the selection.
-               if (_mComm.ConnectionMode == ConnMode.TCPIP) lb_devices.SelectedIndex = _discoveredDevices.IndexOf(_discoveredDevices.Find(x => x.SerialNumber == device.SerialNumber));
+               if (_mComm.ConnectionMode == ConnMode.IP) lb_devices.SelectedIndex = _discoveredDevices.IndexOf(_discoveredDevices.Find(x => x.SerialNumber == device.SerialNumber));
                b_connect_Click("", new EventArgs());
            }));
         }
@@ -250,7 +250,7 @@ namespace QuameTix
                                 return;
                             }
                         }
-                        string pathAux = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION),
+                        string pathAux = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }),
                                                                      "Save file",
                                                                      Path.GetFileName(pathProject),
                                                                      true);
@@ -287,11 +287,11 @@ namespace QuameTix
         {
             ConnectionError connectionResult;
             string conInfo;
-            if (connectionMode == ConnMode.TCPIP)
+            if (connectionMode == ConnMode.IP)
             {
                 // Connects over TCP port 23, using the password typed in the connection box.
                 connectionResult = _mComm.ConnectIPTCP(device.Ip, 23, tb_connectionPwd.Password, out conInfo);
-                if (connectionResult == ConnectionError.CONNECTION_FAILED)
+                if (connectionResult == ConnectionError.UNKNOWN)
                 {
                     DrabeTix.WriteError(conInfo);
                     MetroMessageBox.Show(this, Resources.message_unableConnectUnknown + " -2", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -302,13 +302,13 @@ namespace QuameTix
             {
                 string port = tb_connectionDevice.Text;
                 connectionResult = _mComm.ConnectSerial(port, out conInfo);
-                if (connectionResult == ConnectionError.CONNECTION_FAILED)
+                if (connectionResult == ConnectionError.UNKNOWN)
                 {
                     DrabeTix.WriteError(conInfo);
                     MetroMessageBox.Show(this, Resources.message_portConnFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return false;
                 }
-                else if (connectionResult == ConnectionError.UART_NOT_AVAILABLE)
+                else if (connectionResult == ConnectionError.UNAUTOHORIZED)
                 {
                     MetroMessageBox.Show(this, string.Format(Resources.message_portCheckUsed, port), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return false;
@@ -343,7 +343,7 @@ namespace QuameTix
                 string errorMessagge;
                 // A serial port that is no longer listed means the device went away rather than
                 // running another application, so a port failure is reported instead.
-                if (connMode == ConnMode.SERIAL && !FindStringInDeviceList())
+                if (connMode == ConnMode.USB && !FindStringInDeviceList())
                 {
                     errorMessagge = Resources.message_portConnFailed;
                 }
@@ -359,9 +359,9 @@ namespace QuameTix
                 return;
             }
             if (rb_connectionIP.Checked)
-                ConnectToDevice(ConnMode.TCPIP);
+                ConnectToDevice(ConnMode.IP);
             else
-                ConnectToDevice(ConnMode.SERIAL);
+                ConnectToDevice(ConnMode.USB);
         }
         private void ConnectionBraretix(bool isTestByShell, SelroTor.Enums.ConnMode connMode,
                                        string appId, string platform, string pcbId)
@@ -377,7 +377,7 @@ namespace QuameTix
                 {
                     string appName, appLicense;
                     GetAppInfoFromDeviceList(connMode, out appName, out appLicense);
-                    if (connMode == ConnMode.SERIAL && !FindStringInDeviceList())
+                    if (connMode == ConnMode.USB && !FindStringInDeviceList())
                     {
                         errorMessagge = Resources.message_portConnFailed;
                     }
@@ -407,9 +407,9 @@ namespace QuameTix
                 return;
             }
             if (rb_connectionIP.Checked)
-                ConnectToDevice(ConnMode.TCPIP);
+                ConnectToDevice(ConnMode.IP);
             else
-                ConnectToDevice(ConnMode.SERIAL);
+                ConnectToDevice(ConnMode.USB);
         }
         private void SetConnectButtonState(bool enabled)
         {
@@ -420,7 +420,7 @@ namespace QuameTix
         {
             appName = "";
             appLicense = "";
-            if (connMode == ConnMode.SERIAL)
+            if (connMode == ConnMode.USB)
             {
                 if (_discoveredDevices.Any())
                 {
@@ -428,7 +428,7 @@ namespace QuameTix
                     appLicense = _discoveredDevices[0].AppLicense;
                 }
             }
-            else if (connMode == ConnMode.TCPIP)
+            else if (connMode == ConnMode.IP)
             {
                 // The connection text may carry a ":port" suffix, and only the IP part is used to
                 // match discovered devices.
@@ -454,7 +454,7 @@ namespace QuameTix
         {
             // Discovered devices are cleared when the typed serial port is not in the list, so a
             // stale device is not checked against the project.
-            if (connMode == ConnMode.SERIAL && lb_devices.FindString(text) == -1)
+            if (connMode == ConnMode.USB && lb_devices.FindString(text) == -1)
             {
                 _discoveredDevices.Clear();
             }

@@ -107,7 +107,7 @@ namespace QuameTix
             if (saveProjectPath == null)
             {
                 MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_needSave, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                string fileName = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", mProject.ConfigName, true);
+                string fileName = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }), "Save file", mProject.ConfigName, true);
                 if (!string.IsNullOrEmpty(fileName))
                 {
                     saveProjectPath = fileName;

@@ -669,7 +669,7 @@ namespace QuameTix
         {
             if (saveProjectPath == null)
             {
-                string path = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", mProject.ConfigName, true);
+                string path = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }), "Save file", mProject.ConfigName, true);
                 if (!string.IsNullOrEmpty(path))
                 {
                     saveProjectPath = path;
@@ -697,7 +697,7 @@ namespace QuameTix
             if (saveProjectPath != null)
                 saveFileName = Path.GetFileNameWithoutExtension(saveProjectPath);
 
-            string path = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", saveFileName, true);
+            string path = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }), "Save file", saveFileName, true);
             if (!string.IsNullOrEmpty(path))
             {
                 IntesisPaths.PathSaveProject = Path.GetDirectoryName(path);

@@ -3,13 +3,10 @@ namespace QuameTix
 {
     using System;
     using LorriVia;
-    using QuameTix.SignalsEngine;
     using System.Windows.Forms;
     using System.Collections.Generic;
     using QuameTix.Common_classes;
-    using QuameTix.SignalsImpExp;
     using QuameTix.Common_classes.Functionallity;
-    using QuameTix.Configuration.Global;
     using System.Management;
     using System.Security.AccessControl;
 

@@ -309,19 +309,19 @@ namespace QuameTix
             }
             switch (error)
             {
-                case DataReceptionError.noConnected:
+                case DataReceptionError.NOT_CONNECTED:
                     messageError = QuameTix.Forms.Resources.error_notConnected;
                     break;
-                case DataReceptionError.noReady:
+                case DataReceptionError.READY_NOT_RECEIVED:
                     messageError = QuameTix.Forms.Resources.error_noReady;
                     break;
-                case DataReceptionError.invalidData:
+                case DataReceptionError.INVALID_DATA:
                     messageError = QuameTix.Forms.Resources.error_invalidData;
                     break;
-                case DataReceptionError.invalidProject:
+                case DataReceptionError.INVALID_PROJECT:
                     messageError = QuameTix.Properties.Resources.message_recProjInvalid;
                     break;
-                case DataReceptionError.noOk:
+                case DataReceptionError.OK_NOT_RECEIVED:
                     messageError = QuameTix.Forms.Resources.error_noOk;
                     break;
                 default:

@@ -1,4 +1,5 @@
 using QuameTix.Common_classes.Functionallity.Security;
+using QuameTix.Projects;
 using System;
 using System.Windows.Forms;
 
@@ -11,6 +12,10 @@ namespace QuameTix
         private bool showCertificates;
         public SecurityConfig SecurityConfig { get; set; }
         public CertUpdateConfig CertificatesConfig { get; set; }
+        /// <summary>
+        /// Whether Save changed any of the settings.
+        /// </summary>
+        public bool FormModified { get; private set; }
 
         public frmSecuritySettings(SecurityConfig security, CertUpdateConfig certConfig, bool isLow, bool showCertificates, bool customPortAvailable)
         {
@@ -92,6 +97,9 @@ namespace QuameTix
         /// </summary>
         void SaveChanges()
         {
+            FormModified = SecurityConfig.TcpDisabled != cb_tcpDisable.Checked || SecurityConfig.UdpDisabled != cb_udpDisable.Checked
+                || SecurityConfig.CustomPort != ch_customPort.Checked || SecurityConfig.Port != (int)nb_port.Value
+                || CertificatesConfig.CAUpdateDisabled != cb_certUpdateDisable.Checked || CertificatesConfig.CAUpdateInterval != (int)nb_certUpdateInterval.Value;
             this.SecurityConfig.TcpDisabled = cb_tcpDisable.Checked;
             this.SecurityConfig.UdpDisabled = cb_udpDisable.Checked;
             this.SecurityConfig.CustomPort = ch_customPort.Checked;

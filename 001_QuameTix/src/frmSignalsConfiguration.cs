@@ -81,6 +81,23 @@ namespace QuameTix
       set => _externalIdxSelectables = value;
     }
     private bool conversionAllowed;
+
+    /// <summary>
+    /// Whether Save changed the visibility of any column.
+    /// </summary>
+    public bool FormModified { get; private set; }
+
+    private static bool VisibilityChanged(FlowLayoutPanel flp, System.Collections.Generic.List<DataGridViewColumn> cols)
+    {
+      for (int i = 0; i < flp.Controls.Count && i < cols.Count; i++)
+      {
+        if (((JalvirixCheckBox)flp.Controls[i]).Checked != cols[i].Visible)
+        {
+          return true;
+        }
+      }
+      return false;
+    }
     private void frmSignalsConfiguration_Load(object sender, EventArgs e)
     {
       TabOrderManager tom = new TabOrderManager(this);
@@ -167,6 +184,8 @@ namespace QuameTix
     {
       // The caller's lists are emptied first. The new columns carry only Visible, matched to the
       // original columns by position, not by name.
+      this.FormModified = this.FormModified || VisibilityChanged(this.flp_common, this.CommonCols) || VisibilityChanged(this.flp_internal, this.InternalCols)
+        || VisibilityChanged(this.flp_external, this.ExternalCols);
       this.CommonCols.Clear();
       this.InternalCols.Clear();
       this.ExternalCols.Clear();

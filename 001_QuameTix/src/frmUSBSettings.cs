@@ -28,6 +28,10 @@ namespace QuameTix
         public bool ImportProj { set; get; }
         public byte[] XblData { get; set; }
         public string ImportPath { set; get; }
+        /// <summary>
+        /// Whether Save changed any of the USB host settings.
+        /// </summary>
+        public bool FormModified { get; private set; }
 
         #endregion
 
@@ -165,6 +169,10 @@ namespace QuameTix
         /// </summary>
         private void SaveChanges()
         {
+            FormModified = Config.GetLogEnabled != cb_getLogsEnabled.Checked || Config.GetProjEnabled != cb_getProjEnabled.Checked
+                || Config.SaveProjEnabled != cb_saveProjEnabled.Checked || Config.SaveFirmEnabled != cb_saveFirmEnabled.Checked
+                || Config.SponsEnabled != cb_sponsEnabled.Checked || Config.CommsEnabled != cb_commsEnabled.Checked
+                || Config.DebugLevel != (short)nb_debugLevel.Value || Config.VerboseLevel != (short)nb_verboseLevel.Value;
             Config.GetLogEnabled = cb_getLogsEnabled.Checked;
             Config.GetProjEnabled = cb_getProjEnabled.Checked;
             Config.SaveProjEnabled = cb_saveProjEnabled.Checked;

@@ -536,7 +536,7 @@ namespace QuameTix.Forms
             {
                 string path = "";
 
-                string saveDialog = FileUtils.SaveFileDialog("", FileUtils.EDialogFilter.JSON, "Save file", true, "config_file");
+                string saveDialog = FileUtils.SaveFileDialog("", FileUtils.EDialogFilter.AllFiles, "Save file", true, "config_file");
 
                 if (!string.IsNullOrEmpty(saveDialog))
                 {
@@ -637,16 +637,16 @@ namespace QuameTix.Forms
             // fall to error_unknown.
             switch ((DataSentError)sender)
             {
-                case DataSentError.ERROR_NOT_CONNECTED:
+                case DataSentError.NOT_CONNECTED:
                     messageError = Resources.error_notConnected;
                     break;
-                case DataSentError.ERROR_NO_READY:
+                case DataSentError.READY_NOT_RECEIVED:
                     messageError = Resources.error_noReady;
                     break;
                 case DataSentError.ERROR_TRANSFER:
                     messageError = Resources.error_transfer;
                     break;
-                case DataSentError.ERROR_NO_OK:
+                case DataSentError.OK_NOT_RECEIVED:
                     messageError = Resources.error_noOk;
                     break;
                 default:

@@ -383,7 +383,7 @@ namespace QuameTix.Forms
 
             // Cancelling the dialog returns before generating anything. A chosen folder is
             // remembered for the next save only if it exists.
-            string selectedPath = FileUtils.SaveFileDialog(IntesisPaths.PathSaveXBL, FileUtils.EDialogFilter.xbl, "Save file", true, "config_file", null);
+            string selectedPath = FileUtils.SaveFileDialog(IntesisPaths.PathSaveXBL, FileUtils.EDialogFilter.XblFiles, "Save file", true, "config_file", null);
             if (!string.IsNullOrEmpty(selectedPath))
             {
                 path = selectedPath;
