@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using SelroTor;
 using SelroTor.Enums;
 using QuameTix.Forms;
+using Hms.Net.Module;
 using System.Text.RegularExpressions;
 using QuameTix.JalvirixUtils;
 using QuameTix.Forms.Security;

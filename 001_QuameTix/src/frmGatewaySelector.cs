@@ -558,7 +558,7 @@ namespace QuameTix
 			Save();
 		}
 
-		private void Save()
+		internal void Save()
 		{
 			//Set location
 			TemplateName = dgv_templates.SelectedRows[0].Cells[0].Value.ToString() + "-Template.tmpl";

@@ -692,7 +692,7 @@ namespace QuameTix
                     byte[] xblData = new byte[100];
                     if (!GetXBLDataBytes(importPath, ref xblData))
                     {
-                        errorMessage = Resources.message_unableImportProject;
+                        errorMessage = Properties.Resources.message_unableImportProject;
                         return;
                     }
                     if(!GetHeaderDataBytes(importPath))
@@ -801,7 +801,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                errorMessage = Resources.message_unableImportProject;
+                errorMessage = Properties.Resources.message_unableImportProject;
                 DrabeTix.WriteError(Properties.Resources.message_unableImportProject, ex);
                 return;
             }

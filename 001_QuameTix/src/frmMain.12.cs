@@ -258,7 +258,7 @@ namespace QuameTix
                 dgv_signals.ClearSelection();
 
                 string message;
-                if (mProject.RowModificationPostActions(out message, (QuameTix.Forms.Controls.Signals_Tab_Utils)fl_specific_controls.Controls[0]))
+                if (mProject.RowModificationPostActions(out message, (Signals_Tab_Utils)fl_specific_controls.Controls[0]))
                 {
                     MetroMessageBox.Show(Application.OpenForms[0], message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
@@ -478,7 +478,7 @@ namespace QuameTix
             LoadDiscoverForm(true, false);
         }
 
-        private void ForceCreateNewProject(string templateProjectPath)
+        private void ForceCreateNewProject(string templateProjectPath, PlatformGw platform = PlatformGw.NONE)
         {
             // If saving the current project fails or is cancelled, no new project is created.
             if (!SaveProject())
@@ -501,7 +501,7 @@ namespace QuameTix
                 dgv_signals.Columns.RemoveAt(0);
             }
             IsNewProject = true;
-            if (!OpenProject(templateProjectPath, PlatformGw.NONE))
+            if (!OpenProject(templateProjectPath, platform))
                 return;
             ct_mainControlTab.Visible = true;
             ms_generalMenu.Visible = true;
@@ -615,7 +615,7 @@ namespace QuameTix
             }
             ApplyChangesToSelectedRows(selCells, formattedValue);
 
-            if (mProject.RowModificationPostActions(out message, (QuameTix.Forms.Controls.Signals_Tab_Utils)fl_specific_controls.Controls[0]))
+            if (mProject.RowModificationPostActions(out message, (Signals_Tab_Utils)fl_specific_controls.Controls[0]))
             {
                 MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
@@ -752,7 +752,7 @@ namespace QuameTix
             {
                 string message;
                 if (fl_specific_controls != null && fl_specific_controls.Controls.Count > 0
-                    && mProject.RowModificationPostActions(out message, (QuameTix.Forms.Controls.Signals_Tab_Utils)fl_specific_controls.Controls[0]))
+                    && mProject.RowModificationPostActions(out message, (Signals_Tab_Utils)fl_specific_controls.Controls[0]))
                 {
                     MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }

@@ -252,7 +252,7 @@ namespace QuameTix
     {
       if (JalvirixOem.AnalyticsEnabled)
       {
-        _intesisAnalytics4 = new JalvirixAnalytics4();
+        _jalvirixAnalytics4 = new JalvirixAnalytics4();
         JalvirixAnalytics.Initialize();
       }
       // Short pause after initialization before the first screen is tracked. TrackScreen also runs

@@ -835,7 +835,7 @@ namespace QuameTix
                 // Failures to send analytics are logged but never interrupt the transfer flow.
                 JalvirixAnalytics.TrackInfoDevice(ConnectedDevice.SerialNumber, ((int)mProject.ApplicationID).ToString(), isGwCustomized);
                 Thread.Sleep(100);
-                _intesisAnalytics4.TrackSNIntoGA4(ConnectedDevice.SerialNumber, ((int)mProject.ApplicationID).ToString(), ConnectedDevice.CompIds, JalvirixAnalytics.UserAnalyticsEnabled, isGwCustomized);
+                _jalvirixAnalytics4.TrackSNIntoGA4(ConnectedDevice.SerialNumber, ((int)mProject.ApplicationID).ToString(), ConnectedDevice.CompIds, JalvirixAnalytics.UserAnalyticsEnabled, isGwCustomized);
             }
             catch (Exception e)
             {

@@ -288,7 +288,7 @@ public partial class frmMain : MetroForm
     private TabPage tp_uploadDownload;
     public Panel p_configInternal;
     public Panel p_configExternal;
-    private PictureBox pb_logoJalvirix;
+    private PictureBox pb_logoIntesis;
     private TransparentPanel p_welcomePanel;
     private LinkLabel link_LoadProject;
     private LinkLabel link_NewProject;
@@ -360,7 +360,7 @@ public partial class frmMain : MetroForm
     private LinkLabel link_recent2;
     private LinkLabel link_recent1;
     private Panel panel2;
-    private JalvirixLabel jalvirixLabel1;
+    private JalvirixLabel intesisLabel1;
     private LinkLabel link_language;
     private JalvirixButton b_signalsConfig;
     private ToolStripSeparator ts_separator1;

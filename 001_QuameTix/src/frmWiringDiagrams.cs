@@ -1,4 +1,5 @@
 using QuameTix.Common_classes.Functionallity;
+using QuameTix.Forms.S700;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
 using SelroTor;
