@@ -1141,7 +1141,7 @@ namespace QuameTix {
 		/// Only for the 700 Series. With a project and a firmware file, the licence and app id must
 		/// fit the project, the project must allow the 700 Series, and a device component id must
 		/// appear in the firmware's list. Otherwise a component id match is enough, except that a
-		/// device running Dalbera firmware under licence 4 can't take non-Dalbera firmware. With no
+		/// device running Midea firmware under licence 4 can't take non-Midea firmware. With no
 		/// device component ids, only BL mode passes.
 		/// </summary>
 		private bool CheckCompatibility(bool isLicFile) {
@@ -1193,7 +1193,7 @@ namespace QuameTix {
 					cmpsIDs = _infoDevice.CompIds.Split(new char[] { ',' });
 					foreach (string compId in cmpsIDs) {
 						if (_infoFirmware.CompIds.Contains(compId)) {
-							if (JalvirixLicense.IsDalberaFw(_infoDevice.AppId) && _infoDevice.AppLicense == "4" && !JalvirixLicense.IsDalberaFw(_infoFirmware.AppId) && !isLicFile) {
+							if (JalvirixLicense.IsMideaFw(_infoDevice.AppId) && _infoDevice.AppLicense == "4" && !JalvirixLicense.IsMideaFw(_infoFirmware.AppId) && !isLicFile) {
 								return false;
 							}
 							return true;

@@ -89,9 +89,7 @@ namespace QuameTix
                 //Firmware was preloaded
                 Invoke(new Action(() =>
                 {
-                    // externalFirmware marks this file as one loaded from the local folder rather
-                    // than downloaded from the server.
-                    var frmFirmware = new frmFirmware(_mComm, ConnectedDevice, localFirmwarePath, externalFirmware: true)
+                    var frmFirmware = new frmFirmware(_mComm, ConnectedDevice, localFirmwarePath)
                     {
                         StartPosition = FormStartPosition.CenterParent
                     };

@@ -14,6 +14,16 @@ namespace QuameTix
 {
     public partial class frmNPS : MetroFramework.Forms.MetroForm
     {
+        /// <summary>
+        /// Whether the Enter key sends the rating (Save); the designer turns it off, so Enter
+        /// inside the comment box does not send it.
+        /// </summary>
+        public bool KeyEnterAvailable
+        {
+            get { return AcceptButton == b_save; }
+            set { AcceptButton = value ? b_save : null; }
+        }
+
         public frmNPS()
         {
             InitializeComponent();
@@ -92,6 +102,29 @@ namespace QuameTix
                     key.Close();
                 }
             }
+        }
+
+        /// <summary>
+        /// What the rating sends: the rating and comment given here, whether to ask again, an id
+        /// of this computer and user (DeviceId, hashed) and a description of the computer (system,
+        /// memory, processors, language and screen), as the start of the log describes it.
+        /// </summary>
+        private RatingModel GetRatingValues(string softwareId)
+        {
+            var computerInfo = new Microsoft.VisualBasic.Devices.ComputerInfo();
+            return new RatingModel
+            {
+                softwareId = softwareId,
+                rating = GetRating(),
+                comment = tb_comments.Text,
+                showAgain = !cb_neverShow.Checked,
+                softwareUserId = new DeviceIdBuilder().AddMachineName().AddUserName().ToString(),
+                computerSo = string.Format("{0} {1}", computerInfo.OSFullName, Environment.Is64BitOperatingSystem ? "x64" : "x86"),
+                computerRam = string.Format("{0}GB", computerInfo.TotalPhysicalMemory / 1024 / 1024 / 1024),
+                computerCpu = string.Format("{0} cores", Environment.ProcessorCount),
+                computerLang = computerInfo.InstalledUICulture.Name,
+                computerScreen = string.Format("{0}x{1}", Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height)
+            };
         }
 
         private int GetRating()

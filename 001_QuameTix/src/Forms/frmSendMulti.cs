@@ -820,6 +820,44 @@ namespace QuameTix.Forms
             }
         }
 
+        /// <summary>
+        /// The sender carries "received;total" bytes of a reception, as for the single gateway
+        /// (frmSendSingle): the bar takes the total as its maximum and moves one step per event,
+        /// and the label shows the count.
+        /// </summary>
+        private void UpdateReceptionProgressBar(object s, EventArgs e)
+        {
+            string[] parts = s.ToString().Split(';');
+            int bytesReceived = Convert.ToInt32(parts[0]);
+            int bytesTotal = Convert.ToInt32(parts[1]);
+            if (bytesReceived > bytesTotal)
+            {
+                bytesReceived = bytesTotal;
+            }
+
+            if (bytesTotal != pb_transferXBL.Maximum)
+            {
+                Action setMaximum = () => pb_transferXBL.Maximum = bytesTotal;
+                if (pb_transferXBL.InvokeRequired)
+                {
+                    pb_transferXBL.Invoke(setMaximum);
+                }
+                else
+                {
+                    setMaximum();
+                }
+            }
+
+            IncrementProgressBar(pb_transferXBL);
+
+            SetTextInLabel(l_bytesSent, Properties.Resources.text_lb_bytesSent + bytesReceived.ToString() + " / " + bytesTotal.ToString(), l_bytesSent.Font, l_bytesSent.ForeColor);
+
+            if (bytesReceived == bytesTotal)
+            {
+                SetTextInLabel(l_transfering, Properties.Resources.text_lb_transfering, l_transfering.Font, l_transfering.ForeColor);
+            }
+        }
+
         private void UpdateTransferPorgressBar(object s, EventArgs e)
         {
             // The sender carries the running count of bytes sent, not the sending object. It is
