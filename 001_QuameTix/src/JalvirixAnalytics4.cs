@@ -44,7 +44,7 @@ namespace QuameTix
             {
                 try
                 {
-                    TrackSNTask(sn, appId, compIds).RunSynchronously();
+                    Task.Run(() => TrackSNTask(sn, appId, compIds)).Wait();
                 }
                 catch (Exception ex)
                 {

@@ -950,8 +950,10 @@ namespace QuameTix
                     break;
 
                 // The RT platform maps some pairs to _RT classes and keeps the KTS classes for
-                // others, such as M-Bus, PROFINET and LON.
+                // others, such as M-Bus, PROFINET and LON. The RT_AIR classes are made here too,
+                // so a project saved with their platform opens again.
                 case PlatformGw.KTS_RT:
+                case PlatformGw.RT_AIR:
                     switch (intName)
                     {
                         case "BACnet Server":
