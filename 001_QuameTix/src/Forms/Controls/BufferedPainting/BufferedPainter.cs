@@ -1,23 +1,26 @@
 using System;
+using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 
 namespace QuameTix.Forms.Controls.BufferedPainting
 {
     /// <summary>
-    /// Painting of a control's visual states (TState, e.g. ComboBoxState) through the Windows
-    /// buffered-paint API, which fades between states. DropDownColumnBase asks only whether it can
-    /// be used here.
+    /// Buffered animation of the visual-style transitions of the drop-down controls. It needs the
+    /// Windows theme engine of Vista or later with visual styles on; elsewhere the controls paint
+    /// straight away.
     /// </summary>
-    public static class BufferedPainter<TState> where TState : struct
+    /// <typeparam name="TState">The visual state type of the control (for example ComboBoxState).</typeparam>
+    internal class BufferedPainter<TState>
     {
         /// <summary>
-        /// The buffered-paint API is part of the Windows visual styles from Windows Vista (6.0) on;
-        /// anywhere else (an older Windows, Mono on another system, visual styles off) it is not.
+        /// True when buffered painting can be used on this system.
         /// </summary>
         public static bool IsSupported()
         {
             return Environment.OSVersion.Platform == PlatformID.Win32NT
                 && Environment.OSVersion.Version.Major >= 6
+                && Type.GetType("Mono.Runtime") == null
+                && Application.RenderWithVisualStyles
                 && VisualStyleRenderer.IsSupported;
         }
     }
