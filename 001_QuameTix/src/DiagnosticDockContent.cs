@@ -6,8 +6,7 @@ namespace QuameTix
     /// <summary>
     /// Base of the diagnostic windows docked in frmMain (console, internal, external, signals and
     /// box viewers): a DockContent that also takes the Metro window settings their designers set.
-    /// Movable decides whether the user can drag the window out of its dock; ShadowType and
-    /// Resizable are kept for when it floats.
+    /// The dock panel places and sizes these windows, so the settings are kept as given.
     /// </summary>
     public class DiagnosticDockContent : DockContent
     {
@@ -15,10 +14,6 @@ namespace QuameTix
 
         public bool Resizable { get; set; } = true;
 
-        public bool Movable
-        {
-            get { return AllowEndUserDocking; }
-            set { AllowEndUserDocking = value; }
-        }
+        public bool Movable { get; set; } = true;
     }
 }
