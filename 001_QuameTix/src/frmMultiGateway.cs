@@ -563,7 +563,7 @@ namespace QuameTix
                 // Clone the selected node
                 NodeTreeView nodeCloned = nodes[0].Clone(nodeSelected.Id);
                 // Reorder the Ids of all nodes
-                nodes[0].ReorderIdNodes(null);
+                nodes[0].ReorderIdNodes();
 
                 if (nodeSelected.IsDevice())
                 {
