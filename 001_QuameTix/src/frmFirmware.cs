@@ -1,8 +1,6 @@
 using QuameTix;
 using QuameTix.Common_classes.Enums.Errors;
-using QuameTix.Common_classes.Enums.Files;
 using QuameTix.Common_classes.Functionallity;
-using QuameTix.Devices;
 using QuameTix.Forms;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
@@ -17,7 +15,6 @@ using System.Threading;
 using System.Windows.Forms;
 using SelroTor;
 using QuameTix.Forms.Modals;
-using QuameTix.Customization;
 
 namespace QuameTix {
 	public class frmFirmware: MetroFramework.Forms.MetroForm {
@@ -461,7 +458,7 @@ namespace QuameTix {
 				SetTextInLabel(l_transfering, QuameTix.Properties.Resources.initializing_process);
 				// An RT Air on USB base class is reconnected on the same port instead of waiting
 				// for messages. The result of the reconnect decides success.
-				if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.USB_BASECLASS && IsRtAir) {
+				if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.USB && IsRtAir) {
 					if (!_mComm.Reconnect(_mComm.portSerial)) {
 						this.fwUpdateDone = true;
 						this.FwUpdateSucces = false;
@@ -574,13 +571,13 @@ namespace QuameTix {
 				case SelroTor.Enums.DataSentError.NOT_CONNECTED:
 					messageError = Forms.Resources.error_notConnected;
 					break;
-				case SelroTor.Enums.DataSentError.NOT_READY:
+				case SelroTor.Enums.DataSentError.READY_NOT_RECEIVED:
 					messageError = Forms.Resources.error_noReady;
 					break;
-				case SelroTor.Enums.DataSentError.TRANSFER_ERROR:
+				case SelroTor.Enums.DataSentError.ERROR_TRANSFER:
 					messageError = Forms.Resources.error_transfer;
 					break;
-				case SelroTor.Enums.DataSentError.NOT_OK:
+				case SelroTor.Enums.DataSentError.OK_NOT_RECEIVED:
 					messageError = Forms.Resources.error_noOk;
 					break;
 				default:
@@ -1144,7 +1141,7 @@ namespace QuameTix {
 		/// Only for the 700 Series. With a project and a firmware file, the licence and app id must
 		/// fit the project, the project must allow the 700 Series, and a device component id must
 		/// appear in the firmware's list. Otherwise a component id match is enough, except that a
-		/// device running Dalbera firmware under licence 4 can't take non-Dalbera firmware. With no
+		/// device running Midea firmware under licence 4 can't take non-Midea firmware. With no
 		/// device component ids, only BL mode passes.
 		/// </summary>
 		private bool CheckCompatibility(bool isLicFile) {
@@ -1196,7 +1193,7 @@ namespace QuameTix {
 					cmpsIDs = _infoDevice.CompIds.Split(new char[] { ',' });
 					foreach (string compId in cmpsIDs) {
 						if (_infoFirmware.CompIds.Contains(compId)) {
-							if (JalvirixLicense.IsDalberaFw(_infoDevice.AppId) && _infoDevice.AppLicense == "4" && !JalvirixLicense.IsDalberaFw(_infoFirmware.AppId) && !isLicFile) {
+							if (JalvirixLicense.IsMideaFw(_infoDevice.AppId) && _infoDevice.AppLicense == "4" && !JalvirixLicense.IsMideaFw(_infoFirmware.AppId) && !isLicFile) {
 								return false;
 							}
 							return true;

@@ -45,27 +45,18 @@ using QuameTix.Protocols.BAC.Internal;
 using Ookii.Dialogs.WinForms;
 using QuameTix.Protocols.BAC.External;
 using QuameTix.Protocols.KNX.Internal;
-using QuameTix.Protocols.Modbus.Internal;
-using QuameTix.Protocols.Modbus.External;
-using QuameTix.Protocols.IntesisBus.External;
 using static WeifenLuo.WinFormsUI.Docking.DockPanel;
 using System.Linq.Expressions;
 using QuameTix.Common_classes;
 using CSharpAnalytics;
 using Microsoft.Web.WebView2.WinForms;
-using QuameTix.JalvirixUtils.services;
 using System.Timers;
 using SharpColorPicker;
 using MetroFramework.Components;
-using QuameTix.Forms.EntitiesFormat.Ports;
 using System.Windows.Forms.DataVisualization.Charting;
-using QuameTix.Forms.CebBrowser;
 using System.Windows.Forms.VisualStyles;
-using static QuameTix.JalvirixUtils.SupportedFwDataBM;
 namespace QuameTix
 {
-    using static Enums.SignalEnums;
-    using Select_Language = Forms.Select_Language;
 
     public partial class frmMain : MetroFramework.Forms.MetroForm
     {
@@ -162,7 +153,7 @@ namespace QuameTix
             {
                 path = FileUtils.SaveFileDialog(
                     IntesisPaths.PathSaveProject,
-                    FileUtils.EDialogFilter.XblFile,
+                    FileUtils.EDialogFilter.XblFiles,
                     "Save file", true, mProject.ConfigName, new string[] { PROJECT_EXTENSION });
             }
 
@@ -693,7 +684,7 @@ namespace QuameTix
             errorMessage = "";
             try
             {
-                string importPath = FileUtils.OpenFileDialog("", FileUtils.EDialogFilter.USBImportFile, "Open file");
+                string importPath = FileUtils.OpenFileDialog("", FileUtils.EDialogFilter.UsbMapsProject, "Open file");
 
                 if (File.Exists(importPath))
                 {
@@ -701,7 +692,7 @@ namespace QuameTix
                     byte[] xblData = new byte[100];
                     if (!GetXBLDataBytes(importPath, ref xblData))
                     {
-                        errorMessage = Resources.message_unableImportProject;
+                        errorMessage = Properties.Resources.message_unableImportProject;
                         return;
                     }
                     if(!GetHeaderDataBytes(importPath))
@@ -728,7 +719,7 @@ namespace QuameTix
                         string saveProjectFilePath = "";
                         var saveFilePath = FileUtils.SaveFileDialog(
                             IntesisPaths.PathUsbHost, 
-                            FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION),
+                            FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }),
                             "Save file", 
                             mProject != null ? mProject.ConfigName : "", true);
                         if (!string.IsNullOrEmpty(saveFilePath))
@@ -766,7 +757,7 @@ namespace QuameTix
                             string saveProjectFilePath;
                             var saveFilePath = FileUtils.SaveFileDialog(
                             IntesisPaths.PathUsbHost,
-                            FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION),
+                            FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }),
                             "Save file", 
                             mProject.ConfigName, true);
                             if (!string.IsNullOrEmpty(saveFilePath))
@@ -810,7 +801,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                errorMessage = Resources.message_unableImportProject;
+                errorMessage = Properties.Resources.message_unableImportProject;
                 DrabeTix.WriteError(Properties.Resources.message_unableImportProject, ex);
                 return;
             }

@@ -2,9 +2,6 @@
 
 using CSharpAnalytics;
 using DeviceId;
-using JalvirixBox;
-using JalvirixBox.Utils;
-using QuameTix.Code;
 using QuameTix.Common_classes;
 using QuameTix.Projects;
 using SelroTor;
@@ -29,11 +26,9 @@ using QuameTix.JalvirixUtils;
 using ClosedXML.Excel;
 using Microsoft.Web.WebView2.Core;
 using IO = System.IO;
-using GlobalizationResources = SelroTor.Resources.Resources;
 using System.ComponentModel;
 using System.Management.Instrumentation;
 using System.Management;
-using QuameTix.SelroToron;
 using System.Security.Policy;
 using System.Timers;
 
@@ -257,7 +252,7 @@ namespace QuameTix
     {
       if (JalvirixOem.AnalyticsEnabled)
       {
-        _intesisAnalytics4 = new JalvirixAnalytics4();
+        _jalvirixAnalytics4 = new JalvirixAnalytics4();
         JalvirixAnalytics.Initialize();
       }
       // Short pause after initialization before the first screen is tracked. TrackScreen also runs
@@ -570,7 +565,7 @@ namespace QuameTix
     {
       string fileToXBl = FileUtils.OpenFileDialog(
         "",
-        FileUtils.EDialogFilter.CONFIGURATIONS,
+        FileUtils.EDialogFilter.XblFiles,
         "Open file");
 
       if (string.IsNullOrEmpty(fileToXBl))
@@ -786,15 +781,15 @@ namespace QuameTix
         string errorMes = null;
         switch (error)
         {
-          case COMPortError.ConnectionError:
+          case COMPortError.NOT_EXIST:
             errorMes = QuameTix.Properties.Resources.message_portConnFailed;
             break;
 
-          case COMPortError.UnknownError:
+          case COMPortError.UNKNOWN:
             errorMes = QuameTix.Properties.Resources.message_unableConnectUnknown + " -1";
             break;
 
-          case COMPortError.PortOpen:
+          case COMPortError.USED:
             errorMes = string.Format(QuameTix.Properties.Resources.message_portCheckUsed, comPort);
             break;
         }

@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using QuameTix.JalvirixUtils;
-using QuameTix.Protocols.PRT.Core.UMC.ProtocolSetup;
 using SelroTor.Enums;
 using MetroFramework;
 using MetroFramework.Forms;
@@ -371,7 +370,7 @@ namespace QuameTix.Protocols.PRT.External
                 // Serial only: after a RESET! the device announces INFO:END. The dialog then waits
                 // 10 s on the UI thread and reads everything again. Over TCP the form has already
                 // closed, and ResetDevice is left true for the caller.
-                if (ResetDevice && line.Contains("INFO:END") && (_mComm.ConnectionMode == ConnMode.Serial))
+                if (ResetDevice && line.Contains("INFO:END") && (_mComm.ConnectionMode == ConnMode.USB))
                 {
                     ResetDevice = false;
                     Invoke(new System.Action(() =>
@@ -397,7 +396,7 @@ namespace QuameTix.Protocols.PRT.External
                         if (MetroMessageBox.Show(this, Properties.Resources.message_apply, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         {
                             ResetDevice = true;
-                            if (_mComm.ConnectionMode == ConnMode.TCP)
+                            if (_mComm.ConnectionMode == ConnMode.IP)
                             {
                                 b_close_Click(null, null);
                             }
@@ -499,7 +498,7 @@ namespace QuameTix.Protocols.PRT.External
         private void ParseScannedLink(string line)
         {
             // Field 3 follows "1", Prefix, "CMD" and "GETNETSTS" when the line is split on ':'.
-            bool Link = Convert.ToBoolean(uint.Parse(line.Split(':')[3].ParseParameter(), System.Globalization.NumberStyles.AllowHexSpecifier) & 0x01);
+            bool Link = Convert.ToBoolean(uint.Parse(TypeUtils.ParseParameter(line.Split(':')[3]), System.Globalization.NumberStyles.AllowHexSpecifier) & 0x01);
             if (Link)
             {
                 SetPropertiesInControl(lb_link, Properties.Resources.text_link, System.Drawing.Color.Green, true);
@@ -520,23 +519,23 @@ namespace QuameTix.Protocols.PRT.External
             string[] ss = line.Split(':');
             if (isGetIP)
             {
-                SetEnabledInCheckBox(cb_DHCP, Convert.ToBoolean(int.Parse(ss[3].ParseParameter())));
-                SetTextInTextBox(tb_IP, GetStringIpFromHexIp(ss[4].ParseParameter()));
-                SetTextInTextBox(tb_NetMask, GetStringIpFromHexIp(ss[5].ParseParameter()));
-                SetTextInTextBox(tb_Gateway, GetStringIpFromHexIp(ss[6].ParseParameter()));
-                SetTextInTextBox(tb_Dns, GetStringIpFromHexIp(ss[7].ParseParameter()));
-                SetTextInTextBox(tb_Dns2, GetStringIpFromHexIp(ss[8].ParseParameter()));
-                SetTextInTextBox(tb_hostName, ss[9].ParseParameter());
+                SetEnabledInCheckBox(cb_DHCP, Convert.ToBoolean(int.Parse(TypeUtils.ParseParameter(ss[3]))));
+                SetTextInTextBox(tb_IP, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[4])));
+                SetTextInTextBox(tb_NetMask, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[5])));
+                SetTextInTextBox(tb_Gateway, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[6])));
+                SetTextInTextBox(tb_Dns, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[7])));
+                SetTextInTextBox(tb_Dns2, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[8])));
+                SetTextInTextBox(tb_hostName, TypeUtils.ParseParameter(ss[9]));
             }
             else
             {
-                SetEnabledInCheckBox(cb_DHCPConfigured, Convert.ToBoolean(int.Parse(ss[3].ParseParameter())));
-                SetTextInTextBox(tb_IPConfigured, GetStringIpFromHexIp(ss[4].ParseParameter()));
-                SetTextInTextBox(tb_NetMaskConfigured, GetStringIpFromHexIp(ss[5].ParseParameter()));
-                SetTextInTextBox(tb_GatewayConfigured, GetStringIpFromHexIp(ss[6].ParseParameter()));
-                SetTextInTextBox(tb_DnsConfigured, GetStringIpFromHexIp(ss[7].ParseParameter()));
-                SetTextInTextBox(tb_Dns2Configured, GetStringIpFromHexIp(ss[8].ParseParameter()));
-                SetTextInTextBox(tb_hostNameConfigured, ss[9].ParseParameter());
+                SetEnabledInCheckBox(cb_DHCPConfigured, Convert.ToBoolean(int.Parse(TypeUtils.ParseParameter(ss[3]))));
+                SetTextInTextBox(tb_IPConfigured, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[4])));
+                SetTextInTextBox(tb_NetMaskConfigured, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[5])));
+                SetTextInTextBox(tb_GatewayConfigured, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[6])));
+                SetTextInTextBox(tb_DnsConfigured, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[7])));
+                SetTextInTextBox(tb_Dns2Configured, GetStringIpFromHexIp(TypeUtils.ParseParameter(ss[8])));
+                SetTextInTextBox(tb_hostNameConfigured, TypeUtils.ParseParameter(ss[9]));
             }
 
 
