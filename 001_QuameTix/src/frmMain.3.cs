@@ -7,22 +7,11 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using Jalvirix.Windows.Extensions;
-using Jalvirix.WindowsAPICodePack.Dialogs;
-using QuameTix.Block;
 using QuameTix.Common_classes.Functionallity;
-using QuameTix.Common_classes.Functionallity.MultiGW.Entities;
-using QuameTix.Common_classes.Functionallity.MultiGW.ExternalDevices;
-using QuameTix.Common_classes.Functionallity.NewApiCommand;
 using QuameTix.Common_classes.Functionallity.Security;
-using QuameTix.Authorizations;
-using QuameTix.Common_classes.Resources;
 using QuameTix.Forms;
 using QuameTix.JalvirixUtils;
-using QuameTix.JalvirixUtils.Logs;
-using QuameTix.JalvirixUtils.Serialization;
 using QuameTix.Projects;
-using QuameTix.Resources.glossary;
 using MetroFramework;
 using Newtonsoft.Json.Linq;
 using Ookii.Dialogs.WinForms;
@@ -49,7 +38,7 @@ namespace QuameTix
             var error = SelroTor.Enums.ConnectionError.OK;
             switch (connMode)
             {
-                case SelroTor.Enums.ConnMode.TCP:
+                case SelroTor.Enums.ConnMode.IP:
                     var ipToConnect = string.Empty;
                     var intPort = 0;
                     // Parses the connection text into host and port, using port 23 when no port is
@@ -89,7 +78,7 @@ namespace QuameTix
                     {
                         // Each failure branch shows its message and then tears the session down,
                         // so the wait thread below is never started for a failed attempt.
-                        case SelroTor.Enums.ConnectionError.WAITINGRESPONSE:
+                        case SelroTor.Enums.ConnectionError.NO_RESPONSE:
                             MetroMessageBox.Show(Application.OpenForms[0],
                                 string.Format(Properties.Resources.message_unableConnectNoResponse, tb_connectionDevice.Text),
                                 "",
@@ -97,7 +86,7 @@ namespace QuameTix
                             DisconnectFromDevice(true, false, false);
                             return;
 
-                        case SelroTor.Enums.ConnectionError.SOCKET:
+                        case SelroTor.Enums.ConnectionError.UNKNOWN:
                             DrabeTix.WriteError(errorDescription, 0);
                             MetroMessageBox.Show(Application.OpenForms[0],
                                 Properties.Resources.message_unableConnectUnknown + " -2", "",
@@ -141,25 +130,25 @@ namespace QuameTix
                     break;
                 // Serial failures only show a message here; the shared check after this switch
                 // performs the teardown for every non-OK result.
-                case SelroTor.Enums.ConnMode.SERIAL:
+                case SelroTor.Enums.ConnMode.USB:
                     var serialPort = tb_connectionDevice.Text;
                     error = _mComm.ConnectSerial(serialPort, out string erroMesage);
                     switch (error)
                     {
-                        case SelroTor.Enums.ConnectionError.WAITINGRESPONSE:
+                        case SelroTor.Enums.ConnectionError.NO_RESPONSE:
                             MetroMessageBox.Show(Application.OpenForms[0],
                                 string.Format(Properties.Resources.message_unableConnectNoResponse, tb_connectionDevice.Text),
                                 "",
                                 MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             break;
 
-                        case SelroTor.Enums.ConnectionError.PORTCHECK:
+                        case SelroTor.Enums.ConnectionError.UNAUTOHORIZED:
                             MetroMessageBox.Show(Application.OpenForms[0],
                                 string.Format(Properties.Resources.message_portCheckUsed, serialPort), "",
                                 MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             break;
 
-                        case SelroTor.Enums.ConnectionError.SOCKET:
+                        case SelroTor.Enums.ConnectionError.UNKNOWN:
                             DrabeTix.WriteError(erroMesage, 0);
                             MetroMessageBox.Show(Application.OpenForms[0],
                                 Properties.Resources.message_portConnFailed, "",
@@ -223,10 +212,10 @@ namespace QuameTix
             var time = 0;
             switch (_mComm.ConnectionMode)
             {
-                case SelroTor.Enums.ConnMode.SERIAL:
+                case SelroTor.Enums.ConnMode.USB:
                     time = CONNECTION_TIMEOUT_SERIAL;
                     break;
-                case SelroTor.Enums.ConnMode.TCP:
+                case SelroTor.Enums.ConnMode.IP:
                     time = CONNECTION_TIMEOUT_TCP;
                     break;
             }
@@ -260,7 +249,7 @@ namespace QuameTix
                 _mComm.IsWaitingAppInfo = false;
                 _mComm.IsConnecting = false;
                 string connectionString;
-                if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.SERIAL)
+                if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.USB)
                 {
                     connectionString = _mComm.portSerial;
                 }
@@ -442,7 +431,7 @@ namespace QuameTix
 
                 // A successful TCP login resets the wrong-password count for this IP.
                 if (listDevicesToBlock != null && listDevicesToBlock.Exists(x => x.IPAddress == _mComm.addressIP)
-                    && _mComm.ConnectionMode == SelroTor.Enums.ConnMode.TCP)
+                    && _mComm.ConnectionMode == SelroTor.Enums.ConnMode.IP)
                 {
                     listDevicesToBlock.Find(x => x.IPAddress == _mComm.addressIP).ResetValues();
 
@@ -617,7 +606,7 @@ namespace QuameTix
         {
             // On TCP the device reset ends the session. Over serial, only RT_AIR is reconnected in
             // place, on the same port.
-            if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.TCP)
+            if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.IP)
             {
                 DisconnectFromDevice(false, false, false);
             }
@@ -797,7 +786,7 @@ namespace QuameTix
         {
             SendSnToGa();
             UpdateSendReceiveControlsStatus();
-            if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.TCP)
+            if (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.IP)
             {
                 DisconnectFromDevice(true, false, false);
                 this.Invoke(new Action(() =>
@@ -846,7 +835,7 @@ namespace QuameTix
                 // Failures to send analytics are logged but never interrupt the transfer flow.
                 JalvirixAnalytics.TrackInfoDevice(ConnectedDevice.SerialNumber, ((int)mProject.ApplicationID).ToString(), isGwCustomized);
                 Thread.Sleep(100);
-                _intesisAnalytics4.TrackSNIntoGA4(ConnectedDevice.SerialNumber, ((int)mProject.ApplicationID).ToString(), ConnectedDevice.CompIds, JalvirixAnalytics.UserAnalyticsEnabled, isGwCustomized);
+                _jalvirixAnalytics4.TrackSNIntoGA4(ConnectedDevice.SerialNumber, ((int)mProject.ApplicationID).ToString(), ConnectedDevice.CompIds, JalvirixAnalytics.UserAnalyticsEnabled, isGwCustomized);
             }
             catch (Exception e)
             {
@@ -861,16 +850,16 @@ namespace QuameTix
             // unknown-error text.
             switch ((SelroTor.Enums.DataSentError)sender)
             {
-                case SelroTor.Enums.DataSentError.NOTCONNECTED:
+                case SelroTor.Enums.DataSentError.NOT_CONNECTED:
                     messageError = Properties.Resources.state_notConnected;
                     break;
-                case SelroTor.Enums.DataSentError.READYNOTRECEIVED:
+                case SelroTor.Enums.DataSentError.READY_NOT_RECEIVED:
                     messageError = Properties.Resources.message_readyNotReceived;
                     break;
-                case SelroTor.Enums.DataSentError.XMODEMERROR:
+                case SelroTor.Enums.DataSentError.ERROR_TRANSFER:
                     messageError = Properties.Resources.message_errorXmodem;
                     break;
-                case SelroTor.Enums.DataSentError.OKNOTRECEIVED:
+                case SelroTor.Enums.DataSentError.OK_NOT_RECEIVED:
                     messageError = Properties.Resources.message_okNotReceived;
                     break;
                 default:

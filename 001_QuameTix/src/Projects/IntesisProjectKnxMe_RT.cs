@@ -1,14 +1,8 @@
-using JalvirixBox;
-using JalvirixBox.Drivers;
 using QuameTix.Common_classes.Functionallity.Specific;
-using QuameTix.Concrete;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.ME;
-using QuameTix.Protocols.ME.Functionallity.Specific;
-using QuameTix.Views;
-using QuameTix.Views.Specific;
 using MetroFramework;
 using System;
 using System.Linq;
@@ -37,7 +31,7 @@ namespace QuameTix.Projects
             // AC1 and FU groups get the full operating-mode set plus setpoints and setback; LC,
             // BU, WH and CEH each use a reduced set below. Any other group type skips this block
             // and only gets the common points further down.
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 mSignalsToAdd += 1; // STATUS SIGNALS FOR ON/OFF & ONLY ON/OFF
 
@@ -165,7 +159,7 @@ namespace QuameTix.Projects
             // Fan points are only counted for AC1, LC and FU groups. group.FanSpeed is the number
             // of speeds; for either DPT only 2, 3 or 4 speeds add points, and any other value adds
             // none.
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1)
                 {
@@ -182,7 +176,7 @@ namespace QuameTix.Projects
                         mSignalsToAdd += 2; // 2 FAN SPEED
                     }
                 }
-                else if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2)
+                else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     if (group.FanSpeed == 4)
                     {
@@ -259,13 +253,13 @@ namespace QuameTix.Projects
 
             // Vane points are counted for AC1 only. AutoEnabled is checked twice, so auto vane
             // adds 4 points in total.
-            if (group.Type == MEGroupType.AC1)
+            if (group.Type == MEGroupType.IC)
             {
                 if (vanePos.DptValue == DptVanePosition.DPT_VALUE1)
                 {
                     mSignalsToAdd += 2; // DIRECTION
                 }
-                else if (vanePos.DptValue == DptVanePosition.DPT_VALUE2)
+                else if (vanePos.DptValue == DptVanePosition.DPT_SCALING)
                 {
                     mSignalsToAdd += 2; // DIRECTION
                 }
@@ -301,7 +295,7 @@ namespace QuameTix.Projects
                     mSignalsToAdd += 2; // AUTO MODE
                 }
             }
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 mSignalsToAdd += 2; // COOL & HEAT DEMAND
             }
@@ -315,14 +309,14 @@ namespace QuameTix.Projects
             {
                 mSignalsToAdd += 1; // TARGET HUMIDITY
             }
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (tempSensor.Enabled)
                 {
                     mSignalsToAdd += 1; // TEMP ROOM & DEW
                 }
             }
-            if (group.Type == MEGroupType.AC1)
+            if (group.Type == MEGroupType.IC)
             {
                 mSignalsToAdd += 2; // FAN SPEED GROUPED & ITS STATUS
             }
@@ -338,7 +332,7 @@ namespace QuameTix.Projects
                 mSignalsToAdd += 1; // FILTER RESET
                 mSignalsToAdd += 1; // FILTER RESET
             }
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 mSignalsToAdd += 1; // FILTER RESET
                 mSignalsToAdd += 1; // FILTER RESET
@@ -350,7 +344,7 @@ namespace QuameTix.Projects
             mSignalsToAdd += 1; // SETTINGS RESET
             mSignalsToAdd += 1; // INT BOX OVER LOAD
 
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (opMode.EnableSetback)
                 {
@@ -363,9 +357,9 @@ namespace QuameTix.Projects
 
             // Dual setpoint points are counted only when compatibility mode is Off; any other
             // compatibility mode adds none of them.
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // SCOOL HEAT COMMON
                 }
@@ -373,15 +367,15 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // SCOOL HEAT COMMON
                 }
             }
 
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // COOL SET POINT
                 }
@@ -389,15 +383,15 @@ namespace QuameTix.Projects
             
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // COOL SET POINT
                 }
             }
 
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // HEAT SET POINT
                 }
@@ -405,7 +399,7 @@ namespace QuameTix.Projects
             
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // HEAT SET POINT
                 }
@@ -413,9 +407,9 @@ namespace QuameTix.Projects
             
             // Cool and heat setback for AC1 and FU also need EnableSetback, while BU, WH and CEH
             // count them with dual setpoint alone.
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     mSignalsToAdd += 2; // COOL SETBACK
                 }
@@ -423,15 +417,15 @@ namespace QuameTix.Projects
             
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // COOL SETBACK
                 }
             }
 
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     mSignalsToAdd += 2; // HEAT SETBACK
                 }
@@ -439,7 +433,7 @@ namespace QuameTix.Projects
             
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.Off)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mSignalsToAdd += 2; // HEAT SETBACK
                 }
@@ -456,7 +450,7 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.AC1 || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 mSignalsToAdd += 2; // ERROR MEMORY CLEAR
             }
@@ -465,10 +459,10 @@ namespace QuameTix.Projects
             // function is enabled, so every group estimate grows by 3 or 6 with it on.
             if (mExternal.ConsumptionFunc.Enabled)
             {
-                if (mExternal.ConsumptionFunc.SignalMode == SensorMode.SInt16)
+                if (mExternal.ConsumptionFunc.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.GENERAL_CONSUMPTION)
                 {
-                    // A single 16-bit signal needs 3 points; any other signal mode splits the
-                    // value into two parts and doubles the count to 6.
+                    // The general mode gives 3 points (yesterday, today, total); the heat/cool
+                    // mode gives those for each, 6.
                     mSignalsToAdd += 3; // 1 EXT SIGNAL CONTROL, INT SIGNAL FOR CONTROL and SIGNAL 100 VALUE FOR STATUS SIM 
                 }
                 else
@@ -529,7 +523,7 @@ namespace QuameTix.Projects
             // Exactly one operating-mode point is created, chosen by the DPT; an OpmodeDpt outside
             // these three values creates none, which shifts all later config IDs down by one
             // compared with the other cases.
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 CreateKNXMEObject(-1, g50.Index, 3, skipCount++, false, true, 0, true, false, 0, false); // ONOFF
             }
@@ -581,7 +575,7 @@ namespace QuameTix.Projects
             mExternal.CreateMEObject(skipCount, skipCount++, -1, g50.Index, true, true, false, 0, 2, -1, false); // G50 STATUS CONTROL
             // This choice mirrors the KNX operating-mode point above, so both sides stay paired
             // for the same DPT.
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 mExternal.CreateMEObject(skipCount, skipCount++, -1, g50.Index, true, true, false, SIG_KNX_ME_S_HEATMODE_ATW, 3, -1, false); // G50 CONTROL MODE
             }

@@ -1,11 +1,8 @@
 using QuameTix.Common;
 using QuameTix.Enums;
-using QuameTix.FormGenerator;
-using QuameTix.IO;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols;
-using QuameTix.Protocols.IP.XML;
 using QuameTix.Protocols.LG;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
@@ -17,7 +14,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
-using QuameTix.Misc;
 
 namespace QuameTix.Projects
 {
@@ -607,7 +603,7 @@ namespace QuameTix.Projects
                             {
                                 cellConvText.Value = JalvirixConversion.CreateStringFromConversions(selectConversionForm.InternalObject.FilterIDs, selectConversionForm.InternalObject.OperationIDs,
                                     selectConversionForm.ExternalObject.FilterIDs, selectConversionForm.ExternalObject.OperationIDs);
-                                e.Text = Resources.text_enabled;
+                                e.Text = Properties.Resources.text_enabled;
                             }
                             UpdateNeedSave(("" as object), e);
                         }

@@ -4,16 +4,12 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using SelroTor;
-using QuameTix.Comm.PA;
 using QuameTix.Common;
-using QuameTix.Common_classes.Functionallity.Send;
-using QuameTix.Controls.ExtendedControls;
 using QuameTix.Enums;
 using QuameTix.Protocols;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
 using QuameTix.Protocols.PA;
-using QuameTix.Protocols.PA.Filters;
 using QuameTix.Protocols.PA.Models;
 using Newtonsoft.Json;
 using QuameTix.Properties;
@@ -882,7 +878,7 @@ namespace QuameTix.Projects
                                 // Stringify the conversion IDs
                                 _convCell.Value = JalvirixConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs,
                                     frm.ExternalObject.FilterIDs, frm.ExternalObject.OperationIDs);
-                                e.Text = Resources.text_enabled;
+                                e.Text = Properties.Resources.text_enabled;
                             }
 
                             UpdateNeedSave.Invoke("", e);
@@ -2251,7 +2247,7 @@ namespace QuameTix.Projects
                 // Conversion 10 (an arithmetic step) is applied to consumption only when the meter
                 // units are kWh; Wh values are passed unchanged.
                 int conversion = mExternal.ConsumptionFunction.Units == MeterUnits.KWH ? 10 : -1;
-                if(mExternal.ConsumptionFunction.SignalMode == ConsumptionSignalMode.ALL_SIGNALS)
+                if(mExternal.ConsumptionFunction.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     CreatePAMBSObject(lineIdx, unitIndex, -1, SIG_MBS_PA_CONS_YESTERDAY, address++, SIG_MBS_PA_CONS_TOTAL, 0, -1, 0, true, false, false, auxSlaveIdx, conversion);
                     CreatePAMBSObject(lineIdx, unitIndex, -1, SIG_MBS_PA_CONS_TODAY, address++, SIG_MBS_PA_CONS_TOTAL, 0, -1, 0, true, false, false, auxSlaveIdx, conversion);
@@ -2329,7 +2325,7 @@ namespace QuameTix.Projects
             if (mExternal.ConsumptionFunction.Enabled)
             {
                 int conversion = mExternal.ConsumptionFunction.Units == MeterUnits.KWH ? 10 : -1;
-                if (mExternal.ConsumptionFunction.SignalMode == ConsumptionSignalMode.ALL_SIGNALS)
+                if (mExternal.ConsumptionFunction.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     mExternal.CreatePAObject(address, address++, lineIdx, unitIndex, -1, false, true, true, false, 37, SIG_MBS_PA_CONS_YESTERDAY, conversion, true);
                     mExternal.CreatePAObject(address, address++, lineIdx, unitIndex, -1, false, true, true, false, 36, SIG_MBS_PA_CONS_TODAY, conversion, true);
@@ -2690,7 +2686,7 @@ namespace QuameTix.Projects
             }
             if (mExternal.ConsumptionFunction.Enabled)
             {
-                if (mExternal.ConsumptionFunction.SignalMode == ConsumptionSignalMode.ALL_SIGNALS)
+                if (mExternal.ConsumptionFunction.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     signalsToAdd += 3;
                 }

@@ -12,13 +12,9 @@ using QuameTix.Protocols.DALI.Inputs;
 using TextButton;
 using MetroFramework;
 using QuameTix.Protocols.DALI.External;
-using QuameTix.Protocols.Utils.MultiStateValue;
 using System.Windows.Forms.Design;
-using static QuameTix.JalvirixConstants;
 using LorriVia;
-using static LorriVia.SI_L200;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Protocols.BAC.ErrorParameters;
 
 
 namespace QuameTix.Projects
@@ -740,7 +736,7 @@ namespace QuameTix.Projects
             myForm.TopLevel = false;
             myForm.AutoScroll = true;
             myForm.Dock = DockStyle.Fill;
-            myForm.ApplyExtraOptions((int)Protocols.MB.MbProtocol.Client, this.mExtraMBS.FormatExtra);
+            myForm.ApplyExtraOptions(1, this.mExtraMBS.FormatExtra);
             // The extra Modbus form runs as client, and its slave address mode is switched off.
             myForm.SetSlaveAddressModeEnabled(false);
             return myForm;

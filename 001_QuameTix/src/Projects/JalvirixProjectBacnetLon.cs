@@ -14,6 +14,7 @@ using QuameTix.Common;
 using QuameTix.Protocols.LON.External;
 using QuameTix.Protocols.LON;
 using QuameTix.Protocols.MB.Internal;
+using QuameTix.Protocols;
 
 namespace QuameTix.Projects
 {
@@ -1570,10 +1571,10 @@ namespace QuameTix.Projects
                 string[] messages = new string[2];
                 string message = ""; ;
                 message = mInternal.CreateInternalAskValueLine(objConfigID);
-                messages[(int)SocketHelper.ConnectionType.INTERNAL] = message;
+                messages[0] = message;
 
                 message = mExternal.CreateExternalAskValueLine(objConfigID);
-                messages[(int)SocketHelper.ConnectionType.EXTERNAL] = message;
+                messages[1] = message;
 
                 return messages;
             }

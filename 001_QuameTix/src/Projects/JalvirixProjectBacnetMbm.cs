@@ -19,7 +19,6 @@ using QuameTix.Protocols.MB.Internal;
 using QuameTix.Properties;
 using QuameTix.Protocols;
 using SelroTor;
-using QuameTix.Protocols.BAC.Internal.BACNetDescriptionMgmt;
 
 namespace QuameTix.Projects
 {
@@ -218,7 +217,7 @@ namespace QuameTix.Projects
                             new MbmRtuNode()
                         };
 
-                        mExternal.Media = (int)ProjectMedia.RTU;
+                        mExternal.Media = (int)MbsMedia.RTU;
                         int baudrate = Convert.ToInt32(V4Utils.ExtractV4Value(true, iniFile.IniReadValue("Modbus", "Baudios", "")));
                         // Baud rates below 1200 are raised to 1200, so a missing or zero v4 value
                         // still gives a usable port.
@@ -302,7 +301,7 @@ namespace QuameTix.Projects
                         }
                         break;
                     case "Modbus_TCP":
-                        mExternal.Media = (int)ProjectMedia.TCP;
+                        mExternal.Media = (int)MbsMedia.TCP;
                         mExternal.RtuNodes = new List<MbmRtuNode>
                         {
                             new MbmRtuNode(),

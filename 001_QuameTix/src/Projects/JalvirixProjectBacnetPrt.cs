@@ -1,6 +1,5 @@
 using ClosedXML.Excel;
 using QuameTix.Common;
-using QuameTix.MainForms;
 using QuameTix.Properties;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
@@ -1062,7 +1061,7 @@ namespace QuameTix.Projects
             form.AutoScroll = true;
             form.Dock = DockStyle.Fill;
             //Change to MBSSV layout
-            form.ApplyExtraOptions((int)InternalExtTabProtocol.MBSSV, mExtraMBS.FormatExtra);
+            form.ApplyExtraOptions(1, mExtraMBS.FormatExtra);
             return form;
         }
 
@@ -1324,7 +1323,7 @@ namespace QuameTix.Projects
                     {
                         changeMBS = true;
                     }
-                    mExtraMBS.RegisterBase = (ModbusBase)comboBox9.SelectedIndex;
+                    mExtraMBS.RegisterBase = (Protocols.MB.ModbusBase)comboBox9.SelectedIndex;
                     break;
             }
             if (changeMBS)

@@ -3,8 +3,6 @@ using QuameTix.Common_classes;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.ME;
-using QuameTix.Protocols.ME.Objects;
-using QuameTix.Protocols.Modbus;
 using Newtonsoft.Json;
 
 namespace QuameTix.Projects
@@ -31,11 +29,11 @@ namespace QuameTix.Projects
             CreateKNXMEObject(group.Idx, g50Index, 0, cfgID++, false, true, 0, false, false, -1, false);
             CreateKNXMEObject(group.Idx, g50Index, 1, cfgID++, true, true, 0, false, false, -1, false);
             //Operation mode
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 //main operation mode
                 //status dpt operation mode
-                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20102)
+                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                 {
                     // Only one of the three operation-mode encodings is created. If OpmodeDpt
                     // matches none of them, no main mode objects exist for the group.
@@ -189,7 +187,7 @@ namespace QuameTix.Projects
             }
 
             //Fan speed
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 //enum DPT
                 if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1)
@@ -213,7 +211,7 @@ namespace QuameTix.Projects
                     }
                 }
                 //scale dpt
-                else if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE0)
+                else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     if (group.FanSpeed == 4)
                     {
@@ -312,7 +310,7 @@ namespace QuameTix.Projects
             }
 
             //Vane position
-            if (group.Type == MEGroupType.IU)
+            if (group.Type == MEGroupType.IC)
             {
 
                 if (vanePos.DptValue == DptVanePosition.DPT_VALUE1)
@@ -321,7 +319,7 @@ namespace QuameTix.Projects
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_VANEPOS_ENUM, cfgID++, true, true, 0, false, false, -1, false);
                 }
                 //scale dpt
-                else if (vanePos.DptValue == DptVanePosition.DPT_VALUE0)
+                else if (vanePos.DptValue == DptVanePosition.DPT_SCALING)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_VANEPOS_SCALE, cfgID++, false, true, 0, false, false, SIG_KNX_ME_S_AUTOHEATMODE_IC, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_VANEPOS_SCALE, cfgID++, true, true, 0, false, false, -1, false);
@@ -376,7 +374,7 @@ namespace QuameTix.Projects
                 }
             }
             //Common setpoint
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SETPOINT_IC, cfgID++, false, true, 0, false, false, -1, false);
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SETPOINT_IC, cfgID++, true, true, 0, false, false, -1, false);
@@ -393,7 +391,7 @@ namespace QuameTix.Projects
             }
             //Room temp localy
             //This exists only for FU and IU and can be enebled or disabled by user
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (tempSensor.Enabled)
                 {
@@ -401,7 +399,7 @@ namespace QuameTix.Projects
                 }
             }
             //operating status
-            if (group.Type == MEGroupType.IU)
+            if (group.Type == MEGroupType.IC)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_OPSTATUS_LS, cfgID++, false, true, 0, false, false, -1, false);
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_OPSTATUS_LS, cfgID++, true, true, 0, false, false, -1, false);
@@ -421,7 +419,7 @@ namespace QuameTix.Projects
             }
 
             //filter disable, exists only in IU and FU groups
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_FILTER_DIS, cfgID++, false, true, 0, false, false, -1, false);
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_FILTER_DIS, cfgID++, true, true, 0, false, false, -1, false);
@@ -439,7 +437,7 @@ namespace QuameTix.Projects
             //common model obj, exists in all groups
             CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_MODEL, cfgID++, true, true, 0, false, false, -1, false);
             //setback obj, exists in indoor unit and filter unit group
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (opMode.EnableSetback)
                 {
@@ -453,9 +451,9 @@ namespace QuameTix.Projects
             }
 
             //IU dual setpoint
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_DUAL_UPPER, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_DUAL_UPPER, cfgID++, true, true, 0, false, false, -1, false);
@@ -464,16 +462,16 @@ namespace QuameTix.Projects
             //ATW dual setpoint
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_HEAT_ATW, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_HEAT_ATW, cfgID++, true, true, 0, false, false, -1, false);
                 }
             }
             //IU Dual setpoints
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_DUAL_LOWER, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_DUAL_LOWER, cfgID++, true, true, 0, false, false, -1, false);
@@ -482,16 +480,16 @@ namespace QuameTix.Projects
             //ATW Dual setpoints
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_ECO, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_ECO, cfgID++, true, true, 0, false, false, -1, false);
                 }
             }
             //IU Dual setpoints
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_AUTO, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_AUTO, cfgID++, true, true, 0, false, false, -1, false);
@@ -500,18 +498,18 @@ namespace QuameTix.Projects
             //ATW Dual setpoints
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_HWATER, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_HWATER, cfgID++, true, true, 0, false, false, -1, false);
                 }
             }
             //IU Dual setpoints
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // The two setback setpoint pairs also require the setback option. Unlike the
                 // setback mode objects, they do not check the controller model.
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_SBACKU, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_SBACKU, cfgID++, true, true, 0, false, false, -1, false);
@@ -520,16 +518,16 @@ namespace QuameTix.Projects
             //ATW Dual setpoints
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_FREEZE, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_FREEZE, cfgID++, true, true, 0, false, false, -1, false);
                 }
             }
             //IU Dual setpoints
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_SBACKL, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_SBACKL, cfgID++, true, true, 0, false, false, -1, false);
@@ -538,7 +536,7 @@ namespace QuameTix.Projects
             //ATW Dual setpoints
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_COOLATW, cfgID++, false, true, 0, false, false, -1, false);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_COOLATW, cfgID++, true, true, 0, false, false, -1, false);
@@ -550,7 +548,7 @@ namespace QuameTix.Projects
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_OUTDOOR_TEMP, cfgID++, true, true, 0, false, false, -1, false);
             }
             //filter status and reset obj
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_FILTER, cfgID++, true, true, 0, false, false, -1, false);
                 // This is the last bus object and nothing is numbered after it, so the counter is
@@ -573,11 +571,11 @@ namespace QuameTix.Projects
             mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, 0, 1, -1, false);
             // The controller-side operation-mode objects mirror the bus-side branch conditions
             // above, one object per bus object.
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 //main operation mode
                 //status dpt operation mode
-                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20102)
+                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, 1, 2, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, 1, 3, SIG_KNX_ME_S_MODE_LS, false);
@@ -725,7 +723,7 @@ namespace QuameTix.Projects
             }
 
             //fan speed
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 //enum dpt fan speed
                 if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1)
@@ -747,7 +745,7 @@ namespace QuameTix.Projects
                     }
                 }
                 //scale dpt fan speed
-                else if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE0)
+                else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     if (group.FanSpeed == 4)
                     {
@@ -835,7 +833,7 @@ namespace QuameTix.Projects
             }
 
             //vane position
-            if (group.Type == MEGroupType.IU)
+            if (group.Type == MEGroupType.IC)
             {
                 if (vanePos.DptValue == DptVanePosition.DPT_VALUE1)
                 {
@@ -843,7 +841,7 @@ namespace QuameTix.Projects
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, 3, SIG_KNX_ME_S_VANEPOS_ENUM, 2, true);
                 }
                 //scale dpt
-                else if (vanePos.DptValue == DptVanePosition.DPT_VALUE0)
+                else if (vanePos.DptValue == DptVanePosition.DPT_SCALING)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, 3, SIG_KNX_ME_C_VANEPOS_SCALE, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, 3, SIG_KNX_ME_S_VANEPOS_SCALE, SIG_KNX_ME_S_AUTOCOOLMODE_IC, false);
@@ -897,7 +895,7 @@ namespace QuameTix.Projects
 
             // When the local temperature sensor is enabled, the setpoint control object takes a
             // different signal value. Its status object keeps 4 either way.
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 //common setpoint
                 int signalVal = 4;
@@ -925,7 +923,7 @@ namespace QuameTix.Projects
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, 5, SIG_KNX_ME_S_AMBTEMP, -1, false);
             }
             //room temp localy
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // This mirrors the bus-side local temperature object, which has the same IU/FU and
                 // sensor-enabled conditions.
@@ -935,7 +933,7 @@ namespace QuameTix.Projects
                 }
             }
             //operating status
-            if (group.Type == MEGroupType.IU)
+            if (group.Type == MEGroupType.IC)
             {
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, 6, SIG_KNX_ME_C_OPSTATUS_LS, -1, false);
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, 6, SIG_KNX_ME_S_OPSTATUS_LS, -1, false);
@@ -953,7 +951,7 @@ namespace QuameTix.Projects
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_HEATMODE_IC, SIG_KNX_ME_C_SPOINT_DIS, -1, false);
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_HEATMODE_IC, SIG_KNX_ME_S_SPOINT_DIS, -1, false);
             }
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 //filter disable, not for LC an ATW
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_COOLMODE_IC, SIG_KNX_ME_C_FILTER_DIS, -1, false);
@@ -971,7 +969,7 @@ namespace QuameTix.Projects
             mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, 12, SIG_KNX_ME_S_MODEL, -1, false);
             // This is mirrored from the bus pass: setback on/off needs the setback option and an
             // AE_200 or EB_50GU controller.
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (opMode.EnableSetback)
                 {
@@ -984,9 +982,9 @@ namespace QuameTix.Projects
                 }
             }
             //IU dual setpoint upper
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_SBACK_COOLMODE_IC, SIG_KNX_ME_C_SPOINT_DUAL_UPPER, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_SBACK_COOLMODE_IC, SIG_KNX_ME_S_SPOINT_DUAL_UPPER, -1, false);
@@ -995,16 +993,16 @@ namespace QuameTix.Projects
             //ATW dual setpoint
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_SBACK_COOLMODE_IC, SIG_KNX_ME_C_SPOINT_HEAT_ATW, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_SBACK_COOLMODE_IC, SIG_KNX_ME_S_SPOINT_HEAT_ATW, -1, false);
                 }
             }
             //IU dual setpoint lower
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_MODE_LS, SIG_KNX_ME_C_SPOINT_DUAL_LOWER, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_C_MODE_LS, SIG_KNX_ME_S_SPOINT_DUAL_LOWER, -1, false);
@@ -1013,16 +1011,16 @@ namespace QuameTix.Projects
             //ATW dual setpoint
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_MODE_LS, SIG_KNX_ME_C_SPOINT_ECO, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_C_MODE_LS, SIG_KNX_ME_S_SPOINT_ECO, -1, false);
                 }
             }
             //IU dual setpoint
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_MODE_LS, SIG_KNX_ME_C_SPOINT_AUTO, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_MODE_LS, SIG_KNX_ME_S_SPOINT_AUTO, -1, false);
@@ -1031,18 +1029,18 @@ namespace QuameTix.Projects
             //ATW dual setpoint
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_MODE_LS, SIG_KNX_ME_C_SPOINT_HWATER, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_MODE_LS, SIG_KNX_ME_S_SPOINT_HWATER, -1, false);
                 }
             }
             //IU dual setpoint
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // As in the bus pass, the setback setpoint pairs additionally need EnableSetback
                 // but not a particular controller model.
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_AUTOMODE_LS, SIG_KNX_ME_C_SPOINT_SBACKU, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_C_AUTOMODE_LS, SIG_KNX_ME_S_SPOINT_SBACKU, -1, false);
@@ -1051,16 +1049,16 @@ namespace QuameTix.Projects
             //ATW common
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_AUTOMODE_LS, SIG_KNX_ME_C_SPOINT_FREEZE, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_C_AUTOMODE_LS, SIG_KNX_ME_S_SPOINT_FREEZE, -1, false);
                 }
             }
             //IU common
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_AUTOMODE_LS, SIG_KNX_ME_C_SPOINT_SBACKL, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_AUTOMODE_LS, SIG_KNX_ME_S_SPOINT_SBACKL, -1, false);
@@ -1069,7 +1067,7 @@ namespace QuameTix.Projects
             //ATW common
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.ME)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_AUTOMODE_LS, SIG_KNX_ME_C_SPOINT_COOLATW, -1, false);
                     mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_AUTOMODE_LS, SIG_KNX_ME_S_SPOINT_COOLATW, -1, false);
@@ -1081,7 +1079,7 @@ namespace QuameTix.Projects
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_S_BYPASSMODE_LS, SIG_KNX_ME_S_OUTDOOR_TEMP, -1, false);
             }
             //filter status
-            if (group.Type == MEGroupType.IU || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 mExternal.CreateMEObject(cfgID, cfgID++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_C_MODE_ATW, SIG_KNX_ME_S_FILTER, -1, false);
                 // This is the last controller object and nothing follows, so cfgID is passed

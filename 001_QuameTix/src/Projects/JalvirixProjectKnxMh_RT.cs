@@ -493,7 +493,7 @@ namespace QuameTix.Projects
                                 externalIDList.Add(signal.ExternalID);
                                 conversionIDList.Add(signal.ConversionID);
                             }
-                            var indexLink = ProjectLinkTable.CreateLinkTableCollection((int)LinkTableType.NUMERIC, externalIDList, conversionIDList);
+                            var indexLink = ProjectLinkTable.CreateLinkTableCollection((int)LinkTable.LinkType.DEFAULT, externalIDList, conversionIDList);
                             for (var i = 0; i < grouppedObjects.Count; i++)
                             {
                                 if (grouppedObjects[i].SignalIndex == signalIndex)
@@ -1766,7 +1766,7 @@ namespace QuameTix.Projects
             CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_STATUS, currConfigId++, true, true, 0, false, false);
             CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_ONOFF_C, currConfigId++, false, true, 0, false, false);
             CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_ONOFF_S, currConfigId++, true, true, 0, false, false);
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_HVAC)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_OPMODE_HVAC_C, currConfigId++, false, true, 0, false, false, 0);
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_OPMODE_HVAC_S, currConfigId++, true, true, 0, false, false);
@@ -1823,7 +1823,7 @@ namespace QuameTix.Projects
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_FAN_ENUM_C, currConfigId++, false, true, 0, false, false, 3);
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_FAN_ENUM_S, currConfigId++, true, true, 0, false, false);
             }
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_FAN_SCAL_C, currConfigId++, false, true, 0, false, false, 6);
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_FAN_SCAL_S, currConfigId++, true, true, 0, false, false);
@@ -1859,7 +1859,7 @@ namespace QuameTix.Projects
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_VANE_POS_ENUM_C, currConfigId++, false, true, 0, false, false, 8);
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_VANE_POS_ENUM_S, currConfigId++, true, true, 0, false, false);
             }
-            else if (vanePosition.DptValue == DptVanePosition.DPT_VALUE2)
+            else if (vanePosition.DptValue == DptVanePosition.DPT_SCALING)
             {
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_VANE_POS_SCAL_C, currConfigId++, false, true, 0, false, false, 14);
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_VANE_POS_SCAL_S, currConfigId++, true, true, 0, false, false);
@@ -1909,7 +1909,7 @@ namespace QuameTix.Projects
 
             CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_RC_ERROR_RESET_C, currConfigId++, false, true, 0, false, false);
             CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_THERMO_ONOFF_S, currConfigId++, true, true, 0, false, false);
-            if (mExternal.GlobalConfig.CommProtocol == CommProtocolList.CN_CNT)
+            if (mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_EXP_VALVE_S, currConfigId++, true, true, 0, false, false);
                 CreateKNXMHObject(unit.Index, JalvirixMH.NO_OU, SIG_KNX_MH_IU_DECISION_FREQ_S, currConfigId++, true, true, 0, false, false);
@@ -1948,7 +1948,7 @@ namespace QuameTix.Projects
             mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, true, true, true, 0, SIG_KNX_MH_IU_STATUS);
             mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, false, 1, SIG_KNX_MH_IU_ONOFF_C);
             mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 2, SIG_KNX_MH_IU_ONOFF_S);
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_HVAC)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, false, 3, SIG_KNX_MH_IU_OPMODE_HVAC_C);
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 4, SIG_KNX_MH_IU_OPMODE_HVAC_S, 0, true);
@@ -2006,7 +2006,7 @@ namespace QuameTix.Projects
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, false, 7, SIG_KNX_MH_IU_FAN_ENUM_C);
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 8, SIG_KNX_MH_IU_FAN_ENUM_S, 3, true);
             }
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, false, 7, SIG_KNX_MH_IU_FAN_SCAL_C);
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 8, SIG_KNX_MH_IU_FAN_SCAL_S, 7, true);
@@ -2042,7 +2042,7 @@ namespace QuameTix.Projects
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, false, 11, SIG_KNX_MH_IU_VANE_POS_ENUM_C);
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 12, SIG_KNX_MH_IU_VANE_POS_ENUM_S, 8, true); 
             }
-            else if (vanePosition.DptValue == DptVanePosition.DPT_VALUE2)
+            else if (vanePosition.DptValue == DptVanePosition.DPT_SCALING)
             {
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, false, 11, SIG_KNX_MH_IU_VANE_POS_SCAL_C);
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 12, SIG_KNX_MH_IU_VANE_POS_SCAL_S, 15, true);
@@ -2092,7 +2092,7 @@ namespace QuameTix.Projects
 
             mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, false, 18, SIG_KNX_MH_IU_RC_ERROR_RESET_C);
             mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 25, SIG_KNX_MH_IU_THERMO_ONOFF_S);
-            if (mExternal.GlobalConfig.CommProtocol == CommProtocolList.CN_CNT)
+            if (mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 19, SIG_KNX_MH_IU_EXP_VALVE_S);
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, unit.Index, JalvirixMH.NO_OU, false, true, true, 20, SIG_KNX_MH_IU_DECISION_FREQ_S);
@@ -2768,7 +2768,7 @@ namespace QuameTix.Projects
             int retValue = 0;
             //Status and On/Off
             retValue += 3;
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_HVAC)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 retValue += 2;
             }
@@ -2803,7 +2803,7 @@ namespace QuameTix.Projects
             {
                 retValue += 2;
             }
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 retValue += 2;
             }
@@ -2824,7 +2824,7 @@ namespace QuameTix.Projects
             {
                 retValue += 2;
             }
-            else if (vanePosition.DptValue == DptVanePosition.DPT_VALUE2)
+            else if (vanePosition.DptValue == DptVanePosition.DPT_SCALING)
             {
                 retValue += 2;
             }
@@ -2857,11 +2857,11 @@ namespace QuameTix.Projects
             retValue += 14;
             // Without CN_CNT, the six CN_CNT-only signals are not created, so they are taken back
             // out of the count.
-            if (mExternal.GlobalConfig.CommProtocol != CommProtocolList.CN_CNT) { retValue -= 6; }
+            if (mExternal.GlobalConfig.CommProtocol != MhiCommunicationProtocol.SUPERLINK2) { retValue -= 6; }
             // Consumption signals are created only inside the CN_CNT block, so they are counted
             // only under the same condition. ON_MODE adds 3 signals; any other mode adds 6,
             // matching the heat and cool triples.
-            if (mExternal.ConsumptionFunc.Enabled && mExternal.GlobalConfig.CommProtocol == CommProtocolList.CN_CNT)
+            if (mExternal.ConsumptionFunc.Enabled && mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.ON_MODE)
                 {
@@ -2988,7 +2988,7 @@ namespace QuameTix.Projects
             int retValue = 0;            
             retValue++;
             retValue++;
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_HVAC)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 retValue++;
             }
@@ -3015,7 +3015,7 @@ namespace QuameTix.Projects
             var currConfigId = (configID == -1) ? mInternal.KnxObjects.Count : configID;
             CreateKNXMHObject(JalvirixMH.NO_IU, JalvirixMH.NO_OU, SIG_KNX_MH_ALL_STATUS, currConfigId++, true, true, 0, true, true);
             CreateKNXMHObject(JalvirixMH.NO_IU, JalvirixMH.NO_OU, SIG_KNX_MH_ALL_ONOFF, currConfigId++, false, true, 0, true, true);
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_HVAC)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
                 CreateKNXMHObject(JalvirixMH.NO_IU, JalvirixMH.NO_OU, SIG_KNX_MH_ALL_OPMODE_HVAC, currConfigId++, false, true, 0, true, true, 0);
             if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X)
                 CreateKNXMHObject(JalvirixMH.NO_IU, JalvirixMH.NO_OU, SIG_KNX_MH_ALL_OPMODE, currConfigId++, false, true, 0, true, true, 1);
@@ -3030,7 +3030,7 @@ namespace QuameTix.Projects
             //EXTERNAL CONFIG
             mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, JalvirixMH.NO_OU, true, true, true, 0, SIG_KNX_MH_ALL_STATUS);
             mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, JalvirixMH.NO_OU, true, true, false, 1, SIG_KNX_MH_ALL_ONOFF);
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_HVAC)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, JalvirixMH.NO_OU, true, true, false, 2, SIG_KNX_MH_ALL_OPMODE_HVAC);
             if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X)
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, JalvirixMH.NO_OU, true, true, false, 2, SIG_KNX_MH_ALL_OPMODE);
@@ -3063,7 +3063,7 @@ namespace QuameTix.Projects
         /// </summary>
         private int CalculeOuSignalsToAdd()
         {
-            if (mExternal.GlobalConfig.CommProtocol == CommProtocolList.CN_CNT)
+            if (mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 return SIG_KNX_MH_IU_DRY_MODE_C;
             }
@@ -3077,7 +3077,7 @@ namespace QuameTix.Projects
         private void CreateOUSignals(MhUnit unit, int configID = -1)
         {
             var currConfigId = (configID == -1) ? mInternal.KnxObjects.Count : configID;
-            if (mExternal.GlobalConfig.CommProtocol == CommProtocolList.CN_CNT)
+            if (mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 //KNX CONFIG
                 CreateKNXMHObject(JalvirixMH.NO_IU, unit.Index, SIG_KNX_MH_OU_COMPRESSSOR_1_FREQ, currConfigId++, true, true, 0, true, false);
@@ -3103,7 +3103,7 @@ namespace QuameTix.Projects
                 CreateKNXMHObject(JalvirixMH.NO_IU, unit.Index, SIG_KNX_MH_OU_LOW_PRESSURE, currConfigId, true, true, 0, true, false);
             }
             currConfigId = (configID == -1) ? mExternal.MhiObjects.Count : configID;
-            if (mExternal.GlobalConfig.CommProtocol == CommProtocolList.CN_CNT)
+            if (mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 //EXTERNAL CONFIG
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, unit.Index, false, true, true, 0, SIG_KNX_MH_OU_COMPRESSSOR_1_FREQ);
@@ -3158,7 +3158,7 @@ namespace QuameTix.Projects
             // The combo is set from the config, an item for the legacy DPT is added, and the
             // selection is then overwritten from the enum value, so the enum order must match the
             // item order.
-            if (mInternal.OperatingModeConfig.OpmodeDpt == BaseDptHvac.DPT_HVAC)
+            if (mInternal.OperatingModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 frmInternal.cb_opModeBaseDPT.SelectedIndex = 0;
             }

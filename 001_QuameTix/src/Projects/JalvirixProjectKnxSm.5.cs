@@ -1,20 +1,11 @@
-using QuameTix.Common_classes.CustomerFunctionallity;
 using QuameTix.Common_classes.Functionallity;
 using QuameTix.Common_classes.Functionallity.Specific;
-using QuameTix.Common_classes.Utils;
-using QuameTix.Common_classes.Utils.DataMonitor;
 using QuameTix.Enums;
 using QuameTix.Forms;
 using QuameTix.Protocols;
-using QuameTix.Protocols.Bacnet_BMS;
 using QuameTix.Protocols.KNX;
-using QuameTix.Protocols.KNX.External.HVAC;
-using QuameTix.Protocols.KNX.External.Lighting;
 using QuameTix.Protocols.KNX.Internal.HVAC;
-using QuameTix.Protocols.KNX.Internal.Lighting;
-using QuameTix.Protocols.OpenWebNet;
 using QuameTix.Protocols.SM;
-using QuameTix.XMLClasses;
 using LorriVia;
 using System;
 using System.Windows.Forms;
@@ -100,7 +91,7 @@ namespace QuameTix.Projects
             string tempMode;
 
             // Any mode other than Celsius falls through to the Fahrenheit label.
-            if (mExternal.TemperatureMode == SMTemperatureMode.Celsius)
+            if (mExternal.TemperatureMode == SMTemperatureMode.CELSIUS)
             {
                 tempMode = "9.001: temperature (ºC)";
             }
@@ -807,7 +798,7 @@ namespace QuameTix.Projects
                     numSignalsToAdd++; // IU_C_FANSPEED
                     numSignalsToAdd++; // IU_S_FANSPEED
                 }
-                if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE3)
+                if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     numSignalsToAdd++; // IU_C_FANSPEED_LEVEL
                     numSignalsToAdd++; // IU_S_FANSPEED_LEVEL

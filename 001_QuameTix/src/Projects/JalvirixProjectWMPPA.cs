@@ -6,16 +6,12 @@ using System.Management;
 using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Enums;
-using QuameTix.JalvirixTranslations;
 using QuameTix.Properties;
 using QuameTix.Protocols.PA;
 using QuameTix.Protocols.WMP;
 using QuameTix.Protocols.WMP.Internal;
-using QuameTix.Protocols.WMP.Modbus;
 using SelroTor;
 using QuameTix.JalvirixUtils;
-using QuameTix.Protocols.Template;
-using DrabeTix = DrabeTixModule.DrabeTix;
 using MetroFramework;
 using QuameTix.Protocols;
 
@@ -468,7 +464,7 @@ namespace QuameTix.Projects
                         if (frm.InternalObject.FilterIDs.Count != 0 || frm.InternalObject.OperationIDs.Count != 0 || frm.ExternalObject.FilterIDs.Count != 0 || frm.ExternalObject.OperationIDs.Count != 0)
                         {
                             cell.Value = JalvirixConversion.CreateStringFromConversions(frm.InternalObject.FilterIDs, frm.InternalObject.OperationIDs, frm.ExternalObject.FilterIDs, frm.ExternalObject.OperationIDs);
-                            e.Text = Resources.text_enabled;
+                            e.Text = Properties.Resources.text_enabled;
                         }
                         else
                         {

@@ -3,26 +3,19 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using QuameTix.Common_classes.EvteLin_API;
-using JalvirixBox;
 using System.IO.Ports;
 using PeterO.Cbor;
 using Newtonsoft.Json;
 using System.IO.Compression;
 using RestSharp;
 using ClosedXML.Excel;
-using DataFormats = System.Windows.DataFormats;
-using QuameTix.Protocols.KNX.HVAC;
 
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.FJ;
 using QuameTix.Protocols.KNX;
-using QuameTix.Protocols.Generic;
 using QuameTix.Common_classes.Functionallity.Specific;
 
-using ConsumptionFunc = QuameTix.Common_classes.Models.Consumption.ConsumptionFunc;
 using MeterSignalMode = QuameTix.Common_classes.Models.Consumption.MeterSignalMode;
-using QuameTix.Protocols.Generic.HVAC;
 
 namespace QuameTix.Projects.Internal_KNX.RT_AIR
 {
@@ -78,7 +71,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             inputSignals += 3;
             // The two listed mode DPTs each add one control and one status signal.
-            if (opMode.OpmodeDpt == DptHvacMode.DPT_VALUE1 || opMode.OpmodeDpt == BaseDptHvac.DPT_5X)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105 || opMode.OpmodeDpt == BaseDptHvac.DPT_5X)
             {
                 inputSignals += 2;
             }
@@ -101,10 +94,9 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 inputSignals += 5;
             }
 
-            // Whether the fan DPT needs its pair of signals depends on the mode together with the
-            // med flag. DPT_VALUE1 always counts, DPT_5XXX counts only without med, and
-            // DPT_SCALING counts only with med.
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1 && !medEnabled || fanSpeed.DptValue == DptFanSpeed.DPT_5XXX && !medEnabled || fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1 && medEnabled || fanSpeed.DptValue == DptFanSpeed.DPT_SCALING && medEnabled)
+            // The fan DPT needs its pair of signals whichever of the two DPTs is chosen, with or
+            // without med.
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1 && !medEnabled || fanSpeed.DptValue == DptFanSpeed.DPT_SCALING && !medEnabled || fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1 && medEnabled || fanSpeed.DptValue == DptFanSpeed.DPT_SCALING && medEnabled)
             {
                 inputSignals += 2;
             }
@@ -143,7 +135,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 inputSignals += 2;
             }
 
-            if (vanePos.DptValue == DptVanePosition.DPT_VALUE1 || vanePos.DptValue == DptVanePosition.DPT_53X)
+            if (vanePos.DptValue == DptVanePosition.DPT_VALUE1 || vanePos.DptValue == DptVanePosition.DPT_SCALING)
             {
                 inputSignals += 2;
             }
@@ -163,7 +155,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             {
                 inputSignals += 2;
             }
-            if (vanePos.DptValue == DptVanePosition.DPT_53X)
+            if (vanePos.DptValue == DptVanePosition.DPT_SCALING)
             {
                 inputSignals += 2;
             }

@@ -11,7 +11,6 @@ using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.External;
 using QuameTix.Properties;
 using SelroTor;
-using DrabeTix = QuameTix.Diagnostics.DrabeTix;
 
 namespace QuameTix.Projects.Internal_KNX.RT_AIR
 {
@@ -180,7 +179,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             mInternal.ParseDefaultGANode += ParseDefaultGANode;
             mExternal = new ExternalFj(initializeForm);
             defaultGAList = new List<GroupAddressFJ>();
-            OemCodes.Add((int)VariousConstants.OemCodes.JALVIRIXHOME_CODE);
+            OemCodes.Add((int)OEM.JalvirixHome);
         }
 
         private void AutoEnumKNXGroupAddress(object sender, EventArgs e)
