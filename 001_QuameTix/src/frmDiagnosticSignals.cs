@@ -11,7 +11,7 @@ using System.Reflection;
 
 namespace QuameTix
 {
-    public partial class frmDiagnosticSignals : DockContent
+    public partial class frmDiagnosticSignals : DiagnosticDockContent
     {
         /// <summary>
         /// Highlight duration constant in milliseconds; the highlight threads below use their own
@@ -741,7 +741,7 @@ namespace QuameTix
                     return;
                 }
 
-                if( protocolID == ( int )Modes.INTERNAL )
+                if( protocolID == ( int )DeviceType.Internal )
                 {
                     if( rowIndex < dgv_signals.Rows.Count )
                     {
@@ -875,7 +875,7 @@ namespace QuameTix
         {
             // If data_table data point and JalvirixBox serving as Modbus Router:
             // the config.xml ID is the rowIndex, no need to check in the signals list:
-            if( _externalProtocol == External_Protocol.MBSROUTER && protocolID == ( int )Modes.EXTERNAL )
+            if( _externalProtocol == External_Protocol.MBSROUTER && protocolID == ( int )DeviceType.External )
             {
                 return cfgID;
             }
@@ -1189,7 +1189,7 @@ namespace QuameTix
             frmSignalsConfiguration frmConfg = new frmSignalsConfiguration( commonCols, internalCols, externalCols,
                 JalvirixUtils.ProtocolUtils.GetProtocolName( _internalProtocol ), JalvirixUtils.ProtocolUtils.GetProtocolName( _externalProtocol ),
                 JalvirixUtils.ProtocolUtils.GetInternalIdxSelectables( _internalProtocol ), JalvirixUtils.ProtocolUtils.GetExternalIdxSelectables( _externalProtocol ),
-                representability: false );
+                conversionIsAllowed: false );
 
             frmConfg.StartPosition = FormStartPosition.CenterParent;
 

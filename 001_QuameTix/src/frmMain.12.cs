@@ -8,16 +8,9 @@ using System.Xml.Schema;
 using ClosedXML.Excel;
 using DeviceId;
 using FileDialogExtenders;
-using QuameTix.Binding;
-using QuameTix.Devices;
-using QuameTix.Filters;
 using QuameTix.Forms;
 using QuameTix.Projects;
 using QuameTix.Protocols;
-using QuameTix.SHICP;
-using QuameTix.Signals;
-using QuameTix.Utils;
-using QuameTix.Utils.IntesisHMI;
 using SelroTor;
 using MetroFramework;
 using MetroFramework.Components;
@@ -265,7 +258,7 @@ namespace QuameTix
                 dgv_signals.ClearSelection();
 
                 string message;
-                if (mProject.RowModificationPostActions(out message, (QuameTix.Forms.Controls.Signals_Tab_Utils)fl_specific_controls.Controls[0]))
+                if (mProject.RowModificationPostActions(out message, (Signals_Tab_Utils)fl_specific_controls.Controls[0]))
                 {
                     MetroMessageBox.Show(Application.OpenForms[0], message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
@@ -485,7 +478,7 @@ namespace QuameTix
             LoadDiscoverForm(true, false);
         }
 
-        private void ForceCreateNewProject(string templateProjectPath)
+        private void ForceCreateNewProject(string templateProjectPath, PlatformGw platform = PlatformGw.NONE)
         {
             // If saving the current project fails or is cancelled, no new project is created.
             if (!SaveProject())
@@ -508,7 +501,7 @@ namespace QuameTix
                 dgv_signals.Columns.RemoveAt(0);
             }
             IsNewProject = true;
-            if (!OpenProject(templateProjectPath, PlatformGw.NONE))
+            if (!OpenProject(templateProjectPath, platform))
                 return;
             ct_mainControlTab.Visible = true;
             ms_generalMenu.Visible = true;
@@ -622,7 +615,7 @@ namespace QuameTix
             }
             ApplyChangesToSelectedRows(selCells, formattedValue);
 
-            if (mProject.RowModificationPostActions(out message, (QuameTix.Forms.Controls.Signals_Tab_Utils)fl_specific_controls.Controls[0]))
+            if (mProject.RowModificationPostActions(out message, (Signals_Tab_Utils)fl_specific_controls.Controls[0]))
             {
                 MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
@@ -759,7 +752,7 @@ namespace QuameTix
             {
                 string message;
                 if (fl_specific_controls != null && fl_specific_controls.Controls.Count > 0
-                    && mProject.RowModificationPostActions(out message, (QuameTix.Forms.Controls.Signals_Tab_Utils)fl_specific_controls.Controls[0]))
+                    && mProject.RowModificationPostActions(out message, (Signals_Tab_Utils)fl_specific_controls.Controls[0]))
                 {
                     MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
@@ -776,7 +769,7 @@ namespace QuameTix
         /// in the window caption. Clearing it removes the last two characters of any tab whose name
         /// contains "*", so " *" has to be the suffix.
         /// </summary>
-        private void UpdateNeedSaveStatus(TabPage tab, bool saveStatus)
+        private void UpdateNeedSaveStatus(TabPage tab, bool saveStatus = true)
         {
             if (saveStatus == true)
             {

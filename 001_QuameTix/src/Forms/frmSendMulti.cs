@@ -536,7 +536,7 @@ namespace QuameTix.Forms
             {
                 string path = "";
 
-                string saveDialog = FileUtils.SaveFileDialog("", FileUtils.EDialogFilter.JSON, "Save file", true, "config_file");
+                string saveDialog = FileUtils.SaveFileDialog("", FileUtils.EDialogFilter.AllFiles, "Save file", true, "config_file");
 
                 if (!string.IsNullOrEmpty(saveDialog))
                 {
@@ -637,16 +637,16 @@ namespace QuameTix.Forms
             // fall to error_unknown.
             switch ((DataSentError)sender)
             {
-                case DataSentError.ERROR_NOT_CONNECTED:
+                case DataSentError.NOT_CONNECTED:
                     messageError = Resources.error_notConnected;
                     break;
-                case DataSentError.ERROR_NO_READY:
+                case DataSentError.READY_NOT_RECEIVED:
                     messageError = Resources.error_noReady;
                     break;
                 case DataSentError.ERROR_TRANSFER:
                     messageError = Resources.error_transfer;
                     break;
-                case DataSentError.ERROR_NO_OK:
+                case DataSentError.OK_NOT_RECEIVED:
                     messageError = Resources.error_noOk;
                     break;
                 default:
@@ -817,6 +817,44 @@ namespace QuameTix.Forms
 
                 pb.Increment(pb.Step);
                 pb.Update();
+            }
+        }
+
+        /// <summary>
+        /// The sender carries "received;total" bytes of a reception, as for the single gateway
+        /// (frmSendSingle): the bar takes the total as its maximum and moves one step per event,
+        /// and the label shows the count.
+        /// </summary>
+        private void UpdateReceptionProgressBar(object s, EventArgs e)
+        {
+            string[] parts = s.ToString().Split(';');
+            int bytesReceived = Convert.ToInt32(parts[0]);
+            int bytesTotal = Convert.ToInt32(parts[1]);
+            if (bytesReceived > bytesTotal)
+            {
+                bytesReceived = bytesTotal;
+            }
+
+            if (bytesTotal != pb_transferXBL.Maximum)
+            {
+                Action setMaximum = () => pb_transferXBL.Maximum = bytesTotal;
+                if (pb_transferXBL.InvokeRequired)
+                {
+                    pb_transferXBL.Invoke(setMaximum);
+                }
+                else
+                {
+                    setMaximum();
+                }
+            }
+
+            IncrementProgressBar(pb_transferXBL);
+
+            SetTextInLabel(l_bytesSent, Properties.Resources.text_lb_bytesSent + bytesReceived.ToString() + " / " + bytesTotal.ToString(), l_bytesSent.Font, l_bytesSent.ForeColor);
+
+            if (bytesReceived == bytesTotal)
+            {
+                SetTextInLabel(l_transfering, Properties.Resources.text_lb_transfering, l_transfering.Font, l_transfering.ForeColor);
             }
         }
 

@@ -10,7 +10,6 @@ using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Enums;
-using QuameTix.Control;
 
 namespace QuameTix.Projects
 {
@@ -465,7 +464,7 @@ namespace QuameTix.Projects
             errorMessage = string.Empty;
 
             //check enable/disable Dali config
-            if (colIndex == (int)GenConfigGridColumns.ACTIVE)
+            if (colIndex == InternalBacNet._COL_ENABLED)
             {
                 bool tempValue;
                 List<Type> l = new List<Type> { typeof(string), typeof(bool) };

@@ -7,7 +7,6 @@ using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.SM;
 using QuameTix.Projects.Internal_BAC;
 using QuameTix.Properties;
-using QuameTix.Projects.External_SM;
 using System.Linq;
 using System.Collections.Generic;
 using System.Data;
@@ -959,7 +958,7 @@ namespace QuameTix.Projects
         }
         #endregion
         #region Signals tab
-        public override QuameTix.Protocols.Signals_Tab_Utils GetSpecificSignalsHandlers(Signals_Tab_Utils stuControl)
+        public override Signals_Tab_Utils GetSpecificSignalsHandlers(Signals_Tab_Utils stuControl)
         {
             stuControl.b_autoEnumBacInstance.Visible = false;
             stuControl.AutoBacNameEnabledChanged += UpdateAutoBacName;

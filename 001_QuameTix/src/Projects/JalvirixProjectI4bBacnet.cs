@@ -16,6 +16,7 @@ using QuameTix.Projects.Internal_I4B;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.External;
 using QuameTix.Protocols.I4B.Internal;
+using QuameTix.Protocols;
 
 namespace QuameTix.Projects
 {
@@ -663,7 +664,7 @@ namespace QuameTix.Projects
                                     frmSelectConversion.InternalObject.OperationIDs,
                                     frmSelectConversion.ExternalObject.FilterIDs,
                                     frmSelectConversion.ExternalObject.OperationIDs);
-                                e.Text = Resources.text_enabled;
+                                e.Text = Properties.Resources.text_enabled;
                             }
                             else
                             {

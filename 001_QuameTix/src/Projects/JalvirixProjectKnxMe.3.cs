@@ -5,8 +5,6 @@ using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.ME;
-using QuameTix.Protocols.ME.Internal;
-using QuameTix.Protocols.ME.Tables;
 
 namespace QuameTix.Projects
 {
@@ -184,7 +182,7 @@ namespace QuameTix.Projects
             //for the zone signals (bit2 / state2) & (bit3 / state3)
             returning_sigToAdd += 2;
 
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 //mode
                 returning_sigToAdd += 2;
@@ -282,7 +280,7 @@ namespace QuameTix.Projects
 
             // Fan signals apply only to SYS, LC and FU groups. A FanSpeed of 0 or 1 adds nothing
             // through the DPT or bit branches.
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 //fan
                 if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1)
@@ -298,7 +296,7 @@ namespace QuameTix.Projects
                     if (group.FanSpeed == 2)
                         returning_sigToAdd += 2;
                 }
-                else if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2)
+                else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     if (group.FanSpeed == 4)
                         returning_sigToAdd += 2;
@@ -368,14 +366,14 @@ namespace QuameTix.Projects
             }
 
             // vane position
-            if (group.Type == MEGroupType.SYS)
+            if (group.Type == MEGroupType.IC)
             {
                 if (vanePos.DptValue == DptVanePosition.DPT_VALUE1)
                 {
                     //only dpt101
                     returning_sigToAdd += 2;
                 }
-                else if (vanePos.DptValue == DptVanePosition.DPT_VALUE2)
+                else if (vanePos.DptValue == DptVanePosition.DPT_SCALING)
                 {
                     //only dpt104
                     returning_sigToAdd += 2;
@@ -416,7 +414,7 @@ namespace QuameTix.Projects
             }
 
             // current Temperature
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 returning_sigToAdd += 2;
             }
@@ -432,7 +430,7 @@ namespace QuameTix.Projects
             }
 
             // temp sensor set point
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (tempSensor.Enabled)
                 {
@@ -441,7 +439,7 @@ namespace QuameTix.Projects
             }
 
             // temperature limits
-            if (group.Type == MEGroupType.SYS)
+            if (group.Type == MEGroupType.IC)
             {
                 returning_sigToAdd++;
                 returning_sigToAdd++;
@@ -461,7 +459,7 @@ namespace QuameTix.Projects
             }
 
             // MODAL SETPOINT
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 returning_sigToAdd++;
                 returning_sigToAdd++;
@@ -473,7 +471,7 @@ namespace QuameTix.Projects
             returning_sigToAdd++; //E200 FAN
             returning_sigToAdd++; //E200 Vane
 
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (opMode.EnableSetback)
                 {
@@ -486,12 +484,12 @@ namespace QuameTix.Projects
             }
 
             //de aqui a abajo es lo mismo para ecoSystem qu para FCU
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // The dual-setpoint blocks below need both DualSetPoint and INDOOR compatibility.
                 // For SYS/FU they add 6, plus 4 more when setback is on. For BU/WH/CEH they add
                 // 10.
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++;        // COOL SETPOINT
                     returning_sigToAdd++;        // HEAT SETPOINT
@@ -500,16 +498,16 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++;        // COOL SETPOINT
                     returning_sigToAdd++;        // HEAT SETPOINT
                 }
             }
 
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++;        // COOL SETPOINT OUTDOOR
                     returning_sigToAdd++;        // HEAT SETPOINT OUTDOOR
@@ -518,16 +516,16 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++;        // COOL SETPOINT OUTDOOR
                     returning_sigToAdd++;        // HEAT SETPOINT OUTDOOR
                 }
             }
 
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++; //ECO SETPOINT COOL
                     returning_sigToAdd++; //ECO SETPOINT HEAT
@@ -536,16 +534,16 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++;        //ECO SETPOINT COOL
                     returning_sigToAdd++;        //ECO SETPOINT HEAT 
                 }
             }
 
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     returning_sigToAdd++;        // SETBACK COOL
                     returning_sigToAdd++;        // SETBACK HEAT
@@ -554,16 +552,16 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++;        //ECO RCU COOL
                     returning_sigToAdd++;        //ECO RCU HEAT 
                 }
             }
 
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR && opMode.EnableSetback)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL && opMode.EnableSetback)
                 {
                     returning_sigToAdd++;        //ECO RCU COOL
                     returning_sigToAdd++;        //ECO RCU HEAT
@@ -572,7 +570,7 @@ namespace QuameTix.Projects
 
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.INDOOR)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     returning_sigToAdd++;        //ECO RCU COOL
                     returning_sigToAdd++;        //ECO RCU HEAT 
@@ -584,7 +582,7 @@ namespace QuameTix.Projects
             {
                 returning_sigToAdd += 1;            //CEH TYPE
             }
-            if (group.Type == MEGroupType.SYS || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 returning_sigToAdd++; //Escales operacion 
                 returning_sigToAdd++; //Escales estado 
@@ -631,7 +629,7 @@ namespace QuameTix.Projects
             CreateKNXMEObject(-1, g50.Index, 2, i++, false, true, 0, true, false, -1, false);
             // Only one operating-mode object is created, chosen by OpmodeDpt. If OpmodeDpt matches
             // none of the three options, this slot is skipped.
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1xx)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
                 CreateKNXMEObject(-1, g50.Index, 3, i++, false, true, 0, true, false, 0, false);
             else if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X)
                 CreateKNXMEObject(-1, g50.Index, 4, i++, false, true, 0, true, false, SIG_KNX_ME_S_SBACK_COOLMODE_IC, false);
@@ -664,7 +662,7 @@ namespace QuameTix.Projects
 
             // This mirrors the KNX operating-mode choice above, so the two lists stay the same
             // length.
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1xx)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
                 mExternal.CreateMEObject(i, i++, -1, g50.Index, true, true, false, SIG_KNX_ME_S_HEATMODE_ATW, 3, -1, false);
             else if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X)
                 mExternal.CreateMEObject(i, i++, -1, g50.Index, true, true, false, SIG_KNX_ME_S_HEATMODE_ATW, 4, -1, false);

@@ -2,7 +2,6 @@ using System;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Protocols.ME;
 using QuameTix.Protocols.KNX;
-using QuameTix.Common_classes.Constants;
 using QuameTix.Common_classes.Models;
 using QuameTix.Common_classes.Models.Consumption;
 
@@ -56,12 +55,12 @@ namespace QuameTix.Projects
             // Operating-mode objects for the KNX and FU group types. Group types are tested one at
             // a time, so a group gets at most one of the type-specific mode blocks (this one, the
             // LC block or the BU/WH/CEH block).
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // Only one operating-mode encoding is created. The three DPT choices are
                 // exclusive, and a value that matches none of them creates no operating-mode pair
                 // at all.
-                if (opMode.OpmodeDpt == BaseDptHvac.DPT_1XX)
+                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, 2, idx++, false, true, 0, false, false, 0);
                     CreateKNXMEObject(group.Idx, g50Index, 3, idx++, true);
@@ -221,7 +220,7 @@ namespace QuameTix.Projects
 
             // Fan-speed objects exist only for KNX, LC and FU groups. group.FanSpeed is the number
             // of speeds the group supports, and it drives every choice below.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 // The enumerated and scaled encodings are created only for 2, 3 or 4 speeds. Any
                 // other FanSpeed value, 0 or 1 included, creates no encoded fan-speed pair.
@@ -243,7 +242,7 @@ namespace QuameTix.Projects
                         CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_FANSPEED_ENUM2, idx++, true);
                     }
                 }
-                else if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2)
+                else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     if (group.FanSpeed == 4)
                     {
@@ -333,7 +332,7 @@ namespace QuameTix.Projects
 
             // Vane objects are created for KNX groups only. FU and LC groups with the same options
             // get none of them.
-            if (group.Type == MEGroupType.KNX)
+            if (group.Type == MEGroupType.IC)
             {
                 // As with fan speed, only one encoding is created. A DptValue that matches neither
                 // creates no encoded vane pair.
@@ -342,7 +341,7 @@ namespace QuameTix.Projects
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_VANEPOS_ENUM, idx++, false, true, 0, false, false, 2);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_VANEPOS_ENUM, idx++, true);
                 }
-                else if (vanePos.DptValue == DptVanePosition.DPT_VALUE2)
+                else if (vanePos.DptValue == DptVanePosition.DPT_SCALING)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_VANEPOS_SCALE, idx++, false, true, 0, false, false, SIG_KNX_ME_S_AUTOHEATMODE_IC);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_VANEPOS_SCALE, idx++, true);
@@ -399,7 +398,7 @@ namespace QuameTix.Projects
 
             // Indoor-unit groups (KNX, FU) use the IC setpoint objects, and air-to-water groups
             // use the plain setpoint objects. LC groups get no setpoint.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SETPOINT_IC, idx++);
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SETPOINT_IC, idx++, true);
@@ -418,7 +417,7 @@ namespace QuameTix.Projects
 
             // An ambient temperature control is created only when the temperature sensor option is
             // on. It has no matching status object because the status above already exists.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (tempSensor.Enabled)
                 {
@@ -427,7 +426,7 @@ namespace QuameTix.Projects
             }
 
             // Operation-status pair for KNX groups only.
-            if (group.Type == MEGroupType.KNX)
+            if (group.Type == MEGroupType.IC)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_OPSTATUS_LS, idx++);
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_OPSTATUS_LS, idx++, true);
@@ -450,7 +449,7 @@ namespace QuameTix.Projects
             }
 
             // The filter disable pair is created for KNX and FU groups only.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_FILTER_DIS, idx++);
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_FILTER_DIS, idx++, true);
@@ -467,7 +466,7 @@ namespace QuameTix.Projects
 
             // Setback value pair. It needs the same three conditions as the setback mode objects
             // earlier: group type, option and controller model.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (opMode.EnableSetback)
                 {
@@ -485,9 +484,9 @@ namespace QuameTix.Projects
             // the two setback bounds for indoor units; heat, eco, hot water, freeze and cool for
             // air-to-water. Regrouping these blocks is safe only if the controller-side order
             // changes the same way.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_DUAL_UPPER, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_DUAL_UPPER, idx++, true);
@@ -495,16 +494,16 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_HEAT_ATW, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_HEAT_ATW, idx++, true);
                 }
             }
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_DUAL_LOWER, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_DUAL_LOWER, idx++, true);
@@ -512,16 +511,16 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_ECO, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_ECO, idx++, true);
                 }
             }
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_AUTO, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_AUTO, idx++, true);
@@ -529,7 +528,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_HWATER, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_HWATER, idx++, true);
@@ -538,9 +537,9 @@ namespace QuameTix.Projects
 
             // The setback bounds need the setback option in addition to dual setpoints, but not
             // the controller model that the setback mode objects require.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL
                     && opMode.EnableSetback)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_SBACKU, idx++);
@@ -549,16 +548,16 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_FREEZE, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_FREEZE, idx++, true);
                 }
             }
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL
                     && opMode.EnableSetback)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_SBACKL, idx++);
@@ -567,7 +566,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_C_SPOINT_COOLATW, idx++);
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_SPOINT_COOLATW, idx++, true);
@@ -581,7 +580,7 @@ namespace QuameTix.Projects
             }
             // Filter status and reset are created for KNX, LC and FU groups. The reset is created
             // without the status flag.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_FILTER, idx++, true);
                 CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_S_FILTER_RST, idx++);
@@ -600,7 +599,7 @@ namespace QuameTix.Projects
 
                 // SINGLE mode gives yesterday, today and total. Every other mode gives those three
                 // separately for heat and then for cool, six objects in all.
-                if (mExternal.ConsumptionFunc.SignalMode == ModeSignalCount.SINGLE)
+                if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     // Consumption objects are status-only and carry the status flag.
                     CreateKNXMEObject(group.Idx, g50Index, SIG_KNX_ME_CONS_YESTERDAY, idx++, true, true, 0, false, false, consumptionOption);
@@ -648,9 +647,9 @@ namespace QuameTix.Projects
             // Controller-side mode points mirror the bus-side blocks one to one. The eighth
             // argument is the bus-object constant the point belongs to, and the ninth is an option
             // passed through unchanged.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (opMode.OpmodeDpt == BaseDptHvac.DPT_1XX)
+                if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                 {
                     // ME_OPMODE
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, 1, 2, -1, false);
@@ -883,7 +882,7 @@ namespace QuameTix.Projects
 
             // Fan points use the same group-type set, speed-count tests and option-flag branches
             // as the bus side. All of them pass 2 in the seventh argument.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 // Enumerated fan points are created only for 2, 3 or 4 speeds, as on the bus side.
                 if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1)
@@ -904,7 +903,7 @@ namespace QuameTix.Projects
                         mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, true, 2, SIG_KNX_ME_S_FANSPEED_ENUM2, 1, true);
                     }
                 }
-                else if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2)
+                else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     if (group.FanSpeed == 4)
                     {
@@ -986,14 +985,14 @@ namespace QuameTix.Projects
             }
 
             // Vane points exist for KNX groups only and use 3 in the seventh argument.
-            if (group.Type == MEGroupType.KNX)
+            if (group.Type == MEGroupType.IC)
             {
                 if (vanePos.DptValue == DptVanePosition.DPT_VALUE1)
                 {
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, 3, SIG_KNX_ME_C_VANEPOS_ENUM, -1, false);
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, true, 3, SIG_KNX_ME_S_VANEPOS_ENUM, 2, true);
                 }
-                else if (vanePos.DptValue == DptVanePosition.DPT_VALUE2)
+                else if (vanePos.DptValue == DptVanePosition.DPT_SCALING)
                 {
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, 3, SIG_KNX_ME_C_VANEPOS_SCALE, -1, false);
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, true, 3, SIG_KNX_ME_S_VANEPOS_SCALE, SIG_KNX_ME_S_AUTOCOOLMODE_IC, false);
@@ -1046,7 +1045,7 @@ namespace QuameTix.Projects
             }
             // The setpoint control's category argument changes with the temperature sensor option.
             // It is 4 without the sensor and a constant with it. The status point always uses 4.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 int groupType = 4;
                 if (tempSensor.Enabled)
@@ -1081,7 +1080,7 @@ namespace QuameTix.Projects
 
             // The ambient temperature control point exists only with the sensor option. It lines
             // up with the single bus-side ambient control object.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (tempSensor.Enabled)
                 {
@@ -1090,7 +1089,7 @@ namespace QuameTix.Projects
             }
 
             // Operation-status points for KNX groups only.
-            if (group.Type == MEGroupType.KNX)
+            if (group.Type == MEGroupType.IC)
             {
                 // ME_OPSTATUS_LS
                 mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, 6, SIG_KNX_ME_C_OPSTATUS_LS, -1, false);
@@ -1116,7 +1115,7 @@ namespace QuameTix.Projects
             }
 
             // Filter disable points exist for KNX and FU groups only.
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // ME_FILTER_DIS
                 mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_COOLMODE_IC, SIG_KNX_ME_C_FILTER_DIS, -1, false);
@@ -1137,7 +1136,7 @@ namespace QuameTix.Projects
             // ME_MODEL
             mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, true, 12, SIG_KNX_ME_S_MODEL, -1, false);
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if (opMode.EnableSetback)
                 {
@@ -1150,9 +1149,9 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_DUAL_UPPER
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_SBACK_COOLMODE_IC, SIG_KNX_ME_C_SPOINT_DUAL_UPPER, -1, false);
@@ -1161,7 +1160,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_HEAT_ATW
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_SBACK_COOLMODE_IC, SIG_KNX_ME_C_SPOINT_HEAT_ATW, -1, false);
@@ -1169,9 +1168,9 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_DUAL_LOWER
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_MODE_LS, SIG_KNX_ME_C_SPOINT_DUAL_LOWER, -1, false);
@@ -1180,16 +1179,16 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_ECO_ATW
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_MODE_LS, SIG_KNX_ME_C_SPOINT_ECO, -1, false);
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_C_MODE_LS, SIG_KNX_ME_S_SPOINT_ECO, -1, false);
                 }
             }
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_AUTO
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_MODE_LS, SIG_KNX_ME_C_SPOINT_AUTO, -1, false);
@@ -1198,7 +1197,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_HWATER
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_MODE_LS, SIG_KNX_ME_C_SPOINT_HWATER, -1, false);
@@ -1206,9 +1205,9 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2 
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL 
                     && opMode.EnableSetback)
                 {
                     // ME_SPOINT_SBACKU
@@ -1218,7 +1217,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_FREEZE
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_C_AUTOMODE_LS, SIG_KNX_ME_C_SPOINT_FREEZE, -1, false);
@@ -1226,9 +1225,9 @@ namespace QuameTix.Projects
                 }
             }
 
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL
                     && opMode.EnableSetback)
                 {
                     // ME_SPOINT_SBACKL
@@ -1238,7 +1237,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (group.DualSetPoint && compatibility == CompatibilityMode.MODE_2)
+                if (group.DualSetPoint && compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     // ME_SPOINT_COOLATW
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, SIG_KNX_ME_S_AUTOMODE_LS, SIG_KNX_ME_C_SPOINT_COOLATW, -1, false);
@@ -1255,7 +1254,7 @@ namespace QuameTix.Projects
             }
 
             // ME_FILTER
-            if (group.Type == MEGroupType.KNX || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 // The filter status point carries the status flag, while the filter reset point
                 // does not. This matches the bus-side status/reset pair.
@@ -1275,7 +1274,7 @@ namespace QuameTix.Projects
 
                 // Single mode creates three points and any other mode creates six: heat first,
                 // then cool, in the same order as the bus objects.
-                if (mExternal.ConsumptionFunc.SignalMode == ModeSignalCount.SINGLE)
+                if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     // ME_CONS_YESTERDAY
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, true, SIG_KNX_ME_C_FANSPEED_SCALE4, SIG_KNX_ME_CONS_YESTERDAY, unitOption, true);

@@ -1,12 +1,8 @@
 using System;
-using QuameTix.Tools;
-using QuameTix.Common_classes.Logger;
 
 using QuameTix.Common_classes;
-using JalvirixBox;
 using QuameTix.Protocols.PA;
 using QuameTix.Protocols.KNX;
-using QuameTix.Joelib.Ip;
 using QuameTix.Common_classes.Functionallity.Specific;
 
 namespace QuameTix.Projects
@@ -47,7 +43,7 @@ namespace QuameTix.Projects
 
 
             // DPT MODES
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_NONE)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 // The mode DPT branches are exclusive. An OpmodeDpt value other than these three
                 // creates no mode DPT objects at all. The unit-side pass below uses the same three
@@ -135,7 +131,7 @@ namespace QuameTix.Projects
             }
 
             //FANSPEED SCALING DPT
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_NONE)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 CreateKNXPAObject(lineIdx, castedIndex, -1, (int)SIG_KNX_PA_IU_C_FANSPEED_SCALE, id++, false, true, 0, false, false, (int)SIG_KNX_PA_IU_S_MODE_AUTOCOOL);
                 CreateKNXPAObject(lineIdx, castedIndex, -1, (int)SIG_KNX_PA_IU_S_FANSPEED_SCALE, id++, true, true, 0);
@@ -193,7 +189,7 @@ namespace QuameTix.Projects
             }
 
             // VANEPOS SCALING DPT
-            else if (vanePosition.DptValue == DptVanePosition.DPT_NONE)
+            else if (vanePosition.DptValue == DptVanePosition.DPT_SCALING)
             {
                 CreateKNXPAObject(lineIdx, castedIndex, -1, (int)SIG_KNX_PA_IU_C_VANES_SCALING, id++, false, true, 0, false, false, (int)SIG_KNX_PA_IU_S_MODE_HEAT);
                 CreateKNXPAObject(lineIdx, castedIndex, -1, (int)SIG_KNX_PA_IU_S_VANES_SCALING, id++, true, true, 0);
@@ -306,7 +302,7 @@ namespace QuameTix.Projects
                 int parentConsumptionSignalUnits = mExternal.ConsumptionFunction.Units == Common_classes.Models.Consumption.MeterUnits.KWH ? (int)SIG_KNX_PA_IU_S_MODE_FAN : -1;
                 // SINGLE mode creates three status objects: yesterday, today and total. Any other
                 // mode creates six: the same three for heat, then for cool.
-                if (mExternal.ConsumptionFunction.SignalMode == Common_classes.Models.Consumption.ModeConsumption.SINGLE)
+                if (mExternal.ConsumptionFunction.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     CreateKNXPAObject(lineIdx, castedIndex, -1, (int)SIG_KNX_PA_CONS_YESTERDAY, id++, true, true, 0, false, false, parentConsumptionSignalUnits);
                     CreateKNXPAObject(lineIdx, castedIndex, -1, (int)SIG_KNX_PA_CONS_TODAY, id++, true, true, 0, false, false, parentConsumptionSignalUnits);
@@ -339,7 +335,7 @@ namespace QuameTix.Projects
 			mExternal.CreatePAObject(id, id++, lineIdx, castedIndex, -1, false, true, true, 0, 1);
 
 			// DPT MODES
-			if (opMode.OpmodeDpt == BaseDptHvac.DPT_NONE)
+			if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
 			{
 				// The three DPT branches mirror the bus pass. Each creates one command and one
 				// status, so the object count stays the same on both sides.
@@ -424,7 +420,7 @@ namespace QuameTix.Projects
             }
 
             //FANSPEED SCALING DPT
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_NONE)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 mExternal.CreatePAObject(id, id++, lineIdx, castedIndex, -1, false, true, false, 3, (int)SIG_KNX_PA_IU_C_FANSPEED_SCALE);
                 mExternal.CreatePAObject(id, id++, lineIdx, castedIndex, -1, false, true, true, 3, (int)SIG_KNX_PA_IU_S_FANSPEED_SCALE, (int)SIG_KNX_PA_IU_C_MODE_HEAT, true);
@@ -481,7 +477,7 @@ namespace QuameTix.Projects
             }
 
             // VANEPOS SCALING DPT
-            else if (vanePosition.DptValue == DptVanePosition.DPT_NONE)
+            else if (vanePosition.DptValue == DptVanePosition.DPT_SCALING)
             {
                 mExternal.CreatePAObject(id, id++, lineIdx, castedIndex, -1, false, true, false, 4, (int)SIG_KNX_PA_IU_C_VANES_SCALING);
                 mExternal.CreatePAObject(id, id++, lineIdx, castedIndex, -1, false, true, true, 4, (int)SIG_KNX_PA_IU_S_VANES_SCALING, (int)SIG_KNX_PA_IU_C_MODE_COOL, true);
@@ -599,7 +595,7 @@ namespace QuameTix.Projects
                 int parentConsumptionSignalUnits = mExternal.ConsumptionFunction.Units == Common_classes.Models.Consumption.MeterUnits.KWH ? (int)SIG_KNX_PA_IU_S_MODE_FAN : -1;
                 // In both modes every consumption object receives the same unit reference computed
                 // just above.
-                if (mExternal.ConsumptionFunction.SignalMode == Common_classes.Models.Consumption.ModeConsumption.SINGLE)
+                if (mExternal.ConsumptionFunction.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     mExternal.CreatePAObject(id, id++, lineIdx, castedIndex, -1, false, true, true, (int)SIG_KNX_PA_IU_S_FANSPEED_MANAUTO, (int)SIG_KNX_PA_CONS_YESTERDAY, parentConsumptionSignalUnits, true);
                     mExternal.CreatePAObject(id, id++, lineIdx, castedIndex, -1, false, true, true, (int)SIG_KNX_PA_IU_C_FANSPEED_MANAUTO, (int)SIG_KNX_PA_CONS_TODAY, parentConsumptionSignalUnits, true);

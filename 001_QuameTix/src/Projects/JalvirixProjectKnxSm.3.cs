@@ -1,29 +1,9 @@
 using PeterO.Cbor;
-using JalvirixBox;
-using JalvirixBox.Control._3rd_party.ReverseEngineer;
-using JalvirixBox.Control.XML;
 using QuameTix.Common_classes.Functionallity;
-using QuameTix.Common_classes.Functionallity.Comm;
-using QuameTix.Common_classes.Functionallity.Preset;
-using QuameTix.Common_classes.Functionallity.Signal;
 using QuameTix.Common_classes.Functionallity.Specific;
-using QuameTix.Common_classes.HMS;
-using QuameTix.Control;
-using QuameTix.Control.XML;
 using QuameTix.Forms;
-using QuameTix.HmsNet;
-using QuameTix.JalvirixSHServer;
-using QuameTix.JalvirixSHServer.Commands.Global;
-using QuameTix.JalvirixSHServer.Commands.Global.External;
-using QuameTix.JalvirixSHServer.Commands.Global.External.Responses;
-using QuameTix.JalvirixSHServer.Commands.Project.UnitSignalInfo;
-using QuameTix.JalvirixSHServer.Commands.Project.UnitSignalInfo.Data;
-using QuameTix.JalvirixSHServer.Commands.Project.UnitSignalInfo.Responses;
-using QuameTix.Projects.Data;
-using QuameTix.Protocols.CN;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.SM;
-using QuameTix.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
@@ -33,8 +13,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
 using static ClosedXML.Excel.XLPredefinedFormat;
-using static QuameTix.Control._3rd_party.matja_Null.Url;
-using static QuameTix.JalvirixSHServer.Commands.Responses.ProjectConfigSetResponseCmd;
 
 namespace QuameTix.Projects
 {
@@ -80,7 +58,7 @@ namespace QuameTix.Projects
                 {
                     // Exactly one of the three operating-mode formats applies, or none if
                     // OpmodeDpt matches none of them. Each format adds a control/status pair.
-                    if (opMode.OpmodeDpt == BaseDptHvac.DPT_2024)
+                    if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                     {
                         CreateKNXSMObject(unit.Index, -1, 2, signalID++, false, true, 0, false, false, 0, false);
                         CreateKNXSMObject(unit.Index, -1, 3, signalID++, write: true);
@@ -191,7 +169,7 @@ namespace QuameTix.Projects
                     CreateKNXSMObject(unit.Index, -1, SIG_KNX_SM_IU_C_FANSPEED_ENUM, signalID++);
                     CreateKNXSMObject(unit.Index, -1, SIG_KNX_SM_IU_S_FANSPEED_ENUM, signalID++, write: true);
                 }
-                if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE3)
+                if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     CreateKNXSMObject(unit.Index, -1, SIG_KNX_SM_IU_C_FANSPEED_SCALE, signalID++, false, true, 0, false, false, 10, false);
                     CreateKNXSMObject(unit.Index, -1, SIG_KNX_SM_IU_S_FANSPEED_SCALE, signalID++, write: true);
@@ -426,7 +404,7 @@ namespace QuameTix.Projects
                 mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 0, sig1: 1, sig2: -1);
                 if (unit.Type != SmUnitType.HT)
                 {
-                    if (opMode.OpmodeDpt == BaseDptHvac.DPT_2024)
+                    if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                     {
                         mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: 2, sig2: -1);
                         // exchange_sig2 with a second signal marks a status object that also
@@ -534,7 +512,7 @@ namespace QuameTix.Projects
                     mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 3, sig1: SIG_KNX_SM_IU_C_FANSPEED_ENUM, sig2: -1);
                     mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 3, sig1: SIG_KNX_SM_IU_S_FANSPEED_ENUM, sig2: -1);
                 }
-                if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE3)
+                if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
                     mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 3, sig1: SIG_KNX_SM_IU_C_FANSPEED_SCALE, sig2: -1);
                     mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 3, sig1: SIG_KNX_SM_IU_S_FANSPEED_SCALE, sig2: SIG_KNX_SM_IU_C_MODEON_COOL, exchange_sig2: true);

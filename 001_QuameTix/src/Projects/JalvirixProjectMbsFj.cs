@@ -2,14 +2,9 @@ using QuameTix.Common;
 using QuameTix.Enums;
 using QuameTix.Protocols;
 using QuameTix.Protocols.FJ;
-using QuameTix.Protocols.FJ.FjMbsIntegration;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Protocols.S700;
-using QuameTix.Protocols.SHICP;
-using QuameTix.Protocols.SHICP.Internal;
-using QuameTix.Utils;
 using SelroTor;
 using System;
 using System.Collections.Generic;
@@ -20,6 +15,7 @@ using System.Xml;
 using QuameTix.JalvirixUtils;
 using WeifenLuo.WinFormsUI.Docking;
 using static QuameTix.Properties.Resources;
+using static QuameTix.Protocols.MB.ModbusConst;
 
 namespace QuameTix.Projects
 {

@@ -1,6 +1,4 @@
 using QuameTix.Common;
-using QuameTix.Converters;
-using QuameTix.Converters.BacNET;
 using QuameTix.Enums;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols;
@@ -8,8 +6,6 @@ using QuameTix.Protocols.ME;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
 using SelroTor;
-using JalvirixHmsXbl;
-using JalvirixHmsXbl.Templates;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -201,12 +197,12 @@ namespace QuameTix.Projects
             return mExternal.GetXMLProtocol(node, xDoc);
         }
 
-        public override bool CreateInternalXBLNode(out JalvirixHmsXbl.XblNode internalNode, out string messageError)
+        public override bool CreateInternalXBLNode(out XblNode internalNode, out string messageError)
         {
             return mInternal.CreateInternalXBLNode(out internalNode, out messageError);
         }
 
-        public override bool CreateExternalXBLNode(out JalvirixHmsXbl.XblNode externalNode, out string messageError)
+        public override bool CreateExternalXBLNode(out XblNode externalNode, out string messageError)
         {
             return mExternal.CreateExternalXBLNode(out externalNode, out messageError, -1);
         }
@@ -1441,7 +1437,7 @@ namespace QuameTix.Projects
             }
             if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
             {
-                if (meG50.Compatibility == CompatibilityMode.OFF)
+                if (meG50.Compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     if (groupType == MEGroupType.IC)
                     {
@@ -1475,7 +1471,7 @@ namespace QuameTix.Projects
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
-                    if (meG50.Compatibility == CompatibilityMode.OFF && dualSpTemp)
+                    if (meG50.Compatibility == CompatibilityMode.NEW_MODEL && dualSpTemp)
                     {
                         plusSignals++; //SIG_MBS_ME_SETTEMP1
                     }
@@ -1495,7 +1491,7 @@ namespace QuameTix.Projects
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
-                    if (meG50.Compatibility == CompatibilityMode.OFF && dualSpTemp)
+                    if (meG50.Compatibility == CompatibilityMode.NEW_MODEL && dualSpTemp)
                     {
                         plusSignals++; //SIG_MBS_ME_SETTEMP2
                     }
@@ -1846,7 +1842,7 @@ namespace QuameTix.Projects
             }
             if (controllerModel == ControllerModel.EB_50GU || controllerModel == ControllerModel.AE_200)
             {
-                if (compatibility == CompatibilityMode.OFF)
+                if (compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     if (group.Type == MEGroupType.IC)
                     {
@@ -1879,7 +1875,7 @@ namespace QuameTix.Projects
             {
                 if (controllerModel == ControllerModel.EB_50GU || controllerModel == ControllerModel.AE_200)
                 {
-                    if (compatibility == CompatibilityMode.OFF && group.DualSetPoint)
+                    if (compatibility == CompatibilityMode.NEW_MODEL && group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP1, index++, 16, 1, 255, 2, true, false, 0, true);
                     }
@@ -1899,7 +1895,7 @@ namespace QuameTix.Projects
             {
                 if (controllerModel == ControllerModel.EB_50GU || controllerModel == ControllerModel.AE_200)
                 {
-                    if (compatibility == CompatibilityMode.OFF && group.DualSetPoint)
+                    if (compatibility == CompatibilityMode.NEW_MODEL && group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP2, index++, 16, 1, 255, 2, true, false, 0, true);
                     }
@@ -2167,7 +2163,7 @@ namespace QuameTix.Projects
             }
             if (controllerModel == ControllerModel.EB_50GU || controllerModel == ControllerModel.AE_200)
             {
-                if (compatibility == CompatibilityMode.OFF)
+                if (compatibility == CompatibilityMode.NEW_MODEL)
                 {
                     if (group.Type == MEGroupType.IC)
                     {
@@ -2210,7 +2206,7 @@ namespace QuameTix.Projects
             {
                 if (controllerModel == ControllerModel.EB_50GU || controllerModel == ControllerModel.AE_200)
                 {
-                    if (compatibility == CompatibilityMode.OFF && group.DualSetPoint)
+                    if (compatibility == CompatibilityMode.NEW_MODEL && group.DualSetPoint)
                     {
                         mExternal.CreateMEObject(index, index, group.Idx, g50Index, false, true, true, 27, SIG_MBS_ME_SETTEMP1, 0, false);
                         index++;
@@ -2232,7 +2228,7 @@ namespace QuameTix.Projects
             {
                 if (controllerModel == ControllerModel.EB_50GU || controllerModel == ControllerModel.AE_200)
                 {
-                    if (compatibility == CompatibilityMode.OFF && group.DualSetPoint)
+                    if (compatibility == CompatibilityMode.NEW_MODEL && group.DualSetPoint)
                     {
                         mExternal.CreateMEObject(index, index, group.Idx, g50Index, false, true, true, 28, SIG_MBS_ME_SETTEMP2, 0, false);
                         index++;

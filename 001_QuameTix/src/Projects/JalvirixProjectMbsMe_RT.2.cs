@@ -60,7 +60,7 @@ namespace QuameTix.Projects
             int fanSpeed = meG50.Groups[selectedGroup].FanSpeed;
             // ON_OFF;
             numSignals += 1;
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 // VAME;
                 numSignals += 1;
@@ -82,7 +82,7 @@ namespace QuameTix.Projects
             {
                 if (fanSpeed >= 2 && fanSpeed <= 4)
                 {
-                    if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+                    if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
                     {
                         // VAME_FAN;
                         numSignals += 1;
@@ -96,7 +96,7 @@ namespace QuameTix.Projects
             }
             else
             {
-                if (groupType == MEGroupType.IS || groupType == MEGroupType.LC || groupType == MEGroupType.FU)
+                if (groupType == MEGroupType.IC || groupType == MEGroupType.LC || groupType == MEGroupType.FU)
                 {
                     // FAN_SPEED_;
                     numSignals += 1;
@@ -105,7 +105,7 @@ namespace QuameTix.Projects
 
             if (mInternal.AddressMode != MbsAddressMode.V4_COMP)
             {
-                if (groupType == MEGroupType.IS)
+                if (groupType == MEGroupType.IC)
                 {
                     // SLATS
                     numSignals += 1;
@@ -113,13 +113,13 @@ namespace QuameTix.Projects
             }
             else
             {
-                if (groupType == MEGroupType.IS)
+                if (groupType == MEGroupType.IC)
                 {
                     // SLATS
                     numSignals += 1;
                 }
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 // SET_POINT;
                 numSignals += 1;
@@ -134,7 +134,7 @@ namespace QuameTix.Projects
                 // ROOM_TEMP;
                 numSignals += 1;
             }
-            if (groupType == MEGroupType.IS)
+            if (groupType == MEGroupType.IC)
             {
                 // OUTSIDE_TEMP;
                 numSignals += 1;
@@ -161,7 +161,7 @@ namespace QuameTix.Projects
                 // HAS_URC_OR_TOUCH;
                 numSignals += 1;
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.LC || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.LC || groupType == MEGroupType.FU)
             {
                 // ERROR_STATE;
                 numSignals += 1;
@@ -171,9 +171,9 @@ namespace QuameTix.Projects
             if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
             {
 
-                if (meG50.Compatibility == ControllerCompatibilityMode.VIRTUAL)
+                if (meG50.Compatibility == CompatibilityMode.NEW_MODEL)
                 {
-                    if (groupType == MEGroupType.IS)
+                    if (groupType == MEGroupType.IC)
                     {
                         // LOCK;
                         numSignals += 1;
@@ -185,14 +185,14 @@ namespace QuameTix.Projects
                     }
 
 
-                    if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+                    if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
                     {
                         // SWING;
                         numSignals += 1;
                     }
                 }
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
@@ -221,11 +221,11 @@ namespace QuameTix.Projects
             }
             // The set point blocks below come in IS/FU and BU/WH/CEH pairs. For IS/FU, cool and
             // auto need VIRTUAL compatibility, but dry, fan and ventilation do not.
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
-                    if (meG50.Compatibility == ControllerCompatibilityMode.VIRTUAL)
+                    if (meG50.Compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         if (dualSetPoint)
                         {
@@ -247,12 +247,12 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
 
-                    if (meG50.Compatibility == ControllerCompatibilityMode.VIRTUAL)
+                    if (meG50.Compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         if (dualSetPoint)
                         {
@@ -273,7 +273,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
@@ -295,7 +295,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
@@ -317,7 +317,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.FU)
             {
                 if (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)
                 {
@@ -340,7 +340,7 @@ namespace QuameTix.Projects
                 }
             }
             // Interface, scheduler and battery are counted only when the group has Urc set.
-            if (((groupType == MEGroupType.IS || groupType == MEGroupType.FU) && (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)) && urc)
+            if (((groupType == MEGroupType.IC || groupType == MEGroupType.FU) && (meG50.Model == ControllerModel.AE_200 || meG50.Model == ControllerModel.EB_50GU)) && urc)
             {
                 // INTERFACE
                 numSignals += 1;
@@ -356,7 +356,7 @@ namespace QuameTix.Projects
                 // FILTER_CLEAN;
                 numSignals += 1;
             }
-            if (groupType == MEGroupType.IS || groupType == MEGroupType.LC || groupType == MEGroupType.FU)
+            if (groupType == MEGroupType.IC || groupType == MEGroupType.LC || groupType == MEGroupType.FU)
             {
                 // AIR_FLOW;
                 numSignals += 1;
@@ -367,7 +367,7 @@ namespace QuameTix.Projects
             // signals in NORMAL mode and 6 in any other mode.
             if (mExternal.ConsumptionFunc.Enabled)
             {
-                if (mExternal.ConsumptionFunc.SignalMode == ConsumptionFunction.SignalType.NORMAL)
+                if (mExternal.ConsumptionFunc.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     numSignals += 3;
                 }
@@ -475,7 +475,7 @@ namespace QuameTix.Projects
             CreateMEMBSObject(g50.Index, -1, 25, idxconfig++, 0x10, 0, 0xFF, 1, true, true, slaveAddress, 7);
             CreateMEMBSObject(g50.Index, -1, 26, idxconfig++, 0x10, 0, 0xFF, 1, true, true, slaveAddress, 8);
 
-            if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == TempSetpointMode.NORMAL)
+            if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.x1)
             {
                 // The last Modbus object does not advance idxconfig, which is reset for the ME
                 // list right after. Both lists get 30 objects.
@@ -535,7 +535,7 @@ namespace QuameTix.Projects
         /// controller's enabled groups. Without one, it is the controller's own slave, or its
         /// error-code slave when isErrorCode is set.
         /// </summary>
-        private int GetSlaveIndex(int g50Index, MeGroup group, bool isErrorCode = false)
+        private int GetSlaveIndex(int g50Index, MeGroup group = null, bool isErrorCode = false)
         {
             int slaveAddress = 0;
             if (group != null)

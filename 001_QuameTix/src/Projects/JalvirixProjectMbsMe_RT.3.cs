@@ -3,7 +3,6 @@ using System.Linq;
 
 using QuameTix.Protocols;
 using QuameTix.Protocols.ME;
-using QuameTix.Protocols.IM;
 using QuameTix.Protocols.MB;
 using QuameTix.Common_classes.Models;
 
@@ -41,7 +40,7 @@ namespace QuameTix.Projects
             //MEMBS signals
             //0 ON/OFF
             CreateMEMBSObject(g50Index, group.Idx, 0, ii++, 16, 0, 255,
-                (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
             //1 OPMODE [ c3 ]
             if (mInternal.AddressMode != MbsAddressMode.V4_COMP)
             {
@@ -49,20 +48,20 @@ namespace QuameTix.Projects
                 // number, LC has its own, and BU, WH and CEH share a third. Any other group kind
                 // gets no operating-mode signal, so nothing is added and the index is not
                 // advanced.
-                if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+                if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 1, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                 }
                 else if (group.Type == MEGroupType.LC)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 2, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                 }
                 else if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 3, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                 }
             }
             else
@@ -70,20 +69,20 @@ namespace QuameTix.Projects
                 // In V4_COMP mode the operating-mode signal uses the V4 identifiers. The grouping
                 // also differs from the other mode: FU moves to the LC signal here. Each kind
                 // carries its own value in the argument that is -1 for most signals.
-                if (group.Type == MEGroupType.AC)
+                if (group.Type == MEGroupType.IC)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_OPMODE_IC_V4, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 12, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 12, false);
                 }
                 else if (group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_OPMODE_LOSS_V4, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 13, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 13, false);
                 }
                 else if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_OPMODE_ATW_V4, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 14, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 14, false);
                 }
             }
             //2 FAN SPEED [ c3 ]
@@ -95,41 +94,41 @@ namespace QuameTix.Projects
                 // the same cases.
                 if (group.FanSpeed == 4)
                 {
-                    if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+                    if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 4, ii++, 16, 0, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 17, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 17, false);
                     }
                     else if (group.Type == MEGroupType.LC)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 5, ii++, 16, 0, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 20, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 20, false);
                     }
                 }
                 else if (group.FanSpeed == 3)
                 {
-                    if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+                    if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 4, ii++, 16, 0, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 18, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 18, false);
                     }
                     else if (group.Type == MEGroupType.LC)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 5, ii++, 16, 0, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 21, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 21, false);
                     }
                 }
                 else if (group.FanSpeed == 2)
                 {
-                    if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+                    if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 4, ii++, 16, 0, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 19, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 19, false);
                     }
                     else if (group.Type == MEGroupType.LC)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 5, ii++, 16, 0, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 22, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 22, false);
                     }
                 }
             }
@@ -137,10 +136,10 @@ namespace QuameTix.Projects
             {
                 // In V4_COMP mode one fan-speed signal replaces the per-speed-count variants, so
                 // group.FanSpeed is not consulted at all.
-                if (group.Type == MEGroupType.AC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+                if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_FANSPEED_V4, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 15, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 15, false);
                 }
             }
 
@@ -148,23 +147,23 @@ namespace QuameTix.Projects
             if (mInternal.AddressMode != MbsAddressMode.V4_COMP)
             {
                 // Only AC groups get an airflow direction signal, in either address mode.
-                if (group.Type == MEGroupType.AC)
+                if (group.Type == MEGroupType.IC)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 6, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                 }
             }
             else
             {
-                if (group.Type == MEGroupType.AC)
+                if (group.Type == MEGroupType.IC)
                 {
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_VANEPOS_V4, ii++, 16, 0, 255,
-                       (byte)RW.READ_WRITE, true, false, slaveAddress, 16, false);
+                       (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 16, false);
                 }
             }
 
             //4 SETPOINT
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // The AC/FU setpoint passes -1 and false in the last two arguments only when
                 // V4_COMP mode has the temperature setpoint option enabled and TempSetpoint casts
@@ -176,22 +175,22 @@ namespace QuameTix.Projects
                     if ((int)mInternal.TempSetpoint == 0)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 7, ii++, 16, 1, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                     }
                     else
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 7, ii++, 16, 1, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
                 else
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 7, ii++, 16, 1, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                 }
 
             }
-            else if (group.Type == MEGroupType.AC || group.Type == MEGroupType.BU || group.Type == MEGroupType.WH ||
+            else if (group.Type == MEGroupType.IC || group.Type == MEGroupType.BU || group.Type == MEGroupType.WH ||
                        group.Type == MEGroupType.CEH)
             {
                 // The AC term in this condition never matches, because the branch above already
@@ -202,18 +201,18 @@ namespace QuameTix.Projects
                     if ((int)mInternal.TempSetpoint == 0)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 8, ii++, 16, 1, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                     }
                     else
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 8, ii++, 16, 1, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
                 else
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 8, ii++, 16, 1, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                 }
             }
 
@@ -221,116 +220,116 @@ namespace QuameTix.Projects
             if (group.Type != MEGroupType.LC)
             {
                 CreateMEMBSObject(g50Index, group.Idx, 9, ii++, 16, 1, 255,
-                (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
             }
             //6 AirflowV_AUTO
-            if (group.Type == MEGroupType.AC)
+            if (group.Type == MEGroupType.IC)
             {
                 CreateMEMBSObject(g50Index, group.Idx, 10, ii++, 16, 0, 255,
-                (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
             }
 
             // Signals 11 to 18 are created for every group kind. Signal 15 is write-only, and its
             // matching controller object is the one created with the third flag false.
             CreateMEMBSObject(g50Index, group.Idx, 11, ii++, 16, 0, 255,
-                (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
 
             CreateMEMBSObject(g50Index, group.Idx, 12, ii++, 16, 0, 255,
-                (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
 
             CreateMEMBSObject(g50Index, group.Idx, 13, ii++, 16, 0, 255,
-                (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
 
             CreateMEMBSObject(g50Index, group.Idx, 14, ii++, 16, 1, 255,
-                (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
 
             CreateMEMBSObject(g50Index, group.Idx, 15, ii++, 16, 0, 255,
-                (byte)RW.WRITE_ONLY, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.TRIGGER, true, false, slaveAddress, -1, false);
 
             CreateMEMBSObject(g50Index, group.Idx, 16, ii++, 16, 0, 255,
-                (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
 
             CreateMEMBSObject(g50Index, group.Idx, 17, ii++, 16, 0, 255,
-                (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
 
             CreateMEMBSObject(g50Index, group.Idx, 18, ii++, 16, 0, 255,
-                (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
 
             // LC groups are skipped here too, so an LC group has fewer entries after this point
             // than other kinds.
             if (group.Type != MEGroupType.LC)
             {
                 CreateMEMBSObject(g50Index, group.Idx, 19, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
             }
 
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
                 CreateMEMBSObject(g50Index, group.Idx, 20, ii++, 16, 0, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
 
             // These three signals exist only on EB_50GU or AE_200 controllers in v248
             // compatibility mode. Each one is further limited by group kind.
             if ((controllerModel == ControllerModel.EB_50GU)
                 || (controllerModel == ControllerModel.AE_200))
             {
-                if (compatibility == CompatibilityMode.v248)
+                if (compatibility == CompatibilityMode.NEW_MODEL)
                 {
-                    if (group.Type == MEGroupType.AC)
+                    if (group.Type == MEGroupType.IC)
                         CreateMEMBSObject(g50Index, group.Idx, 21, ii++, 16, 0, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
 
-                    if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU) || (group.Type == MEGroupType.LC))
+                    if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU) || (group.Type == MEGroupType.LC))
                         CreateMEMBSObject(g50Index, group.Idx, 22, ii++, 16, 0, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
 
-                    if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
+                    if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU))
                         CreateMEMBSObject(g50Index, group.Idx, 23, ii++, 16, 0, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                 }
             }
 
             // AC and FU groups always get the signals from 25 through AUTOMAX. Signal 24 comes
             // first, and only on EB_50GU or AE_200.
-            if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
+            if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU))
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
                 {
                     CreateMEMBSObject(g50Index, group.Idx, 24, ii++, 16, 0, 255,
-                        (byte)RW.READ_WRITE, true, false, slaveAddress, -1, false);
+                        (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
                 }
 
                 CreateMEMBSObject(g50Index, group.Idx, 25, ii++, 16, 1, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
 
                 CreateMEMBSObject(g50Index, group.Idx, 26, ii++, 16, 1, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
 
                 CreateMEMBSObject(g50Index, group.Idx, 27, ii++, 16, 1, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
 
                 CreateMEMBSObject(g50Index, group.Idx, 28, ii++, 16, 1, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
 
                 CreateMEMBSObject(g50Index, group.Idx, 29, ii++, 16, 1, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
 
                 CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_AUTOMAX, ii++, 16, 1, 255,
-                    (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                    (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
             }
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
                 {
                     //Setpoint first setting
-                    if ((compatibility == CompatibilityMode.v248) && group.DualSetPoint)
+                    if ((compatibility == CompatibilityMode.NEW_MODEL) && group.DualSetPoint)
                     {
                         // On the AC/FU side, the first two extra setpoints also require v248
                         // compatibility, while the third to fifth require only the controller
                         // model and DualSetPoint. The ATW blocks never check compatibility.
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP1, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -346,20 +345,20 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP1_ATW, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
                 {
                     //Setpoint second setting
-                    if ((compatibility == CompatibilityMode.v248) && group.DualSetPoint)
+                    if ((compatibility == CompatibilityMode.NEW_MODEL) && group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP2, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -372,11 +371,11 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP2_ATW, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -385,7 +384,7 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP3, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -399,11 +398,11 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP3_ATW, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -412,7 +411,7 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP4, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -425,11 +424,11 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP4_ATW, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -438,7 +437,7 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP5, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
@@ -451,11 +450,11 @@ namespace QuameTix.Projects
                     if (group.DualSetPoint)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETTEMP5_ATW, ii++, 16, 1, 255,
-                            (byte)RW.READ_WRITE, true, false, slaveAddress, 0, true);
+                            (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, 0, true);
                     }
                 }
             }
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -466,15 +465,15 @@ namespace QuameTix.Projects
                     if (group.Urc)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_ROOMHUMIDTY, ii++, 16, 0, 255,
-                            (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                            (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
 
                         // % Brightness value
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_BRIGHTNESS, ii++, 16, 0, 255,
-                            (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                            (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
 
                         // Occupancy value
                         CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_OCCUPANCY, ii++, 16, 0, 255,
-                            (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                            (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
                     }
                 }
             }
@@ -484,18 +483,18 @@ namespace QuameTix.Projects
             {
                 // The outdoor temperature signal exists only for CEH groups on AE_200.
                 CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_OUTDOORTEMP, ii++, 16, 1, 255,
-                    (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
             }
 
             // Filter sign
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 // The filter sign status is read-only and its trigger is write-only. The trigger's
                 // controller object is created with the third flag false, like signal 15.
                 CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_FILTERSIGN, ii++, 16, 0, 255,
-                    (byte)RW.READ_ONLY, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.READ, true, false, slaveAddress, -1, false);
                 CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_FILTERSIGN_TGR, ii++, 16, 0, 255,
-                    (byte)RW.WRITE_ONLY, true, false, slaveAddress, -1, false);
+                    (byte)MbsReadWrite.TRIGGER, true, false, slaveAddress, -1, false);
             }
 
             // Power consumption values
@@ -507,40 +506,40 @@ namespace QuameTix.Projects
                 // COOL_HEAT mode creates three combined totals. Any other mode creates six:
                 // yesterday, today and total, once for heat and once for cool. The second pass
                 // branches on the same mode and creates the same counts.
-                if (mExternal.ConsumptionFunc.SignalMode == Mode.COOL_HEAT)
+                if (mExternal.ConsumptionFunc.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.COOL_HEAT_MODES)
                 {
                     // Every consumption signal passes SIG_MBS_ME_SETTEMP1_ATW where the other
                     // signals pass 16.
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_YESTERDAY, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                        (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                        (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
 
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_TODAY, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                        (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                        (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
 
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_TOTAL, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                        (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                        (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
                 }
                 else
                 {
                     // The heat triple comes before the cool triple. The second pass creates its
                     // objects in the same order.
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_YESTERDAY_HEAT, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                       (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                       (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
 
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_TODAY_HEAT, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                        (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                        (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
 
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_TOTAL_HEAT, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                        (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                        (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
 
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_YESTERDAY_COOL, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                        (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                        (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
 
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_TODAY_COOL, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                       (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                       (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
 
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_CONS_TOTAL_COOL, ii++, SIG_MBS_ME_SETTEMP1_ATW, 0, 255,
-                        (byte)RW.READ_ONLY, true, false, slaveAddress, mul, false);
+                        (byte)MbsReadWrite.READ, true, false, slaveAddress, mul, false);
                 }
             }
 
@@ -562,7 +561,7 @@ namespace QuameTix.Projects
             //**************************************************************************
             if (mInternal.AddressMode != MbsAddressMode.V4_COMP)
             {
-                if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+                if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
                 {
                     // The second-to-last numeric argument carries the signal number used in the
                     // first pass, for example 1, 2 or 3 for operating mode. It must match the
@@ -583,7 +582,7 @@ namespace QuameTix.Projects
             }
             else
             {
-                if (group.Type == MEGroupType.AC)
+                if (group.Type == MEGroupType.IC)
                 {
                     // In V4_COMP mode the value passed before the final flag (12, 13 or 14)
                     // matches the value given to the first-pass signal for the same group kind.
@@ -615,7 +614,7 @@ namespace QuameTix.Projects
                     //Fan speed - 4 speeds
                     if (group.FanSpeed == 4)
                     {
-                        if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
+                        if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU))
                         {
                             // The values 17 to 22 match the values given to the first-pass
                             // fan-speed signals for the same speed count and group kind. For
@@ -632,7 +631,7 @@ namespace QuameTix.Projects
                     //Fan speed - 3 speeds
                     else if (group.FanSpeed == 3)
                     {
-                        if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
+                        if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU))
                         {
                             mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 2, 4, 18, true);
                             ii++;
@@ -646,7 +645,7 @@ namespace QuameTix.Projects
                     else if (group.FanSpeed == 2)
                     {
                         //Fan speed - 2 speeds
-                        if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
+                        if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU))
                         {
                             mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 2, 4, 19, true);
                             ii++;
@@ -661,7 +660,7 @@ namespace QuameTix.Projects
             }
             else 
             {
-                if (group.Type == MEGroupType.AC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+                if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
                 {
                     mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 2, SIG_MBS_ME_FANSPEED_V4, 15, true);
                     ii++;
@@ -673,7 +672,7 @@ namespace QuameTix.Projects
             //**************************************************************************
             if (mInternal.AddressMode != MbsAddressMode.V4_COMP)
             {
-                if (group.Type == MEGroupType.AC)
+                if (group.Type == MEGroupType.IC)
                 {
                     mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 3, 6, -1, false);
                     ii++;
@@ -681,7 +680,7 @@ namespace QuameTix.Projects
             }
             else
             {
-                if (group.Type == MEGroupType.AC)
+                if (group.Type == MEGroupType.IC)
                 {
                     mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 3, SIG_MBS_ME_VANEPOS_V4, 16, true);
                     ii++;
@@ -691,7 +690,7 @@ namespace QuameTix.Projects
             //**************************************************************************
             //* 4 - SIG_MBS_ME_SETPOINT
             //**************************************************************************
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // This mirrors the first-pass setpoint choice: -1 when V4_COMP mode has the
                 // setpoint option enabled and TempSetpoint truncates to 0, otherwise 0. In this
@@ -715,7 +714,7 @@ namespace QuameTix.Projects
                     ii++;
                 }
             }
-            else if (group.Type == MEGroupType.AC || group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
+            else if (group.Type == MEGroupType.IC || group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
                 if ((mInternal.AddressMode == MbsAddressMode.V4_COMP) && (mInternal.TempSetpointEnabled == true))
                 {
@@ -746,7 +745,7 @@ namespace QuameTix.Projects
             //**************************************************************************
             //* 6 - SIG_MBS_ME_AIRFLOW_AUTO
             //**************************************************************************
-            if (group.Type == MEGroupType.AC)
+            if (group.Type == MEGroupType.IC)
             {
                 mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 6, 10, -1, false);
                 ii++;
@@ -791,7 +790,7 @@ namespace QuameTix.Projects
 
             // The object for signal 20 is created only for AC, LC and FU groups, matching the
             // first pass.
-            if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.LC) || (group.Type == MEGroupType.FU))
+            if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.LC) || (group.Type == MEGroupType.FU))
             {
                 mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 16, 20, -1, false);
                 ii++;
@@ -802,19 +801,19 @@ namespace QuameTix.Projects
             if ((controllerModel == ControllerModel.EB_50GU)
                  || (controllerModel == ControllerModel.AE_200))
             {
-                if (compatibility == CompatibilityMode.v248)
+                if (compatibility == CompatibilityMode.NEW_MODEL)
                 {
-                    if (group.Type == MEGroupType.AC)
+                    if (group.Type == MEGroupType.IC)
                     {
                         mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 17, 21, -1, false);
                         ii++;
                     }
-                    if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU) || (group.Type == MEGroupType.LC))
+                    if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU) || (group.Type == MEGroupType.LC))
                     {
                         mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 18, 22, -1, false);
                         ii++;
                     }
-                    if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
+                    if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU))
                     {
                         mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 19, 23, -1, false);
                         ii++;
@@ -823,7 +822,7 @@ namespace QuameTix.Projects
             }
             // Signal 24 is gated by model alone. The objects for signals 25 through AUTOMAX are
             // created for every AC or FU group.
-            if ((group.Type == MEGroupType.AC) || (group.Type == MEGroupType.FU))
+            if ((group.Type == MEGroupType.IC) || (group.Type == MEGroupType.FU))
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -851,7 +850,7 @@ namespace QuameTix.Projects
             }
 
             //SIG_MBS_ME_SETPOINT1
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -859,7 +858,7 @@ namespace QuameTix.Projects
                     // The AC/FU and ATW objects for each extra setpoint share a slot number (27,
                     // 28, and so on). This works because a group is either AC/FU or ATW, so only
                     // one of them is created.
-                    if ((compatibility == CompatibilityMode.v248) && group.DualSetPoint)
+                    if ((compatibility == CompatibilityMode.NEW_MODEL) && group.DualSetPoint)
                     {
                         mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 27, SIG_MBS_ME_SETTEMP1, 0, false);
                         ii++;
@@ -881,12 +880,12 @@ namespace QuameTix.Projects
                 }
             }
             //SIG_MBS_ME_SETPOINT2
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
                 {
-                    if ((compatibility == CompatibilityMode.v248) && group.DualSetPoint)
+                    if ((compatibility == CompatibilityMode.NEW_MODEL) && group.DualSetPoint)
                     {
                         mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 28, SIG_MBS_ME_SETTEMP2, 0, false);
                         ii++;
@@ -908,7 +907,7 @@ namespace QuameTix.Projects
                 }
             }
             //SIG_MBS_ME_SETPOINT3
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -935,7 +934,7 @@ namespace QuameTix.Projects
             }
 
             //SIG_MBS_ME_SETPOINT4
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -964,7 +963,7 @@ namespace QuameTix.Projects
             }
 
             //SIG_MBS_ME_SETPOINT5
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -989,7 +988,7 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 if ((controllerModel == ControllerModel.EB_50GU)
                     || (controllerModel == ControllerModel.AE_200))
@@ -1015,7 +1014,7 @@ namespace QuameTix.Projects
                 ii++;
             }
 
-            if (group.Type == MEGroupType.AC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
+            if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 //**************************************************************************
                 //* SIG_MBS_ME_FILTERSIGN
@@ -1042,7 +1041,7 @@ namespace QuameTix.Projects
 
                 // COOL_HEAT creates three objects and any other mode creates six, matching the
                 // counts and order of the first pass.
-                if (mExternal.ConsumptionFunc.SignalMode == Mode.COOL_HEAT)
+                if (mExternal.ConsumptionFunc.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.COOL_HEAT_MODES)
                 {
                     mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true,
                         SIG_MBS_ME_CONS_TOTAL, SIG_MBS_ME_CONS_YESTERDAY, mul, true);

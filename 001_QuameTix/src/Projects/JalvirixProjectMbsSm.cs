@@ -672,7 +672,7 @@ namespace QuameTix.Projects
                             cellConversion.Value = JalvirixConversion.CreateStringFromConversions(
                                 form.InternalObject.FilterIDs, form.InternalObject.OperationIDs,
                                 form.ExternalObject.FilterIDs, form.ExternalObject.OperationIDs, -1);
-                            e.Text = Resources.text_enabled;
+                            e.Text = Properties.Resources.text_enabled;
                         }
                         else
                         {
@@ -1064,7 +1064,7 @@ namespace QuameTix.Projects
             this.mExternal.LoadFormOptions(externalForm, this._mComm);
         }
 
-        public override void InitializeExternalComms(SelroTor.V6CommObject commObject, Control frmExternal, PlatformExplorer.DiscoveredDevice device)
+        public override void InitializeExternalComms(SelroTor.V6CommObject commObject, Control frmExternal, DiscoveredDevice device)
         {
             frmExternalSM externalFormCast = (frmExternalSM)frmExternal;
             this._mComm = commObject;
@@ -2601,7 +2601,7 @@ namespace QuameTix.Projects
         /// </summary>
         /// <param name="connectedDevice">Device to check.</param>
         /// <returns>True if is compatible, false otherwise.</returns>
-        public override bool CheckBWCompatibility(PlatformExplorer.DiscoveredDevice connectedDevice)
+        public override bool CheckBWCompatibility(DiscoveredDevice connectedDevice)
         {
             try
             {

@@ -1,13 +1,10 @@
 using QuameTix.Common;
-using QuameTix.Projects.Utils;
-using QuameTix.Projects.Utils.Consumption;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BI;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.External;
 using QuameTix.Protocols.MB.Internal;
 using QuameTix.Protocols.MH;
-using QuameTix.Protocols.MH.Constants;
 using QuameTix.Protocols.MH.Models;
 using SelroTor;
 using MetroFramework.Forms;
@@ -1576,7 +1573,7 @@ namespace QuameTix.Projects.Internal_MBS
                         return string.Format("(0-Cool, 1-Heat, 2-Fan, 3-Auto, 4-Dry)");
                     case SIG_MBS_MH_ALL_SETPOINT:
                         // Setpoint Register
-                        if (mExternal.GlobalConfig.MhTemperatureUnits == MhTemperatureUnits.CELSIUS)
+                        if (mExternal.GlobalConfig.MhTemperatureUnits == JalvirixMH.MHITemperatureMode.CELSIUS)
                         {
                             return string.Format("(16..30ºC) (x10)");
                         }
@@ -1657,7 +1654,7 @@ namespace QuameTix.Projects.Internal_MBS
                         return string.Format("(0-Cool, 1-Heat, 2-Fan, 3-Auto, 4-Dry)");
                     case SIG_MBS_MH_IU_SETPOINT:
                         // Setpoint Register
-                        if (mExternal.GlobalConfig.MhTemperatureUnits == MhTemperatureUnits.CELSIUS)
+                        if (mExternal.GlobalConfig.MhTemperatureUnits == JalvirixMH.MHITemperatureMode.CELSIUS)
                         {
                             return string.Format("(16..30ºC) (x10)");
                         }
@@ -1672,7 +1669,7 @@ namespace QuameTix.Projects.Internal_MBS
                     case SIG_MBS_MH_IU_VANE_POSITION:
                         return string.Format("(0-Swing, 1-Pos1, 2-Pos2, 3-Pos3, 4-Pos4)");
                     case SIG_MBS_MH_IU_ROOM_TEMP:
-                        if (mExternal.GlobalConfig.MhTemperatureUnits == MhTemperatureUnits.CELSIUS)
+                        if (mExternal.GlobalConfig.MhTemperatureUnits == JalvirixMH.MHITemperatureMode.CELSIUS)
                         {
                             return string.Format("(16..30ºC) (x10)");
                         }
@@ -1701,7 +1698,7 @@ namespace QuameTix.Projects.Internal_MBS
                     case SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_1_TEMP:
                     case SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_2_TEMP:
                     case SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_3_TEMP: // TEMP REGISTERS
-                        if (mExternal.GlobalConfig.MhTemperatureUnits == MhTemperatureUnits.CELSIUS)
+                        if (mExternal.GlobalConfig.MhTemperatureUnits == JalvirixMH.MHITemperatureMode.CELSIUS)
                         {
                             return string.Format("(ºC) (x10)");
                         }
@@ -2087,7 +2084,7 @@ namespace QuameTix.Projects.Internal_MBS
         private int GetSignalsToAddIndoor()
         {
 
-            if (this.mExternal.GlobalConfig.CommProtocol == MhCommProtocol.CM)
+            if (this.mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 if (this.mExternal.ConsumptionFunc.Enabled)
                 {
@@ -2132,62 +2129,62 @@ namespace QuameTix.Projects.Internal_MBS
             // they are created enabled.
             bool adminV4 = mInternal.AddressMode != MbsAddressMode.V4_COMP;
 
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_STATUS, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_ONOFF, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_MODE, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_SETPOINT, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_WRITE, true, false, false, true, currentSlaveIndex, 0);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_FANSPEED, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_LOCK, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_VANE_POSITION, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_ROOM_TEMP, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_FILTER_SIGN_STATUS, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_ERROR_CODE, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_COMPRESSOR_STATUS, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_FILTER_SIGN_RESET, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.WRITE_ONLY, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_RC_ERROR_RESET, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.WRITE_ONLY, true, false, false, true, currentSlaveIndex);
-            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_THERMO_ONOFF, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_ONOFF, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_MODE, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_SETPOINT, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READWRITE, true, false, false, true, currentSlaveIndex, 0);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_FANSPEED, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_LOCK, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_VANE_POSITION, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_ROOM_TEMP, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_FILTER_SIGN_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_ERROR_CODE, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_COMPRESSOR_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_FILTER_SIGN_RESET, currentIdx++, 16, 0, -1, (int)MbsReadWrite.TRIGGER, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_RC_ERROR_RESET, currentIdx++, 16, 0, -1, (int)MbsReadWrite.TRIGGER, true, false, false, true, currentSlaveIndex);
+            CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_THERMO_ONOFF, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, true, currentSlaveIndex);
 
-            if (this.mExternal.GlobalConfig.CommProtocol == MhCommProtocol.CM)
+            if (this.mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
-                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_EXP_VALVE_STATUS, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_DECISION_FREQ_STATUS, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_DEMAND_FREQ_STATUS, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_1_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_2_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_3_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, false, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_EXP_VALVE_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_DECISION_FREQ_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_DEMAND_FREQ_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, false, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_1_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, false, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_2_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, false, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_HEAT_EXCHANGE_LOW_3_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, false, false, adminV4, currentSlaveIndex);
                 if (this.mExternal.ConsumptionFunc.Enabled)
                 {
                     //Cuando el consumo es externo el consumo es un 4 octetos unsigned en vez de signed, por eso el conversionID = 2
                     var conversion = this.mExternal.ConsumptionFunc.Units == QuameTix.Common_classes.Models.Consumption.MeterUnits.KWH ? 2 : -1;
                     if (this.mExternal.ConsumptionFunc.SignalMode == QuameTix.Common_classes.Models.Consumption.MeterSignalMode.ON_OFF_MODE)
                     {
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_YESTERDAY, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_YESTERDAY, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                              false, true, currentSlaveIndex, conversion);
 
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TODAY, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TODAY, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                               false, true, currentSlaveIndex, conversion);
 
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TOTAL, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TOTAL, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                               false, true, currentSlaveIndex, conversion);
                     }
                     else if (this.mExternal.ConsumptionFunc.SignalMode == QuameTix.Common_classes.Models.Consumption.MeterSignalMode.COOL_HEAT_MODES)
                     {
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_YESTERDAY_HEAT, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_YESTERDAY_HEAT, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                             false, true, currentSlaveIndex, conversion);
 
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TODAY_HEAT, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TODAY_HEAT, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                             false, true, currentSlaveIndex, conversion);
 
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TOTAL_HEAT, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TOTAL_HEAT, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                         false, true, currentSlaveIndex, conversion);
 
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_YESTERDAY_COOL, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_YESTERDAY_COOL, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                             false, true, currentSlaveIndex, conversion);
 
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TODAY_COOL, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TODAY_COOL, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                             false, true, currentSlaveIndex, conversion);
 
-                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TOTAL_COOL, currentIdx++, 32, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, false,
+                        CreateMHMBSObject(unit.Index, -1, SIG_MBS_MH_IU_CONS_TOTAL_COOL, currentIdx++, 32, 0, -1, (int)MbsReadWrite.READ, true, false,
                             false, true, currentSlaveIndex, conversion);
                     }
                 }
@@ -2223,7 +2220,7 @@ namespace QuameTix.Projects.Internal_MBS
             mExternal.CreateMhiObject(currentIdx, currentIdx++, unit.Index, -1, false, true, false, 18, SIG_MBS_MH_IU_RC_ERROR_RESET);
             mExternal.CreateMhiObject(currentIdx, currentIdx++, unit.Index, -1, false, true, true, 25, SIG_MBS_MH_IU_THERMO_ONOFF);
 
-            if (this.mExternal.GlobalConfig.CommProtocol == MhCommProtocol.CM)
+            if (this.mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 mExternal.CreateMhiObject(currentIdx, currentIdx++, unit.Index, -1, false, true, true, 19, SIG_MBS_MH_IU_EXP_VALVE_STATUS);
                 mExternal.CreateMhiObject(currentIdx, currentIdx++, unit.Index, -1, false, true, true, 20, SIG_MBS_MH_IU_DECISION_FREQ_STATUS);
@@ -2317,35 +2314,35 @@ namespace QuameTix.Projects.Internal_MBS
 
             bool adminV4 = mInternal.AddressMode != MbsAddressMode.V4_COMP;
             // Outside CM, an OU gets no signals, which matches CalculeOuSignalsToAdd returning 0.
-            if (this.mExternal.GlobalConfig.CommProtocol == MhCommProtocol.CM)
+            if (this.mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 // Only the first instance of each measured quantity is enabled, and only outside
                 // V4_COMP. The second, third and fourth instances always start disabled. This
                 // matches GetActiveFromSignal.
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSSOR_1_FREQ, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSSOR_2_FREQ, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSSOR_1_FREQ, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSSOR_2_FREQ, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
 
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_1_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_2_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_3_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_4_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_1_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_2_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_3_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_4_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_TEMP, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_DISCHARGE_PIPE_TEMP_1, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_DISCHARGE_PIPE_TEMP_2, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_CRACNKCASE_1_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_CRACNKCASE_2_TEMP, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_1_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_2_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_3_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_LOW_4_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_1_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_2_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_3_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HEAT_EXCHANGE_HIGH_4_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_TEMP, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_DISCHARGE_PIPE_TEMP_1, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_DISCHARGE_PIPE_TEMP_2, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_CRACNKCASE_1_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_CRACNKCASE_2_TEMP, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
 
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSOR_1_CURRENT, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSOR_2_CURRENT, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, false, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSOR_1_CURRENT, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_COMPRESSOR_2_CURRENT, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, true, false, false, currentSlaveIndex);
 
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HIGH_PRESSURE, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_HIGH_PRESSURE, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
                 // The last call does not increment, so exactly 19 IDs are used, starting at the
                 // insertion point.
-                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_LOW_PRESSURE, currentIdx, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, false, adminV4, currentSlaveIndex);
+                CreateMHMBSObject(-1, unit.Index, SIG_MBS_MH_OU_LOW_PRESSURE, currentIdx, 16, 0, -1, (int)MbsReadWrite.READ, true, true, false, adminV4, currentSlaveIndex);
             }
 
             if (configID == -1)
@@ -2357,7 +2354,7 @@ namespace QuameTix.Projects.Internal_MBS
                 currentIdx = configID;
             }
 
-            if (this.mExternal.GlobalConfig.CommProtocol == MhCommProtocol.CM)
+            if (this.mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 // For OU rows, the MH signal number is the same as SignalSpecIndex.
                 mExternal.CreateMhiObject(currentIdx, currentIdx++, -1, unit.Index, false, true, true, SIG_MBS_MH_OU_COMPRESSSOR_1_FREQ, SIG_MBS_MH_OU_COMPRESSSOR_1_FREQ);
@@ -2443,12 +2440,12 @@ namespace QuameTix.Projects.Internal_MBS
             }
 
             // Generals
-            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_STATUS, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_ONLY, true, true, true, true, currentSlaveIndex);
-            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_ONOFF, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, true, true, true, currentSlaveIndex);
-            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_MODE, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, true, true, true, currentSlaveIndex);
-            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_SETPOINT, currentIdx++, 16, 1, -1, (int)ROW_ACCESS.READ_WRITE, true, true, true, true, currentSlaveIndex, 0);
-            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_FANSPEED, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, true, true, true, currentSlaveIndex);
-            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_LOCK, currentIdx++, 16, 0, -1, (int)ROW_ACCESS.READ_WRITE, true, true, true, true, currentSlaveIndex);
+            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_STATUS, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READ, true, true, true, true, currentSlaveIndex);
+            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_ONOFF, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, true, true, true, currentSlaveIndex);
+            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_MODE, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, true, true, true, currentSlaveIndex);
+            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_SETPOINT, currentIdx++, 16, 1, -1, (int)MbsReadWrite.READWRITE, true, true, true, true, currentSlaveIndex, 0);
+            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_FANSPEED, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, true, true, true, currentSlaveIndex);
+            CreateMHMBSObject(-1, -1, SIG_MBS_MH_ALL_LOCK, currentIdx++, 16, 0, -1, (int)MbsReadWrite.READWRITE, true, true, true, true, currentSlaveIndex);
 
             // Externals
             if (position == -1)
@@ -2817,7 +2814,7 @@ namespace QuameTix.Projects.Internal_MBS
 
         private int CalculeOuSignalsToAdd()
         {
-            if (this.mExternal.GlobalConfig.CommProtocol == MhCommProtocol.CM)
+            if (this.mExternal.GlobalConfig.CommProtocol == MhiCommunicationProtocol.SUPERLINK2)
             {
                 return 19;
             }

@@ -1,10 +1,7 @@
 using QuameTix.JalvirixUtils;
-using QuameTix.IntesisXbl;
-using QuameTix.IntesisXbl.Files;
 using QuameTix.Protocols;
 using QuameTix.Protocols.MH;
 using QuameTix.Protocols.MH.Models;
-using QuameTix.Protocols.MH.Tools;
 using QuameTix.Protocols.WMP;
 using QuameTix.Protocols.WMP.Internal;
 using SelroTor;
@@ -82,7 +79,7 @@ namespace QuameTix.Projects.Internal_WMP
 
             ConstructWMPDicationaryValues();
 
-            OemCodes.Add(IntesisName.INTESISHOME);
+            OemCodes.Add((int)OEM.JalvirixHome);
         }
 
         private void ConstructWMPDicationaryValues()
@@ -1567,14 +1564,14 @@ namespace QuameTix.Projects.Internal_WMP
                     case SIG_WMP_MH_IU_TEMP_SETPOINT:
                         // The ranges here are shown as text only. In Fahrenheit the setpoint is
                         // 16..30ºC converted, which gives 60.8..86ºF.
-                        if (mExternal.GlobalConfig.MhTemperatureUnits == MhTemperatureUnits.ºC)
+                        if (mExternal.GlobalConfig.MhTemperatureUnits == JalvirixMH.MHITemperatureMode.CELSIUS)
                         {
                             return "16..30ºC";
 
                         }
                         return "60,8..86ºF";
                     case SIG_WMP_MH_IU_ROOM_TEMP:
-                        if (mExternal.GlobalConfig.MhTemperatureUnits == MhTemperatureUnits.ºC)
+                        if (mExternal.GlobalConfig.MhTemperatureUnits == JalvirixMH.MHITemperatureMode.CELSIUS)
                         {
                             return "0..30ºC";
                         }

@@ -1,6 +1,4 @@
 using QuameTix.Common_classes;
-using QuameTix.Common_classes.Forms.General;
-using QuameTix.Common_classes.Forms.General.CustomControls;
 using QuameTix.Common_classes.Functionallity.Specific;
 using QuameTix.Common_classes.Models.Consumption;
 using QuameTix.Enums;
@@ -19,6 +17,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
+using QuameTix.Protocols;
 
 namespace QuameTix.Projects.Internal_KNX.RT_AIR
 {
@@ -1500,7 +1499,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
 
             CreateKNXMDObject(-1, -1, SIG_KNX_MD_ALL_ONOFF, idCfg++, false, true, 0, true, true);
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1X)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 // The trailing number is the conversion ID, here operation 0.
                 CreateKNXMDObject(-1, -1, SIG_KNX_MD_ALL_OPMODE_HVAC, idCfg++, false, true, 0, true, true, 0);
@@ -1531,7 +1530,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 idCfg = configID;
             }
             mExternal.CreateMDObject(idCfg, idCfg++, -1, -1, true, true, false, SIG_KNX_MD_ALL_ONOFF, SIG_KNX_MD_ALL_ONOFF);
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1X)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 // The MD signal number comes before the KNX signal constant. All three
                 // operating-mode variants use MD signal 1.
@@ -1676,7 +1675,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_IU_ON_OFF_C, idCfg++, false, true, 0, isVirtual: false);
             CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_IU_ON_OFF_S, idCfg++, true, true, 0, isVirtual: false);
 
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_1X)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_IU_OPMODE_HVAC_C, idCfg++, false, true, 0, isVirtual: false, conversionID: 0);
                 CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_IU_OPMODE_HVAC_S, idCfg++, true, true, 0, isVirtual: false);
@@ -1736,7 +1735,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_IU_FAN_SPEED_ENUM_C, idCfg++, false, true, 0, isVirtual: false, conversionID: 2);
                 CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_IU_FAN_SPEED_ENUM_S, idCfg++, true, true, 0, isVirtual: false);
             }
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2_1BYTE)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 // The conversion ID takes the value of SIG_KNX_MD_IU_HEAT_MODE_S, which is 14.
                 CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_IU_FAN_SPEED_SCAL_C, idCfg++, false, true, 0, isVirtual: false, conversionID: SIG_KNX_MD_IU_HEAT_MODE_S);
@@ -1790,7 +1789,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             {
                 // Operation 16 is applied only for kWh; -1 means no conversion.
                 int conversionIndex = (mExternal.ConsumptionFunc.Units == MeterUnits.KWH) ? 16 : -1;
-                if (mExternal.ConsumptionFunc.SignalMode == ConsumptionMode.COMBINED)
+                if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_CONS_YESTERDAY, idCfg++, false, true, 0, conversionID: conversionIndex);
                     CreateKNXMDObject(unit.Index, -1, SIG_KNX_MD_CONS_TODAY, idCfg++, false, true, 0, conversionID: conversionIndex);
@@ -1835,7 +1834,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             // All operating-mode formats, the cool/heat bit and the mode bits read or write MD
             // signal 1. In PreXBLActions, status objects that share that signal are merged into
             // one link table entry.
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_1X)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 // OPMODE_HVAC_C
                 mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
@@ -2004,7 +2003,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                     sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_ENUM_S,
                     conversionID: 2, true);
             }
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2_1BYTE)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 // FAN_SPEED_SCAL_C
                 mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
@@ -2139,7 +2138,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             if (mExternal.ConsumptionFunc.Enabled)
             {
                 int conversionIndex = (mExternal.ConsumptionFunc.Units == MeterUnits.KWH) ? 16 : -1;
-                if (mExternal.ConsumptionFunc.SignalMode == ConsumptionMode.COMBINED)
+                if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     // CONS_YESTERDAY
                     mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
@@ -2827,7 +2826,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             int result = 0;
 
             result += 3; //Comm_err; OnOff control and status
-            if (opMode.OpmodeDpt == BaseDptHvac.DPT_1X)
+            if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 result += 2;
             }
@@ -2861,7 +2860,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             {
                 result += 2;
             }
-            if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE2_1BYTE)
+            if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 result += 2;
             }
@@ -2895,7 +2894,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
 
             if (mExternal.ConsumptionFunc.Enabled)
             {
-                if (mExternal.ConsumptionFunc.SignalMode == ConsumptionMode.COMBINED)
+                if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                     result += 3;
                 else
                     result += 6;
@@ -3017,7 +3016,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
 
             result += 1; //ON_OFF
 
-            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_1X)
+            if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 result += 1;
             }
@@ -3072,7 +3071,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             form.cb_opModeSetback.Visible = false;
             form.label20.Visible = false;
 
-            if (mInternal.OperatingModeConfig.OpmodeDpt == BaseDptHvac.DPT_1X)
+            if (mInternal.OperatingModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 form.cb_opModeBaseDPT.SelectedIndex = 0;
             }

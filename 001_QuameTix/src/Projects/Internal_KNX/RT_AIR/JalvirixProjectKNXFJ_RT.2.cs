@@ -1,6 +1,5 @@
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
-using QuameTix.Common_classes.Colors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -434,11 +433,11 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
         {
             if (groupID % 2 == 0)
             {
-                return JalvirixColors.GetBaseColor((int)JalvirixColorIndex.BACK_GROUP_STATIC, !true);
+                return JalvirixColors.GetBaseColor(5, !true);
             }
             else
             {
-                return JalvirixColors.GetBaseColor((int)JalvirixColorIndex.BACK_GROUP_STATIC, true);
+                return JalvirixColors.GetBaseColor(5, true);
             }
         }
 

@@ -11,7 +11,6 @@ using QuameTix.Protocols.IR.API;
 using QuameTix.Protocols.IR.API.Models;
 using QuameTix.Common_classes.Functionallity.Encrypt;
 using QuameTix.JalvirixUtils;
-using QuameTix.Helpers;
 
 namespace QuameTix.Protocols.IR.Models
 {
@@ -495,7 +494,7 @@ namespace QuameTix.Protocols.IR.Models
                             FirmApiListModel currentIsIrMnbFw = currentFirmsModel.Items.First(x =>
                                x.AppName == slug);
 
-                            if (currentIsIrMnbFw.Version.ConvertNumericStringToVersion(out version))
+                            if (TypeUtils.ConvertNumericStringToVersion(currentIsIrMnbFw.Version, out version))
                                 return true;
                             else
                             {
