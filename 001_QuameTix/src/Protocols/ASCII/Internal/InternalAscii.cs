@@ -1002,7 +1002,7 @@ namespace QuameTix.Protocols.ASCII.Internal
         /// are numbered in row order from startIndex by increment, so start 1 and increment 2 give
         /// D0001, D0003 and so on.
         /// </summary>
-        internal bool AutoASCIIString(int startIndex, int increment, DataGridViewSelectedCellCollection cellCollection, int colOffset)
+        internal bool AutoASCIIString(int startIndex, int increment, DataGridViewSelectedCellCollection cellCollection, int colOffset = 0)
         {
             List<DataGridViewCell> cells = new List<DataGridViewCell>();
             foreach (DataGridViewCell c in cellCollection)

@@ -1771,7 +1771,7 @@ namespace QuameTix.Protocols.I4B.Internal
             excelProcess = false;
         }
 
-        public void CreateI4BObject(int idxConfig, int idxExternal, string description, bool enabled, int deviceIndex, int widgetIndex, int bitIndex, bool isFixed, bool isVirtual, bool isGeneral, int conversionID = -1, bool conversionInverted = false)
+        public void CreateI4BObject(int idxConfig, int idxExternal, string description = "", bool enabled = true, int deviceIndex = -1, int widgetIndex = -1, int bitIndex = -1, bool isFixed = false, bool isVirtual = false, bool isGeneral = false, int conversionID = -1, bool conversionInverted = false)
         {
             I4BObject item = new I4BObject
             {

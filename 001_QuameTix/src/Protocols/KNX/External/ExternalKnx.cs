@@ -810,7 +810,11 @@ namespace QuameTix.Protocols.KNX.External
             return objNode;
         }
 
-        public void CreateKNXObject(int idxConfig, int idxExternal, string dptString, string description, bool U, bool T, bool Ri, bool W, bool R, bool enabled, int priority, int type, int updateGA, string sendingAddress = null, string listeningAddress = "")
+        /// <summary>
+        /// The defaults are those of a new grid row: a 1-bit switch that updates and is written
+        /// (U and W), enabled, low priority.
+        /// </summary>
+        public void CreateKNXObject(int idxConfig, int idxExternal, string dptString = "1.001: switch", string description = "", bool U = true, bool T = false, bool Ri = false, bool W = true, bool R = false, bool enabled = true, int priority = 3, int type = 0, int updateGA = 0, string sendingAddress = null, string listeningAddress = "")
         {
             KnxComObject _obj = new KnxComObject();
             _obj.ConfigID = (short)idxConfig;
@@ -1258,7 +1262,7 @@ namespace QuameTix.Protocols.KNX.External
             KnxObjects[objectID] = _obj;
         }
 
-        public string ExtractDescriptionFromESF(DataGridViewRow row, bool descGP, bool descGS, bool descGA, bool descObjName, string separator, int maxSize)
+        public string ExtractDescriptionFromESF(DataGridViewRow row, bool descGP, bool descGS, bool descGA, bool descObjName, string separator, int maxSize = -1)
         {
             string description = "";
             if (descGP)

@@ -477,10 +477,11 @@ namespace QuameTix.Protocols.KNX.Internal
 
         /// <summary>
         /// Appends a new object at the end of KnxObjects. Indexes are stored as short, so values
-        /// above 32767 wrap.
+        /// above 32767 wrap. The defaults are those of a new grid row (U and W, enabled, low
+        /// priority, next free sending address).
         /// </summary>
-        public void CreateKNXObject(int idxConfig, int idxExternal, string dptString, string description, bool U, bool T,
-            bool Ri, bool W, bool R, bool enabled, int priority, int updateGA, string sendingAddress, string listeningAddress, bool isFixed, bool isVirtual, bool isGeneral = false, string allowedValues = "", int conversionID = -1, bool conversionInverted = false)
+        public void CreateKNXObject(int idxConfig, int idxExternal, string dptString, string description, bool U = true, bool T = false,
+            bool Ri = false, bool W = true, bool R = false, bool enabled = true, int priority = 3, int updateGA = 0, string sendingAddress = null, string listeningAddress = "", bool isFixed = false, bool isVirtual = false, bool isGeneral = false, string allowedValues = "", int conversionID = -1, bool conversionInverted = false)
         {
             var temp = new KnxComObject();
             temp.Description = description;

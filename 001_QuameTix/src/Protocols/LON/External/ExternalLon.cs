@@ -873,7 +873,7 @@ namespace QuameTix.Protocols.LON.External
         /// ConfigID and ExternalID are stored as short, so indexes above 32767 wrap. ConversionID
         /// starts at 0xFF, which means none.
         /// </summary>
-        public void CreateLONObject(int idxConfig, int idxExternal, int deviceIndex, int address, int rwMode, int snvtIndex, int snvtItem, bool isVirtual, bool isFixed)
+        public void CreateLONObject(int idxConfig, int idxExternal, int deviceIndex, int address, int rwMode, int snvtIndex, int snvtItem, bool isVirtual = false, bool isFixed = false)
         {
             LonObject auxObject = new LonObject
             {
