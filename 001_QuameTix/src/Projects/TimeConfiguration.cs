@@ -43,7 +43,7 @@ namespace QuameTix.Projects
         /// <summary>
         /// Index of UTC in the list, the default zone.
         /// </summary>
-        internal static readonly uint UtcIndex = (uint)Array.IndexOf(OffsetsMinutes, 0);
+        public static readonly uint UtcIndex = (uint)Array.IndexOf(OffsetsMinutes, 0);
 
         private static List<IntesisTimeZone> _timeZones;
 
