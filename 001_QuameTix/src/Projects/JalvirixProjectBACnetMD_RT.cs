@@ -1896,7 +1896,7 @@ namespace QuameTix.Projects
             mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, JalvirixMD.SIG_IU_ONOFF, SIG_BAC_MD_ONOFF_C);
 
             // 2 - MODE_READ
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_MODE, SIG_BAC_MD_MODE_S, convIndex: 0, invertedConv: true);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_MODE, SIG_BAC_MD_MODE_S, conversionID: 0, conversionInverted: true);
 
             // 3 - MODE_WRITE
             mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, JalvirixMD.SIG_IU_MODE, SIG_BAC_MD_MODE_C);
@@ -1908,13 +1908,13 @@ namespace QuameTix.Projects
             mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, JalvirixMD.SIG_IU_SETPOINT, SIG_BAC_MD_SETPOINT_C);
 
             // 6 - FANSPEED_READ
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_FANSPEED, SIG_BAC_MD_FANSPEED_S, convIndex: 1, invertedConv: true);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_FANSPEED, SIG_BAC_MD_FANSPEED_S, conversionID: 1, conversionInverted: true);
 
             // 7 - FANSPEED_WRITE
             mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, JalvirixMD.SIG_IU_FANSPEED, SIG_BAC_MD_FANSPEED_C);
 
             // 8 - VANEPOS_READ
-            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_VANES_UD, SIG_BAC_MD_VANEPOS_S, convIndex: 2, invertedConv: true);
+            mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_VANES_UD, SIG_BAC_MD_VANEPOS_S, conversionID: 2, conversionInverted: true);
 
             // 9 - VANEPOS_WRITE
             mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, false, JalvirixMD.SIG_IU_VANES_UD, SIG_BAC_MD_VANEPOS_C);
@@ -1939,20 +1939,20 @@ namespace QuameTix.Projects
                 if (this.mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     // Total consumption
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_YEST, SIG_BAC_MD_CONS_YESTERDAY, convIndex: convIndex, invertedConv: true);
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TODAY, SIG_BAC_MD_CONS_TODAY, convIndex: convIndex, invertedConv: true);
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TOTAL, SIG_BAC_MD_CONS_TOTAL, convIndex: convIndex, invertedConv: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_YEST, SIG_BAC_MD_CONS_YESTERDAY, conversionID: convIndex, conversionInverted: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TODAY, SIG_BAC_MD_CONS_TODAY, conversionID: convIndex, conversionInverted: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TOTAL, SIG_BAC_MD_CONS_TOTAL, conversionID: convIndex, conversionInverted: true);
                 }
                 else
                 {
                     // Heat / Cool consumption
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_YEST_HEAT, 20, convIndex: convIndex, invertedConv: true);
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TODAY_HEAT, SIG_BAC_MD_CONS_TODAY_HEAT, convIndex: convIndex, invertedConv: true);
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TOTAL_HEAT, SIG_BAC_MD_CONS_TOTAL_HEAT, convIndex: convIndex, invertedConv: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_YEST_HEAT, 20, conversionID: convIndex, conversionInverted: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TODAY_HEAT, SIG_BAC_MD_CONS_TODAY_HEAT, conversionID: convIndex, conversionInverted: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TOTAL_HEAT, SIG_BAC_MD_CONS_TOTAL_HEAT, conversionID: convIndex, conversionInverted: true);
 
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_YEST_COOL, SIG_BAC_MD_CONS_YESTERDAY_COOL, convIndex: convIndex, invertedConv: true);
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TODAY_COOL, 24, convIndex: convIndex, invertedConv: true);
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TOTAL_COOL, SIG_BAC_MD_CONS_TOTAL_COOL, convIndex: convIndex, invertedConv: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_YEST_COOL, SIG_BAC_MD_CONS_YESTERDAY_COOL, conversionID: convIndex, conversionInverted: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TODAY_COOL, 24, conversionID: convIndex, conversionInverted: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TOTAL_COOL, SIG_BAC_MD_CONS_TOTAL_COOL, conversionID: convIndex, conversionInverted: true);
                 }
             }
         }

@@ -1937,18 +1937,18 @@ namespace QuameTix.Projects
                 {
                     // inverseDecimals with divType 2 pairs with the BACnet side's conversion ID 2,
                     // so kWh values get the decimal handling and Wh values do not.
-                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_CURRTEMP, SIG_BAC_SM_CONS_YESTERDAY, divType: dec, inverseDecimals: true);
-                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_SETPOINT_EHS_C, SIG_BAC_SM_CONS_TODAY, divType: dec, inverseDecimals: true);
-                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_SETPOINT_HT_C, SIG_BAC_SM_CONS_TOTAL, divType: dec, inverseDecimals: true);
+                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_CURRTEMP, SIG_BAC_SM_CONS_YESTERDAY, conversionID: dec, conversionInverted: true);
+                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_SETPOINT_EHS_C, SIG_BAC_SM_CONS_TODAY, conversionID: dec, conversionInverted: true);
+                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_SETPOINT_HT_C, SIG_BAC_SM_CONS_TOTAL, conversionID: dec, conversionInverted: true);
                 }
                 else
                 {
-                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_SETPOINT_HE_S, SIG_BAC_SM_CONS_YESTERDAY_HEAT, divType: dec, inverseDecimals: true);
-                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_MODE_EHT_C, SIG_BAC_SM_CONS_TODAY_HEAT, divType: dec, inverseDecimals: true);
-                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_MODE_HEHT_C, SIG_BAC_SM_CONS_TOTAL_HEAT, divType: dec, inverseDecimals: true);
-                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_SETPOINT_HE_C, SIG_BAC_SM_CONS_YESTERDAY_COOL, divType: dec, inverseDecimals: true);
-                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_SETPOINT_EHS_S, SIG_BAC_SM_CONS_TODAY_COOL, divType: dec, inverseDecimals: true);
-                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_SETPOINT_HT_S, SIG_BAC_SM_CONS_TOTAL_COOL, divType: dec, inverseDecimals: true);
+                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_SETPOINT_HE_S, SIG_BAC_SM_CONS_YESTERDAY_HEAT, conversionID: dec, conversionInverted: true);
+                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_MODE_EHT_C, SIG_BAC_SM_CONS_TODAY_HEAT, conversionID: dec, conversionInverted: true);
+                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_MODE_HEHT_C, SIG_BAC_SM_CONS_TOTAL_HEAT, conversionID: dec, conversionInverted: true);
+                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_SETPOINT_HE_C, SIG_BAC_SM_CONS_YESTERDAY_COOL, conversionID: dec, conversionInverted: true);
+                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_SETPOINT_EHS_S, SIG_BAC_SM_CONS_TODAY_COOL, conversionID: dec, conversionInverted: true);
+                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, SIG_BAC_SM_HOTWATER_SETPOINT_HT_S, SIG_BAC_SM_CONS_TOTAL_COOL, conversionID: dec, conversionInverted: true);
                 }
 
             }

@@ -400,33 +400,32 @@ namespace QuameTix.Projects
                 // Arguments are evaluated left to right, so the first gets signalID before the
                 // increment and the second gets it after. Example: with signalID 12, the call
                 // receives 12 and 13, and signalID is left at 13.
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 0, sig1: 0, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 0, sig1: 1, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 0, 0, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 0, 1, conversionID: -1);
                 if (unit.Type != SmUnitType.HT)
                 {
                     if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
                     {
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: 2, sig2: -1);
-                        // exchange_sig2 with a second signal marks a status object that also
-                        // carries a value beside its own signal. Control objects always pass sig2
-                        // -1. The sig2 numbers match the extra argument given to the paired
-                        // control object in the first pass.
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: 3, sig2: 0, exchange_sig2: true);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, 2, conversionID: -1);
+                        // A status object takes an inverted conversion; control objects pass no
+                        // conversion (-1). The conversion numbers match the extra argument given
+                        // to the paired control object in the first pass.
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, 3, conversionID: 0, conversionInverted: true);
                     }
                     else if (opMode.OpmodeDpt == BaseDptHvac.DPT_5X)
                     {
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: 4, sig2: -1);
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: 5, sig2: -1);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, 4, conversionID: -1);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, 5, conversionID: -1);
                     }
                     else if (opMode.OpmodeDpt == BaseDptHvac.DPT_5X_LEG_ME)
                     {
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: 6, sig2: -1);
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: 7, sig2: SIG_KNX_SM_IU_C_MODE_COOL, exchange_sig2: true);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, 6, conversionID: -1);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, 7, conversionID: SIG_KNX_SM_IU_C_MODE_COOL, conversionInverted: true);
                     }
                     if (opMode.Dpt1100Enabled)
                     {
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: 8, sig2: -1);
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: 9, sig2: 2, exchange_sig2: true);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, 8, conversionID: -1);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, 9, conversionID: 2, conversionInverted: true);
                     }
                 }
 
@@ -434,8 +433,8 @@ namespace QuameTix.Projects
                 // signals 10 and MODEON_COOL.
                 if (opMode.Dpt5001Enabled && unit.Type != SmUnitType.HT)
                 {
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_FANSPEED_SCALE, sig1: 10, sig2: -1);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_FANSPEED_LOW, sig1: SIG_KNX_SM_IU_C_MODEON_COOL, sig2: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_FANSPEED_SCALE, 10, conversionID: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_FANSPEED_LOW, SIG_KNX_SM_IU_C_MODEON_COOL, conversionID: -1);
                 }
 
                 // Mirrors the first pass's bit-mode layouts one-to-one, with control objects not
@@ -444,278 +443,278 @@ namespace QuameTix.Projects
                 {
                     if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.EHS || unit.Type == SmUnitType.AHU || unit.Type == SmUnitType.ERV_PLUS)
                     {
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: SIG_KNX_SM_IU_C_MODE_AUTO, sig2: -1);
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: SIG_KNX_SM_IU_S_MODE_AUTO, sig2: 3, exchange_sig2: true);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, SIG_KNX_SM_IU_C_MODE_AUTO, conversionID: -1);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, SIG_KNX_SM_IU_S_MODE_AUTO, conversionID: 3, conversionInverted: true);
                     }
                     if (unit.Type != SmUnitType.HT)
                     {
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: SIG_KNX_SM_IU_C_MODE_HEAT, sig2: -1);
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: SIG_KNX_SM_IU_S_MODE_HEAT, sig2: 4, exchange_sig2: true);
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: SIG_KNX_SM_IU_C_MODE_COOL, sig2: -1);
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: SIG_KNX_SM_IU_S_MODE_COOL, sig2: 5, exchange_sig2: true);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, SIG_KNX_SM_IU_C_MODE_HEAT, conversionID: -1);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, SIG_KNX_SM_IU_S_MODE_HEAT, conversionID: 4, conversionInverted: true);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, SIG_KNX_SM_IU_C_MODE_COOL, conversionID: -1);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, SIG_KNX_SM_IU_S_MODE_COOL, conversionID: 5, conversionInverted: true);
                     }
                     if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU)
                     {
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: SIG_KNX_SM_IU_C_MODE_FAN, sig2: -1);
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: SIG_KNX_SM_IU_S_MODE_FAN, sig2: 6, exchange_sig2: true);
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: SIG_KNX_SM_IU_C_MODE_DRY, sig2: -1);
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: SIG_KNX_SM_IU_S_MODE_DRY, sig2: 7, exchange_sig2: true);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, SIG_KNX_SM_IU_C_MODE_FAN, conversionID: -1);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, SIG_KNX_SM_IU_S_MODE_FAN, conversionID: 6, conversionInverted: true);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, SIG_KNX_SM_IU_C_MODE_DRY, conversionID: -1);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, SIG_KNX_SM_IU_S_MODE_DRY, conversionID: 7, conversionInverted: true);
                     }
                 }
                 else if (opMode.BitControlEnabled)
                 {
                     if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.EHS || unit.Type == SmUnitType.AHU || unit.Type == SmUnitType.ERV_PLUS)
                     {
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: SIG_KNX_SM_IU_C_MODE_AUTO, sig2: -1);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, SIG_KNX_SM_IU_C_MODE_AUTO, conversionID: -1);
                     }
                     if (unit.Type != SmUnitType.HT)
                     {
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: SIG_KNX_SM_IU_C_MODE_HEAT, sig2: -1);
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: SIG_KNX_SM_IU_C_MODE_COOL, sig2: -1);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, SIG_KNX_SM_IU_C_MODE_HEAT, conversionID: -1);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, SIG_KNX_SM_IU_C_MODE_COOL, conversionID: -1);
                     }
                     if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU)
                     {
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: SIG_KNX_SM_IU_C_MODE_FAN, sig2: -1);
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: SIG_KNX_SM_IU_C_MODE_DRY, sig2: -1);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, SIG_KNX_SM_IU_C_MODE_FAN, conversionID: -1);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, SIG_KNX_SM_IU_C_MODE_DRY, conversionID: -1);
                     }
                 }
                 else if (opMode.BitStatusEnabled)
                 {
                     if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.EHS || unit.Type == SmUnitType.AHU || unit.Type == SmUnitType.ERV_PLUS)
                     {
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: SIG_KNX_SM_IU_S_MODE_AUTO, sig2: 3, exchange_sig2: true);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, SIG_KNX_SM_IU_S_MODE_AUTO, conversionID: 3, conversionInverted: true);
                     }
                     if (unit.Type != SmUnitType.HT)
                     {
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: SIG_KNX_SM_IU_S_MODE_HEAT, sig2: 4, exchange_sig2: true);
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: SIG_KNX_SM_IU_S_MODE_COOL, sig2: 5, exchange_sig2: true);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, SIG_KNX_SM_IU_S_MODE_HEAT, conversionID: 4, conversionInverted: true);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, SIG_KNX_SM_IU_S_MODE_COOL, conversionID: 5, conversionInverted: true);
                     }
                     if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU)
                     {
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: SIG_KNX_SM_IU_S_MODE_FAN, sig2: 6, exchange_sig2: true);
-                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: SIG_KNX_SM_IU_S_MODE_DRY, sig2: 7, exchange_sig2: true);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, SIG_KNX_SM_IU_S_MODE_FAN, conversionID: 6, conversionInverted: true);
+                        mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, SIG_KNX_SM_IU_S_MODE_DRY, conversionID: 7, conversionInverted: true);
                     }
                 }
                 if (unit.Type == SmUnitType.CHILLER)
                 {
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: SIG_KNX_SM_IU_C_MODE_COOLSTORAGE, sig2: -1);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: SIG_KNX_SM_IU_S_MODE_COOLSTORAGE, sig2: 8, exchange_sig2: true);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 1, sig1: SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, sig2: -1);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 1, sig1: SIG_KNX_SM_IU_S_MODE_HEATSTORAGE, sig2: 9, exchange_sig2: true);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, SIG_KNX_SM_IU_C_MODE_COOLSTORAGE, conversionID: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, SIG_KNX_SM_IU_S_MODE_COOLSTORAGE, conversionID: 8, conversionInverted: true);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 1, SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, conversionID: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 1, SIG_KNX_SM_IU_S_MODE_HEATSTORAGE, conversionID: 9, conversionInverted: true);
                 }
             }
-            // Mirrors the IU fan-speed block of the first pass. All fan objects share octet 3.
+            // Mirrors the IU fan-speed block of the first pass. All fan objects share signal 3.
             if (unit.Type == SmUnitType.IU)
             {
                 if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1)
                 {
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 3, sig1: SIG_KNX_SM_IU_C_FANSPEED_ENUM, sig2: -1);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 3, sig1: SIG_KNX_SM_IU_S_FANSPEED_ENUM, sig2: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 3, SIG_KNX_SM_IU_C_FANSPEED_ENUM, conversionID: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 3, SIG_KNX_SM_IU_S_FANSPEED_ENUM, conversionID: -1);
                 }
                 if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
                 {
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 3, sig1: SIG_KNX_SM_IU_C_FANSPEED_SCALE, sig2: -1);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 3, sig1: SIG_KNX_SM_IU_S_FANSPEED_SCALE, sig2: SIG_KNX_SM_IU_C_MODEON_COOL, exchange_sig2: true);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 3, SIG_KNX_SM_IU_C_FANSPEED_SCALE, conversionID: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 3, SIG_KNX_SM_IU_S_FANSPEED_SCALE, conversionID: SIG_KNX_SM_IU_C_MODEON_COOL, conversionInverted: true);
                 }
                 if (fanSpeed.BitControlEnabled && fanSpeed.BitStatusEnabled)
                 {
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 3, sig1: SIG_KNX_SM_IU_C_FANSPEED_LOW, sig2: -1);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 3, sig1: SIG_KNX_SM_IU_S_FANSPEED_LOW, sig2: 4, exchange_sig2: true);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 3, sig1: SIG_KNX_SM_IU_C_FANSPEED_MID, sig2: -1);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 3, sig1: SIG_KNX_SM_IU_S_FANSPEED_MID, sig2: 7, exchange_sig2: true);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 3, sig1: SIG_KNX_SM_IU_C_FANSPEED_HIGH, sig2: -1);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 3, sig1: SIG_KNX_SM_IU_S_FANSPEED_HIGH, sig2: 6, exchange_sig2: true);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 3, SIG_KNX_SM_IU_C_FANSPEED_LOW, conversionID: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 3, SIG_KNX_SM_IU_S_FANSPEED_LOW, conversionID: 4, conversionInverted: true);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 3, SIG_KNX_SM_IU_C_FANSPEED_MID, conversionID: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 3, SIG_KNX_SM_IU_S_FANSPEED_MID, conversionID: 7, conversionInverted: true);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 3, SIG_KNX_SM_IU_C_FANSPEED_HIGH, conversionID: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 3, SIG_KNX_SM_IU_S_FANSPEED_HIGH, conversionID: 6, conversionInverted: true);
                 }
                 else if (fanSpeed.BitControlEnabled)
                 {
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 3, sig1: SIG_KNX_SM_IU_C_FANSPEED_LOW, sig2: -1);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 3, sig1: SIG_KNX_SM_IU_C_FANSPEED_MID, sig2: -1);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 3, sig1: SIG_KNX_SM_IU_C_FANSPEED_HIGH, sig2: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 3, SIG_KNX_SM_IU_C_FANSPEED_LOW, conversionID: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 3, SIG_KNX_SM_IU_C_FANSPEED_MID, conversionID: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 3, SIG_KNX_SM_IU_C_FANSPEED_HIGH, conversionID: -1);
                 }
                 else if (fanSpeed.BitStatusEnabled)
                 {
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 3, sig1: SIG_KNX_SM_IU_S_FANSPEED_LOW, sig2: 4, exchange_sig2: true);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 3, sig1: SIG_KNX_SM_IU_S_FANSPEED_MID, sig2: 7, exchange_sig2: true);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 3, sig1: SIG_KNX_SM_IU_S_FANSPEED_HIGH, sig2: 6, exchange_sig2: true);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 3, SIG_KNX_SM_IU_S_FANSPEED_LOW, conversionID: 4, conversionInverted: true);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 3, SIG_KNX_SM_IU_S_FANSPEED_MID, conversionID: 7, conversionInverted: true);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 3, SIG_KNX_SM_IU_S_FANSPEED_HIGH, conversionID: 6, conversionInverted: true);
                 }
                 if (fanSpeed.AutoEnabled)
                 {
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 3, sig1: SIG_KNX_SM_IU_C_FANSPEED_MANAUTO, sig2: -1);
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 3, sig1: SIG_KNX_SM_IU_S_FANSPEED_MANAUTO, sig2: 1, exchange_sig2: true);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 3, SIG_KNX_SM_IU_C_FANSPEED_MANAUTO, conversionID: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 3, SIG_KNX_SM_IU_S_FANSPEED_MANAUTO, conversionID: 1, conversionInverted: true);
                 }
             }
 
             if (unit.Type == SmUnitType.IU)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 4, sig1: SIG_KNX_SM_IU_C_VANES_SWING, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 4, sig1: SIG_KNX_SM_IU_S_VANES_SWING, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 4, SIG_KNX_SM_IU_C_VANES_SWING, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 4, SIG_KNX_SM_IU_S_VANES_SWING, conversionID: -1);
             }
             // The condition must match the first pass exactly, including the EHS sensor check.
             if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU || (unit.Type == SmUnitType.EHS && unit.TempSensor == SmTempSensor.ENABLED))
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 2, sig1: SIG_KNX_SM_IU_C_SETPOINT, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 2, sig1: SIG_KNX_SM_IU_S_SETPOINT, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 5, sig1: SIG_KNX_SM_IU_S_AC_TEMP, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 2, SIG_KNX_SM_IU_C_SETPOINT, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 2, SIG_KNX_SM_IU_S_SETPOINT, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 5, SIG_KNX_SM_IU_S_AC_TEMP, conversionID: -1);
                 if (knxTempSensor.Enabled)
                 {
-                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_FANSPEED_LOW, sig1: SIG_KNX_SM_IU_C_KNX_TEMP, sig2: -1);
+                    mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_FANSPEED_LOW, SIG_KNX_SM_IU_C_KNX_TEMP, conversionID: -1);
                 }
             }
             if (unit.Type == SmUnitType.IU)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 6, sig1: SIG_KNX_SM_IU_C_DISCH_SETPOINT_COOL_IU, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 6, sig1: SIG_KNX_SM_IU_S_DISCH_SETPOINT_COOL_IU, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 6, SIG_KNX_SM_IU_C_DISCH_SETPOINT_COOL_IU, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 6, SIG_KNX_SM_IU_S_DISCH_SETPOINT_COOL_IU, conversionID: -1);
             }
             else if (unit.Type == SmUnitType.AHU)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 6, sig1: SIG_KNX_SM_IU_C_DISCH_SETPOINT_COOL_AHU, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 6, sig1: SIG_KNX_SM_IU_S_DISCH_SETPOINT_COOL_AHU, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 6, SIG_KNX_SM_IU_C_DISCH_SETPOINT_COOL_AHU, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 6, SIG_KNX_SM_IU_S_DISCH_SETPOINT_COOL_AHU, conversionID: -1);
             }
             if (unit.Type == SmUnitType.IU)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 7, sig1: SIG_KNX_SM_IU_C_DISCH_SETPOINT_HEAT_IU, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 7, sig1: SIG_KNX_SM_IU_S_DISCH_SETPOINT_HEAT_IU, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 7, SIG_KNX_SM_IU_C_DISCH_SETPOINT_HEAT_IU, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 7, SIG_KNX_SM_IU_S_DISCH_SETPOINT_HEAT_IU, conversionID: -1);
             }
             else if (unit.Type == SmUnitType.AHU)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: 7, sig1: SIG_KNX_SM_IU_C_DISCH_SETPOINT_HEAT_AHU, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 7, sig1: SIG_KNX_SM_IU_S_DISCH_SETPOINT_HEAT_AHU, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, 7, SIG_KNX_SM_IU_C_DISCH_SETPOINT_HEAT_AHU, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 7, SIG_KNX_SM_IU_S_DISCH_SETPOINT_HEAT_AHU, conversionID: -1);
             }
             if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 8, sig1: SIG_KNX_SM_IU_S_DISCH_CURRTEMP, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 8, SIG_KNX_SM_IU_S_DISCH_CURRTEMP, conversionID: -1);
             }
             // Created for every unit type, like its partner in the first pass.
-            mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 9, sig1: SIG_KNX_SM_IU_S_ERROR_CODE, sig2: -1);
+            mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 9, SIG_KNX_SM_IU_S_ERROR_CODE, conversionID: -1);
             if (unit.Type == SmUnitType.CHILLER)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: 10, sig1: SIG_KNX_SM_IU_S_ERROR_CHILLERERROR, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_MODEON_COOL, sig1: SIG_KNX_SM_IU_S_ERROR_CHILLERNUM, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, 10, SIG_KNX_SM_IU_S_ERROR_CHILLERERROR, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_MODEON_COOL, SIG_KNX_SM_IU_S_ERROR_CHILLERNUM, conversionID: -1);
             }
             if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU || unit.Type == SmUnitType.ERV || unit.Type == SmUnitType.ERV_PLUS)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_MODE_AUTO, sig1: SIG_KNX_SM_IU_S_FILTER_SIGN, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_MODE_AUTO, SIG_KNX_SM_IU_S_FILTER_SIGN, conversionID: -1);
             }
             if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.ERV || unit.Type == SmUnitType.ERV_PLUS)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_MODE_AUTO, sig1: SIG_KNX_SM_IU_C_FILTER_RESET, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_MODE_AUTO, SIG_KNX_SM_IU_C_FILTER_RESET, conversionID: -1);
             }
-            mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_MODE_HEAT, sig1: SIG_KNX_SM_IU_S_COMM_STATUS, sig2: -1);
-            mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_MODE_HEAT, sig1: SIG_KNX_SM_IU_C_RC_DISABLED, sig2: -1);
-            mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_MODE_HEAT, sig1: SIG_KNX_SM_IU_S_RC_DISABLED, sig2: -1);
+            mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_MODE_HEAT, SIG_KNX_SM_IU_S_COMM_STATUS, conversionID: -1);
+            mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_MODE_HEAT, SIG_KNX_SM_IU_C_RC_DISABLED, conversionID: -1);
+            mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_MODE_HEAT, SIG_KNX_SM_IU_S_RC_DISABLED, conversionID: -1);
             if (unit.Type == SmUnitType.IU)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_MODE_COOL, sig1: SIG_KNX_SM_IU_C_BUZZERSOUND, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_MODE_COOL, SIG_KNX_SM_IU_C_BUZZERSOUND, conversionID: -1);
             }
-            mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_MODE_COOL, sig1: SIG_KNX_SM_IU_S_TYPE, sig2: -1);
+            mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_MODE_COOL, SIG_KNX_SM_IU_S_TYPE, conversionID: -1);
             if (unit.Type == SmUnitType.HE || unit.Type == SmUnitType.HT || unit.Type == SmUnitType.EHS)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_MODE_FAN, sig1: SIG_KNX_SM_IU_C_HW_ONOFF, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_MODE_FAN, sig1: SIG_KNX_SM_IU_S_HW_ONOFF, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_MODE_FAN, SIG_KNX_SM_IU_C_HW_ONOFF, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_MODE_FAN, SIG_KNX_SM_IU_S_HW_ONOFF, conversionID: -1);
             }
             if (unit.Type == SmUnitType.HE || unit.Type == SmUnitType.HT)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_MODE_FAN, sig1: SIG_KNX_SM_IU_C_HW_MODE_HEHT, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_MODE_FAN, sig1: SIG_KNX_SM_IU_S_HW_MODE_HEHT, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_MODE_FAN, SIG_KNX_SM_IU_C_HW_MODE_HEHT, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_MODE_FAN, SIG_KNX_SM_IU_S_HW_MODE_HEHT, conversionID: -1);
             }
             if (unit.Type == SmUnitType.EHS)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_MODE_FAN, sig1: SIG_KNX_SM_IU_C_HW_MODE_EHS, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_MODE_FAN, sig1: SIG_KNX_SM_IU_S_HW_MODE_EHS, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_MODE_FAN, SIG_KNX_SM_IU_C_HW_MODE_EHS, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_MODE_FAN, SIG_KNX_SM_IU_S_HW_MODE_EHS, conversionID: -1);
             }
             if (unit.Type == SmUnitType.HE || unit.Type == SmUnitType.HT || unit.Type == SmUnitType.EHS)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_MODE_FAN, sig1: SIG_KNX_SM_IU_C_HW_ECOMODE, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_MODE_FAN, sig1: SIG_KNX_SM_IU_S_HW_ECOMODE, sig2: 3, exchange_sig2: true);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_MODE_FAN, sig1: SIG_KNX_SM_IU_C_HW_STANDBYMODE, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_MODE_FAN, sig1: SIG_KNX_SM_IU_S_HW_STANDBYMODE, sig2: 4, exchange_sig2: true);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_MODE_FAN, sig1: SIG_KNX_SM_IU_C_HW_POWERMODE, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_MODE_FAN, sig1: SIG_KNX_SM_IU_S_HW_POWERMODE, sig2: 7, exchange_sig2: true);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_MODE_FAN, SIG_KNX_SM_IU_C_HW_ECOMODE, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_MODE_FAN, SIG_KNX_SM_IU_S_HW_ECOMODE, conversionID: 3, conversionInverted: true);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_MODE_FAN, SIG_KNX_SM_IU_C_HW_STANDBYMODE, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_MODE_FAN, SIG_KNX_SM_IU_S_HW_STANDBYMODE, conversionID: 4, conversionInverted: true);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_MODE_FAN, SIG_KNX_SM_IU_C_HW_POWERMODE, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_MODE_FAN, SIG_KNX_SM_IU_S_HW_POWERMODE, conversionID: 7, conversionInverted: true);
             }
             if (unit.Type == SmUnitType.EHS)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_MODE_FAN, sig1: SIG_KNX_SM_IU_C_HW_FORCEMODE, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_MODE_FAN, sig1: SIG_KNX_SM_IU_S_HW_FORCEMODE, sig2: 6, exchange_sig2: true);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_MODE_FAN, SIG_KNX_SM_IU_C_HW_FORCEMODE, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_MODE_FAN, SIG_KNX_SM_IU_S_HW_FORCEMODE, conversionID: 6, conversionInverted: true);
             }
             if (unit.Type == SmUnitType.HE)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_MODE_DRY, sig1: SIG_KNX_SM_IU_C_HW_SETPOINT_HE, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_MODE_DRY, sig1: SIG_KNX_SM_IU_S_HW_SETPOINT_HE, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_MODE_DRY, SIG_KNX_SM_IU_C_HW_SETPOINT_HE, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_MODE_DRY, SIG_KNX_SM_IU_S_HW_SETPOINT_HE, conversionID: -1);
             }
             else if (unit.Type == SmUnitType.HT)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_MODE_DRY, sig1: SIG_KNX_SM_IU_C_HW_SETPOINT_HT, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_MODE_DRY, sig1: SIG_KNX_SM_IU_S_HW_SETPOINT_HT, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_MODE_DRY, SIG_KNX_SM_IU_C_HW_SETPOINT_HT, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_MODE_DRY, SIG_KNX_SM_IU_S_HW_SETPOINT_HT, conversionID: -1);
             }
             else if (unit.Type == SmUnitType.EHS)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_MODE_DRY, sig1: SIG_KNX_SM_IU_C_HW_SETPOINT_EHS, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_MODE_DRY, sig1: SIG_KNX_SM_IU_S_HW_SETPOINT_EHS, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_MODE_DRY, SIG_KNX_SM_IU_C_HW_SETPOINT_EHS, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_MODE_DRY, SIG_KNX_SM_IU_S_HW_SETPOINT_EHS, conversionID: -1);
             }
             if (unit.Type == SmUnitType.HE || unit.Type == SmUnitType.HT || unit.Type == SmUnitType.EHS)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_MODE_DRY, sig1: SIG_KNX_SM_IU_S_HW_CURRTEMP, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_MODE_COOLSTORAGE, sig1: SIG_KNX_SM_IU_S_WI_TEMP, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_MODE_COOLSTORAGE, sig1: SIG_KNX_SM_IU_S_WO_TEMP, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_MODE_DRY, SIG_KNX_SM_IU_S_HW_CURRTEMP, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_MODE_COOLSTORAGE, SIG_KNX_SM_IU_S_WI_TEMP, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_MODE_COOLSTORAGE, SIG_KNX_SM_IU_S_WO_TEMP, conversionID: -1);
             }
             if (unit.Type == SmUnitType.HE)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, sig1: SIG_KNX_SM_IU_C_WO_SETPOINT_HE, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, sig1: SIG_KNX_SM_IU_S_WO_SETPOINT_HE, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, SIG_KNX_SM_IU_C_WO_SETPOINT_HE, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, SIG_KNX_SM_IU_S_WO_SETPOINT_HE, conversionID: -1);
             }
             else if (unit.Type == SmUnitType.HT)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, sig1: SIG_KNX_SM_IU_C_WO_SETPOINT_HT, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, sig1: SIG_KNX_SM_IU_S_WO_SETPOINT_HT, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, SIG_KNX_SM_IU_C_WO_SETPOINT_HT, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, SIG_KNX_SM_IU_S_WO_SETPOINT_HT, conversionID: -1);
             }
             else if (unit.Type == SmUnitType.EHS)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, sig1: SIG_KNX_SM_IU_C_WO_SETPOINT_EHS, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, sig1: SIG_KNX_SM_IU_S_WO_SETPOINT_EHS, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, SIG_KNX_SM_IU_C_WO_SETPOINT_EHS, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, SIG_KNX_SM_IU_S_WO_SETPOINT_EHS, conversionID: -1);
             }
             else if (unit.Type == SmUnitType.CHILLER)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, sig1: SIG_KNX_SM_IU_C_WO_SETPOINT_CHILLER, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, sig1: SIG_KNX_SM_IU_S_WO_SETPOINT_CHILLER, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_MODE_HEATSTORAGE, sig1: SIG_KNX_SM_IU_S_WO_SETPOINT_AVGTEMP, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, SIG_KNX_SM_IU_C_WO_SETPOINT_CHILLER, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_MODE_HEATSTORAGE, SIG_KNX_SM_IU_S_WO_SETPOINT_CHILLER, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_MODE_HEATSTORAGE, SIG_KNX_SM_IU_S_WO_SETPOINT_AVGTEMP, conversionID: -1);
             }
-            // The ventilation block mirrors the first pass item for item. The sig2 values on the
+            // The ventilation block mirrors the first pass item for item. The conversion numbers on the
             // status objects equal the extra value given to the matching control object there.
             if (unit.Type == SmUnitType.ERV || unit.Type == SmUnitType.ERV_PLUS)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_FANSPEED_ENUM, sig1: SIG_KNX_SM_IU_C_VENT_ONOFF, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_FANSPEED_ENUM, sig1: SIG_KNX_SM_IU_S_VENT_ONOFF, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_FANSPEED_ENUM, sig1: SIG_KNX_SM_IU_C_VENT_OPMODE, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_FANSPEED_ENUM, sig1: SIG_KNX_SM_IU_S_VENT_OPMODE, sig2: SIG_KNX_SM_IU_C_MODE_AUTO, exchange_sig2: true);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_FANSPEED_ENUM, sig1: SIG_KNX_SM_IU_C_VENT_BYPASSMODE, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_FANSPEED_ENUM, sig1: SIG_KNX_SM_IU_S_VENT_BYPASSMODE, sig2: 3, exchange_sig2: true);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_FANSPEED_ENUM, sig1: SIG_KNX_SM_IU_C_VENT_HEATEXMODE, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_FANSPEED_ENUM, sig1: SIG_KNX_SM_IU_S_VENT_HEATEXMODE, sig2: 4, exchange_sig2: true);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_FANSPEED_ENUM, sig1: SIG_KNX_SM_IU_C_VENT_SLEEPMODE, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_FANSPEED_ENUM, sig1: SIG_KNX_SM_IU_S_VENT_SLEEPMODE, sig2: 7, exchange_sig2: true);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_FANSPEED_ENUM, sig1: SIG_KNX_SM_IU_C_VENT_AUTOMODE, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_FANSPEED_ENUM, sig1: SIG_KNX_SM_IU_S_VENT_AUTOMODE, sig2: 6, exchange_sig2: true);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_FANSPEED_SCALE, sig1: SIG_KNX_SM_IU_C_VENT_FS_ENUM, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_FANSPEED_SCALE, sig1: SIG_KNX_SM_IU_S_VENT_FS_ENUM, sig2: SIG_KNX_SM_IU_S_MODE_AUTO, exchange_sig2: true);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_FANSPEED_SCALE, sig1: SIG_KNX_SM_IU_C_VENT_FS_SCALING, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_FANSPEED_SCALE, sig1: SIG_KNX_SM_IU_S_VENT_FS_SCALING, sig2: SIG_KNX_SM_IU_S_MODE_HEAT, exchange_sig2: true);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_FANSPEED_SCALE, sig1: SIG_KNX_SM_IU_C_VENT_FS_LOW, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_FANSPEED_SCALE, sig1: SIG_KNX_SM_IU_S_VENT_FS_LOW, sig2: 3, exchange_sig2: true);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_FANSPEED_SCALE, sig1: SIG_KNX_SM_IU_C_VENT_FS_HIGH, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_FANSPEED_SCALE, sig1: SIG_KNX_SM_IU_S_VENT_FS_HIGH, sig2: 4, exchange_sig2: true);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_FANSPEED_SCALE, sig1: SIG_KNX_SM_IU_C_VENT_FS_TURBO, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_FANSPEED_SCALE, sig1: SIG_KNX_SM_IU_S_VENT_FS_TURBO, sig2: 7, exchange_sig2: true);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_FANSPEED_ENUM, SIG_KNX_SM_IU_C_VENT_ONOFF, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_FANSPEED_ENUM, SIG_KNX_SM_IU_S_VENT_ONOFF, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_FANSPEED_ENUM, SIG_KNX_SM_IU_C_VENT_OPMODE, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_FANSPEED_ENUM, SIG_KNX_SM_IU_S_VENT_OPMODE, conversionID: SIG_KNX_SM_IU_C_MODE_AUTO, conversionInverted: true);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_FANSPEED_ENUM, SIG_KNX_SM_IU_C_VENT_BYPASSMODE, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_FANSPEED_ENUM, SIG_KNX_SM_IU_S_VENT_BYPASSMODE, conversionID: 3, conversionInverted: true);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_FANSPEED_ENUM, SIG_KNX_SM_IU_C_VENT_HEATEXMODE, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_FANSPEED_ENUM, SIG_KNX_SM_IU_S_VENT_HEATEXMODE, conversionID: 4, conversionInverted: true);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_FANSPEED_ENUM, SIG_KNX_SM_IU_C_VENT_SLEEPMODE, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_FANSPEED_ENUM, SIG_KNX_SM_IU_S_VENT_SLEEPMODE, conversionID: 7, conversionInverted: true);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_FANSPEED_ENUM, SIG_KNX_SM_IU_C_VENT_AUTOMODE, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_FANSPEED_ENUM, SIG_KNX_SM_IU_S_VENT_AUTOMODE, conversionID: 6, conversionInverted: true);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_FANSPEED_SCALE, SIG_KNX_SM_IU_C_VENT_FS_ENUM, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_FANSPEED_SCALE, SIG_KNX_SM_IU_S_VENT_FS_ENUM, conversionID: SIG_KNX_SM_IU_S_MODE_AUTO, conversionInverted: true);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_FANSPEED_SCALE, SIG_KNX_SM_IU_C_VENT_FS_SCALING, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_FANSPEED_SCALE, SIG_KNX_SM_IU_S_VENT_FS_SCALING, conversionID: SIG_KNX_SM_IU_S_MODE_HEAT, conversionInverted: true);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_FANSPEED_SCALE, SIG_KNX_SM_IU_C_VENT_FS_LOW, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_FANSPEED_SCALE, SIG_KNX_SM_IU_S_VENT_FS_LOW, conversionID: 3, conversionInverted: true);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_FANSPEED_SCALE, SIG_KNX_SM_IU_C_VENT_FS_HIGH, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_FANSPEED_SCALE, SIG_KNX_SM_IU_S_VENT_FS_HIGH, conversionID: 4, conversionInverted: true);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_FANSPEED_SCALE, SIG_KNX_SM_IU_C_VENT_FS_TURBO, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_FANSPEED_SCALE, SIG_KNX_SM_IU_S_VENT_FS_TURBO, conversionID: 7, conversionInverted: true);
             }
             // These are the last objects for an IU unit. Their order matches the final first-pass
             // block.
             if (unit.Type == SmUnitType.IU)
             {
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_S_FANSPEED_MID, sig1: SIG_KNX_SM_IU_C_WINDFREE, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_S_FANSPEED_MID, sig1: SIG_KNX_SM_IU_S_WINDFREE, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_FANSPEED_MID, sig1: SIG_KNX_SM_IU_C_AIRCLEAN, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_FANSPEED_MID, sig1: SIG_KNX_SM_IU_S_AIRCLEAN, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: false, octet: SIG_KNX_SM_IU_C_FANSPEED_HIGH, sig1: SIG_KNX_SM_IU_C_360CST, sig2: -1);
-                mExternal.CreateSMObject(signalID++, signalID, unit.Index, write: false, exchange: true, comm_object_1bit: true, octet: SIG_KNX_SM_IU_C_FANSPEED_HIGH, sig1: SIG_KNX_SM_IU_S_360CST, sig2: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_S_FANSPEED_MID, SIG_KNX_SM_IU_C_WINDFREE, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_S_FANSPEED_MID, SIG_KNX_SM_IU_S_WINDFREE, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_FANSPEED_MID, SIG_KNX_SM_IU_C_AIRCLEAN, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_FANSPEED_MID, SIG_KNX_SM_IU_S_AIRCLEAN, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, false, SIG_KNX_SM_IU_C_FANSPEED_HIGH, SIG_KNX_SM_IU_C_360CST, conversionID: -1);
+                mExternal.CreateSMObject(signalID++, signalID, unit.Index, false, true, true, SIG_KNX_SM_IU_C_FANSPEED_HIGH, SIG_KNX_SM_IU_S_360CST, conversionID: -1);
             }
         }
 

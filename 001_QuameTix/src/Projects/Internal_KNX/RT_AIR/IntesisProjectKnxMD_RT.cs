@@ -1819,17 +1819,17 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 idCfg = configID;
             }
             // COMM_ERR_S
-            mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                isIndoor: true, enabled: true, isStatus: true, 
-                sigIndex: 25, SIG_KNX_MD_IU_COMM_ERR_S);
+            mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                true, true, true, 
+                25, SIG_KNX_MD_IU_COMM_ERR_S);
             // ON_OFF_C
-            mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                isIndoor: false, enabled: true, isStatus: false,
-                sigIndex: 0, SIG_KNX_MD_IU_ON_OFF_C);
+            mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                false, true, false,
+                0, SIG_KNX_MD_IU_ON_OFF_C);
             // ON_OFF_S
-            mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                isIndoor: false, enabled: true, isStatus: true,
-                sigIndex: 0, SIG_KNX_MD_IU_ON_OFF_S);
+            mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                false, true, true,
+                0, SIG_KNX_MD_IU_ON_OFF_S);
 
             // All operating-mode formats, the cool/heat bit and the mode bits read or write MD
             // signal 1. In PreXBLActions, status objects that share that signal are merged into
@@ -1837,301 +1837,301 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             if (opMode.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 // OPMODE_HVAC_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 1, SIG_KNX_MD_IU_OPMODE_HVAC_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    1, SIG_KNX_MD_IU_OPMODE_HVAC_C);
                 // OPMODE_HVAC_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 1, SIG_KNX_MD_IU_OPMODE_HVAC_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    1, SIG_KNX_MD_IU_OPMODE_HVAC_S,
                     conversionID: 0, true);
             }
             if (opMode.OpmodeDpt == BaseDptHvac.DPT_5X)
             {
                 // OPMODE_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 1, SIG_KNX_MD_IU_OPMODE_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    1, SIG_KNX_MD_IU_OPMODE_C);
                 // OPMODE_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 1, SIG_KNX_MD_IU_OPMODE_S);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    1, SIG_KNX_MD_IU_OPMODE_S);
             }
             if (opMode.OpmodeDpt == BaseDptHvac.DPT_5X_LEG_ME)
             {
                 // OPMODE_LEG_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 1, SIG_KNX_MD_IU_OPMODE_LEG_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    1, SIG_KNX_MD_IU_OPMODE_LEG_C);
                 // OPMODE_LEG_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 1, SIG_KNX_MD_IU_OPMODE_LEG_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    1, SIG_KNX_MD_IU_OPMODE_LEG_S,
                     conversionID: 1, true);
             }
             if (opMode.Dpt1100Enabled)
             {
                 // MODE_COOL_HEAT_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 1, SIG_KNX_MD_IU_MODE_COOL_HEAT_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    1, SIG_KNX_MD_IU_MODE_COOL_HEAT_C);
                 // MODE_COOL_HEAT_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 1, SIG_KNX_MD_IU_MODE_COOL_HEAT_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    1, SIG_KNX_MD_IU_MODE_COOL_HEAT_S,
                     conversionID: 4, true);
             }
             if (opMode.BitControlEnabled && opMode.BitStatusEnabled)
             {
                 // AUTO_MODE_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 1, SIG_KNX_MD_IU_AUTO_MODE_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    1, SIG_KNX_MD_IU_AUTO_MODE_C);
                 // AUTO_MODE_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 1, SIG_KNX_MD_IU_AUTO_MODE_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    1, SIG_KNX_MD_IU_AUTO_MODE_S,
                     conversionID: 5, true);
                 // HEAT_MODE_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 1, SIG_KNX_MD_IU_HEAT_MODE_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    1, SIG_KNX_MD_IU_HEAT_MODE_C);
                 // HEAT_MODE_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 1, SIG_KNX_MD_IU_HEAT_MODE_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    1, SIG_KNX_MD_IU_HEAT_MODE_S,
                     conversionID: 6, true);
                 // COOL_MODE_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 1, SIG_KNX_MD_IU_COOL_MODE_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    1, SIG_KNX_MD_IU_COOL_MODE_C);
                 // COOL_MODE_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 1, SIG_KNX_MD_IU_COOL_MODE_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    1, SIG_KNX_MD_IU_COOL_MODE_S,
                     conversionID: 7, true);
                 // FAN_MODE_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 1, SIG_KNX_MD_IU_FAN_MODE_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    1, SIG_KNX_MD_IU_FAN_MODE_C);
                 // FAN_MODE_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 1, SIG_KNX_MD_IU_FAN_MODE_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    1, SIG_KNX_MD_IU_FAN_MODE_S,
                     conversionID: 8, true);
                 // DRY_MODE_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 1, SIG_KNX_MD_IU_DRY_MODE_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    1, SIG_KNX_MD_IU_DRY_MODE_C);
                 // DRY_MODE_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 1, SIG_KNX_MD_IU_DRY_MODE_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    1, SIG_KNX_MD_IU_DRY_MODE_S,
                     conversionID: 9, true);
             }
             else if (opMode.BitControlEnabled)
             {
                 // AUTO_MODE_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 1, SIG_KNX_MD_IU_AUTO_MODE_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    1, SIG_KNX_MD_IU_AUTO_MODE_C);
                 // HEAT_MODE_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 1, SIG_KNX_MD_IU_HEAT_MODE_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    1, SIG_KNX_MD_IU_HEAT_MODE_C);
                 // COOL_MODE_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 1, SIG_KNX_MD_IU_COOL_MODE_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    1, SIG_KNX_MD_IU_COOL_MODE_C);
                 // FAN_MODE_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 1, SIG_KNX_MD_IU_FAN_MODE_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    1, SIG_KNX_MD_IU_FAN_MODE_C);
                 // DRY_MODE_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 1, SIG_KNX_MD_IU_DRY_MODE_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    1, SIG_KNX_MD_IU_DRY_MODE_C);
             }
             else if (opMode.BitStatusEnabled)
             {
                 // AUTO_MODE_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 1, SIG_KNX_MD_IU_AUTO_MODE_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    1, SIG_KNX_MD_IU_AUTO_MODE_S,
                     conversionID: 5, true);
                 // HEAT_MODE_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 1, SIG_KNX_MD_IU_HEAT_MODE_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    1, SIG_KNX_MD_IU_HEAT_MODE_S,
                     conversionID: 6, true);
                 // COOL_MODE_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 1, SIG_KNX_MD_IU_COOL_MODE_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    1, SIG_KNX_MD_IU_COOL_MODE_S,
                     conversionID: 7, true);
                 // FAN_MODE_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 1, SIG_KNX_MD_IU_FAN_MODE_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    1, SIG_KNX_MD_IU_FAN_MODE_S,
                     conversionID: 8, true);
                 // DRY_MODE_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 1, SIG_KNX_MD_IU_DRY_MODE_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    1, SIG_KNX_MD_IU_DRY_MODE_S,
                     conversionID: 9, true);
             }
             // TEMP_SETPOINT_C
-            mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                isIndoor: false, enabled: true, isStatus: false,
-                sigIndex: 2, SIG_KNX_MD_IU_TEMP_SETPOINT_C);
+            mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                false, true, false,
+                2, SIG_KNX_MD_IU_TEMP_SETPOINT_C);
             // TEMP_SETPOINT_S
-            mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                isIndoor: false, enabled: true, isStatus: true,
-                sigIndex: 2, SIG_KNX_MD_IU_TEMP_SETPOINT_S);
+            mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                false, true, true,
+                2, SIG_KNX_MD_IU_TEMP_SETPOINT_S);
 
             // All fan-speed formats use MD signal 3, so their status objects are linked together
             // the same way.
             if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1)
             {
                 // FAN_SPEED_ENUM_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_ENUM_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_ENUM_C);
                 // FAN_SPEED_ENUM_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_ENUM_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_ENUM_S,
                     conversionID: 2, true);
             }
             if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
             {
                 // FAN_SPEED_SCAL_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_SCAL_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_SCAL_C);
                 // FAN_SPEED_SCAL_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_SCAL_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_SCAL_S,
                     conversionID: SIG_KNX_MD_IU_COOL_MODE_C, true);
             }
             if (fanSpeed.BitControlEnabled && fanSpeed.BitStatusEnabled)
             {
                 // FAN_SPEED_LOW_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_LOW_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_LOW_C);
                 // FAN_SPEED_LOW_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_LOW_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_LOW_S,
                     conversionID: SIG_KNX_MD_IU_MODE_COOL_HEAT_S, true);
                 // FAN_SPEED_MEDIUM_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_C);
                 // FAN_SPEED_MEDIUM_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_S,
                     conversionID: SIG_KNX_MD_IU_AUTO_MODE_C, true);
                 // FAN_SPEED_HIGH_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_HIGH_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_HIGH_C);
                 // FAN_SPEED_HIGH_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_HIGH_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_HIGH_S,
                     conversionID: SIG_KNX_MD_IU_AUTO_MODE_S, true);
             }
             else if (fanSpeed.BitControlEnabled)
             {
                 // FAN_SPEED_LOW_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_LOW_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_LOW_C);
                 // FAN_SPEED_MEDIUM_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_C);
                 // FAN_SPEED_HIGH_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_HIGH_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_HIGH_C);
             }
             else if (fanSpeed.BitStatusEnabled)
             {
                 // FAN_SPEED_LOW_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_LOW_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_LOW_S,
                     conversionID: SIG_KNX_MD_IU_MODE_COOL_HEAT_S, true);
                 // FAN_SPEED_MEDIUM_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_S,
                     conversionID: SIG_KNX_MD_IU_AUTO_MODE_C, true);
                 // FAN_SPEED_HIGH_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_HIGH_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_HIGH_S,
                     conversionID: SIG_KNX_MD_IU_AUTO_MODE_S, true);
             }
             if (fanSpeed.AutoEnabled)
             {
                 // FAN_SPEED_MAN_AUTO_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_MAN_AUTO_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_MAN_AUTO_C);
                 // FAN_SPEED_MAN_AUTO_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 3, SIG_KNX_MD_IU_FAN_SPEED_MAN_AUTO_S);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    3, SIG_KNX_MD_IU_FAN_SPEED_MAN_AUTO_S);
             }
             if (vanePosition.AutoEnabled)
             {
                 // VANE_POS_SWING_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 4, SIG_KNX_MD_IU_VANE_POS_SWING_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    4, SIG_KNX_MD_IU_VANE_POS_SWING_C);
                 // VANE_POS_SWING_S
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: true,
-                    sigIndex: 4, SIG_KNX_MD_IU_VANE_POS_SWING_S,
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, true,
+                    4, SIG_KNX_MD_IU_VANE_POS_SWING_S,
                     conversionID: SIG_KNX_MD_IU_HEAT_MODE_C, true);
             }
             // AC_AMB_TEMP_S
-            mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                isIndoor: false, enabled: true, isStatus: true,
-                sigIndex: 5, SIG_KNX_MD_IU_AC_AMB_TEMP_S);
+            mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                false, true, true,
+                5, SIG_KNX_MD_IU_AC_AMB_TEMP_S);
             if (knxTempSensor.Enabled)
             {
                 // KNX_AMB_TEMP_C
-                mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                    isIndoor: false, enabled: true, isStatus: false,
-                    sigIndex: 28, SIG_KNX_MD_IU_KNX_AMB_TEMP_C);
+                mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                    false, true, false,
+                    28, SIG_KNX_MD_IU_KNX_AMB_TEMP_C);
             }
             // UNIT_ERROR_S
-            mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                isIndoor: false, enabled: true, isStatus: true,
-                sigIndex: 20, SIG_KNX_MD_IU_UNIT_ERROR_S);
+            mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                false, true, true,
+                20, SIG_KNX_MD_IU_UNIT_ERROR_S);
             // REMOTE_LOCK_C
-            mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                isIndoor: false, enabled: true, isStatus: false,
-                sigIndex: SIG_KNX_MD_IU_DRY_MODE_C, SIG_KNX_MD_IU_REMOTE_LOCK_C);
+            mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                false, true, false,
+                SIG_KNX_MD_IU_DRY_MODE_C, SIG_KNX_MD_IU_REMOTE_LOCK_C);
             // REMOTE_LOCK_S
-            mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                isIndoor: false, enabled: true, isStatus: true,
-                sigIndex: SIG_KNX_MD_IU_DRY_MODE_C, SIG_KNX_MD_IU_REMOTE_LOCK_S);
+            mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                false, true, true,
+                SIG_KNX_MD_IU_DRY_MODE_C, SIG_KNX_MD_IU_REMOTE_LOCK_S);
             // FORCE_OP_MODE_C
-            mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                isIndoor: false, enabled: true, isStatus: false,
-                sigIndex: SIG_KNX_MD_IU_FAN_MODE_S, SIG_KNX_MD_IU_FORCE_OP_MODE_C);
+            mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                false, true, false,
+                SIG_KNX_MD_IU_FAN_MODE_S, SIG_KNX_MD_IU_FORCE_OP_MODE_C);
             // FORCE_OP_MODE_S
-            mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                isIndoor: false, enabled: true, isStatus: true,
-                sigIndex: SIG_KNX_MD_IU_FAN_MODE_S, SIG_KNX_MD_IU_FORCE_OP_MODE_S);
+            mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                false, true, true,
+                SIG_KNX_MD_IU_FAN_MODE_S, SIG_KNX_MD_IU_FORCE_OP_MODE_S);
             // The MD signal numbers here take the numeric values of the named constants. For
             // example, SIG_KNX_MD_IU_AC_AMB_TEMP_S gives 37 and SIG_KNX_MD_IU_VANE_POS_SWING_S
             // gives 36.
@@ -2141,45 +2141,45 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 if (mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.GENERAL_CONSUMPTION)
                 {
                     // CONS_YESTERDAY
-                    mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                        isIndoor: false, enabled: true, isStatus: true,
-                        sigIndex: SIG_KNX_MD_IU_AC_AMB_TEMP_S, SIG_KNX_MD_CONS_YESTERDAY, conversionID: conversionIndex, true);
+                    mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                        false, true, true,
+                        SIG_KNX_MD_IU_AC_AMB_TEMP_S, SIG_KNX_MD_CONS_YESTERDAY, conversionID: conversionIndex, true);
                     // CONS_TODAY
-                    mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                        isIndoor: false, enabled: true, isStatus: true,
-                        sigIndex: SIG_KNX_MD_IU_VANE_POS_SWING_S, SIG_KNX_MD_CONS_TODAY, conversionID: conversionIndex, true);
+                    mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                        false, true, true,
+                        SIG_KNX_MD_IU_VANE_POS_SWING_S, SIG_KNX_MD_CONS_TODAY, conversionID: conversionIndex, true);
                     // CONS_TOTAL
-                    mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                        isIndoor: false, enabled: true, isStatus: true,
-                        sigIndex: SIG_KNX_MD_IU_VANE_POS_SWING_C, SIG_KNX_MD_CONS_TOTAL, conversionID: conversionIndex, true);
+                    mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                        false, true, true,
+                        SIG_KNX_MD_IU_VANE_POS_SWING_C, SIG_KNX_MD_CONS_TOTAL, conversionID: conversionIndex, true);
                 }
                 else
                 {
                     // CONS_YESTERDAY_HEAT
-                    mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                        isIndoor: false, enabled: true, isStatus: true,
-                        sigIndex: SIG_KNX_MD_IU_FAN_SPEED_HIGH_C, SIG_KNX_MD_CONS_YESTERDAY_HEAT, conversionID: conversionIndex, true);
+                    mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                        false, true, true,
+                        SIG_KNX_MD_IU_FAN_SPEED_HIGH_C, SIG_KNX_MD_CONS_YESTERDAY_HEAT, conversionID: conversionIndex, true);
                     // CONS_TODAY_HEAT
-                    mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                        isIndoor: false, enabled: true, isStatus: true,
-                        sigIndex: SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_S, SIG_KNX_MD_CONS_TODAY_HEAT, conversionID: conversionIndex, true);
+                    mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                        false, true, true,
+                        SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_S, SIG_KNX_MD_CONS_TODAY_HEAT, conversionID: conversionIndex, true);
                     // CONS_TOTAL_HEAT
-                    mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                        isIndoor: false, enabled: true, isStatus: true,
-                        sigIndex: SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_C, SIG_KNX_MD_CONS_TOTAL_HEAT, conversionID: conversionIndex, true);
+                    mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                        false, true, true,
+                        SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_C, SIG_KNX_MD_CONS_TOTAL_HEAT, conversionID: conversionIndex, true);
 
                     // CONS_YESTERDAY_COOL
-                    mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                        isIndoor: false, enabled: true, isStatus: true,
-                        sigIndex: SIG_KNX_MD_IU_FAN_SPEED_MAN_AUTO_S, SIG_KNX_MD_CONS_YESTERDAY_COOL, conversionID: conversionIndex, true);
+                    mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                        false, true, true,
+                        SIG_KNX_MD_IU_FAN_SPEED_MAN_AUTO_S, SIG_KNX_MD_CONS_YESTERDAY_COOL, conversionID: conversionIndex, true);
                     // CONS_TODAY_COOL
-                    mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                        isIndoor: false, enabled: true, isStatus: true,
-                        sigIndex: SIG_KNX_MD_IU_FAN_SPEED_MAN_AUTO_C, SIG_KNX_MD_CONS_TODAY_COOL, conversionID: conversionIndex, true);
+                    mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                        false, true, true,
+                        SIG_KNX_MD_IU_FAN_SPEED_MAN_AUTO_C, SIG_KNX_MD_CONS_TODAY_COOL, conversionID: conversionIndex, true);
                     // CONS_TOTAL_COOL
-                    mExternal.CreateMDObject(idCfg, idCfg++, line: 0, unit: unit.Index,
-                        isIndoor: false, enabled: true, isStatus: true,
-                        sigIndex: SIG_KNX_MD_IU_FAN_SPEED_HIGH_S, SIG_KNX_MD_CONS_TOTAL_COOL, conversionID: conversionIndex, true);
+                    mExternal.CreateMDObject(idCfg, idCfg++, 0, unit.Index,
+                        false, true, true,
+                        SIG_KNX_MD_IU_FAN_SPEED_HIGH_S, SIG_KNX_MD_CONS_TOTAL_COOL, conversionID: conversionIndex, true);
                 }
             }
         }
