@@ -794,9 +794,9 @@ namespace QuameTix.Projects
             dataGridViewRow.Cells[mInternal.COL_BACTYPE].ReadOnly = true;
             dataGridViewRow.Cells[mInternal.COL_UNITS].ReadOnly = true;
 
-            // In STANDARD mode, instances are calculated by GetBACInstanceFromPAUnit, so only
+            // In FIXED mode, instances are calculated by GetBACInstanceFromPAUnit, so only
             // CUSTOM mode lets the user type an instance.
-            if (mInternal.InstanceMode == BacInstanceMode.STANDARD)
+            if (mInternal.InstanceMode == BacInstanceMode.FIXED)
             {
                 dataGridViewRow.Cells[mInternal.COL_BACID].ReadOnly = true;
             }
@@ -1717,7 +1717,7 @@ namespace QuameTix.Projects
 
             mInternal.InstanceMode = instanceMode;
 
-            // In STANDARD mode this recalculates every instance and removes stored custom
+            // In FIXED mode this recalculates every instance and removes stored custom
             // addresses. Switching to CUSTOM keeps the current instances as they are.
             UpdateSignalsWithReadMode();
 
@@ -1744,7 +1744,7 @@ namespace QuameTix.Projects
                 BACNetSrvObject bacObject = new BACNetSrvObject(mInternal.BacObjects[i]);
                 PAObject selectedObject = new PAObject(mExternal.PaObjects[i]);
 
-                if (mInternal.InstanceMode == BacInstanceMode.STANDARD)
+                if (mInternal.InstanceMode == BacInstanceMode.FIXED)
                 {
                     // Custom instances are dropped, so GetBACInstanceFromPAUnit falls back to
                     // calculated values. This runs once per object, which repeats the same

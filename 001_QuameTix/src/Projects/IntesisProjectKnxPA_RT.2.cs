@@ -111,44 +111,44 @@ namespace QuameTix.Projects
             }
             //ONOFF STATUS
             CreateKNXPAObject(-1, -1, -1,
-                0, configIt++, false, true, 0, true, true, -1, isHmsSignal: false);
+                0, configIt++, false, true, 0, true, true, -1);
             //OPMODE
             if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 CreateKNXPAObject(-1, -1, -1,
-                    1, configIt++, false, true, 0, true, true, 0, isHmsSignal: false);
+                    1, configIt++, false, true, 0, true, true, 0);
             }
             else if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X)
             {
                 CreateKNXPAObject(-1, -1, -1,
-                    2, configIt++, false, true, 0, true, true, -1, isHmsSignal: false);
+                    2, configIt++, false, true, 0, true, true, -1);
             }
             else if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X_LEG_ME)
             {
                 CreateKNXPAObject(-1, -1, -1,
-                    3, configIt++, false, true, 0, true, true, 1, isHmsSignal: false);
+                    3, configIt++, false, true, 0, true, true, 1);
             }
             //ACTIVE MODE
             CreateKNXPAObject(-1, -1, -1,
-                4, configIt++, false, true, 0, true, true, 2, isHmsSignal: false);
+                4, configIt++, false, true, 0, true, true, 2);
             //FAN SPEED
             if (fanSpeedConfig.AutoEnabled)
             {
                 CreateKNXPAObject(-1, -1, -1,
-                    5, configIt++, false, true, 0, true, true, 3, isHmsSignal: false);
+                    5, configIt++, false, true, 0, true, true, 3);
             }
             //TEMP_SETPOINT
             CreateKNXPAObject(-1, -1, -1,
-                6, configIt++, false, true, 0, true, true, 4, isHmsSignal: false);
+                6, configIt++, false, true, 0, true, true, 4);
             //VANE POS
             if (vanePosConfig.AutoEnabled)
             {
                 CreateKNXPAObject(-1, -1, -1,
-                    8, configIt++, false, true, 0, true, true, 5, isHmsSignal: false);
+                    8, configIt++, false, true, 0, true, true, 5);
             }
             //ROOM TEMP
             CreateKNXPAObject(-1, -1, -1,
-                9, configIt, false, true, 0, true, true, -1, isHmsSignal: false);
+                9, configIt, false, true, 0, true, true, -1);
 
             // The PA side restarts from the same start value so each PA object gets the same
             // config ID as its KNX counterpart. With position -1 it takes the PA count instead,
@@ -165,44 +165,44 @@ namespace QuameTix.Projects
             // In these calls the first argument is the current configIt and the second
             // post-increments it, so both receive the same ID.
             mExternal.CreatePAObject(configIt, configIt++, -1, -1, -1, true, true, false,
-                0, 0, -1, isHmsSignal: false);
+                0, 0, -1);
             //OPMODE
             if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_20105)
             {
                 mExternal.CreatePAObject(configIt, configIt++, -1, -1, -1, true, true, false,
-                    1, 1, -1, isHmsSignal: false);
+                    1, 1, -1);
             }
             else if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X)
             {
                 mExternal.CreatePAObject(configIt, configIt++, -1, -1, -1, true, true, false,
-                    1, 2, -1, isHmsSignal: false);
+                    1, 2, -1);
             }
             else if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X_LEG_ME)
             {
                 mExternal.CreatePAObject(configIt, configIt++, -1, -1, -1, true, true, false,
-                    1, 3, -1, isHmsSignal: false);
+                    1, 3, -1);
             }
             // ACTIVE MODE
             mExternal.CreatePAObject(configIt, configIt++, -1, -1, -1, true, true, false,
-                    2, 4, -1, isHmsSignal: false);
+                    2, 4, -1);
             // FAN SPEED
             if (fanSpeedConfig.AutoEnabled)
             {
                 mExternal.CreatePAObject(configIt, configIt++, -1, -1, -1, true, true, false,
-                    2, 5, -1, isHmsSignal: false);
+                    2, 5, -1);
             }
             //TEMP_SETPOINT
             mExternal.CreatePAObject(configIt, configIt++, -1, -1, -1, true, true, false,
-                3, 6, -1, isHmsSignal: false);
+                3, 6, -1);
             // VANE POS
             if (vanePosConfig.AutoEnabled)
             {
                 mExternal.CreatePAObject(configIt, configIt++, -1, -1, -1, true, true, false,
-                    3, 8, -1, isHmsSignal: false);
+                    3, 8, -1);
             }
             //ROOM TEMP
             mExternal.CreatePAObject(configIt, configIt, -1, -1, -1, true, true, false,
-                4, 9, -1, isHmsSignal: false);
+                4, 9, -1);
 
         }
 

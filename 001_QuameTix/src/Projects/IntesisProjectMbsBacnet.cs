@@ -1254,7 +1254,7 @@ namespace QuameTix.Projects
 
             mExternal.BacDevices.Clear();
 
-            if (mode == BacnetDiscoverImportMode.ONLY_DEVICE)
+            if (mode == BacnetDiscoverImportMode.REPLACE)
             {
                 mInternal.MbsObjects.Clear();
                 mExternal.BacObjects.Clear();

@@ -1647,9 +1647,9 @@ namespace QuameTix.Projects
 
             mExternal.BacDevices.Clear();
 
-            // NORMAL mode replaces all signals. In other modes the existing signals are kept and
+            // REPLACE mode replaces all signals. In other modes the existing signals are kept and
             // the discovered ones are appended.
-            if (importMode == BacnetDiscoverImportMode.NORMAL)
+            if (importMode == BacnetDiscoverImportMode.REPLACE)
             {
                 mInternal.AsciiObjects.Clear();
                 mExternal.BacObjects.Clear();

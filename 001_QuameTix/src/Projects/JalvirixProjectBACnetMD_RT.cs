@@ -1964,7 +1964,7 @@ namespace QuameTix.Projects
         /// </summary>
         private void CreateMDBacNetObject(int lineIdx, int unitIdx, int idxSignal, int cfgID, BacnetType type, bool active, int units, int stateIndex, bool isVirtual, bool isGeneral, int conversionID = -1, bool conversionInverted = false)
         {
-            mInternal.CreateBacNetObject(this.GetBACNameFromIndex(lineIdx, unitIdx, idxSignal), type, active, units, stateIndex, -1, -1, cfgID, cfgID, isVirtual, true, this.GetBACInstanceFromMDUnit(lineIdx, unitIdx, idxSignal), -1, isGeneral, allowedValues: this.GetAllowedValues(unitIdx, idxSignal, this.mExternal.TemperatureMode), conversionID: conversionID, conversionInverted: conversionInverted);
+            mInternal.CreateBacNetObject(this.GetBACNameFromIndex(lineIdx, unitIdx, idxSignal), type, active, units, stateIndex, -1, -1, cfgID, cfgID, isVirtual, true, this.GetBACInstanceFromMDUnit(lineIdx, unitIdx, idxSignal), -1, isGeneral, description: this.GetAllowedValues(unitIdx, idxSignal, this.mExternal.TemperatureMode), conversionID: conversionID, conversionInverted: conversionInverted);
         }
 
         private int GetBACInstanceFromMDUnit(int lineIdx, int IUIdx, int signalSpecIndex = 0)

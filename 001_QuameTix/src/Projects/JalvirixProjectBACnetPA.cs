@@ -744,9 +744,9 @@ namespace QuameTix.Projects
             dataGridViewRow.Cells[mInternal.COL_BACTYPE].ReadOnly = true;
             dataGridViewRow.Cells[mInternal.COL_UNITS].ReadOnly = true;
 
-            // In AUTO mode the instance number is computed by GetBACInstanceFromPAUnit and cannot
+            // In FIXED mode the instance number is computed by GetBACInstanceFromPAUnit and cannot
             // be edited.
-            if (mInternal.InstanceMode == BacInstanceMode.AUTO)
+            if (mInternal.InstanceMode == BacInstanceMode.FIXED)
             {
                 dataGridViewRow.Cells[mInternal.COL_BACID].ReadOnly = true;
             }
@@ -1738,7 +1738,7 @@ namespace QuameTix.Projects
                 BACNetSrvObject internalObject = new BACNetSrvObject(mInternal.BacObjects[i]);
                 PAObject externalObject = new PAObject(mExternal.PaObjects[i]);
 
-                if (mInternal.InstanceMode == BacInstanceMode.AUTO)
+                if (mInternal.InstanceMode == BacInstanceMode.FIXED)
                 {
                     // Custom addresses are dropped inside the loop, so the first pass already
                     // clears them. Every instance is then recomputed from its line/unit/signal.

@@ -1005,7 +1005,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, LogLevel.NORMAL);
+                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -1027,7 +1027,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, LogLevel.NORMAL);
+                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -1046,7 +1046,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 lines = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, LogLevel.NORMAL);
+                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return lines;
             }
         }
@@ -2367,7 +2367,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, LogLevel.NORMAL);
+                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
                 return true;
             }
         }

@@ -1317,8 +1317,8 @@ namespace QuameTix.Projects
                 //Create Internal object
                 mInternal.CreateBacNetObject("", BacnetType.AV, false, (int)BacnetEngUnitsPos.UNITS_PERCENT, 255, -1,
                                             -1, mInternal.BacObjects.Count, mInternal.BacObjects.Count, false, false, -1, -1, false, "", -1, false, -1);
-                mExternal.CreateMBMObject(mExternal.MbmObjects.Count, mExternal.MbmObjects.Count, 0, -1, (int)ModbusFunction.READ_HOLDING_REGISTERS,
-                    (int)ModbusFunction.WRITE_SINGLE_REGISTER, (int)ModbusData.WORD, (int)ModbusFormat._4X, 0, 0, 1, 0, false, false, 0f);
+                mExternal.CreateMBMObject(mExternal.MbmObjects.Count, mExternal.MbmObjects.Count, 0, -1, (int)ModbusFunction.READ_HOLD_REGS,
+                    (int)ModbusFunction.WRITE_SINGLE_REG, (int)ModbusData.WORD, (int)ModbusFormat._4X, 0, 0, 1, 0, false, false, 0f);
                 //Populate row
                 mInternal.PopulateRow(ref newDataRow, mExternal.MbmObjects.Count - 1, null, false);
                 mExternal.PopulateRow(ref newDataRow, mInternal.BacObjects.Count - 1);
@@ -1335,8 +1335,8 @@ namespace QuameTix.Projects
                 //Create Internal object
                 mInternal.CreateBacNetObject("", BacnetType.AV, false, (int)BacnetEngUnitsPos.UNITS_PERCENT, 255, -1,
                                             -1, newID, newID, false, false, -1, -1, false, "", -1, false, -1);
-                mExternal.CreateMBMObject(newID, newID, 0, -1, (int)ModbusFunction.READ_HOLDING_REGISTERS,
-                    (int)ModbusFunction.WRITE_SINGLE_REGISTER, (int)ModbusData.WORD, (int)ModbusFormat._4X, 0, 0, 1, 0, false, false, 0f);
+                mExternal.CreateMBMObject(newID, newID, 0, -1, (int)ModbusFunction.READ_HOLD_REGS,
+                    (int)ModbusFunction.WRITE_SINGLE_REG, (int)ModbusData.WORD, (int)ModbusFormat._4X, 0, 0, 1, 0, false, false, 0f);
 
                 // Resort new objects
                 mInternal.BacObjects = mInternal.BacObjects.OrderBy(x => x.ConfigID).ToList();
@@ -1362,8 +1362,8 @@ namespace QuameTix.Projects
                                                 -1, i, i, false, false, -1, -1, false, "", -1, false, -1);
                     // Port -1 leaves the inserted rows without a node, unlike CreateNewRow, which
                     // uses port 0.
-                    mExternal.CreateMBMObject(i, i, -1, -1, (int)ModbusFunction.READ_HOLDING_REGISTERS,
-                        (int)ModbusFunction.WRITE_SINGLE_REGISTER, (int)ModbusData.WORD, (int)ModbusFormat._4X, 0, 0, 1, 0, false, false, 0f);
+                    mExternal.CreateMBMObject(i, i, -1, -1, (int)ModbusFunction.READ_HOLD_REGS,
+                        (int)ModbusFunction.WRITE_SINGLE_REG, (int)ModbusData.WORD, (int)ModbusFormat._4X, 0, 0, 1, 0, false, false, 0f);
                 }
                 mInternal.BacObjects = mInternal.BacObjects.OrderBy(x => x.ConfigID).ToList();
                 mExternal.MbmObjects = mExternal.MbmObjects.OrderBy(o => o.ConfigID).ToList();

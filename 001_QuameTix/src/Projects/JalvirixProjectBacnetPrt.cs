@@ -14,6 +14,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using Resources = QuameTix.Properties.Resources;
+using QuameTix.Protocols.MB;
 
 namespace QuameTix.Projects
 {

@@ -1338,11 +1338,11 @@ namespace QuameTix.Projects
             BacnetDiscoverImportMode importMode = (BacnetDiscoverImportMode)myArgs.Args[1];
 
 
-            // The device list is always replaced. Signals are cleared only in RESET mode. In other
+            // The device list is always replaced. Signals are cleared only in REPLACE mode. In other
             // modes the discovered objects are added after the existing ones.
             mExternal.BacDevices.Clear();
 
-            if (importMode == BacnetDiscoverImportMode.RESET)
+            if (importMode == BacnetDiscoverImportMode.REPLACE)
             {
                 mInternal.KnxObjects.Clear();
                 mExternal.BacObjects.Clear();

@@ -1292,7 +1292,7 @@ namespace QuameTix.Projects
 
             mExternal.BacDevices.Clear();
 
-            if (bacnetDiscoverImportMode == BacnetDiscoverImportMode.SET_NEW_DEVICES)
+            if (bacnetDiscoverImportMode == BacnetDiscoverImportMode.REPLACE)
             {
                 mInternal.KnxObjects.Clear();
                 mExternal.BacObjects.Clear();

@@ -1135,12 +1135,12 @@ namespace QuameTix.Projects
                 
                 // A Modbus read function needs the KNX R or T flag, and a write function needs W
                 // or U. Otherwise the pair is reported with a warning.
-                if (enabledMbmObjects[i].ReadFunc != Protocols.MB.ModbusFunction.NO_USE_FUNC && enabledMbmObjects[i].ReadFunc != Protocols.MB.ModbusFunction.NO_FUNCTION && enabledGas[i].R == false && enabledGas[i].T == false)
+                if (enabledMbmObjects[i].ReadFunc != Protocols.MB.ModbusFunction.NO_FUNCTION && enabledMbmObjects[i].ReadFunc != Protocols.MB.ModbusFunction.NO_FUNCTION && enabledGas[i].R == false && enabledGas[i].T == false)
                 {
                     firstError = enabledGas[i].ConfigID;
                     return Projects.Internal_KNX.Resources.warning_flagRT_read;
                 }
-                else if (enabledMbmObjects[i].WriteFunc != Protocols.MB.ModbusFunction.NO_USE_FUNC && enabledMbmObjects[i].WriteFunc != Protocols.MB.ModbusFunction.NO_FUNCTION && enabledGas[i].W == false && enabledGas[i].U == false)
+                else if (enabledMbmObjects[i].WriteFunc != Protocols.MB.ModbusFunction.NO_FUNCTION && enabledMbmObjects[i].WriteFunc != Protocols.MB.ModbusFunction.NO_FUNCTION && enabledGas[i].W == false && enabledGas[i].U == false)
                 {
                     firstError = enabledGas[i].ConfigID;
                     return Projects.Internal_KNX.Resources.warning_flagWU_write;

@@ -1303,10 +1303,10 @@ namespace QuameTix.Projects
             var discoveredSignalsFromAllDevices = (List<BACNetClientObject>) myEventArgs.Args[0];
             var importMode = (BacnetDiscoverImportMode) myEventArgs.Args[1];
 
-            // The device list is always replaced. CLEAN mode also wipes all signals; otherwise the
+            // The device list is always replaced. REPLACE mode also wipes all signals; otherwise the
             // discovered signals are appended to the existing ones.
             mExternal.BacDevices.Clear();
-            if (importMode == BacnetDiscoverImportMode.CLEAN)
+            if (importMode == BacnetDiscoverImportMode.REPLACE)
             {
                 mInternal.MbsObjects.Clear();
                 mExternal.BacObjects.Clear();

@@ -1649,7 +1649,7 @@ namespace QuameTix.Projects
             // The last row does not advance index; the external block resets it anyway. In V4 mode
             // with the x1 setpoint there is no conversion. Otherwise conversion 0 is used with the
             // inverted flag set.
-            if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.X1)
+            if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.x1)
                 CreateMEMBSObject(g50.Index, -1, SIG_MBS_ME_ALL_W_SETPOINT, index, 16, 0, 255, 1, true, true, -1, false);
             else
                 CreateMEMBSObject(g50.Index, -1, SIG_MBS_ME_ALL_W_SETPOINT, index, 16, 0, 255, 1, true, true, 0, true);
@@ -1803,14 +1803,14 @@ namespace QuameTix.Projects
             {
                 // The x1 scale in V4 mode passes the value through. Every other case applies
                 // conversion 0 with the inverted flag, which the description labels as x10.
-                if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.X1)
+                if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.x1)
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETPOINT_FU, index++, 16, 1, 255, 2, true, false, -1, false);
                 else
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETPOINT_FU, index++, 16, 1, 255, 2, true, false, 0, true);
             }
             else if (group.Type == MEGroupType.IC || group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.X1)
+                if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.x1)
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETPOINT_OTHER, index++, 16, 1, 255, 2, true, false, -1, false);
                 else
                     CreateMEMBSObject(g50Index, group.Idx, SIG_MBS_ME_SETPOINT_OTHER, index++, 16, 1, 255, 2, true, false, 0, true);
@@ -2108,7 +2108,7 @@ namespace QuameTix.Projects
             }
             if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.X1)
+                if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.x1)
                     mExternal.CreateMEObject(index, index, group.Idx, g50Index, false, true, true, 4, SIG_MBS_ME_SETPOINT_FU, -1, false);
                 else
                     mExternal.CreateMEObject(index, index, group.Idx, g50Index, false, true, true, 4, SIG_MBS_ME_SETPOINT_FU, 0, false);
@@ -2116,7 +2116,7 @@ namespace QuameTix.Projects
             }
             else if (group.Type == MEGroupType.IC || group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
-                if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.X1)
+                if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.x1)
                     mExternal.CreateMEObject(index, index, group.Idx, g50Index, false, true, true, 4, SIG_MBS_ME_SETPOINT_OTHER, -1, false);
                 else
                     mExternal.CreateMEObject(index, index, group.Idx, g50Index, false, true, true, 4, SIG_MBS_ME_SETPOINT_OTHER, 0, false);
@@ -2449,7 +2449,7 @@ namespace QuameTix.Projects
                     case SIG_MBS_ME_ALL_W_VANES_VERT: return "Vane position (all the IC groups) ";
                     case SIG_MBS_ME_ALL_W_VANES_SWING: return "Vane position (all the IC groups) ";
                     case SIG_MBS_ME_ALL_W_SETPOINT:
-                        if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.X1)
+                        if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.x1)
                         {
                             return "Individual Temperature Setpoint (x1ºC) (all the groups) ";
                         }
@@ -2484,7 +2484,7 @@ namespace QuameTix.Projects
                 case SIG_MBS_ME_VANEPOS: return "Vane position ";
                 case SIG_MBS_ME_VANEPOS_V4: return "Vane position ";
                 case SIG_MBS_ME_SETPOINT_FU: case SIG_MBS_ME_SETPOINT_OTHER:
-                    if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.X1)
+                    if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled && mInternal.TempSetpoint == MbsTempSetpoint.x1)
                     {
                         return "Temperature Setpoint (x1ºC) ";
                     }

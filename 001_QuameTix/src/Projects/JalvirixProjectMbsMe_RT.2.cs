@@ -364,7 +364,7 @@ namespace QuameTix.Projects
                 numSignals += 1;
             }
             // Consumption is a project-wide setting, so every group gets the same extra count: 3
-            // signals in NORMAL mode and 6 in any other mode.
+            // signals in the general mode and 6 in any other mode.
             if (mExternal.ConsumptionFunc.Enabled)
             {
                 if (mExternal.ConsumptionFunc.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.GENERAL_CONSUMPTION)

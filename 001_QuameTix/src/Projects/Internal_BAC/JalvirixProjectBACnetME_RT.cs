@@ -13,6 +13,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
+using QuameTix.Protocols.MB;
 
 namespace QuameTix.Projects.Internal_BAC
 {

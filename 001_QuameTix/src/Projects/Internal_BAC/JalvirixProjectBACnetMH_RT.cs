@@ -13,6 +13,7 @@ using QuameTix.Protocols.MB.External;
 using QuameTix.Protocols.MH;
 using QuameTix.JalvirixUtils;
 using SelroTor;
+using QuameTix.Protocols.MB;
 
 namespace QuameTix.Projects.Internal_BAC
 {
@@ -2391,7 +2392,7 @@ namespace QuameTix.Projects.Internal_BAC
             var isActive = this.AddressesStorer.GetActiveFromUnit(enabled, idxSignal, unitIdx, ouIndex, -1);
             mInternal.CreateBacNetObject(this.GetBACNameFromIndex(unitIdx, ouIndex, idxSignal), type, isActive, units, stateIndex, -1, -1,
                 cfgID, cfgID, isVirtual, true, this.GetBACInstanceFromMHUnit(unitIdx, ouIndex, idxSignal), -1, isGeneral,
-                GetAllowedValues(unitIdx, ouIndex, idxSignal, mExternal.GlobalConfig.MhTemperatureUnits), conversionId: conversionID, conversionInverted: conversionInverted);
+                GetAllowedValues(unitIdx, ouIndex, idxSignal, mExternal.GlobalConfig.MhTemperatureUnits), conversionID: conversionID, conversionInverted: conversionInverted);
         }
 
         private string GetAllowedValues(int iuIndex, int ouIndex, int signalIndex, JalvirixMH.MHITemperatureMode tempMode)
