@@ -1353,14 +1353,14 @@ namespace QuameTix.Projects
         {
             frmExternalPA tempForm = (frmExternalPA)GetExternalForm();
             tempForm.ModifyUnitNoUpdate += new EventHandler<MyEventArgs>(ModifyUnitNoUpdate);
-            tempForm.UpdateOccupancyConfig += new EventHandler<MyEventArgs>(UpdateOccupancyConfig);
-            tempForm.UpdateConsumptionFunction += new EventHandler<MyEventArgs>(UpdateConsumptionFunction);
-            tempForm.ModifyLineNoUpdate += new EventHandler<MyEventArgs>(ModifyLineNoUpdate);
+            tempForm.UpdateOccupancyConfig += UpdateOccupancyConfig;
+            tempForm.UpdateConsumptionFunction += UpdateConsumptionFunction;
+            tempForm.ModifyLineNoUpdate += ModifyLineNoUpdate;
             tempForm.AddRemoveUnit += new EventHandler<MyEventArgs>(AddRemoveUnit);
             tempForm.ModifyUnit += new EventHandler<MyEventArgs>(ModifyUnit);
-            tempForm.InitializePALine += new EventHandler<MyEventArgs>(InitializePALine);
-            tempForm.UpdateTemperatureMode += new EventHandler<MyEventArgs>(UpdateTemperatureMode);
-            tempForm.StopUpdate += new EventHandler<MyEventArgs>(StopUpdate);
+            tempForm.InitializePALine += InitializePALine;
+            tempForm.UpdateTemperatureMode += UpdateTemperatureMode;
+            tempForm.StopUpdate += StopUpdate;
 
             tempForm.TopLevel = false;
             tempForm.AutoScroll = true;

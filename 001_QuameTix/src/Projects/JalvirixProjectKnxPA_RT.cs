@@ -608,7 +608,7 @@ namespace QuameTix.Projects
         }
 
         #region InitializeMethods
-        private void InitializePALine(object sender, MyEventArgs e)
+        private void InitializePALine(object sender, EventArgs e)
         {
             /*Lock mutex*/
             UpdateSignalsMutex.WaitOne();
@@ -617,9 +617,8 @@ namespace QuameTix.Projects
 
             bool updateAllGrid = true;
             //Check if we are looking for a specific signal and row index
-            if (e != null)
+            if (e is MyEventArgs ex)
             {
-                MyEventArgs ex = e;
                 //First check if we have any extra arguments
                 if (ex.Args.Length == (byte)2)
                 {
