@@ -140,7 +140,7 @@ namespace QuameTix.Projects
                 -1, groupIdx, isIndoor);
             // An empty string is the default extra ID when the store has nothing for this key.
             string idName = AddressesStorer.GetAddressExtraFromUnit(
-                "", idxSignal, indoorID, fcuID, g50Index);
+                "", idxSignal, indoorID, fcuID, g50Index, true);
             string possibleValues = GetAllowedValues(groupIdx, idxSignal, true);
 
             // This uses the same -1/unitSignal convention as the address lookup, so the flags and
@@ -161,12 +161,11 @@ namespace QuameTix.Projects
                 write,
                 response,
                 isActive,
-                prio: 3,
-                acl: 0,
+                priority: 3,
                 updateGA: updateGA,
-                groupAddress: address,
-                extraID: idName,
-                isFixedByIDs: true,
+                sendingAddress: address,
+                listeningAddress: idName,
+                isFixed: true,
                 isVirtual: isVirtual,
                 isGeneral: isGeneral,
                 allowedValues: possibleValues,
@@ -215,7 +214,7 @@ namespace QuameTix.Projects
             string address = GetSendingGAFromMEUnit(g50Index, idxSignal,
                 groupIdx, -1);
             string idName = AddressesStorer.GetAddressExtraFromUnit(
-                "", idxSignal, groupIdx, -1, g50Index);
+                "", idxSignal, groupIdx, -1, g50Index, true);
             string possibleValues = GetAllowedValues(groupIdx, idxSignal);
 
             SetFlagsFromMEUnit(isStatus, groupIdx, idxSignal, g50Index,
@@ -231,12 +230,11 @@ namespace QuameTix.Projects
                 write,
                 response,
                 isActive,
-                prio: 3,
-                acl: 0,
+                priority: 3,
                 updateGA: updateGA,
-                groupAddress: address,
-                extraID: idName,
-                isFixedByIDs: true,
+                sendingAddress: address,
+                listeningAddress: idName,
+                isFixed: true,
                 isVirtual: isVirtual,
                 isGeneral: isGeneral,
                 allowedValues: possibleValues,
@@ -263,7 +261,7 @@ namespace QuameTix.Projects
                 fcuID = unitSignal == -1 ? -1 : (isIndoor ? -1 : unitSignal);
 
             //sending GA
-            if (AddressesStorer.Contains(signalIdx, indoorID, fcuID, g50Index))
+            if (AddressesStorer.Contains(signalIdx, indoorID, fcuID, g50Index, true))
             {
                 return AddressesStorer.GetAddress(signalIdx, indoorID, fcuID, g50Index);
             }
@@ -279,7 +277,7 @@ namespace QuameTix.Projects
             // identical, or the flags and the address would come from different entries.
             int indoorID = unitSignal == -1 ? groupIndex : (isIndoor ? unitSignal : -1),
                 fcuID = unitSignal == -1 ? -1 : (isIndoor ? -1 : unitSignal);
-            if (AddressesStorer.Contains(signalIdx, indoorID, fcuID, g50Index))
+            if (AddressesStorer.Contains(signalIdx, indoorID, fcuID, g50Index, true))
             {
                 addressFlags = AddressesStorer.GetAddressFlags(signalIdx, indoorID, fcuID, g50Index);
             }

@@ -3,6 +3,7 @@ using QuameTix.Protocols.BI;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.MB.External;
+using QuameTix.Protocols.MB;
 using QuameTix.Protocols.PA;
 using System;
 using System.Collections.Generic;

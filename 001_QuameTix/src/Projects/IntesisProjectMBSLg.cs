@@ -1583,7 +1583,7 @@ namespace QuameTix.Projects
         /// </summary>
         private void CreateLGMBSObject(int unitIdx, int idxSignal, int idxConfigOffset, int lenBits, int format, int bit, int readWrite, bool isFixed, bool isVirtual, bool isGeneral, int conversionID = -1, bool conversionInverted = false)
         {
-            bool address = AddressesStorer.GetActiveFromUnit(true, idxSignal, unitIdx);
+            bool address = AddressesStorer.GetActiveFromUnit(true, idxSignal, unitIdx, -1, -1);
             mInternal.CreateMBSObject(idxConfigOffset, idxConfigOffset, GetSignalName(unitIdx, idxSignal) + " (" + GetAllowedValues(unitIdx, idxSignal) + ")", address, lenBits, format, GetAddressFromSignal(unitIdx, idxSignal), bit, readWrite, isFixed, isVirtual, isGeneral, conversionID, conversionInverted);
         }
         /// <summary>
@@ -1593,7 +1593,7 @@ namespace QuameTix.Projects
         /// </summary>
         private int GetAddressFromSignal(int IUIdx, int signalSpecIndex = 0)
         {
-            if (mInternal.AddressMode == MbsAddressMode.CUSTOM && AddressesStorer.Contains(signalSpecIndex, IUIdx))
+            if (mInternal.AddressMode == MbsAddressMode.CUSTOM && AddressesStorer.Contains(signalSpecIndex, IUIdx, -1, -1, true))
             {
                 return Convert.ToInt32(AddressesStorer.GetAddress(signalSpecIndex, IUIdx));
             }

@@ -603,7 +603,7 @@ namespace QuameTix.Projects
 
             if (updateNameColumnGridView)
             {
-                List<string> parameters = mInternal.GetNameColumnByBase();
+                object[] parameters = mInternal.GetNameColumnByBase();
                 UpdateColumnNameGridView(mInternal.COL_ADDRESS, new MyEventArgs(new object[] { }) { Args = parameters });
             }
         }

@@ -2391,7 +2391,7 @@ namespace QuameTix.Projects
         /// </summary>
         private int GetAddressFromSignal(int lineIdx, int IUIdx, int signalSpecIndex = 0, int OUIdx = -1, int slaveIndex = -1)
         {
-            if (mInternal.AddressMode == MbsAddressMode.CUSTOM && AddressesStorer.Contains(signalSpecIndex, IUIdx, OUIdx, lineIdx))
+            if (mInternal.AddressMode == MbsAddressMode.CUSTOM && AddressesStorer.Contains(signalSpecIndex, IUIdx, OUIdx, lineIdx, true))
             {
                 return Convert.ToInt32(AddressesStorer.GetAddress(signalSpecIndex, IUIdx, OUIdx, lineIdx));
             }

@@ -744,9 +744,9 @@ namespace QuameTix.Projects
 
                 switch (connMode)
                 {
-                    case ConnMode.TCP_MASTER:
+                    case ConnMode.USB:
                         {
-                            // As TCP master, the first discovered device is taken as the target.
+                            // Over USB, the first discovered device is taken as the target.
                             // With no devices, the name stays empty and the licence value stays at
                             // -1.
                             if (discoveredDevices.Any())
@@ -756,7 +756,7 @@ namespace QuameTix.Projects
                             }
                         }
                         break;
-                    case ConnMode.TCP_SLAVE:
+                    case ConnMode.IP:
                         {
                             // connectDevice is given as "ip:port", so only the IP part is matched
                             // against the discovered devices.

@@ -408,14 +408,14 @@ namespace QuameTix.Projects
 
             // A CUSTOM address is used only if one has been stored for this exact type, signal,
             // index, instance and port. Anything not stored falls through to the same formulas as
-            // SEQUENCIAL.
+            // FIXED.
             if (mInternal.AddressMode == MbsAddressMode.CUSTOM && AddressesStorer.Contains(type, signalIndex, idx, instanceIndex, portIndex, true))
             {
                 return Convert.ToInt32(AddressesStorer.GetAddress(type, signalIndex, idx, instanceIndex, portIndex, true));
             }
             switch (mInternal.AddressMode)
             {
-                case MbsAddressMode.SEQUENCIAL:
+                case MbsAddressMode.FIXED:
                 case MbsAddressMode.CUSTOM:
                     {
                         switch (type)
@@ -759,7 +759,7 @@ namespace QuameTix.Projects
         {
             switch (addressMode)
             {
-                case MbsAddressMode.SEQUENCIAL:
+                case MbsAddressMode.FIXED:
                 case MbsAddressMode.CUSTOM:
                     switch (signalSpecIndex)
                     {

@@ -991,7 +991,7 @@ namespace QuameTix.Projects
                 }
                 else
                 {
-                    mExternal.PraseExternalChangeOfValue(line, ref value, ref id);
+                    mExternal.PraseExternalChangeOfValue(line, ref value, ref id, true);
                 }
             }
             catch (Exception ex)
@@ -1821,7 +1821,7 @@ namespace QuameTix.Projects
             bool isBroadcast = unitIdx == -1 && OuIndex == -1;
             // The enabled state comes from the address store, so the choices the user made earlier
             // survive when signals are regenerated.
-            bool isActive = AddressesStorer.GetActiveFromUnit(true, idxSignal, unitIdx, OuIndex);
+            bool isActive = AddressesStorer.GetActiveFromUnit(true, idxSignal, unitIdx, OuIndex, -1);
             mInternal.CreateMBSObject(idxConfigOffset,
                 idxConfigOffset,
                 GetSignalName(unitIdx, OuIndex, idxSignal) + " (" + GetAllowedValues(unitIdx, OuIndex, idxSignal) + ")",
@@ -1852,7 +1852,7 @@ namespace QuameTix.Projects
         {
             if (mInternal.AddressMode == MbsAddressMode.CUSTOM)
             {
-                if (AddressesStorer.Contains(signalIndex, unitIdx, ouIndex, -1))
+                if (AddressesStorer.Contains(signalIndex, unitIdx, ouIndex, -1, true))
                 {
                     return Convert.ToInt32(AddressesStorer.GetAddress(signalIndex, unitIdx, ouIndex, -1));
                 }

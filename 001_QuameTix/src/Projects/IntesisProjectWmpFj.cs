@@ -200,7 +200,7 @@ namespace QuameTix.Projects
                     
                     // The external object at index i is tied back to the internal object at the
                     // same index, so each side refers to the other.
-                    mExternal.EnabledFJObjects[i].ExternalID = JalvirixWmp.ConstructWMPExternalID(internalObject, i, true);
+                    mExternal.EnabledFJObjects[i].ExternalID = (short)JalvirixWmp.ConstructWMPExternalID(internalObject, i, true);
                 }
 
                 

@@ -572,7 +572,7 @@ namespace QuameTix.Projects
             // The address and enabled state are kept per unit, outdoor unit and signal, so that
             // regenerated signals can get them back through GetActiveFromUnit.
             AddressesStorer.AddItem(objectKey, mInternal.WmpObjects[idxConfig].AcNum.ToString(),
-                mInternal.WmpObjects[idxConfig].IsEnabled);
+                mInternal.WmpObjects[idxConfig].IsEnabled, false);
         }
 
         /// <summary>
@@ -1193,7 +1193,7 @@ namespace QuameTix.Projects
         private void CreateSMWMPObject(int unitIdx, int ouIndex, int idxSignalSpec, int idxSignal, int idxConfigOffset, int command, int acnum, bool isFixed,
             bool isVirtual, bool isGeneral, int conversionID = -1, bool conversionInverted = false)
         {
-            var activeStored = AddressesStorer.GetActiveFromUnit(true, idxSignalSpec, unitIdx,ouIndex);
+            var activeStored = AddressesStorer.GetActiveFromUnit(true, idxSignalSpec, unitIdx,ouIndex, -1);
 
             mInternal.CreateWMPObject(idxConfigOffset, idxConfigOffset, GetSignalName(unitIdx, ouIndex, idxSignalSpec), activeStored, acnum, idxSignal, idxSignalSpec, GetAllowedValues(unitIdx,ouIndex, idxSignalSpec),
                 command, isFixed, isVirtual, isGeneral, conversionID, conversionInverted);

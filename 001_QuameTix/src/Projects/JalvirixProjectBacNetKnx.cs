@@ -563,7 +563,7 @@ namespace QuameTix.Projects
             // The CFG cell shows a one-based number, so one is subtracted to get the index into
             // BacObjects.
             int cfgIndex = Convert.ToInt32(dataGridViewRow.Cells[InternalBacNet._COL_CONFIGID].Value) - 1;
-            int typeIndex = JalvirixBACnet.ParseBacType(dataGridViewRow.Cells[mInternal.COL_BACTYPE].Value.ToString());
+            BacnetType typeIndex = JalvirixBACnet.ParseBacType(dataGridViewRow.Cells[mInternal.COL_BACTYPE].Value.ToString());
 
             var tempBacObject = new BACNetSrvObject(mInternal.BacObjects[cfgIndex])
             {
@@ -588,7 +588,7 @@ namespace QuameTix.Projects
         public override void GetRwSignalMode(DataGridViewRow dataGridViewRow)
         {
             int cfgIndex = Convert.ToInt32(dataGridViewRow.Cells[InternalBacNet._COL_CONFIGID].Value) - 1;
-            int typeIndex = JalvirixBACnet.ParseBacType(dataGridViewRow.Cells[mInternal.COL_BACTYPE].Value.ToString());
+            BacnetType typeIndex = JalvirixBACnet.ParseBacType(dataGridViewRow.Cells[mInternal.COL_BACTYPE].Value.ToString());
 
             var tempBacObject = new BACNetSrvObject(mInternal.BacObjects[cfgIndex])
             {

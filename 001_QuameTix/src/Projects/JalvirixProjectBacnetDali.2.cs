@@ -541,8 +541,8 @@ namespace QuameTix.Projects
                 int expDevLicense = mExternal.PortsList.Count * SIG_BAC_DALI_LED_REFRUNNING;
                 switch (connMode)
                 {
-                    case ConnMode.Serial:
-                        // Over serial, the first discovered device is taken as the connected one.
+                    case ConnMode.USB:
+                        // Over USB, the first discovered device is taken as the connected one.
                         if (discoveredDevices.Any())
                         {
                             connectedDeviceAppname = discoveredDevices[0].AppName;
@@ -551,7 +551,7 @@ namespace QuameTix.Projects
                             connectedDeviceAppLicense = Convert.ToInt32(discoveredDevices[0].AppLicense);
                         }
                         break;
-                    case ConnMode.TCPIP:
+                    case ConnMode.IP:
                         // Only the host part before the first colon is matched, so any port suffix
                         // in connectDevice is ignored.
                         string connectIP = connectDevice.Split(':')[0];
@@ -589,14 +589,14 @@ namespace QuameTix.Projects
                 int expDevLicense = mExternal.PortsList.Count * SIG_BAC_DALI_LED_REFRUNNING;
                 switch (connMode)
                 {
-                    case ConnMode.Serial:
+                    case ConnMode.USB:
                         if (discoveredDevices.Any())
                         {
                             connectedDeviceAppname = discoveredDevices[0].AppName;
                             connectedDeviceAppLicense = Convert.ToInt32(discoveredDevices[0].AppLicense);
                         }
                         break;
-                    case ConnMode.TCPIP:
+                    case ConnMode.IP:
                         string connectIP = connectDevice.Split(':')[0];
                         DiscoveredDevice myDevice = discoveredDevices.Find(x => x.Ip == connectIP);
                         if (myDevice != null)

@@ -90,7 +90,7 @@ namespace QuameTix.Projects
 
             // Objects are deleted in descending ConfigID order, so removing one never shifts the
             // ids of those still waiting to be deleted in this loop.
-            List<DaliObject> objectsToDelete = mExternal.DlObjects.Where(item => item.Port == portIndex && item.DeviceType == DaliDeviceType.INPUT_DEVICE && item.InputDeviceId == index).ToList().OrderByDescending(item => item.ConfigID).ToList();
+            List<DaliObject> objectsToDelete = mExternal.DlObjects.Where(item => item.PortIndex == portIndex && item.Type == DaliSignalType.INSTANCE && item.InputDeviceIndex == index).ToList().OrderByDescending(item => item.ConfigID).ToList();
 
             foreach (var objectToDelete in objectsToDelete) { this.DeleteObject(objectToDelete.ConfigID); }
         }
@@ -102,7 +102,7 @@ namespace QuameTix.Projects
             // Selects the signals of one instance on one input device of the port, in descending
             // ConfigID order, so deleting them one by one does not renumber those still to be
             // deleted.
-            var objectsToDelete = mExternal.DlObjects.Where(item => item.Port == portIndex && item.DeviceType == DaliDeviceType.INPUT_DEVICE && item.InputDeviceId == idxInpDev && item.InstanceId == index).ToList().OrderByDescending(item => item.ConfigID).ToList<DaliObject>();
+            var objectsToDelete = mExternal.DlObjects.Where(item => item.PortIndex == portIndex && item.Type == DaliSignalType.INSTANCE && item.InputDeviceIndex == idxInpDev && item.InstanceIndex == index).ToList().OrderByDescending(item => item.ConfigID).ToList<DaliObject>();
 
             foreach (var objectToDelete in objectsToDelete)
             {
@@ -356,7 +356,7 @@ namespace QuameTix.Projects
 
             // The port's ECG objects and its broadcast objects are removed together, because both
             // are rebuilt from the new ECG list.
-            List<DaliObject> objectsToDelete = mExternal.DlObjects.Where(item => item.Port == index && (item.DeviceType == DaliDeviceType.ECG || item.PortType == DaliPortType.BROADCAST)).ToList().OrderByDescending(item => item.ConfigID).ToList<DaliObject>();
+            List<DaliObject> objectsToDelete = mExternal.DlObjects.Where(item => item.PortIndex == index && (item.Type == DaliSignalType.ECG || item.Type == DaliSignalType.BDCAST)).ToList().OrderByDescending(item => item.ConfigID).ToList<DaliObject>();
 
             foreach (var objectToDelete in objectsToDelete)
             {
@@ -385,7 +385,7 @@ namespace QuameTix.Projects
 
             // Every input-device signal on the port is rebuilt from scratch: all of them are
             // deleted here, then recreated below from the current device list.
-            List<DaliObject> objectsToDelete = mExternal.DlObjects.Where(item => item.Port == portIndex && item.DeviceType == DaliDeviceType.INPUT_DEVICE).ToList().OrderByDescending(item => item.ConfigID).ToList<DaliObject>();
+            List<DaliObject> objectsToDelete = mExternal.DlObjects.Where(item => item.PortIndex == portIndex && item.Type == DaliSignalType.INSTANCE).ToList().OrderByDescending(item => item.ConfigID).ToList<DaliObject>();
 
             // Deletion runs from the highest ConfigID down, so the ids of the objects still left
             // in the list stay valid.
@@ -530,8 +530,8 @@ namespace QuameTix.Projects
                 if (!mExternal.PortsList[groupIndex].EcgList[selectedDevice].Enabled) return;
 
                 // Here the first Arg serves as the port index, and its signals are matched by
-                // DeviceId == selectedDevice.
-                List<DaliObject> objectsToDelete = mExternal.DlObjects.Where(item => item.Port == groupIndex && item.DeviceType == DaliDeviceType.ECG && item.DeviceId == selectedDevice).ToList().OrderByDescending(item => item.ConfigID).ToList<DaliObject>();
+                // EcgIndex == selectedDevice.
+                List<DaliObject> objectsToDelete = mExternal.DlObjects.Where(item => item.PortIndex == groupIndex && item.Type == DaliSignalType.ECG && item.EcgIndex == selectedDevice).ToList().OrderByDescending(item => item.ConfigID).ToList<DaliObject>();
               
                 foreach (var objectToDelete in objectsToDelete)
                 {

@@ -50,7 +50,7 @@ namespace QuameTix.Projects
 
             // Deleting in descending ConfigID order keeps the IDs of items not yet deleted valid,
             // assuming DeleteObject shifts the IDs above the removed one down.
-            List<DaliObject> instanceList = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.InputDeviceIndex == inputDevIdx && x.InstanceIndex == instanceIdx && x.SignalType == DaliSignalType.INSTANCE).ToList().OrderByDescending(x => x.ConfigID).ToList();
+            List<DaliObject> instanceList = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.InputDeviceIndex == inputDevIdx && x.InstanceIndex == instanceIdx && x.Type == DaliSignalType.INSTANCE).ToList().OrderByDescending(x => x.ConfigID).ToList();
             foreach (DaliObject item in instanceList)
             {
                 DeleteObject(item.ConfigID);
@@ -193,7 +193,7 @@ namespace QuameTix.Projects
             bool activeConverted = active;
             // Stored addresses take priority over the clone source. The passed-in active value is
             // used only when neither applies.
-            if (AddressesStorer.Contains(signalType, idxSignal, idxECG, idxInstance, idxPort))
+            if (AddressesStorer.Contains(signalType, idxSignal, idxECG, idxInstance, idxPort, false))
             {
                 activeConverted = AddressesStorer.GetActiveFromUnit(activeConverted, signalType, idxSignal, idxECG, idxInstance, idxPort);
             }

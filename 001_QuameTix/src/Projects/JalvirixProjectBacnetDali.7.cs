@@ -183,16 +183,16 @@ namespace QuameTix.Projects
             else if (instance.Type == DaliInstanceType.ABSOLUTE_ID)
             {
                 //Calculate BMS Signal type
-                if (instance.AbsolutConfig.BmsSignal == DaliConfigAbsolutID.TypeBmsSignal.BRIGHTNESS)
+                if (instance.AbsolutConfig.BmsSignal == DaliBmsSignalAbs.PERCENTAGE)
                 {
-                    // Brightness and switch differ only in the signal constant passed before the
+                    // Percentage and absolute value differ only in the signal constant passed before the
                     // -1. Both stay AI objects.
                     this.CreateDALIBacNetObject(inputDeviceIndex, instance.Index, SIG_BAC_DALI_ABS_INPVALUE, lPortIndex, lBacObjectIndex, DaliSignalType.INSTANCE, BacnetType.AI, true, SIG_BAC_DALI_BDCAST_SET_FADETIME, -1
                                                 , false, false, instanceToClone, inputDeviceToClone);
                 }
-                else  //By default it's switch
+                else
                 {
-                    // Any BMS signal other than BRIGHTNESS takes this branch.
+                    // An absolute value takes this branch.
                     this.CreateDALIBacNetObject(inputDeviceIndex, instance.Index, SIG_BAC_DALI_ABS_INPVALUE, lPortIndex, lBacObjectIndex, DaliSignalType.INSTANCE, BacnetType.AI, true, SIG_BAC_DALI_BDCAST_STORE_CURRLVL_ASSCENE, -1
                                                 , false, false, instanceToClone, inputDeviceToClone);
                 }
@@ -279,9 +279,9 @@ namespace QuameTix.Projects
                 //Calculate conversion
                 int index = -1;
 
-                // Only brightness instances get a conversion operation. Switch instances keep
+                // Only percentage instances get a conversion operation. Absolute values keep
                 // index -1.
-                if (instance.AbsolutConfig.BmsSignal == DaliConfigAbsolutID.TypeBmsSignal.BRIGHTNESS)
+                if (instance.AbsolutConfig.BmsSignal == DaliBmsSignalAbs.PERCENTAGE)
                 {
                     // This index is handled the same way as in the light branch: the position in
                     // mOperations before the Add, or -1 if null.

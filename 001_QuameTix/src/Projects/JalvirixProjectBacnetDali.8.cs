@@ -37,7 +37,7 @@ namespace QuameTix.Projects
         {
             // Same snapshot and highest-first order as for ECG signals, so later ConfigIDs in the
             // list stay valid while earlier ones are deleted.
-            List<DaliObject> listToRemove = mExternal.DlObjects.Where(x => x.Type == SignalType.Broadcast && x.PortIndex == portIndex).ToList().OrderByDescending(y => y.ConfigID).ToList();
+            List<DaliObject> listToRemove = mExternal.DlObjects.Where(x => x.Type == DaliSignalType.BDCAST && x.PortIndex == portIndex).ToList().OrderByDescending(y => y.ConfigID).ToList();
 
             foreach (var daliObj in listToRemove)
                 DeleteObject(daliObj.ConfigID);

@@ -413,7 +413,7 @@ namespace QuameTix.Projects
                 for (int i = 0; i < this.mInternal.BacObjects.Count; i++)
                 {
                     DataGridViewRow row = new DataGridViewRow();
-                    mInternal.PopulateRow(ref row, i, ignoreExternalInfo: false);
+                    mInternal.PopulateRow(ref row, i);
                     mExternal.PopulateRow(ref row, i);
                     mExtraMBS.PopulateExtraRow(ref row, i);
 

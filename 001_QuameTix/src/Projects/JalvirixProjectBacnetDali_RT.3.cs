@@ -21,7 +21,7 @@ namespace QuameTix.Projects
 
                 switch (connMode)
                 {
-                    case SelroTor.Enums.ConnMode.SERIAL:
+                    case SelroTor.Enums.ConnMode.USB:
                         if (discoveredDevices.Any())
                         {
                             appName = discoveredDevices[0].AppName;
@@ -62,7 +62,7 @@ namespace QuameTix.Projects
 
                 switch (connMode)
                 {
-                    case SelroTor.Enums.ConnMode.SERIAL:
+                    case SelroTor.Enums.ConnMode.USB:
                         if (discoveredDevices.Any())
                         {
                             appName = discoveredDevices[0].AppName;
@@ -387,8 +387,8 @@ namespace QuameTix.Projects
         {
             if (index == -1)
                 index = newinputDevice.Idx;
-            List<DaliObject> validDaliObjects = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.SignalType == DaliSignalType.INSTANCE && x.UnitTypeIndex == index).ToList();
-            foreach (var item in validDaliObjects.ToList().OrderByDescending(x => x.Index).ToList()) //This way we force the deletion of COVs before absolute variables
+            List<DaliObject> validDaliObjects = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.INSTANCE && x.InputDeviceIndex == index).ToList();
+            foreach (var item in validDaliObjects.ToList().OrderByDescending(x => x.ConfigID).ToList()) //This way we force the deletion of COVs before absolute variables
             {
                 DeleteObject(item.ConfigID);
             }
@@ -399,8 +399,8 @@ namespace QuameTix.Projects
             if (index == -1)
                 index = deletedInstance.Index;
 
-            List<DaliObject> validDaliObjects = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.InputDeviceIndex == idxInpDev && x.SignalType == DaliSignalType.INSTANCE && x.UnitTypeIndex == index).ToList();
-            foreach (var item in validDaliObjects.ToList().OrderByDescending(x => x.Index).ToList()) //This way we force the deletion of COVs before absolute variables
+            List<DaliObject> validDaliObjects = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.InputDeviceIndex == idxInpDev && x.Type == DaliSignalType.INSTANCE && x.InstanceIndex == index).ToList();
+            foreach (var item in validDaliObjects.ToList().OrderByDescending(x => x.ConfigID).ToList()) //This way we force the deletion of COVs before absolute variables
             {
                 if (item.OperationIDs.Count != 0) //Remove conversion from list
                 {

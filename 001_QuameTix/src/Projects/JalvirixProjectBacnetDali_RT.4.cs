@@ -24,7 +24,7 @@ namespace QuameTix.Projects
 
             // Deletion runs from the highest ConfigID down. Removing from the top means the lower
             // ConfigIDs still waiting in the list are not shifted by earlier deletions.
-            List<DaliObject> devicesObjects = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.DEVICE).ToList().OrderByDescending(x => x.ConfigID).ToList();
+            List<DaliObject> devicesObjects = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.ECG).ToList().OrderByDescending(x => x.ConfigID).ToList();
             foreach (DaliObject d in devicesObjects.ToList())
             {
                 DeleteObject(d.ConfigID);
@@ -52,7 +52,7 @@ namespace QuameTix.Projects
 
             // Same descending order as the ECG rebuild, so removals and the renumbering they cause
             // never touch objects still to be deleted.
-            List<DaliObject> devicesObjects = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.INPUTDEVICE).ToList().OrderByDescending(x => x.ConfigID).ToList();
+            List<DaliObject> devicesObjects = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.INSTANCE).ToList().OrderByDescending(x => x.ConfigID).ToList();
 
             foreach (DaliObject d in devicesObjects.ToList())
             {
@@ -165,7 +165,7 @@ namespace QuameTix.Projects
 
         void EnableGroup(object sender, EventArgs e)
         {
-            List<object> sentParams = ((MyEventArgs)e).Args;
+            object[] sentParams = ((MyEventArgs)e).Args;
             int portIndex = (int)sentParams[0];
             int groupIdx = (int)sentParams[1];
             bool updateSignals = (bool)sentParams[2];
@@ -220,7 +220,7 @@ namespace QuameTix.Projects
                 }
 
 
-                foreach (DaliObject dlObj in mExternal.DlObjects.Where(x => x.FieldDeviceIndex == selectedDevice && x.PortIndex == portIndex && x.Type == DaliSignalType.DEVICE).ToList().OrderByDescending(x => x.ConfigID).ToList())
+                foreach (DaliObject dlObj in mExternal.DlObjects.Where(x => x.EcgIndex == selectedDevice && x.PortIndex == portIndex && x.Type == DaliSignalType.ECG).ToList().OrderByDescending(x => x.ConfigID).ToList())
                 {
                     DeleteObject(dlObj.ConfigID);
                 }
@@ -302,7 +302,7 @@ namespace QuameTix.Projects
                 return;
             }
 
-            foreach (DaliObject dlObj in mExternal.DlObjects.Where(x => x.InputDeviceIndex == inputDevIdx && x.InstanceIndex == instanceIdx && x.PortIndex == portIndex && x.Type == DaliSignalType.INSTANCEINPUT).ToList().OrderByDescending(x => x.ConfigID).ToList())
+            foreach (DaliObject dlObj in mExternal.DlObjects.Where(x => x.InputDeviceIndex == inputDevIdx && x.InstanceIndex == instanceIdx && x.PortIndex == portIndex && x.Type == DaliSignalType.INSTANCE).ToList().OrderByDescending(x => x.ConfigID).ToList())
             {
                 DeleteObject(dlObj.ConfigID);
             }

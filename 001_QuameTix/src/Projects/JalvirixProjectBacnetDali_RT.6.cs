@@ -252,7 +252,7 @@ namespace QuameTix.Projects
                     CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_COLOUR_ARC_WHITE_RGBW, portIndex,
                         lCreateObj++, lCurrentSignalType, BacnetType.AO, true, -1, 255, false, false, DaliTypeEcg.COLOUR, deviceToClone);
 
-                if (newECG.ColourType == DaliTypeColor.TC)
+                if (newECG.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                     CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_COLOUR_TC_STEP_WARMER_COOLER, portIndex,
                         lCreateObj++, lCurrentSignalType, BacnetType.BO, true, -1, 255, false, false, DaliTypeEcg.COLOUR, deviceToClone);
 
@@ -283,7 +283,7 @@ namespace QuameTix.Projects
                         lCreateObj++, lCurrentSignalType, BacnetType.AI, true, -1, 255, false, false, DaliTypeEcg.COLOUR, deviceToClone);
 
                 // Both the minimum and maximum range objects exist only for TC gear.
-                if (newECG.ColourType == DaliTypeColor.TC)
+                if (newECG.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                 {
                     CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_COLOUR_MIN_RANGE, portIndex, lCreateObj++, lCurrentSignalType,
                         BacnetType.AI, true, SIG_BAC_DALI_LED_FEATURES, 255, false, false, DaliTypeEcg.COLOUR, deviceToClone);
@@ -307,7 +307,7 @@ namespace QuameTix.Projects
                     CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_COLOUR_SET_SYSTEM_FAIL_WHITE_RGBW, portIndex, lCreateObj++, lCurrentSignalType,
                         BacnetType.AO, true, -1, 255, false, false, DaliTypeEcg.COLOUR, deviceToClone);
 
-                if (newECG.ColourType == DaliTypeColor.TC)
+                if (newECG.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                 {
                     CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_COLOUR_SET_MIN_RANGE, portIndex, lCreateObj++, lCurrentSignalType,
                         BacnetType.AO, true, SIG_BAC_DALI_LED_FEATURES, 255, false, false, DaliTypeEcg.COLOUR, deviceToClone);
@@ -517,7 +517,7 @@ namespace QuameTix.Projects
                     mExternal.CreateDaliObject(lCreateObj++, portIndex, newECG.Index, -1, -1, -1, -1, false, true, false,
                         169, SIG_BAC_COLOUR_ARC_WHITE_RGBW, DaliSignalType.ECG, DaliReadType.NONE);
 
-                if (newECG.ColourType == DaliTypeColor.TC)
+                if (newECG.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                     mExternal.CreateDaliObject(lCreateObj++, portIndex, newECG.Index, -1, -1, -1, -1, false, true, false,
                         SIG_BAC_DIAG_RATED_MEDIAN_USE_FUL_LIFE_OF_LUMINAIRE, SIG_BAC_COLOUR_TC_STEP_WARMER_COOLER, DaliSignalType.ECG, DaliReadType.NONE);
 
@@ -544,7 +544,7 @@ namespace QuameTix.Projects
                     mExternal.CreateDaliObject(lCreateObj++, portIndex, newECG.Index, -1, -1, -1, -1, false, true, true,
                         SIG_BAC_DALI_EMG_START_DURATION_TEST, SIG_BAC_COLOUR_SYSTEM_FAIL_WHITE_RGBW, DaliSignalType.ECG, DaliReadType.NONE);
 
-                if (newECG.ColourType == DaliTypeColor.TC)
+                if (newECG.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                 {
                     mExternal.CreateDaliObject(lCreateObj++, portIndex, newECG.Index, -1, -1, -1, -1, false, true, true,
                         SIG_BAC_DALI_EMG_FEATURES, SIG_BAC_COLOUR_MIN_RANGE, DaliSignalType.ECG, DaliReadType.NONE);
@@ -566,7 +566,7 @@ namespace QuameTix.Projects
                     mExternal.CreateDaliObject(lCreateObj++, portIndex, newECG.Index, -1, -1, -1, -1, false, true, false,
                         173, SIG_BAC_COLOUR_SET_SYSTEM_FAIL_WHITE_RGBW, DaliSignalType.ECG, DaliReadType.NONE);
 
-                if (newECG.ColourType == DaliTypeColor.TC)
+                if (newECG.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                 {
                     mExternal.CreateDaliObject(lCreateObj++, portIndex, newECG.Index, -1, -1, -1, -1, false, true, false,
                         SIG_BAC_DIAG_RATED_MEDIAN_USE_FUL_LIGHT_SOURCE_STARTS, SIG_BAC_COLOUR_SET_MIN_RANGE, DaliSignalType.ECG, DaliReadType.NONE);

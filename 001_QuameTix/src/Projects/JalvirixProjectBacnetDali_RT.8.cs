@@ -66,7 +66,7 @@ namespace QuameTix.Projects
 			}
 			else if (instance.Type == DaliInstanceType.ABSOLUTE_ID)
 			{
-				if (instance.AbsolutConfig.BmsSignal == AbsoluteIdMode.GOTO_SCENE)
+				if (instance.AbsolutConfig.BmsSignal == DaliBmsSignalAbs.PERCENTAGE)
 				{
 					CreateDALIBacNetObject(inputDeviceIndex, instance.Index, SIG_BAC_DALI_ABS_INPVALUE, portIndex, bacnetID++, DaliSignalType.INSTANCE, BacnetType.AI, true, SIG_BAC_DALI_BDCAST_GOTO_SCENE, -1, false, false, instanceToClone, inputDeviceToClone);
 				}
@@ -145,9 +145,9 @@ namespace QuameTix.Projects
 			if (instance.Type == DaliInstanceType.ABSOLUTE_ID)
 			{
 				int conversionIndex = -1;
-				// Only GOTO_SCENE mode uses a conversion. Other modes create the object with
+				// Only percentage mode uses a conversion. Absolute values create the object with
 				// conversionIndex -1.
-				if (instance.AbsolutConfig.BmsSignal == AbsoluteIdMode.GOTO_SCENE)
+				if (instance.AbsolutConfig.BmsSignal == DaliBmsSignalAbs.PERCENTAGE)
 				{
 					Conversion conversion = instance.AbsolutConfig.GenerateConversion(instance.Resolution);
 					if (conversion != null)
@@ -186,13 +186,13 @@ namespace QuameTix.Projects
 				case DaliTypeEcg.COLOUR:
 					counter = counter + 19;
 					// Start from 19, take 6 unless the colour type is RGBW, and take 5 unless it
-					// is XY. For example, RGBW gives 19 - 5 = 14, XY gives 19 - 6 = 13, and any
-					// other colour type gives 8.
+					// is tuneable white (colour temperature). For example, RGBW gives 19 - 5 = 14,
+					// tuneable white gives 19 - 6 = 13, and any other colour type gives 8.
 					if (unit.ColourType != DaliTypeColor.RGBW)
 					{
 						counter = counter - 6;
 					}
-					if (unit.ColourType != DaliTypeColor.XY)
+					if (unit.ColourType != DaliTypeColor.TUNEABLE_WHITE)
 					{
 						counter = counter - 5;
 					}
@@ -232,7 +232,7 @@ namespace QuameTix.Projects
 								{
 									counter = counter - 6;
 								}
-								if (unit.ColourType != DaliTypeColor.XY)
+								if (unit.ColourType != DaliTypeColor.TUNEABLE_WHITE)
 								{
 									counter = counter - 5;
 								}

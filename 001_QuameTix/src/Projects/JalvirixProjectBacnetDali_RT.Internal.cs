@@ -16,14 +16,14 @@ namespace QuameTix.Projects
     public partial class JalvirixProjectBacnetDali_RT : IntesisProject
     {
         /// <summary>
-        /// Turns on every internal signal tied to an RGB or RGBW DALI object in one of the given
-        /// groups, or to a port-wide broadcast object on one of the given ports. The result is
+        /// Turns on every internal signal tied to a group DALI object in one of the given groups,
+        /// or to a port-wide broadcast object on one of the given ports. The result is
         /// always true, and the save flag and signals grid refresh run even when nothing changed.
         /// </summary>
         internal override bool CreateColourSingalsGroupBroadcastDALI(HashSet<int> groupsToUpdate, HashSet<int> portsToUpdate)
         {            
             // Create signals fec44 broadcast
-            foreach (var dlobj in mExternal.DlObjects.FindAll(x => x.DeviceType == DaliDevice.RGB || x.DeviceType == DaliDevice.RGBW))
+            foreach (var dlobj in mExternal.DlObjects.FindAll(x => x.Type == DaliSignalType.BDCAST || x.Type == DaliSignalType.GROUP))
             {
                 // Broadcast objects are the ones with ECG, group and instance indexes all at -1,
                 // so they match by port instead of by group.
@@ -56,7 +56,7 @@ namespace QuameTix.Projects
         internal override bool CheckGroupBroadcastColourSignals(HashSet<int> groupsToUpdate, HashSet<int> portsToUpdate)
         {            
             // Check if it needs to create signals fec44 broadcast
-            foreach (var dlobj in mExternal.DlObjects.FindAll(x => x.DeviceType == DaliDevice.RGB || x.DeviceType == DaliDevice.RGBW))
+            foreach (var dlobj in mExternal.DlObjects.FindAll(x => x.Type == DaliSignalType.BDCAST || x.Type == DaliSignalType.GROUP))
             {
                 // The broadcast case is matched by port because group, ECG and instance indexes
                 // are all -1.

@@ -477,7 +477,7 @@ namespace QuameTix.Projects
 
 
             // Creates the DALI object
-            mExternal = new ExternalDali(Internal_Protocol.BACNET, initializeForm, hasInputs: true,enforceInputDevices:true);
+            mExternal = new ExternalDali(Internal_Protocol.BACNET, initializeForm, enable301_302: true, enableRtFeatures: true);
             mExternal.UpdateNeedSave += UpdateNeedSaveProtocol;
             mExternal.UpdateSignalsGridView += UpdateSignals;
             // These flags are set after construction, so anything the constructor does cannot

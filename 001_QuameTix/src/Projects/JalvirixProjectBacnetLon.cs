@@ -196,7 +196,7 @@ namespace QuameTix.Projects
             try
             {
                 mExternal.LenghtDomain = Convert.ToInt32(iniFile.IniReadValue("LON", "LenDomain", ""));
-                mExternal.Domain = iniFile.IniReadValue("LON", "Domain","").StringToByteArray();
+                mExternal.Domain = TypeUtils.StringToByteArray(iniFile.IniReadValue("LON", "Domain",""));
                 mExternal.Subnet = Convert.ToInt32(iniFile.IniReadValue("LON", "Subnet", ""));
                 mExternal.LonNode = Convert.ToInt32(iniFile.IniReadValue("LON", "Node", ""));
                 mExternal.AddressingMode = (LonAddressing)Convert.ToInt32(iniFile.IniReadValue("LON", "Addressing", ""));
@@ -208,7 +208,7 @@ namespace QuameTix.Projects
                     {
                         Index = i,
                         Enabled = iniFile.IniReadValue("LON", "D" + (i + 1).ToString() + "-On", "").Contains("1") ? true : false,
-                        NeuronID = iniFile.IniReadValue("LON", "D" + (i + 1).ToString() + "-NId", "").StringToByteArray(),
+                        NeuronID = TypeUtils.StringToByteArray(iniFile.IniReadValue("LON", "D" + (i + 1).ToString() + "-NId", "")),
                         Subnet = Convert.ToInt32(iniFile.IniReadValue("LON", "D" + (i + 1).ToString() + "-Sb", "")),
                         Node = Convert.ToInt32(iniFile.IniReadValue("LON", "D" + (i + 1).ToString() + "-Nd", "")),
                         Name = iniFile.IniReadValue("LON", "D" + (i + 1).ToString() + "-Nm", "Device")

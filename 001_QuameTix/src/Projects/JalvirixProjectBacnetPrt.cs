@@ -694,7 +694,7 @@ namespace QuameTix.Projects
             // object with ConfigID equal to the old count, so the 0-based IDs stay contiguous.
             if (indexRow == -1 || mInternal.BacObjects.Count == 0)
             {
-                mInternal.CreateBacNetObject(cfgId: mInternal.BacObjects.Count, objId: mInternal.BacObjects.Count);
+                mInternal.CreateBacNetObject("", BacnetType.BI, false, -1, LUTFormats.BITMASK, -1, -1, mInternal.BacObjects.Count, mInternal.BacObjects.Count);
                 mExternal.CreatePRTObject(mExternal.PrtObjects.Count, mExternal.PrtObjects.Count, mExternal.IsProfinet ? AbDataType.ABP_BOOL : AbDataType.ABP_BIT, PrtDirection.OUTPUT);
                 //Create new row with the added object
                 row = new DataGridViewRow();
@@ -711,7 +711,7 @@ namespace QuameTix.Projects
                 mExternal.IncrementIdxConfig(indexRow, 1);
                 int actualCfg = mInternal.BacObjects[indexRow].ConfigID + 1;
                 //Create new row with the added object
-                mInternal.CreateBacNetObject(cfgId: actualCfg, objId: actualCfg);
+                mInternal.CreateBacNetObject("", BacnetType.BI, false, -1, LUTFormats.BITMASK, -1, -1, actualCfg, actualCfg);
                 mExternal.CreatePRTObject(cfgId: actualCfg, extId: actualCfg,
                     type: mExternal.IsProfinet ? AbDataType.ABP_BOOL : AbDataType.ABP_BIT, direction: PrtDirection.OUTPUT);
                 mInternal.BacObjects = mInternal.BacObjects.OrderBy(x => x.ConfigID).ToList();
@@ -734,7 +734,7 @@ namespace QuameTix.Projects
                 // ConfigIDs 4 and 5.
                 for (int i = actualCfg; i < actualCfg + count; i++)
                 {
-                    mInternal.CreateBacNetObject(cfgId: i, objId: i);
+                    mInternal.CreateBacNetObject("", BacnetType.BI, false, -1, LUTFormats.BITMASK, -1, -1, i, i);
                     mExternal.CreatePRTObject(cfgId: i, extId: i,
                     type: mExternal.IsProfinet ? AbDataType.ABP_BOOL : AbDataType.ABP_BIT, direction: PrtDirection.OUTPUT);
                 }

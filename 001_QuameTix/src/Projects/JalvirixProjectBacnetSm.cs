@@ -2205,7 +2205,7 @@ namespace QuameTix.Projects
         {
             int tempUnitIndex = unit == null ? -1 : unit.Index;
             if (mInternal.InstanceMode == BacInstanceMode.CUSTOM &&
-                AddressesStorer.Contains(signalIndex, tempUnitIndex, ouIndex, -1)) {
+                AddressesStorer.Contains(signalIndex, tempUnitIndex, ouIndex, -1, true)) {
                 return Convert.ToInt32(AddressesStorer.GetAddress(signalIndex, tempUnitIndex, ouIndex, -1));
             }
             else {

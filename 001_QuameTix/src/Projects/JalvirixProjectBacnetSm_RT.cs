@@ -2014,7 +2014,7 @@ namespace QuameTix.Projects
         private void CreateSMBacNetObject(SMUnit unit, int idxSignal, int ouIndex, int idxConfigOffset, BacnetType type, bool enabled, int units, int stateIndex, bool isVirtual, bool isGeneral, int conversionID = -1, bool conversionInverted = false)
         {
             int idxUnit = unit != null ? unit.Index : -1;
-            var actualEnabled = AddressesStorer.GetActiveFromUnit(enabled, idxSignal, idxUnit, ouIndex);
+            var actualEnabled = AddressesStorer.GetActiveFromUnit(enabled, idxSignal, idxUnit, ouIndex, -1);
             mInternal.CreateBacNetObject(GetBACNameFromIndex(unit, idxSignal, -1), type, actualEnabled, units, stateIndex, -1, -1, idxConfigOffset, idxConfigOffset, isVirtual, true, GetBACInstanceFromSMUnit(unit, idxSignal, -1), -1, isGeneral, GetAllowedValues(isGeneral, ouIndex != -1, idxSignal, mExternal.TemperatureMode), conversionID, conversionInverted, -1);
         }
 

@@ -28,7 +28,7 @@ namespace QuameTix.Projects
             // Objects are deleted from the highest ConfigID down, so removing one never shifts the
             // ConfigID of an object still waiting in this list.
             var objects = mExternal.DlObjects.Where(x =>
-                    (x.ObjectIndex == index && x.SignalType == DaliSignalType.INSTANCE && x.InputDeviceIndex == idxInpDev &&
+                    (x.InstanceIndex == index && x.Type == DaliSignalType.INSTANCE && x.InputDeviceIndex == idxInpDev &&
                      x.PortIndex == portIndex))
                 .ToList().OrderByDescending(x => x.ConfigID).ToList();
             foreach (var obj in objects)
@@ -463,7 +463,7 @@ namespace QuameTix.Projects
 
                 //Delete old signals
                 List<DaliObject> daliObjectsToRemove =
-                    mExternal.DlObjects.Where(x => x.ObjectIndex == selectedDevice && x.SignalType == DaliSignalType.ECG && x.PortIndex == portIndex).ToList().OrderByDescending(x => x.ConfigID).ToList();
+                    mExternal.DlObjects.Where(x => x.EcgIndex == selectedDevice && x.Type == DaliSignalType.ECG && x.PortIndex == portIndex).ToList().OrderByDescending(x => x.ConfigID).ToList();
                 foreach (var obj in daliObjectsToRemove)
                 {
                     DeleteObject(obj.ConfigID);
@@ -513,7 +513,7 @@ namespace QuameTix.Projects
                 }
 
                 //Delete old signals
-                List<DaliObject> daliObjectsToRemove = mExternal.DlObjects.Where(x => x.ObjectIndex == instanceIdx && x.SignalType == DaliSignalType.INSTANCE && x.InputDeviceIndex == inputDevIdx && x.PortIndex == portIndex)
+                List<DaliObject> daliObjectsToRemove = mExternal.DlObjects.Where(x => x.InstanceIndex == instanceIdx && x.Type == DaliSignalType.INSTANCE && x.InputDeviceIndex == inputDevIdx && x.PortIndex == portIndex)
                     .ToList().OrderByDescending(x => x.ConfigID).ToList();
 
                 foreach (var obj in daliObjectsToRemove)

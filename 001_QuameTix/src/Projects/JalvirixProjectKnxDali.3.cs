@@ -138,7 +138,7 @@ namespace QuameTix.Projects
 
             // A previously stored address wins, so signals recreated for the same unit, signal and
             // port keep their address instead of taking the next one in sequence.
-            if (AddressesStorer.Contains(type, signalIdx, bindingIdx, instanceIndex, portIndex))
+            if (AddressesStorer.Contains(type, signalIdx, bindingIdx, instanceIndex, portIndex, true))
             {
                 return AddressesStorer.GetAddress(type, signalIdx, bindingIdx, instanceIndex, portIndex);
             }
@@ -154,11 +154,11 @@ namespace QuameTix.Projects
 
             var bindingIdx = (type == DaliSignalType.ECG || type == DaliSignalType.INSTANCE) ? ecgIndex : groupIdx;
 
-            if (AddressesStorer.Contains(type, signalIdx, bindingIdx, instanceIndex, portIndex))
+            if (AddressesStorer.Contains(type, signalIdx, bindingIdx, instanceIndex, portIndex, true))
             {
                 // Listening addresses come only from the store; a signal with no stored entry gets
                 // an empty listening address rather than a generated one.
-                return AddressesStorer.GetAddressExtraFromUnit("", type, signalIdx, bindingIdx, instanceIndex, portIndex);
+                return AddressesStorer.GetAddressExtraFromUnit("", type, signalIdx, bindingIdx, instanceIndex, portIndex, true);
             }
             else
             {
@@ -176,7 +176,7 @@ namespace QuameTix.Projects
              var type = GetTypeFromIndexs(idxECG, idxGroup, idxInstance);
              var bindingIdx = (type == DaliSignalType.ECG || type == DaliSignalType.INSTANCE) ? idxECG : idxGroup;
 
-            if (AddressesStorer.Contains(type, idxSignal, bindingIdx, idxInstance, idxPort))
+            if (AddressesStorer.Contains(type, idxSignal, bindingIdx, idxInstance, idxPort, false))
             {
                 // The stored unit is matched by bindingIdx in Contains, but its active flag is
                 // read with idxECG; for group signals idxECG is -1 here. The stored value takes

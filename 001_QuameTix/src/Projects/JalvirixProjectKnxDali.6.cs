@@ -81,7 +81,7 @@ namespace QuameTix.Projects
                 case 0:
                     // The fail signal mode changes only this status text; all other signals ignore
                     // it.
-                    return (failSignalMode == DaliFailSignalMode.COMM_ONLY) ? "[0-OK, 1-Comm. Error]" : "[0-OK, 1-Comm. Error or Ballast/Lamp Failure]";
+                    return (failSignalMode == DaliFailSignalMode.COMM) ? "[0-OK, 1-Comm. Error]" : "[0-OK, 1-Comm. Error or Ballast/Lamp Failure]";
                 case 4:
                     return "[0-Update Finished, 1-Trigger Update]";
                 case 5:

@@ -605,14 +605,14 @@ namespace QuameTix.Projects
                 string appName = "";
                 int license = -1;
 
-                // when not connected, we don't know what device it is
-                if (connMode == ConnMode.NOTCONNECTED && discoveredDevices.Any())
+                // over USB, we don't know what device it is
+                if (connMode == ConnMode.USB && discoveredDevices.Any())
                 {
-                    // When not connected, the first discovered device is taken.
+                    // Over USB, the first discovered device is taken.
                     appName = discoveredDevices[0].AppName;
                     license = Convert.ToInt32(discoveredDevices[0].AppLicense);
                 }
-                else if (connMode == ConnMode.HTTP)
+                else if (connMode == ConnMode.IP)
                 { 
                     // connectDevice is "ip" or "ip:port". Only the part before the first colon is
                     // compared.
@@ -881,10 +881,10 @@ namespace QuameTix.Projects
                 index = newinputDevice.Idx;
 
             // ToList takes a snapshot first, because DeleteObject changes DlObjects during the
-            // loop. Deletion runs from the highest InstanceID down.
+            // loop. Deletion runs from the highest ConfigID down.
             foreach (var dlobject in
-                mExternal.DlObjects.Where(x => x.PortID == portIndex && x.InputDeviceID == index)
-                    .OrderByDescending(x => x.InstanceID).ToList())
+                mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.InputDeviceIndex == index)
+                    .OrderByDescending(x => x.ConfigID).ToList())
             {
                 DeleteObject(dlobject.ConfigID);
             }

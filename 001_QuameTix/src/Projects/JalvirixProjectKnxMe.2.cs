@@ -710,10 +710,7 @@ namespace QuameTix.Projects
 
         private void StopUpdate(object sender, EventArgs e)
         {
-            if (StopUpdateSignalsGridView)
-            {
-                return;
-            }
+            StopUpdateSignalsGridView("", e);
         }
 
         /// <summary>

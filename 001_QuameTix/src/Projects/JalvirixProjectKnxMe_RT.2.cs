@@ -548,7 +548,7 @@ namespace QuameTix.Projects
             frmInternalKNX.UpdateVanePos += UpdateVanePos;
             frmInternalKNX.UpdateTempSensor += UpdateTempSensor;
 
-            frmInternalKNX.SetVanesPosition(sentOnly: true);
+            frmInternalKNX.SetVanesPosition(true);
 
             return frmInternalKNX;
         }
@@ -876,7 +876,7 @@ namespace QuameTix.Projects
 
         private void StopUpdate(Object sender, EventArgs e)
         {
-            _ = StopUpdateSignalsGridView;
+            StopUpdateSignalsGridView("", e);
         }
 
         private void UpdateConsumptionFunction(Object sender, EventArgs e)

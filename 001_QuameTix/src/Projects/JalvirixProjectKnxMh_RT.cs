@@ -2190,7 +2190,7 @@ namespace QuameTix.Projects
             var dpt = GetDPTString(iuIndex, ouIndex, idxSignal, mExternal.GlobalConfig.MhTemperatureUnits);
             var description = GetSignalName(iuIndex,ouIndex, idxSignal);
             var sendingGA = GetSendingGAFromMHUnit(iuIndex, idxSignal, ouIndex);
-            var auxAddressExtra = AddressesStorer.GetAddressExtraFromUnit("", idxSignal, iuIndex, ouIndex, JalvirixMH.NO_PORT);
+            var auxAddressExtra = AddressesStorer.GetAddressExtraFromUnit("", idxSignal, iuIndex, ouIndex, JalvirixMH.NO_PORT, true);
             var allowedValues = GetAllowedValues(iuIndex, ouIndex, idxSignal, mExternal.GlobalConfig.MhTemperatureUnits);
             bool u, t, ri, w, r;
             SetFlagsFromMHUnit(isStatus, iuIndex, idxSignal, ouIndex, out u, out t, out ri, out w, out r);
@@ -2201,7 +2201,7 @@ namespace QuameTix.Projects
 
         private string GetSendingGAFromMHUnit(int iuIndex, int signalIdx, int ouIndex = JalvirixMH.NO_OU)
         {
-            if (AddressesStorer.Contains(signalIdx, iuIndex, ouIndex, JalvirixMH.NO_PORT))
+            if (AddressesStorer.Contains(signalIdx, iuIndex, ouIndex, JalvirixMH.NO_PORT, true))
             {
                 return AddressesStorer.GetAddress(signalIdx, iuIndex, ouIndex, JalvirixMH.NO_PORT);
             }
@@ -2218,7 +2218,7 @@ namespace QuameTix.Projects
             out bool u, out bool t, out bool ri, out bool w, out bool r)
         {
             String auxAddressExtra = null;
-            if (AddressesStorer.Contains(signalIdx, iuIndex, ouIndex, JalvirixMH.NO_PORT))
+            if (AddressesStorer.Contains(signalIdx, iuIndex, ouIndex, JalvirixMH.NO_PORT, true))
             {
                 auxAddressExtra = AddressesStorer.GetAddressFlags(signalIdx, iuIndex, ouIndex, JalvirixMH.NO_PORT);
             }

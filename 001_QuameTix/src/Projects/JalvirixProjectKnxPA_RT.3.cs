@@ -49,7 +49,7 @@ namespace QuameTix.Projects
             // when the storer has no entry for this signal.
             string SendingGA = GetSendingGAFromPAUnit(unitIdx, signalIndex, ouIndex, lineIdx);
             // The empty string is the value handed to the storer lookup for the extra address.
-            string AddressExtra = AddressesStorer.GetAddressExtraFromUnit("", signalIndex, unitIdx, ouIndex, lineIdx);
+            string AddressExtra = AddressesStorer.GetAddressExtraFromUnit("", signalIndex, unitIdx, ouIndex, lineIdx, true);
             string AllowedValues = GetAllowedValues(unitIdx, ouIndex, signalIndex);
             bool U, T, Ri, W, R;
 
@@ -84,7 +84,7 @@ namespace QuameTix.Projects
         private void SetFlagsFromPAUnit(bool isStatus, int signalIndex, int unitIndex, int ouIndex, int lineIndex, out bool U, out bool T, out bool Ri, out bool W, out bool R)
         {
             string addressFlags = null;
-            if (AddressesStorer.Contains(signalIndex, unitIndex, ouIndex, lineIndex))
+            if (AddressesStorer.Contains(signalIndex, unitIndex, ouIndex, lineIndex, true))
                 addressFlags = AddressesStorer.GetAddressFlags(signalIndex, unitIndex, ouIndex, lineIndex);
             if (string.IsNullOrEmpty(addressFlags))
             {

@@ -41,13 +41,13 @@ namespace QuameTix.Projects
             int conversionID = -1,
             bool conversionInverted = false)
         {
-            bool activeInit = AddressesStorer.GetActiveFromUnit(enabled, idxSignal, idxUnit, ouIndex);
+            bool activeInit = AddressesStorer.GetActiveFromUnit(enabled, idxSignal, idxUnit, ouIndex, -1);
             // Name, allowed values, address and flags are all looked up by the same (unit, outdoor
             // unit, signal) triple, so that every part of the object describes one signal.
             string sDataPoint = GetDPTString(idxUnit, ouIndex, idxSignal);
             string sName = GetSignalName(idxUnit, ouIndex, idxSignal, isStatus);
             string sendingGA = GetSendingGAFromSMUnit(idxUnit, idxSignal, ouIndex);
-            string extraInfo = AddressesStorer.GetAddressExtraFromUnit("", idxSignal, idxUnit, ouIndex);
+            string extraInfo = AddressesStorer.GetAddressExtraFromUnit("", idxSignal, idxUnit, ouIndex, -1, true);
             string allowedValues = GetAllowedValues(idxUnit, ouIndex, idxSignal);
 
             // Flags are resolved before the object is created, because CreateKNXObject takes them
@@ -86,7 +86,7 @@ namespace QuameTix.Projects
         /// </summary>
         private string GetSendingGAFromSMUnit(int iuIndex, int signalIdx, int ouIndex = -1)
         {
-            string sendingGA = AddressesStorer.Contains(signalIdx, iuIndex, ouIndex) ?
+            string sendingGA = AddressesStorer.Contains(signalIdx, iuIndex, ouIndex, -1, true) ?
                 AddressesStorer.GetAddress(signalIdx, iuIndex, ouIndex) :
                 GetDefaultGAValue(iuIndex, ouIndex, signalIdx);
             return sendingGA;
@@ -102,7 +102,7 @@ namespace QuameTix.Projects
         {
             string flags = null;
             {
-                if (AddressesStorer.Contains(signalIdx, iuIndex, ouIndex))
+                if (AddressesStorer.Contains(signalIdx, iuIndex, ouIndex, -1, true))
                 {
                     flags = AddressesStorer.GetAddressFlags(signalIdx, iuIndex, ouIndex);
                 }

@@ -61,7 +61,7 @@ namespace QuameTix.Projects
 		{
 			// Both protocol objects are created here, and their grid events are forwarded through
 			// this project's own events.
-			mInternal = new InternalMbs(isOldVersion: false, initializeForm);
+			mInternal = new InternalMbs(false, initializeForm);
 			mInternal.UpdateSignalsGridViewInternal += UpdateSignals;
 			mInternal.UpdateObjectInDataGridView += UpdateThisSignal;
 			mInternal.AutoEnumRegistersHandler += AutoEnumRegistersHandler;
@@ -432,7 +432,7 @@ namespace QuameTix.Projects
 				for (int i = 0; i < mInternal.MbsObjects.Count; i++)
 				{
 					DataGridViewRow dataGridViewRow = new DataGridViewRow();
-					mInternal.PopulateRow(ref dataGridViewRow, i, fillRow: false);
+					mInternal.PopulateRow(ref dataGridViewRow, i);
 					mExternal.PopulateRow(ref dataGridViewRow, i);
 					PopulateExtraParameters(ref dataGridViewRow, i);
 					foreach (DataGridViewCell cell in dataGridViewRow.Cells)
@@ -570,11 +570,11 @@ namespace QuameTix.Projects
 			if (indexRow == -1 || mInternal.MbsObjects.Count == 0)
 			{
 				mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "", state: false);
-				mExternal.CreateKNXObject(mExternal.KnxObjects.Count, mExternal.KnxObjects.Count, "7.x: (2-byte, Unsigned Value)", "", readEnabled: true, transEnabled: true, writeEnabled: false, upEnabled: true, inilizEnabled: true, requestEnabled: true, 3, 0, 0, null, "");
+				mExternal.CreateKNXObject(mExternal.KnxObjects.Count, mExternal.KnxObjects.Count, "7.x: (2-byte, Unsigned Value)", "", true, true, true, false, true, true, 3, 0, 0, null, "");
 				dataGridViewRow = new DataGridViewRow();
 				// Both counts are equal at this point because one object was just added to each
 				// list.
-				mInternal.PopulateRow(ref dataGridViewRow, mExternal.KnxObjects.Count - 1, fillRow: false);
+				mInternal.PopulateRow(ref dataGridViewRow, mExternal.KnxObjects.Count - 1);
 				mExternal.PopulateRow(ref dataGridViewRow, mInternal.MbsObjects.Count - 1);
 				PopulateExtraParameters(ref dataGridViewRow, mInternal.MbsObjects.Count - 1);
 			}
@@ -584,7 +584,7 @@ namespace QuameTix.Projects
 				mExternal.IncrementIdxConfig(indexRow, 1);
 				int cfgId = mInternal.MbsObjects[indexRow].ConfigID + 1;
 				mInternal.CreateMBSObject(cfgId, cfgId, "", state: false);
-				mExternal.CreateKNXObject(cfgId, cfgId, "7.x: (2-byte, Unsigned Value)", "", readEnabled: true, transEnabled: true, writeEnabled: false, upEnabled: true, inilizEnabled: true, requestEnabled: true, 3, 0, 0, null, "");
+				mExternal.CreateKNXObject(cfgId, cfgId, "7.x: (2-byte, Unsigned Value)", "", true, true, true, false, true, true, 3, 0, 0, null, "");
 				mInternal.MbsObjects = mInternal.MbsObjects.OrderBy((MbsObject x) => x.ConfigID).ToList();
 				mExternal.KnxObjects = mExternal.KnxObjects.OrderBy((KnxComObject o) => o.ConfigID).ToList();
 				dataGridViewRow = new DataGridViewRow();
@@ -606,7 +606,7 @@ namespace QuameTix.Projects
 				for (int i = num; i < num + count; i++)
 				{
 					mInternal.CreateMBSObject(i, i, "", state: false);
-					mExternal.CreateKNXObject(i, i, "7.x: (2-byte, Unsigned Value)", "", readEnabled: true, transEnabled: true, writeEnabled: false, upEnabled: true, inilizEnabled: true, requestEnabled: true, 3, 0, 0, null, "");
+					mExternal.CreateKNXObject(i, i, "7.x: (2-byte, Unsigned Value)", "", true, true, true, false, true, true, 3, 0, 0, null, "");
 				}
 				mInternal.MbsObjects = mInternal.MbsObjects.OrderBy((MbsObject x) => x.ConfigID).ToList();
 				mExternal.KnxObjects = mExternal.KnxObjects.OrderBy((KnxComObject o) => o.ConfigID).ToList();

@@ -168,7 +168,7 @@ namespace QuameTix.Projects
         {
             AddressesStorer = new StoredHvacAddresses();
             mInternal = new Internal.InternalMbs(
-                shortInputRegisters: false,
+                defaultParams: false,
                 initializeForm: initializeForm);
             // The internal form's refresh, single-cell and auto-enumerate events are forwarded to
             // this project's grid events.
@@ -870,10 +870,10 @@ namespace QuameTix.Projects
                 PortIndex = -1
             };
             AddressesStorer.AddItem(
-                character: character,
-                internalAddress: mInternal.MbsObjects[idxConfig].Address.ToString(),
-                isEnabled: mInternal.MbsObjects[idxConfig].IsEnabled,
-                isCustom: mInternal.AddressMode == MbsAddressMode.CUSTOM);
+                character,
+                mInternal.MbsObjects[idxConfig].Address.ToString(),
+                mInternal.MbsObjects[idxConfig].IsEnabled,
+                mInternal.AddressMode == MbsAddressMode.CUSTOM);
         }
 
         /// <summary>
@@ -1860,7 +1860,7 @@ namespace QuameTix.Projects
         /// </summary>
         private void CreatePAMBSObject(int idxSignal, int idxConfigOffset, int lenBits, int format, int bit, int readWrite, bool isFixed, bool isVirtual, bool isGeneral, int conversionID = -1, bool conversionInverted = false)
         {
-            bool activeState = AddressesStorer.GetActiveFromUnit(true, idxSignal);
+            bool activeState = AddressesStorer.GetActiveFromUnit(true, idxSignal, -1, -1, -1);
             mInternal.CreateMBSObject(
                 idxConfigOffset,
                 idxConfigOffset,
@@ -2501,9 +2501,9 @@ namespace QuameTix.Projects
         /// </summary>
         private int GetAddressFromSignal(int signalSpecIndex = 0)
         {
-            if (mInternal.AddressMode == MbsAddressMode.CUSTOM && AddressesStorer.Contains(signalSpecIndex, checkAlternativeAddress: true))
+            if (mInternal.AddressMode == MbsAddressMode.CUSTOM && AddressesStorer.Contains(signalSpecIndex, -1, -1, -1, true))
             {
-                return Convert.ToInt32(AddressesStorer.GetAddress(signalSpecIndex, checkAlternativeAddress: true));
+                return Convert.ToInt32(AddressesStorer.GetAddress(signalSpecIndex, -1, -1, -1, true));
             }
 
             int originalAddress;

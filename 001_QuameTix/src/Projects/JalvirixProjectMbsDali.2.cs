@@ -143,7 +143,7 @@ namespace QuameTix.Projects {
             int copiesNumber = (int)arguments.Args[3];
 
             mExternal.CloneInstance(sender, new MyEventArgs(portIndex, inputDevIdx));
-            AddressesStorer.CloneItems(DaliSignalType.INSTANCE, portIndex, instanceClone.Index, copiesNumber, inputDevIdx:inputDevIdx);
+            AddressesStorer.CloneItems(DaliSignalType.INSTANCE, portIndex, instanceClone.Index, copiesNumber, idxInputDev:inputDevIdx);
 
             // A disabled instance is still cloned in the protocol and the address storer, but it
             // gets no signals and no save flag.

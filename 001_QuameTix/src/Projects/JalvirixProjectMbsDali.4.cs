@@ -42,7 +42,7 @@ namespace QuameTix.Projects
             // j sees the incremented value. With j = 100, the two arguments are 100 and 101, and j
             // is 101 afterwards. sigIndex is the remainder of newECG.Index by
             // SIG_DALI_ARC_POWERONOFF, so for a non-negative index it lies below that constant.
-            mInternal.CreateMBSObject(j++, j, GetSignalDescriptionFromIndex(1, mExternal.PortsList[portIndex].FailSignalMode) + " " + GetAllowedValues(1, mExternal.PortsList[portIndex].FailSignalMode), master_device, SIG_DALI_ARC_POWERONOFF, 4, GetRegisterFromSpecIndex(portIndex, 1, newECG.Index, Protocols.DALI.DaliSignalType.ERROR), sigIndex, 0, true, true, false, deviceToClone);
+            mInternal.CreateMBSObject(j++, j, GetSignalDescriptionFromIndex(1, mExternal.PortsList[portIndex].FailSignalMode) + " " + GetAllowedValues(1, mExternal.PortsList[portIndex].FailSignalMode), master_device, SIG_DALI_ARC_POWERONOFF, 4, GetRegisterFromSpecIndex(portIndex, 1, newECG.Index, Protocols.DALI.DaliSignalType.ERROR, -1), sigIndex, 0, true, true, false, deviceToClone);
 
             //others
             CreateDALIMBSObject(newECG.Index, 4, portIndex, j++, -1, Protocols.DALI.DaliSignalType.ECG, 2, false, false, deviceToClone);

@@ -104,9 +104,9 @@ namespace QuameTix.Projects
             else if (instance.Type == DaliInstanceType.ABSOLUTE_ID)
             {
                 int xconversionID = -1;
-                // Only an INTEGER register signal gets a conversion; any other type keeps
+                // Only a percentage signal gets the scale conversion; an absolute value keeps
                 // conversion id -1.
-                if (instance.AbsolutConfig.BmsSignal == DaliAbsIdBmsSignalType.INTEGER)
+                if (instance.AbsolutConfig.BmsSignal == DaliBmsSignalAbs.PERCENTAGE)
                 {
                     Conversion conversion = instance.AbsolutConfig.GenerateConversion(instance.Resolution);
                     if (conversion != null)
@@ -157,7 +157,7 @@ namespace QuameTix.Projects
             bool enabled = GetEnabledSignal(mInternal.AddressMode, idxSignal);
             // A stored address entry overrides the clone. The default from the address mode
             // applies only when neither is present.
-            if (AddressesStorer.Contains(signalType, idxSignal, idxECG, idxInstance, idxPort))
+            if (AddressesStorer.Contains(signalType, idxSignal, idxECG, idxInstance, idxPort, false))
             {
                 enabled = AddressesStorer.GetActiveFromUnit(enabled, signalType, idxSignal, idxECG, idxInstance, idxPort);
             }

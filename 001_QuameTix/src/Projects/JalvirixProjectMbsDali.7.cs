@@ -592,7 +592,7 @@ namespace QuameTix.Projects
 
 		/// <summary>
 		/// Computes the register address of a signal from the active address scheme. Ports are
-		/// spaced 7000 registers apart in V3_COMP and V4 and 300 apart in V4_COMP.
+		/// spaced 7000 registers apart in FIXED and 300 apart in V4_COMP.
 		/// </summary>
 		private int GetRegisterFromSpecIndex(int portIndex, int signalIndex, int idx, DaliSignalType type, int instanceIndex, int bitIndex = 0)
 		{
@@ -604,8 +604,7 @@ namespace QuameTix.Projects
 			}
 			switch (mInternal.AddressMode)
 			{
-			case MbsAddressMode.V3_COMP:
-			case MbsAddressMode.V4:
+			case MbsAddressMode.FIXED:
 				switch (type)
 				{
 				case DaliSignalType.ERROR:
@@ -853,8 +852,7 @@ namespace QuameTix.Projects
 		{
 			switch (addressMode)
 			{
-			case MbsAddressMode.V3_COMP:
-			case MbsAddressMode.V4:
+			case MbsAddressMode.FIXED:
 				switch (signalSpecIndex)
 				{
 				case 1:

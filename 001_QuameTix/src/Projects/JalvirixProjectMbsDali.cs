@@ -575,9 +575,9 @@ namespace QuameTix.Projects
                 dataGridViewRow.Cells[mInternal.COL_DESCRIPTION].ReadOnly = true;
                 dataGridViewRow.Cells[mInternal.COL_LENBITS].ReadOnly = true;
                 dataGridViewRow.Cells[mInternal.COL_FORMAT].ReadOnly = true;
-                // Fixed rows keep their address locked only in the DEFAULT and V4_COMP address
+                // Fixed rows keep their address locked only in the FIXED and V4_COMP address
                 // modes. Other modes let the user move them.
-                if (mInternal.AddressMode == MbsAddressMode.DEFAULT || mInternal.AddressMode == MbsAddressMode.V4_COMP)
+                if (mInternal.AddressMode == MbsAddressMode.FIXED || mInternal.AddressMode == MbsAddressMode.V4_COMP)
                     dataGridViewRow.Cells[mInternal.COL_ADDRESS].ReadOnly = true;
                 else
                     dataGridViewRow.Cells[mInternal.COL_ADDRESS].ReadOnly = false;

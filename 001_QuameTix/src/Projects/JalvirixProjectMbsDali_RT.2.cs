@@ -353,7 +353,7 @@ namespace QuameTix.Projects
 
         internal override bool CheckGroupBroadcastColourSignals(HashSet<int> groupsToUpdate, HashSet<int> portsToUpdate)
         {
-            List<DaliObject> foundObjects = mExternal.DlObjects.FindAll(x => x.Type == DaliSignalType.COLOUR);
+            List<DaliObject> foundObjects = mExternal.DlObjects.FindAll(x => x.Type == DaliSignalType.BDCAST || x.Type == DaliSignalType.GROUP);
 
             foreach (DaliObject dlobj in foundObjects)
             {

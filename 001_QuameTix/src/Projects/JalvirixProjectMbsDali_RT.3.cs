@@ -57,7 +57,7 @@ namespace QuameTix.Projects
 
                 switch (connMode)
                 {
-                    case SelroTor.Enums.ConnMode.cmipSERIAL:
+                    case SelroTor.Enums.ConnMode.USB:
                         // With no discovered device, appName stays empty and license stays -1 when
                         // the check runs.
                         if (discoveredDevices.Any() == true)
@@ -67,7 +67,7 @@ namespace QuameTix.Projects
                         }
                         break;
 
-                    case SelroTor.Enums.ConnMode.cmipTCP:
+                    case SelroTor.Enums.ConnMode.IP:
                         // connectDevice is expected as "ip:port", and only the part before the
                         // colon is matched against device IPs.
                         string connectIP = connectDevice.Split(':')[0];
@@ -565,8 +565,8 @@ namespace QuameTix.Projects
             port.EcgList = ecgList.ToList();
             mExternal.PortsList[portIndex] = port;
 
-            // Delete all dali objects of vb8 read extra signals
-            foreach (DaliObject devObj in mExternal.DlObjects.Where(x => x.Flags.HasFlag(DlFlags.DL_VB8_READ_SPECIAL_SIGNALS)).ToList().OrderByDescending(x => x.ConfigID).ToList())
+            // Delete all ECG objects of the port; they are rebuilt below from the new ECG list
+            foreach (DaliObject devObj in mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.ECG).ToList().OrderByDescending(x => x.ConfigID).ToList())
             {
                 DeleteObject(devObj.ConfigID);
             }
@@ -597,7 +597,7 @@ namespace QuameTix.Projects
 
             // Same descending-order deletion as for ECGs. Conversions attached to these objects
             // are removed before the object itself, while its OperationIDs can still be read.
-            foreach (DaliObject devObj in mExternal.DlObjects.Where(x => x.Flags.HasFlag(DlFlags.DL_VB8_READ_SPECIAL_SIGNALS)).ToList().OrderByDescending(x => x.ConfigID).ToList())
+            foreach (DaliObject devObj in mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.INSTANCE).ToList().OrderByDescending(x => x.ConfigID).ToList())
             {
                 // Search for objects related with this object VB8
                 if (devObj.OperationIDs.Count > 0)

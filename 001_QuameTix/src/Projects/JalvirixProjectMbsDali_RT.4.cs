@@ -135,7 +135,7 @@ namespace QuameTix.Projects
                 }
                 // Only this device's ECG signals on this port are removed, highest ConfigID first,
                 // and then they are recreated from the new settings.
-                foreach (DaliObject obj in mExternal.DlObjects.Where(x => x.PortIndex == portIndex).ToList().Where(x => x is DaliEcg && x.InstanceIndex == selectedDevice).ToList().OrderByDescending(x => x.ConfigID).ToList())
+                foreach (DaliObject obj in mExternal.DlObjects.Where(x => x.PortIndex == portIndex).ToList().Where(x => x.Type == DaliSignalType.ECG && x.EcgIndex == selectedDevice).ToList().OrderByDescending(x => x.ConfigID).ToList())
                 {
                     DeleteObject(obj.ConfigID);
                 }

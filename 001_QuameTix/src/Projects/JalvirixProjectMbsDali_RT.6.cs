@@ -165,7 +165,7 @@ namespace QuameTix.Projects
                 {
                     CreateDALIMBSObject(newECG.Index, SIG_DALI_COLOUR_ARC_WHITE_LEVEL_RGBW, portIndex, index++, -1, DaliSignalType.ECG, 2, false, false, DaliTypeEcg.COLOUR, deviceToClone, -1, -1, false, 0);
                 }
-                if (newECG.ColourType == DaliTypeColor.TEMPERATURE)
+                if (newECG.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                 {
                     CreateDALIMBSObject(newECG.Index, SIG_DALI_COLOUR_TC_STEP_WARMER_COOLER, portIndex, index++, -1, DaliSignalType.ECG, 2, false, false, DaliTypeEcg.COLOUR, deviceToClone, -1, -1, false, 0);
                 }
@@ -187,7 +187,7 @@ namespace QuameTix.Projects
                     CreateDALIMBSObject(newECG.Index, SIG_DALI_COLOUR_SYS_FAIL_WHITE, portIndex, index++, -1, DaliSignalType.ECG, 0, false, false, DaliTypeEcg.COLOUR, deviceToClone, -1, -1, false, 0);
                 }
                 // Min and max colour range exist only for colour temperature devices.
-                if (newECG.ColourType == DaliTypeColor.TEMPERATURE)
+                if (newECG.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                 {
                     CreateDALIMBSObject(newECG.Index, SIG_DALI_COLOUR_MIN_COL_RANGE, portIndex, index++, -1, DaliSignalType.ECG, 0, false, false, DaliTypeEcg.COLOUR, deviceToClone, -1, -1, false, 0);
                     CreateDALIMBSObject(newECG.Index, SIG_DALI_COLOUR_MAX_COL_RANGE, portIndex, index++, -1, DaliSignalType.ECG, 0, false, false, DaliTypeEcg.COLOUR, deviceToClone, -1, -1, false, 0);
@@ -208,7 +208,7 @@ namespace QuameTix.Projects
                 // The set min and set max colour level commands are created in that order here.
                 // The DL segment below gives them codes 165 and 164, which is the reverse of the
                 // code order, so each pairing is made by signal id and not by code.
-                if (newECG.ColourType == DaliTypeColor.TEMPERATURE)
+                if (newECG.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                 {
                     CreateDALIMBSObject(newECG.Index, SIG_DALI_COLOUR_SET_MIN_COL_LVL, portIndex, index++, -1, DaliSignalType.ECG, 2, false, false, DaliTypeEcg.COLOUR, deviceToClone, -1, -1, false, 0);
                     CreateDALIMBSObject(newECG.Index, SIG_DALI_COLOUR_SET_MAX_COL_LVL, portIndex, index++, -1, DaliSignalType.ECG, 2, false, false, DaliTypeEcg.COLOUR, deviceToClone, -1, -1, false, 0);
@@ -389,7 +389,7 @@ namespace QuameTix.Projects
                 {
                     mExternal.CreateDaliObject(index++, portIndex, newECG.Index, -1, -1, -1, -1, false, true, false, 169, SIG_DALI_COLOUR_ARC_WHITE_LEVEL_RGBW, DaliSignalType.ECG, DaliReadType.NONE, -1, false);
                 }
-                if (newECG.ColourType == DaliTypeColor.TEMPERATURE)
+                if (newECG.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                 {
                     mExternal.CreateDaliObject(index++, portIndex, newECG.Index, -1, -1, -1, -1, false, true, false, 163, SIG_DALI_COLOUR_TC_STEP_WARMER_COOLER, DaliSignalType.ECG, DaliReadType.NONE, -1, false);
                 }
@@ -411,7 +411,7 @@ namespace QuameTix.Projects
                 {
                     mExternal.CreateDaliObject(index++, portIndex, newECG.Index, -1, -1, -1, -1, false, true, true, SIG_DALI_EMG_DURTEST_INTERVAL, SIG_DALI_COLOUR_SYS_FAIL_WHITE, DaliSignalType.ECG, DaliReadType.TRIGGER, -1, false);
                 }
-                if (newECG.ColourType == DaliTypeColor.TEMPERATURE)
+                if (newECG.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                 {
                     mExternal.CreateDaliObject(index++, portIndex, newECG.Index, -1, -1, -1, -1, false, true, true, SIG_DALI_EMG_MODE, SIG_DALI_COLOUR_MIN_COL_RANGE, DaliSignalType.ECG, DaliReadType.TRIGGER, -1, false);
                     mExternal.CreateDaliObject(index++, portIndex, newECG.Index, -1, -1, -1, -1, false, true, true, SIG_DALI_EMG_FAIL_STATUS, SIG_DALI_COLOUR_MAX_COL_RANGE, DaliSignalType.ECG, DaliReadType.TRIGGER, -1, false);
@@ -428,7 +428,7 @@ namespace QuameTix.Projects
                 {
                     mExternal.CreateDaliObject(index++, portIndex, newECG.Index, -1, -1, -1, -1, false, true, false, 173, SIG_DALI_COLOUR_SET_SYS_FAIL_WHITE, DaliSignalType.ECG, DaliReadType.NONE, -1, false);
                 }
-                if (newECG.ColourType == DaliTypeColor.TEMPERATURE)
+                if (newECG.ColourType == DaliTypeColor.TUNEABLE_WHITE)
                 {
                     // Min and max colour level take codes 165 and 164 in that order.
                     mExternal.CreateDaliObject(index++, portIndex, newECG.Index, -1, -1, -1, -1, false, true, false, 165, SIG_DALI_COLOUR_SET_MIN_COL_LVL, DaliSignalType.ECG, DaliReadType.NONE, -1, false);

@@ -98,7 +98,7 @@ namespace QuameTix.Projects
             List<DaliObject> signalsFound = mExternal.DlObjects.Where
                 (x => (x.PortIndex < portIndex ||
                       (x.PortIndex == portIndex && x.Type == DaliSignalType.AREA) ||
-                      (x.PortIndex == portIndex && x.Type == DaliSignalType.ECGS) ||
+                      (x.PortIndex == portIndex && x.Type == DaliSignalType.ECG) ||
                       (x.PortIndex == portIndex && x.Type == DaliSignalType.GROUP && x.GroupIndex < group.Index))
                 ).ToList();
 
@@ -120,7 +120,7 @@ namespace QuameTix.Projects
             List<DaliObject> signalsFound = mExternal.DlObjects.Where
                 (x => (x.PortIndex < portIndex ||
                       (x.PortIndex == portIndex && x.Type == DaliSignalType.ERROR) ||
-                      (x.PortIndex == portIndex && x.Type == DaliSignalType.ECGS) ||
+                      (x.PortIndex == portIndex && x.Type == DaliSignalType.ECG) ||
                       (x.PortIndex == portIndex && x.Type == DaliSignalType.GROUP) ||
                       (x.PortIndex == portIndex && x.Type == DaliSignalType.BDCAST)) ||
                       (x.PortIndex == portIndex && x.Type == DaliSignalType.BININPUTS && x.BiIndex < bi.Index)
@@ -143,7 +143,7 @@ namespace QuameTix.Projects
             List<DaliObject> signalsFound = mExternal.DlObjects.Where
                 (x => (x.PortIndex < portIndex ||
                       (x.PortIndex == portIndex && x.Type == DaliSignalType.ERROR) ||
-                      (x.PortIndex == portIndex && x.Type == DaliSignalType.ECGS) ||
+                      (x.PortIndex == portIndex && x.Type == DaliSignalType.ECG) ||
                       (x.PortIndex == portIndex && x.Type == DaliSignalType.GROUP)) ||
                       (x.PortIndex == portIndex && x.Type == DaliSignalType.INSTANCE && (x.InputDeviceIndex < inputDeviceIndex || (x.InputDeviceIndex == inputDeviceIndex && x.InstanceIndex < instance.Index)))
                 ).ToList();
@@ -206,7 +206,7 @@ namespace QuameTix.Projects
                 index = newinputDevice.Idx;
             }
 
-            var signalsFound = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.INPUTDEV && x.InputDeviceIndex == index).ToList();
+            var signalsFound = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.INSTANCE && x.InputDeviceIndex == index).ToList();
             var signalsOrdered = signalsFound.OrderByDescending(x => x.ConfigID).ToList();
             foreach (DaliObject ds in signalsOrdered)
             {

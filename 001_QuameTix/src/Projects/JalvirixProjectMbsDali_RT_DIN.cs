@@ -164,9 +164,9 @@ namespace QuameTix.Projects
             else if (instance.Type == DaliInstanceType.ABSOLUTE_ID)
             {
                 int idConv = -1;
-                // Only a numeric BMS signal gets a conversion; any other setting leaves idConv at
-                // -1.
-                if (instance.AbsolutConfig.BmsSignal == BinaryNumericType.NUMERIC)
+                // Only a percentage BMS signal gets the scale conversion; an absolute value leaves
+                // idConv at -1.
+                if (instance.AbsolutConfig.BmsSignal == DaliBmsSignalAbs.PERCENTAGE)
                 {
                     Conversion c = instance.AbsolutConfig.GenerateConversion(instance.Resolution);
                     if (c != null)
@@ -381,7 +381,7 @@ namespace QuameTix.Projects
                     // the 5.
                     if (unit.ColourType != DaliTypeColor.RGBW)
                         idxSignal -= 6;
-                    if (unit.ColourType != DaliTypeColor.COLOURTEMPERATURE)
+                    if (unit.ColourType != DaliTypeColor.TUNEABLE_WHITE)
                         idxSignal -= 5;
                     break;
                 default:
@@ -417,7 +417,7 @@ namespace QuameTix.Projects
                                     idxSignal += SIG_DALI_RECALL_MAXLEVEL;
                                     if (unit.ColourType != DaliTypeColor.RGBW)
                                         idxSignal -= 6;
-                                    if(unit.ColourType != DaliTypeColor.COLOURTEMPERATURE)
+                                    if(unit.ColourType != DaliTypeColor.TUNEABLE_WHITE)
                                         idxSignal -= 5;
                                 }
                                 break;

@@ -792,7 +792,7 @@ namespace QuameTix.Projects
                 }
                 else
                 {
-                    mExternal.PraseExternalChangeOfValue(line, ref value, ref id);
+                    mExternal.PraseExternalChangeOfValue(line, ref value, ref id, true);
                 }
 
             }

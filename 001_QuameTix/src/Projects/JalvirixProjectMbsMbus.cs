@@ -1479,15 +1479,15 @@ namespace QuameTix.Projects
         private void CreateVirtualErrorSignals(int idxCreated)
         {
             mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "Comm Error Device " + idxCreated, true, 16, (int)MbmObjectType.SIGNED_C2,
-                            mInternal.GetMaxAddress(), (int)MbsObject.enumBitNA.NA, (int)MbsObject.enumRW.RO, true, true);
+                            mInternal.GetMaxAddress(), (int)MbsObject.enumBitNA.NA, (int)MbsObject.enumRW.RO, true, true, false);
             mExternal.CreateMBUSObject(mExternal.MbusObjects.Count, mExternal.MbusObjects.Count, idxCreated, MbusCode.COMM_ERR, -1, true, true);
 
             mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "Force reading Device " + idxCreated, true, 16, (int)MbmObjectType.SIGNED_C2,
-                            mInternal.GetMaxAddress(), (int)MbsObject.enumBitNA.NA, (int)MbsObject.enumRW.RW, true, true);
+                            mInternal.GetMaxAddress(), (int)MbsObject.enumBitNA.NA, (int)MbsObject.enumRW.RW, true, true, false);
             mExternal.CreateMBUSObject(mExternal.MbusObjects.Count, mExternal.MbusObjects.Count, idxCreated, MbusCode.DEV_FORCE_READ, -1, true, true);
 
             mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "Status M-BUS Device " + idxCreated, true, 16, (int)MbmObjectType.SIGNED_C2,
-                            mInternal.GetMaxAddress(), (int)MbsObject.enumBitNA.NA, (int)MbsObject.enumRW.RO, true, true);
+                            mInternal.GetMaxAddress(), (int)MbsObject.enumBitNA.NA, (int)MbsObject.enumRW.RO, true, true, false);
             mExternal.CreateMBUSObject(mExternal.MbusObjects.Count, mExternal.MbusObjects.Count, idxCreated, MbusCode.DEV_STATUS, -1, true, true);
         }
 
@@ -1608,7 +1608,7 @@ namespace QuameTix.Projects
                 // Imported registers are created enabled, 32 bits long and read-only, at the next
                 // free address.
                 mInternal.CreateMBSObject(tempIndex, tempIndex, item.Description, true, 32, (int)MbmObjectType.SIGNED_C2,
-                                            tempAddress, (int)MbsObject.enumBitNA.NA, (int)MbsObject.enumRW.RO);
+                                            tempAddress, (int)MbsObject.enumBitNA.NA, (int)MbsObject.enumRW.RO, false, false, false);
 
                 mExternal.CreateMBUSObject(tempIndex, tempIndex, (item.MeterIndex + devices), MbusCode.MEASURE, item.RegNum, false, false, false, conversionIndex, false, item.Units, item.Description);
 
@@ -1888,10 +1888,10 @@ namespace QuameTix.Projects
         internal override bool CheckLowLimitations(DiscoveredDevice connectedDevice, ref string message)
         {
             // The message applies only when the connected unit is this gateway and the Modbus side
-            // is not master.
+            // is not TCP.
             if (connectedDevice != null && connectedDevice.IsConnected 
                 && Convert.ToInt32(connectedDevice.AppId) == (int)AppId.IBOX_MBS_MBUS
-                && mInternal.Media != (int)InternalMbs.enumProtType.MASTER) //Only SLAVE
+                && mInternal.Media != (int)MbsMedia.TCP)
             {
                 message = Properties.Resources.message_low_mbs;
                 return true;

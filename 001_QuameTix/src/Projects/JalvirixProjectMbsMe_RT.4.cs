@@ -64,12 +64,12 @@ namespace QuameTix.Projects
                 // Arguments are evaluated left to right. The first argument reads the counter and
                 // the second reads the same value before incrementing it. Both ids are therefore
                 // equal, for example 7 and 7, and the counter then becomes 8.
-                mExternal.CreateMEObject(idxConfigOffset, idxConfigOffset++, -1, g50.Index, i, true, false, true);
+                mExternal.CreateMEObject(idxConfigOffset, idxConfigOffset++, -1, g50.Index, i, true, false, true, true, 0, 0);
             }
             //OUTDOOR
             for (int i = SIG_MBS_ME_FANSPEED_V4; i < 100; ++i)
             {
-                mExternal.CreateMEObject(idxConfigOffset, idxConfigOffset++, -1, g50.Index, i, false, false);
+                mExternal.CreateMEObject(idxConfigOffset, idxConfigOffset++, -1, g50.Index, i, false, false, true, true, 0, 0);
             }
         }
 

@@ -530,7 +530,7 @@ namespace QuameTix.Projects
                 PortIndex = mExternal.PaObjects[idxConfig].LineIndex
             };
 
-            AddressesStorer.AddItem(signalSearch, mInternal.WmpObjects[idxConfig].AcNum.ToString(), mInternal.WmpObjects[idxConfig].IsEnabled);
+            AddressesStorer.AddItem(signalSearch, mInternal.WmpObjects[idxConfig].AcNum.ToString(), mInternal.WmpObjects[idxConfig].IsEnabled, false);
         }
 
         /// <summary>

@@ -165,12 +165,12 @@ namespace QuameTix.Projects
                         // At this point ExternalID is used only as a temporary index into
                         // EnabledFJObjects. For example, the third enabled object gets 2. The
                         // second loop reads it back and then overwrites it.
-                        _mInternalAux.ExternalID = (mInternal.EnabledWmpObjects.Count).ConvertToShort();
+                        _mInternalAux.ExternalID = Convert.ToInt16(mInternal.EnabledWmpObjects.Count);
 
                         mInternal.EnabledWmpObjects.Add(_mInternalAux);
                         // The external copy is taken from the same index i, so entry k in both
                         // enabled lists always describes the same signal.
-                        mExternal.EnabledFJObjects.Add(new FJObject(mExternal.FjObjects[i]) { ExternalID = (mExternal.EnabledFJObjects.Count).ConvertToShort() });
+                        mExternal.EnabledFJObjects.Add(new FJObject(mExternal.FjObjects[i]) { ExternalID = Convert.ToInt16(mExternal.EnabledFJObjects.Count) });
                     }
                 }
 
@@ -198,7 +198,7 @@ namespace QuameTix.Projects
                     mInternal.EnabledWmpObjects[i] = wmpObject;
                     // This uses the rewritten wmpObject, so the external ID is built from the
                     // final device index and position.
-                    mExternal.EnabledFJObjects[i].ExternalID = JalvirixWmp.ConstructWMPExternalID(wmpObject, i, true);
+                    mExternal.EnabledFJObjects[i].ExternalID = (short)JalvirixWmp.ConstructWMPExternalID(wmpObject, i, true);
                 }
             }
             catch (Exception ex)
@@ -758,7 +758,7 @@ namespace QuameTix.Projects
                 {
                     // The internal copy gets a running ExternalID. The external entry is the same
                     // instance, not a copy.
-                    mInternal.EnabledWmpObjects.Add(new WmpObject(mInternal.WmpObjects[i]) { ExternalID = (mInternal.EnabledWmpObjects.Count).ConvertToShort() });
+                    mInternal.EnabledWmpObjects.Add(new WmpObject(mInternal.WmpObjects[i]) { ExternalID = Convert.ToInt16(mInternal.EnabledWmpObjects.Count) });
                     mExternal.EnabledFJObjects.Add(mExternal.FjObjects[i]);
                 }
             }
@@ -1164,23 +1164,23 @@ namespace QuameTix.Projects
             else
                 iConfigID = configID;
 
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.POWER, 0, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.AIRCONDITIONERMODE, 1, true, 2, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_ONOFF, 0, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_OPMODE, 1, true, 2, true);
             if (!medEnabled)
             {
-                mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.FANSPEED, 2, true, 4, true);
+                mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_FANSPEED, 2, true, 4, true);
             }
             else
             {
-                mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.FANSPEED, 3, true, 5, true);
+                mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_FANSPEED, 3, true, 5, true);
             }
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.VANEPOSITION, 4, true, 3, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.VANESWING, 5, true, 6, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_AIRFLOWVT, 4, true, 3, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_AIRFLOWHT, 5, true, 6, true);
 
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.SETTEMPERATURE, 6, true, 0, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.INCOMINGAIRTEMPERATURE, 7, true, 0, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.INTERNAL_INDOOR_MALFUNCTION_CODE, 8, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID, unitIndex, false, true, true, (int)IntesisFj.FJDataPoint.INDOORMALFUNCTIONSTATUS, 9, true, 1, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_SETTEMP, 6, true, 0, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_S_SPACETEMP, 7, true, 0, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_S_ERROR, 8, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_S_ERRORSTATUS, 9, true, 1, true);
         }
 
         private void CreateOutdoorSignalsWithParams(FjAirUnit newUnit, int configID = -1)
@@ -1210,7 +1210,7 @@ namespace QuameTix.Projects
 
         private void CreateFJWmpObject(int unitIdx, int ouIndex, int idxSignal, int idxSignalSpec, int idxConfigOffset, int acNum, int command, bool isFixed, bool isVirtual, bool isGeneral, int conversionID = -1, bool conversionInverted = false)
         {
-            bool bActive = AddressesStorer.GetActiveFromUnit(true, idxSignalSpec, unitIdx, ouIndex);
+            bool bActive = AddressesStorer.GetActiveFromUnit(true, idxSignalSpec, unitIdx, ouIndex, -1);
             mInternal.CreateWMPObject(idxConfigOffset, idxConfigOffset, GetSignalName(unitIdx, ouIndex, idxSignalSpec), bActive, acNum, idxSignal,
                                             idxSignalSpec, GetAllowedValues(unitIdx, ouIndex, idxSignalSpec), command, isFixed, isVirtual,
                                             isGeneral, conversionID, conversionInverted);

@@ -226,7 +226,7 @@ namespace QuameTix.Projects
                     wMPObject.DeviceIndex = GetDeviceIndex(mInternal.WmpEnabledDevices, indexController, groupIndex);
 
                     mInternal.EnabledWmpObjects[i] = wMPObject;
-                    mExternal.EnabledMEObjects[i].ExternalID = ConstructWMPExternalID(wMPObject, i, true);
+                    mExternal.EnabledMEObjects[i].ExternalID = (short)ConstructWMPExternalID(wMPObject, i, true);
                 }
             }
             catch (Exception exe)
@@ -1428,7 +1428,7 @@ namespace QuameTix.Projects
         private void CreateMEWMPObject(int g50Index, int unitIdx, int idxSignal, int idxSignalSpec, int idxConfigOffset, int acNum, int command, bool isFixed, bool isVirtual, bool isGeneral, int conversionID = -1, bool conversionInverted = false)
         {
             // When no stored address matches, the signal is created active by default.
-            bool isActive = AddressesStorer.GetActiveFromUnit(isActive: true, idxSignalSpec, unitIdx, -1, g50Index);
+            bool isActive = AddressesStorer.GetActiveFromUnit(true, idxSignalSpec, unitIdx, -1, g50Index);
             mInternal.CreateWMPObject(idxConfigOffset, idxConfigOffset, GetSignalName(isGeneral, idxSignalSpec), isActive, acNum, idxSignal, idxSignalSpec, GetAllowedValues(isGeneral, idxSignalSpec), command, isFixed, isVirtual, isGeneral, conversionID, conversionInverted);
         }
 

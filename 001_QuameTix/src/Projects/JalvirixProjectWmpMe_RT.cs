@@ -187,7 +187,7 @@ namespace QuameTix.Projects
                     mInternal.EnabledWmpObjects[i] = tempObjWmp;
                     // The ME side gets the WMP address of the same signal, so each side stores the
                     // other's ID.
-                    mExternal.EnabledMEObjects[i].ExternalID = JalvirixWmp.ConstructWMPExternalID(tempObjWmp, i, true);
+                    mExternal.EnabledMEObjects[i].ExternalID = (short)JalvirixWmp.ConstructWMPExternalID(tempObjWmp, i, true);
 
 
                 }

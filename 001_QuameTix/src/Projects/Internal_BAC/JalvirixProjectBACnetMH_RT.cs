@@ -293,7 +293,7 @@ namespace QuameTix.Projects.Internal_BAC
 
                 CreateConversionsTable();
 
-                var configIDs = mInternal.EnabledBacObjects.Select(o => o.ConfigID).ToList();
+                var configIDs = mInternal.EnabledBacObjects.Select(o => (int)o.ConfigID).ToList();
                 //in this pre-processing stage, only fill basic data for each address (iu, signal index, ou)
                 mExternal.MountUnitsArray(configIDs);
                 for (var i = 0; i < mInternal.EnabledBacObjects.Count; i++)

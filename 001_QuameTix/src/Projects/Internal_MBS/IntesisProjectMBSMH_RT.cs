@@ -2470,7 +2470,7 @@ namespace QuameTix.Projects.Internal_MBS
         {
             // A stored per-unit address or enabled state from AddressesStorer takes priority over
             // the default enabled flag.
-            bool upgradedIsEnabled = AddressesStorer.GetActiveFromUnit(enabled, idxSignal, unitIdx, ouIndex);
+            bool upgradedIsEnabled = AddressesStorer.GetActiveFromUnit(enabled, idxSignal, unitIdx, ouIndex, JalvirixMH.NO_PORT);
 
 
             mInternal.CreateMBSObject(idxConfigOffset, idxConfigOffset, GetSignalName(unitIdx, ouIndex, idxSignal)

@@ -606,7 +606,7 @@ namespace QuameTix.Projects.Internal_WMP
                 PortIndex = -1
             };
 
-            AddressesStorer.AddItem(_hc, mInternal.WmpObjects[idxConfig].AcNum.ToString(), mInternal.WmpObjects[idxConfig].IsEnabled);
+            AddressesStorer.AddItem(_hc, mInternal.WmpObjects[idxConfig].AcNum.ToString(), mInternal.WmpObjects[idxConfig].IsEnabled, false);
 
         }
 

@@ -148,13 +148,13 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
         /// </summary>
         void CreateKNXFJObject(int idxUnit, int ouIndex, int idxConfigOffset, int idxSignal, bool isStatus, bool enabled, int updateGA, bool isVirtual, bool isGeneral, int conversionID = -1, bool conversionInverted = false)
         {
-            bool _enable = AddressesStorer.GetActiveFromUnit(enabled, idxSignal, idxUnit, ouIndex);
+            bool _enable = AddressesStorer.GetActiveFromUnit(enabled, idxSignal, idxUnit, ouIndex, -1);
             string _dpt = GetDPTString(idxUnit, ouIndex, idxSignal);
             string _comment = GetSignalName(idxUnit, ouIndex, idxSignal);
 
             // A stored address wins over the default group address for this unit and signal.
             string _sendingGA = GetSendingGAFromUnit(idxUnit, idxSignal, ouIndex);
-            string _extraGA = AddressesStorer.GetAddressExtraFromUnit("", idxSignal, idxUnit, ouIndex);
+            string _extraGA = AddressesStorer.GetAddressExtraFromUnit("", idxSignal, idxUnit, ouIndex, -1, true);
 
 
             string _allowedValues = GetAllowedValues(idxUnit, ouIndex, idxSignal);
@@ -171,7 +171,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
         /// </summary>
         string GetSendingGAFromUnit(int iuIndex, int signalIdx, int ouIndex = -1)
         {
-            if (AddressesStorer.Contains(signalIdx, iuIndex, ouIndex))
+            if (AddressesStorer.Contains(signalIdx, iuIndex, ouIndex, -1, true))
             {
                 return AddressesStorer.GetAddress(signalIdx, iuIndex, ouIndex);
             }
@@ -187,7 +187,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
         void SetFlagsFromUnit(bool isStatus, int iuIndex, int signalIdx, int ouIndex, out bool u, out bool t, out bool ri, out bool w, out bool r)
         {
             string _flags = null;
-            if (AddressesStorer.Contains(signalIdx, iuIndex, ouIndex))
+            if (AddressesStorer.Contains(signalIdx, iuIndex, ouIndex, -1, true))
             {
                 _flags = AddressesStorer.GetAddressFlags(signalIdx, iuIndex, ouIndex);
             }

@@ -418,8 +418,8 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 else if (mExternal.ConsumptionFunc.Enabled && mExternal.ConsumptionFunc.InputMode == MeterInputMode.MODBUS_TCP)
                 {
                     // The Modbus structure takes the value of SIG_KNX_MD_IU_FAN_MODE_C, 17, as its
-                    // first status index.
-                    mExternal.InitializeExtraMBMStructure(ref mExtraMBM, firstMBstatus: SIG_KNX_MD_IU_FAN_MODE_C);
+                    // conversion index.
+                    mExternal.InitializeExtraMBMStructure(ref mExtraMBM, SIG_KNX_MD_IU_FAN_MODE_C);
                 }
                 // This must run after the extra Modbus object exists, because its conversions are
                 // only added when the extra protocol is MBM.
@@ -2194,7 +2194,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             string dPTString = GetDPTString(iuIndex, idxSignal, mExternal.TemperatureMode);
             string description = GetSignalName(iuIndex, idxSignal);
             string sendingGAs = GetSendingGAFromMHUnit(iuIndex, idxSignal, -1);
-            string addrExtra = AddressesStorer.GetAddressExtraFromUnit("", idxSignal, iuIndex, ouIndex, -1);
+            string addrExtra = AddressesStorer.GetAddressExtraFromUnit("", idxSignal, iuIndex, ouIndex, -1, true);
             string allowedValues = GetAllowedValues(iuIndex, idxSignal, mExternal.TemperatureMode);
             GetFlagsFromMHUnit(isStatus, iuIndex, idxSignal, ouIndex, out bool U, out bool T, out bool RI, out bool W, out bool R);
 
@@ -2206,7 +2206,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
         /// </summary>
         private string GetSendingGAFromMHUnit(int iuIndex, int signalIdx, int ouIndex = -1)
         {
-            if (AddressesStorer.Contains(signalIdx, iuIndex, ouIndex, -1))
+            if (AddressesStorer.Contains(signalIdx, iuIndex, ouIndex, -1, true))
                 return AddressesStorer.GetAddress(signalIdx, iuIndex, ouIndex, -1);
             else
                 return GetDefaultGAValue(iuIndex, signalIdx);
@@ -2220,7 +2220,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
         private void GetFlagsFromMHUnit(bool isStatus, int iuIndex, int signalIdx, int ouIndex, out bool U, out bool T, out bool RI, out bool W, out bool R)
         {
             string flags = null;
-            if (AddressesStorer.Contains(signalIdx, iuIndex, ouIndex, -1))
+            if (AddressesStorer.Contains(signalIdx, iuIndex, ouIndex, -1, true))
                 flags = AddressesStorer.GetAddressFlags(signalIdx, iuIndex, ouIndex, -1);
 
             if (string.IsNullOrEmpty(flags))
