@@ -1303,7 +1303,7 @@ namespace QuameTix.Projects
                         if (Convert.ToBoolean(dgv.Rows[i].Cells[0].Value))
                         {
                             auxFirstError = i;
-                            mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mInternal.AsciiObjects.Count, isESF, mExternal.ExtractDescriptionFromESF( dgv.Rows[i],  descGP,  descGS,  descGA,  descObjName,  separator));
+                            mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mInternal.AsciiObjects.Count, isESF, mExternal.ExtractDescriptionFromESF( dgv.Rows[i],  descGP,  descGS,  descGA,  descObjName,  separator, -1));
                             mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mExternal.KnxObjects.Count, isESF);
                         }
                     }
@@ -1317,7 +1317,7 @@ namespace QuameTix.Projects
                         if (Convert.ToBoolean(dgv.Rows[i].Cells[0].Value))
                         {
                             auxFirstError = i;
-                            mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mInternal.AsciiObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator));
+                            mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mInternal.AsciiObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator, -1));
                             mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mExternal.KnxObjects.Count, isESF);
                         }
                     }
@@ -1344,7 +1344,7 @@ namespace QuameTix.Projects
 
                             if (gaIndexes.Count == 0)
                             {
-                                mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mInternal.AsciiObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator));
+                                mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mInternal.AsciiObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator, -1));
                                 mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mExternal.KnxObjects.Count, isESF);
                             }
                             else

@@ -1219,7 +1219,7 @@ namespace QuameTix.Projects
                         {
                             lastIndex = i;
                             Int32 cfgId = mInternal.AsciiObjects.Count;
-                            Int32 maxDP = mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator);
+                            string maxDP = mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator, -1);
 
                             mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], cfgId, isESF, maxDP);
                             mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mExternal.KnxObjects.Count, isESF);
@@ -1236,7 +1236,7 @@ namespace QuameTix.Projects
                         {
                             lastIndex = i;
                             Int32 cfgId = mInternal.AsciiObjects.Count;
-                            Int32 maxDP = mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator);
+                            string maxDP = mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator, -1);
 
                             mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], cfgId, isESF, maxDP);
                             mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mExternal.KnxObjects.Count, isESF);
@@ -1265,7 +1265,7 @@ namespace QuameTix.Projects
                             if (cfgId.Count == 0)
                             {
                                 Int32 newCfgId = mInternal.AsciiObjects.Count;
-                                Int32 maxDP = mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator);
+                                string maxDP = mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator, -1);
 
                                 mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], newCfgId, isESF, maxDP);
                                 mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mExternal.KnxObjects.Count, isESF);
@@ -1538,7 +1538,7 @@ namespace QuameTix.Projects
             AsciiAutoEnumStruct aaes = (AsciiAutoEnumStruct)sender;
             DataGridViewSelectedCellCollection dgvscc = (DataGridViewSelectedCellCollection)e.Args[0];
 
-            if (!mInternal.AutoASCIIString(aaes.StartIndex, aaes.Increment, dgvscc)) return;
+            if (!mInternal.AutoASCIIString(aaes.StartIndex, aaes.Increment, dgvscc, 0)) return;
 
             UpdateNeedSave(sender, e);
         }

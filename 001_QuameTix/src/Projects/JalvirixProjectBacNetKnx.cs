@@ -808,7 +808,7 @@ namespace QuameTix.Projects
             {
                 //Adds a new line at the last row
                 mInternal.CreateBacNetObject("",BacnetType.BI,false,-1,255, -1,-1,mInternal.BacObjects.Count,mInternal.BacObjects.Count,false,false,-1,-1);
-                mExternal.CreateKNXObject(mExternal.KnxObjects.Count, mExternal.KnxObjects.Count);
+                mExternal.CreateKNXObject(mExternal.KnxObjects.Count, mExternal.KnxObjects.Count, "1.001: switch", "", true, false, false, true, false, true, 3, 0, 0, null);
                 newRow = new DataGridViewRow();
                 mInternal.PopulateRow(ref newRow, mExternal.KnxObjects.Count-1, null);
                 mExternal.PopulateRow(ref newRow, mInternal.BacObjects.Count - 1);
@@ -821,7 +821,7 @@ namespace QuameTix.Projects
 
                 int cfgId = mInternal.BacObjects[indexRow].ConfigID + 1;
                 mInternal.CreateBacNetObject("",BacnetType.BI,false,-1,255, -1,-1,cfgId, cfgId, false, false, -1, -1);
-                mExternal.CreateKNXObject(cfgId, cfgId);
+                mExternal.CreateKNXObject(cfgId, cfgId, "1.001: switch", "", true, false, false, true, false, true, 3, 0, 0, null);
                 mInternal.BacObjects = mInternal.BacObjects.OrderBy(x => x.ConfigID).ToList();
                 mExternal.KnxObjects = mExternal.KnxObjects.OrderBy(o => o.ConfigID).ToList();
                 newRow = new DataGridViewRow();
@@ -843,7 +843,7 @@ namespace QuameTix.Projects
                 for(int i = bacConfigIdCont; i < bacConfigIdCont+count; i++)
                 {
                     mInternal.CreateBacNetObject("",BacnetType.BI,false,-1,255, -1,-1,i,i);
-                    mExternal.CreateKNXObject(i, i);
+                    mExternal.CreateKNXObject(i, i, "1.001: switch", "", true, false, false, true, false, true, 3, 0, 0, null);
                 }
                 mInternal.BacObjects = mInternal.BacObjects.OrderBy(x => x.ConfigID).ToList();
                 mExternal.KnxObjects = mExternal.KnxObjects.OrderBy(o => o.ConfigID).ToList();

@@ -985,7 +985,7 @@ namespace QuameTix.Projects
             {
                 mInternal.CreateBacNetObject("", BacnetType.BI, false, -1, LUTFormats.BITMASK, -1, -1,
                     mInternal.BacObjects.Count, mInternal.BacObjects.Count, false, false, -1, -1, false, "", -1, false, -1);
-                mExternal.CreateKNXObject(mExternal.KnxObjects.Count, mExternal.KnxObjects.Count, "1.001: switch", "");
+                mExternal.CreateKNXObject(mExternal.KnxObjects.Count, mExternal.KnxObjects.Count, "1.001: switch", "", true, false, false, true, false, true, 3, 0, 0, null);
 
                 row = new DataGridViewRow();
                 // Both lists have just grown by one, so KnxObjects.Count - 1 and BacObjects.Count
@@ -1005,7 +1005,7 @@ namespace QuameTix.Projects
                 int index = mInternal.BacObjects[indexRow].ConfigID + 1;
                 mInternal.CreateBacNetObject("", BacnetType.BI, false, -1, LUTFormats.BITMASK, -1, -1,
                     index, index, false, false, -1, -1, false, "", -1, false, -1);
-                mExternal.CreateKNXObject(index, index, "1.001: switch", "");
+                mExternal.CreateKNXObject(index, index, "1.001: switch", "", true, false, false, true, false, true, 3, 0, 0, null);
                 mInternal.BacObjects = mInternal.BacObjects.OrderBy(x => x.ConfigID).ToList();
                 mExternal.KnxObjects = mExternal.KnxObjects.OrderBy(o => o.ConfigID).ToList();
 
@@ -1028,7 +1028,7 @@ namespace QuameTix.Projects
                 {
                     mInternal.CreateBacNetObject("", BacnetType.BI, false, -1, LUTFormats.BITMASK, -1, -1,
                         i, i, false, false, -1, -1, false, "", -1, false, -1);
-                    mExternal.CreateKNXObject(i, i, "1.001: switch", "");
+                    mExternal.CreateKNXObject(i, i, "1.001: switch", "", true, false, false, true, false, true, 3, 0, 0, null);
 
                 }
 

@@ -2034,7 +2034,7 @@ namespace QuameTix.Projects
                     auxObj.OperationIDs = bacObjects[i].OperationIDs;
                     mInternal.BacObjects[mInternal.BacObjects.Count - 1] = auxObj;
 
-                    mExternal.CreateLONObject(configId, configId, idxDevCreated, lonObjects[i].Address, (int)lonObjects[i].RwMode, lonObjects[i].SnvtNumber, lonObjects[i].SnvtItem);
+                    mExternal.CreateLONObject(configId, configId, idxDevCreated, lonObjects[i].Address, (int)lonObjects[i].RwMode, lonObjects[i].SnvtNumber, lonObjects[i].SnvtItem, false, false);
                     LonObject auxLONObj = new LonObject(mExternal.LonObjects[mExternal.LonObjects.Count - 1]);
                     auxLONObj.FilterIDs = lonObjects[i].FilterIDs;
                     auxLONObj.OperationIDs = lonObjects[i].OperationIDs;

@@ -691,7 +691,7 @@ namespace QuameTix.Projects
             //if is add row
             if (indexRow == -1 || mInternal.KnxObjects.Count == 0)
             {
-                mInternal.CreateKNXObject(mInternal.KnxObjects.Count, mInternal.KnxObjects.Count, "1.001: switch", "");
+                mInternal.CreateKNXObject(mInternal.KnxObjects.Count, mInternal.KnxObjects.Count, "1.001: switch", "", false, true, false, false, true, true, 3, 0, null, "", false, false, false, "", -1, false);
                 mExternal.CreateBACnetObject(mExternal.BacObjects.Count, mExternal.BacObjects.Count);
 
                 dataGridViewRow = new DataGridViewRow();
@@ -707,7 +707,7 @@ namespace QuameTix.Projects
                 mInternal.IncrementIdxConfig(indexRow, 1);
                 mExternal.IncrementIdxConfig(indexRow, 1);
                 int idx = mInternal.KnxObjects[indexRow].ConfigID + 1;
-                mInternal.CreateKNXObject(idx, idx, "1.001: switch", "");
+                mInternal.CreateKNXObject(idx, idx, "1.001: switch", "", false, true, false, false, true, true, 3, 0, null, "", false, false, false, "", -1, false);
                 mExternal.CreateBACnetObject(idx, idx);
 
                 mInternal.KnxObjects = mInternal.KnxObjects.OrderBy(x => x.ConfigID).ToList();
@@ -732,7 +732,7 @@ namespace QuameTix.Projects
                 int idx = mInternal.KnxObjects[indexRow].ConfigID + 1;
                 for (int i = idx; i < idx + count; i++)
                 {
-                    mInternal.CreateKNXObject(i, i, "1.001: switch", "New Object");
+                    mInternal.CreateKNXObject(i, i, "1.001: switch", "New Object", false, true, false, false, true, true, 3, 0, null, "", false, false, false, "", -1, false);
                     mExternal.CreateBACnetObject(i, i);
                 }
 
@@ -1316,7 +1316,7 @@ namespace QuameTix.Projects
                         JalvirixKnx.GetFlagFromBACnetClient("T", deviceBacObjects[j].Type),
                         JalvirixKnx.GetFlagFromBACnetClient("Ri",deviceBacObjects[j].Type),
                         JalvirixKnx.GetFlagFromBACnetClient("W", deviceBacObjects[j].Type),
-                        JalvirixKnx.GetFlagFromBACnetClient("R", deviceBacObjects[j].Type));
+                        JalvirixKnx.GetFlagFromBACnetClient("R", deviceBacObjects[j].Type), true, 3, 0, null, "", false, false, false, "", -1, false);
 
                     mExternal.CreateBACnetObject(mExternal.BacObjects.Count, mExternal.BacObjects.Count, deviceBacObjects[j].DeviceIndex, deviceBacObjects[j].Type, deviceBacObjects[j].BacInstance);
                 }
@@ -1359,7 +1359,7 @@ namespace QuameTix.Projects
                     JalvirixKnx.GetFlagFromBACnetClient("T", edeObject.Type),
                     JalvirixKnx.GetFlagFromBACnetClient("Ri", edeObject.Type),
                     JalvirixKnx.GetFlagFromBACnetClient("W", edeObject.Type),
-                    JalvirixKnx.GetFlagFromBACnetClient("R", edeObject.Type));
+                    JalvirixKnx.GetFlagFromBACnetClient("R", edeObject.Type), true, 3, 0, null, "", false, false, false, "", -1, false);
 
                 mExternal.CreateBACnetObject(idx, idx, edeObject.DeviceIndex, edeObject.Type, edeObject.Instance);
             }

@@ -573,7 +573,7 @@ namespace QuameTix.Projects
             if (indexRow == -1 || mInternal.MbsObjects.Count == 0)
             {
                 mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "", false);
-                mExternal.CreateKNXObject(mExternal.KnxObjects.Count, mExternal.KnxObjects.Count, "7.x: (2-byte, Unsigned Value)", "", true);
+                mExternal.CreateKNXObject(mExternal.KnxObjects.Count, mExternal.KnxObjects.Count, "7.x: (2-byte, Unsigned Value)", "", true, true, true, false, true, true, 3, 0, 0, null, "");
 
                 newRow = new DataGridViewRow();
                 // Both sides were just appended, so Count - 1 on either list is the same index.
@@ -591,7 +591,7 @@ namespace QuameTix.Projects
                 mExternal.IncrementIdxConfig(indexRow);
                 var cfgIdx = mInternal.MbsObjects[indexRow].ConfigID + 1;
                 mInternal.CreateMBSObject(cfgIdx, cfgIdx, "", false);
-                mExternal.CreateKNXObject(cfgIdx, cfgIdx, "7.x: (2-byte, Unsigned Value)", "", true);
+                mExternal.CreateKNXObject(cfgIdx, cfgIdx, "7.x: (2-byte, Unsigned Value)", "", true, true, true, false, true, true, 3, 0, 0, null, "");
                 mInternal.MbsObjects = mInternal.MbsObjects.OrderBy(x => x.ConfigID).ToList();
                 mExternal.KnxObjects = mExternal.KnxObjects.OrderBy(o => o.ConfigID).ToList();
 
@@ -618,7 +618,7 @@ namespace QuameTix.Projects
                 {
 
                     mInternal.CreateMBSObject(i, i, "", false);
-                    mExternal.CreateKNXObject(i, i, "7.x: (2-byte, Unsigned Value)", "", true);
+                    mExternal.CreateKNXObject(i, i, "7.x: (2-byte, Unsigned Value)", "", true, true, true, false, true, true, 3, 0, 0, null, "");
                 }
                 mInternal.MbsObjects = mInternal.MbsObjects.OrderBy(x => x.ConfigID).ToList();
                 mExternal.KnxObjects = mExternal.KnxObjects.OrderBy(o => o.ConfigID).ToList();
@@ -1077,7 +1077,7 @@ namespace QuameTix.Projects
                             // The description is built on the KNX side from the chosen group parts
                             // and separator, then stored on the Modbus object.
                             mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mInternal.MbsObjects.Count, isESF,
-                                mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator));
+                                mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator, -1));
                             mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mExternal.KnxObjects.Count, isESF);
                         }
                     }
@@ -1094,7 +1094,7 @@ namespace QuameTix.Projects
                         {
                             errorIndex = i;
                             mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mInternal.MbsObjects.Count, isESF,
-                                    mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator));
+                                    mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator, -1));
                             mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mExternal.KnxObjects.Count, isESF);
                         }
                     }
@@ -1124,7 +1124,7 @@ namespace QuameTix.Projects
                             if (rowsToUpdate.Count == 0)
                             {
                                 mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mInternal.MbsObjects.Count, isESF,
-                                    mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator));
+                                    mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator, -1));
                                 mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mExternal.KnxObjects.Count, isESF);
                             }
                             else

@@ -1013,7 +1013,7 @@ namespace QuameTix.Projects
 						if (Convert.ToBoolean(dgv.Rows[i].Cells[0].Value))
 						{
 							num = i;
-							mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mInternal.MbsObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator));
+							mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mInternal.MbsObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator, -1));
 							mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mExternal.KnxObjects.Count, isESF);
 						}
 					}
@@ -1027,7 +1027,7 @@ namespace QuameTix.Projects
 						if (Convert.ToBoolean(dgv.Rows[j].Cells[0].Value))
 						{
 							num = j;
-							mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[j], mInternal.MbsObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[j], descGP, descGS, descGA, descObjName, separator));
+							mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[j], mInternal.MbsObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[j], descGP, descGS, descGA, descObjName, separator, -1));
 							mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[j], mExternal.KnxObjects.Count, isESF);
 						}
 					}
@@ -1053,7 +1053,7 @@ namespace QuameTix.Projects
 						}
 						if (list.Count == 0)
 						{
-							mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[k], mInternal.MbsObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[k], descGP, descGS, descGA, descObjName, separator));
+							mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[k], mInternal.MbsObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[k], descGP, descGS, descGA, descObjName, separator, -1));
 							mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[k], mExternal.KnxObjects.Count, isESF);
 							continue;
 						}
