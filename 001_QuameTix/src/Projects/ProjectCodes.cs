@@ -48,15 +48,21 @@ namespace QuameTix.Projects
     }
 
     /// <summary>
-    /// Operations of the KNX-FJ project applied to its general (all units) signals. Operations 0
-    /// to 10 of its list belong to the general signals of the same number.
+    /// Operations of the KNX-FJ project (positions 0 to 10 of its operations list, each a look-up
+    /// through the remapping of the same number) that its general and outdoor signals name. The
+    /// values follow the tables: 1 maps the HVAC modes of DPT 20.105 (0, 1, 3, 9, 14), 7 the five
+    /// one-byte modes (0 to 4) - the same two operations the per-unit mode objects take - 2 the
+    /// five fan speeds with auto, 4 turns 0/1 into 0/64, and 6 is the second copy of the
+    /// capacity-save table whose first copy (5) the outdoor capacity-save control uses; the
+    /// outdoor status reads it back inverted.
     /// </summary>
     internal enum ConversionStateID
     {
-        State2String = 5,
-        State5String = 6,
-        StateAutoMHLStore = 7,
-        StateOkNok = 10
+        State2String = 1,
+        StateAutoMHLStore = 2,
+        StateOkNok = 4,
+        FJError_R = 6,
+        State5String = 7
     }
 
     /// <summary>

@@ -55,8 +55,9 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
 
             //Create Corresponding FJ Mappings
             mExternal.CreateFJObject(idxConfigOffset, idxConfigOffset++, idx, false, true, false, 0, 0);
-            // Signal 1 is the only outdoor mapping that gets an error state conversion.
-            mExternal.CreateFJObject(idxConfigOffset, idxConfigOffset++, idx, false, true, true, 1, 1, false, (int)FJObject.StateConv.FJError_R, true);
+            // Signal 1, the capacity-save status, is the only outdoor mapping with a conversion: the
+            // capacity-save table read back inverted.
+            mExternal.CreateFJObject(idxConfigOffset, idxConfigOffset++, idx, false, true, true, 1, 1, false, (int)ConversionStateID.FJError_R, true);
             mExternal.CreateFJObject(idxConfigOffset, idxConfigOffset++, idx, false, true, false, 2, 2);
             mExternal.CreateFJObject(idxConfigOffset, idxConfigOffset++, idx, false, true, true, 3, 3);
             mExternal.CreateFJObject(idxConfigOffset, idxConfigOffset++, idx, false, true, true, 6, 4);
