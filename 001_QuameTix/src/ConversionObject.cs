@@ -333,9 +333,9 @@ namespace QuameTix
             OperationIDs = prtObject.OperationIDs;
 
             TypeDescriptor = JalvirixAb.ConvertDataTypeToString(prtObject.DataType);
-            // Any direction other than READ, whatever its value, maps to WRITE. This constructor
+            // INPUT is the read direction (see JalvirixPrt); OUTPUT maps to WRITE. This constructor
             // never yields READWRITE.
-            if (prtObject.Direction == PrtOpDirection.READ)
+            if (prtObject.Direction == PrtDirection.INPUT)
             {
                 RwMode = ConvReadWrite.READ;
             }
