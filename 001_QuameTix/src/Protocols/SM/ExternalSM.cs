@@ -1241,7 +1241,7 @@ namespace QuameTix.Protocols.SM
             }
         }
 
-        public void CreateSMObject(int idxConfig, int idxExternal, int unitIndex, bool isVirtual, bool isFixed, bool isStatus, int signalIndex, int signalSpecIndex, int ouIndex, int conversionID = -1, bool conversionInverted = false)
+        public void CreateSMObject(int idxConfig, int idxExternal, int unitIndex, bool isVirtual, bool isFixed, bool isStatus, int signalIndex, int signalSpecIndex, int ouIndex = -1, int conversionID = -1, bool conversionInverted = false)
         {
             SMObject temp = new SMObject();
             temp.ConfigID = (short)idxConfig;
