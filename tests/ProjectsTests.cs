@@ -75,6 +75,19 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void BacnetMbm_WithOnlyTheInactiveRowANewSignalGets_IsRefusedForNoSignals()
+        {
+            var project = new JalvirixProjectBacnetMbm(Internal_Protocol.BACNET, External_Protocol.MBM, false);
+            project.CreateNewRow();
+
+            int firstError = -1;
+            bool valid = project.CheckProject(ref firstError, false, out ErrorCheckProject error, out _, out _, out _);
+
+            Assert.False(valid);
+            Assert.Equal(ErrorCheckProject.NO_SIGNALS, error);
+        }
+
+        [Fact]
         public void MbsDali_TwoChannelLicence_IsTheOneEveryDaliGatewayReports()
         {
             var project = new JalvirixProjectMbsDali(Internal_Protocol.MBS, External_Protocol.DALI, false);
