@@ -75,16 +75,18 @@ namespace QuameTix.Tests
         }
 
         [Fact]
-        public void BacnetMbm_WithOnlyTheInactiveRowANewSignalGets_IsRefusedForNoSignals()
+        public void BacnetKnx_NewRowIsInactive_SoTheProjectHasNoSignalsUntilItIsEnabled()
         {
-            var project = new JalvirixProjectBacnetMbm(Internal_Protocol.BACNET, External_Protocol.MBM, false);
+            var project = new JalvirixProjectBacNetKnx(Internal_Protocol.BACNET, External_Protocol.KNX, false);
             project.CreateNewRow();
-
             int firstError = -1;
-            bool valid = project.CheckProject(ref firstError, false, out ErrorCheckProject error, out _, out _, out _);
 
-            Assert.False(valid);
+            Assert.False(project.CheckProject(ref firstError, false, out ErrorCheckProject error, out _, out _, out _));
             Assert.Equal(ErrorCheckProject.NO_SIGNALS, error);
+
+            project.mInternal.BacObjects[0].Active = true;
+            project.CheckProject(ref firstError, false, out error, out _, out _, out _);
+            Assert.NotEqual(ErrorCheckProject.NO_SIGNALS, error);
         }
 
         [Fact]
