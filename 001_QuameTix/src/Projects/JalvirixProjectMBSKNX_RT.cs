@@ -61,7 +61,7 @@ namespace QuameTix.Projects
 		{
 			// Both protocol objects are created here, and their grid events are forwarded through
 			// this project's own events.
-			mInternal = new InternalMbs(isOldVersion: false, initializeForm);
+			mInternal = new InternalMbs(false, initializeForm);
 			mInternal.UpdateSignalsGridViewInternal += UpdateSignals;
 			mInternal.UpdateObjectInDataGridView += UpdateThisSignal;
 			mInternal.AutoEnumRegistersHandler += AutoEnumRegistersHandler;
@@ -432,7 +432,7 @@ namespace QuameTix.Projects
 				for (int i = 0; i < mInternal.MbsObjects.Count; i++)
 				{
 					DataGridViewRow dataGridViewRow = new DataGridViewRow();
-					mInternal.PopulateRow(ref dataGridViewRow, i, fillRow: false);
+					mInternal.PopulateRow(ref dataGridViewRow, i);
 					mExternal.PopulateRow(ref dataGridViewRow, i);
 					PopulateExtraParameters(ref dataGridViewRow, i);
 					foreach (DataGridViewCell cell in dataGridViewRow.Cells)
@@ -570,11 +570,11 @@ namespace QuameTix.Projects
 			if (indexRow == -1 || mInternal.MbsObjects.Count == 0)
 			{
 				mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "", state: false);
-				mExternal.CreateKNXObject(mExternal.KnxObjects.Count, mExternal.KnxObjects.Count, "7.x: (2-byte, Unsigned Value)", "", readEnabled: true, transEnabled: true, writeEnabled: false, upEnabled: true, inilizEnabled: true, requestEnabled: true, 3, 0, 0, null, "");
+				mExternal.CreateKNXObject(mExternal.KnxObjects.Count, mExternal.KnxObjects.Count, "7.x: (2-byte, Unsigned Value)", "", true, true, true, false, true, true, 3, 0, 0, null, "");
 				dataGridViewRow = new DataGridViewRow();
 				// Both counts are equal at this point because one object was just added to each
 				// list.
-				mInternal.PopulateRow(ref dataGridViewRow, mExternal.KnxObjects.Count - 1, fillRow: false);
+				mInternal.PopulateRow(ref dataGridViewRow, mExternal.KnxObjects.Count - 1);
 				mExternal.PopulateRow(ref dataGridViewRow, mInternal.MbsObjects.Count - 1);
 				PopulateExtraParameters(ref dataGridViewRow, mInternal.MbsObjects.Count - 1);
 			}
@@ -584,7 +584,7 @@ namespace QuameTix.Projects
 				mExternal.IncrementIdxConfig(indexRow, 1);
 				int cfgId = mInternal.MbsObjects[indexRow].ConfigID + 1;
 				mInternal.CreateMBSObject(cfgId, cfgId, "", state: false);
-				mExternal.CreateKNXObject(cfgId, cfgId, "7.x: (2-byte, Unsigned Value)", "", readEnabled: true, transEnabled: true, writeEnabled: false, upEnabled: true, inilizEnabled: true, requestEnabled: true, 3, 0, 0, null, "");
+				mExternal.CreateKNXObject(cfgId, cfgId, "7.x: (2-byte, Unsigned Value)", "", true, true, true, false, true, true, 3, 0, 0, null, "");
 				mInternal.MbsObjects = mInternal.MbsObjects.OrderBy((MbsObject x) => x.ConfigID).ToList();
 				mExternal.KnxObjects = mExternal.KnxObjects.OrderBy((KnxComObject o) => o.ConfigID).ToList();
 				dataGridViewRow = new DataGridViewRow();
@@ -606,7 +606,7 @@ namespace QuameTix.Projects
 				for (int i = num; i < num + count; i++)
 				{
 					mInternal.CreateMBSObject(i, i, "", state: false);
-					mExternal.CreateKNXObject(i, i, "7.x: (2-byte, Unsigned Value)", "", readEnabled: true, transEnabled: true, writeEnabled: false, upEnabled: true, inilizEnabled: true, requestEnabled: true, 3, 0, 0, null, "");
+					mExternal.CreateKNXObject(i, i, "7.x: (2-byte, Unsigned Value)", "", true, true, true, false, true, true, 3, 0, 0, null, "");
 				}
 				mInternal.MbsObjects = mInternal.MbsObjects.OrderBy((MbsObject x) => x.ConfigID).ToList();
 				mExternal.KnxObjects = mExternal.KnxObjects.OrderBy((KnxComObject o) => o.ConfigID).ToList();
@@ -1013,7 +1013,7 @@ namespace QuameTix.Projects
 						if (Convert.ToBoolean(dgv.Rows[i].Cells[0].Value))
 						{
 							num = i;
-							mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mInternal.MbsObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator));
+							mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mInternal.MbsObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[i], descGP, descGS, descGA, descObjName, separator, -1));
 							mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[i], mExternal.KnxObjects.Count, isESF);
 						}
 					}
@@ -1027,7 +1027,7 @@ namespace QuameTix.Projects
 						if (Convert.ToBoolean(dgv.Rows[j].Cells[0].Value))
 						{
 							num = j;
-							mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[j], mInternal.MbsObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[j], descGP, descGS, descGA, descObjName, separator));
+							mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[j], mInternal.MbsObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[j], descGP, descGS, descGA, descObjName, separator, -1));
 							mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[j], mExternal.KnxObjects.Count, isESF);
 						}
 					}
@@ -1053,7 +1053,7 @@ namespace QuameTix.Projects
 						}
 						if (list.Count == 0)
 						{
-							mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[k], mInternal.MbsObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[k], descGP, descGS, descGA, descObjName, separator));
+							mInternal.ExtractObjectInfoFromESFRow(dgv.Rows[k], mInternal.MbsObjects.Count, isESF, mExternal.ExtractDescriptionFromESF(dgv.Rows[k], descGP, descGS, descGA, descObjName, separator, -1));
 							mExternal.ExtractObjectInfoFromESFRow(dgv.Rows[k], mExternal.KnxObjects.Count, isESF);
 							continue;
 						}

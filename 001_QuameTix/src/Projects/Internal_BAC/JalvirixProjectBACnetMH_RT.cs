@@ -13,6 +13,7 @@ using QuameTix.Protocols.MB.External;
 using QuameTix.Protocols.MH;
 using QuameTix.JalvirixUtils;
 using SelroTor;
+using QuameTix.Protocols.MB;
 
 namespace QuameTix.Projects.Internal_BAC
 {
@@ -292,7 +293,7 @@ namespace QuameTix.Projects.Internal_BAC
 
                 CreateConversionsTable();
 
-                var configIDs = mInternal.EnabledBacObjects.Select(o => o.ConfigID).ToList();
+                var configIDs = mInternal.EnabledBacObjects.Select(o => (int)o.ConfigID).ToList();
                 //in this pre-processing stage, only fill basic data for each address (iu, signal index, ou)
                 mExternal.MountUnitsArray(configIDs);
                 for (var i = 0; i < mInternal.EnabledBacObjects.Count; i++)
@@ -2391,7 +2392,7 @@ namespace QuameTix.Projects.Internal_BAC
             var isActive = this.AddressesStorer.GetActiveFromUnit(enabled, idxSignal, unitIdx, ouIndex, -1);
             mInternal.CreateBacNetObject(this.GetBACNameFromIndex(unitIdx, ouIndex, idxSignal), type, isActive, units, stateIndex, -1, -1,
                 cfgID, cfgID, isVirtual, true, this.GetBACInstanceFromMHUnit(unitIdx, ouIndex, idxSignal), -1, isGeneral,
-                GetAllowedValues(unitIdx, ouIndex, idxSignal, mExternal.GlobalConfig.MhTemperatureUnits), conversionId: conversionID, conversionInverted: conversionInverted);
+                GetAllowedValues(unitIdx, ouIndex, idxSignal, mExternal.GlobalConfig.MhTemperatureUnits), conversionID: conversionID, conversionInverted: conversionInverted);
         }
 
         private string GetAllowedValues(int iuIndex, int ouIndex, int signalIndex, JalvirixMH.MHITemperatureMode tempMode)

@@ -2,7 +2,6 @@ using ClosedXML.Excel;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols.BAC;
-using QuameTix.Protocols.KNX.Properties;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -811,7 +810,11 @@ namespace QuameTix.Protocols.KNX.External
             return objNode;
         }
 
-        public void CreateKNXObject(int idxConfig, int idxExternal, string dptString, string description, bool U, bool T, bool Ri, bool W, bool R, bool enabled, int priority, int type, int updateGA, string sendingAddress = null, string listeningAddress = "")
+        /// <summary>
+        /// The defaults are those of a new grid row: a 1-bit switch that updates and is written
+        /// (U and W), enabled, low priority.
+        /// </summary>
+        public void CreateKNXObject(int idxConfig, int idxExternal, string dptString = "1.001: switch", string description = "", bool U = true, bool T = false, bool Ri = false, bool W = true, bool R = false, bool enabled = true, int priority = 3, int type = 0, int updateGA = 0, string sendingAddress = null, string listeningAddress = "")
         {
             KnxComObject _obj = new KnxComObject();
             _obj.ConfigID = (short)idxConfig;
@@ -1259,7 +1262,7 @@ namespace QuameTix.Protocols.KNX.External
             KnxObjects[objectID] = _obj;
         }
 
-        public string ExtractDescriptionFromESF(DataGridViewRow row, bool descGP, bool descGS, bool descGA, bool descObjName, string separator, int maxSize)
+        public string ExtractDescriptionFromESF(DataGridViewRow row, bool descGP, bool descGS, bool descGA, bool descObjName, string separator, int maxSize = -1)
         {
             string description = "";
             if (descGP)
@@ -1303,7 +1306,7 @@ namespace QuameTix.Protocols.KNX.External
             }
             // maxSize -1 is passed through unchanged. The callers shown use it to request an
             // untruncated description.
-            return description.GetStringWithTruncate(maxSize);
+            return TypeUtils.GetStringWithTruncate(description, maxSize);
         }
 
         internal void IncrementIdxConfig(int offset, int increment = 1)
@@ -1870,7 +1873,7 @@ namespace QuameTix.Protocols.KNX.External
                 // Only the text before the first ';' is parsed as the value.
                 string[] values = lines[1].Split(';');
                 string stringValue = values[0];
-                value = stringValue.ParseDoubleFromValueString();
+                value = TypeUtils.ParseDoubleFromValueString(stringValue);
             }
         }
 
