@@ -2,7 +2,6 @@
 // consumption function. The classes they use stay out of the program's build until NorleVia
 // (which needs IntesisProject) and the Modbus external protocol build; the file is compiled once
 // AIRCON_IN_BUILD is defined, or the #if is dropped, when notyetbuilt lists none of them.
-#if AIRCON_IN_BUILD
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -184,4 +183,3 @@ namespace QuameTix.Tests
         }
     }
 }
-#endif

@@ -8,11 +8,9 @@ using System.Windows.Forms;
 using System.Windows.Forms.Calendar;
 using QuameTix.Forms.Controls;
 using Xunit;
-#if BACNET_IN_BUILD
 using System.Linq;
 using System.Xml;
 using QuameTix.Protocols.BAC;
-#endif
 
 namespace QuameTix.Tests
 {
@@ -87,7 +85,6 @@ namespace QuameTix.Tests
             }
         }
     }
-#if BACNET_IN_BUILD
     public class BacnetProtocolTests
     {
         private static BACNetSrvObject ServerObject(short configId, BacnetType type, int instance, int lutIndex = -1)
@@ -243,5 +240,4 @@ namespace QuameTix.Tests
             Assert.Equal(100, notificationClass.BacDestinationArray.Single().RecipientInstance);
         }
     }
-#endif
 }

@@ -1,6 +1,5 @@
 // The DALI files come into the program's build only when the core and project files they use
 // do (see notyetbuilt.props); until then these tests are left out by the DALI_BUILT symbol.
-#if DALI_BUILT
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -169,4 +168,3 @@ namespace QuameTix.Tests
         }
     }
 }
-#endif

@@ -2,7 +2,6 @@
 // out of the program's build until NorleVia, TypeUtils and the multi-gateway project types build;
 // the file is compiled once IR_OCPP_PRT_IN_BUILD is defined, or the #if is dropped, when
 // notyetbuilt lists none of them.
-#if IR_OCPP_PRT_IN_BUILD
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -231,4 +230,3 @@ namespace QuameTix.Tests
         }
     }
 }
-#endif

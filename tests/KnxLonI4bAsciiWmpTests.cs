@@ -2,7 +2,6 @@
 // program's build until the files they lean on (DrabeTix, NorleVia, TypeUtils, JalvirixBACnet, the
 // protocol base classes) build; the file is compiled once BUSES_IN_BUILD is defined, or the #if
 // is dropped, when notyetbuilt lists none of them.
-#if BUSES_IN_BUILD
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -299,4 +298,3 @@ namespace QuameTix.Tests
         }
     }
 }
-#endif

@@ -1,7 +1,6 @@
 using QuameTix.Enums;
 using QuameTix.Protocols.MBUS.External;
 using Xunit;
-#if MODBUS_IN_BUILD
 // The Modbus slave and master classes stay out of the program's build until the classes they
 // stand on (the project types, the BACnet and KNX internals) build; the tests below are compiled
 // once MODBUS_IN_BUILD is defined, or the #if is dropped, when notyetbuilt lists none of them.
@@ -11,7 +10,6 @@ using System.Linq;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.External;
 using QuameTix.Protocols.MB.Internal;
-#endif
 
 namespace QuameTix.Tests
 {
@@ -39,7 +37,6 @@ namespace QuameTix.Tests
             Assert.NotNull(new MbusRegister { Scale = "0" }.GetConversion(0, 2));
         }
 
-#if MODBUS_IN_BUILD
         private static uint[] Tags(IEnumerable<XblElement> items)
         {
             return items.Select(x => x.tagId).ToArray();
@@ -181,6 +178,5 @@ namespace QuameTix.Tests
                 File.Delete(path);
             }
         }
-#endif
     }
 }

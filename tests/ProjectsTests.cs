@@ -2,7 +2,6 @@
 // internal protocol their base class creates builds (see notyetbuilt.props), so these tests are
 // compiled once PROJECTS_IN_BUILD is defined, or the #if is dropped, when notyetbuilt lists none
 // of src/Projects.
-#if PROJECTS_IN_BUILD
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -125,4 +124,3 @@ namespace QuameTix.Tests
         }
     }
 }
-#endif
