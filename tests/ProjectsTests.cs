@@ -75,6 +75,21 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void BacnetKnx_NewRowIsInactive_SoTheProjectHasNoSignalsUntilItIsEnabled()
+        {
+            var project = new JalvirixProjectBacNetKnx(Internal_Protocol.BACNET, External_Protocol.KNX, false);
+            project.CreateNewRow();
+            int firstError = -1;
+
+            Assert.False(project.CheckProject(ref firstError, false, out ErrorCheckProject error, out _, out _, out _));
+            Assert.Equal(ErrorCheckProject.NO_SIGNALS, error);
+
+            project.mInternal.BacObjects[0].Active = true;
+            project.CheckProject(ref firstError, false, out error, out _, out _, out _);
+            Assert.NotEqual(ErrorCheckProject.NO_SIGNALS, error);
+        }
+
+        [Fact]
         public void MbsDali_TwoChannelLicence_IsTheOneEveryDaliGatewayReports()
         {
             var project = new JalvirixProjectMbsDali(Internal_Protocol.MBS, External_Protocol.DALI, false);
