@@ -2,7 +2,6 @@
 // (KTS) and WMP - Panasonic (RT_AIR). Like ProjectsTests, they are compiled once
 // PROJECTS_IN_BUILD is defined, or the #if is dropped, when notyetbuilt lists none of
 // src/Projects.
-#if PROJECTS_IN_BUILD
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -219,4 +218,3 @@ namespace QuameTix.Tests
         }
     }
 }
-#endif
