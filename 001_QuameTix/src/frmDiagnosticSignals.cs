@@ -202,7 +202,7 @@ namespace QuameTix
                 {
                     DataGridViewComboBoxCell prevCell = (DataGridViewComboBoxCell)row.Cells[ cellIndex ];
                     MarkDataGridViewComboBoxCell markCell = new MarkDataGridViewComboBoxCell( prevCell );
-                    row.Cells[ cellIndex ] = markCell;
+                    JalvirixUtils.CommonUtils.ReplaceCell( row, cellIndex, markCell );
 
                     // This reads ReadOnly back from the cell that was just assigned, i.e. from
                     // markCell itself.
@@ -221,7 +221,7 @@ namespace QuameTix
                     markCell.Style = row.Cells[ cellIndex ].Style;
                     markCell.ToolTipText = row.Cells[ cellIndex ].ToolTipText;
 
-                    row.Cells[ cellIndex ] = markCell;
+                    JalvirixUtils.CommonUtils.ReplaceCell( row, cellIndex, markCell );
                     if( setBorder )
                     {
                         markCell.AdvancedBorderStyle.Bottom = DataGridViewAdvancedCellBorderStyle.Outset;
@@ -234,7 +234,7 @@ namespace QuameTix
                     markCell.Style = row.Cells[ cellIndex ].Style;
                     markCell.ToolTipText = row.Cells[ cellIndex ].ToolTipText;
 
-                    row.Cells[ cellIndex ] = markCell;
+                    JalvirixUtils.CommonUtils.ReplaceCell( row, cellIndex, markCell );
                     if( setBorder )
                     {
                         markCell.AdvancedBorderStyle.Bottom = DataGridViewAdvancedCellBorderStyle.Outset;

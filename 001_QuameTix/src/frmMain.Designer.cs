@@ -559,6 +559,7 @@ namespace QuameTix
             // 
             this.ts_save.BackColor = System.Drawing.Color.White;
             this.ts_save.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            this.ts_save.Enabled = false;
             resources.ApplyResources(this.ts_save, "ts_save");
             this.ts_save.ForeColor = System.Drawing.Color.Black;
             this.ts_save.Name = "ts_save";

@@ -39,6 +39,10 @@ namespace StandIns
 
         public string SerialNumber { get; set; } = "SI000001";
         public string GatewayName { get; set; } = "StandIn";
+        /// <summary>The application the gateway says it runs (INFO:APPNAME), e.g. IBOX-BAC-KNX.</summary>
+        public string AppName { get; set; } = "STANDIN";
+        /// <summary>The application licence (INFO:APPLIC); none is reported when null.</summary>
+        public string AppLicense { get; set; }
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
         public bool AnswersDiscovery => discoverySockets.Count > 0;
 
@@ -126,7 +130,9 @@ namespace StandIns
         {
             yield return "INFO:GWNAME:" + GatewayName;
             yield return "INFO:SN:" + SerialNumber;
-            yield return "INFO:APPNAME:STANDIN";
+            yield return "INFO:APPNAME:" + AppName;
+            if (AppLicense != null)
+                yield return "INFO:APPLIC:" + AppLicense;
             yield return "INFO:APPVERSION:1.0.0";
             yield return "INFO:ETHMAC:02-00-7F-00-00-01";
             yield return "INFO:NETIP:127.0.0.1";

@@ -1,5 +1,5 @@
 // Starts one of the device stand-ins on this machine and serves until stopped (Ctrl+C or kill).
-//   StandIns.exe gateway [--port 23] [--password admin] [--cfg FILE] [--sn SN] [--name NAME]
+//   StandIns.exe gateway [--port 23] [--password admin] [--cfg FILE] [--sn SN] [--name NAME] [--app APPNAME] [--license N]
 //   StandIns.exe hicp [--mac 00-30-11-00-00-01] [--ip 127.0.0.1] [--password PWD] [--description TEXT]
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,7 @@ namespace StandIns
         {
             if (args.Length == 0 || (args[0] != "gateway" && args[0] != "hicp"))
             {
-                Console.Error.WriteLine("usage: StandIns.exe gateway [--port N] [--password PWD] [--cfg FILE] [--sn SN] [--name NAME]");
+                Console.Error.WriteLine("usage: StandIns.exe gateway [--port N] [--password PWD] [--cfg FILE] [--sn SN] [--name NAME] [--app APPNAME] [--license N]");
                 Console.Error.WriteLine("       StandIns.exe hicp [--mac MAC] [--ip ADDRESS] [--password PWD] [--description TEXT]");
                 return 2;
             }
@@ -30,6 +30,8 @@ namespace StandIns
                 {
                     SerialNumber = option("sn", "SI000001"),
                     GatewayName = option("name", "StandIn"),
+                    AppName = option("app", "STANDIN"),
+                    AppLicense = option("license", null),
                 };
                 if (options.ContainsKey("cfg"))
                     gateway.LoadConfiguration(options["cfg"]);

@@ -72,6 +72,21 @@ namespace QuameTix.JalvirixUtils
 
 
         /// <summary>
+        /// Puts cell in the place of the row's cell at index. Under Mono an indexed set of the
+        /// cell collection inserts the cell (where .NET replaces), so the cell pushed along is
+        /// taken out again.
+        /// </summary>
+        public static void ReplaceCell(DataGridViewRow row, int index, DataGridViewCell cell)
+        {
+            int count = row.Cells.Count;
+            row.Cells[index] = cell;
+            if (row.Cells.Count > count)
+            {
+                row.Cells.RemoveAt(index + 1);
+            }
+        }
+
+        /// <summary>
         /// Tests whether the current mouse position lies over the node, using screen coordinates
         /// because Control.MousePosition is screen based.
         /// </summary>

@@ -744,7 +744,7 @@ namespace QuameTix.Projects
                     {
                         try
                         {
-                            dataGridViewRow.Cells[i] = (DataGridViewCell)aux.Cells[i].Clone();
+                            CommonUtils.ReplaceCell(dataGridViewRow, i, (DataGridViewCell)aux.Cells[i].Clone());
                         }
                         catch (Exception e)
                         {
@@ -782,7 +782,7 @@ namespace QuameTix.Projects
                     {
                         try
                         {
-                            dataGridViewRow.Cells[i] = (DataGridViewCell)aux.Cells[i - mInternal.GetInternalCols().Count].Clone();
+                            CommonUtils.ReplaceCell(dataGridViewRow, i, (DataGridViewCell)aux.Cells[i - mInternal.GetInternalCols().Count].Clone());
                         }
                         catch (Exception e)
                         {
