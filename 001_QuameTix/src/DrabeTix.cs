@@ -57,13 +57,14 @@ namespace QuameTix
         public class MessageManager
         {
             /// <summary>
-            /// Runs until the buffer is found empty at the top of the loop, then the thread ends.
-            /// WriteTextOnFile starts a new worker when it finds the buffer empty, so more than one
-            /// worker can be alive at once.
+            /// Runs until the buffer is found empty after a pass, then the thread ends. The first
+            /// pass runs even on an empty buffer, since WriteTextOnFile starts the worker before it
+            /// appends its text. WriteTextOnFile starts a new worker when it finds the buffer
+            /// empty, so more than one worker can be alive at once.
             /// </summary>
             public void Work()
             {
-                while (DrabeTix.Messages.Length > 0)
+                do
                 {
                     try
                     {
@@ -103,7 +104,7 @@ namespace QuameTix
                         // running and retries it on the next pass.
                         DrabeTix.WriteError("Unable to Write Jalvirix Application Log", ex);
                     }
-                }
+                } while (DrabeTix.Messages.Length > 0);
             }
         }
 

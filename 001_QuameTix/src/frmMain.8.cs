@@ -518,7 +518,8 @@ namespace QuameTix
                 isLoading = true;
                 int indexRow = dgv_signals.SelectedCells[0].RowIndex;
 
-                new EventHandler(UpdateSignalsGridView).Invoke(dgv_signals.SelectedCells[0], e);
+                mProject.CreateNewRow(indexRow);
+                new EventHandler(UpdateSignalsGridView).Invoke(indexRow.ToString(), e);
 
                 dgv_signals.ClearSelection();
                 // The selection is moved back to the original row index after the update, so focus
