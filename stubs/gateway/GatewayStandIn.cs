@@ -4,7 +4,8 @@
 // (LOGIN0/LOGIN1/LOGIN2 with Diffie-Hellman, then the session encrypted if the client asks),
 // INFO? answered with INFO: lines up to INFO:END, KEY?/PWD= for admin mode (it knows no valid
 // admin password, so it always answers PWD:ERR), SENDCFG/SENDPROJ/SENDCMPLT and
-// RECVCFG/RECVPROJ/RECVCMPLT with XMODEM, and RESET!. Other lines (keep-alive, console settings)
+// RECVCFG/RECVPROJ/RECVCMPLT with XMODEM (the date a project came with is then its
+// CFGFILEDATE), and RESET!. Other lines (keep-alive, console settings)
 // change nothing here.
 using System;
 using System.Collections.Generic;
@@ -29,6 +30,7 @@ namespace StandIns
         private readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
         private readonly List<UdpClient> discoverySockets = new List<UdpClient>();
         private string configurationName = "";
+        private string configurationDate;
         private volatile bool stopped;
 
         public GatewayStandIn(int port, string password)
@@ -141,6 +143,8 @@ namespace StandIns
             yield return "INFO:UPTIME:" + (int)(DateTime.Now - started).TotalSeconds;
             yield return "INFO:DATETIME:" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             yield return "INFO:CFGNAME:" + configurationName;
+            if (configurationDate != null)
+                yield return "INFO:CFGFILEDATE:" + configurationDate;
             yield return "INFO:STATUS:RUNNING";
             yield return "INFO:END";
         }
@@ -249,11 +253,13 @@ namespace StandIns
                 }
                 else if (line.StartsWith("SENDPROJ,"))
                 {
+                    configurationDate = line.Split(',')[2];
                     int length;
                     ReceiveFile(link, "PROJ", "PROJFILE", int.TryParse(line.Split(',').Last(), out length) ? length : -1);
                 }
                 else if (line.StartsWith("SENDCMPLT,"))
                 {
+                    configurationDate = line.Split(',')[2];
                     ReceiveFile(link, "CMPLT", "CMPLTFILE", -1);
                 }
                 else if (line == "RECVCFG" || line == "RECVPROJ" || line == "RECVCMPLT")

@@ -50,11 +50,17 @@ namespace MetroFramework.Controls
 
     public class MetroProgressBar : ProgressBar
     {
-        /// <summary>The bar's style (Blocks, Continuous or Marquee), under the Metro name.</summary>
+        private ProgressBarStyle progressBarStyle = ProgressBarStyle.Continuous;
+
+        /// <summary>
+        /// The look the program asks for (Blocks, Continuous or Marquee). It is kept apart from the
+        /// Windows Forms style, which stays a plain bar, so Increment keeps working while the
+        /// program shows a marquee: its transfer forms step the bar without setting it back.
+        /// </summary>
         public ProgressBarStyle ProgressBarStyle
         {
-            get { return Style; }
-            set { Style = value; }
+            get { return progressBarStyle; }
+            set { progressBarStyle = value; }
         }
     }
 }
