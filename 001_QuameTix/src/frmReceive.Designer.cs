@@ -30,6 +30,15 @@ namespace QuameTix
             {
                 components.Dispose();
             }
+            // The comm object outlives the dialog: a dialog that ended on its own (received or
+            // failed) lets go of the transfer events here, as Cancel does, so a later transfer
+            // does not reach a disposed dialog.
+            if (disposing && _mComm != null)
+            {
+                _mComm.IncrementReceiveData -= UpdateReceptionProgressBar;
+                _mComm.CompleteReceivedOK -= CompleteReceivedOK;
+                _mComm.CompleteReceivedNOK -= CompleteReceivedNOK;
+            }
             base.Dispose(disposing);
         }
 
