@@ -754,6 +754,10 @@ public partial class frmMain : MetroForm
     // The following functions are used when we modify gui controls 
     // that are not in the same thread
     //
+    // The ones the signals load uses ask the form, not the control, whether the call came from
+    // another thread: under Mono a control without a handle yet answers no, so a worker thread
+    // would create its handle and every later call from the form's thread would invoke itself
+    // again without end.
 
     private delegate void StartMarqueeProgressBarCallback(MetroFramework.Controls.MetroProgressBar pb);
 
@@ -783,7 +787,7 @@ public partial class frmMain : MetroForm
 
     public void SetResumeLayout(Control ctrl)
     {
-        if (ctrl.InvokeRequired)
+        if (InvokeRequired)
         {
             ResumeLayoutCallback d = SetResumeLayout;
             Invoke(d, new object[] { ctrl });
@@ -798,7 +802,7 @@ public partial class frmMain : MetroForm
 
     public void SetSuspendLayout(Control ctrl)
     {
-        if (ctrl.InvokeRequired)
+        if (InvokeRequired)
         {
             SuspendLayoutCallback d = SetSuspendLayout;
             Invoke(d, new object[] { ctrl });
@@ -874,7 +878,7 @@ public partial class frmMain : MetroForm
 
     public void SetSelectedIndex(DataGridView dgv, int index)
     {
-        if (dgv.InvokeRequired)
+        if (InvokeRequired)
         {
             SetSelectedIndexCallback d = SetSelectedIndex;
             Invoke(d, new object[] { dgv, index });
@@ -894,7 +898,7 @@ public partial class frmMain : MetroForm
 
     public void SetControlLocation(Control ctrl, Point location)
     {
-        if (ctrl.InvokeRequired)
+        if (InvokeRequired)
         {
             SetControlLocationCallback d = SetControlLocation;
             Invoke(d, new object[] { ctrl, location });
@@ -910,7 +914,7 @@ public partial class frmMain : MetroForm
 
     public void SetControlVisible(Control ctrl, bool visible)
     {
-        if (ctrl.InvokeRequired)
+        if (InvokeRequired)
         {
             SetControlVisibleCallback d = SetControlVisible;
             Invoke(d, new object[] { ctrl, visible });
@@ -958,7 +962,7 @@ public partial class frmMain : MetroForm
 
     public void AddRowInDataGridView(DataGridView dgv, DataGridViewRow dgvRow)
     {
-        if (dgv.InvokeRequired)
+        if (InvokeRequired)
         {
             AddRowInDataGridViewCallback d = AddRowInDataGridView;
             Invoke(d, new object[] { dgv, dgvRow });
@@ -973,7 +977,7 @@ public partial class frmMain : MetroForm
 
     public void ClearRows(DataGridView dgv)
     {
-        if (dgv.InvokeRequired)
+        if (InvokeRequired)
         {
             ClearRowsCallback d = ClearRows;
             Invoke(d, new object[] { dgv });
@@ -1004,7 +1008,7 @@ public partial class frmMain : MetroForm
 
     private void SetControlProperties(Control ctrl, Color backColor, bool enabled, bool visible)
     {
-        if (ctrl.InvokeRequired)
+        if (InvokeRequired)
         {
             SetControlPropertiesCallback d = SetControlProperties;
             Invoke(d, new object[] { ctrl, backColor, enabled, visible });
@@ -1051,7 +1055,7 @@ public partial class frmMain : MetroForm
 
     private void SetTextInLabel(Control ctrl, string text, Font f, Color c)
     {
-        if (ctrl.InvokeRequired)
+        if (InvokeRequired)
         {
             SetTextInLabelCallback d = SetTextInLabel;
             Invoke(d, new object[] { ctrl, text, f, c });
