@@ -10,6 +10,10 @@ using System.Linq;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.External;
 using QuameTix.Protocols.MB.Internal;
+using QuameTix.Projects;
+using QuameTix.Protocols.BAC;
+using QuameTix.Protocols.MBUS;
+using System.Windows.Forms;
 
 namespace QuameTix.Tests
 {
@@ -172,6 +176,79 @@ namespace QuameTix.Tests
                 Assert.False(template.Load(path, Internal_Protocol.KNX, out err, false));
                 Assert.Equal(ModbusTemplateError.PARSE_TEMPLATE_HEADER, err);
                 Assert.False(template.Initialized);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        // Answers the program's save dialog with the given file (and closes any other dialog), as
+        // the user does when exporting a template.
+        private static Timer AnswerSaveDialog(string path)
+        {
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    ComboBox name = Controls(dialog).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                    Button save = Controls(dialog).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Save");
+                    if (name != null && save != null && path != null)
+                    {
+                        name.Text = path;
+                        path = null;
+                        save.PerformClick();
+                    }
+                    else
+                    {
+                        dialog.Close();
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private static IEnumerable<Control> Controls(Control control)
+        {
+            return new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Controls));
+        }
+
+        [Fact]
+        public void MbusTemplate_BacnetObjectsKeepTheirOwnStateTables()
+        {
+            var project = new JalvirixProjectBacnetMbus(Internal_Protocol.BACNET, External_Protocol.MBUS, false);
+            var tables = new List<BinaryStatesConfigObject>
+            {
+                new BinaryStatesConfigObject { Index = 0, Name = "Power", InactiveText = "Off", ActiveText = "On" },
+                new BinaryStatesConfigObject { Index = 1, Name = "Valve", InactiveText = "Closed", ActiveText = "Open" }
+            };
+            // The first object uses the second table and the second object the first.
+            project.mInternal.CreateBacNetObject("valve", BacnetType.BV, true, -1, 1, -1, -1, 0, 0);
+            project.mInternal.CreateBacNetObject("power", BacnetType.BV, true, -1, 0, -1, -1, 1, 1);
+            var meter = new MbusDevice { Index = 0, Name = "Meter", Enabled = true, Identifier = "12345678", Manufacturer = "", Address = 1 };
+            var signals = new List<MbusObject>
+            {
+                new MbusObject { ConfigID = 0, ExternalID = 0, DeviceIndex = 0, Code = MbusCode.MEASURE, Register = 0 },
+                new MbusObject { ConfigID = 1, ExternalID = 1, DeviceIndex = 0, Code = MbusCode.MEASURE, Register = 1 }
+            };
+            string path = Path.Combine(Path.GetTempPath(), "bacmbus-" + System.Guid.NewGuid().ToString("N") + ".bacmbus");
+            try
+            {
+                using (AnswerSaveDialog(path))
+                {
+                    var generate = typeof(MbusTemplate).GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Single(m => m.Name == "GenerateTemplate" && m.GetParameters()[2].ParameterType == typeof(List<BACNetSrvObject>));
+                    Assert.True((bool)generate.Invoke(new MbusTemplate(), new object[] { project, meter, project.mInternal.BacObjects, signals,
+                        new List<Conversion>(), new List<Conversion>(), tables, new List<MultiStatesConfigObject>(), new List<BACnetMAPState>() }));
+                }
+
+                var template = new MbusTemplate();
+                Assert.True(template.Load(path, Internal_Protocol.BACNET, project, out MbusTemplateError err), err.ToString());
+                string TableOf(string name) => template.BinaryStates.Single(t => t.Index == template.BACObjects.Single(o => o.Name == name).LutIndex).InactiveText;
+                Assert.Equal("Closed", TableOf("valve"));
+                Assert.Equal("Off", TableOf("power"));
             }
             finally
             {

@@ -491,7 +491,7 @@ namespace QuameTix.Protocols.MB.External
                             if (!JalvirixBACnet.BACnetStateContained(bObjs[i].LutIndex, bsSetup, out idx))
                             {
                                 BinaryStatesConfigObject state = new BinaryStatesConfigObject(binaryStates[bObjs[i].LutIndex]);
-                                state.Index = bsSetup.Count;
+                                state.Index = bObjs[i].LutIndex;
                                 bsSetup.Add(state);
                                 idx = bsSetup.Count - 1;
                             }
@@ -504,7 +504,7 @@ namespace QuameTix.Protocols.MB.External
                             if (!JalvirixBACnet.BACnetStateContained(bObjs[i].LutIndex, msSetup, out idx))
                             {
                                 MultiStatesConfigObject state = new MultiStatesConfigObject(multiStates[bObjs[i].LutIndex]);
-                                state.Index = msSetup.Count;
+                                state.Index = bObjs[i].LutIndex;
                                 msSetup.Add(state);
                                 idx = msSetup.Count - 1;
                             }
@@ -519,7 +519,7 @@ namespace QuameTix.Protocols.MB.External
                         if (!JalvirixBACnet.BACnetMAPContained(bObjs[i].MapIndex, mapSetup, out idx))
                         {
                             BACnetMAPState map = new BACnetMAPState(mapTable[bObjs[i].MapIndex]);
-                            map.Index = mapSetup.Count;
+                            map.Index = bObjs[i].MapIndex;
                             mapSetup.Add(map);
                             idx = mapSetup.Count - 1;
                         }
@@ -529,6 +529,11 @@ namespace QuameTix.Protocols.MB.External
                     }
                 }
 
+                // The copies kept the project's index, by which later objects found them; they are
+                // written numbered 0..n-1, the LutIndex and MapIndex the objects now hold.
+                for (int i = 0; i < bsSetup.Count; i++) bsSetup[i].Index = i;
+                for (int i = 0; i < msSetup.Count; i++) msSetup[i].Index = i;
+                for (int i = 0; i < mapSetup.Count; i++) mapSetup[i].Index = i;
                 bacnetProtocol.BacObjects = bObjs;
                 XmlDocument xDoc = CreateTemplateDocument(dev, mObjs, xd => GenerateXMLTemplateInternal(bsSetup, msSetup, mapSetup, xd));
                 return SaveTemplate(xDoc, FileUtils.EDialogFilter.BacMbmTemplate, "Modbus BACnet Template");

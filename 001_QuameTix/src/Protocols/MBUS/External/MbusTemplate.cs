@@ -710,10 +710,9 @@ namespace QuameTix.Protocols.MBUS.External
 							{
 								//ADD state table
 								BinaryStatesConfigObject _stateTem = new BinaryStatesConfigObject(binaryStates[bObjs[i].LutIndex]);
-								// Index is set to the position in the compacted list, so tables
-								// are written numbered 0..n-1 and match the LutIndex stored on the
-								// objects.
-								_stateTem.Index = bsSetup.Count;
+								// The copy keeps the project's table index, by which later objects
+								// find it; the tables are renumbered 0..n-1 once all are matched.
+								_stateTem.Index = bObjs[i].LutIndex;
 								bsSetup.Add(_stateTem);
 								//Update reference
 								BACNetSrvObject temp = new BACNetSrvObject(bObjs[i]);
@@ -736,7 +735,7 @@ namespace QuameTix.Protocols.MBUS.External
 							{
 								//ADD state table
 								MultiStatesConfigObject _stateTem = new MultiStatesConfigObject(multiStates[bObjs[i].LutIndex]);
-								_stateTem.Index = msSetup.Count;
+								_stateTem.Index = bObjs[i].LutIndex;
 								msSetup.Add(_stateTem);
 								//Update reference
 								BACNetSrvObject temp = new BACNetSrvObject(bObjs[i]);
@@ -765,7 +764,7 @@ namespace QuameTix.Protocols.MBUS.External
 						{
 							//ADD map
 							BACnetMAPState mmap = new BACnetMAPState(mapTable[bObjs[i].MapIndex]);
-							mmap.Index = mapSetup.Count;
+							mmap.Index = bObjs[i].MapIndex;
 							mapSetup.Add(mmap);
 							//Update reference
 							BACNetSrvObject temp = new BACNetSrvObject(bObjs[i]);
@@ -774,6 +773,10 @@ namespace QuameTix.Protocols.MBUS.External
 						}
 					}
 				} 
+				// Written numbered 0..n-1, the LutIndex and MapIndex the objects now hold.
+				for (int i = 0; i < bsSetup.Count; i++) bsSetup[i].Index = i;
+				for (int i = 0; i < msSetup.Count; i++) msSetup[i].Index = i;
+				for (int i = 0; i < mapSetup.Count; i++) mapSetup[i].Index = i;
 				#endregion
 
 
