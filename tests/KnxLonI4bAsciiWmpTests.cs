@@ -17,6 +17,7 @@ using QuameTix.Protocols.KNX.External;
 using QuameTix.Protocols.KNX.Internal;
 using QuameTix.Protocols.LON;
 using QuameTix.Protocols.LON.External;
+using QuameTix.Projects;
 using QuameTix.Protocols.WMP;
 using Xunit;
 
@@ -169,6 +170,202 @@ namespace QuameTix.Tests
             Assert.Equal(KnxProjectParserError.UNCOMPRESS_FILE, error);
             Assert.True(parser.UnCompressFile("secret", out error));
             Assert.True(parser.LoadKNXProject());
+        }
+
+        private static XmlDocument Save(IntesisProject project)
+        {
+            var doc = new XmlDocument();
+            Assert.True(project.SaveConfiguration("test", ref doc));
+            return doc;
+        }
+
+        // What a template file gives a new project besides its signals.
+        private static void TemplateSettings(IntesisProject project)
+        {
+            project.ConfigIP = "192.168.100.246";
+            project.ConfigNetMask = "255.255.255.0";
+            project.ConfigGateway = "192.168.100.1";
+            project.ConfigDns = "";
+            project.ConfigDns2 = "";
+            project.ConfigPwd = "admin";
+            project.ConfigName = "Test";
+            project.ProjectDescription = "";
+            project.OrderCode = "";
+            project.ConnectionDevice = "127.0.0.1:23";
+            project.ConnectionPwd = "admin";
+            project.HeaderVersion = project.CreationVersion = project.HeaderCompVersion = new Version(1, 0, 0, 0);
+            project.HeaderTimestamp = "-";
+            project.InternalColumns = new List<XmlColumn>();
+            project.ExternalColumns = new List<XmlColumn>();
+            project.ExtraColumns = new List<XmlColumn>();
+            project.UsbConfig = new UsbConfig();
+            project.TimeConfig = new TimeConfiguration();
+            project.SecurityConfig = new SecurityConfig();
+            project.CertificatesConfig = new CertUpdateConfig();
+        }
+
+        [Fact]
+        public void BacnetKnx_EtsProjectImport_FillsTheSignalsGrid()
+        {
+            string file = WriteKnxProj("import", zip =>
+            {
+                zip.AddEntry("P-0001/project.xml", PROJECT_INFO);
+                zip.AddEntry("P-0001/0.xml", PROJECT_DATA);
+                zip.AddEntry("M-0001/M-0001_A-0001-01-0001.xml", CATALOG);
+            });
+            var project = new JalvirixProjectBacNetKnx(Internal_Protocol.BACNET, External_Protocol.KNX, false);
+            project.UpdateSignalsGridView += (s, e) => { };
+            var rows = new List<DataGridViewRow>();
+
+            Assert.True(project.mExternal.ExtractRowsFromKnxProj(file, project.mInternal.GetPrefix(), ref rows));
+            using (var grid = new DataGridView())
+            {
+                for (int i = 0; i < rows[0].Cells.Count; i++)
+                {
+                    grid.Columns.Add("c" + i, "");
+                }
+                grid.Rows.AddRange(rows.ToArray());
+                // Add mode (0), the description made of every name part.
+                project.PopulateProjectFromKNXDataGridView(grid, 0, true, true, true, true, " - ", false);
+            }
+
+            Assert.True(project.PopulateSignalsGridView(out List<DataGridViewRow> signals, out string message), message);
+            string[] row = signals.Single().Cells.Cast<DataGridViewCell>().Select(x => Convert.ToString(x.Value)).ToArray();
+            Assert.Equal("Lights - Floor 1 - Switch - Light", row[2]);
+            Assert.Equal("5: BV", row[4]);
+            Assert.Contains("1/2/3", row);
+            Assert.Contains("1/2/4", row);
+        }
+
+        [Fact]
+        public void KnxMbm_GroupAddressCsvExport_WritesTheAddressOfEachEnabledObject()
+        {
+            var project = new JalvirixProjectKnxMbm(Internal_Protocol.KNX, External_Protocol.MBM, false);
+            project.CreateNewRow();
+            project.CreateNewRow();
+            project.mInternal.KnxObjects[1].Enabled = false;
+            string file = Path.Combine(Path.GetTempPath(), "ga" + Guid.NewGuid().ToString("N") + ".csv");
+
+            // frmExport hands the project's internal protocol to the export.
+            Assert.True(new ExportKnxCsvFile((InternalKnx)project.GetInternalProtocol()).Generate(file, out string message), message);
+
+            string[] lines = File.ReadAllLines(file);
+            Assert.Equal(2, lines.Length);
+            Assert.Equal("\"Object 1\",\"0/0/1\",\"\",\"\",\"\",\"DPST-1-1\",\"Auto\"", lines[1]);
+        }
+
+        [Fact]
+        public void I4bBacnet_DeviceAndWidgetsAddedInItsForm_ReachTheProject()
+        {
+            var project = new JalvirixProjectI4bBacnet(Internal_Protocol.STCLOUD, External_Protocol.BACNET, true);
+            project.UpdateNeedSave += (s, e) => { };
+            project.UpdateSignalsGridView += (s, e) => { };
+            using (Form form = project.LoadInternalForm())
+            {
+                form.TopLevel = true;
+                form.Show();
+                foreach (string button in new[] { "b_addDevice", "b_addWidget", "b_addWidget", "b_widgetClone" })
+                {
+                    ((Button)form.Controls.Find(button, true).Single()).PerformClick();
+                }
+                form.Close();
+            }
+
+            I4BDevice device = project.mInternal.I4BDevices.Single();
+            Assert.Equal(new[] { "Widget 0", "Widget 1", "Widget 1 0" }, device.Widgets.Select(x => x.Name).ToArray());
+        }
+
+        [Fact]
+        public void AsciiKnx_SavedAndOpenedAgain_GivesTheSameProjectAndAnXbl()
+        {
+            IntesisProject project = new ProjectParser().InitializeDefaultproject("ASCII", "KNX", out ProjectError error, PlatformGw.NONE, false);
+            var asciiKnx = Assert.IsType<JalvirixProjectAsciiKnx>(project);
+            TemplateSettings(project);
+            asciiKnx.mInternal.WriteCommand = "=";
+            asciiKnx.mInternal.ReadCommand = "?";
+            asciiKnx.mExternal.Key1 = "0001";
+            asciiKnx.mExternal.Key2 = "0002";
+            asciiKnx.mExternal.Key3 = "0003";
+            project.CreateNewRow();
+            project.CreateNewRow();
+            asciiKnx.mInternal.AsciiObjects.ForEach(x => x.Enabled = true);
+            string file = Path.Combine(Path.GetTempPath(), "asciiknx" + Guid.NewGuid().ToString("N") + ".xml");
+            Save(project).Save(file);
+
+            var parser = new ProjectParser();
+            Assert.True(parser.InitializeProject(file, out error, false), error.ToString());
+            parser.Project.InternalColumns = parser.InternalColumns;
+            parser.Project.ExternalColumns = parser.ExternalColumns;
+            parser.Project.ExtraColumns = parser.ExtraColumns;
+
+            Assert.Equal(Save(project).OuterXml, Save(parser.Project).OuterXml);
+            List<XblElement> xbl = XBLParser.ExtractXBLInformation(JalvirixXBL.GenerateXBLFile(parser.Project, null));
+            Assert.Equal(2, ((XblArray)Child((XblNode)xbl.First(x => x.tagId == 14), 8).Items[0]).Items.Length);
+        }
+
+        [Fact]
+        public void KnxMbm_AutoEnumeratedSendingAddresses_FollowTheChosenStartAndStep()
+        {
+            var project = new JalvirixProjectKnxMbm(Internal_Protocol.KNX, External_Protocol.MBM, false);
+            project.UpdateThisSignalGridView += (s, e) => { };
+            project.UpdateNeedSave += (s, e) => { };
+            for (int i = 0; i < 3; i++)
+            {
+                project.CreateNewRow();
+            }
+            using (var autoEnum = new frmAutoEnumKNX(2))
+            using (var form = new Form())
+            using (var grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false })
+            {
+                form.Controls.Add(grid);
+                grid.Columns.AddRange(project.GetInternalColumnHeaders().Concat(project.GetExternalColumnHeaders()).Concat(project.GetSpecificColumnHeaders()).ToArray());
+                project.PopulateSignalsGridView(out List<DataGridViewRow> rows, out string message);
+                grid.Rows.AddRange(rows.ToArray());
+                form.Show();
+                grid.ClearSelection();
+                int sending = project.mInternal.COL_SENDING;
+                grid.Rows[0].Cells[sending].Selected = true;
+                grid.Rows[2].Cells[sending].Selected = true;
+                Assert.True(autoEnum.TryBuildResult("1/1/10", 5, 3, out message), message);
+
+                // What Signals_Tab_Utils hands on once the dialog is accepted.
+                project.AutoEnumKNX(autoEnum.AutoEnumResult, new MyEventArgs(grid.SelectedCells));
+                form.Close();
+            }
+
+            Assert.Equal(new[] { "1/1/10", "0/0/2", "1/1/15" }, project.mInternal.KnxObjects.Select(x => x.SendingGA.AddressString).ToArray());
+        }
+
+        [Fact]
+        public void SignalsTabUtils_SizesItselfToItsVisibleShortcuts()
+        {
+            using (var grid = new DataGridView())
+            using (var form = new Form { Width = 1200 })
+            using (var utils = new Signals_Tab_Utils(grid))
+            {
+                // As a KNX-Modbus project sets the panel up.
+                utils.cb_autoBacName.Visible = false;
+                utils.b_autoEnumBacInstance.Visible = false;
+                form.Controls.Add(utils);
+                form.Show();
+                form.PerformLayout();
+
+                Assert.True(utils.Width < 400, utils.Width.ToString());
+                Assert.True(utils.b_knxEnum.Right <= utils.Width);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void ExternalKnxForm_LabelsEndBeforeTheirFields()
+        {
+            using (var form = new frmExternalKnx())
+            {
+                form.Show();
+
+                Assert.True(form.Controls.Find("label5", false).Single().Right < form.tb_physicalAddress.Left);
+                Assert.True(form.Controls.Find("label2", false).Single().Right < form.cb_useExtAddresses.Left);
+            }
         }
 
         // ---- LON ----

@@ -109,7 +109,7 @@ namespace QuameTix.Protocols.KNX.External
             // 
             this.tb_physicalAddress.ForeColor = Color.FromArgb(0, 0, 0);
             this.tb_physicalAddress.JalvirixStyle = JalvirixTextBoxStyle.OEM;
-            this.tb_physicalAddress.Location = new Point(150, 47);
+            this.tb_physicalAddress.Location = new Point(175, 47);
             this.tb_physicalAddress.Name = "tb_physicalAddress";
             this.tb_physicalAddress.Size = new Size(100, 23);
             this.tt_external.SetToolTip(this.tb_physicalAddress, "Enter the physical address.");
@@ -128,7 +128,7 @@ namespace QuameTix.Protocols.KNX.External
             // cb_useExtAddresses
             // 
             this.cb_useExtAddresses.JalvirixStyle = JalvirixCheckboxStyle.OEM;
-            this.cb_useExtAddresses.Location = new Point(150, 80);
+            this.cb_useExtAddresses.Location = new Point(175, 80);
             this.cb_useExtAddresses.Name = "cb_useExtAddresses";
             this.cb_useExtAddresses.Size = new Size(20, 20);
             this.tt_external.SetToolTip(this.cb_useExtAddresses, "Use ext addresses.");
