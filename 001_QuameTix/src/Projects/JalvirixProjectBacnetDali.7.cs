@@ -365,6 +365,11 @@ namespace QuameTix.Projects
                 // CreateSignalsWithParamsInstance.
                 result = 8;
             }
+            else if (type == DaliInstanceType.UNKNOWN)
+            {
+                // An instance of unknown type gets no BAC object.
+                result = 0;
+            }
             return result;
         }
 

@@ -271,7 +271,8 @@ namespace QuameTix.Projects
 			if (NeedCommErrorInputDeviceSignal(portIndex, inputDeviceIndex))
 			{
 				// This count must match what CreateSignalsWithParamsInstance creates: one error
-				// signal when needed, eight for push buttons, otherwise one.
+				// signal when needed, eight for push buttons, none for an unknown type,
+				// otherwise one.
 				counter++; //error!
 			}
 			if (instance.Type == DaliInstanceType.PUSH_BUTTONS)
@@ -279,7 +280,7 @@ namespace QuameTix.Projects
 				// Eight, one for each push-button event point created above.
 				counter = counter + 8;
 			}
-			else
+			else if (instance.Type != DaliInstanceType.UNKNOWN)
 			{
 				counter++;
 			}

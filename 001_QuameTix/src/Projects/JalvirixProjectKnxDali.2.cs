@@ -167,7 +167,7 @@ namespace QuameTix.Projects
         {
             int idxConfigIntCalculated =
                 CalculteIdToInsertInstance(portIndex, inputDeviceIndex, instance);
-            int signalsToAdd = GetSignalsToAddInstance();
+            int signalsToAdd = GetSignalsToAddInstance(instance.Type);
 
             // The shift starts at idxConfigIntCalculated - 1. For example, with an insert point of
             // 10 and 4 new signals, existing IDs from the insert point onward move up by 4 and

@@ -75,7 +75,7 @@ namespace QuameTix.Projects
         private void CreateInstanceSignals(int portIndex, int inputDeviceIndex, DaliInstance instance)
         {
             var idxToInsertInstance = CalculteIdToInsertInstance(portIndex, inputDeviceIndex, instance);
-            var numSignalsToAdd = GetSignalsToAddInstance();
+            var numSignalsToAdd = GetSignalsToAddInstance(instance.Type);
 
             // Instance signals are shifted and created the same way; the -1 arguments passed to
             // creation mean there is no device or input device to clone.

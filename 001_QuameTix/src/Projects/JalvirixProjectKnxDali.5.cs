@@ -507,11 +507,11 @@ namespace QuameTix.Projects
 
         /// <summary>
         /// One signal per instance, matching the single object created for an occupancy or light
-        /// instance.
+        /// instance; an instance of unknown type gets no object, so it adds none.
         /// </summary>
-        private int GetSignalsToAddInstance()
+        private int GetSignalsToAddInstance(DaliInstanceType type)
         {
-            return 1;
+            return type == DaliInstanceType.UNKNOWN ? 0 : 1;
         }
 
         /// <summary>

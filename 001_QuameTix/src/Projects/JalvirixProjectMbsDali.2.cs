@@ -595,9 +595,8 @@ namespace QuameTix.Projects {
             if (!mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx].Enabled) {
                 return;
             }
-            // Every object on the port is deleted in descending ConfigID order, but only this
-            // instance's signals are recreated afterwards.
-            foreach (DaliObject device in mExternal.DlObjects.Where(x => x.PortIndex == portIndex).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
+            // This instance's objects are deleted in descending ConfigID order and then recreated.
+            foreach (DaliObject device in mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.InputDeviceIndex == inputDevIdx && x.InstanceIndex == instanceIdx).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
                 DeleteObject(device.ConfigID);
             }
 

@@ -238,13 +238,14 @@ namespace QuameTix.Projects
         }
 
         /// <summary>
-        /// Push-button instances use two signals, events and stuck state; every other type uses
-        /// one.
+        /// Push-button instances use two signals, events and stuck state; an instance of unknown
+        /// type gets none; every other type uses one.
         /// </summary>
         private int GetSignalsToAddInstance(DaliInstanceType type)
         {
             int signalstoAdd = 1;
             if (type == DaliInstanceType.PUSH_BUTTONS) signalstoAdd = 2;
+            if (type == DaliInstanceType.UNKNOWN) signalstoAdd = 0;
             return signalstoAdd;
         }
 

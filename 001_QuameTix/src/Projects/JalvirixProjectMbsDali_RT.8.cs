@@ -34,8 +34,8 @@ namespace QuameTix.Projects
         }
 
         /// <summary>
-        /// Instances with the PUSH_BUTTONS type add two signals and every other type adds one. One
-        /// more is added when the input device also needs a comm-error signal. Example: a
+        /// Instances with the PUSH_BUTTONS type add two signals, UNKNOWN ones none and every other
+        /// type one. One more is added when the input device also needs a comm-error signal. Example: a
         /// push-button instance on a device needing that signal adds 3.
         /// </summary>
         private int GetSignalsToAddInstance(int portIndex, int inputDeviceIndex, DaliInstance instance)
@@ -54,7 +54,7 @@ namespace QuameTix.Projects
             {
                 signalsToAdd += 2;
             }
-            else
+            else if (instance.Type != DaliInstanceType.UNKNOWN)
             {
                 signalsToAdd += 1;
             }

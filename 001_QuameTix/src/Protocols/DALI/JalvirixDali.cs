@@ -761,14 +761,16 @@ namespace QuameTix.Protocols.DALI
 
         /// <summary>
         /// New ECG appended after the list, with a description no other ECG uses and the level
-        /// defaults of the bus (maximum, power-on and system-failure levels at 100 %).
+        /// defaults of the bus (maximum, power-on and system-failure levels at 100 %). It starts
+        /// disabled: the projects create the signals of an ECG when it is enabled, not when it is
+        /// added.
         /// </summary>
         public static DaliEcg CreateDefaultECG(List<DaliEcg> ecgList, int shortAddress = -1)
         {
             DaliEcg ecg = new DaliEcg();
             ecg.Index = ecgList.Count;
             ecg.Description = GetFreeName("ECG", ecgList.Select(x => x.Description));
-            ecg.Enabled = true;
+            ecg.Enabled = false;
             ecg.Type = DaliTypeEcg.LED;
             ecg.ShortAddress = shortAddress;
             ecg.PhysicalMin = 0.1;
@@ -808,14 +810,15 @@ namespace QuameTix.Protocols.DALI
 
         /// <summary>
         /// New instance appended to the instances of the device. Without the 301/302 types the
-        /// first selectable type, occupancy, is taken; with them, push buttons.
+        /// first selectable type, occupancy, is taken; with them, push buttons. Like a new ECG it
+        /// starts disabled, since its signals are created when it is enabled.
         /// </summary>
         public static DaliInstance CreateDefaultInstance(int inputDeviceIndex, List<DaliInstance> instances, bool enable301_302, bool enableRtFeatures, int portIndex, int instanceNumber = -1)
         {
             DaliInstance instance = new DaliInstance(portIndex, enableRtFeatures);
             instance.Index = instances.Count;
             instance.Description = GetFreeName("Instance", instances.Select(x => x.Description));
-            instance.Enabled = true;
+            instance.Enabled = false;
             instance.InstanceNumber = instanceNumber;
             instance.Type = enable301_302 ? DaliInstanceType.PUSH_BUTTONS : DaliInstanceType.OCCUPANCY;
             instance.Resolution = 8;

@@ -96,13 +96,14 @@ namespace QuameTix.Protocols.DALI.Inputs
             MovementEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(occNode, "Movement", "False"));
             NoMovementEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(occNode, "NoMovement", "False"));
 
-            // These defaults are passed as numbers, not strings, unlike the boolean attributes.
-            HoldTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(occNode, "HoldTime", 0), cultureInfo);
-            ReportTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(occNode, "ReportTime", 0), cultureInfo);
-            DeadTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(occNode, "DeadTime", 0), cultureInfo);
+            // The times are read as text, so a fractional value such as the 0.1 s dead time comes
+            // back unchanged (an integer default would pick the integer reader, giving 0 for it).
+            HoldTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(occNode, "HoldTime", "0"), cultureInfo);
+            ReportTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(occNode, "ReportTime", "0"), cultureInfo);
+            DeadTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(occNode, "DeadTime", "0"), cultureInfo);
             // A missing TransitionTime loads as 30, the same as the parameterless default. A
             // missing HoldTime, ReportTime or DeadTime loads as 0.
-            TransitionTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(occNode, "TransitionTime", 30), cultureInfo);
+            TransitionTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(occNode, "TransitionTime", "30"), cultureInfo);
             HoldTimeEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(occNode, "HoldTimeEnabled", "True"));
             ReportTimeEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(occNode, "ReportTimeEnabled", "True"));
         }
