@@ -564,7 +564,9 @@ namespace QuameTix.Projects
                 for (int i = 0; i < mInternal.MbsObjects.Count; i++)
                 {
                     DataGridViewRow dataGridViewRow = new DataGridViewRow();
-                    mInternal.PopulateRow(ref dataGridViewRow, i);
+                    // The Modbus side of this project has string signals (its InternalMbs is built
+                    // with the string format), so the rows are made with that format available.
+                    mInternal.PopulateRow(ref dataGridViewRow, i, true);
                     mExternal.PopulateRow(ref dataGridViewRow, i);
                     // Extra parameter columns are only filled when conversions are enabled, so row
                     // cell counts depend on that setting.

@@ -281,9 +281,9 @@ namespace QuameTix.Projects {
             mExternal.PortsList[portIndex] = updatePort;
 
             // Objects are deleted in descending ConfigID order so that removing one does not shift
-            // the ConfigIDs of the objects still waiting to be deleted. This wipes every signal of
-            // the port, not only those of the ECGs, before the enabled ECGs are rebuilt.
-            foreach (DaliObject device in mExternal.DlObjects.Where(x => x.PortIndex == portIndex).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
+            // the ConfigIDs of the objects still waiting to be deleted. Only the ECG signals of the
+            // port (their error signal included) go; groups, broadcast and instances stay.
+            foreach (DaliObject device in mExternal.DlObjects.Where(x => x.PortIndex == portIndex && (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR)).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
                 DeleteObject(device.ConfigID);
             }
 
@@ -313,10 +313,9 @@ namespace QuameTix.Projects {
             mExternal.PortsList[portIndex] = new DaliPort(mExternal.PortsList[portIndex]) { InputDeviceList = inputDevicesToCreate };
 
             // Deletion runs from the highest ConfigID down so that earlier deletions never
-            // renumber the objects still left in this list. Every object on the port is removed
-            // here, so signals of any other kind on the port are rebuilt only by their own
-            // initializers.
-            foreach (DaliObject device in mExternal.DlObjects.Where(x => x.PortIndex == portIndex).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
+            // renumber the objects still left in this list. Only the instance signals of the port
+            // are removed here; the other signals of the port keep their own initializers.
+            foreach (DaliObject device in mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.INSTANCE).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
                 if (device.OperationIDs.Count != 0) {
                     foreach (ConversionId conversionObject in device.OperationIDs) {
                         // Only conversion indexes above 7 are removed from mOperations and

@@ -313,7 +313,7 @@ namespace QuameTix.Protocols.OCPP
         {
             DataGridViewCell cell = new DataGridViewTextBoxCell();
             // The header keeps the zero-based ConfigID while the visible cell shows it one-based.
-            row.HeaderCell.Value = ConfigID;
+            row.HeaderCell.Value = ConfigID.ToString();
             cell.Value = (ConfigID + 1).ToString();
             cell.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
             row.Cells.Add(cell);

@@ -79,8 +79,10 @@ namespace QuameTix.Protocols.OCPP
 
         private void b_apply_Click(object sender, EventArgs e)
         {
-            DialogResult = DialogResult.OK;
+            // The flag is set first: setting DialogResult can raise FormClosing at once, and the
+            // closing handler turns any close without it into a cancel.
             applyButtonClicked = true;
+            DialogResult = DialogResult.OK;
             Close();
         }
 
