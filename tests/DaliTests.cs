@@ -1,8 +1,12 @@
-// The DALI files come into the program's build only when the core and project files they use
-// do (see notyetbuilt.props); until then these tests are left out by the DALI_BUILT symbol.
+// Tests of the DALI protocol, its forms and the projects with DALI on the external side.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using QuameTix.Projects;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.DALI.Inputs;
@@ -165,6 +169,104 @@ namespace QuameTix.Tests
             Assert.Equal(DaliTypeEcg.LED, main);
             Assert.Equal(new List<DaliTypeEcg> { DaliTypeEcg.COLOUR, DaliTypeEcg.ENERGY_REPORT }, additional);
             Assert.Equal(DaliTypeEcg.UNKNOWN, JalvirixDali.ParseTypeString("P04[FF]", out _));
+        }
+
+        /// <summary>
+        /// Calls a handler the program keeps private, as the form events reach it.
+        /// </summary>
+        private static object Call(object target, string name, params object[] args)
+        {
+            MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                .First(x => x.Name == name && x.GetParameters().Length == args.Length && x.GetParameters()[0].ParameterType.IsInstanceOfType(args[0]));
+            return method.Invoke(target, args);
+        }
+
+        /// <summary>
+        /// A project with one DALI channel (16 groups, group 0 enabled) and one input device with
+        /// an enabled instance of the given type, its signals made as the project makes them when
+        /// the channel is initialised.
+        /// </summary>
+        private static T ChannelProject<T>(Func<T> create, Func<T, ExternalDali> daliOf, DaliInstanceType type) where T : IntesisProject
+        {
+            T project = create();
+            project.UpdateNeedSave += (s, e) => { };
+            project.UpdateSignalsGridView += (s, e) => { };
+            string groups = string.Concat(Enumerable.Range(0, 16).Select(g => "<Group Index='" + g + "' Description='Group " + g + "' Enabled='" + (g == 0) + "' Port='0'/>"));
+            var doc = new XmlDocument();
+            doc.LoadXml("<ExternalProtocol><DefaultECGParams/><PortList><Port Index='0' ChannelID='0'><UpdateOnInit>False</UpdateOnInit><ECGList/><GroupList>" + groups + "</GroupList></Port></PortList></ExternalProtocol>");
+            project.ParseExternalProtocol(doc.DocumentElement);
+
+            ExternalDali dali = daliOf(project);
+            DaliInputDevice device = JalvirixDali.CreateDefaultInputDevice(new List<DaliInputDevice>());
+            DaliInstance instance = JalvirixDali.CreateDefaultInstance(0, device.Instances, true, false, 0);
+            instance.Enabled = true;
+            instance.Type = type;
+            device.Instances.Add(instance);
+            dali.PortsList[0].InputDeviceList.Add(device);
+            Call(project, "InitializeSinglePort", dali.PortsList[0], new MyEventArgs(0, true, true));
+            return project;
+        }
+
+        private static DaliInstance WithType(ExternalDali dali, DaliInstanceType type)
+        {
+            return new DaliInstance(dali.PortsList[0].InputDeviceList[0].Instances[0]) { Type = type };
+        }
+
+        [Fact]
+        public void ExternalForm_LoadsItsLayout_SoTheEcgFieldsDoNotLieOnTopOfEachOther()
+        {
+            using (var form = new frmExternalDali(2))
+            {
+                Control device = (Control)typeof(frmExternalDali).GetField("p_device", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                List<Control> fields = device.Controls.Cast<Control>().Where(x => x is TextBox || x is ComboBox || x is NumericUpDown).ToList();
+
+                Assert.True(fields.Count > 5);
+                Assert.Equal(fields.Count, fields.Select(x => x.Location).Distinct().Count());
+                Assert.Equal(FormBorderStyle.None, form.FormBorderStyle);
+            }
+        }
+
+        [Fact]
+        public void KnxDali_InstanceOfUnknownType_LeavesTheSignalTableWhole()
+        {
+            var project = ChannelProject(() => new JalvirixProjectKnxDali(Internal_Protocol.KNX, External_Protocol.DALI, false), x => x.mExternal, DaliInstanceType.OCCUPANCY);
+            int before = project.mExternal.DlObjects.Count;
+
+            Call(project, "ModifyInstanceUpdate", WithType(project.mExternal, DaliInstanceType.UNKNOWN), new MyEventArgs(0, 0, 0));
+
+            // The occupancy signal goes and an unknown instance brings none, with no gap in the ids.
+            Assert.Equal(before - 1, project.mExternal.DlObjects.Count);
+            Assert.Equal(Enumerable.Range(0, before - 1), project.mExternal.DlObjects.Select(x => x.ConfigID));
+            Assert.True(project.PopulateSignalsGridView(out List<DataGridViewRow> rows, out string error), error);
+        }
+
+        [Fact]
+        public void MbsDali_ChannelAndInstanceRebuilds_KeepTheOtherSignalsOfTheChannel()
+        {
+            var project = ChannelProject(() => new JalvirixProjectMbsDali(Internal_Protocol.MBS, External_Protocol.DALI, false), x => x.mExternal, DaliInstanceType.OCCUPANCY);
+            Func<DaliObject, bool> others = x => x.InputDeviceIndex == -1;
+            int otherSignals = project.mExternal.DlObjects.Count(others);
+            int all = project.mExternal.DlObjects.Count;
+
+            Call(project, "ModifyInstanceUpdate", WithType(project.mExternal, DaliInstanceType.LIGHT), new MyEventArgs(0, 0, 0));
+
+            Assert.True(otherSignals > 0);
+            Assert.Equal(otherSignals, project.mExternal.DlObjects.Count(others));
+            Assert.Equal(all, project.mExternal.DlObjects.Count);
+        }
+
+        [Fact]
+        public void OccupancyTimes_KeepTheirFractionsThroughTheProjectFile()
+        {
+            var culture = new CultureInfo("en-US");
+            var config = new OccupancyConfiguration { DeadTime = 0.1f, HoldTime = 2.5f };
+            var doc = new XmlDocument();
+            var node = (XmlNode)typeof(OccupancyConfiguration).GetMethod("ToXML", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(config, new object[] { doc, culture });
+
+            var copy = new OccupancyConfiguration(node, culture);
+
+            Assert.Equal(0.1f, copy.DeadTime);
+            Assert.Equal(2.5f, copy.HoldTime);
         }
     }
 }

@@ -1,7 +1,5 @@
-// Tests of the IR gateways, the OCPP chargers and PROFINET/EtherNet-IP. The classes they use stay
-// out of the program's build until NorleVia, TypeUtils and the multi-gateway project types build;
-// the file is compiled once IR_OCPP_PRT_IN_BUILD is defined, or the #if is dropped, when
-// notyetbuilt lists none of them.
+// Tests of the IR gateways, the OCPP chargers and PROFINET/EtherNet-IP, and of the projects with IR
+// or OCPP on the external side.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -227,6 +225,25 @@ namespace QuameTix.Tests
             Assert.Equal("RSLogix5000Content", doc.DocumentElement.Name);
             Assert.Equal("IBOX", doc.DocumentElement["Controller"].GetAttribute("Name"));
             File.Delete(path);
+        }
+
+        [Fact]
+        public void MbsOcpp_OneCharger_SignalTableFillsAndTheProjectChecksOut()
+        {
+            var project = new QuameTix.Projects.JalvirixProjectMBSOCPP(Internal_Protocol.MBS, External_Protocol.OCPP, false);
+            project.UpdateNeedSave += (s, e) => { };
+            project.UpdateSignalsGridView += (s, e) => { };
+            project.mInternal.SetDefaultParams();
+            XmlNode node = Xml("<ExternalProtocol><ChargersList><Charger Index='0' Enabled='True' Description='Charger 1' Identifier='CP01' Connectors='1'/></ChargersList></ExternalProtocol>");
+            project.ParseExternalProtocol(node);
+            project.InitializeSignals(project.mExternal.ChargersList, EventArgs.Empty);
+
+            Assert.True(project.PopulateSignalsGridView(out List<System.Windows.Forms.DataGridViewRow> rows, out string error), error);
+            Assert.Equal(project.mInternal.MbsObjects.Count, rows.Count);
+            // The string signals (charger identifiers) keep their format once shown in the table.
+            Assert.Contains(project.mInternal.MbsObjects, x => x.Format == QuameTix.Protocols.MB.MbmObjectType.STRING);
+            int first = -1;
+            Assert.True(project.CheckProject(ref first, false, out _, out string message, out _, out _), message);
         }
     }
 }
