@@ -228,13 +228,14 @@ namespace QuameTix.Protocols.FJ
                 _airUnits.Add(new FjAirUnit(unit));
             }
 
+            // The defaults are set first: the units made below take their parameters from them.
+            defAirUnit = _defAirUnit;
+
             // Keeps the legacy list at exactly 64 indoor slots followed by 12 outdoor slots. The
             // table handlers depend on this, since they map an outdoor row to list position row +
             // MAX_INDOORUNITS. Example: outdoor row 2 is _airUnits[66].
             if (_airUnits.Where(x=>x.IsIndoor).Count() < MAX_INDOORUNITS ||_airUnits.Where(x=>!x.IsIndoor).Count() < MAX_OUTDOORUNITS)
                 CreateDefaultAirUnitsList();
-
-            defAirUnit = _defAirUnit;
 
             return _airUnits;
         }
@@ -266,6 +267,7 @@ namespace QuameTix.Protocols.FJ
                     RefrigID = refID,
                     IsIndoor = true
                 };
+                SetAirUnitDefaultParams(newUnit);
                 _airUnits.Add(newUnit);
             }            
 
@@ -291,6 +293,7 @@ namespace QuameTix.Protocols.FJ
                 {
                     refID++;
                 }
+                SetAirUnitDefaultParams(newUnit);
                 _airUnits.Add(newUnit);
             }
 
