@@ -743,11 +743,6 @@ public partial class frmMain : MetroForm
             p_moduleRecent.Visible = false;
         }
 
-        // The loading threads show, hide and move the hidden signals spinner. Its window is made
-        // here, on this thread: Mono hands a control's calls to the thread that made its window,
-        // and one made by a loading thread would take the calls of this thread as foreign.
-        _ = mps_loading.Handle;
-
 
         Update();
         BringToFront();
