@@ -11,6 +11,10 @@ using Xunit;
 using System.Linq;
 using System.Xml;
 using QuameTix.Protocols.BAC;
+using System.IO;
+using QuameTix.Projects;
+using QuameTix.Protocols.BAC.Internal;
+using SelroTor;
 
 namespace QuameTix.Tests
 {
@@ -238,6 +242,302 @@ namespace QuameTix.Tests
             Assert.Equal(new[] { 10, 20, 30 }, notificationClass.Priority);
             Assert.Equal(5, notificationClass.AckRequired);
             Assert.Equal(100, notificationClass.BacDestinationArray.Single().RecipientInstance);
+        }
+    }
+
+    /// <summary>
+    /// What the tests of the project types share: a project made as the program makes it, holding
+    /// the settings a project template gives; its configuration forms shown as the main window
+    /// shows them; the project saved and read back; the program's dialogs answered.
+    /// </summary>
+    public static class ProjectJobs
+    {
+        /// <summary>
+        /// A member the program keeps to itself, such as a form's controls or the typed mInternal
+        /// and mExternal each project type holds beside its base class's.
+        /// </summary>
+        public static object Member(object owner, string name)
+        {
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+            for (Type t = owner.GetType(); t != null; t = t.BaseType)
+            {
+                var property = t.GetProperty(name, flags);
+                if (property != null)
+                    return property.GetValue(owner);
+                var field = t.GetField(name, flags);
+                if (field != null)
+                    return field.GetValue(owner);
+            }
+            return null;
+        }
+
+        public static IntesisProject Create(string internalName, string externalName, PlatformGw platform)
+        {
+            IntesisProject project = new ProjectParser().InitializeDefaultproject(internalName, externalName, out _, platform, true);
+            project.ConfigIP = "127.0.0.1";
+            project.ConfigNetMask = "255.0.0.0";
+            project.ConfigGateway = "127.0.0.1";
+            project.ConfigDns = "";
+            project.ConfigDns2 = "";
+            project.ConfigPwd = "admin";
+            project.ConfigName = "Test";
+            project.ConnectionDevice = "";
+            project.ProjectDescription = "Test";
+            project.HeaderDescription = "Test";
+            project.HeaderTimestamp = "-";
+            project.HeaderVersion = new Version(0, 0, 0, 0);
+            project.CreationVersion = new Version(0, 0, 0, 0);
+            project.HeaderCompVersion = new Version(1, 0, 0, 0);
+            project.UsbConfig = new UsbConfig();
+            project.TimeConfig = new TimeConfiguration();
+            project.SecurityConfig = new SecurityConfig();
+            project.CertificatesConfig = new CertUpdateConfig();
+            project.UpdateSignalsGridView += (s, e) => { };
+            project.UpdateThisSignalGridView += (s, e) => { };
+            project.UpdateNeedSave += (s, e) => { };
+            project.StopUpdateSignalsGridView += (s, e) => { };
+            project.AutoEnumColMainHandler += (s, e) => { };
+
+            object internalProtocol = Member(project, "mInternal"), externalProtocol = Member(project, "mExternal");
+            if (internalProtocol is InternalBacNet server)
+            {
+                server.DeviceName = "Gateway"; server.Media = true; server.Password = "admin"; server.DeviceInstance = 1;
+                server.UdpPort = 47808; server.BbmdIP = "1.1.1.1"; server.RegistrationTTL = 300; server.MaxMasters = 127;
+                server.MaxInfoFrames = 1; server.MacAddress = 1; server.PfmTimeout = 60; server.TpTimeout = 60;
+            }
+            if (internalProtocol is InternalBacNetRouter router)
+            {
+                router.GetType().GetProperty("Media", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(router, true);
+                router.DeviceName = "Router"; router.Password = "admin"; router.DevInstance = 1; router.UdpPort = 47808;
+                router.MaxMasters = 127; router.MaxInfoFrames = 1; router.MacAddress = 1; router.IpNetNumber = 1; router.MstpNetNumber = 2;
+            }
+            if (internalProtocol is QuameTix.Protocols.MB.Internal.InternalMbs slave)
+                slave.SetDefaultParams();
+            if (externalProtocol is QuameTix.Protocols.MB.External.ExternalMbm master)
+            {
+                master.RtuNodes = new List<QuameTix.Protocols.MB.MbmRtuNode> { new QuameTix.Protocols.MB.MbmRtuNode(), new QuameTix.Protocols.MB.MbmRtuNode() };
+                foreach (var node in master.RtuNodes) { node.BaudRate = 9600; node.DataBits = 8; node.StopBits = 1; }
+            }
+            if (externalProtocol is QuameTix.Protocols.MBUS.External.ExternalMbus mbus)
+            {
+                mbus.Baudrate = 2400; mbus.ReadOnStart = true; mbus.ContinousPoll = true; mbus.TimePolling = 60;
+                mbus.TimeoutsNKE = new List<int> { 10500, 5500, 3000, 1500, 1000, 500 };
+                mbus.TimeoutsUD1 = new List<int> { 10500, 5500, 3000, 1500, 1000, 500 };
+                mbus.ScanConfig = new QuameTix.Protocols.MBUS.MBUSConfigScan();
+            }
+            if (externalProtocol is QuameTix.Protocols.LON.External.ExternalLon lon)
+            {
+                lon.LenghtDomain = 1; lon.Domain = new byte[] { 0x11 }; lon.Subnet = 1; lon.LonNode = 1; lon.PollPeriod = 60;
+                lon.SnvtCollection = QuameTix.Protocols.LON.IntesisLon.PopulateSNVTTable();
+            }
+            if (externalProtocol is QuameTix.Protocols.PRT.External.ExternalPrt prt)
+            {
+                prt.HicpEnabled = true; prt.FtpEnabled = true; prt.AutomaticIOSizes = true; prt.DataSizeTo = 500; prt.DataSizeFrom = 500;
+            }
+            if (externalProtocol is QuameTix.Protocols.BAC.External.ExternalBacNet client)
+            {
+                client.DevName = "Client"; client.Password = "admin"; client.DevInstance = 2; client.MaxMasters = 127;
+                client.MaxInfoFrames = 1; client.MacAddress = 1; client.PfmTimeout = 60; client.TpTimeout = 60;
+                foreach (var field in new[] { ("udpPort", (object)(ushort)47808), ("bbmdIP", "1.1.1.1"), ("registrationTTL", (short)300) })
+                    typeof(QuameTix.Protocols.BAC.External.ExternalBacNet).GetField(field.Item1, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(client, field.Item2);
+            }
+            return project;
+        }
+
+        /// <summary>
+        /// The internal and external configuration forms in a window, filled from the project and
+        /// wired to a (not connected) gateway link, as the main window's Configuration tab has them.
+        /// </summary>
+        public static Form ShowForms(IntesisProject project, out Form internalForm, out Form externalForm)
+        {
+            var host = new Form { Width = 1400, Height = 900 };
+            var internalPanel = new Panel { Dock = DockStyle.Left, Width = 600 };
+            var externalPanel = new Panel { Dock = DockStyle.Fill };
+            host.Controls.Add(externalPanel);
+            host.Controls.Add(internalPanel);
+            internalForm = project.LoadInternalForm();
+            internalPanel.Controls.Add(internalForm);
+            internalForm.Show();
+            externalForm = project.LoadExternalForm();
+            if (externalForm != null)
+            {
+                externalPanel.Controls.Add(externalForm);
+                externalForm.Show();
+            }
+            host.Show();
+            var link = new V6CommObject();
+            project.InitializeInternalComms(link, internalForm);
+            project.LoadInternalConfigOptions(internalForm);
+            if (externalForm != null)
+            {
+                project.InitializeExternalComms(link, externalForm, null);
+                project.LoadExternalConfigOptions(externalForm);
+            }
+            return host;
+        }
+
+        public static object Press(Form form, string button)
+        {
+            var click = form.GetType().GetMethod(button + "_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            return click.Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+
+        /// <summary>Saves the project as the main window does and opens the file again.</summary>
+        public static IntesisProject SaveAndParse(IntesisProject project)
+        {
+            project.InternalColumns = new List<XmlColumn>();
+            project.ExternalColumns = new List<XmlColumn>();
+            project.ExtraColumns = new List<XmlColumn>();
+            var document = new XmlDocument();
+            Assert.True(project.SaveConfiguration("test.ibmaps", ref document));
+            string path = Path.GetTempFileName();
+            try
+            {
+                document.Save(path);
+                var parser = new ProjectParser();
+                Assert.True(parser.InitializeProject(path, out ProjectError error, false), error.ToString());
+                return parser.Project;
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>The blocks of an XBL image after its header (which holds the time it was made).</summary>
+        public static List<string> Blocks(byte[] xbl)
+        {
+            Assert.NotNull(xbl);
+            return XBLParser.ExtractXBLInformation(xbl).Skip(1).Select(block =>
+            {
+                XBLParser.generate(new List<XblElement> { block }, out byte[] bytes, out _);
+                return BitConverter.ToString(bytes);
+            }).ToList();
+        }
+
+        /// <summary>
+        /// Answers the program's file dialog with the given file, as the user does, and closes any
+        /// other dialog (such as the message telling the file was written).
+        /// </summary>
+        public static Timer AnswerDialogs(string path)
+        {
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    ComboBox name = Controls(dialog).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                    Button save = Controls(dialog).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open");
+                    if (name != null && save != null && path != null)
+                    {
+                        name.Text = path;
+                        path = null;
+                        save.PerformClick();
+                    }
+                    else
+                    {
+                        dialog.Close();
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private static IEnumerable<Control> Controls(Control control)
+        {
+            return new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Controls));
+        }
+    }
+
+    /// <summary>
+    /// Tests that show forms in a window run alone: Mono's Windows Forms can crash the test run
+    /// when windows are made on several threads at once.
+    /// </summary>
+    [CollectionDefinition("Forms shown in a window", DisableParallelization = true)]
+    public class ShownFormsCollection
+    {
+    }
+
+    [Collection("Forms shown in a window")]
+    public class BacnetProjectTests
+    {
+        [Theory]
+        [InlineData("BACnet Server", "Modbus Master", PlatformGw.KTS)]
+        [InlineData("BACnet Server", "Modbus Master", PlatformGw.KTS_RT)]
+        [InlineData("BACnet Server", "M-Bus", PlatformGw.KTS)]
+        [InlineData("BACnet Server", "PROFINET", PlatformGw.KTS)]
+        [InlineData("BACnet Server", "EtherNet/IP", PlatformGw.KTS)]
+        [InlineData("BACnet Server", "LON", PlatformGw.KTS)]
+        [InlineData("BACnet Router", "", PlatformGw.KTS)]
+        public void ServerProject_ShownInItsForms_IsSavedAndReadBackToTheSameXbl(string internalName, string externalName, PlatformGw platform)
+        {
+            IntesisProject project = ProjectJobs.Create(internalName, externalName, platform);
+            using (ProjectJobs.ShowForms(project, out _, out _))
+            {
+                byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
+
+                IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+
+                Assert.IsType(project.GetType(), parsed);
+                Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(parsed, null)));
+            }
+        }
+
+        [Fact]
+        public void BacnetModbus_DeviceAddedInTheForm_TakesTheSignalsIntoTheCheckAndTheXbl()
+        {
+            IntesisProject project = ProjectJobs.Create("BACnet Server", "Modbus Master", PlatformGw.KTS);
+            var server = (InternalBacNet)ProjectJobs.Member(project, "mInternal");
+            var master = (QuameTix.Protocols.MB.External.ExternalMbm)ProjectJobs.Member(project, "mExternal");
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                var devices = (TreeView)ProjectJobs.Member(externalForm, "tv_devices");
+                devices.SelectedNode = devices.Nodes[0];
+                ProjectJobs.Press(externalForm, "b_addRTUDevice");
+                devices.Nodes[0].Nodes[0].Checked = true;
+                project.CreateNewRow();
+                project.CreateNewRow();
+                int firstError = -1;
+                Assert.False(project.CheckProject(ref firstError, false, out ErrorCheckProject error, out _, out _, out _));
+
+                // The user places the new signals on the device and switches them on.
+                foreach (var signal in master.MbmObjects.Where(x => !x.IsVirtual))
+                {
+                    signal.DeviceIndex = 0;
+                    server.BacObjects[signal.ConfigID].Active = true;
+                }
+
+                firstError = -1;
+                Assert.True(project.CheckProject(ref firstError, false, out error, out string message, out _, out _), message);
+                Assert.True(master.RtuNodes[0].ContainedDevices.Single().Enabled);
+                Assert.Equal(3, server.BacObjects.Count);
+                Assert.NotNull(JalvirixXBL.GenerateXBLFile(project, null));
+                // The two signals switched on go to the gateway; the comm error object stays off.
+                Assert.Equal(2, master.EnabledMbmObjects.Count);
+            }
+        }
+
+        [Fact]
+        public void EdeExport_WritesTheObjectTableAndItsListsIntoOneArchive()
+        {
+            IntesisProject project = ProjectJobs.Create("BACnet Server", "PROFINET", PlatformGw.KTS);
+            project.CreateNewRow();
+            var server = (InternalBacNet)ProjectJobs.Member(project, "mInternal");
+            string zip = Path.Combine(Path.GetTempPath(), "ede-" + Guid.NewGuid().ToString("N") + ".zip");
+            try
+            {
+                Assert.True(new ExportBacNetEdeFile(server, zip, "Plant").Generate(out string message), message);
+
+                // The archive lists its files' names in plain text.
+                string archive = System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(zip));
+                foreach (string name in new[] { "Plant.xlsx", "Plant_EDE.csv", "Plant_ObjTypes.csv", "Plant_StateTexts.csv", "Plant_Units.csv" })
+                    Assert.Contains(name, archive);
+            }
+            finally
+            {
+                File.Delete(zip);
+            }
         }
     }
 }

@@ -229,4 +229,40 @@ namespace QuameTix.Tests
             File.Delete(path);
         }
     }
+
+    [Collection("Forms shown in a window")]
+    public class PrtProjectTests
+    {
+        [Fact]
+        public void BacnetProfinet_UdtButton_WritesTheCyclicSignalsForThePlc()
+        {
+            QuameTix.Projects.IntesisProject project = ProjectJobs.Create("BACnet Server", "PROFINET", PlatformGw.KTS);
+            var server = (QuameTix.Protocols.BAC.Internal.InternalBacNet)ProjectJobs.Member(project, "mInternal");
+            var prt = (ExternalPrt)ProjectJobs.Member(project, "mExternal");
+            string path = Path.Combine(Path.GetTempPath(), "prt-" + Guid.NewGuid().ToString("N") + ".udt");
+            using (ProjectJobs.ShowForms(project, out _, out System.Windows.Forms.Form externalForm))
+            {
+                project.CreateNewRow();
+                project.CreateNewRow();
+                server.BacObjects[0].Active = true;
+                server.BacObjects[1].Active = true;
+                prt.PrtObjects[0].IsCyclic = true;
+
+                using (ProjectJobs.AnswerDialogs(path))
+                    ProjectJobs.Press(externalForm, "b_exportUDT");
+            }
+            try
+            {
+                // New signals are outputs of the gateway; only the cyclic one is in the structure.
+                string udt = File.ReadAllText(path);
+                string outputs = udt.Substring(udt.IndexOf("IBOX-BAC-PRT_Outputs"));
+                Assert.Contains("\"" + server.BacObjects[0].Name + "\"", outputs);
+                Assert.DoesNotContain(server.BacObjects[1].Name, udt);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
 }

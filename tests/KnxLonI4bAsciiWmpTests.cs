@@ -297,4 +297,37 @@ namespace QuameTix.Tests
             Assert.NotEqual("", JalvirixWmp.GetCommandStringFromIndex(WmpCommand.GET_SET));
         }
     }
+
+    [Collection("Forms shown in a window")]
+    public class LonProjectTests
+    {
+        [Fact]
+        public void BacnetLon_DeviceAddedInTheForm_TakesTheSignalIntoTheCheckAndTheXbl()
+        {
+            QuameTix.Projects.IntesisProject project = ProjectJobs.Create("BACnet Server", "LON", PlatformGw.KTS);
+            var server = (QuameTix.Protocols.BAC.Internal.InternalBacNet)ProjectJobs.Member(project, "mInternal");
+            var lon = (ExternalLon)ProjectJobs.Member(project, "mExternal");
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                ProjectJobs.Press(externalForm, "b_addDevice");
+                ((TreeView)ProjectJobs.Member(externalForm, "tv_devices")).Nodes[0].Nodes[0].Checked = true;
+                project.CreateNewRow();
+                LonObject signal = lon.LonObjects.Single(x => !x.IsVirtual);
+                server.BacObjects[signal.ConfigID].Active = true;
+                signal.DeviceIndex = 0;
+                int firstError = -1;
+                // No network variable type chosen yet: the check names the signal.
+                Assert.False(project.CheckProject(ref firstError, false, out _, out string message, out _, out _));
+                Assert.Equal(signal.ConfigID, firstError);
+
+                // The user picks the first network variable type in the grid, which stores it so.
+                signal.SnvtNumber = IntesisLon.GetSNVTIndexFromString("1: SNVT_amp", lon.SnvtCollection, lon.UnvtCollection);
+                signal.SnvtItem = IntesisLon.GetSNVTItemFromString("1: SNVT_amp", signal.SnvtNumber, lon.SnvtCollection, lon.UnvtCollection);
+                firstError = -1;
+                Assert.True(project.CheckProject(ref firstError, false, out _, out message, out _, out _), message);
+                Assert.NotNull(JalvirixXBL.GenerateXBLFile(project, null));
+                Assert.Contains(lon.EnabledLonObjects, x => x.ConfigID == signal.ConfigID);
+            }
+        }
+    }
 }

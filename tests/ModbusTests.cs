@@ -17,6 +17,7 @@ using System.Windows.Forms;
 
 namespace QuameTix.Tests
 {
+    [Collection("Forms shown in a window")]
     public class ModbusTests
     {
         [Fact]
@@ -183,38 +184,6 @@ namespace QuameTix.Tests
             }
         }
 
-        // Answers the program's save dialog with the given file (and closes any other dialog), as
-        // the user does when exporting a template.
-        private static Timer AnswerSaveDialog(string path)
-        {
-            var timer = new Timer { Interval = 300 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                {
-                    ComboBox name = Controls(dialog).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
-                    Button save = Controls(dialog).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Save");
-                    if (name != null && save != null && path != null)
-                    {
-                        name.Text = path;
-                        path = null;
-                        save.PerformClick();
-                    }
-                    else
-                    {
-                        dialog.Close();
-                    }
-                }
-            };
-            timer.Start();
-            return timer;
-        }
-
-        private static IEnumerable<Control> Controls(Control control)
-        {
-            return new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Controls));
-        }
-
         [Fact]
         public void MbusTemplate_BacnetObjectsKeepTheirOwnStateTables()
         {
@@ -236,7 +205,7 @@ namespace QuameTix.Tests
             string path = Path.Combine(Path.GetTempPath(), "bacmbus-" + System.Guid.NewGuid().ToString("N") + ".bacmbus");
             try
             {
-                using (AnswerSaveDialog(path))
+                using (ProjectJobs.AnswerDialogs(path))
                 {
                     var generate = typeof(MbusTemplate).GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                         .Single(m => m.Name == "GenerateTemplate" && m.GetParameters()[2].ParameterType == typeof(List<BACNetSrvObject>));
@@ -253,6 +222,54 @@ namespace QuameTix.Tests
             finally
             {
                 File.Delete(path);
+            }
+        }
+
+        [Theory]
+        [InlineData("M-Bus", PlatformGw.KTS)]
+        [InlineData("Modbus Router", PlatformGw.KTS)]
+        [InlineData("BACnet Client", PlatformGw.KTS)]
+        [InlineData("BACnet Client", PlatformGw.KTS_RT)]
+        public void SlaveProject_ShownInItsForms_IsSavedAndReadBackToTheSameXbl(string externalName, PlatformGw platform)
+        {
+            IntesisProject project = ProjectJobs.Create("Modbus Slave", externalName, platform);
+            using (ProjectJobs.ShowForms(project, out _, out _))
+            {
+                byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
+
+                IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+
+                Assert.IsType(project.GetType(), parsed);
+                Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(parsed, null)));
+            }
+        }
+
+        [Fact]
+        public void SlaveMbus_MeterAddedInTheForm_GivesItsFixedSignalsAndTakesANewOne()
+        {
+            IntesisProject project = ProjectJobs.Create("Modbus Slave", "M-Bus", PlatformGw.KTS);
+            var slave = (InternalMbs)ProjectJobs.Member(project, "mInternal");
+            var mbus = (ExternalMbus)ProjectJobs.Member(project, "mExternal");
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                ProjectJobs.Press(externalForm, "b_addDevice");
+                ((TreeView)ProjectJobs.Member(externalForm, "tv_devices")).Nodes[0].Nodes[0].Checked = true;
+                project.CreateNewRow();
+
+                // The meter brings its comm error, forced reading and status signals.
+                Assert.Equal(new[] { MbusCode.COMM_ERR, MbusCode.DEV_FORCE_READ, MbusCode.DEV_STATUS, MbusCode.MEASURE }, mbus.MbusObjects.Select(x => x.Code).ToArray());
+                int firstError = -1;
+                Assert.True(project.CheckProject(ref firstError, false, out _, out string message, out _, out _), message);
+
+                // The user places the new signal on the meter, at register 1, and switches it on.
+                mbus.MbusObjects[3].DeviceIndex = 0;
+                mbus.MbusObjects[3].Register = 0;
+                slave.MbsObjects[3].Address = 20;
+                slave.MbsObjects[3].IsEnabled = true;
+                firstError = -1;
+                Assert.True(project.CheckProject(ref firstError, false, out _, out message, out _, out _), message);
+                Assert.NotNull(JalvirixXBL.GenerateXBLFile(project, null));
+                Assert.Contains(mbus.EnabledMbusObjects, x => x.ConfigID == 3);
             }
         }
     }
