@@ -985,12 +985,8 @@ namespace QuameTix.Protocols.DALI.External
             this.p_port.Controls.Add(this.lbl_warningCommissioning);
             this.p_port.Controls.Add(this.b_scanDALI);
             this.p_port.Controls.Add(this.p_devParams);
-            this.p_port.Controls.Add(this.p_failSafeOperation);
-            this.p_port.Controls.Add(this.panel12);
             this.p_port.Controls.Add(this.p_dimmingCurve);
             this.p_port.Controls.Add(this.p_pollingCycles);
-            this.p_port.Controls.Add(this.p_configArea);
-            this.p_port.Controls.Add(this.p_localConfig);
             this.p_port.Controls.Add(this.p_binaryInputs);
             // 
             // panel11
@@ -1044,7 +1040,6 @@ namespace QuameTix.Protocols.DALI.External
             // 
             resources.ApplyResources(this.p_devParams, "p_devParams");
             this.p_devParams.Name = "p_devParams";
-            this.p_devParams.Controls.Add(this.cb_updateOnInit);
             this.p_devParams.Controls.Add(this.cb_powerBus);
             this.p_devParams.Controls.Add(this.nb_timeInterFrame);
             this.p_devParams.Controls.Add(this.metroLabel48);
@@ -1121,6 +1116,10 @@ namespace QuameTix.Protocols.DALI.External
             this.p_ecgSummary.Controls.Add(this.b_manageScenes);
             this.p_ecgSummary.Controls.Add(this.label35);
             this.p_ecgSummary.Controls.Add(this.label39);
+            // The general ECG settings of the channel: LoadECGSummary fills them and their
+            // handlers take the channel from a level 1 node.
+            this.p_ecgSummary.Controls.Add(this.cb_updateOnInit);
+            this.p_ecgSummary.Controls.Add(this.p_failSafeOperation);
             // 
             // panel19
             // 
@@ -1135,6 +1134,12 @@ namespace QuameTix.Protocols.DALI.External
             this.p_inputDeviceSummary.Controls.Add(this.b_addInputDevice);
             this.p_inputDeviceSummary.Controls.Add(this.metroLabel10);
             this.p_inputDeviceSummary.Controls.Add(this.metroLabel3);
+            // The input device settings of the channel: LoadInputDeviceSummary fills them and
+            // their handlers take the channel from a level 1 node.
+            this.p_inputDeviceSummary.Controls.Add(this.panel12);
+            this.p_inputDeviceSummary.Controls.Add(this.p_configArea);
+            this.p_inputDeviceSummary.Controls.Add(this.p_localConfig);
+            this.p_inputDeviceSummary.Controls.Add(this.p_inputDevLocalConfig);
             // 
             // nb_inputDeviceToAdd
             // 
@@ -1160,7 +1165,6 @@ namespace QuameTix.Protocols.DALI.External
             this.p_inputDevice.Controls.Add(this.b_inputDeviceClone);
             this.p_inputDevice.Controls.Add(this.b_inputDeviceCopy);
             this.p_inputDevice.Controls.Add(this.b_inputDeviceDelete);
-            this.p_inputDevice.Controls.Add(this.p_inputDevLocalConfig);
             this.p_inputDevice.Controls.Add(this.metroLabel12);
             this.p_inputDevice.Controls.Add(this.metroLabel13);
             this.p_inputDevice.Controls.Add(this.metroLabel14);
