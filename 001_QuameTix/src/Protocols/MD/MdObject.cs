@@ -362,7 +362,7 @@ namespace QuameTix.Protocols.MD
             DataGridViewCell cellId = new DataGridViewTextBoxCell();
             // The header holds the raw zero-based ConfigID, while the visible cell shows ConfigID
             // + 1.
-            row.HeaderCell.Value = this.ConfigID;
+            row.HeaderCell.Value = this.ConfigID.ToString();
             cellId.Value = (this.ConfigID + 1).ToString();
             cellId.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
             row.Cells.Add(cellId);
