@@ -387,7 +387,7 @@ namespace QuameTix.Protocols.MBUS.External
 					dataCell.FlatStyle = FlatStyle.Flat;
 					dataCell.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
 					dataCell.Value = EnumsUtils.GetDescriptionFromEnumValue(MbusUnits.NOT_SET);
-					tmpDataRow.Cells[_COL_UNITS] = dataCell;					
+					CommonUtils.ReplaceCell(tmpDataRow, _COL_UNITS, dataCell);					
 				}				
 			}
 			return tmpDataRow;
