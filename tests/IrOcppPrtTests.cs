@@ -281,5 +281,113 @@ namespace QuameTix.Tests
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void BacnetProfinet_GsdButton_ArchivesTheDescriptionAndItsPicture()
+        {
+            QuameTix.Projects.IntesisProject project = ProjectJobs.Create("BACnet Server", "PROFINET", PlatformGw.KTS);
+            string path = Path.Combine(Path.GetTempPath(), "gsd-" + Guid.NewGuid().ToString("N") + ".zip");
+            using (ProjectJobs.ShowForms(project, out _, out System.Windows.Forms.Form externalForm))
+            using (ProjectJobs.AnswerDialogs(path))
+                ProjectJobs.Press(externalForm, "b_exportGSD");
+            try
+            {
+                // The archive lists its files' names in plain text.
+                string archive = System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(path));
+                Assert.Contains("GSDML-V2.35-TORRELIO-Jalvirix_PROFINET_BACnet-20200603.xml", archive);
+                Assert.Contains("GSDML-010C-001D-PROFINET_BACnet_Gateway.bmp", archive);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+
+    [Collection("Forms shown in a window")]
+    public class IrOcppProjectTests
+    {
+        /// <summary>A new project as the program opens it: the project template of its pair.</summary>
+        internal static QuameTix.Projects.IntesisProject FromTemplate(string name)
+        {
+            string file = Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates"), name + "-Template.tmpl").Single();
+            var parser = new ProjectParser();
+            Assert.True(parser.InitializeProject(file, out QuameTix.Projects.ProjectError error, false, PlatformGw.NONE), error.ToString());
+            QuameTix.Projects.IntesisProject project = parser.Project;
+            project.UpdateSignalsGridView += (s, e) => { };
+            project.UpdateThisSignalGridView += (s, e) => { };
+            project.UpdateNeedSave += (s, e) => { };
+            project.StopUpdateSignalsGridView += (s, e) => { };
+            return project;
+        }
+
+        private static object Run(object target, string name, params object[] args)
+        {
+            for (Type t = target.GetType(); ; t = t.BaseType)
+            {
+                MethodInfo method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
+                if (method != null)
+                    return method.Invoke(target, args);
+            }
+        }
+
+        [Fact]
+        public void MbsOcpp_ShownInItsForms_TakesTheIdentifierTypedAndIsSavedAndReadBack()
+        {
+            var project = (QuameTix.Projects.JalvirixProjectMBSOCPP)FromTemplate("IBOX_MBS_OCPP MBS-OCPP");
+            var charger = new XmlDocument();
+            charger.LoadXml("<ExternalProtocol><ChargersList><Charger Index='0' Enabled='True' Description='' Identifier='1' Connectors='1'/></ChargersList></ExternalProtocol>");
+            project.ParseExternalProtocol(charger.DocumentElement);
+            project.InitializeSignals(project.mExternal.ChargersList, EventArgs.Empty);
+            // Showing the form focuses its first control (a working-mode button) before the
+            // project hands it the chargers.
+            using (ProjectJobs.ShowForms(project, out _, out System.Windows.Forms.Form externalForm))
+            {
+                var identifier = (System.Windows.Forms.Control)ProjectJobs.Member(externalForm, "tb_chargeId");
+                identifier.Text = "CP01";
+                Run(externalForm, "ValidationIdentifier", identifier, EventArgs.Empty);
+
+                Assert.Equal("CP01", project.mExternal.ChargersList[0].Identifier);
+                int first = -1;
+                Assert.True(project.CheckProject(ref first, false, out _, out string message, out _, out _), message);
+                byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
+                Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(ProjectJobs.SaveAndParse(project), null)));
+            }
+        }
+
+        [Theory]
+        [InlineData("IS_IR_MNB MBS_ARRAY-IR", 68)]
+        [InlineData("IS_IR_MNB BAC_ARRAY-IR", 66)]
+        public void IrProject_GatewaysAddedInTheGatewayTree_BringTheirSignals(string template, int rows)
+        {
+            QuameTix.Projects.IntesisProject project = FromTemplate(template);
+            var nodes = (List<NodeTreeView>)ProjectJobs.Member(project, "Nodes");
+            nodes.Add(new NodeTreeView { Name = "Building", Id = "0-0", Type = NodeType.LEVEL_0 });
+            using (System.Windows.Forms.Form host = ProjectJobs.ShowForms(project, out System.Windows.Forms.Form internalForm, out System.Windows.Forms.Form externalForm))
+            {
+                // The gateway tree of the main window's first tab, wired as the main window wires it.
+                var tree = new frmMultiGateway(project) { TopLevel = false };
+                tree.GatewayAddedCallback += (s, e) =>
+                {
+                    Run(project, "InitializeInternalGatewaysArray", internalForm);
+                    Run(project, "InitializeExternalGatewaysArray", externalForm);
+                    Run(project, "InitializeGateways");
+                };
+                host.Controls.Add(tree);
+                tree.Show();
+                Run(project, "LoadGeneralConfigOptions", tree);
+                var view = (System.Windows.Forms.TreeView)ProjectJobs.Member(tree, "tv_gateways");
+                view.SelectedNode = view.Nodes[0];
+                Run(tree, "AddDevice", view.Nodes[0], "AC", "", 2);
+
+                Assert.True(project.PopulateSignalsGridView(out List<System.Windows.Forms.DataGridViewRow> signals, out string error), error);
+                Assert.Equal(rows, signals.Count);
+                QuameTix.Projects.IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+                Assert.Equal(2, ((System.Collections.IList)ProjectJobs.Member(parsed, "Gateways")).Count);
+                Assert.True(parsed.PopulateSignalsGridView(out signals, out error), error);
+                Assert.Equal(rows, signals.Count);
+            }
+        }
     }
 }

@@ -272,5 +272,32 @@ namespace QuameTix.Tests
                 Assert.Contains(mbus.EnabledMbusObjects, x => x.ConfigID == 3);
             }
         }
+
+        [Theory]
+        [InlineData("IBOX_KNX_MBM KNX-MBM", "b_addRTUDevice")]
+        [InlineData("IBOX_KNX_MBUS KNX-MBUS", "b_addDevice")]
+        public void NewProject_DeviceAddedInTheForm_ReachesTheXblAndIsReadBack(string template, string addButton)
+        {
+            IntesisProject project = IrOcppProjectTests.FromTemplate(template);
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                byte[] empty = JalvirixXBL.GenerateXBLFile(project, null);
+                var devices = (TreeView)ProjectJobs.Member(externalForm, "tv_devices");
+                devices.SelectedNode = devices.Nodes[0];
+                ProjectJobs.Press(externalForm, addButton);
+                devices.Nodes[0].Nodes[0].Checked = true;
+                project.CreateNewRow();
+                // The user places the new signal on the device (the grid's device column sets both).
+                if (ProjectJobs.Member(project, "mExternal") is ExternalMbm master)
+                {
+                    master.MbmObjects.Last().Port = 0;
+                    master.MbmObjects.Last().DeviceIndex = 0;
+                }
+                byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
+
+                Assert.NotEqual(ProjectJobs.Blocks(empty), ProjectJobs.Blocks(xbl));
+                Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(ProjectJobs.SaveAndParse(project), null)));
+            }
+        }
     }
 }

@@ -107,6 +107,10 @@ namespace QuameTix.Protocols.OCPP
         public frmExternalOcpp()
         {
             InitializeComponent();
+            // Loading until the project fills it (LoadFormOptions): Mono focuses the first control
+            // when the form is shown, which checks a working-mode radio button before the
+            // chargers are given.
+            LoadingForm = true;
             JalvirixAnalytics.TrackScreen(this.Name);
         }
 
