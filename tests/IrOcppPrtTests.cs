@@ -336,10 +336,6 @@ namespace QuameTix.Tests
         public void MbsOcpp_ShownInItsForms_TakesTheIdentifierTypedAndIsSavedAndReadBack()
         {
             var project = (QuameTix.Projects.JalvirixProjectMBSOCPP)FromTemplate("IBOX_MBS_OCPP MBS-OCPP");
-            var charger = new XmlDocument();
-            charger.LoadXml("<ExternalProtocol><ChargersList><Charger Index='0' Enabled='True' Description='' Identifier='1' Connectors='1'/></ChargersList></ExternalProtocol>");
-            project.ParseExternalProtocol(charger.DocumentElement);
-            project.InitializeSignals(project.mExternal.ChargersList, EventArgs.Empty);
             // Showing the form focuses its first control (a working-mode button) before the
             // project hands it the chargers.
             using (ProjectJobs.ShowForms(project, out _, out System.Windows.Forms.Form externalForm))
@@ -362,8 +358,6 @@ namespace QuameTix.Tests
         public void IrProject_GatewaysAddedInTheGatewayTree_BringTheirSignals(string template, int rows)
         {
             QuameTix.Projects.IntesisProject project = FromTemplate(template);
-            var nodes = (List<NodeTreeView>)ProjectJobs.Member(project, "Nodes");
-            nodes.Add(new NodeTreeView { Name = "Building", Id = "0-0", Type = NodeType.LEVEL_0 });
             using (System.Windows.Forms.Form host = ProjectJobs.ShowForms(project, out System.Windows.Forms.Form internalForm, out System.Windows.Forms.Form externalForm))
             {
                 // The gateway tree of the main window's first tab, wired as the main window wires it.
