@@ -1,0 +1,137 @@
+// Project types whose external protocol is Fujitsu, Hisense/Hitachi, LG, Midea or Mitsubishi
+// Electric, run as the program runs them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using QuameTix.Projects;
+using Xunit;
+
+namespace QuameTix.Tests
+{
+    [Collection("Forms shown in a window")]
+    public class AirConditioningFjHsLgMdMeTests
+    {
+        /// <summary>A template of the templates folder opened as frmMain opens it (its own platform).</summary>
+        internal static IntesisProject OpenTemplate(string name)
+        {
+            string testDir = System.IO.Path.GetDirectoryName(new Uri(typeof(AirConditioningFjHsLgMdMeTests).Assembly.CodeBase).LocalPath);
+            string path = System.IO.Path.Combine(testDir, "..", "..", "..", "..", "001_QuameTix", "templates", name + "-Template.tmpl");
+            var parser = new ProjectParser();
+            Assert.True(parser.InitializeProject(path, out ProjectError error, false, PlatformGw.NONE), error.ToString());
+            IntesisProject project = parser.Project;
+            project.UpdateSignalsGridView += (s, e) => { };
+            project.UpdateThisSignalGridView += (s, e) => { };
+            project.UpdateNeedSave += (s, e) => { };
+            project.StopUpdateSignalsGridView += (s, e) => { };
+            project.AutoEnumColMainHandler += (s, e) => { };
+            return project;
+        }
+
+        /// <summary>
+        /// The signal table as frmMain.InitializeSignalsStructure builds it: the columns, the signals
+        /// brought up to this version, then the rows.
+        /// </summary>
+        internal static DataGridView FillSignals(IntesisProject project)
+        {
+            var grid = new DataGridView();
+            grid.Columns.AddRange(project.GetInternalColumnHeaders().Concat(project.GetExternalColumnHeaders()).ToArray());
+            if (project.ConversionsEnabled())
+                grid.Columns.AddRange(project.GetSpecificColumnHeaders().ToArray());
+            if (project.NeedRecreateSignals(project.HeaderVersion))
+                project.RecreateSignals(project.HeaderVersion);
+            Assert.True(project.PopulateSignalsGridView(out List<DataGridViewRow> rows, out string message), message);
+            grid.Rows.AddRange(rows.ToArray());
+            return grid;
+        }
+
+        /// <summary>
+        /// The configuration forms put in the main window's panels as frmMain.InitializeConfigForms
+        /// does: the window already shown, each form added and shown, then its link and options.
+        /// </summary>
+        internal static Form ShowForms(IntesisProject project, out Form internalForm, out Form externalForm)
+        {
+            var host = new Form { Width = 1400, Height = 900 };
+            var internalPanel = new Panel { Dock = DockStyle.Left, Width = 600 };
+            var externalPanel = new Panel { Dock = DockStyle.Fill };
+            host.Controls.Add(externalPanel);
+            host.Controls.Add(internalPanel);
+            host.Show();
+            internalForm = project.LoadInternalForm();
+            internalPanel.Controls.Add(internalForm);
+            internalForm.Show();
+            externalForm = project.LoadExternalForm();
+            externalPanel.Controls.Add(externalForm);
+            externalForm.Show();
+            var link = new SelroTor.V6CommObject();
+            project.InitializeInternalComms(link, internalForm);
+            project.LoadInternalConfigOptions(internalForm);
+            project.InitializeExternalComms(link, externalForm, null);
+            project.LoadExternalConfigOptions(externalForm);
+            return host;
+        }
+
+        [Theory]
+        [InlineData("ACA_AC_BAC BACNET-ACA")]
+        [InlineData("CAR_AC_BAC (XXS) BACNET-CARRIER")]
+        [InlineData("CAR_AC_KNX (XXS) KNX_HVAC-CARRIER")]
+        [InlineData("CAR_AC_MBS (XXS) MBS-CARRIER")]
+        [InlineData("CAR_AC_MBS WMP-CARRIER")]
+        [InlineData("FJ_AC_BAC BACNET-FUJITSU")]
+        [InlineData("FJ_AC_KNX KNX_HVAC-FUJITSU")]
+        [InlineData("FJ_AC_MBS MBS-FUJITSU")]
+        [InlineData("FJ_AC_MBS WMP-FUJITSU")]
+        [InlineData("HI_AC_BAC BACNET-HITACHI")]
+        [InlineData("HI_AC_KNX KNX_HVAC-HITACHI")]
+        [InlineData("HI_AC_MBS MBS-HITACHI")]
+        [InlineData("HI_AC_MBS WMP-HITACHI")]
+        [InlineData("HS_AC_BAC BACNET-HISENSE")]
+        [InlineData("HS_AC_KNX KNX_HVAC-HISENSE")]
+        [InlineData("HS_AC_MBS MBS-HISENSE")]
+        [InlineData("HS_AC_MBS WMP-HISENSE")]
+        [InlineData("LG_AC_KNX KNX_HVAC-LG")]
+        [InlineData("LG_AC_MBS MBS-LG")]
+        [InlineData("MD_AC_BAC BACNET-MD")]
+        [InlineData("MD_AC_KNX KNX_HVAC-MD")]
+        [InlineData("MD_AC_MBS MBS-MD")]
+        [InlineData("MD_AC_MBS WMP-MD")]
+        [InlineData("ME_AC_BAC BACNET-ME")]
+        [InlineData("ME_AC_KNX KNX_HVAC-ME")]
+        [InlineData("ME_AC_MBS MBS-ME")]
+        [InlineData("ME_AC_MBS WMP-ME")]
+        public void Template_OpenedWithItsFormsShown_IsSavedAndReadBackToTheSameXbl(string template)
+        {
+            IntesisProject project = OpenTemplate(template);
+            using (DataGridView grid = FillSignals(project))
+            using (ShowForms(project, out _, out _))
+            {
+                Assert.NotEqual(0, grid.Rows.Count);
+                byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
+                IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+                Assert.IsType(project.GetType(), parsed);
+                Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(parsed, null)));
+            }
+        }
+
+        [Fact]
+        public void MideaUnitEnabledInTheUnitsTable_BringsItsSignalsIntoTheCheckAndTheSavedXbl()
+        {
+            IntesisProject project = OpenTemplate("MD_AC_BAC BACNET-MD");
+            int generalSignals = FillSignals(project).Rows.Count;
+            using (ShowForms(project, out _, out Form externalForm))
+            {
+                var units = (DataGridView)ProjectJobs.Member(externalForm, "dgv_units");
+                units.Rows[0].Cells[0].Value = true;
+                externalForm.GetType().GetMethod("dgv_units_CellValidated", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(externalForm, new object[] { units, new DataGridViewCellEventArgs(0, 0) });
+
+                using (DataGridView grid = FillSignals(project))
+                    Assert.True(grid.Rows.Count > generalSignals);
+                int firstError = -1;
+                Assert.True(project.CheckProject(ref firstError, false, out _, out string message, out _, out _), message);
+                byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
+                Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(ProjectJobs.SaveAndParse(project), null)));
+            }
+        }
+    }
+}
