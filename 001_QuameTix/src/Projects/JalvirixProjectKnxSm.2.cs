@@ -288,7 +288,7 @@ namespace QuameTix.Projects
             resultForm.InitializeUnits += InitializeUnits;
             resultForm.UpdateTemperatureMode += UpdateTemperatureMode;
             resultForm.EnableDualSetpoint(false);
-            resultForm.SetConsumptionEnabled(true);
+            resultForm.SetConsumptionEnabled(false);
             resultForm.TopLevel = false;
             resultForm.AutoScroll = true;
             resultForm.Dock = DockStyle.Fill;
