@@ -345,8 +345,28 @@ namespace QuameTix.Tests
         }
 
         /// <summary>
+        /// A new project as the wizard makes it: the template file of the templates folder beside
+        /// the program, opened by the parser (as frmMain does) for the chosen platform.
+        /// </summary>
+        public static IntesisProject FromTemplate(string template, PlatformGw platform)
+        {
+            string folder = Path.GetDirectoryName(new Uri(typeof(IntesisProject).Assembly.CodeBase).LocalPath);
+            var parser = new ProjectParser();
+            Assert.True(parser.InitializeProject(Path.Combine(folder, "templates", template + "-Template.tmpl"), out ProjectError error, false, platform), error.ToString());
+            IntesisProject project = parser.Project;
+            project.ConfigIP = "127.0.0.1";
+            project.UpdateSignalsGridView += (s, e) => { };
+            project.UpdateThisSignalGridView += (s, e) => { };
+            project.UpdateNeedSave += (s, e) => { };
+            project.StopUpdateSignalsGridView += (s, e) => { };
+            project.AutoEnumColMainHandler += (s, e) => { };
+            return project;
+        }
+
+        /// <summary>
         /// The internal and external configuration forms in a window, filled from the project and
-        /// wired to a (not connected) gateway link, as the main window's Configuration tab has them.
+        /// wired to a (not connected) gateway link, as the main window's Configuration tab has them
+        /// (the window shows once they are filled, as the tab is opened after the project loads).
         /// </summary>
         public static Form ShowForms(IntesisProject project, out Form internalForm, out Form externalForm)
         {
@@ -364,7 +384,6 @@ namespace QuameTix.Tests
                 externalPanel.Controls.Add(externalForm);
                 externalForm.Show();
             }
-            host.Show();
             var link = new V6CommObject();
             project.InitializeInternalComms(link, internalForm);
             project.LoadInternalConfigOptions(internalForm);
@@ -373,7 +392,34 @@ namespace QuameTix.Tests
                 project.InitializeExternalComms(link, externalForm, null);
                 project.LoadExternalConfigOptions(externalForm);
             }
+            host.Show();
             return host;
+        }
+
+        /// <summary>
+        /// The signals grid as the main window builds it, with each row filled by the project.
+        /// </summary>
+        public static DataGridView Grid(IntesisProject project)
+        {
+            var grid = new DataGridView();
+            foreach (DataGridViewColumn column in project.GetInternalColumnHeaders().Concat(project.GetExternalColumnHeaders()))
+                grid.Columns.Add(column);
+            if (project.ConversionsEnabled())
+                grid.Columns.AddRange(project.GetSpecificColumnHeaders().ToArray());
+            Assert.True(project.PopulateSignalsGridView(out List<DataGridViewRow> rows, out string error), error);
+            grid.Rows.AddRange(rows.ToArray());
+            return grid;
+        }
+
+        /// <summary>A cell of the signals grid edited as the main window takes the edit.</summary>
+        public static void Edit(IntesisProject project, DataGridView grid, int row, string header, object value)
+        {
+            int column = grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == header).Index;
+            Assert.True(project.ValidateCell(column, row, value, out string message), message);
+            grid.Rows[row].Cells[column].Value = value;
+            bool correct = true;
+            Assert.NotNull(project.CheckThisRow(grid.Rows[row], ref correct, column));
+            project.UpdateObjectsFromRowInfo(grid.Rows[row], Convert.ToInt32(grid.Rows[row].Cells[0].Value) - 1);
         }
 
         public static object Press(Form form, string button)

@@ -269,4 +269,46 @@ namespace QuameTix.Tests
             Assert.Equal(2.5f, copy.HoldTime);
         }
     }
+
+    [Collection("Forms shown in a window")]
+    public class DaliProjectTests
+    {
+        [Theory]
+        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI", PlatformGw.KTS)]
+        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI", PlatformGw.RT)]
+        [InlineData("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.KTS)]
+        [InlineData("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.RT)]
+        [InlineData("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.KTS)]
+        [InlineData("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.RT)]
+        public void NewProject_DevicesAddedAndCheckedInTheForm_GiveSignalsThatAreSavedAndReadBack(string template, PlatformGw platform)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate(template, platform);
+            var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                var tree = (TreeView)ProjectJobs.Member(externalForm, "tv_devices");
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                ProjectJobs.Press(externalForm, "b_addECG");
+                tree.SelectedNode = tree.Nodes[0].Nodes[1];
+                ProjectJobs.Press(externalForm, "b_addInputDevice");
+                tree.SelectedNode = tree.Nodes[0].Nodes[1].Nodes[0];
+                ProjectJobs.Press(externalForm, "b_addInstance");
+                tree.Nodes[0].Nodes[0].Nodes[0].Checked = true;
+                tree.Nodes[0].Nodes[1].Nodes[0].Nodes[0].Checked = true;
+
+                Assert.Contains(dali.DlObjects, x => x.Type == DaliSignalType.ECG && x.EcgIndex == 0);
+                Assert.Contains(dali.DlObjects, x => x.Type == DaliSignalType.INSTANCE && x.InputDeviceIndex == 0);
+                Assert.True(project.PopulateSignalsGridView(out List<DataGridViewRow> rows, out string error), error);
+                Assert.Equal(dali.DlObjects.Count, rows.Count);
+                int firstError = -1;
+                Assert.True(project.CheckProject(ref firstError, false, out _, out string message, out _, out _), message);
+                byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
+
+                IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+                Assert.IsType(project.GetType(), parsed);
+                Assert.Equal(dali.DlObjects.Count, ((ExternalDali)ProjectJobs.Member(parsed, "mExternal")).DlObjects.Count);
+                Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(parsed, null)));
+            }
+        }
+    }
 }

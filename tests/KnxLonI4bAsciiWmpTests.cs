@@ -527,4 +527,46 @@ namespace QuameTix.Tests
             }
         }
     }
+
+    [Collection("Forms shown in a window")]
+    public class KnxExternalProjectTests
+    {
+        [Theory]
+        [InlineData("IBOX_BAC_KNX BACNET-KNX", PlatformGw.KTS)]
+        [InlineData("IBOX_BAC_KNX BACNET-KNX", PlatformGw.RT)]
+        [InlineData("IBOX_ASCII_KNX ASCII-KNX", PlatformGw.KTS)]
+        [InlineData("IBOX_ASCII_KNX ASCII-KNX", PlatformGw.RT)]
+        [InlineData("IBOX_MBS_KNX MBS-KNX", PlatformGw.KTS)]
+        [InlineData("IBOX_MBS_KNX MBS-KNX", PlatformGw.RT)]
+        public void NewProject_SignalsSwitchedOnInTheGrid_AreCheckedSavedAndReadBack(string template, PlatformGw platform)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate(template, platform);
+            var knx = (ExternalKnx)ProjectJobs.Member(project, "mExternal");
+            knx.PhysicalAddress = 0x1101;
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                project.CreateNewRow();
+                project.CreateNewRow();
+                DataGridView grid = ProjectJobs.Grid(project);
+                if (grid.Columns.Cast<DataGridViewColumn>().Any(c => c.HeaderText == "Address"))
+                    ProjectJobs.Edit(project, grid, 1, "Address", "1");
+                ProjectJobs.Edit(project, grid, 0, "Active", true);
+                ProjectJobs.Edit(project, grid, 1, "Active", true);
+                // The user types the gateway's KNX address in the form.
+                var form = (frmExternalKnx)externalForm;
+                form.tb_physicalAddress.Text = "1.2.3";
+                form.GetType().GetMethod("UpdateFormInfo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new object[] { form.tb_physicalAddress, EventArgs.Empty });
+                Assert.Equal(0x1203, knx.PhysicalAddress);
+
+                int firstError = -1;
+                Assert.True(project.CheckProject(ref firstError, false, out _, out string message, out _, out _), message);
+                byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
+                Assert.Equal(2, knx.EnabledKnxObjects.Count);
+
+                IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+                Assert.IsType(project.GetType(), parsed);
+                Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(parsed, null)));
+            }
+        }
+    }
 }
