@@ -585,5 +585,45 @@ namespace QuameTix.Tests
                 File.Delete(zip);
             }
         }
+
+        [Theory]
+        [InlineData("IBOX_KNX_BAC KNX-BACNET", PlatformGw.KTS)]
+        [InlineData("IBOX_KNX_BAC KNX-BACNET", PlatformGw.RT)]
+        [InlineData("IBOX_ASCII_BAC ASCII-BACNET", PlatformGw.KTS)]
+        [InlineData("IBOX_ASCII_BAC ASCII-BACNET", PlatformGw.RT)]
+        [InlineData("IBOX_MBS_BAC MBS-BACNET", PlatformGw.KTS)]
+        [InlineData("IBOX_MBS_BAC MBS-BACNET", PlatformGw.RT)]
+        public void ClientProject_DeviceAddedInTheFormAndGivenToTheSignals_IsCheckedSavedAndReadBack(string template, PlatformGw platform)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate(template, platform);
+            var client = (QuameTix.Protocols.BAC.External.ExternalBacNet)ProjectJobs.Member(project, "mExternal");
+            client.Password = "admin";
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                ProjectJobs.Press(externalForm, "b_addDevice");
+                ((TreeView)ProjectJobs.Member(externalForm, "tv_devices")).Nodes[0].Nodes[0].Checked = true;
+                project.CreateNewRow();
+                project.CreateNewRow();
+                DataGridView grid = ProjectJobs.Grid(project);
+                bool modbus = grid.Columns.Cast<DataGridViewColumn>().Any(c => c.HeaderText == "Address");
+                for (int row = 1; row <= 2; row++)
+                {
+                    ProjectJobs.Edit(project, grid, row, "Active", true);
+                    ProjectJobs.Edit(project, grid, row, "Device index", "Device 0");
+                    if (modbus)
+                        ProjectJobs.Edit(project, grid, row, "Address", row.ToString());
+                }
+
+                int firstError = -1;
+                Assert.True(project.CheckProject(ref firstError, false, out _, out string message, out _, out _), message);
+                byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
+                Assert.Equal(2, client.EnabledBacObjects.Count);
+                Assert.Single(client.EnabledBacDevices);
+
+                IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+                Assert.IsType(project.GetType(), parsed);
+                Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(parsed, null)));
+            }
+        }
     }
 }
