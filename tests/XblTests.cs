@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using QuameTix.JalvirixUtils;
 using Xunit;
 
 namespace QuameTix.Tests
@@ -60,6 +62,8 @@ namespace QuameTix.Tests
 
             Assert.Equal(new byte[]
             {
+                0, 0, 0, 26,                      // image header: body length
+                0xF0, 0x59, 0xE5, 0xCE,           // and the body's CRC-32
                 0x40, 0x05, 0, 0, 0, 20,          // container 5, 20 bytes
                 0x00, 0x06, 0, 0, 0, 2, 0xAB, 0xCD, // leaf 6
                 0xC0, 0x01, 0, 0, 0, 6,           // array 1 of elements, 6 bytes
@@ -88,7 +92,15 @@ namespace QuameTix.Tests
 
             // An array whose only item says it is item 1.
             byte[] disordered = { 0xC0, 0x01, 0, 0, 0, 6, 0x00, 0x01, 0, 0, 0, 0 };
-            Assert.Null(XBLParser.ExtractXBLInformation(disordered));
+            byte[] image = new byte[8 + disordered.Length];
+            image[3] = (byte)disordered.Length;
+            System.Array.Copy(System.BitConverter.GetBytes(new Crc32().ComputeChecksum(disordered)).Reverse().ToArray(), 0, image, 4, 4);
+            disordered.CopyTo(image, 8);
+            Assert.Null(XBLParser.ExtractXBLInformation(image));
+
+            // The body's CRC no longer the header's.
+            xbl[xbl.Length - 1] ^= 1;
+            Assert.Null(XBLParser.ExtractXBLInformation(xbl));
         }
 
         [Fact]
@@ -101,6 +113,27 @@ namespace QuameTix.Tests
             XBLParser.generate(parsed, out byte[] patched, out _);
 
             Assert.Equal(99, ((XblNode)XBLParser.ExtractXBLInformation(patched)[0]).Items[0].rawContent[0]);
+        }
+
+        [Fact]
+        public void ProjectXbl_SplitFromTheCompleteAndUsbFilesAndParsed()
+        {
+            var project = RootTests.NewBacnetKnxProject(2);
+            project.mInternal.BbmdIP = "0.0.0.0";
+            project.mExternal.Key1 = project.mExternal.Key2 = project.mExternal.Key3 = "FFFF";
+            byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
+            byte[] zip = { 0x50, 0x4B, 5, 6, 7 };
+
+            // What frmMain sends (XBL, zip) and what the USB settings write (XBL, project header, zip).
+            byte[] complete = xbl.Concat(zip).ToArray();
+            byte[] usb = xbl.Concat(ProjectUtils.GenerateProjectZIPHeader(project, zip)).Concat(zip).ToArray();
+
+            Assert.Equal(xbl, ProjectUtils.ExtractXBLDataFromComplete(complete));
+            Assert.Equal(zip, ProjectUtils.ExtractProjectData(complete));
+            Assert.Equal(xbl, ProjectUtils.ExtractXBLDataFromComplete(usb));
+            Assert.Equal(zip, ProjectUtils.ExtractProjectData(usb, 362));
+            List<XblElement> parsed = XBLParser.ExtractXBLInformation(ProjectUtils.ExtractXBLDataFromComplete(complete));
+            Assert.Equal(new uint[] { 1, 2, 3, 4 }, parsed.Select(e => e.tagId));
         }
 
         [Fact]
