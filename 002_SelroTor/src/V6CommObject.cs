@@ -1514,16 +1514,16 @@ namespace SelroTor
             else if (message.Contains("RECVPROJ:READY") || message.Contains("RECVCMPLT:READY") || message.Contains("RECVCFG:READY"))
             {
 
-                _isReadyToReceiveData = true;
                 // Skips ":READY" and one more character, the separator before the size. Example:
-                // "RECVPROJ:READY:2500" yields "2500". A non-numeric remainder throws after
-                // _isReadyToReceiveData is already true. ReceiveCallbackTCP then logs it,
-                // totalReceptionBytes keeps its old value, and the admin, compatibility and
-                // upper-layer steps are skipped for that message.
+                // "RECVPROJ:READY:2500" yields "2500". A non-numeric remainder throws before
+                // _isReadyToReceiveData is set. ReceiveCallbackTCP then logs it, and the admin,
+                // compatibility and upper-layer steps are skipped for that message. The size is
+                // set first: the receiving thread takes it as soon as it sees the flag.
                 int index = message.IndexOf(":READY") + ":READY".Length + 1;
                 string totalBytesString = message.Substring(index);
 
                 totalReceptionBytes = Convert.ToInt32(totalBytesString);
+                _isReadyToReceiveData = true;
             }
             else if (message.Contains("RECVPROJ:INVALID") || message.Contains("RECVCMPLT:INVALID") || message.Contains("RECVCFG:INVALID"))
             {
