@@ -330,7 +330,9 @@ namespace QuameTix
             string newFileName = "";
             // Turns off cross-thread checks around the save dialog and the rb_IP read, because
             // this handler may be raised off the UI thread; the early return below leaves the
-            // checks turned off.
+            // checks turned off. Afterwards they are set back as they were (off unless debugging),
+            // since the main window's discovery thread also reaches its controls.
+            bool checkCrossThreadCalls = System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls;
             System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = false;
             if (!string.IsNullOrEmpty(saveFilePath))
             {
@@ -349,7 +351,7 @@ namespace QuameTix
                 }
                 return;
             }
-            System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = true;
+            System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = checkCrossThreadCalls;
 
             if (rb_IP.Checked)
             {
