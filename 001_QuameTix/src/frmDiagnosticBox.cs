@@ -175,8 +175,11 @@ namespace QuameTix
             }
 
             // Processes pending window messages so the bar is laid out in its new orientation
-            // before the handler returns.
-            Application.DoEvents();
+            // before the handler returns. Only while the box is in a window that is not being
+            // disposed: once the main window has closed, Mono's DoEvents would take the quit
+            // message it posted, and the program would not end.
+            if (TopLevelControl?.Disposing == false)
+                Application.DoEvents();
         }
 
         private void b_autoLogs_Click(object sender, EventArgs e)

@@ -526,7 +526,8 @@ public partial class frmMain : MetroForm
             // anything else is logged as a warning.
             if (File.Exists(args[0]) && args[0].ToString().ToLower().EndsWith(PROJECT_EXTENSION))
             {
-                LoadProjectOnInit(args[0], close);
+                // Opened once the window has its handle: opening a project invokes on the form.
+                Load += (sender, e) => LoadProjectOnInit(args[0], close);
             }
             else
             {

@@ -78,6 +78,16 @@ namespace MetroFramework.Forms
             ForeColor = MetroColors.Fore(_theme);
         }
 
+        /// <summary>
+        /// Closing a form validates its controls as Windows Forms does: a modal dialog none, any
+        /// other form only its active control (Mono's Form otherwise validates every control it
+        /// holds, so a form that closes raises the Validated events of all of them).
+        /// </summary>
+        public override bool ValidateChildren()
+        {
+            return Modal || Validate();
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
