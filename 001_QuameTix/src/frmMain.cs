@@ -732,9 +732,8 @@ public partial class frmMain : MetroForm
     private void frmMain_Load(object sender, EventArgs e)
     {
         // Hidden here, not in the designer: Mono lays out no hidden anchored control, so a tab
-        // control or button hidden from the start would keep its designed place when the window grows.
+        // control hidden from the start would keep its designed size when the window grows.
         ct_mainControlTab.Visible = false;
-        b_wizardNext.Visible = false;
 
         //Set the users TabOrder for all controls
         TabOrderManager tom = new TabOrderManager(this);
