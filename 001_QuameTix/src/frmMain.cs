@@ -526,7 +526,8 @@ public partial class frmMain : MetroForm
             // anything else is logged as a warning.
             if (File.Exists(args[0]) && args[0].ToString().ToLower().EndsWith(PROJECT_EXTENSION))
             {
-                LoadProjectOnInit(args[0], close);
+                // Opened once the window has its handle: opening a project invokes on the form.
+                Load += (sender, e) => LoadProjectOnInit(args[0], close);
             }
             else
             {
@@ -730,6 +731,10 @@ public partial class frmMain : MetroForm
 
     private void frmMain_Load(object sender, EventArgs e)
     {
+        // Hidden here, not in the designer: Mono lays out no hidden anchored control, so a tab
+        // control hidden from the start would keep its designed size when the window grows.
+        ct_mainControlTab.Visible = false;
+
         //Set the users TabOrder for all controls
         TabOrderManager tom = new TabOrderManager(this);
         tom.SetTabOrder();
