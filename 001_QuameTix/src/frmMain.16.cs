@@ -69,6 +69,9 @@ namespace QuameTix
                 splitContainerMain.Panel2.Controls.Add(_frmWizard);
             }
             b_wizardNext.Enabled = false;
+            // Mono keeps a hidden anchored button at its designed place when the panel grows, so it
+            // is placed here at its designed margins from the panel's bottom right corner.
+            b_wizardNext.Location = new Point(splitContainerMain.Panel2.ClientSize.Width - b_wizardNext.Width - 12, splitContainerMain.Panel2.ClientSize.Height - b_wizardNext.Height - 14);
             _frmWizard.Show();
             _frmWizard.BringToFront();
             b_wizardNext.BringToFront();
