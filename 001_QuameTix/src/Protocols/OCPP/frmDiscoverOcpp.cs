@@ -384,6 +384,7 @@ namespace QuameTix.Protocols.OCPP
                     // Unsubscribes so replies arriving after close are not handled by a disposed
                     // form.
                     _mComm.NewCommMessage -= InfoReceived;
+                    _mComm.ConnectionLoss -= CommLossConnection;
                     saveChanges = true;
 
                     Close();
@@ -426,6 +427,7 @@ namespace QuameTix.Protocols.OCPP
             // closes.
             Application.DoEvents();
             _mComm.NewCommMessage -= InfoReceived;
+            _mComm.ConnectionLoss -= CommLossConnection;
             DialogResult = DialogResult.Cancel;
             Close();
         }

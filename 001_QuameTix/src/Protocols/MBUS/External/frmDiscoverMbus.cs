@@ -937,6 +937,7 @@ namespace QuameTix.Protocols.MBUS.External
             _scannedMeters = null;
             _mbusDevices = null;
             _mComm.NewCommMessage -= InfoReceived;
+            _mComm.ConnectionLoss -= CommLossConnection;
             DialogResult = DialogResult.Cancel;
             Close();
         }
@@ -947,6 +948,7 @@ namespace QuameTix.Protocols.MBUS.External
             if (SaveChanges())
             {
                 _mComm.NewCommMessage -= InfoReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
                 DialogResult = DialogResult.OK;
                 Close();
             }
