@@ -12,22 +12,6 @@ namespace QuameTix.Tests
     [Collection("Forms shown in a window")]
     public class AirConditioningFjHsLgMdMeTests
     {
-        /// <summary>A template of the templates folder opened as frmMain opens it (its own platform).</summary>
-        internal static IntesisProject OpenTemplate(string name)
-        {
-            string testDir = System.IO.Path.GetDirectoryName(new Uri(typeof(AirConditioningFjHsLgMdMeTests).Assembly.CodeBase).LocalPath);
-            string path = System.IO.Path.Combine(testDir, "..", "..", "..", "..", "001_QuameTix", "templates", name + "-Template.tmpl");
-            var parser = new ProjectParser();
-            Assert.True(parser.InitializeProject(path, out ProjectError error, false, PlatformGw.NONE), error.ToString());
-            IntesisProject project = parser.Project;
-            project.UpdateSignalsGridView += (s, e) => { };
-            project.UpdateThisSignalGridView += (s, e) => { };
-            project.UpdateNeedSave += (s, e) => { };
-            project.StopUpdateSignalsGridView += (s, e) => { };
-            project.AutoEnumColMainHandler += (s, e) => { };
-            return project;
-        }
-
         /// <summary>
         /// The signal table as frmMain.InitializeSignalsStructure builds it: the columns, the signals
         /// brought up to this version, then the rows.
@@ -101,7 +85,7 @@ namespace QuameTix.Tests
         [InlineData("ME_AC_MBS WMP-ME")]
         public void Template_OpenedWithItsFormsShown_IsSavedAndReadBackToTheSameXbl(string template)
         {
-            IntesisProject project = OpenTemplate(template);
+            IntesisProject project = ProjectJobs.FromTemplate(template, PlatformGw.NONE);
             using (DataGridView grid = FillSignals(project))
             using (ShowForms(project, out _, out _))
             {
@@ -116,7 +100,7 @@ namespace QuameTix.Tests
         [Fact]
         public void MideaUnitEnabledInTheUnitsTable_BringsItsSignalsIntoTheCheckAndTheSavedXbl()
         {
-            IntesisProject project = OpenTemplate("MD_AC_BAC BACNET-MD");
+            IntesisProject project = ProjectJobs.FromTemplate("MD_AC_BAC BACNET-MD", PlatformGw.NONE);
             int generalSignals = FillSignals(project).Rows.Count;
             using (ShowForms(project, out _, out Form externalForm))
             {

@@ -307,20 +307,6 @@ namespace QuameTix.Tests
     [Collection("Forms shown in a window")]
     public class IrOcppProjectTests
     {
-        /// <summary>A new project as the program opens it: the project template of its pair.</summary>
-        internal static QuameTix.Projects.IntesisProject FromTemplate(string name)
-        {
-            string file = Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates"), name + "-Template.tmpl").Single();
-            var parser = new ProjectParser();
-            Assert.True(parser.InitializeProject(file, out QuameTix.Projects.ProjectError error, false, PlatformGw.NONE), error.ToString());
-            QuameTix.Projects.IntesisProject project = parser.Project;
-            project.UpdateSignalsGridView += (s, e) => { };
-            project.UpdateThisSignalGridView += (s, e) => { };
-            project.UpdateNeedSave += (s, e) => { };
-            project.StopUpdateSignalsGridView += (s, e) => { };
-            return project;
-        }
-
         private static object Run(object target, string name, params object[] args)
         {
             for (Type t = target.GetType(); ; t = t.BaseType)
@@ -335,7 +321,7 @@ namespace QuameTix.Tests
         [Fact]
         public void MbsOcpp_ShownInItsForms_TakesTheIdentifierTypedAndIsSavedAndReadBack()
         {
-            var project = (QuameTix.Projects.JalvirixProjectMBSOCPP)FromTemplate("IBOX_MBS_OCPP MBS-OCPP");
+            var project = (QuameTix.Projects.JalvirixProjectMBSOCPP)ProjectJobs.FromTemplate("IBOX_MBS_OCPP MBS-OCPP", PlatformGw.NONE);
             // Showing the form focuses its first control (a working-mode button) before the
             // project hands it the chargers.
             using (ProjectJobs.ShowForms(project, out _, out System.Windows.Forms.Form externalForm))
@@ -357,7 +343,7 @@ namespace QuameTix.Tests
         [InlineData("IS_IR_MNB BAC_ARRAY-IR", 66)]
         public void IrProject_GatewaysAddedInTheGatewayTree_BringTheirSignals(string template, int rows)
         {
-            QuameTix.Projects.IntesisProject project = FromTemplate(template);
+            QuameTix.Projects.IntesisProject project = ProjectJobs.FromTemplate(template, PlatformGw.NONE);
             using (System.Windows.Forms.Form host = ProjectJobs.ShowForms(project, out System.Windows.Forms.Form internalForm, out System.Windows.Forms.Form externalForm))
             {
                 // The gateway tree of the main window's first tab, wired as the main window wires it.

@@ -278,7 +278,7 @@ namespace QuameTix.Tests
         [InlineData("IBOX_KNX_MBUS KNX-MBUS", "b_addDevice")]
         public void NewProject_DeviceAddedInTheForm_ReachesTheXblAndIsReadBack(string template, string addButton)
         {
-            IntesisProject project = IrOcppProjectTests.FromTemplate(template);
+            IntesisProject project = ProjectJobs.FromTemplate(template, PlatformGw.NONE);
             using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
             {
                 byte[] empty = JalvirixXBL.GenerateXBLFile(project, null);
