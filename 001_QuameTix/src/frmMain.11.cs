@@ -594,7 +594,8 @@ namespace QuameTix
             if (autoClose)
             {
                 NeedSave = false;
-                Close();
+                // Closed once Load has returned: Mono shows the form after Load and needs its handle.
+                BeginInvoke(new Action(Close));
             }
         }
 

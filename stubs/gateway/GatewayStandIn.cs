@@ -5,8 +5,9 @@
 // INFO? answered with INFO: lines up to INFO:END, KEY?/PWD= for admin mode (it knows no valid
 // admin password, so it always answers PWD:ERR), SENDCFG/SENDPROJ/SENDCMPLT and
 // RECVCFG/RECVPROJ/RECVCMPLT with XMODEM (the date a project came with is then its
-// CFGFILEDATE), and RESET!. Other lines (keep-alive, console settings)
-// change nothing here.
+// CFGFILEDATE), and RESET!. Any other line is looked up in the answers given to it (LoadAnswers):
+// the lines of the longest matching command prefix are sent back, such as the devices a bus scan
+// finds. Lines with no answer (keep-alive, console settings) change nothing here.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +30,7 @@ namespace StandIns
         private readonly DateTime started = DateTime.Now;
         private readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
         private readonly List<UdpClient> discoverySockets = new List<UdpClient>();
+        private readonly List<KeyValuePair<string, string>> answers = new List<KeyValuePair<string, string>>();
         private string configurationName = "";
         private string configurationDate;
         private volatile bool stopped;
@@ -45,6 +47,8 @@ namespace StandIns
         public string AppName { get; set; } = "STANDIN";
         /// <summary>The application licence (INFO:APPLIC); none is reported when null.</summary>
         public string AppLicense { get; set; }
+        /// <summary>The platform the gateway reports (INFO:PLATFORM), e.g. "700 Series"; none when null.</summary>
+        public string Platform { get; set; }
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
         public bool AnswersDiscovery => discoverySockets.Count > 0;
 
@@ -56,6 +60,22 @@ namespace StandIns
             lock (files)
                 files["CFG"] = File.ReadAllBytes(path);
             configurationName = Path.GetFileName(path);
+        }
+
+        /// <summary>
+        /// Answers to commands: each line of the file is a command prefix, blanks, then a line to
+        /// send back when a command starts with that prefix, or "wait N" for a pause of N ms. The
+        /// longest prefix that matches a command gives its lines, in the file's order. Blank lines
+        /// and lines starting with # are skipped.
+        /// </summary>
+        public void LoadAnswers(string path)
+        {
+            foreach (string line in File.ReadAllLines(path))
+            {
+                string[] parts = line.Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length == 2 && !parts[0].StartsWith("#"))
+                    answers.Add(new KeyValuePair<string, string>(parts[0], parts[1].Trim()));
+            }
         }
 
         public void Start()
@@ -135,6 +155,8 @@ namespace StandIns
             yield return "INFO:APPNAME:" + AppName;
             if (AppLicense != null)
                 yield return "INFO:APPLIC:" + AppLicense;
+            if (Platform != null)
+                yield return "INFO:PLATFORM:" + Platform;
             yield return "INFO:APPVERSION:1.0.0";
             yield return "INFO:ETHMAC:02-00-7F-00-00-01";
             yield return "INFO:NETIP:127.0.0.1";
@@ -266,6 +288,22 @@ namespace StandIns
                 {
                     SendFile(link, line.Substring("RECV".Length), line);
                 }
+                else
+                {
+                    Answer(link, line);
+                }
+            }
+        }
+
+        private void Answer(Link link, string command)
+        {
+            string prefix = answers.Select(x => x.Key).Where(command.StartsWith).OrderByDescending(x => x.Length).FirstOrDefault();
+            foreach (KeyValuePair<string, string> answer in answers.Where(x => x.Key == prefix))
+            {
+                if (answer.Value.StartsWith("wait "))
+                    Thread.Sleep(int.Parse(answer.Value.Substring("wait ".Length)));
+                else
+                    link.WriteLine(answer.Value);
             }
         }
 

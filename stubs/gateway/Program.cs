@@ -13,7 +13,7 @@ namespace StandIns
         {
             if (args.Length == 0 || (args[0] != "gateway" && args[0] != "hicp"))
             {
-                Console.Error.WriteLine("usage: StandIns.exe gateway [--port N] [--password PWD] [--cfg FILE] [--sn SN] [--name NAME] [--app APPNAME] [--license N]");
+                Console.Error.WriteLine("usage: StandIns.exe gateway [--port N] [--password PWD] [--cfg FILE] [--sn SN] [--name NAME] [--app APPNAME] [--license N] [--platform NAME] [--answers FILE]");
                 Console.Error.WriteLine("       StandIns.exe hicp [--mac MAC] [--ip ADDRESS] [--password PWD] [--description TEXT]");
                 return 2;
             }
@@ -32,7 +32,10 @@ namespace StandIns
                     GatewayName = option("name", "StandIn"),
                     AppName = option("app", "STANDIN"),
                     AppLicense = option("license", null),
+                    Platform = option("platform", null),
                 };
+                if (options.ContainsKey("answers"))
+                    gateway.LoadAnswers(options["answers"]);
                 if (options.ContainsKey("cfg"))
                     gateway.LoadConfiguration(options["cfg"]);
                 gateway.Start();
