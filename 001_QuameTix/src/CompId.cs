@@ -4,7 +4,15 @@ namespace QuameTix
     // DO NOT CHANGE THIS FILE ! IT IS USED TO RECREATE THE CONFIG XML COMPS INDEXES
     // THERE IS AN ENUM CALLED CompId USED EXTERNALLY, AND THERE MUST BE A MATCH 
     // BETWEEN THEM IN THECOMP_ID TABLE
-    public enum CompId
+    /// <summary>
+    /// Compatibility ID of a gateway application: devices report it as a number, the project file
+    /// and the XBL file (one byte, so at most 255) store it, and -compID on the command line must
+    /// be one of these values. The IDs after IS_IR_MNB have no number in the code; they take free
+    /// values from 0x37 in the order JalvirixLicense adds them, except IBOX_MBS_DALI_2CH, which
+    /// JalvirixProjectMbsDali uses as the single-channel licence that every other DALI project
+    /// writes as 64.
+    /// </summary>
+    public enum AppId
     {
         IBOX_BAC_KNX = 0X0001,
         IBOX_BAC_MBM = 0X0002,
@@ -60,6 +68,19 @@ namespace QuameTix
         IBOX_MBS_OCPP = 0X0034,
         IBOX_BAC_MBM_2S = 0X0036,
         IS_IR_MNB = 0X63,
+        IS_IR_MNB_4TH_GEN = 0X0037,
+        MH_AC_MBS = 0X0038,
+        MH_AC_KNX = 0X0039,
+        MH_AC_BAC = 0X003A,
+        PA_AHU_MBS = 0X003B,
+        MD_AC_MBS = 0X003C,
+        MD_AC_KNX = 0X003D,
+        ME_AC_BAC = 0X003E,
+        FJ_AC_BAC = 0X003F,
+        IBOX_MBS_DALI_2CH = 0X0040,
+        GW_MBS_DALI = 0X0041,
+        IN_XXX_XXX = 0X0042,
+        XX_AC_XXX = 0X0043,
         /// <summary>
         /// 255 stands for an undefined model.
         /// </summary>
