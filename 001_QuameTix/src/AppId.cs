@@ -1,12 +1,16 @@
 namespace QuameTix
 {
+
+    // DO NOT CHANGE THIS FILE ! IT IS USED TO RECREATE THE CONFIG XML COMPS INDEXES
+    // THERE IS AN ENUM CALLED CompId USED EXTERNALLY, AND THERE MUST BE A MATCH 
+    // BETWEEN THEM IN THECOMP_ID TABLE
     /// <summary>
     /// Compatibility ID of a gateway application: devices report it as a number, the project file
     /// and the XBL file (one byte, so at most 255) store it, and -compID on the command line must
-    /// be one of these values. The IDs that CompId also lists keep its numbers, which must match
-    /// the COMP_ID table. The rest have no number in the code; they take free values from 0x37 in
-    /// the order JalvirixLicense adds them, except IBOX_MBS_DALI_2CH, which JalvirixProjectMbsDali
-    /// uses as the single-channel licence that every other DALI project writes as 64.
+    /// be one of these values. The IDs after IS_IR_MNB have no number in the code; they take free
+    /// values from 0x37 in the order JalvirixLicense adds them, except IBOX_MBS_DALI_2CH, which
+    /// JalvirixProjectMbsDali uses as the single-channel licence that every other DALI project
+    /// writes as 64.
     /// </summary>
     public enum AppId
     {
@@ -78,7 +82,7 @@ namespace QuameTix
         IN_XXX_XXX = 0X0042,
         XX_AC_XXX = 0X0043,
         /// <summary>
-        /// Unknown application names map to NOT_DEF.
+        /// 255 stands for an undefined model.
         /// </summary>
         NOT_DEF = 255
     }
