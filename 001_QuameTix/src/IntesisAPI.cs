@@ -29,7 +29,7 @@ namespace QuameTix
 
             // ServicePointManager is process-wide, so the line above switches every later
             // connection in the process to TLS 1.2 only.
-            RestClient client = new RestClient(url);
+            RestClient client = new RestClient(WebAddress.Resolve(url));
             // Timeout is in milliseconds, so a call that takes longer than 5 seconds is abandoned.
             client.Timeout = 5000;
             client.UserAgent = JalvirixOem.GetAssemblyName();
@@ -161,7 +161,7 @@ namespace QuameTix
                     // untouched.
                     requestBody.comment = "Comment: " + requestBody.comment;
                 }
-                RestClient client = new RestClient(url);
+                RestClient client = new RestClient(WebAddress.Resolve(url));
 
                 client.Timeout = -1;
                 RestRequest request = new RestRequest(Method.POST);

@@ -283,7 +283,7 @@ namespace QuameTix
                         events
                     });
 
-                    var uri = new Uri("https://www.google-analytics.com/mp/collect?" + "api_secret=" + API_SECRET + "&measurement_id=" + MEASUREMENT_ID);
+                    var uri = new Uri(WebAddress.Resolve("https://www.google-analytics.com/mp/collect?" + "api_secret=" + API_SECRET + "&measurement_id=" + MEASUREMENT_ID));
 
 
 

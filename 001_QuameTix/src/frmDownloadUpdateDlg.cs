@@ -99,7 +99,7 @@ namespace QuameTix {
             tabOrderManager.SetTabOrder();
 
             _webClient = new WebClient();
-            var uri = new Uri(_downloadURL);
+            var uri = new Uri(WebAddress.Resolve(_downloadURL));
 
             if(_fileName != "") {
                 OutputFilePath = Path.Combine(Path.GetTempPath(), _fileName);
@@ -189,7 +189,7 @@ namespace QuameTix {
         private static string GetFileName(string url, string httpWebRequestMethod = "HEAD") {
             try {
                 var defaultFileName = string.Empty;
-                var uri = new Uri(url);
+                var uri = new Uri(WebAddress.Resolve(url));
                 if (uri.Scheme.Equals(Uri.UriSchemeHttp) || uri.Scheme.Equals(Uri.UriSchemeHttps)) {
                     var req = (HttpWebRequest)WebRequest.Create(uri);
                     req.CachePolicy = new System.Net.Cache.HttpRequestCachePolicy(System.Net.Cache.HttpRequestCacheLevel.NoCacheNoStore);

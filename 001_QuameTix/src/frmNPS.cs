@@ -54,7 +54,7 @@ namespace QuameTix
         private void AutheticateAndSubmit(string softwareId)
         {
             var url = "https://api-tools.vendor.example/v1/oauth/token";
-            var client = new RestClient(url) { Timeout = -1 };
+            var client = new RestClient(WebAddress.Resolve(url)) { Timeout = -1 };
             var request = new RestRequest(Method.POST);
             request.AddHeader("Authorization", BuildBasicAuthHeader("YOUR_CLIENT_ID", "YOUR_CLIENT_SECRET"));
             request.AlwaysMultipartFormData = true;

@@ -28,7 +28,7 @@ namespace QuameTix
                 wb_news = new WebBrowser { Dock = DockStyle.Fill, ScriptErrorsSuppressed = true };
                 Controls.Add(wb_news);
             }
-            wb_news.Navigate(new Uri(JalvirixOem.NewsURL));
+            wb_news.Navigate(new Uri(WebAddress.Resolve(JalvirixOem.NewsURL)));
         }
 
         /// <summary>

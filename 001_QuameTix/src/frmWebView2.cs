@@ -26,7 +26,7 @@ namespace QuameTix
 
         public void LoadNews()
         {
-            wv_news.Source = new Uri(JalvirixOem.NewsURL);
+            wv_news.Source = new Uri(WebAddress.Resolve(JalvirixOem.NewsURL));
         }
 
         /// <summary>

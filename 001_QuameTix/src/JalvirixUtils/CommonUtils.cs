@@ -21,6 +21,7 @@ namespace QuameTix.JalvirixUtils
         /// </summary>
         public static bool CheckConnection(string URL)
         {
+            URL = WebAddress.Resolve(URL);
             if (Uri.IsWellFormedUriString(URL, UriKind.Absolute))
             {
                 Uri tempUri = new Uri(URL);

@@ -43,7 +43,7 @@ namespace QuameTix.Projects
                         string temporalFile = GetLocalPath() + ".tmp";
                         using (var client = new WebClient())
                         {
-                            client.DownloadFile(new Uri(latest.File), temporalFile);
+                            client.DownloadFile(new Uri(WebAddress.Resolve(latest.File)), temporalFile);
                         }
                         // Only a file whose own version can be read replaces the local copy.
                         if (GetFileVersion(temporalFile) >= 0)

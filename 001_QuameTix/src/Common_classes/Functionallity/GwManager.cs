@@ -280,7 +280,7 @@ namespace QuameTix.Common_classes.Functionallity
                                 semaphoreDownload.WaitOne();
                                 webClientFileDownload = new WebClient();
                                 webClientFileDownload.DownloadFileCompleted += OnDownloadComplete;
-                                Uri uri = new Uri(file.Url);
+                                Uri uri = new Uri(WebAddress.Resolve(file.Url));
                                 webClientFileDownload.DownloadFileAsync(uri, fmwApi.GetLocalFileName(temporalFolder, extensionFw));
                             }
                         }                    
@@ -329,7 +329,7 @@ namespace QuameTix.Common_classes.Functionallity
                             semaphoreDownload.WaitOne();
                             webClientFileDownload = new WebClient();
                             webClientFileDownload.DownloadFileCompleted += OnDownloadComplete;
-                            Uri uri = new Uri(file.Url);
+                            Uri uri = new Uri(WebAddress.Resolve(file.Url));
                             webClientFileDownload.DownloadFileAsync(uri, fmwApi.GetLocalFileName(imagesFolder, "jpg", file.Slug + "_" + fmwApi.Family.Slug, true));
                         }
                     }
@@ -693,7 +693,7 @@ namespace QuameTix.Common_classes.Functionallity
                         string temporalPath = Path.GetTempPath();
                         semaphoreDownload.WaitOne();
                         webClientFileDownload = new WebClient();
-                        Uri uri = new Uri(fwDownloaded.Files[0].Url);
+                        Uri uri = new Uri(WebAddress.Resolve(fwDownloaded.Files[0].Url));
                         tempPath = Path.Combine(temporalPath, fwDownloaded.Application.Name + ".is7");
                         webClientFileDownload.DownloadFile(uri, tempPath);
                         webClientFileDownload.Dispose();
@@ -774,7 +774,7 @@ namespace QuameTix.Common_classes.Functionallity
 
                         highPrioritySempahore.WaitOne();
                         webClientHighPriority = new WebClient();
-                        Uri uri = new Uri(firmware.Application.Files[0].Url);
+                        Uri uri = new Uri(WebAddress.Resolve(firmware.Application.Files[0].Url));
                         webClientHighPriority.DownloadFile(uri, tempPath);
                         webClientHighPriority.Dispose();
                         highPrioritySempahore.Release();
@@ -848,7 +848,7 @@ namespace QuameTix.Common_classes.Functionallity
 
                         highPrioritySempahore.WaitOne();
                         webClientHighPriority = new WebClient();
-                        Uri uri = new Uri(firmware.Application.Files.Find((x) => x.Slug == slug).Url);
+                        Uri uri = new Uri(WebAddress.Resolve(firmware.Application.Files.Find((x) => x.Slug == slug).Url));
                         webClientHighPriority.DownloadFile(uri, tempPath);
                         webClientHighPriority.Dispose();
                         highPrioritySempahore.Release();

@@ -101,7 +101,7 @@ namespace QuameTix.Protocols.IR.API
                 if(string.IsNullOrEmpty(userAgent))
                     userAgent = "na";
 
-                var client = new RestClient(url);
+                var client = new RestClient(WebAddress.Resolve(url));
                 client.UserAgent = userAgent;
                 var req = new RestRequest("", Method.POST);
                 req.AddParameter("application/json; charset=utf-8", body, ParameterType.RequestBody);

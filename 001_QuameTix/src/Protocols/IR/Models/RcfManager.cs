@@ -597,7 +597,7 @@ namespace QuameTix.Protocols.IR.Models
                                 savePath = fwFile4th;
                             webClientFileDownload = new WebClient();
                             webClientFileDownload.DownloadFileCompleted += OnDownloadComplete;
-                            var uri = new Uri(downloadPath);
+                            var uri = new Uri(WebAddress.Resolve(downloadPath));
                             webClientFileDownload.DownloadFileAsync(uri, savePath);
                         }
                     }
@@ -632,7 +632,7 @@ namespace QuameTix.Protocols.IR.Models
             {
                 webClientFileDownload = new WebClient();
                 webClientFileDownload.DownloadFileCompleted += OnDownloadComplete;
-                var uri = new Uri(rcfModel.files.First(x => x.slug == RCFCRYPT_SLUG).url);
+                var uri = new Uri(WebAddress.Resolve(rcfModel.files.First(x => x.slug == RCFCRYPT_SLUG).url));
                 webClientFileDownload.DownloadFileAsync(uri, this.rcfModelFolder + "\\" + "RCF_" +
                    rcfApiModel.publicId.ToString() + ".jsonx");
             }
