@@ -22,8 +22,8 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// reportNoUpdate also tells the user when there is nothing newer or the server cannot be
-        /// reached (a check the user asked for); the check at start-up stays silent then.
+        /// reportNoUpdate also tells the user when there is nothing newer, or that the check failed
+        /// (a check the user asked for); the check at start-up stays silent then.
         /// </summary>
         public static void Start(string url, bool reportNoUpdate = true)
         {
@@ -31,13 +31,17 @@ namespace QuameTix
             SoftwareResult software = JalvirixServer.GetSoftwareLastVersion(out error, url);
             if (software == null || !IsNewerVersion(software.Version, VersioningUtils.GetSWVersionString(), VersioningUtils.IsReleaseCandidate))
             {
+                string result = Properties.Resources.message_upToDate;
                 if (error != ServerError.NO_ERROR)
                 {
                     DrabeTix.WriteError("Software update check: " + error);
+                    // No answer from the server, or one without this software or not readable.
+                    result = error == ServerError.ERROR_REQUEST || error == ServerError.ERROR_CONNECTING
+                        ? Properties.Resources.error_rcfConnectServer : Properties.Resources.message_unableUpdate;
                 }
                 if (reportNoUpdate)
                 {
-                    MetroMessageBox.Show(Owner, Properties.Resources.message_upToDate, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MetroMessageBox.Show(Owner, result, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 return;
             }
