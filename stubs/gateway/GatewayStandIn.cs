@@ -1,15 +1,20 @@
 // Stand-in for a protocol gateway, as SelroTor's V6CommObject talks to it over TCP: it listens on
 // 127.0.0.1 only, and answers the UDP discovery ("INFO?" on port 23) on 127.0.0.1 and on the
-// loopback broadcast address. It speaks the lines V6CommObject sends and waits for: the login
-// (LOGIN0/LOGIN1/LOGIN2 with Diffie-Hellman, then the session encrypted if the client asks),
-// INFO? answered with INFO: lines up to INFO:END, KEY?/PWD= for admin mode (it knows no valid
-// admin password, so it always answers PWD:ERR), SENDCFG/SENDPROJ/SENDCMPLT and
-// RECVCFG/RECVPROJ/RECVCMPLT with XMODEM (the date a project came with is then its
-// CFGFILEDATE), and RESET!. Any other line is looked up in the answers given to it (LoadAnswers):
-// the lines of the longest matching command prefix are sent back, such as the devices a bus scan
-// finds. Lines with no answer (keep-alive, console settings) change nothing here.
+// loopback broadcast address. It can also serve a serial line (ServeSerial), where the session
+// starts without a login, as V6CommObject's serial connection does. It speaks the lines
+// V6CommObject sends and waits for: the login (LOGIN0/LOGIN1/LOGIN2 with Diffie-Hellman, then
+// the session encrypted if the client asks), INFO? answered with INFO: lines up to INFO:END,
+// KEY?/PWD= for admin mode (it knows no valid admin password, so it always answers PWD:ERR),
+// DATETIME= (its clock, answered OK), SENDCFG/SENDPROJ/SENDCMPLT/SENDFW and
+// RECVCFG/RECVPROJ/RECVCMPLT with XMODEM (the date a project came with is then its CFGFILEDATE;
+// a firmware's header gives the application version it reports), and RESET!. Any other line is
+// looked up in the answers given to it (LoadAnswers): the lines of the longest matching command
+// prefix are sent back, such as the devices a bus scan finds. Else a signal value line
+// ("0BS:00C00000?" asks, "0BS:00C00000=21.5" writes) is answered from, or kept in, the values
+// given to it (LoadValues). Lines with no answer (keep-alive, console settings) change nothing.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -17,6 +22,7 @@ using System.Net.Sockets;
 using System.Numerics;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace StandIns
@@ -24,6 +30,10 @@ namespace StandIns
     public sealed class GatewayStandIn : IDisposable
     {
         private const int DiscoveryPort = 23;
+        private const string ClockFormat = "dd/MM/yyyy HH:mm:ss";
+        // A signal's value line: direction and protocol prefix, the signal's 8 hex digits, then
+        // "?" to ask or "=" and the value to write.
+        private static readonly Regex ValueLine = new Regex("^([0-9][0-9A-Za-z]{2}:[0-9A-Fa-f]{8})([?=])(.*)$");
 
         private readonly TcpListener listener;
         private readonly string password;
@@ -31,8 +41,12 @@ namespace StandIns
         private readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
         private readonly List<UdpClient> discoverySockets = new List<UdpClient>();
         private readonly List<KeyValuePair<string, string>> answers = new List<KeyValuePair<string, string>>();
+        private readonly Dictionary<string, string> values = new Dictionary<string, string>();
         private string configurationName = "";
         private string configurationDate;
+        private TimeSpan clockOffset;
+        private string appVersion = "1.0.0";
+        private string rcVersion;
         private volatile bool stopped;
 
         public GatewayStandIn(int port, string password)
@@ -76,6 +90,54 @@ namespace StandIns
                 if (parts.Length == 2 && !parts[0].StartsWith("#"))
                     answers.Add(new KeyValuePair<string, string>(parts[0], parts[1].Trim()));
             }
+        }
+
+        /// <summary>
+        /// Signal values: each line of the file is a value line as the gateway sends it, such as
+        /// "0BS:00C00000=21.5". Blank lines and lines starting with # are skipped.
+        /// </summary>
+        public void LoadValues(string path)
+        {
+            foreach (string line in File.ReadAllLines(path))
+            {
+                Match value = ValueLine.Match(line.Trim());
+                if (value.Success && value.Groups[2].Value == "=")
+                    values[value.Groups[1].Value.ToUpperInvariant()] = value.Groups[3].Value;
+            }
+        }
+
+        /// <summary>
+        /// Sets the clock to a time given as dd/MM/yyyy HH:mm:ss, from which it runs on; false
+        /// when the text is no such time.
+        /// </summary>
+        public bool SetClock(string time)
+        {
+            DateTime given;
+            if (!DateTime.TryParseExact(time.Trim(), ClockFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out given))
+                return false;
+            clockOffset = given - DateTime.Now;
+            return true;
+        }
+
+        /// <summary>
+        /// Serves the gateway's session on a serial line, such as one end of a pseudo-terminal
+        /// pair, besides TCP.
+        /// </summary>
+        public void ServeSerial(string device)
+        {
+            var link = new Link(device);
+            new Thread(() =>
+            {
+                try
+                {
+                    // The line stays when a client leaves it, and RESET! ends only one session.
+                    while (!stopped)
+                        Commands(link);
+                }
+                catch (IOException)
+                {
+                }
+            }) { IsBackground = true, Name = "gateway serial session" }.Start();
         }
 
         public void Start()
@@ -157,13 +219,15 @@ namespace StandIns
                 yield return "INFO:APPLIC:" + AppLicense;
             if (Platform != null)
                 yield return "INFO:PLATFORM:" + Platform;
-            yield return "INFO:APPVERSION:1.0.0";
-            yield return "INFO:ETHMAC:02-00-7F-00-00-01";
+            yield return "INFO:APPVERSION:" + appVersion;
+            if (rcVersion != null)
+                yield return "INFO:RC:" + rcVersion;
+            yield return "INFO:ETHMAC:02:00:7F:00:00:01";
             yield return "INFO:NETIP:127.0.0.1";
             yield return "INFO:NETMASK:255.0.0.0";
             yield return "INFO:NETGW:0.0.0.0";
             yield return "INFO:UPTIME:" + (int)(DateTime.Now - started).TotalSeconds;
-            yield return "INFO:DATETIME:" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            yield return "INFO:DATETIME:" + (DateTime.Now + clockOffset).ToString(ClockFormat, CultureInfo.InvariantCulture);
             yield return "INFO:CFGNAME:" + configurationName;
             if (configurationDate != null)
                 yield return "INFO:CFGFILEDATE:" + configurationDate;
@@ -264,6 +328,11 @@ namespace StandIns
                 {
                     link.WriteLine("PWD:ERR");
                 }
+                else if (line.StartsWith("DATETIME="))
+                {
+                    if (SetClock(line.Substring("DATETIME=".Length)))
+                        link.WriteLine("OK");
+                }
                 else if (line.ToUpperInvariant() == "RESET!")
                 {
                     link.WriteLine("RESET:OK");
@@ -284,18 +353,26 @@ namespace StandIns
                     configurationDate = line.Split(',')[2];
                     ReceiveFile(link, "CMPLT", "CMPLTFILE", -1);
                 }
+                else if (line.StartsWith("SENDFW,"))
+                {
+                    int length;
+                    ReceiveFile(link, "FW", "FWFILE", int.TryParse(line.Split(',')[1], out length) ? length : -1);
+                }
                 else if (line == "RECVCFG" || line == "RECVPROJ" || line == "RECVCMPLT")
                 {
                     SendFile(link, line.Substring("RECV".Length), line);
                 }
-                else
+                else if (!Answer(link, line))
                 {
-                    Answer(link, line);
+                    Value(link, line);
                 }
             }
         }
 
-        private void Answer(Link link, string command)
+        /// <summary>
+        /// Sends the answers of the longest prefix the command starts with; false when none does.
+        /// </summary>
+        private bool Answer(Link link, string command)
         {
             string prefix = answers.Select(x => x.Key).Where(command.StartsWith).OrderByDescending(x => x.Length).FirstOrDefault();
             foreach (KeyValuePair<string, string> answer in answers.Where(x => x.Key == prefix))
@@ -305,6 +382,41 @@ namespace StandIns
                 else
                     link.WriteLine(answer.Value);
             }
+            return prefix != null;
+        }
+
+        /// <summary>
+        /// A value line: a question is answered with the signal's value when it has one, and a
+        /// written value is kept for the questions that follow.
+        /// </summary>
+        private void Value(Link link, string line)
+        {
+            Match value = ValueLine.Match(line);
+            if (!value.Success)
+                return;
+            string signal = value.Groups[1].Value.ToUpperInvariant();
+            lock (values)
+            {
+                if (value.Groups[2].Value == "=")
+                    values[signal] = value.Groups[3].Value;
+                else if (values.ContainsKey(signal))
+                    link.WriteLine(value.Groups[1].Value + "=" + values[signal]);
+            }
+        }
+
+        /// <summary>
+        /// Takes the application version from a firmware's header, as the firmware window reads
+        /// it: the header's first 128 bytes end in their CRC-16 (so the CRC over all of them is 0),
+        /// bytes 48 to 51 hold the version, least significant part first, and byte 85 the release
+        /// candidate (0xFF for none). False when the header does not check.
+        /// </summary>
+        private bool TakeFirmware(byte[] data)
+        {
+            if (data.Length < 128 || XModemStandIn.Crc16(data, 0, 128) != 0)
+                return false;
+            appVersion = data[51] + "." + data[50] + "." + data[49] + "." + data[48];
+            rcVersion = data[85] != 0xFF ? data[85].ToString() : null;
+            return true;
         }
 
         /// <summary>
@@ -324,6 +436,11 @@ namespace StandIns
             data = length >= 0 && length <= data.Length
                 ? data.Take(length).ToArray()
                 : data.Reverse().SkipWhile(x => x == 0x1A).Reverse().ToArray();
+            if (kind == "FW" && !TakeFirmware(data))
+            {
+                link.WriteLine(reply + ":ERR");
+                return;
+            }
             lock (files)
                 files[kind] = data;
             if (kind == "CFG")

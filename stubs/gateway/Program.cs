@@ -1,5 +1,6 @@
 // Starts one of the device stand-ins on this machine and serves until stopped (Ctrl+C or kill).
 //   StandIns.exe gateway [--port 23] [--password admin] [--cfg FILE] [--sn SN] [--name NAME] [--app APPNAME] [--license N]
+//                        [--platform NAME] [--answers FILE] [--values FILE] [--datetime "dd/MM/yyyy HH:mm:ss"] [--serial DEVICE]
 //   StandIns.exe hicp [--mac 00-30-11-00-00-01] [--ip 127.0.0.1] [--password PWD] [--description TEXT]
 using System;
 using System.Collections.Generic;
@@ -14,6 +15,7 @@ namespace StandIns
             if (args.Length == 0 || (args[0] != "gateway" && args[0] != "hicp"))
             {
                 Console.Error.WriteLine("usage: StandIns.exe gateway [--port N] [--password PWD] [--cfg FILE] [--sn SN] [--name NAME] [--app APPNAME] [--license N] [--platform NAME] [--answers FILE]");
+                Console.Error.WriteLine("                           [--values FILE] [--datetime \"dd/MM/yyyy HH:mm:ss\"] [--serial DEVICE]");
                 Console.Error.WriteLine("       StandIns.exe hicp [--mac MAC] [--ip ADDRESS] [--password PWD] [--description TEXT]");
                 return 2;
             }
@@ -36,10 +38,20 @@ namespace StandIns
                 };
                 if (options.ContainsKey("answers"))
                     gateway.LoadAnswers(options["answers"]);
+                if (options.ContainsKey("values"))
+                    gateway.LoadValues(options["values"]);
+                if (options.ContainsKey("datetime") && !gateway.SetClock(options["datetime"]))
+                {
+                    Console.Error.WriteLine("--datetime takes dd/MM/yyyy HH:mm:ss");
+                    return 2;
+                }
                 if (options.ContainsKey("cfg"))
                     gateway.LoadConfiguration(options["cfg"]);
                 gateway.Start();
-                Console.WriteLine("gateway stand-in on 127.0.0.1:" + gateway.Port + (gateway.AnswersDiscovery ? ", discovery on UDP 23" : ""));
+                if (options.ContainsKey("serial"))
+                    gateway.ServeSerial(options["serial"]);
+                Console.WriteLine("gateway stand-in on 127.0.0.1:" + gateway.Port + (gateway.AnswersDiscovery ? ", discovery on UDP 23" : "")
+                    + (options.ContainsKey("serial") ? ", serial line " + options["serial"] : ""));
                 standIn = gateway;
             }
             else
