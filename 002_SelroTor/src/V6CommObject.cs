@@ -486,7 +486,7 @@ namespace SelroTor
 
             try
             {
-                // The name must match one of the normalized COMn names from ManageSerialPorts.
+                // The name must match one of the port names kept by ManageSerialPorts.
                 foreach (string s in DiscoverSerialPorts())
                 {
                     if (s == portSerial)
@@ -514,6 +514,7 @@ namespace SelroTor
                     serialListener.WriteTimeout = 3000;
 
                     serialListener.DataReceived += new SerialDataReceivedEventHandler(ReceiveCallbackSerial);
+                    WatchSerialPort(serialListener);
 
                     Thread.Sleep(100);
                     SendString("\r\nINFO?", false);
@@ -672,6 +673,7 @@ namespace SelroTor
                 serialListener.RtsEnable = serialPinsEnabled;
                 serialListener.DtrEnable = serialPinsEnabled;
                 serialListener.Open();
+                WatchSerialPort(serialListener);
                 serialListener.WriteTimeout = 3000;
                 SendString("\r\nINFO?", false);
                 discoverInitiated = true;
@@ -774,6 +776,7 @@ namespace SelroTor
                     serialListener.WriteTimeout = 3000;
 
                     serialListener.DataReceived += new SerialDataReceivedEventHandler(ReceiveCallbackSerial);
+                    WatchSerialPort(serialListener);
 
                     if (serialListener != null && serialListener.IsOpen)
                     {
@@ -963,14 +966,15 @@ namespace SelroTor
         }
 
         /// <summary>
-        /// Normalizes a list of serial port names to distinct COMn names
+        /// Normalizes a list of serial port names to distinct COMn names, and keeps the device
+        /// names Mono gives serial ports (/dev/ttyS0, /dev/ttyUSB0 ...) as they are
         /// </summary>
         /// <returns>The serial ports.</returns>
         public static string[] ManageSerialPorts(string[] ports, bool showLog)
         {
-            // Example: {"COM3", "COM3 (USB)", "COM12x", "LPT1", ""} gives {"COM3", "COM12"}. Names
-            // not starting with COM leave an empty slot that the filter removes, and a bare "COM"
-            // with no digits stays "COM".
+            // Example: {"COM3", "COM3 (USB)", "COM12x", "LPT1", "", "/dev/ttyUSB0"} gives {"COM3",
+            // "COM12", "/dev/ttyUSB0"}. Other names leave an empty slot that the filter removes,
+            // and a bare "COM" with no digits stays "COM".
             string[] portsOK = null;
 
             if (ports == null)
@@ -1000,6 +1004,10 @@ namespace SelroTor
                     string baseName = port.Substring(3);
                     baseName = new string(baseName.TakeWhile(c => char.IsDigit(c)).ToArray());
                     portsFound1[index] = $"COM{baseName}";
+                }
+                else if (port.StartsWith("/dev/tty"))
+                {
+                    portsFound1[index] = port;
                 }
                 index++;
 
@@ -1270,6 +1278,32 @@ namespace SelroTor
             {
                 LogThisException(Ex);
             }
+        }
+
+        /// <summary>
+        /// Mono's SerialPort never raises DataReceived: there a thread hands what the port
+        /// received to ReceiveCallbackSerial, as the event does, until the port closes.
+        /// </summary>
+        private void WatchSerialPort(SerialPort port)
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+                return;
+            new Thread(() =>
+            {
+                try
+                {
+                    while (port.IsOpen)
+                    {
+                        if (port.BytesToRead > 0)
+                            ReceiveCallbackSerial(port, null);
+                        Thread.Sleep(20);
+                    }
+                }
+                catch (Exception)
+                {
+                    // The port was closed or disposed meanwhile.
+                }
+            }) { IsBackground = true, Name = "serial receive" }.Start();
         }
 
         public bool IsSerialPortConnected()
