@@ -545,16 +545,18 @@ namespace QuameTix {
 				_mComm.Disconnect();
 			}
 
-			DialogResult = DialogResult.OK;
-			// An Invoke can fail if the form is already being torn down. That case is ignored on
-			// purpose.
+			// DialogResult is set on the form's thread: Mono raises the closing events where it is
+			// set, and their CancelFWTransmission would end the firmware thread that may be running
+			// this before the form closes. An Invoke can fail if the form is already being torn
+			// down. That case is ignored on purpose.
 			if (this.InvokeRequired) {
 				try {
-					this.Invoke(new Action(() => this.Close()));
+					this.Invoke(new Action(() => { DialogResult = DialogResult.OK; this.Close(); }));
 				} catch {
 					// Nothing to do if an exception raises
 				}
 			} else {
+				DialogResult = DialogResult.OK;
 				Close();
 			}
 		}
