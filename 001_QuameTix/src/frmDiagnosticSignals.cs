@@ -923,9 +923,10 @@ namespace QuameTix
 
             EventHandler handler = SendUpdateValue;
             string value = "";
-            if( dgv_signals.Rows[ e.RowIndex ].Cells[ e.ColumnIndex ].Value != null )
+            // The edited text: Mono raises CellValidated before it stores the cell's new Value.
+            if( dgv_signals.Rows[ e.RowIndex ].Cells[ e.ColumnIndex ].EditedFormattedValue != null )
             {
-                value = dgv_signals.Rows[ e.RowIndex ].Cells[ e.ColumnIndex ].Value.ToString( );
+                value = dgv_signals.Rows[ e.RowIndex ].Cells[ e.ColumnIndex ].EditedFormattedValue.ToString( );
             }
             // A comma decimal separator is normalized, so "12,5" is sent as "12.5".
             value = value.Replace( ",", "." ); // Avoid cultural differences with the decimal separator
