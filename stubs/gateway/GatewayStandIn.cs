@@ -63,6 +63,8 @@ namespace StandIns
         public string AppLicense { get; set; }
         /// <summary>The platform the gateway reports (INFO:PLATFORM), e.g. "700 Series"; none when null.</summary>
         public string Platform { get; set; }
+        /// <summary>The compatibility id (INFO:COMPID), the firmware the gateway takes; none when null.</summary>
+        public string CompatibilityId { get; set; }
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
         public bool AnswersDiscovery => discoverySockets.Count > 0;
 
@@ -219,6 +221,8 @@ namespace StandIns
                 yield return "INFO:APPLIC:" + AppLicense;
             if (Platform != null)
                 yield return "INFO:PLATFORM:" + Platform;
+            if (CompatibilityId != null)
+                yield return "INFO:COMPID:" + CompatibilityId;
             yield return "INFO:APPVERSION:" + appVersion;
             if (rcVersion != null)
                 yield return "INFO:RC:" + rcVersion;
