@@ -1261,6 +1261,14 @@ namespace QuameTix
             NorleVia.ParseRemappingFromXML(xmlNode.SelectSingleNode("RemapLUTs"),
                                             _project.mRemappings);
 
+            ParseSettingsFromXML(xmlNode);
+        }
+
+        /// <summary>
+        /// The USB, time, security and certificate settings of the IBOX node.
+        /// </summary>
+        void ParseSettingsFromXML(XmlNode xmlNode)
+        {
             // Usb Configuration
             _project.UsbConfig = new UsbConfig(xmlNode.SelectSingleNode("USBConfig"));
             // TimeConfuguration
@@ -1270,6 +1278,27 @@ namespace QuameTix
             _project.SecurityConfig = new SecurityConfig(xmlNode.SelectSingleNode("SecurityConfiguration"));
             _project.CertificatesConfig = new CertUpdateConfig(xmlNode.SelectSingleNode("CertUpdateConfig"));
 
+        }
+
+        /// <summary>
+        /// The header and the settings of a project that comes from no project file (a version 4
+        /// folder), read as the file of a new project gives them: a header of version 0.0.0.0
+        /// with no timestamp and the given description, and an IBOX node without settings, so
+        /// each setting takes its defaults.
+        /// </summary>
+        internal bool InitializeHeaderAndSettings(IntesisProject project, string description, out ProjectError error)
+        {
+            _project = project;
+            XmlDocument xDoc = new XmlDocument();
+            XmlElement header = xDoc.CreateElement("Header");
+            header.SetAttribute("Description", description);
+            header.SetAttribute("Version", "0.0.0.0");
+            header.SetAttribute("CompatibilityVersion", "0.0.0.0");
+            header.SetAttribute("TimeStamp", "-1");
+            header.SetAttribute("Endianess", false.ToString());
+            header.SetAttribute("LicenseMode", "0");
+            ParseSettingsFromXML(xDoc.CreateElement("IBOX"));
+            return ParseHeaderValuesFromXML(header, out error);
         }
 
         /// <summary>

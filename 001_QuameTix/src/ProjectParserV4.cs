@@ -8,8 +8,9 @@ namespace QuameTix
     /// <summary>
     /// Builds a project from a project of the version 4 tool (a folder with Project.ini, the
     /// external protocol's ini file and the signals file, read by JalvirixV4.LoadV4ProjectFromPath):
-    /// the project type of its protocol pair, the gateway's name and IP settings, the internal and
-    /// the external signals, and the conversions the external side uses.
+    /// the project type of its protocol pair, the header and settings a new project has, the
+    /// gateway's name and IP settings, the internal and the external signals, and the
+    /// conversions the external side uses.
     /// </summary>
     public class ProjectParserV4
     {
@@ -29,8 +30,9 @@ namespace QuameTix
             GetProtocolNames(v4Proj, out intName, out extName);
 
             ProjectError projectError;
-            IntesisProject project = new ProjectParser().InitializeDefaultproject(intName, extName, out projectError, PlatformGw.NONE, initializeForm);
-            if (project == null)
+            ProjectParser parser = new ProjectParser();
+            IntesisProject project = parser.InitializeDefaultproject(intName, extName, out projectError, PlatformGw.NONE, initializeForm);
+            if (project == null || !parser.InitializeHeaderAndSettings(project, v4Proj.ProjectName, out projectError))
             {
                 error = ProjectErrorV4.PARSE_INT_PROTOCOL;
                 return false;
@@ -41,7 +43,9 @@ namespace QuameTix
             project.ConfigNetMask = JalvirixV4.GetConfigNetMask(v4Proj);
             project.ConfigGateway = JalvirixV4.GetConfigGateway(v4Proj);
 
-            if (!project.ParseInternalProtocolFromV4(v4Proj.ProjINIFile, v4Proj.SignalsFile, v4Proj.ExtV4Protocol, out error))
+            // The internal protocol's settings are a section of the external protocol's ini file
+            // (Project.ini only names the external protocol).
+            if (!project.ParseInternalProtocolFromV4(v4Proj.ExternalINIFile, v4Proj.SignalsFile, v4Proj.ExtV4Protocol, out error))
             {
                 return false;
             }
