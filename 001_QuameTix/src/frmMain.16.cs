@@ -430,7 +430,8 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// Returns the text to show when the file cannot be imported, or null.
+        /// Returns the text to show when the file cannot be imported or some of its rows were
+        /// left out, or null.
         /// </summary>
         private string ImportSignalsFromExcel(string path)
         {
@@ -454,6 +455,25 @@ namespace QuameTix
                 return error == ExcelParserError.VERSION ? Properties.Resources.message_importExcelVersion : Properties.Resources.error_excel_specificWorksheet;
             }
 
+            // Each row is checked by the project; a failing row is left out and reported with its
+            // sheet row (the data starts at row 8, under the column titles) and the check's error.
+            List<string> rowErrors = new List<string>();
+            for (int i = rows.Count - 1; i >= 0; i--)
+            {
+                RowValidation validation;
+                string rowError;
+                if (!parser.CheckRowIntegrity(rows[i], out validation, out rowError))
+                {
+                    rowErrors.Insert(0, string.Format(Properties.Resources.error_excel_sheet, i + 8) + " " + rowError);
+                    rows.RemoveAt(i);
+                }
+            }
+            string rowsMessage = rowErrors.Count > 0 ? string.Join(Environment.NewLine, rowErrors) : null;
+            if (rows.Count == 0 && rowsMessage != null)
+            {
+                return rowsMessage;
+            }
+
             DialogResult answer = MetroMessageBox.Show(this, Properties.Resources.message_importExcelMode, "", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
             if (answer == DialogResult.Cancel)
             {
@@ -473,7 +493,7 @@ namespace QuameTix
 
             UpdateSignalsGridView("", EventArgs.Empty);
             UpdateNeedSaveStatus(ct_mainControlTab.SelectedTab, true);
-            return null;
+            return rowsMessage;
         }
 
         #endregion SIGNALS GRID

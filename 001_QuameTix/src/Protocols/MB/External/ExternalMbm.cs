@@ -2996,6 +2996,14 @@ namespace QuameTix.Protocols.MB.External
 
             switch (columnIndex)
             {
+                case _COL_INDEX:
+                    {
+                        // The signal's number, which the program gives; an Excel row brings it
+                        // along with the values checked below.
+                        error = RowValidation.OK;
+                        return true;
+                    }
+
                 case _COL_DEVICE:
                     {
                         int port = GetPortFromDeviceName((string)value);
