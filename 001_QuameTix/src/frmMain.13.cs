@@ -557,28 +557,6 @@ namespace QuameTix
     }
 
     /// <summary>
-    /// Open the convert load file pop up and load the file found when importing
-    /// </summary>
-    /// <param name="sender"></param>
-    /// <param name="e"></param>
-    private void b_loadXBL_Click(object sender, EventArgs e)
-    {
-      string fileToXBl = FileUtils.OpenFileDialog(
-        "",
-        FileUtils.EDialogFilter.XblFiles,
-        "Open file");
-
-      if (string.IsNullOrEmpty(fileToXBl))
-      {
-        return;
-      }
-
-      byte[] inputFile = File.ReadAllBytes(fileToXBl);
-
-      JalvirixXBL.UpdateProjectInfoFromXBL(inputFile, ref mProject);
-    }
-
-    /// <summary>
     /// Show the frmConversions to config the project operations and filters
     /// </summary>
     private void b_configConversions_Click(object sender, EventArgs e)

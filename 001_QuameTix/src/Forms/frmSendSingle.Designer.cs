@@ -239,6 +239,7 @@ namespace QuameTix.Forms
             this.b_loadXBL.JalvirixStyle = JalvirixButtonStyle.OEM;
             this.b_loadXBL.Name = "b_loadXBL";
             this.b_loadXBL.UseVisualStyleBackColor = false;
+            this.b_loadXBL.Click += new System.EventHandler(this.b_loadXBL_Click);
             // 
             // b_send
             // 

@@ -409,6 +409,28 @@ namespace QuameTix.Forms
         }
 
         /// <summary>
+        /// Open the convert load file pop up and load the file found when importing
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void b_loadXBL_Click(object sender, EventArgs e)
+        {
+            string fileToXBl = FileUtils.OpenFileDialog(
+              "",
+              FileUtils.EDialogFilter.XblFiles,
+              "Open file");
+
+            if (string.IsNullOrEmpty(fileToXBl))
+            {
+                return;
+            }
+
+            byte[] inputFile = File.ReadAllBytes(fileToXBl);
+
+            JalvirixXBL.UpdateProjectInfoFromXBL(inputFile, ref mProject);
+        }
+
+        /// <summary>
         /// Returns false and leaves the stored path unchanged when the directory does not exist.
         /// </summary>
         static bool SetSaveXblDirectoryPath(string directoryPath)
