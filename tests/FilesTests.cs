@@ -61,7 +61,20 @@ namespace QuameTix.Tests
                 main.Close();
             };
             start.Start();
-            AppDomain.CurrentDomain.ExecuteAssembly(typeof(frmMain).Assembly.Location, new string[0]);
+            // An empty HOME: settings left by earlier runs (window state in ~/.config) decide nothing.
+            string home = Environment.GetEnvironmentVariable("HOME");
+            string emptyHome = Path.Combine(Path.GetTempPath(), "home_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(emptyHome);
+            Environment.SetEnvironmentVariable("HOME", emptyHome);
+            try
+            {
+                AppDomain.CurrentDomain.ExecuteAssembly(typeof(frmMain).Assembly.Location, new string[0]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("HOME", home);
+                Directory.Delete(emptyHome, true);
+            }
             start.Dispose();
             if (failure != null)
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
