@@ -1664,6 +1664,13 @@ namespace QuameTix.Protocols.FJ
 
         private void dgv_indoorUnits_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            // A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged
+            // for a check box and runs CellValidated before it sets the cell's value, so the unit
+            // was saved with the value it had before the click.
+            if (e.ColumnIndex == COL_ENABLED)
+            {
+                dgv_indoorUnits.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            }
             // Only the "View" button column opens the advanced dialog. The header row, at -1, is
             // excluded.
             if (dgv_indoorUnits.Columns[e.ColumnIndex] is DataGridViewButtonColumn && e.RowIndex >= 0)
@@ -1678,6 +1685,13 @@ namespace QuameTix.Protocols.FJ
 
         private void dgv_outdoorUnits_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            // A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged
+            // for a check box and runs CellValidated before it sets the cell's value, so the unit
+            // was saved with the value it had before the click.
+            if (e.ColumnIndex == COL_ENABLED)
+            {
+                dgv_outdoorUnits.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            }
             if (dgv_outdoorUnits.Columns[e.ColumnIndex] is DataGridViewButtonColumn && e.RowIndex >= 0)
             {
                 using (frmAdvancedUnit frmAdvancedUnit = new frmAdvancedUnit(_airUnits[e.RowIndex + MAX_INDOORUNITS]))

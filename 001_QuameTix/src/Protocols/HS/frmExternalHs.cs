@@ -307,6 +307,19 @@ namespace QuameTix.Protocols.HS
         }
         
         /// <summary>
+        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
+        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
+        /// with the value it had before the click.
+        /// </summary>
+        private void dgv_units_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.ColumnIndex == COL_ENABLED || e.ColumnIndex == COL_PSC6RAD)
+            {
+                dgv_units.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            }
+        }
+
+        /// <summary>
         /// Applies one edit to every cell captured in `selected` at mouse-down, but only when the
         /// edited cell is in the same column as that capture. Checkbox columns get the inverse of
         /// the current cell's value, and the other columns get the text being typed.
@@ -1069,6 +1082,7 @@ namespace QuameTix.Protocols.HS
             this.dgv_units.CellMouseDown += new DataGridViewCellMouseEventHandler(this.dgv_units_CellMouseDown);
             this.dgv_units.CellMouseEnter += new DataGridViewCellEventHandler(this.dgv_units_CellMouseEnter);
             this.dgv_units.CellMouseLeave += new DataGridViewCellEventHandler(this.dgv_units_CellMouseLeave);
+            this.dgv_units.CellContentClick += new DataGridViewCellEventHandler(this.dgv_units_CellContentClick);
             this.dgv_units.CellValidated += new DataGridViewCellEventHandler(this.dgv_units_CellValidated);
             this.dgv_units.CellValidating += new DataGridViewCellValidatingEventHandler(this.dgv_units_CellValidating);
             this.dgv_units.CurrentCellDirtyStateChanged += new EventHandler(this.dgv_units_CurrentCellDirtyStateChanged);

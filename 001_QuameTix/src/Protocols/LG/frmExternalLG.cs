@@ -233,6 +233,19 @@ namespace QuameTix.Protocols.LG
         }
 
         /// <summary>
+        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
+        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
+        /// with the value it had before the click.
+        /// </summary>
+        private void dgv_units_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.ColumnIndex == COL_ENABLED)
+            {
+                dgv_units.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            }
+        }
+
+        /// <summary>
         /// This method is triggered when the content of a cell is changed in real time by the user.
         /// It controls to change the rest of cells selected to the same value.
         /// </summary>
@@ -771,6 +784,7 @@ namespace QuameTix.Protocols.LG
             this.dgv_units.CellMouseDown += new DataGridViewCellMouseEventHandler(this.dgv_units_CellMouseDown);
             this.dgv_units.CellMouseEnter += new DataGridViewCellEventHandler(this.dgv_units_CellMouseEnter);
             this.dgv_units.CellMouseLeave += new DataGridViewCellEventHandler(this.dgv_units_CellMouseLeave);
+            this.dgv_units.CellContentClick += new DataGridViewCellEventHandler(this.dgv_units_CellContentClick);
             this.dgv_units.CellValidated += new DataGridViewCellEventHandler(this.dgv_units_CellValidated);
             this.dgv_units.CellValidating += new DataGridViewCellValidatingEventHandler(this.dgv_units_CellValidating);
             this.dgv_units.CurrentCellDirtyStateChanged += new System.EventHandler(this.dgv_units_CurrentCellDirtyStateChanged);

@@ -111,6 +111,7 @@ namespace QuameTix.Protocols.MD
             this.dgv_units.RowsDefaultCellStyle = dataGridViewCellStyle4;
             this.dgv_units.RowTemplate.Height = 25;
             this.dgv_units.ShowCellToolTips = false;
+            this.dgv_units.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_units_CellContentClick);
             this.dgv_units.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgv_units_CellMouseDown);
             this.dgv_units.CellMouseEnter += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_units_CellMouseEnter);
             this.dgv_units.CellMouseLeave += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_units_CellMouseLeave);

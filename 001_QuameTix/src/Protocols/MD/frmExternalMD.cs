@@ -292,6 +292,19 @@ namespace QuameTix.Protocols.MD
             }
         }
 
+        /// <summary>
+        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
+        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
+        /// with the value it had before the click.
+        /// </summary>
+        private void dgv_units_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.ColumnIndex == COL_ENABLED)
+            {
+                dgv_units.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            }
+        }
+
         DataGridViewSelectedCellCollection selected;
         /// <summary>
         /// Applies one edit to every cell of a multi-cell selection in a single column. Single-cell

@@ -186,6 +186,7 @@ namespace QuameTix.Protocols.MH
             this.dgv_indoorUnits.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgv_indoorUnits_CellMouseDown);
             this.dgv_indoorUnits.CellMouseEnter += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_indoorUnits_CellMouseEnter);
             this.dgv_indoorUnits.CellMouseLeave += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_indoorUnits_CellMouseLeave);
+            this.dgv_indoorUnits.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_indoorUnits_CellContentClick);
             this.dgv_indoorUnits.CellValidated += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_indoorUnits_CellValidated);
             this.dgv_indoorUnits.CellValidating += new System.Windows.Forms.DataGridViewCellValidatingEventHandler(this.dgv_indoorUnits_CellValidating);
             this.dgv_indoorUnits.CurrentCellDirtyStateChanged += new System.EventHandler(this.dgv_indoorUnits_CurrentCellDirtyStateChanged);
@@ -337,6 +338,7 @@ namespace QuameTix.Protocols.MH
             this.dgv_outdoorUnits.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgv_outdoorUnits_CellMouseDown);
             this.dgv_outdoorUnits.CellMouseEnter += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_outdoorUnits_CellMouseEnter);
             this.dgv_outdoorUnits.CellMouseLeave += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_outdoorUnits_CellMouseLeave);
+            this.dgv_outdoorUnits.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_outdoorUnits_CellContentClick);
             this.dgv_outdoorUnits.CellValidated += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_outdoorUnits_CellValidated);
             this.dgv_outdoorUnits.CellValidating += new System.Windows.Forms.DataGridViewCellValidatingEventHandler(this.dgv_outdoorUnits_CellValidating);
             this.dgv_outdoorUnits.CurrentCellDirtyStateChanged += new System.EventHandler(this.dgv_outdoorUnits_CurrentCellDirtyStateChanged);

@@ -376,6 +376,19 @@ namespace QuameTix.Protocols.MH
 
         //OUTDOORS==============
 
+        /// <summary>
+        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
+        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
+        /// with the value it had before the click.
+        /// </summary>
+        private void dgv_outdoorUnits_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.ColumnIndex == COL_ENABLED)
+            {
+                dgv_outdoorUnits.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            }
+        }
+
         private void dgv_outdoorUnits_CurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
             #region Detect Multiselected cell
@@ -435,6 +448,19 @@ namespace QuameTix.Protocols.MH
         }
 
         //INDOORS
+
+        /// <summary>
+        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
+        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
+        /// with the value it had before the click.
+        /// </summary>
+        private void dgv_indoorUnits_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.ColumnIndex == COL_ENABLED)
+            {
+                dgv_indoorUnits.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            }
+        }
 
         private void dgv_indoorUnits_CurrentCellDirtyStateChanged(object sender, EventArgs e)
         {

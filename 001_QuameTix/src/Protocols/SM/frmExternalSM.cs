@@ -300,6 +300,19 @@ namespace QuameTix.Protocols.SM
             }
         }
 
+        /// <summary>
+        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
+        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
+        /// with the value it had before the click.
+        /// </summary>
+        private void dgv_units_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.ColumnIndex == COL_ENABLED)
+            {
+                dgv_units.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            }
+        }
+
         private void dgv_units_CurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
             // Holds the block of cells for a bulk edit. It is set on mouse down only when every
