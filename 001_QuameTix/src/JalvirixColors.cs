@@ -29,13 +29,9 @@ namespace QuameTix
         public static readonly Color BACK_CELL_DEFAULT = Color.White;
         public static readonly Color BACK_CELL_UPDATE = Color.Wheat;
 
-        /// <summary>
-        /// Alpha 0 makes these colours fully transparent, so the RGB values only show if the
-        /// control ignores alpha.
-        /// </summary>
-        public static readonly Color BACK_CELL_DISABLED = Color.FromArgb(0, 150, 150, 150);
+        public static readonly Color BACK_CELL_DISABLED = Color.FromArgb(255, 150, 150, 150);
         public static readonly Color FORE_CELL_ENABLED = Color.Black;
-        public static readonly Color FORE_CELL_DISABLED = Color.FromArgb(0, 150, 150, 150);
+        public static readonly Color FORE_CELL_DISABLED = Color.FromArgb(255, 150, 150, 150);
 
         public static readonly Color SIGNALS_COUNT_OK = Color.Green;
         public static readonly Color SIGNALS_COUNT_NOK = Color.Brown;
