@@ -2,17 +2,191 @@
 // opening of an OCPP project, run through the program's own forms.
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using QuameTix.Projects;
 using Xunit;
 
 namespace QuameTix.Tests
 {
-    [Collection("Forms shown in a window")]
-    public class SignalsTabTests
+    /// <summary>
+    /// The program started as `QuameTix.exe` is started, in an application domain of its own (its
+    /// main window needs the program as the entry assembly), and driven from the tests through a
+    /// <see cref="MainWindowDriver"/> living in that domain. One for the tests of a class: a
+    /// second program in the same process makes Mono's windows misbehave.
+    /// </summary>
+    public sealed class ProgramInDomain : IDisposable
     {
+        private readonly AppDomain domain;
+        private readonly Thread thread;
+
+        public ProgramInDomain()
+        {
+            string folder = Path.GetDirectoryName(new Uri(typeof(ProgramInDomain).Assembly.CodeBase).LocalPath);
+            domain = AppDomain.CreateDomain("QuameTix", null, new AppDomainSetup { ApplicationBase = folder, ConfigurationFile = Path.Combine(folder, "QuameTix.exe.config") });
+            thread = new Thread(() => domain.ExecuteAssembly(Path.Combine(folder, "QuameTix.exe"), new string[0])) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Window = (MainWindowDriver)domain.CreateInstanceAndUnwrap(typeof(MainWindowDriver).Assembly.FullName, typeof(MainWindowDriver).FullName);
+            Window.WaitForWindow(60);
+        }
+
+        public MainWindowDriver Window { get; }
+
+        public void Dispose()
+        {
+            Window.Close();
+            thread.Join(20000);
+        }
+    }
+
+    /// <summary>What the user does in the main window, done on the window's thread.</summary>
+    public sealed class MainWindowDriver : MarshalByRefObject
+    {
+        private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        private static frmMain Main => Application.OpenForms.OfType<frmMain>().FirstOrDefault();
+
+        private static T OnWindow<T>(Func<frmMain, T> job)
+        {
+            return (T)Main.Invoke(new Func<T>(() => job(Main)));
+        }
+
+        private static DataGridView Signals(frmMain main) => (DataGridView)ProjectJobs.Member(main, "dgv_signals");
+
+        /// <summary>Waits until the main window has been shown (its Load has run).</summary>
+        public void WaitForWindow(int seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (DateTime.Now < end && !(Main != null && Main.IsHandleCreated && OnWindow(main => main.Visible)))
+                Thread.Sleep(300);
+        }
+
+        /// <summary>
+        /// Waits until the window shows a project with the given number of signals (any, for -1)
+        /// and its own refresh of the grid has ended (nothing changed for a second, as a refresh
+        /// the open starts may begin a moment later); then returns "", else what it showed.
+        /// </summary>
+        public string WaitForProject(int signals, int seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            string state = "no window";
+            int unchanged = 0;
+            while (DateTime.Now < end)
+            {
+                Thread.Sleep(300);
+                if (Main == null || !Main.IsHandleCreated)
+                    continue;
+                string now = OnWindow(main => string.Join(" ", ((Control)ProjectJobs.Member(main, "ct_mainControlTab")).Visible, Signals(main).Rows.Count,
+                    ProjectJobs.Member(main, "isReadyForUpdate"), ProjectJobs.Member(main, "isLoading"), ProjectJobs.Member(main, "_threadsWaiting"),
+                    string.Join("|", Application.OpenForms.Cast<Form>().Where(f => f.Visible).Select(f => f.GetType().Name + ":" + f.Text))));
+                unchanged = now == state ? unchanged + 1 : 0;
+                state = now;
+                if (unchanged >= 3 && state.StartsWith("True " + (signals == -1 ? "" : signals + " ")) && state.Contains(" True False 0 "))
+                    return "";
+            }
+            return state;
+        }
+
+        /// <summary>The number of signal rows, or -1 when they are not numbered one after the other.</summary>
+        public int SignalRows()
+        {
+            return OnWindow(main => Signals(main).Rows.Cast<DataGridViewRow>().Select(r => Convert.ToInt32(r.Cells[0].Value)).SequenceEqual(Enumerable.Range(1, Signals(main).Rows.Count)) ? Signals(main).Rows.Count : -1);
+        }
+
+        /// <summary>Project > Open with the file chosen; false when the window did not take it.</summary>
+        public bool Open(string path)
+        {
+            return OnWindow(main =>
+            {
+                main.NeedSave = false;
+                using (ProjectJobs.AnswerDialogs(null))
+                    return (bool)typeof(frmMain).GetMethod("LoadProject", Private).Invoke(main, new object[] { path });
+            });
+        }
+
+        /// <summary>
+        /// Selects the first rows' cells of a column of the Signals tab, clicks "Enum" and, in the
+        /// dialog that opens, gives the increment and saves; then returns the column's first
+        /// values. Null when no dialog opened.
+        /// </summary>
+        public string[] EnumerateColumn(string header, int rows, int increment)
+        {
+            int column = OnWindow(main =>
+            {
+                ((TabControl)ProjectJobs.Member(main, "ct_mainControlTab")).SelectedTab = (TabPage)ProjectJobs.Member(main, "tp_signalsTab");
+                DataGridView grid = Signals(main);
+                int index = grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == header).Index;
+                grid.ClearSelection();
+                for (int row = 0; row < rows; row++)
+                    grid[index, row].Selected = true;
+                var shortcuts = ((Control)ProjectJobs.Member(main, "fl_specific_controls")).Controls.OfType<Signals_Tab_Utils>().Single();
+                main.BeginInvoke(new Action(() => shortcuts.b_enum.PerformClick()));
+                return index;
+            });
+            frmAutoEnum dialog = null;
+            for (int i = 0; i < 30 && dialog == null; i++)
+            {
+                Thread.Sleep(300);
+                dialog = OnWindow(main => Application.OpenForms.OfType<frmAutoEnum>().FirstOrDefault(f => f.Visible));
+            }
+            if (dialog == null)
+                return null;
+            OnWindow(main =>
+            {
+                ((NumericUpDown)ProjectJobs.Member(dialog, "nb_increment")).Value = increment;
+                ((Button)ProjectJobs.Member(dialog, "b_save")).PerformClick();
+                return 0;
+            });
+            WaitForProject(-1, 30);
+            return OnWindow(main => Enumerable.Range(0, rows).Select(row => Convert.ToString(Signals(main)[column, row].Value)).ToArray());
+        }
+
+        /// <summary>The addresses the project holds for the Modbus slave signals of the first rows.</summary>
+        public int[] SlaveAddresses(int rows)
+        {
+            return OnWindow(main =>
+            {
+                var slave = (QuameTix.Protocols.MB.Internal.InternalMbs)ProjectJobs.Member(ProjectJobs.Member(main, "mProject"), "mInternal");
+                return Enumerable.Range(0, rows).Select(row => slave.MbsObjects[Convert.ToInt32(Signals(main)[0, row].Value) - 1].Address).ToArray();
+            });
+        }
+
+        public void Close()
+        {
+            if (Main == null)
+                return;
+            OnWindow(main =>
+            {
+                main.NeedSave = false;
+                main.Close();
+                return 0;
+            });
+        }
+    }
+
+    [Collection("Forms shown in a window")]
+    public class SignalsTabTests : IClassFixture<ProgramInDomain>
+    {
+        private readonly MainWindowDriver window;
+
+        public SignalsTabTests(ProgramInDomain program)
+        {
+            window = program.Window;
+        }
+
+        /// <summary>A project file as the wizard leaves it: a copy of a template.</summary>
+        private static string ProjectFile(string template)
+        {
+            string folder = Path.GetDirectoryName(new Uri(typeof(IntesisProject).Assembly.CodeBase).LocalPath);
+            string path = Path.Combine(Path.GetTempPath(), "signalsTab_" + Guid.NewGuid().ToString("N") + ".ibmaps");
+            File.Copy(Path.Combine(folder, "templates", template + "-Template.tmpl"), path);
+            return path;
+        }
+
         /// <summary>
         /// A mouse click on a cell's content (a check box's box), passed to the grid as Windows
         /// Forms passes it: down, up, click.
@@ -25,6 +199,23 @@ namespace QuameTix.Tests
             foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
                 typeof(DataGridView).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { args });
             Application.DoEvents();
+        }
+
+        [Fact]
+        public void EnumButton_OpensItsDialogAndNumbersTheSelectedAddresses()
+        {
+            string path = ProjectFile("LG_AC_MBS MBS-LG");
+            try
+            {
+                Assert.True(window.Open(path));
+                Assert.Equal("", window.WaitForProject(-1, 60));
+                Assert.Equal(new[] { "0", "5", "10" }, window.EnumerateColumn("Address", 3, 5));
+                Assert.Equal(new[] { 0, 5, 10 }, window.SlaveAddresses(3));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
 
         [Fact]
@@ -43,6 +234,34 @@ namespace QuameTix.Tests
                 Assert.True(external.LinesList[0].UnitsList[1].Enabled);
                 using (DataGridView grid = AirConditioningFjHsLgMdMeTests.FillSignals(project))
                     Assert.True(grid.Rows.Count > generalSignals);
+            }
+        }
+
+        /// <summary>
+        /// An OCPP project rebuilds its signals while it opens, which starts the window's own
+        /// refresh of the grid beside the open: opened again and again, it opens each time with
+        /// the same signals.
+        /// </summary>
+        [Fact]
+        public void OcppProject_OpensInTheMainWindowEveryTime()
+        {
+            string path = ProjectFile("IBOX_MBS_OCPP MBS-OCPP");
+            try
+            {
+                Assert.True(window.Open(path));
+                Assert.Equal("", window.WaitForProject(-1, 60));
+                int signals = window.SignalRows();
+                Assert.True(signals > 100, signals.ToString());
+                for (int i = 0; i < 4; i++)
+                {
+                    Assert.True(window.Open(path), "opening " + (i + 2));
+                    Assert.Equal("", window.WaitForProject(signals, 60));
+                    Assert.Equal(signals, window.SignalRows());
+                }
+            }
+            finally
+            {
+                File.Delete(path);
             }
         }
     }

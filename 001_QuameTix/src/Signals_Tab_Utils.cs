@@ -75,7 +75,9 @@ namespace QuameTix
 
         private void b_enum_Click(object sender, EventArgs e)
         {
-            AutoEnumStruct autoEnumStruct = (AutoEnumStruct) sender;
+            AutoEnumStruct autoEnumStruct = new AutoEnumStruct();
+            autoEnumStruct.StartIndex = 0;
+            autoEnumStruct.Increment = 1;
             ApplyAutoEnum(autoEnumStruct);
         }
 
@@ -99,7 +101,9 @@ namespace QuameTix
                     return;
                 }
 
-                AutoEnumRegister.Invoke(frm.AutoEnumResult, new MyEventArgs(_dgv.SelectedCells));
+                // As for the KNX numbering, only a project that numbers its registers takes the
+                // result (BACnet-KNX shows the button but numbers no registers).
+                AutoEnumRegister?.Invoke(frm.AutoEnumResult, new MyEventArgs(_dgv.SelectedCells));
             }
             this.Parent.Focus();
         }
