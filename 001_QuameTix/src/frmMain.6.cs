@@ -566,7 +566,10 @@ namespace QuameTix
                 _loadSignalsMutex.ReleaseMutex();
                 return;
             }
-            if (dgv_signals.SelectedCells.Count > 10)
+            // The grid is read on the window's thread: a project that rebuilds its signals while it
+            // opens (OCPP) starts this load while the window is still adding its rows, and reading
+            // the grid from here then failed the open with "Collection was modified".
+            if ((int)Invoke(new Func<int>(() => dgv_signals.SelectedCells.Count)) > 10)
                 SetControlVisible(mps_loading, true);
             _threadsWaiting--;
             Thread loadingThread = new Thread(new ThreadStart(ShowLoadingForm));

@@ -504,6 +504,11 @@ namespace QuameTix
         /// </summary>
         private Boolean InitializeSignalsStructure()
         {
+            // A refresh of the grid (LoadSignals) waits while the rows are built here: a project
+            // that rebuilds its signals below (OCPP) starts one, and the window runs its calls
+            // while it adds the rows, which mixed the two loads' rows and failed the open with
+            // "Collection was modified".
+            isReadyForUpdate = false;
             try
             {
 
@@ -554,6 +559,10 @@ namespace QuameTix
                 DrabeTix.WriteError("Error loading signal structure", e);
                 MetroFramework.MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
+            }
+            finally
+            {
+                isReadyForUpdate = true;
             }
             return true;
         }
