@@ -547,6 +547,10 @@ namespace QuameTix
 
             if (!mProject.ValidateCell(e.ColumnIndex, selectedRowIndex, formattedValue, out message))
             {
+                // The edit is cancelled with the validation too: Mono ends the edit in CancelEdit
+                // and then stores the rejected value in the cell unless the validation fails, so
+                // the grid showed a value the project did not take.
+                e.Cancel = true;
                 // While the welcome panel is showing, a value that fails is thrown away without a
                 // message.
                 if (p_welcomePanel.Visible)
