@@ -22,9 +22,14 @@ namespace QuameTix.Tests
     {
         private readonly AppDomain domain;
         private readonly Thread thread;
+        private readonly string home = Environment.GetEnvironmentVariable("HOME");
+        private readonly string emptyHome = Path.Combine(Path.GetTempPath(), "home_" + Guid.NewGuid().ToString("N"));
 
         public ProgramInDomain()
         {
+            // An empty HOME: settings left by earlier runs (window state in ~/.config) decide nothing.
+            Directory.CreateDirectory(emptyHome);
+            Environment.SetEnvironmentVariable("HOME", emptyHome);
             string folder = Path.GetDirectoryName(new Uri(typeof(ProgramInDomain).Assembly.CodeBase).LocalPath);
             domain = AppDomain.CreateDomain("QuameTix", null, new AppDomainSetup { ApplicationBase = folder, ConfigurationFile = Path.Combine(folder, "QuameTix.exe.config") });
             thread = new Thread(() => domain.ExecuteAssembly(Path.Combine(folder, "QuameTix.exe"), new string[0])) { IsBackground = true };
@@ -40,6 +45,8 @@ namespace QuameTix.Tests
         {
             Window.Close();
             thread.Join(20000);
+            Environment.SetEnvironmentVariable("HOME", home);
+            Directory.Delete(emptyHome, true);
         }
     }
 
