@@ -464,8 +464,8 @@ namespace QuameTix
 				}
 			}
 
-			// Codes rejected by CheckOrderCode and not hidden return false and leave the row's
-			// visibility as it was.
+			// Codes rejected by CheckOrderCode and not hidden are shown when they hold the typed
+			// text, but never chosen for selection.
 			if (JalvirixOem.CheckOrderCode(orderCode))
 			{
 				// This is a substring match. An empty filter matches every accepted code, so every
@@ -492,8 +492,10 @@ namespace QuameTix
 				// Removing here is why ApplyFilter walks the rows from the end. Hidden codes that
 				// are not accepted by CheckOrderCode are dropped from the grid for good.
 				dgv_templates.Rows.RemoveAt(i);
+				return false;
 			}
-			return false;
+			dgv_templates.Rows[i].Visible = orderCode.Contains(templateString);
+			return orderCode.Contains(templateString);
 		}
 
 		private bool IsContainedInChilds(string parentOrderCode, string templateString)
