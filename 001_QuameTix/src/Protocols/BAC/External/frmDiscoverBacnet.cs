@@ -521,6 +521,7 @@ namespace QuameTix.Protocols.BAC.External
             _bacComm.ScannedDevice += new EventHandler(ScannedDevice);
             _bacComm.DiscoverFinished += new EventHandler(DiscoverFinished);
             _bacComm.DiscoverFailed += new EventHandler(DiscoverFailed);
+            _bacComm.ScanFailed += new EventHandler(DiscoverFailed);
             _bacComm.DiscoveredObject += new EventHandler<MyEventArgs>(DiscoveredObject);
         }
 
@@ -530,6 +531,7 @@ namespace QuameTix.Protocols.BAC.External
             _bacComm.ScannedDevice -= new EventHandler(ScannedDevice);
             _bacComm.DiscoverFinished -= new EventHandler(DiscoverFinished);
             _bacComm.DiscoverFailed -= new EventHandler(DiscoverFailed);
+            _bacComm.ScanFailed -= new EventHandler(DiscoverFailed);
             _bacComm.DiscoveredObject -= new EventHandler<MyEventArgs>(DiscoveredObject);
         }
 
@@ -631,8 +633,12 @@ namespace QuameTix.Protocols.BAC.External
             }
         }
 
+        /// <summary>
+        /// A scan or a discovery the gateway refused (its ERR line is the sender).
+        /// </summary>
         private void DiscoverFailed(object sender, EventArgs e)
         {
+            Invoke(new Action(() => MetroMessageBox.Show(this, Properties.Resources.message_fj_scanInitFail, "", MessageBoxButtons.OK, MessageBoxIcon.Information)));
         }
 
         /// <summary>
@@ -1059,8 +1065,9 @@ namespace QuameTix.Protocols.BAC.External
                     PerformDiscover(i, false);
                 }
             }
-            // Gives the last name pass time to finish before StopDiscover sets _forceStop.
-            while (_bacComm.IsWaitingInfo() && _updatingObjects)
+            // Waits, as before each device, for the last discovery and its name pass to end
+            // before StopDiscover sets _forceStop.
+            while (_bacComm.IsWaitingInfo() || !_canDiscoverNext)
             {
                 Thread.Sleep(10);
             }
