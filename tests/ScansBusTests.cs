@@ -1,0 +1,246 @@
+// Tests of the bus scan windows (M-Bus, BACnet client) opened from their Configuration forms and
+// run against the gateway stand-in, answering with the example answers files of
+// stubs/gateway/examples.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using QuameTix.Projects;
+using QuameTix.Protocols.BAC;
+using QuameTix.Protocols.BAC.External;
+using QuameTix.Protocols.MBUS;
+using QuameTix.Protocols.MBUS.External;
+using SelroTor;
+using Xunit;
+
+namespace QuameTix.Tests
+{
+    [Collection("Forms shown in a window")]
+    public class ScansBusTests
+    {
+        private static string Answers(string name)
+        {
+            string testDir = Path.GetDirectoryName(new Uri(typeof(ScansBusTests).Assembly.CodeBase).LocalPath);
+            return Path.GetFullPath(Path.Combine(testDir, "..", "..", "..", "..", "stubs", "gateway", "examples", name));
+        }
+
+        /// <summary>The gateway link as the main window connects it.</summary>
+        private static V6CommObject Connect(StandInProcess gateway)
+        {
+            var comm = new V6CommObject(true);
+            var connected = new ManualResetEventSlim();
+            comm.ConnectionStablished += (s, e) => connected.Set();
+            comm.ConnectionRefused += (s, e) => connected.Set();
+            comm.ConnectionLoss += (s, e) => { };
+            int port = int.Parse(gateway.FirstLine.Split(':', ',')[1]);
+            Assert.Equal(SelroTor.Enums.ConnectionError.OK, comm.ConnectIPTCP("127.0.0.1", port, "admin", out string error));
+            Assert.True(connected.Wait(15000) && comm.Connected, "not connected: " + error);
+            return comm;
+        }
+
+        /// <summary>
+        /// Clicks a button of a window once the timer's tick has returned, so that the message boxes
+        /// its handler shows are still answered.
+        /// </summary>
+        private static void Click(Form window, string button)
+        {
+            window.BeginInvoke(new Action(() => ProjectJobs.Press(window, button)));
+        }
+
+        /// <summary>
+        /// Presses the scan button of a Configuration form and acts as the user while it shows its
+        /// scan window of type T: every 200 ms the window is handed to step with the messages so far,
+        /// and any message box is read into the list returned and closed. After the given time every dialog is closed, so a
+        /// scan that never ends fails the test.
+        /// </summary>
+        private static List<string> Scan<T>(Form configurationForm, string button, Action<T, List<string>> step, int seconds) where T : Form
+        {
+            var messages = new List<string>();
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        if (dialog is T window && DateTime.Now < end)
+                        {
+                            step(window, messages);
+                            continue;
+                        }
+                        if (!(dialog is T))
+                            messages.Add((string)ProjectJobs.Member(dialog, "msgbox_text"));
+                        dialog.Close();
+                    }
+                };
+                timer.Start();
+                ProjectJobs.Press(configurationForm, button);
+            }
+            return messages;
+        }
+
+        /// <summary>
+        /// A project made from a template, its Configuration forms connected to the gateway stand-in
+        /// answering with the given answers file, as the main window has them once connected.
+        /// </summary>
+        private static void WithConnectedForms(string answers, string template, Action<IntesisProject, Form> body)
+        {
+            // The scan windows take the main window as their owner (Program.GetMainForm). The main
+            // window's own constructor reads the entry assembly, which the runner's AppDomain lacks,
+            // so the owner is a main window on which only its base form's constructor has run, made
+            // on the test's thread as the windows are.
+            var mainForm = typeof(frmMain).Assembly.GetType("QuameTix.Program").GetField("mainForm", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            var main = (Form)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(frmMain));
+            typeof(frmMain).BaseType.GetConstructor(Type.EmptyTypes).Invoke(main, null);
+            mainForm.SetValue(null, main);
+            using (var gateway = new StandInProcess("gateway --port 0 --password admin --answers \"" + answers + "\""))
+            {
+                V6CommObject link = Connect(gateway);
+                try
+                {
+                    IntesisProject project = ProjectJobs.FromTemplate(template, PlatformGw.KTS);
+                    using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+                    {
+                        project.InitializeExternalComms(link, externalForm, null);
+                        body(project, externalForm);
+                    }
+                }
+                finally
+                {
+                    link.Disconnect();
+                    mainForm.SetValue(null, null);
+                    main.Dispose();
+                }
+            }
+        }
+
+        [Fact]
+        public void MbusScan_AtTwoBaudRates_BringsTheMetersAndTheirRegistersIntoTheSavedProjectAndTheXbl()
+        {
+            WithConnectedForms(Answers("mbus.answers"), "IBOX_MBS_MBUS MBS-MBUS", (project, externalForm) =>
+            {
+                int stage = 0;
+                List<string> messages = Scan<frmDiscoverMbus>(externalForm, "b_scanDevices", (window, shown) =>
+                {
+                    if (stage == 0)
+                    {
+                        stage = 1;
+                        ((CheckBox)ProjectJobs.Member(window, "cb_baudrate9600")).Checked = true;
+                        Click(window, "b_scanStart");
+                    }
+                    else if (stage == 1 && !(bool)ProjectJobs.Member(window, "isScanning") && !(bool)ProjectJobs.Member(window, "isDiscovering")
+                        && ((Control)ProjectJobs.Member(window, "b_save")).Enabled)
+                    {
+                        stage = 2;
+                        Click(window, "b_save");
+                    }
+                }, 60);
+
+                // The heat meter answered at both rates, which the window warns of on saving.
+                Assert.Equal(new[] { "The M-Bus devices have different baudrates." }, messages);
+                IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+                var mbus = (ExternalMbus)ProjectJobs.Member(parsed, "mExternal");
+                Assert.Equal(new[] { "12345678", "87654321" }, mbus.MbusDevices.Where(x => x.Enabled).Select(x => x.Identifier));
+                Assert.Equal(new[] { "0:0", "0:1", "0:2", "1:0", "1:1" },
+                    mbus.MbusObjects.Where(x => x.Code == MbusCode.MEASURE).Select(x => x.DeviceIndex + ":" + x.Register));
+                string xbl = BitConverter.ToString(JalvirixXBL.GenerateXBLFile(parsed, null));
+                Assert.Contains("12-34-56-78", xbl);
+                Assert.Contains("87-65-43-21", xbl);
+            });
+        }
+
+        [Fact]
+        public void BacnetDiscoverDevices_NamesTheObjectsOfEveryDeviceUpToTheLast()
+        {
+            WithConnectedForms(Answers("bacnet.answers"), "IBOX_MBS_BAC MBS-BACNET", (project, externalForm) =>
+            {
+                int stage = 0;
+                Scan<frmDiscoverBacnet>(externalForm, "b_scanDevices", (window, shown) =>
+                {
+                    var devices = (List<BACnetScannedDevice>)ProjectJobs.Member(window, "_scannedDevices");
+                    if (stage == 0 && devices.Count == 2)
+                    {
+                        stage = 1;
+                        Click(window, "b_discoverAll");
+                    }
+                    else if (stage == 1 && devices.All(x => x.Objects.Count == 3 && x.Objects.All(o => o.Description != ""))
+                        && ((Control)ProjectJobs.Member(window, "b_discoverAll")).Text == "Discover devices")
+                    {
+                        stage = 2;
+                        Click(window, "b_save");
+                    }
+                }, 60);
+
+                IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+                var client = (ExternalBacNet)ProjectJobs.Member(parsed, "mExternal");
+                Assert.Equal(new[] { "Boiler plant", "Chiller plant" }, client.BacDevices.Select(x => x.Name));
+                // The signals take the objects' names as their descriptions.
+                DataGridView grid = ProjectJobs.Grid(parsed);
+                int description = grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == "Description").Index;
+                Assert.Equal(new[] { "Supply temperature", "Setpoint", "Pump command", "Return temperature", "Setpoint", "Alarm" },
+                    grid.Rows.Cast<DataGridViewRow>().Where(x => !x.IsNewRow).Skip(2).Select(x => x.Cells[description].Value));
+                Assert.NotNull(JalvirixXBL.GenerateXBLFile(parsed, null));
+            });
+        }
+
+        [Fact]
+        public void BacnetExplore_RefusedByTheGateway_ShowsTheProgramsMessageInTheWindow()
+        {
+            string answers = Path.GetTempFileName();
+            File.WriteAllLines(answers, new[]
+            {
+                "1BC:CMD:MEDIA?          1BC:CMD:MEDIA:IP",
+                "1BC:CMD:STARTLISTENING  wait 200",
+                "1BC:CMD:STARTLISTENING  1BC:CMD:ERR",
+                "1BC:CMD:BUSSCAN         1BC:CMD:ERR",
+            });
+            try
+            {
+                WithConnectedForms(answers, "IBOX_MBS_BAC MBS-BACNET", (project, externalForm) =>
+                {
+                    bool closed = false;
+                    List<string> messages = Scan<frmDiscoverBacnet>(externalForm, "b_scanDevices", (window, shown) =>
+                    {
+                        if (shown.Count > 0 && !closed)
+                        {
+                            closed = true;
+                            Click(window, "b_cancel");
+                        }
+                    }, 20);
+
+                    Assert.Equal(new[] { "Unable to start the scan." }, messages);
+                });
+            }
+            finally
+            {
+                File.Delete(answers);
+            }
+        }
+
+        [Fact]
+        public void NewProjectWizardFilter_AfterAnEarlierFilter_ListsOnlyTemplatesHoldingTheText()
+        {
+            string folder = Path.Combine(Path.GetDirectoryName(new Uri(typeof(IntesisProject).Assembly.CodeBase).LocalPath), "templates");
+            const System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            using (var selector = new frmGatewaySelector(null))
+            {
+                selector.EnableNextButton += (s, e) => { };
+                // The templates as the wizard's Load reads them from the folder beside the program.
+                typeof(frmGatewaySelector).GetField("_templates", any).SetValue(selector, new List<TemplateProject>());
+                foreach (string file in Directory.GetFiles(folder))
+                    typeof(frmGatewaySelector).GetMethod("LoadTemplateInformation", any).Invoke(selector, new object[] { file });
+                typeof(frmGatewaySelector).GetMethod("LoadTemplates", any).Invoke(selector, null);
+                Control filter = selector.Controls.Find("tb_filter", true)[0];
+                var grid = (DataGridView)selector.Controls.Find("dgv_templates", true)[0];
+
+                filter.Text = "LG";
+                filter.Text = "MBUS";
+
+                List<string> listed = grid.Rows.Cast<DataGridViewRow>().Where(x => x.Visible).Select(x => x.Cells[4].Value.ToString()).ToList();
+                Assert.All(listed, code => Assert.Contains("MBUS", code.ToUpperInvariant()));
+            }
+        }
+    }
+}
