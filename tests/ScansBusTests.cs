@@ -1,6 +1,6 @@
 // Tests of the bus scan windows (M-Bus, BACnet client) opened from their Configuration forms and
 // run against the gateway stand-in, answering with the example answers files of
-// stubs/gateway/examples.
+// stubs/gateway/examples, and of the new-project wizard's template filter.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -51,9 +51,9 @@ namespace QuameTix.Tests
 
         /// <summary>
         /// Presses the scan button of a Configuration form and acts as the user while it shows its
-        /// scan window of type T: every 200 ms the window is handed to step with the messages so far,
-        /// and any message box is read into the list returned and closed. After the given time every dialog is closed, so a
-        /// scan that never ends fails the test.
+        /// scan window of type T: every 200 ms the window is handed to step with the messages so
+        /// far, and any message box is read into the list returned and closed. After the given time
+        /// every dialog is closed, so a scan that never ends fails the test.
         /// </summary>
         private static List<string> Scan<T>(Form configurationForm, string button, Action<T, List<string>> step, int seconds) where T : Form
         {
