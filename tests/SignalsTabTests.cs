@@ -1,5 +1,6 @@
-// The Signals tab's shortcut buttons, the units tables of the air-conditioning forms and the
-// opening of an OCPP project, run through the program's own forms.
+// The Signals tab's shortcut buttons, the units tables of the air-conditioning forms, a check
+// box ticked in the Signals grid and the opening of an OCPP project, run through the program's
+// own forms.
 using System;
 using System.Drawing;
 using System.IO;
@@ -162,6 +163,40 @@ namespace QuameTix.Tests
             });
         }
 
+        /// <summary>
+        /// Signals tab: "Insert rows" with the given number; then waits as <see cref="WaitForProject"/>.
+        /// </summary>
+        public string InsertRows(int rows)
+        {
+            OnWindow(main =>
+            {
+                ((TabControl)ProjectJobs.Member(main, "ct_mainControlTab")).SelectedTab = (TabPage)ProjectJobs.Member(main, "tp_signalsTab");
+                ((NumericUpDown)ProjectJobs.Member(main, "n_rowsAdd")).Value = rows;
+                ((Button)ProjectJobs.Member(main, "b_insertMultipleRows")).PerformClick();
+                return 0;
+            });
+            return WaitForProject(rows, 60);
+        }
+
+        /// <summary>
+        /// A mouse click on the Cyclic box of each given row, then on the first cell of the last
+        /// row (which ends the edit); returns what the project's PROFINET signals hold as cyclic.
+        /// </summary>
+        public bool[] TickCyclic(params int[] rows)
+        {
+            return OnWindow(main =>
+            {
+                DataGridView grid = Signals(main);
+                int column = grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == "Cyclic").Index;
+                grid.FirstDisplayedScrollingColumnIndex = column;
+                foreach (int row in rows)
+                    SignalsTabTests.Click(grid, column, row);
+                SignalsTabTests.Click(grid, 0, grid.Rows.Count - 1);
+                var prt = (QuameTix.Protocols.PRT.External.ExternalPrt)ProjectJobs.Member(ProjectJobs.Member(main, "mProject"), "mExternal");
+                return prt.PrtObjects.Select(o => o.IsCyclic).ToArray();
+            });
+        }
+
         public void Close()
         {
             if (Main == null)
@@ -241,6 +276,26 @@ namespace QuameTix.Tests
                 Assert.True(external.LinesList[0].UnitsList[1].Enabled);
                 using (DataGridView grid = AirConditioningFjHsLgMdMeTests.FillSignals(project))
                     Assert.True(grid.Rows.Count > generalSignals);
+            }
+        }
+
+        /// <summary>
+        /// In a BACnet-PROFINET project, a Cyclic box ticked with the mouse in the Signals grid
+        /// reaches the project's PROFINET signals, which the UDT and the offsets are made from.
+        /// </summary>
+        [Fact]
+        public void CyclicTickedInTheGrid_ReachesTheProject()
+        {
+            string path = ProjectFile("IBOX_BAC_PRT BACNET-PROFINET");
+            try
+            {
+                Assert.True(window.Open(path));
+                Assert.Equal("", window.InsertRows(3));
+                Assert.Equal(new[] { false, true, true }, window.TickCyclic(1, 2));
+            }
+            finally
+            {
+                File.Delete(path);
             }
         }
 

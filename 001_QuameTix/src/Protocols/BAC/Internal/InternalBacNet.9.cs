@@ -224,9 +224,14 @@ namespace QuameTix.Protocols.BAC.Internal
         /// Whether a value edited on the first selected row may also be written to rowIndex. The
         /// type and units need the caller's permission, a state text only goes to objects of
         /// the same kind as the first row, and the value must be allowed for that row's object.
+        /// A column past the server's own belongs to the other protocol, which checks it.
         /// </summary>
         internal bool CheckThisValue(int firstRowIndex, int rowIndex, object value, int columnIndex, bool allowChangeType = false, bool allowChangeUnits = false)
         {
+            if (columnIndex >= ColumnsCount)
+            {
+                return true;
+            }
             if (columnIndex == COL_BACTYPE && !allowChangeType)
             {
                 return false;
