@@ -408,7 +408,7 @@ namespace QuameTix.Protocols.LG
             }
             else
             {
-                MetroMessageBox.Show(this, Resources.warning_maxUnits, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MetroMessageBox.Show(this, string.Format(Resources.warning_maxUnits, _unitsLimit), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 
