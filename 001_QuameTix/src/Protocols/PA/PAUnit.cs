@@ -33,6 +33,7 @@ namespace QuameTix.Protocols.PA
             IsMaster = baseObject.IsMaster;
             Type = baseObject.Type;
             MeterIndex = baseObject.MeterIndex;
+            CCAddress = baseObject.CCAddress;
         }
 
         /// <summary>
