@@ -65,6 +65,8 @@ namespace StandIns
         public string Platform { get; set; }
         /// <summary>The compatibility id (INFO:COMPID), the firmware the gateway takes; none when null.</summary>
         public string CompatibilityId { get; set; }
+        /// <summary>The application id of a 700 Series gateway (INFO:APPID); none when null.</summary>
+        public string ApplicationId { get; set; }
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
         public bool AnswersDiscovery => discoverySockets.Count > 0;
 
@@ -223,6 +225,8 @@ namespace StandIns
                 yield return "INFO:PLATFORM:" + Platform;
             if (CompatibilityId != null)
                 yield return "INFO:COMPID:" + CompatibilityId;
+            if (ApplicationId != null)
+                yield return "INFO:APPID:" + ApplicationId;
             yield return "INFO:APPVERSION:" + appVersion;
             if (rcVersion != null)
                 yield return "INFO:RC:" + rcVersion;
