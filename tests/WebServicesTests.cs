@@ -100,6 +100,16 @@ namespace QuameTix.Tests
             return timer;
         }
 
+        /// <summary>
+        /// The download dialog's WebClient hands its end back through the thread's
+        /// synchronization context: the window's own, as on the program's window thread (the
+        /// test runner's context ran it on another thread, and the dialog sometimes never closed).
+        /// </summary>
+        private static void OnWindowThread()
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+        }
+
         /// <summary>A text of the program's resources.</summary>
         private static string Message(string name)
         {
@@ -128,6 +138,7 @@ namespace QuameTix.Tests
             // As the firmware window's Check firmware update does for a gateway running
             // IBOX-BAC-KNX 1.0.0 (compatibility id 1): its FirmwareAvailable handler shows the
             // offer and, accepted, downloads the firmware, which the window then loads.
+            OnWindowThread();
             var server = new JalvirixServer();
             Version offered = null;
             Firmware firmware = null;
@@ -163,6 +174,7 @@ namespace QuameTix.Tests
             TemplateApiListModel chosen = Assert.Single(templates);
 
             string file = Path.Combine(Path.GetTempPath(), "temp.tmplt");
+            OnWindowThread();
             using (var download = new frmDownloadUpdateDlg(chosen.file, false, file))
                 Assert.Equal(DialogResult.OK, download.ShowDialog());
 
