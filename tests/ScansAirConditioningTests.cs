@@ -32,12 +32,6 @@ namespace QuameTix.Tests
             typeof(frmMain).Assembly.GetType("QuameTix.Program").GetField("mainForm", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, main);
         }
 
-        private static string Answers(string file)
-        {
-            string testDir = Path.GetDirectoryName(new Uri(typeof(ScansAirConditioningTests).Assembly.CodeBase).LocalPath);
-            return Path.GetFullPath(Path.Combine(testDir, "..", "..", "..", "..", "stubs", "gateway", "examples", file));
-        }
-
         /// <summary>
         /// Opens the scan window with the external form's button and, while it is shown, clicks
         /// Start, waits for the units found to fill it and clicks Save, as a user does; message
@@ -121,20 +115,9 @@ namespace QuameTix.Tests
         [InlineData("FJ_AC_MBS MBS-FUJITSU", "fj.answers", "b_discoverUnitsRtAir", false, 3)]
         public void ScanFromTheBrandsConfigurationForm_BringsTheUnitsFoundIntoTheProjectItsFileAndXbl(string template, string answers, string button, bool deep, int units)
         {
-            using (var gateway = new StandInProcess("gateway --port 0 --password admin --answers \"" + Answers(answers) + "\""))
+            using (var gateway = new StandInProcess("gateway --port 0 --password admin --answers \"" + ScansBusTests.Answers(answers) + "\""))
             {
-                var comm = new V6CommObject(true);
-                var connected = new ManualResetEventSlim();
-                comm.ConnectionStablished += (s, e) => connected.Set();
-                comm.ConnectionRefused += (s, e) => connected.Set();
-                comm.ConnectionLoss += (s, e) => { };
-                int port = int.Parse(gateway.FirstLine.Split(':', ',')[1]);
-                // Connected from a thread with no synchronization context: the link's reading
-                // worker (a BackgroundWorker) ends there, not on the forms' message loop, which no
-                // longer runs once the test is over.
-                string connectError = null;
-                Assert.Equal(SelroTor.Enums.ConnectionError.OK, System.Threading.Tasks.Task.Run(() => comm.ConnectIPTCP("127.0.0.1", port, "admin", out connectError)).Result);
-                Assert.True(connected.Wait(15000) && comm.Connected, "not connected: " + connectError);
+                V6CommObject comm = ScansBusTests.Connect(gateway);
                 try
                 {
                     IntesisProject project = ProjectJobs.FromTemplate(template, PlatformGw.NONE);

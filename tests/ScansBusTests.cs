@@ -20,14 +20,14 @@ namespace QuameTix.Tests
     [Collection("Forms shown in a window")]
     public class ScansBusTests
     {
-        private static string Answers(string name)
+        internal static string Answers(string name)
         {
             string testDir = Path.GetDirectoryName(new Uri(typeof(ScansBusTests).Assembly.CodeBase).LocalPath);
             return Path.GetFullPath(Path.Combine(testDir, "..", "..", "..", "..", "stubs", "gateway", "examples", name));
         }
 
         /// <summary>The gateway link as the main window connects it.</summary>
-        private static V6CommObject Connect(StandInProcess gateway)
+        internal static V6CommObject Connect(StandInProcess gateway)
         {
             var comm = new V6CommObject(true);
             var connected = new ManualResetEventSlim();
@@ -35,7 +35,11 @@ namespace QuameTix.Tests
             comm.ConnectionRefused += (s, e) => connected.Set();
             comm.ConnectionLoss += (s, e) => { };
             int port = int.Parse(gateway.FirstLine.Split(':', ',')[1]);
-            Assert.Equal(SelroTor.Enums.ConnectionError.OK, comm.ConnectIPTCP("127.0.0.1", port, "admin", out string error));
+            // Connected from a thread with no synchronization context: the link's reading
+            // worker (a BackgroundWorker) ends there, not on the forms' message loop, which no
+            // longer runs once the test is over.
+            string error = null;
+            Assert.Equal(SelroTor.Enums.ConnectionError.OK, System.Threading.Tasks.Task.Run(() => comm.ConnectIPTCP("127.0.0.1", port, "admin", out error)).Result);
             Assert.True(connected.Wait(15000) && comm.Connected, "not connected: " + error);
             return comm;
         }
