@@ -102,12 +102,29 @@ namespace QuameTix.Tests
 
         /// <summary>
         /// The download dialog's WebClient hands its end back through the thread's
-        /// synchronization context: the window's own, as on the program's window thread (the
-        /// test runner's context ran it on another thread, and the dialog sometimes never closed).
+        /// synchronization context, which brings it to the program's window thread. Mono's
+        /// Windows Forms context posts to the thread that made the first one: in a test run an
+        /// earlier test's thread, which no longer runs messages, so the dialog sometimes never
+        /// closed. This one posts to the test's thread, where the dialog runs.
         /// </summary>
         private static void OnWindowThread()
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            SynchronizationContext.SetSynchronizationContext(new ThisThreadContext());
+        }
+
+        private sealed class ThisThreadContext : SynchronizationContext
+        {
+            private readonly Control control = new Control();
+
+            public ThisThreadContext()
+            {
+                control.CreateControl();
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                control.BeginInvoke(d, state);
+            }
         }
 
         /// <summary>A text of the program's resources.</summary>
