@@ -103,27 +103,33 @@ namespace QuameTix.Tests
         /// <summary>
         /// The download dialog's WebClient hands its end back through the thread's
         /// synchronization context, which brings it to the program's window thread. Mono's
-        /// Windows Forms context posts to the thread that made the first one: in a test run an
-        /// earlier test's thread, which no longer runs messages, so the dialog sometimes never
-        /// closed. This one posts to the test's thread, where the dialog runs.
+        /// Windows Forms context, which each new control puts in place, posts to the thread that
+        /// made the first one: in a test run an earlier test's thread, which no longer runs
+        /// messages, so the dialog sometimes never closed. While this one is in place, it posts to
+        /// the test's thread, where the dialog runs.
         /// </summary>
-        private static void OnWindowThread()
-        {
-            SynchronizationContext.SetSynchronizationContext(new ThisThreadContext());
-        }
-
-        private sealed class ThisThreadContext : SynchronizationContext
+        private sealed class WindowThreadContext : SynchronizationContext, IDisposable
         {
             private readonly Control control = new Control();
+            private readonly SynchronizationContext previous = Current;
 
-            public ThisThreadContext()
+            public WindowThreadContext()
             {
                 control.CreateControl();
+                WindowsFormsSynchronizationContext.AutoInstall = false;
+                SetSynchronizationContext(this);
             }
 
             public override void Post(SendOrPostCallback d, object state)
             {
                 control.BeginInvoke(d, state);
+            }
+
+            public void Dispose()
+            {
+                SetSynchronizationContext(previous);
+                WindowsFormsSynchronizationContext.AutoInstall = true;
+                control.Dispose();
             }
         }
 
@@ -155,7 +161,6 @@ namespace QuameTix.Tests
             // As the firmware window's Check firmware update does for a gateway running
             // IBOX-BAC-KNX 1.0.0 (compatibility id 1): its FirmwareAvailable handler shows the
             // offer and, accepted, downloads the firmware, which the window then loads.
-            OnWindowThread();
             var server = new JalvirixServer();
             Version offered = null;
             Firmware firmware = null;
@@ -165,7 +170,8 @@ namespace QuameTix.Tests
                 firmware = (Firmware)e.Args[0];
                 typeof(JalvirixServer).GetMethod("DownloadFirmwareFromServer", ANY).Invoke(server, new object[] { offered, firmware });
             };
-            Assert.True((bool)typeof(JalvirixServer).GetMethod("DownloadFirmwareIfNeed", ANY).Invoke(server, new object[] { "1.0.0", null, "1", null, false, false }));
+            using (new WindowThreadContext())
+                Assert.True((bool)typeof(JalvirixServer).GetMethod("DownloadFirmwareIfNeed", ANY).Invoke(server, new object[] { "1.0.0", null, "1", null, false, false }));
 
             Assert.Equal(new Version(1, 2, 0), offered);
             Assert.Equal("BACnet server - KNX: faster start-up.", firmware.Description);
@@ -191,7 +197,7 @@ namespace QuameTix.Tests
             TemplateApiListModel chosen = Assert.Single(templates);
 
             string file = Path.Combine(Path.GetTempPath(), "temp.tmplt");
-            OnWindowThread();
+            using (new WindowThreadContext())
             using (var download = new frmDownloadUpdateDlg(chosen.file, false, file))
                 Assert.Equal(DialogResult.OK, download.ShowDialog());
 
