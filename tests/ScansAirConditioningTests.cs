@@ -26,10 +26,15 @@ namespace QuameTix.Tests
             // The scan windows are owned by the main window (Program.GetMainForm), which calls the
             // user32 stand-in and which a test host cannot build (it reads the entry assembly):
             // a bare window of its type owns them.
+            // The window's constructor puts Mono's Windows Forms context on the runner's thread, out
+            // of any test: the runner's context of the next test would hand its posts to it, and
+            // they would wait for a message loop that no longer runs. The thread keeps its own.
+            SynchronizationContext context = SynchronizationContext.Current;
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(RootTests).TypeHandle);
             var main = (frmMain)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(frmMain));
             typeof(MetroFramework.Forms.MetroForm).GetConstructor(Type.EmptyTypes).Invoke(main, null);
             typeof(frmMain).Assembly.GetType("QuameTix.Program").GetField("mainForm", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, main);
+            SynchronizationContext.SetSynchronizationContext(context);
         }
 
         /// <summary>

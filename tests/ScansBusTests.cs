@@ -35,11 +35,16 @@ namespace QuameTix.Tests
             comm.ConnectionRefused += (s, e) => connected.Set();
             comm.ConnectionLoss += (s, e) => { };
             int port = int.Parse(gateway.FirstLine.Split(':', ',')[1]);
-            // Connected from a thread with no synchronization context: the link's reading
-            // worker (a BackgroundWorker) ends there, not on the forms' message loop, which no
-            // longer runs once the test is over.
+            // Connected from a new thread, which has no synchronization context: the link's
+            // reading worker (a BackgroundWorker) ends there, not on the forms' message loop, which
+            // no longer runs once the test is over. (A task waited for may run on the waiting
+            // thread itself.)
             string error = null;
-            Assert.Equal(SelroTor.Enums.ConnectionError.OK, System.Threading.Tasks.Task.Run(() => comm.ConnectIPTCP("127.0.0.1", port, "admin", out error)).Result);
+            var result = SelroTor.Enums.ConnectionError.NO_RESPONSE;
+            var connecting = new Thread(() => result = comm.ConnectIPTCP("127.0.0.1", port, "admin", out error));
+            connecting.Start();
+            connecting.Join();
+            Assert.Equal(SelroTor.Enums.ConnectionError.OK, result);
             Assert.True(connected.Wait(15000) && comm.Connected, "not connected: " + error);
             return comm;
         }
