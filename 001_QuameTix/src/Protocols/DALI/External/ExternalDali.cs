@@ -749,6 +749,7 @@ namespace QuameTix.Protocols.DALI.External
                         ecgArray.Items[idEcg].Add(colourTypeNode);
                     }
                 }
+                idEcg++;
             }
             ecgsNode.Items.Add(ecgArray);
 
