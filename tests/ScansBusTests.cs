@@ -1,4 +1,4 @@
-// Tests of the bus scan windows (M-Bus, BACnet client) opened from their Configuration forms and
+// Tests of the bus scan windows (M-Bus, BACnet client, DALI) opened from their Configuration forms and
 // run against the gateway stand-in, answering with the example answers files of
 // stubs/gateway/examples, and of the new-project wizard's template filter.
 using System;
@@ -10,6 +10,8 @@ using System.Windows.Forms;
 using QuameTix.Projects;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.External;
+using QuameTix.Protocols.DALI;
+using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.MBUS;
 using QuameTix.Protocols.MBUS.External;
 using SelroTor;
@@ -220,6 +222,88 @@ namespace QuameTix.Tests
                     }, 20);
 
                     Assert.Equal(new[] { "Unable to start the scan." }, messages);
+                });
+            }
+            finally
+            {
+                File.Delete(answers);
+            }
+        }
+
+        [Fact]
+        public void DaliScan_ThreeGearLinkedAndTicked_AreInTheProjectFileAndEachInItsOwnXblEntry()
+        {
+            WithConnectedForms(Answers("dali.answers"), "IBOX_KNX_DALI (0) KNX-DALI", (project, externalForm) =>
+            {
+                int stage = 0;
+                List<string> messages = Scan<frmDiscoverDali>(externalForm, "b_scanDALI", (window, shown) =>
+                {
+                    var scanned = (List<List<DaliScannedECG>>)ProjectJobs.Member(window, "_scannedECGs");
+                    if (stage == 0)
+                    {
+                        stage = 1;
+                        Click(window, "b_refresh");
+                    }
+                    else if (stage == 1 && scanned[0].Count == 3 && ((Control)ProjectJobs.Member(window, "b_save")).Enabled)
+                    {
+                        stage = 2;
+                        var list = (DataGridView)ProjectJobs.Member(window, "dgv_scanList");
+                        for (int i = 0; i < 3; i++)
+                            list.Rows[i].Selected = true;
+                        Click(window, "b_linkMultiECG");
+                        Click(window, "b_save");
+                    }
+                }, 60);
+                // The link offers to read the gear's parameters from the bus; the answer is no.
+                Assert.Equal(new[] { "Do you want to get the ECG parameters?" }, messages);
+
+                var tree = (TreeView)ProjectJobs.Member(externalForm, "tv_devices");
+                foreach (TreeNode gear in tree.Nodes[0].Nodes[0].Nodes)
+                    gear.Checked = true;
+                IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+                var dali = (ExternalDali)ProjectJobs.Member(parsed, "mExternal");
+                Assert.Equal(new[] { 0, 1, 2 }, dali.PortsList[0].EcgList.Where(x => x.Enabled).Select(x => x.ShortAddress));
+                Assert.NotNull(JalvirixXBL.GenerateXBLFile(parsed, null));
+                Assert.True(parsed.CreateExternalXBLNode(out XblNode protocol, out string message), message);
+                var ports = (XblArray)((XblNode)protocol.Items.Single(x => x.tagId == (uint)IOTags.Ports)).Items[0];
+                var ecgs = (XblArray)((XblNode)ports.Items[0].Single(x => x.tagId == (uint)IOTags.Ecgs)).Items[0];
+                Assert.Equal(new[] { 0, 1, 2 }, ecgs.Items.Select(x => (int)x.Single(n => n.tagId == (uint)IOTags.ShortAddress).rawContent[0]));
+            });
+        }
+
+        [Fact]
+        public void DaliScan_RefusedByTheGateway_ReturnsTheWindowToReady()
+        {
+            string answers = Path.GetTempFileName();
+            File.WriteAllLines(answers, new[]
+            {
+                "1DL:CMD:A:BUSSCAN  wait 300",
+                "1DL:CMD:A:BUSSCAN  1DL:CMD:ERR",
+            });
+            try
+            {
+                WithConnectedForms(answers, "IBOX_KNX_DALI (0) KNX-DALI", (project, externalForm) =>
+                {
+                    int stage = 0;
+                    bool ready = false;
+                    List<string> messages = Scan<frmDiscoverDali>(externalForm, "b_scanDALI", (window, shown) =>
+                    {
+                        if (stage == 0)
+                        {
+                            stage = 1;
+                            Click(window, "b_refresh");
+                        }
+                        else if (stage == 1 && shown.Count > 0)
+                        {
+                            stage = 2;
+                            ready = ((Control)ProjectJobs.Member(window, "b_scan")).Text == "Scan" && ((Control)ProjectJobs.Member(window, "b_save")).Enabled
+                                && ((Control)ProjectJobs.Member(window, "l_configuredScan")).Text == "Scan status";
+                            Click(window, "b_cancel");
+                        }
+                    }, 20);
+
+                    Assert.Equal(new[] { "Unable to start the scan." }, messages);
+                    Assert.True(ready);
                 });
             }
             finally

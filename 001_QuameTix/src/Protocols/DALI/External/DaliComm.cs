@@ -185,9 +185,9 @@ namespace QuameTix.Protocols.DALI.External
             foreach (string line in lines)
             {
                 #region scan ECG
-                // The START modes only wait for the gateway's "1DL:CMD:OK" acknowledgement; once
-                // switched, the same line also reaches the scan handlers below, which ignore it
-                // because it carries no BUSSCAN/IBUSSCAN data.
+                // The START modes wait for the gateway's acknowledgement: "1DL:CMD:ERR" returns to
+                // IDLE and raises ScanECGNOK; on "1DL:CMD:OK" the same line also reaches the scan
+                // handlers below, which ignore it because it carries no BUSSCAN/IBUSSCAN data.
                 if (this.workMode == DaliCommMode.SCAN_START_ECG)
                 {
                     SetScanningECGMode(line);
@@ -748,6 +748,11 @@ namespace QuameTix.Protocols.DALI.External
                 // ManageScanLineReceivedECG must never run before this.
                 this._scannedECGs = new List<DaliScannedECG>();
             }
+            else if (line.Contains("1DL:CMD:ERR"))
+            {
+                this.workMode = DaliCommMode.IDLE;
+                ScanECGNOK(null, new EventArgs());
+            }
         }
 
         private void SetScanningInstMode(string line)
@@ -755,6 +760,11 @@ namespace QuameTix.Protocols.DALI.External
             if (line.Contains("1DL:CMD:OK"))
             {
                 this.workMode = DaliCommMode.SCAN_INST;
+            }
+            else if (line.Contains("1DL:CMD:ERR"))
+            {
+                this.workMode = DaliCommMode.IDLE;
+                ScanECGNOK(null, new EventArgs());
             }
         }
 

@@ -587,12 +587,23 @@ namespace QuameTix.Protocols.DALI.External
             _isGetInst = false;
         }
 
+        /// <summary>
+        /// The gateway refused a scan command: the window leaves its scanning state as when a scan
+        /// cannot start.
+        /// </summary>
         private void ScanFailed(object sender, EventArgs e)
         {
             // Only the ECG results of the selected port are dropped. Its instance results are kept
             // and still count in the scanned label.
             _scannedECGs[_selectedPort] = new List<DaliScannedECG>();
             LoadScannedDevicesInTable(_selectedPort, -1);
+            EnableAllForScanning(true, true, true);
+            SetTextInLabel(this.l_configuredScan, Resources.discover_l_statusScan);
+            SetTextInLabel(this.l_countScanned, GetScannedCountString(_scannedECGs[_selectedPort], _scannedInstances[_selectedPort]));
+            this.Invoke(new Action(delegate ()
+            {
+                MetroFramework.MetroMessageBox.Show(this, Resources.msg_cms_unableStartSCAN, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }));
         }
 
         private void ScannedECG(object sender, EventArgs e)
