@@ -251,12 +251,13 @@ namespace QuameTix.Tests
     public class PrtProjectTests
     {
         [Fact]
-        public void BacnetProfinet_UdtButton_WritesTheCyclicSignalsForThePlc()
+        public void BacnetProfinet_UdtAndTagButtons_WriteTheCyclicSignalsForThePlc()
         {
             QuameTix.Projects.IntesisProject project = ProjectJobs.Create("BACnet Server", "PROFINET", PlatformGw.KTS);
             var server = (QuameTix.Protocols.BAC.Internal.InternalBacNet)ProjectJobs.Member(project, "mInternal");
             var prt = (ExternalPrt)ProjectJobs.Member(project, "mExternal");
             string path = Path.Combine(Path.GetTempPath(), "prt-" + Guid.NewGuid().ToString("N") + ".udt");
+            string tags = Path.ChangeExtension(path, ".xlsx");
             using (ProjectJobs.ShowForms(project, out _, out System.Windows.Forms.Form externalForm))
             {
                 project.CreateNewRow();
@@ -264,21 +265,33 @@ namespace QuameTix.Tests
                 server.BacObjects[0].Active = true;
                 server.BacObjects[1].Active = true;
                 prt.PrtObjects[0].IsCyclic = true;
+                // The signals grid, as the main window fills it, places the signals in the data.
+                ProjectJobs.Grid(project).Dispose();
 
                 using (ProjectJobs.AnswerDialogs(path))
                     ProjectJobs.Press(externalForm, "b_exportUDT");
+                using (ProjectJobs.AnswerDialogs(tags))
+                    ProjectJobs.Press(externalForm, "b_exportTAG");
             }
             try
             {
-                // New signals are outputs of the gateway; only the cyclic one is in the structure.
+                // New signals are binary outputs of the gateway (Boolean); only the cyclic one is
+                // in the structure and the tag list.
                 string udt = File.ReadAllText(path);
                 string outputs = udt.Substring(udt.IndexOf("IBOX-BAC-PRT_Outputs"));
-                Assert.Contains("\"" + server.BacObjects[0].Name + "\"", outputs);
+                Assert.Contains("\"" + server.BacObjects[0].Name + "\" : Bool;", outputs);
                 Assert.DoesNotContain(server.BacObjects[1].Name, udt);
+                using (var workbook = new ClosedXML.Excel.XLWorkbook(tags))
+                {
+                    var rows = workbook.Worksheet("PLC Tags").RowsUsed().Skip(1).ToList();
+                    Assert.Equal(new[] { "Tag_" + server.BacObjects[0].Name, "IBOX-BAC-PRT", "Bool", "%Q0.0" },
+                        rows.Single().Cells(1, 4).Select(x => x.GetString()));
+                }
             }
             finally
             {
                 File.Delete(path);
+                File.Delete(tags);
             }
         }
 

@@ -225,8 +225,7 @@ namespace QuameTix.Protocols.PRT
                     value = value + "Q";
                 }
 
-                // Other types, ABP_BOOL included, get no size letter or offset, so just "%I" or
-                // "%Q" is returned.
+                // Other types get no size letter or offset, so just "%I" or "%Q" is returned.
                 switch (obj.DataType)
                 {
                     case AbDataType.ABP_UINT16:
@@ -235,6 +234,7 @@ namespace QuameTix.Protocols.PRT
                     case AbDataType.ABP_FLOAT:
                         value = value + "D" + byteOffset;
                         break;
+                    case AbDataType.ABP_BOOL:
                     case AbDataType.ABP_BIT1:
                         value = value + byteOffset + "." + bitOffset;
                         break;
@@ -259,6 +259,7 @@ namespace QuameTix.Protocols.PRT
          
                 case AbDataType.ABP_FLOAT:
                     return "Real";
+                case AbDataType.ABP_BOOL:
                 case AbDataType.ABP_BIT1:
                     return "Bool";
             

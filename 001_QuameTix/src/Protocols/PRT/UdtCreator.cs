@@ -132,7 +132,7 @@ namespace QuameTix.Protocols.PRT
                     // special characters stay valid identifiers.
                     strlineaPrt.Append("\""+objectsNames[i]+ "\"");
                     strlineaPrt.Append(" : ");                    
-                    // Any type other than UINT16, FLOAT or BIT1 gives an empty type here, and that
+                    // Any type other than UINT16, FLOAT, BOOL or BIT1 gives an empty type here, and that
                     // member line will not import.
                     strlineaPrt.Append(GetDatatypeDescriptionString(_externalPRT.EnabledPRTObjects[i].DataType));                    
                     strlineaPrt.Append(";   // ");
@@ -188,8 +188,8 @@ namespace QuameTix.Protocols.PRT
         }
 
         /// <summary>
-        /// Maps only the three types the tag generator also supports; everything else, ABP_BOOL
-        /// included, becomes an empty string.
+        /// Maps only the types the tag generator also supports; everything else becomes an empty
+        /// string.
         /// </summary>
         private string GetDatatypeDescriptionString(AbDataType dataType)
         {
@@ -202,6 +202,7 @@ namespace QuameTix.Protocols.PRT
                 case AbDataType.ABP_FLOAT:
                     return "Real";
                
+                case AbDataType.ABP_BOOL:
                 case AbDataType.ABP_BIT1:
                     return "Bool";
                 
