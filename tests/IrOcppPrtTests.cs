@@ -213,7 +213,7 @@ namespace QuameTix.Tests
         [Fact]
         public void L5xFile_IsWrittenOnlyWithAPath()
         {
-            var generator = new L5XGenerator(new ExternalPrt(false, false));
+            var generator = new L5XGenerator(new ExternalPrt(false, false) { EnabledPRTObjects = new List<PrtObject>() });
             Assert.False(generator.GenerateFile(null, out EipL5XError error));
             Assert.Equal(EipL5XError.ERROR_INVALID_FILE, error);
 
@@ -292,6 +292,48 @@ namespace QuameTix.Tests
             {
                 File.Delete(path);
                 File.Delete(tags);
+            }
+        }
+
+        [Fact]
+        public void BacnetEip_L5xButton_ListsTheCyclicSignalsAsParametersOfTheInstruction()
+        {
+            QuameTix.Projects.IntesisProject project = ProjectJobs.Create("BACnet Server", "EtherNet/IP", PlatformGw.KTS);
+            var server = (QuameTix.Protocols.BAC.Internal.InternalBacNet)ProjectJobs.Member(project, "mInternal");
+            var eip = (ExternalPrt)ProjectJobs.Member(project, "mExternal");
+            string path = Path.Combine(Path.GetTempPath(), "eip-" + Guid.NewGuid().ToString("N") + ".l5x");
+            using (ProjectJobs.ShowForms(project, out _, out System.Windows.Forms.Form externalForm))
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    project.CreateNewRow();
+                    server.BacObjects[i].Active = true;
+                }
+                server.BacObjects[0].Name = "Pump On";
+                server.BacObjects[1].Name = "Setpoint";
+                server.BacObjects[1].TypeIndex = QuameTix.Protocols.BAC.BacnetType.AO;
+                eip.PrtObjects[1].DataType = AbDataType.ABP_FLOAT;
+                eip.PrtObjects[1].Direction = PrtDirection.INPUT;
+                eip.PrtObjects[0].IsCyclic = true;
+                eip.PrtObjects[1].IsCyclic = true;
+                ProjectJobs.Grid(project).Dispose();
+
+                using (ProjectJobs.AnswerDialogs(path))
+                    ProjectJobs.Press(externalForm, "b_exportLSX");
+            }
+            try
+            {
+                // The gateway's input (an analog output of BACnet) first, then its output; the
+                // signal that is not cyclic is left out.
+                var doc = new XmlDocument();
+                doc.Load(path);
+                XmlNodeList parameters = doc.SelectNodes("/RSLogix5000Content/Controller/AddOnInstructionDefinitions/AddOnInstructionDefinition/Parameters/Parameter");
+                Assert.Equal(new[] { "EnableIn BOOL Input", "EnableOut BOOL Output", "Setpoint REAL Input", "Pump_On BOOL Output" },
+                    parameters.Cast<XmlElement>().Select(x => x.GetAttribute("Name") + " " + x.GetAttribute("DataType") + " " + x.GetAttribute("Usage")));
+            }
+            finally
+            {
+                File.Delete(path);
             }
         }
 
