@@ -213,7 +213,7 @@ namespace QuameTix.Tests
         [Fact]
         public void L5xFile_IsWrittenOnlyWithAPath()
         {
-            var generator = new L5XGenerator(new ExternalPrt(false, false));
+            var generator = new L5XGenerator(new ExternalPrt(false, false) { EnabledPRTObjects = new List<PrtObject>() });
             Assert.False(generator.GenerateFile(null, out EipL5XError error));
             Assert.Equal(EipL5XError.ERROR_INVALID_FILE, error);
 
@@ -251,12 +251,13 @@ namespace QuameTix.Tests
     public class PrtProjectTests
     {
         [Fact]
-        public void BacnetProfinet_UdtButton_WritesTheCyclicSignalsForThePlc()
+        public void BacnetProfinet_UdtAndTagButtons_WriteTheCyclicSignalsForThePlc()
         {
             QuameTix.Projects.IntesisProject project = ProjectJobs.Create("BACnet Server", "PROFINET", PlatformGw.KTS);
             var server = (QuameTix.Protocols.BAC.Internal.InternalBacNet)ProjectJobs.Member(project, "mInternal");
             var prt = (ExternalPrt)ProjectJobs.Member(project, "mExternal");
             string path = Path.Combine(Path.GetTempPath(), "prt-" + Guid.NewGuid().ToString("N") + ".udt");
+            string tags = Path.ChangeExtension(path, ".xlsx");
             using (ProjectJobs.ShowForms(project, out _, out System.Windows.Forms.Form externalForm))
             {
                 project.CreateNewRow();
@@ -264,17 +265,71 @@ namespace QuameTix.Tests
                 server.BacObjects[0].Active = true;
                 server.BacObjects[1].Active = true;
                 prt.PrtObjects[0].IsCyclic = true;
+                // The signals grid, as the main window fills it, places the signals in the data.
+                ProjectJobs.Grid(project).Dispose();
 
                 using (ProjectJobs.AnswerDialogs(path))
                     ProjectJobs.Press(externalForm, "b_exportUDT");
+                using (ProjectJobs.AnswerDialogs(tags))
+                    ProjectJobs.Press(externalForm, "b_exportTAG");
             }
             try
             {
-                // New signals are outputs of the gateway; only the cyclic one is in the structure.
+                // New signals are binary outputs of the gateway (Boolean); only the cyclic one is
+                // in the structure and the tag list.
                 string udt = File.ReadAllText(path);
                 string outputs = udt.Substring(udt.IndexOf("IBOX-BAC-PRT_Outputs"));
-                Assert.Contains("\"" + server.BacObjects[0].Name + "\"", outputs);
+                Assert.Contains("\"" + server.BacObjects[0].Name + "\" : Bool;", outputs);
                 Assert.DoesNotContain(server.BacObjects[1].Name, udt);
+                using (var workbook = new ClosedXML.Excel.XLWorkbook(tags))
+                {
+                    var rows = workbook.Worksheet("PLC Tags").RowsUsed().Skip(1).ToList();
+                    Assert.Equal(new[] { "Tag_" + server.BacObjects[0].Name, "IBOX-BAC-PRT", "Bool", "%Q0.0" },
+                        rows.Single().Cells(1, 4).Select(x => x.GetString()));
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+                File.Delete(tags);
+            }
+        }
+
+        [Fact]
+        public void BacnetEip_L5xButton_ListsTheCyclicSignalsAsParametersOfTheInstruction()
+        {
+            QuameTix.Projects.IntesisProject project = ProjectJobs.Create("BACnet Server", "EtherNet/IP", PlatformGw.KTS);
+            var server = (QuameTix.Protocols.BAC.Internal.InternalBacNet)ProjectJobs.Member(project, "mInternal");
+            var eip = (ExternalPrt)ProjectJobs.Member(project, "mExternal");
+            string path = Path.Combine(Path.GetTempPath(), "eip-" + Guid.NewGuid().ToString("N") + ".l5x");
+            using (ProjectJobs.ShowForms(project, out _, out System.Windows.Forms.Form externalForm))
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    project.CreateNewRow();
+                    server.BacObjects[i].Active = true;
+                }
+                server.BacObjects[0].Name = "Pump On";
+                server.BacObjects[1].Name = "Setpoint";
+                server.BacObjects[1].TypeIndex = QuameTix.Protocols.BAC.BacnetType.AO;
+                eip.PrtObjects[1].DataType = AbDataType.ABP_FLOAT;
+                eip.PrtObjects[1].Direction = PrtDirection.INPUT;
+                eip.PrtObjects[0].IsCyclic = true;
+                eip.PrtObjects[1].IsCyclic = true;
+                ProjectJobs.Grid(project).Dispose();
+
+                using (ProjectJobs.AnswerDialogs(path))
+                    ProjectJobs.Press(externalForm, "b_exportLSX");
+            }
+            try
+            {
+                // The gateway's input (an analog output of BACnet) first, then its output; the
+                // signal that is not cyclic is left out.
+                var doc = new XmlDocument();
+                doc.Load(path);
+                XmlNodeList parameters = doc.SelectNodes("/RSLogix5000Content/Controller/AddOnInstructionDefinitions/AddOnInstructionDefinition/Parameters/Parameter");
+                Assert.Equal(new[] { "EnableIn BOOL Input", "EnableOut BOOL Output", "Setpoint REAL Input", "Pump_On BOOL Output" },
+                    parameters.Cast<XmlElement>().Select(x => x.GetAttribute("Name") + " " + x.GetAttribute("DataType") + " " + x.GetAttribute("Usage")));
             }
             finally
             {
