@@ -101,8 +101,8 @@ namespace System.Windows.Forms.Calendar
 		public bool AllowItemResize { get; set; }
 
 		/// <summary>
-		/// Gets or sets the day the week view starts on. Setting it shows the week of the current
-		/// view start that begins on that day.
+		/// Gets or sets the day the week view starts on. Setting it shows the week that begins on
+		/// that day and holds today when the view held it, else the current view start.
 		/// </summary>
 		public DayOfWeek FirstDayOfWeek
 		{
@@ -110,7 +110,7 @@ namespace System.Windows.Forms.Calendar
 			set
 			{
 				_firstDayOfWeek = value;
-				SetWeekView(_viewStart);
+				SetWeekView(_viewStart <= DateTime.Today && DateTime.Today <= _viewEnd ? DateTime.Today : _viewStart);
 			}
 		}
 
