@@ -530,6 +530,68 @@ namespace QuameTix.Tests
             }
         }
 
+        /// <summary>
+        /// BACnet - M-Bus, Schedulers: Add scheduler, a time value for today on the "Week sched
+        /// time values" tab, then the "Week scheduler" tab, whose calendar a thread of its own
+        /// loads: it shows the entry, and Save hands the schedule to the saved project.
+        /// </summary>
+        [Fact]
+        public void BacnetMbus_WeekScheduler_ShowsTheEntryAndTheProjectSavesIt()
+        {
+            // The calendar's redraw switches call the user32 stand-in. The dialog is owned by the
+            // main window, which a test host cannot build: a bare one.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(RootTests).TypeHandle);
+            var mainForm = typeof(frmMain).Assembly.GetType("QuameTix.Program").GetField("mainForm", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            object owner = mainForm.GetValue(null);
+            var main = (Form)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(frmMain));
+            typeof(frmMain).BaseType.GetConstructor(Type.EmptyTypes).Invoke(main, null);
+            mainForm.SetValue(null, main);
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_MBUS BACNET-MBUS", PlatformGw.NONE);
+            int today = ((int)DateTime.Now.DayOfWeek + 6) % 7;
+            string calendarShown = null;
+            try
+            {
+                using (ProjectJobs.ShowForms(project, out Form internalForm, out _))
+                using (var timer = new Timer { Interval = 300 })
+                {
+                    DateTime until = DateTime.MinValue;
+                    timer.Tick += (s, e) =>
+                    {
+                        Form dialog = Application.OpenForms.OfType<frmSchedulers>().FirstOrDefault();
+                        if (dialog == null || calendarShown != null)
+                            return;
+                        var tabs = (TabControl)ProjectJobs.Member(dialog, "tc_scheduler");
+                        var calendar = (Calendar)ProjectJobs.Member(dialog, "cal_weekSchedule");
+                        if (until == DateTime.MinValue)
+                        {
+                            until = DateTime.Now.AddSeconds(20);
+                            ProjectJobs.Press(dialog, "b_addScheduler");
+                            tabs.SelectedIndex = 2;
+                            ((ComboBox)ProjectJobs.Member(dialog, "cb_weekSchedDay")).SelectedIndex = today;
+                            ProjectJobs.Press(dialog, "b_addWeekTV");
+                            tabs.SelectedIndex = 4;
+                        }
+                        else if ((calendar.Visible && calendar.Items.Count > 0) || DateTime.Now > until)
+                        {
+                            calendarShown = calendar.Visible + " " + calendar.Items.Count;
+                            ProjectJobs.Press(dialog, "b_save");
+                        }
+                    };
+                    timer.Start();
+                    ProjectJobs.Press(internalForm, "b_schedulers");
+                }
+            }
+            finally
+            {
+                mainForm.SetValue(null, owner);
+                main.Dispose();
+            }
+
+            Assert.Equal("True 1", calendarShown);
+            var parsed = (InternalBacNet)ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mInternal");
+            Assert.Single(parsed.Schedules.Single().WeekSchedule.WeekTimeValues[today]);
+        }
+
         [Fact]
         public void BacnetModbus_DeviceAddedInTheForm_TakesTheSignalsIntoTheCheckAndTheXbl()
         {

@@ -2742,6 +2742,9 @@ namespace QuameTix.Protocols.BAC.Internal
                 }
                 if (!isClosing)
                     SetControlVisible(mps_loading, false);
+                // Windows shows a window again when its redraw is turned back on; Mono does not.
+                if (!isClosing)
+                    SetControlVisible(cal_weekSchedule, true);
                 if (!isClosing)
                     SetResumeLayout(cal_weekSchedule);
             }
@@ -2814,12 +2817,14 @@ namespace QuameTix.Protocols.BAC.Internal
         }
 
         /// <summary>
-        /// The helpers below marshal onto the UI thread with Invoke when they are called from a
-        /// worker thread. They then re-enter themselves and take the direct branch.
+        /// The helpers below marshal onto the UI thread with the form's Invoke when they are
+        /// called from a worker thread. They then re-enter themselves and take the direct branch.
+        /// The form, whose handle is made on the UI thread, decides: a control without a handle
+        /// asks for no invoke, so the worker would make the calendar's handle on its own thread.
         /// </summary>
         public void SetResumeLayout(Control ctrl)
         {
-            if (ctrl.InvokeRequired)
+            if (InvokeRequired)
             {
                 ResumeLayoutCallback SetControlEnabled = new ResumeLayoutCallback(SetResumeLayout);
                 Invoke(SetControlEnabled, new object[] { ctrl });
@@ -2834,7 +2839,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         public void SetSuspendLayout(Control ctrl)
         {
-            if (ctrl.InvokeRequired)
+            if (InvokeRequired)
             {
                 SuspendLayoutCallback SetControlEnabled = new SuspendLayoutCallback(SetSuspendLayout);
                 Invoke(SetControlEnabled, new object[] { ctrl });
@@ -2847,7 +2852,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         public void SetControlVisible(Control ctrl, bool visible)
         {
-            if (ctrl.InvokeRequired)
+            if (InvokeRequired)
             {
                 SetControlVisibleCallback SetControlEnabled = new SetControlVisibleCallback(SetControlVisible);
                 Invoke(SetControlEnabled, new object[] { ctrl, visible });
@@ -2860,7 +2865,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         public void AddItemInWeekScheduler(System.Windows.Forms.Calendar.Calendar cal, CalendarItem item)
         {
-            if (cal.InvokeRequired)
+            if (InvokeRequired)
             {
                 AddItemInWeekSchedulerCallback AddItemInWeekCallback = new AddItemInWeekSchedulerCallback(AddItemInWeekScheduler);
                 Invoke(AddItemInWeekCallback, new object[] { cal, item });
@@ -2873,7 +2878,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         public void ClearItemsFromWeekScheduler(System.Windows.Forms.Calendar.Calendar cal)
         {
-            if (cal.InvokeRequired)
+            if (InvokeRequired)
             {
                 ClearItemsFromWeekSchedulerCallback ClearItemsFromWeekCallback = new ClearItemsFromWeekSchedulerCallback(ClearItemsFromWeekScheduler);
                 Invoke(ClearItemsFromWeekCallback, new object[] { cal });
