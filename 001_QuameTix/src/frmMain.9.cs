@@ -725,7 +725,7 @@ namespace QuameTix
             {
                 try
                 {
-                    Process.Start(Path.GetDirectoryName(saveProjectPath));
+                    Process.Start("explorer.exe", "\"" + Path.GetDirectoryName(saveProjectPath) + "\"");
                 }
                 catch (Exception ex)
                 {
