@@ -282,25 +282,58 @@ namespace QuameTix.Tests
             }
         }
 
-        [Fact]
-        public void BacnetProfinet_GsdButton_ArchivesTheDescriptionAndItsPicture()
+        /// <summary>
+        /// The export button of the PROFINET or EtherNet/IP form, its file dialog answered: the
+        /// files of the archive it writes, by name.
+        /// </summary>
+        private static Dictionary<string, byte[]> Export(string externalName, string button)
         {
-            QuameTix.Projects.IntesisProject project = ProjectJobs.Create("BACnet Server", "PROFINET", PlatformGw.KTS);
-            string path = Path.Combine(Path.GetTempPath(), "gsd-" + Guid.NewGuid().ToString("N") + ".zip");
+            QuameTix.Projects.IntesisProject project = ProjectJobs.Create("BACnet Server", externalName, PlatformGw.KTS);
+            string path = Path.Combine(Path.GetTempPath(), "export-" + Guid.NewGuid().ToString("N") + ".zip");
             using (ProjectJobs.ShowForms(project, out _, out System.Windows.Forms.Form externalForm))
             using (ProjectJobs.AnswerDialogs(path))
-                ProjectJobs.Press(externalForm, "b_exportGSD");
+                ProjectJobs.Press(externalForm, button);
             try
             {
-                // The archive lists its files' names in plain text.
-                string archive = System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(path));
-                Assert.Contains("GSDML-V2.35-TORRELIO-Jalvirix_PROFINET_BACnet-20200603.xml", archive);
-                Assert.Contains("GSDML-010C-001D-PROFINET_BACnet_Gateway.bmp", archive);
+                using (var zip = Ionic.Zip.ZipFile.Read(path))
+                    return zip.Entries.ToDictionary(e => e.FileName, e =>
+                    {
+                        var bytes = new MemoryStream();
+                        e.Extract(bytes);
+                        return bytes.ToArray();
+                    });
             }
             finally
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void BacnetProfinet_GsdButton_ArchivesTheDescriptionAndItsPicture()
+        {
+            Dictionary<string, byte[]> files = Export("PROFINET", "b_exportGSD");
+
+            var gsdml = new XmlDocument();
+            using (var xml = new MemoryStream(files["GSDML-V2.35-TORRELIO-Jalvirix_PROFINET_BACnet-20200603.xml"]))
+                gsdml.Load(xml);
+            var names = new XmlNamespaceManager(gsdml.NameTable);
+            names.AddNamespace("g", "http://www.profibus.com/GSDML/2003/11/DeviceProfile");
+            var identity = (XmlElement)gsdml.SelectSingleNode("/g:ISO15745Profile/g:ProfileBody/g:DeviceIdentity", names);
+            Assert.Equal("0x010C 0x001D", identity.GetAttribute("VendorID") + " " + identity.GetAttribute("DeviceID"));
+            Assert.NotNull(gsdml.SelectSingleNode("//g:DeviceAccessPointList/g:DeviceAccessPointItem", names));
+            Assert.Equal("BM", System.Text.Encoding.ASCII.GetString(files["GSDML-010C-001D-PROFINET_BACnet_Gateway.bmp"], 0, 2));
+        }
+
+        [Fact]
+        public void BacnetEtherNetIp_EdsButton_ArchivesTheDataSheetAndItsIcon()
+        {
+            Dictionary<string, byte[]> files = Export("EtherNet/IP", "b_exportESD");
+
+            string eds = System.Text.Encoding.UTF8.GetString(files["005A000C005B0100.eds"]);
+            foreach (string line in new[] { "[File]", "[Device]", "VendCode = 90;", "ProdType = 12;", "ProdCode = 91;", "[Device Classification]", "Class1 = EtherNetIP;" })
+                Assert.Contains(line, eds);
+            Assert.Contains("005A000C005B0100.ico", files.Keys);
         }
     }
 
