@@ -98,6 +98,60 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void MitsubishiElectricForm_ShowsScanGroupsOnlyWithAControllerSelected()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("ME_AC_MBS MBS-ME", PlatformGw.NONE);
+            FillSignals(project).Dispose();
+            // As frmMain.InitializeConfigForms puts it in the Configuration tab's page of the
+            // external protocol while the General page is shown; the user then opens the page.
+            using (var host = new Form { Width = 1400, Height = 900 })
+            {
+                var pages = new TabControl { Dock = DockStyle.Fill };
+                pages.TabPages.Add("General");
+                pages.TabPages.Add("Mitsubishi Electric");
+                host.Controls.Add(pages);
+                host.Show();
+                Form externalForm = project.LoadExternalForm();
+                pages.TabPages[1].Controls.Add(externalForm);
+                externalForm.Show();
+                project.InitializeExternalComms(new SelroTor.V6CommObject(), externalForm, null);
+                project.LoadExternalConfigOptions(externalForm);
+                pages.SelectedIndex = 1;
+
+                // Scan groups scans the selected controller: with none selected it is out of reach.
+                var scanGroups = (Control)ProjectJobs.Member(externalForm, "b_scanGroups");
+                var groupType = (Control)ProjectJobs.Member(externalForm, "cb_groupType");
+                Assert.False(scanGroups.Visible);
+                Assert.False(groupType.Visible);
+
+                var controllers = (TreeView)ProjectJobs.Member(externalForm, "tv_g50");
+                controllers.SelectedNode = controllers.Nodes[0];
+                Assert.True(scanGroups.Visible);
+                Assert.False(groupType.Visible);
+            }
+        }
+
+        [Fact]
+        public void FujitsuTemperatureModeSetToCelsius_IsSavedCelsius()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("FJ_AC_MBS MBS-FUJITSU", PlatformGw.NONE);
+            FillSignals(project).Dispose();
+            using (ShowForms(project, out _, out Form externalForm))
+            {
+                // The user picks Celsius in the Temp mode box and leaves it.
+                var mode = (ComboBox)ProjectJobs.Member(externalForm, "cb_tempMode");
+                mode.SelectedItem = "Celsius";
+                externalForm.GetType().GetMethod("control_Leave", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(externalForm, new object[] { mode, EventArgs.Empty });
+            }
+
+            IntesisProject saved = ProjectJobs.SaveAndParse(project);
+            Assert.True(((QuameTix.Protocols.FJ.ExternalFj)ProjectJobs.Member(saved, "mExternal")).TemperatureCelsius);
+            using (ShowForms(saved, out _, out Form externalForm))
+                Assert.Equal("Celsius", ((ComboBox)ProjectJobs.Member(externalForm, "cb_tempMode")).Text);
+        }
+
+        [Fact]
         public void MideaUnitEnabledInTheUnitsTable_BringsItsSignalsIntoTheCheckAndTheSavedXbl()
         {
             IntesisProject project = ProjectJobs.FromTemplate("MD_AC_BAC BACNET-MD", PlatformGw.NONE);
