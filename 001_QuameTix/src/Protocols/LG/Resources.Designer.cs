@@ -69,7 +69,7 @@ namespace QuameTix.Protocols.LG {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Maximum number of allowed IU Units is {0}. Please contact us for more information..
+        ///   Looks up a localized string similar to Maximum number of allowed IU Units is .
         /// </summary>
         internal static string error_maxUnits {
             get {
@@ -372,7 +372,7 @@ namespace QuameTix.Protocols.LG {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Maximum number of allowed IU Units is {0}. If you have more than 16 units please contact us for more information..
+        ///   Looks up a localized string similar to Maximum number of allowed IU Units is {0}. If you have more than {0} units please contact us for more information..
         /// </summary>
         internal static string warning_maxUnits {
             get {
