@@ -24,5 +24,17 @@ namespace QuameTix
                 }
             }
         }
+
+        /// <summary>
+        /// The text the box shows for its Value. ChangingText is cleared after it, as Windows
+        /// Forms does: Mono leaves it set when the text is unchanged (no TextChanged clears it),
+        /// and the next number typed then did not count as the user's edit, so Value kept the old
+        /// number (a Subnet of 7 typed in the LON form was saved as 0).
+        /// </summary>
+        protected override void UpdateEditText()
+        {
+            base.UpdateEditText();
+            ChangingText = false;
+        }
     }
 }
