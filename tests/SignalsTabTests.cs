@@ -179,10 +179,11 @@ namespace QuameTix.Tests
         }
 
         /// <summary>
-        /// A mouse click on the Cyclic box of each given row, then on the first cell of the last
-        /// row (which ends the edit); returns what the project's PROFINET signals hold as cyclic.
+        /// A mouse click on the Cyclic box of each given row, then (endEdit) on the first cell of
+        /// the last row, which ends the edit; returns what the project's PROFINET signals hold as
+        /// cyclic.
         /// </summary>
-        public bool[] TickCyclic(params int[] rows)
+        public bool[] TickCyclic(bool endEdit, params int[] rows)
         {
             return OnWindow(main =>
             {
@@ -191,9 +192,38 @@ namespace QuameTix.Tests
                 grid.FirstDisplayedScrollingColumnIndex = column;
                 foreach (int row in rows)
                     SignalsTabTests.Click(grid, column, row);
-                SignalsTabTests.Click(grid, 0, grid.Rows.Count - 1);
+                if (endEdit)
+                    SignalsTabTests.Click(grid, 0, grid.Rows.Count - 1);
                 var prt = (QuameTix.Protocols.PRT.External.ExternalPrt)ProjectJobs.Member(ProjectJobs.Member(main, "mProject"), "mExternal");
                 return prt.PrtObjects.Select(o => o.IsCyclic).ToArray();
+            });
+        }
+
+        /// <summary>
+        /// Configuration tab, the external protocol's page: a click in a number box and the text
+        /// typed there.
+        /// </summary>
+        public void TypeInExternalForm(string box, string text)
+        {
+            OnWindow(main =>
+            {
+                ((TabControl)ProjectJobs.Member(main, "ct_mainControlTab")).SelectedTab = (TabPage)ProjectJobs.Member(main, "tp_configTab");
+                ((TabControl)ProjectJobs.Member(main, "ct_configControlTab")).SelectedIndex = 2;
+                var number = (NumericUpDown)ProjectJobs.Member(((Control)ProjectJobs.Member(main, "p_configExternal")).Controls[0], box);
+                TextBox typed = number.Controls.OfType<TextBox>().Single();
+                typed.Select();
+                typed.Text = text;
+                return 0;
+            });
+        }
+
+        /// <summary>Project > Save, nothing else clicked since the last edit.</summary>
+        public void Save()
+        {
+            OnWindow(main =>
+            {
+                ((ToolStripMenuItem)ProjectJobs.Member(main, "ts_save")).PerformClick();
+                return 0;
             });
         }
 
@@ -291,11 +321,43 @@ namespace QuameTix.Tests
             {
                 Assert.True(window.Open(path));
                 Assert.Equal("", window.InsertRows(3));
-                Assert.Equal(new[] { false, true, true }, window.TickCyclic(1, 2));
+                Assert.Equal(new[] { false, true, true }, window.TickCyclic(true, 1, 2));
             }
             finally
             {
                 File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// Project > Save takes the value being edited: a number typed in the LON form and a Cyclic
+        /// box ticked in the Signals grid, each followed at once by Save, are in the file.
+        /// </summary>
+        [Fact]
+        public void EditJustBeforeSave_IsInTheFile()
+        {
+            string lon = ProjectFile("IBOX_BAC_LON BACNET-LON"), prt = ProjectFile("IBOX_BAC_PRT BACNET-PROFINET");
+            try
+            {
+                Assert.True(window.Open(lon));
+                Assert.Equal("", window.WaitForProject(-1, 60));
+                window.TypeInExternalForm("nb_subnet", "7");
+                window.Save();
+                Assert.Equal("7", System.Xml.Linq.XDocument.Load(lon).Descendants("Subnet").Single().Value);
+
+                Assert.True(window.Open(prt));
+                Assert.Equal("", window.InsertRows(3));
+                window.TickCyclic(false, 1);
+                window.Save();
+                Assert.Equal(new[] { "False", "True", "False" }, System.Xml.Linq.XDocument.Load(prt).Descendants("Cyclic").Select(c => c.Value));
+                // The grid's current cell leaves the Cyclic column: the window fails to open
+                // another project while it is there.
+                window.TickCyclic(true);
+            }
+            finally
+            {
+                File.Delete(lon);
+                File.Delete(prt);
             }
         }
 

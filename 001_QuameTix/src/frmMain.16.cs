@@ -46,11 +46,32 @@ namespace QuameTix
 
         /// <summary>
         /// Validates the control being edited; false when its value is refused, so the caller
-        /// leaves things as they are.
+        /// leaves things as they are. A grid being edited ends its edit, then the focus goes to
+        /// the main tabs, as when the user clicks elsewhere: the control left raises its
+        /// Validating and Validated events (Mono's Validate does nothing, and a menu click leaves
+        /// no control). The grid's edit is ended first because its edit box, removed as the edit
+        /// ends, otherwise took the focus back into the grid's form.
         /// </summary>
         private bool ValidateActiveControl()
         {
-            return Validate();
+            if (!ct_mainControlTab.CanFocus)
+            {
+                return Validate();
+            }
+            Control active = this;
+            while (active is ContainerControl container && container.ActiveControl != null)
+            {
+                active = container.ActiveControl;
+            }
+            for (; active != null; active = active.Parent)
+            {
+                if (active is DataGridView grid && !grid.EndEdit())
+                {
+                    return false;
+                }
+            }
+            ActiveControl = ct_mainControlTab;
+            return ActiveControl == ct_mainControlTab;
         }
 
         /// <summary>

@@ -667,6 +667,9 @@ namespace QuameTix
         /// </summary>
         private void ts_save_Click(object sender, EventArgs e)
         {
+            if (!ValidateActiveControl())
+                return;
+
             if (saveProjectPath == null)
             {
                 string path = FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }), "Save file", mProject.ConfigName, true);
@@ -694,6 +697,9 @@ namespace QuameTix
         /// </summary>
         private void saveAsToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (!ValidateActiveControl())
+                return;
+
             if (saveProjectPath != null)
                 saveFileName = Path.GetFileNameWithoutExtension(saveProjectPath);
 
