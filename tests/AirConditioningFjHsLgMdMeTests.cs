@@ -104,10 +104,7 @@ namespace QuameTix.Tests
             int generalSignals = FillSignals(project).Rows.Count;
             using (ShowForms(project, out _, out Form externalForm))
             {
-                var units = (DataGridView)ProjectJobs.Member(externalForm, "dgv_units");
-                units.Rows[0].Cells[0].Value = true;
-                externalForm.GetType().GetMethod("dgv_units_CellValidated", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .Invoke(externalForm, new object[] { units, new DataGridViewCellEventArgs(0, 0) });
+                SignalsTabTests.Click((DataGridView)ProjectJobs.Member(externalForm, "dgv_units"), 0, 0);
 
                 using (DataGridView grid = FillSignals(project))
                     Assert.True(grid.Rows.Count > generalSignals);

@@ -166,12 +166,7 @@ namespace QuameTix.Tests
             using (AirConditioningFjHsLgMdMeTests.ShowForms(project, out _, out Form externalForm))
             {
                 foreach (string table in new[] { "dgv_indoorUnits", "dgv_outdoorUnits" })
-                {
-                    var units = (DataGridView)ProjectJobs.Member(externalForm, table);
-                    units.Rows[0].Cells[0].Value = true;
-                    externalForm.GetType().GetMethod(table + "_CellValidated", Private)
-                        .Invoke(externalForm, new object[] { units, new DataGridViewCellEventArgs(0, 0) });
-                }
+                    SignalsTabTests.Click((DataGridView)ProjectJobs.Member(externalForm, table), 0, 0);
 
                 byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
                 Assert.NotNull(xbl);

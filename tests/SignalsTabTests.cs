@@ -298,9 +298,8 @@ namespace QuameTix.Tests
             using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
             {
                 var units = (DataGridView)ProjectJobs.Member(externalForm, "dgv_units");
+                // The tick reaches the project as it is clicked, with the cell still being edited.
                 Click(units, 0, 1);
-                // The user goes on to another cell, which ends the edit of the tick.
-                Click(units, 3, 4);
 
                 var external = (QuameTix.Protocols.MD.ExternalMD)ProjectJobs.Member(project, "mExternal");
                 Assert.True(external.LinesList[0].UnitsList[1].Enabled);

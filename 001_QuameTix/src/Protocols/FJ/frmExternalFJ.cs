@@ -1426,6 +1426,10 @@ namespace QuameTix.Protocols.FJ
             // reload from being saved back into the list as user edits.
             if (!AutoChangeTable)
             {
+                // Mono raises CellValidated before it stores the edited value in the cell: it is
+                // stored first, so the row is saved with the value typed or ticked.
+                DataGridViewCell cell = dgv_outdoorUnits[e.ColumnIndex, e.RowIndex];
+                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
                 SaveUnitInformation(e.RowIndex, false);
                 if (e.ColumnIndex == COL_ENABLED)
                 {
@@ -1446,7 +1450,10 @@ namespace QuameTix.Protocols.FJ
         {
             if (!AutoChangeTable)
             {
-
+                // Mono raises CellValidated before it stores the edited value in the cell: it is
+                // stored first, so the row is saved with the value typed or ticked.
+                DataGridViewCell cell = dgv_indoorUnits[e.ColumnIndex, e.RowIndex];
+                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
                 SaveUnitInformation(e.RowIndex, true);
                 if (e.ColumnIndex == COL_ENABLED)
                 {
@@ -1664,9 +1671,8 @@ namespace QuameTix.Protocols.FJ
 
         private void dgv_indoorUnits_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            // A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged
-            // for a check box and runs CellValidated before it sets the cell's value, so the unit
-            // was saved with the value it had before the click.
+            // A tick is committed as it is clicked, which raises CellValidated: Mono raises no
+            // CurrentCellDirtyStateChanged for a check box.
             if (e.ColumnIndex == COL_ENABLED)
             {
                 dgv_indoorUnits.CommitEdit(DataGridViewDataErrorContexts.Commit);
@@ -1685,9 +1691,8 @@ namespace QuameTix.Protocols.FJ
 
         private void dgv_outdoorUnits_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            // A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged
-            // for a check box and runs CellValidated before it sets the cell's value, so the unit
-            // was saved with the value it had before the click.
+            // A tick is committed as it is clicked, which raises CellValidated: Mono raises no
+            // CurrentCellDirtyStateChanged for a check box.
             if (e.ColumnIndex == COL_ENABLED)
             {
                 dgv_outdoorUnits.CommitEdit(DataGridViewDataErrorContexts.Commit);

@@ -191,6 +191,10 @@ namespace QuameTix.Protocols.LG
             // if not auto change, this event is produced by the user
             if (!AutoChangeTable)
             {
+                // Mono raises CellValidated before it stores the edited value in the cell: it is
+                // stored first, so the row is saved with the value typed or ticked.
+                DataGridViewCell cell = dgv_units[e.ColumnIndex, e.RowIndex];
+                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
                 // save the change in the unit table
                 SaveUnitInformation(e.RowIndex);
 
@@ -233,9 +237,8 @@ namespace QuameTix.Protocols.LG
         }
 
         /// <summary>
-        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
-        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
-        /// with the value it had before the click.
+        /// A tick is committed as it is clicked, which raises CellValidated: Mono raises no
+        /// CurrentCellDirtyStateChanged for a check box.
         /// </summary>
         private void dgv_units_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {

@@ -245,6 +245,10 @@ namespace QuameTix.Protocols.MD
             // row loads are not saved back or reported as user edits.
             if (!AutoChangeTable && !LoadingForm)
             {
+                // Mono raises CellValidated before it stores the edited value in the cell: it is
+                // stored first, so the row is saved with the value typed or ticked.
+                DataGridViewCell cell = dgv_units[e.ColumnIndex, e.RowIndex];
+                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
                 // The selected tree node index doubles as the index into _lines.
                 int selectedLine = tv_lines.SelectedNode.Index;
                 SaveUnitInformation(selectedLine, e.RowIndex);
@@ -293,9 +297,8 @@ namespace QuameTix.Protocols.MD
         }
 
         /// <summary>
-        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
-        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
-        /// with the value it had before the click.
+        /// A tick is committed as it is clicked, which raises CellValidated: Mono raises no
+        /// CurrentCellDirtyStateChanged for a check box.
         /// </summary>
         private void dgv_units_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
