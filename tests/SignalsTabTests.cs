@@ -1,6 +1,6 @@
 // The Signals tab's shortcut buttons, the units tables of the air-conditioning forms, a check
-// box ticked in the Signals grid and the opening of an OCPP project, run through the program's
-// own forms.
+// box ticked in the Signals grid, an edit followed at once by Save and the opening of an OCPP
+// project, run through the program's own forms.
 using System;
 using System.Drawing;
 using System.IO;
@@ -305,6 +305,45 @@ namespace QuameTix.Tests
                 Assert.True(external.LinesList[0].UnitsList[1].Enabled);
                 using (DataGridView grid = AirConditioningFjHsLgMdMeTests.FillSignals(project))
                     Assert.True(grid.Rows.Count > generalSignals);
+            }
+        }
+
+        /// <summary>
+        /// A click on a cell of a units table and the text typed in it; the next click elsewhere
+        /// ends the edit, as when the user moves on.
+        /// </summary>
+        private static void Type(DataGridView grid, int column, int row, string text)
+        {
+            Click(grid, column, row);
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = text;
+        }
+
+        /// <summary>
+        /// In a Carrier units table each value typed reaches the project as typed once the user
+        /// moves on, and an IU the table refuses (99) is neither kept in the grid nor saved with a
+        /// later edit of its row.
+        /// </summary>
+        [Fact]
+        public void CarrierUnitsTable_SavesEachValueAsTyped_AndNoRefusedIu()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("CAR_AC_BAC (XXS) BACNET-CARRIER", PlatformGw.NONE);
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            using (ProjectJobs.AnswerDialogs(null))
+            {
+                var units = (DataGridView)ProjectJobs.Member(externalForm, "dgv_units");
+                Type(units, 3, 0, "Lobby");
+                Type(units, 3, 1, "Hall");
+                Type(units, 1, 2, "99");
+                // Refused: the message shows and the edit stays in the IU cell until the next click.
+                Click(units, 3, 2);
+                Type(units, 3, 2, "Bar");
+                Click(units, 1, 4);
+
+                var external = (QuameTix.Protocols.MD.ExternalMD)ProjectJobs.Member(project, "mExternal");
+                Assert.Equal(new[] { "Lobby", "Hall", "Bar" }, external.LinesList[0].UnitsList.Take(3).Select(u => u.Description));
+                Assert.Equal(2, external.LinesList[0].UnitsList[2].IUAddress);
+                Assert.Equal("2", units[1, 2].FormattedValue);
             }
         }
 

@@ -231,6 +231,9 @@ namespace QuameTix.Protocols.MD
             String errorMessage = "";
             if (!IsValidCellValue(e.FormattedValue, e.ColumnIndex, e.RowIndex, ref errorMessage))
             {
+                // The validation fails as well: Mono ends the edit in CancelEdit and then keeps
+                // the refused value unless the validation fails.
+                e.Cancel = true;
                 MetroMessageBox.Show(Application.OpenForms[0], errorMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 ((DataGridView)sender).CancelEdit();
                 return;
