@@ -177,7 +177,7 @@ namespace QuameTix.Protocols.MD {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Wrong Unit Address&lt;br/&gt;Unit type {0}  &lt;br/&gt;does not support unit address &quot;{1}&quot;.
+        ///   Looks up a localized string similar to Wrong unit address: the IU has to be a number between 0 and 63..
         /// </summary>
         internal static string error_validIU {
             get {
