@@ -1,6 +1,6 @@
 // The Signals tab's shortcut buttons, the units tables of the air-conditioning forms, a check
-// box ticked in the Signals grid and the opening of an OCPP project, run through the program's
-// own forms.
+// box ticked in the Signals grid, an edit followed at once by Save and the opening of an OCPP
+// project, run through the program's own forms.
 using System;
 using System.Drawing;
 using System.IO;
@@ -179,10 +179,11 @@ namespace QuameTix.Tests
         }
 
         /// <summary>
-        /// A mouse click on the Cyclic box of each given row, then on the first cell of the last
-        /// row (which ends the edit); returns what the project's PROFINET signals hold as cyclic.
+        /// A mouse click on the Cyclic box of each given row, then (endEdit) on the first cell of
+        /// the last row, which ends the edit; returns what the project's PROFINET signals hold as
+        /// cyclic.
         /// </summary>
-        public bool[] TickCyclic(params int[] rows)
+        public bool[] TickCyclic(bool endEdit, params int[] rows)
         {
             return OnWindow(main =>
             {
@@ -191,9 +192,38 @@ namespace QuameTix.Tests
                 grid.FirstDisplayedScrollingColumnIndex = column;
                 foreach (int row in rows)
                     SignalsTabTests.Click(grid, column, row);
-                SignalsTabTests.Click(grid, 0, grid.Rows.Count - 1);
+                if (endEdit)
+                    SignalsTabTests.Click(grid, 0, grid.Rows.Count - 1);
                 var prt = (QuameTix.Protocols.PRT.External.ExternalPrt)ProjectJobs.Member(ProjectJobs.Member(main, "mProject"), "mExternal");
                 return prt.PrtObjects.Select(o => o.IsCyclic).ToArray();
+            });
+        }
+
+        /// <summary>
+        /// Configuration tab, the external protocol's page: a click in a number box and the text
+        /// typed there.
+        /// </summary>
+        public void TypeInExternalForm(string box, string text)
+        {
+            OnWindow(main =>
+            {
+                ((TabControl)ProjectJobs.Member(main, "ct_mainControlTab")).SelectedTab = (TabPage)ProjectJobs.Member(main, "tp_configTab");
+                ((TabControl)ProjectJobs.Member(main, "ct_configControlTab")).SelectedIndex = 2;
+                var number = (NumericUpDown)ProjectJobs.Member(((Control)ProjectJobs.Member(main, "p_configExternal")).Controls[0], box);
+                TextBox typed = number.Controls.OfType<TextBox>().Single();
+                typed.Select();
+                typed.Text = text;
+                return 0;
+            });
+        }
+
+        /// <summary>Project > Save, nothing else clicked since the last edit.</summary>
+        public void Save()
+        {
+            OnWindow(main =>
+            {
+                ((ToolStripMenuItem)ProjectJobs.Member(main, "ts_save")).PerformClick();
+                return 0;
             });
         }
 
@@ -268,14 +298,52 @@ namespace QuameTix.Tests
             using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
             {
                 var units = (DataGridView)ProjectJobs.Member(externalForm, "dgv_units");
+                // The tick reaches the project as it is clicked, with the cell still being edited.
                 Click(units, 0, 1);
-                // The user goes on to another cell, which ends the edit of the tick.
-                Click(units, 3, 4);
 
                 var external = (QuameTix.Protocols.MD.ExternalMD)ProjectJobs.Member(project, "mExternal");
                 Assert.True(external.LinesList[0].UnitsList[1].Enabled);
                 using (DataGridView grid = AirConditioningFjHsLgMdMeTests.FillSignals(project))
                     Assert.True(grid.Rows.Count > generalSignals);
+            }
+        }
+
+        /// <summary>
+        /// A click on a cell of a units table and the text typed in it; the next click elsewhere
+        /// ends the edit, as when the user moves on.
+        /// </summary>
+        private static void Type(DataGridView grid, int column, int row, string text)
+        {
+            Click(grid, column, row);
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = text;
+        }
+
+        /// <summary>
+        /// In a Carrier units table each value typed reaches the project as typed once the user
+        /// moves on, and an IU the table refuses (99) is neither kept in the grid nor saved with a
+        /// later edit of its row.
+        /// </summary>
+        [Fact]
+        public void CarrierUnitsTable_SavesEachValueAsTyped_AndNoRefusedIu()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("CAR_AC_BAC (XXS) BACNET-CARRIER", PlatformGw.NONE);
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            using (ProjectJobs.AnswerDialogs(null))
+            {
+                var units = (DataGridView)ProjectJobs.Member(externalForm, "dgv_units");
+                Type(units, 3, 0, "Lobby");
+                Type(units, 3, 1, "Hall");
+                Type(units, 1, 2, "99");
+                // Refused: the message shows and the edit stays in the IU cell until the next click.
+                Click(units, 3, 2);
+                Type(units, 3, 2, "Bar");
+                Click(units, 1, 4);
+
+                var external = (QuameTix.Protocols.MD.ExternalMD)ProjectJobs.Member(project, "mExternal");
+                Assert.Equal(new[] { "Lobby", "Hall", "Bar" }, external.LinesList[0].UnitsList.Take(3).Select(u => u.Description));
+                Assert.Equal(2, external.LinesList[0].UnitsList[2].IUAddress);
+                Assert.Equal("2", units[1, 2].FormattedValue);
             }
         }
 
@@ -291,11 +359,43 @@ namespace QuameTix.Tests
             {
                 Assert.True(window.Open(path));
                 Assert.Equal("", window.InsertRows(3));
-                Assert.Equal(new[] { false, true, true }, window.TickCyclic(1, 2));
+                Assert.Equal(new[] { false, true, true }, window.TickCyclic(true, 1, 2));
             }
             finally
             {
                 File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// Project > Save takes the value being edited: a number typed in the LON form and a Cyclic
+        /// box ticked in the Signals grid, each followed at once by Save, are in the file.
+        /// </summary>
+        [Fact]
+        public void EditJustBeforeSave_IsInTheFile()
+        {
+            string lon = ProjectFile("IBOX_BAC_LON BACNET-LON"), prt = ProjectFile("IBOX_BAC_PRT BACNET-PROFINET");
+            try
+            {
+                Assert.True(window.Open(lon));
+                Assert.Equal("", window.WaitForProject(-1, 60));
+                window.TypeInExternalForm("nb_subnet", "7");
+                window.Save();
+                Assert.Equal("7", System.Xml.Linq.XDocument.Load(lon).Descendants("Subnet").Single().Value);
+
+                Assert.True(window.Open(prt));
+                Assert.Equal("", window.InsertRows(3));
+                window.TickCyclic(false, 1);
+                window.Save();
+                Assert.Equal(new[] { "False", "True", "False" }, System.Xml.Linq.XDocument.Load(prt).Descendants("Cyclic").Select(c => c.Value));
+                // The grid's current cell leaves the Cyclic column: the window fails to open
+                // another project while it is there.
+                window.TickCyclic(true);
+            }
+            finally
+            {
+                File.Delete(lon);
+                File.Delete(prt);
             }
         }
 
