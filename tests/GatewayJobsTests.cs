@@ -280,10 +280,11 @@ namespace QuameTix.Tests
         /// <summary>
         /// The discovery window matches the HICP module with the gateway's MAC to the gateway
         /// (frmDiscover.SHICPModuleDetected drops the colons of the gateway's MAC): the gateway
-        /// stays one device, now HICP enabled.
+        /// stays one device, now HICP enabled. Its "Edit config IP settings" opens the IP settings
+        /// dialog with the gateway's DHCP state and sends the settings applied there to the module.
         /// </summary>
         [Fact]
-        public void DiscoveryMatchesTheHicpModuleWithTheGatewaysMacToTheGateway()
+        public void DiscoveryMatchesTheHicpModuleWithTheGatewaysMacToTheGateway_AndSendsItsIpSettings()
         {
             using (var gateway = new StandInProcess("gateway --port 0 --password admin"))
             using (var module = new StandInProcess("hicp --mac 02-00-7F-00-00-01"))
@@ -294,6 +295,9 @@ namespace QuameTix.Tests
                     device = session.Info();
                 var devices = (List<DiscoveredDevice>)typeof(frmDiscover).GetField("_discoveredDevices", ANY).GetValue(window);
                 devices.Add(device);
+                var list = (ListBox)typeof(frmDiscover).GetField("lb_devices", ANY).GetValue(window);
+                list.Items.Add(device.GatewayName);
+                list.SelectedIndex = 0;
 
                 typeof(frmDiscover).GetMethod("DiscoverSHICPDevices", ANY).Invoke(window, null);
                 DateTime limit = DateTime.Now.AddSeconds(10);
@@ -303,6 +307,36 @@ namespace QuameTix.Tests
 
                 Assert.True(device.HicpEnabled, "the module was not matched to the gateway " + device.MacAddress);
                 Assert.Single(devices);
+
+                bool? dhcpShown = null;
+                var apply = new System.Windows.Forms.Timer { Interval = 200 };
+                apply.Tick += (s, e) =>
+                {
+                    var dialog = Application.OpenForms.OfType<Forms.frmConfigIpSettings>().FirstOrDefault();
+                    if (dialog == null)
+                        return;
+                    apply.Stop();
+                    dhcpShown = (bool)dialog.dgv_deviceInfo.Rows[4].Cells[1].Value;
+                    dialog.dgv_deviceInfo.Rows[2].Cells[1].Value = "255.255.0.0";
+                    dialog.dgv_deviceInfo.Rows[3].Cells[1].Value = "127.0.0.254";
+                    ((Button)typeof(Forms.frmConfigIpSettings).GetField("b_apply", ANY).GetValue(dialog)).PerformClick();
+                };
+                apply.Start();
+                typeof(frmDiscover).GetMethod("b_editConfigIpSettings_Click", ANY).Invoke(window, new object[] { null, EventArgs.Empty });
+                apply.Dispose();
+                window.StopShicp();
+
+                Assert.False(dhcpShown);
+                var shicp = new LorriVia.SHICP();
+                var found = new ManualResetEventSlim();
+                shicp.LoadSHICP();
+                shicp.ModuleDetected += (s, e) => found.Set();
+                shicp.DetectSHICPModulesAsync();
+                Assert.True(found.Wait(10000), "no module answered the scan");
+                shicp.StopScan();
+                LorriVia.LorriViaModuleInfo settings = shicp.GetDiscoveredDeviceInfo(shicp.detectedModules.Single());
+                Assert.Equal("255.255.0.0", settings.Netmask.ToString());
+                Assert.Equal("127.0.0.254", settings.GatewayIpAddress.ToString());
             }
         }
 

@@ -67,6 +67,8 @@ namespace StandIns
         public string CompatibilityId { get; set; }
         /// <summary>The application id of a 700 Series gateway (INFO:APPID); none when null.</summary>
         public string ApplicationId { get; set; }
+        /// <summary>Whether the gateway takes its address by DHCP (INFO:NETDHCP), "ON" or "OFF".</summary>
+        public string Dhcp { get; set; } = "OFF";
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
         public bool AnswersDiscovery => discoverySockets.Count > 0;
 
@@ -234,6 +236,7 @@ namespace StandIns
             yield return "INFO:NETIP:127.0.0.1";
             yield return "INFO:NETMASK:255.0.0.0";
             yield return "INFO:NETGW:0.0.0.0";
+            yield return "INFO:NETDHCP:" + Dhcp;
             yield return "INFO:UPTIME:" + (int)(DateTime.Now - started).TotalSeconds;
             yield return "INFO:DATETIME:" + (DateTime.Now + clockOffset).ToString(ClockFormat, CultureInfo.InvariantCulture);
             yield return "INFO:CFGNAME:" + configurationName;
