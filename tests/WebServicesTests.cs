@@ -156,6 +156,43 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void NewProjectWizard_ShowsTheGatewayImageOfTheCatalogue()
+        {
+            var manager = new GwManager();
+            Assert.True((bool)typeof(GwManager).GetMethod("GetFirmwaresFromApi", ANY).Invoke(manager, null));
+            Assert.True(manager.GetImageFileFromAppId(AppId.IBOX_BAC_MBM, out string image, "template_rt", PlatformGw.RT));
+            WaitFor(() => File.Exists(image), "image not downloaded: " + image);
+
+            // The server gone, the wizard has only the image the catalogue brought.
+            Environment.SetEnvironmentVariable(WebAddress.SETTING, "http://127.0.0.1:9");
+            string folder = Path.Combine(Path.GetDirectoryName(new Uri(typeof(GwManager).Assembly.CodeBase).LocalPath), "templates");
+            try
+            {
+                using (var selector = new frmGatewaySelector(manager))
+                {
+                    selector.EnableNextButton += (s, e) => { };
+                    // The templates as the wizard's Load reads them from the folder beside the program.
+                    typeof(frmGatewaySelector).GetField("_templates", ANY).SetValue(selector, new List<TemplateProject>());
+                    foreach (string file in Directory.GetFiles(folder))
+                        typeof(frmGatewaySelector).GetMethod("LoadTemplateInformation", ANY).Invoke(selector, new object[] { file });
+                    typeof(frmGatewaySelector).GetMethod("LoadTemplates", ANY).Invoke(selector, null);
+                    var grid = (DataGridView)selector.Controls.Find("dgv_templates", true)[0];
+
+                    grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells[0].Value.ToString().StartsWith("IBOX_BAC_MBM ")).Cells[0];
+
+                    Assert.Equal(PlatformGw.RT, selector.Platform);
+                    var picture = (PictureBox)selector.Controls.Find("img_gateway", true)[0];
+                    Assert.NotNull(picture.Image);
+                    Assert.Equal(new System.Drawing.Size(240, 150), picture.Image.Size);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(WebAddress.SETTING, web.Server.Address);
+            }
+        }
+
+        [Fact]
         public void FirmwareCheck_OffersTheNewerFirmwareAndDownloadsIt()
         {
             // As the firmware window's Check firmware update does for a gateway running

@@ -31,7 +31,7 @@ namespace QuameTix.Common_classes.Functionallity
         public const string TMP_FILE_SLUG_CAR_WMP = "template-ha-car";
 
         private string url_firmware = "firmware/";
-        private string appdata = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" + JalvirixOem.ApplicationName;
+        private string appdata = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName);
 
         private WebClient webClientFileDownload;
         private WebClient webClientHighPriority;
@@ -56,12 +56,13 @@ namespace QuameTix.Common_classes.Functionallity
 
         public GwManager()
         {
-            var gwFolder = "\\GW";
-            rootFolder = appdata + gwFolder;
-            firmwaresFolderV6 = rootFolder + "\\FirmwaresV6";
-            firmwaresFolder = rootFolder + "\\Firmwares700S";
-            imagesFolder = rootFolder + "\\Images";
-            firmwaresModelFile = rootFolder + "\\firmwares.json";
+            // Path.Combine gives paths that also open where no path mapping is done, as Mono's
+            // native image loader does with the gateway images (new Bitmap(path)).
+            rootFolder = Path.Combine(appdata, "GW");
+            firmwaresFolderV6 = Path.Combine(rootFolder, "FirmwaresV6");
+            firmwaresFolder = Path.Combine(rootFolder, "Firmwares700S");
+            imagesFolder = Path.Combine(rootFolder, "Images");
+            firmwaresModelFile = Path.Combine(rootFolder, "firmwares.json");
             url_firmware = URL_SERVER + url_firmware;
 
             semaphoreDownload = new Semaphore(1, 1);
