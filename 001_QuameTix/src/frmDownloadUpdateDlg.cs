@@ -165,7 +165,11 @@ namespace QuameTix {
                     }
                     //finish application
                     if (IntesisUpdater.IsWinFormsApplication) {
-                        Application.Exit();
+                        // Called inside this dialog's modal loop, Mono's Application.Exit closes
+                        // every window but leaves the main loop running, so the program is ended
+                        // once the dialog is closed and gone.
+                        Disposed += (s, a) => Application.Exit();
+                        Close();
                     } else {
                         Environment.Exit(0);
                     }
