@@ -806,6 +806,14 @@ namespace QuameTix
 
         private void FillDeviceInformationDataGrid(DiscoveredDevice device)
         {
+            // The gateway's lines come on the link's thread: the grid is filled on the window's
+            // thread (written from the link's, it failed with "Collection was modified" while the
+            // window drew it).
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action(() => FillDeviceInformationDataGrid(device)));
+                return;
+            }
             // Column 1 of each row takes the value for that row index from the device; column 0
             // keeps the labels.
             for (int index = 0; index < dgv_deviceInfo.Rows.Count; index++ )
