@@ -63,12 +63,17 @@ namespace StandIns
         public string AppLicense { get; set; }
         /// <summary>The platform the gateway reports (INFO:PLATFORM), e.g. "700 Series"; none when null.</summary>
         public string Platform { get; set; }
-        /// <summary>The compatibility id (INFO:COMPID), the firmware the gateway takes; none when null.</summary>
+        /// <summary>
+        /// The compatibility id, the firmware the gateway takes (INFO:COMPID, on a 700 Series
+        /// gateway its list INFO:COMPIDs); none when null.
+        /// </summary>
         public string CompatibilityId { get; set; }
         /// <summary>The application id of a 700 Series gateway (INFO:APPID); none when null.</summary>
         public string ApplicationId { get; set; }
         /// <summary>Whether the gateway takes its address by DHCP (INFO:NETDHCP), "ON" or "OFF".</summary>
         public string Dhcp { get; set; } = "OFF";
+        /// <summary>A 700 Series gateway: one with an application id, or that platform.</summary>
+        public bool Is700Series => ApplicationId != null || Platform == "700 Series";
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
         public bool AnswersDiscovery => discoverySockets.Count > 0;
 
@@ -226,7 +231,7 @@ namespace StandIns
             if (Platform != null)
                 yield return "INFO:PLATFORM:" + Platform;
             if (CompatibilityId != null)
-                yield return "INFO:COMPID:" + CompatibilityId;
+                yield return (Is700Series ? "INFO:COMPIDs:" : "INFO:COMPID:") + CompatibilityId;
             if (ApplicationId != null)
                 yield return "INFO:APPID:" + ApplicationId;
             yield return "INFO:APPVERSION:" + appVersion;
@@ -417,16 +422,18 @@ namespace StandIns
 
         /// <summary>
         /// Takes the application version from a firmware's header, as the firmware window reads
-        /// it: the header's first 128 bytes end in their CRC-16 (so the CRC over all of them is 0),
-        /// bytes 48 to 51 hold the version, least significant part first, and byte 85 the release
-        /// candidate (0xFF for none). False when the header does not check.
+        /// it: the header's first 128 bytes (256 on a 700 Series gateway) end in their CRC-16 (so
+        /// the CRC over all of them is 0), bytes 48 to 51 (40 to 43) hold the version, least
+        /// significant part first, and byte 85 (77) the release candidate (0xFF for none). False
+        /// when the header does not check.
         /// </summary>
         private bool TakeFirmware(byte[] data)
         {
-            if (data.Length < 128 || XModemStandIn.Crc16(data, 0, 128) != 0)
+            int header = Is700Series ? 256 : 128, version = Is700Series ? 40 : 48, rc = Is700Series ? 77 : 85;
+            if (data.Length < header || XModemStandIn.Crc16(data, 0, header) != 0)
                 return false;
-            appVersion = data[51] + "." + data[50] + "." + data[49] + "." + data[48];
-            rcVersion = data[85] != 0xFF ? data[85].ToString() : null;
+            appVersion = data[version + 3] + "." + data[version + 2] + "." + data[version + 1] + "." + data[version];
+            rcVersion = data[rc] != 0xFF ? data[rc].ToString() : null;
             return true;
         }
 
