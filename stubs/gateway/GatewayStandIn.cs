@@ -45,7 +45,6 @@ namespace StandIns
         private string configurationName = "";
         private string configurationDate;
         private TimeSpan clockOffset;
-        private string appVersion = "1.0.0";
         private string rcVersion;
         private volatile bool stopped;
 
@@ -59,6 +58,8 @@ namespace StandIns
         public string GatewayName { get; set; } = "StandIn";
         /// <summary>The application the gateway says it runs (INFO:APPNAME), e.g. IBOX-BAC-KNX.</summary>
         public string AppName { get; set; } = "STANDIN";
+        /// <summary>The version of the application it runs (INFO:APPVERSION) until a firmware is sent.</summary>
+        public string AppVersion { get; set; } = "1.0.0";
         /// <summary>The application licence (INFO:APPLIC); none is reported when null.</summary>
         public string AppLicense { get; set; }
         /// <summary>The platform the gateway reports (INFO:PLATFORM), e.g. "700 Series"; none when null.</summary>
@@ -234,7 +235,7 @@ namespace StandIns
                 yield return (Is700Series ? "INFO:COMPIDs:" : "INFO:COMPID:") + CompatibilityId;
             if (ApplicationId != null)
                 yield return "INFO:APPID:" + ApplicationId;
-            yield return "INFO:APPVERSION:" + appVersion;
+            yield return "INFO:APPVERSION:" + AppVersion;
             if (rcVersion != null)
                 yield return "INFO:RC:" + rcVersion;
             yield return "INFO:ETHMAC:02:00:7F:00:00:01";
@@ -432,7 +433,7 @@ namespace StandIns
             int header = Is700Series ? 256 : 128, version = Is700Series ? 40 : 48, rc = Is700Series ? 77 : 85;
             if (data.Length < header || XModemStandIn.Crc16(data, 0, header) != 0)
                 return false;
-            appVersion = data[version + 3] + "." + data[version + 2] + "." + data[version + 1] + "." + data[version];
+            AppVersion = data[version + 3] + "." + data[version + 2] + "." + data[version + 1] + "." + data[version];
             rcVersion = data[rc] != 0xFF ? data[rc].ToString() : null;
             return true;
         }

@@ -1,5 +1,5 @@
 // Starts one of the device stand-ins on this machine and serves until stopped (Ctrl+C or kill).
-//   StandIns.exe gateway [--port 23] [--password admin] [--cfg FILE] [--sn SN] [--name NAME] [--app APPNAME] [--license N]
+//   StandIns.exe gateway [--port 23] [--password admin] [--cfg FILE] [--sn SN] [--name NAME] [--app APPNAME] [--version V] [--license N]
 //                        [--platform NAME] [--compid N] [--appid N] [--dhcp ON|OFF] [--answers FILE] [--values FILE] [--datetime "dd/MM/yyyy HH:mm:ss"] [--serial DEVICE]
 //   StandIns.exe hicp [--mac 00-30-11-00-00-01] [--ip 127.0.0.1] [--password PWD] [--description TEXT]
 using System;
@@ -14,7 +14,7 @@ namespace StandIns
         {
             if (args.Length == 0 || (args[0] != "gateway" && args[0] != "hicp"))
             {
-                Console.Error.WriteLine("usage: StandIns.exe gateway [--port N] [--password PWD] [--cfg FILE] [--sn SN] [--name NAME] [--app APPNAME] [--license N] [--platform NAME] [--compid N] [--appid N] [--dhcp ON|OFF] [--answers FILE]");
+                Console.Error.WriteLine("usage: StandIns.exe gateway [--port N] [--password PWD] [--cfg FILE] [--sn SN] [--name NAME] [--app APPNAME] [--version V] [--license N] [--platform NAME] [--compid N] [--appid N] [--dhcp ON|OFF] [--answers FILE]");
                 Console.Error.WriteLine("                           [--values FILE] [--datetime \"dd/MM/yyyy HH:mm:ss\"] [--serial DEVICE]");
                 Console.Error.WriteLine("       StandIns.exe hicp [--mac MAC] [--ip ADDRESS] [--password PWD] [--description TEXT]");
                 return 2;
@@ -33,6 +33,7 @@ namespace StandIns
                     SerialNumber = option("sn", "SI000001"),
                     GatewayName = option("name", "StandIn"),
                     AppName = option("app", "STANDIN"),
+                    AppVersion = option("version", "1.0.0"),
                     AppLicense = option("license", null),
                     Platform = option("platform", null),
                     CompatibilityId = option("compid", null),
