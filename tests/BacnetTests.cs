@@ -564,6 +564,46 @@ namespace QuameTix.Tests
             }
         }
 
+        /// <summary>
+        /// A new project from the template, as the wizard opens it: the form reads port B as it
+        /// takes a device's name or tick, so the template must hold both ports.
+        /// </summary>
+        [Fact]
+        public void BacnetModbusTemplate_TwoRtuDevicesNamedAndTicked_PassTheCheckAndAreReadBack()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_MBM BACNET-MBM", PlatformGw.RT);
+            var master = (QuameTix.Protocols.MB.External.ExternalMbm)ProjectJobs.Member(project, "mExternal");
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                var devices = (TreeView)ProjectJobs.Member(externalForm, "tv_devices");
+                Assert.Equal(new[] { "RTU Port A", "RTU Port B" }, devices.Nodes.Cast<TreeNode>().Select(x => x.Text));
+                devices.SelectedNode = devices.Nodes[0];
+                ((NumericUpDown)ProjectJobs.Member(externalForm, "nb_RTUdevToAdd")).Value = 2;
+                ProjectJobs.Press(externalForm, "b_addRTUDevice");
+                var names = new[] { "Boiler", "Chiller" };
+                for (int i = 0; i < 2; i++)
+                {
+                    devices.SelectedNode = devices.Nodes[0].Nodes[i];
+                    ((TextBox)ProjectJobs.Member(externalForm, "tb_devName")).Text = names[i];
+                    devices.Nodes[0].Nodes[i].Checked = true;
+                }
+                // Each device brings its comm error signal; the user switches both on.
+                DataGridView grid = ProjectJobs.Grid(project);
+                for (int row = 0; row < 2; row++)
+                    ProjectJobs.Edit(project, grid, row, "Active", true);
+
+                int firstError = -1;
+                Assert.True(project.CheckProject(ref firstError, false, out _, out string message, out _, out _), message);
+                byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
+                Assert.Equal(2, master.EnabledMBMErrorObjects.Count);
+
+                IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+                var read = (QuameTix.Protocols.MB.External.ExternalMbm)ProjectJobs.Member(parsed, "mExternal");
+                Assert.Equal(names, read.RtuNodes[0].ContainedDevices.Where(x => x.Enabled).Select(x => x.Name));
+                Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(parsed, null)));
+            }
+        }
+
         [Fact]
         public void EdeExport_WritesTheObjectTableAndItsListsIntoOneArchive()
         {
