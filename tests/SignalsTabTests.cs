@@ -118,10 +118,10 @@ namespace QuameTix.Tests
 
         /// <summary>
         /// Selects the first rows' cells of a column of the Signals tab, clicks "Enum" and, in the
-        /// dialog that opens, gives the increment and saves; then returns the column's first
-        /// values. Null when no dialog opened.
+        /// dialog that opens, types the start and the increment and saves; then returns the
+        /// column's first values. Null when no dialog opened.
         /// </summary>
-        public string[] EnumerateColumn(string header, int rows, int increment)
+        public string[] EnumerateColumn(string header, int rows, int start, int increment)
         {
             int column = OnWindow(main =>
             {
@@ -145,6 +145,10 @@ namespace QuameTix.Tests
                 return null;
             OnWindow(main =>
             {
+                var startBox = (NumericUpDown)ProjectJobs.Member(dialog, "nb_startValue");
+                startBox.Text = start.ToString();
+                // As the box takes typed text when it is left: kept within its range.
+                typeof(NumericUpDown).GetMethod("ValidateEditText", Private).Invoke(startBox, null);
                 ((NumericUpDown)ProjectJobs.Member(dialog, "nb_increment")).Value = increment;
                 ((Button)ProjectJobs.Member(dialog, "b_save")).PerformClick();
                 return 0;
@@ -244,15 +248,15 @@ namespace QuameTix.Tests
         }
 
         [Fact]
-        public void EnumButton_OpensItsDialogAndNumbersTheSelectedAddresses()
+        public void EnumButton_OpensItsDialogAndNumbersTheSelectedAddressesFromTheTypedStart()
         {
             string path = ProjectFile("LG_AC_MBS MBS-LG");
             try
             {
                 Assert.True(window.Open(path));
                 Assert.Equal("", window.WaitForProject(-1, 60));
-                Assert.Equal(new[] { "0", "5", "10" }, window.EnumerateColumn("Address", 3, 5));
-                Assert.Equal(new[] { 0, 5, 10 }, window.SlaveAddresses(3));
+                Assert.Equal(new[] { "100", "105", "110" }, window.EnumerateColumn("Address", 3, 100, 5));
+                Assert.Equal(new[] { 100, 105, 110 }, window.SlaveAddresses(3));
             }
             finally
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using QuameTix.Common;
 using MetroFramework;
@@ -75,6 +76,17 @@ namespace QuameTix
 
         private void b_enum_Click(object sender, EventArgs e)
         {
+            // A selected cell with its own numbering button (the Address cell) numbers as that
+            // button does: the dialog gets the protocol's range and, from the main window, the
+            // number of selected cells.
+            DataGridViewOptionsButtonCell buttonCell = _dgv.SelectedCells.OfType<DataGridViewOptionsButtonCell>().FirstOrDefault(x => x.ButtonClickHandler != null);
+            if (buttonCell != null)
+            {
+                buttonCell.ButtonClickHandler(buttonCell, new OptionsButton.OptionsButtonEventArgs());
+                // The button's flag skips the check of the edit it ends; no edit is open here.
+                buttonCell.Tag = false;
+                return;
+            }
             AutoEnumStruct autoEnumStruct = new AutoEnumStruct();
             autoEnumStruct.StartIndex = 0;
             autoEnumStruct.Increment = 1;
