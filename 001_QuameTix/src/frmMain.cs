@@ -535,7 +535,9 @@ public partial class frmMain : MetroForm
                 if (close)
                 {
                     NeedSave = false;
-                    Close();
+                    // Closed once Load has returned, as an opened project is: closed here, the
+                    // form was disposed before Application.Run showed it.
+                    Load += (sender, e) => BeginInvoke(new Action(Close));
                 }
             }
         }
