@@ -1,6 +1,6 @@
 // The Signals tab's shortcut buttons, the units tables of the air-conditioning forms, a check
-// box ticked in the Signals grid and the opening of an OCPP project, run through the program's
-// own forms.
+// box ticked in the Signals grid, the opening of an OCPP project and an open while a cell of the
+// grid is edited, run through the program's own forms.
 using System;
 using System.Drawing;
 using System.IO;
@@ -197,6 +197,24 @@ namespace QuameTix.Tests
             });
         }
 
+        private static int Column(DataGridView grid, string header) => grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == header).Index;
+
+        /// <summary>
+        /// Types a text into a cell of the Signals grid; the cell stays in edit unless the edit is
+        /// ended (as the user leaves the cell).
+        /// </summary>
+        public void Type(string header, int row, string text, bool end)
+        {
+            OnWindow(main =>
+            {
+                DataGridView grid = Signals(main);
+                grid.CurrentCell = grid[Column(grid, header), row];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = text;
+                return end && grid.EndEdit();
+            });
+        }
+
         public void Close()
         {
             if (Main == null)
@@ -296,6 +314,31 @@ namespace QuameTix.Tests
             finally
             {
                 File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// Project > Open while a cell of the Signals grid below the first row is being edited:
+        /// the file opens (the grid's rows were removed under the current cell and the open failed
+        /// with "Invalid project.").
+        /// </summary>
+        [Fact]
+        public void ProjectOpenedWhileACellIsEdited_Opens()
+        {
+            string path = ProjectFile("IBOX_BAC_KNX BACNET-KNX");
+            string other = ProjectFile("IBOX_BAC_KNX BACNET-KNX");
+            try
+            {
+                Assert.True(window.Open(path));
+                Assert.Equal("", window.InsertRows(3));
+                window.Type("Description", 2, "Room 2", false);
+                Assert.True(window.Open(other));
+                Assert.Equal("", window.WaitForProject(0, 60));
+            }
+            finally
+            {
+                File.Delete(path);
+                File.Delete(other);
             }
         }
 

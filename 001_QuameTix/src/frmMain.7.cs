@@ -515,6 +515,12 @@ namespace QuameTix
                 dgv_signals.ColumnHeadersDefaultCellStyle.BackColor = SystemColors.Control;
                 dgv_signals.ColumnHeadersDefaultCellStyle.ForeColor = Color.Black;
 
+                // The edit of the project shown before is dropped and no cell stays current:
+                // Mono moves a current cell along as each row is removed and fails on the rows
+                // already gone, which failed the open with "Invalid project."
+                dgv_signals.CancelEdit();
+                dgv_signals.CurrentCell = null;
+
                 //Clear columns and rows
                 while (dgv_signals.Rows.Count > 0)
                 {
