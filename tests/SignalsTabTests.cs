@@ -1,6 +1,6 @@
 // The Signals tab's shortcut buttons, the units tables of the air-conditioning forms, a check
-// box ticked in the Signals grid, the opening of an OCPP project and an open while a cell of the
-// grid is edited, run through the program's own forms.
+// box ticked in the Signals grid, the opening of an OCPP project, an open while a cell of the
+// grid is edited and Replace all, run through the program's own forms.
 using System;
 using System.Drawing;
 using System.IO;
@@ -199,6 +199,8 @@ namespace QuameTix.Tests
 
         private static int Column(DataGridView grid, string header) => grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == header).Index;
 
+        private static QuameTix.Protocols.BAC.Internal.InternalBacNet Bacnet(frmMain main) => (QuameTix.Protocols.BAC.Internal.InternalBacNet)ProjectJobs.Member(ProjectJobs.Member(main, "mProject"), "mInternal");
+
         /// <summary>
         /// Types a text into a cell of the Signals grid; the cell stays in edit unless the edit is
         /// ended (as the user leaves the cell).
@@ -212,6 +214,24 @@ namespace QuameTix.Tests
                 grid.BeginEdit(true);
                 grid.EditingControl.Text = text;
                 return end && grid.EndEdit();
+            });
+        }
+
+        /// <summary>
+        /// Options > Find and replace, "Replace all"; returns the descriptions the project's
+        /// BACnet signals then hold.
+        /// </summary>
+        public string[] ReplaceAll(string text, string by)
+        {
+            return OnWindow(main =>
+            {
+                typeof(frmMain).GetMethod("LoadSearchForm", Private).Invoke(main, null);
+                var search = (Form)ProjectJobs.Member(main, "_frmSearch");
+                ((TextBox)ProjectJobs.Member(search, "tb_findReplace")).Text = text;
+                ((TextBox)ProjectJobs.Member(search, "tb_replace")).Text = by;
+                ProjectJobs.Press(search, "b_replaceAll");
+                search.Close();
+                return Bacnet(main).BacObjects.Select(o => o.Description).ToArray();
             });
         }
 
@@ -339,6 +359,25 @@ namespace QuameTix.Tests
             {
                 File.Delete(path);
                 File.Delete(other);
+            }
+        }
+
+        /// <summary>Find and replace, Replace all: the replaced descriptions reach the project.</summary>
+        [Fact]
+        public void ReplaceAll_ReachesTheProject()
+        {
+            string path = ProjectFile("IBOX_BAC_KNX BACNET-KNX");
+            try
+            {
+                Assert.True(window.Open(path));
+                Assert.Equal("", window.InsertRows(3));
+                window.Type("Description", 1, "Room 1", true);
+                window.Type("Description", 2, "Room 2", true);
+                Assert.Equal(new[] { "", "Zone 1", "Zone 2" }, window.ReplaceAll("Room", "Zone"));
+            }
+            finally
+            {
+                File.Delete(path);
             }
         }
 

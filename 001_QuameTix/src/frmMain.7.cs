@@ -931,6 +931,7 @@ namespace QuameTix
 
             foreach (DataGridViewRow row in dgv_signals.Rows)
             {
+                DataGridViewCell replaced = null;
 
                 foreach (DataGridViewCell cell in row.Cells)
                 {
@@ -960,6 +961,7 @@ namespace QuameTix
                             {
                                 cell.Value = ReplaceText(cell.Value.ToString(), searchText, replaceText, caseSensitive);
                                 cell.Style.BackColor = Color.Yellow;
+                                replaced = cell;
                             }
                             else
                             {
@@ -971,6 +973,9 @@ namespace QuameTix
                     }
                 }
 
+                // Once a row's cells are replaced (the project's check of the row renews them).
+                if (replaced != null)
+                    UpdateProjectFromCell(replaced);
             }
 
             // The reported count comes from the validation pass, not from the cells changed in
@@ -979,6 +984,17 @@ namespace QuameTix
             UpdateNeedSave(null, e);
 
 
+        }
+
+        /// <summary>
+        /// A value written into a cell by the find and replace form reaches the project as an edit
+        /// in the grid does: the row is checked and its signal updated from it.
+        /// </summary>
+        private void UpdateProjectFromCell(DataGridViewCell cell)
+        {
+            bool correct = true;
+            if (mProject.CheckThisRow(cell.OwningRow, ref correct, cell.ColumnIndex) != null && correct)
+                mProject.UpdateObjectsFromRowInfo(cell.OwningRow, Convert.ToInt32(cell.OwningRow.Cells[0].Value) - 1);
         }
 
         /// <summary>

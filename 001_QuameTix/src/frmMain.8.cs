@@ -81,7 +81,11 @@ namespace QuameTix
                     }
                     else
                     {
+                        // The cell's edit is ended first: the grid edits the cell it enters, and
+                        // the end of that edit wrote the old text back over the replaced one.
+                        dgv_signals.EndEdit();
                         dgv_signals.CurrentCell.Value = newValue;
+                        UpdateProjectFromCell(dgv_signals.CurrentCell);
                         _frmSearch.SetReplaceInformation("", false);
                         // Marks the project as having unsaved changes only when a value was
                         // actually written.
