@@ -24,5 +24,16 @@ namespace QuameTix
                 }
             }
         }
+
+        /// <summary>
+        /// Mono leaves ChangingText set when the value's text is the text already shown (the box
+        /// then raises no TextChanged to clear it), and so takes the next typed change for its
+        /// own: the box showed the number typed and kept the one before.
+        /// </summary>
+        protected override void UpdateEditText()
+        {
+            base.UpdateEditText();
+            ChangingText = false;
+        }
     }
 }
