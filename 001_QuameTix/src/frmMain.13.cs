@@ -136,8 +136,9 @@ namespace QuameTix
       linkLabel.Text = projectName;
       tt_common.SetToolTip(linkLabel, xmlNode.Attributes["ProjectPath"].Value);
 
-      // Store the project path as link description to open it later on
-      LinkLabel.Link link = new LinkLabel.Link();
+      // Store the project path as link description to open it later on; the link spans the
+      // name (Mono makes no part of the text a link of length 0, so a click opened nothing)
+      LinkLabel.Link link = new LinkLabel.Link(0, projectName.Length);
       link.Description = xmlNode.Attributes["ProjectPath"].Value;
       linkLabel.Links.Clear();
       linkLabel.Links.Add(link);
