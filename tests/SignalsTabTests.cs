@@ -1,6 +1,6 @@
 // The Signals tab's shortcut buttons, the units tables of the air-conditioning forms, a check
 // box ticked in the Signals grid, the opening of an OCPP project, an open while a cell of the
-// grid is edited and Replace all, run through the program's own forms.
+// grid is edited, Replace all and Project > Export, run through the program's own forms.
 using System;
 using System.Drawing;
 using System.IO;
@@ -235,6 +235,25 @@ namespace QuameTix.Tests
             });
         }
 
+        /// <summary>
+        /// Project > Export with the given file chosen, then the file read back as Project > Import
+        /// reads it; returns the project file it holds.
+        /// </summary>
+        public string ExportAndReadBack(string path)
+        {
+            return OnWindow(main =>
+            {
+                using (ProjectJobs.AnswerDialogs(path))
+                    typeof(frmMain).GetMethod("ts_exportUSBHost_Click", Private).Invoke(main, new object[] { null, EventArgs.Empty });
+                var read = new object[] { path, new byte[0] };
+                if (!(bool)typeof(frmMain).GetMethod("GetXBLDataBytes", Private).Invoke(main, read) || ((byte[])read[1]).Length == 0
+                    || !(bool)typeof(frmMain).GetMethod("GetProjectDataBytes", Private).Invoke(main, read))
+                    return null;
+                string project = "";
+                return QuameTix.JalvirixUtils.ProjectUtils.SaveProjectFileData((byte[])read[1], ref project) ? File.ReadAllText(project) : null;
+            });
+        }
+
         public void Close()
         {
             if (Main == null)
@@ -378,6 +397,27 @@ namespace QuameTix.Tests
             finally
             {
                 File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// Project > Export writes the USB host file, and Project > Import reads the project back
+        /// from it.
+        /// </summary>
+        [Fact]
+        public void ExportedUsbHostFile_IsReadBackByImport()
+        {
+            string path = ProjectFile("IBOX_BAC_KNX BACNET-KNX");
+            string usb = Path.ChangeExtension(path, ".expmaps");
+            try
+            {
+                Assert.True(window.Open(path));
+                Assert.Equal(File.ReadAllText(path), window.ExportAndReadBack(usb));
+            }
+            finally
+            {
+                File.Delete(path);
+                File.Delete(usb);
             }
         }
 

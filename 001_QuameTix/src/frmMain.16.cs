@@ -200,11 +200,15 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// USB host settings of the project, from where it is exported to a USB host file.
+        /// Exports the project to a USB host file (the file Project > Import reads), by the USB
+        /// host settings form's export.
         /// </summary>
         private void ts_exportUSBHost_Click(object sender, EventArgs e)
         {
-            UsbHostConfig(sender, e);
+            using (frmUSBSettings usbSettings = new frmUSBSettings(mProject.UsbConfig, saveProjectPath, saveFileName, mProject, appMode))
+            {
+                usbSettings.b_export_Click(sender, e);
+            }
         }
 
         private void ts_close_Click(object sender, EventArgs e)

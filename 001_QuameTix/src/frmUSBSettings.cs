@@ -70,7 +70,7 @@ namespace QuameTix
 
         }
 
-        private void b_export_Click(object sender, EventArgs e)
+        internal void b_export_Click(object sender, EventArgs e)
         {
             try
             {
