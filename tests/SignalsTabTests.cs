@@ -1,6 +1,7 @@
-// The Signals tab's shortcut buttons, the units tables of the air-conditioning forms, a check
-// box ticked in the Signals grid, the opening of an OCPP project, an open while a cell of the
-// grid is edited, Replace all and Project > Export, run through the program's own forms.
+// The Signals tab's shortcut buttons, the units tables of the air-conditioning forms, check
+// boxes ticked in the Signals grid (also after its rows and columns change), the opening of an
+// OCPP project, an open while a cell of the grid is edited, Replace all and Project > Export, run
+// through the program's own forms.
 using System;
 using System.Drawing;
 using System.IO;
@@ -236,6 +237,54 @@ namespace QuameTix.Tests
         }
 
         /// <summary>
+        /// Signals tab: Delete row on the third row, Move down on the first, then Columns with one
+        /// column hidden and another shown.
+        /// </summary>
+        public void DeleteMoveAndColumns(string hide, string show)
+        {
+            OnWindow(main =>
+            {
+                DataGridView grid = Signals(main);
+                grid.CurrentCell = grid[0, 2];
+                ((Button)ProjectJobs.Member(main, "b_deleteRow")).PerformClick();
+                grid.ClearSelection();
+                grid.Rows[0].Selected = true;
+                ((Button)ProjectJobs.Member(main, "b_moveDown")).PerformClick();
+                main.BeginInvoke(new Action(() => ((Button)ProjectJobs.Member(main, "b_signalsConfig")).PerformClick()));
+                return 0;
+            });
+            Form dialog = null;
+            for (int i = 0; i < 30 && dialog == null; i++)
+            {
+                Thread.Sleep(300);
+                dialog = OnWindow(main => Application.OpenForms.OfType<frmSignalsConfiguration>().FirstOrDefault(f => f.Visible));
+            }
+            OnWindow(main =>
+            {
+                foreach (var panel in new[] { "flp_common", "flp_internal" })
+                    foreach (CheckBox box in ((Control)ProjectJobs.Member(dialog, panel)).Controls)
+                        box.Checked = box.Text == hide ? false : box.Text == show || box.Checked;
+                return ProjectJobs.Press(dialog, "b_Save");
+            });
+        }
+
+        /// <summary>
+        /// A mouse click on the Active box of each given row, then on the first cell of the last
+        /// row; returns which of the project's BACnet signals are active.
+        /// </summary>
+        public bool[] TickActive(params int[] rows)
+        {
+            return OnWindow(main =>
+            {
+                DataGridView grid = Signals(main);
+                foreach (int row in rows)
+                    SignalsTabTests.Click(grid, Column(grid, "Active"), row);
+                SignalsTabTests.Click(grid, 0, grid.Rows.Count - 1);
+                return Bacnet(main).BacObjects.Select(o => o.Active).ToArray();
+            });
+        }
+
+        /// <summary>
         /// Project > Export with the given file chosen, then the file read back as Project > Import
         /// reads it; returns the project file it holds.
         /// </summary>
@@ -393,6 +442,27 @@ namespace QuameTix.Tests
                 window.Type("Description", 1, "Room 1", true);
                 window.Type("Description", 2, "Room 2", true);
                 Assert.Equal(new[] { "", "Zone 1", "Zone 2" }, window.ReplaceAll("Room", "Zone"));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// Active boxes ticked with the mouse after Insert rows, Delete row, Move down and Columns
+        /// (Description hidden, COV shown) reach the project.
+        /// </summary>
+        [Fact]
+        public void ActiveTickedAfterRowsAndColumnsChange_ReachesTheProject()
+        {
+            string path = ProjectFile("IBOX_BAC_KNX BACNET-KNX");
+            try
+            {
+                Assert.True(window.Open(path));
+                Assert.Equal("", window.InsertRows(5));
+                window.DeleteMoveAndColumns("Description", "COV");
+                Assert.Equal(new[] { true, true, false, true }, window.TickActive(0, 1, 3));
             }
             finally
             {
