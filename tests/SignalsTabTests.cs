@@ -1,6 +1,7 @@
-// The Signals tab's shortcut buttons, the units tables of the air-conditioning forms, a check
-// box ticked in the Signals grid, an edit followed at once by Save and the opening of an OCPP
-// project, run through the program's own forms.
+// The Signals tab's shortcut buttons, the units tables of the air-conditioning forms, check
+// boxes ticked in the Signals grid (also after its rows and columns change), an edit followed at
+// once by Save, the opening of an OCPP project, an open while a cell of the grid is edited,
+// Replace all and Project > Export, run through the program's own forms.
 using System;
 using System.Drawing;
 using System.IO;
@@ -231,6 +232,111 @@ namespace QuameTix.Tests
             });
         }
 
+        private static int Column(DataGridView grid, string header) => grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == header).Index;
+
+        private static QuameTix.Protocols.BAC.Internal.InternalBacNet Bacnet(frmMain main) => (QuameTix.Protocols.BAC.Internal.InternalBacNet)ProjectJobs.Member(ProjectJobs.Member(main, "mProject"), "mInternal");
+
+        /// <summary>
+        /// Types a text into a cell of the Signals grid; the cell stays in edit unless the edit is
+        /// ended (as the user leaves the cell).
+        /// </summary>
+        public void Type(string header, int row, string text, bool end)
+        {
+            OnWindow(main =>
+            {
+                DataGridView grid = Signals(main);
+                grid.CurrentCell = grid[Column(grid, header), row];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = text;
+                return end && grid.EndEdit();
+            });
+        }
+
+        /// <summary>
+        /// Options > Find and replace, "Replace all"; returns the descriptions the project's
+        /// BACnet signals then hold.
+        /// </summary>
+        public string[] ReplaceAll(string text, string by)
+        {
+            return OnWindow(main =>
+            {
+                typeof(frmMain).GetMethod("LoadSearchForm", Private).Invoke(main, null);
+                var search = (Form)ProjectJobs.Member(main, "_frmSearch");
+                ((TextBox)ProjectJobs.Member(search, "tb_findReplace")).Text = text;
+                ((TextBox)ProjectJobs.Member(search, "tb_replace")).Text = by;
+                ProjectJobs.Press(search, "b_replaceAll");
+                search.Close();
+                return Bacnet(main).BacObjects.Select(o => o.Description).ToArray();
+            });
+        }
+
+        /// <summary>
+        /// Signals tab: Delete row on the third row, Move down on the first, then Columns with one
+        /// column hidden and another shown.
+        /// </summary>
+        public void DeleteMoveAndColumns(string hide, string show)
+        {
+            OnWindow(main =>
+            {
+                DataGridView grid = Signals(main);
+                grid.CurrentCell = grid[0, 2];
+                ((Button)ProjectJobs.Member(main, "b_deleteRow")).PerformClick();
+                grid.ClearSelection();
+                grid.Rows[0].Selected = true;
+                ((Button)ProjectJobs.Member(main, "b_moveDown")).PerformClick();
+                main.BeginInvoke(new Action(() => ((Button)ProjectJobs.Member(main, "b_signalsConfig")).PerformClick()));
+                return 0;
+            });
+            Form dialog = null;
+            for (int i = 0; i < 30 && dialog == null; i++)
+            {
+                Thread.Sleep(300);
+                dialog = OnWindow(main => Application.OpenForms.OfType<frmSignalsConfiguration>().FirstOrDefault(f => f.Visible));
+            }
+            OnWindow(main =>
+            {
+                foreach (var panel in new[] { "flp_common", "flp_internal" })
+                    foreach (CheckBox box in ((Control)ProjectJobs.Member(dialog, panel)).Controls)
+                        box.Checked = box.Text == hide ? false : box.Text == show || box.Checked;
+                return ProjectJobs.Press(dialog, "b_Save");
+            });
+        }
+
+        /// <summary>
+        /// A mouse click on the Active box of each given row, then on the first cell of the last
+        /// row; returns which of the project's BACnet signals are active.
+        /// </summary>
+        public bool[] TickActive(params int[] rows)
+        {
+            return OnWindow(main =>
+            {
+                DataGridView grid = Signals(main);
+                foreach (int row in rows)
+                    SignalsTabTests.Click(grid, Column(grid, "Active"), row);
+                SignalsTabTests.Click(grid, 0, grid.Rows.Count - 1);
+                return Bacnet(main).BacObjects.Select(o => o.Active).ToArray();
+            });
+        }
+
+        /// <summary>
+        /// Project > Export with the given file chosen, then the file read back as Project > Import
+        /// reads it; returns the project file it holds.
+        /// </summary>
+        public string ExportAndReadBack(string path)
+        {
+            return OnWindow(main =>
+            {
+                using (ProjectJobs.AnswerDialogs(path))
+                    typeof(frmMain).GetMethod("ts_exportUSBHost_Click", Private).Invoke(main, new object[] { null, EventArgs.Empty });
+                var read = new object[] { path, new byte[0] };
+                if (!(bool)typeof(frmMain).GetMethod("GetXBLDataBytes", Private).Invoke(main, read) || ((byte[])read[1]).Length == 0
+                    || !(bool)typeof(frmMain).GetMethod("GetProjectDataBytes", Private).Invoke(main, read))
+                    return null;
+                string project = "";
+                return QuameTix.JalvirixUtils.ProjectUtils.SaveProjectFileData((byte[])read[1], ref project) ? File.ReadAllText(project) : null;
+            });
+        }
+
         public void Close()
         {
             if (Main == null)
@@ -400,6 +506,92 @@ namespace QuameTix.Tests
             {
                 File.Delete(lon);
                 File.Delete(prt);
+            }
+        }
+
+        /// <summary>
+        /// Project > Open while a cell of the Signals grid below the first row is being edited:
+        /// the file opens (the grid's rows were removed under the current cell and the open failed
+        /// with "Invalid project.").
+        /// </summary>
+        [Fact]
+        public void ProjectOpenedWhileACellIsEdited_Opens()
+        {
+            string path = ProjectFile("IBOX_BAC_KNX BACNET-KNX");
+            string other = ProjectFile("IBOX_BAC_KNX BACNET-KNX");
+            try
+            {
+                Assert.True(window.Open(path));
+                Assert.Equal("", window.InsertRows(3));
+                window.Type("Description", 2, "Room 2", false);
+                Assert.True(window.Open(other));
+                Assert.Equal("", window.WaitForProject(0, 60));
+            }
+            finally
+            {
+                File.Delete(path);
+                File.Delete(other);
+            }
+        }
+
+        /// <summary>Find and replace, Replace all: the replaced descriptions reach the project.</summary>
+        [Fact]
+        public void ReplaceAll_ReachesTheProject()
+        {
+            string path = ProjectFile("IBOX_BAC_KNX BACNET-KNX");
+            try
+            {
+                Assert.True(window.Open(path));
+                Assert.Equal("", window.InsertRows(3));
+                window.Type("Description", 1, "Room 1", true);
+                window.Type("Description", 2, "Room 2", true);
+                Assert.Equal(new[] { "", "Zone 1", "Zone 2" }, window.ReplaceAll("Room", "Zone"));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// Active boxes ticked with the mouse after Insert rows, Delete row, Move down and Columns
+        /// (Description hidden, COV shown) reach the project.
+        /// </summary>
+        [Fact]
+        public void ActiveTickedAfterRowsAndColumnsChange_ReachesTheProject()
+        {
+            string path = ProjectFile("IBOX_BAC_KNX BACNET-KNX");
+            try
+            {
+                Assert.True(window.Open(path));
+                Assert.Equal("", window.InsertRows(5));
+                window.DeleteMoveAndColumns("Description", "COV");
+                Assert.Equal(new[] { true, true, false, true }, window.TickActive(0, 1, 3));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// Project > Export writes the USB host file, and Project > Import reads the project back
+        /// from it.
+        /// </summary>
+        [Fact]
+        public void ExportedUsbHostFile_IsReadBackByImport()
+        {
+            string path = ProjectFile("IBOX_BAC_KNX BACNET-KNX");
+            string usb = Path.ChangeExtension(path, ".expmaps");
+            try
+            {
+                Assert.True(window.Open(path));
+                Assert.Equal(File.ReadAllText(path), window.ExportAndReadBack(usb));
+            }
+            finally
+            {
+                File.Delete(path);
+                File.Delete(usb);
             }
         }
 
