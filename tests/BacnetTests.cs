@@ -428,6 +428,12 @@ namespace QuameTix.Tests
             return click.Invoke(form, new object[] { null, EventArgs.Empty });
         }
 
+        /// <summary>Runs the form's handler of a control's event, as the control raises it.</summary>
+        public static void Raise(Form form, string handler, object control, EventArgs e)
+        {
+            form.GetType().GetMethod(handler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new[] { control, e });
+        }
+
         /// <summary>Saves the project as the main window does and opens the file again.</summary>
         public static IntesisProject SaveAndParse(IntesisProject project)
         {

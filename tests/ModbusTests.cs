@@ -245,6 +245,21 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void NewSlaveProject_Rs485ChosenInTheForm_IsSavedAsRs485()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_MBS_MBUS MBS-MBUS", PlatformGw.NONE);
+            using (ProjectJobs.ShowForms(project, out Form internalForm, out _))
+            {
+                var types = (ComboBox)ProjectJobs.Member(internalForm, "cb_conType");
+                types.SelectedItem = "RS-485";
+                ProjectJobs.Raise(internalForm, "control_Leave", types, System.EventArgs.Empty);
+
+                // The slave's line type 1 is RS-485 (the one a gateway without RS-232 is held to).
+                Assert.Equal(1, ((InternalMbs)ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mInternal")).ConnectionType);
+            }
+        }
+
+        [Fact]
         public void SlaveMbus_MeterAddedInTheForm_GivesItsFixedSignalsAndTakesANewOne()
         {
             IntesisProject project = ProjectJobs.Create("Modbus Slave", "M-Bus", PlatformGw.KTS);

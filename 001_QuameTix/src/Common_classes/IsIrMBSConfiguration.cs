@@ -12,7 +12,7 @@ namespace QuameTix.Common_classes
     public class IsIrMBSConfiguration
     {
         /// <summary>
-        /// Index of the line type: 0 is RS-485, 1 is RS-232.
+        /// Index of the line type: 0 is RS-232, 1 is RS-485 (as the Modbus slave's), RS-485 by default.
         /// </summary>
         public short ConnectionType { get; set; }
         public int BaudRate { get; set; }
@@ -29,7 +29,7 @@ namespace QuameTix.Common_classes
 
         public IsIrMBSConfiguration()
         {
-            ConnectionType = 0;
+            ConnectionType = 1;
             BaudRate = 9600;
             DataBits = 8;
             Parity = 0;
@@ -57,7 +57,7 @@ namespace QuameTix.Common_classes
 
             if (configNode != null)
             {
-                ConnectionType = (short)NorleVia.GetAttributeWithDefault(configNode, "ConnectionType", 0);
+                ConnectionType = (short)NorleVia.GetAttributeWithDefault(configNode, "ConnectionType", 1);
                 BaudRate = NorleVia.GetAttributeWithDefault(configNode, "BaudRate", 9600);
                 DataBits = NorleVia.GetAttributeWithDefault(configNode, "DataBits", 8);
                 Parity = NorleVia.GetAttributeWithDefault(configNode, "Parity", 0);
