@@ -536,6 +536,28 @@ namespace QuameTix.Tests
             }
         }
 
+        [Theory]
+        [InlineData("IBOX_BAC_MBUS BACNET-MBUS", "Server and BBMD")]
+        [InlineData("IBOX_BAC_RTR BACNETROUTER-DUMMY", "Router and BBMD")]
+        public void NewProject_BbmdRoleChosenInTheForm_IsSavedWithTheGatewaysOwnTableEntry(string template, string role)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate(template, PlatformGw.NONE);
+            using (ProjectJobs.ShowForms(project, out Form internalForm, out _))
+            {
+                var roles = (ComboBox)ProjectJobs.Member(internalForm, "cb_networkRole");
+                roles.SelectedItem = role;
+                ProjectJobs.Raise(internalForm, "control_Leave", roles, EventArgs.Empty);
+                DataGridView table = (DataGridView)ProjectJobs.Member(internalForm, "dgv_bdt");
+
+                object saved = ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mInternal");
+                Assert.True((bool)ProjectJobs.Member(saved, "IsBBMD"));
+                BacBDTObject own = ((List<BacBDTObject>)ProjectJobs.Member(saved, "BdtTable")).First();
+                Assert.True(own.Enabled);
+                Assert.Equal(table.Rows[0].Cells[1].Value, own.Ip);
+                Assert.Equal(ProjectJobs.Member(saved, "UdpPort").ToString(), own.Port);
+            }
+        }
+
         [Fact]
         public void BacnetModbus_DeviceAddedInTheForm_TakesTheSignalsIntoTheCheckAndTheXbl()
         {

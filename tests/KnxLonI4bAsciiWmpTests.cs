@@ -526,6 +526,25 @@ namespace QuameTix.Tests
                 Assert.Contains(lon.EnabledLonObjects, x => x.ConfigID == signal.ConfigID);
             }
         }
+
+        [Fact]
+        public void NewProject_DomainTypedInTheForm_PassesItsCheckAndIsSaved()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_LON BACNET-LON", PlatformGw.NONE);
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                var length = (ComboBox)ProjectJobs.Member(externalForm, "cb_domainLength");
+                var domain = (TextBox)ProjectJobs.Member(externalForm, "tb_domain");
+                Assert.Contains(length.Text, length.Items.Cast<string>());
+                domain.Text = "1A";
+                var typed = new System.ComponentModel.CancelEventArgs();
+                ProjectJobs.Raise(externalForm, "tb_domain_Validating", domain, typed);
+                Assert.False(typed.Cancel);
+                ProjectJobs.Raise(externalForm, "Control_Leave", domain, EventArgs.Empty);
+
+                Assert.Equal(new byte[] { 0x1A }, ((ExternalLon)ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mExternal")).Domain);
+            }
+        }
     }
 
     [Collection("Forms shown in a window")]
