@@ -48,7 +48,7 @@ namespace QuameTix.Projects.Internal_ASCII {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The ASCII { STRING1 } can not be nested in the same direction..
+        ///   Looks up a localized string similar to The ASCII string is repeated.
         /// </summary>
         internal static string error_asciiStringRepeated {
             get {

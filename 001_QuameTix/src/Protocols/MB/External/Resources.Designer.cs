@@ -68,7 +68,7 @@ namespace QuameTix.Protocols.MB.External {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Address.
+        ///   Looks up a localized string similar to Invalid Modbus address..
         /// </summary>
         internal static string col_error_MBMAddress {
             get {
