@@ -146,6 +146,23 @@ namespace QuameTix.Forms.Controls.PsswdStrengthIndicator
         }
 
         /// <summary>
+        /// When focus came into this box and the box left before it failed its validation (such
+        /// as a router instance "abc"), Mono keeps that outside box as this box's active control;
+        /// the next focus here then selected it and threw "Cannot activate invisible or disabled
+        /// control". The focus goes to the password text instead.
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            const int WM_SETFOCUS = 0x0007;
+            if (m.Msg == WM_SETFOCUS && ActiveControl != null && !Contains(ActiveControl))
+            {
+                tb_password.Focus();
+                return;
+            }
+            base.WndProc(ref m);
+        }
+
+        /// <summary>
         /// Asign length and color based on 'state'
         /// </summary>
         /// <param name="state">state of the password (weak, medium, ...)</param>
