@@ -428,6 +428,12 @@ namespace QuameTix.Tests
             return click.Invoke(form, new object[] { null, EventArgs.Empty });
         }
 
+        /// <summary>Runs the form's handler of a control's event, as the control raises it.</summary>
+        public static void Raise(Form form, string handler, object control, EventArgs e)
+        {
+            form.GetType().GetMethod(handler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new[] { control, e });
+        }
+
         /// <summary>Saves the project as the main window does and opens the file again.</summary>
         public static IntesisProject SaveAndParse(IntesisProject project)
         {
@@ -590,6 +596,28 @@ namespace QuameTix.Tests
             Assert.Equal("True 1", calendarShown);
             var parsed = (InternalBacNet)ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mInternal");
             Assert.Single(parsed.Schedules.Single().WeekSchedule.WeekTimeValues[today]);
+        }
+
+        [Theory]
+        [InlineData("IBOX_BAC_MBUS BACNET-MBUS", "Server and BBMD")]
+        [InlineData("IBOX_BAC_RTR BACNETROUTER-DUMMY", "Router and BBMD")]
+        public void NewProject_BbmdRoleChosenInTheForm_IsSavedWithTheGatewaysOwnTableEntry(string template, string role)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate(template, PlatformGw.NONE);
+            using (ProjectJobs.ShowForms(project, out Form internalForm, out _))
+            {
+                var roles = (ComboBox)ProjectJobs.Member(internalForm, "cb_networkRole");
+                roles.SelectedItem = role;
+                ProjectJobs.Raise(internalForm, "control_Leave", roles, EventArgs.Empty);
+                DataGridView table = (DataGridView)ProjectJobs.Member(internalForm, "dgv_bdt");
+
+                object saved = ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mInternal");
+                Assert.True((bool)ProjectJobs.Member(saved, "IsBBMD"));
+                BacBDTObject own = ((List<BacBDTObject>)ProjectJobs.Member(saved, "BdtTable")).First();
+                Assert.True(own.Enabled);
+                Assert.Equal(table.Rows[0].Cells[1].Value, own.Ip);
+                Assert.Equal(ProjectJobs.Member(saved, "UdpPort").ToString(), own.Port);
+            }
         }
 
         [Fact]
