@@ -498,9 +498,6 @@ namespace QuameTix.Tests
                 window.TickCyclic(false, 1);
                 window.Save();
                 Assert.Equal(new[] { "False", "True", "False" }, System.Xml.Linq.XDocument.Load(prt).Descendants("Cyclic").Select(c => c.Value));
-                // The grid's current cell leaves the Cyclic column: the window fails to open
-                // another project while it is there.
-                window.TickCyclic(true);
             }
             finally
             {
