@@ -266,8 +266,8 @@ namespace QuameTix.Projects
         }
 
         /// <summary>
-        /// Every DALI object on this port is deleted before the signals of the enabled ECGs are
-        /// created. That includes objects that do not belong to an ECG.
+        /// The ECG signals of this port (their error signal included) are deleted before the
+        /// signals of the enabled ECGs are created; groups, broadcast and instances stay.
         /// </summary>
         private void InitializeECGs(object sender, MyEventArgs e)
         {
@@ -282,7 +282,7 @@ namespace QuameTix.Projects
 
             // Deleting in descending ConfigID order keeps the remaining IDs in this list valid
             // while objects are removed.
-            var mObjects = mExternal.DlObjects.Where(x => x.PortIndex == portIndex).ToList()
+            var mObjects = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR)).ToList()
                 .OrderByDescending(x => x.ConfigID).ToList();
             foreach (var obj in mObjects)
             {
@@ -302,7 +302,7 @@ namespace QuameTix.Projects
         }
 
         /// <summary>
-        /// The port's whole list of DALI objects is cleared, and the conversions it points at are
+        /// The port's instance signals are deleted, and the conversions they point at are
         /// removed, before the signals of each enabled instance on each enabled input device are
         /// recreated.
         /// </summary>
@@ -318,7 +318,7 @@ namespace QuameTix.Projects
                 InputDeviceList = inputDeviceList
             };
 
-            List<DaliObject> daliObjectsToRemove = mExternal.DlObjects.Where(x => x.PortIndex == portIndex)
+            List<DaliObject> daliObjectsToRemove = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.INSTANCE)
                 .ToList().OrderByDescending(x => x.ConfigID).ToList();
             foreach (var obj in daliObjectsToRemove)
             {
