@@ -382,8 +382,7 @@ namespace QuameTix.Projects {
         /// <param name="port">Port of spaceline to manage</param>
         private void InitializeBroadcastSignals(DaliPort port) {
             // The old broadcast signals are deleted before new ones are created, so calling this
-            // again does not duplicate the block. DeleteBroadcastSignals removes every object on
-            // the port, not only the broadcast ones.
+            // again does not duplicate the block.
             DeleteBroadcastSignals(port.Index);
             CreateBroadcastSignals(port.Index);
 
@@ -440,9 +439,9 @@ namespace QuameTix.Projects {
         /// </summary>
         /// <param name="portIndex">Port of the spaceline to manage</param>
         private void DeleteBroadcastSignals(int portIndex) {
-            // This deletes all objects of the port in descending ConfigID order, so renumbering
-            // after each delete does not affect the objects still pending.
-            foreach (DaliObject device in mExternal.DlObjects.Where(x => x.PortIndex == portIndex).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
+            // This deletes the broadcast objects of the port in descending ConfigID order, so
+            // renumbering after each delete does not affect the objects still pending.
+            foreach (DaliObject device in mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.BDCAST).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
                 DeleteObject(device.ConfigID);
             }
         }

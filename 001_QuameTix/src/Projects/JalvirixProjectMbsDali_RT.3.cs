@@ -565,8 +565,9 @@ namespace QuameTix.Projects
             port.EcgList = ecgList.ToList();
             mExternal.PortsList[portIndex] = port;
 
-            // Delete all ECG objects of the port; they are rebuilt below from the new ECG list
-            foreach (DaliObject devObj in mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.ECG).ToList().OrderByDescending(x => x.ConfigID).ToList())
+            // Delete all ECG objects of the port (their error signal included); they are rebuilt
+            // below from the new ECG list
+            foreach (DaliObject devObj in mExternal.DlObjects.Where(x => x.PortIndex == portIndex && (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR)).ToList().OrderByDescending(x => x.ConfigID).ToList())
             {
                 DeleteObject(devObj.ConfigID);
             }

@@ -43,7 +43,7 @@ namespace QuameTix.Projects
             // The query is copied with ToList before the loop, because DeleteObject changes
             // DlObjects and a live enumeration over it would throw. Removal runs from the highest
             // ConfigID down.
-            foreach (DaliObject obj in mExternal.DlObjects.Where(x => x.PortIndex == portIndex).ToList().OrderByDescending(x => x.ConfigID).ToList())
+            foreach (DaliObject obj in mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.BDCAST).ToList().OrderByDescending(x => x.ConfigID).ToList())
             {
                 DeleteObject(obj.ConfigID);
             }
