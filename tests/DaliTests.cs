@@ -282,7 +282,10 @@ namespace QuameTix.Tests
         [InlineData("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.RT)]
         public void NewProject_DevicesAddedAndCheckedInTheForm_GiveSignalsThatAreSavedAndReadBack(string template, PlatformGw platform)
         {
+            // Opened as the main window opens a project: a file of the program's version
+            // (0.0.0.0) has its signals rebuilt from its devices, the new one and the one read back.
             IntesisProject project = ProjectJobs.FromTemplate(template, platform);
+            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
             var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
             using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
             {
@@ -306,6 +309,9 @@ namespace QuameTix.Tests
 
                 IntesisProject parsed = ProjectJobs.SaveAndParse(project);
                 Assert.IsType(project.GetType(), parsed);
+                parsed.UpdateNeedSave += (s, e) => { };
+                parsed.UpdateSignalsGridView += (s, e) => { };
+                AirConditioningFjHsLgMdMeTests.FillSignals(parsed).Dispose();
                 Assert.Equal(dali.DlObjects.Count, ((ExternalDali)ProjectJobs.Member(parsed, "mExternal")).DlObjects.Count);
                 Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(parsed, null)));
             }
