@@ -252,9 +252,10 @@ namespace QuameTix
             try
             {
                 // GetTempPath ends with a separator, so GetDirectoryName returns the temp folder
-                // itself. For example, "C:\Temp\" becomes "C:\Temp". Failures are logged, never
-                // shown.
-                Process.Start(Path.GetDirectoryName(Path.GetTempPath()));
+                // itself. For example, "C:\Temp\" becomes "C:\Temp". It is handed to the shell as
+                // the project's folder is (Process.Start on a folder fails under Mono). Failures
+                // are logged, never shown.
+                Process.Start("explorer.exe", "\"" + Path.GetDirectoryName(Path.GetTempPath()) + "\"");
             }
             catch (Exception ex)
             {
