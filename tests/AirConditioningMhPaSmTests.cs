@@ -69,15 +69,13 @@ namespace QuameTix.Tests
             return project;
         }
 
-        /// <summary>The user ticks the first unit (and outdoor unit) in the external form's tables.</summary>
+        /// <summary>The user ticks the first unit (and outdoor unit) in the external form's tables with the mouse.</summary>
         private static void TickFirstUnit(Form form)
         {
             foreach (string name in new[] { "dgv_outdoorUnits", "dgv_indoorUnits", "dgv_units" })
             {
-                if (!(ProjectJobs.Member(form, name) is DataGridView grid))
-                    continue;
-                grid.Rows[0].Cells[0].Value = true;
-                form.GetType().GetMethod(name + "_CellValidated", Private)?.Invoke(form, new object[] { grid, new DataGridViewCellEventArgs(0, 0) });
+                if (ProjectJobs.Member(form, name) is DataGridView grid)
+                    SignalsTabTests.Click(grid, 0, 0);
             }
         }
 

@@ -250,6 +250,10 @@ namespace QuameTix.Protocols.HS
         {
             if (!AutoChangeTable)
             {
+                // Mono raises CellValidated before it stores the edited value in the cell: it is
+                // stored first, so the row is saved with the value typed or ticked.
+                DataGridViewCell cell = dgv_units[e.ColumnIndex, e.RowIndex];
+                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
                 //change the value in the editable units
                 SaveUnitInformation(e.RowIndex);
                 // Launch the corresponding event depending on the cell that was changed
@@ -307,9 +311,8 @@ namespace QuameTix.Protocols.HS
         }
         
         /// <summary>
-        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
-        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
-        /// with the value it had before the click.
+        /// A tick is committed as it is clicked, which raises CellValidated: Mono raises no
+        /// CurrentCellDirtyStateChanged for a check box.
         /// </summary>
         private void dgv_units_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {

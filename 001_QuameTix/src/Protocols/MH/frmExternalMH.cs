@@ -309,6 +309,10 @@ namespace QuameTix.Protocols.MH
         {
             if (!AutoChangeTable)
             {
+                // Mono raises CellValidated before it stores the edited value in the cell: it is
+                // stored first, so the row is saved with the value typed or ticked.
+                DataGridViewCell cell = dgv_outdoorUnits[e.ColumnIndex, e.RowIndex];
+                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
                 SaveUnitInformation(e.RowIndex, false);
 
                 if (e.ColumnIndex == COL_ENABLED)
@@ -325,6 +329,10 @@ namespace QuameTix.Protocols.MH
         {
             if (!AutoChangeTable)
             {
+                // Mono raises CellValidated before it stores the edited value in the cell: it is
+                // stored first, so the row is saved with the value typed or ticked.
+                DataGridViewCell cell = dgv_indoorUnits[e.ColumnIndex, e.RowIndex];
+                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
                 SaveUnitInformation(e.RowIndex, true);
 
                 if (e.ColumnIndex == COL_ENABLED)
@@ -377,9 +385,8 @@ namespace QuameTix.Protocols.MH
         //OUTDOORS==============
 
         /// <summary>
-        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
-        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
-        /// with the value it had before the click.
+        /// A tick is committed as it is clicked, which raises CellValidated: Mono raises no
+        /// CurrentCellDirtyStateChanged for a check box.
         /// </summary>
         private void dgv_outdoorUnits_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
@@ -450,9 +457,8 @@ namespace QuameTix.Protocols.MH
         //INDOORS
 
         /// <summary>
-        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
-        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
-        /// with the value it had before the click.
+        /// A tick is committed as it is clicked, which raises CellValidated: Mono raises no
+        /// CurrentCellDirtyStateChanged for a check box.
         /// </summary>
         private void dgv_indoorUnits_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {

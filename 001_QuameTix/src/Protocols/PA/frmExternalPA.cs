@@ -548,6 +548,18 @@ namespace QuameTix.Protocols.PA
         }
 
         /// <summary>
+        /// A tick is committed as it is clicked: Mono raises no CurrentCellDirtyStateChanged for a
+        /// check box, so CellValueChanged saw the tick only when the user left the cell.
+        /// </summary>
+        private void dgv_units_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.ColumnIndex == COL_ENABLED)
+            {
+                dgv_units.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            }
+        }
+
+        /// <summary>
         /// Reads the edited row back into the unit and tells the project: switching a unit on or
         /// off adds or removes its signals, an address or type change rebuilds them, and a
         /// description change only updates the unit.
@@ -846,6 +858,7 @@ namespace QuameTix.Protocols.PA
             this.dgv_units.Size = new Size(560, 210);
             this.dgv_units.CellValidating += new DataGridViewCellValidatingEventHandler(this.dgv_units_CellValidating);
             this.dgv_units.CellValueChanged += new DataGridViewCellEventHandler(this.dgv_units_CellValueChanged);
+            this.dgv_units.CellContentClick += new DataGridViewCellEventHandler(this.dgv_units_CellContentClick);
             this.dgv_units.CurrentCellDirtyStateChanged += new EventHandler(this.dgv_units_CurrentCellDirtyStateChanged);
             this.dgv_units.DataError += new DataGridViewDataErrorEventHandler(this.dgv_units_DataError);
             // 

@@ -215,6 +215,13 @@ namespace QuameTix.Protocols.SM
 
         private void dgv_units_CellValidated(object sender, DataGridViewCellEventArgs e)
         {
+            if (!AutoChangeTable)
+            {
+                // Mono raises CellValidated before it stores the edited value in the cell: it is
+                // stored first, so the row is saved with the value typed or ticked.
+                DataGridViewCell cell = dgv_units[e.ColumnIndex, e.RowIndex];
+                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
+            }
             //Process types
             if (e.ColumnIndex == 1)
             {
@@ -301,9 +308,8 @@ namespace QuameTix.Protocols.SM
         }
 
         /// <summary>
-        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
-        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
-        /// with the value it had before the click.
+        /// A tick is committed as it is clicked, which raises CellValidated: Mono raises no
+        /// CurrentCellDirtyStateChanged for a check box.
         /// </summary>
         private void dgv_units_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
