@@ -271,6 +271,9 @@ namespace QuameTix.Tests
         {
             Rectangle cell = grid.GetCellDisplayRectangle(column, row, false);
             Rectangle content = grid[column, row].ContentBounds;
+            // An empty text cell has no content: the click goes to its middle.
+            if (content.Width == 0)
+                content = new Rectangle(Point.Empty, cell.Size);
             var args = new MouseEventArgs(MouseButtons.Left, 1, cell.X + content.X + content.Width / 2, cell.Y + content.Y + content.Height / 2, 0);
             foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
                 typeof(DataGridView).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { args });
@@ -348,6 +351,47 @@ namespace QuameTix.Tests
                 Assert.Equal(new[] { "Lobby", "Hall", "Bar" }, external.LinesList[0].UnitsList.Take(3).Select(u => u.Description));
                 Assert.Equal(2, external.LinesList[0].UnitsList[2].IUAddress);
                 Assert.Equal("2", units[1, 2].FormattedValue);
+            }
+        }
+
+        /// <summary>
+        /// In the Samsung, Hisense, Mitsubishi Heavy and Fujitsu units tables each value typed
+        /// reaches the project as typed once the user moves on, an address the table refuses (999)
+        /// is neither kept in the grid nor saved with a later edit of its row, and a unit ticked
+        /// is in the project with the cell still being edited.
+        /// </summary>
+        [Theory]
+        [InlineData("SM_ACN_BAC BACNET-SM", "dgv_units", 2, 5)]
+        [InlineData("HS_AC_BAC BACNET-HISENSE", "dgv_units", 3, 5)]
+        [InlineData("MH_AC_BAC BACNET-MH", "dgv_indoorUnits", 1, 2)]
+        [InlineData("FJ_AC_BAC BACNET-FUJITSU", "dgv_indoorUnits", 2, 4)]
+        public void UnitsTable_SavesEachValueAsTyped_NoRefusedAddress_AndATickAsClicked(string template, string table, int address, int description)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate(template, PlatformGw.NONE);
+            using (Form host = ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            using (ProjectJobs.AnswerDialogs(null))
+            {
+                // As wide as the program's Configuration tab, where each table shows its columns.
+                host.Width = 1900;
+                Application.DoEvents();
+                var units = (DataGridView)ProjectJobs.Member(externalForm, table);
+                object kept = units[address, 2].FormattedValue;
+                Type(units, description, 0, "Lobby");
+                Type(units, description, 1, "Hall");
+                Type(units, address, 2, "999");
+                Click(units, description, 2);
+                Type(units, description, 2, "Bar");
+                Click(units, description, 4);
+                Click(units, 0, 1);
+
+                Assert.Equal(kept, units[address, 2].FormattedValue);
+                project.InternalColumns = project.ExternalColumns = project.ExtraColumns = new System.Collections.Generic.List<XmlColumn>();
+                var document = new System.Xml.XmlDocument();
+                Assert.True(project.SaveConfiguration("test.ibmaps", ref document));
+                System.Xml.XmlElement Unit(string text) => (System.Xml.XmlElement)document.SelectSingleNode("//*[@Description='" + text + "']");
+                Assert.Equal("0", Unit("Lobby").GetAttribute("Index"));
+                Assert.Equal("True", Unit("Hall").GetAttribute("Enabled"));
+                Assert.DoesNotContain("999", Unit("Bar").Attributes.Cast<System.Xml.XmlAttribute>().Select(a => a.Value));
             }
         }
 

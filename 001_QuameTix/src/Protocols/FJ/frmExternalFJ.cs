@@ -1489,6 +1489,9 @@ namespace QuameTix.Protocols.FJ
             string errorMessage = "";
             if (!IsValidCellValue(e.FormattedValue, e.ColumnIndex, e.RowIndex, ref errorMessage, false))
             {
+                // The validation fails as well: Mono ends the edit in CancelEdit and then keeps
+                // the refused value unless the validation fails.
+                e.Cancel = true;
                 MetroFramework.MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], errorMessage, "",
                                                   MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 ((DataGridView)sender).CancelEdit();
@@ -1505,6 +1508,9 @@ namespace QuameTix.Protocols.FJ
             string errorMessage = "";
             if (!IsValidCellValue(e.FormattedValue, e.ColumnIndex, e.RowIndex, ref errorMessage, true))
             {
+                // The validation fails as well: Mono ends the edit in CancelEdit and then keeps
+                // the refused value unless the validation fails.
+                e.Cancel = true;
                 MetroFramework.MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], errorMessage, "",
                                                   MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 ((DataGridView)sender).CancelEdit();

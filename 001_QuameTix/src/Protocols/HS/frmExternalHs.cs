@@ -226,16 +226,15 @@ namespace QuameTix.Protocols.HS
             LoadEnergyMeters();
         }
 
-        /// <summary>
-        /// Invalid input is answered by reverting the edit rather than cancelling validation, so
-        /// the user is never trapped in the cell.
-        /// </summary>
         private void dgv_units_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
         {
             string errorMessage = "";
             if (!IsValidCellValue(e.FormattedValue, e.ColumnIndex, e.RowIndex, ref errorMessage))
             {
                 // The entered chars are invalid
+                // The validation fails as well: Mono ends the edit in CancelEdit and then keeps
+                // the refused value unless the validation fails.
+                e.Cancel = true;
                 MetroMessageBox.Show(Application.OpenForms[0], errorMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 ((DataGridView)sender).CancelEdit();
                 return;

@@ -275,15 +275,14 @@ namespace QuameTix.Protocols.MH
             p_superlink.Visible = visible;
         }
 
-        /// <summary>
-        /// e.Cancel stays false, so focus may still leave the cell. CancelEdit restores the old
-        /// value, and CellValidated then saves that restored value.
-        /// </summary>
         private void dgv_outdoorUnits_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
         {
             string errorMessage = "";
             if (!IsValidCellValue(e.FormattedValue, e.ColumnIndex, e.RowIndex, ref errorMessage, false))
             {
+                // The validation fails as well: Mono ends the edit in CancelEdit and then keeps
+                // the refused value unless the validation fails.
+                e.Cancel = true;
                 // The first open application form owns the message box, not this form.
                 MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], errorMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 ((DataGridView)sender).CancelEdit();
@@ -295,6 +294,9 @@ namespace QuameTix.Protocols.MH
             string errorMessage = "";
             if (!IsValidCellValue(e.FormattedValue, e.ColumnIndex, e.RowIndex, ref errorMessage, true))
             {
+                // The validation fails as well: Mono ends the edit in CancelEdit and then keeps
+                // the refused value unless the validation fails.
+                e.Cancel = true;
                 MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], errorMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 ((DataGridView)sender).CancelEdit();
             }

@@ -533,6 +533,9 @@ namespace QuameTix.Protocols.PA
             if (!int.TryParse(Convert.ToString(e.FormattedValue), out int value) || value < min || value > max)
             {
                 string message = e.ColumnIndex == COL_IU ? QuameTix.Properties.Resources.error_rangeIU : QuameTix.Properties.Resources.error_rangeOU;
+                // The validation fails as well: Mono ends the edit in CancelEdit and then keeps
+                // the refused value unless the validation fails.
+                e.Cancel = true;
                 MetroMessageBox.Show(this, message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 dgv_units.CancelEdit();
             }

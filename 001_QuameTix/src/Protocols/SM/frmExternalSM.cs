@@ -205,8 +205,9 @@ namespace QuameTix.Protocols.SM
             string errorMessage = "";
             if(!IsValidCellValue(e.FormattedValue, e.ColumnIndex, ref errorMessage))
             {
-                // CancelEdit returns the cell to its last committed value, so an invalid entry is
-                // never saved.
+                // The validation fails as well: Mono ends the edit in CancelEdit and then keeps
+                // the refused value unless the validation fails.
+                e.Cancel = true;
                 MetroMessageBox.Show(Application.OpenForms[0], errorMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 ((DataGridView)sender).CancelEdit();
                 return;
