@@ -7,7 +7,7 @@
 // KEY?/PWD= for admin mode (it knows no valid admin password, so it always answers PWD:ERR),
 // DATETIME= (its clock, answered OK), SENDCFG/SENDPROJ/SENDCMPLT/SENDFW and
 // RECVCFG/RECVPROJ/RECVCMPLT with XMODEM (the date a project came with is then its CFGFILEDATE;
-// a firmware's header gives the application version it reports), and RESET!. Any other line is
+// a firmware's header gives the application and the version it reports), and RESET!. Any other line is
 // looked up in the answers given to it (LoadAnswers): the lines of the longest matching command
 // prefix are sent back, such as the devices a bus scan finds. Else a signal value line
 // ("0BS:00C00000?" asks, "0BS:00C00000=21.5" writes) is answered from, or kept in, the values
@@ -422,17 +422,21 @@ namespace StandIns
         }
 
         /// <summary>
-        /// Takes the application version from a firmware's header, as the firmware window reads
-        /// it: the header's first 128 bytes (256 on a 700 Series gateway) end in their CRC-16 (so
-        /// the CRC over all of them is 0), bytes 48 to 51 (40 to 43) hold the version, least
-        /// significant part first, and byte 85 (77) the release candidate (0xFF for none). False
-        /// when the header does not check.
+        /// Takes the application a firmware's header names, as the firmware window reads it: the
+        /// header's first 128 bytes (256 on a 700 Series gateway) end in their CRC-16 (so the CRC
+        /// over all of them is 0), bytes 16 to 47 (8 to 39) hold the application name, bytes 48 to
+        /// 51 (40 to 43) the version, least significant part first, byte 85 (77) the release
+        /// candidate (0xFF for none) and, on a 700 Series gateway, bytes 0 and 1 the application
+        /// id, which a swap's window waits to see reported. False when the header does not check.
         /// </summary>
         private bool TakeFirmware(byte[] data)
         {
-            int header = Is700Series ? 256 : 128, version = Is700Series ? 40 : 48, rc = Is700Series ? 77 : 85;
+            int header = Is700Series ? 256 : 128, name = Is700Series ? 8 : 16, version = Is700Series ? 40 : 48, rc = Is700Series ? 77 : 85;
             if (data.Length < header || XModemStandIn.Crc16(data, 0, header) != 0)
                 return false;
+            AppName = System.Text.Encoding.ASCII.GetString(data, name, 32).TrimEnd('\0');
+            if (Is700Series)
+                ApplicationId = BitConverter.ToInt16(data, 0).ToString();
             AppVersion = data[version + 3] + "." + data[version + 2] + "." + data[version + 1] + "." + data[version];
             rcVersion = data[rc] != 0xFF ? data[rc].ToString() : null;
             return true;
