@@ -57,6 +57,19 @@ namespace MetroFramework.Forms
             }
         }
 
+        /// <summary>
+        /// The window is made with the client size the form was laid out with, as Windows Forms
+        /// makes it (Mono counts the caption that a fixed form without a control box takes from
+        /// its Text only once the window exists, so such a dialog lost the bottom of its layout).
+        /// </summary>
+        protected override void CreateHandle()
+        {
+            Size client = ClientSize;
+            base.CreateHandle();
+            if (WindowState == FormWindowState.Normal)
+                ClientSize = client;
+        }
+
         /// <summary>Kept as given; the window manager moves the form.</summary>
         public bool Movable { get; set; } = true;
 
