@@ -226,16 +226,15 @@ namespace QuameTix.Protocols.HS
             LoadEnergyMeters();
         }
 
-        /// <summary>
-        /// Invalid input is answered by reverting the edit rather than cancelling validation, so
-        /// the user is never trapped in the cell.
-        /// </summary>
         private void dgv_units_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
         {
             string errorMessage = "";
             if (!IsValidCellValue(e.FormattedValue, e.ColumnIndex, e.RowIndex, ref errorMessage))
             {
                 // The entered chars are invalid
+                // The validation fails as well: Mono ends the edit in CancelEdit and then keeps
+                // the refused value unless the validation fails.
+                e.Cancel = true;
                 MetroMessageBox.Show(Application.OpenForms[0], errorMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 ((DataGridView)sender).CancelEdit();
                 return;
@@ -250,6 +249,10 @@ namespace QuameTix.Protocols.HS
         {
             if (!AutoChangeTable)
             {
+                // Mono raises CellValidated before it stores the edited value in the cell: it is
+                // stored first, so the row is saved with the value typed or ticked.
+                DataGridViewCell cell = dgv_units[e.ColumnIndex, e.RowIndex];
+                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
                 //change the value in the editable units
                 SaveUnitInformation(e.RowIndex);
                 // Launch the corresponding event depending on the cell that was changed
@@ -307,9 +310,8 @@ namespace QuameTix.Protocols.HS
         }
         
         /// <summary>
-        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
-        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
-        /// with the value it had before the click.
+        /// A tick is committed as it is clicked, which raises CellValidated: Mono raises no
+        /// CurrentCellDirtyStateChanged for a check box.
         /// </summary>
         private void dgv_units_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {

@@ -275,15 +275,14 @@ namespace QuameTix.Protocols.MH
             p_superlink.Visible = visible;
         }
 
-        /// <summary>
-        /// e.Cancel stays false, so focus may still leave the cell. CancelEdit restores the old
-        /// value, and CellValidated then saves that restored value.
-        /// </summary>
         private void dgv_outdoorUnits_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
         {
             string errorMessage = "";
             if (!IsValidCellValue(e.FormattedValue, e.ColumnIndex, e.RowIndex, ref errorMessage, false))
             {
+                // The validation fails as well: Mono ends the edit in CancelEdit and then keeps
+                // the refused value unless the validation fails.
+                e.Cancel = true;
                 // The first open application form owns the message box, not this form.
                 MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], errorMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 ((DataGridView)sender).CancelEdit();
@@ -295,6 +294,9 @@ namespace QuameTix.Protocols.MH
             string errorMessage = "";
             if (!IsValidCellValue(e.FormattedValue, e.ColumnIndex, e.RowIndex, ref errorMessage, true))
             {
+                // The validation fails as well: Mono ends the edit in CancelEdit and then keeps
+                // the refused value unless the validation fails.
+                e.Cancel = true;
                 MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], errorMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 ((DataGridView)sender).CancelEdit();
             }
@@ -309,6 +311,10 @@ namespace QuameTix.Protocols.MH
         {
             if (!AutoChangeTable)
             {
+                // Mono raises CellValidated before it stores the edited value in the cell: it is
+                // stored first, so the row is saved with the value typed or ticked.
+                DataGridViewCell cell = dgv_outdoorUnits[e.ColumnIndex, e.RowIndex];
+                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
                 SaveUnitInformation(e.RowIndex, false);
 
                 if (e.ColumnIndex == COL_ENABLED)
@@ -325,6 +331,10 @@ namespace QuameTix.Protocols.MH
         {
             if (!AutoChangeTable)
             {
+                // Mono raises CellValidated before it stores the edited value in the cell: it is
+                // stored first, so the row is saved with the value typed or ticked.
+                DataGridViewCell cell = dgv_indoorUnits[e.ColumnIndex, e.RowIndex];
+                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
                 SaveUnitInformation(e.RowIndex, true);
 
                 if (e.ColumnIndex == COL_ENABLED)
@@ -377,9 +387,8 @@ namespace QuameTix.Protocols.MH
         //OUTDOORS==============
 
         /// <summary>
-        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
-        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
-        /// with the value it had before the click.
+        /// A tick is committed as it is clicked, which raises CellValidated: Mono raises no
+        /// CurrentCellDirtyStateChanged for a check box.
         /// </summary>
         private void dgv_outdoorUnits_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
@@ -450,9 +459,8 @@ namespace QuameTix.Protocols.MH
         //INDOORS
 
         /// <summary>
-        /// A tick is committed as it is clicked. Mono raises no CurrentCellDirtyStateChanged for a
-        /// check box and runs CellValidated before it sets the cell's value, so the unit was saved
-        /// with the value it had before the click.
+        /// A tick is committed as it is clicked, which raises CellValidated: Mono raises no
+        /// CurrentCellDirtyStateChanged for a check box.
         /// </summary>
         private void dgv_indoorUnits_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {

@@ -533,6 +533,9 @@ namespace QuameTix.Protocols.PA
             if (!int.TryParse(Convert.ToString(e.FormattedValue), out int value) || value < min || value > max)
             {
                 string message = e.ColumnIndex == COL_IU ? QuameTix.Properties.Resources.error_rangeIU : QuameTix.Properties.Resources.error_rangeOU;
+                // The validation fails as well: Mono ends the edit in CancelEdit and then keeps
+                // the refused value unless the validation fails.
+                e.Cancel = true;
                 MetroMessageBox.Show(this, message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 dgv_units.CancelEdit();
             }
@@ -542,6 +545,18 @@ namespace QuameTix.Protocols.PA
         {
             // Check boxes and combos are committed at once so CellValueChanged sees them.
             if (dgv_units.IsCurrentCellDirty && (dgv_units.CurrentCell is DataGridViewCheckBoxCell || dgv_units.CurrentCell is DataGridViewComboBoxCell))
+            {
+                dgv_units.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            }
+        }
+
+        /// <summary>
+        /// A tick is committed as it is clicked: Mono raises no CurrentCellDirtyStateChanged for a
+        /// check box, so CellValueChanged saw the tick only when the user left the cell.
+        /// </summary>
+        private void dgv_units_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.ColumnIndex == COL_ENABLED)
             {
                 dgv_units.CommitEdit(DataGridViewDataErrorContexts.Commit);
             }
@@ -846,6 +861,7 @@ namespace QuameTix.Protocols.PA
             this.dgv_units.Size = new Size(560, 210);
             this.dgv_units.CellValidating += new DataGridViewCellValidatingEventHandler(this.dgv_units_CellValidating);
             this.dgv_units.CellValueChanged += new DataGridViewCellEventHandler(this.dgv_units_CellValueChanged);
+            this.dgv_units.CellContentClick += new DataGridViewCellEventHandler(this.dgv_units_CellContentClick);
             this.dgv_units.CurrentCellDirtyStateChanged += new EventHandler(this.dgv_units_CurrentCellDirtyStateChanged);
             this.dgv_units.DataError += new DataGridViewDataErrorEventHandler(this.dgv_units_DataError);
             // 
