@@ -88,6 +88,16 @@ namespace QuameTix.JalvirixUtils
         }
 
         /// <summary>
+        /// Stores the value being edited in the cell. A units table saves its row in CellValidated,
+        /// which Mono raises before it stores the edited value: the row is then saved with the
+        /// value typed or ticked.
+        /// </summary>
+        public static void StoreEditedValue(DataGridViewCell cell)
+        {
+            cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
+        }
+
+        /// <summary>
         /// Tests whether the current mouse position lies over the node, using screen coordinates
         /// because Control.MousePosition is screen based.
         /// </summary>

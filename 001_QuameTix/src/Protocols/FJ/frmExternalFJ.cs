@@ -1426,10 +1426,7 @@ namespace QuameTix.Protocols.FJ
             // reload from being saved back into the list as user edits.
             if (!AutoChangeTable)
             {
-                // Mono raises CellValidated before it stores the edited value in the cell: it is
-                // stored first, so the row is saved with the value typed or ticked.
-                DataGridViewCell cell = dgv_outdoorUnits[e.ColumnIndex, e.RowIndex];
-                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
+                CommonUtils.StoreEditedValue(dgv_outdoorUnits[e.ColumnIndex, e.RowIndex]);
                 SaveUnitInformation(e.RowIndex, false);
                 if (e.ColumnIndex == COL_ENABLED)
                 {
@@ -1450,10 +1447,7 @@ namespace QuameTix.Protocols.FJ
         {
             if (!AutoChangeTable)
             {
-                // Mono raises CellValidated before it stores the edited value in the cell: it is
-                // stored first, so the row is saved with the value typed or ticked.
-                DataGridViewCell cell = dgv_indoorUnits[e.ColumnIndex, e.RowIndex];
-                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
+                CommonUtils.StoreEditedValue(dgv_indoorUnits[e.ColumnIndex, e.RowIndex]);
                 SaveUnitInformation(e.RowIndex, true);
                 if (e.ColumnIndex == COL_ENABLED)
                 {

@@ -249,10 +249,7 @@ namespace QuameTix.Protocols.HS
         {
             if (!AutoChangeTable)
             {
-                // Mono raises CellValidated before it stores the edited value in the cell: it is
-                // stored first, so the row is saved with the value typed or ticked.
-                DataGridViewCell cell = dgv_units[e.ColumnIndex, e.RowIndex];
-                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
+                CommonUtils.StoreEditedValue(dgv_units[e.ColumnIndex, e.RowIndex]);
                 //change the value in the editable units
                 SaveUnitInformation(e.RowIndex);
                 // Launch the corresponding event depending on the cell that was changed

@@ -191,10 +191,7 @@ namespace QuameTix.Protocols.LG
             // if not auto change, this event is produced by the user
             if (!AutoChangeTable)
             {
-                // Mono raises CellValidated before it stores the edited value in the cell: it is
-                // stored first, so the row is saved with the value typed or ticked.
-                DataGridViewCell cell = dgv_units[e.ColumnIndex, e.RowIndex];
-                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
+                JalvirixUtils.CommonUtils.StoreEditedValue(dgv_units[e.ColumnIndex, e.RowIndex]);
                 // save the change in the unit table
                 SaveUnitInformation(e.RowIndex);
 

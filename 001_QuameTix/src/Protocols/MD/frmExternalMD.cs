@@ -248,10 +248,7 @@ namespace QuameTix.Protocols.MD
             // row loads are not saved back or reported as user edits.
             if (!AutoChangeTable && !LoadingForm)
             {
-                // Mono raises CellValidated before it stores the edited value in the cell: it is
-                // stored first, so the row is saved with the value typed or ticked.
-                DataGridViewCell cell = dgv_units[e.ColumnIndex, e.RowIndex];
-                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
+                JalvirixUtils.CommonUtils.StoreEditedValue(dgv_units[e.ColumnIndex, e.RowIndex]);
                 // The selected tree node index doubles as the index into _lines.
                 int selectedLine = tv_lines.SelectedNode.Index;
                 SaveUnitInformation(selectedLine, e.RowIndex);

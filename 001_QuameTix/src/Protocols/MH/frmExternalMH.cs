@@ -311,10 +311,7 @@ namespace QuameTix.Protocols.MH
         {
             if (!AutoChangeTable)
             {
-                // Mono raises CellValidated before it stores the edited value in the cell: it is
-                // stored first, so the row is saved with the value typed or ticked.
-                DataGridViewCell cell = dgv_outdoorUnits[e.ColumnIndex, e.RowIndex];
-                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
+                CommonUtils.StoreEditedValue(dgv_outdoorUnits[e.ColumnIndex, e.RowIndex]);
                 SaveUnitInformation(e.RowIndex, false);
 
                 if (e.ColumnIndex == COL_ENABLED)
@@ -331,10 +328,7 @@ namespace QuameTix.Protocols.MH
         {
             if (!AutoChangeTable)
             {
-                // Mono raises CellValidated before it stores the edited value in the cell: it is
-                // stored first, so the row is saved with the value typed or ticked.
-                DataGridViewCell cell = dgv_indoorUnits[e.ColumnIndex, e.RowIndex];
-                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
+                CommonUtils.StoreEditedValue(dgv_indoorUnits[e.ColumnIndex, e.RowIndex]);
                 SaveUnitInformation(e.RowIndex, true);
 
                 if (e.ColumnIndex == COL_ENABLED)

@@ -453,10 +453,7 @@ namespace QuameTix.Protocols.OCPP
             // We don't want to handle changes during process
             if (!AutoChangeTable)
             {
-                // Mono raises CellValidated before it stores the edited value in the cell: it is
-                // stored first, so the row is saved with the value typed or ticked.
-                DataGridViewCell cell = dgv_chargers[e.ColumnIndex, e.RowIndex];
-                cell.Value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
+                CommonUtils.StoreEditedValue(dgv_chargers[e.ColumnIndex, e.RowIndex]);
                 // Grid row index equals list index. FillChargersInTable adds one row per charger
                 // in list order, and the grid allows no added, deleted or sorted rows.
                 _chargers[e.RowIndex].UpdateUnitFromRow(dgv_chargers.Rows[e.RowIndex]);
