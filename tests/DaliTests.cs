@@ -316,5 +316,38 @@ namespace QuameTix.Tests
                 Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(parsed, null)));
             }
         }
+
+        [Fact]
+        public void MbsDaliV6_GearTypeChangedInTheForm_KeepsTheOtherSignals()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.KTS);
+            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
+            var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                var tree = (TriStateTreeView)ProjectJobs.Member(externalForm, "tv_devices");
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                ((NumericUpDown)ProjectJobs.Member(externalForm, "nb_ecgToAdd")).Value = 2;
+                ProjectJobs.Press(externalForm, "b_addECG");
+                tree.Nodes[0].Nodes[0].Checked = true;
+                Func<List<string>> others = () => dali.DlObjects.Where(x => x.EcgIndex != 0).Select(x => x.Type + " " + x.EcgIndex + " " + x.SignalSpecIndex).ToList();
+                List<string> before = others();
+                int gear = dali.DlObjects.Count(x => x.EcgIndex == 0);
+
+                // The first gear chosen in the tree and its type changed from LED to fluorescent.
+                tree.SelectedNodes = new List<TreeNode> { tree.Nodes[0].Nodes[0].Nodes[0] };
+                tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0];
+                var type = (ComboBox)ProjectJobs.Member(externalForm, "cb_ecgType");
+                type.SelectedIndex = JalvirixDali.GetIndexFromEcgType(DaliTypeEcg.FLUORESCENT, false);
+                ProjectJobs.Raise(externalForm, "cb_ecgType_Validated", type, EventArgs.Empty);
+
+                Assert.Equal(DaliTypeEcg.FLUORESCENT, dali.PortsList[0].EcgList[0].Type);
+                Assert.Contains(before, x => x.StartsWith("ECG 1 "));
+                Assert.Contains(before, x => x.StartsWith("BDCAST "));
+                Assert.Equal(before, others());
+                Assert.Single(dali.DlObjects, x => x.EcgIndex == 0 && x.Type == DaliSignalType.ERROR);
+                Assert.NotEqual(gear, dali.DlObjects.Count(x => x.EcgIndex == 0));
+            }
+        }
     }
 }

@@ -533,9 +533,9 @@ namespace QuameTix.Projects {
                 if (!mExternal.PortsList[portIndex].EcgList[selectedDevice].Enabled) {
                     return;
                 }
-                // A type change deletes every object on the port, but afterwards only this ECG's
-                // signals are recreated.
-                foreach (DaliObject device in mExternal.DlObjects.Where(x => x.PortIndex == portIndex).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
+                // A type change deletes this ECG's signals (its error signal included) and
+                // recreates them.
+                foreach (DaliObject device in mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.EcgIndex == selectedDevice && (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR)).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
                     DeleteObject(device.ConfigID);
                 }
                 CreateDeviceSignals(portIndex, mExternal.PortsList[portIndex].EcgList[selectedDevice], selectedDevice);
