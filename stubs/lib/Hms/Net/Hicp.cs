@@ -32,7 +32,6 @@ namespace Hms.Net.Hicp
         private const string ScanRequest = "Module scan";
 
         private readonly List<UdpClient> sockets = new List<UdpClient>();
-        private readonly HashSet<string> reported = new HashSet<string>();
         private volatile bool disposed;
 
         public event EventHandler<ModuleDetectedEventArgs<IModule>> ModuleDetected;
@@ -52,7 +51,7 @@ namespace Hms.Net.Hicp
         /// <summary>
         /// Sends the scan from each IPv4 address of the given interfaces (to the address itself on
         /// a loopback interface, to the subnet's broadcast address on others) and reports each
-        /// module that answers once, through ModuleDetected, until the scanner is disposed.
+        /// module that answers, once a scan, through ModuleDetected, until the scanner is disposed.
         /// </summary>
         public HicpResult StartScan(IList<NetworkInterface> networkInterfaces)
         {
@@ -60,6 +59,7 @@ namespace Hms.Net.Hicp
                 throw new ObjectDisposedException(nameof(HicpScanner));
 
             byte[] request = Encoding.ASCII.GetBytes(ScanRequest);
+            var reported = new HashSet<string>();
             int sent = 0;
             try
             {
@@ -73,7 +73,7 @@ namespace Hms.Net.Hicp
                         socket.Client.ReceiveTimeout = 500;
                         lock (sockets)
                             sockets.Add(socket);
-                        new Thread(() => Listen(socket, address.Address)) { IsBackground = true, Name = "HicpScanner" }.Start();
+                        new Thread(() => Listen(socket, address.Address, reported)) { IsBackground = true, Name = "HicpScanner" }.Start();
 
                         IPAddress target = loopback ? address.Address : BroadcastAddress(address.Address, address.IPv4Mask);
                         socket.Send(request, request.Length, new IPEndPoint(target, HicpPort));
@@ -88,7 +88,7 @@ namespace Hms.Net.Hicp
             return sent > 0 ? HicpResult.OK : HicpResult.NoNetworkInterface;
         }
 
-        private void Listen(UdpClient socket, IPAddress localAddress)
+        private void Listen(UdpClient socket, IPAddress localAddress, HashSet<string> reported)
         {
             while (!disposed)
             {
