@@ -6,7 +6,8 @@
 // the session encrypted if the client asks), INFO? answered with INFO: lines up to INFO:END,
 // KEY?/PWD= for admin mode (it knows no valid admin password, so it always answers PWD:ERR),
 // DATETIME= (its clock, answered OK), SENDCFG/SENDPROJ/SENDCMPLT/SENDFW and
-// RECVCFG/RECVPROJ/RECVCMPLT with XMODEM (the date a project came with is then its CFGFILEDATE;
+// RECVCFG/RECVPROJ/RECVCMPLT with XMODEM (the date a project came with is then its CFGFILEDATE,
+// which is "--/--/---- --:--:--" while it holds none;
 // a firmware's header gives the application and the version it reports), and RESET!. Any other line is
 // looked up in the answers given to it (LoadAnswers): the lines of the longest matching command
 // prefix are sent back, such as the devices a bus scan finds. Else a signal value line
@@ -43,7 +44,8 @@ namespace StandIns
         private readonly List<KeyValuePair<string, string>> answers = new List<KeyValuePair<string, string>>();
         private readonly Dictionary<string, string> values = new Dictionary<string, string>();
         private string configurationName = "";
-        private string configurationDate;
+        // The date of the project the gateway holds; a gateway that holds none reports dashes.
+        private string configurationDate = "--/--/---- --:--:--";
         private TimeSpan clockOffset;
         private string rcVersion;
         private volatile bool stopped;
@@ -79,13 +81,15 @@ namespace StandIns
         public bool AnswersDiscovery => discoverySockets.Count > 0;
 
         /// <summary>
-        /// The configuration the gateway holds (what RECVCFG returns) until a client sends another.
+        /// The configuration the gateway holds (what RECVCFG returns) until a client sends another;
+        /// its CFGFILEDATE is the file's date.
         /// </summary>
         public void LoadConfiguration(string path)
         {
             lock (files)
                 files["CFG"] = File.ReadAllBytes(path);
             configurationName = Path.GetFileName(path);
+            configurationDate = File.GetLastWriteTime(path).ToString(ClockFormat, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -246,8 +250,7 @@ namespace StandIns
             yield return "INFO:UPTIME:" + (int)(DateTime.Now - started).TotalSeconds;
             yield return "INFO:DATETIME:" + (DateTime.Now + clockOffset).ToString(ClockFormat, CultureInfo.InvariantCulture);
             yield return "INFO:CFGNAME:" + configurationName;
-            if (configurationDate != null)
-                yield return "INFO:CFGFILEDATE:" + configurationDate;
+            yield return "INFO:CFGFILEDATE:" + configurationDate;
             yield return "INFO:STATUS:RUNNING";
             yield return "INFO:END";
         }
