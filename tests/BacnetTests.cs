@@ -621,6 +621,52 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void KnxBacnetTemplate_OnIp_SavesAnXblInEachRoleAndWithEveryTableRowTicked()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_KNX_BAC KNX-BACNET", PlatformGw.KTS);
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                var ip = (RadioButton)ProjectJobs.Member(externalForm, "rb_IP");
+                ip.Checked = true;
+                ProjectJobs.Raise(externalForm, "control_Leave", ip, EventArgs.Empty);
+                var roles = (ComboBox)ProjectJobs.Member(externalForm, "cb_networkRole");
+                foreach (string role in new[] { "Client", "Client and foreign device", "Client and BBMD" })
+                {
+                    roles.SelectedItem = role;
+                    ProjectJobs.Raise(externalForm, "control_Leave", roles, EventArgs.Empty);
+                    Assert.NotNull(JalvirixXBL.GenerateXBLFile(project, null));
+                }
+                DataGridView table = (DataGridView)ProjectJobs.Member(externalForm, "dgv_bdt");
+                foreach (DataGridViewRow row in table.Rows)
+                    row.Cells[0].Value = true;
+                ProjectJobs.Raise(externalForm, "control_Leave", table, EventArgs.Empty);
+                Assert.NotNull(JalvirixXBL.GenerateXBLFile(project, null));
+            }
+        }
+
+        [Fact]
+        public void RouterTemplate_UdpPortChangedInTheForm_IsTheOwnTableEntrysPortInTheFileAndTheXbl()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_RTR BACNETROUTER-DUMMY", PlatformGw.NONE);
+            using (ProjectJobs.ShowForms(project, out Form internalForm, out _))
+            {
+                var roles = (ComboBox)ProjectJobs.Member(internalForm, "cb_networkRole");
+                roles.SelectedItem = "Router and BBMD";
+                ProjectJobs.Raise(internalForm, "control_Leave", roles, EventArgs.Empty);
+                var port = (NumericUpDown)ProjectJobs.Member(internalForm, "nb_udpPort");
+                port.Value = 47809;
+                typeof(Control).GetMethod("OnValidated", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(port, new object[] { EventArgs.Empty });
+                DataGridView table = (DataGridView)ProjectJobs.Member(internalForm, "dgv_bdt");
+                ProjectJobs.Raise(internalForm, "control_Leave", table, EventArgs.Empty);
+
+                Assert.Equal("47809", table.Rows[0].Cells[2].Value.ToString());
+                IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+                Assert.Equal("47809", ((List<BacBDTObject>)ProjectJobs.Member(ProjectJobs.Member(parsed, "mInternal"), "BdtTable")).First().Port);
+                Assert.Contains("-BA-C1-FF-FF-FF-FF-", string.Join("|", ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(parsed, null))));
+            }
+        }
+
+        [Fact]
         public void BacnetModbus_DeviceAddedInTheForm_TakesTheSignalsIntoTheCheckAndTheXbl()
         {
             IntesisProject project = ProjectJobs.Create("BACnet Server", "Modbus Master", PlatformGw.KTS);

@@ -386,7 +386,7 @@ namespace QuameTix.Protocols.BAC.Internal
             0,
             0,
             0});
-            this.nb_udpPort.Validated += new System.EventHandler(this.control_Leave);
+            this.nb_udpPort.Validated += new System.EventHandler(this.nb_udpPort_Validated);
             // 
             // nb_ipNetNumber
             // 

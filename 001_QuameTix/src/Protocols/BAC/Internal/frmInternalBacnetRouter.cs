@@ -128,6 +128,16 @@ namespace QuameTix.Protocols.BAC.Internal
             }
         }
 
+        private void nb_udpPort_Validated(object sender, EventArgs e)
+        {
+            control_Leave(sender, e);
+            if (dgv_bdt.Rows.Count > 0)
+            {
+                // The first BDT row's port column is kept equal to the gateway UDP port.
+                dgv_bdt.Rows[0].Cells[2].Value = nb_udpPort.Value;
+            }
+        }
+
         private void b_objInfo_Click(object sender, EventArgs e)
         {
             // The host must subscribe to ShowObjectsInfo as well, or this call throws.
