@@ -1,7 +1,5 @@
-// Tests of the BACnet area. The week planner, month view and grouped units cell build now; the
-// BACnet classes stay out of the program's build until NorleVia, TypeUtils and DrabeTix build, so
-// the tests that use them are compiled once BACNET_IN_BUILD is defined, or the #if is dropped,
-// when notyetbuilt lists none of the area's files.
+// Tests of the BACnet area: the week planner, month view and grouped units cell, and the BACnet
+// project types and forms.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

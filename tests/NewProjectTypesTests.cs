@@ -1,7 +1,5 @@
 // Tests of the project types ProjectParser creates for KNX/Modbus - Hisense/Hitachi, KNX - Fujitsu
-// (KTS) and WMP - Panasonic (RT_AIR). Like ProjectsTests, they are compiled once
-// PROJECTS_IN_BUILD is defined, or the #if is dropped, when notyetbuilt lists none of
-// src/Projects.
+// (KTS) and WMP - Panasonic (RT_AIR).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,4 @@
-// Tests of the project types. The project classes stay out of the program's build until every
-// internal protocol their base class creates builds (see notyetbuilt.props), so these tests are
-// compiled once PROJECTS_IN_BUILD is defined, or the #if is dropped, when notyetbuilt lists none
-// of src/Projects.
+// Tests of the project types.
 using System;
 using System.Collections.Generic;
 using System.Linq;
