@@ -1,7 +1,8 @@
 // The Signals tab's shortcut buttons, the units tables of the air-conditioning forms, check
 // boxes ticked in the Signals grid (also after its rows and columns change), an edit followed at
 // once by Save, the opening of an OCPP project, an open while a cell of the grid is edited,
-// Replace all and Project > Export, run through the program's own forms.
+// Replace all, Project > Export, the Excel export imported back and the BACnet server's schedule
+// value type, run through the program's own forms.
 using System;
 using System.Drawing;
 using System.IO;
@@ -337,6 +338,50 @@ namespace QuameTix.Tests
             });
         }
 
+        /// <summary>
+        /// The Signals grid written to an Excel file as the Export window writes it, then Import of
+        /// that file with its signals added to the project's (No); returns what the import told
+        /// the user (empty when nothing) and the number of the project's signals after it.
+        /// </summary>
+        public string ExportAndImportExcel(string path)
+        {
+            return OnWindow(main =>
+            {
+                if (!new JalvirixExcel(path, Signals(main), (IntesisProject)ProjectJobs.Member(main, "mProject")).Generate(out _))
+                    return "not exported";
+                using (var answer = new System.Windows.Forms.Timer { Interval = 300 })
+                {
+                    answer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).SelectMany(f => f.Controls.OfType<Button>()).FirstOrDefault(b => b.Text.Replace("&", "") == "No")?.PerformClick();
+                    answer.Start();
+                    string told = (string)typeof(frmMain).GetMethod("ImportSignalsFromExcel", Private).Invoke(main, new object[] { path });
+                    return told + " " + Bacnet(main).BacObjects.Count;
+                }
+            });
+        }
+
+        /// <summary>
+        /// Configuration tab, BACnet server, Schedulers: Add scheduler, the value type chosen by its
+        /// name, Save; returns the value type the week time values then show.
+        /// </summary>
+        public string AddSchedule(string valueType)
+        {
+            OnWindow(main => main.BeginInvoke(new Action(() => ProjectJobs.Press((Form)((Control)ProjectJobs.Member(main, "p_configInternal")).Controls[0], "b_schedulers"))));
+            Form dialog = null;
+            for (int i = 0; i < 30 && dialog == null; i++)
+            {
+                Thread.Sleep(300);
+                dialog = OnWindow(main => Application.OpenForms.OfType<QuameTix.Protocols.BAC.Internal.frmSchedulers>().FirstOrDefault(f => f.Visible));
+            }
+            return OnWindow(main =>
+            {
+                ProjectJobs.Press(dialog, "b_addScheduler");
+                ((ComboBox)ProjectJobs.Member(dialog, "cb_schType")).SelectedItem = valueType;
+                string shown = ((Control)ProjectJobs.Member(dialog, "l_valueSchedType")).Text;
+                ProjectJobs.Press(dialog, "b_save");
+                return shown;
+            });
+        }
+
         public void Close()
         {
             if (Main == null)
@@ -514,6 +559,51 @@ namespace QuameTix.Tests
                 Assert.True(window.Open(path));
                 Assert.Equal("", window.InsertRows(3));
                 Assert.Equal(new[] { false, true, true }, window.TickCyclic(true, 1, 2));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// A BACnet-PROFINET project's signals exported to Excel import back into it (the import
+        /// compared the file's protocol names with the tab names, "PROFINET" against the export's
+        /// "Profinet", and refused the file as another protocol pair's).
+        /// </summary>
+        [Fact]
+        public void ProfinetSignalsExportedToExcel_ImportBack()
+        {
+            string path = ProjectFile("IBOX_BAC_PRT BACNET-PROFINET");
+            string excel = Path.ChangeExtension(path, ".xlsx");
+            try
+            {
+                Assert.True(window.Open(path));
+                Assert.Equal("", window.InsertRows(3));
+                Assert.Equal(" 6", window.ExportAndImportExcel(excel));
+            }
+            finally
+            {
+                File.Delete(path);
+                File.Delete(excel);
+            }
+        }
+
+        /// <summary>
+        /// A schedule set to "Binary" in the BACnet server's schedulers is shown and saved as
+        /// Binary, the value type 1 that the week values read as Binary (the list put Binary first,
+        /// where the code reads 0 as Analog, and the choice was not saved under Mono).
+        /// </summary>
+        [Fact]
+        public void ScheduleSetToBinary_IsShownAndSavedAsBinary()
+        {
+            string path = ProjectFile("IBOX_BAC_MBM BACNET-MBM");
+            try
+            {
+                Assert.True(window.Open(path));
+                Assert.Equal("Binary", window.AddSchedule("Binary"));
+                window.Save();
+                Assert.Equal("1", System.Xml.Linq.XDocument.Load(path).Descendants("BACnetSchedulerObject").Single().Element("ObjectType").Value);
             }
             finally
             {

@@ -467,7 +467,7 @@ namespace QuameTix
             {
                 return Properties.Resources.error_excel_fileHeader;
             }
-            if (internalName != mProject.GetInternalTabName() || externalName != mProject.GetExternalTabName())
+            if (internalName != ProtocolUtils.GetProtocolName(mProject._internalProtocol) || externalName != ProtocolUtils.GetProtocolName(mProject._externalProtocol))
             {
                 return string.Format(Properties.Resources.message_importExcelProtocols, internalName, externalName);
             }

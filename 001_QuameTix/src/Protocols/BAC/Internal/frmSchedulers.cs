@@ -1707,6 +1707,9 @@ namespace QuameTix.Protocols.BAC.Internal
                 }
             }
 
+            // A new type is saved with the schedule: Mono raises no TextChanged for a choice in
+            // the list, which marks the schedule edited on Windows.
+            needSaveSchedule = true;
             // The labels and the numeric limits are applied before ChangeTimeValuesValue, which
             // also coerces the stored slot values to the new type.
             SetScheduleTypeLabels(cb_schType.SelectedIndex);
