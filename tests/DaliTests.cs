@@ -317,10 +317,16 @@ namespace QuameTix.Tests
             }
         }
 
-        [Fact]
-        public void MbsDaliV6_GearTypeChangedInTheForm_KeepsTheOtherSignals()
+        [Theory]
+        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI", PlatformGw.KTS)]
+        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI", PlatformGw.RT)]
+        [InlineData("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.KTS)]
+        [InlineData("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.RT)]
+        [InlineData("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.KTS)]
+        [InlineData("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.RT)]
+        public void GearTypeChangedInTheForm_KeepsTheOtherSignalsAndOneErrorRow(string template, PlatformGw platform)
         {
-            IntesisProject project = ProjectJobs.FromTemplate("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.KTS);
+            IntesisProject project = ProjectJobs.FromTemplate(template, platform);
             AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
             var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
             using (ProjectJobs.ShowForms(project, out _, out Form externalForm))

@@ -531,7 +531,7 @@ namespace QuameTix.Projects
 
                 // Here the first Arg serves as the port index, and its signals are matched by
                 // EcgIndex == selectedDevice.
-                List<DaliObject> objectsToDelete = mExternal.DlObjects.Where(item => item.PortIndex == groupIndex && item.Type == DaliSignalType.ECG && item.EcgIndex == selectedDevice).ToList().OrderByDescending(item => item.ConfigID).ToList<DaliObject>();
+                List<DaliObject> objectsToDelete = mExternal.DlObjects.Where(item => item.PortIndex == groupIndex && (item.Type == DaliSignalType.ECG || item.Type == DaliSignalType.ERROR) && item.EcgIndex == selectedDevice).ToList().OrderByDescending(item => item.ConfigID).ToList<DaliObject>();
               
                 foreach (var objectToDelete in objectsToDelete)
                 {

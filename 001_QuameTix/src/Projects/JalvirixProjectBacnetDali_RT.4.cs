@@ -220,7 +220,7 @@ namespace QuameTix.Projects
                 }
 
 
-                foreach (DaliObject dlObj in mExternal.DlObjects.Where(x => x.EcgIndex == selectedDevice && x.PortIndex == portIndex && x.Type == DaliSignalType.ECG).ToList().OrderByDescending(x => x.ConfigID).ToList())
+                foreach (DaliObject dlObj in mExternal.DlObjects.Where(x => x.EcgIndex == selectedDevice && x.PortIndex == portIndex && (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR)).ToList().OrderByDescending(x => x.ConfigID).ToList())
                 {
                     DeleteObject(dlObj.ConfigID);
                 }

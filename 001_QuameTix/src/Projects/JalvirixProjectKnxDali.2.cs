@@ -463,7 +463,7 @@ namespace QuameTix.Projects
 
                 //Delete old signals
                 List<DaliObject> daliObjectsToRemove =
-                    mExternal.DlObjects.Where(x => x.EcgIndex == selectedDevice && x.Type == DaliSignalType.ECG && x.PortIndex == portIndex).ToList().OrderByDescending(x => x.ConfigID).ToList();
+                    mExternal.DlObjects.Where(x => x.EcgIndex == selectedDevice && (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR) && x.PortIndex == portIndex).ToList().OrderByDescending(x => x.ConfigID).ToList();
                 foreach (var obj in daliObjectsToRemove)
                 {
                     DeleteObject(obj.ConfigID);

@@ -133,9 +133,9 @@ namespace QuameTix.Projects
                 {
                     return;
                 }
-                // Only this device's ECG signals on this port are removed, highest ConfigID first,
-                // and then they are recreated from the new settings.
-                foreach (DaliObject obj in mExternal.DlObjects.Where(x => x.PortIndex == portIndex).ToList().Where(x => x.Type == DaliSignalType.ECG && x.EcgIndex == selectedDevice).ToList().OrderByDescending(x => x.ConfigID).ToList())
+                // Only this device's signals on this port (its error signal included) are removed,
+                // highest ConfigID first, and then they are recreated from the new settings.
+                foreach (DaliObject obj in mExternal.DlObjects.Where(x => x.PortIndex == portIndex).ToList().Where(x => (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR) && x.EcgIndex == selectedDevice).ToList().OrderByDescending(x => x.ConfigID).ToList())
                 {
                     DeleteObject(obj.ConfigID);
                 }
