@@ -217,4 +217,25 @@ namespace QuameTix.Tests
             Assert.NotEqual(ErrorCheckProject.GENERAL, rtError);
         }
     }
+
+    [Collection("Forms shown in a window")]
+    public class DeviceTreeFormsTests
+    {
+        [Fact]
+        public void MbusAndBacnetClientForms_OpenWithNoDevicePanel_AndShowItForTheSelectedMeter()
+        {
+            using (ProjectJobs.ShowForms(ProjectJobs.FromTemplate("IBOX_KNX_BAC KNX-BACNET", PlatformGw.NONE), out _, out Form client))
+                Assert.False(((Control)ProjectJobs.Member(client, "p_device")).Visible);
+
+            using (ProjectJobs.ShowForms(ProjectJobs.FromTemplate("IBOX_BAC_MBUS BACNET-MBUS", PlatformGw.NONE), out _, out Form mbus))
+            {
+                var device = (Control)ProjectJobs.Member(mbus, "p_device");
+                var meters = (TreeView)ProjectJobs.Member(mbus, "tv_devices");
+                Assert.False(device.Visible);
+                ProjectJobs.Press(mbus, "b_addDevice");
+                meters.SelectedNode = meters.Nodes[0].Nodes[0];
+                Assert.True(device.Visible);
+            }
+        }
+    }
 }
