@@ -230,6 +230,7 @@ namespace QuameTix.Tests
                 var device = (Control)ProjectJobs.Member(mbus, "p_device");
                 var meters = (TreeView)ProjectJobs.Member(mbus, "tv_devices");
                 Assert.False(device.Visible);
+                Assert.False(((Control)ProjectJobs.Member(mbus, "p_advanced")).Visible);
                 ProjectJobs.Press(mbus, "b_addDevice");
                 meters.SelectedNode = meters.Nodes[0].Nodes[0];
                 Assert.True(device.Visible);
