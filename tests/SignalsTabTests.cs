@@ -2,7 +2,7 @@
 // boxes ticked in the Signals grid (also after its rows and columns change), an edit followed at
 // once by Save, the opening of an OCPP project, an open while a cell of the grid is edited,
 // Replace all, Project > Export, the Excel export imported back and the BACnet server's schedule
-// value type, run through the program's own forms.
+// value type and exception priority, run through the program's own forms.
 using System;
 using System.Drawing;
 using System.IO;
@@ -361,9 +361,10 @@ namespace QuameTix.Tests
 
         /// <summary>
         /// Configuration tab, BACnet server, Schedulers: Add scheduler, the value type chosen by its
-        /// name, Save; returns the value type the week time values then show.
+        /// name (and, when given, Add exception with its priority chosen in the list), Save; returns
+        /// the value type the week time values then show.
         /// </summary>
-        public string AddSchedule(string valueType)
+        public string AddSchedule(string valueType, string exceptionPriority = null)
         {
             OnWindow(main => main.BeginInvoke(new Action(() => ProjectJobs.Press((Form)((Control)ProjectJobs.Member(main, "p_configInternal")).Controls[0], "b_schedulers"))));
             Form dialog = null;
@@ -377,6 +378,11 @@ namespace QuameTix.Tests
                 ProjectJobs.Press(dialog, "b_addScheduler");
                 ((ComboBox)ProjectJobs.Member(dialog, "cb_schType")).SelectedItem = valueType;
                 string shown = ((Control)ProjectJobs.Member(dialog, "l_valueSchedType")).Text;
+                if (exceptionPriority != null)
+                {
+                    ProjectJobs.Raise(dialog, "b_addException_Click_1", null, EventArgs.Empty);
+                    ((ComboBox)ProjectJobs.Member(dialog, "cb_priority")).SelectedItem = exceptionPriority;
+                }
                 ProjectJobs.Press(dialog, "b_save");
                 return shown;
             });
@@ -604,6 +610,27 @@ namespace QuameTix.Tests
                 Assert.Equal("Binary", window.AddSchedule("Binary"));
                 window.Save();
                 Assert.Equal("1", System.Xml.Linq.XDocument.Load(path).Descendants("BACnetSchedulerObject").Single().Element("ObjectType").Value);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// An exception's priority chosen in the BACnet server's schedulers is saved (Mono raises no
+        /// TextChanged for a choice in a drop-down list, which alone marked the exception edited).
+        /// </summary>
+        [Fact]
+        public void ExceptionPriorityChosen_IsSaved()
+        {
+            string path = ProjectFile("IBOX_BAC_MBM BACNET-MBM");
+            try
+            {
+                Assert.True(window.Open(path));
+                window.AddSchedule("Analog", "3");
+                window.Save();
+                Assert.Equal("3", System.Xml.Linq.XDocument.Load(path).Descendants("Exception").Single().Element("Priority").Value);
             }
             finally
             {

@@ -2191,6 +2191,8 @@ namespace QuameTix.Protocols.BAC.Internal
             _schedules[currentSelectedSchedule].ExceptionEventList.Add(newException);
         }
 
+        // The exception's drop-down lists mark it edited on SelectedIndexChanged: Mono raises no
+        // TextChanged for a choice in a drop-down list.
         private void ValueChangedException(object sender, EventArgs e)
         {
             needSaveException = true;
@@ -3902,7 +3904,7 @@ namespace QuameTix.Protocols.BAC.Internal
             this.cb_calendarID.GreyedBackColor = false;
             this.cb_calendarID.Highlighted = false;
             this.cb_calendarID.Name = "cb_calendarID";
-            this.cb_calendarID.TextChanged += new System.EventHandler(this.ValueChangedException);
+            this.cb_calendarID.SelectedIndexChanged += new System.EventHandler(this.ValueChangedException);
             // 
             // label23
             // 
@@ -3938,7 +3940,7 @@ namespace QuameTix.Protocols.BAC.Internal
             resources.GetString("cb_priority.Items14"),
             resources.GetString("cb_priority.Items15")});
             this.cb_priority.Name = "cb_priority";
-            this.cb_priority.TextChanged += new System.EventHandler(this.ValueChangedException);
+            this.cb_priority.SelectedIndexChanged += new System.EventHandler(this.ValueChangedException);
             // 
             // label24
             // 
@@ -4073,7 +4075,7 @@ namespace QuameTix.Protocols.BAC.Internal
             this.cb_weekDay.GreyedBackColor = false;
             this.cb_weekDay.Highlighted = false;
             this.cb_weekDay.Name = "cb_weekDay";
-            this.cb_weekDay.TextChanged += new System.EventHandler(this.ValueChangedException);
+            this.cb_weekDay.SelectedIndexChanged += new System.EventHandler(this.ValueChangedException);
             // 
             // cb_week
             // 
@@ -4092,7 +4094,7 @@ namespace QuameTix.Protocols.BAC.Internal
             resources.GetString("cb_week.Items4"),
             resources.GetString("cb_week.Items5")});
             this.cb_week.Name = "cb_week";
-            this.cb_week.TextChanged += new System.EventHandler(this.ValueChangedException);
+            this.cb_week.SelectedIndexChanged += new System.EventHandler(this.ValueChangedException);
             // 
             // cb_month
             // 
@@ -4104,7 +4106,7 @@ namespace QuameTix.Protocols.BAC.Internal
             this.cb_month.GreyedBackColor = false;
             this.cb_month.Highlighted = false;
             this.cb_month.Name = "cb_month";
-            this.cb_month.TextChanged += new System.EventHandler(this.ValueChangedException);
+            this.cb_month.SelectedIndexChanged += new System.EventHandler(this.ValueChangedException);
             // 
             // label30
             // 
