@@ -426,6 +426,27 @@ namespace QuameTix.Tests
             }
         }
 
+        /// <summary>
+        /// Gateways added in the gateway tree of the main window's first tab, wired as the main
+        /// window wires it.
+        /// </summary>
+        private static void AddGateways(QuameTix.Projects.IntesisProject project, System.Windows.Forms.Form host, System.Windows.Forms.Form internalForm, System.Windows.Forms.Form externalForm, int count)
+        {
+            var tree = new frmMultiGateway(project) { TopLevel = false };
+            tree.GatewayAddedCallback += (s, e) =>
+            {
+                Run(project, "InitializeInternalGatewaysArray", internalForm);
+                Run(project, "InitializeExternalGatewaysArray", externalForm);
+                Run(project, "InitializeGateways");
+            };
+            host.Controls.Add(tree);
+            tree.Show();
+            Run(project, "LoadGeneralConfigOptions", tree);
+            var view = (System.Windows.Forms.TreeView)ProjectJobs.Member(tree, "tv_gateways");
+            view.SelectedNode = view.Nodes[0];
+            Run(tree, "AddDevice", view.Nodes[0], "AC", "", count);
+        }
+
         [Theory]
         [InlineData("IS_IR_MNB MBS_ARRAY-IR", 68)]
         [InlineData("IS_IR_MNB BAC_ARRAY-IR", 66)]
@@ -434,20 +455,7 @@ namespace QuameTix.Tests
             QuameTix.Projects.IntesisProject project = ProjectJobs.FromTemplate(template, PlatformGw.NONE);
             using (System.Windows.Forms.Form host = ProjectJobs.ShowForms(project, out System.Windows.Forms.Form internalForm, out System.Windows.Forms.Form externalForm))
             {
-                // The gateway tree of the main window's first tab, wired as the main window wires it.
-                var tree = new frmMultiGateway(project) { TopLevel = false };
-                tree.GatewayAddedCallback += (s, e) =>
-                {
-                    Run(project, "InitializeInternalGatewaysArray", internalForm);
-                    Run(project, "InitializeExternalGatewaysArray", externalForm);
-                    Run(project, "InitializeGateways");
-                };
-                host.Controls.Add(tree);
-                tree.Show();
-                Run(project, "LoadGeneralConfigOptions", tree);
-                var view = (System.Windows.Forms.TreeView)ProjectJobs.Member(tree, "tv_gateways");
-                view.SelectedNode = view.Nodes[0];
-                Run(tree, "AddDevice", view.Nodes[0], "AC", "", 2);
+                AddGateways(project, host, internalForm, externalForm, 2);
 
                 Assert.True(project.PopulateSignalsGridView(out List<System.Windows.Forms.DataGridViewRow> signals, out string error), error);
                 Assert.Equal(rows, signals.Count);
@@ -455,6 +463,37 @@ namespace QuameTix.Tests
                 Assert.Equal(2, ((System.Collections.IList)ProjectJobs.Member(parsed, "Gateways")).Count);
                 Assert.True(parsed.PopulateSignalsGridView(out signals, out error), error);
                 Assert.Equal(rows, signals.Count);
+            }
+        }
+
+        [Fact]
+        public void IrProject_NewGatewaysAcParameters_OpenAndAreSaved()
+        {
+            var project = (QuameTix.Projects.Internal_BAC.JalvirixProjectBacnetIr)ProjectJobs.FromTemplate("IS_IR_MNB BAC_ARRAY-IR", PlatformGw.NONE);
+            using (System.Windows.Forms.Form host = ProjectJobs.ShowForms(project, out System.Windows.Forms.Form internalForm, out System.Windows.Forms.Form externalForm))
+            {
+                AddGateways(project, host, internalForm, externalForm, 1);
+                var view = (System.Windows.Forms.TreeView)ProjectJobs.Member(externalForm, "tv_gateways");
+                view.SelectedNode = view.Nodes[0].Nodes[0];
+                // The A/C parameters dialog as the user answers it: Mode cool ticked, then Save.
+                var timer = new System.Windows.Forms.Timer { Interval = 300 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (frmAcParameters dialog in System.Windows.Forms.Application.OpenForms.OfType<frmAcParameters>().ToList())
+                    {
+                        ((System.Windows.Forms.CheckBox)ProjectJobs.Member(dialog, "ch_modeCool")).Checked = true;
+                        ProjectJobs.Press(dialog, "b_save");
+                    }
+                };
+                timer.Start();
+                ProjectJobs.Press(externalForm, "b_acParameters");
+                timer.Dispose();
+
+                var parsed = (QuameTix.Projects.Internal_BAC.JalvirixProjectBacnetIr)ProjectJobs.SaveAndParse(project);
+                RcfAcParameters parameters = parsed.Gateways.Single().RcfConfig.AcParam;
+                Assert.True(parameters.Mode[IrAcMode.COOL]);
+                Assert.False(parameters.Mode[IrAcMode.HEAT]);
+                Assert.NotEmpty(JalvirixXBL.GenerateXBLFile(parsed, null));
             }
         }
     }

@@ -39,7 +39,7 @@ namespace QuameTix.Protocols.IR.Models
             SelectedModel = -1;
             AdvancedConf = new RcfAdvancedConf();
             Status = new RcfSatus();
-            AcParam = new RcfAcParameters();
+            AcParam = new RcfAcParameters(null);
 
             rcfFilePath = null;
         }
@@ -60,7 +60,7 @@ namespace QuameTix.Protocols.IR.Models
             HumiditySensor = baseObject.HumiditySensor;
             AdvancedConf = new RcfAdvancedConf(baseObject.AdvancedConf);
             Status = new RcfSatus(baseObject.Status);
-            AcParam = new RcfAcParameters();
+            AcParam = new RcfAcParameters(null);
 
             rcfFilePath = baseObject.rcfFilePath;
         }
