@@ -90,7 +90,7 @@ namespace QuameTix.Protocols.BAC.Internal
             this.p_buttons.Controls.Add(this.b_save);
             this.p_buttons.Controls.Add(this.b_cancel);
             this.p_buttons.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.p_buttons.Height = 40;
+            this.p_buttons.Size = new System.Drawing.Size(580, 40);
             this.p_buttons.Name = "p_buttons";
             // 
             // b_save
