@@ -255,6 +255,28 @@ namespace QuameTix.Tests
             Assert.Equal(all, project.mExternal.DlObjects.Count);
         }
 
+        [Theory]
+        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI")]
+        [InlineData("IBOX_MBS_DALI (0) MBS-DALI")]
+        public void RoomOfA700SeriesProject_KeepsItsSignalsWhenTheFileIsOpenedAgain(string template)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate(template, PlatformGw.RT);
+            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
+            var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
+            var room = new DaliArea { Index = 0, Id = "0-0/1-0/2-0", Name = "Room", AppControlConfig = new DaliBinaryInput(0, true, true), GroupTarget = new List<int>() };
+            // The rooms as the areas dialog hands them back.
+            Call(project, "InitializeAreas", new List<DaliArea> { room }, new MyEventArgs(dali.NodesList, dali.PortsList));
+            int roomSignals = dali.DlObjects.Count(x => x.Type == DaliSignalType.AREA);
+
+            IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+            parsed.UpdateNeedSave += (s, e) => { };
+            parsed.UpdateSignalsGridView += (s, e) => { };
+            AirConditioningFjHsLgMdMeTests.FillSignals(parsed).Dispose();
+
+            Assert.Equal(3, roomSignals);
+            Assert.Equal(roomSignals, ((ExternalDali)ProjectJobs.Member(parsed, "mExternal")).DlObjects.Count(x => x.Type == DaliSignalType.AREA));
+        }
+
         [Fact]
         public void OccupancyTimes_KeepTheirFractionsThroughTheProjectFile()
         {
@@ -353,6 +375,49 @@ namespace QuameTix.Tests
                 Assert.Equal(before, others());
                 Assert.Single(dali.DlObjects, x => x.EcgIndex == 0 && x.Type == DaliSignalType.ERROR);
                 Assert.NotEqual(gear, dali.DlObjects.Count(x => x.EcgIndex == 0));
+            }
+        }
+
+        [Theory]
+        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI", PlatformGw.KTS)]
+        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI", PlatformGw.RT)]
+        [InlineData("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.KTS)]
+        [InlineData("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.RT)]
+        [InlineData("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.KTS)]
+        [InlineData("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.RT)]
+        public void FailSignalModeChangedInTheForm_RenamesTheErrorSignalsAndKeepsAllOthersOnce(string template, PlatformGw platform)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate(template, platform);
+            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
+            var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                var tree = (TriStateTreeView)ProjectJobs.Member(externalForm, "tv_devices");
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                ProjectJobs.Press(externalForm, "b_addECG");
+                tree.Nodes[0].Nodes[0].Checked = true;
+                Func<List<string>> signals = () => dali.DlObjects.Select(x => x.Type + " " + x.EcgIndex + " " + x.SignalSpecIndex).OrderBy(x => x).ToList();
+                Func<List<string>> errorRows = () =>
+                {
+                    Assert.True(project.PopulateSignalsGridView(out List<DataGridViewRow> rows, out string error), error);
+                    return dali.DlObjects.Where(x => x.Type == DaliSignalType.ERROR).Select(x => string.Join("|", rows[x.ConfigID].Cells.Cast<DataGridViewCell>().Select(c => c.Value))).ToList();
+                };
+                List<string> before = signals();
+                List<string> errorsBefore = errorRows();
+
+                // The channel's fail signal mode chosen in its list, which is then left.
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                var mode = (ComboBox)ProjectJobs.Member(externalForm, "cb_failSignalMode");
+                mode.SelectedIndex = (int)DaliFailSignalMode.COMM;
+                typeof(Control).GetMethod("OnValidated", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mode, new object[] { EventArgs.Empty });
+
+                Assert.Equal(DaliFailSignalMode.COMM, dali.PortsList[0].FailSignalMode);
+                Assert.Contains(before, x => x.StartsWith("BDCAST "));
+                Assert.Equal(before, signals());
+                Assert.Single(errorRows());
+                Assert.Empty(errorRows().Intersect(errorsBefore));
+                int firstError = -1;
+                Assert.True(project.CheckProject(ref firstError, false, out _, out string message, out _, out _), message);
             }
         }
     }

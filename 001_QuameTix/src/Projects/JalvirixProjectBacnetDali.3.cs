@@ -354,9 +354,9 @@ namespace QuameTix.Projects
             port.EcgList = newEcg.ToList<DaliEcg>();
             mExternal.PortsList[index] = new DaliPort(port);
 
-            // The port's ECG objects and its broadcast objects are removed together, because both
-            // are rebuilt from the new ECG list.
-            List<DaliObject> objectsToDelete = mExternal.DlObjects.Where(item => item.PortIndex == index && (item.Type == DaliSignalType.ECG || item.Type == DaliSignalType.BDCAST)).ToList().OrderByDescending(item => item.ConfigID).ToList<DaliObject>();
+            // The port's ECG objects (with their error objects) and its broadcast objects are
+            // removed together, because both are rebuilt from the new ECG list.
+            List<DaliObject> objectsToDelete = mExternal.DlObjects.Where(item => item.PortIndex == index && (item.Type == DaliSignalType.ECG || item.Type == DaliSignalType.ERROR || item.Type == DaliSignalType.BDCAST)).ToList().OrderByDescending(item => item.ConfigID).ToList<DaliObject>();
 
             foreach (var objectToDelete in objectsToDelete)
             {

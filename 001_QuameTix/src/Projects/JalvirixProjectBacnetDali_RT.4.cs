@@ -24,7 +24,7 @@ namespace QuameTix.Projects
 
             // Deletion runs from the highest ConfigID down. Removing from the top means the lower
             // ConfigIDs still waiting in the list are not shifted by earlier deletions.
-            List<DaliObject> devicesObjects = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.ECG).ToList().OrderByDescending(x => x.ConfigID).ToList();
+            List<DaliObject> devicesObjects = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR)).ToList().OrderByDescending(x => x.ConfigID).ToList();
             foreach (DaliObject d in devicesObjects.ToList())
             {
                 DeleteObject(d.ConfigID);

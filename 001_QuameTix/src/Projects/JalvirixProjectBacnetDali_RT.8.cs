@@ -392,7 +392,7 @@ namespace QuameTix.Projects
 		private void DeleteBroadcastSignals(int portIndex)
 		{
 			//sort desc cause we remove. 
-			List<DaliObject> signals = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.AREA).OrderByDescending(x => x.ConfigID).ToList();
+			List<DaliObject> signals = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.BDCAST).OrderByDescending(x => x.ConfigID).ToList();
 			foreach (DaliObject signal in signals)
 			{
 				//first remove config objects (its was created after all others so are at the end of the list).

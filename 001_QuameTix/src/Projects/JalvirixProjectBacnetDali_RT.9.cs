@@ -226,8 +226,8 @@ namespace QuameTix.Projects
 
         /// <summary>
         /// Order matters: conversions and state texts are rebuilt first, then all ports regenerate
-        /// their signals, then broadcast signals are added only after every port exists, and user
-        /// settings are applied last onto the fresh lists.
+        /// their signals, then broadcast signals are added only after every port exists, then the
+        /// areas' signals, and user settings are applied last onto the fresh lists.
         /// </summary>
         public override void RecreateSignals(Version projVersion)
         {
@@ -250,6 +250,11 @@ namespace QuameTix.Projects
             for (int p = 0; p < mExternal.PortsList.Count; p++)
             {
                 InitializeBroadcastSignals(mExternal.PortsList[p]);
+            }
+
+            foreach (DaliArea area in mExternal.AreasList)
+            {
+                CreateAreaSignals(area);
             }
 
             //Restore user configuration

@@ -1104,7 +1104,7 @@ namespace QuameTix.Protocols.DALI.External
             this.cb_failSignalMode.Items.AddRange(new object[] {
             "Comm. error, ballast/lamp failure",
             "Comm. error"});
-            this.cb_failSignalMode.Validated += new System.EventHandler(this.EcgGeneralConfigurationChanged);
+            this.cb_failSignalMode.Validated += new System.EventHandler(this.cb_enableFailsafe_Validated);
             // 
             // p_ecgSummary
             // 
