@@ -277,6 +277,35 @@ namespace QuameTix.Tests
             Assert.Equal(roomSignals, ((ExternalDali)ProjectJobs.Member(parsed, "mExternal")).DlObjects.Count(x => x.Type == DaliSignalType.AREA));
         }
 
+        [Theory]
+        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI")]
+        [InlineData("IBOX_MBS_DALI (0) MBS-DALI")]
+        public void RoomsOfA700SeriesProject_KeepEachTheirOwnSignalSettingsWhenTheFileIsOpenedAgain(string template)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate(template, PlatformGw.RT);
+            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
+            var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
+            List<DaliArea> rooms = Enumerable.Range(0, 2).Select(i => new DaliArea { Index = i, Id = "0-0/1-0/2-" + i, Name = "Room" + i, AppControlConfig = new DaliBinaryInput(0, true, true), GroupTarget = new List<int>() }).ToList();
+            Call(project, "InitializeAreas", rooms, new MyEventArgs(dali.NodesList, dali.PortsList));
+            // The second room's first signal deactivated in the Signals grid.
+            ProjectJobs.Edit(project, ProjectJobs.Grid(project), dali.DlObjects.First(x => x.Type == DaliSignalType.AREA && x.AreaIndex == 1).ConfigID, "Active", false);
+            Func<IntesisProject, List<string>> active = p =>
+            {
+                DataGridView grid = ProjectJobs.Grid(p);
+                int column = grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == "Active").Index;
+                return ((ExternalDali)ProjectJobs.Member(p, "mExternal")).DlObjects.Where(x => x.Type == DaliSignalType.AREA).Select(x => x.AreaIndex + " " + grid.Rows[x.ConfigID].Cells[column].Value).ToList();
+            };
+            List<string> before = active(project);
+
+            IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+            parsed.UpdateNeedSave += (s, e) => { };
+            parsed.UpdateSignalsGridView += (s, e) => { };
+            AirConditioningFjHsLgMdMeTests.FillSignals(parsed).Dispose();
+
+            Assert.Equal(new[] { "0 True", "0 True", "0 True", "1 False", "1 True", "1 True" }, before);
+            Assert.Equal(before, active(parsed));
+        }
+
         [Fact]
         public void OccupancyTimes_KeepTheirFractionsThroughTheProjectFile()
         {

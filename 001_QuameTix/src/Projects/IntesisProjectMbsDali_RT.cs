@@ -632,6 +632,7 @@ namespace QuameTix.Projects
                                                              && x.PortIndex == mUserDALIObjects[i].PortIndex
                                                              && x.SignalIndex == mUserDALIObjects[i].SignalIndex
                                                              && x.SignalSpecIndex == mUserDALIObjects[i].SignalSpecIndex
+                                                             && x.AreaIndex == mUserDALIObjects[i].AreaIndex
                                                              && x.Type == mUserDALIObjects[i].Type);
                 // A signal that no longer exists keeps none of its old settings. Only the Enabled
                 // flag is carried over.

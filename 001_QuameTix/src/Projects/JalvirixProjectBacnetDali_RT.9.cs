@@ -272,7 +272,7 @@ namespace QuameTix.Projects
             for (int i = 0; i < _userBACObjects.Count; i++)
             {
                 // A signal counts as the same only when every identity field matches: port, ECG,
-                // group, input device, instance, BI, signal, signal spec and type. If several
+                // group, input device, instance, BI, signal, signal spec, area and type. If several
                 // regenerated entries match, the first one wins.
                 int index = mExternal.DlObjects.FindIndex(x =>  x.EcgIndex == _userDALIObjects[i].EcgIndex
                     && x.GroupIndex == _userDALIObjects[i].GroupIndex
@@ -282,6 +282,7 @@ namespace QuameTix.Projects
                     && x.PortIndex == _userDALIObjects[i].PortIndex
                     && x.SignalIndex== _userDALIObjects[i].SignalIndex
                     && x.SignalSpecIndex == _userDALIObjects[i].SignalSpecIndex
+                    && x.AreaIndex == _userDALIObjects[i].AreaIndex
                     && x.Type == _userDALIObjects[i].Type);
                 // Signals that no longer exist after regeneration find no match and their old user
                 // settings are dropped.

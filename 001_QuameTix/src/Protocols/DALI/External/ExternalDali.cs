@@ -3073,6 +3073,7 @@ namespace QuameTix.Protocols.DALI.External
             obj.GroupIndex = -1;
             obj.InputDeviceIndex = -1;
             obj.BiIndex = -1;
+            obj.AreaIndex = -1;
 
             string unitName = unitCell.Value.ToString();
             switch (obj.Type)
@@ -3115,6 +3116,9 @@ namespace QuameTix.Protocols.DALI.External
                             break;
                         }
                     }
+                    break;
+                case DaliSignalType.AREA:
+                    obj.AreaIndex = AreasList.Find(x => x.Name == unitName)?.Index ?? -1;
                     break;
                 case DaliSignalType.BDCAST:
                 case DaliSignalType.BININPUTS:
