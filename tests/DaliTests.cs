@@ -324,13 +324,14 @@ namespace QuameTix.Tests
     [Collection("Forms shown in a window")]
     public class DaliProjectTests
     {
+        // The three DALI pairs on each platform (V6 and 700 Series).
+        public static IEnumerable<object[]> DaliProjectTypes =>
+            from template in new[] { "IBOX_BAC_DALI (0) BACNET-DALI", "IBOX_KNX_DALI (0) KNX-DALI", "IBOX_MBS_DALI (0) MBS-DALI" }
+            from platform in new[] { PlatformGw.KTS, PlatformGw.RT }
+            select new object[] { template, platform };
+
         [Theory]
-        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI", PlatformGw.KTS)]
-        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI", PlatformGw.RT)]
-        [InlineData("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.KTS)]
-        [InlineData("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.RT)]
-        [InlineData("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.KTS)]
-        [InlineData("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.RT)]
+        [MemberData(nameof(DaliProjectTypes))]
         public void NewProject_DevicesAddedAndCheckedInTheForm_GiveSignalsThatAreSavedAndReadBack(string template, PlatformGw platform)
         {
             // Opened as the main window opens a project: a file of the program's version
@@ -369,12 +370,7 @@ namespace QuameTix.Tests
         }
 
         [Theory]
-        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI", PlatformGw.KTS)]
-        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI", PlatformGw.RT)]
-        [InlineData("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.KTS)]
-        [InlineData("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.RT)]
-        [InlineData("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.KTS)]
-        [InlineData("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.RT)]
+        [MemberData(nameof(DaliProjectTypes))]
         public void GearTypeChangedInTheForm_KeepsTheOtherSignalsAndOneErrorRow(string template, PlatformGw platform)
         {
             IntesisProject project = ProjectJobs.FromTemplate(template, platform);
@@ -408,12 +404,7 @@ namespace QuameTix.Tests
         }
 
         [Theory]
-        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI", PlatformGw.KTS)]
-        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI", PlatformGw.RT)]
-        [InlineData("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.KTS)]
-        [InlineData("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.RT)]
-        [InlineData("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.KTS)]
-        [InlineData("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.RT)]
+        [MemberData(nameof(DaliProjectTypes))]
         public void FailSignalModeChangedInTheForm_RenamesTheErrorSignalsAndKeepsAllOthersOnce(string template, PlatformGw platform)
         {
             IntesisProject project = ProjectJobs.FromTemplate(template, platform);
