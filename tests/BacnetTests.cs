@@ -432,6 +432,12 @@ namespace QuameTix.Tests
             form.GetType().GetMethod(handler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new[] { control, e });
         }
 
+        /// <summary>Raises the control's own Validated event, so the handlers its form wired to it run.</summary>
+        public static void Validated(Control control)
+        {
+            typeof(Control).GetMethod("OnValidated", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
         /// <summary>Saves the project as the main window does and opens the file again.</summary>
         public static IntesisProject SaveAndParse(IntesisProject project)
         {
@@ -653,7 +659,7 @@ namespace QuameTix.Tests
                 ProjectJobs.Raise(internalForm, "control_Leave", roles, EventArgs.Empty);
                 var port = (NumericUpDown)ProjectJobs.Member(internalForm, "nb_udpPort");
                 port.Value = 47809;
-                typeof(Control).GetMethod("OnValidated", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(port, new object[] { EventArgs.Empty });
+                ProjectJobs.Validated(port);
                 DataGridView table = (DataGridView)ProjectJobs.Member(internalForm, "dgv_bdt");
                 ProjectJobs.Raise(internalForm, "control_Leave", table, EventArgs.Empty);
 

@@ -429,7 +429,7 @@ namespace QuameTix.Tests
                 tree.SelectedNode = tree.Nodes[0].Nodes[0];
                 var mode = (ComboBox)ProjectJobs.Member(externalForm, "cb_failSignalMode");
                 mode.SelectedIndex = (int)DaliFailSignalMode.COMM;
-                typeof(Control).GetMethod("OnValidated", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mode, new object[] { EventArgs.Empty });
+                ProjectJobs.Validated(mode);
 
                 Assert.Equal(DaliFailSignalMode.COMM, dali.PortsList[0].FailSignalMode);
                 Assert.Contains(before, x => x.StartsWith("BDCAST "));
