@@ -925,9 +925,7 @@ namespace QuameTix
         }
         else
         {
-          // e.Index equal to Count passes this check and fails on the lookup below; the catch then
-          // clears the list.
-          if (_discoveredDevices.Count == 0 || e.Index < 0 || e.Index > _discoveredDevices.Count)
+          if (_discoveredDevices.Count == 0 || e.Index < 0 || e.Index >= _discoveredDevices.Count)
           {
             return;
           }

@@ -505,6 +505,7 @@ namespace QuameTix
                         Thread.Sleep(1000);
                         shicpDiscover.StopScan();
                         Thread.Sleep(1000);
+                        lb_devices.Items.Clear();
                         DiscoverDevices();
                     }
                 }
