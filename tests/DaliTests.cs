@@ -174,7 +174,7 @@ namespace QuameTix.Tests
         /// <summary>
         /// Calls a handler the program keeps private, as the form events reach it.
         /// </summary>
-        private static object Call(object target, string name, params object[] args)
+        internal static object Call(object target, string name, params object[] args)
         {
             MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
                 .First(x => x.Name == name && x.GetParameters().Length == args.Length && x.GetParameters()[0].ParameterType.IsInstanceOfType(args[0]));
@@ -367,6 +367,66 @@ namespace QuameTix.Tests
                 Assert.Equal(dali.DlObjects.Count, ((ExternalDali)ProjectJobs.Member(parsed, "mExternal")).DlObjects.Count);
                 Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(parsed, null)));
             }
+        }
+
+        /// <summary>
+        /// The Signals grid of a project with two gear, an input device's instance and, where the
+        /// type has them, two rooms exported to Excel and imported back, replacing and adding, as
+        /// the Signals tab does: each row comes back with its gear, device or room and the Active
+        /// the file gives it (the import cut a gear's unit text at a '-' that the export does not
+        /// write, and threw; it looked for the device's name among the instances' names; KNX read
+        /// a DALI cell as a conversions text; adding had no way for fixed rows).
+        /// </summary>
+        [Theory]
+        [MemberData(nameof(DaliProjectTypes))]
+        public void SignalsExportedToExcel_ImportBackWithTheirGearRoomAndActive(string template, PlatformGw platform)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate(template, platform);
+            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
+            var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dali_" + Guid.NewGuid().ToString("N") + ".xlsx");
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                var tree = (TriStateTreeView)ProjectJobs.Member(externalForm, "tv_devices");
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                ((NumericUpDown)ProjectJobs.Member(externalForm, "nb_ecgToAdd")).Value = 2;
+                ProjectJobs.Press(externalForm, "b_addECG");
+                tree.Nodes[0].Nodes[0].Checked = true;
+                tree.SelectedNode = tree.Nodes[0].Nodes[1];
+                ProjectJobs.Press(externalForm, "b_addInputDevice");
+                tree.SelectedNode = tree.Nodes[0].Nodes[1].Nodes[0];
+                ProjectJobs.Press(externalForm, "b_addInstance");
+                tree.Nodes[0].Nodes[1].Nodes[0].Nodes[0].Checked = true;
+                if (project.GetType().GetMethod("InitializeAreas", BindingFlags.Instance | BindingFlags.NonPublic) != null)
+                    DaliTests.Call(project, "InitializeAreas", Enumerable.Range(0, 2).Select(i => new DaliArea { Index = i, Id = "0-0/1-0/2-" + i, Name = "Room" + i, AppControlConfig = new DaliBinaryInput(0, true, true), GroupTarget = new List<int>() }).ToList(), new MyEventArgs(dali.NodesList, dali.PortsList));
+                // The second gear's first signal, the second room's last (or, with no rooms, the
+                // first broadcast signal) and, on V6, the instance's first deactivated, then exported.
+                var changed = new List<int> { dali.DlObjects.First(x => x.EcgIndex == 1).ConfigID, (dali.DlObjects.LastOrDefault(x => x.Type == DaliSignalType.AREA) ?? dali.DlObjects.First(x => x.Type == DaliSignalType.BDCAST)).ConfigID };
+                if (platform == PlatformGw.KTS)
+                    changed.Add(dali.DlObjects.First(x => x.Type == DaliSignalType.INSTANCE).ConfigID);
+                DataGridView grid = ProjectJobs.Grid(project);
+                grid.AllowUserToAddRows = false;
+                foreach (int row in changed)
+                    ProjectJobs.Edit(project, grid, row, "Active", false);
+                Func<List<string>> rows = () => ProjectJobs.Grid(project).Rows.Cast<DataGridViewRow>().Select(r => string.Join("|", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))).ToList();
+                List<string> exported = rows();
+                Assert.True(new JalvirixExcel(file, grid, project).Generate(out var exportError), exportError.ToString());
+
+                foreach (QuameTix.Enums.ImportExcelMode mode in new[] { QuameTix.Enums.ImportExcelMode.REPLACE, QuameTix.Enums.ImportExcelMode.ADD })
+                {
+                    foreach (int row in changed)
+                        ProjectJobs.Edit(project, ProjectJobs.Grid(project), row, "Active", true);
+                    Assert.NotEqual(exported, rows());
+                    var parser = new ExcelParser(file, project);
+                    Assert.True(parser.Parse(out var parseError, out _, out List<DataGridViewRow> excelRows), parseError.ToString());
+                    Assert.All(excelRows, r => Assert.True(parser.CheckRowIntegrity(r, out _, out string error), error));
+                    using (ProjectJobs.AnswerDialogs(null))
+                        project.PopulateProjectFromExcelRows(excelRows, mode);
+
+                    Assert.Equal(exported.Select(r => mode + r), rows().Select(r => mode + r));
+                }
+            }
+            System.IO.File.Delete(file);
         }
 
         [Theory]

@@ -331,11 +331,12 @@ namespace QuameTix
 
         /// <summary>
         /// One of the four lists of a conversions text: the internal or external side, filters or
-        /// operations. An empty text gives an empty list; a malformed one throws FormatException.
+        /// operations. An empty text, or one with no '|' (the cell a row without conversion columns
+        /// has there), gives an empty list; a malformed one throws FormatException.
         /// </summary>
         public static List<ConversionId> ConvertStringToConversion(bool isInternal, bool isFilter, string cellValue)
         {
-            if (string.IsNullOrEmpty(cellValue))
+            if (string.IsNullOrEmpty(cellValue) || cellValue.IndexOf(LIST_SEPARATOR) < 0)
                 return new List<ConversionId>();
 
             string[] lists = SplitConversionsText(cellValue);

@@ -1156,7 +1156,8 @@ namespace QuameTix.Projects
             switch (importMode)
             {
                 case ImportExcelMode.ADD:
-                    mainResult = AddObjectsFromExcel(excelRows, out firstError);
+                    // Fixed rows take no new ones: the file's values go to the rows it matches.
+                    mainResult = IsFixedRows() ? ReplaceObjectsFromExcel(excelRows, out firstError) : AddObjectsFromExcel(excelRows, out firstError);
                     break;
 
                 case ImportExcelMode.REPLACE:

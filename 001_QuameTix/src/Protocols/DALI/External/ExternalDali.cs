@@ -3080,9 +3080,6 @@ namespace QuameTix.Protocols.DALI.External
             {
                 case DaliSignalType.ECG:
                 case DaliSignalType.ERROR:
-                    // ECG unit text is taken as "<description> -<suffix>". The last '-' and the
-                    // character before it are cut. Text with no '-' throws.
-                    unitName = unitName.Substring(0, (unitName.LastIndexOf('-') - 1));
                     if (PortsList[obj.PortIndex].EcgList.Any(x => x.Description == unitName))
                         obj.EcgIndex = PortsList[obj.PortIndex].EcgList.FindIndex(x => x.Description == unitName);
                     break;
@@ -3093,7 +3090,8 @@ namespace QuameTix.Protocols.DALI.External
                 case DaliSignalType.INSTANCE:
                     int instanceIndex = Convert.ToInt32(instanceCell.Value.ToString());
                     // Instance text with no '-' matches the device description. Otherwise the text
-                    // before " -" is matched to an instance description with the given index.
+                    // before " -" is matched to the device description, and the device must hold
+                    // an instance with the given index.
                     bool oldVersion = unitName.LastIndexOf('-') == -1;
                     if (!oldVersion)
                         unitName = unitName.Substring(0, (unitName.LastIndexOf('-') - 1));
@@ -3109,7 +3107,7 @@ namespace QuameTix.Protocols.DALI.External
                                 break;
                             }
                         }
-                        else if (item.Instances.Any(x => x.Description == unitName && x.Index == instanceIndex))
+                        else if (item.Description == unitName && item.Instances.Any(x => x.Index == instanceIndex))
                         {
                             obj.InputDeviceIndex = item.Idx;
                             obj.InstanceIndex = instanceIndex;
