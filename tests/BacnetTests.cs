@@ -541,12 +541,10 @@ namespace QuameTix.Tests
         }
 
         /// <summary>
-        /// BACnet - M-Bus, Schedulers: Add scheduler, a time value for today on the "Week sched
-        /// time values" tab, then the "Week scheduler" tab, whose calendar a thread of its own
-        /// loads: it shows the entry, and Save hands the schedule to the saved project.
+        /// Opens the Schedulers dialog from the project's BACnet server form, as its button does,
+        /// and hands the dialog to step on each tick of a timer until step returns true.
         /// </summary>
-        [Fact]
-        public void BacnetMbus_WeekScheduler_ShowsTheEntryAndTheProjectSavesIt()
+        private static void DriveSchedulers(IntesisProject project, Func<Form, bool> step)
         {
             // The calendar's redraw switches call the user32 stand-in. The dialog is owned by the
             // main window, which a test host cannot build: a bare one.
@@ -556,36 +554,17 @@ namespace QuameTix.Tests
             var main = (Form)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(frmMain));
             typeof(frmMain).BaseType.GetConstructor(Type.EmptyTypes).Invoke(main, null);
             mainForm.SetValue(null, main);
-            IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_MBUS BACNET-MBUS", PlatformGw.NONE);
-            int today = ((int)DateTime.Now.DayOfWeek + 6) % 7;
-            string calendarShown = null;
             try
             {
                 using (ProjectJobs.ShowForms(project, out Form internalForm, out _))
                 using (var timer = new Timer { Interval = 300 })
                 {
-                    DateTime until = DateTime.MinValue;
+                    bool done = false;
                     timer.Tick += (s, e) =>
                     {
                         Form dialog = Application.OpenForms.OfType<frmSchedulers>().FirstOrDefault();
-                        if (dialog == null || calendarShown != null)
-                            return;
-                        var tabs = (TabControl)ProjectJobs.Member(dialog, "tc_scheduler");
-                        var calendar = (Calendar)ProjectJobs.Member(dialog, "cal_weekSchedule");
-                        if (until == DateTime.MinValue)
-                        {
-                            until = DateTime.Now.AddSeconds(20);
-                            ProjectJobs.Press(dialog, "b_addScheduler");
-                            tabs.SelectedIndex = 2;
-                            ((ComboBox)ProjectJobs.Member(dialog, "cb_weekSchedDay")).SelectedIndex = today;
-                            ProjectJobs.Press(dialog, "b_addWeekTV");
-                            tabs.SelectedIndex = 4;
-                        }
-                        else if ((calendar.Visible && calendar.Items.Count > 0) || DateTime.Now > until)
-                        {
-                            calendarShown = calendar.Visible + " " + calendar.Items.Count;
-                            ProjectJobs.Press(dialog, "b_save");
-                        }
+                        if (dialog != null && !done)
+                            done = step(dialog);
                     };
                     timer.Start();
                     ProjectJobs.Press(internalForm, "b_schedulers");
@@ -596,10 +575,91 @@ namespace QuameTix.Tests
                 mainForm.SetValue(null, owner);
                 main.Dispose();
             }
+        }
+
+        /// <summary>
+        /// BACnet - M-Bus, Schedulers: Add scheduler, a time value for today on the "Week sched
+        /// time values" tab, then the "Week scheduler" tab, whose calendar a thread of its own
+        /// loads: it shows the entry, and Save hands the schedule to the saved project.
+        /// </summary>
+        [Fact]
+        public void BacnetMbus_WeekScheduler_ShowsTheEntryAndTheProjectSavesIt()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_MBUS BACNET-MBUS", PlatformGw.NONE);
+            int today = ((int)DateTime.Now.DayOfWeek + 6) % 7;
+            string calendarShown = null;
+            DateTime until = DateTime.MinValue;
+            DriveSchedulers(project, dialog =>
+            {
+                var tabs = (TabControl)ProjectJobs.Member(dialog, "tc_scheduler");
+                var calendar = (Calendar)ProjectJobs.Member(dialog, "cal_weekSchedule");
+                if (until == DateTime.MinValue)
+                {
+                    until = DateTime.Now.AddSeconds(20);
+                    ProjectJobs.Press(dialog, "b_addScheduler");
+                    tabs.SelectedIndex = 2;
+                    ((ComboBox)ProjectJobs.Member(dialog, "cb_weekSchedDay")).SelectedIndex = today;
+                    ProjectJobs.Press(dialog, "b_addWeekTV");
+                    tabs.SelectedIndex = 4;
+                    return false;
+                }
+                if ((calendar.Visible && calendar.Items.Count > 0) || DateTime.Now > until)
+                {
+                    calendarShown = calendar.Visible + " " + calendar.Items.Count;
+                    ProjectJobs.Press(dialog, "b_save");
+                    return true;
+                }
+                return false;
+            });
 
             Assert.Equal("True 1", calendarShown);
             var parsed = (InternalBacNet)ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mInternal");
             Assert.Single(parsed.Schedules.Single().WeekSchedule.WeekTimeValues[today]);
+        }
+
+        /// <summary>
+        /// BACnet - Modbus master, Schedulers: an exception made "Exc week n day" March / 2 /
+        /// Wednesday is kept when Add scheduler is pressed before it is written, and changed to
+        /// Friday it is kept when another schedule is clicked and then this one again; the other
+        /// schedule, removed with an exception edit pending, takes that edit with it; Save hands
+        /// the first exception to the saved project as chosen.
+        /// </summary>
+        [Fact]
+        public void BacnetModbus_ExceptionEdit_IsKeptWhenAnotherScheduleIsAddedOrSelected()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_MBM BACNET-MBM", PlatformGw.RT);
+            string shownBack = null;
+            DriveSchedulers(project, dialog =>
+            {
+                var schedules = (ListBox)ProjectJobs.Member(dialog, "lb_schedulers");
+                var weekDay = (ComboBox)ProjectJobs.Member(dialog, "cb_weekDay");
+                ProjectJobs.Press(dialog, "b_addScheduler");
+                ProjectJobs.Raise(dialog, "b_addException_Click_1", null, EventArgs.Empty);
+                ((RadioButton)ProjectJobs.Member(dialog, "rb_excWeekNDay")).Checked = true;
+                ((ComboBox)ProjectJobs.Member(dialog, "cb_month")).SelectedItem = "March";
+                ((ComboBox)ProjectJobs.Member(dialog, "cb_week")).SelectedItem = "2";
+                weekDay.SelectedItem = "Wednesday";
+                ProjectJobs.Press(dialog, "b_addScheduler");
+                schedules.SelectedIndex = 0;
+                shownBack = weekDay.Text;
+                weekDay.SelectedItem = "Friday";
+                schedules.SelectedIndex = 1;
+                schedules.SelectedIndex = 0;
+                shownBack += " " + weekDay.Text;
+                // An exception edit pending on a schedule that is removed goes with it.
+                schedules.SelectedIndex = 1;
+                ProjectJobs.Raise(dialog, "b_addException_Click_1", null, EventArgs.Empty);
+                ((ComboBox)ProjectJobs.Member(dialog, "cb_month")).SelectedItem = "May";
+                ProjectJobs.Press(dialog, "b_removeScheduler");
+                ProjectJobs.Press(dialog, "b_save");
+                return true;
+            });
+
+            Assert.Equal("Wednesday Friday", shownBack);
+            var parsed = (InternalBacNet)ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mInternal");
+            BacExceptionEvent exception = parsed.Schedules.Single().ExceptionEventList.Single();
+            Assert.Equal(ExceptionType.WEEKNDAYS, exception.Type);
+            Assert.Equal(new[] { 3, 2, 5 }, new[] { exception.Month, exception.WeekMonth, exception.WeekDay });
         }
 
         [Theory]

@@ -387,6 +387,8 @@ namespace QuameTix.Protocols.BAC.Internal
 
             // Pending edits are written to the old index before currentSelectedSchedule moves to
             // the new one.
+            if (needSaveException == true)
+                SavecurrentException(currentSelectedException);
             if (needSaveSchedule == true)
                 SaveCurrentSchedule(currentSelectedSchedule);
 
@@ -456,6 +458,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (needSaveSchedule)
                     SaveCurrentSchedule(currentSelectedSchedule);
                 needSaveSchedule = false;
+                needSaveException = false;
 
                 DeleteSchedule(lb_schedulers.SelectedIndex);
                 lb_schedulers.Items.Clear();
