@@ -373,7 +373,7 @@ namespace QuameTix.Tests
                 Thread.Sleep(300);
                 dialog = OnWindow(main => Application.OpenForms.OfType<QuameTix.Protocols.BAC.Internal.frmSchedulers>().FirstOrDefault(f => f.Visible));
             }
-            return OnWindow(main =>
+            string result = OnWindow(main =>
             {
                 ProjectJobs.Press(dialog, "b_addScheduler");
                 ((ComboBox)ProjectJobs.Member(dialog, "cb_schType")).SelectedItem = valueType;
@@ -386,6 +386,11 @@ namespace QuameTix.Tests
                 ProjectJobs.Press(dialog, "b_save");
                 return shown;
             });
+            // The project takes the schedules once the dialog's ShowDialog has returned, which the
+            // dialog's disposal follows; a Save invoked before then could run in its modal loop.
+            for (int i = 0; i < 100 && !OnWindow(main => dialog.IsDisposed); i++)
+                Thread.Sleep(100);
+            return result;
         }
 
         public void Close()
