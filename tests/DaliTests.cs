@@ -330,20 +330,38 @@ namespace QuameTix.Tests
             from platform in new[] { PlatformGw.KTS, PlatformGw.RT }
             select new object[] { template, platform };
 
+        /// <summary>A DALI project opened from its template with its signals made, and its DALI side.</summary>
+        private static IntesisProject Open(string template, PlatformGw platform, out ExternalDali dali)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate(template, platform);
+            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
+            dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
+            return project;
+        }
+
+        /// <summary>
+        /// Adds the given number of gear to the first port through the DALI form, as its button
+        /// does with the gear folder selected; returns the form's device tree.
+        /// </summary>
+        private static TriStateTreeView AddGear(Form externalForm, int count)
+        {
+            var tree = (TriStateTreeView)ProjectJobs.Member(externalForm, "tv_devices");
+            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+            ((NumericUpDown)ProjectJobs.Member(externalForm, "nb_ecgToAdd")).Value = count;
+            ProjectJobs.Press(externalForm, "b_addECG");
+            return tree;
+        }
+
         [Theory]
         [MemberData(nameof(DaliProjectTypes))]
         public void NewProject_DevicesAddedAndCheckedInTheForm_GiveSignalsThatAreSavedAndReadBack(string template, PlatformGw platform)
         {
             // Opened as the main window opens a project: a file of the program's version
             // (0.0.0.0) has its signals rebuilt from its devices, the new one and the one read back.
-            IntesisProject project = ProjectJobs.FromTemplate(template, platform);
-            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
-            var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
+            IntesisProject project = Open(template, platform, out ExternalDali dali);
             using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
             {
-                var tree = (TreeView)ProjectJobs.Member(externalForm, "tv_devices");
-                tree.SelectedNode = tree.Nodes[0].Nodes[0];
-                ProjectJobs.Press(externalForm, "b_addECG");
+                var tree = AddGear(externalForm, 1);
                 tree.SelectedNode = tree.Nodes[0].Nodes[1];
                 ProjectJobs.Press(externalForm, "b_addInputDevice");
                 tree.SelectedNode = tree.Nodes[0].Nodes[1].Nodes[0];
@@ -381,16 +399,11 @@ namespace QuameTix.Tests
         [MemberData(nameof(DaliProjectTypes))]
         public void SignalsExportedToExcel_ImportBackWithTheirGearRoomAndActive(string template, PlatformGw platform)
         {
-            IntesisProject project = ProjectJobs.FromTemplate(template, platform);
-            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
-            var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
+            IntesisProject project = Open(template, platform, out ExternalDali dali);
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dali_" + Guid.NewGuid().ToString("N") + ".xlsx");
             using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
             {
-                var tree = (TriStateTreeView)ProjectJobs.Member(externalForm, "tv_devices");
-                tree.SelectedNode = tree.Nodes[0].Nodes[0];
-                ((NumericUpDown)ProjectJobs.Member(externalForm, "nb_ecgToAdd")).Value = 2;
-                ProjectJobs.Press(externalForm, "b_addECG");
+                var tree = AddGear(externalForm, 2);
                 tree.Nodes[0].Nodes[0].Checked = true;
                 tree.SelectedNode = tree.Nodes[0].Nodes[1];
                 ProjectJobs.Press(externalForm, "b_addInputDevice");
@@ -433,15 +446,10 @@ namespace QuameTix.Tests
         [MemberData(nameof(DaliProjectTypes))]
         public void GearTypeChangedInTheForm_KeepsTheOtherSignalsAndOneErrorRow(string template, PlatformGw platform)
         {
-            IntesisProject project = ProjectJobs.FromTemplate(template, platform);
-            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
-            var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
+            IntesisProject project = Open(template, platform, out ExternalDali dali);
             using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
             {
-                var tree = (TriStateTreeView)ProjectJobs.Member(externalForm, "tv_devices");
-                tree.SelectedNode = tree.Nodes[0].Nodes[0];
-                ((NumericUpDown)ProjectJobs.Member(externalForm, "nb_ecgToAdd")).Value = 2;
-                ProjectJobs.Press(externalForm, "b_addECG");
+                var tree = AddGear(externalForm, 2);
                 tree.Nodes[0].Nodes[0].Checked = true;
                 Func<List<string>> others = () => dali.DlObjects.Where(x => x.EcgIndex != 0).Select(x => x.Type + " " + x.EcgIndex + " " + x.SignalSpecIndex).ToList();
                 List<string> before = others();
@@ -467,14 +475,10 @@ namespace QuameTix.Tests
         [MemberData(nameof(DaliProjectTypes))]
         public void FailSignalModeChangedInTheForm_RenamesTheErrorSignalsAndKeepsAllOthersOnce(string template, PlatformGw platform)
         {
-            IntesisProject project = ProjectJobs.FromTemplate(template, platform);
-            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
-            var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
+            IntesisProject project = Open(template, platform, out ExternalDali dali);
             using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
             {
-                var tree = (TriStateTreeView)ProjectJobs.Member(externalForm, "tv_devices");
-                tree.SelectedNode = tree.Nodes[0].Nodes[0];
-                ProjectJobs.Press(externalForm, "b_addECG");
+                var tree = AddGear(externalForm, 1);
                 tree.Nodes[0].Nodes[0].Checked = true;
                 Func<List<string>> signals = () => dali.DlObjects.Select(x => x.Type + " " + x.EcgIndex + " " + x.SignalSpecIndex).OrderBy(x => x).ToList();
                 Func<List<string>> errorRows = () =>
