@@ -306,6 +306,54 @@ namespace QuameTix.Tests
             Assert.Equal(before, active(parsed));
         }
 
+        /// <summary>
+        /// Two input devices with an occupancy instance each: the KNX settings of each one's row
+        /// stay with it when the file is opened again and after an Excel export and import.
+        /// </summary>
+        [Fact]
+        public void InputDevicesOfAKnxDaliProject_KeepEachTheirOwnSignalSettingsWhenTheFileIsOpenedAgain()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.KTS);
+            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
+            var devices = new List<DaliInputDevice>();
+            for (int i = 0; i < 2; i++)
+            {
+                DaliInputDevice device = JalvirixDali.CreateDefaultInputDevice(devices);
+                DaliInstance instance = JalvirixDali.CreateDefaultInstance(i, device.Instances, false, false, 0);
+                instance.Enabled = true;
+                device.Instances.Add(instance);
+                devices.Add(device);
+            }
+            Call(project, "InitializeInputDevices", devices, new MyEventArgs(0));
+            // The second device's occupancy row deactivated in the Signals grid.
+            var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
+            ProjectJobs.Edit(project, ProjectJobs.Grid(project), dali.DlObjects.First(x => x.Type == DaliSignalType.INSTANCE && x.InputDeviceIndex == 1).ConfigID, "Active", false);
+            Func<DataGridView, List<string>> occupancy = grid =>
+            {
+                Func<string, int> column = header => grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == header).Index;
+                return grid.Rows.Cast<DataGridViewRow>().Where(r => r.Cells[column("Unit")].Value as string != "-" && !r.IsNewRow)
+                    .Select(r => r.Cells[column("Unit")].Value + " " + r.Cells[column("Active")].Value + " " + r.Cells[column("Sending address")].Value).ToList();
+            };
+
+            IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+            parsed.UpdateNeedSave += (s, e) => { };
+            parsed.UpdateSignalsGridView += (s, e) => { };
+            List<string> opened = occupancy(AirConditioningFjHsLgMdMeTests.FillSignals(parsed));
+            // Exported to Excel and imported back, replacing, as the Signals tab does.
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "knxdali_" + Guid.NewGuid().ToString("N") + ".xlsx");
+            DataGridView exported = ProjectJobs.Grid(project);
+            exported.AllowUserToAddRows = false;
+            Assert.True(new JalvirixExcel(file, exported, project).Generate(out var exportError), exportError.ToString());
+            var excel = new ExcelParser(file, project);
+            Assert.True(excel.Parse(out var parseError, out _, out List<DataGridViewRow> excelRows), parseError.ToString());
+            System.IO.File.Delete(file);
+            project.PopulateProjectFromExcelRows(excelRows, QuameTix.Enums.ImportExcelMode.REPLACE);
+
+            var expected = new[] { "Input device 1 - Instance 1 True 12/0/0", "Input device 2 - Instance 1 False 12/0/10" };
+            Assert.Equal(expected, opened);
+            Assert.Equal(expected, occupancy(ProjectJobs.Grid(project)));
+        }
+
         [Fact]
         public void OccupancyTimes_KeepTheirFractionsThroughTheProjectFile()
         {

@@ -382,7 +382,8 @@ namespace QuameTix.Projects
 
         /// <summary>
         /// Rebuilt signals get new positions, so each saved pair is matched to its new row by port,
-        /// ECG, group, signal index and type rather than by position.
+        /// ECG, group, binary input, input device, instance, signal index and type rather than by
+        /// position.
         /// </summary>
         void RestoreUserConfig(List<KnxComObject> _userKNXObjects, List<DaliObject> _userDALIObjects)
         {
@@ -390,7 +391,7 @@ namespace QuameTix.Projects
             for (int i = 0; i < _userKNXObjects.Count; i++)
             {
                 //Get internal-external contiguous index
-                int extIntIdx = mExternal.DlObjects.FindIndex(x => x.EcgIndex == _userDALIObjects[i].EcgIndex && x.GroupIndex == _userDALIObjects[i].GroupIndex && x.PortIndex == _userDALIObjects[i].PortIndex && x.SignalIndex == _userDALIObjects[i].SignalIndex && x.Type == _userDALIObjects[i].Type);
+                int extIntIdx = mExternal.DlObjects.FindIndex(x => x.EcgIndex == _userDALIObjects[i].EcgIndex && x.GroupIndex == _userDALIObjects[i].GroupIndex && x.BiIndex == _userDALIObjects[i].BiIndex && x.InputDeviceIndex == _userDALIObjects[i].InputDeviceIndex && x.InstanceIndex == _userDALIObjects[i].InstanceIndex && x.PortIndex == _userDALIObjects[i].PortIndex && x.SignalIndex == _userDALIObjects[i].SignalIndex && x.Type == _userDALIObjects[i].Type);
 
                 // A saved signal with no match in the rebuilt table is dropped, and the rebuilt
                 // row keeps its default KNX settings.
