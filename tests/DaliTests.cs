@@ -471,6 +471,44 @@ namespace QuameTix.Tests
             }
         }
 
+        /// <summary>
+        /// The first of two gear deleted in the DALI form and its question answered Yes: none of
+        /// its rows is left, its error row included, the second's come once each under its new
+        /// index and the rest stay, so the project checks and counts its active signals (rows left
+        /// behind pointed past the gear list and threw).
+        /// </summary>
+        [Theory]
+        [MemberData(nameof(DaliProjectTypes))]
+        public void GearDeletedInTheForm_LeavesNoneOfItsRowsAndRenumbersTheNext(string template, PlatformGw platform)
+        {
+            IntesisProject project = Open(template, platform, out ExternalDali dali);
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                var tree = AddGear(externalForm, 2);
+                tree.Nodes[0].Nodes[0].Checked = true;
+                Func<int, List<string>> rows = ecg => dali.DlObjects.Where(x => x.EcgIndex == ecg).Select(x => x.Type + " " + x.PortIndex + " " + x.SignalSpecIndex).ToList();
+                List<string> second = rows(1), others = rows(-1);
+
+                tree.SelectedNodes = new List<TreeNode> { tree.Nodes[0].Nodes[0].Nodes[0] };
+                tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0];
+                using (var yes = new Timer { Interval = 200 })
+                {
+                    yes.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).SelectMany(f => f.Controls.OfType<Button>()).FirstOrDefault(b => b.Text.Replace("&", "") == "Yes")?.PerformClick();
+                    yes.Start();
+                    ProjectJobs.Press(externalForm, "b_deleteECG");
+                }
+
+                Assert.Single(dali.PortsList[0].EcgList);
+                Assert.Contains(second, x => x.StartsWith("ERROR "));
+                Assert.Equal(second, rows(0));
+                Assert.Equal(others, rows(-1));
+                Assert.Equal(dali.DlObjects.Count, second.Count + others.Count);
+                project.GetActiveSignals();
+                int firstError = -1;
+                Assert.True(project.CheckProject(ref firstError, false, out _, out string message, out _, out _), message);
+            }
+        }
+
         [Theory]
         [MemberData(nameof(DaliProjectTypes))]
         public void FailSignalModeChangedInTheForm_RenamesTheErrorSignalsAndKeepsAllOthersOnce(string template, PlatformGw platform)

@@ -380,7 +380,7 @@ namespace QuameTix.Projects
 				index = newECG.Index;
 			}
 			//sort desc cause we remove. 
-			List<DaliObject> signals = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.ECG && x.EcgIndex == index).OrderByDescending(x => x.ConfigID).ToList();
+			List<DaliObject> signals = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR) && x.EcgIndex == index).OrderByDescending(x => x.ConfigID).ToList();
 			// The list is copied with ToList before the loop, so deleting from DlObjects does not
 			// change the collection being iterated.
 			foreach (DaliObject signal in signals)

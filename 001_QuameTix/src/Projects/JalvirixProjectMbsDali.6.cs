@@ -333,12 +333,9 @@ namespace QuameTix.Projects
         private void DeleteECGSignals(int portIndex, DaliEcg newECG, int index = -1)
         {
             if (index == -1) index = newECG.Index;
-            // Removes this ECG's signals from SIG_DALI_FADERATE upward, together with group
-            // signals at or above the threshold worked out from the ECG type.
+            // Removes every signal of this ECG, its error signal included.
             foreach (DaliObject objectToDelete in mExternal.DlObjects.Where(x => x.PortIndex == portIndex &&
-                x.SignalSpecIndex >= SIG_DALI_FADERATE &&
-                ((x.SignalSpecIndex >= SIG_DALI_FADERATE + GetSignalsToAddECG(portIndex, newECG) && x.Type == DaliSignalType.GROUP) ||
-                 (x.SignalSpecIndex >= SIG_DALI_FADERATE && x.Type == DaliSignalType.ECG && x.EcgIndex == index))).
+                x.EcgIndex == index && (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR)).
                  ToList<DaliObject>().OrderByDescending(idd => idd.ConfigID))
             {
                 DeleteObject(objectToDelete.ConfigID);

@@ -186,7 +186,7 @@ namespace QuameTix.Projects
                 index = newECG.Index;
             }
 
-            var signalsFound = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.Type == DaliSignalType.ECG && x.EcgIndex == index).ToList();
+            var signalsFound = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR) && x.EcgIndex == index).ToList();
             // Objects are deleted from the highest ConfigID down, which keeps any later deletion
             // from shifting the ConfigIDs of the signals still queued.
             var signalsOrdered = signalsFound.OrderByDescending(x => x.ConfigID).ToList();
