@@ -181,6 +181,24 @@ namespace QuameTix.Tests
             return method.Invoke(target, args);
         }
 
+        /// <summary>The given number of rooms, as the areas dialog hands them back.</summary>
+        internal static List<DaliArea> Rooms(int count)
+        {
+            return Enumerable.Range(0, count).Select(i => new DaliArea { Index = i, Id = "0-0/1-0/2-" + i, Name = "Room" + i, AppControlConfig = new DaliBinaryInput(0, true, true), GroupTarget = new List<int>() }).ToList();
+        }
+
+        /// <summary>
+        /// The project saved and its file opened again as the main window does, with its signals
+        /// made as on opening; returns the opened project's Signals grid.
+        /// </summary>
+        internal static DataGridView Reopen(IntesisProject project, out IntesisProject parsed)
+        {
+            parsed = ProjectJobs.SaveAndParse(project);
+            parsed.UpdateNeedSave += (s, e) => { };
+            parsed.UpdateSignalsGridView += (s, e) => { };
+            return AirConditioningFjHsLgMdMeTests.FillSignals(parsed);
+        }
+
         /// <summary>
         /// A project with one DALI channel (16 groups, group 0 enabled) and one input device with
         /// an enabled instance of the given type, its signals made as the project makes them when
@@ -263,15 +281,10 @@ namespace QuameTix.Tests
             IntesisProject project = ProjectJobs.FromTemplate(template, PlatformGw.RT);
             AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
             var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
-            var room = new DaliArea { Index = 0, Id = "0-0/1-0/2-0", Name = "Room", AppControlConfig = new DaliBinaryInput(0, true, true), GroupTarget = new List<int>() };
-            // The rooms as the areas dialog hands them back.
-            Call(project, "InitializeAreas", new List<DaliArea> { room }, new MyEventArgs(dali.NodesList, dali.PortsList));
+            Call(project, "InitializeAreas", Rooms(1), new MyEventArgs(dali.NodesList, dali.PortsList));
             int roomSignals = dali.DlObjects.Count(x => x.Type == DaliSignalType.AREA);
 
-            IntesisProject parsed = ProjectJobs.SaveAndParse(project);
-            parsed.UpdateNeedSave += (s, e) => { };
-            parsed.UpdateSignalsGridView += (s, e) => { };
-            AirConditioningFjHsLgMdMeTests.FillSignals(parsed).Dispose();
+            Reopen(project, out IntesisProject parsed).Dispose();
 
             Assert.Equal(3, roomSignals);
             Assert.Equal(roomSignals, ((ExternalDali)ProjectJobs.Member(parsed, "mExternal")).DlObjects.Count(x => x.Type == DaliSignalType.AREA));
@@ -285,8 +298,7 @@ namespace QuameTix.Tests
             IntesisProject project = ProjectJobs.FromTemplate(template, PlatformGw.RT);
             AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
             var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
-            List<DaliArea> rooms = Enumerable.Range(0, 2).Select(i => new DaliArea { Index = i, Id = "0-0/1-0/2-" + i, Name = "Room" + i, AppControlConfig = new DaliBinaryInput(0, true, true), GroupTarget = new List<int>() }).ToList();
-            Call(project, "InitializeAreas", rooms, new MyEventArgs(dali.NodesList, dali.PortsList));
+            Call(project, "InitializeAreas", Rooms(2), new MyEventArgs(dali.NodesList, dali.PortsList));
             // The second room's first signal deactivated in the Signals grid.
             ProjectJobs.Edit(project, ProjectJobs.Grid(project), dali.DlObjects.First(x => x.Type == DaliSignalType.AREA && x.AreaIndex == 1).ConfigID, "Active", false);
             Func<IntesisProject, List<string>> active = p =>
@@ -297,10 +309,7 @@ namespace QuameTix.Tests
             };
             List<string> before = active(project);
 
-            IntesisProject parsed = ProjectJobs.SaveAndParse(project);
-            parsed.UpdateNeedSave += (s, e) => { };
-            parsed.UpdateSignalsGridView += (s, e) => { };
-            AirConditioningFjHsLgMdMeTests.FillSignals(parsed).Dispose();
+            Reopen(project, out IntesisProject parsed).Dispose();
 
             Assert.Equal(new[] { "0 True", "0 True", "0 True", "1 False", "1 True", "1 True" }, before);
             Assert.Equal(before, active(parsed));
@@ -335,10 +344,7 @@ namespace QuameTix.Tests
                     .Select(r => r.Cells[column("Unit")].Value + " " + r.Cells[column("Active")].Value + " " + r.Cells[column("Sending address")].Value).ToList();
             };
 
-            IntesisProject parsed = ProjectJobs.SaveAndParse(project);
-            parsed.UpdateNeedSave += (s, e) => { };
-            parsed.UpdateSignalsGridView += (s, e) => { };
-            List<string> opened = occupancy(AirConditioningFjHsLgMdMeTests.FillSignals(parsed));
+            List<string> opened = occupancy(Reopen(project, out _));
             // Exported to Excel and imported back, replacing, as the Signals tab does.
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "knxdali_" + Guid.NewGuid().ToString("N") + ".xlsx");
             DataGridView exported = ProjectJobs.Grid(project);
@@ -425,11 +431,8 @@ namespace QuameTix.Tests
                 Assert.True(project.CheckProject(ref firstError, false, out _, out string message, out _, out _), message);
                 byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
 
-                IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+                DaliTests.Reopen(project, out IntesisProject parsed).Dispose();
                 Assert.IsType(project.GetType(), parsed);
-                parsed.UpdateNeedSave += (s, e) => { };
-                parsed.UpdateSignalsGridView += (s, e) => { };
-                AirConditioningFjHsLgMdMeTests.FillSignals(parsed).Dispose();
                 Assert.Equal(dali.DlObjects.Count, ((ExternalDali)ProjectJobs.Member(parsed, "mExternal")).DlObjects.Count);
                 Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(parsed, null)));
             }
@@ -459,7 +462,7 @@ namespace QuameTix.Tests
                 ProjectJobs.Press(externalForm, "b_addInstance");
                 tree.Nodes[0].Nodes[1].Nodes[0].Nodes[0].Checked = true;
                 if (project.GetType().GetMethod("InitializeAreas", BindingFlags.Instance | BindingFlags.NonPublic) != null)
-                    DaliTests.Call(project, "InitializeAreas", Enumerable.Range(0, 2).Select(i => new DaliArea { Index = i, Id = "0-0/1-0/2-" + i, Name = "Room" + i, AppControlConfig = new DaliBinaryInput(0, true, true), GroupTarget = new List<int>() }).ToList(), new MyEventArgs(dali.NodesList, dali.PortsList));
+                    DaliTests.Call(project, "InitializeAreas", DaliTests.Rooms(2), new MyEventArgs(dali.NodesList, dali.PortsList));
                 // The second gear's first signal, the second room's last (or, with no rooms, the
                 // first broadcast signal) and, on V6, the instance's first deactivated, then exported.
                 var changed = new List<int> { dali.DlObjects.First(x => x.EcgIndex == 1).ConfigID, (dali.DlObjects.LastOrDefault(x => x.Type == DaliSignalType.AREA) ?? dali.DlObjects.First(x => x.Type == DaliSignalType.BDCAST)).ConfigID };
