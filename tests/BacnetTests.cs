@@ -541,10 +541,10 @@ namespace QuameTix.Tests
         }
 
         /// <summary>
-        /// Opens the Schedulers dialog from the project's BACnet server form, as its button does,
-        /// and hands the dialog to step on each tick of a timer until step returns true.
+        /// Opens a dialog from the project's BACnet server form, as its button does, and hands the
+        /// dialog to step on each tick of a timer until step returns true.
         /// </summary>
-        private static void DriveSchedulers(IntesisProject project, Func<Form, bool> step)
+        private static void DriveDialog<TDialog>(IntesisProject project, string button, Func<Form, bool> step) where TDialog : Form
         {
             // The calendar's redraw switches call the user32 stand-in. The dialog is owned by the
             // main window, which a test host cannot build: a bare one.
@@ -562,12 +562,12 @@ namespace QuameTix.Tests
                     bool done = false;
                     timer.Tick += (s, e) =>
                     {
-                        Form dialog = Application.OpenForms.OfType<frmSchedulers>().FirstOrDefault();
+                        Form dialog = Application.OpenForms.OfType<TDialog>().FirstOrDefault();
                         if (dialog != null && !done)
                             done = step(dialog);
                     };
                     timer.Start();
-                    ProjectJobs.Press(internalForm, "b_schedulers");
+                    ProjectJobs.Press(internalForm, button);
                 }
             }
             finally
@@ -589,7 +589,7 @@ namespace QuameTix.Tests
             int today = ((int)DateTime.Now.DayOfWeek + 6) % 7;
             string calendarShown = null;
             DateTime until = DateTime.MinValue;
-            DriveSchedulers(project, dialog =>
+            DriveDialog<frmSchedulers>(project, "b_schedulers", dialog =>
             {
                 var tabs = (TabControl)ProjectJobs.Member(dialog, "tc_scheduler");
                 var calendar = (Calendar)ProjectJobs.Member(dialog, "cal_weekSchedule");
@@ -629,7 +629,7 @@ namespace QuameTix.Tests
         {
             IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_MBM BACNET-MBM", PlatformGw.RT);
             string shownBack = null;
-            DriveSchedulers(project, dialog =>
+            DriveDialog<frmSchedulers>(project, "b_schedulers", dialog =>
             {
                 var schedules = (ListBox)ProjectJobs.Member(dialog, "lb_schedulers");
                 var weekDay = (ComboBox)ProjectJobs.Member(dialog, "cb_weekDay");
@@ -660,6 +660,54 @@ namespace QuameTix.Tests
             BacExceptionEvent exception = parsed.Schedules.Single().ExceptionEventList.Single();
             Assert.Equal(ExceptionType.WEEKNDAYS, exception.Type);
             Assert.Equal(new[] { 3, 2, 5 }, new[] { exception.Month, exception.WeekMonth, exception.WeekDay });
+        }
+
+        /// <summary>
+        /// BACnet - Modbus master, Calendars: an entry named "Xmas" and left by Tab, then the
+        /// calendar's name box left, and a second entry made Week n days April / 3 / Monday, then
+        /// the name box left, are both kept by Save; a second calendar's entry stays its own.
+        /// </summary>
+        [Fact]
+        public void BacnetModbus_CalendarEntryEdits_AreKeptWhenTheNameBoxIsLeft()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_MBM BACNET-MBM", PlatformGw.RT);
+            Exception failure = null;
+            DriveDialog<frmCalendars>(project, "b_calendars", dialog =>
+            {
+                var entryName = (TextBox)ProjectJobs.Member(dialog, "tb_entryName");
+                object deviceName = ProjectJobs.Member(dialog, "tb_deviceName");
+                try
+                {
+                    ProjectJobs.Press(dialog, "b_addCalendar");
+                    ProjectJobs.Press(dialog, "b_addEntry");
+                    entryName.Text = "Xmas";
+                    ProjectJobs.Raise(dialog, "tb_entryName_Leave", entryName, EventArgs.Empty);
+                    ProjectJobs.Raise(dialog, "tb_NCName_Leave", deviceName, EventArgs.Empty);
+                    ProjectJobs.Press(dialog, "b_addEntry");
+                    ((RadioButton)ProjectJobs.Member(dialog, "rb_weekNDays")).Checked = true;
+                    ((ComboBox)ProjectJobs.Member(dialog, "cb_month")).SelectedItem = "April";
+                    ((ComboBox)ProjectJobs.Member(dialog, "cb_week")).SelectedItem = "3";
+                    ((ComboBox)ProjectJobs.Member(dialog, "cb_weekDay")).SelectedItem = "Monday";
+                    ProjectJobs.Raise(dialog, "tb_NCName_Leave", deviceName, EventArgs.Empty);
+                    ProjectJobs.Press(dialog, "b_addCalendar");
+                    ProjectJobs.Press(dialog, "b_addEntry");
+                    ProjectJobs.Press(dialog, "b_save");
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                    dialog.Close();
+                }
+                return true;
+            });
+
+            Assert.Null(failure);
+            var parsed = (InternalBacNet)ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mInternal");
+            List<CalendarEntry> entries = parsed.Calendars[0].CalEntries;
+            Assert.Equal(new[] { "Xmas", "Entry_1" }, entries.Select(c => c.Description));
+            Assert.Equal(new[] { 0, 2 }, entries.Select(c => c.Type));
+            Assert.Equal(new[] { 4, 3, 1 }, new[] { entries[1].Month, entries[1].WeekMonth, entries[1].DayOfWeek });
+            Assert.Equal("Entry_0", parsed.Calendars[1].CalEntries.Single().Description);
         }
 
         [Theory]

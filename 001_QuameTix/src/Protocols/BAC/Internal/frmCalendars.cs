@@ -478,8 +478,8 @@ namespace QuameTix.Protocols.BAC.Internal
         }
 
         /// <summary>
-        /// Runs on every exit from the name box: it saves the calendar, reloads it and rebuilds the
-        /// list so the new name shows.
+        /// Runs on every exit from the name box: it saves the calendar and the pending entry edit,
+        /// reloads the calendar and rebuilds the list so the new name shows.
         /// </summary>
         private void tb_NCName_Leave(object sender, EventArgs e)
         {
@@ -487,7 +487,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
             if (this.needSaveEntry)
             {
-                LoadCalEntryInformation(lb_calEntries.SelectedIndex);
+                this.SaveCurrentEntry(this.currentSelectedEntry);
             }
             this.needSaveEntry = false;
 
