@@ -542,7 +542,8 @@ namespace QuameTix.Tests
 
         /// <summary>
         /// Opens a dialog from the project's BACnet server form, as its button does, and hands the
-        /// dialog to step on each tick of a timer until step returns true.
+        /// dialog to step on each tick of a timer until step returns true. A step that throws
+        /// closes the dialog, and the test fails with what it threw.
         /// </summary>
         private static void DriveDialog<TDialog>(IntesisProject project, string button, Func<Form, bool> step) where TDialog : Form
         {
@@ -560,14 +561,25 @@ namespace QuameTix.Tests
                 using (var timer = new Timer { Interval = 300 })
                 {
                     bool done = false;
+                    Exception failure = null;
                     timer.Tick += (s, e) =>
                     {
                         Form dialog = Application.OpenForms.OfType<TDialog>().FirstOrDefault();
-                        if (dialog != null && !done)
-                            done = step(dialog);
+                        try
+                        {
+                            if (dialog != null && !done)
+                                done = step(dialog);
+                        }
+                        catch (Exception thrown)
+                        {
+                            failure = thrown;
+                            done = true;
+                            dialog.Close();
+                        }
                     };
                     timer.Start();
                     ProjectJobs.Press(internalForm, button);
+                    Assert.Null(failure);
                 }
             }
             finally
@@ -671,37 +683,27 @@ namespace QuameTix.Tests
         public void BacnetModbus_CalendarEntryEdits_AreKeptWhenTheNameBoxIsLeft()
         {
             IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_MBM BACNET-MBM", PlatformGw.RT);
-            Exception failure = null;
             DriveDialog<frmCalendars>(project, "b_calendars", dialog =>
             {
                 var entryName = (TextBox)ProjectJobs.Member(dialog, "tb_entryName");
                 object deviceName = ProjectJobs.Member(dialog, "tb_deviceName");
-                try
-                {
-                    ProjectJobs.Press(dialog, "b_addCalendar");
-                    ProjectJobs.Press(dialog, "b_addEntry");
-                    entryName.Text = "Xmas";
-                    ProjectJobs.Raise(dialog, "tb_entryName_Leave", entryName, EventArgs.Empty);
-                    ProjectJobs.Raise(dialog, "tb_NCName_Leave", deviceName, EventArgs.Empty);
-                    ProjectJobs.Press(dialog, "b_addEntry");
-                    ((RadioButton)ProjectJobs.Member(dialog, "rb_weekNDays")).Checked = true;
-                    ((ComboBox)ProjectJobs.Member(dialog, "cb_month")).SelectedItem = "April";
-                    ((ComboBox)ProjectJobs.Member(dialog, "cb_week")).SelectedItem = "3";
-                    ((ComboBox)ProjectJobs.Member(dialog, "cb_weekDay")).SelectedItem = "Monday";
-                    ProjectJobs.Raise(dialog, "tb_NCName_Leave", deviceName, EventArgs.Empty);
-                    ProjectJobs.Press(dialog, "b_addCalendar");
-                    ProjectJobs.Press(dialog, "b_addEntry");
-                    ProjectJobs.Press(dialog, "b_save");
-                }
-                catch (Exception e)
-                {
-                    failure = e;
-                    dialog.Close();
-                }
+                ProjectJobs.Press(dialog, "b_addCalendar");
+                ProjectJobs.Press(dialog, "b_addEntry");
+                entryName.Text = "Xmas";
+                ProjectJobs.Raise(dialog, "tb_entryName_Leave", entryName, EventArgs.Empty);
+                ProjectJobs.Raise(dialog, "tb_NCName_Leave", deviceName, EventArgs.Empty);
+                ProjectJobs.Press(dialog, "b_addEntry");
+                ((RadioButton)ProjectJobs.Member(dialog, "rb_weekNDays")).Checked = true;
+                ((ComboBox)ProjectJobs.Member(dialog, "cb_month")).SelectedItem = "April";
+                ((ComboBox)ProjectJobs.Member(dialog, "cb_week")).SelectedItem = "3";
+                ((ComboBox)ProjectJobs.Member(dialog, "cb_weekDay")).SelectedItem = "Monday";
+                ProjectJobs.Raise(dialog, "tb_NCName_Leave", deviceName, EventArgs.Empty);
+                ProjectJobs.Press(dialog, "b_addCalendar");
+                ProjectJobs.Press(dialog, "b_addEntry");
+                ProjectJobs.Press(dialog, "b_save");
                 return true;
             });
 
-            Assert.Null(failure);
             var parsed = (InternalBacNet)ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mInternal");
             List<CalendarEntry> entries = parsed.Calendars[0].CalEntries;
             Assert.Equal(new[] { "Xmas", "Entry_1" }, entries.Select(c => c.Description));
