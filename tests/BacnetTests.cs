@@ -698,6 +698,9 @@ namespace QuameTix.Tests
                 ((ComboBox)ProjectJobs.Member(dialog, "cb_week")).SelectedItem = "3";
                 ((ComboBox)ProjectJobs.Member(dialog, "cb_weekDay")).SelectedItem = "Monday";
                 ProjectJobs.Raise(dialog, "tb_NCName_Leave", deviceName, EventArgs.Empty);
+                ProjectJobs.Press(dialog, "b_addEntry");
+                ProjectJobs.Raise(dialog, "tb_NCName_Leave", deviceName, EventArgs.Empty);
+                ProjectJobs.Press(dialog, "b_removeEntry");
                 ProjectJobs.Press(dialog, "b_addCalendar");
                 ProjectJobs.Press(dialog, "b_addEntry");
                 ProjectJobs.Press(dialog, "b_save");

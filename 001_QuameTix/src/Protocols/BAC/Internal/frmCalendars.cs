@@ -479,10 +479,12 @@ namespace QuameTix.Protocols.BAC.Internal
 
         /// <summary>
         /// Runs on every exit from the name box: it saves the calendar and the pending entry edit,
-        /// reloads the calendar and rebuilds the list so the new name shows.
+        /// reloads the calendar and rebuilds the list so the new name shows, then selects again the
+        /// entry that was selected, since reselecting the calendar selects its first entry.
         /// </summary>
         private void tb_NCName_Leave(object sender, EventArgs e)
         {
+            int selectedEntry = this.currentSelectedEntry;
             SaveCurrentCalendar(currentSelectedCalendar);
 
             if (this.needSaveEntry)
@@ -503,6 +505,10 @@ namespace QuameTix.Protocols.BAC.Internal
             }
 
             this.lb_calendars.SelectedIndex = this.currentSelectedCalendar;
+            if (selectedEntry > 0 && selectedEntry < this.lb_calEntries.Items.Count)
+            {
+                this.lb_calEntries.SelectedIndex = selectedEntry;
+            }
             // Reset last, since reloading and reselecting raise TextChanged and would otherwise
             // flag a save again.
             this.needSaveCalendar = false;
