@@ -677,7 +677,9 @@ namespace QuameTix.Tests
         /// <summary>
         /// BACnet - Modbus master, Calendars: an entry named "Xmas" and left by Tab, then the
         /// calendar's name box left, and a second entry made Week n days April / 3 / Monday, then
-        /// the name box left, are both kept by Save; a second calendar's entry stays its own.
+        /// the name box left, are both kept by Save; a third entry added, then the name box left,
+        /// stays selected, so Remove entry takes it and not the first; a second calendar's entry
+        /// stays its own.
         /// </summary>
         [Fact]
         public void BacnetModbus_CalendarEntryEdits_AreKeptWhenTheNameBoxIsLeft()
