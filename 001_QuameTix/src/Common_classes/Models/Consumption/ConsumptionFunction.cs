@@ -658,10 +658,9 @@ namespace QuameTix.Common_classes.Models.Consumption
 
                     foreach (PALine line in lines.Where(x => x.Enabled))
                     {
-                        // Second pass: each enabled line removes assignments whose OUIndex has no
-                        // enabled unit on that line, including assignments on other lines, so an
-                        // outdoor unit must be present on every enabled line to survive.
-                        Assignments.RemoveAll(x => !line.UnitsList.Any(y => y.Enabled && y.OutdoorUnit == x.OUIndex));
+                        // Second pass: each enabled line removes its own assignments whose OUIndex
+                        // has no enabled unit on that line.
+                        Assignments.RemoveAll(x => x.Line == line.Index && !line.UnitsList.Any(y => y.Enabled && y.OutdoorUnit == x.OUIndex));
                     }
 
                     //Adding
