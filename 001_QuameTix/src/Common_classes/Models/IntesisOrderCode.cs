@@ -138,7 +138,7 @@ namespace QuameTix.Common_classes.Models
                     ChildOrderCodes = new List<string> { "INMBSFGL016O000" };
                     break;
                 case "INMBSHITcccOvoo":
-                    ChildOrderCodes = new List<string> { "INMBSHIS016O000", "INMBSHIS064O000" };
+                    ChildOrderCodes = new List<string> { "INMBSHIT016O000", "INMBSHIT064O000" };
                     break;
                 case "INMBSHIScccOvoo":
                     ChildOrderCodes = new List<string> { "INMBSHIS016O000", "INMBSHIS064O000" };
