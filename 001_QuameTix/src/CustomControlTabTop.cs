@@ -152,6 +152,11 @@ namespace QuameTix
            // GetTabRect throws.
            if (GetTabRect(1).Location == GetTabRect(2).Location)
            {
+             g.Dispose();
+             tmp.Dispose();
+             brush.Dispose();
+             blackBrush.Dispose();
+             ResumeLayout();
              return;
            }
            //Not selected tabs 
