@@ -86,7 +86,7 @@ namespace QuameTix
                         l_external.Text = projectTag[0].Attributes["ExternalProtocol"].Value;
                         l_projectName.Text = Path.GetFileName(filePath);
                         l_projectDescription.Text = projectTag[0].Attributes["ProjectDescription"].Value;
-                        l_modified.Text = file.LastAccessTime.ToString();
+                        l_modified.Text = file.LastWriteTime.ToString();
 
                         // Header must be a direct child of Project.
                         XmlNodeList headerData = projectTag[0].SelectNodes("Header");
