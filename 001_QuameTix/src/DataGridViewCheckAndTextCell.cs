@@ -45,9 +45,10 @@ namespace QuameTix
                 Font = cellStyle.Font;
             }
 
+            Color textColor = Color.Gray;
             if (Enabled == false)
             {
-                Color = Color.Gray;
+                textColor = Color.Gray;
             }
             else
             {
@@ -55,6 +56,7 @@ namespace QuameTix
                 {
                     Color = cellStyle.ForeColor;
                 }
+                textColor = Color;
             }
 
             // Content bounds are relative to the cell. For example, with cellBounds.X = 100 and
@@ -74,7 +76,7 @@ namespace QuameTix
             }
             else
             {
-                graphics.DrawString(Text, Font, new SolidBrush(Color), textPosition);
+                graphics.DrawString(Text, Font, new SolidBrush(textColor), textPosition);
             }
         }
     }
