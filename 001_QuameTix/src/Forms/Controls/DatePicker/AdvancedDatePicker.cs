@@ -157,14 +157,15 @@ namespace QuameTix.Forms.Controls.DatePicker
             //Create DateTime to show in frmx
             p.CurrentDate = DateTime.Now;
             // A zero component leaves today's value in place; year, month and day are applied in
-            // that order, each on the result of the previous step.
+            // that order, each on the result of the previous step, and the month step already
+            // takes the stored day when one is set.
             if (p.Year != 0)
             {
                 p.CurrentDate = new DateTime(p.Year, p.CurrentDate.Month, p.CurrentDate.Day);
             }
             if (p.Month != 0)
             {
-                p.CurrentDate = new DateTime(p.CurrentDate.Year, p.Month, p.CurrentDate.Day);
+                p.CurrentDate = new DateTime(p.CurrentDate.Year, p.Month, p.Day != 0 ? p.Day : p.CurrentDate.Day);
             }
             if (p.Day != 0)
             {
