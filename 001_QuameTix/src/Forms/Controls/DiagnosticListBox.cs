@@ -77,6 +77,10 @@ namespace QuameTix.Forms.Controls
                 var topIndex = TopIndex;
                 Items.RemoveAt(0);
                 TopIndex = topIndex;
+                if (filter.Enabled && filter.FilterType == TextFilterType.FILTER && filteredMessages.Count > 0)
+                {
+                    filteredMessages.RemoveAt(0);
+                }
             }
             logMessages.Add(item);
             if (filter.Enabled && filter.FilterType == TextFilterType.FILTER)
@@ -184,6 +188,10 @@ namespace QuameTix.Forms.Controls
                         var filteredList = filter.TextMode == TextFilterMode.REGEX
                             ? FilterByRegexSync(filter.FilterText, newList)
                             : FilterByTextSync(filter.FilterText, newList);
+                        if (!filter.Enabled)
+                        {
+                            break;
+                        }
                         // Makes room by removing the oldest visible rows, e.g. 9500 shown and 800
                         // matches removes 300.
                         if (Items.Count + filteredList.Count >= MAX_LINES)
@@ -204,14 +212,15 @@ namespace QuameTix.Forms.Controls
                         {
                             if (filteredMessages.Count + filteredList.Count > MAX_LINES)
                             {
-                                for (int i = 0; i < filteredList.Count; i++)
+                                var filteredToRemove = filteredMessages.Count + filteredList.Count - MAX_LINES;
+                                for (int i = 0; i < filteredToRemove; i++)
                                 {
                                     filteredMessages.RemoveAt(0);
                                 }
                             }
 
                             filteredMessages.AddRange(filteredList);
-                            if (this.Items.Count + filteredList.Count < MAX_LINES)
+                            if (this.Items.Count + filteredList.Count <= MAX_LINES)
                             {
                                 this.Items.AddRange(filteredList.Cast<object>().ToArray());
                             }
@@ -491,13 +500,15 @@ namespace QuameTix.Forms.Controls
 
         /// <summary>
         /// filteredMessages is reset before the early return, so disabled and highlight modes never
-        /// keep a stale subset. Items is left as it is in that case.
+        /// keep a stale subset. Items is refilled from the full history in that case.
         /// </summary>
         private void ApplyFilter(DiagnosticFilter filter)
         {
             filteredMessages = new List<MessageItem>();
             if (!filter.Enabled || filter.FilterType == TextFilterType.HIGHLIGHT)
             {
+                Items.Clear();
+                Items.AddRange(logMessages.ToArray());
                 return;
             }
             if(logMessages == null)
@@ -514,6 +525,11 @@ namespace QuameTix.Forms.Controls
                     break;
                 case TextFilterMode.REGEX:
                     filteredMessages = FilterByRegexSync(filter.FilterText, logMessages);
+                    if (!this.filter.Enabled)
+                    {
+                        filteredMessages = new List<MessageItem>();
+                        break;
+                    }
                     Items.Clear();
                     Items.AddRange(filteredMessages.ToArray());
                     break;
@@ -600,6 +616,7 @@ namespace QuameTix.Forms.Controls
                         UnFilter();
                         tsm_enableFilter.Checked = false;
                         MetroMessageBox.Show(Application.OpenForms[0], Resources.message_filterDisabled, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        break;
                     }
                     catch (Exception ex)
                     {
