@@ -45,6 +45,10 @@ namespace QuameTix.Forms.Controls.PsswdStrengthIndicator
             }
             set
             {
+                if (value && !_readOnly)
+                {
+                    realPassword = tb_password.Text;
+                }
                 _readOnly = value;
                 tb_password.SetReadOnly(value);
             }
