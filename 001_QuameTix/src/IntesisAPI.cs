@@ -71,8 +71,11 @@ namespace QuameTix
             {
                 // url must already hold a query string, because the paging parameters are appended
                 // with "&".
-                GetApiResponse(url + string.Format("&pagination[limit]={0}&pagination[offset]={1}",
-                               PAGINATION.ToString(), offset), out responseMessage, encrypted);
+                if (!GetApiResponse(url + string.Format("&pagination[limit]={0}&pagination[offset]={1}",
+                               PAGINATION.ToString(), offset), out responseMessage, encrypted))
+                {
+                    return false;
+                }
 
                 JObject jObject = JObject.Parse(responseMessage);
 
