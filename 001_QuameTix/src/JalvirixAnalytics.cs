@@ -127,9 +127,9 @@ namespace QuameTix
         public static bool TrackAction(string customName, string categoryName, bool forceCapture = false)
         {
 
-            // This only checks the OEM flag. The user opt-out and the initialized state are not
+            // This checks the OEM flag and the user opt-out. The initialized state is not
             // consulted on this path.
-            if (JalvirixOem.AnalyticsEnabled)
+            if (JalvirixOem.AnalyticsEnabled && _userAnalyticsEnabled)
             {
                 try
                 {
