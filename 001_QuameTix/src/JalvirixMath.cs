@@ -443,8 +443,8 @@ namespace QuameTix
                 return decimal.Zero;
             }
 
-            // State equal to ElementsCount + 1 passes this check and indexes past the count.
-            if (map.ElementsCount < state - 1)
+            // States above ElementsCount are rejected before indexing.
+            if (map.ElementsCount < state)
             {
                 isValidResult = false;
                 return decimal.Zero;
