@@ -84,11 +84,13 @@ namespace QuameTix.JalvirixUtils
             try
             {
                 // Unzip the zip into a project folder in ram
-                var archive = ZipFile.OpenRead(zipFullPath);
-                if (Directory.Exists(projectPath))
-                    Directory.Delete(projectPath, true);
-                archive.ExtractToDirectory(projectPath);
-                archive.Dispose();
+                using (var archive = ZipFile.OpenRead(zipFullPath))
+                {
+                    if (Directory.Exists(projectPath))
+                        Directory.Delete(projectPath, true);
+                    archive.ExtractToDirectory(projectPath);
+                    archive.Dispose();
+                }
             }
             catch (Exception ex2)
             {
