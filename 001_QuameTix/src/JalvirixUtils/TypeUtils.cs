@@ -277,10 +277,9 @@ namespace QuameTix.JalvirixUtils
                 return true;
             }
 
-            // minAllowed and maxAllowed are never applied, so any value that fits in a uint
-            // passes. Parsing uses the current culture, and a "0x" prefix is rejected by
-            // HexNumber.
-            return UInt32.TryParse(value, NumberStyles.HexNumber, null, out valueUInt);
+            // The parsed value must lie within minAllowed and maxAllowed. Parsing uses the current
+            // culture, and a "0x" prefix is rejected by HexNumber.
+            return UInt32.TryParse(value, NumberStyles.HexNumber, null, out valueUInt) && valueUInt >= minAllowed && valueUInt <= maxAllowed;
         }
 
         /// <summary>
@@ -686,10 +685,9 @@ namespace QuameTix.JalvirixUtils
                 return false;
             }
 
-            // The max is 2^lenBits, not 2^lenBits - 1. For 8 bits that allows 0..256. When lenBits
-            // is 32 or more, 2^lenBits is above uint.MaxValue, so the cast to uint does not keep
-            // it.
-            double maxValue = Math.Pow(2, lenBits);
+            // The max is 2^lenBits - 1. For 8 bits that allows 0..255. The max is capped at
+            // uint.MaxValue so the cast to uint keeps it.
+            double maxValue = Math.Min(Math.Pow(2, lenBits) - 1, uint.MaxValue);
 
             return CheckUInt32(value, out val, 0, (uint)maxValue);
         }
@@ -702,9 +700,9 @@ namespace QuameTix.JalvirixUtils
             byte[] chainBytes = Encoding.UTF8.GetBytes(valueString);
             for (int i = 0; i < chainBytes.Length; i++)
             {
-                // "X" has no zero padding, so bytes below 0x10 give one digit. For example, 0x0A
-                // becomes "A", and the result cannot be split back into pairs.
-                chainAux += chainBytes[i].ToString("X");
+                // "X2" pads with a zero, so every byte gives two digits. For example, 0x0A
+                // becomes "0A", and the result can be split back into pairs.
+                chainAux += chainBytes[i].ToString("X2");
             }
             return chainAux;
         }
@@ -770,7 +768,7 @@ namespace QuameTix.JalvirixUtils
             }
 
             int port;
-            if (!int.TryParse(ep[1], NumberStyles.None, NumberFormatInfo.CurrentInfo, out port))
+            if (!int.TryParse(ep[1], NumberStyles.None, NumberFormatInfo.CurrentInfo, out port) || port > 65535)
             {
                 return false;
             }
@@ -946,8 +944,8 @@ namespace QuameTix.JalvirixUtils
                 string[] parts = stringAddress.Split(':');
 
                 Buffer.BlockCopy(IPAddress.Parse(parts[0]).GetAddressBytes(), 0, retVal, 0, 4);
-                // Convert.ToUInt16 throws for a port above 65535. That can happen here, because
-                // IsValidEndPoint does not check the port range.
+                // Convert.ToUInt16 throws for a port above 65535. IsValidEndPoint rejects such a
+                // port before this point.
                 Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes(Convert.ToUInt16(parts[1]))), 0, retVal, 4, 2);
 
                 return retVal;
