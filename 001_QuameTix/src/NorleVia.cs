@@ -368,6 +368,7 @@ namespace QuameTix
             string tempFilePath = string.Format(@"{0}\{1}", Environment.GetFolderPath(Environment.SpecialFolder.InternetCache), tempFile);
 
             bool retFlag = false;
+            bool backupMade = false;
             XmlWriterSettings settings = new XmlWriterSettings
             {
                 Indent = true,
@@ -385,6 +386,7 @@ namespace QuameTix
                     // rewrite can succeed.
                     File.SetAttributes(saveProjectPath, FileAttributes.Normal);
                     File.Copy(saveProjectPath, tempFilePath, true);
+                    backupMade = true;
                     File.Delete(saveProjectPath);
                 }
                 retFlag = true;
@@ -440,9 +442,9 @@ namespace QuameTix
                     DrabeTix.WriteError("Access denied to File" + saveProjectPath + ".Error: " + ex.Message);
                 }
             }
-            // If writing failed and no file was left at the target, the backup is copied back so
+            // If writing failed after this call made a backup, the backup is copied back so
             // that the previous version is not lost.
-            if ((!retFlag) && (!File.Exists(saveProjectPath)))
+            if ((!retFlag) && backupMade)
             {
                 if (File.Exists(tempFilePath))
                 {
