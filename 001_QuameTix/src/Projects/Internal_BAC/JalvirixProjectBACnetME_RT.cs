@@ -795,12 +795,14 @@ namespace QuameTix.Projects.Internal_BAC
 
         private void StoreUserAddress(int idxConfig)
         {
+            MeObject meObj = this.mExternal.MeObjects[idxConfig];
+            bool isUnitSignal = meObj.UnitID != -1;
             HvacCharacter hvacChar = new HvacCharacter()
             {
                 Signal = this.mExternal.MeObjects[idxConfig].SignalSpecIndex,
-                HvacUnitIndex = this.mExternal.MeObjects[idxConfig].UnitID,
-                OuIndex = -1,
-                PortIndex = -1,
+                HvacUnitIndex = isUnitSignal ? (meObj.IsIndoorSignal ? meObj.UnitID : -1) : meObj.GroupID,
+                OuIndex = isUnitSignal && !meObj.IsIndoorSignal ? meObj.UnitID : -1,
+                PortIndex = meObj.G50ID,
             };
 
             // The address counts as user-set only in CUSTOM instance mode.
@@ -2549,14 +2551,14 @@ namespace QuameTix.Projects.Internal_BAC
             }
 
             //Create internal objects
-            for (int i = 1; i <= 50; i++)
+            for (int i = 0; i < 50; i++)
             {
-                // Internal indoor units take unit numbers 1 to 50 and outdoor units 51 to 100.
+                // Internal indoor units take unit numbers 0 to 49 and outdoor units 50 to 99.
                 // These also feed the instance formula, 15000 + unit.
                 this.CreateMEBACnetObject(g50.Index, i, SIG_BAC_ME_IU_ERROR_CODE_S, configOffset++, BacnetType.AI, true, -1, -1, false, false, true);
             }
 
-            for (int i = 51; i <= 100; i++)
+            for (int i = 50; i < 100; i++)
             {
                 this.CreateMEBACnetObject(g50.Index, i, SIG_BAC_ME_OU_ERROR_CODE_S, configOffset++, BacnetType.AI, true, -1, -1, false, false, false);
             }
@@ -3537,7 +3539,7 @@ namespace QuameTix.Projects.Internal_BAC
                 else if (group.FanSpeed == 2)
                 {
                     // ID8 FanSpeed_IC_S
-                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 2, 8, SIG_BAC_ME_VANES_IC_S, true);
+                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 2, 8, SIG_BAC_ME_VANES_IC_C, true);
                     // ID10 FanSpeed_IC_C
                     this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 2, SIG_BAC_ME_FANSPEED_IC_C);
                 }
