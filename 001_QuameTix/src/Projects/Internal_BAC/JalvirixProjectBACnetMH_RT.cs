@@ -1113,7 +1113,7 @@ namespace QuameTix.Projects.Internal_BAC
                 // Trailing line-ending characters are trimmed before dispatch. Lines starting with
                 // "0" are internal (BACnet) values, and all others are external.
                 if (line.EndsWith("\n") || line.EndsWith("\r")) line = line.Substring(0, line.Length - 1);
-                if (line.EndsWith("\n") || line.EndsWith("\r")) line = line.Substring(0, line.Length - 2);
+                if (line.EndsWith("\n") || line.EndsWith("\r")) line = line.Substring(0, line.Length - 1);
                 if (line.StartsWith("0"))
                 {
                     mInternal.ParseInternalChangeOfValue(line, ref value, ref id, ref optParam);
