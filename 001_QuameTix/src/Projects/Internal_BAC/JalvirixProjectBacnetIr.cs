@@ -727,7 +727,7 @@ namespace QuameTix.Projects.Internal_BAC
 
             // idToInsert is the ConfigID where this gateway's block starts.
             int idToInsert = mInternal.GetIdToInsert(gatewayIndex);
-            // GetSignalsToAdd returns 26, while CreateSignalsWithParams adds 33 objects. Any
+            // GetSignalsToAdd returns 33, the number of objects CreateSignalsWithParams adds. Any
             // change to either count has to be checked against the other, because the increment
             // below shifts existing IDs by this value.
             int signalsToAdd = GetSignalsToAdd();
@@ -1060,7 +1060,7 @@ namespace QuameTix.Projects.Internal_BAC
 
         private int GetSignalsToAdd() {
 
-            return SIG_BAC_IR_RGBINTESITY; //Starting at 0
+            return SIG_BAC_IR_ERRORACTIVE + 1; //Starting at 0, so last index plus one
         }
 
         /// <summary>
