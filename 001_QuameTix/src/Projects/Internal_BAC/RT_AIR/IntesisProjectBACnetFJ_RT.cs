@@ -1047,7 +1047,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
         if (mInternal.AutoBacName)
         {
           // Check prefixes
-          var dupPrefixes = dupNames.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+          var dupPrefixes = activeObjects.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
           if (dupPrefixes.Any())
           {
             firstError = dupPrefixes.ElementAt(0).ConfigID;
@@ -1319,9 +1319,9 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
         BACNetSrvObject temp = new BACNetSrvObject(mInternal.BacObjects[i]);
         FjAirUnit auxUnit = null;
         int outdoorIndex = -1;
-        if (mExternal.AirUnits.Exists(x => x.UnitID == mExternal.FjObjects[i].AirUnitID))
+        if (mExternal.AirUnits.Exists(x => x.Index == mExternal.FjObjects[i].AirUnitID))
         {
-          auxUnit = mExternal.AirUnits.Find(x => x.UnitID == mExternal.FjObjects[i].AirUnitID);
+          auxUnit = mExternal.AirUnits.Find(x => x.Index == mExternal.FjObjects[i].AirUnitID);
         }
         if (auxUnit != null && !auxUnit.IsIndoor)
         {
