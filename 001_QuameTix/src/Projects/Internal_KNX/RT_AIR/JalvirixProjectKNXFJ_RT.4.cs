@@ -114,8 +114,8 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING & medEnabled)
             {
 
-                CreateKNXFJObject(unitID, -1, counter++, SIG_KNX_FJ_IU_C_FANSPEED_SCALE, false, true, 0, false, false, SIG_KNX_FJ_IU_S_MODE_COOL, false);
-                CreateKNXFJObject(unitID, -1, counter++, SIG_KNX_FJ_IU_S_FANSPEED_SCALE, true, true, 0, false, false, -1, false);
+                CreateKNXFJObject(unitID, -1, counter++, SIG_KNX_FJ_IU_C_FANSPEEDMH_SCALE, false, true, 0, false, false, SIG_KNX_FJ_IU_S_MODE_COOL, false);
+                CreateKNXFJObject(unitID, -1, counter++, SIG_KNX_FJ_IU_S_FANSPEEDMH_SCALE, true, true, 0, false, false, -1, false);
             }
             // Per-speed bit objects: LOW, MED, HIGH and QUIET always, plus MEDLOW and MEDHIGH
             // between them when medEnabled. That gives 4 or 6 speeds, or 8 or 12 objects when
@@ -407,8 +407,8 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING & medEnabled)
             {
 
-                mExternal.CreateFJObject(counter, counter++, unitID, false, true, false, 5, SIG_KNX_FJ_IU_C_FANSPEEDMH_ENUM, true, -1, false);
-                mExternal.CreateFJObject(counter, counter++, unitID, false, true, true, 6, SIG_KNX_FJ_IU_S_FANSPEEDMH_ENUM, true, SIG_KNX_FJ_IU_C_MODE_FAN, true);
+                mExternal.CreateFJObject(counter, counter++, unitID, false, true, false, 5, SIG_KNX_FJ_IU_C_FANSPEEDMH_SCALE, true, -1, false);
+                mExternal.CreateFJObject(counter, counter++, unitID, false, true, true, 6, SIG_KNX_FJ_IU_S_FANSPEEDMH_SCALE, true, SIG_KNX_FJ_IU_C_MODE_FAN, true);
 
             }
 
@@ -582,18 +582,18 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 int consumptionLinkedSignal = mExternal.ConsumptionFunc.Units == Common_classes.Models.Consumption.MeterUnits.KWH ? SIG_KNX_FJ_IU_C_FANSPEED_LOW : -1;
                 if (mExternal.ConsumptionFunc.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.ALL)
                 {
-                    mExternal.CreateFJObject(counter++, counter, unitID, false, true, true, SIG_KNX_FJ_IU_C_VANES_UD_POS4, SIG_KNX_FJ_IU_CONSUM_YESTERDAY, true, consumptionLinkedSignal, true);
-                    mExternal.CreateFJObject(counter++, counter, unitID, false, true, true, SIG_KNX_FJ_IU_S_VANES_UD_POS3, SIG_KNX_FJ_IU_CONSUM_TODAY, true, consumptionLinkedSignal, true);
-                    mExternal.CreateFJObject(counter++, counter, unitID, false, true, true, SIG_KNX_FJ_IU_C_VANES_UD_POS3, SIG_KNX_FJ_IU_CONSUM_TOTAL, true, consumptionLinkedSignal, true);
+                    mExternal.CreateFJObject(counter, counter++, unitID, false, true, true, SIG_KNX_FJ_IU_C_VANES_UD_POS4, SIG_KNX_FJ_IU_CONSUM_YESTERDAY, true, consumptionLinkedSignal, true);
+                    mExternal.CreateFJObject(counter, counter++, unitID, false, true, true, SIG_KNX_FJ_IU_S_VANES_UD_POS3, SIG_KNX_FJ_IU_CONSUM_TODAY, true, consumptionLinkedSignal, true);
+                    mExternal.CreateFJObject(counter, counter++, unitID, false, true, true, SIG_KNX_FJ_IU_C_VANES_UD_POS3, SIG_KNX_FJ_IU_CONSUM_TOTAL, true, consumptionLinkedSignal, true);
                 }
                 else if (mExternal.ConsumptionFunc.SignalMode == Common_classes.Models.Consumption.MeterSignalMode.COOL_HEAT_MODES)
                 {
-                    mExternal.CreateFJObject(counter++, counter, unitID, false, true, true, SIG_KNX_FJ_IU_C_VANES_UD_POS1, SIG_KNX_FJ_IU_CONSUM_YESTERDAY_HEAT, true, consumptionLinkedSignal, true);
-                    mExternal.CreateFJObject(counter++, counter, unitID, false, true, true, SIG_KNX_FJ_IU_S_VANES_UD_SCALE, SIG_KNX_FJ_IU_CONSUM_TODAY_HEAT, true, consumptionLinkedSignal, true);
-                    mExternal.CreateFJObject(counter++, counter, unitID, false, true, true, SIG_KNX_FJ_IU_C_VANES_UD_SCALE, SIG_KNX_FJ_IU_CONSUM_TOTAL_HEAT, true, consumptionLinkedSignal, true);
-                    mExternal.CreateFJObject(counter++, counter, unitID, false, true, true, SIG_KNX_FJ_IU_S_VANES_UD_POS2, SIG_KNX_FJ_IU_CONSUM_YESTERDAY_COOL, true, consumptionLinkedSignal, true);
-                    mExternal.CreateFJObject(counter++, counter, unitID, false, true, true, SIG_KNX_FJ_IU_C_VANES_UD_POS2, SIG_KNX_FJ_IU_CONSUM_TODAY_COOL, true, consumptionLinkedSignal, true);
-                    mExternal.CreateFJObject(counter++, counter, unitID, false, true, true, SIG_KNX_FJ_IU_S_VANES_UD_POS1, SIG_KNX_FJ_IU_CONSUM_TOTAL_COOL, true, consumptionLinkedSignal, true);
+                    mExternal.CreateFJObject(counter, counter++, unitID, false, true, true, SIG_KNX_FJ_IU_C_VANES_UD_POS1, SIG_KNX_FJ_IU_CONSUM_YESTERDAY_HEAT, true, consumptionLinkedSignal, true);
+                    mExternal.CreateFJObject(counter, counter++, unitID, false, true, true, SIG_KNX_FJ_IU_S_VANES_UD_SCALE, SIG_KNX_FJ_IU_CONSUM_TODAY_HEAT, true, consumptionLinkedSignal, true);
+                    mExternal.CreateFJObject(counter, counter++, unitID, false, true, true, SIG_KNX_FJ_IU_C_VANES_UD_SCALE, SIG_KNX_FJ_IU_CONSUM_TOTAL_HEAT, true, consumptionLinkedSignal, true);
+                    mExternal.CreateFJObject(counter, counter++, unitID, false, true, true, SIG_KNX_FJ_IU_S_VANES_UD_POS2, SIG_KNX_FJ_IU_CONSUM_YESTERDAY_COOL, true, consumptionLinkedSignal, true);
+                    mExternal.CreateFJObject(counter, counter++, unitID, false, true, true, SIG_KNX_FJ_IU_C_VANES_UD_POS2, SIG_KNX_FJ_IU_CONSUM_TODAY_COOL, true, consumptionLinkedSignal, true);
+                    mExternal.CreateFJObject(counter, counter++, unitID, false, true, true, SIG_KNX_FJ_IU_S_VANES_UD_POS1, SIG_KNX_FJ_IU_CONSUM_TOTAL_COOL, true, consumptionLinkedSignal, true);
                 }
             }
         }
