@@ -63,7 +63,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             else if (columnIndex < (mInternal.ColumnsCount + mExternal.ColumnsCount))
             {
-                sigMultiselect = mExternal.CheckColumnMultiselect(columnIndex);
+                sigMultiselect = mExternal.CheckColumnMultiselect(columnIndex - mInternal.ColumnsCount);
             }
             return sigMultiselect;
         }
