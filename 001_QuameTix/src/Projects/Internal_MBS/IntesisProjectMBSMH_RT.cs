@@ -2758,8 +2758,13 @@ namespace QuameTix.Projects.Internal_MBS
                 }
                 else
                 {
-                    // In multi-slave mode the consumption offsets calculated above are ignored.
-                    // Each signal gets signalIndex + 1, so CONS_TODAY (index 21) gets 22.
+                    // In multi-slave mode each non-consumption signal gets signalIndex + 1. The
+                    // consumption offsets calculated above are placed after those signals, so
+                    // CONS_YESTERDAY gets 21 and CONS_TODAY gets 23.
+                    if (signalIndex >= SIG_MBS_MH_IU_CONS_YESTERDAY)
+                    {
+                        return SIG_MBS_MH_IU_CONS_YESTERDAY + retAddress;
+                    }
                     return signalIndex + 1;
                 }
             }
