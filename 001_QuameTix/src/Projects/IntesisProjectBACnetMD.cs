@@ -744,7 +744,7 @@ namespace QuameTix.Projects
                 {
                     // With automatic names, a repeated name is allowed when the prefixes differ.
                     // Only a name and prefix repeated together is reported.
-                    IEnumerable<BACNetSrvObject> selectedPrefix = selected.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    IEnumerable<BACNetSrvObject> selectedPrefix = EnabledBAC.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
                     if (selectedPrefix.Any())
                     {
                         firstError = selectedPrefix.ElementAt(0).ConfigID;
