@@ -1344,7 +1344,7 @@ namespace QuameTix.Projects
                 }
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
                 // Lines starting with "0" belong to the BACnet side; all others are handled by the
                 // Hs side.
@@ -2812,7 +2812,7 @@ namespace QuameTix.Projects
             // Each count must equal the number of objects CreateSignalsWithParams creates for the
             // same settings. For example, COMMON without consumption gives 38, plus 3 for
             // ALL_MODES (41) or plus 6 for COOL_HEAT_MODES (44). 27 is the count when the mode is
-            // not COMMON.
+            // not COMMON, plus 3 (30) or 6 (33) with consumption.
             if (mExternal.WorkingMode == HsConfigMode.HLINK)
             {
                 if (mExternal.ConsumptionFunc.Enabled)
@@ -2824,6 +2824,10 @@ namespace QuameTix.Projects
                     return 44;
                 }
                 return 38;
+            }
+            if (mExternal.ConsumptionFunc.Enabled)
+            {
+                return mExternal.ConsumptionFunc.SignalMode == MeterSignalMode.ALL_MODES ? 30 : 33;
             }
             return 27;
         }
