@@ -262,7 +262,7 @@ namespace QuameTix.Projects
             int signalIdx = mExternal.DlObjects[idx].SignalIndex;
             int instanceIndex = mExternal.DlObjects[idx].InstanceIndex;
             // An address equal to the default is not stored, and an override already in the list
-            // is left as it was rather than removed.
+            // for the object is removed.
             if (newDptGA != GetDefaultGAValue(ecgIdx, groupIdx, signalIdx, instanceIndex))
             {
                 // we search on the collection
@@ -286,6 +286,11 @@ namespace QuameTix.Projects
                     gaDali.groupAddress = newDptGA;
                     defaultGAList[index] = gaDali;
                 }
+            }
+            else
+            {
+                defaultGAList.RemoveAll(x => x.ecgIdx == ecgIdx && x.portIdx == portIdx && x.signalIdx == signalIdx
+                                            && x.groupIdx == groupIdx && x.instanceIndex == instanceIndex);
             }
         }
 
