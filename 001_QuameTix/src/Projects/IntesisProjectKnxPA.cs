@@ -3519,7 +3519,7 @@ namespace QuameTix.Projects
             List<int> ouIndexes = mExternal.LinesList[lineIdx].UnitsList.Where(x => x.Enabled == true).Select(x => x.OutdoorUnit).Distinct().ToList();
             for (int i = 0; i < ouIndexes.Count; i++)
             {
-                int position = mExternal.GetIdToInsert(-1, i, lineIdx);
+                int position = mExternal.GetIdToInsert(-1, ouIndexes[i], lineIdx);
                 CreateOUSignals(lineIdx, ouIndexes[i], position);
             }
         }
