@@ -197,7 +197,7 @@ namespace QuameTix.Projects
                         // enabled pair gets 2.
                         temp.ExternalID = (short)mInternal.EnabledMbsObjects.Count;
                         mInternal.EnabledMbsObjects.Add(temp);
-                        mExternal.EnabledLGObjects.Add(mExternal.LgObjects[i]);
+                        mExternal.EnabledLGObjects.Add(new LGObject(mExternal.LgObjects[i]));
                     }
                 }
 
