@@ -475,7 +475,7 @@ namespace QuameTix.Projects
             // SU2.4 GW
             if (line.EndsWith("\n") || line.EndsWith("\r"))
             {
-                line = line.Substring(0, line.Length - 2);
+                line = line.Substring(0, line.Length - 1);
             }
             // SU2.4 GW
 
