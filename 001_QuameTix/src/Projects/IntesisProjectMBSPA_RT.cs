@@ -1630,7 +1630,7 @@ namespace QuameTix.Projects
         /// <summary>
         /// Only in MULTIPLE slave mode. Slaves are numbered from 1 (0 is the general slave), taking
         /// each line's enabled indoor units in list order and then its distinct outdoor units in
-        /// ascending order. This matches the order of InitializeMbSlaves.
+        /// order of first appearance. This matches the order of InitializeMbSlaves.
         /// </summary>
         private void ReorderSlaveIndex()
         {
@@ -1648,7 +1648,7 @@ namespace QuameTix.Projects
                         }
                         auxIdxSlave++;
                     }
-                    foreach (int ou in mExternal.LinesList[lineIdx].UnitsList.Where(x => x.Enabled && x.OutdoorUnit != -1).OrderBy(x => x.OutdoorUnit).Select(x => x.OutdoorUnit).Distinct().ToList())
+                    foreach (int ou in mExternal.LinesList[lineIdx].UnitsList.Where(x => x.Enabled && x.OutdoorUnit != -1).Select(x => x.OutdoorUnit).Distinct().ToList())
                     {
                         int outdoorOccur = ou;
                         foreach (PAObject obj in mExternal.PaObjects.Where(x => x.OuID == outdoorOccur && x.UnitID == -1 && x.LineIndex == lineIdx).ToList())
