@@ -1303,7 +1303,7 @@ namespace QuameTix.Projects
                     edeObject.Name, true,
                     (int)MBregLenBits.WORD,
                     0,
-                    0, 0,
+                    newIdx, 0,
                     2, false,
                     false, false, -1, false, -1);
 
