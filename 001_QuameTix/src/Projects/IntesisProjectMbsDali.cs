@@ -404,7 +404,7 @@ namespace QuameTix.Projects
                 }
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
 
                 // Lines that start with "0" belong to the Modbus side and go to the internal
