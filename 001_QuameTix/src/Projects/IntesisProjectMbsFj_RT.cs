@@ -1679,11 +1679,11 @@ namespace QuameTix.Projects
             }
             else
             {
-                // For an indoor unit, the position is taken among all enabled units, and then the
+                // For an indoor unit, the position is taken among enabled indoor units, and then the
                 // enabled outdoor count is added. Example: with SlaveNumber 10, two enabled
                 // outdoor units and a unit at enabled position 3, the lookup address is 3 + 2 + 1
                 // + 10 = 16.
-                slaveAddress = mExternal.AirUnits.Where(x => x.Enabled).ToList().FindIndex(x => x.Index == unitIdx);
+                slaveAddress = mExternal.AirUnits.Where(x => x.Enabled && x.IsIndoor).ToList().FindIndex(x => x.Index == unitIdx);
                 slaveAddress += enabledOUnits.Count;
             }
             slaveAddress += 1;
