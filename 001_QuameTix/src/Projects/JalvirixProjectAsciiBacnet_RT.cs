@@ -1984,7 +1984,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < mInternal.ColumnsCount + mExternal.ColumnsCount)
             {
-                columnAllowMultiChange = mExternal.CheckColumnMultiselect(columnIndex);
+                columnAllowMultiChange = mExternal.CheckColumnMultiselect(columnIndex - mInternal.ColumnsCount);
             }
 
             return columnAllowMultiChange;
