@@ -1059,15 +1059,15 @@ namespace QuameTix.Projects
         {
             try
             {
-                // Strips one trailing CR or LF. The second check then removes two more characters,
-                // so a "\r\n" ending loses one extra character before it.
+                // Strips one trailing CR or LF. The second check then removes one more, so a
+                // "\r\n" ending is removed whole.
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
                     line = line.Substring(0, line.Length - 1);
                 }
                 if(line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
 
                 // Lines that start with "0" are internal (ASCII) changes. All other lines are
