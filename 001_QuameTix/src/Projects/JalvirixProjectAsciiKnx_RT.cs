@@ -1563,7 +1563,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < mInternal.ColumnsCount + mExternal.ColumnsCount)
             {
-                ret = mExternal.CheckColumnMultiselect(columnIndex);
+                ret = mExternal.CheckColumnMultiselect(columnIndex - mInternal.ColumnsCount);
             }
             return ret;
         }
