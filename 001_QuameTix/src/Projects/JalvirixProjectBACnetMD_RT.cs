@@ -2568,7 +2568,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < (mInternal.ColumnsCount + mExternal.ColumnsCount))
             {
-                enabled = mExternal.CheckColumnMultiselect(columnIndex);
+                enabled = mExternal.CheckColumnMultiselect(columnIndex - mInternal.ColumnsCount);
             }
 
             return enabled;
