@@ -1419,7 +1419,7 @@ namespace QuameTix.Projects
                 }
                 if ((line.EndsWith("\n")) || (line.EndsWith("\r")))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
                 // A leading "0" marks an internal BACnet change; anything else is parsed as a PA
                 // change.
@@ -3633,7 +3633,7 @@ namespace QuameTix.Projects
             mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(5, "Normal", "Alarm", ""));
             mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(6, "No reset", "Reset", ""));
             // Index 7 is used by all the allow-from-remote-controller objects.
-            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(7, "Allow", "Not allow", ""));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(7, "Not allow", "Allow", ""));
         }
 
         public override bool IncludeTableBorder(int objIndex, int lastIndex)
