@@ -1562,7 +1562,7 @@ namespace QuameTix.Projects
             {
                 if (mInternal.AutoBacName)
                 {
-                    var duplicatesAutoProp = duplicates.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1)); // for prefix + name
+                    var duplicatesAutoProp = enabledObjects.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1)); // for prefix + name
                     if (duplicatesAutoProp.Any())
                     {
                         firstError = duplicatesAutoProp.ElementAt(0).ConfigID;
@@ -1651,7 +1651,7 @@ namespace QuameTix.Projects
                 }
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
                 //Check the start flag
                 if (line.StartsWith("0"))
@@ -1809,10 +1809,10 @@ namespace QuameTix.Projects
                 if (ret < retKNX)
                 {
                     errorMessage = errorMessageKNX;
-                    return retKNX;
+                    ret = retKNX;
                 }
                 RowValidation retConv = CheckConversionRowIntegrity(row,mInternal.MapTables);
-                if (retKNX < retConv)
+                if (ret < retConv)
                 {
                     return retConv;
                 }
@@ -2054,7 +2054,7 @@ namespace QuameTix.Projects
             }
             else if(columnIndex >= mInternal.ColumnsCount && columnIndex < mInternal.ColumnsCount + mExternal.ColumnsCount)
             {
-                allowed = mExternal.CheckColumnMultiselect(columnIndex);
+                allowed = mExternal.CheckColumnMultiselect(columnIndex - mInternal.ColumnsCount);
             }
             return allowed;
         }
