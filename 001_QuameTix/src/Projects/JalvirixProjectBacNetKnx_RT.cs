@@ -1933,15 +1933,14 @@ namespace QuameTix.Projects
             {
                 // This strips up to two line-ending characters, for example "\r\n". After the
                 // first character is removed, the check repeats. When the check passes again, it
-                // removes two more characters, so a line ending with "\n\n" also loses the
-                // character before them.
+                // removes one more character.
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
                     line = line.Substring(0, line.Length - 1);
                 }
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
 
                 // Lines starting with "0" are handled as BACnet-side values; anything else goes to
@@ -2375,7 +2374,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < mInternal.ColumnsCount + mExternal.ColumnsCount)
             {
-                result = mExternal.CheckColumnMultiselect(columnIndex);
+                result = mExternal.CheckColumnMultiselect(columnIndex - mInternal.ColumnsCount);
             }
 
             return result;
