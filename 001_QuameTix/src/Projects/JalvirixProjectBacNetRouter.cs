@@ -573,10 +573,10 @@ namespace QuameTix.Projects
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                     line = line.Substring(0, line.Length - 1);
                 // If a terminator is still present the line ended in a two-char sequence; this
-                // removes two more characters, which also cuts the last data character before it.
+                // removes the remaining terminator character.
                 // The result is what ParseInternalChangeOfValue receives.
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
 
                 // Only lines starting with "0" are passed on; any other line leaves id, value and
                 // optParam as the caller passed them.
