@@ -33,9 +33,9 @@ namespace QuameTix.Projects
                 // also share a Prefix.
                 if (mInternal.AutoBacName)
                 {
-                    // Grouping is done only over the name duplicates, so two objects fail here
+                    // Grouping is done over Name and Prefix together, so two objects fail here
                     // only if both their Name and their Prefix are equal.
-                    var dupPrefix = dup.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    var dupPrefix = enabledObjects.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
                     if (dupPrefix.Any())
                     {
                         // firstError receives the ConfigID of the second object in the first
