@@ -92,7 +92,19 @@ namespace QuameTix.Projects
             // ids of those still waiting to be deleted in this loop.
             List<DaliObject> objectsToDelete = mExternal.DlObjects.Where(item => item.PortIndex == portIndex && item.Type == DaliSignalType.INSTANCE && item.InputDeviceIndex == index).ToList().OrderByDescending(item => item.ConfigID).ToList();
 
-            foreach (var objectToDelete in objectsToDelete) { this.DeleteObject(objectToDelete.ConfigID); }
+            foreach (var objectToDelete in objectsToDelete)
+            {
+                foreach (ConversionId conversionId in objectToDelete.OperationIDs)
+                {
+                    if (conversionId.ConversionIndex > SIG_BAC_DALI_ARC_POWERONOFF)
+                    {
+                        mOperations.RemoveAt((int)conversionId.ConversionIndex);
+                        this.DecrementConversionId(conversionId.ConversionIndex);
+                    }
+                }
+
+                this.DeleteObject(objectToDelete.ConfigID);
+            }
         }
 
         private void DeleteInstanceSignals(int portIndex, int idxInpDev, DaliInstance deletedInstance, int index = -1)
