@@ -57,7 +57,7 @@ namespace QuameTix.Projects
                         // A signal index shared by more than one status object is treated as a
                         // push button; only then does this object get link items, so single-signal
                         // buttons fall through untouched.
-                        if (signals.Count > 1) //IF we found a push button
+                        if (signals.Count > 1 && signals.Any(x => x.ConfigID == objDALI.ConfigID)) //IF we found a push button
                         {
                             // desc is true only for the last status signal in the pair, so the
                             // final link item carries the descending flag and the earlier one does
@@ -77,7 +77,6 @@ namespace QuameTix.Projects
                     }
 
                 }
-                else
                 if (!objDALI.UseLinkTable)
                 {
                     objDALI.UseLinkTable = true;
