@@ -190,7 +190,7 @@ namespace QuameTix.Projects
                     {
                         List<Protocols.DALI.DaliObject> sigIndx = ObjInst.Where(x => x.SignalIndex == SignalIndex && x.IsStatus && x.SignalIndex != -1).ToList();
                         //If theres more than 1 DaliDSI object with the same instance identifier
-                        if (sigIndx.Count > 1)
+                        if (sigIndx.Count > 1 && sigIndx.Exists(x => x.ConfigID == objDALI.ConfigID))
                         {
                             //Check if its the last
                             bool lastSigIndx = ((sigIndx[sigIndx.Count - 1].ConfigID == objDALI.ConfigID));
@@ -208,7 +208,7 @@ namespace QuameTix.Projects
                         }
                     }
                 }
-                else if (!objDALI.UseLinkTable)
+                if (!objDALI.UseLinkTable)
                 {
                     objDALI.UseLinkTable = true;
                     idLinkTableDALI = ProjectLinkTable.CreateNewLinkItem(0, objDALI.ExternalID, objDALI.ConversionID, false);
