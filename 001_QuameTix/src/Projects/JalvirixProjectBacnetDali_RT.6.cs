@@ -188,13 +188,13 @@ namespace QuameTix.Projects
                 // -1, 0.
                 CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_DALI_EMG_STORE_PROLONGTIME, portIndex, lCreateObj++,
                     lCurrentSignalType, BacnetType.AO, false, SIG_BAC_DALI_LED_STORE_FASTFADETIME, 255, false, false, deviceToClone, -1, -1, 0);
-                // These calls end without the deviceToClone argument.
+                // These calls end with the deviceToClone argument.
                 CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_DALI_EMG_STORE_FUNCTEST_INTERVAL, portIndex, lCreateObj++,
-                    lCurrentSignalType, BacnetType.AO, false, SIG_BAC_DALI_LED_ENABLE_DISABLE_CURRPROTECT, 255, false, false);
+                    lCurrentSignalType, BacnetType.AO, false, SIG_BAC_DALI_LED_ENABLE_DISABLE_CURRPROTECT, 255, false, false, deviceToClone);
                 CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_DALI_EMG_STORE_FUNCDUR_INTERVAL, portIndex, lCreateObj++,
-                    lCurrentSignalType, BacnetType.AO, false, SIG_BAC_DALI_LED_REF_SYSPOWER, 255, false, false);
+                    lCurrentSignalType, BacnetType.AO, false, SIG_BAC_DALI_LED_REF_SYSPOWER, 255, false, false, deviceToClone);
                 CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_DALI_EMG_STORE_EMG_LEVEL, portIndex, lCreateObj++,
-                    lCurrentSignalType, BacnetType.AO, false, SIG_BAC_DALI_BDCAST_GOTO_SCENE, 255, false, false);
+                    lCurrentSignalType, BacnetType.AO, false, SIG_BAC_DALI_BDCAST_GOTO_SCENE, 255, false, false, deviceToClone);
             }
 
             //LED CONFIG
