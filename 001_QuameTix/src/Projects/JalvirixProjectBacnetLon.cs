@@ -1638,7 +1638,7 @@ namespace QuameTix.Projects
             if (!isVirtual)
                 mExternal.LonObjects.Add(lOBj);
             else
-                indexFound = mExternal.LonObjects.FindIndex(x => x.DeviceIndex == lOBj.DeviceIndex);
+                indexFound = mExternal.LonObjects.FindIndex(x => x.DeviceIndex == lOBj.DeviceIndex && x.IsVirtual);
 
             BACNetSrvObject bacObj = mInternal.ExtractObjectInfoFromRow(dataGridViewRow, 0, mInternal.BacObjects.Count, isVirtual, false, true);
 
