@@ -343,7 +343,7 @@ namespace QuameTix.Projects
                             foreach (MbmDevice dev in node.ContainedDevices)
                             {
                                 if (mExternal.MbmObjects.Where(x => x.DeviceIndex == dev.Index
-                                            && x.Port == node.Index + 1 && x.IsFixed && x.IsVirtual).ToList().Count == 0)
+                                            && x.Port == node.Index + mExternal.RtuNodes.Count && x.IsFixed && x.IsVirtual).ToList().Count == 0)
                                 {
                                     int nodeIndex = dev.Index;
                                     int portIndex = node.Index + mExternal.RtuNodes.Count;
@@ -383,8 +383,8 @@ namespace QuameTix.Projects
                 if (signal[3].StartsWith("0"))
                 {
                     int nodeId = Convert.ToInt32(signal[1]);
-                    // Node ids at or beyond the number of TCP nodes are ignored.
-                    if (nodeId >= mExternal.TcpNodes.Count)
+                    // Node ids beyond the number of TCP nodes are ignored.
+                    if (nodeId > mExternal.TcpNodes.Count)
                     {
                         nodeDisabled = true;
                     }
@@ -1682,7 +1682,7 @@ namespace QuameTix.Projects
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                     line = line.Substring(0, line.Length - 1);
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
 
                 // Compare if is interna or external
                 if (line.StartsWith("0"))
