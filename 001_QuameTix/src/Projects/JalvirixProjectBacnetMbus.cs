@@ -2561,7 +2561,7 @@ namespace QuameTix.Projects
             if (columnIndex < mInternal.ColumnsCount)
                 allowed = mInternal.CheckColumnMultiselect(columnIndex);
             else if ((columnIndex >= mInternal.ColumnsCount) && (columnIndex < mInternal.ColumnsCount + mExternal.ColumnsCount))
-                allowed = mExternal.CheckColumnMultiselect(columnIndex);
+                allowed = mExternal.CheckColumnMultiselect(columnIndex - mInternal.ColumnsCount);
             return allowed;
         }
 
