@@ -1577,14 +1577,14 @@ namespace QuameTix.Projects
             var duplicates = bacObjects
             .GroupBy(s => s.Name)
             .SelectMany(grp => grp.Skip(1));
-            // Same names are allowed only when auto-naming is on and the prefixes differ. Only the
-            // extras past the first per name are compared again by prefix.
+            // Same names are allowed only when auto-naming is on and the prefixes differ. All
+            // active objects are then compared again by prefix and name together.
             if (duplicates.Any())
             {
                 if (mInternal.AutoBacName)
                 {
                     //Check prefix + name
-                    duplicates = duplicates.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    duplicates = bacObjects.GroupBy(s => new { s.Prefix, s.Name }).SelectMany(grp => grp.Skip(1));
                     if (duplicates.Any())
                     {
                         firstError = duplicates.ElementAt(0).ConfigID;
