@@ -1035,7 +1035,7 @@ namespace QuameTix.Projects
                 }
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
                 if (line.StartsWith("0"))
                 {
@@ -2280,6 +2280,12 @@ namespace QuameTix.Projects
                         default:
                             signalPosition = 0;
                             break;
+                    }
+                    // HE, HT and EHS units already use AI positions 9 to 13 for water signals, so
+                    // their consumption inputs move past them to positions 14 and up.
+                    if (signalIndex >= SIG_BAC_SM_CONS_YESTERDAY && (unit.Type == SmUnitType.HE || unit.Type == SmUnitType.HT || unit.Type == SmUnitType.EHS))
+                    {
+                        signalPosition += 5;
                     }
                     // Fixed-mode instance: one hundred per unit (unit index plus one) plus a small
                     // position. Example: unit index 2 with room temperature (position 1) gives
