@@ -868,7 +868,7 @@ namespace QuameTix.Projects
         public override void UpdateConversionIndexes()
         {
             mInternal.UpdateConversionIndexes(mFilters, mOperations);
-            mInternal.UpdateConversionIndexes(mFilters, mOperations);
+            mExternal.UpdateConversionIndexes(mFilters, mOperations);
         }
 
         public override Form LoadInternalForm()
