@@ -178,10 +178,10 @@ namespace QuameTix.Projects
 
             if (AddressesStorer.Contains(type, idxSignal, bindingIdx, idxInstance, idxPort, false))
             {
-                // The stored unit is matched by bindingIdx in Contains, but its active flag is
-                // read with idxECG; for group signals idxECG is -1 here. The stored value takes
+                // The stored unit is matched by bindingIdx in Contains, and its active flag is
+                // read with the same bindingIdx. The stored value takes
                 // precedence over both the caller's flag and any cloned device.
-                enabled = AddressesStorer.GetActiveFromUnit(enabled, type, idxSignal, idxECG, idxInstance, idxPort);
+                enabled = AddressesStorer.GetActiveFromUnit(enabled, type, idxSignal, bindingIdx, idxInstance, idxPort);
             }
             else if (idxDeviceToClone != -1)
             {
