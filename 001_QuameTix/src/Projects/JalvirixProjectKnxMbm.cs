@@ -1088,7 +1088,7 @@ namespace QuameTix.Projects
             try
             {
                 // Up to two trailing line-end characters are removed, for example a final "\r\n".
-                // Note that the second step cuts two characters rather than one.
+                // Each step cuts one character.
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
                     line = line.Substring(0, line.Length - 1);
@@ -1096,7 +1096,7 @@ namespace QuameTix.Projects
 
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
                 //0_2-13,JSON,25.00,0
                 if (line.StartsWith("0"))
@@ -1242,7 +1242,7 @@ namespace QuameTix.Projects
             }
             else
             {
-                index = mExternal.MbmObjects.FindIndex(x => x.DeviceIndex == newMBMObject.DeviceIndex && x.Port == newMBMObject.Port);
+                index = mExternal.MbmObjects.FindIndex(x => x.DeviceIndex == newMBMObject.DeviceIndex && x.Port == newMBMObject.Port && x.IsVirtual);
             }
             KnxComObject newJalvirixObject = mInternal.ExtractObjectInfoFromRow(dataGridViewRow, 0, mInternal.KnxObjects.Count, isVirtual);
             // A virtual row with no matching object is dropped without notice.
@@ -1477,7 +1477,7 @@ namespace QuameTix.Projects
             int deviceIndex = newDevice.Index;
             string baseName = mExternal.GetCommErrorObjectName(newDevice);
 
-            mInternal.CreateKNXObject(mInternal.KnxObjects.Count, mInternal.KnxObjects.Count, "1.001: switch", baseName, true, false, false, true, false, true, 3, 0, null, "", true, true, false, "", -1);
+            mInternal.CreateKNXObject(mInternal.KnxObjects.Count, mInternal.KnxObjects.Count, "1.005: alarm", baseName, false, true, false, false, true, true, 3, 0, null, "", true, true, false, "", -1);
             mExternal.CreateMBMObject(mExternal.MbmObjects.Count, mExternal.MbmObjects.Count, portIndex, deviceIndex, 255, 255, 1, 99, 255, -1, 0, -1, true, true);
 
             List<MbmObject> templateMBMObjects = template.MBMObjects;
