@@ -1185,7 +1185,7 @@ namespace QuameTix.Projects
 
         /// <summary>
         /// A change-of-value line with one trailing CR or LF has it removed. If a second line-end
-        /// character remains, two more characters are cut. Lines starting with "0" belong to KNX,
+        /// character remains, it is removed too. Lines starting with "0" belong to KNX,
         /// and all others to Modbus. On any exception id and value become -1.
         /// </summary>
         public override void ParseChangeOfValue(string line, ref int id, ref double value, int idProtocol, ref int optParam, ref string stringValue)
@@ -1193,7 +1193,7 @@ namespace QuameTix.Projects
             try
             {
                 if (line.EndsWith("\n") || line.EndsWith("\r")) line = line.Substring(0, line.Length - 1);
-                if (line.EndsWith("\n") || line.EndsWith("\r")) line = line.Substring(0, line.Length - 2);
+                if (line.EndsWith("\n") || line.EndsWith("\r")) line = line.Substring(0, line.Length - 1);
 
                 if (line.StartsWith("0"))
                 {
@@ -1342,7 +1342,7 @@ namespace QuameTix.Projects
             // The Modbus object is added before the KNX object is extracted, and both use the
             // current count as their index, so regular rows are appended as a pair.
             if (!isVirtual) mExternal.MbmObjects.Add(newExtInfo);
-            else extIndex = mExternal.MbmObjects.FindIndex(x => x.DeviceIndex == newExtInfo.DeviceIndex && x.Port == newExtInfo.Port);
+            else extIndex = mExternal.MbmObjects.FindIndex(x => x.IsVirtual && x.DeviceIndex == newExtInfo.DeviceIndex && x.Port == newExtInfo.Port);
 
             var newKnxInfo = mInternal.ExtractObjectInfoFromRow(dataGridViewRow, 0, mInternal.KnxObjects.Count, isVirtual);
 
@@ -1735,7 +1735,7 @@ namespace QuameTix.Projects
             var deletedDevice = new Protocols.MB.MbmDevice((Protocols.MB.MbmDevice)sender);
             bool needSave = (bool)(((MyEventArgs)e).Args[0]);
 
-            var objectsToDelete = mExternal.MbmObjects.Where(x => x.IsVirtual && x.DeviceIndex == deletedDevice.Index && x.Port == deletedDevice.NodeIndex).ToList();
+            var objectsToDelete = mExternal.MbmObjects.Where(x => x.IsVirtual && x.DeviceIndex == deletedDevice.Index && x.Port == deletedDevice.NodeIndex).ToList().OrderByDescending(x => x.ConfigID).ToList();
 
             foreach (var object_ in objectsToDelete) this.DeleteObject(object_.ConfigID);
 
@@ -1824,7 +1824,7 @@ namespace QuameTix.Projects
             var indexDeleted = (int)sender;
             mExternal.TcpNodes.RemoveAt(indexDeleted);
 
-            var tempMbmData = mExternal.MbmObjects.Where(x => x.IsVirtual && x.Port == indexDeleted + mExternal.RtuNodes.Count).ToList().OrderByDescending(x => x.DeviceIndex).ToList();
+            var tempMbmData = mExternal.MbmObjects.Where(x => x.IsVirtual && x.Port == indexDeleted + mExternal.RtuNodes.Count).ToList().OrderByDescending(x => x.ConfigID).ToList();
             
             foreach (var gs in tempMbmData) this.DeleteObject(gs.ConfigID);
             
