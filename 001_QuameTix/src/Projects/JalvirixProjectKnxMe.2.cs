@@ -470,7 +470,7 @@ namespace QuameTix.Projects
 
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
 
                 // Lines starting with "0" belong to the KNX side; every other line goes to the ME
