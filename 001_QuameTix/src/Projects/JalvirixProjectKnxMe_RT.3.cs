@@ -65,7 +65,18 @@ namespace QuameTix.Projects {
                 DeleteObject(d.ConfigID);
             }
 
-            CreateGroupSignals(mExternal.G50List[selectedController], selectedController, selectedGroup + 1);
+            int configIDOffset = (selectedController == 0) ? 0 : mExternal.MeObjects.Count;
+            CreateControllerSignals(mExternal.G50List[selectedController], configIDOffset);
+
+            for (int i = 0; i < mExternal.G50List[selectedController].Groups.Count; i++) {
+                if (mExternal.G50List[selectedController].Groups[i].Enabled) {
+                    CreateGroupSignals(mExternal.G50List[selectedController], selectedController, i + 1);
+                }
+            }
+
+            if (mExternal.G50List[selectedController].AddErrorSignals) {
+                CreateErrorSignals(mExternal.G50List[selectedController], selectedController);
+            }
             this.UpdateSignalsGridView("", e);
             mUpdateNeedSave("", e);
         }
