@@ -654,9 +654,10 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                // Errors are only logged here. PreXBLActions carries on with whatever
-                // ActiveConversions holds at that point.
+                // Errors are logged here and passed on, so PreXBLActions stops and reports
+                // the failure.
                 DrabeTix.WriteError(ex);
+                throw;
             }
         }
 
