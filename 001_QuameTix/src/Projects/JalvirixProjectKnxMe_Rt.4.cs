@@ -693,7 +693,7 @@ namespace QuameTix.Projects
                 if (opMode.BitControlEnabled && opMode.BitStatusEnabled)
                 {
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, 1, 12, -1, false);
-                    mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, true, 1, 13, SIG_KNX_ME_S_SBACKMODE_IC, false);
+                    mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, true, 1, 13, SIG_KNX_ME_S_SBACKMODE_IC, true);
 
                     // ME_HEATMODE_IC
                     mExternal.CreateMEObject(idx, idx++, group.Idx, g50Index, false, true, false, 1, 14, -1, false);
