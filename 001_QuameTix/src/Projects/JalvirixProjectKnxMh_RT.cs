@@ -2939,7 +2939,7 @@ namespace QuameTix.Projects
             CreateBroadcastSignals();
             for (int i = 0; i < mExternal.OutdoorUnitList.Count; i++)
             {
-                if (mExternal.OutdoorUnitList[i].Enabled)
+                if (mExternal.OutdoorUnitList[i].Enabled && mExternal.GlobalConfig.MonitoringOU)
                 {
                     CreateOUSignals(mExternal.OutdoorUnitList[i]);
                 }
@@ -3035,7 +3035,7 @@ namespace QuameTix.Projects
             if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X)
                 mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, JalvirixMH.NO_OU, true, true, false, 2, SIG_KNX_MH_ALL_OPMODE);
             if (opModeConfig.OpmodeDpt == BaseDptHvac.DPT_5X_LEG_ME)
-                mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, JalvirixMH.NO_OU, true, true, true, 2, SIG_KNX_MH_ALL_OPMODE_LEG);
+                mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, JalvirixMH.NO_OU, true, true, false, 2, SIG_KNX_MH_ALL_OPMODE_LEG);
             mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, JalvirixMH.NO_OU, true, true, false, 4, SIG_KNX_MH_ALL_FANSPEED);
             mExternal.CreateMhiObject(currConfigId, currConfigId++, JalvirixMH.NO_IU, JalvirixMH.NO_OU, true, true, false, 3, SIG_KNX_MH_ALL_SETPOINT);
             mExternal.CreateMhiObject(currConfigId, currConfigId, JalvirixMH.NO_IU, JalvirixMH.NO_OU, true, true, false, 5, SIG_KNX_MH_ALL_LOCK);
