@@ -425,12 +425,12 @@ namespace QuameTix.Projects
                 var intObjList = new List<KnxComObject>();
                 var outObjList = new List<SMObject>();
 
-                // Index positions are offset by the current list counts, and SM cells begin after
+                // Each object's index is its row position in the spreadsheet, and SM cells begin after
                 // mInternal.ColumnsCount columns in each spreadsheet row.
                 for (int i = 0; i < excelRows.Count; i++)
                 {
-                    intObjList.Add(mInternal.ExtractObjectInfoFromRow(excelRows[i], 0, mInternal.KnxObjects.Count, false));
-                    outObjList.Add(mExternal.ExtractObjectInfoFromRow(excelRows[i], mInternal.ColumnsCount, mExternal.SmObjects.Count, false));
+                    intObjList.Add(mInternal.ExtractObjectInfoFromRow(excelRows[i], 0, i, false));
+                    outObjList.Add(mExternal.ExtractObjectInfoFromRow(excelRows[i], mInternal.ColumnsCount, i, false));
                 }
                 RestoreUserConfig(intObjList, outObjList);
                 UpdateSignalsGridView("", new EventArgs());
