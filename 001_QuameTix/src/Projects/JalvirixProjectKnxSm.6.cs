@@ -353,7 +353,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < mInternal.ColumnsCount + mExternal.ColumnsCount)
             {
-                isBlocked = mExternal.CheckColumnMultiselect(columnIndex);
+                isBlocked = mExternal.CheckColumnMultiselect(columnIndex - mInternal.ColumnsCount);
             }
 
             return isBlocked;
