@@ -1223,7 +1223,7 @@ namespace QuameTix.Projects
                 // Ventilation fan speed scaling control.
                 mExternal.CreateSMObject(smObject++, smObject, unit.Index, false, true, false, SIG_KNX_SM_IU_C_FANSPEED_SCALE, SIG_KNX_SM_IU_C_VENT_FS_SCALING);
                 // Same named binary position as the KNX fan speed scaling control.
-                mExternal.CreateSMObject(smObject++, smObject, unit.Index, false, true, true, SIG_KNX_SM_IU_C_FANSPEED_SCALE, SIG_KNX_SM_IU_S_VENT_FS_SCALING, -1, SIG_KNX_SM_IU_S_MODE_HEAT, true);        // is only feedback, not do anything
+                mExternal.CreateSMObject(smObject++, smObject, unit.Index, false, true, true, SIG_KNX_SM_IU_C_FANSPEED_SCALE, SIG_KNX_SM_IU_S_VENT_FS_SCALING, -1, SIG_KNX_SM_IU_C_MODE_HEAT, true);        // is only feedback, not do anything
 
                 // Ventilation low fan speed control.
                 mExternal.CreateSMObject(smObject++, smObject, unit.Index, false, true, false, SIG_KNX_SM_IU_C_FANSPEED_SCALE, SIG_KNX_SM_IU_C_VENT_FS_LOW);
