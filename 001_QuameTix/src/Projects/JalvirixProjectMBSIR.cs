@@ -995,7 +995,7 @@ namespace QuameTix.Projects
         }
         private int GetSignalsToAdd()
         {
-            return 37;
+            return SIG_MBS_IR_ERRORCODE + 1;
         }
 
         /// <summary>
