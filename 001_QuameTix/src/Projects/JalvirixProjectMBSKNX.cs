@@ -1318,7 +1318,7 @@ namespace QuameTix.Projects
             //EXTERNAL
             else if (columnIndex < mInternal.ColumnsCount + mExternal.ColumnsCount)
             {
-                res = mExternal.CheckColumnMultiselect(columnIndex);
+                res = mExternal.CheckColumnMultiselect(columnIndex - mInternal.ColumnsCount);
             }
             return res;
         }
