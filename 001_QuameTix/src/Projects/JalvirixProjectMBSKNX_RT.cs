@@ -852,7 +852,7 @@ namespace QuameTix.Projects
 				}
 				if (line.EndsWith("\n") || line.EndsWith("\r"))
 				{
-					line = line.Substring(0, line.Length - 2);
+					line = line.Substring(0, line.Length - 1);
 				}
 				if (line.StartsWith("0"))
 				{
@@ -920,9 +920,17 @@ namespace QuameTix.Projects
 
 		internal override bool ReplaceObjectsFromExcel(List<DataGridViewRow> excelRows, out int firstError)
 		{
+			List<MbsObject> mbsRestore = mInternal.MbsObjects.ToList();
+			List<KnxComObject> knxRestore = mExternal.KnxObjects.ToList();
 			mInternal.MbsObjects.Clear();
 			mExternal.KnxObjects.Clear();
-			return AddObjectsFromExcel(excelRows, out firstError);
+			if (AddObjectsFromExcel(excelRows, out firstError))
+			{
+				return true;
+			}
+			mInternal.MbsObjects = mbsRestore;
+			mExternal.KnxObjects = knxRestore;
+			return false;
 		}
 
 		/// <summary>
@@ -932,6 +940,8 @@ namespace QuameTix.Projects
 		internal override bool AddObjectsFromExcel(List<DataGridViewRow> excelRows, out int firstError)
 		{
 			firstError = -1;
+			List<MbsObject> mbsRestore = mInternal.MbsObjects.ToList();
+			List<KnxComObject> knxRestore = mExternal.KnxObjects.ToList();
 			try
 			{
 				for (int i = 0; i < excelRows.Count; i++)
@@ -944,6 +954,8 @@ namespace QuameTix.Projects
 			catch (Exception ex)
 			{
 				DrabeTix.WriteError("Error PopulateProjectFromDataGridView", ex);
+				mInternal.MbsObjects = mbsRestore;
+				mExternal.KnxObjects = knxRestore;
 				return false;
 			}
 			UpdateSignalsGridView("", new EventArgs());
@@ -1229,7 +1241,7 @@ namespace QuameTix.Projects
 			}
 			else if (columnIndex < mInternal.ColumnsCount + mExternal.ColumnsCount)
 			{
-				result = mExternal.CheckColumnMultiselect(columnIndex);
+				result = mExternal.CheckColumnMultiselect(columnIndex - mInternal.ColumnsCount);
 			}
 			return result;
 		}
