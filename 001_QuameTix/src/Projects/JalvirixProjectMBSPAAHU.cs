@@ -899,7 +899,7 @@ namespace QuameTix.Projects
             if (line.EndsWith("\n") || line.EndsWith("\r"))
                 line = line.Substring(0, line.Length - 1);
             if (line.EndsWith("\n") || line.EndsWith("\r"))
-                line = line.Substring(0, line.Length - 2);
+                line = line.Substring(0, line.Length - 1);
             try
             {
                 if (line.StartsWith("0"))
