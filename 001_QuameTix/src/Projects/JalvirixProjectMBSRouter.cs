@@ -484,9 +484,8 @@ namespace QuameTix.Projects
                 return false;
             }
 
-            // This check reads the internal parameters again, yet reports the router's error
-            // message.
-            if (!mInternal.CheckMBSParams)
+            // This check reads the router parameters and reports the router's error message.
+            if (!mExternal.CheckMBSParams)
             {
                 error = ErrorCheckProject.GENERAL;
                 errorMessage = QuameTix.Protocols.MB.Router.Resources.error_params;
@@ -1022,9 +1021,8 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < mInternal.ColumnsCount + mExternal.columnsCount)
             {
-                // columnIndex is passed here without subtracting the internal column count, while
-                // ValidateCell does subtract it.
-                colAllowMulti = mExternal.CheckColumnMultiselect(columnIndex);
+                // columnIndex has the internal column count subtracted, as ValidateCell does.
+                colAllowMulti = mExternal.CheckColumnMultiselect(columnIndex - mInternal.ColumnsCount);
             }
             return colAllowMulti;
         }
