@@ -1626,7 +1626,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < mInternal.ColumnsCount + mExternal.ColumnsCount)
             {
-                allow = mExternal.CheckColumnMultiselect(columnIndex);
+                allow = mExternal.CheckColumnMultiselect(columnIndex - mInternal.ColumnsCount);
             }
             return allow;
         }
