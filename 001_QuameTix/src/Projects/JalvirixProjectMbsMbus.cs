@@ -1745,13 +1745,13 @@ namespace QuameTix.Projects
             DataGridViewSelectedCellCollection selCells = (DataGridViewSelectedCellCollection)e.Args[0];
 
             // The M-Bus side is tried only when the selection did not cover Modbus columns. A
-            // successful M-Bus enumeration returns without raising the save notice.
+            // failed M-Bus enumeration returns without raising the save notice.
             bool internalEnum = mInternal.AutoEnumRegisters(autoEnum.StartIndex, autoEnum.Increment, selCells, 0);
 
             if (!internalEnum)
             {
                 bool registersAutoEnum = mExternal.AutoEnumRegisters(autoEnum.StartIndex, autoEnum.Increment, selCells, mInternal.ColumnsCount);
-                if (registersAutoEnum) 
+                if (!registersAutoEnum) 
                     return;
             }
 
