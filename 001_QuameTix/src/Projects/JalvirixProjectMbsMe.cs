@@ -3137,7 +3137,7 @@ namespace QuameTix.Projects
             //10
             mOperations.Add(JalvirixConversion.CreateConversion(9, ConversionType.LUT_REMAP, 7, 0));
             //11
-            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.LUT_REMAP, 8, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(10, ConversionType.LUT_REMAP, 8, 0));
             //12
             mOperations.Add(JalvirixConversion.CreateConversion(11, ConversionType.LUT_REMAP, 9, 0));
             //13
