@@ -1021,12 +1021,12 @@ namespace QuameTix.Projects
                 //**************************************************************************
                 mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, SIG_MBS_ME_SETTEMP3_ATW, SIG_MBS_ME_FILTERSIGN, -1, false);
                 // The filter trigger object is write-only, so it passes false for the third flag.
-                // Its second argument comes from the current list count rather than from ii.
+                // Its second argument comes from ii, like the other objects.
                 ii++;
                 //**************************************************************************
                 //* SIG_MBS_ME_FILTERSIGN_TGR
                 //**************************************************************************
-                mExternal.CreateMEObject(ii, mExternal.MeObjects.Count, group.Idx,
+                mExternal.CreateMEObject(ii, ii, group.Idx,
                     g50Index, false, true, false, SIG_MBS_ME_SETTEMP4, SIG_MBS_ME_FILTERSIGN_TGR, -1, false);
                 ii++;
             }
