@@ -42,15 +42,15 @@ namespace QuameTix.Projects
             for (int i = 1; i <= SIG_MBS_ME_FANSPEED_V4; ++i)
             {
                 // The eleventh argument is a bool, so this call binds to the unit overload of
-                // CreateMEMBSObject, not the group one. The trailing int fills that overload's
-                // next int parameter.
-                CreateMEMBSObject(g50.Index, i, 0, idxConfigOffset, 16, 1, 255, 0, true, false, true, slaveIndex);
+                // CreateMEMBSObject, not the group one. The slave index goes to that overload's
+                // own slaveIndex parameter, not to its conversion.
+                CreateMEMBSObject(g50.Index, i, 0, idxConfigOffset, 16, 1, 255, 0, true, false, true, -1, false, slaveIndex);
                 ++idxConfigOffset;
             }
             //OUTDOOR
             for (int i = SIG_MBS_ME_VANEPOS_V4; i <= 100; ++i)
             {
-                CreateMEMBSObject(g50.Index, i, 0, idxConfigOffset, 16, 1, 255, 0, true, false, false, slaveIndex);
+                CreateMEMBSObject(g50.Index, i, 0, idxConfigOffset, 16, 1, 255, 0, true, false, false, -1, false, slaveIndex);
                 ++idxConfigOffset;
             }
 
@@ -81,7 +81,7 @@ namespace QuameTix.Projects
         /// as both groupId and unitSignal to GetAllowedValues. A unit number other than -1
         /// therefore always yields the "[0..9999]" range.
         /// </summary>
-        private void CreateMEMBSObject(int g50Index, int unitIdx, int signalIdx, int idxConfigOffset, int lenBits, int format, int bit, int readWrite, bool isFixed, bool isVirtual, bool isIndoor, int conversionID = -1, bool conversionInverted = false)
+        private void CreateMEMBSObject(int g50Index, int unitIdx, int signalIdx, int idxConfigOffset, int lenBits, int format, int bit, int readWrite, bool isFixed, bool isVirtual, bool isIndoor, int conversionID = -1, bool conversionInverted = false, int slaveIndex = -1)
         {
             string description = GetSignalDescription(signalIdx, false, unitIdx, isIndoor) + " " + GetAllowedValues(g50Index, signalIdx, unitIdx, unitIdx);
             // For indoor units the unit number goes in the group slot of the lookup and the unit
@@ -89,7 +89,7 @@ namespace QuameTix.Projects
             // same way.
             bool active = AddressesStorer.GetActiveFromUnit(true, signalIdx, (isIndoor?unitIdx:-1), (isIndoor ? -1:unitIdx), g50Index);
             
-            mInternal.CreateMBSObject(idxConfigOffset, idxConfigOffset, description, active, lenBits, format, GetAddressFromSignal(g50Index, -1, signalIdx, unitIdx), bit, readWrite, isFixed, isVirtual, false, conversionID, conversionInverted);
+            mInternal.CreateMBSObject(idxConfigOffset, idxConfigOffset, description, active, lenBits, format, GetAddressFromSignal(g50Index, -1, signalIdx, unitIdx), bit, readWrite, isFixed, isVirtual, false, conversionID, conversionInverted, slaveIndex);
         }
 
         /// <summary>
@@ -603,11 +603,11 @@ namespace QuameTix.Projects
         private int GetAddressFromSignal(int g50Idx, int groupIdx, int signalSpecIndex, int unitIdx = -1, int slaveIndex = -1)
         {
             //MBS_CUSTOM
-            if (mInternal.AddressMode == MbsAddressMode.CUSTOM && AddressesStorer.Contains(signalSpecIndex, groupIdx, -1, g50Idx, true))
+            if (mInternal.AddressMode == MbsAddressMode.CUSTOM && AddressesStorer.Contains(signalSpecIndex, groupIdx, unitIdx, g50Idx, true))
             {
-                // The custom lookup always passes -1 as the unit. Unit signals that share a group
-                // index and signal index therefore share one custom entry.
-                return Convert.ToInt32(AddressesStorer.GetAddress(signalSpecIndex, groupIdx, -1, g50Idx, true));
+                // The custom lookup passes the unit index, so each unit signal has its own
+                // custom entry.
+                return Convert.ToInt32(AddressesStorer.GetAddress(signalSpecIndex, groupIdx, unitIdx, g50Idx, true));
             }
             //MBS_V4_COMP
             if (mInternal.AddressMode == MbsAddressMode.V4_COMP)
