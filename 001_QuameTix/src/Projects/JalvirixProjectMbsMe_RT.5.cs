@@ -237,7 +237,7 @@ namespace QuameTix.Projects
             mOperations.Add(JalvirixConversion.CreateConversion(7, ConversionType.LUT_REMAP, 5.0f, 0.0f, 0.0f, 0.0f));
             mOperations.Add(JalvirixConversion.CreateConversion(8, ConversionType.LUT_REMAP, 6.0f, 0.0f, 0.0f, 0.0f));
             mOperations.Add(JalvirixConversion.CreateConversion(9, ConversionType.LUT_REMAP, 7.0f, 0.0f, 0.0f, 0.0f));
-            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.LUT_REMAP, 8.0f, 0.0f, 0.0f, 0.0f));
+            mOperations.Add(JalvirixConversion.CreateConversion(10, ConversionType.LUT_REMAP, 8.0f, 0.0f, 0.0f, 0.0f));
             mOperations.Add(JalvirixConversion.CreateConversion(11, ConversionType.LUT_REMAP, 9.0f, 0.0f, 0.0f, 0.0f));
             mOperations.Add(JalvirixConversion.CreateConversion(12, ConversionType.LUT_REMAP, 10.0f, 0.0f, 0.0f, 0.0f));
             mOperations.Add(JalvirixConversion.CreateConversion(13, ConversionType.LUT_REMAP, 11.0f, 0.0f, 0.0f, 0.0f));
