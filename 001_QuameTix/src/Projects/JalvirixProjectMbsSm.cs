@@ -1096,9 +1096,9 @@ namespace QuameTix.Projects
 
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    // This second step removes two characters, so "x\r\n\n" becomes "x" after both
+                    // This second step removes one more character, so "x\r\n" becomes "x" after both
                     // steps.
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
 
                 if (line.StartsWith("0"))
@@ -1900,7 +1900,7 @@ namespace QuameTix.Projects
             else
                 idxConfig = position;
 
-            CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_ON, idxConfig++, 16, 0, 255, 2, true, true, 4); //Broadcast -> On
+            CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_ON, idxConfig++, 16, 0, 255, 2, true, true, 1); //Broadcast -> On
             CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_OFF, idxConfig++, 16, 0, 255, 2, true, true, 0);
             CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_MODE_AUTO, idxConfig++, 16, 0, 255, 2, true, true, 0);
             CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_MODE_HEAT, idxConfig++, 16, 0, 255, 2, true, true, 1);
@@ -2388,9 +2388,9 @@ namespace QuameTix.Projects
 
             if (creteNewOu)
             {
-                // The insert point is found from outdoor units with a lower index than oldOUIndex.
+                // The insert point is found from outdoor units with a lower index than newOUIndex.
                 // With none, the signals go right after the broadcast block, at ConfigID 21.
-                List<SMObject> idxUU = this.mExternal.SmObjects.Where(x => x.UnitID == -1 && x.OUid != -1 && x.OUid < oldOUIndex).ToList();
+                List<SMObject> idxUU = this.mExternal.SmObjects.Where(x => x.UnitID == -1 && x.OUid != -1 && x.OUid < newOUIndex).ToList();
                 if (idxUU.Count > 0)
                 {
                     SMObject max = new SMObject(idxUU.OrderByDescending(x => x.ConfigID).First());
@@ -2429,7 +2429,7 @@ namespace QuameTix.Projects
         private void InitializeOUSignals()
         {
             // Each outdoor unit used by an enabled unit is created once. When no lower outdoor
-            // unit exists yet, the signals are inserted at ConfigID 8.
+            // unit exists yet, the signals are inserted right after the broadcast block.
             List<int> ouIndexes = this.mExternal.UnitList.Where(x => x.Enabled).Select(x => x.OutdoorUnit).Distinct().ToList();
             for (int i = 0; i < ouIndexes.Count; i++)
             {
@@ -2442,7 +2442,7 @@ namespace QuameTix.Projects
                 }
                 else
                 {
-                    CreateOUSignals(ouIndexes[i], 8);
+                    CreateOUSignals(ouIndexes[i], GLOBAL_SIGNALS_COUNT);
                 }
             }
         }
