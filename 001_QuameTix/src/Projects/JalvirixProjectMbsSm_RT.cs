@@ -1990,7 +1990,7 @@ namespace QuameTix.Projects
 
             // S_ACN_MBS_SM_OBJECT_REGISTER
 
-            CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_ON, opIdx++, 16, 0, 255, MbsReadWrite.READWRITE, true, true, idxSlave, 4);
+            CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_ON, opIdx++, 16, 0, 255, MbsReadWrite.READWRITE, true, true, idxSlave, 1);
             CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_OFF, opIdx++, 16, 0, 255, MbsReadWrite.READWRITE, true, true, idxSlave, 0);
             CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_MODE_AUTO, opIdx++, 16, 0, 255, MbsReadWrite.READWRITE, true, true, idxSlave, 0);
             CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_MODE_HEAT, opIdx++, 16, 0, 255, MbsReadWrite.READWRITE, true, true, idxSlave, 1);
@@ -2564,8 +2564,8 @@ namespace QuameTix.Projects
             if (removeUnit)
             {
                 // The new OU's signals go right after the last signal of any OU with a lower index
-                // than the old one, which keeps the OU block ordered.
-                List<SMObject> ouObjects = mExternal.SmObjects.Where(x => x.UnitID == -1 && x.OUid != -1 && x.OUid < oldOUIndex).ToList();
+                // than the new one, which keeps the OU block ordered.
+                List<SMObject> ouObjects = mExternal.SmObjects.Where(x => x.UnitID == -1 && x.OUid != -1 && x.OUid < newOUIndex).ToList();
 
                 if (ouObjects.Count > 0)
                 {
@@ -2641,7 +2641,7 @@ namespace QuameTix.Projects
             {
 
                 // OU blocks are inserted after the last signal of an OU with a lower index. The
-                // first block falls back to ConfigID 8.
+                // first block goes right after the broadcast block.
                 List<SMObject> ouObjects = mExternal.SmObjects.Where(x => x.UnitID == -1 && x.OUid != -1 && x.OUid < ouIndexes[i]).ToList();
 
                 if (ouObjects.Count > 0)
@@ -2652,7 +2652,7 @@ namespace QuameTix.Projects
                 }
                 else
                 {
-                    CreateOUSignals(ouIndexes[i], 8);
+                    CreateOUSignals(ouIndexes[i], GLOBAL_SIGNALS_COUNT);
                 }
             }
         }
