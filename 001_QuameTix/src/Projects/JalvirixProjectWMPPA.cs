@@ -738,12 +738,12 @@ namespace QuameTix.Projects
         }
         public override void ParseChangeOfValue(string line, ref int id, ref double value, int idProtocol, ref int optParam, ref string stringValue)
         {
-            // Trailing line endings are stripped; the second check removes two more characters,
+            // Trailing line endings are stripped; the second check removes one more character,
             // handling a CR LF pair.
             if (line.EndsWith("\n") || line.EndsWith("\r"))
                 line = line.Substring(0, line.Length - 1);
             if (line.EndsWith("\n") || line.EndsWith("\r"))
-                line = line.Substring(0, line.Length - 2);
+                line = line.Substring(0, line.Length - 1);
 
             try
             {
