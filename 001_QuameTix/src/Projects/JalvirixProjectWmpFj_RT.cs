@@ -785,9 +785,9 @@ namespace QuameTix.Projects
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                     line = line.Substring(0, line.Length - 1);
                 // Runs only when a second terminator is left after the first strip, as with a CRLF
-                // ending. It then cuts two more characters, not one.
+                // ending. It then cuts that one remaining character.
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
 
                 // A line starting with "0" goes to the internal protocol parser. Every other line
                 // is parsed as an external protocol value.
