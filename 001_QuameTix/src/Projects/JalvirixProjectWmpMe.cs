@@ -855,10 +855,10 @@ namespace QuameTix.Projects
         {
             try
             {
-                // Strips a single trailing line-end character. The second check then removes two
-                // more characters if another line-end character is still at the end.
+                // Strips a single trailing line-end character. The second check then removes one
+                // more character if another line-end character is still at the end.
                 if (line.EndsWith("\n") || line.EndsWith("\r")) line = line.Substring(0, line.Length - 1);
-                if (line.EndsWith("\n") || line.EndsWith("\r")) line = line.Substring(0, line.Length - 2);
+                if (line.EndsWith("\n") || line.EndsWith("\r")) line = line.Substring(0, line.Length - 1);
 
                 // Lines that start with "0" belong to the internal protocol, and all other lines
                 // go to the external one. On failure id and value are both set to -1.
@@ -1160,6 +1160,7 @@ namespace QuameTix.Projects
                 DeleteObject(o.ConfigID);
             }
 
+            CreateControllerSignals(meG50, selectedController == 0 ? 0 : mExternal.MeObjects.Count);
             for (int group = 0; group < mExternal.G50List[selectedController].Groups.Count; group++)
             {
                 if (mExternal.G50List[selectedController].Groups[group].Enabled)
@@ -1752,6 +1753,7 @@ namespace QuameTix.Projects
                         DeleteObject(m50Object.ConfigID);
                     }
 
+                    CreateControllerSignals(mExternal.G50List[i], i == 0 ? 0 : mExternal.MeObjects.Count);
                     for (int group = 0; group < mExternal.G50List[i].Groups.Count; group++)
                     {
                         if (mExternal.G50List[i].Groups[group].Enabled)
