@@ -1084,6 +1084,7 @@ namespace QuameTix.Projects
                 DeleteObject(element.ConfigID);
             }
 
+            CreateControllerSignals(aux50, selectedController == 0 ? 0 : mExternal.MeObjects.Count);
             for (int i = 0; i < mExternal.G50List[selectedController].Groups.Count; i++)
             {
                 if (mExternal.G50List[selectedController].Groups[i].Enabled)
@@ -1492,7 +1493,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < mInternal.ColumnsCount + mExternal.ColumnsCount)
             {
-                res = mExternal.CheckColumnMultiselect(columnIndex);
+                res = mExternal.CheckColumnMultiselect(columnIndex - mInternal.ColumnsCount);
             }
 
             return res;
@@ -1626,6 +1627,7 @@ namespace QuameTix.Projects
                         DeleteObject(element.ConfigID);
                     }
 
+                    CreateControllerSignals(mExternal.G50List[i], i == 0 ? 0 : mExternal.MeObjects.Count);
                     for (int j = 0; j < mExternal.G50List[i].Groups.Count; j++)
                     {
                         if (mExternal.G50List[i].Groups[j].Enabled)
