@@ -354,6 +354,11 @@ namespace QuameTix.Protocols.AHU
             int type = (initialValue & 0x00E000) >> 13;
             int signalIndex = initialValue & 0x000FFF;
             PAAHUObject pAAHUObject = EnabledPaAhuObjects.Find(x => (int)x.Type == type && x.SignalIndex == signalIndex);
+            if (pAAHUObject == null)
+            {
+                id = -1;
+                return;
+            }
             id = pAAHUObject.ConfigID;
             // A value of "f" is reported as 0xFF rather than parsed as a number.
             if (sp[1] == "f")
