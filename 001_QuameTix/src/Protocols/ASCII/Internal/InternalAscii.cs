@@ -548,13 +548,18 @@ namespace QuameTix.Protocols.ASCII.Internal
             }
         }
         /// <summary>
-        /// Unlike the KNX import, a blank line is not checked here, so it would fail on fields[4].
+        /// As in the KNX import, the first blank line ends the list.
         /// </summary>
         private void ParseObjectsFromBACProject(string signalsFile)
         {
             string[] allLines = System.IO.File.ReadAllLines(signalsFile, Encoding.Default);
             for (int i = 4; i < allLines.Length; i++)
             {
+                //String.NullOrEmpty fails due to '\t'
+                if (String.IsNullOrEmpty(allLines[i].Replace('\t', '\0').Trim()))
+                {
+                    break;
+                }
                 string[] fields = allLines[i].Split('\t');
                 string description = fields[4];
                 string ascIndex = fields[6];
