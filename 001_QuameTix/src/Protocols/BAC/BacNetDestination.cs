@@ -290,8 +290,8 @@ namespace QuameTix.Protocols.BAC
             //MAC Address Length (1 byte)
             auxArray = new byte[1];
             Buffer.BlockCopy(rawContent, offset + 22, auxArray, 0, 1);
-            // The declared MAC length is clamped to the bytes remaining from offset + 22 onward.
-            int macLength = Math.Min((int)auxArray[0], rawContent.Length - (offset + 22));
+            // The declared MAC length is clamped to the bytes remaining from offset + 23 onward.
+            int macLength = Math.Min((int)auxArray[0], rawContent.Length - (offset + 23));
 
             //DEVICE
             if (RecipientType == BacRecipientType.DEVICE)
@@ -307,9 +307,8 @@ namespace QuameTix.Protocols.BAC
 
             //MAC Address (6 bytes max)
             auxArray = new byte[macLength];
-            // Copying starts at offset + 22, the MAC length byte itself, so the copied array
-            // begins with that length byte rather than the first MAC byte.
-            Buffer.BlockCopy(rawContent, offset + 22, auxArray, 0, macLength);
+            // Copying starts at offset + 23, the first MAC byte after the length byte.
+            Buffer.BlockCopy(rawContent, offset + 23, auxArray, 0, macLength);
 
             if (RecipientType == BacRecipientType.ADDRESS_MSTP)
             {
@@ -367,11 +366,11 @@ namespace QuameTix.Protocols.BAC
             bacObj.AppendChild(elm);
 
             elm = xDoc.CreateElement("FromTime");
-            elm.InnerText = FromTime.ToString("dd/MM/yyyy HH:mm:ss");
+            elm.InnerText = FromTime.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
             bacObj.AppendChild(elm);
 
             elm = xDoc.CreateElement("ToTime");
-            elm.InnerText = ToTime.ToString("dd/MM/yyyy HH:mm:ss");
+            elm.InnerText = ToTime.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
             bacObj.AppendChild(elm);
 
             elm = xDoc.CreateElement("RecipientID");
