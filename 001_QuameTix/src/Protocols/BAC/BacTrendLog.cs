@@ -117,12 +117,12 @@ namespace QuameTix.Protocols.BAC
             xNodeBacObject1.AppendChild(xNodeTrend);
             xNodeTrend = xDoc.CreateElement("StartDateTime");
             // Written day-first with '/' and a 24-hour clock, one of the formats the constructor
-            // accepts. With no culture given, the current culture's date separator replaces '/',
-            // so a '.' or '/' separator round-trips and any other separator does not.
-            xNodeTrend.InnerText = this.StartTime.ToString("dd/MM/yyyy HH:mm:ss");
+            // accepts. The invariant culture keeps the '/' separator and the Gregorian calendar,
+            // so the value round-trips whatever the current culture is.
+            xNodeTrend.InnerText = this.StartTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             xNodeBacObject1.AppendChild(xNodeTrend);
             xNodeTrend = xDoc.CreateElement("StopDateTime");
-            xNodeTrend.InnerText = this.StopTime.ToString("dd/MM/yyyy HH:mm:ss");
+            xNodeTrend.InnerText = this.StopTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             xNodeBacObject1.AppendChild(xNodeTrend);
             xNodeTrend = xDoc.CreateElement("StopFull");
             xNodeTrend.InnerText = this.StopWhenFull.ToString();
