@@ -150,6 +150,7 @@ namespace QuameTix.Protocols.BAC.External
                 {
                     #region Scan device evaluation
 
+                    bool ipScanReplyPending = _startingScan;
                     if (_startingScan && line.Contains(_prefix + ":CMD:OK"))
                     {
                         _isScanning = true;
@@ -179,12 +180,12 @@ namespace QuameTix.Protocols.BAC.External
                         _startingScan = false;
                     }
 
-                    if (_startingScanMSTP && line.Contains(_prefix + ":CMD:OK"))
+                    if (_startingScanMSTP && !ipScanReplyPending && line.Contains(_prefix + ":CMD:OK"))
                     {
                         _isScanningMSTP = true;
                         _startingScanMSTP = false;
                     }
-                    else if (_startingScanMSTP && line.Contains(_prefix + ":CMD:ERR"))
+                    else if (_startingScanMSTP && !ipScanReplyPending && line.Contains(_prefix + ":CMD:ERR"))
                     {
                         _startingScanMSTP = false;
                         _isScanningMSTP = false;
