@@ -355,10 +355,10 @@ namespace QuameTix.Protocols.BAC.External
                             configIdAssignedAux.Add(EnabledVirtualBacObjects[j].ConfigID);
                         }
                     }
-                    // newDev.Index is compared with the already-remapped DeviceIndex values. The
-                    // error object is therefore found only when the two numberings match; if none
-                    // is found, ErrExternalID stays -1 and tag 3 is left out.
-                    int virtIndex = EnabledBacObjects.FindIndex(x => x.DeviceIndex == newDev.Index && x.IsVirtual);
+                    // The new position in EnabledBacDevices is compared with the already-remapped
+                    // DeviceIndex values; if no error object is found, ErrExternalID stays -1 and
+                    // tag 3 is left out.
+                    int virtIndex = EnabledBacObjects.FindIndex(x => x.DeviceIndex == EnabledBacDevices.Count - 1 && x.IsVirtual);
                     if (virtIndex != -1)
                     {
                         newDev.ErrExternalID = EnabledBacObjects[virtIndex].ExternalID;
