@@ -354,7 +354,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 // The length includes one terminator byte. It is computed from the full
                 // description, before truncation, and is capped at
                 // MAX_BACNAME_DESCRIPTION_EXTENDED.
-                int allLength = Encoding.UTF8.GetByteCount(bacObject.Description) + 1;
+                int allLength = Encoding.UTF8.GetByteCount(bacObject.Description ?? "") + 1;
                 if (allLength > MAX_BACNAME_DESCRIPTION_EXTENDED)
                 {
                     allLength = MAX_BACNAME_DESCRIPTION_EXTENDED;
