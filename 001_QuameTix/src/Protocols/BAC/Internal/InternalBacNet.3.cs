@@ -225,7 +225,7 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary>
         private void PopulateTimeValueArrayXBL(List<BacTimeValue> timeValueList, byte[] specArray, int offset, int type)
         {
-            List<BacTimeValue> specSortedList = new List<BacTimeValue>(timeValueList.OrderBy(x => x.StartHour));
+            List<BacTimeValue> specSortedList = new List<BacTimeValue>(timeValueList.OrderBy(x => x.StartHour).ThenBy(x => x.StartMinute));
             int auxExtra = 0;
             for (int j = 0; j < specSortedList.Count; j++)
             {
@@ -270,6 +270,11 @@ namespace QuameTix.Protocols.BAC.Internal
                         // entry.
                         auxExtra += 2;
                     }
+                }
+                else
+                {
+                    // only the start entry was written
+                    auxExtra++;
                 }
             }
 
