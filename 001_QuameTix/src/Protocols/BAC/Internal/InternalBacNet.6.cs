@@ -494,13 +494,13 @@ namespace QuameTix.Protocols.BAC.Internal
                 int functionNumber = Convert.ToInt32(line[1]);
 
                 // Check for invalid nodes
-                if (functionNumber - 1 >= tcpNodes.Count)
+                if (tcpNodes != null && functionNumber - 1 >= tcpNodes.Count)
                 {
                     errorSignalToProcess = true;
                 }
                 int nodeId = -1;
                 // A node id that is not numeric also marks the row as an error signal.
-                if (!Int32.TryParse(line[2], out nodeId) || (functionNumber - 1) >= tcpNodes.Count)
+                if (!Int32.TryParse(line[2], out nodeId) || (tcpNodes != null && (functionNumber - 1) >= tcpNodes.Count))
                 {
                     errorSignalToProcess = true;
                 }
