@@ -120,9 +120,8 @@ namespace QuameTix.Protocols.BAC.Internal
                         // the NC column; any other cell in the selection cancels the edit and
                         // leaves everything unchanged.
                         if (selectedCell.ColumnIndex != COL_NC) { return; } //If the column doesn't match, all selected objects are not the same type
-                        // Every entry added here is the same object at cfgId, not the object in
-                        // each selected cell's row.
-                        PMselection.Add(BacObjects[cfgId]);
+                        // Each entry added here is the object in the selected cell's row.
+                        PMselection.Add(BacObjects[Convert.ToInt32(((DataGridView)thisButton.Parent.Parent).Rows[selectedCell.RowIndex].Cells[0].Value.ToString()) - 1]);
                     }
                     foreach (BACNetSrvObject bacObject in PMselection)
                     {
@@ -146,7 +145,7 @@ namespace QuameTix.Protocols.BAC.Internal
                             for (int i = 0; i < PMselection.Count; i++)
                             {
                                 int pmIndex = PMselection[i].ConfigID;
-                                BacObjects[pmIndex].NcConfig = form.ModifiedObject.NcConfig;
+                                BacObjects[pmIndex].NcConfig = new NotificationClassConfig(form.ModifiedObject.NcConfig);
                             }
 
                             // -1 from the dialog means no notification class and is shown as "-",
@@ -426,10 +425,10 @@ namespace QuameTix.Protocols.BAC.Internal
             {
                 // Deleted state-text rows shift the later ones up, so a link past a deleted row
                 // moves down by one per deleted row below it, while a link to a deleted row
-                // becomes -1 (none). Example: deleting rows {1, 3} turns index 4 into 2, index 2
-                // into 1, index 0 stays 0, and 3 becomes -1. The result is only right if
-                // rowsDeleted is in ascending order and holds indexes from before the deletion,
-                // because each comparison uses the already-shifted value.
+                // becomes -1 (none). rowsDeleted holds each row's position at the moment it was
+                // deleted, in the order deleted, so each comparison uses the value already
+                // shifted by the earlier deletions. Example: deleting row 1 and then row 3 (the
+                // old row 4) turns index 5 into 3, index 3 into 2, and 4 becomes -1.
                 if (lutIndex == -1 || lutIndex == rowsDeleted[i])
                 {
                     return -1;
