@@ -349,18 +349,23 @@ namespace QuameTix.Protocols.BAC.Internal
 
             for(int i = 0; i < allObjectDataArray.Items.Count();i++)
             {
-                // The first 4 bytes of the ID node are reversed before BitConverter reads them,
-                // because that read uses the machine's little-endian order while the reversed
-                // bytes come from a big-endian value.
-                byte[] intArray = new byte[4];
-                Buffer.BlockCopy(JalvirixXBL.FindNodeByTag(allObjectDataArray,i,1).rawContent, 0, intArray, 0, 4);
-                Array.Reverse(intArray);
-                BacnetType type = JalvirixBACnet.GetBACnetTypeFromObjectID(BitConverter.ToInt32(intArray, 0));
-
                 if (!JalvirixXBL.CheckArrayByTag(allObjectDataArray,i,1))
                 {//Node ID
                     return false;
                 }
+                var idContent = JalvirixXBL.FindNodeByTag(allObjectDataArray,i,1).rawContent;
+                if (idContent == null || idContent.Length < 4)
+                {
+                    return false;
+                }
+                // The first 4 bytes of the ID node are reversed before BitConverter reads them,
+                // because that read uses the machine's little-endian order while the reversed
+                // bytes come from a big-endian value.
+                byte[] intArray = new byte[4];
+                Buffer.BlockCopy(idContent, 0, intArray, 0, 4);
+                Array.Reverse(intArray);
+                BacnetType type = JalvirixBACnet.GetBACnetTypeFromObjectID(BitConverter.ToInt32(intArray, 0));
+
                 if (!JalvirixXBL.CheckArrayByTag(allObjectDataArray, i, 2))
                 {//Node Description
                     return false;
