@@ -1300,7 +1300,7 @@ namespace QuameTix.Protocols.BAC.Internal
                             // If someone is trying to do this, something is wrong. Send them back.
                             return;
                         }
-                        auxList.Add(BacObjects[selectedCell.RowIndex]);
+                        auxList.Add(BacObjects[Convert.ToInt32(selectedCell.OwningRow.Cells[0].Value.ToString()) - 1]);
                     }
                     foreach (BACNetSrvObject o2 in auxList)
                     {
@@ -1323,7 +1323,7 @@ namespace QuameTix.Protocols.BAC.Internal
                                 // Writes via ConfigID as a list index, which assumes ConfigID
                                 // equals position, as kept by ReorderIdxConfigs.
                                 int idx = auxList[j].ConfigID;
-                                BacObjects[idx].NcConfig = ncSelection.ModifiedObject.NcConfig;
+                                BacObjects[idx].NcConfig = new NotificationClassConfig(ncSelection.ModifiedObject.NcConfig);
                             }
                             if (ncSelection.ModifiedObject.NcConfig.NotificationIndex == -1)
                             {
