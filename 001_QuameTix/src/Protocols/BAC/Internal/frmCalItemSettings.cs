@@ -193,7 +193,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // Only the copy is sorted, so the validation never reorders _timeValues or the list
             // box; a selected index still points at the same entry after a failed or passed check.
             var tempTimeValues = new List<BacTimeValue>((_timeValues.ToList())); //Copy all items from original BacTimeValues list.
-            tempTimeValues = ((tempTimeValues.OrderBy(x => x.StartHour))).ToList(); //Order the copied list.
+            tempTimeValues = ((tempTimeValues.OrderBy(x => x.StartHour).ThenBy(x => x.StartMinute))).ToList(); //Order the copied list.
 
             for (var i = 0; i < tempTimeValues.Count; i++) //For each time value.
             {
@@ -210,9 +210,8 @@ namespace QuameTix.Protocols.BAC.Internal
 
                 if (i + 1 < tempTimeValues.Count)
                 {
-                    // Neighbours are compared after sorting by StartHour alone, so entries sharing
-                    // a start hour keep their list order. Example: 10:30-11:00 listed before
-                    // 10:00-10:20 gives 11 > 10 and is reported as an overlap.
+                    // Neighbours are compared after sorting by StartHour and then StartMinute, so
+                    // 10:00-10:20 is checked before 10:30-11:00 whatever their list order.
                     if (tempTimeValues[i].FinishHour > tempTimeValues[i + 1].StartHour)
                     {
                         MetroFramework.MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorTimeValue2, "",
@@ -440,6 +439,9 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary>
         private void lb_timeValues_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (lb_timeValues.SelectedIndex == -1)
+                return;
+
             if (needSaveTV)
                 SaveTimeValue(currentSelectedTV);
 
@@ -494,9 +496,9 @@ namespace QuameTix.Protocols.BAC.Internal
                 newTimeValue.FinishSecond = 59;
             }
 
-            // The value is parsed from the box text with the invariant culture, so a comma decimal
-            // separator in the text would not parse as intended.
-            newTimeValue.Value = Convert.ToSingle(nb_value.Text, CultureInfo.InvariantCulture);
+            // The value is parsed from the box text with the current culture, which is the one
+            // the box uses to display it.
+            newTimeValue.Value = Convert.ToSingle(nb_value.Text, CultureInfo.CurrentCulture);
 
             _timeValues[selectedTV] = newTimeValue;
         }
@@ -545,7 +547,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         private void nb_value_Validating(object sender, CancelEventArgs e)
         {
-            // valueType 1 is binary, so only 0 or 1 is accepted. For case 3 only zero is rejected,
+            // valueType 1 is binary, so only 0 or 1 is accepted. For multistate (2) only zero is rejected,
             // and any other type accepts any value within the box range of -10000 to 10000.
             switch (valueType)
             {
@@ -561,7 +563,7 @@ namespace QuameTix.Protocols.BAC.Internal
                         e.Cancel = true;
                     }
                     break;
-                case 3:
+                case 2:
                     if (nb_value.Value == 0)
                     {
                         MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_numericValue, "",
