@@ -74,7 +74,7 @@ namespace QuameTix.Protocols.BAC.Internal
             {
                 // MultiSelect is off, so at most one row can be selected, and its grid position
                 // becomes the result.
-                SelectedIndex = dgv_stateText.SelectedRows[0].Index;
+                SelectedIndex = dgv_stateText.SelectedRows.Count > 0 ? dgv_stateText.SelectedRows[0].Index : 255;
             }
 
             this.Close();
