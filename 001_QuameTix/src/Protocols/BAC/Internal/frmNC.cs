@@ -175,8 +175,11 @@ namespace QuameTix.Protocols.BAC.Internal
             // Loading the new class raises change events on the recipient controls. Clearing the
             // flag afterwards keeps those loads from being mistaken for user edits.
             needSaveDest = false;
-            LoadNCConfiguration(lb_ncList.SelectedIndex);
-            currentSelectedNC = lb_ncList.SelectedIndex;
+            if (lb_ncList.SelectedIndex != -1)
+            {
+                LoadNCConfiguration(lb_ncList.SelectedIndex);
+                currentSelectedNC = lb_ncList.SelectedIndex;
+            }
             needSaveNC = false;
             if (lb_ncList.SelectedIndex != -1)
             {
@@ -672,7 +675,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         /// <summary>
         /// Returns false, after a message, when MAX_NC is reached. A new class gets a name and
-        /// ConfigID from the current count, the next instance from JalvirixBACnet, priorities of
+        /// ConfigID from the next unused number, the next instance from JalvirixBACnet, priorities of
         /// 140 each and no recipients.
         /// </summary>
         private bool CreateNotificationClass()
@@ -684,10 +687,12 @@ namespace QuameTix.Protocols.BAC.Internal
                 return false;
             }
 
+            var newId = NcList.Count == 0 ? 0 : NcList.Max(n => n.ConfigID) + 1;
+            while (NcList.Any(n => n.Name == "Notification_Class_" + newId)) { newId++; }
             var nc = new NotificationClassObject
             {
-                Name = "Notification_Class_" + NcList.Count,
-                ConfigID = NcList.Count,
+                Name = "Notification_Class_" + newId,
+                ConfigID = newId,
                 AckRequired = 0
 
             };
@@ -1078,7 +1083,7 @@ namespace QuameTix.Protocols.BAC.Internal
             SaveCurrentNCSelection(currentSelectedNC);
             if (needSaveDest)
             {
-                LoadDestinationConfiguration(lb_destContained.SelectedIndex);
+                SaveCurrentDestSelection(currentSelectedDest);
             }
             needSaveDest = false;
             LoadNCConfiguration(lb_ncList.SelectedIndex);
@@ -1103,13 +1108,16 @@ namespace QuameTix.Protocols.BAC.Internal
             SaveCurrentDestSelection(currentSelectedDest);
             LoadDestinationConfiguration(lb_destContained.SelectedIndex);
             currentSelectedDest = lb_destContained.SelectedIndex;
+            var selectedDest = currentSelectedDest;
+            if (needSaveNC) { SaveCurrentNCSelection(currentSelectedNC); }
+            LoadNCConfiguration(lb_ncList.SelectedIndex);
             lb_destContained.Items.Clear();
             foreach (var d in NcList[currentSelectedNC].BacDestinationArray)
             {
                 lb_destContained.Items.Add(d.Name);
             }
-            lb_destContained.SelectedIndex = currentSelectedDest;
-            LoadNCConfiguration(lb_ncList.SelectedIndex);
+            needSaveDest = false;
+            lb_destContained.SelectedIndex = selectedDest;
             needSaveNC = false;
         }
 
