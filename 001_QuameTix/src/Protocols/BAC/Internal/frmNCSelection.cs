@@ -285,6 +285,12 @@ namespace QuameTix.Protocols.BAC.Internal
         private bool CheckNCConfiguration(out string checkMessage)
         {
             var bacnetType = ModifiedObject.TypeIndex;
+            if (!cb_emptyNC.Checked && cb_nc.SelectedIndex < 0)
+            {
+                checkMessage = Resources.tt_NCSel_cb_nc;
+                return false;
+            }
+
             // Only MI and MV must have at least one alarm value; other types may save an empty
             // list.
             if (bacnetType == BacnetType.MI || bacnetType == BacnetType.MV)
