@@ -124,6 +124,8 @@ namespace QuameTix.Protocols.BAC.Internal
             // edits into the newly selected log.
             if (needSaveTL)
                 saveCurrentTLSelection(selectedTLIndex);
+            if (lb_trendLogs.SelectedIndex < 0)
+                return;
             LoadTLConfiguration(lb_trendLogs.SelectedIndex);
             selectedTLIndex = lb_trendLogs.SelectedIndex;
             needSaveTL = false;
