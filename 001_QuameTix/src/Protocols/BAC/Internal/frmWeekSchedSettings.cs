@@ -104,14 +104,15 @@ namespace QuameTix.Protocols.BAC.Internal
             cb_weekDay.SelectedIndex = SelectedDay;
             l_valueType.Text = GetValueTypeFromIndex(valueType);
 
+            // Replaces the designer's ±10000 range with the range for the point type.
+            nb_value = SetNumericBoxLimits(nb_value);
+
             // Selecting the last item raises SelectedIndexChanged, which loads that entry into the
             // editors.
             if (lb_timeValues.Items.Count > 0)
                 lb_timeValues.SelectedIndex = lb_timeValues.Items.Count - 1;
 
             currentSelectedTV = lb_timeValues.SelectedIndex;
-            // Replaces the designer's ±10000 range with the range for the point type.
-            nb_value = SetNumericBoxLimits(nb_value);
         }
 
         /// <summary>
@@ -222,10 +223,10 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             // Works on a sorted copy, so validation never reorders TimeValues or the list box.
             List<BacTimeValue> fullTVList = new List<BacTimeValue>(TimeValues.ToList());
-            // Entries are ordered by start hour only. Each entry is then compared with the one
+            // Entries are ordered by start hour, then start minute. Each entry is then compared with the one
             // after it, so an end time equal to the next start passes, e.g. 8:00-12:00 followed by
             // 12:00-17:00.
-            fullTVList = fullTVList.OrderBy(x => x.StartHour).ToList();
+            fullTVList = fullTVList.OrderBy(x => x.StartHour).ThenBy(x => x.StartMinute).ToList();
 
             for (int i = 0; i < fullTVList.Count; i++)
             {                
@@ -472,8 +473,8 @@ namespace QuameTix.Protocols.BAC.Internal
                 tv.FinishMinute = 59;
                 tv.FinishSecond = 59;
             }
-            // The value is read from the box text using the invariant culture.
-            tv.Value = Convert.ToSingle(nb_value.Text, System.Globalization.CultureInfo.InvariantCulture);
+            // The value is read from the box text using the current culture.
+            tv.Value = Convert.ToSingle(nb_value.Text, System.Globalization.CultureInfo.CurrentCulture);
             TimeValues[selectedTimeValue] = tv;
         }
 
