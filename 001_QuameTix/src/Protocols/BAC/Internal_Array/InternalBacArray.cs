@@ -796,10 +796,10 @@ namespace QuameTix.Protocols.BAC.Internal_Array
             aux.SetAttribute("Value", BacObjects[i].BacUnits.Index.ToString());
             node.AppendChild(aux);
             aux = xDoc.CreateElement("COV");
-            aux.InnerText = BacObjects[i].Cov.ToString();
+            aux.InnerText = BacObjects[i].Cov.ToString(CultureInfo.InvariantCulture);
             node.AppendChild(aux);
             aux = xDoc.CreateElement("Relinquish");
-            aux.InnerText = BacObjects[i].RelinquishDefault.ToString();
+            aux.InnerText = BacObjects[i].RelinquishDefault.ToString(CultureInfo.InvariantCulture);
             node.AppendChild(aux);
             aux = xDoc.CreateElement("NumOfStates");
             aux.InnerText = BacObjects[i].StatesCount.ToString();
