@@ -31,7 +31,9 @@ namespace QuameTix.Protocols.DALI.External
         private void b_save_Click(object sender, EventArgs e)
         {
             // List position becomes the enum value, so the item order must match DALIDimmingCurve.
-            // With no item chosen, -1 is cast as it is.
+            // With no item chosen, nothing is stored and the dialog stays open.
+            if (this.cb_newDimmingCurve.SelectedIndex < 0)
+                return;
             this.NewDimmingCurve = (DALIDimmingCurve)this.cb_newDimmingCurve.SelectedIndex;
             this.DialogResult = DialogResult.OK;
             this.Close();
