@@ -1772,10 +1772,10 @@ namespace QuameTix.Protocols.DALI.External
                         {
                             int areaIndex = _areas.FindIndex(x => x.Id == nodeSelected.Id);
                             DaliArea areaSel = _areas.Find(x => x.Id == nodeSelected.Id);
-                            // Instances on this room's channel are released. Those that pointed
-                            // past the removed room move down by one, so that AreaIndex keeps
-                            // matching positions in _areas after RemoveAt.
-                            foreach (DaliInputDevice inputDev in _ports[areaSel.PortIndex].InputDeviceList)
+                            // Instances on every channel that belong to this room are released.
+                            // Those that pointed past the removed room move down by one, so that
+                            // AreaIndex keeps matching positions in _areas after RemoveAt.
+                            foreach (DaliInputDevice inputDev in _ports.SelectMany(p => p.InputDeviceList))
                             {
                                 foreach (DaliInstance instance in inputDev.Instances)
                                 {
@@ -1811,7 +1811,7 @@ namespace QuameTix.Protocols.DALI.External
                                     if (!_nodes[NODE_PORT].ExistNodeByTag(_areas[i].Id))
                                     {
                                         DaliArea area = _areas[i];
-                                        foreach (DaliInputDevice inputDev in _ports[area.PortIndex].InputDeviceList)
+                                        foreach (DaliInputDevice inputDev in _ports.SelectMany(p => p.InputDeviceList))
                                         {
                                             foreach (DaliInstance instance in inputDev.Instances)
                                             {
@@ -1826,6 +1826,7 @@ namespace QuameTix.Protocols.DALI.External
                                             }
                                         }
                                         _areas.RemoveAt(i); 
+                                        _areas.Where(x => x.Index > i).ToList().ForEach(y => y.Index--);
                                     }
                                 }
                             }
