@@ -1055,6 +1055,7 @@ namespace QuameTix.Protocols.DALI.External
                         if (inst.PushConfig.RepeatTime != (int)nb_dimmerTime.Value)
                         {
                             inst.PushConfig.RepeatTime = (int)nb_dimmerTime.Value;
+                            inst.ModifiedToSend = true;
                         }
                     }
                     break;
@@ -1755,7 +1756,7 @@ namespace QuameTix.Protocols.DALI.External
             switch (selectedNode.Level)
             {
                 case 0: //Input Device 
-                    ID = selectedNode.Index;
+                    ID = (InputDeviceIdx != -1 && InstanceIdx != -1) ? InputDeviceIdx : selectedNode.Index;
                     if (clicked && !AutoCheckNode)
                     {
                         bool checkAll = tv_inputDevices.GetChecked(selectedNode) == TriStateTreeView.CheckState.Checked;
