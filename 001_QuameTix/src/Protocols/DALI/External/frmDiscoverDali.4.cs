@@ -195,13 +195,13 @@ namespace QuameTix.Protocols.DALI.External
                     // A Yes answer clears the linked input devices here, so
                     // LinkMultipleInstancesSelection only ever appends to what is left.
                     case DialogResult.Yes:
-                        _portList[_selectedPort].InputDeviceList.Clear();
-                        _needInitializeSignals = true;
                         if (scannedInstancesCount > MAX_INPUT_DEVICE_UNITS)
                         {
                             MetroMessageBox.Show(this, string.Format(Resources.msg_cms_maxInstances, MAX_INPUT_DEVICE_UNITS.ToString()), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             return false;
                         }
+                        _portList[_selectedPort].InputDeviceList.Clear();
+                        _needInitializeSignals = true;
                         break;
 
                     case DialogResult.No:
@@ -342,7 +342,6 @@ namespace QuameTix.Protocols.DALI.External
         /// </summary>
         private void LinkMultipleInstancesSelection()
         {
-            int initalCount = GetInstancesCount(_portList[_selectedPort].InputDeviceList);
             List<DaliScannedInstance> scannedInstancesSelected = new List<DaliScannedInstance>();
             foreach (DataGridViewRow scannedRow in dgv_scanList.SelectedRows)
             {
@@ -355,6 +354,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             // Copies are sorted so the port's lists never hold references to the scanned entries.
             scannedInstancesSelected = scannedInstancesSelected.OrderBy(x => x.InstanceNumber).ThenBy(x => x.ShortAddress).ToList();
+            List<KeyValuePair<int, int>> addedInstances = new List<KeyValuePair<int, int>>();
             foreach (var scannedInstance in scannedInstancesSelected)
             {
                 if (!_portList[_selectedPort].InputDeviceList.Any(x => x.ShortAddress == scannedInstance.ShortAddress)) //Input Device not exists, creates default
@@ -370,6 +370,7 @@ namespace QuameTix.Protocols.DALI.External
                 instance.Type = scannedInstance.Type;
                 instance.Resolution = scannedInstance.Resolution;
                 inputDevice.Instances.Add(instance);
+                addedInstances.Add(new KeyValuePair<int, int>(_portList[_selectedPort].InputDeviceList.IndexOf(inputDevice), inputDevice.Instances.Count - 1));
             }
             UpdateTables();
 
@@ -383,15 +384,13 @@ namespace QuameTix.Protocols.DALI.External
                     {
                         EnableAllForScanning(false, true, true);
                         _isSetGetConfig = true;
-                        // Reads the short address from cell 1 and the instance number from cell 2
-                        // of each grid row, starting at the instance count taken before linking.
-                        // Only the last row passes true.
-                        for (int j = initalCount; j < dgv_inputDevList.Rows.Count; j++)
+                        // Reads the device position and instance position of each instance added
+                        // by this call. Only the last one passes true.
+                        for (int j = 0; j < addedInstances.Count; j++)
                         {
-                            DataGridViewRow row = dgv_inputDevList.Rows[j];
-                            int saInputDevice = Convert.ToInt32(row.Cells[1].Value);
-                            int instanceNumber = Convert.ToInt32(row.Cells[2].Value);
-                            if (j == dgv_inputDevList.Rows.Count - 1) //Last
+                            int saInputDevice = addedInstances[j].Key;
+                            int instanceNumber = addedInstances[j].Value;
+                            if (j == addedInstances.Count - 1) //Last
                             {
                                 PerformGetInstConfig(saInputDevice, instanceNumber, true);
                             }
