@@ -162,7 +162,13 @@ namespace QuameTix.Protocols.DALI.External
                     instanceToWink = 0;
                     _isSetSAInst = true;
                     revertAddressWink = true;
-                    PerformSetInstanceAddress(selectedIndex, nextInstAddress);
+                    if (!PerformSetInstanceAddress(selectedIndex, nextInstAddress))
+                    {
+                        _isSetSAInst = false;
+                        revertAddressWink = false;
+                        EnableAllForScanning(true, true, true);
+                        return;
+                    }
                 }
                 else
                 {
