@@ -100,7 +100,7 @@ namespace QuameTix.Protocols.DALI.External
             {
                 MetroFramework.MetroMessageBox.Show(this,
                     string.Format(QuameTix.Properties.Resources.message_errorGetECGCfg,
-                        _portList[_selectedPort].EcgList[ecgIndex].Description)
+                        ecgIndex)
                     , "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
@@ -470,12 +470,12 @@ namespace QuameTix.Protocols.DALI.External
 
             var i = e.Row.Index;
 
-            if (_portList[_selectedPort].EcgList.Count <= i)
+            if (GetInstancesCount(_portList[_selectedPort].InputDeviceList) <= i)
             {
                 return;
             }
 
-            if (dgv_ecgList.SelectedRows.Count == 1)
+            if (dgv_inputDevList.SelectedRows.Count == 1)
             {
                 SetControlProperties(b_linkInstance, true, true);
             }
