@@ -213,6 +213,15 @@ namespace QuameTix.Protocols.DALI.External
                 }
             }
 
+            foreach (Control ctrl in this.p_scenes.Controls)
+            {
+                int column = this.p_scenes.GetColumn(ctrl);
+                if (column > columnIndex)
+                {
+                    this.p_scenes.SetColumn(ctrl, column - 1);
+                }
+            }
+
             // The remaining columns get equal percentages; after both removals, two columns get
             // 50% each.
             this.p_scenes.ColumnStyles.RemoveAt(columnIndex);
