@@ -395,6 +395,7 @@ namespace QuameTix.Protocols.DALI.External
                 case DaliTypeEcg.FLUORESCENT:
                     p_emergLights.Visible = false;
                     p_ledModules.Visible = false;
+                    p_fluorescent.Visible = true;
                     p_ecgColour.Visible = false;
                     p_colorType.Visible = false;
                     break;
