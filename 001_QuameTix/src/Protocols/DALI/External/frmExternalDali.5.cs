@@ -176,6 +176,10 @@ namespace QuameTix.Protocols.DALI.External
 
                     ModifyPort(_portList[portIndex], new MyEventArgs(portIndex));
                 }
+                else
+                {
+                    rb_managedByBMS.Checked = true;
+                }
             }
         }
 
@@ -463,7 +467,9 @@ namespace QuameTix.Protocols.DALI.External
         /// <param name="_id">ECG id</param> 
         private void CheckAdditionalTypes(int portId, int _id)
         {
-            // AdditionalTypes is not checked for null here, unlike in SetAdditionalTypesText.
+            // A null AdditionalTypes list shows no extra panels, as in SetAdditionalTypesText.
+            if (_portList[portId].EcgList[_id].AdditionalTypes == null)
+                return;
             foreach (KeyValuePair<int, bool> type in _portList[portId].EcgList[_id].AdditionalTypes)
             {
                 if (type.Value)
