@@ -320,9 +320,9 @@ namespace QuameTix.Protocols.DALI.External
                 // Get the type of ECG selected in combo box. Make the conversion as the selected index depends on the instanciated variables
                 int typeIndex = JalvirixDali.GetIndexFromEcgType(_portList[portIndex].EcgList[nodeIndex].Type, EnableRtFeatures);
 
-                // This return ends handling for all selected nodes, not only the current one.
+                // This skips only the current node; the remaining selected nodes are still handled.
                 if (cb_ecgType.SelectedIndex == typeIndex) // If the selected type is not changed, avoid more work done
-                    return;
+                    continue;
 
                 bool sendToBms = SaveECGInformation(portIndex, nodeIndex, (Control)sender);
 
@@ -481,7 +481,8 @@ namespace QuameTix.Protocols.DALI.External
 
             // Deletion only runs when every selected node is a level 2 device node under the same
             // parent; a mixed or multi-category selection is silently ignored.
-            if (selectedNodes.Any(x => x.Level != 2) || selectedNodes.Select(x => x.Parent.Index).Distinct().ToList().Count > 1)
+            if (selectedNodes.Any(x => x.Level != 2) || selectedNodes.Select(x => x.Parent.Index).Distinct().ToList().Count > 1
+                || selectedNodes.Select(x => x.Parent.Parent.Index).Distinct().ToList().Count > 1)
                 return;
 
             int portIndex = selectedNodes[0].Parent.Parent.Index;
@@ -527,7 +528,8 @@ namespace QuameTix.Protocols.DALI.External
                 if (selectedNodes.Count == 0)
                     return;
 
-                if (selectedNodes.Any(x => x.Level != 2) || selectedNodes.Select(x => x.Parent.Index).Distinct().ToList().Count > 1)
+                if (selectedNodes.Any(x => x.Level != 2) || selectedNodes.Select(x => x.Parent.Index).Distinct().ToList().Count > 1
+                    || selectedNodes.Select(x => x.Parent.Parent.Index).Distinct().ToList().Count > 1)
                     return;
 
                 int portIndex = selectedNodes[0].Parent.Parent.Index;
