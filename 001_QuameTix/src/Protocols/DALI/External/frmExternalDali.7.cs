@@ -38,7 +38,8 @@ namespace QuameTix.Protocols.DALI.External
                 // from two input devices, would make the single port and device index used below
                 // wrong.
                 if (deletedInstances.Any(x => x.Level != 3) ||
-                    deletedInstances.Select(x => x.Parent.Index).Distinct().ToList().Count > 1)
+                    deletedInstances.Select(x => x.Parent.Index).Distinct().ToList().Count > 1 ||
+                    deletedInstances.Select(x => x.Parent.Parent.Parent.Index).Distinct().ToList().Count > 1)
                 {
                     return;
                 }
@@ -650,12 +651,12 @@ namespace QuameTix.Protocols.DALI.External
         private void tb_instanceName_Validating(object sender, CancelEventArgs e)
         {
             // Every node in the multi-selection is checked against the name. The test inside the
-            // loop looks at SelectedNode, not at the node being checked.
+            // loop looks at the node being checked.
             if (tv_devices.SelectedNode != null && tv_devices.SelectedNode.Level == 3)
             {
                 foreach (TreeNode node in tv_devices.SelectedNodes)
                 {
-                    if (tv_devices.SelectedNode.Level == 3)
+                    if (node.Level == 3)
                     {
                         int portIndex = node.Parent.Parent.Parent.Index;
                         int deviceIndex = node.Parent.Index;
@@ -769,7 +770,7 @@ namespace QuameTix.Protocols.DALI.External
             {
                 foreach (TreeNode node in tv_devices.SelectedNodes)
                 {
-                    if (tv_devices.SelectedNode.Level == 3)
+                    if (node.Level == 3)
                     {
                         int portIdx = node.Parent.Parent.Parent.Index;
                         int deviceIdx = node.Parent.Index;
