@@ -299,11 +299,11 @@ public partial class frmExternalDali : Form
 			int index = selectedNode.Parent.Parent.Parent.Index;
 			int inputDevIdx = selectedNode.Parent.Index;
 			int instanceIdx = selectedNode.Index;
-			// Leaving the loop entirely: if the first selected instance already has the chosen
-			// type, the remaining selected instances are not updated either.
+			// An instance that already has the chosen type is skipped; the remaining selected
+			// instances are still updated.
 			if (GetInstanceTypeFromIndex(cb_instanceType.SelectedIndex) == _portList[index].InputDeviceList[inputDevIdx].Instances[instanceIdx].Type)
 			{
-				return;
+				continue;
 			}
 			bool modified = SaveInstanceInformation(index, inputDevIdx, instanceIdx, (Control)sender);
 			string instanceNodeName = _portList[index].InputDeviceList[inputDevIdx].Instances[instanceIdx].GetInstanceNodeName();
@@ -337,7 +337,7 @@ public partial class frmExternalDali : Form
 		}
 		foreach (TreeNode selectedNode in tv_devices.SelectedNodes)
 		{
-			if (tv_devices.SelectedNode.Level == 3)
+			if (selectedNode.Level == 3)
 			{
 				int index = selectedNode.Parent.Parent.Parent.Index;
 				int inputDevIdx = selectedNode.Parent.Index;
@@ -358,7 +358,7 @@ public partial class frmExternalDali : Form
 		}
 		foreach (TreeNode selectedNode in tv_devices.SelectedNodes)
 		{
-			if (tv_devices.SelectedNode.Level == 3)
+			if (selectedNode.Level == 3)
 			{
 				int index = selectedNode.Parent.Parent.Parent.Index;
 				int inputDevIdx = selectedNode.Parent.Index;
