@@ -263,9 +263,9 @@ namespace QuameTix.Protocols.DALI.Inputs
         
         internal bool SetCalibrationParamsFromRows(DataGridViewRowCollection rows, int resolution, bool isLimited)
         {
-            // The measures are cleared before parsing, so a row that fails halfway leaves only the
-            // rows read so far and returns false.
-            _measures.Clear();
+            // The rows are parsed into a separate list first, so a row that fails halfway leaves the
+            // existing measures untouched and returns false.
+            var parsedMeasures = new List<CalibrationMeasure>();
             try
             {
                 foreach (DataGridViewRow auxRow in rows)
@@ -292,8 +292,10 @@ namespace QuameTix.Protocols.DALI.Inputs
                         // entered value back before storing it. Lux is stored as entered.
                         auxMeasure.SetNonLimitedRaw(Convert.ToDecimal(auxRow.Cells[1].Value), MAX_LIMITED_RESOLUTION, resolution, isLimited);
                     }
-                    _measures.Add(auxMeasure);
+                    parsedMeasures.Add(auxMeasure);
                 }
+                _measures.Clear();
+                _measures.AddRange(parsedMeasures);
                 return true;
             }
             catch (Exception catchException)
