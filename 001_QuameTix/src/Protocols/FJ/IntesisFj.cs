@@ -574,6 +574,7 @@ namespace QuameTix.Protocols.FJ
                     case SIGNAL_IU_C_SETTEMP:
                     case SIGNAL_IU_S_SETTEMP: return 9;
                     case SIGNAL_IU_S_SPACETEMP: return 10;
+                    case SIGNAL_IU_C_RCPROHIBITION:
                     case SIGNAL_IU_S_RCPROHIBITION: return 11;
                     case SIGNAL_IU_C_THERMOSTATOFF:
                     case SIGNAL_IU_S_THERMOSTATOFF: return 12;
