@@ -201,6 +201,7 @@ namespace QuameTix.Protocols.FJ
             {
                 DialogResult = DialogResult.OK;
                 this._mComm.NewCommMessage -= new System.EventHandler(InfoReceived);
+                this._mComm.ConnectionLoss -= new System.EventHandler(CommLossConnection);
                 this.Close();
             }
             //else, show maxed AU dialog on SaveChangesMethod
@@ -234,6 +235,7 @@ namespace QuameTix.Protocols.FJ
                 DiscoveredUnits = null;
                 DialogResult = DialogResult.Cancel;
                 this._mComm.NewCommMessage -= new System.EventHandler(InfoReceived);
+                this._mComm.ConnectionLoss -= new System.EventHandler(CommLossConnection);
                 this.Close();
             }
         }
@@ -246,6 +248,7 @@ namespace QuameTix.Protocols.FJ
             }
             DiscoveredUnits = null;
             this._mComm.NewCommMessage -= new System.EventHandler(InfoReceived);
+            this._mComm.ConnectionLoss -= new System.EventHandler(CommLossConnection);
             DialogResult = DialogResult.Cancel;
             try
             {
@@ -510,11 +513,11 @@ namespace QuameTix.Protocols.FJ
             }
             //Remove in order from higher value
             toDelete = toDelete.OrderByDescending(x => x).ToList();
-            for (int i = toDelete.Count - 1; i >= 0; i--)
+            for (int i = 0; i < toDelete.Count; i++)
             {
-                DrabeTix.WriteMessage("Deleting VRF unit "+ i.ToString(), ActionKinds.Undefined, ActionTypes.Application);
+                DrabeTix.WriteMessage("Deleting VRF unit "+ toDelete[i].ToString(), ActionKinds.Undefined, ActionTypes.Application);
 
-                toDelete.RemoveAt(i);
+                DiscoveredUnits.RemoveAt(toDelete[i]);
             }
 
         }
