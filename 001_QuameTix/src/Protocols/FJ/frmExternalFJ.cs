@@ -518,11 +518,32 @@ namespace QuameTix.Protocols.FJ
 
                     if (tb_unitDescription.Text != _airUnits[index].Description)
                     {
+                        int oldRefSystem = _airUnits[index].RefrigID;
                         // The refrigerant and unit ID boxes are parsed with Convert. A non-numeric
                         // value that passed validation would throw here.
                         SaveThisDevice(index);//Solo edita la colección de dispositivos
                         ModifyUnitLegacy(_airUnits[index], new MyEventArgs(index, true));
-                        UpdateUnitTreeView(index, _airUnits[index].RefrigID);//Método para actualizar la vista del árbol de unidades de aire acondicionado
+                        if (oldRefSystem != _airUnits[index].RefrigID)
+                        {
+                            TreeNode movedNode = tv_airUnits.SelectedNode;
+                            TreeNode oldParent = movedNode.Parent;
+                            isRemoving = true;
+                            movedNode.Remove();
+                            if (oldParent.Nodes.Count == 0)
+                            {
+                                oldParent.Remove();
+                            }
+                            this.AutoCheckNode = true;
+                            DrawUnitInTreeView(_airUnits[index]);
+                            this.AutoCheckNode = false;
+                            isRemoving = false;
+                            int newRefIndex = GetRefNodeIndex(_airUnits[index].RefrigID);
+                            tv_airUnits.SelectedNode = tv_airUnits.Nodes[newRefIndex].Nodes[GetUnitTreeNodeIdx(newRefIndex, index)];
+                        }
+                        else
+                        {
+                            UpdateUnitTreeView(index, oldRefSystem);//Método para actualizar la vista del árbol de unidades de aire acondicionado
+                        }
                     }
                 }
             }
@@ -1018,9 +1039,9 @@ namespace QuameTix.Protocols.FJ
                                     if (index == -1)
                                     {
                                         // A discovered unit with no match takes the first disabled
-                                        // slot, keeping that slot's Index. If no slot is disabled,
-                                        // the unit is dropped without notice.
-                                        int localIndex = _airUnits.FindIndex(x => !x.Enabled);
+                                        // slot of the same type, keeping that slot's Index. If no
+                                        // such slot is disabled, the unit is dropped without notice.
+                                        int localIndex = _airUnits.FindIndex(x => !x.Enabled && x.IsIndoor == unit.IsIndoor);
 
                                         if (localIndex != -1)
                                         {
