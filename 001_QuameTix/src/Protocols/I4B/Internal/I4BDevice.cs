@@ -32,6 +32,9 @@ namespace QuameTix.Protocols.I4B.Internal
         {
             Index = baseObject.Index;
             Name = baseObject.Name;
+            FirstIndex = baseObject.FirstIndex;
+            LastIndex = baseObject.LastIndex;
+            IdxCommError = baseObject.IdxCommError;
             // The copy keeps the same UniqueId, so the copy and its source identify the same
             // device.
             UniqueId = baseObject.UniqueId;
