@@ -1175,15 +1175,6 @@ namespace QuameTix.Protocols.I4B.Internal
                             {
                                 continue;
                             }
-                            if (num == -1)
-                            {
-                                num = _enabledWidgets.Count;
-                                num2 = num;
-                            }
-                            else
-                            {
-                                num2++;
-                            }
                             I4BWidget item = new I4BWidget(i4BDevice.Widgets[k]);
                             bool flag2 = false;
                             for (int l = 0; l < _enabledI4BObjects.Count; l++)
@@ -1202,12 +1193,17 @@ namespace QuameTix.Protocols.I4B.Internal
                             }
                             if (flag2)
                             {
+                                if (num == -1)
+                                {
+                                    num = _enabledWidgets.Count;
+                                }
+                                num2 = _enabledWidgets.Count;
                                 _enabledWidgets.Add(item);
                             }
                         }
                         // The device copy is already in _enabledDevices, so setting these here
-                        // changes the listed instance. If no widget is enabled, both stay -1.
-                        // Example: with 3 widgets already flattened and two enabled widgets here,
+                        // changes the listed instance. If no widget is added, both stay -1.
+                        // Example: with 3 widgets already flattened and two widgets added here,
                         // FirstIndex is 3 and LastIndex is 4.
                         i4BDevice.FirstIndex = num;
                         i4BDevice.LastIndex = num2;
@@ -1246,12 +1242,14 @@ namespace QuameTix.Protocols.I4B.Internal
             // FirstIndex and LastIndex move with each device instance. They still describe
             // pre-sort widget positions until SortEnabledWidgetsArray recomputes them.
             EnabledDevices = EnabledDevices.OrderBy((I4BDevice x) => x.UniqueId).ToList();
+            var moved = new List<I4BObject>();
             for (int i = 0; i < dict.Values.Count; i++)
             {
-                foreach (I4BObject item in EnabledI4BObjects.Where((I4BObject x) => x.DevIdx == dict.ElementAt(i).Value))
+                foreach (I4BObject item in EnabledI4BObjects.Where((I4BObject x) => x.DevIdx == dict.ElementAt(i).Value && !moved.Contains(x)))
                 {
                     int devIdx = EnabledDevices.FindIndex((I4BDevice x) => x.UniqueId.ToString() == dict.ElementAt(i).Key);
                     item.DevIdx = devIdx;
+                    moved.Add(item);
                 }
             }
         }
@@ -1673,6 +1671,10 @@ namespace QuameTix.Protocols.I4B.Internal
             I4BDevice item = new I4BDevice(_devices[oldIndex]);
             _devices.RemoveAt(oldIndex);
             _devices.Insert(newIndex, item);
+            for (int i = 0; i < _devices.Count; i++)
+            {
+                _devices[i].Index = i;
+            }
             if (newIndex > oldIndex)
             {
                 List<I4BObject> list = I4BObjects.Where((I4BObject x) => x.DevIdx == oldIndex).ToList();
