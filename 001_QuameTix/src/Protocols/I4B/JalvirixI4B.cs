@@ -405,7 +405,7 @@ namespace QuameTix.Protocols.I4B
                     case Widget.I4BWidgetType.ANALOG:
                         //float16
                         if (QuameTix.JalvirixUtils.TypeUtils.CheckFloat16(value, out temporaryStoreValue, -671088.6f, 670670.94f))
-                            sendingString = IDasString + "=" + temporaryStoreValue;
+                            sendingString = IDasString + "=" + temporaryStoreValue.ToString(CultureInfo.InvariantCulture);
                         break;
 
                 }
