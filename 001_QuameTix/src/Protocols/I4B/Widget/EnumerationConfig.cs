@@ -27,7 +27,7 @@ namespace QuameTix.Protocols.I4B.Widget
         }
         internal EnumerationConfig(EnumerationConfig baseObject)
         {
-            // NoSignalTextIdx is not copied and starts at zero in the copy.
+            // NoSignalTextIdx is copied along with the items and the no-signal text.
             CopyFrom(baseObject);
         }
         internal EnumerationConfig(XmlNode xmlNode)
@@ -71,6 +71,7 @@ namespace QuameTix.Protocols.I4B.Widget
                 EnumItemList.Add(new EnumItem(item));
             }
             NoSignalText = baseObject.NoSignalText;
+            NoSignalTextIdx = baseObject.NoSignalTextIdx;
         }
 
         private List<EnumItem> ParseNumericItemListFromXML(XmlNode numericXMLNode)
