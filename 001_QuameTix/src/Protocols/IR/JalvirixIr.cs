@@ -450,7 +450,7 @@ namespace QuameTix.Protocols.IR
                             result = extID + '=' + intval.ToString();
                         break;
                     case JalvirixIr.SIG_ERRORCODE:
-                        if (QuameTix.JalvirixUtils.TypeUtils.CheckInteger(value, out intval, -16, 0))
+                        if (QuameTix.JalvirixUtils.TypeUtils.CheckInteger(value, out intval, -17, 0))
                             result = extID + '=' + intval.ToString();
                         break;
                     case JalvirixIr.SIG_AMBTEMP_S:
