@@ -581,6 +581,7 @@ namespace QuameTix.Protocols.IR.Models
                 if (firmApiResult.Items.Any(x => x.AppName == urlSlug))
                 {
                     string fwId = firmApiResult.Items.First(x => x.AppName == urlSlug).Id;
+                    fwApiModel = new FirmApiModel();
                     if (IntesisAPI.GetApiResponse(this.url_firmware_catalogue + fwId, out jsonObject, false) && fwApiModel != null)
                     {
                         if (TryParseJsonString(jsonObject, fwApiModel.GetType(), out object up, out string resultMessage))
