@@ -90,7 +90,7 @@ namespace QuameTix.Protocols.IR
             }
 
             //Humidity sensor
-            foreach (IrAcHumitySensor val in Enum.GetValues(typeof(IrAcTempRegister)))
+            foreach (IrAcHumitySensor val in Enum.GetValues(typeof(IrAcHumitySensor)))
             {
                 cb_humiditySensor.Items.Add(val.ToString().ToLower());
             }
@@ -324,7 +324,7 @@ namespace QuameTix.Protocols.IR
             IrBrand selectedBrand = cb_brandList.Items.Cast<IrBrand>().FirstOrDefault(x => x.Id == rcfConfig.SelectedBrand);
             if (selectedBrand == null)
             {
-                cb_brandList.SelectedIndex = cb_brandList.Items.Count - 1; //Selects the last one (-)
+                cb_brandList.SelectedValue = -1; //Selects the placeholder (-)
             }
             else
             {
