@@ -84,6 +84,12 @@ namespace QuameTix.Protocols.IR
             commObject.NewCommMessage += NewMessageReceived;
             JalvirixAnalytics.TrackScreen(Name);
         }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            commObject.NewCommMessage -= NewMessageReceived;
+            base.OnFormClosed(e);
+        }
         #endregion
 
         #region Events
