@@ -94,8 +94,8 @@ namespace QuameTix.Protocols.IR
         internal void InitializeCatalogue() {
             // Setting DialogResult closes the modal dialog. OK means every step of UpdateOtaServer
             // succeeded.
-            if (this.UpdateOtaServer()) this.DialogResult = DialogResult.OK;
-            else this.DialogResult = DialogResult.Cancel;
+            DialogResult result = this.UpdateOtaServer() ? DialogResult.OK : DialogResult.Cancel;
+            this.Invoke((MethodInvoker)(() => this.DialogResult = result));
         }
 
         internal void UpdateLabelStatus(string text) {
