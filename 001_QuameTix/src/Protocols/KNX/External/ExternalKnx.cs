@@ -1406,9 +1406,9 @@ namespace QuameTix.Protocols.KNX.External
 
         internal void UpdateKNXParametersFromXBL(XblNode knxXBL)
         {
-            // BitConverter reads these two bytes in host order with no reversal. When saving,
+            // BitConverter reads these two bytes in host order and they are then reversed, because
             // CreateExternalXBLNode reverses the bytes before writing.
-            PhysicalAddress = BitConverter.ToInt16(knxXBL.Items[0].rawContent, 0);
+            PhysicalAddress = XBLParser.ReverseBytes(BitConverter.ToUInt16(knxXBL.Items[0].rawContent, 0));
             // The three keys sit back to back as three four-byte UTF-8 slices of the same item, at
             // offsets 0, 4 and 8. CreateExternalXBLNode writes them in the same layout.
             Key1 = System.Text.Encoding.UTF8.GetString(knxXBL.Items[1].rawContent, 0, 4);
