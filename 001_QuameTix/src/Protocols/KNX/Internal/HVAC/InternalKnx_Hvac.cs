@@ -368,14 +368,14 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
                 String KnxDpt = JalvirixKnx.GetDPTDefaultFromEIS((V4EisValue) eis);
                 Int32 deviceIndex = Convert.ToInt32(splittedLine[1]);
                 // deviceIndex is 1-based: with 3 nodes, 1..3 are accepted.
-                if ((deviceIndex - 1) >= tcpNodes.Count)
+                if (tcpNodes != null && (deviceIndex - 1) >= tcpNodes.Count)
                 {
                     reject = true;
                 }
                 Int32 slaveIndex=-1;
-                if (Int32.TryParse(splittedLine[2], out slaveIndex) && (deviceIndex - 1) < tcpNodes.Count)
+                if (Int32.TryParse(splittedLine[2], out slaveIndex) && (tcpNodes == null || (deviceIndex - 1) < tcpNodes.Count))
                 {
-                    Int32 idxDevice = tcpNodes[deviceIndex - 1].ContainedDevices.FindIndex(x => x.SlaveIndex == slaveIndex);
+                    Int32 idxDevice = tcpNodes == null ? -1 : tcpNodes[deviceIndex - 1].ContainedDevices.FindIndex(x => x.SlaveIndex == slaveIndex);
                 }
                 else
                 {
