@@ -203,8 +203,8 @@ namespace QuameTix.Protocols.KNX.Internal
             ch_Description = new DataGridViewTextBoxColumn();
             ch_Description.Name = Properties.Resources.knx_description;
             ch_Description.Width = 100;
-            // Descriptions typed into the grid are limited to 5 characters.
-            ch_Description.MaxInputLength = 5;
+            // Descriptions typed into the grid are limited to MAX_STRING_LENGTH characters.
+            ch_Description.MaxInputLength = MAX_STRING_LENGTH;
             ch_Description.SortMode = DataGridViewColumnSortMode.Automatic;
             ch_Description.CellTemplate = cell0;
             ch_Description.ToolTipText = Properties.Resources.knx_descriptionTooltip;
@@ -383,6 +383,8 @@ namespace QuameTix.Protocols.KNX.Internal
 		/// </summary>
 		public void ParseObjectsFromModbusTCPProject(string signalsFile, List<Protocols.MB.MbmTcpNode> tcpNodes = null, List<Protocols.MB.MbmRtuNode> rtuNodes = null)
 		{
+			tcpNodes = tcpNodes ?? new List<Protocols.MB.MbmTcpNode>();
+			rtuNodes = rtuNodes ?? new List<Protocols.MB.MbmRtuNode>();
 			var lines = File.ReadAllLines(signalsFile, Encoding.Default);
 			for (int i = 5; i < lines.Length; i++)
 			{
