@@ -291,9 +291,9 @@ namespace QuameTix.Protocols.KNX
                 }
                 else
                 {
-                    // A plain number is cast through short, so values from 32768 to 65535 come
-                    // back negative even though validation accepted them.
-                    return (short)Convert.ToInt32(s);
+                    // A plain number is returned as it stands, so values from 32768 to 65535 stay
+                    // positive, as validation accepted them.
+                    return Convert.ToInt32(s);
                 }
             }
             catch (Exception e)
