@@ -363,8 +363,8 @@ namespace QuameTix.Protocols.KNX
             cellIndicatorObjectDPT = JalvirixKnx.AddAllDPTItemsToCombo(cellIndicatorObjectDPT);
             cellIndicatorObjectDPT.FlatStyle = FlatStyle.Flat;
             cellIndicatorObjectDPT.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
-            // The value is not checked against the combo items here, unlike in GenerateRow.
-            cellIndicatorObjectDPT.Value = JalvirixKnx.ConvertDPTValueToString(Dpt);
+            // An unknown DPT falls back to the 1-bit entry, as in GenerateRow.
+            cellIndicatorObjectDPT.Value = cellIndicatorObjectDPT.Items.Contains(JalvirixKnx.ConvertDPTValueToString(Dpt)) ? JalvirixKnx.ConvertDPTValueToString(Dpt) : "1.x: (1-bit)";
             row.Cells.Add(cellIndicatorObjectDPT);
 
             DataGridViewOptionsButtonCell cellOptionsButton = new DataGridViewOptionsButtonCell();
@@ -577,7 +577,7 @@ namespace QuameTix.Protocols.KNX
             cellIndicatorObjectDPT = JalvirixKnx.AddAllDPTItemsToCombo(cellIndicatorObjectDPT);
             cellIndicatorObjectDPT.FlatStyle = FlatStyle.Flat;
             cellIndicatorObjectDPT.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
-            cellIndicatorObjectDPT.Value = JalvirixKnx.ConvertDPTValueToString(Dpt);
+            cellIndicatorObjectDPT.Value = cellIndicatorObjectDPT.Items.Contains(JalvirixKnx.ConvertDPTValueToString(Dpt)) ? JalvirixKnx.ConvertDPTValueToString(Dpt) : "1.x: (1-bit)";
             row.Cells.Add(cellIndicatorObjectDPT);
 
             cellOptionsButton = new DataGridViewOptionsButtonCell()
