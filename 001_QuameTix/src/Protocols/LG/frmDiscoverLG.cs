@@ -439,6 +439,12 @@ namespace QuameTix.Protocols.LG
                 else return;
             }
 
+            if (startScan)
+            {
+                startScan = false;
+                StopScanning();
+            }
+
             this._mComm.NewCommMessage -= InfoReceived;
 
             this.Close();
