@@ -278,7 +278,7 @@ namespace QuameTix.Protocols.LG
                     }
                     else if (selected[0].ColumnIndex == 1)
                         newValue = dgv_units.CurrentCell.EditedFormattedValue;
-                    else if (selected[0].ColumnIndex == 2)
+                    else if (selected[0].ColumnIndex == 2 || selected[0].ColumnIndex == 3)
                         newValue = dgv_units.CurrentCell.EditedFormattedValue;
 
                     for (int i = 0; i < selected.Count; i++)
@@ -314,7 +314,7 @@ namespace QuameTix.Protocols.LG
         private DataGridViewSelectedCellCollection selected;
         /// <summary>
         /// The selection is captured only when every selected cell lies in one column. With mixed
-        /// columns, x becomes -1 and no new capture is taken.
+        /// columns, x becomes -1 and the capture is cleared.
         /// </summary>
         private void dgv_units_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
         {
@@ -329,8 +329,7 @@ namespace QuameTix.Protocols.LG
                         break;
                     }
                 }
-                if (x != -1)
-                    selected = dgv_units.SelectedCells;
+                selected = (x != -1) ? dgv_units.SelectedCells : null;
             }
             else
                 selected = null;
@@ -502,6 +501,10 @@ namespace QuameTix.Protocols.LG
             this.cb_SlavesConfig.SelectedIndex = (int)slavesConfig;
             this.nb_delayInterframe.Value = timeoutInterframe;
             this.nb_ansTout.Value = timeoutPolling;
+            this._slaveConfig = slavesConfig;
+            this._timeoutInterframe = timeoutInterframe;
+            this._timeoutPolling = timeoutPolling;
+            this.pdiEnabled = pdiEnabled;
 
         }
 
