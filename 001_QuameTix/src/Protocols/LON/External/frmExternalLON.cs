@@ -587,7 +587,7 @@ namespace QuameTix.Protocols.LON.External
                     _devicesList.Add(dev);
                     tv_devices.Nodes[0].Nodes.Add(GetDeviceTreeNode(_devicesList[_devicesList.Count - 1]));
 
-                    if (i == cant - 1)
+                    if (i == cant - 1 || _devicesList.Count == MAX_DEVICES)
                     {
                         AddDevice.Invoke(_devicesList.Last(), new MyEventArgs(true));
                     }
