@@ -317,10 +317,11 @@ namespace QuameTix.Protocols.LON.External
             Conversion conversion;
             // Commas are turned into points and parsed invariantly, so "1,5" and "1.5" both read
             // as 1.5.
-            decimal inputVal = decimal.Parse(tb_inputTestInternal.Text.Replace(",", "."), CultureInfo.InvariantCulture);
+            decimal inputVal = 0;
             bool toProtocol = true;
             try
             {
+                inputVal = decimal.Parse(tb_inputTestInternal.Text.Replace(",", "."), CultureInfo.InvariantCulture);
                 // Calculate arith operation
                 conversion = new Conversion()
                 {
