@@ -123,7 +123,7 @@ namespace QuameTix.Protocols.LON
             sigNode.AppendChild(node);
 
             node = xDoc.CreateElement("idxExternal");
-            node.InnerText = ConfigID.ToString();
+            node.InnerText = ExternalID.ToString();
             sigNode.AppendChild(node);
 
             node = xDoc.CreateElement("IdxOperations");
