@@ -250,6 +250,7 @@ namespace QuameTix.Protocols.MB
 			for (int i = 0; i < ContainedDevices.Count; i++)
 			{
 				CDL.Items[i] = ContainedDevices[i].GetMyXblNodeList(true);
+				XBLParser.UpdateArrayLenghtAndData(ref CDL, i);
 			}
 			// The placeholder range has FirstIndex 0xFFFF and LastIndex 0, so first is greater
 			// than last. ErrExternalID is -1 so no error-id tag is written. The range encodes as
@@ -265,8 +266,7 @@ namespace QuameTix.Protocols.MB
 				device.ErrExternalID = -1;
 				CDL = new XblArray(1, 0, null, true, 1);
 				CDL.Items[0] = device.GetMyXblNodeList(true);
-				// In the RTU path the array length is updated only for the placeholder. The TCP
-				// path updates it after every item.
+				// The array length is updated after every item, in both the RTU and TCP paths.
 				XBLParser.UpdateArrayLenghtAndData(ref CDL, 0);
 			}
 			ContainedDevicesList.Items.Add(CDL);
