@@ -1251,7 +1251,7 @@ namespace QuameTix.Protocols.MB.External
                 int portIndex = tcpNodeIndex + RtuNodes.Count - 1;
                 int slaveIndex = -1;
                 int deviceIndex = -1;
-                if (int.TryParse(lineCotents[2], out slaveIndex) && (tcpNodeIndex - RtuNodes.Count) < TcpNodes.Count)
+                if (int.TryParse(lineCotents[2], out slaveIndex) && (tcpNodeIndex - 1) < TcpNodes.Count)
                 {
                     deviceIndex = TcpNodes[portIndex - RtuNodes.Count].ContainedDevices.FindIndex(x => x.SlaveIndex == slaveIndex);
                 }
@@ -1283,7 +1283,7 @@ namespace QuameTix.Protocols.MB.External
                     if (!zeroBased)//EIB BinFiles start at 1, and we need 0
                         address--;
                 }
-                if (!errorFound && !lineCotents[2].StartsWith("0"))
+                if (!errorFound && !lineCotents[3].StartsWith("0"))
                     CreateMBMObject(idxConfig: MbmObjects.Count,
                         idxExternal: MbmObjects.Count, port: portIndex, deviceIndex, readFunc, writeFunc, dataLength: lenBits,
                         format: format, byteOrder: byteOrder, bit: bit, numOfBits: 0, address: address, isVirtual: false, isFixed: false);
@@ -1880,7 +1880,7 @@ namespace QuameTix.Protocols.MB.External
                     int devFullIdx = (fullID & 0x07F8) >> 3;
                     // The port and device here are the compacted positions set by
                     // CreateEnabledDevicesList, not the indices shown in the editing grid.
-                    return EnabledMBMErrorObjects.Find(x => x.Port == port && x.DeviceIndex == devFullIdx && x.IsVirtual).ConfigID;
+                    return EnabledMBMErrorObjects.Find(x => x.Port == port && x.DeviceIndex == devFullIdx && x.IsVirtual)?.ConfigID ?? -1;
                 }
             }
             // The identifier is used as a position here, so EnabledMbmObjects must still be in the
@@ -3658,6 +3658,7 @@ namespace QuameTix.Protocols.MB.External
         internal void CreateEnabledDevicesList()
         {
             EnabledRtuNodes = new List<MbmRtuNode>();
+            EnabledTCPNodes = new List<MbmTcpNode>();
             if (Media != 1)
                 CreateEnabledDevicesListRtu();
 
@@ -3723,10 +3724,10 @@ namespace QuameTix.Protocols.MB.External
                     }
                 }
 
-                foreach (var singleObjectInThePort in EnabledMbmObjects.Where(x => x.Port == (rtuOffset + EnabledTCPNodes.Count) && x.IsBroadcast))
+                foreach (var singleObjectInThePort in EnabledMbmObjects.Where(x => x.Port == (rtuOffset + portIndex) && x.IsBroadcast))
                 {
                     addDevice = true;
-                    singleObjectInThePort.Port = EnabledTCPNodes.Count;
+                    singleObjectInThePort.Port = (rtuOffset + EnabledTCPNodes.Count);
                 }
 
                 if (addDevice)
