@@ -404,11 +404,10 @@ namespace QuameTix.Protocols.MB.Internal
 
             }
 
-            // Because && binds tighter than ||, the address pattern and range checks run on every
-            // edit, not only when the address column changed; a null address cell with another
-            // column edited would throw on ToString. Valid addresses are digit-only strings up to
+            // The address pattern and range checks run only when the address column changed.
+            // Valid addresses are digit-only strings up to
             // MAX_ADDRESS_VALUE, so 20000 passes and 20001 fails.
-            if ((indexChanged == COL_ADDRESS) && dataGridViewRow.Cells[COL_ADDRESS].Value==null || !Regex.IsMatch(dataGridViewRow.Cells[COL_ADDRESS].Value.ToString(), "^\\d+$") || Convert.ToInt32(dataGridViewRow.Cells[COL_ADDRESS].Value.ToString()) > MAX_ADDRESS_VALUE)
+            if ((indexChanged == COL_ADDRESS) && (dataGridViewRow.Cells[COL_ADDRESS].Value==null || !Regex.IsMatch(dataGridViewRow.Cells[COL_ADDRESS].Value.ToString(), "^\\d+$") || Convert.ToInt32(dataGridViewRow.Cells[COL_ADDRESS].Value.ToString()) > MAX_ADDRESS_VALUE))
             {
                 isCorrect = false;
             }
