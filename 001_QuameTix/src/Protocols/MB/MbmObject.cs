@@ -252,6 +252,7 @@ namespace QuameTix.Protocols.MB
             NumOfBits = baseObject.NumOfBits;
             OperationIDs = baseObject.OperationIDs.ToList();
             Port = baseObject.Port;
+            RtuPort = baseObject.RtuPort;
             ReadFunc = baseObject.ReadFunc;
             UseLinkTables = baseObject.UseLinkTables;
             WriteFunc = baseObject.WriteFunc;
@@ -345,12 +346,13 @@ namespace QuameTix.Protocols.MB
 
             // With a one-based device base, the address is moved down by one so the record always
             // carries a zero-based register address.
+            int address = Address;
             if ( Base == ModbusBase.BASE_1 )
             {
-                Address -= 1;
+                address -= 1;
             }
 
-            Buffer.BlockCopy( BitConverter.GetBytes( XBLParser.ReverseBytes( ( ushort )Address ) ), 0, bytes, 0, 2 );
+            Buffer.BlockCopy( BitConverter.GetBytes( XBLParser.ReverseBytes( ( ushort )address ) ), 0, bytes, 0, 2 );
 
             // Remove the extra byte
             if ( bytes[0] == 0 )
