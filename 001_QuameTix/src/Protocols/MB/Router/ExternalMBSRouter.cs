@@ -266,7 +266,7 @@ namespace QuameTix.Protocols.MB.Router
                     // starts at 255 until CreateConversionsTable assigns the real value.
                     mbsRouterDevice.ConversionID = 255;
                     mbsRouterDevice.SignalIndex = Convert.ToInt16(NorleVia.GetInnerTextWithDefault(objectNode, "SignalIndex", "0"));
-                    mbsRouterDevice.SignalSpecIndex = Convert.ToInt16(NorleVia.GetInnerTextWithDefault(objectNode, "SignalIndex", "0"));
+                    mbsRouterDevice.SignalSpecIndex = Convert.ToInt16(NorleVia.GetInnerTextWithDefault(objectNode, "SignalSpecIndex", mbsRouterDevice.SignalIndex.ToString()));
                     // Without a Virtual element, the signal is treated as non-virtual, non-fixed
                     // and non-general.
                     XmlNode virtualNode = objectNode.SelectSingleNode("Virtual");
@@ -323,7 +323,7 @@ namespace QuameTix.Protocols.MB.Router
             objectNode.AppendChild(idxConfigObjectNode);
 
             idxConfigObjectNode = xDoc.CreateElement("idxExternal");
-            idxConfigObjectNode.InnerText = _mbsObjects[i].ConfigID.ToString();
+            idxConfigObjectNode.InnerText = _mbsObjects[i].ExternalID.ToString();
             objectNode.AppendChild(idxConfigObjectNode);
 
             idxConfigObjectNode = xDoc.CreateElement("IdxOperations");
