@@ -1460,6 +1460,7 @@ namespace QuameTix.Protocols.MBUS.External
 			{
 
 				var errorObject = EnabledMbusErrorObjects.Find(x => x.ConfigID == objConfigID);
+				if (errorObject == null) return "";
 				var errorLine1 = JalvirixMbus.CreateSignalViewerLineNoPrefix(
 												   errorObject,
 												   GetDiagnosticIndex(errorObject.ConfigID),
