@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using QuameTix.Enums;
 
 namespace QuameTix.Protocols.MBUS.External
@@ -34,9 +35,9 @@ namespace QuameTix.Protocols.MBUS.External
         public Conversion GetConversion(float param1conversion, float param2conversion)
         {
             float scale;
-            // Parsing uses the current culture, so a Scale of "0.5" may fail on a comma-decimal
-            // system and give no conversion.
-            if (!float.TryParse(this.Scale, out scale))
+            // Parsing uses the invariant culture, so a Scale of "0.5" reads the same on any
+            // system regardless of its decimal mark.
+            if (!float.TryParse(this.Scale, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out scale))
             {
                 return null;
             }
