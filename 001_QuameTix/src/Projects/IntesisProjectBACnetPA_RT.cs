@@ -1474,7 +1474,7 @@ namespace QuameTix.Projects
 
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
 
                 // Lines starting with "0" are changes from the internal (BACnet) side; all others
