@@ -1889,9 +1889,7 @@ namespace QuameTix.Projects {
             var OuList = mExternal.LinesList[lineIdx].UnitsList.Where(x => x.Enabled).Select(x => x.OutdoorUnit).Distinct().ToList();
             for (int i = 0; i < OuList.Count; i++)
             {
-                // The position is requested with the loop counter, while the OU number passed to
-                // CreateOUSignals is OuList[i].
-                int configIDOffset = mExternal.GetIdToInsert(-1, i, lineIdx);
+                int configIDOffset = mExternal.GetIdToInsert(-1, OuList[i], lineIdx);
                 CreateOUSignals(lineIdx, OuList[i], configIDOffset);
             }
         }
