@@ -2261,9 +2261,7 @@ namespace QuameTix.Projects
 
             for (int i = 0; i < enabledOUs.Count; i++)
             {
-                // The insertion point is asked for with the loop position i, while the signals are
-                // created for the outdoor unit enabledOUs[i].
-                int configIDOffset = mExternal.GetIdToInsert(-1, i, lineIdx);
+                int configIDOffset = mExternal.GetIdToInsert(-1, enabledOUs[i], lineIdx);
                 CreateOUSignals(lineIdx, enabledOUs[i], configIDOffset);
             }
         }
