@@ -2287,7 +2287,7 @@ namespace QuameTix.Projects
             outdoorsActivies = mExternal.LinesList[lineIdx].UnitsList.Where(x => x.Enabled).Select(x => x.OutdoorUnit).Distinct().ToList();
             for (int i = 0; i < outdoorsActivies.Count; i++)
             {
-                int idPosition = mExternal.GetIdToInsert(-1, i, lineIdx);
+                int idPosition = mExternal.GetIdToInsert(-1, outdoorsActivies[i], lineIdx);
                 CreateOUSignals(lineIdx, outdoorsActivies[i], idPosition);
             }
         }
