@@ -3635,7 +3635,7 @@ namespace QuameTix.Projects
             mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(4, "Body sensor", "Remote control sensor"));
             mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(5, "Normal", "Alarm"));
             mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(6, "No reset", "Reset"));
-            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(7, "Allow", "Not allow"));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(7, "Not allow", "Allow"));
         }
 
         /// <summary>
