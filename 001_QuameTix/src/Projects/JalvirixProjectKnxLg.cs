@@ -408,7 +408,7 @@ namespace QuameTix.Projects
                         mInternal.EnabledKnxObjects.Add(knxObj);
 
                         //Now we populate the external address for the LGObject
-                        LGObject lg = mExternal.LgObjects[i];
+                        LGObject lg = new LGObject(mExternal.LgObjects[i]);
                         lg.ExternalID = (short)mExternal.EnabledLGObjects.Count;
                         mExternal.EnabledLGObjects.Add(lg);
                     }
