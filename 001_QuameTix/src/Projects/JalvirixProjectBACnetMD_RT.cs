@@ -957,14 +957,14 @@ namespace QuameTix.Projects
             var objs = mInternal.BacObjects.Where(x => x.Active).ToList();
 
             // Duplicate names are counted by skipping the first object of each name group. With
-            // automatic naming, duplicates are then grouped by Prefix, and an error is reported
-            // only when the prefix also repeats.
+            // automatic naming, an error is reported only when an active object repeats both the
+            // name and the prefix of another.
             var groups0 = objs.GroupBy(s => s.Name).SelectMany(grp => grp.Skip(1));
             if (groups0.Any())
             {
                 if (mInternal.AutoBacName)
                 {
-                    var groups1 = groups0.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    var groups1 = objs.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
                     if (groups1.Any())
                     {
                         firstError = groups1.ElementAt(0).ConfigID;
