@@ -1656,10 +1656,10 @@ namespace QuameTix.Projects
             if (listBac.Any())
             {
 	            // With auto naming, the prefix comes from the device and object type. A repeated
-	            // name is reported only when the extra duplicates also share a prefix.
+	            // name is reported only when the same name and prefix repeat together.
 	            if (mInternal.AutoBacName)
 				{
-		            IEnumerable<BACNetSrvObject> listBacPrefix = listBac.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+		            IEnumerable<BACNetSrvObject> listBacPrefix = objects.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
                     if (listBacPrefix.Any())
 					{
 						firstError = listBacPrefix.ElementAt(0).ConfigID;
