@@ -1839,14 +1839,14 @@ namespace QuameTix.Projects
             var sublistKnx = mExternal.KnxObjects.Where(x => mInternal.BacObjects[x.ConfigID].Active == true).ToList();
 
             // Skip(1) returns every repeat after the first occurrence of a name. With auto names,
-            // a repeated name is an error only if its prefix is repeated among those repeats.
+            // a repeated name is an error only if name and prefix repeat together.
             var duplicateBacName = subListBac.GroupBy(s => s.Name).SelectMany(grp => grp.Skip(1));
 
             if (duplicateBacName.Any())
             {
                 if (mInternal.AutoBacName)
                 {
-                    var duplicatePrefix = duplicateBacName.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    var duplicatePrefix = subListBac.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
 
                     if (duplicatePrefix.Any())
                     {
