@@ -1065,9 +1065,9 @@ namespace QuameTix.Projects
             {
                 if (mInternal.AutoBacName)
                 {
-                    // With automatic names, a duplicate name is reported only when the duplicates
-                    // also share a prefix.
-                    duplicateObjectNames = duplicateObjectNames.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    // With automatic names, a duplicate name is reported only when name and
+                    // prefix repeat together.
+                    duplicateObjectNames = tempEnabled.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
                     if (duplicateObjectNames.Any())
                     {
                         firstError = duplicateObjectNames.ElementAt(0).ConfigID;
