@@ -856,7 +856,7 @@ namespace QuameTix.Projects.Internal_BAC
                 {
                     // With automatic names, duplicates are reported only when their Prefix also
                     // collides.
-                    var duplFixedBACName = duplBACName.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    var duplFixedBACName = enabledBacObjs.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
                     if (duplFixedBACName.Any())
                     {
                         firstError = duplFixedBACName.ElementAt(0).ConfigID;
