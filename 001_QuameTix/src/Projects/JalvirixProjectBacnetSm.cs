@@ -886,7 +886,7 @@ namespace QuameTix.Projects
                 // name also share a Prefix.
                 if (mInternal.AutoBacName)
                 {
-                    var duplicatedObjectsNamePrefix = duplicatedObjectsName.GroupBy(s => s.Prefix)
+                    var duplicatedObjectsNamePrefix = enabledObjects.GroupBy(s => new { s.Name, s.Prefix })
                     .SelectMany(grp => grp.Skip(1));
 
                     if (duplicatedObjectsNamePrefix.Any())
