@@ -816,7 +816,7 @@ namespace QuameTix.Projects
                 if (mInternal.AutoBacName)
                 {
                     //Only if there is the option to have the same name for some signals, if we have the same name but no with the same prefix, its an error
-                    var duplicatedPrefix = duplicatedBacNames.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    var duplicatedPrefix = permittedBacObjects.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
                     if (duplicatedPrefix.Any())
                     {
                         firstError = duplicatedPrefix.ElementAt(0).ConfigID;
