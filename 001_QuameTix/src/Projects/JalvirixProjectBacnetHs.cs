@@ -754,7 +754,7 @@ namespace QuameTix.Projects
             {
                 if (mInternal.AutoBacName)
                 {
-                    var duplicatesPref = duplicates.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    var duplicatesPref = enabledBacObjects.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
                     if (duplicatesPref.Any())
                     {
                         firstError = duplicatesPref.ElementAt(0).ConfigID;
