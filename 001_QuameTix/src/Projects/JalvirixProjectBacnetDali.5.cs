@@ -150,11 +150,9 @@ namespace QuameTix.Projects
                 // This call passes three extra trailing arguments after the clone index. The other
                 // calls rely on the defaults for those parameters.
                 CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_DALI_EMG_STORE_PROLONGTIME, portIndex, internalConfigID++, signalType, BacnetType.AO, false, SIG_BAC_DALI_LED_STORE_FASTFADETIME, 255, false, false, deviceToClone, -1, -1, 0);
-                // From this call to the end of the emergency block, the clone index passed is -1
-                // rather than deviceToClone.
-                CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_DALI_EMG_STORE_FUNCTEST_INTERVAL, portIndex, internalConfigID++, signalType, BacnetType.AO, false, SIG_BAC_DALI_LED_ENABLE_DISABLE_CURRPROTECT, 255, false, false, -1);
-                CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_DALI_EMG_STORE_FUNCDUR_INTERVAL, portIndex, internalConfigID++, signalType, BacnetType.AO, false, SIG_BAC_DALI_LED_REF_SYSPOWER, 255, false, false, -1);
-                CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_DALI_EMG_STORE_EMG_LEVEL, portIndex, internalConfigID++, signalType, BacnetType.AO, false, SIG_BAC_DALI_BDCAST_SET_FADETIME, 255, false, false, -1);
+                CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_DALI_EMG_STORE_FUNCTEST_INTERVAL, portIndex, internalConfigID++, signalType, BacnetType.AO, false, SIG_BAC_DALI_LED_ENABLE_DISABLE_CURRPROTECT, 255, false, false, deviceToClone);
+                CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_DALI_EMG_STORE_FUNCDUR_INTERVAL, portIndex, internalConfigID++, signalType, BacnetType.AO, false, SIG_BAC_DALI_LED_REF_SYSPOWER, 255, false, false, deviceToClone);
+                CreateDALIBacNetObject(newECG.Index, -1, SIG_BAC_DALI_EMG_STORE_EMG_LEVEL, portIndex, internalConfigID++, signalType, BacnetType.AO, false, SIG_BAC_DALI_BDCAST_SET_FADETIME, 255, false, false, deviceToClone);
                 #endregion
             }
             // Only LED gear receives this block. EMERGENCY and LED are checked separately, so the
