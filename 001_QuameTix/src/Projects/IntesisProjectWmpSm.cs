@@ -860,10 +860,8 @@ namespace QuameTix.Projects
         #endregion Forms
 
         /// <summary>
-        /// Strips up to two trailing line-break characters. After one character is removed, the
-        /// second check removes two more, so "x\r\n" drops to "" with a trailing \n\n. Lines
-        /// starting with "0" belong to the internal protocol; all others belong to the external
-        /// one.
+        /// Strips up to two trailing line-break characters, one at a time. Lines starting with
+        /// "0" belong to the internal protocol; all others belong to the external one.
         /// </summary>
         public override void ParseChangeOfValue(string line, ref int id, ref double value, int idProtocol, ref int optParam, ref string stringValue)
         {
