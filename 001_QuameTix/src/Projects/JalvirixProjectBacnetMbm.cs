@@ -1565,10 +1565,10 @@ namespace QuameTix.Projects
             if (duplicatedNameObjects.Any())
             {
                 // With automatic naming, a duplicate name is reported only if its prefixes also
-                // clash among the duplicates, since the prefix is what separates generated names.
+                // clash for objects of that name, since the prefix is what separates generated names.
                 if (mInternal.AutoBacName)
                 {
-                    IEnumerable<BACNetSrvObject> duplicatedPrefix = duplicatedNameObjects.GroupBy(s => s.Prefix)
+                    IEnumerable<BACNetSrvObject> duplicatedPrefix = bacObjectsEnabled.GroupBy(s => new { s.Prefix, s.Name })
                                                     .SelectMany(grp => grp.Skip(1));
                     if (duplicatedPrefix.Any())
                     {
