@@ -1391,7 +1391,7 @@ namespace QuameTix.Projects
             {
                 if (mInternal.AutoBacName)
                 {
-                    query = query.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    query = lBacObject.GroupBy(s => new { s.Prefix, s.Name }).SelectMany(grp => grp.Skip(1));
                     if (query.Any())
                     {
                         firstError = query.ElementAt(0).ConfigID;
