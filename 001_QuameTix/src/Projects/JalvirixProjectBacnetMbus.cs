@@ -1513,7 +1513,7 @@ namespace QuameTix.Projects
             {
                 if (mInternal.AutoBacName)
                 {
-                    IEnumerable<BACNetSrvObject> sameGroups = sameObjects.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    IEnumerable<BACNetSrvObject> sameGroups = activeObjects.GroupBy(s => new { s.Prefix, s.Name }).SelectMany(grp => grp.Skip(1));
                     if (sameGroups.Any())
                     {
                         firstError = sameGroups.ElementAt(0).ConfigID;
