@@ -1592,8 +1592,8 @@ namespace QuameTix.Projects
             var devIndex = newDevice.Index;
             var commErrorObjectName = mExternal.GetCommErrorObjectName(newDevice);
 
-            mInternal.CreateKNXObject(mInternal.KnxObjects.Count, mInternal.KnxObjects.Count, "1.001: switch", commErrorObjectName,
-                true, false, false, true, false, true, 3, 0, null, "", true, true, false, "", -1, false);
+            mInternal.CreateKNXObject(mInternal.KnxObjects.Count, mInternal.KnxObjects.Count, "1.005: alarm", commErrorObjectName,
+                false, true, false, false, true, true, 3, 0, null, "", true, true, false, "", -1, false);
             mExternal.CreateMBMObject(mExternal.MbmObjects.Count, mExternal.MbmObjects.Count, nodeIndex, devIndex, 255, 255, 1, 99, 255, -1, 0, -1, true, true, 0);
 
             var tempMBMObjects = template.MBMObjects;
