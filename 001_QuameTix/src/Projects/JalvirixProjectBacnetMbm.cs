@@ -2509,7 +2509,7 @@ namespace QuameTix.Projects
             bool updateDataGridView = (bool)((MyEventArgs)e).Args[0];
             // Only the device's virtual comm-error objects are deleted. Its regular objects stay
             // and are detached below.
-            List<MbmObject> mbmObjectsToDelete = this.mExternal.MbmObjects.Where(x => x.IsVirtual && x.DeviceIndex == deletedDevice.Index && x.Port == deletedDevice.NodeIndex).ToList();
+            List<MbmObject> mbmObjectsToDelete = this.mExternal.MbmObjects.Where(x => x.IsVirtual && x.DeviceIndex == deletedDevice.Index && x.Port == deletedDevice.NodeIndex).ToList().OrderByDescending(x => x.ConfigID).ToList();
 
             foreach (MbmObject mbmObject in mbmObjectsToDelete)
             {
@@ -2607,9 +2607,9 @@ namespace QuameTix.Projects
             // TCP port numbers follow the RTU nodes, so the deleted node's port is its index plus
             // the RTU count.
             List<MbmObject> objectsToBeDeleted = this.mExternal.MbmObjects.Where(x => x.IsVirtual && x.Port == indexDeleted + this.mExternal.RtuNodes.Count).ToList();
-            // Objects are deleted from the highest device index down. UpdateTCPNodesAfterDelete
+            // Objects are deleted from the highest ConfigID down. UpdateTCPNodesAfterDelete
             // then renumbers the remaining ports.
-            objectsToBeDeleted = objectsToBeDeleted.OrderByDescending(x => x.DeviceIndex).ToList();
+            objectsToBeDeleted = objectsToBeDeleted.OrderByDescending(x => x.ConfigID).ToList();
             foreach (MbmObject obj in objectsToBeDeleted)
             {
                 this.DeleteObject(obj.ConfigID);
