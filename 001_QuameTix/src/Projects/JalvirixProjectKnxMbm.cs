@@ -1572,7 +1572,7 @@ namespace QuameTix.Projects
             // Only the device's virtual objects are deleted. Its real signals are kept but
             // detached (device and port set to -1), and higher device indexes on the same port
             // move down by one.
-            List<MbmObject> toDelete = mExternal.MbmObjects.Where(x => x.IsVirtual && x.DeviceIndex == deletedDevice.Index && x.Port == deletedDevice.NodeIndex).ToList();
+            List<MbmObject> toDelete = mExternal.MbmObjects.Where(x => x.IsVirtual && x.DeviceIndex == deletedDevice.Index && x.Port == deletedDevice.NodeIndex).ToList().OrderByDescending(o => o.ConfigID).ToList();
             foreach (MbmObject obj in toDelete)
             {
                 DeleteObject(obj.ConfigID);
@@ -1648,7 +1648,7 @@ namespace QuameTix.Projects
             mExternal.TcpNodes.RemoveAt(indexDeleted);
             // The TCP node's port is its index plus the RTU node count. Its virtual objects are
             // removed before the remaining nodes are renumbered.
-            List<MbmObject> toDelete = mExternal.MbmObjects.Where(x => x.IsVirtual && x.Port == indexDeleted + mExternal.RtuNodes.Count).ToList().OrderByDescending(o => o.DeviceIndex).ToList();
+            List<MbmObject> toDelete = mExternal.MbmObjects.Where(x => x.IsVirtual && x.Port == indexDeleted + mExternal.RtuNodes.Count).ToList().OrderByDescending(o => o.ConfigID).ToList();
             foreach (MbmObject obj in toDelete)
             {
                 DeleteObject(obj.ConfigID);
