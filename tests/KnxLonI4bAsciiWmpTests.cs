@@ -255,6 +255,23 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void KnxMbm_ValueLineEndingInCrLf_KeepsItsLastCharacter()
+        {
+            var project = new JalvirixProjectKnxMbm(Internal_Protocol.KNX, External_Protocol.MBM, false);
+            project.CreateNewRow();
+            project.mInternal.EnabledKnxObjects = new List<KnxComObject> { project.mInternal.KnxObjects[0] };
+            int id = -1, index = -1;
+            double value = 0;
+            string text = null;
+
+            // A line as the gateway sends it, with carriage return and line feed.
+            project.ParseChangeOfValue("0KX:00010001=21.5\r\n", ref id, ref value, (int)DeviceType.Internal, ref index, ref text);
+
+            Assert.Equal(0, id);
+            Assert.Equal(21.5, value);
+        }
+
+        [Fact]
         public void I4bBacnet_DeviceAndWidgetsAddedInItsForm_ReachTheProject()
         {
             var project = new JalvirixProjectI4bBacnet(Internal_Protocol.STCLOUD, External_Protocol.BACNET, true);
