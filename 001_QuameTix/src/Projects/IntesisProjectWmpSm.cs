@@ -1384,9 +1384,8 @@ namespace QuameTix.Projects
             }
             if (newSignals)
             {
-                // The insert position is found with oldOUIndex while the created signal is for
-                // newOUIndex.
-                List<SMObject> prevSMObj = mExternal.SmObjects.Where(x => x.UnitID == -1 && x.OUid != -1 && x.OUid < oldOUIndex).ToList();
+                // The insert position is found with newOUIndex, the outdoor unit created.
+                List<SMObject> prevSMObj = mExternal.SmObjects.Where(x => x.UnitID == -1 && x.OUid != -1 && x.OUid < newOUIndex).ToList();
                 if (prevSMObj.Count > 0)
                 {
                     var prevObj = new SMObject(prevSMObj.OrderByDescending(x => x.ConfigID).ToList().First());
