@@ -1295,8 +1295,8 @@ namespace QuameTix.Projects
             if (createNew)
             {
                 // The new outdoor signal is placed after the last outdoor object whose OUid is
-                // below oldOUIndex, not below newOUIndex.
-                var ousObjects = mExternal.SmObjects.Where(x => x.UnitID == -1 && x.OUid != -1 && x.OUid < oldOUIndex).ToList();
+                // below newOUIndex.
+                var ousObjects = mExternal.SmObjects.Where(x => x.UnitID == -1 && x.OUid != -1 && x.OUid < newOUIndex).ToList();
                 if (ousObjects.Count > 0)
                 {
                     var lastOUObject = new SMObject(ousObjects.OrderByDescending(x => x.ConfigID).First());
