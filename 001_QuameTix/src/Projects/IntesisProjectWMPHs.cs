@@ -1472,7 +1472,7 @@ namespace QuameTix.Projects
             {
                 // Obtain the last Config
                 List<HsObject> assignedSignals = (from x in mExternal.HsObjects
-                                                  where x.UnitID == -1 && x.Ouid != -1 && x.Ouid < oldOUIndex
+                                                  where x.UnitID == -1 && x.Ouid != -1 && x.Ouid < newOUIndex
                                                   select x).ToList();
                 if (assignedSignals.Count > 0)
                 {
