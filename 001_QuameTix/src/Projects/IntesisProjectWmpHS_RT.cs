@@ -1771,8 +1771,8 @@ namespace QuameTix.Projects
             if (createNew)
             {
                 // The insert position is taken just after the last OU signal whose Ouid is lower
-                // than oldOUIndex. Position 0 is used when there is none.
-                List<HsObject> updatedList = mExternal.HsObjects.Where(x => x.UnitID == -1 && x.Ouid != -1 && x.Ouid < oldOUIndex).ToList();
+                // than newOUIndex. Position 0 is used when there is none.
+                List<HsObject> updatedList = mExternal.HsObjects.Where(x => x.UnitID == -1 && x.Ouid != -1 && x.Ouid < newOUIndex).ToList();
                 if (updatedList.Count > 0)
                 {
                     HsObject hsObj = updatedList.OrderByDescending(x => x.ConfigID).First();
