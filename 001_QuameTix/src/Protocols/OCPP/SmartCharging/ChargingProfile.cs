@@ -144,8 +144,8 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
             masterNode.SetAttribute("RecurrencyKind", ((int) RecurrencyKind).ToString());
             // With a custom format, "/" becomes the current culture's date separator, so the saved
             // text may use "." instead. That is why the parsers also accept dotted dates.
-            masterNode.SetAttribute("ValidFrom", ValidFrom.ToString("dd/MM/yyyy HH:mm:ss"));
-            masterNode.SetAttribute("ValidTo", ValidTo.ToString("dd/MM/yyyy HH:mm:ss"));
+            masterNode.SetAttribute("ValidFrom", ValidFrom.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture));
+            masterNode.SetAttribute("ValidTo", ValidTo.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture));
 
             var xChargSch = ChargingSchedule.ToXML(xDoc);
             masterNode.AppendChild(xChargSch);
@@ -357,7 +357,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
             var masterNode = xDoc.CreateElement("ChargingSchedule");
 
             masterNode.SetAttribute("Duration", Duration.ToString());
-            masterNode.SetAttribute("StartSchedule", StartSchedule.ToString("dd/MM/yyyy HH:mm:ss"));
+            masterNode.SetAttribute("StartSchedule", StartSchedule.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture));
             masterNode.SetAttribute("ChargingRateUnit", ((int)ChargingRateUnit).ToString());
             masterNode.SetAttribute("MinChargingRate", MinChargingRate.ToString());
 
