@@ -240,6 +240,22 @@ namespace QuameTix.Tests
             Assert.Equal(new[] { 10, 20, 30 }, notificationClass.Priority);
             Assert.Equal(5, notificationClass.AckRequired);
             Assert.Equal(100, notificationClass.BacDestinationArray.Single().RecipientInstance);
+
+            // The gateway's block: priorities, acknowledgement, one recipient; its MAC length at
+            // byte 22 of the recipient, then the MAC: IP 192.168.1.20, port 47808 (0xBAC0).
+            byte[] recipient = new byte[31];
+            recipient[4] = 127;
+            recipient[15] = (byte)BacRecipientType.ADDRESS_IP;
+            byte[] deviceId = BitConverter.GetBytes(JalvirixBACnet.GetObjectID(BacnetType.DEV, 100));
+            Array.Reverse(deviceId);
+            Buffer.BlockCopy(deviceId, 0, recipient, 16, 4);
+            recipient[22] = 6;
+            Buffer.BlockCopy(new byte[] { 192, 168, 1, 20, 0xBA, 0xC0 }, 0, recipient, 23, 6);
+            typeof(NotificationClassObject).GetMethod("UpdateFromXBL", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(notificationClass, new object[] { new byte[] { 10, 20, 30, 5, 1 }.Concat(recipient).ToArray() });
+            BacNetDestination read = notificationClass.BacDestinationArray.Single();
+            Assert.Equal("192.168.1.20", read.RecipientAddressIP);
+            Assert.Equal(47808, read.RecipientAddressPort);
         }
     }
 
