@@ -723,10 +723,10 @@ namespace QuameTix.Protocols.BAC.Internal
             retVal.AppendChild(temp);
             retVal.AppendChild(BacObjects[i].BacUnits.ToXml(xDoc));
             temp = xDoc.CreateElement("COV");
-            temp.InnerText = BacObjects[i].Cov.ToString();
+            temp.InnerText = BacObjects[i].Cov.ToString(CultureInfo.InvariantCulture);
             retVal.AppendChild(temp);
             temp = xDoc.CreateElement("Relinquish");
-            temp.InnerText = BacObjects[i].RelinquishDefault.ToString();
+            temp.InnerText = BacObjects[i].RelinquishDefault.ToString(CultureInfo.InvariantCulture);
             retVal.AppendChild(temp);
             temp = xDoc.CreateElement("NumOfStates");
             temp.InnerText = BacObjects[i].StatesCount.ToString();
