@@ -648,10 +648,10 @@ namespace QuameTix.Protocols.BAC.Internal
             innerNode.SetAttribute("Value", BacObjects[i].BacUnits.Index.ToString());
             node.AppendChild(innerNode);
             innerNode = xDoc.CreateElement("COV");
-            innerNode.InnerText = BacObjects[i].Cov.ToString();
+            innerNode.InnerText = BacObjects[i].Cov.ToString(System.Globalization.CultureInfo.InvariantCulture);
             node.AppendChild(innerNode);
             innerNode = xDoc.CreateElement("Relinquish");
-            innerNode.InnerText = BacObjects[i].RelinquishDefault.ToString();
+            innerNode.InnerText = BacObjects[i].RelinquishDefault.ToString(System.Globalization.CultureInfo.InvariantCulture);
             node.AppendChild(innerNode);
             innerNode = xDoc.CreateElement("NumOfStates");
             innerNode.InnerText = BacObjects[i].StatesCount.ToString();
