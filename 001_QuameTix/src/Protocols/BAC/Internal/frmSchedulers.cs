@@ -2293,9 +2293,9 @@ namespace QuameTix.Protocols.BAC.Internal
                     tmp.FinishMinute = 59;
                     tmp.FinishSecond = 59;
                 }
-                // Parses the displayed text with the invariant culture. A failure anywhere in this
-                // block is logged and leaves the stored slot unchanged.
-                tmp.Value = Convert.ToSingle(nb_weekTVValue.Text, CultureInfo.InvariantCulture);
+                // Parses the displayed text with the current culture, the one the box shows it in.
+                // A failure anywhere in this block is logged and leaves the stored slot unchanged.
+                tmp.Value = Convert.ToSingle(nb_weekTVValue.Text, CultureInfo.CurrentCulture);
 
                 _schedules[currentSelectedSchedule].WeekSchedule.WeekTimeValues[selectedDay][selectedIndex] = tmp;
             }
