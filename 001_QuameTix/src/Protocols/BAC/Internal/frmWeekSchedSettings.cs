@@ -418,6 +418,9 @@ namespace QuameTix.Protocols.BAC.Internal
 
         private void lb_timeValues_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (lb_timeValues.SelectedIndex == -1)
+                return;
+
             // Edits belong to the previously selected entry, so they are stored before
             // currentSelectedTV moves to the new selection.
             if (needSaveTV)
