@@ -466,6 +466,35 @@ namespace QuameTix.Tests
             }
         }
 
+        /// <summary>
+        /// BACnet IR project saved on a system whose decimal separator is a comma: an object's
+        /// fractional COV increment comes back as it was.
+        /// </summary>
+        [Fact]
+        public void IrBacnetProject_FractionalCovSavedOnACommaSystem_IsReadBack()
+        {
+            var project = (QuameTix.Projects.Internal_BAC.JalvirixProjectBacnetIr)ProjectJobs.FromTemplate("IS_IR_MNB BAC_ARRAY-IR", PlatformGw.NONE);
+            using (System.Windows.Forms.Form host = ProjectJobs.ShowForms(project, out System.Windows.Forms.Form internalForm, out System.Windows.Forms.Form externalForm))
+            {
+                AddGateways(project, host, internalForm, externalForm, 1);
+                int analog = project.mInternal.BacObjects.FindIndex(x => x.Cov != -1);
+                project.mInternal.BacObjects[analog].Cov = 0.5f;
+                System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                QuameTix.Projects.Internal_BAC.JalvirixProjectBacnetIr parsed;
+                try
+                {
+                    parsed = (QuameTix.Projects.Internal_BAC.JalvirixProjectBacnetIr)ProjectJobs.SaveAndParse(project);
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
+
+                Assert.Equal(0.5f, parsed.mInternal.BacObjects[analog].Cov);
+            }
+        }
+
         [Fact]
         public void IrProject_NewGatewaysAcParameters_OpenAndAreSaved()
         {
