@@ -733,6 +733,32 @@ namespace QuameTix.Tests
             Assert.Equal("Entry_0", parsed.Calendars[1].CalEntries.Single().Description);
         }
 
+        /// <summary>
+        /// BACnet - Modbus master, Notification classes: three classes added, the first removed and
+        /// one more added; the new class takes a name no other class has, and Save hands the three
+        /// to the saved project.
+        /// </summary>
+        [Fact]
+        public void BacnetModbus_NotificationClassAddedAfterARemoval_TakesAFreeName()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_MBM BACNET-MBM", PlatformGw.RT);
+            DriveDialog<frmNC>(project, "b_notifClass", dialog =>
+            {
+                ProjectJobs.Press(dialog, "b_Add");
+                ProjectJobs.Press(dialog, "b_Add");
+                ProjectJobs.Press(dialog, "b_Add");
+                ((ListBox)ProjectJobs.Member(dialog, "lb_ncList")).SelectedIndex = 0;
+                ProjectJobs.Press(dialog, "b_removeNC");
+                ProjectJobs.Press(dialog, "b_Add");
+                ProjectJobs.Press(dialog, "b_save");
+                return true;
+            });
+
+            var parsed = (InternalBacNet)ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mInternal");
+            Assert.Equal(3, parsed.NcList.Count);
+            Assert.Equal(3, parsed.NcList.Select(c => c.Name).Distinct().Count());
+        }
+
         [Theory]
         [InlineData("IBOX_BAC_MBUS BACNET-MBUS", "Server and BBMD")]
         [InlineData("IBOX_BAC_RTR BACNETROUTER-DUMMY", "Router and BBMD")]
