@@ -519,6 +519,12 @@ namespace QuameTix.Tests
                 Assert.Equal(before, others());
                 Assert.Single(dali.DlObjects, x => x.EcgIndex == 0 && x.Type == DaliSignalType.ERROR);
                 Assert.NotEqual(gear, dali.DlObjects.Count(x => x.EcgIndex == 0));
+                Assert.True(((Control)ProjectJobs.Member(externalForm, "p_fluorescent")).Visible);
+
+                // Both gear chosen, the first already fluorescent: the second takes the type too.
+                tree.SelectedNodes = new List<TreeNode> { tree.Nodes[0].Nodes[0].Nodes[0], tree.Nodes[0].Nodes[0].Nodes[1] };
+                ProjectJobs.Raise(externalForm, "cb_ecgType_Validated", type, EventArgs.Empty);
+                Assert.Equal(DaliTypeEcg.FLUORESCENT, dali.PortsList[0].EcgList[1].Type);
             }
         }
 
