@@ -566,6 +566,37 @@ namespace QuameTix.Tests
             }
         }
 
+        /// <summary>
+        /// Gear of two channels chosen together and the delete answered Yes: the selection spans
+        /// two channels, so the first channel keeps its gear (both were looked up in the first
+        /// channel, which lost a gear that was not chosen).
+        /// </summary>
+        [Fact]
+        public void GearOfTwoChannelsDeletedTogether_LeaveTheFirstChannelsOtherGear()
+        {
+            IntesisProject project = Open("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.KTS, out ExternalDali dali);
+            dali.PortsList.Add(new DaliPort(dali.PortsList[0]) { ChannelID = 1 });
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                var tree = AddGear(externalForm, 2);
+                tree.SelectedNode = tree.Nodes[1].Nodes[0];
+                ((NumericUpDown)ProjectJobs.Member(externalForm, "nb_ecgToAdd")).Value = 1;
+                ProjectJobs.Press(externalForm, "b_addECG");
+
+                tree.SelectedNodes = new List<TreeNode> { tree.Nodes[0].Nodes[0].Nodes[1], tree.Nodes[1].Nodes[0].Nodes[0] };
+                tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[1];
+                using (var yes = new Timer { Interval = 200 })
+                {
+                    yes.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).SelectMany(f => f.Controls.OfType<Button>()).FirstOrDefault(b => b.Text.Replace("&", "") == "Yes")?.PerformClick();
+                    yes.Start();
+                    ProjectJobs.Press(externalForm, "b_deleteECG");
+                }
+
+                Assert.Equal(tree.Nodes[0].Nodes[0].Nodes.Count, dali.PortsList[0].EcgList.Count);
+                Assert.Equal(2, dali.PortsList[0].EcgList.Count);
+            }
+        }
+
         [Theory]
         [MemberData(nameof(DaliProjectTypes))]
         public void FailSignalModeChangedInTheForm_RenamesTheErrorSignalsAndKeepsAllOthersOnce(string template, PlatformGw platform)
