@@ -271,6 +271,10 @@ namespace QuameTix.Protocols.I4B.Internal
             I4BDevice device = _devices[oldIndex];
             _devices.RemoveAt(oldIndex);
             _devices.Insert(newIndex, device);
+            for (int i = 0; i < _devices.Count; i++)
+            {
+                _devices[i].Index = i;
+            }
             ChangeDeviceIndexCallback?.Invoke(oldIndex, new MyEventArgs(newIndex));
             FillDeviceList(newIndex);
         }
