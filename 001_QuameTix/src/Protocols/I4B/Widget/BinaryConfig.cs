@@ -21,8 +21,8 @@ namespace QuameTix.Protocols.I4B.Widget
         public int NumOfBits { get; set; }
 
         /// <summary>
-        /// Filled in elsewhere before GetSpecificConfigStruct runs; the copy constructor does not
-        /// carry it over.
+        /// Filled in elsewhere before GetSpecificConfigStruct runs; the copy constructor carries it
+        /// over.
         /// </summary>
         public int NoSignalTextIdx { get; set; } // Not serialized
 
@@ -45,6 +45,7 @@ namespace QuameTix.Protocols.I4B.Widget
             }
             NumOfBits = baseObject.NumOfBits;
             NoSignalText = baseObject.NoSignalText;
+            NoSignalTextIdx = baseObject.NoSignalTextIdx;
         }
         internal BinaryConfig(XmlNode xmlNode, I4BWidgetRWMode rwMode)
         {
