@@ -76,6 +76,7 @@ namespace QuameTix.Protocols.I4B.Widget
       this.MaxValue = baseObject.MaxValue;
       this.DefaultValue = baseObject.DefaultValue;
       this.Step = baseObject.Step;
+      this.UnitsTextIdx = baseObject.UnitsTextIdx;
 
       // Units is copied into a new instance, so the clone never shares it with baseObject.
       this.Units = new I4BAnalogUnits(baseObject.Units);
