@@ -273,6 +273,7 @@ namespace QuameTix.Protocols.MD
             {
                 // Unsubscribed before closing so later messages do not reach a closed form.
                 _mComm.NewCommMessage -= DataReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
                 this.DialogResult = DialogResult.OK;
                 this.Close();
             }
@@ -299,6 +300,7 @@ namespace QuameTix.Protocols.MD
 
             // Unsubscribed before closing so later messages do not reach a closed form.
             _mComm.NewCommMessage -= DataReceived;
+            _mComm.ConnectionLoss -= CommLossConnection;
             this.DialogResult = DialogResult.Cancel;
             this.Close();
         }
