@@ -324,6 +324,7 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
         {
             // Unsubscribed before closing so replies arriving later do not reach a closed form.
             _mComm.NewCommMessage -= new EventHandler(InfoReceived);
+            _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
             saveChanges = true;
             Close();
         }
@@ -360,6 +361,7 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
             }
         }
         _mComm.NewCommMessage -= new EventHandler(InfoReceived);
+        _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
         Close();
     }
 
