@@ -210,6 +210,7 @@ public class frmDiscoverSM : MetroForm {
             NeedSaveChanges = true;
             // Unsubscribing stops comm messages reaching this form once it is closed.
             mComm.NewCommMessage -= InfoReceived;
+            mComm.ConnectionLoss -= CommLossConnection;
             Close();
         }
     }
@@ -233,6 +234,7 @@ public class frmDiscoverSM : MetroForm {
             }
         }
         mComm.NewCommMessage -= InfoReceived;
+        mComm.ConnectionLoss -= CommLossConnection;
         Close();
     }
     #endregion
