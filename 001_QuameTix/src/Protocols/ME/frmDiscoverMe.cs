@@ -83,8 +83,7 @@ namespace QuameTix.Protocols.ME
 
             _mComm = mComm;
             this.groupLimits = groupLimits;
-            // These subscriptions are removed only for NewCommMessage on save or cancel.
-            // ConnectionLoss stays attached.
+            // These subscriptions are removed on save or cancel.
             _mComm.NewCommMessage += new EventHandler(InfoReceived);
             _mComm.ConnectionLoss += new EventHandler(CommLossConnection);
             ScannedGroups = new List<ScannedGroup>();
@@ -267,6 +266,7 @@ namespace QuameTix.Protocols.ME
             {
                 // Detaching stops replies that arrive after close from reaching this form.
                 _mComm.NewCommMessage -= new EventHandler(InfoReceived);
+                _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
                 saveChanges = true;
                 Close();
             }
@@ -787,6 +787,7 @@ namespace QuameTix.Protocols.ME
             // Clearing ScannedGroups tells the caller nothing was kept.
             ScannedGroups = null;
             _mComm.NewCommMessage -= new EventHandler(InfoReceived);
+            _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
             this.Close();
         }
 
