@@ -344,6 +344,7 @@ namespace QuameTix.Protocols.PA
                 // Unsubscribing before closing keeps late gateway messages from reaching controls
                 // of a closed form.
                 _mComm.NewCommMessage -= DataReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
                 saveChanges = true;
                 this.Close();
             }
@@ -392,6 +393,7 @@ namespace QuameTix.Protocols.PA
 
             // The handler is detached here as well, after any running scan has been stopped.
             _mComm.NewCommMessage -= DataReceived;
+            _mComm.ConnectionLoss -= CommLossConnection;
             this.Close();
         }
         internal bool saveChanges;
