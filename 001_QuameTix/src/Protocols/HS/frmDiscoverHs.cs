@@ -268,9 +268,9 @@ namespace QuameTix.Protocols.HS
             var success = SaveChanges();
             if (success)
             {
-                // Unhooking stops replies from reaching a closed form. ConnectionLoss stays
-                // subscribed.
+                // Unhooking stops replies and connection losses from reaching a closed form.
                 _mComm.NewCommMessage -= InfoReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
                 saveChanges = true;
                 Close();
             }
@@ -298,6 +298,7 @@ namespace QuameTix.Protocols.HS
                 else return;
             }
             _mComm.NewCommMessage -= InfoReceived;
+            _mComm.ConnectionLoss -= CommLossConnection;
             Close();
         }
         #endregion
