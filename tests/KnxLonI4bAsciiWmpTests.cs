@@ -502,6 +502,33 @@ namespace QuameTix.Tests
             }
         }
 
+        [Fact]
+        public void InternalI4B_EnabledListsForTheXbl_KeepEachObjectOnItsDevice()
+        {
+            // Two devices, each with one widget and one object on it; the second sorts first by
+            // its unique id, so the XBL lists them the other way round.
+            var i4b = new InternalI4B(false, false);
+            i4b.I4BDevices.Add(new I4BDevice { Index = 0, Name = "Device 0", Enabled = true, UniqueId = new Guid("20000000-0000-0000-0000-000000000000") });
+            i4b.I4BDevices.Add(new I4BDevice { Index = 1, Name = "Device 1", Enabled = true, UniqueId = new Guid("10000000-0000-0000-0000-000000000000") });
+            foreach (I4BDevice device in i4b.I4BDevices)
+                device.Widgets.Add(new I4BWidget { Index = 0, Name = "Widget of " + device.Name, Enabled = true });
+            i4b.EnabledI4BObjects = new List<I4BObject>
+            {
+                new I4BObject { ConfigID = 0, Enabled = true, DevIdx = 0, WidgetIdx = 0 },
+                new I4BObject { ConfigID = 1, Enabled = true, DevIdx = 1, WidgetIdx = 0 },
+            };
+            i4b.EnabledDevices = new List<I4BDevice>();
+            i4b.EnabledWidgets = new List<I4BWidget>();
+
+            typeof(InternalI4B).GetMethod("CreateEnabledDevicesWidgetsList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(i4b, null);
+
+            foreach (I4BObject item in i4b.EnabledI4BObjects)
+            {
+                Assert.Equal("Device " + item.ConfigID, i4b.EnabledDevices[item.DevIdx].Name);
+                Assert.Equal("Widget of Device " + item.ConfigID, i4b.EnabledWidgets[item.WidgetIdx].Name);
+            }
+        }
+
         // ---- WMP ----
 
         [Fact]
