@@ -118,6 +118,7 @@ namespace QuameTix.Tests
         [InlineData("PA_AC_MBS MBS-PA", "pa.answers", "b_scan", true, 3)]
         [InlineData("ME_AC_MBS MBS-ME", "me.answers", "b_scanGroups", false, 2)]
         [InlineData("FJ_AC_MBS MBS-FUJITSU", "fj.answers", "b_discoverUnitsRtAir", false, 3)]
+        [InlineData("FJ_AC_MBS MBS-FUJITSU", "fj_nomaster.answers", "b_discoverUnitsRtAir", false, 3)]
         public void ScanFromTheBrandsConfigurationForm_BringsTheUnitsFoundIntoTheProjectItsFileAndXbl(string template, string answers, string button, bool deep, int units)
         {
             using (var gateway = new StandInProcess("gateway --port 0 --password admin --answers \"" + ScansBusTests.Answers(answers) + "\""))
