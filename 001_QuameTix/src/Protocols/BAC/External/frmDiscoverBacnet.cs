@@ -1192,7 +1192,7 @@ namespace QuameTix.Protocols.BAC.External
                         break;
                     }
                 }
-                if (columnIndex != -1) selected = dgv_bacObjects.SelectedCells;
+                selected = (columnIndex != -1) ? dgv_bacObjects.SelectedCells : null;
             }
             else selected = null;
         }
