@@ -389,7 +389,7 @@ namespace QuameTix.Protocols.HS
 
         /// <summary>
         /// Captures the selection before the edit begins. It is kept only if all selected cells
-        /// share one column; a mixed selection leaves any earlier capture untouched.
+        /// share one column; a mixed selection clears it.
         /// </summary>
         private void dgv_units_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
         {
@@ -407,10 +407,7 @@ namespace QuameTix.Protocols.HS
                         break;
                     }
                 }
-                if (previousCol != -1)
-                {
-                    selected = dgv_units.SelectedCells;
-                }
+                selected = (previousCol != -1) ? dgv_units.SelectedCells : null;
             }
             else
             {
