@@ -604,10 +604,7 @@ namespace QuameTix.Protocols.MD
                     }
                 }
 
-                if (type != -1)
-                {
-                    selected = dgv_units.SelectedCells;
-                }
+                selected = (type != -1) ? dgv_units.SelectedCells : null;
             }
             else
             {
