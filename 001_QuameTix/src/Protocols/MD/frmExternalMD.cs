@@ -393,10 +393,7 @@ namespace QuameTix.Protocols.MD
                         break;
                     }
                 }
-                if (selectedColumn != -1)
-                {
-                    selected = dgv_units.SelectedCells;
-                }
+                selected = (selectedColumn != -1) ? dgv_units.SelectedCells : null;
             }
             else
             {
