@@ -521,8 +521,7 @@ namespace QuameTix.Protocols.MH
 
         /// <summary>
         /// The selection is remembered only when every selected cell is in one column. A
-        /// mixed-column selection leaves the previous value of selected in place, and an empty one
-        /// clears it.
+        /// mixed-column or empty selection clears it.
         /// </summary>
         private void dgv_outdoorUnits_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
         {
@@ -537,10 +536,7 @@ namespace QuameTix.Protocols.MH
                         break;
                     }
                 }
-                if (col != -1)
-                {
-                    selected = this.dgv_outdoorUnits.SelectedCells;
-                }
+                selected = (col != -1) ? this.dgv_outdoorUnits.SelectedCells : null;
             }
             else
                 selected = null;
@@ -559,10 +555,7 @@ namespace QuameTix.Protocols.MH
                         break;
                     }
                 }
-                if (col != -1)
-                {
-                    selected = this.dgv_indoorUnits.SelectedCells;
-                }
+                selected = (col != -1) ? this.dgv_indoorUnits.SelectedCells : null;
             }
             else
                 selected = null;
