@@ -419,10 +419,7 @@ namespace QuameTix.Protocols.OCPP
                     }
                 }
 
-                if (columnIndex != -1)
-                {
-                    this.selected = dgv_chargers.SelectedCells;
-                }
+                this.selected = (columnIndex != -1) ? dgv_chargers.SelectedCells : null;
             }
             else
             {
