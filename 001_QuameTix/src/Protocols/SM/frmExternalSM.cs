@@ -419,10 +419,7 @@ namespace QuameTix.Protocols.SM
                     }
                 }
 
-                if (currentCell != -1)
-                {
-                    selected = dgv_units.SelectedCells;
-                }
+                selected = (currentCell != -1) ? dgv_units.SelectedCells : null;
             }
             else
             {
