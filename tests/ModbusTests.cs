@@ -31,6 +31,18 @@ namespace QuameTix.Tests
 
             // An offset given by the caller is added to the scale.
             Assert.Equal(5f, register.GetConversion(2, 1).Param1);
+
+            // A scale with a decimal point reads the same where the decimal mark is a comma.
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("es-ES");
+                Assert.Equal(0.5f, new MbusRegister { Scale = "0.5" }.GetConversion().Param1);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -126,6 +138,40 @@ namespace QuameTix.Tests
             // configuration index; no write function and no bit.
             Assert.Equal(new uint[] { 1, 2, 3, 5, 6, 7, 9, 10, 11 }, itemTags);
             Assert.True(mbm.CheckIntegrityXBL(block));
+
+            // A one-based register is sent one lower, and a second build sends the same register.
+            mbm.MbmObjects[0].Base = ModbusBase.BASE_1;
+            Assert.True(mbm.CreateExternalXBLNode(out XblNode first, out message), message);
+            Assert.True(mbm.CreateExternalXBLNode(out XblNode second, out message), message);
+            Assert.Equal(100, mbm.MbmObjects[0].Address);
+            XblNode Register(XblNode b) => (XblNode)((XblArray)((XblNode)b.Items.Single(x => x.tagId == 6)).Items[0]).Items[0].Single(x => x.tagId == 9);
+            Assert.Equal(new byte[] { 99 }, Register(first).rawContent);
+            Assert.Equal(Register(first).rawContent, Register(second).rawContent);
+        }
+
+        [Fact]
+        public void ExternalMbm_EnabledDevicesList_KeepsATcpBroadcastSignalOnItsTcpNode()
+        {
+            var mbm = new ExternalMbm(Internal_Protocol.BACNET, false);
+            var serial = new MbmRtuNode();
+            serial.ContainedDevices.Add(new MbmDevice { Index = 0, Name = "meter", SlaveIndex = 5, Enabled = true, Timeout = 500 });
+            mbm.RtuNodes.Add(serial);
+            mbm.TcpNodes.Add(new MbmTcpNode());
+            // A signal of the serial meter (port 0) and a broadcast signal of the TCP node (port 1).
+            mbm.CreateMBMObject(0, 0, 0, 0, (int)ModbusFunction.READ_HOLD_REGS, (int)ModbusFunction.NO_FUNCTION, 16, 0, 0, -1, 1, 100, false, false);
+            mbm.CreateMBMObject(1, 1, 1, -1, (int)ModbusFunction.NO_FUNCTION, (int)ModbusFunction.WRITE_SINGLE_REG, 16, 0, 0, -1, 1, 200, false, false);
+            mbm.MbmObjects[1].IsBroadcast = true;
+            mbm.Media = 2;
+            mbm.EnabledMbmObjects = mbm.MbmObjects.ToList();
+            mbm.EnabledMBMErrorObjects = new List<MbmObject>();
+
+            typeof(ExternalMbm).GetMethod("CreateEnabledDevicesList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(mbm, null);
+
+            Assert.Single(mbm.EnabledRtuNodes);
+            Assert.Single(mbm.EnabledTCPNodes);
+            // Ports count the serial nodes first, so the TCP node is port 1.
+            Assert.Equal(0, mbm.EnabledMbmObjects[0].Port);
+            Assert.Equal(1, mbm.EnabledMbmObjects[1].Port);
         }
 
         private static string WriteTemplate(string body)
