@@ -826,7 +826,7 @@ namespace QuameTix.Projects
             {
                 if (mInternal.AutoBacName)
                 {
-                    IEnumerable<BACNetSrvObject> prefixDuplicates = duplicates.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    IEnumerable<BACNetSrvObject> prefixDuplicates = enabledObjects.GroupBy(s => new { s.Prefix, s.Name }).SelectMany(grp => grp.Skip(1));
 
                     if (prefixDuplicates.Any())
                     {
