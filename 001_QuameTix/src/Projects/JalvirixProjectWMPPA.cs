@@ -1259,9 +1259,7 @@ namespace QuameTix.Projects
             List<int> ouByLine = mExternal.LinesList[lineIdx].UnitsList.Where(x => x.Enabled).Select(x => x.OutdoorUnit).Distinct().ToList();
             for (int i = 0; i < ouByLine.Count; ++i)
             {
-                // The loop counter, not the outdoor unit number, is passed to GetIdToInsert, so
-                // positions follow the order of first appearance in the unit list.
-                int id = mExternal.GetIdToInsert(-1, i, lineIdx);
+                int id = mExternal.GetIdToInsert(-1, ouByLine[i], lineIdx);
                 CreateOUSignals(lineIdx, ouByLine[i], id);
             }
         }
