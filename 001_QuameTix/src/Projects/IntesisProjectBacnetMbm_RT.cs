@@ -2706,7 +2706,7 @@ namespace QuameTix.Projects
             MbmDevice deletedDevice = new MbmDevice((MbmDevice) sender);
             bool isModified = (bool) ((MyEventArgs) e).Args[0];
             var virtualObjects = mExternal.MbmObjects.Where(x =>
-                x.IsVirtual && x.DeviceIndex == deletedDevice.Index && x.Port == deletedDevice.NodeIndex).ToList();
+                x.IsVirtual && x.DeviceIndex == deletedDevice.Index && x.Port == deletedDevice.NodeIndex).OrderByDescending(o => o.ConfigID).ToList();
             foreach (MbmObject mbmObject in virtualObjects)
             {
                 DeleteObject(mbmObject.ConfigID);
@@ -2802,7 +2802,7 @@ namespace QuameTix.Projects
 
 		/// <summary>
 		/// TCP ports are numbered after the RTU ports, so node k is port k + RtuNodes.Count. That
-		/// node's error objects are deleted from the highest device index down before the remaining
+		/// node's error objects are deleted from the highest ConfigID down before the remaining
 		/// nodes are renumbered.
 		/// </summary>
 		void DeleteTCPNode(object sender, EventArgs e)
@@ -2810,7 +2810,7 @@ namespace QuameTix.Projects
             int indexDeleted = (int) sender;
             mExternal.TcpNodes.RemoveAt(indexDeleted);
             foreach (MbmObject mbmObject in mExternal.MbmObjects.Where(x =>
-                x.IsVirtual && x.Port == indexDeleted + mExternal.RtuNodes.Count).ToList().OrderByDescending(o => o.DeviceIndex)
+                x.IsVirtual && x.Port == indexDeleted + mExternal.RtuNodes.Count).ToList().OrderByDescending(o => o.ConfigID)
                 .ToList())
             {
                 DeleteObject(mbmObject.ConfigID);
