@@ -1937,9 +1937,9 @@ namespace QuameTix.Projects
             }
             else
             {
-                // The first object on the same port and device is taken as the match. Its position
+                // The device's error object on the same port is taken as the match. Its position
                 // is also used as the BACnet index, which relies on both lists sharing positions.
-                newMBMObjectIndex = mExternal.MbmObjects.FindIndex(x => x.DeviceIndex == newMBMObject.DeviceIndex && x.Port == newMBMObject.Port);
+                newMBMObjectIndex = mExternal.MbmObjects.FindIndex(x => x.IsVirtual && x.DeviceIndex == newMBMObject.DeviceIndex && x.Port == newMBMObject.Port);
             }
 
             BACNetSrvObject newBacObject; 
