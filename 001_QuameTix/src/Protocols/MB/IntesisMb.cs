@@ -813,9 +813,9 @@ namespace QuameTix.Protocols.MB
 					uint bitfield32value;
 					if (!TypeUtils.CheckBitfield(valueString, lenBits, out bitfield32value))
 					{
-						// The error text shows the allowed range as 0 to 2^lenBits. lenBits
+						// The error text shows the allowed range as 0 to 2^lenBits - 1. lenBits
 						// defaults to 1, and no caller in this file passes another value.
-						errorMessage = string.Format(Protocols.MB.External.Resources.message_mbm_invalidBitfields, "0", ((uint)Math.Pow(2, lenBits)).ToString());
+						errorMessage = string.Format(Protocols.MB.External.Resources.message_mbm_invalidBitfields, "0", ((uint)(Math.Pow(2, lenBits) - 1)).ToString());
 						valueLine = "";
 						return false;
 					}
