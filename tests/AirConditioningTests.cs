@@ -120,6 +120,23 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void ConsumptionFunction_PaLinesWithTheirOwnOutdoorUnits_KeepEachLinesMeter()
+        {
+            var function = new ConsumptionFunction { Enabled = true };
+            var lines = new List<PALine> { new PALine(0) { Enabled = true }, new PALine(1) { Enabled = true } };
+            for (int i = 0; i < 2; i++)
+            {
+                lines[i].UnitsList[0].Enabled = true;
+                lines[i].UnitsList[0].OutdoorUnit = i;
+                function.Assignments.Add(new MeterAssignment { Line = i, OUIndex = i, MeterIndex = i, IUIndexes = new List<int>(), UnitIdxs = new List<int>() });
+            }
+
+            Assert.True(function.GenerateAssignmentsList(lines));
+
+            Assert.Equal(new[] { 0, 1 }, function.Assignments.Select(x => x.MeterIndex).ToArray());
+        }
+
+        [Fact]
         public void HsExternalNode_WritesTheLineSettingsInTagOrder()
         {
             var hs = new ExternalHs(false, false) { CsnetConfig = new HiCsnetConfig(), EnabledHsObjects = new List<HsObject>(), TemperatureMode = HsTemperatureMode.FAHRENHEIT };
