@@ -132,6 +132,28 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void MitsubishiElectricBacnetController_WithATwoSpeedGroupAndUnitErrors_PairsItsSignalsAsTheMitsubishiSide()
+        {
+            var project = (QuameTix.Projects.Internal_BAC.JalvirixProjectBACnetME_RT)ProjectJobs.FromTemplate("ME_AC_BAC BACNET-ME", PlatformGw.NONE);
+            FillSignals(project).Dispose();
+            QuameTix.Protocols.ME.MeController controller = project.mExternal.G50List[0];
+            controller.Groups.Add(new QuameTix.Protocols.ME.MeGroup { Idx = 0, Type = QuameTix.Protocols.ME.MEGroupType.IC, FanSpeed = 2, Enabled = true, Description = "" });
+            controller.AddErrorSignals = true;
+            project.RecreateSignals(project.HeaderVersion);
+
+            // The fan speed status reads back with the 2-speed remapping (13) its command uses.
+            QuameTix.Protocols.ME.MeObject fanSpeedStatus = project.mExternal.MeObjects.Single(x => x.GroupID == 0 && x.SignalSpecIndex == 8);
+            Assert.Equal(13, fanSpeedStatus.OperationIDs.Single().ConversionIndex);
+            // Indoor units 0 to 49 and outdoor units 50 to 99 on the Mitsubishi Electric side.
+            int firstIndoor = project.mExternal.MeObjects.FindIndex(x => x.UnitID == 0);
+            int lastOutdoor = project.mExternal.MeObjects.FindIndex(x => x.UnitID == 99);
+            Assert.Equal("C1IndoorUnit1_ErrorCode_S", project.mInternal.BacObjects[firstIndoor].Name);
+            Assert.Equal(15000, project.mInternal.BacObjects[firstIndoor].BacInstance);
+            Assert.Equal("C1OutdoorUnit50_ErrorCode_S", project.mInternal.BacObjects[lastOutdoor].Name);
+            Assert.Equal(15099, project.mInternal.BacObjects[lastOutdoor].BacInstance);
+        }
+
+        [Fact]
         public void FujitsuTemperatureModeSetToCelsius_IsSavedCelsius()
         {
             IntesisProject project = ProjectJobs.FromTemplate("FJ_AC_MBS MBS-FUJITSU", PlatformGw.NONE);
