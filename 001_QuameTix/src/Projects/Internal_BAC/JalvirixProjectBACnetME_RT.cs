@@ -971,7 +971,7 @@ namespace QuameTix.Projects.Internal_BAC
                 // equal.
                 if (this.mInternal.AutoBacName)
                 {
-                    var groupPre = grouped.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    var groupPre = BacObjects.GroupBy(s => new { s.Prefix, s.Name }).SelectMany(grp => grp.Skip(1));
                     if (groupPre.Any())
                     {
                         firstError = groupPre.ElementAt(0).ConfigID;
