@@ -403,6 +403,7 @@ namespace QuameTix.Protocols.LG
             {
                 // Stops grid and scan updates from reaching a form that is closing.
                 _mComm.NewCommMessage -= InfoReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
                 saveChanges = true;
                 Close();
             }
@@ -446,6 +447,7 @@ namespace QuameTix.Protocols.LG
             }
 
             this._mComm.NewCommMessage -= InfoReceived;
+            this._mComm.ConnectionLoss -= CommLossConnection;
 
             this.Close();
         }
