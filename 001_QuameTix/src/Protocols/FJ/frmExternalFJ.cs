@@ -1229,12 +1229,9 @@ namespace QuameTix.Protocols.FJ
                 }
 
 
-                if (firstSelectedColumn != -1)
-                {
-                    // The selection is kept only when every selected cell lies in one column. The
-                    // bulk-edit handler relies on that.
-                    this.selected = dgv_outdoorUnits.SelectedCells;
-                }
+                // The selection is kept only when every selected cell lies in one column. The
+                // bulk-edit handler relies on that.
+                this.selected = (firstSelectedColumn != -1) ? dgv_outdoorUnits.SelectedCells : null;
 
             }
             else
@@ -1258,10 +1255,7 @@ namespace QuameTix.Protocols.FJ
                 }
 
 
-                if (firstSelectedColumn != -1)
-                {
-                    this.selected = dgv_indoorUnits.SelectedCells;
-                }
+                this.selected = (firstSelectedColumn != -1) ? dgv_indoorUnits.SelectedCells : null;
 
             }
             else
