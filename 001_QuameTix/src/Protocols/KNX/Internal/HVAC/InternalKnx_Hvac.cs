@@ -207,7 +207,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             this.ch_Description.Width = 100;
             // The input limit applies only to typing in the grid; values loaded from files or
             // imports are not cut.
-            this.ch_Description.MaxInputLength = 5;
+            this.ch_Description.MaxInputLength = InternalKnx.MAX_STRING_LENGTH;
             this.ch_Description.SortMode = DataGridViewColumnSortMode.Automatic;
             ch_Description.CellTemplate = dgvCell;
             this.ch_Description.ToolTipText = QuameTix.Properties.Resources.knx_descriptionTooltip;
