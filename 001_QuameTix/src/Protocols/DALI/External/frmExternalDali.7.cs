@@ -777,7 +777,7 @@ namespace QuameTix.Protocols.DALI.External
                         int instanceIdx = node.Index;
                         if (tb_instanceName.Text == _portList[portIdx].InputDeviceList[deviceIdx].Instances[instanceIdx].Description)
                         {
-                            return;
+                            continue;
                         }
                         bool res = SaveInstanceInformation(portIdx, deviceIdx, instanceIdx, (Control)sender);
 
