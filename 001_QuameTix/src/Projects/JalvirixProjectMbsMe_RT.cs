@@ -758,13 +758,13 @@ namespace QuameTix.Projects
 
         private void StoreUserAddress(int idxConfig)
         {
-            // The stored address is keyed by signal, group and G50 port. OuIndex is always -1
-            // here.
+            // The stored address is keyed by signal, group, unit and G50 port, as the custom
+            // lookups of group and unit error signals read it.
             var charac = new HvacCharacter
             {
                 Signal = mExternal.MeObjects[idxConfig].SignalSpecIndex,
                 HvacUnitIndex = mExternal.MeObjects[idxConfig].GroupID,
-                OuIndex = -1,
+                OuIndex = mExternal.MeObjects[idxConfig].UnitID,
                 PortIndex = mExternal.MeObjects[idxConfig].G50ID
             };
 
