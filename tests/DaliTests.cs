@@ -519,6 +519,12 @@ namespace QuameTix.Tests
                 Assert.Equal(before, others());
                 Assert.Single(dali.DlObjects, x => x.EcgIndex == 0 && x.Type == DaliSignalType.ERROR);
                 Assert.NotEqual(gear, dali.DlObjects.Count(x => x.EcgIndex == 0));
+                Assert.True(((Control)ProjectJobs.Member(externalForm, "p_fluorescent")).Visible);
+
+                // Both gear chosen, the first already fluorescent: the second takes the type too.
+                tree.SelectedNodes = new List<TreeNode> { tree.Nodes[0].Nodes[0].Nodes[0], tree.Nodes[0].Nodes[0].Nodes[1] };
+                ProjectJobs.Raise(externalForm, "cb_ecgType_Validated", type, EventArgs.Empty);
+                Assert.Equal(DaliTypeEcg.FLUORESCENT, dali.PortsList[0].EcgList[1].Type);
             }
         }
 
@@ -557,6 +563,37 @@ namespace QuameTix.Tests
                 project.GetActiveSignals();
                 int firstError = -1;
                 Assert.True(project.CheckProject(ref firstError, false, out _, out string message, out _, out _), message);
+            }
+        }
+
+        /// <summary>
+        /// Gear of two channels chosen together and the delete answered Yes: the selection spans
+        /// two channels, so the first channel keeps its gear (both were looked up in the first
+        /// channel, which lost a gear that was not chosen).
+        /// </summary>
+        [Fact]
+        public void GearOfTwoChannelsDeletedTogether_LeaveTheFirstChannelsOtherGear()
+        {
+            IntesisProject project = Open("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.KTS, out ExternalDali dali);
+            dali.PortsList.Add(new DaliPort(dali.PortsList[0]) { ChannelID = 1 });
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                var tree = AddGear(externalForm, 2);
+                tree.SelectedNode = tree.Nodes[1].Nodes[0];
+                ((NumericUpDown)ProjectJobs.Member(externalForm, "nb_ecgToAdd")).Value = 1;
+                ProjectJobs.Press(externalForm, "b_addECG");
+
+                tree.SelectedNodes = new List<TreeNode> { tree.Nodes[0].Nodes[0].Nodes[1], tree.Nodes[1].Nodes[0].Nodes[0] };
+                tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[1];
+                using (var yes = new Timer { Interval = 200 })
+                {
+                    yes.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).SelectMany(f => f.Controls.OfType<Button>()).FirstOrDefault(b => b.Text.Replace("&", "") == "Yes")?.PerformClick();
+                    yes.Start();
+                    ProjectJobs.Press(externalForm, "b_deleteECG");
+                }
+
+                Assert.Equal(tree.Nodes[0].Nodes[0].Nodes.Count, dali.PortsList[0].EcgList.Count);
+                Assert.Equal(2, dali.PortsList[0].EcgList.Count);
             }
         }
 

@@ -1474,7 +1474,7 @@ namespace QuameTix.Projects
 
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
 
                 // Lines starting with "0" are changes from the internal (BACnet) side; all others
@@ -2261,9 +2261,7 @@ namespace QuameTix.Projects
 
             for (int i = 0; i < enabledOUs.Count; i++)
             {
-                // The insertion point is asked for with the loop position i, while the signals are
-                // created for the outdoor unit enabledOUs[i].
-                int configIDOffset = mExternal.GetIdToInsert(-1, i, lineIdx);
+                int configIDOffset = mExternal.GetIdToInsert(-1, enabledOUs[i], lineIdx);
                 CreateOUSignals(lineIdx, enabledOUs[i], configIDOffset);
             }
         }
@@ -3637,7 +3635,7 @@ namespace QuameTix.Projects
             mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(4, "Body sensor", "Remote control sensor"));
             mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(5, "Normal", "Alarm"));
             mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(6, "No reset", "Reset"));
-            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(7, "Allow", "Not allow"));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(7, "Not allow", "Allow"));
         }
 
         /// <summary>

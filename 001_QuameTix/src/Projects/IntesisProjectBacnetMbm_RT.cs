@@ -1656,10 +1656,10 @@ namespace QuameTix.Projects
             if (listBac.Any())
             {
 	            // With auto naming, the prefix comes from the device and object type. A repeated
-	            // name is reported only when the extra duplicates also share a prefix.
+	            // name is reported only when the same name and prefix repeat together.
 	            if (mInternal.AutoBacName)
 				{
-		            IEnumerable<BACNetSrvObject> listBacPrefix = listBac.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+		            IEnumerable<BACNetSrvObject> listBacPrefix = objects.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
                     if (listBacPrefix.Any())
 					{
 						firstError = listBacPrefix.ElementAt(0).ConfigID;
@@ -1784,7 +1784,7 @@ namespace QuameTix.Projects
 		        }
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
                 if (line.StartsWith("0"))
 		        {
@@ -1937,9 +1937,9 @@ namespace QuameTix.Projects
             }
             else
             {
-                // The first object on the same port and device is taken as the match. Its position
+                // The device's error object on the same port is taken as the match. Its position
                 // is also used as the BACnet index, which relies on both lists sharing positions.
-                newMBMObjectIndex = mExternal.MbmObjects.FindIndex(x => x.DeviceIndex == newMBMObject.DeviceIndex && x.Port == newMBMObject.Port);
+                newMBMObjectIndex = mExternal.MbmObjects.FindIndex(x => x.IsVirtual && x.DeviceIndex == newMBMObject.DeviceIndex && x.Port == newMBMObject.Port);
             }
 
             BACNetSrvObject newBacObject; 
@@ -2706,7 +2706,7 @@ namespace QuameTix.Projects
             MbmDevice deletedDevice = new MbmDevice((MbmDevice) sender);
             bool isModified = (bool) ((MyEventArgs) e).Args[0];
             var virtualObjects = mExternal.MbmObjects.Where(x =>
-                x.IsVirtual && x.DeviceIndex == deletedDevice.Index && x.Port == deletedDevice.NodeIndex).ToList();
+                x.IsVirtual && x.DeviceIndex == deletedDevice.Index && x.Port == deletedDevice.NodeIndex).OrderByDescending(o => o.ConfigID).ToList();
             foreach (MbmObject mbmObject in virtualObjects)
             {
                 DeleteObject(mbmObject.ConfigID);
@@ -2802,7 +2802,7 @@ namespace QuameTix.Projects
 
 		/// <summary>
 		/// TCP ports are numbered after the RTU ports, so node k is port k + RtuNodes.Count. That
-		/// node's error objects are deleted from the highest device index down before the remaining
+		/// node's error objects are deleted from the highest ConfigID down before the remaining
 		/// nodes are renumbered.
 		/// </summary>
 		void DeleteTCPNode(object sender, EventArgs e)
@@ -2810,7 +2810,7 @@ namespace QuameTix.Projects
             int indexDeleted = (int) sender;
             mExternal.TcpNodes.RemoveAt(indexDeleted);
             foreach (MbmObject mbmObject in mExternal.MbmObjects.Where(x =>
-                x.IsVirtual && x.Port == indexDeleted + mExternal.RtuNodes.Count).ToList().OrderByDescending(o => o.DeviceIndex)
+                x.IsVirtual && x.Port == indexDeleted + mExternal.RtuNodes.Count).ToList().OrderByDescending(o => o.ConfigID)
                 .ToList())
             {
                 DeleteObject(mbmObject.ConfigID);

@@ -860,10 +860,8 @@ namespace QuameTix.Projects
         #endregion Forms
 
         /// <summary>
-        /// Strips up to two trailing line-break characters. After one character is removed, the
-        /// second check removes two more, so "x\r\n" drops to "" with a trailing \n\n. Lines
-        /// starting with "0" belong to the internal protocol; all others belong to the external
-        /// one.
+        /// Strips up to two trailing line-break characters, one at a time. Lines starting with
+        /// "0" belong to the internal protocol; all others belong to the external one.
         /// </summary>
         public override void ParseChangeOfValue(string line, ref int id, ref double value, int idProtocol, ref int optParam, ref string stringValue)
         {
@@ -875,7 +873,7 @@ namespace QuameTix.Projects
                 }
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
 
                 if (line.StartsWith("0"))
@@ -1386,9 +1384,8 @@ namespace QuameTix.Projects
             }
             if (newSignals)
             {
-                // The insert position is found with oldOUIndex while the created signal is for
-                // newOUIndex.
-                List<SMObject> prevSMObj = mExternal.SmObjects.Where(x => x.UnitID == -1 && x.OUid != -1 && x.OUid < oldOUIndex).ToList();
+                // The insert position is found with newOUIndex, the outdoor unit created.
+                List<SMObject> prevSMObj = mExternal.SmObjects.Where(x => x.UnitID == -1 && x.OUid != -1 && x.OUid < newOUIndex).ToList();
                 if (prevSMObj.Count > 0)
                 {
                     var prevObj = new SMObject(prevSMObj.OrderByDescending(x => x.ConfigID).ToList().First());

@@ -1419,7 +1419,7 @@ namespace QuameTix.Projects
                 }
                 if ((line.EndsWith("\n")) || (line.EndsWith("\r")))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
                 // A leading "0" marks an internal BACnet change; anything else is parsed as a PA
                 // change.
@@ -2287,7 +2287,7 @@ namespace QuameTix.Projects
             outdoorsActivies = mExternal.LinesList[lineIdx].UnitsList.Where(x => x.Enabled).Select(x => x.OutdoorUnit).Distinct().ToList();
             for (int i = 0; i < outdoorsActivies.Count; i++)
             {
-                int idPosition = mExternal.GetIdToInsert(-1, i, lineIdx);
+                int idPosition = mExternal.GetIdToInsert(-1, outdoorsActivies[i], lineIdx);
                 CreateOUSignals(lineIdx, outdoorsActivies[i], idPosition);
             }
         }
@@ -3633,7 +3633,7 @@ namespace QuameTix.Projects
             mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(5, "Normal", "Alarm", ""));
             mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(6, "No reset", "Reset", ""));
             // Index 7 is used by all the allow-from-remote-controller objects.
-            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(7, "Allow", "Not allow", ""));
+            mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(7, "Not allow", "Allow", ""));
         }
 
         public override bool IncludeTableBorder(int objIndex, int lastIndex)

@@ -1391,7 +1391,7 @@ namespace QuameTix.Projects
             {
                 if (mInternal.AutoBacName)
                 {
-                    query = query.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    query = lBacObject.GroupBy(s => new { s.Prefix, s.Name }).SelectMany(grp => grp.Skip(1));
                     if (query.Any())
                     {
                         firstError = query.ElementAt(0).ConfigID;
@@ -1638,7 +1638,7 @@ namespace QuameTix.Projects
             if (!isVirtual)
                 mExternal.LonObjects.Add(lOBj);
             else
-                indexFound = mExternal.LonObjects.FindIndex(x => x.DeviceIndex == lOBj.DeviceIndex);
+                indexFound = mExternal.LonObjects.FindIndex(x => x.DeviceIndex == lOBj.DeviceIndex && x.IsVirtual);
 
             BACNetSrvObject bacObj = mInternal.ExtractObjectInfoFromRow(dataGridViewRow, 0, mInternal.BacObjects.Count, isVirtual, false, true);
 

@@ -343,7 +343,7 @@ namespace QuameTix.Projects
                             foreach (MbmDevice dev in node.ContainedDevices)
                             {
                                 if (mExternal.MbmObjects.Where(x => x.DeviceIndex == dev.Index
-                                            && x.Port == node.Index + 1 && x.IsFixed && x.IsVirtual).ToList().Count == 0)
+                                            && x.Port == node.Index + mExternal.RtuNodes.Count && x.IsFixed && x.IsVirtual).ToList().Count == 0)
                                 {
                                     int nodeIndex = dev.Index;
                                     int portIndex = node.Index + mExternal.RtuNodes.Count;
@@ -383,8 +383,8 @@ namespace QuameTix.Projects
                 if (signal[3].StartsWith("0"))
                 {
                     int nodeId = Convert.ToInt32(signal[1]);
-                    // Node ids at or beyond the number of TCP nodes are ignored.
-                    if (nodeId >= mExternal.TcpNodes.Count)
+                    // Node ids beyond the number of TCP nodes are ignored.
+                    if (nodeId > mExternal.TcpNodes.Count)
                     {
                         nodeDisabled = true;
                     }
@@ -1565,10 +1565,10 @@ namespace QuameTix.Projects
             if (duplicatedNameObjects.Any())
             {
                 // With automatic naming, a duplicate name is reported only if its prefixes also
-                // clash among the duplicates, since the prefix is what separates generated names.
+                // clash for objects of that name, since the prefix is what separates generated names.
                 if (mInternal.AutoBacName)
                 {
-                    IEnumerable<BACNetSrvObject> duplicatedPrefix = duplicatedNameObjects.GroupBy(s => s.Prefix)
+                    IEnumerable<BACNetSrvObject> duplicatedPrefix = bacObjectsEnabled.GroupBy(s => new { s.Prefix, s.Name })
                                                     .SelectMany(grp => grp.Skip(1));
                     if (duplicatedPrefix.Any())
                     {
@@ -1682,7 +1682,7 @@ namespace QuameTix.Projects
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                     line = line.Substring(0, line.Length - 1);
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
 
                 // Compare if is interna or external
                 if (line.StartsWith("0"))
@@ -2509,7 +2509,7 @@ namespace QuameTix.Projects
             bool updateDataGridView = (bool)((MyEventArgs)e).Args[0];
             // Only the device's virtual comm-error objects are deleted. Its regular objects stay
             // and are detached below.
-            List<MbmObject> mbmObjectsToDelete = this.mExternal.MbmObjects.Where(x => x.IsVirtual && x.DeviceIndex == deletedDevice.Index && x.Port == deletedDevice.NodeIndex).ToList();
+            List<MbmObject> mbmObjectsToDelete = this.mExternal.MbmObjects.Where(x => x.IsVirtual && x.DeviceIndex == deletedDevice.Index && x.Port == deletedDevice.NodeIndex).ToList().OrderByDescending(x => x.ConfigID).ToList();
 
             foreach (MbmObject mbmObject in mbmObjectsToDelete)
             {
@@ -2607,9 +2607,9 @@ namespace QuameTix.Projects
             // TCP port numbers follow the RTU nodes, so the deleted node's port is its index plus
             // the RTU count.
             List<MbmObject> objectsToBeDeleted = this.mExternal.MbmObjects.Where(x => x.IsVirtual && x.Port == indexDeleted + this.mExternal.RtuNodes.Count).ToList();
-            // Objects are deleted from the highest device index down. UpdateTCPNodesAfterDelete
+            // Objects are deleted from the highest ConfigID down. UpdateTCPNodesAfterDelete
             // then renumbers the remaining ports.
-            objectsToBeDeleted = objectsToBeDeleted.OrderByDescending(x => x.DeviceIndex).ToList();
+            objectsToBeDeleted = objectsToBeDeleted.OrderByDescending(x => x.ConfigID).ToList();
             foreach (MbmObject obj in objectsToBeDeleted)
             {
                 this.DeleteObject(obj.ConfigID);

@@ -738,12 +738,12 @@ namespace QuameTix.Projects
         }
         public override void ParseChangeOfValue(string line, ref int id, ref double value, int idProtocol, ref int optParam, ref string stringValue)
         {
-            // Trailing line endings are stripped; the second check removes two more characters,
+            // Trailing line endings are stripped; the second check removes one more character,
             // handling a CR LF pair.
             if (line.EndsWith("\n") || line.EndsWith("\r"))
                 line = line.Substring(0, line.Length - 1);
             if (line.EndsWith("\n") || line.EndsWith("\r"))
-                line = line.Substring(0, line.Length - 2);
+                line = line.Substring(0, line.Length - 1);
 
             try
             {
@@ -1259,9 +1259,7 @@ namespace QuameTix.Projects
             List<int> ouByLine = mExternal.LinesList[lineIdx].UnitsList.Where(x => x.Enabled).Select(x => x.OutdoorUnit).Distinct().ToList();
             for (int i = 0; i < ouByLine.Count; ++i)
             {
-                // The loop counter, not the outdoor unit number, is passed to GetIdToInsert, so
-                // positions follow the order of first appearance in the unit list.
-                int id = mExternal.GetIdToInsert(-1, i, lineIdx);
+                int id = mExternal.GetIdToInsert(-1, ouByLine[i], lineIdx);
                 CreateOUSignals(lineIdx, ouByLine[i], id);
             }
         }
