@@ -121,7 +121,7 @@ namespace QuameTix.Protocols.BAC.Internal
                         // leaves everything unchanged.
                         if (selectedCell.ColumnIndex != COL_NC) { return; } //If the column doesn't match, all selected objects are not the same type
                         // Each entry added here is the object in the selected cell's row.
-                        PMselection.Add(BacObjects[Convert.ToInt32(((DataGridView)thisButton.Parent.Parent).Rows[selectedCell.RowIndex].Cells[0].Value.ToString()) - 1]);
+                        PMselection.Add(BacObjects[Convert.ToInt32(selectedCell.OwningRow.Cells[0].Value.ToString()) - 1]);
                     }
                     foreach (BACNetSrvObject bacObject in PMselection)
                     {
