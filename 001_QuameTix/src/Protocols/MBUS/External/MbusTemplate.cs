@@ -96,8 +96,7 @@ namespace QuameTix.Protocols.MBUS.External
 				this.bacnetProtocol = new InternalBacNet(false);
 				this.knxProtocol = new InternalKnx(false, DptSpecificSelection.COMMON);
 
-                // When encrypted is false, xml stays empty and LoadXml fails, so the call ends
-                // with LOAD_XML.
+                // When encrypted is false, the file is read as plain text.
                 string xml = "";
                 // Decrypt the template file
                 if (encrypted)
@@ -121,6 +120,17 @@ namespace QuameTix.Protocols.MBUS.External
                     {
                         err = MbusTemplateError.DECRYPT_TEMPLATE;
                         return false;
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        xml = System.IO.File.ReadAllText(filePath);
+                    }
+                    catch (Exception)
+                    {
+                        throw new Exception("READ_FILE");
                     }
                 }
 				
