@@ -452,7 +452,7 @@ namespace QuameTix.Protocols.MBUS.External
                     tv_devices.Nodes[0].Nodes.Add(GetDeviceTreeNode(_devicesList[_devicesList.Count - 1]));
                     // Only the last AddDevice passes true, which triggers a single refresh for the
                     // whole batch.
-                    if (i == numToAdd - 1)//Comprovem si es l'últim del loop, per tant farà update
+                    if (i == numToAdd - 1 || _devicesList.Count == MAX_DEVICES)//Comprovem si es l'últim del loop, per tant farà update
                     {
                         AddDevice(_devicesList.Last(), new MyEventArgs(true));
                     }
