@@ -409,7 +409,7 @@ namespace QuameTix.Protocols.MBUS
             idxConfig.InnerText = ConfigID.ToString();
             ObjectNode.AppendChild(idxConfig);
             XmlElement idxExternal = xDoc.CreateElement("idxExternal");
-            idxExternal.InnerText = ConfigID.ToString();
+            idxExternal.InnerText = ExternalID.ToString();
             ObjectNode.AppendChild(idxExternal);
             // Each list entry is written as "index,flag", where flag is 1 when inverted and 0
             // otherwise. Entries are separated by ";" with no trailing separator, for example
