@@ -667,6 +667,7 @@ namespace QuameTix.Protocols.MD
             this.IUAddress = baseObject.IUAddress;
             this.Description = baseObject.Description;
             this.IsMaster = baseObject.IsMaster;
+            this.CcAddress = baseObject.CcAddress;
             this.Type = baseObject.Type;
             this.MeterIndex = baseObject.MeterIndex;
         }
