@@ -373,6 +373,7 @@ namespace QuameTix.Protocols.MD
 
             if (!isScanning_IU)
             {
+                startScan_IU = false;
                 StopScanning_IU();
             }
         }
