@@ -203,9 +203,9 @@ namespace QuameTix.Protocols.ME
 
                         case SIGNAL_SETTEMP:
                         {
-                            // The accepted range is 17..30 (0x11..0x1E).
-                            if (!TypeUtils.CheckInteger(value, out nValue, 0x11, 0x1E)) break;
-                            s = hexExternalId + "=" + nValue;
+                            // The accepted range is 5..90.
+                            if (!TypeUtils.CheckFloat(value, out f, 5, 90)) break;
+                            s = hexExternalId + "=" + f;
                             break;
                         }
 
