@@ -279,7 +279,7 @@ namespace QuameTix.Protocols.ME
                     _enableGroup(_controllers[selectedController], new MyEventArgs(selectedController, selectedGroup, true));
                     autoDeviceScan = true;
                 }
-                else if (spacePressed && e.Node.Parent != null)
+                else if ((spacePressed || e.Action == TreeViewAction.ByMouse) && e.Node.Parent != null)
                 {
                     _enableGroup(_controllers[selectedController], new MyEventArgs(selectedController, selectedGroup, true));
                     autoDeviceScan = true;
