@@ -1303,11 +1303,11 @@ namespace QuameTix.Protocols.MH
             {
                 return false;
             }
-            // When unit nodes 5 or 6 exist, the arrays are looked up under tags 14 and 15. A
+            // When unit nodes 5 or 6 exist, the arrays are looked up under tags 5 and 6. A
             // failed lookup would hand a null node to the array checks.
             if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 5, null, -1))
             {
-                XblNode ouXblNode = JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 14,null,-1);
+                XblNode ouXblNode = JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 5,null,-1);
                 if (!CheckOuUnitsInfoFromXBL(ouXblNode))
                 {
                     return false;
@@ -1315,7 +1315,7 @@ namespace QuameTix.Protocols.MH
             }
             if (JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, 6, null, -1))
             {
-                var cgNode = JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 15, null, -1);
+                var cgNode = JalvirixXBL.FindNodeByTag(protocolXblNode.Items, 6, null, -1);
                 if (!CheckIuUnitsInfoFromXBL(cgNode))
                 {
                     return false;
