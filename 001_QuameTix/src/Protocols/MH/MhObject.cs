@@ -112,9 +112,9 @@ namespace QuameTix.Protocols.MH
         {
             OperationIDs = new List<ConversionId>();
             FilterIDs = new List<ConversionId>();
-            // Reads cell 0 back as ConfigID directly, while GenerateRow writes ConfigID + 1 into
-            // that cell.
-            ConfigID = Convert.ToInt32((string)row.Cells[0].Value);
+            // GenerateRow writes ConfigID + 1 into cell 0, so one is subtracted when reading it
+            // back.
+            ConfigID = Convert.ToInt32((string)row.Cells[0].Value) - 1;
 
             if ((string)row.Cells[2].Value == "-")
                 IUIndex = -1;
