@@ -285,6 +285,7 @@ namespace QuameTix.Protocols.MH
                 e.Cancel = true;
                 // The first open application form owns the message box, not this form.
                 MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], errorMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                selected = null;
                 ((DataGridView)sender).CancelEdit();
             }
         }
@@ -298,6 +299,7 @@ namespace QuameTix.Protocols.MH
                 // the refused value unless the validation fails.
                 e.Cancel = true;
                 MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], errorMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                selected = null;
                 ((DataGridView)sender).CancelEdit();
             }
         }
@@ -406,6 +408,9 @@ namespace QuameTix.Protocols.MH
                 // stays set.
                 if (selected[0].ColumnIndex != this.dgv_outdoorUnits.CurrentCell.ColumnIndex)
                     return;
+                // Text cells are copied once the edit is committed and validated.
+                if (selected[0].ColumnIndex != COL_ENABLED && this.dgv_outdoorUnits.IsCurrentCellDirty)
+                    return;
 
                 object newValue = null;
                 // StopUpdate is raised before the batch. Only the last cell passes isLast = true,
@@ -421,7 +426,7 @@ namespace QuameTix.Protocols.MH
                 }
                 else if (selected[0].ColumnIndex == COL_UNIT_ADDRESS || selected[0].ColumnIndex == COL_DESCRIPTION)
                 {
-                    newValue = this.dgv_outdoorUnits.CurrentCell.EditedFormattedValue;
+                    newValue = this.dgv_outdoorUnits.CurrentCell.Value;
                 }
 
                 for (int i = 0; i < selected.Count; i++)
@@ -475,6 +480,8 @@ namespace QuameTix.Protocols.MH
                 // The same rules as the outdoor handler apply, with isIndoor = true in every call.
                 if (selected[0].ColumnIndex != this.dgv_indoorUnits.CurrentCell.ColumnIndex)
                     return;
+                if (selected[0].ColumnIndex != COL_ENABLED && this.dgv_indoorUnits.IsCurrentCellDirty)
+                    return;
 
                 object newValue = null;
                 StopUpdate(null, new MyEventArgs());
@@ -488,7 +495,7 @@ namespace QuameTix.Protocols.MH
                 }
                 else if (selected[0].ColumnIndex == COL_UNIT_ADDRESS || selected[0].ColumnIndex == COL_DESCRIPTION)
                 {
-                    newValue = this.dgv_indoorUnits.CurrentCell.EditedFormattedValue;
+                    newValue = this.dgv_indoorUnits.CurrentCell.Value;
                 }
 
                 for (int i = 0; i < selected.Count; i++)
