@@ -963,7 +963,7 @@ namespace QuameTix.Protocols.OCPP
                 else { 
                     // The device sends "f" in place of a number. It is mapped to 255, not 15,
                     // because 15 is a valid value in some protocols.
-                    if (splitCommand[1] == "f")
+                    if (splitCommand[1].Split(';')[0] == "f")
                     {
                         value = 255; //Ponemos 255 porque 15 es operativo en algunos protocolos (por ejemplo, BACnet).
                     }
