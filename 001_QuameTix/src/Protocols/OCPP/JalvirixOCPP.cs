@@ -1469,8 +1469,8 @@ namespace QuameTix.Protocols.OCPP
                         }
                         return ocppLine;
                     case SIGNAL_INF_OP_ERROR:
-                        // Only 0 to 2 are accepted here.
-                        if (TypeUtils.CheckInteger(valueString, out intResult, 0, 2))
+                        // 0 to 11 covers the listed codes 0, 1, 3, 4 and 11.
+                        if (TypeUtils.CheckInteger(valueString, out intResult, 0, 11))
                         {
                             ocppLine = externalId + "=" + intResult.ToString();
                             return ocppLine;
