@@ -756,6 +756,14 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
         {
             if (_profiles.Count > 0)
             {
+                if (needSaveProfile)
+                {
+                    SaveCurrentProfile(currentSelectedProfile);
+                }
+                if (needSavePeriod)
+                {
+                    SaveCurrentPeriod(currentSelectedPeriod);
+                }
                 using (SaveFileDialog saveFileDlg = new SaveFileDialog())
                 {
                     saveFileDlg.Filter = "Excel Files|*.xlsx";
