@@ -407,6 +407,24 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void CheckTable_ChargerPickedBeforeTheScanStarts_CancelStopsTheCommissioning()
+        {
+            var comm = new SelroTor.V6CommObject(false);
+            var sent = new List<string>();
+            comm.ShowConsole += (s, e) => sent.Add(s.ToString());
+            using (var dialog = new QuameTix.Protocols.OCPP.SmartCharging.frmCheckTable(comm, new QuameTix.Protocols.OCPP.SmartCharging.ChargingProfile()))
+            {
+                dialog.Show();
+                Run(dialog, "InfoReceived", "1OC:CMD:GETCONFIGCP:INDEX[0]:ID[43502D53544F5245]:CONNECTORS[2]\r\n1OC:CMD:OK", EventArgs.Empty);
+                ((System.Windows.Forms.ListBox)ProjectJobs.Member(dialog, "lb_chargers")).SelectedIndex = 0;
+                // The answer to STARTLISTENING comes after the charger was picked.
+                Run(dialog, "InfoReceived", "1OC:CMD:OK", EventArgs.Empty);
+                Run(dialog, "b_cancel_Click", null, EventArgs.Empty);
+                Assert.Equal("1OC:CMD:STOPCOMMISSIONCP", sent.Last());
+            }
+        }
+
+        [Fact]
         public void MbsOcpp_ShownInItsForms_TakesTheIdentifierTypedAndIsSavedAndReadBack()
         {
             var project = (QuameTix.Projects.JalvirixProjectMBSOCPP)ProjectJobs.FromTemplate("IBOX_MBS_OCPP MBS-OCPP", PlatformGw.NONE);

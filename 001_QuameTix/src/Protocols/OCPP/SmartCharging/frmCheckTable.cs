@@ -207,6 +207,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
             }
             Application.DoEvents();
             _mComm.NewCommMessage -= new EventHandler(InfoReceived);
+            _mComm.ConnectionLoss -= CommLossConnection;
             DialogResult = DialogResult.OK;
             Close();
         }
@@ -225,6 +226,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
             {
                 _mComm.SendString("1OC:CMD:STOPLISTENING", true);
                 _isListening = false;
+                _startListening = false;
                 StopListening();
                 _connecting = true;
 
