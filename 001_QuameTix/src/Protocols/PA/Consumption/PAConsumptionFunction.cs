@@ -191,8 +191,7 @@ namespace QuameTix.Protocols.PA.Consumption
                                 // assignment. Existing entries are kept, so chosen meters survive
                                 // a regeneration.
                                 if (unit.OutdoorUnit != -1 &&
-                                !Assignments.Any(x => x.Line == line.Index && x.OUIndex == unit.OutdoorUnit) &&
-                                !Assignments.Any(x => x.Line == line.Index && x.MeterIndex == unit.OutdoorUnit))
+                                !Assignments.Any(x => x.Line == line.Index && x.OUIndex == unit.OutdoorUnit))
                                 {
                                     Assignments.Add(new MeterAssignment()
                                     {
