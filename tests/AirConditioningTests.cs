@@ -165,6 +165,26 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void PaMeterOfOutdoorUnitsOnTwoLines_LinksEachLinesOutdoorUnit()
+        {
+            var pa = new ExternalPA(false);
+            for (int i = 0; i < 2; i++)
+            {
+                pa.LinesList.Add(new PALine(i) { Enabled = true });
+                pa.LinesList[i].EnabledOuUnits.Add(new PA_OUUnit { Address = 2 * i });
+                pa.ConsumptionFunction.Assignments.Add(new MeterAssignment { Line = i, OUIndex = 2 * i, MeterIndex = 0 });
+            }
+            var inputs = new ExternalBinaryInputs();
+            inputs.EnabledEnergyMeterList.Add(new EnergyMeter { Enabled = true });
+
+            var links = (LinkTable)typeof(ExternalPA).GetMethod("InitializeExtraBIStructure", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(pa, new object[] { new LinkTable(), inputs });
+
+            Assert.Equal(new[] { JalvirixPA.ConstructPAOUExternalID(0, 0, 8), JalvirixPA.ConstructPAOUExternalID(1, 0, 8) },
+                new[] { links.GetLinkItem(0, 1).IdxExternal, links.GetLinkItem(1, 1).IdxExternal });
+        }
+
+        [Fact]
         public void MeterAssignmentForm_HasOneColumnPerAssignmentCell()
         {
             using (var form = new frmMeterAssignment(new ConsumptionFunction(null, true)))

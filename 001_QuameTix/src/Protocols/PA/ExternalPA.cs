@@ -586,7 +586,7 @@ namespace QuameTix.Protocols.PA
                         meter.UseLinkTables = true;
                         for (int i = 0; i < specificAssignments.Count; i++)
                         {
-                            int ouIndex = LinesList[specificAssignments[0].Line].EnabledOuUnits.FindIndex(x => x.Address == specificAssignments[i].OUIndex);
+                            int ouIndex = LinesList[specificAssignments[i].Line].EnabledOuUnits.FindIndex(x => x.Address == specificAssignments[i].OUIndex);
                             int externalId = JalvirixPA.ConstructPAOUExternalID(specificAssignments[i].Line, ouIndex, 8);
                             if (i == 0)
                             {
@@ -652,7 +652,7 @@ namespace QuameTix.Protocols.PA
                     mbmObj.UseLinkTables = true;
                     for (int i = 0; i < specificAssignments.Count; i++)
                     {
-                        int ouIndex = LinesList[specificAssignments[0].Line].EnabledOuUnits.FindIndex(x => x.Address == specificAssignments[i].OUIndex);
+                        int ouIndex = LinesList[specificAssignments[i].Line].EnabledOuUnits.FindIndex(x => x.Address == specificAssignments[i].OUIndex);
                         int externalId = JalvirixPA.ConstructPAOUExternalID(specificAssignments[i].Line, ouIndex, 7);
                         // Link items that need no conversion use 255.
                         int linkConversion = 255;
