@@ -63,7 +63,7 @@ namespace QuameTix.Protocols.PA
             OperationIDs = new List<ConversionId>();
             FilterIDs = new List<ConversionId>();
 
-            ConfigID = Convert.ToInt32((string)row.Cells[0].Value);
+            ConfigID = Convert.ToInt32((string)row.Cells[0].Value) - 1;
 
             UnitID = JalvirixPA.GetIndexFromIDString((string)row.Cells[2].Value, -1);
             // UnitID is passed as the fallback for OuID.
