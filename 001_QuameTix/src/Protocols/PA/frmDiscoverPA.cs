@@ -60,10 +60,15 @@ namespace QuameTix.Protocols.PA
             // Tracking
             JalvirixAnalytics.TrackScreen(this.Name);
 
-            // These handlers stay attached until save or cancel. Messages arrive on a thread other
+            // These handlers stay attached until the form closes. Messages arrive on a thread other
             // than the UI thread, which is why the invoke helpers are used.
             _mComm.NewCommMessage += DataReceived;
             _mComm.ConnectionLoss += CommLossConnection;
+            this.FormClosed += (s, e) =>
+            {
+                _mComm.NewCommMessage -= DataReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
+            };
 
             // This mutex guards the scanned-unit lists while incoming lines are parsed into them.
             savingUnitMutex = new Mutex();
@@ -341,10 +346,6 @@ namespace QuameTix.Protocols.PA
             string messageError;
             if (SaveChanges(out messageError))
             {
-                // Unsubscribing before closing keeps late gateway messages from reaching controls
-                // of a closed form.
-                _mComm.NewCommMessage -= DataReceived;
-                _mComm.ConnectionLoss -= CommLossConnection;
                 saveChanges = true;
                 this.Close();
             }
@@ -391,9 +392,6 @@ namespace QuameTix.Protocols.PA
                     return;
             }
 
-            // The handler is detached here as well, after any running scan has been stopped.
-            _mComm.NewCommMessage -= DataReceived;
-            _mComm.ConnectionLoss -= CommLossConnection;
             this.Close();
         }
         internal bool saveChanges;
