@@ -242,6 +242,10 @@ namespace QuameTix.Protocols.PRT.External
         {
             if (_mComm.Connected)
             {
+                if (scanningTimeout != null && scanningTimeout.IsAlive)
+                {
+                    scanningTimeout.Abort();
+                }
                 waitingResponse = true;
                 SettingValues = true;
 
@@ -312,11 +316,16 @@ namespace QuameTix.Protocols.PRT.External
             Close();
         }
 
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            formClosed = true;
+            base.OnFormClosed(e);
+        }
+
         /// <summary>
         /// Timeout for any request. After 2 s, if no final reply has cleared waitingResponse, all
         /// pending flags are dropped and the buttons are re-enabled. This happens even if a partial
-        /// chain already filled some fields. The check is skipped once the form has been closed
-        /// through b_close_Click.
+        /// chain already filled some fields. The check is skipped once the form has been closed.
         /// </summary>
         private void WaitConnection()
         {
