@@ -50,17 +50,30 @@ namespace QuameTix.Protocols.PRT
         private XmlNode CreateISO15745Profile(XmlDocument xmlFile)
         {
             string profileNameSpace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile";
-            // Only the root gets this namespace, and the child elements are created with no
-            // namespace URI.
+            // The child elements are created with no namespace URI and are moved into this
+            // namespace before being appended.
             var IsoRoot = xmlFile.CreateElement("ISO15745Profile", profileNameSpace);
             IsoRoot.SetAttribute("xmlns:xsi", "http://www.w3.org/2001/XMLSchema-instance");
             // schemaLocation pairs the namespace with a relative schema path.
             IsoRoot.SetAttribute("xsi:schemaLocation", "http://www.profibus.com/GSDML/2003/11/DeviceProfile ..\\xsd\\GSDML-DeviceProfile-V2.32.xsd");
             
-            IsoRoot.AppendChild(CreateProfileHeader(xmlFile));
-            IsoRoot.AppendChild(CreateProfileBody(xmlFile));
+            IsoRoot.AppendChild(InNamespace(xmlFile, CreateProfileHeader(xmlFile), profileNameSpace));
+            IsoRoot.AppendChild(InNamespace(xmlFile, CreateProfileBody(xmlFile), profileNameSpace));
 
             return IsoRoot;
+        }
+
+        private static XmlNode InNamespace(XmlDocument xmlFile, XmlNode node, string ns)
+        {
+            var element = node as XmlElement;
+            if (element == null || element.NamespaceURI.Length != 0)
+                return node;
+            var moved = xmlFile.CreateElement(element.LocalName, ns);
+            foreach (XmlAttribute attribute in element.Attributes)
+                moved.SetAttribute(attribute.Name, attribute.Value);
+            while (element.HasChildNodes)
+                moved.AppendChild(InNamespace(xmlFile, element.RemoveChild(element.FirstChild), ns));
+            return moved;
         }
         private XmlNode CreateProfileHeader(XmlDocument xmlFile)
         {
