@@ -126,7 +126,7 @@ namespace QuameTix.Protocols.PRT
 
                 // Saved only after all three sheets are built, so a failure part way through
                 // leaves no file behind.
-                _excelBook.SaveAs(_filePath);
+                _excelBook.SaveAs(System.IO.Path.HasExtension(_filePath) ? _filePath : _filePath + ".xlsx");
             }
             catch (Exception ex)
             {
