@@ -135,8 +135,8 @@ namespace QuameTix.Protocols.SM {
         /// Class constructor for one row of the DataGridView
         /// </summary>
         /// <param name="row">DataGridView style row</param>
-        public SMObject (DataGridViewRow row) {
-            ConfigID = System.Convert.ToInt32((string)row.Cells[0].Value);
+        public SMObject (DataGridViewRow row) : this() {
+            ConfigID = System.Convert.ToInt32((string)row.Cells[0].Value) - 1;
             UnitID = JalvirixSM.GetIndexFromGroupName((string)row.Cells[1].Value);
             if ((string)row.Cells[3].Value != "-" && UnitID == -1) {
                 OUid = System.Convert.ToInt32((string)row.Cells[3].Value);
