@@ -209,6 +209,7 @@ namespace QuameTix.Protocols.SM
                 // the refused value unless the validation fails.
                 e.Cancel = true;
                 MetroMessageBox.Show(Application.OpenForms[0], errorMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                selected = null;
                 ((DataGridView)sender).CancelEdit();
                 return;
             }
@@ -352,9 +353,13 @@ namespace QuameTix.Protocols.SM
                 {
                     newValue = dgv_units.CurrentCell.EditedFormattedValue;
                 }
-                else if (selected[0].ColumnIndex == COL_IU || selected[0].ColumnIndex == COL_OU)
+                else if (selected[0].ColumnIndex == COL_IU || selected[0].ColumnIndex == COL_OU || selected[0].ColumnIndex == COL_DESCRIPTION)
                 {
-                    newValue = dgv_units.CurrentCell.EditedFormattedValue;
+                    // Text cells turn dirty on the first keystroke, so the block waits until the
+                    // validated value has been committed to the cell.
+                    if (dgv_units.IsCurrentCellDirty)
+                        return;
+                    newValue = dgv_units.CurrentCell.Value;
                 }
                 else if (selected[0].ColumnIndex == COL_TEMP)
                 {
