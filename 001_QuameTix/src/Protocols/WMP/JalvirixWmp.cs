@@ -302,9 +302,9 @@ namespace QuameTix.Protocols.WMP {
 
         internal static bool ObjectIsReadable(WmpObject wmpObject)
         {
-            // Plain GET and SET objects are treated as not readable here, while GET_SET, UNKNOWN
+            // Plain SET objects are treated as not readable here, while GET, GET_SET, UNKNOWN
             // and any virtual object are.
-            if (wmpObject.IsVirtual || wmpObject.Command == WmpCommand.UNKNOWN || wmpObject.Command == WmpCommand.GET_SET)
+            if (wmpObject.IsVirtual || wmpObject.Command == WmpCommand.UNKNOWN || wmpObject.Command == WmpCommand.GET || wmpObject.Command == WmpCommand.GET_SET)
                 return true;
             return false;
         }
