@@ -43,13 +43,14 @@ namespace QuameTix
                 catch (Exception ex)
                 {
                     DrabeTix.WriteError("Unable to parse RSS url " + url, ex);
+                    return news;
                 }
 
                 // remember to save the news obtained
                 FileStream output = null;
 
-                // The cache is overwritten even when parsing failed, so a broken feed replaces
-                // earlier saved news with a partial or empty list.
+                // The cache is overwritten only when parsing succeeded, so a broken feed keeps
+                // earlier saved news.
                 try
                 {
                     output = new FileStream(saveFile, FileMode.Create);
