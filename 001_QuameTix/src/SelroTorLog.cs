@@ -572,8 +572,10 @@ namespace QuameTix
                 File.Delete(zipFileName);
 
             // The temp folder lives inside logPath, which is also where the file list was read; a
-            // leftover temp folder from a failed run makes File.Copy throw on existing names.
+            // leftover temp folder from a failed run is removed before staging.
             var tempFolder = Path.Combine(logPath, "temp");
+            if (Directory.Exists(tempFolder))
+                Directory.Delete(tempFolder, true);
             Directory.CreateDirectory(tempFolder);
 
             foreach (FileInfo file in filesToZip)
