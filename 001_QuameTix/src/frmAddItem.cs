@@ -182,8 +182,8 @@ namespace QuameTix
 		/// <returns></returns>
 		private NodeType GetTypeByName(string levelText)
 		{
-			// Any text that is not "Building", "Apartment" or "Room" falls to the default and
-			// yields LEVEL_2.
+			// Any text that is not "Building", "Apartment" or "Room" falls to the default, which
+			// matches the level names shown in the combo box and otherwise yields LEVEL_2.
 			switch (levelText)
 			{
 				case "Building":
@@ -193,7 +193,8 @@ namespace QuameTix
 				case "Room":
 					return NodeType.LEVEL_2;
 				default:
-					return NodeType.LEVEL_2;
+					NodeType parsed;
+					return Enum.TryParse(levelText, true, out parsed) ? parsed : NodeType.LEVEL_2;
 			}
 		}
 		#endregion
