@@ -44,9 +44,9 @@ namespace QuameTix
         /// </summary>
         private void b_save_Click(object sender, EventArgs e)
         {
-            // Start plus ObjectCount times increment must not exceed MaxValue. For example, start
-            // 10, 5 objects and increment 2 gives 20, which is rejected when MaxValue is 19.
-            if (((int)nb_startValue.Value + (_autoEnumDefinition.ObjectCount * (int)nb_increment.Value)) > _autoEnumDefinition.MaxValue)
+            // Start plus (ObjectCount - 1) times increment must not exceed MaxValue. For example, start
+            // 10, 5 objects and increment 2 gives 18, which is accepted when MaxValue is 19.
+            if (((int)nb_startValue.Value + ((_autoEnumDefinition.ObjectCount - 1) * (int)nb_increment.Value)) > _autoEnumDefinition.MaxValue)
             {
                 MetroMessageBox.Show(this.TopLevelControl, QuameTix.Forms.AutoEnum.Resources.message_autoEnumMaxValue, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
