@@ -1,5 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading;
+using System.Windows.Forms;
 using QuameTix.Enums;
 using QuameTix.Protocols.BAC;
 using Xunit;
@@ -89,6 +93,41 @@ namespace QuameTix.Tests
             decimal actual = JalvirixMath.ApplyOperation(212m, active[0], ref ok, false);
             Assert.Equal(100m, Math.Round(expected, 3));
             Assert.Equal(100m, Math.Round(actual, 3));
+        }
+
+        [Fact]
+        public void ConversionsDialog_SavesTheMasksOfTheLogicalOperationShown()
+        {
+            // The dialog is owned by the main window, which a test host cannot build: a bare one.
+            SynchronizationContext context = SynchronizationContext.Current;
+            FieldInfo mainForm = typeof(frmMain).Assembly.GetType("QuameTix.Program").GetField("mainForm", BindingFlags.Static | BindingFlags.NonPublic);
+            object owner = mainForm.GetValue(null);
+            var main = (Form)FormatterServices.GetUninitializedObject(typeof(frmMain));
+            typeof(MetroFramework.Forms.MetroForm).GetConstructor(Type.EmptyTypes).Invoke(main, null);
+            mainForm.SetValue(null, main);
+            var operations = new List<Conversion>
+            {
+                JalvirixConversion.CreateConversion(0, ConversionType.LOGICAL, 5),
+                JalvirixConversion.CreateConversion(1, ConversionType.LOGICAL, 0, -32768)
+            };
+            try
+            {
+                using (var form = new frmConversions(new List<Conversion>(), operations))
+                {
+                    form.Show();
+                    // The second operation shown, its name typed, Save.
+                    ((ListBox)form.Controls.Find("lb_operations", true)[0]).SelectedIndex = 1;
+                    form.Controls.Find("tb_operationDescription", true)[0].Text = "High bit";
+                    ((Button)form.Controls.Find("b_save", true)[0]).PerformClick();
+                }
+            }
+            finally
+            {
+                mainForm.SetValue(null, owner);
+                main.Dispose();
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+            Assert.Equal(new[] { 0f, -32768f, 0f }, new[] { operations[1].Param1, operations[1].Param2, operations[1].Param3 });
         }
 
         [Fact]

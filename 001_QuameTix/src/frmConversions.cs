@@ -470,18 +470,33 @@ namespace QuameTix
                         cb_logicOR.Checked = true;
                         // The mask is shown in base 2, e.g. 5 becomes "101". Saving reads it back
                         // with base 2.
-                        tb_logicOR.Text = Convert.ToString(Convert.ToInt32(conversion.Param1), 2);
+                        tb_logicOR.Text = Convert.ToString((short)Convert.ToInt32(conversion.Param1), 2);
+                    }
+                    else
+                    {
+                        cb_logicOR.Checked = false;
+                        tb_logicOR.Text = "0";
                     }
                     if (conversion.Param2 != 0)
                     {
                         cb_logicAND.Checked = true;
-                        tb_logicAND.Text = Convert.ToString(Convert.ToInt32(conversion.Param2), 2);
+                        tb_logicAND.Text = Convert.ToString((short)Convert.ToInt32(conversion.Param2), 2);
 
+                    }
+                    else
+                    {
+                        cb_logicAND.Checked = false;
+                        tb_logicAND.Text = "0";
                     }
                     if (conversion.Param3 != 0)
                     {
                         cb_logicXOR.Checked = true;
-                        tb_logicXOR.Text = Convert.ToString(Convert.ToInt32(conversion.Param3), 2);
+                        tb_logicXOR.Text = Convert.ToString((short)Convert.ToInt32(conversion.Param3), 2);
+                    }
+                    else
+                    {
+                        cb_logicXOR.Checked = false;
+                        tb_logicXOR.Text = "0";
                     }
                     break;
                 default:
@@ -715,9 +730,9 @@ namespace QuameTix
                     break;
                 case Enums.ConversionType.LOGICAL:
                     // Masks are read as base-2 text into 16-bit values, e.g. "101" gives 5.
-                    conversion.Param1 = Convert.ToInt16(tb_logicOR.Text, 2);
-                    conversion.Param2 = Convert.ToInt16(tb_logicAND.Text, 2);
-                    conversion.Param3 = Convert.ToInt16(tb_logicXOR.Text, 2);
+                    conversion.Param1 = cb_logicOR.Checked && tb_logicOR.Text.Length > 0 ? Convert.ToInt16(tb_logicOR.Text, 2) : (short)0;
+                    conversion.Param2 = cb_logicAND.Checked && tb_logicAND.Text.Length > 0 ? Convert.ToInt16(tb_logicAND.Text, 2) : (short)0;
+                    conversion.Param3 = cb_logicXOR.Checked && tb_logicXOR.Text.Length > 0 ? Convert.ToInt16(tb_logicXOR.Text, 2) : (short)0;
                     break;
             }
 
