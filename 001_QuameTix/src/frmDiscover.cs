@@ -916,6 +916,17 @@ namespace QuameTix
             // listed are matched by MAC address and skipped, which avoids duplicate entries.
             try
             {
+                // Detection events are handled on the UI thread, where the device list is rebuilt.
+                if (this.InvokeRequired)
+                {
+                    this.BeginInvoke(new EventHandler(SHICPModuleDetected), sender, e);
+                    return;
+                }
+                // SHICP entries belong only to the IP device list.
+                if (!rb_IP.Checked)
+                {
+                    return;
+                }
                 // we will iterate the driver style list
                 foreach (IModule module in shicpDiscover.detectedModules)
                 {
