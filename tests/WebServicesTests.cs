@@ -244,6 +244,12 @@ namespace QuameTix.Tests
             Assert.Equal("Example Meters", template.MBMDevice.Manufacturer);
             Assert.Equal(new[] { "Active power", "Active energy" }, template.KNXObjects.Select(o => o.Description));
             File.Delete(file);
+
+            // A file the server does not have is no download.
+            using (new WindowThreadContext())
+            using (var download = new frmDownloadUpdateDlg(chosen.file.Replace("em-100", "em-999"), false, file))
+                Assert.Equal(DialogResult.Cancel, download.ShowDialog());
+            File.Delete(file);
         }
 
         [Fact]

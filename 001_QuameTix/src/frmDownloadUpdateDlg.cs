@@ -135,7 +135,7 @@ namespace QuameTix {
         /// <param name="sender"></param>
         /// <param name="e">Completed event arguments</param>
         protected void OnDownloadComplete(object sender, AsyncCompletedEventArgs e) {
-            if (!e.Cancelled && !string.IsNullOrEmpty(OutputFilePath)) {
+            if (!e.Cancelled && e.Error == null && !string.IsNullOrEmpty(OutputFilePath)) {
                 if (_execute) {
                     if(timer.IsAlive) {
                         timer.Abort();
@@ -152,7 +152,11 @@ namespace QuameTix {
 
                     try {
                         Process.Start(startInfo);
-                    } catch(Exception) {
+                    } catch(Exception ex) {
+                        DrabeTix.WriteError(ex);
+                        DialogResult = DialogResult.Cancel;
+                        Close();
+                        return;
                     }
 
                     //close all other instances of the application
