@@ -265,8 +265,8 @@ namespace QuameTix
                 // Unlike the other exports, this one does not record the chosen folder and does
                 // not open Explorer on success; later GSD saves start again from the project save
                 // path.
-                string saveFileName = QuameTix.JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.Custom, "Save file", true,
-                    "GSDML-V2.35-ExampleVendor_PROFINET_BACnet-20200603", new []{"zip"});
+                string saveFileName = QuameTix.JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.GSDML, "Save file", true,
+                    "GSDML-V2.35-ExampleVendor_PROFINET_BACnet-20200603", new []{"xml"});
 
                 if (!string.IsNullOrEmpty(saveFileName))
                 {
