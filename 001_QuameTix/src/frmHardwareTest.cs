@@ -157,10 +157,14 @@ namespace QuameTix
                 }
                 else if (isTesting && line.Contains(testString))
                 {
-                    if (!isStConnectionTest)
-                        ParseTestResultHwTest(line);
-                    else
-                        ParseTestResultStc(line);
+                    string resultLine = line;
+                    Invoke((MethodInvoker)(() =>
+                    {
+                        if (!isStConnectionTest)
+                            ParseTestResultHwTest(resultLine);
+                        else
+                            ParseTestResultStc(resultLine);
+                    }));
                 }
             }
         }
@@ -433,6 +437,7 @@ namespace QuameTix
                 }
                 MetroMessageBox.Show(this, Forms.Resources.error_hwTest, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 this.Close();
+                return;
             }
 
             // When nothing was parsed, _parsedTests is the empty list created above, so the table
@@ -478,8 +483,7 @@ namespace QuameTix
 
         private void CloseForm()
         {
-            // Runs the close on the form's thread, since results may be parsed on the connection's
-            // thread.
+            // Results are parsed on the form's thread (see InfoReceived), where this runs at once.
             this.Invoke((MethodInvoker)(() => b_close_Click(null, null)));
         }
         #endregion
