@@ -213,7 +213,7 @@ namespace QuameTix
             // the zip starting at offset 4,000. TotalBytesSend is set to this total so progress is
             // measured against the combined size.
             byte[] resultData = new byte[projectData.Length + zipedData.Length];
-            sendReceiveFormSingle.TotalBytesSend = resultData.Length;
+            if (sendReceiveFormSingle != null) sendReceiveFormSingle.TotalBytesSend = resultData.Length;
             System.Buffer.BlockCopy(projectData, 0, resultData, 0, projectData.Length);
             System.Buffer.BlockCopy(zipedData, 0, resultData, projectData.Length, zipedData.Length);
 
@@ -272,9 +272,8 @@ namespace QuameTix
                     return true;
                 }
 
-                // The FileInfo is built from the file name only, so it resolves against the
-                // current working directory.
-                FileInfo fInfo = new FileInfo(saveFileName);
+                // The FileInfo is built from the full saved project path.
+                FileInfo fInfo = new FileInfo(saveProjectPath);
 
                 // Day-first and year-first layouts with either '/' or '.' separators are accepted;
                 // any other format throws and falls into the catch, which counts the project as
