@@ -233,6 +233,17 @@ namespace QuameTix.Tests
                     var grid = (DataGridView)ProjectJobs.Member(main, "dgv_signals");
                     int name = grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == "Name").Index;
                     Assert.Equal(new[] { "Boiler temperature", "Setpoint" }, grid.Rows.Cast<DataGridViewRow>().Take(2).Select(r => (string)r.Cells[name].Value));
+
+                    // Imported again while another project is open: Save asks for a new file and
+                    // leaves the open project's file as it was.
+                    OpenTemplate(main, "IBOX_MBS_BAC MBS-BACNET", folder);
+                    using (new User())
+                        Call(main, "link_Import_LinkClicked", null, null);
+                    string open = File.ReadAllText(Path.Combine(folder, "plant.ibmaps"));
+                    using (new User(Path.Combine(folder, "PlantV4.ibmaps")))
+                        Call(main, "ts_save_Click", null, EventArgs.Empty);
+                    Assert.Equal(open, File.ReadAllText(Path.Combine(folder, "plant.ibmaps")));
+                    Assert.True(File.Exists(Path.Combine(folder, "PlantV4.ibmaps")));
                 });
             }
             finally

@@ -236,6 +236,7 @@ namespace QuameTix
                     // An imported project has no file on disk yet. It is marked as needing a save,
                     // and its name is made from the config name plus the project extension.
                     this.NeedSave = true;
+                    this.saveProjectPath = null;
                     this.saveFileName = $"{mProject.ConfigName}.{PROJECT_EXTENSION}";
                     this.Text = $"{saveFileName} - {JalvirixOem.ApplicationName} - {VersioningUtils.GetSWVersionString()}";
                     Invalidate();
@@ -783,6 +784,7 @@ namespace QuameTix
                     dgv_signals.Columns[dgv_signals.Columns.Count - 1].Visible = frm.CommonCols[3].Visible;
                     dgv_signals.Columns[dgv_signals.Columns.Count - 2].Visible = frm.CommonCols[4].Visible;
                 }
+                int dialogIdx = 0;
                 for (int i = 0; i < mProject.mInternal.GetInternalCols().Count - 3; i++)
                 {
                     if (indexToHide != null)
@@ -791,7 +793,7 @@ namespace QuameTix
                         // whatever the dialog returns.
                         if (!indexToHide.Contains(i + 3)) // If user can select this signal
                         {
-                            if (frm.InternalCols[i].Visible)
+                            if (frm.InternalCols[dialogIdx++].Visible)
                             {
                                 dgv_signals.Columns[i + 3].Visible = true;
                             }
