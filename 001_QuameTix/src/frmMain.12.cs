@@ -201,7 +201,6 @@ namespace QuameTix
             {
                 if (!CheckObjectsSorted())
                     return;
-                isLoading = true;
                 List<DataGridViewRow> orderedRows = dgv_signals.SelectedRows.Cast<DataGridViewRow>().ToList();
                 // Rows are handled from the side they move toward. For a downward move the lowest
                 // row goes first, so it never lands on a selected row that has not moved yet.
@@ -218,6 +217,7 @@ namespace QuameTix
                     return;
                 if (move == SignalsMove.MOVE_UP && selIndex == 0)
                     return;
+                isLoading = true;
                 DataGridViewRow currRow;
                 int shiftMove = 0;
                 for (int j = 0; j < orderedRows.Count; j++)
@@ -273,6 +273,7 @@ namespace QuameTix
                     else
                         dgv_signals.Rows[selIndex + j - shiftMove].Selected = true;
                 }
+                isLoading = false;
                 UpdateNeedSaveStatus(ct_mainControlTab.SelectedTab, true);
             }
         }
