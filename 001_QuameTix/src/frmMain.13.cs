@@ -540,6 +540,7 @@ namespace QuameTix
         }
       }
 
+      isLoading = false;
       Cursor.Current = Cursors.Default;
       Application.DoEvents();
 
