@@ -99,7 +99,7 @@ namespace QuameTix
                     {
                         // Any exception from the row check is swallowed. It leaves dgvrNew null,
                         // and the row is then shown as incorrect.
-                        dgvrNew = mProject.CheckThisRow(dgv_signals.Rows[iSelected], ref checkREsult, cell.ColumnIndex);
+                        dgvrNew = mProject.CheckThisRow(dgv_signals.Rows[cell.RowIndex], ref checkREsult, cell.ColumnIndex);
                     }
                     catch { }
                     if (!checkREsult || dgvrNew == null)
