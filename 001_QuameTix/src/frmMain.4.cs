@@ -966,11 +966,11 @@ namespace QuameTix
                             _mComm.StartUpLogs = false;
                         }
 
-                        // An empty line stops processing of the rest of the chunk, not just this
-                        // line, and also skips the time and consumption checks below.
+                        // An empty line is skipped and processing moves on to the next line of
+                        // the chunk.
                         if (line.Trim(' ') == "") //"" de valors amplis HARDINFO, DRVINFO, DEVINFO
                         {
-                            return;
+                            continue;
                         }
 
                         ManageConsoleViewers(line);
