@@ -247,6 +247,7 @@ namespace QuameTix
                                 }
                                 V6CommObject.CancelTransmission = false;
                                 _mComm.Disconnect();
+                                _mComm.CompleteReceivedOK += CompleteReceivedOK;
                                 return;
                             }
                         }
@@ -632,7 +633,8 @@ namespace QuameTix
                 isLoading = false;
                 forceStopUpdate = false;
                 isReadyForUpdate = true;
-                LoadSignals("");
+                if (selectedIndex != "")
+                    LoadSignals("");
                 _loadSignalsMutex.ReleaseMutex();
                 return;
             }
@@ -797,11 +799,8 @@ namespace QuameTix
                 if (formInternal != null)
                 {
                     mProject.InitializeInternalComms(_mComm, formInternal);
+                    mProject.LoadInternalConfigOptions(p_configInternal.Controls[0]);
                 }
-
-                // This reads Controls[0] even when no internal form was added, which relies on the
-                // panel holding a control at this point.
-                mProject.LoadInternalConfigOptions(p_configInternal.Controls[0]);
                 if (formExternal != null)
                 {
                     mProject.InitializeExternalComms(_mComm, formExternal, ConnectedDevice);
