@@ -254,18 +254,22 @@ namespace QuameTix.Tests
         }
 
         /// <summary>
-        /// Options > Find and replace, "Replace all"; returns the descriptions the project's
-        /// BACnet signals then hold.
+        /// Options > Find and replace, "Replace all" (or, one, with no cell selected "Replace" twice:
+        /// the first finds the text, the second replaces it); returns the descriptions the
+        /// project's BACnet signals then hold.
         /// </summary>
-        public string[] ReplaceAll(string text, string by)
+        public string[] ReplaceAll(string text, string by, bool one = false)
         {
             return OnWindow(main =>
             {
+                if (one)
+                    Signals(main).CurrentCell = null;
                 typeof(frmMain).GetMethod("LoadSearchForm", Private).Invoke(main, null);
                 var search = (Form)ProjectJobs.Member(main, "_frmSearch");
                 ((TextBox)ProjectJobs.Member(search, "tb_findReplace")).Text = text;
                 ((TextBox)ProjectJobs.Member(search, "tb_replace")).Text = by;
-                ProjectJobs.Press(search, "b_replaceAll");
+                foreach (string button in one ? new[] { "b_replace", "b_replace" } : new[] { "b_replaceAll" })
+                    ProjectJobs.Press(search, button);
                 search.Close();
                 return Bacnet(main).BacObjects.Select(o => o.Description).ToArray();
             });
@@ -697,7 +701,10 @@ namespace QuameTix.Tests
             }
         }
 
-        /// <summary>Find and replace, Replace all: the replaced descriptions reach the project.</summary>
+        /// <summary>
+        /// Find and replace, Replace all, then Replace with no cell selected and the text in
+        /// other case: the replaced descriptions reach the project.
+        /// </summary>
         [Fact]
         public void ReplaceAll_ReachesTheProject()
         {
@@ -709,6 +716,7 @@ namespace QuameTix.Tests
                 window.Type("Description", 1, "Room 1", true);
                 window.Type("Description", 2, "Room 2", true);
                 Assert.Equal(new[] { "", "Zone 1", "Zone 2" }, window.ReplaceAll("Room", "Zone"));
+                Assert.Equal(new[] { "", "Area 1", "Zone 2" }, window.ReplaceAll("zone", "Area", true));
             }
             finally
             {

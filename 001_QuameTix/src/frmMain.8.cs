@@ -37,6 +37,8 @@ namespace QuameTix
             {
                 currentRowIndex = 0;
                 currentColIndex = 0;
+                FindNextCallback(searchText, new MyEventArgs(caseSensitive));
+                return;
             }
             else
             {
@@ -52,8 +54,8 @@ namespace QuameTix
 
             if (caseSensitive)
             {
-                // When CurrentCell is null the indices were reset to 0 but this line still
-                // dereferences CurrentCell, so a replace only takes effect with a selected cell.
+                // CurrentCell is always set here, because the null case moved on to the next
+                // match above, so a replace only takes effect with a selected cell.
                 if (dgv_signals.CurrentCell.Value != null && dgv_signals.CurrentCell.Value.ToString().Contains(searchText))
                     containsText = true;
             }
@@ -68,10 +70,9 @@ namespace QuameTix
                 if (!dgv_signals.CurrentCell.ReadOnly)
                 {
                     string message;
-                    // string.Replace is always case-sensitive, so in case-insensitive mode a cell
-                    // can match here without any text changing. Example: searching "abc" in "ABC"
-                    // matches, yet Replace leaves "ABC" as it was.
-                    string newValue = dgv_signals.CurrentCell.Value.ToString().Replace(searchText, replacedText);
+                    // In case-insensitive mode the replacement ignores case as the match above
+                    // does. Example: searching "abc" in "ABC" matches and replaces "ABC".
+                    string newValue = ReplaceText(dgv_signals.CurrentCell.Value.ToString(), searchText, replacedText, caseSensitive);
                     // The project checks the new value for this column and signal before the grid
                     // is written. If the check fails, the cell keeps its old value and the search
                     // form shows the message as an error.
@@ -156,6 +157,8 @@ namespace QuameTix
 
             var containsText = false;
             int firstRow;
+            if (dgv_signals.CurrentCell == null)
+                currentRowIndex = -1;
             if (currentRowIndex == -1)
             {
                 firstRow = 0;
