@@ -808,42 +808,49 @@ namespace QuameTix
 
             if (File.Exists(recentProjectPath))
             {
-                XmlDocument doc = new XmlDocument();
-                // Errors while loading or reading this file are not caught here and propagate to
-                // the caller.
-                doc.Load(recentProjectPath);
-
-                XmlNode recentList = doc.SelectSingleNode("RecentList");
-                XmlNodeList recList = recentList.SelectNodes("RecentFile");
-
-                foreach (XmlNode nod in recList)
+                try
                 {
-                    RecentProject actual = new RecentProject();
+                    XmlDocument doc = new XmlDocument();
+                    // Errors while loading or reading this file are logged and reported as false.
+                    doc.Load(recentProjectPath);
 
-                    actual.Name = nod.Attributes["ProjectName"].Value;
-                    actual.Path = nod.Attributes["ProjectPath"].Value;
+                    XmlNode recentList = doc.SelectSingleNode("RecentList");
+                    XmlNodeList recList = recentList.SelectNodes("RecentFile");
 
-                    if (File.Exists(actual.Path))
+                    foreach (XmlNode nod in recList)
                     {
-                        // An entry whose date cannot be parsed keeps the current time, so it sorts
-                        // as if it had just been modified.
-                        actual.Date = DateTime.Now;
+                        RecentProject actual = new RecentProject();
 
-                        try
-                        {
-                            // Accepts both slash and dot separators in day-first and year-first
-                            // order. For example, "05/03/2024 14:20:00" parses as 5 March.
-                            DateTime date = DateTime.ParseExact(nod.Attributes["ModificationDate"].Value.ToString(), new string[] { "dd/MM/yyyy HH:mm:ss", "dd.MM.yyyy HH:mm:ss", "yyyy/MM/dd HH:mm:ss", "yyyy.MM.dd HH:mm:ss" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
-                            actual.Date = date;
-                        }
-                        catch (Exception ex)
-                        {
-                            DrabeTix.WriteError("Unable to parse the Modification date", ex);
-                        }
+                        actual.Name = nod.Attributes["ProjectName"].Value;
+                        actual.Path = nod.Attributes["ProjectPath"].Value;
 
-                        if (actual.Path != saveProjectPath)
-                            newProjectList.Add(actual);
+                        if (File.Exists(actual.Path))
+                        {
+                            // An entry whose date cannot be parsed keeps the current time, so it sorts
+                            // as if it had just been modified.
+                            actual.Date = DateTime.Now;
+
+                            try
+                            {
+                                // Accepts both slash and dot separators in day-first and year-first
+                                // order. For example, "05/03/2024 14:20:00" parses as 5 March.
+                                DateTime date = DateTime.ParseExact(nod.Attributes["ModificationDate"].Value.ToString(), new string[] { "dd/MM/yyyy HH:mm:ss", "dd.MM.yyyy HH:mm:ss", "yyyy/MM/dd HH:mm:ss", "yyyy.MM.dd HH:mm:ss" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
+                                actual.Date = date;
+                            }
+                            catch (Exception ex)
+                            {
+                                DrabeTix.WriteError("Unable to parse the Modification date", ex);
+                            }
+
+                            if (actual.Path != saveProjectPath)
+                                newProjectList.Add(actual);
+                        }
                     }
+                }
+                catch (Exception ex)
+                {
+                    DrabeTix.WriteError("Unable to read the recent project list", ex);
+                    return false;
                 }
 
                 RecentProject nuevo = new RecentProject();
