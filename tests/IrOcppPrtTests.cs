@@ -512,6 +512,26 @@ namespace QuameTix.Tests
             }
         }
 
+        [Fact]
+        public void IrProject_DeviceDraggedWithTheRightButton_IsCopied()
+        {
+            QuameTix.Projects.IntesisProject project = ProjectJobs.FromTemplate("IS_IR_MNB MBS_ARRAY-IR", PlatformGw.NONE);
+            using (System.Windows.Forms.Form host = ProjectJobs.ShowForms(project, out System.Windows.Forms.Form internalForm, out System.Windows.Forms.Form externalForm))
+            {
+                AddGateways(project, host, internalForm, externalForm, 2);
+                frmMultiGateway tree = host.Controls.OfType<frmMultiGateway>().Single();
+                var view = (System.Windows.Forms.TreeView)ProjectJobs.Member(tree, "tv_gateways");
+                System.Windows.Forms.TreeNode root = view.Nodes[0];
+                System.Drawing.Point at = view.PointToScreen(new System.Drawing.Point(root.Bounds.X + 2, root.Bounds.Y + 2));
+                // The first device dropped on the project with the right button (a copy).
+                var copy = System.Windows.Forms.DragDropEffects.Copy;
+                Run(tree, "tv_gateways_DragDrop", view, new System.Windows.Forms.DragEventArgs(new System.Windows.Forms.DataObject(root.Nodes[0]), 0, at.X, at.Y, copy, copy));
+
+                Assert.Equal(new[] { "AC 0", "AC 1", "AC 0" }, view.Nodes[0].Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
+                Assert.Equal(3, ((System.Collections.IList)ProjectJobs.Member(project, "Gateways")).Count);
+            }
+        }
+
         /// <summary>
         /// BACnet IR project saved on a system whose decimal separator is a comma: an object's
         /// fractional COV increment comes back as it was.

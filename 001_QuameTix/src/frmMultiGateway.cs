@@ -474,9 +474,21 @@ namespace QuameTix
                 // the tree is only refreshed.
                 if (!draggedNode.Equals(targetNode) && !ContainsNode(draggedNode, targetNode))
                 {
-                    // The data model is moved first, then the TreeView nodes. The rebuild below
-                    // redraws everything from the model.
-                    this.DragAndDrop(nodeDragged, nodeTarget);
+                    // The data model is moved or copied first, then the TreeView nodes. The rebuild
+                    // below redraws everything from the model.
+                    if (e.Effect == DragDropEffects.Copy)
+                    {
+                        if (!ValidateMaxGateways(nodeDragged))
+                        {
+                            MetroMessageBox.Show(this, QuameTix.Properties.Resources.warning_maxGateways + MAX_GATEWAYS.ToString(), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            return;
+                        }
+                        this.DragAndDrop(CloneElement(nodeDragged, (string)draggedNode.Tag), nodeTarget);
+                    }
+                    else
+                    {
+                        this.DragAndDrop(nodeDragged, nodeTarget);
+                    }
 
                     if (e.Effect == DragDropEffects.Move)
                     {
@@ -560,36 +572,7 @@ namespace QuameTix
             // devices inside a building element.
             if (ValidateMaxGateways(nodeSelected))
             {
-                // Clone the selected node
-                NodeTreeView nodeCloned = nodes[0].Clone(nodeSelected.Id);
-                // Reorder the Ids of all nodes
-                nodes[0].ReorderIdNodes();
-
-                if (nodeSelected.IsDevice())
-                {
-                    // The copy is found by the selected node's tag after renumbering. It gets the
-                    // clone's node Id and an empty Serial.
-                    Common_classes.IsIrGateway gateway = new Common_classes.IsIrGateway(gateways.Find(x => x.Id == (string)tv_gateways.SelectedNode.Tag))
-                    {
-                        Id = nodes[0].GetLastIdByTag(nodeSelected.Id),
-                        Serial = ""
-                    };
-                    // The address is chosen before the copy is added, so the source gateway's
-                    // address counts as taken.
-                    if (this.workingMode == IsIrGwWorkingMode.MODBUS)
-                    {
-                        gateway.MbsConfig.GetLastFreeAddress(projectMbs.Gateways);
-                    }
-                    else
-                    {
-                        gateway.BacConfig.GetLastFreeAddress(projectBac.Gateways);
-                    }
-                    gateways.Add(gateway);
-                }
-                else
-                {
-                    nodeCloned.CreateDevicesCloned(nodeSelected, gateways, workingMode, projectMbs, projectBac);
-                }
+                NodeTreeView nodeCloned = CloneElement(nodeSelected, (string)tv_gateways.SelectedNode.Tag);
                 // The clone's Id is passed so that the new element ends up selected.
                 this.InitializeAndCallBack(nodeCloned.Id);
             }
@@ -599,6 +582,45 @@ namespace QuameTix
                 MetroMessageBox.Show(this, QuameTix.Properties.Resources.warning_maxGateways + MAX_GATEWAYS.ToString(), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
 
+        }
+
+        /// <summary>
+        /// Clones an element and its gateways, for the clone button and a copy by drag and drop;
+        /// tag is the tag of the element's tree node. The caller checks the gateway cap first.
+        /// </summary>
+        private NodeTreeView CloneElement(NodeTreeView nodeSelected, string tag)
+        {
+            // Clone the selected node
+            NodeTreeView nodeCloned = nodes[0].Clone(nodeSelected.Id);
+            // Reorder the Ids of all nodes
+            nodes[0].ReorderIdNodes();
+
+            if (nodeSelected.IsDevice())
+            {
+                // The copy is found by the selected node's tag after renumbering. It gets the
+                // clone's node Id and an empty Serial.
+                Common_classes.IsIrGateway gateway = new Common_classes.IsIrGateway(gateways.Find(x => x.Id == tag))
+                {
+                    Id = nodes[0].GetLastIdByTag(nodeSelected.Id),
+                    Serial = ""
+                };
+                // The address is chosen before the copy is added, so the source gateway's
+                // address counts as taken.
+                if (this.workingMode == IsIrGwWorkingMode.MODBUS)
+                {
+                    gateway.MbsConfig.GetLastFreeAddress(projectMbs.Gateways);
+                }
+                else
+                {
+                    gateway.BacConfig.GetLastFreeAddress(projectBac.Gateways);
+                }
+                gateways.Add(gateway);
+            }
+            else
+            {
+                nodeCloned.CreateDevicesCloned(nodeSelected, gateways, workingMode, projectMbs, projectBac);
+            }
+            return nodeCloned;
         }
 
         private bool ValidateMaxGateways(NodeTreeView nodeSelected)
