@@ -164,7 +164,10 @@ namespace QuameTix
                 // makes SaveTemplateFile download to temp.tmplt there without asking the user.
                 string outputPath   = Path.Combine(new string[] { Path.GetTempPath() });
                 int id              = int.Parse(dgv_templates.SelectedRows[0].Cells[0].Value.ToString());
-                this.SaveTemplateFile(_allTemplatesList[id], ref outputPath);
+                if (!this.SaveTemplateFile(_allTemplatesList[id], ref outputPath))
+                {
+                    return;
+                }
                 this.FilePath       = outputPath;
                 this.Manufacturer   = dgv_templates.SelectedRows[0].Cells[1].Value.ToString();
                 this.DialogResult   = DialogResult.OK;
