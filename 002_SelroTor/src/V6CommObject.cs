@@ -415,6 +415,8 @@ namespace SelroTor
 
             if (tcpClient != null)
             {
+                if (tcpBakgroundWorker != null)
+                    tcpBakgroundWorker.CancelAsync();
                 tcpClient.Close();
                 tcpClient = null;
             }
@@ -529,9 +531,10 @@ namespace SelroTor
             {
                 return ConnectionError.UNAUTOHORIZED;
             }
-            catch (IOException)
+            catch (IOException e)
             {
-                return ConnectionError.OK;
+                _isConnecting = false;
+                exc = e;
             }
             catch (Exception e)
             {
@@ -843,7 +846,7 @@ namespace SelroTor
                 udpListener = new UdpClient(0);
                 udpListener.Client.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastInterface, false);
                 // Receive is armed before any request goes out so early replies are not lost.
-                udpListener.BeginReceive(new AsyncCallback(ReceiveCallbackUDP), null);
+                udpListener.BeginReceive(new AsyncCallback(ReceiveCallbackUDP), udpListener);
 
                 Exception transmitterException = null;
                 // The SELROTOR_DISCOVER_ADDRESS setting (e.g. 127.0.0.1, a gateway on this machine)
@@ -1143,7 +1146,7 @@ namespace SelroTor
         {
             // Returning without calling BeginReceive ends the receive chain. StopDiscover relies
             // on this together with closing the listener.
-            if (udpListener == null || !_isDiscovering || NewCommMessage == null)
+            if (udpListener == null || res.AsyncState != udpListener || !_isDiscovering || NewCommMessage == null)
                 return;
 
             EventArgs e = new EventArgs();
@@ -1201,7 +1204,7 @@ namespace SelroTor
                             }
                         }
                         // Re-armed only after a non-empty datagram; an empty one ends the chain.
-                        udpListener.BeginReceive(new AsyncCallback(ReceiveCallbackUDP), new Object());
+                        udpListener.BeginReceive(new AsyncCallback(ReceiveCallbackUDP), udpListener);
                     }
                     catch (Exception ex)
                     {
@@ -1212,9 +1215,10 @@ namespace SelroTor
             }
             if (hasError)
             {
-                // Any error closes the listener, and discovery needs a new Discover call.
+                // An error on the current listener closes it, and discovery needs a new Discover call.
                 Thread.Sleep(100);
-                CloseListener();
+                if (res.AsyncState == udpListener)
+                    CloseListener();
 
             }
         }
@@ -1362,8 +1366,14 @@ namespace SelroTor
                 // The mutex keeps upper-layer delivery from the serial event thread and the TCP
                 // worker from overlapping.
                 processMutex.WaitOne();
-                NewCommMessage?.Invoke(message, new EventArgs());
-                processMutex.ReleaseMutex();
+                try
+                {
+                    NewCommMessage?.Invoke(message, new EventArgs());
+                }
+                finally
+                {
+                    processMutex.ReleaseMutex();
+                }
                 ManageResetMessage(message);
             }
             //Manage reconnecting messages
@@ -1386,10 +1396,16 @@ namespace SelroTor
 
                 //Pass the message to the upper layer
                 processMutex.WaitOne();
-                // Runs after the internal handlers, so subscribers see flags such as Connected
-                // already updated for this message.
-                NewCommMessage?.Invoke(message, new EventArgs());
-                processMutex.ReleaseMutex();
+                try
+                {
+                    // Runs after the internal handlers, so subscribers see flags such as Connected
+                    // already updated for this message.
+                    NewCommMessage?.Invoke(message, new EventArgs());
+                }
+                finally
+                {
+                    processMutex.ReleaseMutex();
+                }
             }
         }
 
@@ -2419,16 +2435,12 @@ namespace SelroTor
                 }
 
 
-                if (exc == null)
+                // The handler is attached again whether or not the reception raised an exception.
+                if (_connectionMode == ConnMode.USB)
                 {
-                    // The handler is attached again only when the reception raised no exception;
-                    // after an exception the port stays without a DataReceived handler.
-                    if (_connectionMode == ConnMode.USB)
-                    {
-                        serialListener.DataReceived += new SerialDataReceivedEventHandler(ReceiveCallbackSerial);
-                    }
+                    serialListener.DataReceived += new SerialDataReceivedEventHandler(ReceiveCallbackSerial);
                 }
-                else
+                if (exc != null)
                 {
                     LogThisException(exc);
                 }
@@ -2464,8 +2476,8 @@ namespace SelroTor
         {
             BackgroundWorker worker = (BackgroundWorker)sender;
 
-            // Cancellation is seen only at the top of this loop, so a pending read of up to 1 s
-            // finishes or fails first.
+            // Cancellation is seen at the top of this loop and of the read loop below, so a pending
+            // read of up to 1 s finishes or fails first.
             while (!worker.CancellationPending)
             {
                 // Until ConnectStreams has run, TelnetReaderAvailable is false and the worker
@@ -2486,7 +2498,7 @@ namespace SelroTor
                             while (true)
                             {
                                 // Make sure we still have a valid connection
-                                if (!TelnetReaderAvailable() || !CanReadTelnet() || IsTransfering())
+                                if (!TelnetReaderAvailable() || !CanReadTelnet() || IsTransfering() || worker.CancellationPending)
                                     break;
 
                                 telnetBuffer = null;
@@ -2762,8 +2774,8 @@ namespace SelroTor
         }
 
         /// <summary>
-        /// Success is judged by adminModeKey, which only AskAdminModeKey fills, so that call has to
-        /// come first.
+        /// Success needs PWD:OK and the adminModeKey that only AskAdminModeKey fills, so that call
+        /// has to come first.
         /// </summary>
         public bool EnterAdminMode(string pwdString, out AdminModeResult res)
         {
@@ -2792,7 +2804,7 @@ namespace SelroTor
             }
 
             //Not admin mode (wrong password?)
-            if (string.IsNullOrEmpty(adminModeKey))
+            if (!_isAdminMode || string.IsNullOrEmpty(adminModeKey))
             {
                 res = AdminModeResult.INVALID_PWD;
                 return false;
