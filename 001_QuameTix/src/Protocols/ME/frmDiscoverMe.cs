@@ -83,9 +83,14 @@ namespace QuameTix.Protocols.ME
 
             _mComm = mComm;
             this.groupLimits = groupLimits;
-            // These subscriptions are removed on save or cancel.
+            // These subscriptions are removed when the form closes.
             _mComm.NewCommMessage += new EventHandler(InfoReceived);
             _mComm.ConnectionLoss += new EventHandler(CommLossConnection);
+            FormClosed += (s, e) =>
+            {
+                _mComm.NewCommMessage -= new EventHandler(InfoReceived);
+                _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
+            };
             ScannedGroups = new List<ScannedGroup>();
             this.controller = controller;
 
@@ -264,9 +269,6 @@ namespace QuameTix.Protocols.ME
         {
             if (SaveChanges())
             {
-                // Detaching stops replies that arrive after close from reaching this form.
-                _mComm.NewCommMessage -= new EventHandler(InfoReceived);
-                _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
                 saveChanges = true;
                 Close();
             }
@@ -786,8 +788,6 @@ namespace QuameTix.Protocols.ME
             }
             // Clearing ScannedGroups tells the caller nothing was kept.
             ScannedGroups = null;
-            _mComm.NewCommMessage -= new EventHandler(InfoReceived);
-            _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
             this.Close();
         }
 
