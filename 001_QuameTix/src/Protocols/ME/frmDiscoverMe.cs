@@ -458,6 +458,7 @@ namespace QuameTix.Protocols.ME
             System.Threading.Thread.Sleep(500);
             if (!isScanning)
             {
+                startScan = false;
                 StopScanning();
             }
         }
