@@ -347,7 +347,10 @@ namespace QuameTix.Protocols.FJ
         {
             Thread.Sleep(500);
             if (!isScanning)
+            {
+                startingScan = false;
                 StopScanning(true);
+            }
         }
 
         /// <summary>
