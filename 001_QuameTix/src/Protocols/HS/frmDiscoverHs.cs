@@ -355,6 +355,7 @@ namespace QuameTix.Protocols.HS
 
             if (!isScanning)
             {
+                startScan = false;
                 StopScanning();
             }
         }
