@@ -484,6 +484,7 @@ namespace QuameTix.Protocols.MBUS.External
 
             if (!isScanning)
             {
+                startScan = false;
                 StopScanning();
             }
         }
