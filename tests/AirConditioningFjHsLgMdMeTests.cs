@@ -154,6 +154,20 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void MitsubishiElectricGroupSetTemperature_WrittenWithAHalfDegree_IsSentToTheGateway()
+        {
+            var project = (QuameTix.Projects.Internal_BAC.JalvirixProjectBACnetME_RT)ProjectJobs.FromTemplate("ME_AC_BAC BACNET-ME", PlatformGw.NONE);
+            FillSignals(project).Dispose();
+            project.mExternal.G50List[0].Groups.Add(new QuameTix.Protocols.ME.MeGroup { Idx = 0, Type = QuameTix.Protocols.ME.MEGroupType.IC, FanSpeed = 4, Enabled = true, Description = "" });
+            project.RecreateSignals(project.HeaderVersion);
+            Assert.True(project.PreXBLActions(out string message), message);
+
+            // The group's set temperature command (signal 4) takes 5..90, half degrees too.
+            int setTemperature = project.mExternal.EnabledMEObjects.Single(x => x.GroupID == 0 && x.SignalIndex == 4 && !x.IsStatus).ConfigID;
+            Assert.EndsWith("=22.5", project.CreateUpdateValueLine("22.5", setTemperature, 3, setTemperature));
+        }
+
+        [Fact]
         public void FujitsuTemperatureModeSetToCelsius_IsSavedCelsius()
         {
             IntesisProject project = ProjectJobs.FromTemplate("FJ_AC_MBS MBS-FUJITSU", PlatformGw.NONE);
