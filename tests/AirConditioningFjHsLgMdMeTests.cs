@@ -191,6 +191,9 @@ namespace QuameTix.Tests
         public void MideaUnitEnabledInTheUnitsTable_BringsItsSignalsIntoTheCheckAndTheSavedXbl()
         {
             IntesisProject project = ProjectJobs.FromTemplate("MD_AC_BAC BACNET-MD", PlatformGw.NONE);
+            Func<IntesisProject, QuameTix.Protocols.MD.MdUnit> firstUnit = p => ((QuameTix.Protocols.MD.ExternalMD)ProjectJobs.Member(p, "mExternal")).LinesList[0].UnitsList[0];
+            // A CC address the unit has in its file.
+            firstUnit(project).CcAddress = "3";
             int generalSignals = FillSignals(project).Rows.Count;
             using (ShowForms(project, out _, out Form externalForm))
             {
@@ -201,7 +204,9 @@ namespace QuameTix.Tests
                 int firstError = -1;
                 Assert.True(project.CheckProject(ref firstError, false, out _, out string message, out _, out _), message);
                 byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
-                Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(ProjectJobs.SaveAndParse(project), null)));
+                IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+                Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(parsed, null)));
+                Assert.Equal("3", firstUnit(parsed).CcAddress);
             }
         }
     }
