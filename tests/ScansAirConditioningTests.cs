@@ -160,6 +160,36 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void MideaScanNotAcknowledgedInTime_IsStoppedAndStaysStoppedWhenTheStopIsAcknowledged()
+        {
+            // The gateway leaves the scan unanswered and acknowledges the stop the window sends.
+            string answers = Path.GetTempFileName();
+            File.WriteAllText(answers, "1MD:CMD:STOPBUSSCAN   1MD:CMD:OK\n");
+            using (var gateway = new StandInProcess("gateway --port 0 --password admin --answers \"" + answers + "\""))
+            {
+                V6CommObject comm = ScansBusTests.Connect(gateway);
+                try
+                {
+                    using (var dialog = new QuameTix.Protocols.MD.frmDiscoverMD(comm, 64, 0, false, false))
+                    {
+                        dialog.Show();
+                        ProjectJobs.Press(dialog, "b_scanStart");
+                        for (DateTime until = DateTime.Now.AddSeconds(2); DateTime.Now < until; Thread.Sleep(20))
+                            Application.DoEvents();
+                        // No scan runs: the window shows no scan progress.
+                        Assert.True(((Control)ProjectJobs.Member(dialog, "b_scanStart")).Enabled);
+                        Assert.False(((Control)ProjectJobs.Member(dialog, "pb_scan")).Visible);
+                    }
+                }
+                finally
+                {
+                    comm.Disconnect();
+                    File.Delete(answers);
+                }
+            }
+        }
+
+        [Fact]
         public void FujitsuUnitsEnabledInTheUnitsTables_GoIntoTheXblWithTheirParameters()
         {
             IntesisProject project = ProjectJobs.FromTemplate("FJ_AC_MBS MBS-FUJITSU", PlatformGw.NONE);
