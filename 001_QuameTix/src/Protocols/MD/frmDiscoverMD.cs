@@ -70,6 +70,11 @@ namespace QuameTix.Protocols.MD
 
             _mComm.NewCommMessage += DataReceived;
             _mComm.ConnectionLoss += CommLossConnection;
+            FormClosed += (s, e) =>
+            {
+                _mComm.NewCommMessage -= DataReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
+            };
 
             // Guards _scannedUnits while scan results are parsed into it.
             savingUnitMutex = new Mutex();
@@ -271,9 +276,6 @@ namespace QuameTix.Protocols.MD
         {
             if (SaveChanges())
             {
-                // Unsubscribed before closing so later messages do not reach a closed form.
-                _mComm.NewCommMessage -= DataReceived;
-                _mComm.ConnectionLoss -= CommLossConnection;
                 this.DialogResult = DialogResult.OK;
                 this.Close();
             }
@@ -298,9 +300,6 @@ namespace QuameTix.Protocols.MD
                 }
             }
 
-            // Unsubscribed before closing so later messages do not reach a closed form.
-            _mComm.NewCommMessage -= DataReceived;
-            _mComm.ConnectionLoss -= CommLossConnection;
             this.DialogResult = DialogResult.Cancel;
             this.Close();
         }
