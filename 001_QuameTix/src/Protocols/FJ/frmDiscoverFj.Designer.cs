@@ -85,6 +85,11 @@ namespace QuameTix.Protocols.FJ
 
             this._mComm.NewCommMessage += new System.EventHandler(InfoReceived);
             this._mComm.ConnectionLoss += new System.EventHandler(CommLossConnection);
+            this.FormClosed += (s, ev) =>
+            {
+                this._mComm.NewCommMessage -= new System.EventHandler(InfoReceived);
+                this._mComm.ConnectionLoss -= new System.EventHandler(CommLossConnection);
+            };
             DiscoveredUnits = new List<ScannedVrfDevice>();
             this.dgv_airUnits.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.False;
 
@@ -200,8 +205,6 @@ namespace QuameTix.Protocols.FJ
             if (SaveChanges())
             {
                 DialogResult = DialogResult.OK;
-                this._mComm.NewCommMessage -= new System.EventHandler(InfoReceived);
-                this._mComm.ConnectionLoss -= new System.EventHandler(CommLossConnection);
                 this.Close();
             }
             //else, show maxed AU dialog on SaveChangesMethod
@@ -234,8 +237,6 @@ namespace QuameTix.Protocols.FJ
             {
                 DiscoveredUnits = null;
                 DialogResult = DialogResult.Cancel;
-                this._mComm.NewCommMessage -= new System.EventHandler(InfoReceived);
-                this._mComm.ConnectionLoss -= new System.EventHandler(CommLossConnection);
                 this.Close();
             }
         }
@@ -247,8 +248,6 @@ namespace QuameTix.Protocols.FJ
                 Thread.Sleep(1000);
             }
             DiscoveredUnits = null;
-            this._mComm.NewCommMessage -= new System.EventHandler(InfoReceived);
-            this._mComm.ConnectionLoss -= new System.EventHandler(CommLossConnection);
             DialogResult = DialogResult.Cancel;
             try
             {
