@@ -76,6 +76,11 @@ namespace QuameTix.Protocols.HS
             // controls exist.
             _mComm.NewCommMessage += InfoReceived;
             _mComm.ConnectionLoss += CommLossConnection;
+            FormClosed += (s, ev) =>
+            {
+                _mComm.NewCommMessage -= InfoReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
+            };
             l_unitsFound.Text = string.Format(Resources.discover_unitsCount, "-", "-");
         }
 
@@ -268,9 +273,6 @@ namespace QuameTix.Protocols.HS
             var success = SaveChanges();
             if (success)
             {
-                // Unhooking stops replies and connection losses from reaching a closed form.
-                _mComm.NewCommMessage -= InfoReceived;
-                _mComm.ConnectionLoss -= CommLossConnection;
                 saveChanges = true;
                 Close();
             }
@@ -297,8 +299,6 @@ namespace QuameTix.Protocols.HS
                     StopScanning();
                 else return;
             }
-            _mComm.NewCommMessage -= InfoReceived;
-            _mComm.ConnectionLoss -= CommLossConnection;
             Close();
         }
         #endregion
