@@ -65,6 +65,11 @@ namespace QuameTix.Protocols.MBUS.External
             // through Invoke.
             _mComm.NewCommMessage += InfoReceived;
             _mComm.ConnectionLoss += CommLossConnection;
+            FormClosed += (s, ev) =>
+            {
+                _mComm.NewCommMessage -= InfoReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
+            };
             _scannedMeters = new List<MbusScannedMeter>();
             dgv_registers.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.False;
             SetCustomTooltips();
@@ -934,11 +939,8 @@ namespace QuameTix.Protocols.MBUS.External
                     return;
                 }
             }
-            // The handler is detached so comm lines arriving after close do not reach this form.
             _scannedMeters = null;
             _mbusDevices = null;
-            _mComm.NewCommMessage -= InfoReceived;
-            _mComm.ConnectionLoss -= CommLossConnection;
             DialogResult = DialogResult.Cancel;
             Close();
         }
@@ -948,8 +950,6 @@ namespace QuameTix.Protocols.MBUS.External
 
             if (SaveChanges())
             {
-                _mComm.NewCommMessage -= InfoReceived;
-                _mComm.ConnectionLoss -= CommLossConnection;
                 DialogResult = DialogResult.OK;
                 Close();
             }
