@@ -124,6 +124,11 @@ namespace QuameTix.Protocols.OCPP
             // Start comm events
             _mComm.NewCommMessage += InfoReceived;
             _mComm.ConnectionLoss += CommLossConnection;
+            FormClosed += (s, ev) =>
+            {
+                _mComm.NewCommMessage -= InfoReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
+            };
         }
 
         /// <summary>
@@ -381,10 +386,6 @@ namespace QuameTix.Protocols.OCPP
                         StopScanning();
                     }
 
-                    // Unsubscribes so replies arriving after close are not handled by a disposed
-                    // form.
-                    _mComm.NewCommMessage -= InfoReceived;
-                    _mComm.ConnectionLoss -= CommLossConnection;
                     saveChanges = true;
 
                     Close();
@@ -423,11 +424,8 @@ namespace QuameTix.Protocols.OCPP
                 StopScanning();
             }
 
-            // Lets pending messages be handled before the comm handler is removed and the dialog
-            // closes.
+            // Lets pending messages be handled before the dialog closes.
             Application.DoEvents();
-            _mComm.NewCommMessage -= InfoReceived;
-            _mComm.ConnectionLoss -= CommLossConnection;
             DialogResult = DialogResult.Cancel;
             Close();
         }
