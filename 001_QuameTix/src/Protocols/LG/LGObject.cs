@@ -50,7 +50,7 @@ namespace QuameTix.Protocols.LG
         }
 
         /// <summary>
-        /// Builds the object from a grid row: cell 0 is the config ID, 1 the unit name, 4 the spec
+        /// Builds the object from a grid row: cell 0 is ConfigID + 1, 1 the unit name, 4 the spec
         /// index and 5 the signal index. ExternalID, UseLinkTable and ConversionID keep their
         /// defaults. ConversionID stays 0, which GetConversionsXBLNode does not skip, since only
         /// 255 is skipped.
@@ -60,7 +60,7 @@ namespace QuameTix.Protocols.LG
             OperationIDs = new List<ConversionId>();
             FilterIDs = new List<ConversionId>();
             // A non-string cell value throws InvalidCastException. A null string converts to 0.
-            ConfigID = Convert.ToInt32((string)row.Cells[0].Value);
+            ConfigID = Convert.ToInt32((string)row.Cells[0].Value) - 1;
             IUIndex = JalvirixLG.GetIndexFromGroupName((string)row.Cells[1].Value);
             // "-" in the spec and signal cells means "none" and is stored as -1.
             if ((string)row.Cells[4].Value == "-")
