@@ -124,7 +124,7 @@ namespace QuameTix.Protocols.HS {
             FilterIDs = new List<ConversionId>();
 
             // Values
-            ConfigID = System.Convert.ToInt32((string)row.Cells[0].Value);
+            ConfigID = System.Convert.ToInt32((string)row.Cells[0].Value) - 1;
             UnitID = JalvirixHs.GetIndexFromGroupName((string)row.Cells[1].Value);
             if ((string)row.Cells[4].Value == "-") {
                 SignalSpecIndex = -1;
