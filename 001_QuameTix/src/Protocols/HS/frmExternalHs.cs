@@ -236,6 +236,7 @@ namespace QuameTix.Protocols.HS
                 // the refused value unless the validation fails.
                 e.Cancel = true;
                 MetroMessageBox.Show(Application.OpenForms[0], errorMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                selected = null;
                 ((DataGridView)sender).CancelEdit();
                 return;
             }
@@ -321,7 +322,7 @@ namespace QuameTix.Protocols.HS
         /// <summary>
         /// Applies one edit to every cell captured in `selected` at mouse-down, but only when the
         /// edited cell is in the same column as that capture. Checkbox columns get the inverse of
-        /// the current cell's value, and the other columns get the text being typed.
+        /// the current cell's value, and the other columns get the text once it is committed.
         /// </summary>
         private void dgv_units_CurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
@@ -333,6 +334,9 @@ namespace QuameTix.Protocols.HS
                     if (selected[0].ColumnIndex == dgv_units.CurrentCell.ColumnIndex)
                     {
                         //Only if all are in the same column
+                        // Text cells turn dirty on the first keystroke: wait for the committed value.
+                        if (selected[0].ColumnIndex != COL_ENABLED && selected[0].ColumnIndex != COL_PSC6RAD && dgv_units.IsCurrentCellDirty)
+                            return;
                         object newValue = null;
                         //Stop updates
                         StopUpdate(null, new MyEventArgs());
@@ -351,7 +355,7 @@ namespace QuameTix.Protocols.HS
                         else if (selected[0].ColumnIndex == COL_IU || selected[0].ColumnIndex == COL_OU || selected[0].ColumnIndex == COL_CSNET || selected[0].ColumnIndex == COL_TYPE || selected[0].ColumnIndex == COL_DESCRIPTION)
                         {
                             //Get current value
-                            newValue = dgv_units.CurrentCell.EditedFormattedValue;
+                            newValue = dgv_units.CurrentCell.Value;
                         }
 
                         for (int i = 0; i < selected.Count; i++)
