@@ -235,6 +235,7 @@ namespace QuameTix.Protocols.MD
                 // the refused value unless the validation fails.
                 e.Cancel = true;
                 MetroMessageBox.Show(Application.OpenForms[0], errorMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                selected = null;
                 ((DataGridView)sender).CancelEdit();
                 return;
             }
@@ -326,6 +327,11 @@ namespace QuameTix.Protocols.MD
                 {
                     return;
                 }
+                // Text cells turn dirty on the first keystroke: wait for the committed value.
+                if ((selected[0].ColumnIndex == COL_IU || selected[0].ColumnIndex == COL_DESCRIPTION) && dgv_units.IsCurrentCellDirty)
+                {
+                    return;
+                }
                 Object newValue = null;
                 // StopUpdate is raised once before the batch. Each AddRemoveUnit and ModifyUnit
                 // call passes startUpdate as true only for the last selected cell.
@@ -346,8 +352,8 @@ namespace QuameTix.Protocols.MD
                 }
                 else if (selected[0].ColumnIndex == COL_IU || selected[0].ColumnIndex == COL_TYPE || selected[0].ColumnIndex == COL_DESCRIPTION || selected[0].ColumnIndex == COL_DESCRIPTION)
                 {
-                    // Text and combo columns are read through EditedFormattedValue because the
-                    // typed value is not yet committed to Value.
+                    // A combo's choice is not yet committed to Value; a text cell gets here once
+                    // its edit is committed.
                     newValue = dgv_units.CurrentCell.EditedFormattedValue;
                 }
                 for (int i = 0; i < selected.Count; i++)
