@@ -262,6 +262,9 @@ namespace QuameTix.Protocols.LG
                 // and raises its own events, as a single edit in CellValidated does.
                 if (selected.Count > 1)
                 {
+                    // Text cells turn dirty on the first keystroke: wait for the committed value.
+                    if ((selected[0].ColumnIndex == 1 || selected[0].ColumnIndex == 3) && dgv_units.IsCurrentCellDirty)
+                        return;
                     object newValue = null;
                     // StopUpdate is raised once before the batch so listeners can hold back work
                     // until the last cell's event arrives.
