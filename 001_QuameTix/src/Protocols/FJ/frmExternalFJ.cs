@@ -1275,6 +1275,9 @@ namespace QuameTix.Protocols.FJ
                     // row.
                     if (this.selected[0].ColumnIndex == this.dgv_indoorUnits.CurrentCell.ColumnIndex)
                     {
+                        // Text cells turn dirty on the first keystroke: wait for the committed value.
+                        if (selected[0].ColumnIndex != COL_ENABLED && dgv_indoorUnits.IsCurrentCellDirty)
+                            return;
                         object newValue = null;
                         StopUpdate.Invoke(null, new MyEventArgs());
                         if (selected[0].ColumnIndex == COL_ENABLED)
@@ -1294,7 +1297,7 @@ namespace QuameTix.Protocols.FJ
                         {
                             if (this.selected[0].ColumnIndex == COL_UNIT_ADDRESS || this.selected[0].ColumnIndex == COL_REFRIGERANT ||this.selected[0].ColumnIndex==COL_DESCRIPTION)
                             {
-                                newValue = dgv_indoorUnits.CurrentCell.EditedFormattedValue;
+                                newValue = dgv_indoorUnits.CurrentCell.Value;
 
                             }
                         }
@@ -1359,6 +1362,9 @@ namespace QuameTix.Protocols.FJ
                 {
                     if (this.selected[0].ColumnIndex == this.dgv_outdoorUnits.CurrentCell.ColumnIndex)
                     {
+                        // Text cells turn dirty on the first keystroke: wait for the committed value.
+                        if (selected[0].ColumnIndex != COL_ENABLED && dgv_outdoorUnits.IsCurrentCellDirty)
+                            return;
                         object newValue = null;
                         StopUpdate.Invoke(null, new MyEventArgs());
                         if( selected[0].ColumnIndex == COL_ENABLED)
@@ -1376,7 +1382,7 @@ namespace QuameTix.Protocols.FJ
                         {
                             if (this.selected[0].ColumnIndex == COL_UNIT_ADDRESS || this.selected[0].ColumnIndex == COL_REFRIGERANT || this.selected[0].ColumnIndex == COL_DESCRIPTION)
                             {
-                                newValue = dgv_outdoorUnits.CurrentCell.EditedFormattedValue;
+                                newValue = dgv_outdoorUnits.CurrentCell.Value;
 
                             }
                         }
@@ -1503,6 +1509,7 @@ namespace QuameTix.Protocols.FJ
                 e.Cancel = true;
                 MetroFramework.MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], errorMessage, "",
                                                   MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                this.selected = null;
                 ((DataGridView)sender).CancelEdit();
                 return;
             }
@@ -1522,6 +1529,7 @@ namespace QuameTix.Protocols.FJ
                 e.Cancel = true;
                 MetroFramework.MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], errorMessage, "",
                                                   MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                this.selected = null;
                 ((DataGridView)sender).CancelEdit();
                 return;
             }
