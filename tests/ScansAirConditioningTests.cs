@@ -42,7 +42,7 @@ namespace QuameTix.Tests
         /// Start, waits for the units found to fill it and clicks Save, as a user does; message
         /// boxes are read and closed. Returns their texts.
         /// </summary>
-        private static List<string> RunScan(Form externalForm, string button, string start, Action<Form> prepare)
+        private static List<string> RunScan(Form externalForm, string button, string start, Action<Form> prepare, Action<Form> beforeSave = null)
         {
             var messages = new List<string>();
             int step = 0;
@@ -76,6 +76,7 @@ namespace QuameTix.Tests
                     step = 2;
                     dialog.BeginInvoke(new Action(() =>
                     {
+                        beforeSave?.Invoke(dialog);
                         ProjectJobs.Press(dialog, "b_save");
                         if (dialog.Visible)
                         {
@@ -150,6 +151,46 @@ namespace QuameTix.Tests
                         List<string> xbl = ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(project, null));
                         Assert.NotEqual(before, xbl);
                         Assert.Equal(xbl, ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(ProjectJobs.SaveAndParse(project), null)));
+                    }
+                }
+                finally
+                {
+                    comm.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The Samsung scan window's units sorted by two clicks on the IU header (IU 2 first), that
+        /// unit unticked, Save: the project keeps the unit still ticked, IU 1.
+        /// </summary>
+        [Fact]
+        public void SamsungScanSortedThenOneUnticked_SavesTheTickedUnit()
+        {
+            using (var gateway = new StandInProcess("gateway --port 0 --password admin --answers \"" + ScansBusTests.Answers("sm.answers") + "\""))
+            {
+                V6CommObject comm = ScansBusTests.Connect(gateway);
+                try
+                {
+                    IntesisProject project = ProjectJobs.FromTemplate("SM_ACN_MBS MBS-SM", PlatformGw.NONE);
+                    using (AirConditioningFjHsLgMdMeTests.ShowForms(project, out _, out Form externalForm))
+                    {
+                        project.InitializeExternalComms(comm, externalForm, null);
+                        Assert.Empty(RunScan(externalForm, "b_discoverUnits", "b_scanStart", dialog => { }, dialog =>
+                        {
+                            var grid = (DataGridView)ProjectJobs.Member(dialog, "dgv_units");
+                            System.Drawing.Rectangle header = grid.GetCellDisplayRectangle(2, -1, false);
+                            var args = new MouseEventArgs(MouseButtons.Left, 1, header.X + header.Width / 2, header.Y + header.Height / 2, 0);
+                            for (int i = 0; i < 2; i++)
+                                foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                                    typeof(DataGridView).GetMethod(name, Private).Invoke(grid, new object[] { args });
+                            SignalsTabTests.Click(grid, 0, 0);
+                            // Focus leaves the grid for the Save button.
+                            grid.EndEdit();
+                        }));
+
+                        var sm = (QuameTix.Protocols.SM.ExternalSM)ProjectJobs.Member(project, "mExternal");
+                        Assert.Equal(new[] { 1 }, sm.UnitList.Where(u => u.Enabled).Select(u => u.IndoorUnit));
                     }
                 }
                 finally

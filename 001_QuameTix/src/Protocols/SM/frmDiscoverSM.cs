@@ -251,10 +251,9 @@ public class frmDiscoverSM : MetroForm {
         foreach (DataGridViewRow row in dgv_units.Rows) {
             var enabled = Convert.ToBoolean(row.Cells[0].Value);
             if (enabled) {
-                // Row.Index maps straight into ScannedUnits, which holds only while the grid rows
-                // are built from ScannedUnits in the same order, as LoadUnitsInDGV does, and the
-                // grid is not re-sorted.
-                unitList.Add(ScannedUnits[row.Index]);
+                // Each row carries its unit in Tag, set by GetRowFromUnit, so the grid order does
+                // not matter.
+                unitList.Add((SMUnit)row.Tag);
             }
         }
 
@@ -285,6 +284,7 @@ public class frmDiscoverSM : MetroForm {
         // isScanning only turns true via StartScanning, which needs the OK reply, so its being
         // false here means no acknowledgement arrived in time.
         if (isScanning == false) {
+            startScan = false;
             StopScanning();
         }
     }
@@ -386,8 +386,7 @@ public class frmDiscoverSM : MetroForm {
 
     private void LoadUnitsInDGV() {
         dgv_units.Rows.Clear();
-        // Sorting by indoor then outdoor unit fixes the row order; SaveChanges relies on grid rows
-        // and ScannedUnits sharing this order.
+        // Sorting by indoor then outdoor unit fixes the initial row order.
         ScannedUnits = ScannedUnits.OrderBy(x => x.IndoorUnit).ThenBy(x => x.OutdoorUnit).ToList();
         foreach (var unit in ScannedUnits) {
             dgv_units.Rows.Add(GetRowFromUnit(unit));
@@ -399,6 +398,7 @@ public class frmDiscoverSM : MetroForm {
 
     private DataGridViewRow GetRowFromUnit(SMUnit unit) {
         var row = new DataGridViewRow();
+        row.Tag = unit;
         DataGridViewCell cell;
 
         //Enable/Disable
