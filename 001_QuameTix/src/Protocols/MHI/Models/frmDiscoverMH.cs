@@ -434,7 +434,14 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
         Thread.Sleep(1000);
         if (!isScanning)
         {
-            StopScanning();
+            try
+            {
+                StopScanning();
+            }
+            catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException)
+            {
+                // The dialog was closed before the timeout elapsed; there are no controls left to update.
+            }
         }
     }
 
