@@ -434,6 +434,7 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
         Thread.Sleep(1000);
         if (!isScanning)
         {
+            startScan = false;
             try
             {
                 StopScanning();
