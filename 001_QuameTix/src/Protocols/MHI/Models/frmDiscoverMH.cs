@@ -384,20 +384,20 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
             ExportMode = 1;
         }
 
-        // Row.Index is used as a list index, which holds because LoadUnitsInDGV adds one row per
-        // list entry in list order. Cells[0] is the checkbox.
+        // Each row carries its unit in Tag, set by GetRowFromUnit, so the grid order does not
+        // matter. Cells[0] is the checkbox.
         foreach (DataGridViewRow row in dgv_indoorUnits.Rows)
         {
             if (Convert.ToBoolean(row.Cells[0].Value) == true)
             {
-                newIndoorUnits.Add(ScannedIuUnits[row.Index]);
+                newIndoorUnits.Add((MhUnit)row.Tag);
             }
         }
         foreach (DataGridViewRow row in dgv_outdoorUnits.Rows)
         {
             if (Convert.ToBoolean(row.Cells[0].Value) == true)
             {
-                newOutdoorUnits.Add(ScannedOuUnits[row.Index]);
+                newOutdoorUnits.Add((MhUnit)row.Tag);
             }
         }
         for (int i = 0; i < newIndoorUnits.Count; i++)
@@ -599,6 +599,7 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
     private DataGridViewRow GetRowFromUnit(MhUnit unit)
     {
         DataGridViewRow row = new DataGridViewRow();
+        row.Tag = unit;
         // Cell order must match the grid columns: checkbox, address, description. SaveChanges
         // reads the checkbox at cell 0.
         row.Cells.Add(new DataGridViewCheckBoxCell() { Value = unit.Enabled });
