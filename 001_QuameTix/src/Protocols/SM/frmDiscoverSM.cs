@@ -285,7 +285,11 @@ public class frmDiscoverSM : MetroForm {
         // false here means no acknowledgement arrived in time.
         if (isScanning == false) {
             startScan = false;
-            StopScanning();
+            try {
+                StopScanning();
+            } catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException) {
+                // The dialog was closed before the timeout elapsed; there are no controls left to update.
+            }
         }
     }
 
