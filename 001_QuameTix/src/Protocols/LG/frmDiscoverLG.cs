@@ -464,9 +464,9 @@ namespace QuameTix.Protocols.LG
             
             foreach (DataGridViewRow row in dgv_units.Rows)
             {
-                // Row i corresponds to ScannedUnits[i] only because LoadUnitsInDGV adds rows in
-                // list order right after sorting the list.
-                if (Convert.ToBoolean(row.Cells[0].Value)) toSave.Add(ScannedUnits[row.Index]);
+                // Each row carries its unit in Tag, set by LoadUnitsInDGV, so the grid order does
+                // not matter.
+                if (Convert.ToBoolean(row.Cells[0].Value)) toSave.Add((LGIUUnit)row.Tag);
             }
 
             // Renumbering runs before the limit check, so the units' Index values are rewritten
@@ -633,12 +633,11 @@ namespace QuameTix.Protocols.LG
         {
             //Clear the Grid View data, and refresh the scannedUnits array
             dgv_units.Rows.Clear();
-            // The grid order set here is the order SaveChanges relies on when it maps rows back to
-            // units.
+            // The grid order set here is only the initial one; each row carries its unit in Tag.
             ScannedUnits = ScannedUnits.OrderBy(x => x.IndoorUnit).ToList();
             foreach (LGIUUnit unit in ScannedUnits)
             {
-                dgv_units.Rows.Add(unit.GetScannedRow());
+                dgv_units.Rows[dgv_units.Rows.Add(unit.GetScannedRow())].Tag = unit;
             }
             // Save stays disabled when the scan found nothing.
             if (dgv_units.RowCount > 0) b_save.Enabled = true;
