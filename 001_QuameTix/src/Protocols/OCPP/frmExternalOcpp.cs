@@ -606,6 +606,7 @@ namespace QuameTix.Protocols.OCPP
                 {
                     cont++;
                     Thread.Sleep(100);
+                    Application.DoEvents();
                 }
                 Cursor.Current = Cursors.Default;
 
