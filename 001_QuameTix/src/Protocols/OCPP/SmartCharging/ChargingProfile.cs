@@ -142,8 +142,8 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
             masterNode.SetAttribute("ProfilePurpose", ((int) ProfilePurpose).ToString());
             masterNode.SetAttribute("ProfileKind", ((int) ProfileKind).ToString());
             masterNode.SetAttribute("RecurrencyKind", ((int) RecurrencyKind).ToString());
-            // With a custom format, "/" becomes the current culture's date separator, so the saved
-            // text may use "." instead. That is why the parsers also accept dotted dates.
+            // Written with the invariant culture, so "/" stays a slash and the Gregorian calendar
+            // is used. The parsers also accept dotted dates.
             masterNode.SetAttribute("ValidFrom", ValidFrom.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture));
             masterNode.SetAttribute("ValidTo", ValidTo.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture));
 
