@@ -169,6 +169,19 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void OcppOperationError_ListedCodeIsWrittenAndAnInvalidValueReadsAs255()
+        {
+            var ocpp = new ExternalOcpp(false) { ChargersList = { new OcppCharger() } };
+            ocpp.EnabledOcppObjects = new List<OcppObject> { new OcppObject { ConfigID = 4, ChargerIndex = -1, ConnectorIndex = -1, SignalIndex = JalvirixOCPP.SIGNAL_INF_OP_ERROR } };
+
+            Assert.Equal("1OC:00007FAC=3", Call(ocpp, "CreateExternalUpdateValueLine", "3", 4));
+            object[] args = { "1OC:00007FAC=f;1", 0.0, 0, null, false };
+            Call(ocpp, "ParseExternalChangeOfValue", args);
+            Assert.Equal(4, (int)args[2]);
+            Assert.Equal(255, (double)args[1]);
+        }
+
+        [Fact]
         public void OcppSettings_ReadBackFromTheirXml_KeepTheExternalCentralSystem()
         {
             var ocpp = new ExternalOcpp(false)
