@@ -306,12 +306,11 @@ namespace QuameTix.Protocols.PRT.External
         }
 
         /// <summary>
-        /// The handler is detached and formClosed is set, so a pending timeout or reply does not
-        /// touch this closed form. ConnectionLoss stays attached.
+        /// formClosed is set, so a pending timeout does not touch this closed form. The handlers
+        /// are detached when the form closes.
         /// </summary>
         private void b_close_Click(object sender, EventArgs e)
         {
-            _mComm.NewCommMessage -= InfoReceived;
             formClosed = true;
             Close();
         }
@@ -319,6 +318,8 @@ namespace QuameTix.Protocols.PRT.External
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             formClosed = true;
+            _mComm.NewCommMessage -= InfoReceived;
+            _mComm.ConnectionLoss -= CommLossConnection;
             base.OnFormClosed(e);
         }
 
