@@ -361,7 +361,7 @@ namespace QuameTix.Protocols.AHU
             }
             id = pAAHUObject.ConfigID;
             // A value of "f" is reported as 0xFF rather than parsed as a number.
-            if (sp[1] == "f")
+            if (sp[1].Split(';')[0] == "f")
             {
                 value = 0xFF;
                 return;
