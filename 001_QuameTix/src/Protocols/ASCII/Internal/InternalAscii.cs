@@ -1169,7 +1169,7 @@ namespace QuameTix.Protocols.ASCII.Internal
             }
             else { id = -1; }
             // Object is empty
-            if (args[1] == "f" || args[1] == "")
+            if (args[1].Split(';')[0] == "f" || args[1] == "")
             {
                 value = 255;
                 return;
