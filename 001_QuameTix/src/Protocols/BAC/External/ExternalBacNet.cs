@@ -1994,7 +1994,7 @@ namespace QuameTix.Protocols.BAC.External
 
 
             // An "f" value is turned into 255.
-            if (firstCut[1] == "f")
+            if (firstCut[1].Split(';')[0] == "f")
             {
                 value = 255;
             }
