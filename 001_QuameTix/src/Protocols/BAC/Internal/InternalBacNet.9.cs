@@ -547,7 +547,7 @@ namespace QuameTix.Protocols.BAC.Internal
             id = bacObject != null ? bacObject.ConfigID : -1;
 
             string[] values = parts[1].Split(';');
-            if (parts[1] == "f")
+            if (parts[1].Split(';')[0] == "f")
             {
                 value = 255;
             }
