@@ -2218,7 +2218,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 id = -1;
             }
             // A value of "f" is reported as 255 instead of a number.
-            if (arrayLine[1] == "f")
+            if (arrayLine[1].Split(';')[0] == "f")
             {
                 value = 255;
             }
