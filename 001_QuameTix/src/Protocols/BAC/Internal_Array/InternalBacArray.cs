@@ -2438,7 +2438,7 @@ namespace QuameTix.Protocols.BAC.Internal_Array
             // exist on several gateways. id becomes -1 when nothing matches.
             id = BacObjects.FindIndex(x => ((x.ObjectID == objectID)&&(x.GatewayIndex==gwIndex)));
 
-            if (aux[1] == "f")
+            if (aux[1].Split(';')[0] == "f")
             {
                 value = 255;
             }
