@@ -1256,7 +1256,7 @@ namespace QuameTix.Protocols.DALI
                     return false;
 
                 id = daliObject.ConfigID;
-                if (parts[1] == "f")
+                if (parts[1].Split(';')[0] == "f")
                     value = 255;
                 else
                     value = double.Parse(parts[1].Split(';')[0], CultureInfo.InvariantCulture);
