@@ -1707,7 +1707,7 @@ namespace QuameTix.Protocols.FJ
             id = ParseFJExternalID(aux, useControlStatus);
             // The literal "f" stands for false and is stored as 255, the same sentinel used for
             // "no conversion".
-            if (aux[1] == "f")
+            if (aux[1].Split(';')[0] == "f")
             {
                 //Literal value for False is 255
                 value = 255;
