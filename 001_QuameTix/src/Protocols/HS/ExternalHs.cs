@@ -1323,9 +1323,9 @@ namespace QuameTix.Protocols.HS
                 if (foundObject != null)
                 {
                     id = foundObject.ConfigID;
-                    // A value text of exactly "f" is reported as 255; any other text is parsed up
+                    // A value text of "f" is reported as 255; any other text is parsed up
                     // to the first ';' with the invariant culture, so "21.5;x" gives 21.5.
-                    if (aux[1] == "f")
+                    if (aux[1].Split(';')[0] == "f")
                     {
                         value = 255;
                     }
