@@ -345,9 +345,9 @@ namespace QuameTix.Protocols.I4B
                 // hold the new object's ConfigID while value is unchanged.
                 id = obj.ConfigID;
 
-                // A bare "f" as the value is not a number; it is mapped to 255 instead of being
+                // An "f" as the value is not a number; it is mapped to 255 instead of being
                 // parsed.
-                if (line_space_division[1] == "f")//the lower than minimum value.
+                if (line_space_division[1].Split(';')[0] == "f")//the lower than minimum value.
                 {
                     value = 255; //generic value, usually lead to an error
                 }
