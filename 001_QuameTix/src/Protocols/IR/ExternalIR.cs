@@ -568,7 +568,7 @@ namespace QuameTix.Protocols.IR
 
             // A value of "f" is reported as 255 rather than parsed, and the method returns with
             // the id already set.
-            if (aux[1] == "f")
+            if (aux[1].Split(';')[0] == "f")
             {
                 value = 255;
                 return;
