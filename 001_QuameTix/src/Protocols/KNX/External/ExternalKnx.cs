@@ -1864,7 +1864,7 @@ namespace QuameTix.Protocols.KNX.External
             id = objectID - 1; //Internal Signal viewer Idx = Idx - 1
             // Both "f" and an empty value are reported as 0xFF (255) rather than parsed as a
             // number.
-            if (lines[1] == "f" || lines[1] == "")
+            if (lines[1].Split(';')[0] == "f" || lines[1] == "")
             {
                 value = 0xFF;
             }
