@@ -1601,7 +1601,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             String[] lineSplitted = line.Split('=');
             Int32 objectIndex = Int32.Parse(lineSplitted[0].Split(':')[1].Substring(0, 4), System.Globalization.NumberStyles.HexNumber);
             id = EnabledKnxObjects[objectIndex-1].ConfigID;
-            if (lineSplitted[1] == "f" || lineSplitted[1] == "")
+            if (lineSplitted[1].Split(';')[0] == "f" || lineSplitted[1] == "")
             {
                 value = 255;
             }
