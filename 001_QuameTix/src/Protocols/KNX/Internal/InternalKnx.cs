@@ -1620,7 +1620,7 @@ namespace QuameTix.Protocols.KNX.Internal
             var indexTemp = int.Parse(subStrings[0].Split(':')[1].Substring(0, 4), System.Globalization.NumberStyles.HexNumber);
             id = EnabledKnxObjects[indexTemp - 1].ConfigID;
             // "f" or an empty value is reported as 255.
-            if (subStrings[1] == "f" || subStrings[1] == "")
+            if (subStrings[1].Split(';')[0] == "f" || subStrings[1] == "")
             {
                 value = 255;
                 return;
