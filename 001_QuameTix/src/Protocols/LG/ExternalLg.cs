@@ -622,10 +622,10 @@ namespace QuameTix.Protocols.LG
             if (lGObject != null)
             {
                 id = lGObject.ConfigID;
-                // A value of exactly "f" means invalid and is reported as 255. Otherwise only the
+                // A value of "f" means invalid and is reported as 255. Otherwise only the
                 // text before the first ';' is parsed, with the invariant culture, so "21.5;x"
                 // gives 21.5.
-                if (aux[1] == "f")
+                if (aux[1].Split(';')[0] == "f")
                 {
                     //Invalid Value
                     value = 255;
