@@ -1409,7 +1409,7 @@ namespace QuameTix.Protocols.LON.External
         {
             String[] var_diag = line.Split(new string[] { "=" }, StringSplitOptions.None);
             id = GetConfigIndexFromDiagnostic(var_diag[0].Split(new Char[] { ':' })[1]);
-            if (var_diag[1] == "f" || var_diag[1] == "")
+            if (var_diag[1].Split(';')[0] == "f" || var_diag[1] == "")
             {
                 value = 255;
             }
