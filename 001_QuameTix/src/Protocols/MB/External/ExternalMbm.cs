@@ -3425,7 +3425,7 @@ namespace QuameTix.Protocols.MB.External
                 var diagnostic = int.Parse(sides[0].Split(':')[1], System.Globalization.NumberStyles.HexNumber);
                 id = dualProtocol.GetConfigIndexFromDiagnostic(diagnostic);////rebem un diagnostic i ens quedem amb el ID del objecte que ens ha arribat.
             }
-            if (sides[1] == "f" || sides[1] == "")
+            if (sides[1].Split(';')[0] == "f" || sides[1] == "")
             {
                 value = 255;
                 return;
