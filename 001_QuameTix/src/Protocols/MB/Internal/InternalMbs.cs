@@ -1826,7 +1826,7 @@ namespace QuameTix.Protocols.MB.Internal
             else
             {
                 // A value of "f", or an empty value, is reported as 255.
-                if (lines[1] == "f" || lines[1] == "")
+                if (lines[1].Split(';')[0] == "f" || lines[1] == "")
                 {
                     value = 255;
                 }
