@@ -803,7 +803,7 @@ namespace QuameTix.Protocols.MB.Internal
             {
                 stringValue = TypeUtils.ConvertHexStringToString(strings[1].Split(';')[0]);
             }
-            else if (strings[1] == "f" || strings[1] == "")
+            else if (strings[1].Split(';')[0] == "f" || strings[1] == "")
             {
                 value = 255.0;
             }
