@@ -478,7 +478,7 @@ namespace QuameTix.Protocols.MB.Router
             int signalIndex = int.Parse(splitTCP[0].Split(new char[] { ':' })[1], NumberStyles.HexNumber);
             id = _enabledMbsObjects[signalIndex].ConfigID;
             // A value of "f" or an empty value is reported as 255 instead of being parsed.
-            if (splitTCP[1] == "f" || splitTCP[1] == "") { value = 255; return; }
+            if (splitTCP[1].Split(';')[0] == "f" || splitTCP[1] == "") { value = 255; return; }
             string aux = splitTCP[1].Split(new char[] { ';' })[0];
             value = TypeUtils.ParseDoubleFromValueString(aux);
         }
