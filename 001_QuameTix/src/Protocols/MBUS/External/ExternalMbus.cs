@@ -1441,7 +1441,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			var lineSplitted = line.Split('=');
 			id = GetConfigIndexFromDiagnostic(lineSplitted[0].Split(':')[1]);
-			if (lineSplitted[1] == "f" || lineSplitted[1] == "")
+			if (lineSplitted[1].Split(';')[0] == "f" || lineSplitted[1] == "")
 			{
 				value = 255.0;
 				return;
