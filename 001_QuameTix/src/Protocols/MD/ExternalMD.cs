@@ -712,7 +712,7 @@ namespace QuameTix.Protocols.MD
             // An "f" value reports a connection failure and is given the value 255. Otherwise only
             // the text before the first ';' is parsed, with the invariant culture, so '.' is
             // always the decimal separator.
-            if (actualValue[1] == "f")
+            if (actualValue[1].Split(';')[0] == "f")
             {
                 //Valor Fallo de conexion
                 value = 255;
