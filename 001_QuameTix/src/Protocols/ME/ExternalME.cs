@@ -1189,7 +1189,7 @@ namespace QuameTix.Protocols.ME
             id = ParseMEExternalID(aux, useReadDistinction);
             // The value "f" maps to 255; otherwise the text before ';' is parsed with invariant
             // culture, e.g. "001.000000;PFV" gives 1.
-            if (aux[1] == "f")
+            if (aux[1].Split(';')[0] == "f")
             {
                 value = 255;
                 return;
