@@ -1052,7 +1052,7 @@ namespace QuameTix.Protocols.MH
                 // A value of "f" marks an invalid reading and is reported as 255. Otherwise only
                 // the text before the first ';' is parsed, always with the invariant culture so a
                 // '.' decimal point works on any system locale.
-                if (parts[1] == "f" ) //Invalid
+                if (parts[1].Split(';')[0] == "f") //Invalid
                 {
                     value = 255;
                 }
