@@ -1677,8 +1677,8 @@ namespace QuameTix.Protocols.PA
             // refers to an enabled object.
             id = obj.ConfigID;
 
-            // A value of exactly "f" is reported as 255 rather than parsed.
-            if (splittedArray[1] == "f")
+            // A value of "f" is reported as 255 rather than parsed.
+            if (splittedArray[1].Split(';')[0] == "f")
             {
                 value = 255;
                 return;
