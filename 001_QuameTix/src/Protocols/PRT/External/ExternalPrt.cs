@@ -1275,7 +1275,7 @@ namespace QuameTix.Protocols.PRT.External
             var idxExt = int.Parse(temp[0].Split(':')[1], System.Globalization.NumberStyles.HexNumber);
             id = EnabledPRTObjects[idxExt].ConfigID;
             // "f" or an empty value is reported as 255.
-            if (temp[1] == "f" || temp[1] == "")
+            if (temp[1].Split(';')[0] == "f" || temp[1] == "")
             {
                 value = 255;
             }
