@@ -1574,7 +1574,7 @@ namespace QuameTix.Protocols.SM
             // A value of "f" is reported as 255. Any other value keeps only the text before the
             // first ';' and is parsed with the invariant culture, so a decimal point works
             // whatever the UI locale is.
-            if (temp[1] == "f")
+            if (temp[1].Split(';')[0] == "f")
             {
                 value = (double)255.0;
             }
