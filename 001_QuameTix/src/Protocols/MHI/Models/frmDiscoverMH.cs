@@ -100,6 +100,11 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
         // UI thread; hence the Invoke wrappers below.
         _mComm.NewCommMessage += new EventHandler(InfoReceived);
         _mComm.ConnectionLoss += new EventHandler(CommLossConnection);
+        FormClosed += (s, e) =>
+        {
+            _mComm.NewCommMessage -= new EventHandler(InfoReceived);
+            _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
+        };
         // Placeholders shown until the first unit is parsed.
         l_unitsFound.Text = string.Format(Protocols.HS.Resources.discover_unitsCount, "-", "-");
 
@@ -322,9 +327,6 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
     {
         if (SaveChanges())
         {
-            // Unsubscribed before closing so replies arriving later do not reach a closed form.
-            _mComm.NewCommMessage -= new EventHandler(InfoReceived);
-            _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
             saveChanges = true;
             Close();
         }
@@ -360,8 +362,6 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
                 return;
             }
         }
-        _mComm.NewCommMessage -= new EventHandler(InfoReceived);
-        _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
         Close();
     }
 
