@@ -41,6 +41,10 @@ public class frmDiscoverSM : MetroForm {
         SetCustomTooltips();
         mComm.NewCommMessage += InfoReceived;
         mComm.ConnectionLoss += CommLossConnection;
+        FormClosed += (s, e) => {
+            mComm.NewCommMessage -= InfoReceived;
+            mComm.ConnectionLoss -= CommLossConnection;
+        };
     }
 
     private void SetCustomTooltips() {
@@ -208,9 +212,6 @@ public class frmDiscoverSM : MetroForm {
     private void b_save_Click(object sender, EventArgs e) {
         if (SaveChanges()) {
             NeedSaveChanges = true;
-            // Unsubscribing stops comm messages reaching this form once it is closed.
-            mComm.NewCommMessage -= InfoReceived;
-            mComm.ConnectionLoss -= CommLossConnection;
             Close();
         }
     }
@@ -233,8 +234,6 @@ public class frmDiscoverSM : MetroForm {
                 return;
             }
         }
-        mComm.NewCommMessage -= InfoReceived;
-        mComm.ConnectionLoss -= CommLossConnection;
         Close();
     }
     #endregion
