@@ -46,6 +46,11 @@ namespace QuameTix.Protocols.LG
              // marshal through Invoke.
              _mComm.NewCommMessage += new EventHandler(InfoReceived);
              _mComm.ConnectionLoss += new EventHandler(CommLossConnection);
+             FormClosed += (s, e) =>
+             {
+                 _mComm.NewCommMessage -= InfoReceived;
+                 _mComm.ConnectionLoss -= CommLossConnection;
+             };
              InitializeParameters();
          }
 
@@ -401,9 +406,6 @@ namespace QuameTix.Protocols.LG
         {
             if (SaveChanges())
             {
-                // Stops grid and scan updates from reaching a form that is closing.
-                _mComm.NewCommMessage -= InfoReceived;
-                _mComm.ConnectionLoss -= CommLossConnection;
                 saveChanges = true;
                 Close();
             }
@@ -445,9 +447,6 @@ namespace QuameTix.Protocols.LG
                 startScan = false;
                 StopScanning();
             }
-
-            this._mComm.NewCommMessage -= InfoReceived;
-            this._mComm.ConnectionLoss -= CommLossConnection;
 
             this.Close();
         }
