@@ -320,10 +320,9 @@ namespace QuameTix.Protocols.HS
             foreach (DataGridViewRow item in dgv_units.Rows)
                 if (Convert.ToBoolean(item.Cells[0].Value))
                 {
-                    // Row index maps straight to the list position. This holds only because
-                    // LoadUnitsInDGV sorts ScannedUnits and then adds one row per unit in that
-                    // same order. Re-sorting either one alone would pick the wrong units.
-                    var unitAux = ScannedUnits[item.Index];
+                    // Each row carries its unit in Tag, set by GetRowFromUnit, so the grid order
+                    // does not matter.
+                    var unitAux = (HsUnit)item.Tag;
                     newList.Add(unitAux);
                 }
 
@@ -497,6 +496,7 @@ namespace QuameTix.Protocols.HS
         DataGridViewRow GetRowFromUnit(HsUnit unit)
         {
             DataGridViewRow row = new DataGridViewRow();
+            row.Tag = unit;
             // For non-Hitachi units the numbers are shown one-based, so OutdoorUnit 0 appears as
             // "01". Hitachi numbers are shown as stored, so 0 appears as "00". PadLeft only fills
             // to two digits.
