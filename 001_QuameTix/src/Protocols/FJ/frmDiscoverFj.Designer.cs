@@ -348,7 +348,14 @@ namespace QuameTix.Protocols.FJ
             if (!isScanning)
             {
                 startingScan = false;
-                StopScanning(true);
+                try
+                {
+                    StopScanning(true);
+                }
+                catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException)
+                {
+                    // The dialog was closed before the timeout elapsed; there are no controls left to update.
+                }
             }
         }
 
