@@ -302,10 +302,11 @@ namespace QuameTix.Protocols.FJ
             if (e.ColumnIndex == 0 && e.RowIndex != -1) //Checkbox value changed for specific row
             {
                 bool selected = (bool)dgv_airUnits[e.ColumnIndex, e.RowIndex].Value;
-                ScannedVrfDevice unit = DiscoveredUnits[dgv_airUnits.CurrentCell.RowIndex];
+                int index = (int)dgv_airUnits.Rows[e.RowIndex].Tag; // The row's position in DiscoveredUnits, so a sorted grid does not matter
+                ScannedVrfDevice unit = DiscoveredUnits[index];
 
                 unit.Enabled = selected;
-                DiscoveredUnits[dgv_airUnits.CurrentCell.RowIndex] = unit;
+                DiscoveredUnits[index] = unit;
 
                 UpdateLabelCounters();
             }
@@ -460,6 +461,7 @@ namespace QuameTix.Protocols.FJ
                                 foreach (ScannedVrfDevice dev in DiscoveredUnits)
                                 {
                                     DataGridViewRow row = CreateAirUnitRowFromDevice(dev);
+                                    row.Tag = DiscoveredUnits.IndexOf(dev);
                                     AddRowInDataGridView(dgv_airUnits, row);
 
                                     if (!dev.IsIndoor && DefUnit.GetParamValue(dev.ExtraParameters, "POWER_MONITOR") == 1 && //When the power_monitor is detected the ENERGY_SAVING_SUPPORT must be 0
