@@ -490,7 +490,14 @@ namespace QuameTix.Protocols.MBUS.External
             if (!isScanning)
             {
                 startScan = false;
-                StopScanning();
+                try
+                {
+                    StopScanning();
+                }
+                catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException)
+                {
+                    // The dialog was closed before the timeout elapsed; there are no controls left to update.
+                }
             }
         }
 
