@@ -1114,7 +1114,7 @@ namespace QuameTix.Protocols.MBUS.External
         {
             if (!isScanning && !isDiscovering && dgv_mbusMeters.SelectedRows.Count > 0)
             {
-                LoadMeterInfo(dgv_mbusMeters.SelectedRows[0].Index);
+                LoadMeterInfo((int)dgv_mbusMeters.SelectedRows[0].Tag);
             }
         }
 
@@ -1139,6 +1139,7 @@ namespace QuameTix.Protocols.MBUS.External
         private DataGridViewRow CreateRowFromRegister(MbusRegister reg)
         {
             DataGridViewRow row = new DataGridViewRow();
+            row.Tag = reg;
             DataGridViewCell cell = new DataGridViewTextBoxCell();
 
             DataGridViewCell chkCell = new DataGridViewCheckBoxCell();
@@ -1192,6 +1193,7 @@ namespace QuameTix.Protocols.MBUS.External
         private DataGridViewRow CreateRowFromMeter(MbusScannedMeter meter)
         {
             DataGridViewRow row = new DataGridViewRow();
+            row.Tag = _scannedMeters.IndexOf(meter);
 
             DataGridViewCell cell = new DataGridViewTextBoxCell();
             DataGridViewCell chkCell = new DataGridViewCheckBoxCell();
@@ -1269,7 +1271,8 @@ namespace QuameTix.Protocols.MBUS.External
                 return;
             }
 
-            var m = e.RowIndex;
+            // Each row carries its meter's position in _scannedMeters in Tag, so a sorted grid does not matter.
+            var m = (int)dgv_mbusMeters.Rows[e.RowIndex].Tag;
             // The checkbox value is read from the current cell row with the edit already committed
             // by CurrentCellDirtyStateChanged. MbusScannedMeter is replaced by a copy with the new
             // Enabled value, not changed in place.
@@ -1298,16 +1301,12 @@ namespace QuameTix.Protocols.MBUS.External
             {
                 if (e.ColumnIndex == 0 && e.RowIndex != -1)
                 {
-                    int meterIndex = dgv_mbusMeters.SelectedRows[0].Index;
-                    List<MbusRegister> regs = _tempRegisters.Where(x => x.MeterIndex == meterIndex).ToList();
-                    int i = 0;
-                    // Register rows are assumed to be in the same order as _tempRegisters filtered
-                    // by meter, because LoadRegistersInTable built them in that order.
-                    foreach (MbusRegister reg in regs)
+                    int meterIndex = (int)dgv_mbusMeters.SelectedRows[0].Tag;
+                    // Each register row carries its register in Tag, so a sorted grid does not matter.
+                    foreach (DataGridViewRow row in dgv_registers.Rows)
                     {
-                        if (dgv_registers.Rows[i].Cells[0].Value != null)
-                            reg.Enabled = Convert.ToBoolean(dgv_registers.Rows[i].Cells[0].Value);
-                        i++;
+                        if (row.Cells[0].Value != null)
+                            ((MbusRegister)row.Tag).Enabled = Convert.ToBoolean(row.Cells[0].Value);
                     }
                     int numSelected = _tempRegisters.Where(x => x.Enabled && x.MeterIndex == meterIndex).Count();
                     SetTextInLabel(lbl_numReg, $"{numSelected} / {dgv_registers.Rows.Count}");
@@ -1419,13 +1418,9 @@ namespace QuameTix.Protocols.MBUS.External
         {
             if (dgv_mbusMeters.SelectedRows.Count > 0)
             {
-                int meterIndex = dgv_mbusMeters.SelectedRows[0].Index;
-                List<MbusRegister> regs = _tempRegisters.Where(x => x.MeterIndex == meterIndex).ToList();
-                int i = 0;
-                foreach (MbusRegister reg in regs)
+                foreach (DataGridViewRow row in dgv_registers.Rows)
                 {
-                    dgv_registers.Rows[i].Cells[1].Value = UpdateDescriptionCells(reg);
-                    i++;
+                    row.Cells[1].Value = UpdateDescriptionCells((MbusRegister)row.Tag);
                 }
             }
         }
