@@ -492,6 +492,7 @@ namespace QuameTix.Protocols.LG
             Thread.Sleep(500 + _timeoutPolling);
             if (startScan == true)
             {
+                startScan = false;
                 StopScanning();
             }
         }
