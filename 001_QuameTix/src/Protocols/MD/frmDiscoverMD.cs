@@ -373,7 +373,14 @@ namespace QuameTix.Protocols.MD
             if (!isScanning_IU)
             {
                 startScan_IU = false;
-                StopScanning_IU();
+                try
+                {
+                    StopScanning_IU();
+                }
+                catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException)
+                {
+                    // The dialog was closed before the timeout elapsed; there are no controls left to update.
+                }
             }
         }
 
