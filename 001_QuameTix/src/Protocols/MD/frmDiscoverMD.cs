@@ -337,9 +337,9 @@ namespace QuameTix.Protocols.MD
                 // returns false, so such a row counts as unchecked.
                 if (Convert.ToBoolean(row.Cells[0].Value))
                 {
-                    // Relies on grid rows and _scannedUnits sharing the same order, which
-                    // LoadUnitsInDGV sets up.
-                    units.Add(_scannedUnits[row.Index]);
+                    // Each row carries its unit in Tag, set by LoadUnitsInDGV, so the grid order
+                    // does not matter.
+                    units.Add((MdUnit)row.Tag);
                 }
             }
 
@@ -514,7 +514,7 @@ namespace QuameTix.Protocols.MD
 
             foreach (MdUnit unit in _scannedUnits)
             {
-                dgv_units.Rows.Add(unit.GetDiscoverRow());
+                dgv_units.Rows[dgv_units.Rows.Add(unit.GetDiscoverRow())].Tag = unit;
             }
 
             if (dgv_units.RowCount > 0)
