@@ -457,7 +457,14 @@ namespace QuameTix.Protocols.PA
             Thread.Sleep(500);
             if (!isScanning_IU)
             {
-                StopScanning_IU();
+                try
+                {
+                    StopScanning_IU();
+                }
+                catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException)
+                {
+                    // The dialog was closed before the timeout elapsed; there are no controls left to update.
+                }
             }
         }
 
@@ -466,7 +473,14 @@ namespace QuameTix.Protocols.PA
             Thread.Sleep(500);
             if (!isScanning_OU)
             {
-                StopScanning_IU();
+                try
+                {
+                    StopScanning_IU();
+                }
+                catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException)
+                {
+                    // The dialog was closed before the timeout elapsed; there are no controls left to update.
+                }
             }
         }
         #endregion
