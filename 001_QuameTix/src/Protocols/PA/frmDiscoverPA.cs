@@ -457,6 +457,7 @@ namespace QuameTix.Protocols.PA
             Thread.Sleep(500);
             if (!isScanning_IU)
             {
+                startScan_IU = false;
                 try
                 {
                     StopScanning_IU();
@@ -473,6 +474,7 @@ namespace QuameTix.Protocols.PA
             Thread.Sleep(500);
             if (!isScanning_OU)
             {
+                startScan_OU = false;
                 try
                 {
                     StopScanning_IU();
