@@ -413,11 +413,9 @@ namespace QuameTix.Protocols.PA
                 // An unset checkbox cell converts to false, so such a row is never saved.
                 if (Convert.ToBoolean(row.Cells[0].Value))
                 {
-                    // Row positions map straight onto ScannedUnits indexes. This holds only
-                    // because LoadUnitsInDGV sorts ScannedUnits and then adds one row per unit in
-                    // that same order. Re-sorting either the list or the grid on its own would
-                    // save the wrong units.
-                    newList.Add(ScannedUnits[row.Index]);
+                    // Each row carries its unit in Tag, set by GetRowFromUnit, so the grid order
+                    // does not matter.
+                    newList.Add((PAUnit)row.Tag);
                 }
             }
 
@@ -655,7 +653,7 @@ namespace QuameTix.Protocols.PA
         private void LoadUnitsInDGV()
         {
             dgv_units.Rows.Clear();
-            // This order fixes the row-to-unit mapping that SaveChanges depends on.
+            // This order fixes the initial row order.
             ScannedUnits = ScannedUnits.OrderBy(x => x.IndoorUnit).ThenBy(x => x.OutdoorUnit).ToList();
             foreach (PAUnit unit in ScannedUnits)
             {
@@ -670,6 +668,7 @@ namespace QuameTix.Protocols.PA
         {
             DataGridViewRow row = new DataGridViewRow()
             {
+                Tag = unit,
                 Cells =
                 {
                     new DataGridViewCheckBoxCell{Value = unit.Enabled},
