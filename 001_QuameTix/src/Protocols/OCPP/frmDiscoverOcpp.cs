@@ -452,21 +452,20 @@ namespace QuameTix.Protocols.OCPP
             {
                 ExportMode = 1;
             }
-            // Grid row index is used as the list index. This holds because rows are added in the
-            // same order the parsers add items, and both grids forbid adding, deleting or sorting
-            // rows by the user.
+            // Each row carries its list index in Tag, set by InfoReceived, so the grid order does
+            // not matter.
             foreach (DataGridViewRow row in dgv_chargers.Rows)
             {
                 if (Convert.ToBoolean(row.Cells[0].Value))
                 {
-                    exportCharger.Add(ScannedChargers[row.Index]);
+                    exportCharger.Add(ScannedChargers[(int)row.Tag]);
                 }
             }
             foreach (DataGridViewRow row in dgv_chargersEx.Rows)
             {
                 if (Convert.ToBoolean(row.Cells[0].Value))
                 {
-                    exportCharger.Add(new OcppCharger(ListChargerInfo[row.Index]));
+                    exportCharger.Add(new OcppCharger(ListChargerInfo[(int)row.Tag]));
                 }
             }
             // Chargers are renumbered 0..n-1 in the order ticked, top grid first. Example: two
@@ -614,7 +613,9 @@ namespace QuameTix.Protocols.OCPP
                     JalvirixOCPP.ParseGetConfigCharger(line, ListChargerInfo, out ChargingProfileInfo ledPattern, out bool updateDiscoveredChargers);
                     if (updateDiscoveredChargers)
                     {
-                        AddRowInDataGridView(dgv_chargersEx, ledPattern.GetDiscoverRow());
+                        DataGridViewRow newRow = ledPattern.GetDiscoverRow();
+                        newRow.Tag = ListChargerInfo.IndexOf(ledPattern);
+                        AddRowInDataGridView(dgv_chargersEx, newRow);
                         SetTextInLabel(l_totalChargesEx, dgv_chargersEx.Rows.Count.ToString());
                         // Save becomes usable once either grid holds a row.
                         if (dgv_chargersEx.Rows.Count > 0)
@@ -651,7 +652,9 @@ namespace QuameTix.Protocols.OCPP
 
                     if (updateDiscoveredChargers)
                     {
-                        AddRowInDataGridView(dgv_chargers, foundCharger.GetDiscoverRow());
+                        DataGridViewRow newRow = foundCharger.GetDiscoverRow();
+                        newRow.Tag = ScannedChargers.IndexOf(foundCharger);
+                        AddRowInDataGridView(dgv_chargers, newRow);
                         SetTextInLabel(l_totalCharges, dgv_chargers.Rows.Count.ToString());
                         if (dgv_chargers.Rows.Count > 0)
                         {
@@ -730,7 +733,7 @@ namespace QuameTix.Protocols.OCPP
                 return;
             }
 
-            var row = e.RowIndex;
+            var row = (int)dgv_chargers.Rows[e.RowIndex].Tag;
             // The value is read from the current cell's row. That is the row being edited when the
             // user clicks.
             var selected = Convert.ToBoolean(dgv_chargers.Rows[dgv_chargers.CurrentCell.RowIndex].Cells[0].Value.ToString());
@@ -769,7 +772,7 @@ namespace QuameTix.Protocols.OCPP
                 return;
             }
 
-            var row = e.RowIndex;
+            var row = (int)dgv_chargersEx.Rows[e.RowIndex].Tag;
             var selected = Convert.ToBoolean(dgv_chargersEx.Rows[dgv_chargersEx.CurrentCell.RowIndex].Cells[0].Value.ToString());
 
             if (row != -1)
