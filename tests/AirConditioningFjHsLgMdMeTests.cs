@@ -154,6 +154,20 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void MitsubishiElectricGroupSetTemperature_WrittenWithAHalfDegree_IsSentToTheGateway()
+        {
+            var project = (QuameTix.Projects.Internal_BAC.JalvirixProjectBACnetME_RT)ProjectJobs.FromTemplate("ME_AC_BAC BACNET-ME", PlatformGw.NONE);
+            FillSignals(project).Dispose();
+            project.mExternal.G50List[0].Groups.Add(new QuameTix.Protocols.ME.MeGroup { Idx = 0, Type = QuameTix.Protocols.ME.MEGroupType.IC, FanSpeed = 4, Enabled = true, Description = "" });
+            project.RecreateSignals(project.HeaderVersion);
+            Assert.True(project.PreXBLActions(out string message), message);
+
+            // The group's set temperature command (signal 4) takes 5..90, half degrees too.
+            int setTemperature = project.mExternal.EnabledMEObjects.Single(x => x.GroupID == 0 && x.SignalIndex == 4 && !x.IsStatus).ConfigID;
+            Assert.EndsWith("=22.5", project.CreateUpdateValueLine("22.5", setTemperature, 3, setTemperature));
+        }
+
+        [Fact]
         public void FujitsuTemperatureModeSetToCelsius_IsSavedCelsius()
         {
             IntesisProject project = ProjectJobs.FromTemplate("FJ_AC_MBS MBS-FUJITSU", PlatformGw.NONE);
@@ -177,6 +191,9 @@ namespace QuameTix.Tests
         public void MideaUnitEnabledInTheUnitsTable_BringsItsSignalsIntoTheCheckAndTheSavedXbl()
         {
             IntesisProject project = ProjectJobs.FromTemplate("MD_AC_BAC BACNET-MD", PlatformGw.NONE);
+            Func<IntesisProject, QuameTix.Protocols.MD.MdUnit> firstUnit = p => ((QuameTix.Protocols.MD.ExternalMD)ProjectJobs.Member(p, "mExternal")).LinesList[0].UnitsList[0];
+            // A CC address the unit has in its file.
+            firstUnit(project).CcAddress = "3";
             int generalSignals = FillSignals(project).Rows.Count;
             using (ShowForms(project, out _, out Form externalForm))
             {
@@ -187,7 +204,9 @@ namespace QuameTix.Tests
                 int firstError = -1;
                 Assert.True(project.CheckProject(ref firstError, false, out _, out string message, out _, out _), message);
                 byte[] xbl = JalvirixXBL.GenerateXBLFile(project, null);
-                Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(ProjectJobs.SaveAndParse(project), null)));
+                IntesisProject parsed = ProjectJobs.SaveAndParse(project);
+                Assert.Equal(ProjectJobs.Blocks(xbl), ProjectJobs.Blocks(JalvirixXBL.GenerateXBLFile(parsed, null)));
+                Assert.Equal("3", firstUnit(parsed).CcAddress);
             }
         }
     }

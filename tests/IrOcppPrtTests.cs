@@ -169,6 +169,19 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void OcppOperationError_ListedCodeIsWrittenAndAnInvalidValueReadsAs255()
+        {
+            var ocpp = new ExternalOcpp(false) { ChargersList = { new OcppCharger() } };
+            ocpp.EnabledOcppObjects = new List<OcppObject> { new OcppObject { ConfigID = 4, ChargerIndex = -1, ConnectorIndex = -1, SignalIndex = JalvirixOCPP.SIGNAL_INF_OP_ERROR } };
+
+            Assert.Equal("1OC:00007FAC=3", Call(ocpp, "CreateExternalUpdateValueLine", "3", 4));
+            object[] args = { "1OC:00007FAC=f;1", 0.0, 0, null, false };
+            Call(ocpp, "ParseExternalChangeOfValue", args);
+            Assert.Equal(4, (int)args[2]);
+            Assert.Equal(255, (double)args[1]);
+        }
+
+        [Fact]
         public void OcppSettings_ReadBackFromTheirXml_KeepTheExternalCentralSystem()
         {
             var ocpp = new ExternalOcpp(false)
@@ -381,6 +394,34 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void BacnetProfinet_ExportWindowsGsdButton_SavesTheDescriptionAsAnXmlFile()
+        {
+            // The export window is owned by the main window, which a test host cannot build: a bare one.
+            FieldInfo mainForm = typeof(frmMain).Assembly.GetType("QuameTix.Program").GetField("mainForm", BindingFlags.Static | BindingFlags.NonPublic);
+            object owner = mainForm.GetValue(null);
+            var main = (frmMain)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(frmMain));
+            typeof(frmMain).BaseType.GetConstructor(Type.EmptyTypes).Invoke(main, null);
+            mainForm.SetValue(null, main);
+            string path = Path.Combine(Path.GetTempPath(), "gsd-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                using (var window = new frmExport(new System.Windows.Forms.DataGridView(), ProjectJobs.Create("BACnet Server", "PROFINET", PlatformGw.KTS), "Test"))
+                using (ProjectJobs.AnswerDialogs(path))
+                    ProjectJobs.Press(window, "b_exportGSD");
+
+                var gsdml = new XmlDocument();
+                gsdml.Load(path + ".xml");
+                Assert.Equal("ISO15745Profile", gsdml.DocumentElement.LocalName);
+            }
+            finally
+            {
+                File.Delete(path + ".xml");
+                mainForm.SetValue(null, owner);
+                main.Dispose();
+            }
+        }
+
+        [Fact]
         public void BacnetEtherNetIp_EdsButton_ArchivesTheDataSheetAndItsIcon()
         {
             Dictionary<string, byte[]> files = Export("EtherNet/IP", "b_exportESD");
@@ -403,6 +444,24 @@ namespace QuameTix.Tests
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
                 if (method != null)
                     return method.Invoke(target, args);
+            }
+        }
+
+        [Fact]
+        public void CheckTable_ChargerPickedBeforeTheScanStarts_CancelStopsTheCommissioning()
+        {
+            var comm = new SelroTor.V6CommObject(false);
+            var sent = new List<string>();
+            comm.ShowConsole += (s, e) => sent.Add(s.ToString());
+            using (var dialog = new QuameTix.Protocols.OCPP.SmartCharging.frmCheckTable(comm, new QuameTix.Protocols.OCPP.SmartCharging.ChargingProfile()))
+            {
+                dialog.Show();
+                Run(dialog, "InfoReceived", "1OC:CMD:GETCONFIGCP:INDEX[0]:ID[43502D53544F5245]:CONNECTORS[2]\r\n1OC:CMD:OK", EventArgs.Empty);
+                ((System.Windows.Forms.ListBox)ProjectJobs.Member(dialog, "lb_chargers")).SelectedIndex = 0;
+                // The answer to STARTLISTENING comes after the charger was picked.
+                Run(dialog, "InfoReceived", "1OC:CMD:OK", EventArgs.Empty);
+                Run(dialog, "b_cancel_Click", null, EventArgs.Empty);
+                Assert.Equal("1OC:CMD:STOPCOMMISSIONCP", sent.Last());
             }
         }
 
@@ -463,6 +522,26 @@ namespace QuameTix.Tests
                 Assert.Equal(2, ((System.Collections.IList)ProjectJobs.Member(parsed, "Gateways")).Count);
                 Assert.True(parsed.PopulateSignalsGridView(out signals, out error), error);
                 Assert.Equal(rows, signals.Count);
+            }
+        }
+
+        [Fact]
+        public void IrProject_DeviceDraggedWithTheRightButton_IsCopied()
+        {
+            QuameTix.Projects.IntesisProject project = ProjectJobs.FromTemplate("IS_IR_MNB MBS_ARRAY-IR", PlatformGw.NONE);
+            using (System.Windows.Forms.Form host = ProjectJobs.ShowForms(project, out System.Windows.Forms.Form internalForm, out System.Windows.Forms.Form externalForm))
+            {
+                AddGateways(project, host, internalForm, externalForm, 2);
+                frmMultiGateway tree = host.Controls.OfType<frmMultiGateway>().Single();
+                var view = (System.Windows.Forms.TreeView)ProjectJobs.Member(tree, "tv_gateways");
+                System.Windows.Forms.TreeNode root = view.Nodes[0];
+                System.Drawing.Point at = view.PointToScreen(new System.Drawing.Point(root.Bounds.X + 2, root.Bounds.Y + 2));
+                // The first device dropped on the project with the right button (a copy).
+                var copy = System.Windows.Forms.DragDropEffects.Copy;
+                Run(tree, "tv_gateways_DragDrop", view, new System.Windows.Forms.DragEventArgs(new System.Windows.Forms.DataObject(root.Nodes[0]), 0, at.X, at.Y, copy, copy));
+
+                Assert.Equal(new[] { "AC 0", "AC 1", "AC 0" }, view.Nodes[0].Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
+                Assert.Equal(3, ((System.Collections.IList)ProjectJobs.Member(project, "Gateways")).Count);
             }
         }
 

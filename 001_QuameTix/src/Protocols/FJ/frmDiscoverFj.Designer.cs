@@ -85,6 +85,11 @@ namespace QuameTix.Protocols.FJ
 
             this._mComm.NewCommMessage += new System.EventHandler(InfoReceived);
             this._mComm.ConnectionLoss += new System.EventHandler(CommLossConnection);
+            this.FormClosed += (s, ev) =>
+            {
+                this._mComm.NewCommMessage -= new System.EventHandler(InfoReceived);
+                this._mComm.ConnectionLoss -= new System.EventHandler(CommLossConnection);
+            };
             DiscoveredUnits = new List<ScannedVrfDevice>();
             this.dgv_airUnits.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.False;
 
@@ -200,8 +205,6 @@ namespace QuameTix.Protocols.FJ
             if (SaveChanges())
             {
                 DialogResult = DialogResult.OK;
-                this._mComm.NewCommMessage -= new System.EventHandler(InfoReceived);
-                this._mComm.ConnectionLoss -= new System.EventHandler(CommLossConnection);
                 this.Close();
             }
             //else, show maxed AU dialog on SaveChangesMethod
@@ -234,8 +237,6 @@ namespace QuameTix.Protocols.FJ
             {
                 DiscoveredUnits = null;
                 DialogResult = DialogResult.Cancel;
-                this._mComm.NewCommMessage -= new System.EventHandler(InfoReceived);
-                this._mComm.ConnectionLoss -= new System.EventHandler(CommLossConnection);
                 this.Close();
             }
         }
@@ -247,8 +248,6 @@ namespace QuameTix.Protocols.FJ
                 Thread.Sleep(1000);
             }
             DiscoveredUnits = null;
-            this._mComm.NewCommMessage -= new System.EventHandler(InfoReceived);
-            this._mComm.ConnectionLoss -= new System.EventHandler(CommLossConnection);
             DialogResult = DialogResult.Cancel;
             try
             {
@@ -303,10 +302,11 @@ namespace QuameTix.Protocols.FJ
             if (e.ColumnIndex == 0 && e.RowIndex != -1) //Checkbox value changed for specific row
             {
                 bool selected = (bool)dgv_airUnits[e.ColumnIndex, e.RowIndex].Value;
-                ScannedVrfDevice unit = DiscoveredUnits[dgv_airUnits.CurrentCell.RowIndex];
+                int index = (int)dgv_airUnits.Rows[e.RowIndex].Tag; // The row's position in DiscoveredUnits, so a sorted grid does not matter
+                ScannedVrfDevice unit = DiscoveredUnits[index];
 
                 unit.Enabled = selected;
-                DiscoveredUnits[dgv_airUnits.CurrentCell.RowIndex] = unit;
+                DiscoveredUnits[index] = unit;
 
                 UpdateLabelCounters();
             }
@@ -347,7 +347,17 @@ namespace QuameTix.Protocols.FJ
         {
             Thread.Sleep(500);
             if (!isScanning)
-                StopScanning(true);
+            {
+                startingScan = false;
+                try
+                {
+                    StopScanning(true);
+                }
+                catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException)
+                {
+                    // The dialog was closed before the timeout elapsed; there are no controls left to update.
+                }
+            }
         }
 
         /// <summary>
@@ -451,6 +461,7 @@ namespace QuameTix.Protocols.FJ
                                 foreach (ScannedVrfDevice dev in DiscoveredUnits)
                                 {
                                     DataGridViewRow row = CreateAirUnitRowFromDevice(dev);
+                                    row.Tag = DiscoveredUnits.IndexOf(dev);
                                     AddRowInDataGridView(dgv_airUnits, row);
 
                                     if (!dev.IsIndoor && DefUnit.GetParamValue(dev.ExtraParameters, "POWER_MONITOR") == 1 && //When the power_monitor is detected the ENERGY_SAVING_SUPPORT must be 0

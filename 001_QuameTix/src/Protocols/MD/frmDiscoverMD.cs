@@ -70,6 +70,11 @@ namespace QuameTix.Protocols.MD
 
             _mComm.NewCommMessage += DataReceived;
             _mComm.ConnectionLoss += CommLossConnection;
+            FormClosed += (s, e) =>
+            {
+                _mComm.NewCommMessage -= DataReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
+            };
 
             // Guards _scannedUnits while scan results are parsed into it.
             savingUnitMutex = new Mutex();
@@ -271,9 +276,6 @@ namespace QuameTix.Protocols.MD
         {
             if (SaveChanges())
             {
-                // Unsubscribed before closing so later messages do not reach a closed form.
-                _mComm.NewCommMessage -= DataReceived;
-                _mComm.ConnectionLoss -= CommLossConnection;
                 this.DialogResult = DialogResult.OK;
                 this.Close();
             }
@@ -298,9 +300,6 @@ namespace QuameTix.Protocols.MD
                 }
             }
 
-            // Unsubscribed before closing so later messages do not reach a closed form.
-            _mComm.NewCommMessage -= DataReceived;
-            _mComm.ConnectionLoss -= CommLossConnection;
             this.DialogResult = DialogResult.Cancel;
             this.Close();
         }
@@ -338,9 +337,9 @@ namespace QuameTix.Protocols.MD
                 // returns false, so such a row counts as unchecked.
                 if (Convert.ToBoolean(row.Cells[0].Value))
                 {
-                    // Relies on grid rows and _scannedUnits sharing the same order, which
-                    // LoadUnitsInDGV sets up.
-                    units.Add(_scannedUnits[row.Index]);
+                    // Each row carries its unit in Tag, set by LoadUnitsInDGV, so the grid order
+                    // does not matter.
+                    units.Add((MdUnit)row.Tag);
                 }
             }
 
@@ -373,7 +372,15 @@ namespace QuameTix.Protocols.MD
 
             if (!isScanning_IU)
             {
-                StopScanning_IU();
+                startScan_IU = false;
+                try
+                {
+                    StopScanning_IU();
+                }
+                catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException)
+                {
+                    // The dialog was closed before the timeout elapsed; there are no controls left to update.
+                }
             }
         }
 
@@ -507,7 +514,7 @@ namespace QuameTix.Protocols.MD
 
             foreach (MdUnit unit in _scannedUnits)
             {
-                dgv_units.Rows.Add(unit.GetDiscoverRow());
+                dgv_units.Rows[dgv_units.Rows.Add(unit.GetDiscoverRow())].Tag = unit;
             }
 
             if (dgv_units.RowCount > 0)

@@ -83,9 +83,14 @@ namespace QuameTix.Protocols.ME
 
             _mComm = mComm;
             this.groupLimits = groupLimits;
-            // These subscriptions are removed on save or cancel.
+            // These subscriptions are removed when the form closes.
             _mComm.NewCommMessage += new EventHandler(InfoReceived);
             _mComm.ConnectionLoss += new EventHandler(CommLossConnection);
+            FormClosed += (s, e) =>
+            {
+                _mComm.NewCommMessage -= new EventHandler(InfoReceived);
+                _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
+            };
             ScannedGroups = new List<ScannedGroup>();
             this.controller = controller;
 
@@ -264,9 +269,6 @@ namespace QuameTix.Protocols.ME
         {
             if (SaveChanges())
             {
-                // Detaching stops replies that arrive after close from reaching this form.
-                _mComm.NewCommMessage -= new EventHandler(InfoReceived);
-                _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
                 saveChanges = true;
                 Close();
             }
@@ -456,7 +458,15 @@ namespace QuameTix.Protocols.ME
             System.Threading.Thread.Sleep(500);
             if (!isScanning)
             {
-                StopScanning();
+                startScan = false;
+                try
+                {
+                    StopScanning();
+                }
+                catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException)
+                {
+                    // The dialog was closed before the timeout elapsed; there are no controls left to update.
+                }
             }
         }
         /// <summary>
@@ -786,8 +796,6 @@ namespace QuameTix.Protocols.ME
             }
             // Clearing ScannedGroups tells the caller nothing was kept.
             ScannedGroups = null;
-            _mComm.NewCommMessage -= new EventHandler(InfoReceived);
-            _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
             this.Close();
         }
 

@@ -124,6 +124,11 @@ namespace QuameTix.Protocols.OCPP
             // Start comm events
             _mComm.NewCommMessage += InfoReceived;
             _mComm.ConnectionLoss += CommLossConnection;
+            FormClosed += (s, ev) =>
+            {
+                _mComm.NewCommMessage -= InfoReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
+            };
         }
 
         /// <summary>
@@ -381,10 +386,6 @@ namespace QuameTix.Protocols.OCPP
                         StopScanning();
                     }
 
-                    // Unsubscribes so replies arriving after close are not handled by a disposed
-                    // form.
-                    _mComm.NewCommMessage -= InfoReceived;
-                    _mComm.ConnectionLoss -= CommLossConnection;
                     saveChanges = true;
 
                     Close();
@@ -423,11 +424,8 @@ namespace QuameTix.Protocols.OCPP
                 StopScanning();
             }
 
-            // Lets pending messages be handled before the comm handler is removed and the dialog
-            // closes.
+            // Lets pending messages be handled before the dialog closes.
             Application.DoEvents();
-            _mComm.NewCommMessage -= InfoReceived;
-            _mComm.ConnectionLoss -= CommLossConnection;
             DialogResult = DialogResult.Cancel;
             Close();
         }
@@ -454,21 +452,20 @@ namespace QuameTix.Protocols.OCPP
             {
                 ExportMode = 1;
             }
-            // Grid row index is used as the list index. This holds because rows are added in the
-            // same order the parsers add items, and both grids forbid adding, deleting or sorting
-            // rows by the user.
+            // Each row carries its list index in Tag, set by InfoReceived, so the grid order does
+            // not matter.
             foreach (DataGridViewRow row in dgv_chargers.Rows)
             {
                 if (Convert.ToBoolean(row.Cells[0].Value))
                 {
-                    exportCharger.Add(ScannedChargers[row.Index]);
+                    exportCharger.Add(ScannedChargers[(int)row.Tag]);
                 }
             }
             foreach (DataGridViewRow row in dgv_chargersEx.Rows)
             {
                 if (Convert.ToBoolean(row.Cells[0].Value))
                 {
-                    exportCharger.Add(new OcppCharger(ListChargerInfo[row.Index]));
+                    exportCharger.Add(new OcppCharger(ListChargerInfo[(int)row.Tag]));
                 }
             }
             // Chargers are renumbered 0..n-1 in the order ticked, top grid first. Example: two
@@ -616,7 +613,9 @@ namespace QuameTix.Protocols.OCPP
                     JalvirixOCPP.ParseGetConfigCharger(line, ListChargerInfo, out ChargingProfileInfo ledPattern, out bool updateDiscoveredChargers);
                     if (updateDiscoveredChargers)
                     {
-                        AddRowInDataGridView(dgv_chargersEx, ledPattern.GetDiscoverRow());
+                        DataGridViewRow newRow = ledPattern.GetDiscoverRow();
+                        newRow.Tag = ListChargerInfo.IndexOf(ledPattern);
+                        AddRowInDataGridView(dgv_chargersEx, newRow);
                         SetTextInLabel(l_totalChargesEx, dgv_chargersEx.Rows.Count.ToString());
                         // Save becomes usable once either grid holds a row.
                         if (dgv_chargersEx.Rows.Count > 0)
@@ -653,7 +652,9 @@ namespace QuameTix.Protocols.OCPP
 
                     if (updateDiscoveredChargers)
                     {
-                        AddRowInDataGridView(dgv_chargers, foundCharger.GetDiscoverRow());
+                        DataGridViewRow newRow = foundCharger.GetDiscoverRow();
+                        newRow.Tag = ScannedChargers.IndexOf(foundCharger);
+                        AddRowInDataGridView(dgv_chargers, newRow);
                         SetTextInLabel(l_totalCharges, dgv_chargers.Rows.Count.ToString());
                         if (dgv_chargers.Rows.Count > 0)
                         {
@@ -732,7 +733,7 @@ namespace QuameTix.Protocols.OCPP
                 return;
             }
 
-            var row = e.RowIndex;
+            var row = (int)dgv_chargers.Rows[e.RowIndex].Tag;
             // The value is read from the current cell's row. That is the row being edited when the
             // user clicks.
             var selected = Convert.ToBoolean(dgv_chargers.Rows[dgv_chargers.CurrentCell.RowIndex].Cells[0].Value.ToString());
@@ -771,7 +772,7 @@ namespace QuameTix.Protocols.OCPP
                 return;
             }
 
-            var row = e.RowIndex;
+            var row = (int)dgv_chargersEx.Rows[e.RowIndex].Tag;
             var selected = Convert.ToBoolean(dgv_chargersEx.Rows[dgv_chargersEx.CurrentCell.RowIndex].Cells[0].Value.ToString());
 
             if (row != -1)

@@ -60,10 +60,15 @@ namespace QuameTix.Protocols.PA
             // Tracking
             JalvirixAnalytics.TrackScreen(this.Name);
 
-            // These handlers stay attached until save or cancel. Messages arrive on a thread other
+            // These handlers stay attached until the form closes. Messages arrive on a thread other
             // than the UI thread, which is why the invoke helpers are used.
             _mComm.NewCommMessage += DataReceived;
             _mComm.ConnectionLoss += CommLossConnection;
+            this.FormClosed += (s, e) =>
+            {
+                _mComm.NewCommMessage -= DataReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
+            };
 
             // This mutex guards the scanned-unit lists while incoming lines are parsed into them.
             savingUnitMutex = new Mutex();
@@ -341,10 +346,6 @@ namespace QuameTix.Protocols.PA
             string messageError;
             if (SaveChanges(out messageError))
             {
-                // Unsubscribing before closing keeps late gateway messages from reaching controls
-                // of a closed form.
-                _mComm.NewCommMessage -= DataReceived;
-                _mComm.ConnectionLoss -= CommLossConnection;
                 saveChanges = true;
                 this.Close();
             }
@@ -391,9 +392,6 @@ namespace QuameTix.Protocols.PA
                     return;
             }
 
-            // The handler is detached here as well, after any running scan has been stopped.
-            _mComm.NewCommMessage -= DataReceived;
-            _mComm.ConnectionLoss -= CommLossConnection;
             this.Close();
         }
         internal bool saveChanges;
@@ -415,11 +413,9 @@ namespace QuameTix.Protocols.PA
                 // An unset checkbox cell converts to false, so such a row is never saved.
                 if (Convert.ToBoolean(row.Cells[0].Value))
                 {
-                    // Row positions map straight onto ScannedUnits indexes. This holds only
-                    // because LoadUnitsInDGV sorts ScannedUnits and then adds one row per unit in
-                    // that same order. Re-sorting either the list or the grid on its own would
-                    // save the wrong units.
-                    newList.Add(ScannedUnits[row.Index]);
+                    // Each row carries its unit in Tag, set by GetRowFromUnit, so the grid order
+                    // does not matter.
+                    newList.Add((PAUnit)row.Tag);
                 }
             }
 
@@ -459,7 +455,15 @@ namespace QuameTix.Protocols.PA
             Thread.Sleep(500);
             if (!isScanning_IU)
             {
-                StopScanning_IU();
+                startScan_IU = false;
+                try
+                {
+                    StopScanning_IU();
+                }
+                catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException)
+                {
+                    // The dialog was closed before the timeout elapsed; there are no controls left to update.
+                }
             }
         }
 
@@ -468,7 +472,15 @@ namespace QuameTix.Protocols.PA
             Thread.Sleep(500);
             if (!isScanning_OU)
             {
-                StopScanning_IU();
+                startScan_OU = false;
+                try
+                {
+                    StopScanning_IU();
+                }
+                catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException)
+                {
+                    // The dialog was closed before the timeout elapsed; there are no controls left to update.
+                }
             }
         }
         #endregion
@@ -641,7 +653,7 @@ namespace QuameTix.Protocols.PA
         private void LoadUnitsInDGV()
         {
             dgv_units.Rows.Clear();
-            // This order fixes the row-to-unit mapping that SaveChanges depends on.
+            // This order fixes the initial row order.
             ScannedUnits = ScannedUnits.OrderBy(x => x.IndoorUnit).ThenBy(x => x.OutdoorUnit).ToList();
             foreach (PAUnit unit in ScannedUnits)
             {
@@ -656,6 +668,7 @@ namespace QuameTix.Protocols.PA
         {
             DataGridViewRow row = new DataGridViewRow()
             {
+                Tag = unit,
                 Cells =
                 {
                     new DataGridViewCheckBoxCell{Value = unit.Enabled},

@@ -41,6 +41,10 @@ public class frmDiscoverSM : MetroForm {
         SetCustomTooltips();
         mComm.NewCommMessage += InfoReceived;
         mComm.ConnectionLoss += CommLossConnection;
+        FormClosed += (s, e) => {
+            mComm.NewCommMessage -= InfoReceived;
+            mComm.ConnectionLoss -= CommLossConnection;
+        };
     }
 
     private void SetCustomTooltips() {
@@ -208,9 +212,6 @@ public class frmDiscoverSM : MetroForm {
     private void b_save_Click(object sender, EventArgs e) {
         if (SaveChanges()) {
             NeedSaveChanges = true;
-            // Unsubscribing stops comm messages reaching this form once it is closed.
-            mComm.NewCommMessage -= InfoReceived;
-            mComm.ConnectionLoss -= CommLossConnection;
             Close();
         }
     }
@@ -233,8 +234,6 @@ public class frmDiscoverSM : MetroForm {
                 return;
             }
         }
-        mComm.NewCommMessage -= InfoReceived;
-        mComm.ConnectionLoss -= CommLossConnection;
         Close();
     }
     #endregion
@@ -251,10 +250,9 @@ public class frmDiscoverSM : MetroForm {
         foreach (DataGridViewRow row in dgv_units.Rows) {
             var enabled = Convert.ToBoolean(row.Cells[0].Value);
             if (enabled) {
-                // Row.Index maps straight into ScannedUnits, which holds only while the grid rows
-                // are built from ScannedUnits in the same order, as LoadUnitsInDGV does, and the
-                // grid is not re-sorted.
-                unitList.Add(ScannedUnits[row.Index]);
+                // Each row carries its unit in Tag, set by GetRowFromUnit, so the grid order does
+                // not matter.
+                unitList.Add((SMUnit)row.Tag);
             }
         }
 
@@ -285,7 +283,12 @@ public class frmDiscoverSM : MetroForm {
         // isScanning only turns true via StartScanning, which needs the OK reply, so its being
         // false here means no acknowledgement arrived in time.
         if (isScanning == false) {
-            StopScanning();
+            startScan = false;
+            try {
+                StopScanning();
+            } catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException) {
+                // The dialog was closed before the timeout elapsed; there are no controls left to update.
+            }
         }
     }
 
@@ -386,8 +389,7 @@ public class frmDiscoverSM : MetroForm {
 
     private void LoadUnitsInDGV() {
         dgv_units.Rows.Clear();
-        // Sorting by indoor then outdoor unit fixes the row order; SaveChanges relies on grid rows
-        // and ScannedUnits sharing this order.
+        // Sorting by indoor then outdoor unit fixes the initial row order.
         ScannedUnits = ScannedUnits.OrderBy(x => x.IndoorUnit).ThenBy(x => x.OutdoorUnit).ToList();
         foreach (var unit in ScannedUnits) {
             dgv_units.Rows.Add(GetRowFromUnit(unit));
@@ -399,6 +401,7 @@ public class frmDiscoverSM : MetroForm {
 
     private DataGridViewRow GetRowFromUnit(SMUnit unit) {
         var row = new DataGridViewRow();
+        row.Tag = unit;
         DataGridViewCell cell;
 
         //Enable/Disable

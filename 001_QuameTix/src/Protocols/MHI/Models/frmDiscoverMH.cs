@@ -100,6 +100,11 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
         // UI thread; hence the Invoke wrappers below.
         _mComm.NewCommMessage += new EventHandler(InfoReceived);
         _mComm.ConnectionLoss += new EventHandler(CommLossConnection);
+        FormClosed += (s, e) =>
+        {
+            _mComm.NewCommMessage -= new EventHandler(InfoReceived);
+            _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
+        };
         // Placeholders shown until the first unit is parsed.
         l_unitsFound.Text = string.Format(Protocols.HS.Resources.discover_unitsCount, "-", "-");
 
@@ -322,9 +327,6 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
     {
         if (SaveChanges())
         {
-            // Unsubscribed before closing so replies arriving later do not reach a closed form.
-            _mComm.NewCommMessage -= new EventHandler(InfoReceived);
-            _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
             saveChanges = true;
             Close();
         }
@@ -360,8 +362,6 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
                 return;
             }
         }
-        _mComm.NewCommMessage -= new EventHandler(InfoReceived);
-        _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
         Close();
     }
 
@@ -384,20 +384,20 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
             ExportMode = 1;
         }
 
-        // Row.Index is used as a list index, which holds because LoadUnitsInDGV adds one row per
-        // list entry in list order. Cells[0] is the checkbox.
+        // Each row carries its unit in Tag, set by GetRowFromUnit, so the grid order does not
+        // matter. Cells[0] is the checkbox.
         foreach (DataGridViewRow row in dgv_indoorUnits.Rows)
         {
             if (Convert.ToBoolean(row.Cells[0].Value) == true)
             {
-                newIndoorUnits.Add(ScannedIuUnits[row.Index]);
+                newIndoorUnits.Add((MhUnit)row.Tag);
             }
         }
         foreach (DataGridViewRow row in dgv_outdoorUnits.Rows)
         {
             if (Convert.ToBoolean(row.Cells[0].Value) == true)
             {
-                newOutdoorUnits.Add(ScannedOuUnits[row.Index]);
+                newOutdoorUnits.Add((MhUnit)row.Tag);
             }
         }
         for (int i = 0; i < newIndoorUnits.Count; i++)
@@ -434,7 +434,15 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
         Thread.Sleep(1000);
         if (!isScanning)
         {
-            StopScanning();
+            startScan = false;
+            try
+            {
+                StopScanning();
+            }
+            catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException)
+            {
+                // The dialog was closed before the timeout elapsed; there are no controls left to update.
+            }
         }
     }
 
@@ -591,6 +599,7 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
     private DataGridViewRow GetRowFromUnit(MhUnit unit)
     {
         DataGridViewRow row = new DataGridViewRow();
+        row.Tag = unit;
         // Cell order must match the grid columns: checkbox, address, description. SaveChanges
         // reads the checkbox at cell 0.
         row.Cells.Add(new DataGridViewCheckBoxCell() { Value = unit.Enabled });

@@ -242,6 +242,10 @@ namespace QuameTix.Protocols.PRT.External
         {
             if (_mComm.Connected)
             {
+                if (scanningTimeout != null && scanningTimeout.IsAlive)
+                {
+                    scanningTimeout.Abort();
+                }
                 waitingResponse = true;
                 SettingValues = true;
 
@@ -302,21 +306,27 @@ namespace QuameTix.Protocols.PRT.External
         }
 
         /// <summary>
-        /// The handler is detached and formClosed is set, so a pending timeout or reply does not
-        /// touch this closed form. ConnectionLoss stays attached.
+        /// formClosed is set, so a pending timeout does not touch this closed form. The handlers
+        /// are detached when the form closes.
         /// </summary>
         private void b_close_Click(object sender, EventArgs e)
         {
-            _mComm.NewCommMessage -= InfoReceived;
             formClosed = true;
             Close();
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            formClosed = true;
+            _mComm.NewCommMessage -= InfoReceived;
+            _mComm.ConnectionLoss -= CommLossConnection;
+            base.OnFormClosed(e);
         }
 
         /// <summary>
         /// Timeout for any request. After 2 s, if no final reply has cleared waitingResponse, all
         /// pending flags are dropped and the buttons are re-enabled. This happens even if a partial
-        /// chain already filled some fields. The check is skipped once the form has been closed
-        /// through b_close_Click.
+        /// chain already filled some fields. The check is skipped once the form has been closed.
         /// </summary>
         private void WaitConnection()
         {
