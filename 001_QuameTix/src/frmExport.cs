@@ -266,7 +266,7 @@ namespace QuameTix
                 // not open Explorer on success; later GSD saves start again from the project save
                 // path.
                 string saveFileName = QuameTix.JalvirixUtils.FileUtils.SaveFileDialog(IntesisPaths.PathSaveProject, FileUtils.EDialogFilter.GSDML, "Save file", true,
-                    "GSDML-V2.35-ExampleVendor_PROFINET_BACnet-20200603", new []{"xml"});
+                    "GSDML-V2.35-ExampleVendor_PROFINET_BACnet-20200603");
 
                 if (!string.IsNullOrEmpty(saveFileName))
                 {

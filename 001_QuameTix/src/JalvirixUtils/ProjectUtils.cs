@@ -89,7 +89,6 @@ namespace QuameTix.JalvirixUtils
                     if (Directory.Exists(projectPath))
                         Directory.Delete(projectPath, true);
                     archive.ExtractToDirectory(projectPath);
-                    archive.Dispose();
                 }
             }
             catch (Exception ex2)

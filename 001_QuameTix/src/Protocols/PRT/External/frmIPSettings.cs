@@ -306,12 +306,11 @@ namespace QuameTix.Protocols.PRT.External
         }
 
         /// <summary>
-        /// formClosed is set, so a pending timeout does not touch this closed form. The handlers
-        /// are detached when the form closes.
+        /// OnFormClosed sets formClosed, so a pending timeout does not touch this closed form, and
+        /// detaches the handlers.
         /// </summary>
         private void b_close_Click(object sender, EventArgs e)
         {
-            formClosed = true;
             Close();
         }
 
