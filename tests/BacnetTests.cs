@@ -488,6 +488,35 @@ namespace QuameTix.Tests
         }
 
         /// <summary>
+        /// Makes a bare main window the program's main window, the owner its dialogs take: the
+        /// real one reads the entry assembly, which a test host lacks, so only its base form's
+        /// constructor runs. Disposing it puts back the earlier owner and the thread's context,
+        /// which that constructor replaces.
+        /// </summary>
+        public static IDisposable BareMainWindow()
+        {
+            System.Threading.SynchronizationContext context = System.Threading.SynchronizationContext.Current;
+            var mainForm = typeof(frmMain).Assembly.GetType("QuameTix.Program").GetField("mainForm", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            object owner = mainForm.GetValue(null);
+            var main = (Form)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(frmMain));
+            typeof(frmMain).BaseType.GetConstructor(Type.EmptyTypes).Invoke(main, null);
+            mainForm.SetValue(null, main);
+            return new Restoring(() =>
+            {
+                mainForm.SetValue(null, owner);
+                main.Dispose();
+                System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+            });
+        }
+
+        private sealed class Restoring : IDisposable
+        {
+            private readonly Action restore;
+            public Restoring(Action restore) { this.restore = restore; }
+            public void Dispose() { restore(); }
+        }
+
+        /// <summary>
         /// Answers the program's file dialog with the given file, as the user does, and closes any
         /// other dialog (such as the message telling the file was written).
         /// </summary>
@@ -566,42 +595,30 @@ namespace QuameTix.Tests
             // The calendar's redraw switches call the user32 stand-in. The dialog is owned by the
             // main window, which a test host cannot build: a bare one.
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(RootTests).TypeHandle);
-            var mainForm = typeof(frmMain).Assembly.GetType("QuameTix.Program").GetField("mainForm", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
-            object owner = mainForm.GetValue(null);
-            var main = (Form)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(frmMain));
-            typeof(frmMain).BaseType.GetConstructor(Type.EmptyTypes).Invoke(main, null);
-            mainForm.SetValue(null, main);
-            try
+            using (ProjectJobs.BareMainWindow())
+            using (ProjectJobs.ShowForms(project, out Form internalForm, out _))
+            using (var timer = new Timer { Interval = 300 })
             {
-                using (ProjectJobs.ShowForms(project, out Form internalForm, out _))
-                using (var timer = new Timer { Interval = 300 })
+                bool done = false;
+                Exception failure = null;
+                timer.Tick += (s, e) =>
                 {
-                    bool done = false;
-                    Exception failure = null;
-                    timer.Tick += (s, e) =>
+                    Form dialog = Application.OpenForms.OfType<TDialog>().FirstOrDefault();
+                    try
                     {
-                        Form dialog = Application.OpenForms.OfType<TDialog>().FirstOrDefault();
-                        try
-                        {
-                            if (dialog != null && !done)
-                                done = step(dialog);
-                        }
-                        catch (Exception thrown)
-                        {
-                            failure = thrown;
-                            done = true;
-                            dialog.Close();
-                        }
-                    };
-                    timer.Start();
-                    ProjectJobs.Press(internalForm, button);
-                    Assert.Null(failure);
-                }
-            }
-            finally
-            {
-                mainForm.SetValue(null, owner);
-                main.Dispose();
+                        if (dialog != null && !done)
+                            done = step(dialog);
+                    }
+                    catch (Exception thrown)
+                    {
+                        failure = thrown;
+                        done = true;
+                        dialog.Close();
+                    }
+                };
+                timer.Start();
+                ProjectJobs.Press(internalForm, button);
+                Assert.Null(failure);
             }
         }
 

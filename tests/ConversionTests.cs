@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
 using System.Windows.Forms;
 using QuameTix.Enums;
 using QuameTix.Protocols.BAC;
@@ -98,34 +95,20 @@ namespace QuameTix.Tests
         [Fact]
         public void ConversionsDialog_SavesTheMasksOfTheLogicalOperationShown()
         {
-            // The dialog is owned by the main window, which a test host cannot build: a bare one.
-            SynchronizationContext context = SynchronizationContext.Current;
-            FieldInfo mainForm = typeof(frmMain).Assembly.GetType("QuameTix.Program").GetField("mainForm", BindingFlags.Static | BindingFlags.NonPublic);
-            object owner = mainForm.GetValue(null);
-            var main = (Form)FormatterServices.GetUninitializedObject(typeof(frmMain));
-            typeof(MetroFramework.Forms.MetroForm).GetConstructor(Type.EmptyTypes).Invoke(main, null);
-            mainForm.SetValue(null, main);
             var operations = new List<Conversion>
             {
                 JalvirixConversion.CreateConversion(0, ConversionType.LOGICAL, 5),
                 JalvirixConversion.CreateConversion(1, ConversionType.LOGICAL, 0, -32768)
             };
-            try
+            // The dialog is owned by the main window.
+            using (ProjectJobs.BareMainWindow())
+            using (var form = new frmConversions(new List<Conversion>(), operations))
             {
-                using (var form = new frmConversions(new List<Conversion>(), operations))
-                {
-                    form.Show();
-                    // The second operation shown, its name typed, Save.
-                    ((ListBox)form.Controls.Find("lb_operations", true)[0]).SelectedIndex = 1;
-                    form.Controls.Find("tb_operationDescription", true)[0].Text = "High bit";
-                    ((Button)form.Controls.Find("b_save", true)[0]).PerformClick();
-                }
-            }
-            finally
-            {
-                mainForm.SetValue(null, owner);
-                main.Dispose();
-                SynchronizationContext.SetSynchronizationContext(context);
+                form.Show();
+                // The second operation shown, its name typed, Save.
+                ((ListBox)form.Controls.Find("lb_operations", true)[0]).SelectedIndex = 1;
+                form.Controls.Find("tb_operationDescription", true)[0].Text = "High bit";
+                ((Button)form.Controls.Find("b_save", true)[0]).PerformClick();
             }
             Assert.Equal(new[] { 0f, -32768f, 0f }, new[] { operations[1].Param1, operations[1].Param2, operations[1].Param3 });
         }

@@ -396,15 +396,11 @@ namespace QuameTix.Tests
         [Fact]
         public void BacnetProfinet_ExportWindowsGsdButton_SavesTheDescriptionAsAnXmlFile()
         {
-            // The export window is owned by the main window, which a test host cannot build: a bare one.
-            FieldInfo mainForm = typeof(frmMain).Assembly.GetType("QuameTix.Program").GetField("mainForm", BindingFlags.Static | BindingFlags.NonPublic);
-            object owner = mainForm.GetValue(null);
-            var main = (frmMain)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(frmMain));
-            typeof(frmMain).BaseType.GetConstructor(Type.EmptyTypes).Invoke(main, null);
-            mainForm.SetValue(null, main);
             string path = Path.Combine(Path.GetTempPath(), "gsd-" + Guid.NewGuid().ToString("N"));
             try
             {
+                // The export window is owned by the main window.
+                using (ProjectJobs.BareMainWindow())
                 using (var window = new frmExport(new System.Windows.Forms.DataGridView(), ProjectJobs.Create("BACnet Server", "PROFINET", PlatformGw.KTS), "Test"))
                 using (ProjectJobs.AnswerDialogs(path))
                     ProjectJobs.Press(window, "b_exportGSD");
@@ -416,8 +412,6 @@ namespace QuameTix.Tests
             finally
             {
                 File.Delete(path + ".xml");
-                mainForm.SetValue(null, owner);
-                main.Dispose();
             }
         }
 

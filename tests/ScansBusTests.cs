@@ -102,10 +102,7 @@ namespace QuameTix.Tests
             // window's own constructor reads the entry assembly, which the runner's AppDomain lacks,
             // so the owner is a main window on which only its base form's constructor has run, made
             // on the test's thread as the windows are.
-            var mainForm = typeof(frmMain).Assembly.GetType("QuameTix.Program").GetField("mainForm", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
-            var main = (Form)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(frmMain));
-            typeof(frmMain).BaseType.GetConstructor(Type.EmptyTypes).Invoke(main, null);
-            mainForm.SetValue(null, main);
+            using (ProjectJobs.BareMainWindow())
             using (var gateway = new StandInProcess("gateway --port 0 --password admin --answers \"" + answers + "\""))
             {
                 V6CommObject link = Connect(gateway);
@@ -121,8 +118,6 @@ namespace QuameTix.Tests
                 finally
                 {
                     link.Disconnect();
-                    mainForm.SetValue(null, null);
-                    main.Dispose();
                 }
             }
         }
