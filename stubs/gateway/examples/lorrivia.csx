@@ -1,6 +1,6 @@
 // LorriVia example: scan for HICP modules for three seconds and list the ones found (the HICP
 // module stand-in answers on 127.0.0.1). Run from the repository root:
-//   csharp -r:003_LorriVia/bin/Debug/net48/Stubs.dll -r:003_LorriVia/bin/Debug/net48/LorriVia.dll stubs/gateway/examples/lorrivia.csx
+//   csharp -r:LorriVia/bin/Debug/net48/Stubs.dll -r:LorriVia/bin/Debug/net48/LorriVia.dll stubs/gateway/examples/lorrivia.csx
 using System.Threading.Tasks;
 using LorriVia;
 

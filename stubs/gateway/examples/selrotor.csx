@@ -1,6 +1,6 @@
 // SelroTor example: connect to the gateway stand-in on 127.0.0.1:2323 (password "admin"), receive
 // its configuration, disconnect. Run from the repository root:
-//   csharp -r:002_SelroTor/bin/Debug/net48/SelroTor.dll stubs/gateway/examples/selrotor.csx
+//   csharp -r:SelroTor/bin/Debug/net48/SelroTor.dll stubs/gateway/examples/selrotor.csx
 using System.Text;
 using System.Threading;
 using SelroTor;
