@@ -1,7 +1,7 @@
 namespace QuameTix
 {
     /// <summary>
-    /// Action written to the log by DrabeTix.WriteAction (by name). getBlockTitle tests Fail,
+    /// Action written to the log by SessionLog.WriteAction (by name). getBlockTitle tests Fail,
     /// UnhandledFail and Warning with HasFlag, so these three take values whose bits no other member
     /// holds: with 0 to 10 in this order each matches only itself.
     /// </summary>

@@ -1,7 +1,7 @@
 namespace QuameTix
 {
     /// <summary>
-    /// Entity an action is about; DrabeTix.WriteAction logs it by name.
+    /// Entity an action is about; SessionLog.WriteAction logs it by name.
     /// </summary>
     public enum ActionTypes
     {

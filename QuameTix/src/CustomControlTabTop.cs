@@ -139,7 +139,7 @@ namespace QuameTix
            }
            catch (Exception ex)
            {
-             DrabeTix.WriteError(ex);
+             SessionLog.WriteError(ex);
              //Draw tab text
              g.DrawString(TabPages[i].Text , new Font(Font.FontFamily , Font.Size , FontStyle.Regular) ,
                brush , extHeaderRect , new StringFormat {LineAlignment = StringAlignment.Far , Alignment = StringAlignment.Center});
@@ -216,7 +216,7 @@ namespace QuameTix
            }
            catch (Exception ex)
            {
-             DrabeTix.WriteError(ex);
+             SessionLog.WriteError(ex);
              if (i == MouseOverTab)
              {
                g.DrawString(TabPages[i].Text, new Font(Font.FontFamily, Font.Size, FontStyle.Regular), brush, extHeaderRect, new StringFormat { LineAlignment = StringAlignment.Far, Alignment = StringAlignment.Center });

@@ -81,7 +81,7 @@ namespace QuameTix
                 {
                     if (!CheckRowConversion(_range.Row(i + 1), i+1, out tempConv, out error))
                     {
-                        DrabeTix.WriteError(Properties.Resources.error_excel_rowConversions, new Exception(error));
+                        SessionLog.WriteError(Properties.Resources.error_excel_rowConversions, new Exception(error));
                         continue;
                     }
 
@@ -92,7 +92,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(Properties.Resources.error_excel_tableConversions, e);
+                SessionLog.WriteError(Properties.Resources.error_excel_tableConversions, e);
                 return false;
             }
         }
@@ -149,7 +149,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
 
                 messageError = e.Message;
                 newConversion = null;
@@ -187,7 +187,7 @@ namespace QuameTix
             catch(Exception e)
             {
                 err = ExcelParserError.SCAN_INFORMATION;
-                DrabeTix.WriteError("ExcelParserError on scan information", e);
+                SessionLog.WriteError("ExcelParserError on scan information", e);
                 return false;
             }
 
@@ -218,7 +218,7 @@ namespace QuameTix
             catch(Exception e)
             {
                 err = ExcelParserError.ERROR_ON_READ_EXCEL;
-                DrabeTix.WriteError("ExcelParserError on read excel", e);
+                SessionLog.WriteError("ExcelParserError on read excel", e);
                 return false;
             }
 
@@ -285,7 +285,7 @@ namespace QuameTix
                 cols = null;
                 rows = null;
 
-                DrabeTix.WriteError("Exceeption on populate DGV from range", e);
+                SessionLog.WriteError("Exceeption on populate DGV from range", e);
                 return false;
             }
 

@@ -44,7 +44,7 @@ namespace QuameTix
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError("Error Decrypting content from API response. ", ex);
+                    SessionLog.WriteError("Error Decrypting content from API response. ", ex);
                     return false;
                 }
             }
@@ -184,7 +184,7 @@ namespace QuameTix
             {
                 // Any exception, including one thrown while serializing the body, is logged and
                 // reported as false.
-                DrabeTix.WriteError(@"Error in PostApiResponseWithToken(): ", ex);
+                SessionLog.WriteError(@"Error in PostApiResponseWithToken(): ", ex);
                 return false;
             }
         }

@@ -49,7 +49,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorModifyColor, ex);
+                SessionLog.WriteError(Properties.Resources.message_errorModifyColor, ex);
                 return imageBase;
             }
 

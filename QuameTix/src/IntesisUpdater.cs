@@ -34,7 +34,7 @@ namespace QuameTix
                 string result = Properties.Resources.message_upToDate;
                 if (error != ServerError.NO_ERROR)
                 {
-                    DrabeTix.WriteError("Software update check: " + error);
+                    SessionLog.WriteError("Software update check: " + error);
                     // No answer from the server, or one without this software or not readable.
                     result = error == ServerError.ERROR_REQUEST || error == ServerError.ERROR_CONNECTING
                         ? Properties.Resources.error_rcfConnectServer : Properties.Resources.message_unableUpdate;

@@ -72,7 +72,7 @@ namespace QuameTix
                     }
 
 
-                    DrabeTix.WriteError("Error initializing Analytics", ex);
+                    SessionLog.WriteError("Error initializing Analytics", ex);
                     return false;
 
                 }
@@ -100,7 +100,7 @@ namespace QuameTix
                     }
                     //Trying to track this event will break the function
 
-                    DrabeTix.WriteError("Error tracking screen " + screenName, ex);
+                    SessionLog.WriteError("Error tracking screen " + screenName, ex);
                     // After one failure, screen and exception tracking stop until Initialize runs
                     // again.
                     isInitialized = false;
@@ -141,7 +141,7 @@ namespace QuameTix
                     {
                         ex.Source = "JalvirixAnalytics.TrackAction";
                     }
-                    DrabeTix.WriteError("Error tracking ACTION " + customName, ex);
+                    SessionLog.WriteError("Error tracking ACTION " + customName, ex);
                     return false;
 
                 }
@@ -162,7 +162,7 @@ namespace QuameTix
                     {
                         ex.Source = "JalvirixAnalytics.TrackAction";
                     }
-                    DrabeTix.WriteError("Error tracking ACTION " + customName, ex);
+                    SessionLog.WriteError("Error tracking ACTION " + customName, ex);
                     return false;
 
                 }
@@ -188,7 +188,7 @@ namespace QuameTix
                     {
                         ex.Source = "JalvirixAnalytics.TrackButtonPressed";
                     }
-                    DrabeTix.WriteError("Error tracking button" + customName, ex);
+                    SessionLog.WriteError("Error tracking button" + customName, ex);
                     return false;
 
                 }
@@ -224,7 +224,7 @@ namespace QuameTix
                     {
                         ex.Source = "JalvirixAnalytics.TrackException";
                     }
-                    DrabeTix.WriteError("Error tracking exception " + message, ex);
+                    SessionLog.WriteError("Error tracking exception " + message, ex);
                     return false;
                 }
             }
@@ -248,7 +248,7 @@ namespace QuameTix
                     {
                         ex.Source = "JalvirixAnalytics.TrackInfoDevice";
                     }
-                    DrabeTix.WriteError("Error tracking event ", ex);
+                    SessionLog.WriteError("Error tracking event ", ex);
                     return false;
                 }
             }
@@ -301,7 +301,7 @@ namespace QuameTix
                     {
                         ex.Source = "JalvirixAnalytics.TrackInfoDeviceGA4";
                     }
-                    DrabeTix.WriteError("Error tracking event ", ex);
+                    SessionLog.WriteError("Error tracking event ", ex);
                     return false;
                 }
             }
@@ -319,7 +319,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -334,7 +334,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
     }

@@ -54,7 +54,7 @@ namespace QuameTix
                     {
                         ex.Source = "JalvirixAnalytics4.TrackSNIntoGA4";
                     }
-                    DrabeTix.WriteError("Error tracking event ", ex);
+                    SessionLog.WriteError("Error tracking event ", ex);
                     return false;
                 }
             }

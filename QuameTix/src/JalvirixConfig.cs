@@ -46,7 +46,7 @@ namespace QuameTix
             {
                 // Any read failure falls back to the caller's default, so a missing key and a
                 // broken file look the same.
-                DrabeTix.WriteError("Unable to GetConfigParam. " + e.StackTrace);
+                SessionLog.WriteError("Unable to GetConfigParam. " + e.StackTrace);
                 return defaultValue;
             }
         }
@@ -63,7 +63,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
     }

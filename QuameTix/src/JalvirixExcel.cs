@@ -58,13 +58,13 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 error = ExcelExportError.UNKNOWN;
                 return false;
             }
             if (error != ExcelExportError.NO_ERROR)
             {
-                DrabeTix.WriteError(error.ToString(), 0);
+                SessionLog.WriteError(error.ToString(), 0);
                 return false;
             }
             else
@@ -100,7 +100,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Properties.Resources.error_excel_fileHeader, ex);
+                SessionLog.WriteError(Properties.Resources.error_excel_fileHeader, ex);
                 return false;
             }
             return true;
@@ -141,7 +141,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Properties.Resources.error_excel_columnHeader, ex);
+                SessionLog.WriteError(Properties.Resources.error_excel_columnHeader, ex);
                 return false;
             }
             return true;
@@ -194,7 +194,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(string.Format(Properties.Resources.error_excel_sheet, row - 7), ex);
+                SessionLog.WriteError(string.Format(Properties.Resources.error_excel_sheet, row - 7), ex);
                 return false;
             }
             return true;
@@ -208,7 +208,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Properties.Resources.error_excel_specificWorksheet, ex);
+                SessionLog.WriteError(Properties.Resources.error_excel_specificWorksheet, ex);
                 return false;
             }
             return true;
@@ -223,7 +223,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Properties.Resources.error_excel_saveExcelFile, ex);
+                SessionLog.WriteError(Properties.Resources.error_excel_saveExcelFile, ex);
                 return false;
             }
         }
@@ -243,7 +243,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Properties.Resources.error_excel_conversionsSheet, ex);
+                SessionLog.WriteError(Properties.Resources.error_excel_conversionsSheet, ex);
                 return false;
             }
             return true;

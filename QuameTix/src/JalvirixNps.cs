@@ -159,7 +159,7 @@ namespace QuameTix
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError("Error desarializing object SwApiResult", ex);
+                    SessionLog.WriteError("Error desarializing object SwApiResult", ex);
                     return null;
                 }
                 var softwaresList = softwaresResult.Items;

@@ -159,7 +159,7 @@ namespace QuameTix
                 {
                     JalvirixException ex = new JalvirixException(Enum.GetName(typeof(ServerError), error));
                     ex.StackTrace = "JalvirixServer.DownloadFirmwareIfNeed";
-                    DrabeTix.WriteError("Unable to get FW file", ex);
+                    SessionLog.WriteError("Unable to get FW file", ex);
 
                     // Any server failure shows the same up-to-date message as a real up-to-date
                     // result. Only the log tells the two apart.
@@ -230,7 +230,7 @@ namespace QuameTix
                 {
                     JalvirixException ex = new JalvirixException(Enum.GetName(typeof(ServerError), error));
                     ex.StackTrace = "JalvirixServer.DownloadFirmwareS700IfNeed";
-                    DrabeTix.WriteError("Unable to get FW file", ex);
+                    SessionLog.WriteError("Unable to get FW file", ex);
 
                     MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_FirmUpToDate, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
@@ -275,7 +275,7 @@ namespace QuameTix
                     catch (Exception ex)
                     {
                         error = ServerError.ERROR_JSON;
-                        DrabeTix.WriteError("Error desarializing object SwApiResult", ex);
+                        SessionLog.WriteError("Error desarializing object SwApiResult", ex);
                         return null;
                     }
 
@@ -306,7 +306,7 @@ namespace QuameTix
                             catch (Exception ex)
                             {
                                 error = ServerError.ERROR_JSON;
-                                DrabeTix.WriteError("Error desarializing object SoftwareResult", ex);
+                                SessionLog.WriteError("Error desarializing object SoftwareResult", ex);
                                 return null;
                             }
                             return aRetVal;
@@ -329,7 +329,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to get Software Last Version. Error: " + ex.Message);
+                SessionLog.WriteError("Unable to get Software Last Version. Error: " + ex.Message);
                 error = ServerError.ERROR_CONNECTING;
                 return null;
             }
@@ -397,7 +397,7 @@ namespace QuameTix
             }
             catch (System.Reflection.TargetInvocationException e)
             {
-                DrabeTix.WriteError("TargetInvocationException while open download dialog", e);
+                SessionLog.WriteError("TargetInvocationException while open download dialog", e);
                 return false;
             }
 

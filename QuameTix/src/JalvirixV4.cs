@@ -52,7 +52,7 @@ namespace QuameTix
             {
                 // Every failure while reading the folder, such as a missing file or too few
                 // sections, is logged and reported as false rather than thrown.
-                DrabeTix.WriteError(exc);
+                SessionLog.WriteError(exc);
                 return false;
             }
         }

@@ -70,7 +70,7 @@ namespace QuameTix
                 // been built, so a failure in between skips the post actions.
                 if (!project.PreXBLActions(out messageError))
                 {
-                    DrabeTix.WriteError(messageError);
+                    SessionLog.WriteError(messageError);
                     return null;
                 }
 
@@ -80,7 +80,7 @@ namespace QuameTix
                 XblNode headerNode;
                 if (!CreateXBLHeaderNode(ref time, project, connectedDevice, out headerNode, out messageError))
                 {
-                    DrabeTix.WriteError(messageError);
+                    SessionLog.WriteError(messageError);
                     return null;
                 }
                 xblElements.Add((XblElement)headerNode);
@@ -88,7 +88,7 @@ namespace QuameTix
                 XblNode iboxNode;
                 if (!CreateXBLIBOXNode(project, out iboxNode, out messageError))
                 {
-                    DrabeTix.WriteError(messageError);
+                    SessionLog.WriteError(messageError);
                     return null;
                 }
                 xblElements.Add((XblElement)iboxNode);
@@ -96,7 +96,7 @@ namespace QuameTix
                 XblNode internalNode;
                 if (!project.CreateInternalXBLNode(out internalNode, out messageError))
                 {
-                    DrabeTix.WriteError(messageError);
+                    SessionLog.WriteError(messageError);
                     return null;
                 }
                 // The protocol builders may succeed and still return null, and a null node is then
@@ -107,7 +107,7 @@ namespace QuameTix
                 XblNode externalNode;
                 if (!project.CreateExternalXBLNode(out externalNode, out messageError))
                 {
-                    DrabeTix.WriteError(messageError);
+                    SessionLog.WriteError(messageError);
                     return null;
                 }
                 if (externalNode != null)
@@ -118,7 +118,7 @@ namespace QuameTix
                     XblNode dualNode;
                     if (!project.CreateDualXblNode(out dualNode, out messageError))
                     {
-                        DrabeTix.WriteError(messageError);
+                        SessionLog.WriteError(messageError);
                         return null;
                     }
                     if (dualNode != null)
@@ -131,7 +131,7 @@ namespace QuameTix
                     XblNode extraNode;
                     if (!project.CreateExtraXBLNode(out extraNode, out messageError))
                     {
-                        DrabeTix.WriteError(messageError);
+                        SessionLog.WriteError(messageError);
                         return null;
                     }
                     if (extraNode != null)
@@ -140,14 +140,14 @@ namespace QuameTix
 
                 if (!project.PostXBLActions(out messageError))
                 {
-                    DrabeTix.WriteError(messageError);
+                    SessionLog.WriteError(messageError);
                     return null;
                 }
 
                 byte[] xbl;
                 if (!XBLParser.generate(xblElements, out xbl, out messageError))
                 {
-                    DrabeTix.WriteError(messageError);
+                    SessionLog.WriteError(messageError);
                     return null;
                 }
 
@@ -155,8 +155,8 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to generate XBLPreActions");
-                DrabeTix.WriteError("Error: " + ex.Message);
+                SessionLog.WriteError("Unable to generate XBLPreActions");
+                SessionLog.WriteError("Error: " + ex.Message);
                 return null;
             }
         }
@@ -230,7 +230,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 headerNode = null;
                 messageError = Properties.Resources.error_createXBLHeaderNode;
                 return false;
@@ -378,7 +378,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 iboxNode = null;
                 messageError = Properties.Resources.error_createXBLIBOXNode;
                 return false;
@@ -586,7 +586,7 @@ namespace QuameTix
                 return;
             if (!myProject.UpdateProjectParametersFromXBL(xblElements))
             {
-                DrabeTix.WriteError("Unable to UpdateProjectInfoFromXBL");
+                SessionLog.WriteError("Unable to UpdateProjectInfoFromXBL");
                 return;
             }
 

@@ -41,7 +41,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find " + nodeName + ". Error: " + e.Message);
+                SessionLog.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find " + nodeName + ". Error: " + e.Message);
             }
             return "";
         }
@@ -56,7 +56,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find " + nodeName + ". Error: " + e.Message);
+                SessionLog.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find " + nodeName + ". Error: " + e.Message);
             }
             return defaultValue;
         }
@@ -69,7 +69,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find " + nodeName + ". Error: " + e.Message);
+                SessionLog.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find " + nodeName + ". Error: " + e.Message);
             }
             return defaultValue;
         }
@@ -82,7 +82,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find " + nodeName + ". Error: " + e.Message);
+                SessionLog.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find " + nodeName + ". Error: " + e.Message);
             }
             return defaultValue;
         }
@@ -97,7 +97,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find " + nodeName + ". Error: " + e.Message);
+                SessionLog.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find " + nodeName + ". Error: " + e.Message);
             }
             return defaultValue;
         }
@@ -118,7 +118,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find Attribute" + attributeName + ". Error: " + e.Message);
+                SessionLog.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find Attribute" + attributeName + ". Error: " + e.Message);
             }
             return "";
         }
@@ -133,7 +133,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find Attribute" + attributeName + ". Error: " + e.Message);
+                SessionLog.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find Attribute" + attributeName + ". Error: " + e.Message);
             }
             return defaultValue;
         }
@@ -168,7 +168,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find Attribute" + attributeName + ". Error: " + e.Message);
+                SessionLog.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find Attribute" + attributeName + ". Error: " + e.Message);
             }
             return defaultValue;
         }
@@ -184,7 +184,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find Attribute" + attributeName + ". Error: " + e.Message);
+                SessionLog.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find Attribute" + attributeName + ". Error: " + e.Message);
             }
             return defaultValue;
         }
@@ -200,7 +200,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find Attribute" + attributeName + ". Error: " + e.Message);
+                SessionLog.WriteError("Parsing XML Node " + parentNode.Name + ".Unable to find Attribute" + attributeName + ". Error: " + e.Message);
             }
             return defaultValue;
         }
@@ -235,7 +235,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ParseConversionsFromXML: Unable to load conversions. Message: " + e.Message);
+                SessionLog.WriteError("ParseConversionsFromXML: Unable to load conversions. Message: " + e.Message);
                 return false;
             }
             return true;
@@ -303,7 +303,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ParseRemappingFromXML: Unable to parse remappings. Message: " + e.Message);
+                SessionLog.WriteError("ParseRemappingFromXML: Unable to parse remappings. Message: " + e.Message);
                 return false;
             }
             return true;
@@ -393,7 +393,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
 
             if (retFlag)
@@ -439,7 +439,7 @@ namespace QuameTix
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError("Access denied to File" + saveProjectPath + ".Error: " + ex.Message);
+                    SessionLog.WriteError("Access denied to File" + saveProjectPath + ".Error: " + ex.Message);
                 }
             }
             // If writing failed after this call made a backup, the backup is copied back so
@@ -456,7 +456,7 @@ namespace QuameTix
                     }
                     catch (Exception ex)
                     {
-                        DrabeTix.WriteError(ex);
+                        SessionLog.WriteError(ex);
                     }
                 }
             }
@@ -586,7 +586,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return new List<XmlColumn>();
             }
         }

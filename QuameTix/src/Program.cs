@@ -110,7 +110,7 @@ namespace QuameTix
 
         private static void ApplicationExit(object sender, EventArgs e)
         {
-            DrabeTix.WriteApplicationEnd();
+            SessionLog.WriteApplicationEnd();
             ProgramClosed = true;
         }
 
@@ -119,7 +119,7 @@ namespace QuameTix
             if (e.Exception != null)
             {
                 JalvirixAnalytics.TrackException(e.Exception.Message, e.Exception, true);
-                DrabeTix.WriteunHandledException(e.Exception);
+                SessionLog.WriteunHandledException(e.Exception);
 
                 // A form is built if none exists yet, so the message box has an owner. It is
                 // created with no arguments.

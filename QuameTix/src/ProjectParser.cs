@@ -126,7 +126,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorInvalidProject, e);
+                SessionLog.WriteError(Properties.Resources.message_errorInvalidProject, e);
                 error = ProjectError.INVALID_PROJECT;
                 nl = null;
                 return false;
@@ -349,7 +349,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorInvalidProject, e);
+                SessionLog.WriteError(Properties.Resources.message_errorInvalidProject, e);
                 error = ProjectError.INVALID_PROJECT;
             }
 
@@ -384,7 +384,7 @@ namespace QuameTix
                 catch (Exception e)
                 {
                     // Something is wrong with the selected project file
-                    DrabeTix.WriteError(Properties.Resources.message_errorInvalidProject, e);
+                    SessionLog.WriteError(Properties.Resources.message_errorInvalidProject, e);
                 }
 
                 if (headOk)
@@ -436,7 +436,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorInvalidProject, e);
+                SessionLog.WriteError(Properties.Resources.message_errorInvalidProject, e);
                 error = ProjectError.INVALID_PROJECT;
             }
 
@@ -470,7 +470,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorInvalidProject, e);
+                SessionLog.WriteError(Properties.Resources.message_errorInvalidProject, e);
                 error = ProjectError.INVALID_PROJECT;
             }
 
@@ -507,7 +507,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorInvalidProject, e);
+                SessionLog.WriteError(Properties.Resources.message_errorInvalidProject, e);
                 error = ProjectError.INVALID_PROJECT;
             }
             return false;
@@ -544,7 +544,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorInvalidProject, e);
+                SessionLog.WriteError(Properties.Resources.message_errorInvalidProject, e);
                 error = ProjectError.INVALID_PROJECT;
             }
             return false;
@@ -577,7 +577,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorInvalidProject, e);
+                SessionLog.WriteError(Properties.Resources.message_errorInvalidProject, e);
                 error = ProjectError.INVALID_PROJECT;
                 return false;
             }
@@ -615,7 +615,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorInvalidProject, e);
+                SessionLog.WriteError(Properties.Resources.message_errorInvalidProject, e);
                 error = ProjectError.INVALID_PROJECT;
                 return false;
             }
@@ -1210,7 +1210,7 @@ namespace QuameTix
             catch (Exception e)
             {
 
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 error = ProjectError.INVALID_PROJECT;
                 return null;
             }
@@ -1347,7 +1347,7 @@ namespace QuameTix
                     var appVersionSWAsVersion = new Version(appVersionSW);
                     if (_project.HeaderVersion > appVersionSWAsVersion)
                     {
-                        DrabeTix.WriteAction(ActionKinds.Fail, ActionTypes.Project, new string[] { "Checking projectVersion", string.Format("Project version: {0}", _project.HeaderVersion), string.Format("MAPS version: {0}", appVersionSW) }, Environment.NewLine, CloseCommType.None);
+                        SessionLog.WriteAction(ActionKinds.Fail, ActionTypes.Project, new string[] { "Checking projectVersion", string.Format("Project version: {0}", _project.HeaderVersion), string.Format("MAPS version: {0}", appVersionSW) }, Environment.NewLine, CloseCommType.None);
                         err = ProjectError.VERSION;
                         return false;
                     }

@@ -69,7 +69,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to uncompress the received project", e);
+                SessionLog.WriteError("Unable to uncompress the received project", e);
                 ProjectPath = null;
             }
 
@@ -109,7 +109,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to remove the received project's temporary files", e);
+                SessionLog.WriteError("Unable to remove the received project's temporary files", e);
             }
             tempFolder = null;
         }

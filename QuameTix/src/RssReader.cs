@@ -42,7 +42,7 @@ namespace QuameTix
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError("Unable to parse RSS url " + url, ex);
+                    SessionLog.WriteError("Unable to parse RSS url " + url, ex);
                     return news;
                 }
 
@@ -58,7 +58,7 @@ namespace QuameTix
                 }
                 catch (Exception e)
                 {
-                    DrabeTix.WriteError("Serializating RSS news", e);
+                    SessionLog.WriteError("Serializating RSS news", e);
                 }
 
                 if (output != null)

@@ -119,7 +119,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Exception while delete the used log path for the log session", e);
+                SessionLog.WriteError("Exception while delete the used log path for the log session", e);
                 return false;
             }
         }
@@ -155,7 +155,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to write log on file. Error: " + e.StackTrace);
+                SessionLog.WriteError("Unable to write log on file. Error: " + e.StackTrace);
             }
         }
 
@@ -411,7 +411,7 @@ namespace QuameTix
                 }
                 catch (Exception e)
                 {
-                    DrabeTix.WriteError(string.Format("Error on ApplyRestrictions: Obtaining {0} length", info != null ? info.Name : "file"), e);
+                    SessionLog.WriteError(string.Format("Error on ApplyRestrictions: Obtaining {0} length", info != null ? info.Name : "file"), e);
                 }
             }
 
@@ -433,7 +433,7 @@ namespace QuameTix
                     }
                     catch (Exception e)
                     {
-                        DrabeTix.WriteError("Error on ApplyRestrictions: moving " + newPath, e);
+                        SessionLog.WriteError("Error on ApplyRestrictions: moving " + newPath, e);
                     }
                 }
 
@@ -660,7 +660,7 @@ namespace QuameTix
                 }
                 catch (Exception e)
                 {
-                    DrabeTix.WriteError("Unable to Write Jalvirix Application Log", e);
+                    SessionLog.WriteError("Unable to Write Jalvirix Application Log", e);
                 }
             }
         }

@@ -51,7 +51,7 @@ namespace QuameTix
                     catch (Exception ex)
                     {
                         error = ServerError.ERROR_JSON;
-                        DrabeTix.WriteError("Error desarializing object SoftwareResult", ex);
+                        SessionLog.WriteError("Error desarializing object SoftwareResult", ex);
                         return null;
                     }
                     // When deserialization yields null, this call throws, and the outer catch
@@ -65,7 +65,7 @@ namespace QuameTix
             }
             catch (Exception ee)
             {
-                DrabeTix.WriteError("Error in GetManufacturersList() ", ee);
+                SessionLog.WriteError("Error in GetManufacturersList() ", ee);
                 error = ServerError.ERROR_REQUEST;
             }
 
@@ -99,7 +99,7 @@ namespace QuameTix
                     catch (Exception ex)
                     {
                         error = ServerError.ERROR_JSON;
-                        DrabeTix.WriteError("Error desarializing object SoftwareResult", ex);
+                        SessionLog.WriteError("Error desarializing object SoftwareResult", ex);
                         return null;
                     }
                     return result.GetTemplatesList();
@@ -111,7 +111,7 @@ namespace QuameTix
             }
             catch (Exception ee)
             {
-                DrabeTix.WriteError("Error in GetTemplatesList() ", ee);                
+                SessionLog.WriteError("Error in GetTemplatesList() ", ee);                
                 error = ServerError.ERROR_REQUEST;
             }
 

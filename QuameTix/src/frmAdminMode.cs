@@ -57,7 +57,7 @@ namespace QuameTix
             Cursor.Current = Cursors.WaitCursor;
             if (!mComm.EnterAdminMode(pass, out var adCode))
             {
-                DrabeTix.WriteWarning("pwd for device is not valid", ActionTypes.Application);
+                SessionLog.WriteWarning("pwd for device is not valid", ActionTypes.Application);
 
                 // Restored before the message box, so the wait cursor is not shown over it. The
                 // dialog stays open for another try.

@@ -158,8 +158,8 @@ namespace QuameTix
                 messages.Add("AddressIP: " + _mComm.addressIP);
                 messages.Add("Mode: " + (_mComm.ConnectionMode == ConnMode.IP ? "IP" : "USB"));
             }
-            messages.AddRange(DrabeTix.GetDeviceInfo(_infoFirmware));
-            DrabeTix.WriteAction(ActionKinds.Send, ActionTypes.Firmware, messages.ToArray(), Environment.NewLine);
+            messages.AddRange(SessionLog.GetDeviceInfo(_infoFirmware));
+            SessionLog.WriteAction(ActionKinds.Send, ActionTypes.Firmware, messages.ToArray(), Environment.NewLine);
 
             if (b_close != null)
                 SetControlProperties(b_close, b_close.BackColor, true, true);
@@ -361,7 +361,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -408,7 +408,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 error = FwValidationError.UNKNOWN;
                 return false;
             }

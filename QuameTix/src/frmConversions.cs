@@ -689,7 +689,7 @@ namespace QuameTix
             }
             else
             {
-                DrabeTix.WriteError("Unable to DeleteOperation", 0);
+                SessionLog.WriteError("Unable to DeleteOperation", 0);
             }
         }
 

@@ -252,7 +252,7 @@ namespace QuameTix
                     // Errors are logged and the loop keeps running, so one failed flush does not
                     // stop the console; if the lambda throws after WaitOne, the mutex stays held
                     // by the UI thread.
-                    DrabeTix.WriteError(ex);
+                    SessionLog.WriteError(ex);
 
                 }
             }

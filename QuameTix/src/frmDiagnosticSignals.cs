@@ -509,7 +509,7 @@ namespace QuameTix
             }
             catch( Exception ex )
             {
-                DrabeTix.WriteError( ex );
+                SessionLog.WriteError( ex );
             }
         }
 
@@ -657,7 +657,7 @@ namespace QuameTix
                         }
                         catch( Exception ex )
                         {
-                            DrabeTix.WriteError( ex );
+                            SessionLog.WriteError( ex );
                         }
                     }
                 }
@@ -835,7 +835,7 @@ namespace QuameTix
             }
             catch( Exception ex )
             {
-                DrabeTix.WriteError( ex );
+                SessionLog.WriteError( ex );
             }
         }
 
@@ -1025,7 +1025,7 @@ namespace QuameTix
                             }
                             catch( Exception ex )
                             {
-                                DrabeTix.WriteError( ex );
+                                SessionLog.WriteError( ex );
                                 // Treegrid not updated in many changes on minute operations (shouldn't happen):
                                 cellArray.RemoveAt( i );
                                 --i;
@@ -1076,7 +1076,7 @@ namespace QuameTix
                             }
                             catch( Exception ex )
                             {
-                                DrabeTix.WriteError( ex );
+                                SessionLog.WriteError( ex );
                                 // Treegrid not updated in many changes on minute operations (shouldn't happen):
                                 cellArray.RemoveAt( i );
                                 --i;
@@ -1376,7 +1376,7 @@ namespace QuameTix
             // The exception is cancelled and logged instead of letting the grid show its default
             // error dialog.
             e.Cancel = true;
-            DrabeTix.WriteError( "Error loading diagnostics datagrid " + dgv_signals.Name, e.Exception );
+            SessionLog.WriteError( "Error loading diagnostics datagrid " + dgv_signals.Name, e.Exception );
         }
 
         protected override void OnDockStateChanged( System.EventArgs e )

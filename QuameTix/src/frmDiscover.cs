@@ -982,7 +982,7 @@ namespace QuameTix
             {
                 // Exceptions are logged and not rethrown, because this callback may run off the UI
                 // thread, where an unhandled exception would end the scan.
-                DrabeTix.WriteError("Error searching for SHICP devices. ", ex);
+                SessionLog.WriteError("Error searching for SHICP devices. ", ex);
             }
         }
 
@@ -1214,7 +1214,7 @@ namespace QuameTix
                 connRet = this._mComm.ConnectIPTCP(this._discoveredDevices[connectedDevIdx].Ip, 23, this.tb_connectionPwd.Password, out string errorMsg);
                 if (connRet == ConnectionError.UNKNOWN)
                 {
-                    DrabeTix.WriteError(errorMsg);
+                    SessionLog.WriteError(errorMsg);
                     MetroFramework.MetroMessageBox.Show(this, QuameTix.Properties.Resources.message_unableConnectUnknown + " -2", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
@@ -1225,7 +1225,7 @@ namespace QuameTix
                 connRet = this._mComm.ConnectSerial(serialPort, out string errorMsg);
                 if (connRet == ConnectionError.UNKNOWN)
                 {
-                    DrabeTix.WriteError(errorMsg);
+                    SessionLog.WriteError(errorMsg);
                     MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_portConnFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }

@@ -153,7 +153,7 @@ namespace QuameTix {
                     try {
                         Process.Start(startInfo);
                     } catch(Exception ex) {
-                        DrabeTix.WriteError(ex);
+                        SessionLog.WriteError(ex);
                         DialogResult = DialogResult.Cancel;
                         Close();
                         return;
@@ -236,7 +236,7 @@ namespace QuameTix {
                             }
                         }
                     } catch(WebException e) {
-                        DrabeTix.WriteError(e);
+                        SessionLog.WriteError(e);
                         return null;
                     }
                 }
@@ -247,11 +247,11 @@ namespace QuameTix {
                 return defaultFileName;
             }
             catch(WebException e) {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return null;
             }
             catch(Exception e) {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return null;
             }
         }

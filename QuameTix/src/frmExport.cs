@@ -162,7 +162,7 @@ namespace QuameTix
             {
                 // Any exception thrown in this handler, including one from Process.Start, is
                 // logged and reported as an export failure.
-                DrabeTix.WriteError(QuameTix.Properties.Resources.message_errorXLSExport, exceptionSave);
+                SessionLog.WriteError(QuameTix.Properties.Resources.message_errorXLSExport, exceptionSave);
 
                 // Resets the cursor here because the success and error paths leave the wait cursor
                 // set.
@@ -248,7 +248,7 @@ namespace QuameTix
             }
             catch (Exception exceptionSave)
             {
-                DrabeTix.WriteError(QuameTix.Properties.Resources.message_errorEDEExport, exceptionSave);
+                SessionLog.WriteError(QuameTix.Properties.Resources.message_errorEDEExport, exceptionSave);
 
                 Cursor.Current = Cursors.Default;
                 MetroMessageBox.Show(this, QuameTix.Properties.Resources.message_errorEDEExport + exceptionSave.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -283,7 +283,7 @@ namespace QuameTix
             catch (Exception exceptionSave)
             {
                 Cursor.Current = Cursors.Default;
-                DrabeTix.WriteError("Unable to export GSD file", exceptionSave);
+                SessionLog.WriteError("Unable to export GSD file", exceptionSave);
 
                 MetroMessageBox.Show(this, QuameTix.Properties.Resources.message_errorGSDExport, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
@@ -331,7 +331,7 @@ namespace QuameTix
                         else
                         {
                             Cursor.Current = Cursors.Default;
-                            DrabeTix.WriteError("Unable to export Knx CSV file. Project does not contain internal KNX",
+                            SessionLog.WriteError("Unable to export Knx CSV file. Project does not contain internal KNX",
                                 0);
 
                             MetroMessageBox.Show(this, QuameTix.Properties.Resources.message_errorGSDExport, "",
@@ -380,7 +380,7 @@ namespace QuameTix
             catch (Exception exceptionSave)
             {
                 Cursor.Current = Cursors.Default;
-                DrabeTix.WriteError("Unable to export GSD file", exceptionSave);
+                SessionLog.WriteError("Unable to export GSD file", exceptionSave);
 
                 MetroMessageBox.Show(this, QuameTix.Properties.Resources.message_errorGSDExport, "",
                     MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

@@ -491,7 +491,7 @@ namespace QuameTix
             {
                 Cursor.Current = Cursors.Default;
                 MetroMessageBox.Show(this, Properties.Resources.message_errorXLSExport + exc.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                DrabeTix.WriteError(Properties.Resources.message_errorXLSExport, exc);
+                SessionLog.WriteError(Properties.Resources.message_errorXLSExport, exc);
             }
         }
 

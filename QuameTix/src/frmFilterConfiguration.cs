@@ -121,12 +121,12 @@ namespace QuameTix
                 }
                 catch (System.Text.RegularExpressions.RegexMatchTimeoutException ex)
                 {
-                    DrabeTix.WriteError(ex);
+                    SessionLog.WriteError(ex);
                     return false;
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError(ex);
+                    SessionLog.WriteError(ex);
                     return false;
                 }
             }

@@ -389,7 +389,7 @@ namespace QuameTix {
 					}
 				}
 			} catch (Exception err) {
-				DrabeTix.WriteError("Error InfoReceived from frmFirmware: ", err);
+				SessionLog.WriteError("Error InfoReceived from frmFirmware: ", err);
 			}
 		}
 
@@ -434,7 +434,7 @@ namespace QuameTix {
 					_mComm.Disconnect();
 				}
 			} catch (Exception ex) {
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 			}
 		}
 
@@ -451,8 +451,8 @@ namespace QuameTix {
 				devInfo.Add("AddressIP: " + _mComm.addressIP);
 				devInfo.Add("Mode: " + (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.IP ? "IP" : "USB"));
 			}
-			devInfo.AddRange(DrabeTix.GetDeviceInfo(_infoFirmware));
-			DrabeTix.WriteAction(ActionKinds.Send, ActionTypes.Firmware, devInfo.ToArray());
+			devInfo.AddRange(SessionLog.GetDeviceInfo(_infoFirmware));
+			SessionLog.WriteAction(ActionKinds.Send, ActionTypes.Firmware, devInfo.ToArray());
 			if (IsSwaping) {
 				SetControlProperties(l_bytesSent, l_bytesSent.BackColor, true, false);
 				SetTextInLabel(l_transfering, QuameTix.Properties.Resources.initializing_process);
@@ -512,7 +512,7 @@ namespace QuameTix {
 						count = count + 5;
 					}
 				} catch (ThreadAbortException abortException) {
-					DrabeTix.WriteError(abortException);
+					SessionLog.WriteError(abortException);
 				}
 			}
 			CloseForm();
@@ -734,7 +734,7 @@ namespace QuameTix {
 					LoadFirmwareInfo(updateFileName);
 				}
 			} catch (Exception ex) {
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 			}
 		}
 
@@ -829,7 +829,7 @@ namespace QuameTix {
 				error = FwValidationError.NO_ERROR;
 				return true;
 			} catch (Exception ex) {
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 				error = FwValidationError.UNKNOWN;
 			}
 			return false;
@@ -861,7 +861,7 @@ namespace QuameTix {
 				error = FwValidationError.NO_ERROR;
 				return true;
 			} catch (Exception ex) {
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 				error = FwValidationError.UNKNOWN;
 			}
 			return false;
@@ -925,7 +925,7 @@ namespace QuameTix {
 				return true;
 
 			} catch (Exception ex) {
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 				error = FwValidationError.UNKNOWN;
 			}
 
@@ -971,7 +971,7 @@ namespace QuameTix {
 				return true;
 
 			} catch (Exception ex) {
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 				error = FwValidationError.UNKNOWN;
 			}
 
@@ -1055,7 +1055,7 @@ namespace QuameTix {
 				return true;
 
 			} catch (Exception ex) {
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 				error = FwValidationError.UNKNOWN;
 			}
 

@@ -325,7 +325,7 @@ namespace QuameTix
 			}
 			catch (Exception e)
 			{
-				DrabeTix.WriteError("LoadTemplateInformation() error with file: " + fileName, e);
+				SessionLog.WriteError("LoadTemplateInformation() error with file: " + fileName, e);
 			}
 		}
 

@@ -111,7 +111,7 @@ namespace QuameTix
             {
                 // On an exception Save stays disabled, but the panel is still shown with whatever
                 // labels were filled.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 

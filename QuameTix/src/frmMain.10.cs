@@ -201,7 +201,7 @@ namespace QuameTix
             // two parts.
             if (zipedData.Length > MAX_ZIPLENGHT)
             {
-                DrabeTix.WriteWarning(string.Format("Zip Lenght is bigger than {0}. ZipLenght = {1}",
+                SessionLog.WriteWarning(string.Format("Zip Lenght is bigger than {0}. ZipLenght = {1}",
                     MAX_ZIPLENGHT, zipedData.Length.ToString()),
                     ActionTypes.Zip);
                 MetroFramework.MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Properties.Resources.message_maxFileBytes, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -304,7 +304,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to get the CONFIGFILE date.", ex);
+                SessionLog.WriteError("Unable to get the CONFIGFILE date.", ex);
                 return false;
             }
         }
@@ -801,7 +801,7 @@ namespace QuameTix
             catch (Exception ex)
             {
                 errorMessage = Properties.Resources.message_unableImportProject;
-                DrabeTix.WriteError(Properties.Resources.message_unableImportProject, ex);
+                SessionLog.WriteError(Properties.Resources.message_unableImportProject, ex);
                 return;
             }
         }
@@ -815,7 +815,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GetXBLDataBytes: ", ex);
+                SessionLog.WriteError("Unable to GetXBLDataBytes: ", ex);
                 return false;
             }
         }
@@ -830,7 +830,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GetXBLDataBytes: ", ex);
+                SessionLog.WriteError("Unable to GetXBLDataBytes: ", ex);
                 return false;
             }
         }
@@ -847,7 +847,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GetProjectDataBytes: ", ex);
+                SessionLog.WriteError("Unable to GetProjectDataBytes: ", ex);
                 return false;
             }
         }

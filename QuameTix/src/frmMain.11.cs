@@ -413,7 +413,7 @@ namespace QuameTix
                 Invalidate();
                 if (!jsonParserV4.InitializeProjectV4(v4Proj, out projV4Error, true))
                 {
-                    DrabeTix.WriteError(projV4Error.ToString());
+                    SessionLog.WriteError(projV4Error.ToString());
                     return false;
                 }
 
@@ -545,7 +545,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable read v4 folder project and extract all v6 project parameters", ex);
+                SessionLog.WriteError("Unable read v4 folder project and extract all v6 project parameters", ex);
                 return false;
             }
         }
@@ -587,7 +587,7 @@ namespace QuameTix
             this.b_subConnect.Visible = true;
             this.ts_save.Enabled = true;
             this.p_connected.Visible = true;
-            DrabeTix.WriteMessage($"Project {path} successfully Load!", ActionKinds.Open, ActionTypes.Project);
+            SessionLog.WriteMessage($"Project {path} successfully Load!", ActionKinds.Open, ActionTypes.Project);
 
             UpdateNeedSaveStatus(ct_mainControlTab.SelectedTab, false);
             b_refresh_Click(string.Empty, new EventArgs());
@@ -695,7 +695,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error opening news in web browser", ex);
+                SessionLog.WriteError("Error opening news in web browser", ex);
             }
         }
 
@@ -732,7 +732,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error closing news in web browser", ex);
+                SessionLog.WriteError("Error closing news in web browser", ex);
             }
         }
 

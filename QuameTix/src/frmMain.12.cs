@@ -162,7 +162,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Setting cols width", ex);
+                SessionLog.WriteError("Setting cols width", ex);
                 MetroFramework.MetroMessageBox.Show(this, QuameTix.Properties.Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
@@ -416,14 +416,14 @@ namespace QuameTix
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError(ex);
+                    SessionLog.WriteError(ex);
                 }
                 DisconnectFromDevice(true, false, false);
 
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable start the discover device thread", ex);
+                SessionLog.WriteError("Unable start the discover device thread", ex);
             }
         }
 
@@ -706,7 +706,7 @@ namespace QuameTix
                     }
                     catch (Exception ex)
                     {
-                        DrabeTix.WriteError(ex);
+                        SessionLog.WriteError(ex);
                     }
 
                     // Rows that fail the check, or where the check throws, are marked with an

@@ -102,7 +102,7 @@ namespace QuameTix
       }
       catch (Exception ex)
       {
-        DrabeTix.WriteError("Unable to load recent projects information", ex);
+        SessionLog.WriteError("Unable to load recent projects information", ex);
         return false;
       }
 
@@ -240,7 +240,7 @@ namespace QuameTix
       }
       catch (Exception ex)
       {
-        DrabeTix.WriteError(ex);
+        SessionLog.WriteError(ex);
         Size = new Size(1280, 1024);
         Location = new Point(0, 0);
       }
@@ -693,7 +693,7 @@ namespace QuameTix
         // Get mInternal.mCustomSignals updated by calling the Pre-XBL ACTIONs.
         if (!mProject.PreXBLActions(out errorMessage))
         {
-          DrabeTix.WriteError(errorMessage, 0);
+          SessionLog.WriteError(errorMessage, 0);
         }
 
         using (frmExtraSummary exSummary = new frmExtraSummary(mProject))
@@ -880,7 +880,7 @@ namespace QuameTix
     private void dgv_signals_DataError(object sender, DataGridViewDataErrorEventArgs e)
     {
       e.Cancel = true;
-      DrabeTix.WriteError("Error loading datagrid " + dgv_signals.Name, e.Exception);
+      SessionLog.WriteError("Error loading datagrid " + dgv_signals.Name, e.Exception);
     }
 
     /// <summary>
@@ -970,7 +970,7 @@ namespace QuameTix
       {
         // Any drawing failure empties the list, so a broken item is not drawn again on every
         // repaint.
-        DrabeTix.WriteError(ex);
+        SessionLog.WriteError(ex);
         lb_devices.Items.Clear();
       }
 

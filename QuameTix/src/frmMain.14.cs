@@ -259,7 +259,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -598,7 +598,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error searching for SHICP devices. ", ex);
+                SessionLog.WriteError("Error searching for SHICP devices. ", ex);
             }
         }
 

@@ -402,7 +402,7 @@ namespace QuameTix
             }
             catch (Exception error)
             {
-                DrabeTix.WriteError("Unable to CheckProjectCompatibilityOEM: " + error.Message);
+                SessionLog.WriteError("Unable to CheckProjectCompatibilityOEM: " + error.Message);
                 return false;
             }
         }

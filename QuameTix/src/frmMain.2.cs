@@ -280,7 +280,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to change language", ex);
+                SessionLog.WriteError("Unable to change language", ex);
             }
         }
 
@@ -320,7 +320,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to change language", ex);
+                SessionLog.WriteError("Unable to change language", ex);
                 // On any failure the UI falls back to English, but the default thread cultures
                 // keep whatever value they had before.
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo("en");
@@ -368,7 +368,7 @@ namespace QuameTix
             {
                 // A failed send is logged and not shown to the user; the echo is skipped because
                 // the exception happens before it.
-                DrabeTix.WriteError("Unable to send string '" + s + "' to device", ex);
+                SessionLog.WriteError("Unable to send string '" + s + "' to device", ex);
             }
         }
 
@@ -747,7 +747,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to open project", ex);
+                SessionLog.WriteError("Unable to open project", ex);
             }
             if (r_s == false)
             {
@@ -771,7 +771,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to open project", ex);
+                SessionLog.WriteError("Unable to open project", ex);
                 MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 // On this failure mProject is set to null, so the handlers added above stay
                 // attached only to the project that was dropped.

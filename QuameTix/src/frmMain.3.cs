@@ -87,7 +87,7 @@ namespace QuameTix
                             return;
 
                         case SelroTor.Enums.ConnectionError.UNKNOWN:
-                            DrabeTix.WriteError(errorDescription, 0);
+                            SessionLog.WriteError(errorDescription, 0);
                             MetroMessageBox.Show(Application.OpenForms[0],
                                 Properties.Resources.message_unableConnectUnknown + " -2", "",
                                 MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -121,10 +121,10 @@ namespace QuameTix
 
                             if (comp != null)
                             {
-                                toLog.AddRange(DrabeTix.GetDeviceInfo(comp));
+                                toLog.AddRange(SessionLog.GetDeviceInfo(comp));
                             }
 
-                            DrabeTix.WriteAction(ActionKinds.Open, ActionTypes.Communication, toLog.ToArray());
+                            SessionLog.WriteAction(ActionKinds.Open, ActionTypes.Communication, toLog.ToArray());
                             break;
                     }
                     break;
@@ -149,7 +149,7 @@ namespace QuameTix
                             break;
 
                         case SelroTor.Enums.ConnectionError.UNKNOWN:
-                            DrabeTix.WriteError(erroMesage, 0);
+                            SessionLog.WriteError(erroMesage, 0);
                             MetroMessageBox.Show(Application.OpenForms[0],
                                 Properties.Resources.message_portConnFailed, "",
                                 MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -183,10 +183,10 @@ namespace QuameTix
                     // device is already marked connected.
                     if (compSerial != null && compSerial.IsConnected)
                     {
-                        toLogSerial.AddRange(DrabeTix.GetDeviceInfo(compSerial));
+                        toLogSerial.AddRange(SessionLog.GetDeviceInfo(compSerial));
                     }
 
-                    DrabeTix.WriteAction(ActionKinds.Open, ActionTypes.Communication, toLogSerial.ToArray());
+                    SessionLog.WriteAction(ActionKinds.Open, ActionTypes.Communication, toLogSerial.ToArray());
                     break;
             }
 
@@ -237,7 +237,7 @@ namespace QuameTix
                     }
                     catch (ThreadAbortException ex)
                     {
-                        DrabeTix.WriteError(ex);
+                        SessionLog.WriteError(ex);
                     }
                 }
             }
@@ -839,7 +839,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable send SN to Google analytics", e);
+                SessionLog.WriteError("Unable send SN to Google analytics", e);
             }
         }
 

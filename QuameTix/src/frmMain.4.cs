@@ -62,12 +62,12 @@ namespace QuameTix
 
             if (ConnectedDevice.IsConnected)
             {
-                connectionMethodInfo.AddRange(DrabeTix.GetDeviceInfo(ConnectedDevice));
+                connectionMethodInfo.AddRange(SessionLog.GetDeviceInfo(ConnectedDevice));
             }
 
             // The size is logged in whole kilobytes by integer division, e.g. 3000 bytes is logged
             // as 2KB.
-            DrabeTix.WriteAction(ActionKinds.Receive, ActionTypes.Project, new[] { string.Format("Bytes size: {0}KB", (data.Length / 1024)) }, Environment.NewLine, CloseCommType.None);
+            SessionLog.WriteAction(ActionKinds.Receive, ActionTypes.Project, new[] { string.Format("Bytes size: {0}KB", (data.Length / 1024)) }, Environment.NewLine, CloseCommType.None);
 
             if (_mComm != null)
             {
@@ -179,7 +179,7 @@ namespace QuameTix
 
             Invoke(new Action(() => MetroMessageBox.Show(this, Properties.Resources.message_errorTransfer + messageError, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk)));
 
-            DrabeTix.WriteError(Properties.Resources.message_errorTransfer + messageError, 0);
+            SessionLog.WriteError(Properties.Resources.message_errorTransfer + messageError, 0);
 
             UpdateSendReceiveControlsStatus();
             DisconnectFromDevice();
@@ -485,12 +485,12 @@ namespace QuameTix
 
                 if (ConnectedDevice.AppId != null)
                 {
-                    connectionMethodInfo.AddRange(DrabeTix.GetDeviceInfo(ConnectedDevice));
+                    connectionMethodInfo.AddRange(SessionLog.GetDeviceInfo(ConnectedDevice));
                 }
 
                 // The close reason logged is Error for a lost connection, otherwise Reset if a
                 // reset was sent, otherwise Manual.
-                DrabeTix.WriteAction(ActionKinds.Close, ActionTypes.Communication, connectionMethodInfo.ToArray(), Environment.NewLine, lossConnection ? CloseCommType.Error : (resetDevice ? CloseCommType.Reset : CloseCommType.Manual));
+                SessionLog.WriteAction(ActionKinds.Close, ActionTypes.Communication, connectionMethodInfo.ToArray(), Environment.NewLine, lossConnection ? CloseCommType.Error : (resetDevice ? CloseCommType.Reset : CloseCommType.Manual));
             }
 
             ArrangeConnectionControls(CommStatus.NotConnected); //Make the commands to arrange the forms for disconnection.
@@ -1038,8 +1038,8 @@ namespace QuameTix
             {
                 // Any failure in handling one message is logged with the raw text and swallowed so
                 // the receive loop keeps running.
-                DrabeTix.WriteError(ex);
-                DrabeTix.WriteError("Error Message Received: " + receivedString, 0);
+                SessionLog.WriteError(ex);
+                SessionLog.WriteError("Error Message Received: " + receivedString, 0);
             }
         }
 

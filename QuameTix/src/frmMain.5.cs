@@ -823,7 +823,7 @@ namespace QuameTix
 
         private void ButtonConnect()
         {
-            DrabeTix.WriteMessage("Starting Connecting process", ActionKinds.Undefined, ActionTypes.Application);
+            SessionLog.WriteMessage("Starting Connecting process", ActionKinds.Undefined, ActionTypes.Application);
             SetConnectButtonState(false);
 
             IsSwapping = false;

@@ -158,7 +158,7 @@ namespace QuameTix
 
             catch (Exception e1)
             {
-                DrabeTix.WriteError("Unable make the swap of firmware", e1);
+                SessionLog.WriteError("Unable make the swap of firmware", e1);
             }
             finally
             {
@@ -277,7 +277,7 @@ namespace QuameTix
             }
             catch (Exception e1)
             {
-                DrabeTix.WriteError("Unable make the swap of firmware", e1);
+                SessionLog.WriteError("Unable make the swap of firmware", e1);
             }
             finally
             {
@@ -294,7 +294,7 @@ namespace QuameTix
                 connectionResult = _mComm.ConnectIPTCP(device.Ip, 23, tb_connectionPwd.Password, out conInfo);
                 if (connectionResult == ConnectionError.UNKNOWN)
                 {
-                    DrabeTix.WriteError(conInfo);
+                    SessionLog.WriteError(conInfo);
                     MetroMessageBox.Show(this, Resources.message_unableConnectUnknown + " -2", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return false;
                 }
@@ -305,7 +305,7 @@ namespace QuameTix
                 connectionResult = _mComm.ConnectSerial(port, out conInfo);
                 if (connectionResult == ConnectionError.UNKNOWN)
                 {
-                    DrabeTix.WriteError(conInfo);
+                    SessionLog.WriteError(conInfo);
                     MetroMessageBox.Show(this, Resources.message_portConnFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return false;
                 }
@@ -611,7 +611,7 @@ namespace QuameTix
                 }
                 else
                 {
-                    DrabeTix.WriteError("Error loading Signals: " + exceptionMessage);
+                    SessionLog.WriteError("Error loading Signals: " + exceptionMessage);
                     ShowMessageBox(Application.OpenForms[0], exceptionMessage);
                 }
                 // Post-load row actions apply only when the first specific control is a signal-tab
@@ -629,7 +629,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable get all rows from project", e);
+                SessionLog.WriteError("Unable get all rows from project", e);
                 isLoading = false;
                 forceStopUpdate = false;
                 isReadyForUpdate = true;
@@ -679,7 +679,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error ordering dgv_signals when hide disable signals is selected", e);
+                SessionLog.WriteError("Error ordering dgv_signals when hide disable signals is selected", e);
             }
         }
 
@@ -815,7 +815,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error loading internal or external config forms", e);
+                SessionLog.WriteError("Error loading internal or external config forms", e);
                 MetroMessageBox.Show(TopLevelControl, Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             return false;
@@ -832,7 +832,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error loading internal or external config forms", e);
+                SessionLog.WriteError("Error loading internal or external config forms", e);
                 MetroMessageBox.Show(TopLevelControl, Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             // Returns true even after an exception has been logged and reported, so callers cannot

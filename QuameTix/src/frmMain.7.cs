@@ -554,7 +554,7 @@ namespace QuameTix
                 }
                 else
                 {
-                    DrabeTix.WriteError("Error loading Signals: " + errorMessage,0);
+                    SessionLog.WriteError("Error loading Signals: " + errorMessage,0);
                     MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return false;
                 }
@@ -562,7 +562,7 @@ namespace QuameTix
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error loading signal structure", e);
+                SessionLog.WriteError("Error loading signal structure", e);
                 MetroFramework.MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
@@ -624,7 +624,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error when creating columns structure dynamically", ex);
+                SessionLog.WriteError("Error when creating columns structure dynamically", ex);
             }
         }
 

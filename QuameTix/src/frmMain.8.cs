@@ -396,7 +396,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -420,7 +420,7 @@ namespace QuameTix
                         }
                         catch (Exception ex)
                         {
-                            DrabeTix.WriteError(ex);
+                            SessionLog.WriteError(ex);
                             c.BackColor = Color.White;
                         }
                     }
@@ -749,7 +749,7 @@ namespace QuameTix
             mpb_loadProject.Visible = false;
             mpb_loadProject.Increment(10);
 
-            DrabeTix.WriteAction(ActionKinds.Open, ActionTypes.Project,
+            SessionLog.WriteAction(ActionKinds.Open, ActionTypes.Project,
                 new string[] { string.Format("project: {0}", mProject.ProjectName),
                                     string.Format("internal: {0}", Enum.GetName(typeof(Internal_Protocol), mProject._internalProtocol)),
                                     string.Format("external: {0}", Enum.GetName(typeof(External_Protocol), mProject._externalProtocol)),
@@ -909,7 +909,7 @@ namespace QuameTix
                 _frmDiagnosticSignals.CreateColumns(mProject.GetInternalColumnHeaders(), mProject.GetExternalColumnHeaders(), mProject.GetSpecificColumnHeaders(), mProject.GetListVisibleCols(), mProject._internalProtocol, mProject._externalProtocol, internalColumns, externalColumns, extraColumns);
                 string message;
                 if (mountEnabledArrays && !mProject.PreXBLActions(out message))
-                    DrabeTix.WriteError(message);
+                    SessionLog.WriteError(message);
 
                 var actualIter = 0;
                 if (mProject.PopulateSignalsGridView(out var rows, out var errMessage))
@@ -946,12 +946,12 @@ namespace QuameTix
                 }
                 else
                 {
-                    DrabeTix.WriteError("Error populateingSignals: " + errMessage);
+                    SessionLog.WriteError("Error populateingSignals: " + errMessage);
                 }
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error initializing diagnostic viewer", ex);
+                SessionLog.WriteError("Error initializing diagnostic viewer", ex);
             }
         }
 

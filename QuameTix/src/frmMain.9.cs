@@ -531,7 +531,7 @@ namespace QuameTix
 
                     if (!LoadDefaultLayout())
                     {
-                        DrabeTix.WriteError("Error initializing diagnostic forms");
+                        SessionLog.WriteError("Error initializing diagnostic forms");
                         MetroMessageBox.Show(this, Properties.Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         return false;
                     }
@@ -544,7 +544,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error initializing diagnostic forms", ex);
+                SessionLog.WriteError("Error initializing diagnostic forms", ex);
                 MetroMessageBox.Show(this, QuameTix.Properties.Resources.message_errorInvalidProject, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
@@ -575,7 +575,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable reload diagnostic forms with default layout", ex);
+                SessionLog.WriteError("Unable reload diagnostic forms with default layout", ex);
                 return false;
             }
         }
@@ -607,7 +607,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -636,7 +636,7 @@ namespace QuameTix
                 if (!string.IsNullOrEmpty(line))
                     _mComm.SendString(line, true);
                 else
-                    DrabeTix.WriteMessage("Trying to send blank line", ActionKinds.Undefined, ActionTypes.Application);
+                    SessionLog.WriteMessage("Trying to send blank line", ActionKinds.Undefined, ActionTypes.Application);
             }
         }
 
@@ -735,7 +735,7 @@ namespace QuameTix
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError("Unable open the current projet folder", ex);
+                    SessionLog.WriteError("Unable open the current projet folder", ex);
                 }
             }
         }
@@ -839,7 +839,7 @@ namespace QuameTix
                             }
                             catch (Exception ex)
                             {
-                                DrabeTix.WriteError("Unable to parse the Modification date", ex);
+                                SessionLog.WriteError("Unable to parse the Modification date", ex);
                             }
 
                             if (actual.Path != saveProjectPath)
@@ -849,7 +849,7 @@ namespace QuameTix
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError("Unable to read the recent project list", ex);
+                    SessionLog.WriteError("Unable to read the recent project list", ex);
                     return false;
                 }
 
@@ -918,7 +918,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to save recent project in XML.", ex);
+                SessionLog.WriteError("Unable to save recent project in XML.", ex);
                 return false;
             }
         }
@@ -935,7 +935,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable save diagnostic panel in a XMLNode", ex);
+                SessionLog.WriteError("Unable save diagnostic panel in a XMLNode", ex);
                 MetroMessageBox.Show(TopLevelControl, QuameTix.Properties.Resources.message_errorDockPanel, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }

@@ -417,7 +417,7 @@ public partial class frmMain : MetroForm
             LaunchLoadingForm();
         }
 
-        DrabeTix.WriteStartInfoToLog();
+        SessionLog.WriteStartInfoToLog();
         Application.DoEvents();
 
         // Do a check first for the configuration file because if we don't do that,
@@ -447,7 +447,7 @@ public partial class frmMain : MetroForm
         catch (Exception ex)
         {
             isEdgeInstalled = false;
-            DrabeTix.WriteError("WebView 2 is not installed:", ex);
+            SessionLog.WriteError("WebView 2 is not installed:", ex);
         }
 
         InitializeComponent();
@@ -531,7 +531,7 @@ public partial class frmMain : MetroForm
             }
             else
             {
-                DrabeTix.WriteWarning(string.Format("Failed to open {0}", args[0]), ActionTypes.Project);
+                SessionLog.WriteWarning(string.Format("Failed to open {0}", args[0]), ActionTypes.Project);
                 if (close)
                 {
                     NeedSave = false;
@@ -606,7 +606,7 @@ public partial class frmMain : MetroForm
     {
         try
         {
-            DrabeTix.WriteMessage($"  <STARTING> API Manager process", ActionKinds.Update, ActionTypes.Application);
+            SessionLog.WriteMessage($"  <STARTING> API Manager process", ActionKinds.Update, ActionTypes.Application);
             if (!gwApiManager.GetFirmwaresFromApi())
             {
                 var msg = $"Error trying to initialize GW API Manager";
@@ -618,13 +618,13 @@ public partial class frmMain : MetroForm
                     msg = $"MAPS closed while API Manager process was running";
                 }
 
-                DrabeTix.WriteError($"{msg}");
+                SessionLog.WriteError($"{msg}");
             }
         }
         catch (Exception ex)
         {
-            DrabeTix.WriteError($"Error during GW API Manager initialization", ex);
-            DrabeTix.WriteMessage($"  <ERROR> API Manager process", ActionKinds.Fail, ActionTypes.Application);
+            SessionLog.WriteError($"Error during GW API Manager initialization", ex);
+            SessionLog.WriteMessage($"  <ERROR> API Manager process", ActionKinds.Fail, ActionTypes.Application);
         }
         finally
         {
@@ -669,7 +669,7 @@ public partial class frmMain : MetroForm
         }
         catch (Exception e)
         {
-            DrabeTix.WriteError("Error showing news in web browser", e);
+            SessionLog.WriteError("Error showing news in web browser", e);
         }
     }
 

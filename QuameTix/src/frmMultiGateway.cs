@@ -291,7 +291,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Loading ECG params", ex);
+                SessionLog.WriteError("Loading ECG params", ex);
             }
         }
 

@@ -304,7 +304,7 @@ namespace QuameTix
             // logged and no message box appears.
             if (this.DialogResult == DialogResult.Cancel)
             {
-                DrabeTix.WriteError("frmReceive: Receive aborted", DrabeTix.LOG_LEVELS.LOG_IMPORTANT);
+                SessionLog.WriteError("frmReceive: Receive aborted", SessionLog.LOG_LEVELS.LOG_IMPORTANT);
                 return;
             }
             switch (error)
@@ -331,7 +331,7 @@ namespace QuameTix
 
             // Invoke needs a window handle, so one is created here if the form has none yet.
             if (!IsHandleCreated) CreateControl();
-            DrabeTix.WriteError("frmReceive error: " + messageError, DrabeTix.LOG_LEVELS.LOG_IMPORTANT);
+            SessionLog.WriteError("frmReceive error: " + messageError, SessionLog.LOG_LEVELS.LOG_IMPORTANT);
             this.Invoke((Action)(() =>
                 MetroMessageBox.Show(this, QuameTix.Properties.Resources.message_errorTransfer + messageError, "", MessageBoxButtons.OK, MessageBoxIcon.Information)));
             // Setting Cancel makes any later failure event only write to the log.

@@ -313,7 +313,7 @@ namespace QuameTix
             }
             catch (TargetInvocationException tie)
             {
-                DrabeTix.WriteError("Error on load download dialog", tie);
+                SessionLog.WriteError("Error on load download dialog", tie);
                 return false;
             }
         }

@@ -98,7 +98,7 @@ namespace QuameTix
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 Cursor.Current = Cursors.Default;
                 MetroMessageBox.Show(this, Resources.message_USBExportNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
@@ -158,7 +158,7 @@ namespace QuameTix
             catch (Exception ex)
             {
                 MetroMessageBox.Show(this, Resources.message_unableGenerateXBL, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                DrabeTix.WriteError("Error generating USB ProjectFile: " + ex.Message, 0);
+                SessionLog.WriteError("Error generating USB ProjectFile: " + ex.Message, 0);
                 return false;
             }
         }

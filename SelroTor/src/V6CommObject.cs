@@ -811,7 +811,7 @@ namespace SelroTor
                 }
                 catch (Exception)
                 {
-                    DrabeTix.WriteMessage("Error reconnecting");
+                    SessionLog.WriteMessage("Error reconnecting");
                     _isReconnecting = false;
                     _isReconnected = false;
                     return false;
@@ -867,7 +867,7 @@ namespace SelroTor
                             .ForEach(o => { uncastIPAddres.Add(o); });
                     } catch (Exception e)
                     {
-                        DrabeTix.WriteMessage($"Exception on Discover{e.Message}");
+                        SessionLog.WriteMessage($"Exception on Discover{e.Message}");
                     }
                     if (uncastIPAddres != null)
                     {
@@ -890,7 +890,7 @@ namespace SelroTor
                                 IPEndPoint remote = new IPEndPoint(new IPAddress(byteIpRange), 23);
                                 byte[] message = Encoding.ASCII.GetBytes("INFO?");
                                 udpListener.Send(message, message.Length, remote);
-                                DrabeTix.WriteMessage($"Sending broadcast INFO? to ip : {remote.ToString()}");
+                                SessionLog.WriteMessage($"Sending broadcast INFO? to ip : {remote.ToString()}");
                             }
                             catch (Exception tException)
                             {
@@ -915,7 +915,7 @@ namespace SelroTor
                 // Sent in every case, also when no interface yielded an address.
                 string broadcastAddress = string.IsNullOrEmpty(discoverAddress) ? "255.255.255.255" : discoverAddress;
                 udpListener.Send(bMessage, bMessage.Length, broadcastAddress, 23);
-                DrabeTix.WriteMessage($"Sending broadcast INFO? to ip : {broadcastAddress}");
+                SessionLog.WriteMessage($"Sending broadcast INFO? to ip : {broadcastAddress}");
 
                 discoverInitiated = true;
             }
@@ -982,7 +982,7 @@ namespace SelroTor
 
             if (ports == null)
             {
-                DrabeTix.WriteMessage("DiscoverSerialPorts ports is nothing");
+                SessionLog.WriteMessage("DiscoverSerialPorts ports is nothing");
                 return new string[0];
             }
 
@@ -994,13 +994,13 @@ namespace SelroTor
                 if (string.IsNullOrEmpty(port))
                 {
                     if (showLog)
-                        DrabeTix.WriteMessage($"COM port empty");
+                        SessionLog.WriteMessage($"COM port empty");
                     
                     continue;
                 }
 
                 if (showLog)
-                    DrabeTix.WriteMessage($"Serial Port found: {port}");
+                    SessionLog.WriteMessage($"Serial Port found: {port}");
 
                 if (port.StartsWith("COM"))
                 {
@@ -1326,13 +1326,13 @@ namespace SelroTor
                 }
                 else
                 {
-                    DrabeTix.WriteMessage("There has been a physical disconnection of the cable... (" + portSerial + ")");
+                    SessionLog.WriteMessage("There has been a physical disconnection of the cable... (" + portSerial + ")");
                     return false;
                 }
             }
             catch (Exception)
             {
-                DrabeTix.WriteMessage("There has been a physical disconnection of the cable... (" + portSerial + ")");
+                SessionLog.WriteMessage("There has been a physical disconnection of the cable... (" + portSerial + ")");
                 return false;
             }
         }
@@ -1539,25 +1539,25 @@ namespace SelroTor
             //Firmware file ready received
             if (message.Contains("FWFILE:READY"))
             {
-                DrabeTix.WriteMessage("FWFILE:READY received");
+                SessionLog.WriteMessage("FWFILE:READY received");
                 _isReadyToSendData = true;
             }
             //Firmware file ready received
             else if (message.Contains("SENDFILE:READY"))
             {
-                DrabeTix.WriteMessage("FWFILE:READY received");
+                SessionLog.WriteMessage("FWFILE:READY received");
                 _isReadyToSendData = true;
             }
             //Cert file ready received
             else if (message.Contains("CALISTFILE:READY"))
             {
-                DrabeTix.WriteMessage("CALISTFILE:READY received");
+                SessionLog.WriteMessage("CALISTFILE:READY received");
                 _isReadyToSendData = true;
             }
             //CFG file ready received
             else if (message.Contains("CFGFILE:READY") || message.Contains("PROJFILE:READY") || message.Contains("CMPLTFILE:READY"))
             {
-                DrabeTix.WriteMessage("READY message received: " + message);
+                SessionLog.WriteMessage("READY message received: " + message);
                 _isReadyToSendData = true;
             }
             //RECVPROJ, RECVCFG, RECVCMPLT
@@ -1980,7 +1980,7 @@ namespace SelroTor
 
             if (_isSendingTime)
             {
-                DrabeTix.WriteMessage("Time set has not been sent");
+                SessionLog.WriteMessage("Time set has not been sent");
                 // TimeSentAndCompleteSent is raised whenever sendComplete is true. TimeSent is
                 // raised only when showMessage is true and sendComplete is false. The sender is a
                 // bool for success.
@@ -2032,7 +2032,7 @@ namespace SelroTor
 
             if (_isSendingResetConsumption)
             {
-                DrabeTix.WriteMessage("Reset consumption has not been sent");
+                SessionLog.WriteMessage("Reset consumption has not been sent");
                 ResetConsumptionAndCompleteSent(false, new EventArgs());
             }
             else
@@ -2058,7 +2058,7 @@ namespace SelroTor
             // this transfer. The READY wait below polls every 100 ms, 200 polls in all.
             _isReadyToSendData = false;
 
-            DrabeTix.WriteMessage("Sending string: " + fileString);
+            SessionLog.WriteMessage("Sending string: " + fileString);
 
             //CLIENT asks if server is ready
             SendString(fileString, true);
@@ -2072,7 +2072,7 @@ namespace SelroTor
             //is the reception object initialized?
             if (!_isReadyToSendData)
             {
-                DrabeTix.WriteMessage("READY not received");
+                SessionLog.WriteMessage("READY not received");
                 SentNOK(DataSentError.READY_NOT_RECEIVED, new EventArgs());
                 return;
             }
@@ -2156,7 +2156,7 @@ namespace SelroTor
             }
             catch (Exception)
             {
-                DrabeTix.WriteMessage("Unable to initialize XMODEM");
+                SessionLog.WriteMessage("Unable to initialize XMODEM");
                 transmissionError = XmodemResult.ERROR_INITIALIZE;
                 return -1;
             }

@@ -167,7 +167,7 @@ namespace QuameTix.Forms
                         MetroMessageBox.Show(this, Resources.message_errorValidateIpConfig, "",
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }));
-                    DrabeTix.WriteMessage(Resources.message_errorValidateIpConfig, ActionKinds.Undefined, ActionTypes.Application);
+                    SessionLog.WriteMessage(Resources.message_errorValidateIpConfig, ActionKinds.Undefined, ActionTypes.Application);
                 }
             }
         }

@@ -58,11 +58,11 @@ namespace QuameTix.JalvirixUtils
                         }
                         // Every other web failure, such as a timeout or name resolution error, is
                         // logged and falls through to false.
-                        DrabeTix.WriteError(webex);
+                        SessionLog.WriteError(webex);
                     }
                     catch (Exception e)
                     {
-                        DrabeTix.WriteError(e);
+                        SessionLog.WriteError(e);
                     }
                 }
             }
@@ -165,7 +165,7 @@ namespace QuameTix.JalvirixUtils
                     }
                     else
                     {
-                        DrabeTix.WriteError("Registry Key: Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION does not exists", 0);
+                        SessionLog.WriteError("Registry Key: Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION does not exists", 0);
                     }
                 }
 
@@ -173,11 +173,11 @@ namespace QuameTix.JalvirixUtils
             }
             catch (System.Security.SecurityException ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 

@@ -52,7 +52,7 @@ namespace QuameTix.JalvirixUtils
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to ReturnCellValue:", ex);
+                SessionLog.WriteError("Unable to ReturnCellValue:", ex);
                 return "-";
             }
         }

@@ -38,7 +38,7 @@ namespace QuameTix.JalvirixUtils
 
             if (ex != null)
             {
-                DrabeTix.WriteError("Corrupted Configuration File. Trying to restore...", ex);
+                SessionLog.WriteError("Corrupted Configuration File. Trying to restore...", ex);
                 string fileName = ex.Filename;
                 if (File.Exists(fileName))
                 {
@@ -46,11 +46,11 @@ namespace QuameTix.JalvirixUtils
                     {
                         File.Delete(fileName);
                         Properties.Settings.Default.Upgrade();
-                        DrabeTix.WriteAction(ActionKinds.Received, ActionTypes.Configuration, new string[] { "Restore succeed!" });
+                        SessionLog.WriteAction(ActionKinds.Received, ActionTypes.Configuration, new string[] { "Restore succeed!" });
                     }
                     catch (Exception exx)
                     {
-                        DrabeTix.WriteError("Restoring configuration", exx);
+                        SessionLog.WriteError("Restoring configuration", exx);
                     }
                 }
 
@@ -93,7 +93,7 @@ namespace QuameTix.JalvirixUtils
             }
             catch (Exception ex2)
             {
-                DrabeTix.WriteError(ex2);
+                SessionLog.WriteError(ex2);
                 MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.error_uncompressProject,
                                      "",
                                      MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -231,7 +231,7 @@ namespace QuameTix.JalvirixUtils
             }
             catch (Exception error)
             {
-                DrabeTix.WriteError(error);
+                SessionLog.WriteError(error);
                 // A 0 result cannot be told apart from a real all-zero input.
                 return 0;
             }
@@ -563,7 +563,7 @@ namespace QuameTix.JalvirixUtils
             catch (Exception error)
             {
                 version = null;
-                DrabeTix.WriteError(error);
+                SessionLog.WriteError(error);
                 return false;
             }
         }
@@ -784,7 +784,7 @@ namespace QuameTix.JalvirixUtils
         {
             if (string.IsNullOrEmpty(param))
             {
-                DrabeTix.WriteWarning("unable to parse param: " + param, ActionTypes.Communication);
+                SessionLog.WriteWarning("unable to parse param: " + param, ActionTypes.Communication);
                 return "?";
             }
             string parsedParam = "";
@@ -799,14 +799,14 @@ namespace QuameTix.JalvirixUtils
             }
             else
             {
-                DrabeTix.WriteWarning("unable to parse param: " + param, ActionTypes.Communication);
+                SessionLog.WriteWarning("unable to parse param: " + param, ActionTypes.Communication);
                 return "?";
             }
 
             // Rejects parsed content holding chars outside printable ASCII (space to '~').
             if (!StringIsASCII(parsedParam))
             {
-                DrabeTix.WriteWarning("unable to parse param: " + param, ActionTypes.Communication);
+                SessionLog.WriteWarning("unable to parse param: " + param, ActionTypes.Communication);
                 return "?";
             }
 
@@ -908,7 +908,7 @@ namespace QuameTix.JalvirixUtils
             }
             catch (Exception aux)
             {
-                DrabeTix.WriteError(aux);
+                SessionLog.WriteError(aux);
                 return new byte[1];
             }
         }
@@ -1083,7 +1083,7 @@ namespace QuameTix.JalvirixUtils
             {
                 ipString = "";
                 port = defaultPort;
-                DrabeTix.WriteError(aux);
+                SessionLog.WriteError(aux);
                 return false;
             }
         }

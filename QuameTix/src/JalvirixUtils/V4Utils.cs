@@ -41,7 +41,7 @@ namespace QuameTix.JalvirixUtils
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
 
 
@@ -69,7 +69,7 @@ namespace QuameTix.JalvirixUtils
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return "0";
             }
         }

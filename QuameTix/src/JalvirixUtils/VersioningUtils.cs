@@ -58,7 +58,7 @@ namespace QuameTix.JalvirixUtils
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GetSWVersion", ex);
+                SessionLog.WriteError("Unable to GetSWVersion", ex);
                 return "";
             }
         }
@@ -75,7 +75,7 @@ namespace QuameTix.JalvirixUtils
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GetSWVersion", ex);
+                SessionLog.WriteError("Unable to GetSWVersion", ex);
             }
 
             return version;

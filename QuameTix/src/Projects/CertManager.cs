@@ -56,7 +56,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to download the certificates list: ", ex);
+                SessionLog.WriteError("Unable to download the certificates list: ", ex);
             }
             return File.Exists(GetLocalPath());
         }

@@ -496,7 +496,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorLoadProject, ex);
+                SessionLog.WriteError(Properties.Resources.message_errorLoadProject, ex);
             }
             // The conversion lists, OEM codes and link table are created after the try block, so
             // they exist even when protocol setup failed.
@@ -748,7 +748,7 @@ namespace QuameTix.Projects
                         }
                         catch (Exception e)
                         {
-                            DrabeTix.WriteError(e);
+                            SessionLog.WriteError(e);
                         }
                         dataGridViewRow.Cells[i].Value = aux.Cells[i].Value;
                     }
@@ -786,7 +786,7 @@ namespace QuameTix.Projects
                         }
                         catch (Exception e)
                         {
-                            DrabeTix.WriteError(e);
+                            SessionLog.WriteError(e);
                         }
                         dataGridViewRow.Cells[i].Value = aux.Cells[i - mInternal.GetInternalCols().Count].Value;
                         dataGridViewRow.Cells[i].ReadOnly = aux.Cells[i - mInternal.GetInternalCols().Count].ReadOnly;
@@ -1166,7 +1166,7 @@ namespace QuameTix.Projects
             }
             if (!mainResult)
             {
-                DrabeTix.WriteError("Error PopulateProjectFromDataGridView");
+                SessionLog.WriteError("Error PopulateProjectFromDataGridView");
                 if (firstError == -1)
                 {
                     // This needs at least one open form; with none, Application.OpenForms[0]
@@ -1251,7 +1251,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
             return true;
         }
@@ -1624,7 +1624,7 @@ namespace QuameTix.Projects
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError(ex);
+                    SessionLog.WriteError(ex);
                 }
             }
         }
@@ -2332,7 +2332,7 @@ namespace QuameTix.Projects
             {
                 // Any exception is logged and reported as false, and the caller's document may be
                 // left holding the declaration without a Project element.
-                DrabeTix.WriteError("Error in SaveConiguration(): ", ex);
+                SessionLog.WriteError("Error in SaveConiguration(): ", ex);
                 return false;
             }
         }
@@ -2443,7 +2443,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ManageLocalCertificates Error: ", ex);
+                SessionLog.WriteError("ManageLocalCertificates Error: ", ex);
                 error = ProjectError.OK;
                 return true;
             }

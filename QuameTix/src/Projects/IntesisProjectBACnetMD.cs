@@ -245,7 +245,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Resources.error_preXBLActions;
                 return false;
             }
@@ -263,7 +263,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
 
@@ -278,7 +278,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Resources.error_postXBLActions;
                 return false;
             }
@@ -306,7 +306,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
             return true;
@@ -525,7 +525,7 @@ namespace QuameTix.Projects
             catch (Exception exc)
             {
                 errorMessage = Resources.message_errorDataGrid + exc.Message;
-                DrabeTix.WriteError(errorMessage, exc);
+                SessionLog.WriteError(errorMessage, exc);
                 rows = null;
                 return false;
             }
@@ -779,7 +779,7 @@ namespace QuameTix.Projects
                 }
                 catch (Exception e)
                 {
-                    DrabeTix.WriteError(e);
+                    SessionLog.WriteError(e);
                     return Internal_BAC.Resources.warning_generateObjectsColl;
                 }
             }
@@ -987,7 +987,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", e);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", e);
                 // On a parse failure, id -1 and value -1 tell the caller the line gave no value.
                 id = -1;
                 value = -1;
@@ -1012,7 +1012,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
                 return "";
             }
         }
@@ -1034,7 +1034,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return "";
             }
         }
@@ -1048,7 +1048,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 string[] result = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return result;
             }
         }
@@ -1898,7 +1898,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message);
                 return true;
             }
         }
@@ -1997,7 +1997,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

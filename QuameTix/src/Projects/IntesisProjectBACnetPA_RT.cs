@@ -390,7 +390,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -554,7 +554,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -589,7 +589,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
 
@@ -606,7 +606,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_postXBLActions;
                 return false;
             }
@@ -639,7 +639,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
 
@@ -894,7 +894,7 @@ namespace QuameTix.Projects
             {
                 errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
 
-                DrabeTix.WriteError(errorMessage, e);
+                SessionLog.WriteError(errorMessage, e);
 
                 rows = null;
                 return false;
@@ -1238,7 +1238,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return Internal_BAC.Resources.warning_generateObjectsColl;
             }
 
@@ -1490,7 +1490,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", e);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", e);
 
                 //Invalid parameters
                 id = -1;
@@ -1520,7 +1520,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
 
                 // An empty string tells the caller there is no line to send.
                 return "";
@@ -1551,7 +1551,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
 
                 return "";
             }
@@ -1581,7 +1581,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 string[] error = new string[2] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
 
                 return error;
             }
@@ -3666,7 +3666,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

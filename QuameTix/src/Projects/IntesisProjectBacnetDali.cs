@@ -571,7 +571,7 @@ namespace QuameTix.Projects
             }
             catch (Exception err)
             {
-                DrabeTix.WriteError(err);
+                SessionLog.WriteError(err);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }

@@ -187,7 +187,7 @@ namespace QuameTix.Projects
 			catch (Exception ex)
 			{
 				error = ProjectErrorV4.PARSE_INT_PROTOCOL;
-				DrabeTix.WriteError("Error on parse int protocol", ex);
+				SessionLog.WriteError("Error on parse int protocol", ex);
 				return false;
             }
             return true;
@@ -368,7 +368,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 error = ProjectErrorV4.PARSE_EXT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse int protocol", ex);
+                SessionLog.WriteError("Error on parse int protocol", ex);
                 return false;
             }
             return true;
@@ -575,7 +575,7 @@ namespace QuameTix.Projects
 			}
 			catch(Exception ex)
 			{
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
 				messageError = Resources.error_preXBLActions;
 				return false;
 			}
@@ -906,7 +906,7 @@ namespace QuameTix.Projects
             }
             catch(Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -924,7 +924,7 @@ namespace QuameTix.Projects
             }
             catch(Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Resources.error_postXBLActions;
                 return false;
             }
@@ -953,7 +953,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("UpdateProjectParametersFromXBL", ex);
+                SessionLog.WriteError("UpdateProjectParametersFromXBL", ex);
                 return false;
             }
 
@@ -1202,7 +1202,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 errorMessage = Resources.message_errorDataGrid + ex.Message;
-                DrabeTix.WriteError(errorMessage, ex);
+                SessionLog.WriteError(errorMessage, ex);
                 rows = null; 
                 updateSignalsMutexBacMbm.ReleaseMutex();
                 return false;
@@ -1244,7 +1244,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Resources.message_errorDataGrid, ex);
+                SessionLog.WriteError(Resources.message_errorDataGrid, ex);
                 MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], Resources.message_errorDataGrid + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 dataGridViewRowSummary.Clear();
             }
@@ -1729,7 +1729,7 @@ namespace QuameTix.Projects
             }
             catch(Exception ex)
             {
-                DrabeTix.WriteError("CheckObjects", ex);
+                SessionLog.WriteError("CheckObjects", ex);
                 return Internal_BAC.Resources.warning_generateObjectsColl;
             }
         }
@@ -1797,7 +1797,7 @@ namespace QuameTix.Projects
 	        }
 	        catch (Exception e)
 	        {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": " , e);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": " , e);
                 id = -1;
 		        value = -1;
 	        }
@@ -1825,7 +1825,7 @@ namespace QuameTix.Projects
             }
             catch (Exception exception)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + exception.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + exception.Message, 0);
                 return "";
             }
         }
@@ -1848,7 +1848,7 @@ namespace QuameTix.Projects
             }
             catch (Exception exception)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + exception.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + exception.Message, 0);
                 return "";
             }
         }
@@ -1866,7 +1866,7 @@ namespace QuameTix.Projects
             catch (Exception exception)
             {
                 string[] result = {"", ""};
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + exception.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + exception.Message, 0);
                 return result;
             }
         }
@@ -1909,7 +1909,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", ex);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", ex);
                 return false;
             }
 
@@ -2338,7 +2338,7 @@ namespace QuameTix.Projects
             }
             if (!PreXBLActions(out errorMessage))
             {
-                DrabeTix.WriteError(errorMessage);
+                SessionLog.WriteError(errorMessage);
             }
             using (frmExtraSummary frm = new frmExtraSummary(this))
             {
@@ -2872,7 +2872,7 @@ namespace QuameTix.Projects
             }
             if (!PreXBLActions(out errorMessage))
             {
-                DrabeTix.WriteError(errorMessage);
+                SessionLog.WriteError(errorMessage);
             }
             using (frmPollRecords frm = new frmPollRecords(mExternal))
             {
@@ -3199,7 +3199,7 @@ namespace QuameTix.Projects
             }
 	        catch (Exception e)
 	        {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message, 0);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message, 0);
                 return true;
             }
         }
@@ -3238,7 +3238,7 @@ namespace QuameTix.Projects
 	        }
 	        catch (Exception ex)
 	        {
-		        DrabeTix.WriteError("IncludeTableBorder", ex);
+		        SessionLog.WriteError("IncludeTableBorder", ex);
 		        return false;
 	        }
         }

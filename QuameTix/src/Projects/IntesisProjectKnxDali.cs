@@ -523,7 +523,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -545,7 +545,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
         public override bool PostXBLActions(out string messageError)
@@ -775,7 +775,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;

@@ -258,7 +258,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -282,7 +282,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -554,7 +554,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 return false;
@@ -992,7 +992,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", e);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", e);
                 // On a parse failure, id and value are both set to -1 so the caller can ignore the
                 // line.
                 id = -1;
@@ -1026,7 +1026,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message, (int)DrabeTix.LOG_LEVELS.LOG_MDEBUG);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message, (int)SessionLog.LOG_LEVELS.LOG_MDEBUG);
                 return "";
             }
         }
@@ -1049,7 +1049,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, (int)DrabeTix.LOG_LEVELS.LOG_MDEBUG);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, (int)SessionLog.LOG_LEVELS.LOG_MDEBUG);
                 return "";
             }
         }
@@ -1072,7 +1072,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 string[] returnString = new string[2] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, (int)DrabeTix.LOG_LEVELS.LOG_MDEBUG);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, (int)SessionLog.LOG_LEVELS.LOG_MDEBUG);
                 return returnString;
             }
         }
@@ -1118,7 +1118,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 // Write the error in the log
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", e);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", e);
                 return false;
             }
 
@@ -1851,7 +1851,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, (int)DrabeTix.LOG_LEVELS.LOG_MDEBUG);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, (int)SessionLog.LOG_LEVELS.LOG_MDEBUG);
                 return true;
             }
         }
@@ -1876,7 +1876,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

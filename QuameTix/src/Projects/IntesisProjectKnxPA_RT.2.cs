@@ -283,7 +283,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 id = -1;
                 value = -1;
             }
@@ -307,7 +307,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message); return "";
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message); return "";
             }
         }
 
@@ -338,7 +338,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message); return "";
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message); return "";
             }
         }
 
@@ -365,7 +365,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 string[] askValueLine = { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message); return askValueLine;
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message); return askValueLine;
             }
         }
 
@@ -425,7 +425,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", ex);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", ex);
                 return false;
             }
             return true;

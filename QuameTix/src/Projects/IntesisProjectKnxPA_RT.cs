@@ -519,7 +519,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -546,7 +546,7 @@ namespace QuameTix.Projects
             {
                 // Conversion errors are only logged, and PreXBLActions continues with whatever
                 // conversions were built before the failure.
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
 

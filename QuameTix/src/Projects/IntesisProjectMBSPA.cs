@@ -305,7 +305,7 @@ namespace QuameTix.Projects {
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Resources.error_preXBLActions;
                 return false;
             }
@@ -405,7 +405,7 @@ namespace QuameTix.Projects {
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Resources.error_preXBLActions;
                 return false;
             }
@@ -424,7 +424,7 @@ namespace QuameTix.Projects {
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -729,7 +729,7 @@ namespace QuameTix.Projects {
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
@@ -1190,7 +1190,7 @@ namespace QuameTix.Projects {
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 // On a parse failure, id and value are set to -1 so the caller can ignore the
                 // message.
                 id = -1;
@@ -1223,7 +1223,7 @@ namespace QuameTix.Projects {
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -1255,7 +1255,7 @@ namespace QuameTix.Projects {
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -1281,7 +1281,7 @@ namespace QuameTix.Projects {
             catch (Exception ex)
             {
                 string[] ask = { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return ask;
             }
         }
@@ -2429,7 +2429,7 @@ namespace QuameTix.Projects {
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError($"Unable to execute CheckBWCompatibility: Error -> {ex.Message}");
+                SessionLog.WriteError($"Unable to execute CheckBWCompatibility: Error -> {ex.Message}");
                 return true;
             }
         }
@@ -2766,7 +2766,7 @@ namespace QuameTix.Projects {
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

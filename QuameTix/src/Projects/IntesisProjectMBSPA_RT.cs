@@ -345,7 +345,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -474,7 +474,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -502,7 +502,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -817,7 +817,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
@@ -1310,7 +1310,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 id = -1;
                 value = -1;
             }
@@ -1337,7 +1337,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex2)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex2.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex2.Message, 0);
                 return "";
             }
         }
@@ -1367,7 +1367,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex2)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex2.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex2.Message, 0);
                 return "";
             }
         }
@@ -1390,7 +1390,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex2)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex2.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex2.Message, 0);
                 return new string[]
                 {
                     "",
@@ -3331,7 +3331,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

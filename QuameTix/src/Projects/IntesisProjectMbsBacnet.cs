@@ -106,7 +106,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 error = ProjectErrorV4.PARSE_INT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse int protocol", ex);
+                SessionLog.WriteError("Error on parse int protocol", ex);
                 return false;
             }
             return true;
@@ -156,7 +156,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 error = ProjectErrorV4.PARSE_EXT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse ext protocol", ex);
+                SessionLog.WriteError("Error on parse ext protocol", ex);
                 return false;
             }
             return true;
@@ -222,7 +222,7 @@ namespace QuameTix.Projects
                     }
                     else
                     {
-                        DrabeTix.WriteError("bacclientObject is null");
+                        SessionLog.WriteError("bacclientObject is null");
                         return false;
                     }
                 }
@@ -243,7 +243,7 @@ namespace QuameTix.Projects
                     }
                     else
                     {
-                        DrabeTix.WriteError("bacclientObject is null");
+                        SessionLog.WriteError("bacclientObject is null");
                         return false;
                     }
                 }
@@ -261,7 +261,7 @@ namespace QuameTix.Projects
             }
             catch (Exception exc)
             {
-                DrabeTix.WriteError(exc);
+                SessionLog.WriteError(exc);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -283,7 +283,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -311,7 +311,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
             return true;
@@ -487,7 +487,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
@@ -971,7 +971,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 id = -1;
                 value = -1;
             }
@@ -998,7 +998,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1020,7 +1020,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1038,7 +1038,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 string[] ret = { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return ret;
             }
         }
@@ -1087,7 +1087,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", ex);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", ex);
                 return false;
             }
             return true;
@@ -1650,7 +1650,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

@@ -420,7 +420,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex); // Write to log
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex); // Write to log
                 id = -1;
                 value = -1;
             }
@@ -443,7 +443,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 // A failure gives back an empty line instead of throwing.
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -463,7 +463,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -482,7 +482,7 @@ namespace QuameTix.Projects
                 // internal and external entries.
                 string[] returnRet = new string[] { "", "" };
 
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
 
                 return returnRet;
             }
@@ -781,7 +781,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return true;
             }
         }
@@ -869,7 +869,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError($"Unable to execute CheckBWCompatibility: Error -> {ex.Message}");
+                SessionLog.WriteError($"Unable to execute CheckBWCompatibility: Error -> {ex.Message}");
                 return true;
             }
         }

@@ -693,7 +693,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }
@@ -937,7 +937,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 // On any failure the error is logged, false is returned and firstError stays -1.
-                DrabeTix.WriteError("ReplaceObjectsFromExcel", ex);
+                SessionLog.WriteError("ReplaceObjectsFromExcel", ex);
                 return false;
             }
             return true;

@@ -208,7 +208,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", e);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", e);
                 // On any parse failure the id and value are set to -1, so callers can tell it
                 // apart from a real change.
                 id = -1;
@@ -238,7 +238,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -262,7 +262,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -277,7 +277,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return new string[2] { "", "" };
             }
         }

@@ -226,7 +226,7 @@ namespace QuameTix.Projects
                 }
             } catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 // Any failure in the preparation leaves the Enabled lists partially filled; the
                 // caller is told only through the returned false and the resource message.
                 messageError = Properties.Resources.error_preXBLActions;
@@ -268,7 +268,7 @@ namespace QuameTix.Projects
             {
                 // Errors are only logged, so PreXBLActions continues with whatever conversions
                 // were built before the failure.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -524,7 +524,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
@@ -1024,7 +1024,7 @@ namespace QuameTix.Projects
             }
             catch(Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 // On a parse failure id and value are set to -1 so the caller can ignore the line.
                 id = -1;
                 value = -1;
@@ -1059,7 +1059,7 @@ namespace QuameTix.Projects
             }
             catch(Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1089,7 +1089,7 @@ namespace QuameTix.Projects
             }
             catch(Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1107,7 +1107,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 string[] lines = { "" , "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return lines;
             }
         }
@@ -1676,7 +1676,7 @@ namespace QuameTix.Projects
             }
             catch(Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message);
                 return true;
             }
         }
@@ -1876,7 +1876,7 @@ namespace QuameTix.Projects
             }
             catch(Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

@@ -207,7 +207,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions; 
                 return false;
             }
@@ -255,7 +255,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
 
@@ -490,7 +490,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 UpdateSignalsMutex.ReleaseMutex();
@@ -817,7 +817,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 // On a parse failure, id and value are both set to -1.
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 id = -1;
                 value = -1;
             }
@@ -843,7 +843,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -865,7 +865,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -886,7 +886,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 string[] res = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return res;
             }
         }
@@ -1723,7 +1723,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
                 return true;
             }
         }
@@ -1779,7 +1779,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

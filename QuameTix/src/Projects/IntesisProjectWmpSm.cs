@@ -184,7 +184,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 // Any exception aborts export with a generic resource message; the details go only
                 // to the log.
@@ -224,7 +224,7 @@ namespace QuameTix.Projects
             {
                 // Failures are logged only; the caller still goes on and exports with whatever
                 // conversions were built.
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
 
@@ -477,7 +477,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
@@ -887,7 +887,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(@"ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError(@"ParseChangeOfValue " + line + ": ", ex);
                 // On a parse failure, id and value are both -1 so the caller ignores the line.
                 id = -1;
                 value = -1;
@@ -914,7 +914,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -936,7 +936,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -954,7 +954,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 string[] result = { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return result;
             }
         }
@@ -1552,7 +1552,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(@"Unable to execute CheckBWCompatibility: Error -> " + e.Message, 0);
+                SessionLog.WriteError(@"Unable to execute CheckBWCompatibility: Error -> " + e.Message, 0);
                 return true;
             }
         }
@@ -1763,7 +1763,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

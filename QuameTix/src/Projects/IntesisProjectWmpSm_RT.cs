@@ -185,7 +185,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -223,7 +223,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
 
         }
@@ -436,7 +436,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
@@ -799,7 +799,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + @": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + @": ", ex);
                 // On a parse failure the caller gets id -1 and value -1.
                 id = -1;
                 value = -1;
@@ -821,7 +821,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, (int)LogError.MsgType.CONS_PROTOCOL);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, (int)LogError.MsgType.CONS_PROTOCOL);
                 return "";
             }
         }
@@ -844,7 +844,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, (int)LogError.MsgType.CONS_PROTOCOL);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, (int)LogError.MsgType.CONS_PROTOCOL);
                 return "";
             }
         }
@@ -859,7 +859,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 var exceptionLines = new[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, (int)LogError.MsgType.CONS_PROTOCOL);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, (int)LogError.MsgType.CONS_PROTOCOL);
                 return exceptionLines;
             }
         }
@@ -1623,7 +1623,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

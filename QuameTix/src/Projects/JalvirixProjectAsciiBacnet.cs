@@ -168,7 +168,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Exception on parse external protocol", ex);
+                SessionLog.WriteError("Exception on parse external protocol", ex);
                 error = ProjectErrorV4.PARSE_EXT_PROTOCOL;
                 return false;
             }
@@ -238,7 +238,7 @@ namespace QuameTix.Projects
                             .ExternalID = i;
                     else
                     {
-                        DrabeTix.WriteError("bacclientObject is null");
+                        SessionLog.WriteError("bacclientObject is null");
                         return false;
                     }
                 }
@@ -257,7 +257,7 @@ namespace QuameTix.Projects
                         asciiObject.ExternalID = (short)i;
                     else
                     {
-                        DrabeTix.WriteError("bacclientObject is null");
+                        SessionLog.WriteError("bacclientObject is null");
                         return false;
                     }
                 }
@@ -273,7 +273,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -297,7 +297,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -329,7 +329,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
 
@@ -1152,7 +1152,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 id = -1;
                 value = -1;
             }
@@ -1175,7 +1175,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1194,7 +1194,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1214,7 +1214,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 var lines = new[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return lines;
             }
         }
@@ -1264,7 +1264,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", ex);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", ex);
                 return false;
             }
 
@@ -1906,7 +1906,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

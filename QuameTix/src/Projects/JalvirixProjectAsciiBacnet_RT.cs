@@ -190,7 +190,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Exception on parse external protocol", ex);
+                SessionLog.WriteError("Exception on parse external protocol", ex);
                 error = ProjectErrorV4.PARSE_EXT_PROTOCOL;
                 return false;
             }
@@ -262,7 +262,7 @@ namespace QuameTix.Projects
                     }
                     else
                     {
-                        DrabeTix.WriteError("bacclientObject is null");
+                        SessionLog.WriteError("bacclientObject is null");
                         return false;
                     }
                     
@@ -289,7 +289,7 @@ namespace QuameTix.Projects
                     }
                     else
                     {
-                        DrabeTix.WriteError("bacclientObject is null");
+                        SessionLog.WriteError("bacclientObject is null");
                         return false;
                     }
                 }
@@ -308,7 +308,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -338,7 +338,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -379,7 +379,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
 
@@ -1211,7 +1211,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 // On any parse failure, id and value are both set to -1 so the caller can see that
                 // the line was rejected.
                 id = -1;
@@ -1241,7 +1241,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1267,7 +1267,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1289,7 +1289,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 string[] returningStrings = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return returningStrings;
             }
         }
@@ -1331,7 +1331,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", ex);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", ex);
                 return false;
             }
 
@@ -2054,7 +2054,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

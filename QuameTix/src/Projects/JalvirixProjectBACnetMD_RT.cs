@@ -391,7 +391,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
 
                 messageError = Resources.error_preXBLActions;
                 return false;
@@ -417,7 +417,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -432,7 +432,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
 
                 messageError = Resources.error_postXBLActions;
                 return false;
@@ -462,7 +462,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
 
                 return false;
             }
@@ -749,7 +749,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 errorMessage = Resources.message_errorDataGrid + ex.Message;
-                DrabeTix.WriteError(errorMessage, ex);
+                SessionLog.WriteError(errorMessage, ex);
                 rows = null;
                 return false;
             }
@@ -1001,7 +1001,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return Internal_BAC.Resources.warning_generateObjectsColl;
             }
         }
@@ -1215,7 +1215,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
 
                 // A parse failure is signalled by id -1 and value -1.
                 id = -1;
@@ -1244,7 +1244,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
                 return Constants.STRING_EMPTY;
             }
         }
@@ -1267,7 +1267,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return Constants.STRING_EMPTY;
             }
         }
@@ -1286,7 +1286,7 @@ namespace QuameTix.Projects
             {
                 string[] emptyLines = new string[] { Constants.STRING_EMPTY, Constants.STRING_EMPTY };
 
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return emptyLines;
             }
         }
@@ -2395,7 +2395,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message);
                 // If the device version cannot be parsed, the device is treated as compatible.
                 return true;
             }
@@ -2526,7 +2526,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

@@ -358,7 +358,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Resources.error_preXBLActions;
                 return false;
             }
@@ -463,7 +463,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Resources.error_preXBLActions;
                 return false;
             }
@@ -486,7 +486,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -508,7 +508,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Resources.error_postXBLActions;
                 return false;
             }
@@ -547,7 +547,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
             return true;
@@ -825,7 +825,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 errorMessage = Resources.message_errorDataGrid + ex.Message;
-                DrabeTix.WriteError(errorMessage, ex);
+                SessionLog.WriteError(errorMessage, ex);
                 rows = null;
                 return false;
             }
@@ -1151,7 +1151,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return Internal_BAC.Resources.warning_generateObjectsColl;
             }
         }
@@ -1434,7 +1434,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 // On a parse failure, id and value are both set to -1 so the caller can skip the
                 // line.
                 id = -1;
@@ -1469,7 +1469,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -1505,7 +1505,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -1536,7 +1536,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 string[] result = { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return result;
             }
         }
@@ -3250,7 +3250,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: " + "Error -> " + ex.Message, 0);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: " + "Error -> " + ex.Message, 0);
                 return true;
             }
         }
@@ -3651,7 +3651,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
 

@@ -217,7 +217,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 error = ProjectErrorV4.PARSE_INT_PROTOCOL;
-                DrabeTix.WriteError("Error parsing int protocol",e);
+                SessionLog.WriteError("Error parsing int protocol",e);
                 return false;
             }
             return true;
@@ -238,7 +238,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 error = ProjectErrorV4.PARSE_EXT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse ext protocol",e);
+                SessionLog.WriteError("Error on parse ext protocol",e);
                 return false;
             }
             return true;
@@ -324,7 +324,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Resources.error_preXBLActions;
                 return false;
             }
@@ -477,7 +477,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
 
@@ -527,7 +527,7 @@ namespace QuameTix.Projects
             }
             catch(Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Resources.error_postXBLActions;
                 return false;
             }
@@ -631,7 +631,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 errorMessage = Resources.message_errorDataGrid + e.Message;
-                DrabeTix.WriteError(errorMessage, e);
+                SessionLog.WriteError(errorMessage, e);
                 rows = null;
                 return false;
             }
@@ -672,7 +672,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(Resources.message_errorDataGrid, e);
+                SessionLog.WriteError(Resources.message_errorDataGrid, e);
                 MetroMessageBox.Show(Application.OpenForms[0], Resources.message_errorDataGrid + e.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 dataGridViewRowsList.Clear();
             }
@@ -1162,7 +1162,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
             return true;
@@ -1448,7 +1448,7 @@ namespace QuameTix.Projects
             }
             if (!this.PreXBLActions(out errorMessage))
             {
-                DrabeTix.WriteError(errorMessage,0);
+                SessionLog.WriteError(errorMessage,0);
             }
             using (frmExtraSummary frm = new frmExtraSummary(this))
             {
@@ -1623,7 +1623,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return Projects.Internal_BAC.Resources.warning_generateObjectsColl;
             }
         }
@@ -1665,7 +1665,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", e);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", e);
                 id = -1;
                 value = -1;
             }
@@ -1699,7 +1699,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -1723,7 +1723,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -1738,7 +1738,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 string[] emptyLines = new string[2] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return emptyLines;
             }
         }
@@ -1771,7 +1771,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error PopulateProjectFromDataGridView", e);
+                SessionLog.WriteError("Error PopulateProjectFromDataGridView", e);
                 return false;
             }
 
@@ -1909,7 +1909,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error PopulateProjectFromKNXDataGridView", e);
+                SessionLog.WriteError("Error PopulateProjectFromKNXDataGridView", e);
                 if (indexRow == -1)
                 {
                     MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdate, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -1947,7 +1947,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("UploadXMLValuesFromXBL", e);
+                SessionLog.WriteError("UploadXMLValuesFromXBL", e);
                 return false;
             }
             return true;
@@ -2123,7 +2123,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message, 0);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message, 0);
                 return true;
             }
         }

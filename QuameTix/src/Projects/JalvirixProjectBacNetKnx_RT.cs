@@ -276,7 +276,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 error = ProjectErrorV4.PARSE_INT_PROTOCOL;
-                DrabeTix.WriteError("Error parsing int protocol", ex);
+                SessionLog.WriteError("Error parsing int protocol", ex);
 
                 return false;
             }
@@ -310,7 +310,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 error = ProjectErrorV4.PARSE_EXT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse ext protocol", ex);
+                SessionLog.WriteError("Error on parse ext protocol", ex);
 
                 return false;
             }
@@ -431,7 +431,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -598,7 +598,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -661,7 +661,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_postXBLActions;
                 return false;
             }
@@ -792,7 +792,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
-                DrabeTix.WriteError(errorMessage, ex);
+                SessionLog.WriteError(errorMessage, ex);
                 rows = null;
                 return false;
             }
@@ -833,7 +833,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorDataGrid, ex);
+                SessionLog.WriteError(Properties.Resources.message_errorDataGrid, ex);
 
                 MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_errorDataGrid + ex.Message, "",
                                    MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -1402,7 +1402,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
 
@@ -1717,7 +1717,7 @@ namespace QuameTix.Projects
             // whatever the enabled lists hold.
             if (!PreXBLActions(out message))
             {
-                DrabeTix.WriteError(message, 0);
+                SessionLog.WriteError(message, 0);
             }
 
             using (frmExtraSummary formSummary = new frmExtraSummary(this))
@@ -1915,7 +1915,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return Projects.Internal_BAC.Resources.warning_generateObjectsColl;
             }
         }
@@ -1956,7 +1956,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 id = -1;
                 value = -1;
             }
@@ -2002,7 +2002,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
                 return "";
             }
         }
@@ -2031,7 +2031,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return "";
             }
         }
@@ -2052,7 +2052,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 string[] result = new string[2] { "" , ""};
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return result;
             }
         }
@@ -2091,7 +2091,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error PopulateProjectFromDataGridView", ex);
+                SessionLog.WriteError("Error PopulateProjectFromDataGridView", ex);
                 return false;
             }
             UpdateSignalsGridView(string.Empty, new EventArgs());
@@ -2235,7 +2235,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error PopulateProjectFromKNXDataGridView", ex);
+                SessionLog.WriteError("Error PopulateProjectFromKNXDataGridView", ex);
                 if (lastIndexScanned == -1)
                 {
                     MetroMessageBox.Show(Application.OpenForms[0],
@@ -2271,7 +2271,7 @@ namespace QuameTix.Projects
             }
             catch (Exception exception)
             {
-                DrabeTix.WriteError("UploadXMLValuesFromXBL", exception);
+                SessionLog.WriteError("UploadXMLValuesFromXBL", exception);
                 return false;
             }
             return true;
@@ -2442,7 +2442,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
                 return true;
             }
         }

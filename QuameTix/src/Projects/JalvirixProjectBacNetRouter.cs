@@ -120,7 +120,7 @@ namespace QuameTix.Projects
             {
                 // Any failure in the steps above stops the build and reports one generic message;
                 // details go to the log.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -201,7 +201,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
@@ -244,7 +244,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorDataGrid, ex);
+                SessionLog.WriteError(Properties.Resources.message_errorDataGrid, ex);
                 // Errors here are reported to the user and an empty list is returned instead of a
                 // partial one.
                 MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_errorDataGrid + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -375,7 +375,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
             return true;
@@ -588,7 +588,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 // On any parse failure id and value are both set to -1 so the caller can tell no
                 // valid change was read.
                 id = -1;
@@ -611,7 +611,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return "";
             }
         }
@@ -631,7 +631,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -647,7 +647,7 @@ namespace QuameTix.Projects
             {
                 // On failure two empty lines are returned, while success returns one line.
                 string[] lines = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return lines;
             }
         }
@@ -736,7 +736,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
                 // A version string that cannot be parsed is treated as compatible, so devices
                 // reporting odd versions are never blocked by this check.
                 return true; // To prevent possible errors, this function must not block the behaviour of old devices. 

@@ -77,7 +77,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 // Any exception from the field checks is logged and shown as one generic warning
                 // instead of reaching the caller.
                 return QuameTix.Projects.Internal_BAC.Resources.warning_generateObjectsColl; /*"Unable to generate full objects collection."*/
@@ -144,7 +144,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 // -1 in both id and value tells the caller the line could not be parsed.
                 id = -1; value = -1;
             }
@@ -169,7 +169,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
                 // An empty string is returned on failure, so callers must treat "" as nothing to
                 // send.
                 return "";
@@ -193,7 +193,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -212,7 +212,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 var emptyCreateString = new string[2] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return emptyCreateString;
             }
         }
@@ -405,7 +405,7 @@ namespace QuameTix.Projects
             // A failure here is only logged. The summary window still opens.
             if (!PreXBLActions(out checkProjectError))
             {
-                DrabeTix.WriteError(checkProjectError, 0);
+                SessionLog.WriteError(checkProjectError, 0);
             }
             using (frmExtraSummary f = new frmExtraSummary(this))
             {
@@ -573,7 +573,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 // Errors are logged and reported as a match, so a failed check never blocks the
                 // user.
                 return true;
@@ -656,7 +656,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return true;
             }
         }
@@ -760,7 +760,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
                 return true;
             }
         }

@@ -381,7 +381,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 // Any failure is logged and treated as no border, so drawing the grid goes on.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -473,7 +473,7 @@ namespace QuameTix.Projects
             {
                 // Any failure during extraction or restore ends the import, and firstError stays
                 // at -1.
-                DrabeTix.WriteError("ReplaceObjectsFromExcel", ex);
+                SessionLog.WriteError("ReplaceObjectsFromExcel", ex);
                 return false;
             }
 

@@ -114,7 +114,7 @@ namespace QuameTix.Projects
             }
             catch(Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
 
         }
@@ -150,7 +150,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
 
@@ -434,7 +434,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorDataGrid, ex);
+                SessionLog.WriteError(Properties.Resources.message_errorDataGrid, ex);
                 // The first open form is used as the owner of the message box, so at least one
                 // form must be open.
                 var form = Application.OpenForms[0];

@@ -46,7 +46,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return true;
             }
         }
@@ -122,7 +122,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return true;
             }
         }
@@ -215,7 +215,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message, 0);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message, 0);
                 return true;
             }
         }

@@ -418,7 +418,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 // Any indexing failure is logged and treated as no border, so export continues.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -566,7 +566,7 @@ namespace QuameTix.Projects
             {
                 // Any parse or merge failure returns false with firstError still -1; the grid is
                 // then not refreshed.
-                DrabeTix.WriteError("ReplaceObjectsFromExcel", ex);
+                SessionLog.WriteError("ReplaceObjectsFromExcel", ex);
                 return false;
             }
             return true;

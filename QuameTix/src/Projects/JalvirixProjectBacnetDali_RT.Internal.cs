@@ -295,7 +295,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return Protocols.MB.Internal.Resources.warning_generateObjectsColl;
             }
         }
@@ -369,7 +369,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 id = -1;
                 value = -1;
             }
@@ -397,7 +397,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -424,7 +424,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -447,7 +447,7 @@ namespace QuameTix.Projects
                 lines = new string[2];
                 lines[0] = "";
                 lines[1] = "";
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
             }
             return lines;
         }
@@ -614,7 +614,7 @@ namespace QuameTix.Projects
             // A failed pre-XBL step is only logged, and the summary still opens.
             if (!PreXBLActions(out errorMessage))
             {
-                DrabeTix.WriteError(errorMessage, 0);
+                SessionLog.WriteError(errorMessage, 0);
             }
 
             using (frmExtraSummary frmExSum = new frmExtraSummary(this))

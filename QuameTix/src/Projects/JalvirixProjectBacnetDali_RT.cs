@@ -856,7 +856,7 @@ namespace QuameTix.Projects
             {
                 // Any exception in the build ends in false with a generic message. The tables may
                 // be left partly rebuilt.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }

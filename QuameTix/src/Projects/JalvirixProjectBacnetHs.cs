@@ -212,7 +212,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -299,7 +299,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -318,7 +318,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return;
             }
         }
@@ -335,7 +335,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_postXBLActions;
                 return false;
             }
@@ -358,7 +358,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
             return true;
@@ -545,7 +545,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
-                DrabeTix.WriteError(errorMessage, ex);
+                SessionLog.WriteError(errorMessage, ex);
                 rows = null;
                 return false;
             }
@@ -792,7 +792,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return Internal_BAC.Resources.warning_generateObjectsColl;
             }
         }
@@ -979,7 +979,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 // On a parse failure the outputs are set to -1 so the caller can drop the update.
                 id = -1;
                 value = -1.0;
@@ -1005,7 +1005,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -1027,7 +1027,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -1046,7 +1046,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 lines = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return lines;
             }
         }
@@ -2367,7 +2367,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
                 return true;
             }
         }
@@ -2682,7 +2682,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

@@ -180,7 +180,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 error = ProjectErrorV4.PARSE_INT_PROTOCOL;
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
             return true;
@@ -236,7 +236,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 error = ProjectErrorV4.PARSE_EXT_PROTOCOL;
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
             return true;
@@ -385,7 +385,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -694,7 +694,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
         /// <summary>
@@ -710,7 +710,7 @@ namespace QuameTix.Projects
             }
             catch(Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_postXBLActions;
                 return false;
             }
@@ -744,7 +744,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("UpdateProjectParametersFromXBL", ex);
+                SessionLog.WriteError("UpdateProjectParametersFromXBL", ex);
                 return false;
             }
             return true;
@@ -990,7 +990,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
-                DrabeTix.WriteError(errorMessage, ex);
+                SessionLog.WriteError(errorMessage, ex);
                 rows = null;
                 return false;
             }
@@ -1029,7 +1029,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorDataGrid, ex);
+                SessionLog.WriteError(Properties.Resources.message_errorDataGrid, ex);
                 MetroMessageBox.Show(Application.OpenForms[0],
                                     Properties.Resources.message_errorDataGrid + ex.Message,
                                     "",
@@ -1465,7 +1465,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("CheckObjects", ex);
+                SessionLog.WriteError("CheckObjects", ex);
                 return Internal_BAC.Resources.warning_generateObjectsColl;
             }
         }
@@ -1518,7 +1518,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": " , e);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": " , e);
                 id = -1;
                 value = -1;
             }
@@ -1541,7 +1541,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError($"Unable to CreateUpdateValueLine: {ex.Message}", 0);
+                SessionLog.WriteError($"Unable to CreateUpdateValueLine: {ex.Message}", 0);
                 return "";
             }
         }
@@ -1559,7 +1559,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError($"Unable to CreateAskValueLine: {ex.Message}", 0);
+                SessionLog.WriteError($"Unable to CreateAskValueLine: {ex.Message}", 0);
                 return "";
             }
         }
@@ -1581,7 +1581,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 string[] messages = new string[2] { "", "" };
-                DrabeTix.WriteError($"Unable to CreateAskValueLine: {ex.Message}", 0);
+                SessionLog.WriteError($"Unable to CreateAskValueLine: {ex.Message}", 0);
                 return messages;
             }
         }
@@ -1621,7 +1621,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", ex);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", ex);
                 return false;
             }
             return true;
@@ -1912,7 +1912,7 @@ namespace QuameTix.Projects
             // The summary is built from the current enabled lists, so a failure is only logged.
             if (!PreXBLActions(out messageCheck))
             {
-                DrabeTix.WriteError(messageCheck, 0);
+                SessionLog.WriteError(messageCheck, 0);
             }
                 
             using (frmExtraSummary frmSummary = new frmExtraSummary(this))
@@ -2332,7 +2332,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("IncludeTableBorder", ex);
+                SessionLog.WriteError("IncludeTableBorder", ex);
                 return false;
             }
         }

@@ -194,7 +194,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 error = ProjectErrorV4.PARSE_INT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse int protocol", ex);
+                SessionLog.WriteError("Error on parse int protocol", ex);
                 return false;
             }
             return true;
@@ -364,7 +364,7 @@ namespace QuameTix.Projects
             catch (Exception ex2)
             {
                 error = ProjectErrorV4.PARSE_EXT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse int protocol", ex2);
+                SessionLog.WriteError("Error on parse int protocol", ex2);
                 return false;
             }
             return true;
@@ -574,7 +574,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -880,7 +880,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -895,7 +895,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_postXBLActions;
                 return false;
             }
@@ -920,7 +920,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("UpdateProjectParametersFromXBL", ex);
+                SessionLog.WriteError("UpdateProjectParametersFromXBL", ex);
                 return false;
             }
             return true;
@@ -1149,7 +1149,7 @@ namespace QuameTix.Projects
             catch(Exception ex)
             {
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
-                DrabeTix.WriteError(errorMessage, ex);
+                SessionLog.WriteError(errorMessage, ex);
                 rows = null;
                 // The mutex is released on the error path before returning, and the success path
                 // releases it again. Every exit releases it once.
@@ -1192,7 +1192,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorDataGrid, ex);
+                SessionLog.WriteError(Properties.Resources.message_errorDataGrid, ex);
                 MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_errorDataGrid + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 dataGridView_MBM.Clear();
             }
@@ -1635,7 +1635,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("CheckObjects", ex);
+                SessionLog.WriteError("CheckObjects", ex);
                 return Internal_BAC.Resources.warning_generateObjectsColl;
             }
         }
@@ -1696,7 +1696,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 // On a parse failure, id and value are set to -1, which lets the caller ignore the
                 // line.
                 id = -1;
@@ -1723,7 +1723,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -1746,7 +1746,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -1766,7 +1766,7 @@ namespace QuameTix.Projects
             {
                 string[] returnString;
                 returnString = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return returnString;
             }
         }
@@ -1804,7 +1804,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", ex);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", ex);
                 return false;
             }
             return true;
@@ -2175,7 +2175,7 @@ namespace QuameTix.Projects
             string messageError;
             if (!PreXBLActions(out messageError))
             {
-                DrabeTix.WriteError(messageError);
+                SessionLog.WriteError(messageError);
             }
 
             using (frmExtraSummary form = new frmExtraSummary(this))
@@ -2671,7 +2671,7 @@ namespace QuameTix.Projects
             // enabled objects and nodes. A failure is only logged.
             if (!PreXBLActions(out messageError))
             {
-                DrabeTix.WriteError(messageError);
+                SessionLog.WriteError(messageError);
             }
 
             using (frmPollRecords form = new frmPollRecords(this.mExternal))
@@ -2954,7 +2954,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
                 return true;
             }
         }
@@ -2989,7 +2989,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("IncludeTableBorder",ex);
+                SessionLog.WriteError("IncludeTableBorder",ex);
                 return false;
             }
         }

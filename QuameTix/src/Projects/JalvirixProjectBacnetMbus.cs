@@ -154,7 +154,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 error = ProjectErrorV4.PARSE_INT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse int protocol", e);
+                SessionLog.WriteError("Error on parse int protocol", e);
                 return false;
             }
             return true;
@@ -224,7 +224,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 error = ProjectErrorV4.PARSE_EXT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse ext protocol", e);
+                SessionLog.WriteError("Error on parse ext protocol", e);
                 return false;
             }
             return true;
@@ -446,7 +446,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -916,7 +916,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -933,7 +933,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_postXBLActions;
                 return false;
             }
@@ -964,7 +964,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("UpdateProjectParametersFromXBL", e);
+                SessionLog.WriteError("UpdateProjectParametersFromXBL", e);
                 return false;
             }
             return true;
@@ -1198,7 +1198,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
-                DrabeTix.WriteError(errorMessage, e);
+                SessionLog.WriteError(errorMessage, e);
                 rows = null;
                 return false;
             }
@@ -1253,7 +1253,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorDataGrid, e);
+                SessionLog.WriteError(Properties.Resources.message_errorDataGrid, e);
                 MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_errorDataGrid + e.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 rows.Clear();
             }
@@ -1821,7 +1821,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", e);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", e);
                 id = -1;
                 value = -1;
             }
@@ -1844,7 +1844,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
                 return "";
             }
         }
@@ -1866,7 +1866,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return "";
             }
         }
@@ -1880,7 +1880,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 string[] lines = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return lines;
             }
         }
@@ -2075,7 +2075,7 @@ namespace QuameTix.Projects
 
             if (!PreXBLActions(out messageError)) // Read current configuration from the dialog
             {
-                DrabeTix.WriteError(messageError);
+                SessionLog.WriteError(messageError);
             }
 
             using (frmExtraSummary frm = new frmExtraSummary(this))
@@ -2641,7 +2641,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", e);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", e);
                 return false;
             }
             return true;
@@ -2777,7 +2777,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message);
                 return true;
             }
         }
@@ -2800,7 +2800,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

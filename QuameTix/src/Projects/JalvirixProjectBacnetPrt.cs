@@ -229,7 +229,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -389,7 +389,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -406,7 +406,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_postXBLActions;
                 return false;
             }
@@ -518,7 +518,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 errorMessage = Resources.message_errorDataGrid + ex.Message;
-                DrabeTix.WriteError(errorMessage, ex);
+                SessionLog.WriteError(errorMessage, ex);
                 rows = null;
                 return false;
             }
@@ -556,7 +556,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Resources.message_errorDataGrid, ex);
+                SessionLog.WriteError(Resources.message_errorDataGrid, ex);
                 MetroMessageBox.Show(Application.OpenForms[0],
                    Resources.message_errorDataGrid + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 objectListRows.Clear();
@@ -939,7 +939,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
             return true;
@@ -1349,7 +1349,7 @@ namespace QuameTix.Projects
             // lists hold.
             if (!PreXBLActions(out errorMessage))
             {
-                DrabeTix.WriteError(errorMessage);
+                SessionLog.WriteError(errorMessage);
             }
             using (var form = new frmExtraSummary(this))
             {
@@ -1364,7 +1364,7 @@ namespace QuameTix.Projects
             // the error is logged and generation still goes on.
             if (!PreXBLActions(out string errorMessage))
             {
-                DrabeTix.WriteError(errorMessage);
+                SessionLog.WriteError(errorMessage);
             }
             List<string> names = new List<string>();
             List<string> descriptions = new List<string>();
@@ -1406,7 +1406,7 @@ namespace QuameTix.Projects
         {
             if (!PreXBLActions(out string errorMessage))
             {
-                DrabeTix.WriteError(errorMessage);
+                SessionLog.WriteError(errorMessage);
             }
             List<string> names = new List<string>();
             foreach (PrtObject obj in mExternal.EnabledPRTObjects)
@@ -1432,7 +1432,7 @@ namespace QuameTix.Projects
         {
             if (!PreXBLActions(out string errorMessage))
             {
-                DrabeTix.WriteError(errorMessage);
+                SessionLog.WriteError(errorMessage);
             }
             List<string> names = new List<string>();
             List<string> descriptions = new List<string>();
@@ -1461,7 +1461,7 @@ namespace QuameTix.Projects
         {
             if (!PreXBLActions(out string errorMessage))
             {
-                DrabeTix.WriteError(errorMessage);
+                SessionLog.WriteError(errorMessage);
             }
             mExternal.GenerateProfinetGSDFile();
         }
@@ -1470,7 +1470,7 @@ namespace QuameTix.Projects
         {
             if (!PreXBLActions(out string errorMessage))
             {
-                DrabeTix.WriteError(errorMessage);
+                SessionLog.WriteError(errorMessage);
             }
             mExternal.GenerateProfinetL5XFile();
         }
@@ -1622,7 +1622,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return Internal_BAC.Resources.warning_generateObjectsColl;
             }
             return "0";
@@ -1655,7 +1655,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 // -1 in id and value tells the caller the line could not be parsed.
                 id = -1;
                 value = -1;
@@ -1680,7 +1680,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
                 return "";
             }
         }
@@ -1702,7 +1702,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return "";
             }
         }
@@ -1718,7 +1718,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 String[] returnedString = { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return returnedString;
             }
         }
@@ -1751,7 +1751,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 if (firstError == -1)
                 {
                     MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdate, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -1817,7 +1817,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
             return true;

@@ -145,7 +145,7 @@ namespace QuameTix.Projects
                     }
                     else
                     {
-                        DrabeTix.WriteError("mbmObejct is null");
+                        SessionLog.WriteError("mbmObejct is null");
                         return false;
                     }
                 }
@@ -217,7 +217,7 @@ namespace QuameTix.Projects
                     {
                         // Every enabled I4B object must match a normal or an error Modbus object;
                         // if one has no match, the whole preparation fails.
-                        DrabeTix.WriteError("mbmObject is null");
+                        SessionLog.WriteError("mbmObject is null");
                         return false;
                     }
                 }
@@ -234,7 +234,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -371,7 +371,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
 
@@ -386,7 +386,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }
@@ -538,7 +538,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 return false;
@@ -1044,7 +1044,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", e);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", e);
                 // On a parse error, -1 is returned for both id and value so the caller can spot
                 // the failed line.
                 id = -1;
@@ -1072,7 +1072,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
                 return "";
             }
         }
@@ -1094,7 +1094,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return "";
             }
         }
@@ -1112,7 +1112,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 updateValueLines = new string[2] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return updateValueLines;
             }
         }
@@ -1154,7 +1154,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", e);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", e);
                 return false;
             }
             return true;
@@ -1633,7 +1633,7 @@ namespace QuameTix.Projects
             // only logged, and the form still opens.
             if (!PreXBLActions(out errorMessage))
             {
-                DrabeTix.WriteError(errorMessage);
+                SessionLog.WriteError(errorMessage);
             }
             using (frmPollRecords frmPollRecords = new frmPollRecords(mExternal))
             {
@@ -1796,7 +1796,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("IncludeTableBorder", e);
+                SessionLog.WriteError("IncludeTableBorder", e);
                 return false;
             }
         }
@@ -1810,7 +1810,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return tempDataRow;
             }
         }
@@ -1824,7 +1824,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return tempDataRow;
             }
         }
@@ -1919,7 +1919,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message);
                 return true;
             }
         }

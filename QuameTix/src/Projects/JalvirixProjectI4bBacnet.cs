@@ -166,7 +166,7 @@ namespace QuameTix.Projects
                         varBac.ExternalID = i;
                     else
                     {
-                        DrabeTix.WriteError("bacclientObject is null");
+                        SessionLog.WriteError("bacclientObject is null");
                         return false;
                     }
                 }
@@ -230,7 +230,7 @@ namespace QuameTix.Projects
                     }
                     else
                     {
-                        DrabeTix.WriteError("bacclientObject is null");
+                        SessionLog.WriteError("bacclientObject is null");
 
                         return false;
                     }
@@ -244,7 +244,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -398,7 +398,7 @@ namespace QuameTix.Projects
             {
                 // A failure is only logged. PreXBLActions goes on and can still return true with
                 // partial conversion tables.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -435,7 +435,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
 
@@ -587,7 +587,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
@@ -1124,7 +1124,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError($"ParseChangeOfValue {line}: ", ex);
+                SessionLog.WriteError($"ParseChangeOfValue {line}: ", ex);
                 id = -1;
                 value = -1;
             }
@@ -1157,7 +1157,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1184,7 +1184,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1205,7 +1205,7 @@ namespace QuameTix.Projects
                     "",
                     ""
                 };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return askValueLines;
             }
         }
@@ -1257,7 +1257,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", ex);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", ex);
                 return false;
             }
 
@@ -1910,7 +1910,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -2013,7 +2013,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message);
                 return true;
             }
         }

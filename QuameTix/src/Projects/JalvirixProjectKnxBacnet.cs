@@ -113,7 +113,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 error = ProjectErrorV4.PARSE_INT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse int protocol", e);
+                SessionLog.WriteError("Error on parse int protocol", e);
                 return false;
             }
         }
@@ -189,7 +189,7 @@ namespace QuameTix.Projects
                     }
                     else
                     {
-                        DrabeTix.WriteError("bacclientObject is null", 0);
+                        SessionLog.WriteError("bacclientObject is null", 0);
                         return false;
                     }
 
@@ -208,7 +208,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -232,7 +232,7 @@ namespace QuameTix.Projects
             }
             catch (System.Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
 
 
@@ -252,7 +252,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_postXBLActions;
                 return false;
             }
@@ -280,7 +280,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
 
@@ -478,7 +478,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 return false;
@@ -1035,7 +1035,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", e);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", e);
                 // -1 in both id and value marks a line that could not be parsed.
                 id = -1;
                 value = -1;
@@ -1064,7 +1064,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
 
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -1090,7 +1090,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
 
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -1111,7 +1111,7 @@ namespace QuameTix.Projects
 
                 // On failure both slots are empty strings, so the array always has two entries.
                 string[] linesZero = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return linesZero;
             }
         }
@@ -1152,7 +1152,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", e);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", e);
                 return false;
             }
 
@@ -1806,7 +1806,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

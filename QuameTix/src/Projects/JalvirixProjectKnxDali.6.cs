@@ -462,7 +462,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
 
@@ -557,7 +557,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", e);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", e);
                 return false;
             }
 

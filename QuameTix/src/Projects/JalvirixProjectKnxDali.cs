@@ -384,7 +384,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 // id and value become -1 on any parse failure, so callers can skip the line.
                 id = -1;
                 value = -1;
@@ -408,7 +408,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
                 // An empty line means the value could not be built.
                 return "";
             }
@@ -432,7 +432,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -451,7 +451,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 string[] lines = new string[2] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return lines;
             }
         }
@@ -634,7 +634,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return true;
             }
         }
@@ -706,7 +706,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message);
                 return true;
             }
         }

@@ -98,7 +98,7 @@ namespace QuameTix.Projects
             catch(Exception e)
             {
                 error = ProjectErrorV4.PARSE_INT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse int protocol", e);
+                SessionLog.WriteError("Error on parse int protocol", e);
                 return false;
             }
         }
@@ -253,7 +253,7 @@ namespace QuameTix.Projects
             } catch (Exception e)
             {
                 error = ProjectErrorV4.PARSE_EXT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse exttttttttttttt protocol", e);
+                SessionLog.WriteError("Error on parse exttttttttttttt protocol", e);
                 return false;
             }
             return true;
@@ -422,7 +422,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -440,7 +440,7 @@ namespace QuameTix.Projects
                 mExternal.CreateConversionsTable(mFilters, mOperations, ActiveConversions);
             }catch(Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -455,7 +455,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_postXBLActions;
                 return false;
             }
@@ -640,7 +640,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
@@ -1110,7 +1110,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 id = -1;
                 value = -1;
             }
@@ -1135,7 +1135,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1157,7 +1157,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1174,7 +1174,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 string[] values = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return values;
             }
         }
@@ -1217,7 +1217,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", ex);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", ex);
                 return false;
             }
             return true;
@@ -1702,7 +1702,7 @@ namespace QuameTix.Projects
                 // reads. A failure is only logged.
                 if (!PreXBLActions(out messageResult))
                 {
-                    DrabeTix.WriteError(messageResult);
+                    SessionLog.WriteError(messageResult);
                 }
                 using (frmPollRecords form = new frmPollRecords(mExternal))
                 {
@@ -1902,7 +1902,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message);
                 return true; //cancel check if fail
             }
         }
@@ -1925,7 +1925,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

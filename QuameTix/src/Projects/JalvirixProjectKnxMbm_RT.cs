@@ -134,7 +134,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 error = ProjectErrorV4.PARSE_INT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse int protocol", ex);
+                SessionLog.WriteError("Error on parse int protocol", ex);
                 return false;
             }
         }
@@ -308,7 +308,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 error = ProjectErrorV4.PARSE_EXT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse exttttttttttttt protocol", ex);
+                SessionLog.WriteError("Error on parse exttttttttttttt protocol", ex);
                 return false;
             }
             return true;
@@ -467,7 +467,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -490,7 +490,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -507,7 +507,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_postXBLActions;
                 return false;
             }
@@ -714,7 +714,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 return false;
@@ -1206,7 +1206,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 id = -1;
                 value = -1;
             }
@@ -1234,7 +1234,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1257,7 +1257,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1273,7 +1273,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return new string[2] { "", "" };
             }
         }
@@ -1317,7 +1317,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", ex);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", ex);
                 return false;
             }
 
@@ -1891,7 +1891,7 @@ namespace QuameTix.Projects
 
             if (!PreXBLActions(out errorMessage))
             {
-                DrabeTix.WriteError(errorMessage);
+                SessionLog.WriteError(errorMessage);
             }
 
             using (Protocols.MB.External.frmPollRecords poll = new Protocols.MB.External.frmPollRecords(mExternal))
@@ -2087,7 +2087,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
                 return true;
             }
         }
@@ -2108,7 +2108,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

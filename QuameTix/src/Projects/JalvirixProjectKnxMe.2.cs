@@ -60,7 +60,7 @@ namespace QuameTix.Projects
             }
             catch (Exception exc)
             {
-                DrabeTix.WriteError(exc);
+                SessionLog.WriteError(exc);
                 errorMessage = Properties.Resources.message_errorDataGrid + exc.Message;
                 rows = null;
                 UpdateSignalsMutex.ReleaseMutex();
@@ -487,7 +487,7 @@ namespace QuameTix.Projects
             }
             catch (Exception exc)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", exc);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", exc);
                 id = -1;
                 value = -1;
             }
@@ -515,7 +515,7 @@ namespace QuameTix.Projects
             }
             catch (Exception exc)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + exc.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + exc.Message);
                 return "";
             }
         }
@@ -539,7 +539,7 @@ namespace QuameTix.Projects
             }
             catch (Exception exc)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + exc.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + exc.Message);
                 return "";
             }
         }
@@ -559,7 +559,7 @@ namespace QuameTix.Projects
             catch (Exception exc)
             {
                 string[] lines = { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + exc.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + exc.Message);
                 return lines;
             }
         }
@@ -593,7 +593,7 @@ namespace QuameTix.Projects
             }
             catch (Exception exc)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", exc);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", exc);
                 return false;
             }
 

@@ -528,7 +528,7 @@ namespace QuameTix.Projects
             {
                 // Any failure, such as an index out of range, is logged and treated as "no border"
                 // instead of being thrown to the grid.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
             return false;
         }

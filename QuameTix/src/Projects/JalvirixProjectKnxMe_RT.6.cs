@@ -158,7 +158,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 // The error goes to the log and the caller sees false, the same as no border.
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

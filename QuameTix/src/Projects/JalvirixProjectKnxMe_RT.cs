@@ -630,7 +630,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -656,7 +656,7 @@ namespace QuameTix.Projects
             {
                 // Errors are logged here and passed on, so PreXBLActions stops and reports
                 // the failure.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 throw;
             }
         }

@@ -554,7 +554,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -581,7 +581,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return;
             }
         }
@@ -837,7 +837,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 UpdateSignalsMutex.ReleaseMutex();
@@ -1219,7 +1219,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error Parsing console COV. Error: " + e.Message);
+                SessionLog.WriteError("Error Parsing console COV. Error: " + e.Message);
                 id = -1;
                 value = -1;
             }
@@ -1251,7 +1251,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
                 return ""; // Empty line
             }
         }
@@ -1280,7 +1280,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return ""; // Empty string
             }
         }
@@ -1297,7 +1297,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 var auxArray = new[] {"", ""};
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return auxArray; // Empty string
             }
         }
@@ -1331,7 +1331,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", e);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", e);
                 return false;
             }
             return true;
@@ -3346,7 +3346,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

@@ -353,7 +353,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 id = -1;
                 value = -1;
             }
@@ -377,7 +377,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -398,7 +398,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -413,7 +413,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 var tempReturnValue = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return tempReturnValue;
             }
         }
@@ -437,7 +437,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", ex);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", ex);
                 return false;
             }
             return true;

@@ -509,7 +509,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 // Any exception leaves the Enabled lists partly built. The caller gets false and a
                 // generic message, and the detail is written only to the log.
                 messageError = Properties.Resources.error_preXBLActions;
@@ -533,7 +533,7 @@ namespace QuameTix.Projects
             {
                 // Errors are only logged. PreXBLActions continues linking with whatever
                 // conversions were built.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -823,7 +823,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 UpdateSignalsMutex.ReleaseMutex();

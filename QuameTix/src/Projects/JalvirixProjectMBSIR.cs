@@ -342,7 +342,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = QuameTix.Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
@@ -681,7 +681,7 @@ namespace QuameTix.Projects
             }
             catch (Exception exc)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", exc);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", exc);
                 // On any parse failure, id and value are set to -1 so the caller can tell that
                 // nothing was matched.
                 id = -1;
@@ -708,7 +708,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
                 return "";
             }
 
@@ -734,7 +734,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return "";
             }
 
@@ -750,7 +750,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 string[] commands = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return commands;
             }
         }
@@ -1352,7 +1352,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

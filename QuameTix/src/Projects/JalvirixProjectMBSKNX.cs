@@ -87,7 +87,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 error = ProjectErrorV4.PARSE_INT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse int protocol", e);
+                SessionLog.WriteError("Error on parse int protocol", e);
                 return false;
             }
 
@@ -109,7 +109,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 error = ProjectErrorV4.PARSE_EXT_PROTOCOL;
-                DrabeTix.WriteError("Error on parse ext protocol", e);
+                SessionLog.WriteError("Error on parse ext protocol", e);
                 return false;
             }
 
@@ -176,7 +176,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -194,7 +194,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
 
@@ -889,7 +889,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", e);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", e);
                 // On a parse failure, id and value are both set to -1.
                 id = -1;
                 value = -1;
@@ -917,7 +917,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 // On failure an empty line is returned and nothing is thrown.
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
                 return "";
             }
 
@@ -942,7 +942,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -963,7 +963,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 string[] valueLines = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return valueLines;
             }
         }
@@ -995,7 +995,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error PopulateProjectFromDataGridView", e);
+                SessionLog.WriteError("Error PopulateProjectFromDataGridView", e);
                 return false;
             }
             UpdateSignalsGridView("", new EventArgs());
@@ -1146,7 +1146,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 if (errorIndex == -1)
                 {
                     // OpenForms[0] is used as the owner, so at least one form must be open.

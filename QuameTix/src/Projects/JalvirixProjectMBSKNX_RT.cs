@@ -124,7 +124,7 @@ namespace QuameTix.Projects
 			catch (Exception e)
 			{
 				error = ProjectErrorV4.PARSE_INT_PROTOCOL;
-				DrabeTix.WriteError("Error on parse int protocol", e);
+				SessionLog.WriteError("Error on parse int protocol", e);
 				return false;
 			}
 			return true;
@@ -147,7 +147,7 @@ namespace QuameTix.Projects
 			catch (Exception e)
 			{
 				error = ProjectErrorV4.PARSE_EXT_PROTOCOL;
-				DrabeTix.WriteError("Error on parse ext protocol", e);
+				SessionLog.WriteError("Error on parse ext protocol", e);
 				return false;
 			}
 			return true;
@@ -216,7 +216,7 @@ namespace QuameTix.Projects
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 				messageError = Properties.Resources.error_preXBLActions;
 				return false;
 			}
@@ -234,7 +234,7 @@ namespace QuameTix.Projects
 			}
 			catch (Exception e)
 			{
-				DrabeTix.WriteError(e);
+				SessionLog.WriteError(e);
 			}
 		}
 
@@ -865,7 +865,7 @@ namespace QuameTix.Projects
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+				SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
 				id = -1;
 				value = -1.0;
 			}
@@ -882,7 +882,7 @@ namespace QuameTix.Projects
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
+				SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
 				return "";
 			}
 		}
@@ -895,7 +895,7 @@ namespace QuameTix.Projects
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+				SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
 				return "";
 			}
 		}
@@ -913,7 +913,7 @@ namespace QuameTix.Projects
 			catch (Exception ex)
 			{
 				string[] result = new string[2] { "", "" };
-				DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+				SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
 				return result;
 			}
 		}
@@ -953,7 +953,7 @@ namespace QuameTix.Projects
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError("Error PopulateProjectFromDataGridView", ex);
+				SessionLog.WriteError("Error PopulateProjectFromDataGridView", ex);
 				mInternal.MbsObjects = mbsRestore;
 				mExternal.KnxObjects = knxRestore;
 				return false;
@@ -1082,7 +1082,7 @@ namespace QuameTix.Projects
 			}
 			catch (Exception e)
 			{
-				DrabeTix.WriteError(e);
+				SessionLog.WriteError(e);
 				if (num == -1)
 				{
 					// num is -1 until a checked row is processed. After that it is shown to

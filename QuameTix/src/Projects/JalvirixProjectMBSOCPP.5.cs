@@ -972,7 +972,7 @@ namespace QuameTix.Projects
             {
                 // Any failure, such as an out-of-range lastIndex, is logged and treated as "no
                 // border", so drawing the grid never throws from here.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -1048,7 +1048,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 // Only the message is logged, not the full exception.
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message);
                 // When the version cannot be read, the device is treated as compatible, so an
                 // unreadable version never blocks the connection.
                 return true;

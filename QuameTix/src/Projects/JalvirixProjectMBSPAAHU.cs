@@ -913,7 +913,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error Parsing console COV. Error: " + e.Message, 0);
+                SessionLog.WriteError("Error Parsing console COV. Error: " + e.Message, 0);
                 id = -1;
                 value = -1;
             }
@@ -940,7 +940,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -962,7 +962,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -980,7 +980,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 string[] lines = { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return lines;
             }
         }
@@ -1084,7 +1084,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Resources.error_preXBLActions;
                 return false;
             }

@@ -811,7 +811,7 @@ namespace QuameTix.Projects
 			}
 			catch (Exception exc)
 			{
-				DrabeTix.WriteError(exc);
+				SessionLog.WriteError(exc);
 				return false;
 			}
 		}

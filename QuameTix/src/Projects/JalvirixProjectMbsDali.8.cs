@@ -40,7 +40,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ReplaceObjectsFromExcel", e);
+                SessionLog.WriteError("ReplaceObjectsFromExcel", e);
                 // Any exception during extraction or restore aborts the whole import, and it is
                 // only logged.
                 return false;

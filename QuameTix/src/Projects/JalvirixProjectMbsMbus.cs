@@ -278,7 +278,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -321,7 +321,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
 
@@ -555,7 +555,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
@@ -1011,7 +1011,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", e);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", e);
                 id = -1;
                 value = -1;
             }
@@ -1038,7 +1038,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 // Errors are logged and return an empty line instead of throwing.
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message, (int)LogPriority.Normal);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message, (int)LogPriority.Normal);
                 return "";
             }
         }
@@ -1060,7 +1060,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, (int)LogPriority.Normal);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, (int)LogPriority.Normal);
                 return "";
             }
         }
@@ -1077,7 +1077,7 @@ namespace QuameTix.Projects
                 // Both slots are returned empty on failure, keeping the two-element shape callers
                 // expect.
                 string[] errorArray = { "", ""};
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, (int)LogPriority.Normal);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, (int)LogPriority.Normal);
                 return errorArray;
             }
         }
@@ -1127,7 +1127,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", e);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", e);
                 return false;
             }
 
@@ -1832,7 +1832,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message, (int)LogPriority.Normal);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message, (int)LogPriority.Normal);
                 return true;
             }
         }
@@ -1853,7 +1853,7 @@ namespace QuameTix.Projects
             }
             catch(Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

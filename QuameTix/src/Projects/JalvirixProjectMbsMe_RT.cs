@@ -391,7 +391,7 @@ namespace QuameTix.Projects
             {
                 // On any exception the error is logged and the caller receives a generic resource
                 // message rather than the exception text.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = QuameTix.Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -420,7 +420,7 @@ namespace QuameTix.Projects
             {
                 // Errors here are only logged. PreXBLActions carries on with whatever conversions
                 // were added before the failure.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -630,7 +630,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = QuameTix.Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;

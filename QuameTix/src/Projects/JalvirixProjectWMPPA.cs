@@ -167,7 +167,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -211,7 +211,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
 
@@ -421,7 +421,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 return false;
@@ -756,7 +756,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", e);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", e);
                 // Parse failures are reported as id -1 and value -1 so the caller can ignore the
                 // line.
                 id = -1;
@@ -779,7 +779,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
                 return "";
             }
 
@@ -800,7 +800,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return "";
             }
         }
@@ -819,7 +819,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 string[] res = { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return res;
             }
         }
@@ -892,7 +892,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 if (i == -1)
                     MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_unableUpdate, "", MessageBoxButtons.OK, 
                                 MessageBoxIcon.Asterisk);
@@ -1475,7 +1475,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message) ;
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + e.Message) ;
                 return true;
             }
         }
@@ -1643,7 +1643,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

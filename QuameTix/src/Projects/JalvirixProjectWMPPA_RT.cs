@@ -188,7 +188,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
                 return "";
             }
         }

@@ -28,7 +28,7 @@ namespace QuameTix.Projects
     }
 
     /// <summary>
-    /// Level passed to DrabeTix.WriteError for a value line that could not be built (0, as the
+    /// Level passed to SessionLog.WriteError for a value line that could not be built (0, as the
     /// other project types pass it).
     /// </summary>
     internal enum LogPriority
@@ -37,7 +37,7 @@ namespace QuameTix.Projects
     }
 
     /// <summary>
-    /// Message kinds passed to DrabeTix.WriteError.
+    /// Message kinds passed to SessionLog.WriteError.
     /// </summary>
     internal static class LogError
     {

@@ -117,7 +117,7 @@ namespace QuameTix.Common_classes.Functionallity
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error initializing directory: " + directory, e);
+                SessionLog.WriteError("Error initializing directory: " + directory, e);
                 return false;
             }
         }
@@ -133,28 +133,28 @@ namespace QuameTix.Common_classes.Functionallity
             SetStatus(ApiStatus.UPDATING_FW_JSON);
             if (!InitializeFirmwareCatalogue() || Status == ApiStatus.NO_INTERNET_CONNECTION)
             {
-                DrabeTix.WriteError("Error initializing FW catalogue");
+                SessionLog.WriteError("Error initializing FW catalogue");
                 return false;
             }
 
             SetStatus(ApiStatus.GETTING_FIRMWARE_INFO);
             if (!GetFirmwareInformation())
             {
-                DrabeTix.WriteError("Error downloading FW information");
+                SessionLog.WriteError("Error downloading FW information");
                 return false;
             }
 
             SetStatus(ApiStatus.DOWNLOADING_FW);
             if (!ManageFwDownloading())
             {
-                DrabeTix.WriteError("Error downloading FW files");
+                SessionLog.WriteError("Error downloading FW files");
                 return false;
             }
 
             SetStatus(ApiStatus.DOWNLOADING_IMAGES);
             if (!ManageImagesDownloading())
             {
-                DrabeTix.WriteError("Error downloading Application Images files");
+                SessionLog.WriteError("Error downloading Application Images files");
                 return false;
             }
 
@@ -219,7 +219,7 @@ namespace QuameTix.Common_classes.Functionallity
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error getting FW infor from API. ", e);
+                SessionLog.WriteError("Error getting FW infor from API. ", e);
                 return false;
             }
 
@@ -291,7 +291,7 @@ namespace QuameTix.Common_classes.Functionallity
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error downloading fw from url. ", e);
+                SessionLog.WriteError("Error downloading fw from url. ", e);
                 webClientFileDownload.Dispose();
                 semaphoreDownload.Release();
                 return false;
@@ -338,7 +338,7 @@ namespace QuameTix.Common_classes.Functionallity
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error downloading image from url. ", e);
+                SessionLog.WriteError("Error downloading image from url. ", e);
                 webClientFileDownload.Dispose();
                 semaphoreDownload.Release();
                 return false;
@@ -355,14 +355,14 @@ namespace QuameTix.Common_classes.Functionallity
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error in method OnDownloadComplete()", ex);
+                SessionLog.WriteError("Error in method OnDownloadComplete()", ex);
             }
         }
 
         private void SetStatus(ApiStatus status)
         {
             Status = status;
-            DrabeTix.WriteMessage("  <" + status.ToString() + "> API Manager process", ActionKinds.Update, ActionTypes.Application);
+            SessionLog.WriteMessage("  <" + status.ToString() + "> API Manager process", ActionKinds.Update, ActionTypes.Application);
         }
 
         public bool InitializeFirmwareCatalogue(bool connectionMandatory = false)
@@ -373,7 +373,7 @@ namespace QuameTix.Common_classes.Functionallity
                 if (result == false)
                 {
                     SetStatus(ApiStatus.NO_INTERNET_CONNECTION);
-                    DrabeTix.WriteError("Unable to UpdateFirmwareCatalogue");
+                    SessionLog.WriteError("Unable to UpdateFirmwareCatalogue");
                     if (connectionMandatory)
                     {
                         Firmwares = new List<Firmware>();
@@ -385,7 +385,7 @@ namespace QuameTix.Common_classes.Functionallity
                 result = LoadFirmwareCatalogue(out fmwList);
                 if (result == false)
                 {
-                    DrabeTix.WriteError("Unable to LoadFirmwareCatalogue");
+                    SessionLog.WriteError("Unable to LoadFirmwareCatalogue");
                     SetStatus(ApiStatus.BBDD_NOT_CREATED);
                     this.Firmwares = fmwList;
                     return false;
@@ -394,7 +394,7 @@ namespace QuameTix.Common_classes.Functionallity
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error InitializeFirmwareCatalogue() ", e);
+                SessionLog.WriteError("Error InitializeFirmwareCatalogue() ", e);
             }
 
             return true;
@@ -417,19 +417,19 @@ namespace QuameTix.Common_classes.Functionallity
                     }
                     catch (Exception e)
                     {
-                        DrabeTix.WriteError("Unable to write firmwares file: ", e);
+                        SessionLog.WriteError("Unable to write firmwares file: ", e);
                         return false;
                     }
                 }
                 else
                 {
-                    DrabeTix.WriteError("Unable to get api response URL_FIRMWARE");
+                    SessionLog.WriteError("Unable to get api response URL_FIRMWARE");
                     return false;
                 }            
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error UpdateFirmwareCatalogue() ", e);
+                SessionLog.WriteError("Error UpdateFirmwareCatalogue() ", e);
             }
             return false;
         }
@@ -449,19 +449,19 @@ namespace QuameTix.Common_classes.Functionallity
                     }
                     catch (Exception e)
                     {
-                        DrabeTix.WriteError("Unable to write firmwares file: ", e);
+                        SessionLog.WriteError("Unable to write firmwares file: ", e);
                         return false;
                     }
                 }
                 else
                 {
-                    DrabeTix.WriteError("Unable to get api response URL_FIRMWARE");
+                    SessionLog.WriteError("Unable to get api response URL_FIRMWARE");
                     return false;
                 }
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error UpdateFirmware() path = " + path + "; id =" + id + " ;", e);
+                SessionLog.WriteError("Error UpdateFirmware() path = " + path + "; id =" + id + " ;", e);
             }
 
             return false;
@@ -480,7 +480,7 @@ namespace QuameTix.Common_classes.Functionallity
                     responseString = File.ReadAllText(firmwaresModelFile);
                     if (!TryParseFirmwareJsonString(responseString, out result, out responseString))
                     {
-                        DrabeTix.WriteError(responseString);
+                        SessionLog.WriteError(responseString);
                         return false;
                     }
                 }
@@ -491,7 +491,7 @@ namespace QuameTix.Common_classes.Functionallity
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error LoadFirmwareCatalogue() ", e);
+                SessionLog.WriteError("Error LoadFirmwareCatalogue() ", e);
             }
 
             return true;
@@ -510,7 +510,7 @@ namespace QuameTix.Common_classes.Functionallity
                     responseString = File.ReadAllText(fmwApi.GetLocalJsonFile(pathFw));
                     if (!TryParseFirmwareJsonString(responseString, out result, out responseString))
                     {
-                        DrabeTix.WriteError(responseString);
+                        SessionLog.WriteError(responseString);
                         return false;
                     }
                 }
@@ -521,7 +521,7 @@ namespace QuameTix.Common_classes.Functionallity
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error LoadFirmware() ", e);
+                SessionLog.WriteError("Error LoadFirmware() ", e);
             }
 
             return true;
@@ -609,7 +609,7 @@ namespace QuameTix.Common_classes.Functionallity
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error GetImageFileFromAppId() ", e);
+                SessionLog.WriteError("Error GetImageFileFromAppId() ", e);
             }
 
             return true;
@@ -655,7 +655,7 @@ namespace QuameTix.Common_classes.Functionallity
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error GetImageFileFromAppId() ", e);
+                SessionLog.WriteError("Error GetImageFileFromAppId() ", e);
             }
 
             return true;
@@ -704,20 +704,20 @@ namespace QuameTix.Common_classes.Functionallity
                     {
                         webClientFileDownload.Dispose();
                         semaphoreDownload.Release();
-                        DrabeTix.WriteError("Unable to download the firmware from URL", e);
+                        SessionLog.WriteError("Unable to download the firmware from URL", e);
                         return false;
                     }             
                 }
                 else
                 {
-                    DrabeTix.WriteError("Unable to get api response URL_FIRMWARE");
+                    SessionLog.WriteError("Unable to get api response URL_FIRMWARE");
                     return false;
                 }
 
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error DownloadFirmwareFromBackOffice() ", e);
+                SessionLog.WriteError("Error DownloadFirmwareFromBackOffice() ", e);
             }
 
             return true;
@@ -750,7 +750,7 @@ namespace QuameTix.Common_classes.Functionallity
                     }
                     if (result.Items == null)
                     {
-                        DrabeTix.WriteError("Unable to download the image from URL: " + url);
+                        SessionLog.WriteError("Unable to download the image from URL: " + url);
                         return false;
                     }
                     tempList = result.GetFirmwaresList();
@@ -785,20 +785,20 @@ namespace QuameTix.Common_classes.Functionallity
                     {
                         webClientHighPriority.Dispose();
                         highPrioritySempahore.Release();
-                        DrabeTix.WriteError("Unable to download the image from URL", e);
+                        SessionLog.WriteError("Unable to download the image from URL", e);
                         return false;
                     }                
                 }
                 else
                 {
-                    DrabeTix.WriteError("Unable to get api response URL_FIRMWARE");
+                    SessionLog.WriteError("Unable to get api response URL_FIRMWARE");
                     return false;
                 }
 
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error DownloadImageFromBackOffice() ", e);
+                SessionLog.WriteError("Error DownloadImageFromBackOffice() ", e);
             }
 
             return true;
@@ -830,7 +830,7 @@ namespace QuameTix.Common_classes.Functionallity
                     }
                     if(result.Items == null)
                     {
-                        DrabeTix.WriteError("Unable to download the image from URL: " + url);
+                        SessionLog.WriteError("Unable to download the image from URL: " + url);
                         return false;
                     }
                     tempList = result.GetFirmwaresList();
@@ -859,20 +859,20 @@ namespace QuameTix.Common_classes.Functionallity
                     {
                         webClientHighPriority.Dispose();
                         highPrioritySempahore.Release();
-                        DrabeTix.WriteError("Unable to download the image from URL", e);
+                        SessionLog.WriteError("Unable to download the image from URL", e);
                         return false;
                     }
                 }
                 else
                 {
-                    DrabeTix.WriteError("Unable to get api response URL_FIRMWARE");
+                    SessionLog.WriteError("Unable to get api response URL_FIRMWARE");
                     return false;
                 }
 
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error DownloadImageFromBackOffice() ", e);
+                SessionLog.WriteError("Error DownloadImageFromBackOffice() ", e);
             }
 
             return true;

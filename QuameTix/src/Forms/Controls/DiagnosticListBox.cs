@@ -569,7 +569,7 @@ namespace QuameTix.Forms.Controls
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError(ex);
+                    SessionLog.WriteError(ex);
                 }
 
             }
@@ -611,8 +611,8 @@ namespace QuameTix.Forms.Controls
                         // On timeout the filter is switched off, the menu is unchecked and the
                         // user is warned. This needs at least one open form to act as the message
                         // box owner.
-                        DrabeTix.WriteError($"Match timed out! Pattern: {ex.Pattern}\tInput: {ex.Input}");
-                        DrabeTix.WriteError(ex);
+                        SessionLog.WriteError($"Match timed out! Pattern: {ex.Pattern}\tInput: {ex.Input}");
+                        SessionLog.WriteError(ex);
                         UnFilter();
                         tsm_enableFilter.Checked = false;
                         MetroMessageBox.Show(Application.OpenForms[0], Resources.message_filterDisabled, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -620,7 +620,7 @@ namespace QuameTix.Forms.Controls
                     }
                     catch (Exception ex)
                     {
-                        DrabeTix.WriteError(ex);
+                        SessionLog.WriteError(ex);
                         continue;
                     }
                 }
@@ -739,7 +739,7 @@ namespace QuameTix.Forms.Controls
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("CopyToClipBoard() error: ", ex);
+                SessionLog.WriteError("CopyToClipBoard() error: ", ex);
             }
         }
 
@@ -755,7 +755,7 @@ namespace QuameTix.Forms.Controls
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("CopySelectedToClipBoard() error: ", ex);
+                SessionLog.WriteError("CopySelectedToClipBoard() error: ", ex);
             }
         }
         /// <summary>

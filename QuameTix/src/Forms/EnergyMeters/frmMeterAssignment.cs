@@ -219,7 +219,7 @@ namespace QuameTix.Forms.EnergyMeters
 
         private void dgv_consAssign_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
-            DrabeTix.WriteError("Meter assignment table error: ", e.Exception);
+            SessionLog.WriteError("Meter assignment table error: ", e.Exception);
         }
 
         /// <summary>

@@ -336,7 +336,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -361,7 +361,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -382,7 +382,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_postXBLActions;
                 return false;
             }
@@ -421,7 +421,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
 
@@ -664,7 +664,7 @@ namespace QuameTix.Projects.Internal_BAC
             catch (Exception ex)
             {
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
-                DrabeTix.WriteError(errorMessage, ex);
+                SessionLog.WriteError(errorMessage, ex);
 
                 rows = null;
                 return false;
@@ -1009,7 +1009,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return Resources.warning_generateObjectsColl;
             }
             return "0";
@@ -1614,7 +1614,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ReplaceObjectsFromExcel", ex);
+                SessionLog.WriteError("ReplaceObjectsFromExcel", ex);
                 return false;
             }
 
@@ -1854,7 +1854,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to ParseChangeOfValue", ex);
+                SessionLog.WriteError("Unable to ParseChangeOfValue", ex);
                 id = -1;
                 value = -1;
             }
@@ -1883,7 +1883,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1909,7 +1909,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1925,7 +1925,7 @@ namespace QuameTix.Projects.Internal_BAC
                 // On failure both entries are empty strings, so callers always receive two
                 // entries.
                 string[] finalLines = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return finalLines;
             }
         }

@@ -331,7 +331,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -355,7 +355,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -371,7 +371,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_postXBLActions;
                 return false;
             }
@@ -396,7 +396,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -631,7 +631,7 @@ namespace QuameTix.Projects.Internal_BAC
             catch (Exception ex)
             {
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
-                DrabeTix.WriteError(errorMessage, ex);
+                SessionLog.WriteError(errorMessage, ex);
                 rows = null;
                 return false;
             }
@@ -892,7 +892,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception e2)
             {
-                DrabeTix.WriteError(e2);
+                SessionLog.WriteError(e2);
                 return Resources.warning_generateObjectsColl;
             }
         }
@@ -1125,7 +1125,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to ParseChangeOfValue", ex);
+                SessionLog.WriteError("Unable to ParseChangeOfValue", ex);
                 // On a parse failure, id and value are both set to -1.
                 id = -1;
                 value = -1;
@@ -1149,7 +1149,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message);
                 return "";
             }
         }
@@ -1169,7 +1169,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return "";
             }
         }
@@ -1183,7 +1183,7 @@ namespace QuameTix.Projects.Internal_BAC
             catch (Exception e)
             {
                 var lines = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message);
                 return lines;
             }
 
@@ -2017,7 +2017,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

@@ -326,7 +326,7 @@ namespace QuameTix.Projects.Internal_BAC
             catch (Exception e)
             {
                 errorMessage = (Resources.message_errorDataGrid + e.Message);
-                DrabeTix.WriteError(errorMessage, e);
+                SessionLog.WriteError(errorMessage, e);
                 rows = null;
                 UpdateSignalsMutex.ReleaseMutex();
                 return false;
@@ -613,7 +613,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception err)
             {
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", err);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", err);
                 id = -1;
                 value = -1;
             }
@@ -642,7 +642,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception err)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + err.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + err.Message);
                 return "";
             }
         }
@@ -665,7 +665,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception err)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + err.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + err.Message);
                 return "";
             }
         }
@@ -687,7 +687,7 @@ namespace QuameTix.Projects.Internal_BAC
             {
                 string[] askStrings = new string[2] {"", ""};
 
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + err.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + err.Message);
                 return askStrings;
             }
         }
@@ -1264,7 +1264,7 @@ namespace QuameTix.Projects.Internal_BAC
             }
             catch (Exception err)
             {
-                DrabeTix.WriteError(err);
+                SessionLog.WriteError(err);
                 return false;
             }
         }

@@ -322,7 +322,7 @@ namespace QuameTix.Projects.Internal_MBS
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
 
                 return false;
@@ -347,7 +347,7 @@ namespace QuameTix.Projects.Internal_MBS
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
 
 
@@ -626,7 +626,7 @@ namespace QuameTix.Projects.Internal_MBS
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
@@ -1029,7 +1029,7 @@ namespace QuameTix.Projects.Internal_MBS
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error Parsing console COV. Error: " + ex.Message);
+                SessionLog.WriteError("Error Parsing console COV. Error: " + ex.Message);
                 id = -1;
                 value = -1;
             }
@@ -1055,7 +1055,7 @@ namespace QuameTix.Projects.Internal_MBS
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -1073,7 +1073,7 @@ namespace QuameTix.Projects.Internal_MBS
             {
                 string[] result = (new string[] { "", "" });
 
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message);
                 return result;
             }
         }
@@ -1111,7 +1111,7 @@ namespace QuameTix.Projects.Internal_MBS
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message);
                 return "";
             }
         }
@@ -2925,7 +2925,7 @@ namespace QuameTix.Projects.Internal_MBS
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -3107,7 +3107,7 @@ namespace QuameTix.Projects.Internal_MBS
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
                 return true;
             }
         }

@@ -234,7 +234,7 @@ namespace QuameTix.Projects.Internal_WMP
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -269,7 +269,7 @@ namespace QuameTix.Projects.Internal_WMP
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -476,7 +476,7 @@ namespace QuameTix.Projects.Internal_WMP
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return (false);
@@ -873,7 +873,7 @@ namespace QuameTix.Projects.Internal_WMP
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error Parsing console COV. Error: " + ex.Message, 0);
+                SessionLog.WriteError("Error Parsing console COV. Error: " + ex.Message, 0);
                 id = -1;
                 value = -1;
             }
@@ -907,7 +907,7 @@ namespace QuameTix.Projects.Internal_WMP
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -929,7 +929,7 @@ namespace QuameTix.Projects.Internal_WMP
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -947,7 +947,7 @@ namespace QuameTix.Projects.Internal_WMP
             catch (Exception ex)
             {
                 string[] _lines = { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return _lines;
             }
         }
@@ -1697,7 +1697,7 @@ namespace QuameTix.Projects.Internal_WMP
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message);
+                SessionLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message);
                 return true;
             }
         }
@@ -1722,7 +1722,7 @@ namespace QuameTix.Projects.Internal_WMP
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

@@ -217,7 +217,7 @@ namespace QuameTix.Protocols.AHU
             }
             catch (Exception err)
             {
-                DrabeTix.WriteError(err);
+                SessionLog.WriteError(err);
                 externalNode = null;
                 messageError = Properties.Resources.error_createExternalXBLNode;
                 return false;

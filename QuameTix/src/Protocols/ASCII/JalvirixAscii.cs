@@ -39,7 +39,7 @@ namespace QuameTix.Protocols.ASCII
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GetIndexFromString: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to GetIndexFromString: " + ex.Message, 0);
                 return -1;
             }
         }

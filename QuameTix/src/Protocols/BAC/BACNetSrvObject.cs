@@ -143,7 +143,7 @@ namespace QuameTix.Protocols.BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -173,7 +173,7 @@ namespace QuameTix.Protocols.BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -198,7 +198,7 @@ namespace QuameTix.Protocols.BAC
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

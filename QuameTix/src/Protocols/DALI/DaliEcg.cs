@@ -290,7 +290,7 @@ namespace QuameTix.Protocols.DALI {
                 Groups = this.GetGroupsFromMask(groupsMaskString);
                 return true;
             } catch (Exception ex) {
-                DrabeTix.WriteError(paramString, ex);
+                SessionLog.WriteError(paramString, ex);
                 return false;
             }
         }
@@ -374,7 +374,7 @@ namespace QuameTix.Protocols.DALI {
 
                 return true;
             } catch (Exception ex) {
-                DrabeTix.WriteError("Unable to UpdateECGConfigWithScene: ", ex);
+                SessionLog.WriteError("Unable to UpdateECGConfigWithScene: ", ex);
                 return true;
             }
         }

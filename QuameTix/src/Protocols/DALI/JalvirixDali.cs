@@ -365,7 +365,7 @@ namespace QuameTix.Protocols.DALI
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to parse the ECG type: " + typeParam, ex);
+                SessionLog.WriteError("Unable to parse the ECG type: " + typeParam, ex);
                 return DaliTypeEcg.UNKNOWN;
             }
         }
@@ -1264,7 +1264,7 @@ namespace QuameTix.Protocols.DALI
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to parse the line: " + line, ex);
+                SessionLog.WriteError("Unable to parse the line: " + line, ex);
                 return false;
             }
         }
@@ -1399,7 +1399,7 @@ namespace QuameTix.Protocols.DALI
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to parse the ECG status: " + statusParam, ex);
+                SessionLog.WriteError("Unable to parse the ECG status: " + statusParam, ex);
                 return DaliStatusCode.UNKNOWN;
             }
         }
@@ -1424,7 +1424,7 @@ namespace QuameTix.Protocols.DALI
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to parse the instance status: " + statusParam, ex);
+                SessionLog.WriteError("Unable to parse the instance status: " + statusParam, ex);
                 return DaliInstanceStatusCode.UNKNOWN;
             }
         }
@@ -1699,7 +1699,7 @@ namespace QuameTix.Protocols.DALI
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to parse ECG param: " + paramString, ex);
+                SessionLog.WriteError("Unable to parse ECG param: " + paramString, ex);
             }
             return ecg;
         }

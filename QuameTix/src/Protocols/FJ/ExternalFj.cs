@@ -319,7 +319,7 @@ namespace QuameTix.Protocols.FJ
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 externalNode = null;
                 messageError = Resources.error_createExternalXBLNode;
                 return false;
@@ -1495,7 +1495,7 @@ namespace QuameTix.Protocols.FJ
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return -1;
             }
         }

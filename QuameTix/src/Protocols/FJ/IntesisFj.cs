@@ -161,7 +161,7 @@ namespace QuameTix.Protocols.FJ
             catch (Exception ex)
             {
                 // Every failure produces an empty line, so callers must treat "" as "no line".
-                DrabeTix.WriteError("CreateSignalVieweLineNoPrefix error while creating updatevalueline. Error: " + ex.Message);
+                SessionLog.WriteError("CreateSignalVieweLineNoPrefix error while creating updatevalueline. Error: " + ex.Message);
                 return "";
             }
         }
@@ -642,7 +642,7 @@ namespace QuameTix.Protocols.FJ
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return "-";
             }
         }
@@ -665,7 +665,7 @@ namespace QuameTix.Protocols.FJ
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return "-";
             }
         }

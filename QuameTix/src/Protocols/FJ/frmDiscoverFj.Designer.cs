@@ -449,7 +449,7 @@ namespace QuameTix.Protocols.FJ
                             {
                                 busScanEndRecieved = true;
                                 //The units were scanned correctly
-                                DrabeTix.WriteMessage(line + " message received. Discover VRF Units ends", ActionKinds.Undefined, ActionTypes.Application);
+                                SessionLog.WriteMessage(line + " message received. Discover VRF Units ends", ActionKinds.Undefined, ActionTypes.Application);
 
                                 BeginInvoke((Action)(() =>
                                 {
@@ -457,7 +457,7 @@ namespace QuameTix.Protocols.FJ
                                     MetroMessageBox.Show(this, msg, String.Empty, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 }));
                                 CheckScanUnits();
-                                DrabeTix.WriteMessage("Placing discovered VRF units in DGV", ActionKinds.Undefined, ActionTypes.Application);
+                                SessionLog.WriteMessage("Placing discovered VRF units in DGV", ActionKinds.Undefined, ActionTypes.Application);
                                 foreach (ScannedVrfDevice dev in DiscoveredUnits)
                                 {
                                     DataGridViewRow row = CreateAirUnitRowFromDevice(dev);
@@ -467,7 +467,7 @@ namespace QuameTix.Protocols.FJ
                                     if (!dev.IsIndoor && DefUnit.GetParamValue(dev.ExtraParameters, "POWER_MONITOR") == 1 && //When the power_monitor is detected the ENERGY_SAVING_SUPPORT must be 0
                                         DefUnit.GetParamValue(dev.ExtraParameters, "ENERGY_SAVING_SUPPORT") == 0 ) 
                                     {
-                                        DrabeTix.WriteMessage("Invalid FW for VRF unit REF:"+ dev.RefrigerantID.ToString() + ", ID=" + dev.UnitID.ToString(), ActionKinds.Undefined, ActionTypes.Application);
+                                        SessionLog.WriteMessage("Invalid FW for VRF unit REF:"+ dev.RefrigerantID.ToString() + ", ID=" + dev.UnitID.ToString(), ActionKinds.Undefined, ActionTypes.Application);
                                         Invoke(new Action(() =>
                                         {
                                             MetroMessageBox.Show(this, Resources.message_fj_updateFWrequired + " " + dev.RefrigerantID.ToString("00") + "_" + dev.UnitID.ToString("00"), String.Empty, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -509,7 +509,7 @@ namespace QuameTix.Protocols.FJ
 
         private void CheckScanUnits()
         {
-            DrabeTix.WriteMessage("Check VRF scanned units...", ActionKinds.Undefined, ActionTypes.Application);
+            SessionLog.WriteMessage("Check VRF scanned units...", ActionKinds.Undefined, ActionTypes.Application);
 
             List<int> toDelete = new List<int>();
             for(int i=0; i<DiscoveredUnits.Count; i++)
@@ -526,7 +526,7 @@ namespace QuameTix.Protocols.FJ
             toDelete = toDelete.OrderByDescending(x => x).ToList();
             for (int i = 0; i < toDelete.Count; i++)
             {
-                DrabeTix.WriteMessage("Deleting VRF unit "+ toDelete[i].ToString(), ActionKinds.Undefined, ActionTypes.Application);
+                SessionLog.WriteMessage("Deleting VRF unit "+ toDelete[i].ToString(), ActionKinds.Undefined, ActionTypes.Application);
 
                 DiscoveredUnits.RemoveAt(toDelete[i]);
             }

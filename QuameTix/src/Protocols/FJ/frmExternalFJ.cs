@@ -409,7 +409,7 @@ namespace QuameTix.Protocols.FJ
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -980,7 +980,7 @@ namespace QuameTix.Protocols.FJ
         {
             if (_mComm == null)
             {
-                DrabeTix.WriteError(Properties.Resources.error_mCommNull, 0);
+                SessionLog.WriteError(Properties.Resources.error_mCommNull, 0);
                 MetroFramework.MetroMessageBox.Show(this, Properties.Resources.state_notConnected, "",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
@@ -1077,7 +1077,7 @@ namespace QuameTix.Protocols.FJ
         {
             if (_mComm == null)
             {
-                DrabeTix.WriteError(Properties.Resources.error_mCommNull, 0);
+                SessionLog.WriteError(Properties.Resources.error_mCommNull, 0);
                 MetroFramework.MetroMessageBox.Show(this, Properties.Resources.state_notConnected, "",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
@@ -1433,12 +1433,12 @@ namespace QuameTix.Protocols.FJ
 
         private void dgv_outdoorUnits_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
-            DrabeTix.WriteError("FJ Outdoor Unit table error: ", e.Exception);
+            SessionLog.WriteError("FJ Outdoor Unit table error: ", e.Exception);
         }
 
         private void dgv_indoorUnits_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
-            DrabeTix.WriteError("FJ Indoor Unit table error: ", e.Exception);
+            SessionLog.WriteError("FJ Indoor Unit table error: ", e.Exception);
         }
 
         private void dgv_outdoorUnits_CellValidated(object sender, DataGridViewCellEventArgs e)

@@ -324,7 +324,7 @@ namespace QuameTix.Protocols.HS
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 externalNode = null;
                 messageError = Properties.Resources.error_createExternalXBLNode;
                 return false;
@@ -1264,7 +1264,7 @@ namespace QuameTix.Protocols.HS
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return -1;
             }
         }

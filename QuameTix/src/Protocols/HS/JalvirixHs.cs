@@ -1146,7 +1146,7 @@ namespace QuameTix.Protocols.HS
             // range and the conversions cannot fail.
             if (!ValidateScanStringLine(line))
             {
-                DrabeTix.WriteError(String.Format(QuameTix.Properties.Resources.error_parseScannedIUUnit, line), 0);
+                SessionLog.WriteError(String.Format(QuameTix.Properties.Resources.error_parseScannedIUUnit, line), 0);
                 return false;
             }
 
@@ -1227,7 +1227,7 @@ namespace QuameTix.Protocols.HS
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
 

@@ -384,7 +384,7 @@ namespace QuameTix.Protocols.HS
             }
             catch (Exception exc)
             {
-                DrabeTix.WriteError(exc);
+                SessionLog.WriteError(exc);
             }
         }
 

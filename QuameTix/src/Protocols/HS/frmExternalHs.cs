@@ -544,7 +544,7 @@ namespace QuameTix.Protocols.HS
             if (_mComm == null)
             {
                 // Not connected: log the error and warn the user
-                DrabeTix.WriteError(QuameTix.Properties.Resources.error_mCommNull);
+                SessionLog.WriteError(QuameTix.Properties.Resources.error_mCommNull);
                 MetroMessageBox.Show(this, QuameTix.Properties.Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
@@ -822,7 +822,7 @@ namespace QuameTix.Protocols.HS
 
         private void dgv_units_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
-            DrabeTix.WriteError($"HS/HI table error: ", e.Exception);
+            SessionLog.WriteError($"HS/HI table error: ", e.Exception);
         }
 
         #region DESIGNER

@@ -597,7 +597,7 @@ namespace QuameTix.Protocols.I4B
                 case "-":
                     return I4BObjectRWMode.NOT_DEFINED;
             }
-            DrabeTix.WriteError("Invalid value", 0);
+            SessionLog.WriteError("Invalid value", 0);
             return I4BObjectRWMode.NOT_DEFINED;
         }
 

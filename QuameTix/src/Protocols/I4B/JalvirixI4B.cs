@@ -363,8 +363,8 @@ namespace QuameTix.Protocols.I4B
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to parse the line: " + line, 0);
-                DrabeTix.WriteError("Exception details: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to parse the line: " + line, 0);
+                SessionLog.WriteError("Exception details: " + ex.Message, 0);
                 return false;
             }
 

@@ -206,7 +206,7 @@ namespace QuameTix.Protocols.IR
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 externalNode = null;
                 messageError = Properties.Resources.error_createExternalXBLNode;
                 return false;

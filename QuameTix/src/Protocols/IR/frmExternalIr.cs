@@ -294,7 +294,7 @@ namespace QuameTix.Protocols.IR
             {
                 // Any failure while loading the selected gateway is logged and the form stays as
                 // it was.
-                DrabeTix.WriteError("Loading ECG params", ex);
+                SessionLog.WriteError("Loading ECG params", ex);
             }
         }
 
@@ -671,7 +671,7 @@ namespace QuameTix.Protocols.IR
             {
                 // The wait cursor is reset on failure as well.
                 Cursor.Current = Cursors.Default;
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 MetroMessageBox.Show(this, Resources.error_updateDb, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }

@@ -233,7 +233,7 @@ namespace QuameTix.Protocols.IR
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError(ex);
+                    SessionLog.WriteError(ex);
                     this.Invoke(new Action(() => MetroFramework.MetroMessageBox.Show(
                    this,
                    Resources.error_rcfInvalidPulse,
@@ -367,7 +367,7 @@ namespace QuameTix.Protocols.IR
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error on lb_validRcf_DrawItem: " + ex.Message, 0);
+                SessionLog.WriteError("Error on lb_validRcf_DrawItem: " + ex.Message, 0);
                 // A draw failure empties the list, which stops further draw calls for the same bad
                 // index.
                 lb_validRcf.Items.Clear();

@@ -58,7 +58,7 @@ namespace QuameTix.Protocols.KNX
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to export Knx CSV file", ex);
+                SessionLog.WriteError("Unable to export Knx CSV file", ex);
                 errorMessage = ex.Message;
                 return false;
             }

@@ -134,7 +134,7 @@ namespace QuameTix.Protocols.KNX
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to ConvertStringToKNXAddress: " + e.Message);
+                SessionLog.WriteError("Unable to ConvertStringToKNXAddress: " + e.Message);
                 address = 0;
                 return false;
             }
@@ -298,7 +298,7 @@ namespace QuameTix.Protocols.KNX
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to ConvertStringToPhysicalKNXAddress: " + e.Message);
+                SessionLog.WriteError("Unable to ConvertStringToPhysicalKNXAddress: " + e.Message);
                 return -1;
             }
         }
@@ -363,7 +363,7 @@ namespace QuameTix.Protocols.KNX
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to check if ValidKNXAddresses: " + e.Message);
+                SessionLog.WriteError("Unable to check if ValidKNXAddresses: " + e.Message);
                 return false;
             }
         }
@@ -428,7 +428,7 @@ namespace QuameTix.Protocols.KNX
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to check if IsValidKNXPhysicalAddress: " + e.Message);
+                SessionLog.WriteError("Unable to check if IsValidKNXPhysicalAddress: " + e.Message);
                 errorMessage = Properties.Resources.message_validKNX;
                 return false;
             }
@@ -1477,7 +1477,7 @@ namespace QuameTix.Protocols.KNX
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to check if IsValidDPT: " + e.Message);
+                SessionLog.WriteError("Unable to check if IsValidDPT: " + e.Message);
                 return false;
             }
 

@@ -239,7 +239,7 @@ namespace QuameTix.Protocols.LG
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 externalNode = null;
                 messageError = Properties.Resources.error_createExternalXBLNode;
                 return false;
@@ -553,7 +553,7 @@ namespace QuameTix.Protocols.LG
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return -1;
             }
         }

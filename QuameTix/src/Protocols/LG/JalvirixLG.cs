@@ -706,7 +706,7 @@ namespace QuameTix.Protocols.LG
       }
       catch (Exception e)
       {
-        DrabeTix.WriteError(e);
+        SessionLog.WriteError(e);
         return false;
       }
 

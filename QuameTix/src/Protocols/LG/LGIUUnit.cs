@@ -127,7 +127,7 @@ namespace QuameTix.Protocols.LG
             // unit, the next save stores AC.
             if (Type == LGUnitType.Unknown)
             {
-                DrabeTix.WriteError("The type " + Type.ToString() + " is not supported");
+                SessionLog.WriteError("The type " + Type.ToString() + " is not supported");
                 Type = LGUnitType.AC;
             }
             comboBoxCell.Value = JalvirixLG.GetTypeTextFromIndex(Type);

@@ -511,7 +511,7 @@ namespace QuameTix.Protocols.LG
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -660,7 +660,7 @@ namespace QuameTix.Protocols.LG
             }
             else
             {
-                DrabeTix.WriteError(string.Format(QuameTix.Properties.Resources.error_parseScannedIUUnit, line), 0);
+                SessionLog.WriteError(string.Format(QuameTix.Properties.Resources.error_parseScannedIUUnit, line), 0);
             }
             isSavingUnit = false;
         }

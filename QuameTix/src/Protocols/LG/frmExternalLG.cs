@@ -409,7 +409,7 @@ namespace QuameTix.Protocols.LG
             // _mComm stays null until InitializeComms is called, and discovery needs a connection.
             if (_mComm == null)
             {
-                DrabeTix.WriteError(Properties.Resources.error_mCommNull, 0);
+                SessionLog.WriteError(Properties.Resources.error_mCommNull, 0);
                 MetroMessageBox.Show(this, Properties.Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }

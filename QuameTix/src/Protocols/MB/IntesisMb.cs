@@ -251,7 +251,7 @@ namespace QuameTix.Protocols.MB
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError("Unable to GetIndexFromString: " + ex.Message, 0);
+				SessionLog.WriteError("Unable to GetIndexFromString: " + ex.Message, 0);
 				return -1;
 			}
 		}
@@ -319,7 +319,7 @@ namespace QuameTix.Protocols.MB
 			{
 				valueLine = "";
 				errorMessage = "";
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 				return false;
 			}
 		}
@@ -1124,13 +1124,13 @@ namespace QuameTix.Protocols.MB
 				}
 				else
 				{
-					DrabeTix.WriteError("Unable to GetIndexFromString: " + s, 0);
+					SessionLog.WriteError("Unable to GetIndexFromString: " + s, 0);
 					return -1;
 				}
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError("Unable to GetIndexFromString: " + ex.Message, 0);
+				SessionLog.WriteError("Unable to GetIndexFromString: " + ex.Message, 0);
 				return -1;
 			}
 		}

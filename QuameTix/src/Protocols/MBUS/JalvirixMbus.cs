@@ -717,7 +717,7 @@ namespace QuameTix.Protocols.MBUS
             {
                 // Any parse failure is logged and turns into a false result with a null meter; no
                 // partial meter is added.
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 addMeter = false;
                 meter = null;
                 return false;

@@ -169,7 +169,7 @@ namespace QuameTix.Protocols.MD
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 externalNode = null;
                 messageError = QuameTix.Properties.Resources.error_createExternalXBLNode;
                 return false;

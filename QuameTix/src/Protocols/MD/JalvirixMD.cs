@@ -614,7 +614,7 @@ namespace QuameTix.Protocols.MD
 		{
 			if (!ValidateScanStringLine(line))
 			{
-				DrabeTix.WriteError(string.Format(Properties.Resources.error_parseScannedIUUnit, line));
+				SessionLog.WriteError(string.Format(Properties.Resources.error_parseScannedIUUnit, line));
 				return false;
 			}
 
@@ -677,7 +677,7 @@ namespace QuameTix.Protocols.MD
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 				return false;
 			}
 

@@ -402,7 +402,7 @@ namespace QuameTix.Protocols.MD
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 

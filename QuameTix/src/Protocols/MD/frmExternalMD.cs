@@ -440,7 +440,7 @@ namespace QuameTix.Protocols.MD
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }
@@ -522,7 +522,7 @@ namespace QuameTix.Protocols.MD
         {
             if (_mComm == null)
             {
-                DrabeTix.WriteError(Properties.Resources.error_mCommNull);
+                SessionLog.WriteError(Properties.Resources.error_mCommNull);
                 MetroMessageBox.Show(this, Properties.Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
@@ -640,7 +640,7 @@ namespace QuameTix.Protocols.MD
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 

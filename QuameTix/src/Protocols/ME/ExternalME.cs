@@ -159,7 +159,7 @@ namespace QuameTix.Protocols.ME
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 externalNode = null;
                 messageError = Properties.Resources.error_createExternalXBLNode;
                 return false;
@@ -1122,7 +1122,7 @@ namespace QuameTix.Protocols.ME
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return -1;
             }
             return -1;

@@ -534,7 +534,7 @@ namespace QuameTix.Protocols.ME
             catch (Exception exception)
             {
                 // The partial line is logged for context. The caller still gets an empty string.
-                DrabeTix.WriteError("Unable to Create the Signal Viewer line. Line: " + s + ". Error: " + exception.Message, 0);
+                SessionLog.WriteError("Unable to Create the Signal Viewer line. Line: " + s + ". Error: " + exception.Message, 0);
                 return "";
             }
         }

@@ -370,7 +370,7 @@ namespace QuameTix.Protocols.ME
                 }
                 else
                 {
-                    DrabeTix.WriteError(string.Format(QuameTix.Properties.Resources.error_discoverME_column, "Model", groupIdx));
+                    SessionLog.WriteError(string.Format(QuameTix.Properties.Resources.error_discoverME_column, "Model", groupIdx));
                     modelTxt = "IC";
                 }
                 newGroup.Type = JalvirixMe.GetModelIdxFromString(modelTxt);
@@ -382,7 +382,7 @@ namespace QuameTix.Protocols.ME
                 }
                 else
                 {
-                    DrabeTix.WriteError(string.Format(QuameTix.Properties.Resources.error_discoverME_column, "Fan Speed", groupIdx));
+                    SessionLog.WriteError(string.Format(QuameTix.Properties.Resources.error_discoverME_column, "Fan Speed", groupIdx));
                     fsTxt = "4STAGES";
                 }
 
@@ -392,7 +392,7 @@ namespace QuameTix.Protocols.ME
                 }
                 else
                 {
-                    DrabeTix.WriteError(string.Format(QuameTix.Properties.Resources.error_discoverME_column, "Fan Exlow", groupIdx));
+                    SessionLog.WriteError(string.Format(QuameTix.Properties.Resources.error_discoverME_column, "Fan Exlow", groupIdx));
                     fexlowTxt = "";
                 }
 
@@ -405,7 +405,7 @@ namespace QuameTix.Protocols.ME
                 }
                 else
                 {
-                    DrabeTix.WriteError(string.Format(QuameTix.Properties.Resources.error_discoverME_column, "URC", groupIdx));
+                    SessionLog.WriteError(string.Format(QuameTix.Properties.Resources.error_discoverME_column, "URC", groupIdx));
                     urcTxt = "";
                 }
                 newGroup.Urc = GetURCFromCell(urcTxt);
@@ -433,8 +433,8 @@ namespace QuameTix.Protocols.ME
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
-                DrabeTix.WriteError(string.Format(QuameTix.Properties.Resources.error_generateGroupFromRow, groupIdx));
+                SessionLog.WriteError(ex);
+                SessionLog.WriteError(string.Format(QuameTix.Properties.Resources.error_generateGroupFromRow, groupIdx));
                 newGroup = new MeGroup();
                 return false;
             }
@@ -585,7 +585,7 @@ namespace QuameTix.Protocols.ME
                 savingGroupMutex.WaitOne();
                 if (!ValidateScannedLine(line))
                 {
-                    DrabeTix.WriteError(string.Format(QuameTix.Properties.Resources.error_parseScannedGroup, line));
+                    SessionLog.WriteError(string.Format(QuameTix.Properties.Resources.error_parseScannedGroup, line));
                     newGroup = new ScannedGroup();
                     index = -1;
                     savingGroupMutex.ReleaseMutex();
@@ -633,7 +633,7 @@ namespace QuameTix.Protocols.ME
                         int address;
                         if (!int.TryParse(QuameTix.JalvirixUtils.TypeUtils.ParseParameter(s), out address))
                         {
-                            DrabeTix.WriteError(string.Format(QuameTix.Properties.Resources.error_parseScannedGroup, line));
+                            SessionLog.WriteError(string.Format(QuameTix.Properties.Resources.error_parseScannedGroup, line));
                             newGroup = new ScannedGroup();
                             index = -1;
                             savingGroupMutex.ReleaseMutex();
@@ -662,7 +662,7 @@ namespace QuameTix.Protocols.ME
                             {
                                 // This return leaves newGroup unchanged for an existing entry, and
                                 // the caller ignores it because false is returned.
-                                DrabeTix.WriteError(string.Format(QuameTix.Properties.Resources.warning_SGNotAdded, line));
+                                SessionLog.WriteError(string.Format(QuameTix.Properties.Resources.warning_SGNotAdded, line));
                                 savingGroupMutex.ReleaseMutex();
                                 return false;
                             }
@@ -690,8 +690,8 @@ namespace QuameTix.Protocols.ME
             }
             catch (System.Exception ex)
             {
-                DrabeTix.WriteError(string.Format(QuameTix.Properties.Resources.error_parseScannedGroup, line));
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(string.Format(QuameTix.Properties.Resources.error_parseScannedGroup, line));
+                SessionLog.WriteError(ex);
                 newGroup = new ScannedGroup();
                 index = -1;
                 savingGroupMutex.ReleaseMutex();

@@ -231,7 +231,7 @@ namespace QuameTix.Protocols.ME
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -341,7 +341,7 @@ namespace QuameTix.Protocols.ME
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -850,7 +850,7 @@ namespace QuameTix.Protocols.ME
             // If the garroRa is not started we cannot connect to the ME controller to scan the device.
             if (_mComm == null)
             {
-                DrabeTix.WriteError(Properties.Resources.error_mCommNull);
+                SessionLog.WriteError(Properties.Resources.error_mCommNull);
                 MetroFramework.MetroMessageBox.Show(this, state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }

@@ -440,7 +440,7 @@ namespace QuameTix.Protocols.MH
 
             if (!ValidateScanStringLine(line, out isIndoor))
             {
-                DrabeTix.WriteError(string.Format(Properties.Resources.error_parseScannedIUUnit, line), 0);
+                SessionLog.WriteError(string.Format(Properties.Resources.error_parseScannedIUUnit, line), 0);
                 return false;
             }
 
@@ -528,7 +528,7 @@ namespace QuameTix.Protocols.MH
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
 

@@ -740,7 +740,7 @@ namespace QuameTix.Protocols.MH
         {
             if (this._mComm == null)
             {
-                DrabeTix.WriteError(Properties.Resources.error_mCommNull, 0);
+                SessionLog.WriteError(Properties.Resources.error_mCommNull, 0);
                 MetroFramework.MetroMessageBox.Show(this, Properties.Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
@@ -904,12 +904,12 @@ namespace QuameTix.Protocols.MH
 
         private void dgv_outdoorUnits_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
-            DrabeTix.WriteError("MH Outdoor Unit table error: ", e.Exception);
+            SessionLog.WriteError("MH Outdoor Unit table error: ", e.Exception);
         }
 
         private void dgv_indoorUnits_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
-            DrabeTix.WriteError("MH Indoor Unit table error: ", e.Exception);
+            SessionLog.WriteError("MH Indoor Unit table error: ", e.Exception);
         }
 
         /// <summary>

@@ -192,7 +192,7 @@ namespace QuameTix.Protocols.OCPP
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 externalNode = null;
                 messageError = QuameTix.Properties.Resources.error_createExternalXBLNode;
                 return false;
@@ -1052,7 +1052,7 @@ namespace QuameTix.Protocols.OCPP
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return -1;
             }
         }
@@ -1105,7 +1105,7 @@ namespace QuameTix.Protocols.OCPP
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return -1;
             }
         }

@@ -2352,7 +2352,7 @@ namespace QuameTix.Protocols.OCPP
             // null.
             if (ValidateScanStringLine(line) == false)
             {
-                DrabeTix.WriteError(string.Format(Resources.error_parseScannedCharger, line), 0);
+                SessionLog.WriteError(string.Format(Resources.error_parseScannedCharger, line), 0);
                 return false;
             }
             // The new charger takes the current list count as its index, so indexes follow scan
@@ -2411,7 +2411,7 @@ namespace QuameTix.Protocols.OCPP
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
             return true;
@@ -2431,7 +2431,7 @@ namespace QuameTix.Protocols.OCPP
             chargerInfo = null;
             if (ValidateChargerInfoStringLine(line) == false)
             {
-                DrabeTix.WriteError(string.Format(Resources.error_parseChargerInfo, line), 0);
+                SessionLog.WriteError(string.Format(Resources.error_parseChargerInfo, line), 0);
                 return false;
             }
             // The list is not checked for duplicates. Parsing the same line twice adds two entries
@@ -2470,7 +2470,7 @@ namespace QuameTix.Protocols.OCPP
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
             return true;
@@ -2511,7 +2511,7 @@ namespace QuameTix.Protocols.OCPP
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
             return true;
@@ -2542,7 +2542,7 @@ namespace QuameTix.Protocols.OCPP
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
             return true;

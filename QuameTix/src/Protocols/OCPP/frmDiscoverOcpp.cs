@@ -552,7 +552,7 @@ namespace QuameTix.Protocols.OCPP
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -647,7 +647,7 @@ namespace QuameTix.Protocols.OCPP
                     bool result = JalvirixOCPP.ParseScannedChargers(line, ScannedChargers, out bool updateDiscoveredChargers, out OcppCharger foundCharger);
                     if (!result)
                     {
-                        DrabeTix.WriteError(string.Format("SCANNING OCPP - Incorrect format in line: {0} ", line), 0);
+                        SessionLog.WriteError(string.Format("SCANNING OCPP - Incorrect format in line: {0} ", line), 0);
                     }
 
                     if (updateDiscoveredChargers)

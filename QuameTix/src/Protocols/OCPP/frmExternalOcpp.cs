@@ -291,7 +291,7 @@ namespace QuameTix.Protocols.OCPP
         {
             if (_mComm == null)
             {
-                DrabeTix.WriteError(Properties.Resources.error_mCommNull, 0);
+                SessionLog.WriteError(Properties.Resources.error_mCommNull, 0);
                 MetroFramework.MetroMessageBox.Show(this, Properties.Resources.state_notConnected
                     , "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
@@ -660,7 +660,7 @@ namespace QuameTix.Protocols.OCPP
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError(ex);
+                    SessionLog.WriteError(ex);
                 }
             }
         }

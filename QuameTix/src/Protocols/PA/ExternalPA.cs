@@ -245,7 +245,7 @@ namespace QuameTix.Protocols.PA
                 return true;
             } catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 externalNode = null;
                 messageError = Properties.Resources.error_createExternalXBLNode;
                 return false;

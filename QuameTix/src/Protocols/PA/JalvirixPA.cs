@@ -1006,7 +1006,7 @@ namespace QuameTix.Protocols.PA
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 result = "";
             }
             return result;
@@ -1069,7 +1069,7 @@ namespace QuameTix.Protocols.PA
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return new List<int>();
             }
         }
@@ -1139,7 +1139,7 @@ namespace QuameTix.Protocols.PA
             {
                 if (!ValidateStringLine(line))
                 {
-                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseScannedIUUnit, line));
+                    SessionLog.WriteError(String.Format(Properties.Resources.error_parseScannedIUUnit, line));
                     return false;
                 }
                 string[] data = line.Split(':');
@@ -1205,7 +1205,7 @@ namespace QuameTix.Protocols.PA
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(String.Format(Properties.Resources.error_parseScannedIUUnit, line), ex);
+                SessionLog.WriteError(String.Format(Properties.Resources.error_parseScannedIUUnit, line), ex);
                 return false;
             }
         }
@@ -1282,7 +1282,7 @@ namespace QuameTix.Protocols.PA
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
             return true;
@@ -1304,7 +1304,7 @@ namespace QuameTix.Protocols.PA
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

@@ -511,7 +511,7 @@ namespace QuameTix.Protocols.PA
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 

@@ -624,7 +624,7 @@ namespace QuameTix.Protocols.PA
 
         private void dgv_units_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
-            DrabeTix.WriteError("PA unit table error: ", e.Exception);
+            SessionLog.WriteError("PA unit table error: ", e.Exception);
         }
 
         /// <summary>
@@ -635,7 +635,7 @@ namespace QuameTix.Protocols.PA
         {
             if (_mComm == null)
             {
-                DrabeTix.WriteError(QuameTix.Properties.Resources.error_mCommNull);
+                SessionLog.WriteError(QuameTix.Properties.Resources.error_mCommNull);
                 MetroMessageBox.Show(this, QuameTix.Properties.Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }

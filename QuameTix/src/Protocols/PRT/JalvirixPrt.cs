@@ -172,7 +172,7 @@ namespace QuameTix.Protocols.PRT
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GetIndexFromString: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to GetIndexFromString: " + ex.Message, 0);
                 return -1;
             }
         }
@@ -230,7 +230,7 @@ namespace QuameTix.Protocols.PRT
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CalculateOffsets: ", ex);
+                SessionLog.WriteError("Unable to CalculateOffsets: ", ex);
             }
            
         }

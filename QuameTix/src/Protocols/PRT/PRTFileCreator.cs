@@ -85,7 +85,7 @@ namespace QuameTix.Protocols.PRT
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 err = PrtFileCreatorError.ERROR_UNKNOWN;
                 return false;
 

@@ -130,7 +130,7 @@ namespace QuameTix.Protocols.PRT
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 error = PrtReportError.ERROR_UNKNOWN;
                 return false;
             }

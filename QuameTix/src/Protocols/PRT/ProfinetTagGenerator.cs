@@ -91,7 +91,7 @@ namespace QuameTix.Protocols.PRT
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 error = PrtTagGeneratorError.ERROR_UNKNOWN;
                 return false;
             }

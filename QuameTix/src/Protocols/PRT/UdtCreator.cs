@@ -103,7 +103,7 @@ namespace QuameTix.Protocols.PRT
             {
                 // Every exception, including an index error from a short name list, is logged and
                 // turned into ERROR_UNKNOWN instead of being thrown to the caller.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 error = PrtUdtError.ERROR_UNKNOWN;
                 return false;
             }

@@ -364,7 +364,7 @@ namespace QuameTix.Protocols.SM
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 externalNode = null;
                 messageError = Properties.Resources.error_createExternalXBLNode;
                 return false;

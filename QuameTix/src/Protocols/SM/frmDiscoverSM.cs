@@ -310,7 +310,7 @@ public class frmDiscoverSM : MetroForm {
             }
 
         } catch (Exception ex) {
-            DrabeTix.WriteError(ex);
+            SessionLog.WriteError(ex);
         }
 
     }

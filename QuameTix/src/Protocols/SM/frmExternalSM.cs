@@ -602,7 +602,7 @@ namespace QuameTix.Protocols.SM
         {
             if (mComm == null)
             {
-                DrabeTix.WriteError(Properties.Resources.error_mCommNull);
+                SessionLog.WriteError(Properties.Resources.error_mCommNull);
                 MetroMessageBox.Show(this, QuameTix.Properties.Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             else

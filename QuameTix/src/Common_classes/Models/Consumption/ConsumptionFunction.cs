@@ -371,7 +371,7 @@ namespace QuameTix.Common_classes.Models.Consumption
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GenerateAssignmentsList ", ex);
+                SessionLog.WriteError("Unable to GenerateAssignmentsList ", ex);
                 return false;
             }
         }
@@ -433,7 +433,7 @@ namespace QuameTix.Common_classes.Models.Consumption
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GenerateAssignmentsList", ex);
+                SessionLog.WriteError("Unable to GenerateAssignmentsList", ex);
                 return false;
             }
         }
@@ -480,7 +480,7 @@ namespace QuameTix.Common_classes.Models.Consumption
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GenerateAssignmentsList", ex);
+                SessionLog.WriteError("Unable to GenerateAssignmentsList", ex);
                 return false;
             }
         }
@@ -528,7 +528,7 @@ namespace QuameTix.Common_classes.Models.Consumption
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GenerateAssignmentsList", ex);
+                SessionLog.WriteError("Unable to GenerateAssignmentsList", ex);
                 return false;
             }
         }
@@ -589,7 +589,7 @@ namespace QuameTix.Common_classes.Models.Consumption
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GenerateAssignmentsList", ex);
+                SessionLog.WriteError("Unable to GenerateAssignmentsList", ex);
                 return false;
             }
         }
@@ -638,7 +638,7 @@ namespace QuameTix.Common_classes.Models.Consumption
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GenerateAssignmentsList", ex);
+                SessionLog.WriteError("Unable to GenerateAssignmentsList", ex);
                 return false;
             }
         }
@@ -698,7 +698,7 @@ namespace QuameTix.Common_classes.Models.Consumption
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GenerateAssignmentsList", ex);
+                SessionLog.WriteError("Unable to GenerateAssignmentsList", ex);
                 return false;
             }
         }
@@ -745,7 +745,7 @@ namespace QuameTix.Common_classes.Models.Consumption
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -785,7 +785,7 @@ namespace QuameTix.Common_classes.Models.Consumption
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return -1;
             }
         }

@@ -394,7 +394,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
       catch (Exception err)
       {
         //Log
-        DrabeTix.WriteError(err);
+        SessionLog.WriteError(err);
 
         //Set error
         messageError = Properties.Resources.error_preXBLActions;
@@ -427,7 +427,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
       }
       catch (Exception err)
       {
-        DrabeTix.WriteError(err);
+        SessionLog.WriteError(err);
       }
     }
 
@@ -443,7 +443,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
       catch (Exception err)
       {
         //Log
-        DrabeTix.WriteError(err);
+        SessionLog.WriteError(err);
 
         //Set error
         messageError = Properties.Resources.error_postXBLActions;
@@ -467,7 +467,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
       catch (Exception err)
       {
         //Log
-        DrabeTix.WriteError(err);
+        SessionLog.WriteError(err);
         return false;
       }
 
@@ -740,7 +740,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
       catch (Exception ex)
       {
         errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
-        DrabeTix.WriteError(errorMessage, ex);
+        SessionLog.WriteError(errorMessage, ex);
         rows = null;
         return false;
       }
@@ -1155,7 +1155,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
       }
       catch (Exception err)
       {
-        DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", err);
+        SessionLog.WriteError("ParseChangeOfValue " + line + ": ", err);
         id = -1;
         value = -1;
       }
@@ -1179,7 +1179,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
       }
       catch (Exception err)
       {
-        DrabeTix.WriteError(err);
+        SessionLog.WriteError(err);
         result = "";
       }
 
@@ -1204,7 +1204,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
       }
       catch (Exception err)
       {
-        DrabeTix.WriteError("Unable to CreateAskValueLine: " + err.Message);
+        SessionLog.WriteError("Unable to CreateAskValueLine: " + err.Message);
         return "";
       }
     }
@@ -1218,7 +1218,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
       catch (Exception err)
       {
         var result = new string[] { "", "" };
-        DrabeTix.WriteError("Unable to CreateAskValueLine: " + err.Message);
+        SessionLog.WriteError("Unable to CreateAskValueLine: " + err.Message);
         return result;
       }
     }

@@ -503,7 +503,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
 
             } catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -527,7 +527,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -782,7 +782,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 UpdateSignalsMutex.ReleaseMutex();
@@ -1148,7 +1148,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error Parsing console COV. Error: " + e.Message, 0);
+                SessionLog.WriteError("Error Parsing console COV. Error: " + e.Message, 0);
                 id = -1;
                 value = -1;
             }
@@ -1172,7 +1172,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -1192,7 +1192,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -1207,7 +1207,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             catch (Exception e)
             {
                 string[] lines = { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return lines;
             }
         }
@@ -1242,7 +1242,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView", e);
+                SessionLog.WriteError("PopulateProjectFromDataGridView", e);
                 return false;
             }
 
@@ -3262,7 +3262,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                 }
                 return false;
             } catch (Exception e) {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

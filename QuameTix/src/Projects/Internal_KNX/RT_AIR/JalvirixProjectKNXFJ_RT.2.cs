@@ -214,7 +214,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 errorMessage = QuameTix.Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 UpdateSignalsMutex.ReleaseMutex();
@@ -641,7 +641,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             catch (Exception ex)
             {
                 // On any parse failure, id and value are both set to -1.
-                DrabeTix.WriteError("ParseChangeOfValue " + line + ": ", ex);
+                SessionLog.WriteError("ParseChangeOfValue " + line + ": ", ex);
                 id = -1;
                 value = -1;
             }
@@ -666,7 +666,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -688,7 +688,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -709,7 +709,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             catch (Exception ex)
             {
                 string[] commands = new string[] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return commands;
             }
         }
@@ -740,7 +740,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("PopulateProjectFromDataGridView",ex);
+                SessionLog.WriteError("PopulateProjectFromDataGridView",ex);
                 return false;
             }
 

@@ -170,7 +170,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

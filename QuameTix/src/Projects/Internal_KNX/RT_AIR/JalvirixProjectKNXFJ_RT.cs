@@ -500,7 +500,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Resources.error_preXBLActions;
                 return false;
             }
@@ -525,7 +525,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 

@@ -386,7 +386,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
@@ -408,7 +408,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
 
@@ -706,7 +706,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 return false;
@@ -1114,7 +1114,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error Parsing console COV. Error: " + e.Message, 0);
+                SessionLog.WriteError("Error Parsing console COV. Error: " + e.Message, 0);
                 // On a parse failure, id -1 and value -1 tell the caller to ignore the line.
                 id = -1;
                 value = -1;
@@ -1140,7 +1140,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -1156,7 +1156,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
             catch (Exception e)
             {
                 string[] notSend = new string[2] { "", "" };
-                DrabeTix.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return notSend;
             }
         }
@@ -1194,7 +1194,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
+                SessionLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -2279,7 +2279,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

@@ -302,7 +302,7 @@ namespace QuameTix.Protocols.ASCII.Internal
                 // On any failure the node is null and the caller gets only the message; the
                 // details go to the log.
                 internalNode = null;
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 messageError = Resources.error_createInternalXBLNode;
                 return false;
             }
@@ -964,7 +964,7 @@ namespace QuameTix.Protocols.ASCII.Internal
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

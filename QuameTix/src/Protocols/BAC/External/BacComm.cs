@@ -302,7 +302,7 @@ namespace QuameTix.Protocols.BAC.External
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError("Unable parse the information or launch the proper events for each functionality", ex);
+                    SessionLog.WriteError("Unable parse the information or launch the proper events for each functionality", ex);
                 }
             }
         }
@@ -525,7 +525,7 @@ namespace QuameTix.Protocols.BAC.External
             try {
                 if (!ValidateLine(line, 7, new int[] { 3, 5 }))
                 {
-                    DrabeTix.WriteError("Error parsing line" + line, 0);
+                    SessionLog.WriteError("Error parsing line" + line, 0);
                     scannedDevice = null;
                     return false;
                 }
@@ -543,7 +543,7 @@ namespace QuameTix.Protocols.BAC.External
                 return true;
             }
             catch(Exception ex) {
-                DrabeTix.WriteError("Error parsing line: " + line, ex);
+                SessionLog.WriteError("Error parsing line: " + line, ex);
                 scannedDevice = null;
                 return false;
             }
@@ -565,7 +565,7 @@ namespace QuameTix.Protocols.BAC.External
                 {
                     devIndex = 0;
                     obj = null;
-                    DrabeTix.WriteError("Error parsing line" + line, 0);
+                    SessionLog.WriteError("Error parsing line" + line, 0);
                     return false;
                 }
                 string[] lineParts = line.Split(':');
@@ -584,7 +584,7 @@ namespace QuameTix.Protocols.BAC.External
             catch (Exception ex) {
                 devIndex = 0;
                 obj = null;
-                DrabeTix.WriteError("Error parsing line: " + line, ex);
+                SessionLog.WriteError("Error parsing line: " + line, ex);
                 return false;
             }
         }
@@ -693,7 +693,7 @@ namespace QuameTix.Protocols.BAC.External
             // sign of failure.
             if (timer >= TOUT_ASKPROPERTY / step)
             {
-                DrabeTix.WriteError(string.Format("Unable to retrieve object name. DevInstance={0}, Address={1}", devInstance, address), 0);
+                SessionLog.WriteError(string.Format("Unable to retrieve object name. DevInstance={0}, Address={1}", devInstance, address), 0);
                 value = "";
             }
             else
@@ -721,7 +721,7 @@ namespace QuameTix.Protocols.BAC.External
             try {
                 if (!ValidateLine(line, 7, intParams: new int[] { 3, 5 }, hexParams: new int[] { 4 }))
                 {
-                    DrabeTix.WriteError("Error parsing line" + line, 0);
+                    SessionLog.WriteError("Error parsing line" + line, 0);
                     return false;
                 }
                 string[] lineParts = line.Split(':');
@@ -744,7 +744,7 @@ namespace QuameTix.Protocols.BAC.External
                 return true;
             }
             catch (Exception ex) {
-                DrabeTix.WriteError("Error parsing line: " + line, ex);
+                SessionLog.WriteError("Error parsing line: " + line, ex);
                 return false;
             }
         }

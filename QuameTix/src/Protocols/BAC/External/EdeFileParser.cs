@@ -35,7 +35,7 @@ namespace QuameTix.Protocols.BAC.External
                     workSheet = workbook.Worksheet(1);
                 else
                 {
-                    DrabeTix.WriteError("Error ImportDeviceFromEDE(): The excel does not have any Worksheet", 0);
+                    SessionLog.WriteError("Error ImportDeviceFromEDE(): The excel does not have any Worksheet", 0);
                     err = EdeFileParserError.IMPORT_DEVICE;
                     return false;
                 }
@@ -54,7 +54,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error ImportDeviceFromEDE() ", e);
+                SessionLog.WriteError("Error ImportDeviceFromEDE() ", e);
                 err = EdeFileParserError.IMPORT_DEVICE;
                 return false;
             }
@@ -83,7 +83,7 @@ namespace QuameTix.Protocols.BAC.External
                     workSheet = workbook.Worksheet(1);
                 else
                 {
-                    DrabeTix.WriteError("Error ExtractObjectsFromEDEFile(): The excel does not have any Worksheet", 0);
+                    SessionLog.WriteError("Error ExtractObjectsFromEDEFile(): The excel does not have any Worksheet", 0);
                     err = EdeFileParserError.IMPORT_OBJECT;
                     return false;
                 }
@@ -110,7 +110,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Error in ExtractObjectsFromEDEFile() ", e);
+                SessionLog.WriteError("Error in ExtractObjectsFromEDEFile() ", e);
                 err = EdeFileParserError.IMPORT_OBJECT;
                 return false;
             }

@@ -247,7 +247,7 @@ namespace QuameTix.Protocols.BAC.External
                 }
                 catch (System.Exception ex)
                 {
-                    DrabeTix.WriteError(ex);
+                    SessionLog.WriteError(ex);
                     return RowValidation.ERROR;
                 }
             }
@@ -1287,7 +1287,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             catch (System.Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 externalNode = null;
                 messageError = QuameTix.Properties.Resources.error_createExternalXBLNode;
                 return false;

@@ -198,8 +198,8 @@ namespace QuameTix.Protocols.BAC.External
             }
             catch (Exception exc)
             {
-                DrabeTix.WriteError(exc);
-                DrabeTix.WriteError("Unable to update progress bar in", 0);
+                SessionLog.WriteError(exc);
+                SessionLog.WriteError("Unable to update progress bar in", 0);
             }
         }
         /// <summary>
@@ -558,7 +558,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             catch (Exception exception)
             {
-                DrabeTix.WriteError(exception);
+                SessionLog.WriteError(exception);
             }
             finally
             {
@@ -1173,7 +1173,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             catch (Exception E)
             {
-                DrabeTix.WriteError("LoadDeviceObjects", E);
+                SessionLog.WriteError("LoadDeviceObjects", E);
             }
         }
 
@@ -1238,7 +1238,7 @@ namespace QuameTix.Protocols.BAC.External
                 }
                 catch (Exception d)
                 {
-                    DrabeTix.WriteError(d);
+                    SessionLog.WriteError(d);
                 }
             }
         }

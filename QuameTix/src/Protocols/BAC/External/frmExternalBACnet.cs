@@ -185,7 +185,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Loading ECG params", ex);
+                SessionLog.WriteError("Loading ECG params", ex);
             }
 
         }
@@ -264,7 +264,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Checking Node", ex);
+                SessionLog.WriteError("Checking Node", ex);
             }
 
         }
@@ -277,7 +277,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
         private void tv_devices_BeforeExpand(object sender, TreeViewCancelEventArgs e)
@@ -419,7 +419,7 @@ namespace QuameTix.Protocols.BAC.External
         {
             if (_mComm == null)
             {
-                DrabeTix.WriteError(Properties.Resources.error_mCommNull);
+                SessionLog.WriteError(Properties.Resources.error_mCommNull);
                 MetroFramework.MetroMessageBox.Show(this, Properties.Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
@@ -473,7 +473,7 @@ namespace QuameTix.Protocols.BAC.External
             {
                 if (!ImportDeviceFromEDEFile(out EdeFileParserError err)) // Insertar nueva device e insertar en tv_devices
                 {
-                    DrabeTix.WriteError("Unable to ImportDeviceFromEDEFIle. " + err.ToString());
+                    SessionLog.WriteError("Unable to ImportDeviceFromEDEFIle. " + err.ToString());
                     MetroFramework.MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Resources.message_unableCreateDev, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
             }
@@ -481,7 +481,7 @@ namespace QuameTix.Protocols.BAC.External
             {
                 if (!CreateDefaultDevices()) // Insertar nueva device e insertar en tv_devices
                 {
-                    DrabeTix.WriteError("Unable to CreateDefaultDevices. ");
+                    SessionLog.WriteError("Unable to CreateDefaultDevices. ");
                 }
             }
         }

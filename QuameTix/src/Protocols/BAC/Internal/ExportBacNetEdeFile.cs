@@ -44,7 +44,7 @@ namespace QuameTix.Protocols.BAC.Internal
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError("Error on write project headers", ex);
+				SessionLog.WriteError("Error on write project headers", ex);
 				return false;
 			}
 		}
@@ -59,7 +59,7 @@ namespace QuameTix.Protocols.BAC.Internal
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError("Error on create datapointtable", ex);
+				SessionLog.WriteError("Error on create datapointtable", ex);
 				return false;
 			}
 		}
@@ -73,7 +73,7 @@ namespace QuameTix.Protocols.BAC.Internal
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 				return false;
 			}
 		}
@@ -89,7 +89,7 @@ namespace QuameTix.Protocols.BAC.Internal
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 				return false;
 			}
 		}
@@ -136,7 +136,7 @@ namespace QuameTix.Protocols.BAC.Internal
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 				messageError = ex.Message;
 				return false;
 			}
@@ -160,7 +160,7 @@ namespace QuameTix.Protocols.BAC.Internal
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 				return false;
 			}
 		}
@@ -196,7 +196,7 @@ namespace QuameTix.Protocols.BAC.Internal
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 				return false;
 			}
 		}

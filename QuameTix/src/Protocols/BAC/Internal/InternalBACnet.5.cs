@@ -410,7 +410,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GetIndexFromString: " + ex.Message);
+                SessionLog.WriteError("Unable to GetIndexFromString: " + ex.Message);
                 return -1;
             }
         }

@@ -613,7 +613,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to CalculateNumOfStates. ", ex);
+                SessionLog.WriteError("Unable to CalculateNumOfStates. ", ex);
                 return -1;
             }
 

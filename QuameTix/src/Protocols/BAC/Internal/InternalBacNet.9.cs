@@ -320,7 +320,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

@@ -282,7 +282,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 internalNode = null;
                 messageError = Properties.Resources.error_createInternalXBLNode;
                 return false;

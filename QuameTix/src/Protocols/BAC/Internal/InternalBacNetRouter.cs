@@ -177,7 +177,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 internalNode = null;
                 messageError = QuameTix.Properties.Resources.error_createInternalXBLNode;
                 return false;
@@ -2008,7 +2008,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return null;
             }
         }

@@ -218,7 +218,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error on CreateLUTTables", ex);
+                SessionLog.WriteError("Error on CreateLUTTables", ex);
                 MetroMessageBox.Show(this, Properties.Resources.message_lutError + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }

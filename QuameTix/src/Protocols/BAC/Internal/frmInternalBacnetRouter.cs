@@ -155,7 +155,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // then.
             if (_mComm == null)
             {
-                DrabeTix.WriteError(Properties.Resources.error_mCommNull, 0);
+                SessionLog.WriteError(Properties.Resources.error_mCommNull, 0);
                 MetroMessageBox.Show(this, Properties.Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }

@@ -171,7 +171,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error on CreateLUTTables", ex);
+                SessionLog.WriteError("Error on CreateLUTTables", ex);
                 MetroMessageBox.Show(this, Properties.Resources.message_lutError + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
@@ -232,7 +232,7 @@ namespace QuameTix.Protocols.BAC.Internal
             catch (Exception ex)
             {
                 // A failure is only logged, and the dialog stays open.
-                DrabeTix.WriteError("Unable to dgv_stateText_DoubleClick", ex);
+                SessionLog.WriteError("Unable to dgv_stateText_DoubleClick", ex);
             }
         }
     }

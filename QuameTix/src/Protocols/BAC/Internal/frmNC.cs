@@ -300,7 +300,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
 

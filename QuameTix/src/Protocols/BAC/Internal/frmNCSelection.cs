@@ -208,7 +208,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception exc)
             {
-                DrabeTix.WriteError(exc);
+                SessionLog.WriteError(exc);
                 return null;
             }
         }

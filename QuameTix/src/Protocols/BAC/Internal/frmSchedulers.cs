@@ -2301,7 +2301,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to SaveWeekTimeValue: " + ex.StackTrace, DrabeTix.LOG_LEVELS.LOG_IMPORTANT);
+                SessionLog.WriteError("Unable to SaveWeekTimeValue: " + ex.StackTrace, SessionLog.LOG_LEVELS.LOG_IMPORTANT);
             }
         }
 
@@ -2511,7 +2511,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -2758,7 +2758,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -2814,7 +2814,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 stopReloadCalendar = true;
                 isLoading = false;
             }

@@ -649,7 +649,7 @@ namespace QuameTix.Protocols.BAC.Internal_Array
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to GetIndexFromString: " + e.Message);
+                SessionLog.WriteError("Unable to GetIndexFromString: " + e.Message);
                 return -1;
             }
         }
@@ -1545,7 +1545,7 @@ namespace QuameTix.Protocols.BAC.Internal_Array
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to CalculateNumOfStates. ", e);
+                SessionLog.WriteError("Unable to CalculateNumOfStates. ", e);
                 return -1;
             }
 
@@ -2268,7 +2268,7 @@ namespace QuameTix.Protocols.BAC.Internal_Array
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return null;
             }
         }

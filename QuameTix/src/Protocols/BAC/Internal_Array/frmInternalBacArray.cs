@@ -115,7 +115,7 @@ namespace QuameTix.Protocols.BAC.Internal_Array
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Loading ECG params", ex);
+                SessionLog.WriteError("Loading ECG params", ex);
             }
         }
 

@@ -803,13 +803,13 @@ namespace QuameTix.Protocols.DALI.External
                 // "1DL:CMD:X:GETCFG:SA[1A]" gives 0x1A = 26.
                 if (!int.TryParse(TypeUtils.ParseParameter(components[0].Split(':')[4]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                 {
-                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
+                    SessionLog.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
                     return false;
                 }
 
                 if (readECG.ShortAddress != sa)
                 {
-                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
+                    SessionLog.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
                     return false;
                 }
 
@@ -839,7 +839,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to parse ECG Config, data read: " + line, ex);
+                SessionLog.WriteError("Unable to parse ECG Config, data read: " + line, ex);
                 return false;
             }
         }
@@ -865,19 +865,19 @@ namespace QuameTix.Protocols.DALI.External
                 int sa;
                 if (!int.TryParse(TypeUtils.ParseParameter(saInstComponent.Split(':')[4]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                 {
-                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
+                    SessionLog.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
                     return false;
                 }
                 int instance;
                 if (!int.TryParse(TypeUtils.ParseParameter(saInstComponent.Split(':')[5]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out instance))
                 {
-                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
+                    SessionLog.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
                     return false;
                 }
 
                 if (readInstance.InstanceNumber != instance)
                 {
-                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
+                    SessionLog.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
                     return false;
                 }
 
@@ -902,7 +902,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to parse ECG Config, data read: " + line, ex);
+                SessionLog.WriteError("Unable to parse ECG Config, data read: " + line, ex);
                 return false;
             }
         }
@@ -926,7 +926,7 @@ namespace QuameTix.Protocols.DALI.External
 
                 if (!int.TryParse(TypeUtils.ParseParameter(line.Split(';')[0].Split(':')[4]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                 {
-                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGStatus, line));
+                    SessionLog.WriteError(String.Format(Properties.Resources.error_parseECGStatus, line));
                     return false;
                 }
 
@@ -945,7 +945,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to parse ECG Config, data read: " + line, ex);
+                SessionLog.WriteError("Unable to parse ECG Config, data read: " + line, ex);
                 sa = 0;
                 return false;
             }
@@ -972,12 +972,12 @@ namespace QuameTix.Protocols.DALI.External
 
                 if (!int.TryParse(TypeUtils.ParseParameter(SaInstComponent.Split(':')[4]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                 {
-                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
+                    SessionLog.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
                     return false;
                 }
                 if (!int.TryParse(TypeUtils.ParseParameter(SaInstComponent.Split(':')[5]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out instanceNum))
                 {
-                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
+                    SessionLog.WriteError(String.Format(Properties.Resources.error_parseECGConfig, line));
                     return false;
                 }
 
@@ -994,7 +994,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to parse ECG Config, data read: " + line, ex);
+                SessionLog.WriteError("Unable to parse ECG Config, data read: " + line, ex);
                 sa = 0;
                 instanceNum = 0;
                 return false;
@@ -1020,7 +1020,7 @@ namespace QuameTix.Protocols.DALI.External
                 // "...:INVAL:3F" gives 63; -1 is returned on any failure.
                 if (!int.TryParse(TypeUtils.ParseParameter(line.Split(';')[0].Split(':')[3]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value))
                 {
-                    DrabeTix.WriteError("Unable to parse ECG Config, data read: " + line);
+                    SessionLog.WriteError("Unable to parse ECG Config, data read: " + line);
                     return false;
                 }
 
@@ -1028,7 +1028,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to parse ECG Config, data read: " + line, ex);
+                SessionLog.WriteError("Unable to parse ECG Config, data read: " + line, ex);
                 value = -1;
                 return false;
             }
@@ -1052,7 +1052,7 @@ namespace QuameTix.Protocols.DALI.External
 
                 if (!int.TryParse(TypeUtils.ParseParameter(line.Split(';')[0].Split(':')[4]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                 {
-                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseECGType, line));
+                    SessionLog.WriteError(String.Format(Properties.Resources.error_parseECGType, line));
                     return false;
                 }
 
@@ -1070,7 +1070,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to parse ECG Config, data read: " + line, ex);
+                SessionLog.WriteError("Unable to parse ECG Config, data read: " + line, ex);
                 sa = 0;
                 return false;
             }
@@ -1507,7 +1507,7 @@ namespace QuameTix.Protocols.DALI.External
                 int sa;
                 if (!int.TryParse(TypeUtils.ParseParameter(components[0]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                 {
-                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
+                    SessionLog.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
                     return false;
                 }
                 scannedECG.ShortAddress = sa;
@@ -1552,7 +1552,7 @@ namespace QuameTix.Protocols.DALI.External
 
                 if (!int.TryParse(TypeUtils.ParseParameter(components[currentIndex]), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                 {
-                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
+                    SessionLog.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
                     return false;
                 }
                 scannedECG.RandomAddress = sa;
@@ -1568,7 +1568,7 @@ namespace QuameTix.Protocols.DALI.External
             catch (Exception ex)
             {
                 scannedECG = null;
-                DrabeTix.WriteError("Unable to parse ECG Config, data read: " + line, ex);
+                SessionLog.WriteError("Unable to parse ECG Config, data read: " + line, ex);
                 return false;
             }
         }
@@ -1600,7 +1600,7 @@ namespace QuameTix.Protocols.DALI.External
                     {
                         if (!int.TryParse(TypeUtils.ParseParameter(component), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                         {
-                            DrabeTix.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
+                            SessionLog.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
                             return false;
                         }
                     }
@@ -1622,7 +1622,7 @@ namespace QuameTix.Protocols.DALI.External
             {
                 shortAddress = -1;
                 randomAddress = -1;
-                DrabeTix.WriteError("Unable to parse ECG Config, data read: " + line, ex);
+                SessionLog.WriteError("Unable to parse ECG Config, data read: " + line, ex);
                 return false;
             }
         }
@@ -1658,7 +1658,7 @@ namespace QuameTix.Protocols.DALI.External
                     {
                         if (!int.TryParse(TypeUtils.ParseParameter(component), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out sa))
                         {
-                            DrabeTix.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
+                            SessionLog.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
                             return false;
                         }
                     }
@@ -1689,7 +1689,7 @@ namespace QuameTix.Protocols.DALI.External
 
                 if (scannedInstance.Resolution == 0)
                 {
-                    DrabeTix.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
+                    SessionLog.WriteError(String.Format(Properties.Resources.error_parseScannedUnit, line));
                     return false;
                 }
 
@@ -1698,7 +1698,7 @@ namespace QuameTix.Protocols.DALI.External
             catch (Exception ex)
             {
                 scannedInstance = null;
-                DrabeTix.WriteError("Unable to parse ECG Config, data read: " + line, ex);
+                SessionLog.WriteError("Unable to parse ECG Config, data read: " + line, ex);
                 return false;
             }
         }

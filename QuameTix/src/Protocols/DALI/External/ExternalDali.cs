@@ -451,7 +451,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 externalNode = null;
                 messageError = Properties.Resources.error_createExternalXBLNode;
                 return false;
@@ -1383,7 +1383,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to UpdateBIConfigFromXBL. " + e.StackTrace);
+                SessionLog.WriteError("Unable to UpdateBIConfigFromXBL. " + e.StackTrace);
             }
         }
 
@@ -1924,7 +1924,7 @@ namespace QuameTix.Protocols.DALI.External
             // Duplicate gear indices are only logged. Saving continues with the list as it stands.
             if (PortsList[portIndex].EcgList.GroupBy(s => s.Index).SelectMany(grp => grp.Skip(1)).Any())
             {
-                DrabeTix.WriteError("DALI Repeated idxs");
+                SessionLog.WriteError("DALI Repeated idxs");
             }
             for (int i = 0; i < PortsList[portIndex].EcgList.Count; i++)
             {

@@ -390,7 +390,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Checking Node", ex);
+                SessionLog.WriteError("Checking Node", ex);
             }
         }
 
@@ -728,7 +728,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception err)
             {
-                DrabeTix.WriteError(err);
+                SessionLog.WriteError(err);
             }
         }
 
@@ -807,7 +807,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Checking Node", ex);
+                SessionLog.WriteError("Checking Node", ex);
             }
         }
 
@@ -975,7 +975,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception err)
             {
-                DrabeTix.WriteError(err);
+                SessionLog.WriteError(err);
             }
         }
 
@@ -1059,7 +1059,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception err)
             {
-                DrabeTix.WriteError(err);
+                SessionLog.WriteError(err);
             }
         }
 
@@ -1327,7 +1327,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception err)
             {
-                DrabeTix.WriteError(err);
+                SessionLog.WriteError(err);
             }
         }
 
@@ -1420,7 +1420,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception err)
             {
-                DrabeTix.WriteError("Adding an element in tv_building raises an error: ", err);
+                SessionLog.WriteError("Adding an element in tv_building raises an error: ", err);
             }
         }
 
@@ -1641,7 +1641,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception err)
             {
-                DrabeTix.WriteError("Loading ECG params", err);
+                SessionLog.WriteError("Loading ECG params", err);
             }
         }
 

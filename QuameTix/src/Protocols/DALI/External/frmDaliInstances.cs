@@ -473,7 +473,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
 
@@ -608,7 +608,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
             }
         }
 
@@ -1680,7 +1680,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Checking Node", ex);
+                SessionLog.WriteError("Checking Node", ex);
             }
         }
 
@@ -1886,7 +1886,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }            
         }
 

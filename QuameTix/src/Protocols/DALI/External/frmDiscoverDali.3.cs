@@ -125,7 +125,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
             foreach (DataGridViewRow row in dgv_ecgList.Rows)
             {
@@ -628,7 +628,7 @@ namespace QuameTix.Protocols.DALI.External
                     int gwECGIndex = dgv_ecgList.SelectedRows[0].Index;
                     if (!LinkECG(gwECGIndex, _scannedECGs[_selectedPort][selectedScannedIndex]))
                     {
-                        DrabeTix.WriteError("Unable to LinkECG");
+                        SessionLog.WriteError("Unable to LinkECG");
                     }
                     else
                     {
@@ -651,7 +651,7 @@ namespace QuameTix.Protocols.DALI.External
                     int selectedInstanceIndex = Convert.ToInt32(dgv_inputDevList.SelectedRows[0].Cells[2].Value);
                     if (!LinkInstance(selectedDevIndex, selectedInstanceIndex, _scannedInstances[_selectedPort][selectedScannedIndex]))
                     {
-                        DrabeTix.WriteError("Unable to LinkECG");
+                        SessionLog.WriteError("Unable to LinkECG");
                     }
                     else
                     {
@@ -673,7 +673,7 @@ namespace QuameTix.Protocols.DALI.External
                     int gwECGIndex = row.Index;
                     if (!UnlinkECG(gwECGIndex))
                     {
-                        DrabeTix.WriteError("Unable to UnlinkECG");
+                        SessionLog.WriteError("Unable to UnlinkECG");
                     }
                     _needInitializeSignals = true;
                 }
@@ -693,7 +693,7 @@ namespace QuameTix.Protocols.DALI.External
                     int selectedInstanceIndex = Convert.ToInt32(row.Cells[2].Value);
                     if (!UnlinkInstance(selectedDevIndex, selectedInstanceIndex))
                     {
-                        DrabeTix.WriteError("Unable to UnlinkECG");
+                        SessionLog.WriteError("Unable to UnlinkECG");
                     }
                     _needInitializeSignals = true;
                 }

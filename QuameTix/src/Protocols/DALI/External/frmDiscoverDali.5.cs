@@ -69,7 +69,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -145,7 +145,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

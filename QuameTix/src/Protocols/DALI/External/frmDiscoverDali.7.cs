@@ -250,7 +250,7 @@ namespace QuameTix.Protocols.DALI.External
             string errorDesc;
             if (!(_daliComm.GetInstancesOnSA(sa, out errorDesc)))
             {
-                DrabeTix.WriteError(errorDesc);
+                SessionLog.WriteError(errorDesc);
                 return false;
             }
 
@@ -278,7 +278,7 @@ namespace QuameTix.Protocols.DALI.External
                     }
                     catch (Exception ex)
                     {
-                        DrabeTix.WriteError(ex);
+                        SessionLog.WriteError(ex);
                     }
 
                     return;

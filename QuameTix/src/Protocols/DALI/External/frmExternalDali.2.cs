@@ -375,7 +375,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Loading ECG params", ex);
+                SessionLog.WriteError("Loading ECG params", ex);
             }
         }
 
@@ -431,7 +431,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Checking Node", ex);
+                SessionLog.WriteError("Checking Node", ex);
             }
         }
     }

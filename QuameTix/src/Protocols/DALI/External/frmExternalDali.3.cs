@@ -301,7 +301,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 

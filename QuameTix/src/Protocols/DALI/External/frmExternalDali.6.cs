@@ -167,7 +167,7 @@ namespace QuameTix.Protocols.DALI.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
             finally
             {
@@ -370,7 +370,7 @@ namespace QuameTix.Protocols.DALI.External
         {
             if (tv_devices.SelectedNode.Level != 1 || tv_devices.SelectedNode.Index != 0)
             {
-                DrabeTix.WriteError("Unable to b_addECG_Click. Invalid selected node");
+                SessionLog.WriteError("Unable to b_addECG_Click. Invalid selected node");
                 return;
             }
 
@@ -404,7 +404,7 @@ namespace QuameTix.Protocols.DALI.External
         {
             if (tv_devices.SelectedNode.Level != 1 || tv_devices.SelectedNode.Index != 1)
             {
-                DrabeTix.WriteError("Unable to b_addInputDevice_Click. Invalid selected node");
+                SessionLog.WriteError("Unable to b_addInputDevice_Click. Invalid selected node");
                 return;
             }
 
@@ -436,7 +436,7 @@ namespace QuameTix.Protocols.DALI.External
             // 1).
             if (tv_devices.SelectedNode.Level != 2 || tv_devices.SelectedNode.Parent.Index != 1)
             {
-                DrabeTix.WriteError("Unable to b_addInstance_Click. Invalid selected node");
+                SessionLog.WriteError("Unable to b_addInstance_Click. Invalid selected node");
                 return;
             }
 

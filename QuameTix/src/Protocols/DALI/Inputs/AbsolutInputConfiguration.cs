@@ -126,7 +126,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(value, ex);
+                SessionLog.WriteError(value, ex);
                 return false;
             }
         }
@@ -156,7 +156,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(value, ex);
+                SessionLog.WriteError(value, ex);
                 return false;
             }
         }

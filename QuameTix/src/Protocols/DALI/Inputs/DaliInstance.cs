@@ -704,7 +704,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to parse param: ", ex);
+                SessionLog.WriteError("Unable to parse param: ", ex);
                 return false;
             }
         }

@@ -216,7 +216,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception catchException)
             {
-                DrabeTix.WriteError(catchException);
+                SessionLog.WriteError(catchException);
                 return false;
             }
         }
@@ -300,7 +300,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception catchException)
             {
-                DrabeTix.WriteError(catchException);
+                SessionLog.WriteError(catchException);
                 return false;
             }
         }

@@ -121,7 +121,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             catch (Exception ex)
             {
                 // On error the properties are left as they were before the call.
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -154,7 +154,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -183,7 +183,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -215,7 +215,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }

@@ -154,7 +154,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(value, ex);
+                SessionLog.WriteError(value, ex);
                 return false;
             }
         }
@@ -200,7 +200,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             {
                 // The raw string is logged along with the error. The properties stay as they were
                 // before the call.
-                DrabeTix.WriteError(value, ex);
+                SessionLog.WriteError(value, ex);
                 return false;
             }
         }
@@ -232,7 +232,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(value, ex);
+                SessionLog.WriteError(value, ex);
                 return false;
             }
         }

@@ -201,7 +201,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception error)
             {
-                DrabeTix.WriteError(value, error);
+                SessionLog.WriteError(value, error);
                 return false;
             }
 
@@ -222,7 +222,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception error)
             {
-                DrabeTix.WriteError(value, error);
+                SessionLog.WriteError(value, error);
                 return false;
             }
         }
@@ -242,7 +242,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception error)
             {
-                DrabeTix.WriteError(value, error);
+                SessionLog.WriteError(value, error);
                 return false;
             }
         }
@@ -261,7 +261,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception error)
             {
-                DrabeTix.WriteError(value, error);
+                SessionLog.WriteError(value, error);
                 return false;
             }
         }
@@ -280,7 +280,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception error)
             {
-                DrabeTix.WriteError(value, error);
+                SessionLog.WriteError(value, error);
                 return false;
             }
         }
@@ -299,7 +299,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             }
             catch (Exception error)
             {
-                DrabeTix.WriteError(value, error);
+                SessionLog.WriteError(value, error);
                 return false;
             }
         }

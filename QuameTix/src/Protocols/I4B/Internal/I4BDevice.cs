@@ -71,7 +71,7 @@ namespace QuameTix.Protocols.I4B.Internal
             }
             else
             {
-                DrabeTix.WriteError("Unable to remove widget. Index out of range");
+                SessionLog.WriteError("Unable to remove widget. Index out of range");
             }
         }
 

@@ -922,7 +922,7 @@ namespace QuameTix.Protocols.I4B.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 internalNode = null;
                 messageError = QuameTix.Properties.Resources.error_createInternalXBLNode;
                 return false;
@@ -1065,7 +1065,7 @@ namespace QuameTix.Protocols.I4B.Internal
             }
             else
             {
-                DrabeTix.WriteError("Unable to remove device. Index out of range");
+                SessionLog.WriteError("Unable to remove device. Index out of range");
             }
         }
 
@@ -1544,7 +1544,7 @@ namespace QuameTix.Protocols.I4B.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -1570,7 +1570,7 @@ namespace QuameTix.Protocols.I4B.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -1615,7 +1615,7 @@ namespace QuameTix.Protocols.I4B.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -1656,7 +1656,7 @@ namespace QuameTix.Protocols.I4B.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -1844,7 +1844,7 @@ namespace QuameTix.Protocols.I4B.Internal
             }
             else
             {
-                DrabeTix.WriteError("Invalid Widget index in CreateInternalUpdateValueLine");
+                SessionLog.WriteError("Invalid Widget index in CreateInternalUpdateValueLine");
                 text = "";
             }
             if (text == "")
@@ -1870,7 +1870,7 @@ namespace QuameTix.Protocols.I4B.Internal
             }
             else
             {
-                DrabeTix.WriteError("Invalid Widget index in CreateInternalAskValueLine");
+                SessionLog.WriteError("Invalid Widget index in CreateInternalAskValueLine");
                 text = "";
             }
             return text;

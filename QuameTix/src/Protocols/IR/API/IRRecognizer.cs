@@ -119,7 +119,7 @@ namespace QuameTix.Protocols.IR.API
             }
             catch(WebException ex)
             {
-                DrabeTix.WriteError("Error connecting to server / bad request", ex);
+                SessionLog.WriteError("Error connecting to server / bad request", ex);
 
                 // A WebException with no inner exception is taken as a bad request; one with an
                 // inner exception is taken as a connection failure.
@@ -136,7 +136,7 @@ namespace QuameTix.Protocols.IR.API
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error connecting to server", ex);
+                SessionLog.WriteError("Error connecting to server", ex);
                 error = IrRecognizerError.ErrorConnectingToServer;
                 return result;
             }
@@ -226,7 +226,7 @@ namespace QuameTix.Protocols.IR.API
             }
             catch (Exception exKekTv)
             {
-                DrabeTix.WriteError($"Exception while casting '{filePath}' as {"IrResult"}:\n{exKekTv.Message}", exKekTv);
+                SessionLog.WriteError($"Exception while casting '{filePath}' as {"IrResult"}:\n{exKekTv.Message}", exKekTv);
                 resultMessage = $"Exception while casting '{filePath}' as {"IrResult"}:\n{exKekTv.Message}";
                 return false;
             }
@@ -251,7 +251,7 @@ namespace QuameTix.Protocols.IR.API
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError($"Exception while deserializing '{path}':\n{ex.Message}", ex);
+                SessionLog.WriteError($"Exception while deserializing '{path}':\n{ex.Message}", ex);
                 resultMessage = $"Exception while deserializing '{path}':\n{ex.Message}";
                 return false;
             }

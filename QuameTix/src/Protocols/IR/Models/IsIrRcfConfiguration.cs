@@ -260,7 +260,7 @@ namespace QuameTix.Protocols.IR.Models
             catch (Exception ex)
             {
                 // Anything thrown here is logged, and rcfFilePath keeps its previous value.
-                DrabeTix.WriteError("Unable to update the rcfPath", ex);
+                SessionLog.WriteError("Unable to update the rcfPath", ex);
             }
         }
     }

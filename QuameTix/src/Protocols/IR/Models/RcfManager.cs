@@ -112,7 +112,7 @@ namespace QuameTix.Protocols.IR.Models
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -120,7 +120,7 @@ namespace QuameTix.Protocols.IR.Models
         {
             if (!this.UpdateRcfCatalogue())
             {
-                DrabeTix.WriteError("Unable to UpdateRcfCatalogue");
+                SessionLog.WriteError("Unable to UpdateRcfCatalogue");
                 return false;
             }
 
@@ -130,7 +130,7 @@ namespace QuameTix.Protocols.IR.Models
         {
             if (!this.UpdateFirmwareFile())
             {
-                DrabeTix.WriteError("Unable to UpdateFirmwareFile");
+                SessionLog.WriteError("Unable to UpdateFirmwareFile");
                 return false;
             }
 
@@ -146,7 +146,7 @@ namespace QuameTix.Protocols.IR.Models
 
             if (!this.UpdateBrandsCatalogue())
             {
-                DrabeTix.WriteError("Unable to UpdateBrandsCatalogue");
+                SessionLog.WriteError("Unable to UpdateBrandsCatalogue");
                 if (connectionMandatory)
                 {
                     res = false;
@@ -157,7 +157,7 @@ namespace QuameTix.Protocols.IR.Models
             List<IrBrand> brandsList;
             if (!this.LoadBrandsCatalogue(out brandsList, is4thGen, appName))
             {
-                DrabeTix.WriteError("Unable to LoadBrandsCatalogue");
+                SessionLog.WriteError("Unable to LoadBrandsCatalogue");
                 res = false;
                 return brandsList;
             }
@@ -247,17 +247,17 @@ namespace QuameTix.Protocols.IR.Models
                         File.WriteAllText(this.brandsModelFile, resultMessage);
                         return true;
                     }
-                    DrabeTix.WriteError("Unable to encrypt response data");
+                    SessionLog.WriteError("Unable to encrypt response data");
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError("Unable to write brands file: ", ex);
+                    SessionLog.WriteError("Unable to write brands file: ", ex);
                     return false;
                 }
             }
             else
             {
-                DrabeTix.WriteError("Unable to get api response URL_BRANDS_CATALOGUE");
+                SessionLog.WriteError("Unable to get api response URL_BRANDS_CATALOGUE");
                 return false;
             }
             return false;
@@ -300,7 +300,7 @@ namespace QuameTix.Protocols.IR.Models
                                 }
                                 catch (Exception ex)
                                 {
-                                    DrabeTix.WriteError(ex);
+                                    SessionLog.WriteError(ex);
                                     return false;
                                 }
                                 return true;
@@ -310,25 +310,25 @@ namespace QuameTix.Protocols.IR.Models
                         }
                         else
                         {
-                            DrabeTix.WriteError("Invalid or empty RCF JSON");
+                            SessionLog.WriteError("Invalid or empty RCF JSON");
                             return false;
                         }
                     }
                     else
                     {
-                        DrabeTix.WriteError("Invalid or empty RCF JSON");
+                        SessionLog.WriteError("Invalid or empty RCF JSON");
                         return false;
                     }
                 }
                 else
                 {
-                    DrabeTix.WriteError("Unable to parse response as RCF JSON");
+                    SessionLog.WriteError("Unable to parse response as RCF JSON");
                     return false;
                 }
             }
             else
             {
-                DrabeTix.WriteError("Unable to connect to RCF API. Invalid URL?");
+                SessionLog.WriteError("Unable to connect to RCF API. Invalid URL?");
                 return false;
             }
         }
@@ -368,7 +368,7 @@ namespace QuameTix.Protocols.IR.Models
                             }
                             catch (Exception ex)
                             {
-                                DrabeTix.WriteError(ex);
+                                SessionLog.WriteError(ex);
                                 return false;
                             }
                             return true;
@@ -381,13 +381,13 @@ namespace QuameTix.Protocols.IR.Models
                 }
                 else
                 {
-                    DrabeTix.WriteError("Unable to parse response as FW JSON");
+                    SessionLog.WriteError("Unable to parse response as FW JSON");
                     return false;
                 }
             }
             else
             {
-                DrabeTix.WriteError("Unable to parse response as FW JSON");
+                SessionLog.WriteError("Unable to parse response as FW JSON");
                 return false;
             }
         }
@@ -498,31 +498,31 @@ namespace QuameTix.Protocols.IR.Models
                                 return true;
                             else
                             {
-                                DrabeTix.WriteError("Unable to convert string to version:" + currentIsIrMnbFw.Version);
+                                SessionLog.WriteError("Unable to convert string to version:" + currentIsIrMnbFw.Version);
                                 return false;
                             }
                         }
                         else
                         {
-                            DrabeTix.WriteError("Unable to find any Fw matching product slug");
+                            SessionLog.WriteError("Unable to find any Fw matching product slug");
                             return false;
                         }
                     }
                     else
                     {
-                        DrabeTix.WriteError("Unable to find any Fw in jsonx");
+                        SessionLog.WriteError("Unable to find any Fw in jsonx");
                         return false;
                     }
                 }
                 else
                 {
-                    DrabeTix.WriteError("Unable to decrypt firmwares jsonx file");
+                    SessionLog.WriteError("Unable to decrypt firmwares jsonx file");
                     return false;
                 }
             }
             else
             {
-                DrabeTix.WriteError("Unable to find firmwares jsonx file");
+                SessionLog.WriteError("Unable to find firmwares jsonx file");
                 return false;
             }
         }
@@ -619,13 +619,13 @@ namespace QuameTix.Protocols.IR.Models
                     rcfModel = (RcfApiModel)up;
                 else
                 {
-                    DrabeTix.WriteError("Unable to cast RcfApiModel");
+                    SessionLog.WriteError("Unable to cast RcfApiModel");
                     return false;
                 }
             }
             else
             {
-                DrabeTix.WriteError("Unable to retrieve api response from " + this.url_rcf_catalogue + rcfApiModel.id);
+                SessionLog.WriteError("Unable to retrieve api response from " + this.url_rcf_catalogue + rcfApiModel.id);
                 return false;
             }
 
@@ -639,7 +639,7 @@ namespace QuameTix.Protocols.IR.Models
             }
             else
             {
-                DrabeTix.WriteError("RcfModel does not contain slug-matching files");
+                SessionLog.WriteError("RcfModel does not contain slug-matching files");
                 return false;
             }
 
@@ -673,7 +673,7 @@ namespace QuameTix.Protocols.IR.Models
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Exception while deserializing String", e);
+                SessionLog.WriteError("Exception while deserializing String", e);
                 resultMessage = string.Format("Exception while deserializing String:\n{0}", e.Message);
                 return false;
             }
@@ -741,7 +741,7 @@ namespace QuameTix.Protocols.IR.Models
             catch (Exception e)
             {
                 resultMessage = string.Format("Exception while deserializing String:\n{0}", e.Message);
-                DrabeTix.WriteError("Exception while deserializing String", e);
+                SessionLog.WriteError("Exception while deserializing String", e);
                 return false;
             }
 
@@ -757,7 +757,7 @@ namespace QuameTix.Protocols.IR.Models
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Exception while deserializing String", e);
+                SessionLog.WriteError("Exception while deserializing String", e);
                 resultMessage = string.Format("Exception while deserializing String:\n{0}", e.Message);
                 return false;
             }

@@ -366,7 +366,7 @@ namespace QuameTix.Protocols.KNX.External
                 #endregion
                 if (!knxProjParser.LoadKNXProject())
                 {
-                    DrabeTix.WriteError("Unable to Load KNX Project");
+                    SessionLog.WriteError("Unable to Load KNX Project");
                     rows = new List<DataGridViewRow>();
                     return false;
                 }
@@ -392,7 +392,7 @@ namespace QuameTix.Protocols.KNX.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to Import KNXProj: " + ex.Message);
+                SessionLog.WriteError("Unable to Import KNXProj: " + ex.Message);
                 rows = new List<DataGridViewRow>();
                 return false;
             }
@@ -448,7 +448,7 @@ namespace QuameTix.Protocols.KNX.External
                     // rather than shown greyed out.
                     if (tmpDPT.Value == null)//Not supported data size by MAPS
                     {
-                        DrabeTix.WriteWarning(string.Format("Object size '{0}' is not supported by MAPS.", obj.ObjectSize), ActionTypes.Application);
+                        SessionLog.WriteWarning(string.Format("Object size '{0}' is not supported by MAPS.", obj.ObjectSize), ActionTypes.Application);
                         return null;
                     }
                 }
@@ -518,7 +518,7 @@ namespace QuameTix.Protocols.KNX.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 row = null;
             }
             return row;
@@ -1213,7 +1213,7 @@ namespace QuameTix.Protocols.KNX.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -1506,7 +1506,7 @@ namespace QuameTix.Protocols.KNX.External
             }
             catch(Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 externalNode = null;
                 messageError = Resources.error_createExternalXBLNode;
                 return false;

@@ -89,7 +89,7 @@ namespace QuameTix.Protocols.KNX.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Resources.message_error, ex);
+                SessionLog.WriteError(Resources.message_error, ex);
 
                 error = KnxProjectParserError.INVALID;
 
@@ -131,7 +131,7 @@ namespace QuameTix.Protocols.KNX.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
 
                 return false;
             }
@@ -171,7 +171,7 @@ namespace QuameTix.Protocols.KNX.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
 
                 return false;
             }
@@ -208,7 +208,7 @@ namespace QuameTix.Protocols.KNX.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
 
                 return false;
             }
@@ -261,7 +261,7 @@ namespace QuameTix.Protocols.KNX.External
                         }
                         catch (Exception ex)
                         {
-                            DrabeTix.WriteError(ex);
+                            SessionLog.WriteError(ex);
 
                             err = KnxProjectParserError.UNCOMPRESS_FILE;
                             return false;
@@ -349,7 +349,7 @@ namespace QuameTix.Protocols.KNX.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
 
                 return false;
             }
@@ -404,7 +404,7 @@ namespace QuameTix.Protocols.KNX.External
                     }
                     catch (Exception ex)
                     {
-                        DrabeTix.WriteError(ex);
+                        SessionLog.WriteError(ex);
                         continue;
                     }
                 }
@@ -914,7 +914,7 @@ namespace QuameTix.Protocols.KNX.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error parsing DPTValue", ex);
+                SessionLog.WriteError("Error parsing DPTValue", ex);
                 return null;
             }
 
@@ -940,7 +940,7 @@ namespace QuameTix.Protocols.KNX.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error parsing DPTValue", ex);
+                SessionLog.WriteError("Error parsing DPTValue", ex);
                 return null;
             }
 
@@ -1296,7 +1296,7 @@ namespace QuameTix.Protocols.KNX.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return 3; // default level
             }
         }

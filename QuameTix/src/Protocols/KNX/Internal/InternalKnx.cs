@@ -372,7 +372,7 @@ namespace QuameTix.Protocols.KNX.Internal
 				// Any malformed line aborts the whole import. Objects already added before the
 				// failing line stay in KnxObjects.
 				error = ProjectErrorV4.PARSE_INT_SIGNALS;
-				DrabeTix.WriteError("Exception while parsing int signals", e);
+				SessionLog.WriteError("Exception while parsing int signals", e);
 				return false;
 			}
 			return true;
@@ -962,7 +962,7 @@ namespace QuameTix.Protocols.KNX.Internal
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 internalNode = null;
                 messageError = (Properties.Resources.error_createExternalXBLNode);
                 return false;

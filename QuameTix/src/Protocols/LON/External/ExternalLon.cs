@@ -420,7 +420,7 @@ namespace QuameTix.Protocols.LON.External
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 externalNode = null;
                 messageError = QuameTix.Properties.Resources.error_createExternalXBLNode;
                 return false;
@@ -1021,7 +1021,7 @@ namespace QuameTix.Protocols.LON.External
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return -1;
             }
 
@@ -1370,7 +1370,7 @@ namespace QuameTix.Protocols.LON.External
                     }
                     catch (Exception e)
                     {
-                        DrabeTix.WriteError("Exception while check value, error format", e);
+                        SessionLog.WriteError("Exception while check value, error format", e);
                         error = RowValidation.ERROR_FORMAT;
                         return false;
                     }

@@ -76,7 +76,7 @@ namespace QuameTix.Protocols.LON.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -92,7 +92,7 @@ namespace QuameTix.Protocols.LON.External
                     LonObject tempSetup = new LonObject();
                     if (!ParseLonObject(fileLines, i, ref tempSetup))
                     {
-                        DrabeTix.WriteError("Unable to parse the LONObject at line " + i, 0);
+                        SessionLog.WriteError("Unable to parse the LONObject at line " + i, 0);
                         return false;
                     }
                 }
@@ -183,7 +183,7 @@ namespace QuameTix.Protocols.LON.External
                 // This replaces the caller's object only on failure; on success obj is left as it
                 // was passed in.
                 obj = new LonObject();
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
             return true;
@@ -417,7 +417,7 @@ namespace QuameTix.Protocols.LON.External
             {
                 // Any failing row empties the whole result, so the caller never gets a partial
                 // grid.
-                DrabeTix.WriteError(QuameTix.Properties.Resources.message_errorDataGrid, e);
+                SessionLog.WriteError(QuameTix.Properties.Resources.message_errorDataGrid, e);
                 dvgRows.Clear();
                 return dvgRows;
             }
@@ -545,7 +545,7 @@ namespace QuameTix.Protocols.LON.External
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(QuameTix.Properties.Resources.message_errorDataGrid, e);
+                SessionLog.WriteError(QuameTix.Properties.Resources.message_errorDataGrid, e);
                 temp.Clear();
                 return temp;
             }

@@ -240,7 +240,7 @@ namespace QuameTix.Protocols.LON.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 b_deleteDevice.Enabled = false;
             }
         }
@@ -599,7 +599,7 @@ namespace QuameTix.Protocols.LON.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to create LON device: " + ex.Message);
+                SessionLog.WriteError("Unable to create LON device: " + ex.Message);
             }
         }
 

@@ -344,7 +344,7 @@ namespace QuameTix.Protocols.LON.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 toProtocol = false;
             }
 

@@ -454,7 +454,7 @@ namespace QuameTix.Protocols.MB.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 externalNode = null;
                 messageError = Properties.Resources.error_createExternalXBLNode;
                 return false;
@@ -1958,12 +1958,12 @@ namespace QuameTix.Protocols.MB.External
                 {
                     return (short)(TcpNodes[port - RtuNodes.Count].ContainedDevices.FindIndex(x => x.Name == deviceName));
                 }
-                DrabeTix.WriteError("Unable to parse the MBM devName. Index not found!. ");
+                SessionLog.WriteError("Unable to parse the MBM devName. Index not found!. ");
                 return -1;
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to parse the MBM devName. GetIndexFromDeviceName. ", e);
+                SessionLog.WriteError("Unable to parse the MBM devName. GetIndexFromDeviceName. ", e);
                 return -1;
             }
         }
@@ -2006,7 +2006,7 @@ namespace QuameTix.Protocols.MB.External
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }
@@ -2050,7 +2050,7 @@ namespace QuameTix.Protocols.MB.External
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }
@@ -2249,7 +2249,7 @@ namespace QuameTix.Protocols.MB.External
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }
@@ -2320,7 +2320,7 @@ namespace QuameTix.Protocols.MB.External
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }
@@ -2416,12 +2416,12 @@ namespace QuameTix.Protocols.MB.External
                 {
                     return (short)(TcpNodes.FindIndex(x => x.Description == portName) + RtuNodes.Count);
                 }
-                DrabeTix.WriteError("Unable to GetPortFromDeviceName. Index not found!");
+                SessionLog.WriteError("Unable to GetPortFromDeviceName. Index not found!");
                 return -1;
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError("Unable to GetPortFromDeviceName.", e);
+                SessionLog.WriteError("Unable to GetPortFromDeviceName.", e);
                 return -1;
             }
         }
@@ -2773,7 +2773,7 @@ namespace QuameTix.Protocols.MB.External
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return new List<PollRecord>();
             }
         }

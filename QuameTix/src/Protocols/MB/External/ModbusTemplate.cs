@@ -94,7 +94,7 @@ namespace QuameTix.Protocols.MB.External
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError("Exception reading template", ex);
+                    SessionLog.WriteError("Exception reading template", ex);
                     err = ModbusTemplateError.READ_FILE;
                     return false;
                 }
@@ -112,7 +112,7 @@ namespace QuameTix.Protocols.MB.External
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError("Exception loading XML", ex);
+                    SessionLog.WriteError("Exception loading XML", ex);
                     err = ModbusTemplateError.LOAD_XML;
                     return false;
                 }
@@ -140,7 +140,7 @@ namespace QuameTix.Protocols.MB.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 err = ModbusTemplateError.LOAD;
                 return false;
             }
@@ -156,7 +156,7 @@ namespace QuameTix.Protocols.MB.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Exception parsing template header", ex);
+                SessionLog.WriteError("Exception parsing template header", ex);
                 return false;
             }
             return true;
@@ -193,7 +193,7 @@ namespace QuameTix.Protocols.MB.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseXMLModbusProtocol: Unable to read Modbus template data. Messsage: " + ex.Message);
+                SessionLog.WriteError("ParseXMLModbusProtocol: Unable to read Modbus template data. Messsage: " + ex.Message);
                 return false;
             }
             return true;
@@ -236,7 +236,7 @@ namespace QuameTix.Protocols.MB.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("ParseXMLInternalProtocol: Unable to read Internal Protocol template data. Messsage: " + ex.Message);
+                SessionLog.WriteError("ParseXMLInternalProtocol: Unable to read Internal Protocol template data. Messsage: " + ex.Message);
                 return false;
             }
         }
@@ -315,7 +315,7 @@ namespace QuameTix.Protocols.MB.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorDataGrid, ex);
+                SessionLog.WriteError(Properties.Resources.message_errorDataGrid, ex);
                 _cols.Clear();
                 err = ModbusTemplateError.POPULATE_TEMPLATE_COLUMNS;
                 return false;
@@ -362,7 +362,7 @@ namespace QuameTix.Protocols.MB.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(Properties.Resources.message_errorDataGrid, ex);
+                SessionLog.WriteError(Properties.Resources.message_errorDataGrid, ex);
                 dataRows.Clear();
                 err = ModbusTemplateError.POPULATE_TEMPLATE_TABLE;
                 return false;
@@ -540,7 +540,7 @@ namespace QuameTix.Protocols.MB.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GenerateMBMTemplate. Error: " + ex.Message);
+                SessionLog.WriteError("Unable to GenerateMBMTemplate. Error: " + ex.Message);
                 return false;
             }
         }
@@ -574,7 +574,7 @@ namespace QuameTix.Protocols.MB.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GenerateMBMTemplate. Error: " + ex.Message);
+                SessionLog.WriteError("Unable to GenerateMBMTemplate. Error: " + ex.Message);
                 return false;
             }
         }
@@ -728,10 +728,10 @@ namespace QuameTix.Protocols.MB.External
             }
             if (NorleVia.SaveXMLToFile(xDoc, path, true))
             {
-                DrabeTix.WriteMessage("Modbus Template exported successfully", ActionKinds.Export, ActionTypes.Template);
+                SessionLog.WriteMessage("Modbus Template exported successfully", ActionKinds.Export, ActionTypes.Template);
                 return true;
             }
-            DrabeTix.WriteWarning("Modbus Template export fail", ActionTypes.Template);
+            SessionLog.WriteWarning("Modbus Template export fail", ActionTypes.Template);
             return false;
         }
 

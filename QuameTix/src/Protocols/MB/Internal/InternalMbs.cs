@@ -474,7 +474,7 @@ namespace QuameTix.Protocols.MB.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Row validation error", ex);
+                SessionLog.WriteError("Row validation error", ex);
                 return RowValidation.ERROR;
             }
         }
@@ -545,7 +545,7 @@ namespace QuameTix.Protocols.MB.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 internalNode = null;
                 messageError = Resources.error_createInternalXBLNode;
                 return false;
@@ -1517,7 +1517,7 @@ namespace QuameTix.Protocols.MB.Internal
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 return false;
             }
         }

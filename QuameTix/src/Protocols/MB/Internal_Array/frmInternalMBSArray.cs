@@ -216,7 +216,7 @@ namespace QuameTix.Protocols.MB.Internal_Array
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Loading ECG params", ex);
+                SessionLog.WriteError("Loading ECG params", ex);
             }
         }
 

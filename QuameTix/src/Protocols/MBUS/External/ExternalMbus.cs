@@ -664,7 +664,7 @@ namespace QuameTix.Protocols.MBUS.External
 				}
 				catch (Exception ex)
 				{
-					DrabeTix.WriteError(ex);
+					SessionLog.WriteError(ex);
 					return RowValidation.ERROR;
 				}
 			}
@@ -769,7 +769,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError(ex);
+				SessionLog.WriteError(ex);
 				externalNode = null;
 				messageError = QuameTix.Properties.Resources.error_createExternalXBLNode;
 				return false;

@@ -143,7 +143,7 @@ namespace QuameTix.Protocols.MBUS.External
 				catch (Exception ex)
 				{
 					err = MbusTemplateError.LOAD_XML;
-                    DrabeTix.WriteError("Exception loading XML", ex);
+                    SessionLog.WriteError("Exception loading XML", ex);
                     return false;
 				}
 
@@ -191,7 +191,7 @@ namespace QuameTix.Protocols.MBUS.External
                 {
                     err = MbusTemplateError.LOAD;
                 }
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
 				
 				return false;
 			}
@@ -348,7 +348,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError(Properties.Resources.message_errorDataGrid, ex);
+				SessionLog.WriteError(Properties.Resources.message_errorDataGrid, ex);
 				// On failure no partial rows are returned; the list is emptied.
 				dataRows.Clear();
 				err = MbusTemplateError.POPULATE_TEMPLATE_TABLE; 
@@ -518,7 +518,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			catch (Exception ex)
 			{
-                DrabeTix.WriteError(Properties.Resources.message_errorDataGrid, ex);
+                SessionLog.WriteError(Properties.Resources.message_errorDataGrid, ex);
                 _cols.Clear();
 				err = MbusTemplateError.POPULATE_TEMPLATE_COLUMNS;
 				return false;
@@ -801,7 +801,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError("Unable to GenerateMBUSTemplate. Error: " + ex.Message);
+				SessionLog.WriteError("Unable to GenerateMBUSTemplate. Error: " + ex.Message);
 				return false;
 			}
 		}
@@ -956,7 +956,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError("Unable to GenerateMBUSTemplate. Error: " + ex.Message);
+				SessionLog.WriteError("Unable to GenerateMBUSTemplate. Error: " + ex.Message);
 				return false;
 			}
 		}
@@ -1111,7 +1111,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError("Unable to GenerateMBUSTemplate. Error: " + ex.Message);
+				SessionLog.WriteError("Unable to GenerateMBUSTemplate. Error: " + ex.Message);
 				return false;
 			}
 		}
@@ -1148,7 +1148,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			catch (Exception ex)
 			{
-                DrabeTix.WriteError("Exception parsing template header", ex);
+                SessionLog.WriteError("Exception parsing template header", ex);
                 return false;
 			}
 			return true;
@@ -1184,7 +1184,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError("ParseXMLInternalProtocol: Unable to read Internal Protocol template data. Messsage: " + ex.Message);
+				SessionLog.WriteError("ParseXMLInternalProtocol: Unable to read Internal Protocol template data. Messsage: " + ex.Message);
 				retVal = false;
 				return retVal;
 			}
@@ -1210,7 +1210,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			catch (Exception ex)
 			{
-                DrabeTix.WriteError("ParseXMLModbusProtocol: Unable to read Modbus template data. Messsage: " + ex.Message);
+                SessionLog.WriteError("ParseXMLModbusProtocol: Unable to read Modbus template data. Messsage: " + ex.Message);
                 return false;
 			}
 
@@ -1238,7 +1238,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			catch (Exception ex)
 			{
-                DrabeTix.WriteError("ParseXMLBACnetProtocol: Unable to read BACnet template data. Messsage: " + ex.Message);
+                SessionLog.WriteError("ParseXMLBACnetProtocol: Unable to read BACnet template data. Messsage: " + ex.Message);
                 return false;
 			}
 			return true;
@@ -1260,7 +1260,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			catch (Exception ex)
 			{
-				DrabeTix.WriteError("ParseXMLKNXProtocol: Unable to read KNX template data. Messsage: " + ex.Message);
+				SessionLog.WriteError("ParseXMLKNXProtocol: Unable to read KNX template data. Messsage: " + ex.Message);
 				return false;
 			}
 			return true;
@@ -1279,7 +1279,7 @@ namespace QuameTix.Protocols.MBUS.External
 			}
 			catch (Exception ex)
 			{
-                DrabeTix.WriteError("ParseXMLMBSProtocol: Unable to read MBS template data. Messsage: " + ex.Message);
+                SessionLog.WriteError("ParseXMLMBSProtocol: Unable to read MBS template data. Messsage: " + ex.Message);
                 return false;
 			}
 
@@ -1367,12 +1367,12 @@ namespace QuameTix.Protocols.MBUS.External
 			//Save the document
 			if (NorleVia.SaveXMLToFile(xDoc, fName, true))
 			{
-                DrabeTix.WriteMessage("M-BUS Template exported successfully", ActionKinds.Export, ActionTypes.Template);
+                SessionLog.WriteMessage("M-BUS Template exported successfully", ActionKinds.Export, ActionTypes.Template);
                 return true;
 			}
 			else
 			{
-                DrabeTix.WriteWarning("M-BUS Template export fail", ActionTypes.Template);
+                SessionLog.WriteWarning("M-BUS Template export fail", ActionTypes.Template);
                 return false;
 			}
 		}
@@ -1419,12 +1419,12 @@ namespace QuameTix.Protocols.MBUS.External
 			//Save the document
 			if (NorleVia.SaveXMLToFile(xDoc, fName, true))
 			{
-                DrabeTix.WriteMessage("M-BUS Template exported successfully", ActionKinds.Export, ActionTypes.Template);
+                SessionLog.WriteMessage("M-BUS Template exported successfully", ActionKinds.Export, ActionTypes.Template);
                 return true;
 			}
 			else
 			{
-                DrabeTix.WriteWarning("M-BUS Template export fail", ActionTypes.Template);
+                SessionLog.WriteWarning("M-BUS Template export fail", ActionTypes.Template);
                 return false;
 			}
 		}
@@ -1471,12 +1471,12 @@ namespace QuameTix.Protocols.MBUS.External
 			//Save the document
 			if (NorleVia.SaveXMLToFile(xDoc, fName, true))
 			{
-                DrabeTix.WriteMessage("M-BM Template exported successfully", ActionKinds.Export, ActionTypes.Template);
+                SessionLog.WriteMessage("M-BM Template exported successfully", ActionKinds.Export, ActionTypes.Template);
                 return true;
 			}
 			else
 			{
-                DrabeTix.WriteWarning("M-BM Template export fail", ActionTypes.Template);
+                SessionLog.WriteWarning("M-BM Template export fail", ActionTypes.Template);
                 return false;
 			}
 		}

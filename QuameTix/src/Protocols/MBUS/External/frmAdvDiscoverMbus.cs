@@ -177,7 +177,7 @@ namespace QuameTix.Protocols.MBUS.External
             }
             else
             {
-                DrabeTix.WriteError("Unable to load values. Timeouts array is too short.");
+                SessionLog.WriteError("Unable to load values. Timeouts array is too short.");
             }
         }
 

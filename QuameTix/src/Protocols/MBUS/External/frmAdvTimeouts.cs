@@ -91,7 +91,7 @@ namespace QuameTix.Protocols.MBUS.External
             }
             else
             {
-                DrabeTix.WriteError("Unable to load values. Timeouts array is too short.", 0);
+                SessionLog.WriteError("Unable to load values. Timeouts array is too short.", 0);
             }
             // User
             if (timeoutsUser.Count >= 6)
@@ -106,7 +106,7 @@ namespace QuameTix.Protocols.MBUS.External
             }
             else
             {
-                DrabeTix.WriteError("Unable to load values. Timeouts array is too short.", 0);
+                SessionLog.WriteError("Unable to load values. Timeouts array is too short.", 0);
             }
 
         }

@@ -239,7 +239,7 @@ namespace QuameTix.Protocols.MBUS.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -771,7 +771,7 @@ namespace QuameTix.Protocols.MBUS.External
                     }
                     catch (ThreadAbortException ex)
                     {
-                        DrabeTix.WriteError(ex);
+                        SessionLog.WriteError(ex);
                         //Thread was aborted
                     }
                 }
@@ -781,7 +781,7 @@ namespace QuameTix.Protocols.MBUS.External
                 // the next meter or finishes.
                 if (isDiscovering && !threadAborted)
                 {
-                    DrabeTix.WriteWarning("\"DISCOVER:END\" not recieved for meter " + numMeter.ToString() + ", continuing with the next meter (if required).", ActionTypes.Application);
+                    SessionLog.WriteWarning("\"DISCOVER:END\" not recieved for meter " + numMeter.ToString() + ", continuing with the next meter (if required).", ActionTypes.Application);
                     // Discover process ok
                     if (currentDiscoveringMeter == _scannedMeters.Count - 1)
                     {
@@ -808,7 +808,7 @@ namespace QuameTix.Protocols.MBUS.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Error in WaitDiscoverEnd() method ", ex);
+                SessionLog.WriteError("Error in WaitDiscoverEnd() method ", ex);
             }
         }
 
@@ -905,7 +905,7 @@ namespace QuameTix.Protocols.MBUS.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 isSavingRegister = false;
                 // The line is undone in the received count because no register was stored for it.
                 lineReceived--;
@@ -1315,7 +1315,7 @@ namespace QuameTix.Protocols.MBUS.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Exception raised on dgv_registers_CellValueChanged: ", ex);
+                SessionLog.WriteError("Exception raised on dgv_registers_CellValueChanged: ", ex);
 
             }
         }

@@ -216,7 +216,7 @@ namespace QuameTix.Protocols.MBUS.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 
@@ -464,7 +464,7 @@ namespace QuameTix.Protocols.MBUS.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to create MBUS device: " + ex.Message);
+                SessionLog.WriteError("Unable to create MBUS device: " + ex.Message);
             }
         }
 
@@ -632,7 +632,7 @@ namespace QuameTix.Protocols.MBUS.External
             catch (Exception ex)
             {
                 MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Properties.Resources.mbus_error_invalidMeterFile, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                DrabeTix.WriteError("Unable to read Meter file. Error: " + ex.Message);
+                SessionLog.WriteError("Unable to read Meter file. Error: " + ex.Message);
                 // On any read or parse failure the user is told and a device with Index -1 is
                 // returned. Callers must check for -1 before adding it.
                 tmpDev.Index = -1;
@@ -839,7 +839,7 @@ namespace QuameTix.Protocols.MBUS.External
             //check master is connected
             if (_mComm == null)
             {
-                DrabeTix.WriteError(Properties.Resources.error_mCommNull);
+                SessionLog.WriteError(Properties.Resources.error_mCommNull);
                 MetroMessageBox.Show(this, Properties.Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
@@ -943,7 +943,7 @@ namespace QuameTix.Protocols.MBUS.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 

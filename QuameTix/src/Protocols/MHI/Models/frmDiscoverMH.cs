@@ -471,7 +471,7 @@ public class frmDiscoverMH : MetroFramework.Forms.MetroForm
         }
         catch (Exception ex)
         {
-            DrabeTix.WriteError(ex);
+            SessionLog.WriteError(ex);
         }
     }
 

@@ -68,7 +68,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
             // checks.
             if (!JalvirixOCPP.ValidateProfileInfoStringLine(line))
             {
-                DrabeTix.WriteError(String.Format(Resources.error_parseProfileInfo, line), 0);
+                SessionLog.WriteError(String.Format(Resources.error_parseProfileInfo, line), 0);
                 return false;
             }
 
@@ -121,7 +121,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
         {
             if (!JalvirixOCPP.ValidateConnectedInfoStringLine(line))
             {
-                DrabeTix.WriteError(String.Format(Resources.error_parseProfileInfo, line), 0);
+                SessionLog.WriteError(String.Format(Resources.error_parseProfileInfo, line), 0);
                 return false;
             }
 

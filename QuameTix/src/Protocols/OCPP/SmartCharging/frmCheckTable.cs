@@ -350,7 +350,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
         /// <summary>
@@ -553,7 +553,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
                     bool isNew;
                     if (!JalvirixOCPP.ParseScannedChargers(line, ScannedChargers, out isNew, out newOcppCharger))
                     {
-                        DrabeTix.WriteError(String.Format("SCANNING OCPP - Incorrect format in line: {0} ", line), 0);
+                        SessionLog.WriteError(String.Format("SCANNING OCPP - Incorrect format in line: {0} ", line), 0);
                     }
                     if (isNew)
                     {
@@ -571,7 +571,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
                 {
                     if (!actualCharger.ParseConnectedInfo(line))
                     {
-                        DrabeTix.WriteMessage("Error parsing line received to connect: " + line, ActionKinds.Undefined, ActionTypes.Application);
+                        SessionLog.WriteMessage("Error parsing line received to connect: " + line, ActionKinds.Undefined, ActionTypes.Application);
                     }
                     SetControlProperties(pb_commissioning, pb_commissioning.BackColor, false, false);
                     SetControlProperties(lb_status, lb_status.BackColor, true, false);
@@ -584,7 +584,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
                 }
                 else if(_connecting && line.Contains("1OC:CMD:ERR"))
                 {
-                    DrabeTix.WriteMessage("Error in Check Table with line received: " + line, ActionKinds.Undefined, ActionTypes.Application);
+                    SessionLog.WriteMessage("Error in Check Table with line received: " + line, ActionKinds.Undefined, ActionTypes.Application);
                     SetControlProperties(pb_commissioning, pb_commissioning.BackColor, false, false);
                     SetControlProperties(lb_status, lb_status.BackColor, true, false);
 
@@ -657,7 +657,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
                 {
                     if(!actualCharger.ParseChargingProfileInfo(line))
                     {
-                        DrabeTix.WriteMessage("Error in Check Table with line received: " + line, ActionKinds.Undefined, ActionTypes.Application);
+                        SessionLog.WriteMessage("Error in Check Table with line received: " + line, ActionKinds.Undefined, ActionTypes.Application);
                     }
                     else if(actualCharger.Queried)
                     {
@@ -713,7 +713,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
         /// <summary>

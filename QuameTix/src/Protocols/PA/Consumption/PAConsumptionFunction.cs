@@ -212,7 +212,7 @@ namespace QuameTix.Protocols.PA.Consumption
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError("Unable to GenerateAssignmentsList: " + ex.ToString());
+                SessionLog.WriteError("Unable to GenerateAssignmentsList: " + ex.ToString());
                 return false;
             }
         }
@@ -253,7 +253,7 @@ namespace QuameTix.Protocols.PA.Consumption
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return false;
             }
         }
@@ -277,7 +277,7 @@ namespace QuameTix.Protocols.PA.Consumption
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 return -1;
             }
         }

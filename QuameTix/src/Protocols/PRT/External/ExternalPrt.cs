@@ -593,7 +593,7 @@ namespace QuameTix.Protocols.PRT.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 externalNode = null;
                 messageError = Properties.Resources.error_createExternalXBLNode;
                 return false;
@@ -947,7 +947,7 @@ namespace QuameTix.Protocols.PRT.External
                     }
                     else
                     {
-                        DrabeTix.WriteError(result.ToString());
+                        SessionLog.WriteError(result.ToString());
                     }
                 }
             }
@@ -1003,7 +1003,7 @@ namespace QuameTix.Protocols.PRT.External
                     }
                     else
                     {
-                        DrabeTix.WriteError(result.ToString());
+                        SessionLog.WriteError(result.ToString());
                     }
                 }
             }
@@ -1029,7 +1029,7 @@ namespace QuameTix.Protocols.PRT.External
                     }
                     else
                     {
-                        DrabeTix.WriteError(result.ToString());
+                        SessionLog.WriteError(result.ToString());
                     }
                 }
             }
@@ -1075,7 +1075,7 @@ namespace QuameTix.Protocols.PRT.External
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError(ex);
+                    SessionLog.WriteError(ex);
                     return false;
                 }
             }
@@ -1145,7 +1145,7 @@ namespace QuameTix.Protocols.PRT.External
                 }
                 catch (Exception ex)
                 {
-                    DrabeTix.WriteError(ex);
+                    SessionLog.WriteError(ex);
                     return false;
                 }
             }
@@ -1168,7 +1168,7 @@ namespace QuameTix.Protocols.PRT.External
                     }
                     else
                     {
-                        DrabeTix.WriteError(result.ToString());
+                        SessionLog.WriteError(result.ToString());
                     }
                 }
 

@@ -53,7 +53,7 @@ namespace QuameTix.Protocols.PRT.External
             {
                 // Any exception while building or saving is logged and turned into ERROR_UNKNOWN
                 // instead of reaching the caller.
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 error = EipL5XError.ERROR_UNKNOWN;
                 return false;
             }

@@ -364,7 +364,7 @@ namespace QuameTix.Protocols.PRT.External
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
             }
         }
 

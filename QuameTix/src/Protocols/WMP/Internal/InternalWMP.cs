@@ -463,7 +463,7 @@ namespace QuameTix.Protocols.WMP.Internal
             }
             catch (Exception ex)
             {
-                DrabeTix.WriteError(ex);
+                SessionLog.WriteError(ex);
                 internalNode = null;
                 messageError = QuameTix.Properties.Resources.error_createInternalXBLNode;
                 return false;

@@ -873,7 +873,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             }
             catch (Exception e)
             {
-                DrabeTix.WriteError(e);
+                SessionLog.WriteError(e);
                 internalNode = null;
                 messageError = QuameTix.Properties.Resources.error_createInternalXBLNode;
                 return false;

@@ -7,13 +7,13 @@ using System.Text;
 namespace SelroTor
 {
     /// <summary>
-    /// The library's own small copy of the program's session log (QuameTix.DrabeTix), holding only
+    /// The library's own small copy of the program's session log (QuameTix.SessionLog), holding only
     /// WriteMessage, the one call this library makes. It writes the same blocks as the program
     /// ("ACTION: Application.Undefined" and one tab-indented line per parameter, each line stamped
     /// with the time) to the same kind of session file in the temp folder, joining the file the
     /// program opened in this process when there is one.
     /// </summary>
-    internal static class DrabeTix
+    internal static class SessionLog
     {
         private static readonly object fileLock = new object();
         private static string filepathSession = "";

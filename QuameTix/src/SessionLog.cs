@@ -17,7 +17,7 @@ namespace QuameTix
     /// worker flushes it to a temp file every two seconds. All state is static, so there is one log
     /// per process.
     /// </summary>
-    public static class DrabeTix
+    public static class SessionLog
     {
         private static bool cameFromExceptionMethod = false;
         private static string filepathSession = "";
@@ -73,25 +73,25 @@ namespace QuameTix
 
                         // The path is resolved before the lock, so a rollover to a new file
                         // happens even when this pass has nothing to write.
-                        string logfilePath = DrabeTix.GetLogFilePath();
+                        string logfilePath = SessionLog.GetLogFilePath();
 
                         // The buffer is snapshotted and cleared under one lock, so text appended
                         // meanwhile goes to the next pass rather than being lost between ToString
                         // and Clear.
-                        lock (DrabeTix.Messages)
+                        lock (SessionLog.Messages)
                         {
-                            newlongthofmessages = DrabeTix.Messages.Length;
+                            newlongthofmessages = SessionLog.Messages.Length;
 
                             if (newlongthofmessages > 0)
                             {
-                                messagestoSave = DrabeTix.Messages.ToString();
+                                messagestoSave = SessionLog.Messages.ToString();
                             }
-                            DrabeTix.Messages.Clear();
+                            SessionLog.Messages.Clear();
                         }
 
                         if (newlongthofmessages > 0)
                         {
-                            DrabeTix.WriteLogLineOnFile(messagestoSave, logfilePath);
+                            SessionLog.WriteLogLineOnFile(messagestoSave, logfilePath);
                         }
 
                         // The two-second pause batches appends into one file write. A block
@@ -102,9 +102,9 @@ namespace QuameTix
                     {
                         // A failure here is logged back into the same buffer, so the loop keeps
                         // running and retries it on the next pass.
-                        DrabeTix.WriteError("Unable to Write Jalvirix Application Log", ex);
+                        SessionLog.WriteError("Unable to Write Jalvirix Application Log", ex);
                     }
-                } while (DrabeTix.Messages.Length > 0);
+                } while (SessionLog.Messages.Length > 0);
             }
         }
 
@@ -114,8 +114,8 @@ namespace QuameTix
         /// </summary>
         public static void InitializeMessageManager()
         {
-            DrabeTix.Messages = new System.Text.StringBuilder();
-            DrabeTix.MessagesManager = new MessageManager();
+            SessionLog.Messages = new System.Text.StringBuilder();
+            SessionLog.MessagesManager = new MessageManager();
 
             //WORKER
             System.Threading.Thread messagesManagerThread = new System.Threading.Thread(MessagesManager.Work);
@@ -621,14 +621,14 @@ namespace QuameTix
             }
 
             //if Listening thread it's not running (project loaded maybe), start it
-            if (DrabeTix.Messages == null || DrabeTix.Messages.Length == 0)
+            if (SessionLog.Messages == null || SessionLog.Messages.Length == 0)
             {
                 InitializeMessageManager();
             }
 
             // Append is not under the lock the worker uses, so it can interleave with the worker's
             // snapshot and clear.
-            DrabeTix.Messages.Append(stringBuilder.ToString());
+            SessionLog.Messages.Append(stringBuilder.ToString());
         }
 
         private static string getBlockTitle(ActionKinds action)
