@@ -51,12 +51,12 @@ namespace QuameTix
         /// </summary>
         public HvacObjectAddress(XmlNode objectNode)
         {
-            RequiresCustom = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(objectNode, "RequiresCustom", "True"));
-            Enabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(objectNode, "Enabled", "True"));
-            ObjectAddress = NorleVia.GetAttributeWithDefault(objectNode, "Address", "-1");
-            AddressExtra = NorleVia.GetAttributeWithDefault(objectNode, "AddressExtra", "");
-            AddressFlags = NorleVia.GetAttributeWithDefault(objectNode, "AddressFlags", "");
-            Type = (UserAddressType)Convert.ToInt32(NorleVia.GetAttributeWithDefault(objectNode, "Type", "0"));
+            RequiresCustom = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(objectNode, "RequiresCustom", "True"));
+            Enabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(objectNode, "Enabled", "True"));
+            ObjectAddress = XmlUtils.GetAttributeWithDefault(objectNode, "Address", "-1");
+            AddressExtra = XmlUtils.GetAttributeWithDefault(objectNode, "AddressExtra", "");
+            AddressFlags = XmlUtils.GetAttributeWithDefault(objectNode, "AddressFlags", "");
+            Type = (UserAddressType)Convert.ToInt32(XmlUtils.GetAttributeWithDefault(objectNode, "Type", "0"));
             if (Type == UserAddressType.DALI)
             {
                 DaliProperties = new DaliCharacter(objectNode);
@@ -80,8 +80,8 @@ namespace QuameTix
             eHvacOb.SetAttribute("RequiresCustom", RequiresCustom.ToString());
             eHvacOb.SetAttribute("Enabled", Enabled.ToString());
             eHvacOb.SetAttribute("Address", ObjectAddress);
-            NorleVia.SetAttributeWithDefault(eHvacOb, "AddressExtra", AddressExtra.ToString(), "");
-            NorleVia.SetAttributeWithDefault(eHvacOb, "AddressFlags", AddressFlags.ToString(), "");
+            XmlUtils.SetAttributeWithDefault(eHvacOb, "AddressExtra", AddressExtra.ToString(), "");
+            XmlUtils.SetAttributeWithDefault(eHvacOb, "AddressFlags", AddressFlags.ToString(), "");
             eHvacOb.SetAttribute("Type", ((int)Type).ToString());
             if (Type == UserAddressType.DALI)
             {

@@ -52,11 +52,11 @@ namespace QuameTix
         /// </summary>
         public NodeTreeView(XmlNode node)
         {
-            Type = (NodeType) NorleVia.GetAttributeWithDefault(node, "Type", 0);
-            Name = NorleVia.GetAttributeWithDefault(node, "Name", "");
-            Index = NorleVia.GetAttributeWithDefault(node, "Index", 0);
-            Id = NorleVia.GetAttributeWithDefault(node, "Id", "0-0");
-            Level = NorleVia.GetAttributeWithDefault(node, "Level", 0);
+            Type = (NodeType) XmlUtils.GetAttributeWithDefault(node, "Type", 0);
+            Name = XmlUtils.GetAttributeWithDefault(node, "Name", "");
+            Index = XmlUtils.GetAttributeWithDefault(node, "Index", 0);
+            Id = XmlUtils.GetAttributeWithDefault(node, "Id", "0-0");
+            Level = XmlUtils.GetAttributeWithDefault(node, "Level", 0);
             GetNodesFromXml(node);
         }
 

@@ -59,7 +59,7 @@ namespace QuameTix
             project.Project.ExternalColumns = new System.Collections.Generic.List<XmlColumn>();
             if (project.Project.SaveConfiguration(FileName, ref outputXml))
             {
-                if (!NorleVia.SaveXMLToFile(outputXml, OutputPath, false))
+                if (!XmlUtils.SaveXMLToFile(outputXml, OutputPath, false))
                 {
                     return 2;
                 }

@@ -253,9 +253,9 @@ namespace QuameTix
             }
             if (cols != null && cols.Count > 0 && cols[0].ChildNodes.Count >= 2)
             {
-                InCols = (NorleVia.ParseXMLColumns(cols[0].ChildNodes[0]));
-                ExCols = (NorleVia.ParseXMLColumns(cols[0].ChildNodes[1]));
-                ExtCols = (NorleVia.ParseXMLColumns(cols[0].ChildNodes[2]));
+                InCols = (XmlUtils.ParseXMLColumns(cols[0].ChildNodes[0]));
+                ExCols = (XmlUtils.ParseXMLColumns(cols[0].ChildNodes[1]));
+                ExtCols = (XmlUtils.ParseXMLColumns(cols[0].ChildNodes[2]));
             }
             e.Result = new object[] { InCols, ExCols, ExtCols };
         }
@@ -314,9 +314,9 @@ namespace QuameTix
             }
             if (cols != null && cols.Count > 0 && cols[0].ChildNodes.Count >= 2)
             {
-                _internalCols = (NorleVia.ParseXMLColumns(cols[0].ChildNodes[0]));
-                _externalCols = (NorleVia.ParseXMLColumns(cols[0].ChildNodes[1]));
-                _extraCols = (NorleVia.ParseXMLColumns(cols[0].ChildNodes[2]));
+                _internalCols = (XmlUtils.ParseXMLColumns(cols[0].ChildNodes[0]));
+                _externalCols = (XmlUtils.ParseXMLColumns(cols[0].ChildNodes[1]));
+                _extraCols = (XmlUtils.ParseXMLColumns(cols[0].ChildNodes[2]));
             }
         }
 
@@ -1237,8 +1237,8 @@ namespace QuameTix
             _project.ConfigGateway = xmlNode.Attributes["Gateway"].Value;
             // DNS and DNS2 are optional and default to empty, while Name, IP, NetMask, Gateway,
             // DHCP and Pwd are required and throw if missing.
-            _project.ConfigDns = NorleVia.GetAttributeWithDefault(xmlNode, "DNS", "");
-            _project.ConfigDns2 = NorleVia.GetAttributeWithDefault(xmlNode, "DNS2", "");
+            _project.ConfigDns = XmlUtils.GetAttributeWithDefault(xmlNode, "DNS", "");
+            _project.ConfigDns2 = XmlUtils.GetAttributeWithDefault(xmlNode, "DNS2", "");
             _project.ConfigDHCP = Convert.ToBoolean(xmlNode.Attributes["DHCP"].Value);
             _project.ConfigPwd = xmlNode.Attributes["Pwd"].Value;
             // in versions prior to this revision , do not exist this parameter, so it does not create the attribute
@@ -1250,7 +1250,7 @@ namespace QuameTix
 
             // Operations and filters
 
-            NorleVia.ParseConversionsFromXML(xmlNode.SelectSingleNode("Conversions"),
+            XmlUtils.ParseConversionsFromXML(xmlNode.SelectSingleNode("Conversions"),
                                                 out List<Conversion> ops,
                                                 out List<Conversion> filters);
             // The operations and filters lists replace any the project already had.
@@ -1258,7 +1258,7 @@ namespace QuameTix
             _project.mFilters = filters;
 
             // Remappings
-            NorleVia.ParseRemappingFromXML(xmlNode.SelectSingleNode("RemapLUTs"),
+            XmlUtils.ParseRemappingFromXML(xmlNode.SelectSingleNode("RemapLUTs"),
                                             _project.mRemappings);
 
             ParseSettingsFromXML(xmlNode);
@@ -1318,7 +1318,7 @@ namespace QuameTix
                 // of these throws, and the caller turns that into INVALID_PROJECT.
                 _project.HeaderVersion = new Version(xmlNode.Attributes["Version"].Value.ToString());
                 _project.HeaderCompVersion = new Version(xmlNode.Attributes["CompatibilityVersion"].Value.ToString());
-                _project.CreationVersion = new Version(NorleVia.GetAttributeWithDefault(xmlNode, "CreationVersion", "0.0.0.0"));
+                _project.CreationVersion = new Version(XmlUtils.GetAttributeWithDefault(xmlNode, "CreationVersion", "0.0.0.0"));
                 if (_project.CreationVersion == new Version("0.0.0.0"))
                 {
                     _project.CreationVersion = new Version(VersioningUtils.GetSWVersionString());

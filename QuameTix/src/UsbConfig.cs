@@ -42,14 +42,14 @@ namespace QuameTix
             // A missing attribute turns its switch on, and a missing level defaults to 1. The
             // attribute names differ from the property names and must match those written by
             // ToXml.
-            this.GetLogEnabled = NorleVia.GetAttributeWithDefault(node, "GetLogs", true); ;
-            this.GetProjEnabled = NorleVia.GetAttributeWithDefault(node, "GetProject", true);
-            this.SaveProjEnabled = NorleVia.GetAttributeWithDefault(node, "SaveProject", true);
-            this.SaveFirmEnabled = NorleVia.GetAttributeWithDefault(node, "SaveFirm", true);
-            this.SponsEnabled = NorleVia.GetAttributeWithDefault(node, "SponsEnabled", true);
-            this.CommsEnabled = NorleVia.GetAttributeWithDefault(node, "CommsEnabled", true);
-            this.DebugLevel = (short)NorleVia.GetAttributeWithDefault(node, "DebugLevel", 1);
-            this.VerboseLevel = (short)NorleVia.GetAttributeWithDefault(node, "VerboseLevel", 1);
+            this.GetLogEnabled = XmlUtils.GetAttributeWithDefault(node, "GetLogs", true); ;
+            this.GetProjEnabled = XmlUtils.GetAttributeWithDefault(node, "GetProject", true);
+            this.SaveProjEnabled = XmlUtils.GetAttributeWithDefault(node, "SaveProject", true);
+            this.SaveFirmEnabled = XmlUtils.GetAttributeWithDefault(node, "SaveFirm", true);
+            this.SponsEnabled = XmlUtils.GetAttributeWithDefault(node, "SponsEnabled", true);
+            this.CommsEnabled = XmlUtils.GetAttributeWithDefault(node, "CommsEnabled", true);
+            this.DebugLevel = (short)XmlUtils.GetAttributeWithDefault(node, "DebugLevel", 1);
+            this.VerboseLevel = (short)XmlUtils.GetAttributeWithDefault(node, "VerboseLevel", 1);
         }
         #endregion
 

@@ -775,7 +775,7 @@ namespace QuameTix
         /// </summary>
         private void SaveProjectToFile(XmlDocument xDoc, bool protectedProject = false, string password = "")
         {
-            if (!NorleVia.SaveXMLToFile(xDoc, saveProjectPath, false, protectedProject, password))
+            if (!XmlUtils.SaveXMLToFile(xDoc, saveProjectPath, false, protectedProject, password))
             {
                 MetroMessageBox.Show(Application.OpenForms[0], string.Format(Properties.Resources.warning_accesDenied, saveProjectPath), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
@@ -911,7 +911,7 @@ namespace QuameTix
 
                 string path = $"{Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)}\\{JalvirixOem.ApplicationName}\\{JalvirixOem.RecentFilesCode}.recent.xml";
 
-                if (NorleVia.SaveXMLToFile(doc, path, false))
+                if (XmlUtils.SaveXMLToFile(doc, path, false))
                     return true;
 
                 return false;

@@ -73,12 +73,12 @@ namespace QuameTix.Common_classes
         /// </summary>
         public IsIrGateway(XmlNode gwNode, Version version)
         {
-            WorkingMode = (IsIrGwWorkingMode)NorleVia.GetAttributeWithDefault(gwNode, "WorkingMode", 0);
-            Id = NorleVia.GetAttributeWithDefault(gwNode, "Id", "");
-            GatewayName = NorleVia.GetAttributeWithDefault(gwNode, "Name", "");
-            Description = NorleVia.GetAttributeWithDefault(gwNode, "Description", "");
-            Enabled = NorleVia.GetAttributeWithDefault(gwNode, "Enabled", true);
-            Serial = NorleVia.GetAttributeWithDefault(gwNode, "Serial", "");
+            WorkingMode = (IsIrGwWorkingMode)XmlUtils.GetAttributeWithDefault(gwNode, "WorkingMode", 0);
+            Id = XmlUtils.GetAttributeWithDefault(gwNode, "Id", "");
+            GatewayName = XmlUtils.GetAttributeWithDefault(gwNode, "Name", "");
+            Description = XmlUtils.GetAttributeWithDefault(gwNode, "Description", "");
+            Enabled = XmlUtils.GetAttributeWithDefault(gwNode, "Enabled", true);
+            Serial = XmlUtils.GetAttributeWithDefault(gwNode, "Serial", "");
             MbsConfig = new IsIrMBSConfiguration(gwNode);
             BacConfig = new IsIrBacConfiguration(gwNode);
             RcfConfig = new IsIrRcfConfiguration(gwNode, version);

@@ -57,12 +57,12 @@ namespace QuameTix.Common_classes
 
             if (configNode != null)
             {
-                ConnectionType = (short)NorleVia.GetAttributeWithDefault(configNode, "ConnectionType", 1);
-                BaudRate = NorleVia.GetAttributeWithDefault(configNode, "BaudRate", 9600);
-                DataBits = NorleVia.GetAttributeWithDefault(configNode, "DataBits", 8);
-                Parity = NorleVia.GetAttributeWithDefault(configNode, "Parity", 0);
-                StopBits = NorleVia.GetAttributeWithDefault(configNode, "StopBits", 1);
-                SlaveNumber = NorleVia.GetAttributeWithDefault(configNode, "SlaveNumber", MIN_SLAVENUMBER);
+                ConnectionType = (short)XmlUtils.GetAttributeWithDefault(configNode, "ConnectionType", 1);
+                BaudRate = XmlUtils.GetAttributeWithDefault(configNode, "BaudRate", 9600);
+                DataBits = XmlUtils.GetAttributeWithDefault(configNode, "DataBits", 8);
+                Parity = XmlUtils.GetAttributeWithDefault(configNode, "Parity", 0);
+                StopBits = XmlUtils.GetAttributeWithDefault(configNode, "StopBits", 1);
+                SlaveNumber = XmlUtils.GetAttributeWithDefault(configNode, "SlaveNumber", MIN_SLAVENUMBER);
             }
         }
 

@@ -39,9 +39,9 @@ namespace QuameTix.Projects
         /// </summary>
         public CertUpdateConfig(XmlNode node) : this()
         {
-            CAUpdateDisabled = NorleVia.GetAttributeWithDefault(node, "CAUpdateDisabled", CAUpdateDisabled);
+            CAUpdateDisabled = XmlUtils.GetAttributeWithDefault(node, "CAUpdateDisabled", CAUpdateDisabled);
             CAUpdateInterval = Math.Max(MIN_INTERVAL, Math.Min(MAX_INTERVAL,
-                NorleVia.GetAttributeWithDefault(node, "CAUpdateInterval", CAUpdateInterval)));
+                XmlUtils.GetAttributeWithDefault(node, "CAUpdateInterval", CAUpdateInterval)));
         }
 
         internal XmlElement ToXml(XmlDocument xDoc)

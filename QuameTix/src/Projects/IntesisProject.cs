@@ -2221,9 +2221,9 @@ namespace QuameTix.Projects
                 if (this.InternalColumns.Count > 0 && this.ExternalColumns.Count > 0)
                 {
                     XmlElement colsElement = xmlFile.CreateElement("Columns");
-                    colsElement.AppendChild(NorleVia.GetColsXMLNode(this.InternalColumns, "InternalColumns", xmlFile));
-                    colsElement.AppendChild(NorleVia.GetColsXMLNode(this.ExternalColumns, "ExternalColumns", xmlFile));
-                    colsElement.AppendChild(NorleVia.GetColsXMLNode(this.ExtraColumns, "ExtraColumns", xmlFile));
+                    colsElement.AppendChild(XmlUtils.GetColsXMLNode(this.InternalColumns, "InternalColumns", xmlFile));
+                    colsElement.AppendChild(XmlUtils.GetColsXMLNode(this.ExternalColumns, "ExternalColumns", xmlFile));
+                    colsElement.AppendChild(XmlUtils.GetColsXMLNode(this.ExtraColumns, "ExtraColumns", xmlFile));
                     project.AppendChild(colsElement);
 
                 }
@@ -2281,8 +2281,8 @@ namespace QuameTix.Projects
                 ibox.AppendChild(TimeConfig.ToXml(xmlFile));
                 ibox.AppendChild(SecurityConfig.ToXml(xmlFile));
                 ibox.AppendChild(CertificatesConfig.ToXml(xmlFile));
-                ibox.AppendChild(NorleVia.GetConversionsNode(xmlFile, this));
-                ibox.AppendChild(NorleVia.GetRemappingsNode(xmlFile, this));
+                ibox.AppendChild(XmlUtils.GetConversionsNode(xmlFile, this));
+                ibox.AppendChild(XmlUtils.GetRemappingsNode(xmlFile, this));
                 
                 project.AppendChild(ibox);
                 // The tree-view and gateway nodes are added only for multi-gateway projects, and

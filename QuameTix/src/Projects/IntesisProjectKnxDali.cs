@@ -240,7 +240,7 @@ namespace QuameTix.Projects
                 gaDali.groupIdx = Convert.ToInt32(gaNode.Attributes["GroupIdx"].Value);
                 gaDali.portIdx = Convert.ToInt32(gaNode.Attributes["PortIdx"].Value);
                 gaDali.signalIdx = Convert.ToInt32(gaNode.Attributes["SignalIdx"].Value);
-                gaDali.instanceIndex = NorleVia.GetAttributeWithDefault(gaNode, "InstanceIdx", -1);
+                gaDali.instanceIndex = XmlUtils.GetAttributeWithDefault(gaNode, "InstanceIdx", -1);
                 gaDali.groupAddress = gaNode.Attributes["GA"].Value;
                 defaultGAList.Add(gaDali);
             }

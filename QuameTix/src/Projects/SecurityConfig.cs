@@ -55,10 +55,10 @@ namespace QuameTix.Projects
         {
             if (node != null)
             {
-                TcpDisabled = NorleVia.GetAttributeWithDefault(node, "TCPDisabled", false);
-                UdpDisabled = NorleVia.GetAttributeWithDefault(node, "UDPDisabled", false);
-                CustomPort = NorleVia.GetAttributeWithDefault(node, "CustomPort", false);
-                Port = NorleVia.GetAttributeWithDefault(node, "Port", 23);
+                TcpDisabled = XmlUtils.GetAttributeWithDefault(node, "TCPDisabled", false);
+                UdpDisabled = XmlUtils.GetAttributeWithDefault(node, "UDPDisabled", false);
+                CustomPort = XmlUtils.GetAttributeWithDefault(node, "CustomPort", false);
+                Port = XmlUtils.GetAttributeWithDefault(node, "Port", 23);
             }
             else
             {

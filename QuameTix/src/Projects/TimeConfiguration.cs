@@ -68,11 +68,11 @@ namespace QuameTix.Projects
         /// </summary>
         public TimeConfiguration(XmlNode node) : this()
         {
-            Enabled = NorleVia.GetAttributeWithDefault(node, "Enabled", Enabled);
-            NtpAddress = NorleVia.GetAttributeWithDefault(node, "NtpAddress", NtpAddress);
-            NtpUpdateTime = NorleVia.GetAttributeWithDefault(node, "NtpUpdateTime", NtpUpdateTime);
-            TimeZoneIndex = NorleVia.GetAttributeWithDefault(node, "TimeZoneIndex", TimeZoneIndex);
-            TimeSetEnabled = NorleVia.GetAttributeWithDefault(node, "TimeSetEnabled", TimeSetEnabled);
+            Enabled = XmlUtils.GetAttributeWithDefault(node, "Enabled", Enabled);
+            NtpAddress = XmlUtils.GetAttributeWithDefault(node, "NtpAddress", NtpAddress);
+            NtpUpdateTime = XmlUtils.GetAttributeWithDefault(node, "NtpUpdateTime", NtpUpdateTime);
+            TimeZoneIndex = XmlUtils.GetAttributeWithDefault(node, "TimeZoneIndex", TimeZoneIndex);
+            TimeSetEnabled = XmlUtils.GetAttributeWithDefault(node, "TimeSetEnabled", TimeSetEnabled);
             if (TimeZoneIndex >= TimeZones.Count)
                 TimeZoneIndex = UtcIndex;
         }

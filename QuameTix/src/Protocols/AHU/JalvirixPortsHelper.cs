@@ -93,14 +93,14 @@ namespace QuameTix.Protocols.AHU
             Port = (PAAHUPort)Convert.ToInt32((unitNode.Attributes["Port"].Value));
             UnitType = (PAAHUUnitType)Convert.ToInt32((unitNode.Attributes["UnitType"].Value));
 
-            IndoorUnit = Convert.ToInt32(NorleVia.GetAttributeWithDefault(unitNode, "IndoorUnit", 0));
-            OutdoorUnit = Convert.ToInt32(NorleVia.GetAttributeWithDefault(unitNode, "OutdoorUnit", 0));
+            IndoorUnit = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(unitNode, "IndoorUnit", 0));
+            OutdoorUnit = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(unitNode, "OutdoorUnit", 0));
             // A missing CCAddress becomes -1, not 0 as in the parameterless constructor, so a unit
             // loaded from a file without the attribute is not equal to a new one.
-            CCAddress = Convert.ToInt32(NorleVia.GetAttributeWithDefault(unitNode, "CCAddress", -1));
-            Capacity = Convert.ToInt32(NorleVia.GetAttributeWithDefault(unitNode, "Capacity", 0));
-            Type = Convert.ToInt32(NorleVia.GetAttributeWithDefault(unitNode, "Type", 0));
-            Format = Convert.ToInt32(NorleVia.GetAttributeWithDefault(unitNode, "Format", 0));
+            CCAddress = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(unitNode, "CCAddress", -1));
+            Capacity = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(unitNode, "Capacity", 0));
+            Type = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(unitNode, "Type", 0));
+            Format = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(unitNode, "Format", 0));
         }
 
         /// <summary>

@@ -267,13 +267,13 @@ namespace QuameTix.Protocols.AHU
             tmpNode.InnerText = txt;
             paObjectInfoNode.AppendChild(tmpNode);
 
-            paObjectInfoNode = NorleVia.CreateInnerTextElement(paObjectInfoNode,"IsStatus", IsStatus.ToString(), xDoc);
-            paObjectInfoNode = NorleVia.CreateInnerTextElement(paObjectInfoNode, "IsControl", IsControl.ToString(), xDoc);
-            paObjectInfoNode = NorleVia.CreateInnerTextElement(paObjectInfoNode, "SignalIndex", SignalIndex.ToString(), xDoc);
-            paObjectInfoNode = NorleVia.CreateInnerTextElement(paObjectInfoNode, "SignalSpecIndex", SignalSpecIndex.ToString(), xDoc);
+            paObjectInfoNode = XmlUtils.CreateInnerTextElement(paObjectInfoNode,"IsStatus", IsStatus.ToString(), xDoc);
+            paObjectInfoNode = XmlUtils.CreateInnerTextElement(paObjectInfoNode, "IsControl", IsControl.ToString(), xDoc);
+            paObjectInfoNode = XmlUtils.CreateInnerTextElement(paObjectInfoNode, "SignalIndex", SignalIndex.ToString(), xDoc);
+            paObjectInfoNode = XmlUtils.CreateInnerTextElement(paObjectInfoNode, "SignalSpecIndex", SignalSpecIndex.ToString(), xDoc);
             // Type is saved as its integer value, and the XML constructor casts it back the same
             // way.
-            paObjectInfoNode = NorleVia.CreateInnerTextElement(paObjectInfoNode, "Type", ((int)Type).ToString(), xDoc);
+            paObjectInfoNode = XmlUtils.CreateInnerTextElement(paObjectInfoNode, "Type", ((int)Type).ToString(), xDoc);
 
             tmpNode = xDoc.CreateElement("Virtual");
             tmpNode.SetAttribute("Status", IsVirtual.ToString());

@@ -79,23 +79,23 @@ namespace QuameTix.Protocols.BAC
             RecipientAddressMSTP = Convert.ToInt32(devNode.Attributes["MSTPAddress"].Value);
             // OtherAddress, KeepAlive, TimeInterFrame, ReadProperty and EnableRDPVSpec fall back
             // to defaults, so files written without them still load.
-            RecipientOtherAddress = TypeUtils.StringToByteArray(NorleVia.GetAttributeWithDefault(devNode, "OtherAddress", "FF"));
+            RecipientOtherAddress = TypeUtils.StringToByteArray(XmlUtils.GetAttributeWithDefault(devNode, "OtherAddress", "FF"));
             RecipientInstance = Convert.ToInt32(devNode.Attributes["ObjInstance"].Value);
             RecipientAddressIP = devNode.Attributes["Ip"].Value;
             RecipientAddressPort = Convert.ToInt32(devNode.Attributes["Port"].Value);
             ReadType = (BacDeviceReadType)Convert.ToInt32(devNode.Attributes["ReadType"].Value);
             WritePriority = Convert.ToInt32(devNode.Attributes["WritePriority"].Value);
             LifeTimeCOV = Convert.ToInt32(devNode.Attributes["LifeTime"].Value);
-            KeepAliveCOV = Convert.ToInt32(NorleVia.GetAttributeWithDefault(devNode, "KeepAlive", "1"));
-            TimeInterFrame = Convert.ToInt32(NorleVia.GetAttributeWithDefault(devNode, "TimeInterFrame", "0"));
+            KeepAliveCOV = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(devNode, "KeepAlive", "1"));
+            TimeInterFrame = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(devNode, "TimeInterFrame", "0"));
             // WritePriority must be read before this point because it picks the default: 17 gives
             // RELINQUISH_DEFAULT, any other value gives PRESENT_VALUE. An explicit ReadProperty
             // attribute wins either way.
             if (WritePriority == 17)
-                ReadProperty = (BacProperty)NorleVia.GetAttributeWithDefault(devNode, "ReadProperty", (int)BacProperty.RELINQUISH_DEFAULT);
+                ReadProperty = (BacProperty)XmlUtils.GetAttributeWithDefault(devNode, "ReadProperty", (int)BacProperty.RELINQUISH_DEFAULT);
             else
-                ReadProperty = (BacProperty)NorleVia.GetAttributeWithDefault(devNode, "ReadProperty", (int)BacProperty.PRESENT_VALUE);
-            EnableRDPVSpec = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(devNode, "EnableRDPVSpec", false));
+                ReadProperty = (BacProperty)XmlUtils.GetAttributeWithDefault(devNode, "ReadProperty", (int)BacProperty.PRESENT_VALUE);
+            EnableRDPVSpec = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(devNode, "EnableRDPVSpec", false));
             // A stored KeepAlive of 0 is raised to 1, so a loaded device always has KeepAliveCOV
             // of at least 1 even though the XML keeps whatever was written.
             if (KeepAliveCOV == 0)

@@ -26,7 +26,7 @@ namespace QuameTix.Protocols.BAC
         {
             // FixedIp is optional in the file and defaults to false. The other attributes are
             // required.
-            this.FixedIp = NorleVia.GetAttributeWithDefault(bdtNode, "FixedIp", false);
+            this.FixedIp = XmlUtils.GetAttributeWithDefault(bdtNode, "FixedIp", false);
             this.Enabled = Convert.ToBoolean(bdtNode.Attributes["Enabled"].Value);
             this.Ip = bdtNode.Attributes["IP"].Value.ToString();
             this.Port = bdtNode.Attributes["Port"].Value.ToString();

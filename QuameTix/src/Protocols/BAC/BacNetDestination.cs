@@ -144,7 +144,7 @@ namespace QuameTix.Protocols.BAC
             Transitions = Convert.ToInt32(destNode.SelectSingleNode("Transitions").InnerText);
             // If RecipientIsAddress is missing, it defaults to "0". A boolean value from an older
             // format is mapped to DEVICE; any other value is parsed as the numeric recipient type.
-            string recType = NorleVia.GetInnerTextWithDefault(destNode, "RecipientIsAddress", "0");
+            string recType = XmlUtils.GetInnerTextWithDefault(destNode, "RecipientIsAddress", "0");
             if (recType.ToLower() == "true" || recType.ToLower() == "false")
             {
                 RecipientType = BacRecipientType.DEVICE;
@@ -156,7 +156,7 @@ namespace QuameTix.Protocols.BAC
             
             RecipientInstance = Convert.ToInt32(destNode.SelectSingleNode("RecipientInstance").InnerText);
             // If RecipientAddressOther is missing, it defaults to the single byte 0xFF.
-            RecipientOtherAddress = TypeUtils.StringToByteArray(NorleVia.GetInnerTextWithDefault(destNode, "RecipientAddressOther", "FF"));
+            RecipientOtherAddress = TypeUtils.StringToByteArray(XmlUtils.GetInnerTextWithDefault(destNode, "RecipientAddressOther", "FF"));
 
             // RecipientAddressMSTP holds one of two things. If it is valid hex with a value above
             // 255, it is a MAC address and goes into RecipientOtherAddress, with an MSTP type

@@ -48,13 +48,13 @@ namespace QuameTix.Protocols.BAC
         /// </summary>
         public BacTimeValue(XmlNode timeValueNode)
         {
-            Name = NorleVia.GetAttributeWithDefault(timeValueNode, "Name", "");
+            Name = XmlUtils.GetAttributeWithDefault(timeValueNode, "Name", "");
             StartHour = Convert.ToInt32(timeValueNode.Attributes["StartHour"].Value);
             StartMinute = Convert.ToInt32(timeValueNode.Attributes["StartMinute"].Value);
-            StartSecond = NorleVia.GetAttributeWithDefault(timeValueNode, "StartSecond", 0);
+            StartSecond = XmlUtils.GetAttributeWithDefault(timeValueNode, "StartSecond", 0);
             FinishHour = Convert.ToInt32(timeValueNode.Attributes["FinishHour"].Value);
             FinishMinute = Convert.ToInt32(timeValueNode.Attributes["FinishMinute"].Value);
-            FinishSecond = NorleVia.GetAttributeWithDefault(timeValueNode, "FinishSecond", 0);
+            FinishSecond = XmlUtils.GetAttributeWithDefault(timeValueNode, "FinishSecond", 0);
             HasEndTime = Convert.ToBoolean(timeValueNode.Attributes["HasEndTime"].Value);
             // Invariant culture, as in ToXml, so a file saved on a comma-decimal system loads.
             Value = Convert.ToSingle(timeValueNode.Attributes["Value"].Value, CultureInfo.InvariantCulture);

@@ -106,7 +106,7 @@ namespace QuameTix.Protocols.BAC
             AlarmValues = ParseDestinationListFromString(ncNode.Attributes["AlarmValues"].Value);
             FaultValues = ParseDestinationListFromString(ncNode.Attributes["FaultValues"].Value);
 
-            FeedbackValue = Convert.ToInt32(NorleVia.GetAttributeWithDefault(ncNode, "FeedbackValue", 1.ToString()));
+            FeedbackValue = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(ncNode, "FeedbackValue", 1.ToString()));
             // FeedbackValue is kept at 1 or more; zero or negative saved values are forced to 1.
             if (FeedbackValue <= 0)
                 FeedbackValue = 1;

@@ -230,7 +230,7 @@ namespace QuameTix.Protocols.DALI
 
             ParseBinaryConfigXML(node, cultureInfo);
 
-            ToggleMode = (DaliToggleMode)NorleVia.GetAttributeWithDefault(node, "ToggleMode", (int)ToggleMode);
+            ToggleMode = (DaliToggleMode)XmlUtils.GetAttributeWithDefault(node, "ToggleMode", (int)ToggleMode);
             // Each action is read only when its child element exists, so older files keep the
             // default actions.
             if (node.SelectSingleNode("State1") != null)
@@ -244,28 +244,28 @@ namespace QuameTix.Protocols.DALI
             if (node.SelectSingleNode("DoublePress") != null)
                 DoublePress = new DaliActionConfig(node, "DoublePress");
 
-            OccupancySelectLevel = NorleVia.GetAttributeWithDefault(node, "OccupancySelectLevel", OccupancySelectLevel);
-            OccupancySelectScene = NorleVia.GetAttributeWithDefault(node, "OccupancySelectScene", OccupancySelectScene);
-            VacancySelectLevel = NorleVia.GetAttributeWithDefault(node, "VacancySelectLevel", VacancySelectLevel);
-            VacancySelectScene = NorleVia.GetAttributeWithDefault(node, "VacancySelectScene", VacancySelectScene);
-            TransitionSelectLevel = NorleVia.GetAttributeWithDefault(node, "TransitionSelectLevel", TransitionSelectLevel);
-            TransitionSelectScene = NorleVia.GetAttributeWithDefault(node, "TransitionSelectScene", TransitionSelectScene);
+            OccupancySelectLevel = XmlUtils.GetAttributeWithDefault(node, "OccupancySelectLevel", OccupancySelectLevel);
+            OccupancySelectScene = XmlUtils.GetAttributeWithDefault(node, "OccupancySelectScene", OccupancySelectScene);
+            VacancySelectLevel = XmlUtils.GetAttributeWithDefault(node, "VacancySelectLevel", VacancySelectLevel);
+            VacancySelectScene = XmlUtils.GetAttributeWithDefault(node, "VacancySelectScene", VacancySelectScene);
+            TransitionSelectLevel = XmlUtils.GetAttributeWithDefault(node, "TransitionSelectLevel", TransitionSelectLevel);
+            TransitionSelectScene = XmlUtils.GetAttributeWithDefault(node, "TransitionSelectScene", TransitionSelectScene);
             LevelOccupancy = ReadDouble(node, "LevelOccupancy", LevelOccupancy, cultureInfo);
             LevelVacancy = ReadDouble(node, "LevelVacancy", LevelVacancy, cultureInfo);
             LevelStaircase = ReadDouble(node, "LevelStaircase", LevelStaircase, cultureInfo);
-            SceneOccupancy = NorleVia.GetAttributeWithDefault(node, "SceneOccupancy", SceneOccupancy);
-            SceneVacancy = NorleVia.GetAttributeWithDefault(node, "SceneVacancy", SceneVacancy);
-            SceneStaircase = NorleVia.GetAttributeWithDefault(node, "SceneStaircase", SceneStaircase);
+            SceneOccupancy = XmlUtils.GetAttributeWithDefault(node, "SceneOccupancy", SceneOccupancy);
+            SceneVacancy = XmlUtils.GetAttributeWithDefault(node, "SceneVacancy", SceneVacancy);
+            SceneStaircase = XmlUtils.GetAttributeWithDefault(node, "SceneStaircase", SceneStaircase);
             StarcaiseTimer = (float)ReadDouble(node, "StaircaseTimer", StarcaiseTimer, cultureInfo);
             TransitionTime = (float)ReadDouble(node, "TransitionTime", TransitionTime, cultureInfo);
 
-            TargetLuxLevel = NorleVia.GetAttributeWithDefault(node, "TargetLuxLevel", TargetLuxLevel);
-            DaylightStep = NorleVia.GetAttributeWithDefault(node, "DaylightStep", DaylightStep);
-            DaylightHysteresis = NorleVia.GetAttributeWithDefault(node, "DaylightHysteresis", DaylightHysteresis);
-            DaylightMinimum = NorleVia.GetAttributeWithDefault(node, "DaylightMinimum", DaylightMinimum);
-            PowerUpBehaviour = NorleVia.GetAttributeWithDefault(node, "PowerUpBehaviour", PowerUpBehaviour);
-            StartLevel = (ushort)NorleVia.GetAttributeWithDefault(node, "StartLevel", (int)StartLevel);
-            SceneIndex = NorleVia.GetAttributeWithDefault(node, "SceneIndex", SceneIndex);
+            TargetLuxLevel = XmlUtils.GetAttributeWithDefault(node, "TargetLuxLevel", TargetLuxLevel);
+            DaylightStep = XmlUtils.GetAttributeWithDefault(node, "DaylightStep", DaylightStep);
+            DaylightHysteresis = XmlUtils.GetAttributeWithDefault(node, "DaylightHysteresis", DaylightHysteresis);
+            DaylightMinimum = XmlUtils.GetAttributeWithDefault(node, "DaylightMinimum", DaylightMinimum);
+            PowerUpBehaviour = XmlUtils.GetAttributeWithDefault(node, "PowerUpBehaviour", PowerUpBehaviour);
+            StartLevel = (ushort)XmlUtils.GetAttributeWithDefault(node, "StartLevel", (int)StartLevel);
+            SceneIndex = XmlUtils.GetAttributeWithDefault(node, "SceneIndex", SceneIndex);
         }
 
         private void SetDefaults(bool enableRtFeatures)
@@ -321,24 +321,24 @@ namespace QuameTix.Protocols.DALI
 
         private void ParseBinaryConfigXML(XmlNode node, CultureInfo cultureInfo)
         {
-            Index = NorleVia.GetAttributeWithDefault(node, "Index", Index);
-            WorkingMode = (DaliBiMode)NorleVia.GetAttributeWithDefault(node, "Mode", (int)WorkingMode);
-            SwitchMode = (DaliBiSwitchMode)NorleVia.GetAttributeWithDefault(node, "SwitchMode", (int)SwitchMode);
+            Index = XmlUtils.GetAttributeWithDefault(node, "Index", Index);
+            WorkingMode = (DaliBiMode)XmlUtils.GetAttributeWithDefault(node, "Mode", (int)WorkingMode);
+            SwitchMode = (DaliBiSwitchMode)XmlUtils.GetAttributeWithDefault(node, "SwitchMode", (int)SwitchMode);
             Level = ReadDouble(node, "Level", Level, cultureInfo);
-            Scene = NorleVia.GetAttributeWithDefault(node, "Scene", Scene);
-            CyclicSending = NorleVia.GetAttributeWithDefault(node, "CyclicSending", CyclicSending);
-            CyclicTime = NorleVia.GetAttributeWithDefault(node, "CyclicTime", CyclicTime);
-            DimmerMode = (DaliBiDimmerMode)NorleVia.GetAttributeWithDefault(node, "DimmerMode", (int)DimmerMode);
-            Time = NorleVia.GetAttributeWithDefault(node, "Time", Time);
-            TargetMode = (DaliBiTarget)NorleVia.GetAttributeWithDefault(node, "TargetMode", (int)TargetMode);
-            GroupIndex = NorleVia.GetAttributeWithDefault(node, "GroupIndex", GroupIndex);
-            ShortAddress = NorleVia.GetAttributeWithDefault(node, "ShortAddress", ShortAddress);
-            TargetPortIndex = NorleVia.GetAttributeWithDefault(node, "TargetPortIndex", TargetPortIndex);
+            Scene = XmlUtils.GetAttributeWithDefault(node, "Scene", Scene);
+            CyclicSending = XmlUtils.GetAttributeWithDefault(node, "CyclicSending", CyclicSending);
+            CyclicTime = XmlUtils.GetAttributeWithDefault(node, "CyclicTime", CyclicTime);
+            DimmerMode = (DaliBiDimmerMode)XmlUtils.GetAttributeWithDefault(node, "DimmerMode", (int)DimmerMode);
+            Time = XmlUtils.GetAttributeWithDefault(node, "Time", Time);
+            TargetMode = (DaliBiTarget)XmlUtils.GetAttributeWithDefault(node, "TargetMode", (int)TargetMode);
+            GroupIndex = XmlUtils.GetAttributeWithDefault(node, "GroupIndex", GroupIndex);
+            ShortAddress = XmlUtils.GetAttributeWithDefault(node, "ShortAddress", ShortAddress);
+            TargetPortIndex = XmlUtils.GetAttributeWithDefault(node, "TargetPortIndex", TargetPortIndex);
         }
 
         private static double ReadDouble(XmlNode node, string attributeName, double defaultValue, CultureInfo cultureInfo)
         {
-            string text = NorleVia.GetAttributeWithDefault(node, attributeName, "");
+            string text = XmlUtils.GetAttributeWithDefault(node, attributeName, "");
             return double.TryParse(text, NumberStyles.Float, cultureInfo, out double value) ? value : defaultValue;
         }
 

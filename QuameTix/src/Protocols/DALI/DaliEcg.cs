@@ -143,7 +143,7 @@ namespace QuameTix.Protocols.DALI {
                     Type = DaliTypeEcg.OTHER;
                 }
 
-                PortType = (DaliPortType)Convert.ToInt32(NorleVia.GetAttributeWithDefault(ecgNode, "Port", "0"));
+                PortType = (DaliPortType)Convert.ToInt32(XmlUtils.GetAttributeWithDefault(ecgNode, "Port", "0"));
                 ShortAddress = Convert.ToInt32(ecgNode.Attributes["ShortAddress"].Value);
                 Groups = JalvirixDali.GetGroupsFromString(ecgNode.Attributes["Groups"].Value.ToString());
                 MinLevel = Convert.ToDouble(ecgNode.Attributes["MinLevel"].Value, culture);
@@ -158,7 +158,7 @@ namespace QuameTix.Protocols.DALI {
                 Enabled = Convert.ToBoolean(ecgNode.Attributes["Enabled"].Value);
 
                 // Older project files may lack this attribute, so it falls back to not pending.
-                ModifiedToSend = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(ecgNode, "ModifiedToSend", "False"));
+                ModifiedToSend = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(ecgNode, "ModifiedToSend", "False"));
             }
 
             // Scenes read here are appended after any scenes copied from the default device.
@@ -488,10 +488,10 @@ namespace QuameTix.Protocols.DALI {
         /// </summary>
         private void ParseColourConfigXML(XmlNode ecgNode) {
             var typeColourNode = ecgNode.SelectSingleNode("Colour");
-            ColourType = (DaliTypeColor)Convert.ToInt32(NorleVia.GetAttributeWithDefault(typeColourNode, "ColourType", "0"));
+            ColourType = (DaliTypeColor)Convert.ToInt32(XmlUtils.GetAttributeWithDefault(typeColourNode, "ColourType", "0"));
 
             SupportedColorTypes = new List<DaliTypeColor>();
-            var supportedColorTypesString = NorleVia.GetAttributeWithDefault(typeColourNode, "SupportedColorTypes", "1,2");
+            var supportedColorTypesString = XmlUtils.GetAttributeWithDefault(typeColourNode, "SupportedColorTypes", "1,2");
 
             foreach (var item in supportedColorTypesString.Split(',')) {
                 // Empty items are skipped so a trailing or doubled comma does not fail the parse.
@@ -500,19 +500,19 @@ namespace QuameTix.Protocols.DALI {
                 }
             }
 
-            PowerOnColour = NorleVia.GetAttributeWithDefault(typeColourNode, "PowerOnColour", "8700FF");
-            PowerOnColourWhite = NorleVia.GetAttributeWithDefault(typeColourNode, "PowerOnColourWhite", 0);
-            PowerOnColourInt = Convert.ToInt32(NorleVia.GetAttributeWithDefault(typeColourNode, "PowerOnColourInt", "3000"));
+            PowerOnColour = XmlUtils.GetAttributeWithDefault(typeColourNode, "PowerOnColour", "8700FF");
+            PowerOnColourWhite = XmlUtils.GetAttributeWithDefault(typeColourNode, "PowerOnColourWhite", 0);
+            PowerOnColourInt = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(typeColourNode, "PowerOnColourInt", "3000"));
             // The attribute name is read with a lowercase "int", so files must use that exact
             // spelling.
-            SystemFailColourInt = Convert.ToInt32(NorleVia.GetAttributeWithDefault(typeColourNode, "SystemFailColourint", "3000"));
-            MinColourRangeInt = Convert.ToInt32(NorleVia.GetAttributeWithDefault(typeColourNode, "MinColourRangeInt", "2000"));
-            MaxColourRangeInt = Convert.ToInt32(NorleVia.GetAttributeWithDefault(typeColourNode, "MaxColourRangeInt", "4500"));
-            SystemFailColour = NorleVia.GetAttributeWithDefault(typeColourNode, "SystemFailColour", "8700FF");
-            SystemFailColourWhite = NorleVia.GetAttributeWithDefault(typeColourNode, "SystemFailColourWhite", 0);
-            ColourBehaviourKeepLastValue = NorleVia.GetAttributeWithDefault(typeColourNode, "ColourBehaviourKeepLastValue", true);
-            ColourBehaviourPowerOnColour = NorleVia.GetAttributeWithDefault(typeColourNode, "ColourBehaviourPowerOnColour", false);
-            ColourTransactionsActive = NorleVia.GetAttributeWithDefault(typeColourNode, "ColourTransactionsActive", true);
+            SystemFailColourInt = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(typeColourNode, "SystemFailColourint", "3000"));
+            MinColourRangeInt = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(typeColourNode, "MinColourRangeInt", "2000"));
+            MaxColourRangeInt = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(typeColourNode, "MaxColourRangeInt", "4500"));
+            SystemFailColour = XmlUtils.GetAttributeWithDefault(typeColourNode, "SystemFailColour", "8700FF");
+            SystemFailColourWhite = XmlUtils.GetAttributeWithDefault(typeColourNode, "SystemFailColourWhite", 0);
+            ColourBehaviourKeepLastValue = XmlUtils.GetAttributeWithDefault(typeColourNode, "ColourBehaviourKeepLastValue", true);
+            ColourBehaviourPowerOnColour = XmlUtils.GetAttributeWithDefault(typeColourNode, "ColourBehaviourPowerOnColour", false);
+            ColourTransactionsActive = XmlUtils.GetAttributeWithDefault(typeColourNode, "ColourTransactionsActive", true);
         }
 
         /// <summary>
@@ -528,7 +528,7 @@ namespace QuameTix.Protocols.DALI {
                     LoadAdditionalTypes();
                 } else {
                     foreach (XmlNode tempNode in additionalTypesNode.SelectNodes("AdditionalType")) {
-                        AdditionalTypes.Add(Convert.ToInt32(tempNode.InnerText), NorleVia.GetAttributeWithDefault(tempNode, "EnabledType", false));
+                        AdditionalTypes.Add(Convert.ToInt32(tempNode.InnerText), XmlUtils.GetAttributeWithDefault(tempNode, "EnabledType", false));
                     }
                 }
             }

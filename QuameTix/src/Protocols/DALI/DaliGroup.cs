@@ -35,8 +35,8 @@ namespace QuameTix.Protocols.DALI {
             Index = Convert.ToInt32(groupNode.Attributes["Index"].Value);
             Description = groupNode.Attributes["Description"].Value;
             Enabled = Convert.ToBoolean(groupNode.Attributes["Enabled"].Value);
-            Port = (DaliPortType)Convert.ToInt32(NorleVia.GetAttributeWithDefault(groupNode, "Port", "0"));
-            DimmingCurve = (DALIDimmingCurve)NorleVia.GetAttributeWithDefault(groupNode, "DimmingCurve", 0);
+            Port = (DaliPortType)Convert.ToInt32(XmlUtils.GetAttributeWithDefault(groupNode, "Port", "0"));
+            DimmingCurve = (DALIDimmingCurve)XmlUtils.GetAttributeWithDefault(groupNode, "DimmingCurve", 0);
         }
 
         public bool Equals(DaliGroup other) {

@@ -101,17 +101,17 @@ namespace QuameTix.Protocols.DALI
             // Elements read through GetInnerTextWithDefault may be absent from a file.
             // SignalSpecIndex, BinInputIndex, InputDeviceIndex, InstanceIndex and AreaIndex fall
             // back to -1 and PortIndex falls back to 0.
-            SignalSpecIndex = System.Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "SignalSpecIndex", "-1"));
+            SignalSpecIndex = System.Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "SignalSpecIndex", "-1"));
             EcgIndex = System.Convert.ToInt32(node.SelectSingleNode("ECGIndex").InnerText);
-            PortIndex = System.Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "PortIndex", "0"));
+            PortIndex = System.Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "PortIndex", "0"));
             TriggerPoll = (DaliReadType)System.Convert.ToInt32(node.SelectSingleNode("TriggerPoll").InnerText);
             GroupIndex = System.Convert.ToInt32(node.SelectSingleNode("GroupIndex").InnerText);
             Type = (DaliSignalType)System.Convert.ToInt32(node.SelectSingleNode("SignalType").InnerText);
 
-            BiIndex = System.Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "BinInputIndex", "-1"));
-            InputDeviceIndex = System.Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "InputDeviceIndex", "-1"));
-            InstanceIndex = System.Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "InstanceIndex", "-1"));
-            AreaIndex = System.Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "AreaIndex", "-1"));
+            BiIndex = System.Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "BinInputIndex", "-1"));
+            InputDeviceIndex = System.Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "InputDeviceIndex", "-1"));
+            InstanceIndex = System.Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "InstanceIndex", "-1"));
+            AreaIndex = System.Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "AreaIndex", "-1"));
 
             // When the Virtual element is present, both the Status and Fixed attributes must
             // exist; when it is missing, both flags are false.

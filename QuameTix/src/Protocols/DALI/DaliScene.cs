@@ -55,11 +55,11 @@ namespace QuameTix.Protocols.DALI
             // that is not limited to OnlyLevel.
             Index = System.Convert.ToInt32(node.Attributes["SceneIndex"].Value);
             PercentValue = System.Convert.ToInt32(node.Attributes["Percent"].Value);
-            Port = (DaliPortType)System.Convert.ToInt32(NorleVia.GetAttributeWithDefault(node, "Port", "0"));
-            ColorRGB = NorleVia.GetAttributeWithDefault(node, "ColorRGB", "87FF00");
-            ColorTemp = System.Convert.ToInt32(NorleVia.GetAttributeWithDefault(node, "ColorTemp", 3000));
-            ColorWhite = System.Convert.ToInt32(NorleVia.GetAttributeWithDefault(node, "ColorWhite", 0));
-            OnlyLevel = NorleVia.GetAttributeWithDefault(node, "OnlyLevel", false);
+            Port = (DaliPortType)System.Convert.ToInt32(XmlUtils.GetAttributeWithDefault(node, "Port", "0"));
+            ColorRGB = XmlUtils.GetAttributeWithDefault(node, "ColorRGB", "87FF00");
+            ColorTemp = System.Convert.ToInt32(XmlUtils.GetAttributeWithDefault(node, "ColorTemp", 3000));
+            ColorWhite = System.Convert.ToInt32(XmlUtils.GetAttributeWithDefault(node, "ColorWhite", 0));
+            OnlyLevel = XmlUtils.GetAttributeWithDefault(node, "OnlyLevel", false);
         }
 
         /// <summary>

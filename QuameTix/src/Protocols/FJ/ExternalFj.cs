@@ -774,7 +774,7 @@ namespace QuameTix.Protocols.FJ
                 // missing.
                 FjAirUnit fjUnit = new FjAirUnit()
                 {
-                    Index = Convert.ToInt32(NorleVia.GetAttributeWithDefault(eachNode, "Index", AirUnits.Count.ToString())),
+                    Index = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(eachNode, "Index", AirUnits.Count.ToString())),
                     IsIndoor = Convert.ToBoolean(eachNode.Attributes["IsIndoor"].Value),
                     RefrigID = Convert.ToInt32(eachNode.Attributes["Refrigerant"].Value),
                     UnitID = Convert.ToInt32(eachNode.Attributes["UnitID"].Value),

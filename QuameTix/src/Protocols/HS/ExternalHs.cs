@@ -838,10 +838,10 @@ namespace QuameTix.Protocols.HS
 
             // These four values fall back to defaults when the element is missing, so files
             // without them still load; the fields above have no default and must exist.
-            basicPollPeriodDataReqOU = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "BasicDataReqPollPeriodOU", "20"));
-            checkPollPeriodDataReqOU = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "CheckDataReqPollPeriodOU", "20"));
-            TemperatureMode = (HsTemperatureMode)Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "TemperatureMode", "0"));
-            WorkingMode = (HsConfigMode)NorleVia.GetInnerTextWithDefault(node, "WorkingMode", 0);
+            basicPollPeriodDataReqOU = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "BasicDataReqPollPeriodOU", "20"));
+            checkPollPeriodDataReqOU = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "CheckDataReqPollPeriodOU", "20"));
+            TemperatureMode = (HsTemperatureMode)Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "TemperatureMode", "0"));
+            WorkingMode = (HsConfigMode)XmlUtils.GetInnerTextWithDefault(node, "WorkingMode", 0);
 
             CsnetConfig = new HiCsnetConfig(node.SelectSingleNode("CsnetConfig"));
 

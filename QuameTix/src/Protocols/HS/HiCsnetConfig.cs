@@ -106,15 +106,15 @@ namespace QuameTix.Protocols.HS {
         public HiCsnetConfig (XmlNode node) {
             if (node != null) {
                 // There is a fragment
-                Enabled = NorleVia.GetAttributeWithDefault(node, "Enabled", false);
-                IpAddress = NorleVia.GetAttributeWithDefault(node, "IpAddress", "192.168.1.1");
-                TcpPort = (ushort)(NorleVia.GetAttributeWithDefault(node, "TcpPort", 502));
-                Slave = (ushort)(NorleVia.GetAttributeWithDefault(node, "Slave", 1));
-                TimeInterFrame = NorleVia.GetAttributeWithDefault(node, "TimeInterFrame", 10);
-                RetryTimeout = NorleVia.GetAttributeWithDefault(node, "RetryTimeout", 5000);
-                ConnTimeout = NorleVia.GetAttributeWithDefault(node, "ConnTimeout", 10000);
-                RxTimeout = NorleVia.GetAttributeWithDefault(node, "RxTimeout", 5000);
-                TimeSlaveChange = NorleVia.GetAttributeWithDefault(node, "TimeSlaveChange", 100);
+                Enabled = XmlUtils.GetAttributeWithDefault(node, "Enabled", false);
+                IpAddress = XmlUtils.GetAttributeWithDefault(node, "IpAddress", "192.168.1.1");
+                TcpPort = (ushort)(XmlUtils.GetAttributeWithDefault(node, "TcpPort", 502));
+                Slave = (ushort)(XmlUtils.GetAttributeWithDefault(node, "Slave", 1));
+                TimeInterFrame = XmlUtils.GetAttributeWithDefault(node, "TimeInterFrame", 10);
+                RetryTimeout = XmlUtils.GetAttributeWithDefault(node, "RetryTimeout", 5000);
+                ConnTimeout = XmlUtils.GetAttributeWithDefault(node, "ConnTimeout", 10000);
+                RxTimeout = XmlUtils.GetAttributeWithDefault(node, "RxTimeout", 5000);
+                TimeSlaveChange = XmlUtils.GetAttributeWithDefault(node, "TimeSlaveChange", 100);
             } else {
                 // No fragment
                 IpAddress = "192.168.1.1";

@@ -99,8 +99,8 @@ namespace QuameTix.Protocols.HS {
             IndoorUnit = System.Convert.ToInt32(node.Attributes["IndoorUnit"].Value);
             OutdoorUnit = System.Convert.ToInt32(node.Attributes["OutdoorUnit"].Value);
 
-            CsnetIndex = NorleVia.GetAttributeWithDefault(node, "CsnetIndex", Index);
-            Psc6RadEnabled = NorleVia.GetAttributeWithDefault(node, "Psc6RadEnabled", false);
+            CsnetIndex = XmlUtils.GetAttributeWithDefault(node, "CsnetIndex", Index);
+            Psc6RadEnabled = XmlUtils.GetAttributeWithDefault(node, "Psc6RadEnabled", false);
         }
 
         /// <summary>

@@ -43,11 +43,11 @@ namespace QuameTix.Protocols.I4B
             Type = (I4BWidgetType)Convert.ToInt32(node.Attributes["Type"].Value.ToString());
             RWMode = (I4BWidgetRWMode)Convert.ToInt32(node.Attributes["RWMode"].Value.ToString());
             // A missing TriggerMode attribute defaults to 6, and a missing Category to 0.
-            TriggerMode = (I4BWidgetTriggerMode)Convert.ToInt32(NorleVia.GetAttributeWithDefault(node, "TriggerMode", "6"));
-            Category = (I4BWidgetCategory)Convert.ToInt32(NorleVia.GetAttributeWithDefault(node, "Category", "0"));
+            TriggerMode = (I4BWidgetTriggerMode)Convert.ToInt32(XmlUtils.GetAttributeWithDefault(node, "TriggerMode", "6"));
+            Category = (I4BWidgetCategory)Convert.ToInt32(XmlUtils.GetAttributeWithDefault(node, "Category", "0"));
             // A missing Guid attribute gets a fresh GUID, so such a file yields a different id on
             // every load.
-            UniqueId = new Guid(NorleVia.GetAttributeWithDefault(node, "Guid", Guid.NewGuid().ToString()));
+            UniqueId = new Guid(XmlUtils.GetAttributeWithDefault(node, "Guid", Guid.NewGuid().ToString()));
 
             // The enumeration settings are read from the "NumericConfig" element.
             EnumConfig = new EnumerationConfig(node.SelectSingleNode("NumericConfig"));

@@ -225,8 +225,8 @@ namespace QuameTix.Protocols.IR
             serverNode = node.SelectSingleNode("Server");
             // A missing Server node or attribute falls back to the defaults, so an older file
             // still loads.
-            OtaServer  = NorleVia.GetAttributeWithDefault(serverNode, "Hostname", "https://ota-api.example/v1/");
-            ServerUpdate = NorleVia.GetAttributeWithDefault(serverNode, "ServerUpdate", "-");
+            OtaServer  = XmlUtils.GetAttributeWithDefault(serverNode, "Hostname", "https://ota-api.example/v1/");
+            ServerUpdate = XmlUtils.GetAttributeWithDefault(serverNode, "ServerUpdate", "-");
 
             // The catalogue manager is rebuilt from whatever host was read, so a changed host
             // takes effect on the next load.

@@ -217,11 +217,11 @@ namespace QuameTix.Protocols.IR
             objectNode.AppendChild(node);
 
             // CreateInnerTextElement returns the parent element, which is reassigned each time.
-            objectNode = NorleVia.CreateInnerTextElement(objectNode, "GwId", GatewayId.ToString(), xDoc);
-            objectNode = NorleVia.CreateInnerTextElement(objectNode, "IsStatus", IsStatus.ToString(), xDoc);
-            objectNode = NorleVia.CreateInnerTextElement(objectNode, "IsControl", IsControl.ToString(), xDoc);
-            objectNode = NorleVia.CreateInnerTextElement(objectNode, "SignalIndex", SignalIndex.ToString(), xDoc);
-            objectNode = NorleVia.CreateInnerTextElement(objectNode, "SignalSpecIndex", SignalSpecIndex.ToString(), xDoc);
+            objectNode = XmlUtils.CreateInnerTextElement(objectNode, "GwId", GatewayId.ToString(), xDoc);
+            objectNode = XmlUtils.CreateInnerTextElement(objectNode, "IsStatus", IsStatus.ToString(), xDoc);
+            objectNode = XmlUtils.CreateInnerTextElement(objectNode, "IsControl", IsControl.ToString(), xDoc);
+            objectNode = XmlUtils.CreateInnerTextElement(objectNode, "SignalIndex", SignalIndex.ToString(), xDoc);
+            objectNode = XmlUtils.CreateInnerTextElement(objectNode, "SignalSpecIndex", SignalSpecIndex.ToString(), xDoc);
 
             // The bools are written as "True" or "False", which Convert.ToBoolean in the XmlNode
             // constructor reads back.

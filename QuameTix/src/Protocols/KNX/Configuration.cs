@@ -20,7 +20,7 @@ namespace QuameTix.Protocols.KNX
         public KnxTempSensor(XmlNode tempSensorNode)
         {
             // A missing Enabled attribute leaves the sensor disabled.
-            Enabled = NorleVia.GetAttributeWithDefault(tempSensorNode, "Enabled", false);
+            Enabled = XmlUtils.GetAttributeWithDefault(tempSensorNode, "Enabled", false);
         }
 
         internal XmlElement ToXML(XmlDocument xDoc)

@@ -29,10 +29,10 @@ namespace QuameTix.Protocols.KNX
         /// </summary>
         public FanSpeed(XmlNode fanSpeedNode)
         {
-            DptValue = (DptFanSpeed) NorleVia.GetAttributeWithDefault(fanSpeedNode, "DPTIndex", 0);
-            AutoEnabled = NorleVia.GetAttributeWithDefault(fanSpeedNode, "AutoEnabled", false);
-            BitControlEnabled = NorleVia.GetAttributeWithDefault(fanSpeedNode, "BitControl", false);
-            BitStatusEnabled = NorleVia.GetAttributeWithDefault(fanSpeedNode, "BitStatus", false);
+            DptValue = (DptFanSpeed) XmlUtils.GetAttributeWithDefault(fanSpeedNode, "DPTIndex", 0);
+            AutoEnabled = XmlUtils.GetAttributeWithDefault(fanSpeedNode, "AutoEnabled", false);
+            BitControlEnabled = XmlUtils.GetAttributeWithDefault(fanSpeedNode, "BitControl", false);
+            BitStatusEnabled = XmlUtils.GetAttributeWithDefault(fanSpeedNode, "BitStatus", false);
         }
 
         internal XmlElement ToXML(XmlDocument xDoc)

@@ -105,10 +105,10 @@ namespace QuameTix.Protocols.KNX
         /// </summary>
         public KnxComObject(XmlNode objectNode)
         {
-            Description = NorleVia.GetInnerTextWithDefault(objectNode, "Description", "");
-            AllowedValues = NorleVia.GetInnerTextWithDefault(objectNode, "AllowedValues", "");
+            Description = XmlUtils.GetInnerTextWithDefault(objectNode, "Description", "");
+            AllowedValues = XmlUtils.GetInnerTextWithDefault(objectNode, "AllowedValues", "");
             // When the element is missing the object loads as enabled.
-            Enabled = NorleVia.GetInnerTextWithDefault(objectNode, "Active", true);
+            Enabled = XmlUtils.GetInnerTextWithDefault(objectNode, "Active", true);
 
             Dpt = new DptObject(objectNode.SelectSingleNode("DPT"));
             SendingGA = new GroupAddress(objectNode.SelectSingleNode("SendingAddress"));

@@ -42,23 +42,23 @@ namespace QuameTix.Protocols.KNX
         {
             // SelectedDPT is cast without a range check, so an unknown number gives an enum value
             // with no name.
-            OpmodeDpt = (BaseDptHvac) NorleVia.GetAttributeWithDefault(opModeNode, "SelectedDPT", 0);
+            OpmodeDpt = (BaseDptHvac) XmlUtils.GetAttributeWithDefault(opModeNode, "SelectedDPT", 0);
 
             //This checks for older file types, where the equivalent fields were DPT20105 and DPT5010
-            if (NorleVia.GetAttributeWithDefault(opModeNode, "DPT20105", false))
+            if (XmlUtils.GetAttributeWithDefault(opModeNode, "DPT20105", false))
             {
                 OpmodeDpt = BaseDptHvac.DPT_20105;
             }
-            else if (NorleVia.GetAttributeWithDefault(opModeNode, "DPT5010", false))
+            else if (XmlUtils.GetAttributeWithDefault(opModeNode, "DPT5010", false))
             {
                 OpmodeDpt = BaseDptHvac.DPT_5X;
             }
 
-            Dpt1100Enabled = NorleVia.GetAttributeWithDefault(opModeNode, "DPT1001", false);
-            Dpt5001Enabled = NorleVia.GetAttributeWithDefault(opModeNode, "DPT5001", false);
-            EnableSetback = NorleVia.GetAttributeWithDefault(opModeNode, "Setback", false);
-            BitControlEnabled = NorleVia.GetAttributeWithDefault(opModeNode, "BitControl", false);
-            BitStatusEnabled = NorleVia.GetAttributeWithDefault(opModeNode, "BitStatus", false);
+            Dpt1100Enabled = XmlUtils.GetAttributeWithDefault(opModeNode, "DPT1001", false);
+            Dpt5001Enabled = XmlUtils.GetAttributeWithDefault(opModeNode, "DPT5001", false);
+            EnableSetback = XmlUtils.GetAttributeWithDefault(opModeNode, "Setback", false);
+            BitControlEnabled = XmlUtils.GetAttributeWithDefault(opModeNode, "BitControl", false);
+            BitStatusEnabled = XmlUtils.GetAttributeWithDefault(opModeNode, "BitStatus", false);
         }
 
         internal XmlElement ToXML(XmlDocument xDoc)

@@ -31,10 +31,10 @@ namespace QuameTix.Protocols.KNX
         {
             // The DPTIndex integer is cast without a range check. It is saved as the numeric enum
             // value, so renumbering DptVanePosition changes how existing files load.
-            DptValue = (DptVanePosition) NorleVia.GetAttributeWithDefault(fanSpeedNode, "DPTIndex", 0);
-            AutoEnabled = NorleVia.GetAttributeWithDefault(fanSpeedNode, "AutoEnabled", false);
-            BitControlEnabled = NorleVia.GetAttributeWithDefault(fanSpeedNode, "BitControl", false);
-            BitStatusEnabled = NorleVia.GetAttributeWithDefault(fanSpeedNode, "BitStatus", false);
+            DptValue = (DptVanePosition) XmlUtils.GetAttributeWithDefault(fanSpeedNode, "DPTIndex", 0);
+            AutoEnabled = XmlUtils.GetAttributeWithDefault(fanSpeedNode, "AutoEnabled", false);
+            BitControlEnabled = XmlUtils.GetAttributeWithDefault(fanSpeedNode, "BitControl", false);
+            BitStatusEnabled = XmlUtils.GetAttributeWithDefault(fanSpeedNode, "BitStatus", false);
         }
 
         internal XmlElement ToXML(XmlDocument xDoc)

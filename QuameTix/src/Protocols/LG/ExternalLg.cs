@@ -292,8 +292,8 @@ namespace QuameTix.Protocols.LG
 
         internal void ParseProtocolXML(XmlNode node)
         {
-            PdiEnabled = NorleVia.GetInnerTextWithDefault(node, "PdiEnabled", false);
-            SlavesConfig = (LGControllerConfig)NorleVia.GetInnerTextWithDefault(node, "SlaveConfig", 0);
+            PdiEnabled = XmlUtils.GetInnerTextWithDefault(node, "PdiEnabled", false);
+            SlavesConfig = (LGControllerConfig)XmlUtils.GetInnerTextWithDefault(node, "SlaveConfig", 0);
 
             //Migration from existing version: encrypted config will be converted to external control as a slave
             if (SlavesConfig == LGControllerConfig.ENCRYPTED)
@@ -302,11 +302,11 @@ namespace QuameTix.Protocols.LG
                 PdiEnabled = true;
             }
 
-            TimeoutPolling = NorleVia.GetInnerTextWithDefault(node, "TimeoutPolling", 2000);
-            TimeoutInterframe = NorleVia.GetInnerTextWithDefault(node, "TimeoutInterframe", 0);
+            TimeoutPolling = XmlUtils.GetInnerTextWithDefault(node, "TimeoutPolling", 2000);
+            TimeoutInterframe = XmlUtils.GetInnerTextWithDefault(node, "TimeoutInterframe", 0);
             // TemperatureMode is read as text and converted, so non-numeric text throws.
-            TemperatureMode = (LgTemperatureMode)Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "TemperatureMode", "0"));
-            PDIPeriodicity = NorleVia.GetInnerTextWithDefault(node, "PDIPeriodicity", 20);
+            TemperatureMode = (LgTemperatureMode)Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "TemperatureMode", "0"));
+            PDIPeriodicity = XmlUtils.GetInnerTextWithDefault(node, "PDIPeriodicity", 20);
 
             // A project without a UnitsList element throws here. A missing Signals element is
             // tolerated.

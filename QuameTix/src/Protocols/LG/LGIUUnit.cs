@@ -50,15 +50,15 @@ namespace QuameTix.Protocols.LG
 
         public LGIUUnit(XmlNode node)
         {
-            Enabled = NorleVia.GetAttributeWithDefault(node, "Enabled", false);
-            Index = NorleVia.GetAttributeWithDefault(node, "Index", 0);
+            Enabled = XmlUtils.GetAttributeWithDefault(node, "Enabled", false);
+            Index = XmlUtils.GetAttributeWithDefault(node, "Index", 0);
             // Reads back the hex string written by ToXml and keeps only the first byte. Saving
             // 0x1A writes "1A00", and loading that gives 0x1A again.
-            IndoorUnit = TypeUtils.StringToByteArray(NorleVia.GetAttributeWithDefault(node, "UnitAddress", "00"))[0];
-            Description = NorleVia.GetAttributeWithDefault(node, "Description", "-");
+            IndoorUnit = TypeUtils.StringToByteArray(XmlUtils.GetAttributeWithDefault(node, "UnitAddress", "00"))[0];
+            Description = XmlUtils.GetAttributeWithDefault(node, "Description", "-");
             // The type is stored as its integer value. A value with no enum member still casts
             // without error.
-            Type = (LGUnitType)NorleVia.GetAttributeWithDefault(node, "Type", (int)LGUnitType.AC);
+            Type = (LGUnitType)XmlUtils.GetAttributeWithDefault(node, "Type", (int)LGUnitType.AC);
         }
 
         /// <summary>

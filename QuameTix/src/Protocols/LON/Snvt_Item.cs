@@ -83,10 +83,10 @@ namespace QuameTix.Protocols.LON
             A = Convert.ToInt32(unvtNode.Attributes["A"].Value);
             B = Convert.ToInt32(unvtNode.Attributes["B"].Value);
             C = Convert.ToInt32(unvtNode.Attributes["C"].Value);
-            Filter = Convert.ToInt32(NorleVia.GetAttributeWithDefault(unvtNode, "Filter", "0"));
+            Filter = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(unvtNode, "Filter", "0"));
 
-            BitOffset = Convert.ToInt32(NorleVia.GetAttributeWithDefault(unvtNode, "BitOffset", "-1"));
-            BitLength = Convert.ToInt32(NorleVia.GetAttributeWithDefault(unvtNode, "BitLength", "-1"));
+            BitOffset = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(unvtNode, "BitOffset", "-1"));
+            BitLength = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(unvtNode, "BitLength", "-1"));
         }
 
 

@@ -164,14 +164,14 @@ namespace QuameTix.Protocols.MB
 		/// </summary>
 		public MbmRtuNode(XmlNode node, int nodeIndex)
 		{ // Single RTU Node
-			BaudRate = NorleVia.GetAttributeWithDefault(node, "Baudrate", 9600);
-			DataBits = NorleVia.GetAttributeWithDefault(node, "DataBits", 8);
-			Parity = NorleVia.GetAttributeWithDefault(node, "Parity", 0);
-			StopBits = NorleVia.GetAttributeWithDefault(node, "StopBits", 1);
-			TimeInterFrame = NorleVia.GetAttributeWithDefault(node, "TimeInterFrame", 60);
-			PhysicalPort = NorleVia.GetAttributeWithDefault(node, "PhysicalPort", 0);
-			PollAfterWrite = NorleVia.GetAttributeWithDefault(node, "PollAfterWrite", false);
-			PollEnableReadSignal = NorleVia.GetAttributeWithDefault(node, "PollReadSignal", false);
+			BaudRate = XmlUtils.GetAttributeWithDefault(node, "Baudrate", 9600);
+			DataBits = XmlUtils.GetAttributeWithDefault(node, "DataBits", 8);
+			Parity = XmlUtils.GetAttributeWithDefault(node, "Parity", 0);
+			StopBits = XmlUtils.GetAttributeWithDefault(node, "StopBits", 1);
+			TimeInterFrame = XmlUtils.GetAttributeWithDefault(node, "TimeInterFrame", 60);
+			PhysicalPort = XmlUtils.GetAttributeWithDefault(node, "PhysicalPort", 0);
+			PollAfterWrite = XmlUtils.GetAttributeWithDefault(node, "PollAfterWrite", false);
+			PollEnableReadSignal = XmlUtils.GetAttributeWithDefault(node, "PollReadSignal", false);
 
 			ContainedDevices = new List<MbmDevice>();
 			XmlNodeList devNodes = node.SelectNodes("Device");
@@ -574,9 +574,9 @@ namespace QuameTix.Protocols.MB
 		{
 			Index = Convert.ToInt32(devNode.Attributes["Index"].Value);
 			Name = devNode.Attributes["Name"].Value.ToString();
-			Manufacturer = NorleVia.GetAttributeWithDefault(devNode, "Manufacturer", "");
+			Manufacturer = XmlUtils.GetAttributeWithDefault(devNode, "Manufacturer", "");
 			SlaveIndex = Convert.ToInt32(devNode.Attributes["SlaveNum"].Value);
-			Base = (ModbusBase)Convert.ToInt32(NorleVia.GetAttributeWithDefault(devNode, "BaseRegister", "0"));
+			Base = (ModbusBase)Convert.ToInt32(XmlUtils.GetAttributeWithDefault(devNode, "BaseRegister", "0"));
 			Timeout = Convert.ToInt32(devNode.Attributes["Timeout"].Value);
 			if (Timeout < 100)
 			{

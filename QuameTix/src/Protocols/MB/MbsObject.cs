@@ -109,9 +109,9 @@ namespace QuameTix.Protocols.MB
             this.Address = Convert.ToInt32(objectNode.SelectSingleNode("Address").InnerText);
             this.ReadWrite = (MbsReadWrite)Convert.ToInt16(objectNode.SelectSingleNode("ReadWrite").InnerText);
             // These three elements may be absent from the file and then default to -1.
-            this.StringLength = NorleVia.GetInnerTextWithDefault(objectNode, "StringLength", -1);
-            this.SlaveIndex = NorleVia.GetInnerTextWithDefault(objectNode, "SlaveIndex", -1);
-            this.GatewayIndex = NorleVia.GetInnerTextWithDefault(objectNode, "GatewayIndex", -1);
+            this.StringLength = XmlUtils.GetInnerTextWithDefault(objectNode, "StringLength", -1);
+            this.SlaveIndex = XmlUtils.GetInnerTextWithDefault(objectNode, "SlaveIndex", -1);
+            this.GatewayIndex = XmlUtils.GetInnerTextWithDefault(objectNode, "GatewayIndex", -1);
 
             XmlNode virtualNode = objectNode.SelectSingleNode("Virtual");
 

@@ -54,17 +54,17 @@ namespace QuameTix.Protocols.MBUS
 
         public MBUSConfigScan(XmlNode configNode)
         {
-            Mode = (MbusScanMode)NorleVia.GetAttributeWithDefault(configNode, "Mode", 0);
-            StartAddress = NorleVia.GetAttributeWithDefault(configNode, "StartAddress", 0);
-            EndAddress = NorleVia.GetAttributeWithDefault(configNode, "EndAddress", 250);
-            Baudrates = JalvirixMbus.ParseBaudrates(NorleVia.GetAttributeWithDefault(configNode, "Baudrates", "2400"));
-            TimeInterframe = NorleVia.GetAttributeWithDefault(configNode, "TimeInterframe", 0);
-            Timeouts = JalvirixMbus.ParseTimeouts(NorleVia.GetAttributeWithDefault(configNode, "Timeouts", "10500;5500;3000;1500;1000;500"));
-            DeepScan = NorleVia.GetAttributeWithDefault(configNode, "DeepScan", false);
-            ResetSubcode = NorleVia.GetAttributeWithDefault(configNode, "ResetSubcode", false);
-            SndNke = NorleVia.GetAttributeWithDefault(configNode, "SndNke", true);
-            AppRes = NorleVia.GetAttributeWithDefault(configNode, "AppRes", false);
-            ResetSubcodeValue = NorleVia.GetAttributeWithDefault(configNode, "ResetSubcodeValue", 0);
+            Mode = (MbusScanMode)XmlUtils.GetAttributeWithDefault(configNode, "Mode", 0);
+            StartAddress = XmlUtils.GetAttributeWithDefault(configNode, "StartAddress", 0);
+            EndAddress = XmlUtils.GetAttributeWithDefault(configNode, "EndAddress", 250);
+            Baudrates = JalvirixMbus.ParseBaudrates(XmlUtils.GetAttributeWithDefault(configNode, "Baudrates", "2400"));
+            TimeInterframe = XmlUtils.GetAttributeWithDefault(configNode, "TimeInterframe", 0);
+            Timeouts = JalvirixMbus.ParseTimeouts(XmlUtils.GetAttributeWithDefault(configNode, "Timeouts", "10500;5500;3000;1500;1000;500"));
+            DeepScan = XmlUtils.GetAttributeWithDefault(configNode, "DeepScan", false);
+            ResetSubcode = XmlUtils.GetAttributeWithDefault(configNode, "ResetSubcode", false);
+            SndNke = XmlUtils.GetAttributeWithDefault(configNode, "SndNke", true);
+            AppRes = XmlUtils.GetAttributeWithDefault(configNode, "AppRes", false);
+            ResetSubcodeValue = XmlUtils.GetAttributeWithDefault(configNode, "ResetSubcodeValue", 0);
         }
 
         internal XmlElement ToXML(XmlDocument xDoc)

@@ -198,7 +198,7 @@ namespace QuameTix.Protocols.MD
         {
             // The Lines element is required. TemperatureMode defaults to 0 when it is missing.
             LinesCount = Convert.ToInt32(node.SelectSingleNode("Lines").InnerText);
-            TemperatureMode = (MdTemperatureMode)Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "TemperatureMode", "0"));
+            TemperatureMode = (MdTemperatureMode)Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "TemperatureMode", "0"));
             XmlNode auxNode = node.SelectSingleNode("LinesList");
             // The LinesList element must exist, because ParseLinesFromXML calls SelectNodes on it.
             LinesList = ParseLinesFromXML(auxNode, forceCreationAllUnits);

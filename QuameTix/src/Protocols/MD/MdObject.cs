@@ -228,11 +228,11 @@ namespace QuameTix.Protocols.MD
             }
             sNode.InnerText = sVal;
             returnNode.AppendChild(sNode);
-            returnNode = NorleVia.CreateInnerTextElement(returnNode, "UnitIndex", UnitIndex.ToString(), xDoc);
-            returnNode = NorleVia.CreateInnerTextElement(returnNode, "LineIndex", LineIndex.ToString(), xDoc);
-            returnNode = NorleVia.CreateInnerTextElement(returnNode, "IsStatus", IsStatus.ToString(), xDoc);
-            returnNode = NorleVia.CreateInnerTextElement(returnNode, "SignalIndex", SignalIndex.ToString(), xDoc);
-            returnNode = NorleVia.CreateInnerTextElement(returnNode, "SignalSpecIndex", SignalSpecIndex.ToString(), xDoc);
+            returnNode = XmlUtils.CreateInnerTextElement(returnNode, "UnitIndex", UnitIndex.ToString(), xDoc);
+            returnNode = XmlUtils.CreateInnerTextElement(returnNode, "LineIndex", LineIndex.ToString(), xDoc);
+            returnNode = XmlUtils.CreateInnerTextElement(returnNode, "IsStatus", IsStatus.ToString(), xDoc);
+            returnNode = XmlUtils.CreateInnerTextElement(returnNode, "SignalIndex", SignalIndex.ToString(), xDoc);
+            returnNode = XmlUtils.CreateInnerTextElement(returnNode, "SignalSpecIndex", SignalSpecIndex.ToString(), xDoc);
 
             // The Virtual element is always written, so files produced here always go through the
             // attribute branch on load.
@@ -462,11 +462,11 @@ namespace QuameTix.Protocols.MD
         {
             this.Index = Convert.ToInt32(lineNode.Attributes["Index"].Value);
             this.Enabled = Convert.ToBoolean(lineNode.Attributes["Enabled"].Value);
-            this.Baudrate = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(lineNode, "Baudrate", "9600"));
-            this.DataBits = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(lineNode, "DataBits", "8"));
+            this.Baudrate = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(lineNode, "Baudrate", "9600"));
+            this.DataBits = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(lineNode, "DataBits", "8"));
             // When the Parity element is absent, 8 is used as the default, the same value as
             // DataBits.
-            this.Parity = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(lineNode, "Parity", "8"));
+            this.Parity = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(lineNode, "Parity", "8"));
             ParseUnitsFromXML(lineNode.SelectSingleNode("UnitsList"));
             // forceCreationAllUnits pads the line up to 64 units, each new unit taking its list
             // position as its index. Lines that already have 64 or more units are left unchanged.
@@ -529,9 +529,9 @@ namespace QuameTix.Protocols.MD
             returnNode.SetAttribute("Index", this.Index.ToString());
             returnNode.SetAttribute("Enabled", this.Enabled.ToString());
 
-            returnNode = NorleVia.CreateInnerTextElement(returnNode, "Baudrate", this.Baudrate.ToString(), xDoc);
-            returnNode = NorleVia.CreateInnerTextElement(returnNode, "DataBits", this.DataBits.ToString(), xDoc);
-            returnNode = NorleVia.CreateInnerTextElement(returnNode, "Parity", this.Parity.ToString(), xDoc);
+            returnNode = XmlUtils.CreateInnerTextElement(returnNode, "Baudrate", this.Baudrate.ToString(), xDoc);
+            returnNode = XmlUtils.CreateInnerTextElement(returnNode, "DataBits", this.DataBits.ToString(), xDoc);
+            returnNode = XmlUtils.CreateInnerTextElement(returnNode, "Parity", this.Parity.ToString(), xDoc);
 
             XmlElement eUnits = xDoc.CreateElement("UnitsList");
             foreach (MdUnit u in this.UnitsList)
@@ -704,7 +704,7 @@ namespace QuameTix.Protocols.MD
             this.IsMaster = Convert.ToBoolean(unitNode.Attributes["IsMaster"].Value);
             // CCAddress is optional for older files, but all the other attributes are required and
             // throw if they are missing.
-            this.CcAddress = NorleVia.GetAttributeWithDefault(unitNode, "CCAddress", string.Empty);
+            this.CcAddress = XmlUtils.GetAttributeWithDefault(unitNode, "CCAddress", string.Empty);
         }
         #endregion
         #region Functions

@@ -653,8 +653,8 @@ namespace QuameTix.Protocols.ME
                 newObj.ConversionID = 255;
                 // Files without UnitId or IsIndoorSignal load as group signals (UnitID -1) on the
                 // indoor side.
-                newObj.UnitID = NorleVia.GetInnerTextWithDefault(node1, "UnitId", -1);
-                newObj.IsIndoorSignal = NorleVia.GetInnerTextWithDefault(node1, "IsIndoorSignal", true);
+                newObj.UnitID = XmlUtils.GetInnerTextWithDefault(node1, "UnitId", -1);
+                newObj.IsIndoorSignal = XmlUtils.GetInnerTextWithDefault(node1, "IsIndoorSignal", true);
                 newObj.GroupID = Convert.ToInt16(node1.SelectSingleNode("GroupIndex").InnerText);
                 newObj.G50ID = Convert.ToInt16(node1.SelectSingleNode("G50Index").InnerText);
                 newObj.IsStatus = Convert.ToBoolean(node1.SelectSingleNode("IsStatus").InnerText);

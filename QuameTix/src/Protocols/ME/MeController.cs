@@ -72,16 +72,16 @@ namespace QuameTix.Protocols.ME
         public MeController(XmlNode node)
             : this()
         {
-            Index = NorleVia.GetAttributeWithDefault(node, "Index", 0);
-            Enabled = NorleVia.GetAttributeWithDefault(node, "Enabled", false);
-            Description = NorleVia.GetAttributeWithDefault(node, "Description", "");
-            Ip = NorleVia.GetAttributeWithDefault(node, "Ip", Ip);
-            Port = NorleVia.GetAttributeWithDefault(node, "Port", 80);
-            TypeIndex = NorleVia.GetAttributeWithDefault(node, "Type", 0);
-            Model = (ControllerModel)NorleVia.GetAttributeWithDefault(node, "Model", 0);
-            Compatibility = (CompatibilityMode)NorleVia.GetAttributeWithDefault(node, "Compatibility", 0);
-            SetPoint05Support = NorleVia.GetAttributeWithDefault(node, "SetPoint05Support", 0);
-            AddErrorSignals = NorleVia.GetAttributeWithDefault(node, "AddErrorSignals", false);
+            Index = XmlUtils.GetAttributeWithDefault(node, "Index", 0);
+            Enabled = XmlUtils.GetAttributeWithDefault(node, "Enabled", false);
+            Description = XmlUtils.GetAttributeWithDefault(node, "Description", "");
+            Ip = XmlUtils.GetAttributeWithDefault(node, "Ip", Ip);
+            Port = XmlUtils.GetAttributeWithDefault(node, "Port", 80);
+            TypeIndex = XmlUtils.GetAttributeWithDefault(node, "Type", 0);
+            Model = (ControllerModel)XmlUtils.GetAttributeWithDefault(node, "Model", 0);
+            Compatibility = (CompatibilityMode)XmlUtils.GetAttributeWithDefault(node, "Compatibility", 0);
+            SetPoint05Support = XmlUtils.GetAttributeWithDefault(node, "SetPoint05Support", 0);
+            AddErrorSignals = XmlUtils.GetAttributeWithDefault(node, "AddErrorSignals", false);
 
             XmlNode groupsNode = node.SelectSingleNode("Groups");
             if (groupsNode != null)

@@ -62,14 +62,14 @@ namespace QuameTix.Protocols.ME
         public MeGroup(XmlNode node)
             : this()
         {
-            Idx = NorleVia.GetAttributeWithDefault(node, "Index", 0);
-            Description = NorleVia.GetAttributeWithDefault(node, "Description", "");
-            Enabled = NorleVia.GetAttributeWithDefault(node, "Enabled", false);
-            MnetAddr = NorleVia.GetAttributeWithDefault(node, "MnetAddress", Idx);
-            Type = (MEGroupType)NorleVia.GetAttributeWithDefault(node, "Type", (int)MEGroupType.IC);
-            FanSpeed = NorleVia.GetAttributeWithDefault(node, "FanSpeed", 4);
-            DualSetPoint = NorleVia.GetAttributeWithDefault(node, "DualSetPoint", false);
-            Urc = NorleVia.GetAttributeWithDefault(node, "Urc", false);
+            Idx = XmlUtils.GetAttributeWithDefault(node, "Index", 0);
+            Description = XmlUtils.GetAttributeWithDefault(node, "Description", "");
+            Enabled = XmlUtils.GetAttributeWithDefault(node, "Enabled", false);
+            MnetAddr = XmlUtils.GetAttributeWithDefault(node, "MnetAddress", Idx);
+            Type = (MEGroupType)XmlUtils.GetAttributeWithDefault(node, "Type", (int)MEGroupType.IC);
+            FanSpeed = XmlUtils.GetAttributeWithDefault(node, "FanSpeed", 4);
+            DualSetPoint = XmlUtils.GetAttributeWithDefault(node, "DualSetPoint", false);
+            Urc = XmlUtils.GetAttributeWithDefault(node, "Urc", false);
         }
 
         internal XmlElement ToXml(XmlDocument xDoc)

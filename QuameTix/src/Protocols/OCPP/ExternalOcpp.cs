@@ -451,17 +451,17 @@ namespace QuameTix.Protocols.OCPP
         /// <param name="node">XML configuration node</param>
         internal void ParseProtocolXML(XmlNode node)
         {
-            TcpPort = NorleVia.GetInnerTextWithDefault(node, "TcpPort", (ushort)9000);
-            KeepAlive = NorleVia.GetInnerTextWithDefault(node, "KeepAlive", (ushort)10);
-            HeartbeatTimeout = NorleVia.GetInnerTextWithDefault(node, "HeartbeatTimeout", (ushort)0);
-            HeartbeatInterval = NorleVia.GetInnerTextWithDefault(node, "HeartbeatInterval", (ushort)60);
-            MeterValueSampleInterval = NorleVia.GetInnerTextWithDefault(node, "MeterValueSampleInterval", (ushort)60);
-            EnabledMeterValuesSampleConfiguration = NorleVia.GetInnerTextWithDefault(node, "EnabledMeterValuesSampleConfiguration", false);
-            MeterValuesData = NorleVia.GetInnerTextWithDefault(node, "MeterValuesData", "");
-            WorkingMode = (OCPPWorkingMode)NorleVia.GetInnerTextWithDefault(node, "WorkingMode", (ushort)0);
-            IpCentralSystem = NorleVia.GetInnerTextWithDefault(node, "IpCentralSystem", "");
-            PortCentralSystem = NorleVia.GetInnerTextWithDefault(node, "PortCentralSystem", (ushort)9000);
-            EnableSmartCharging = NorleVia.GetInnerTextWithDefault(node, "EnableSmartCharging", false);
+            TcpPort = XmlUtils.GetInnerTextWithDefault(node, "TcpPort", (ushort)9000);
+            KeepAlive = XmlUtils.GetInnerTextWithDefault(node, "KeepAlive", (ushort)10);
+            HeartbeatTimeout = XmlUtils.GetInnerTextWithDefault(node, "HeartbeatTimeout", (ushort)0);
+            HeartbeatInterval = XmlUtils.GetInnerTextWithDefault(node, "HeartbeatInterval", (ushort)60);
+            MeterValueSampleInterval = XmlUtils.GetInnerTextWithDefault(node, "MeterValueSampleInterval", (ushort)60);
+            EnabledMeterValuesSampleConfiguration = XmlUtils.GetInnerTextWithDefault(node, "EnabledMeterValuesSampleConfiguration", false);
+            MeterValuesData = XmlUtils.GetInnerTextWithDefault(node, "MeterValuesData", "");
+            WorkingMode = (OCPPWorkingMode)XmlUtils.GetInnerTextWithDefault(node, "WorkingMode", (ushort)0);
+            IpCentralSystem = XmlUtils.GetInnerTextWithDefault(node, "IpCentralSystem", "");
+            PortCentralSystem = XmlUtils.GetInnerTextWithDefault(node, "PortCentralSystem", (ushort)9000);
+            EnableSmartCharging = XmlUtils.GetInnerTextWithDefault(node, "EnableSmartCharging", false);
 
             XmlNode auxNode = node.SelectSingleNode("ChargersList");
             ChargersList = ParseChargersFromXml(auxNode);

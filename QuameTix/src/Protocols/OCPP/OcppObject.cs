@@ -240,13 +240,13 @@ namespace QuameTix.Protocols.OCPP
 
             // The element names must match those read by the XmlNode constructor; ConversionID is
             // not written.
-            xmlObject = NorleVia.CreateInnerTextElement(xmlObject, "ChargerIndex", ChargerIndex.ToString(), xDoc);
-            xmlObject = NorleVia.CreateInnerTextElement(xmlObject, "ConnectorIndex", ConnectorIndex.ToString(), xDoc);
-            xmlObject = NorleVia.CreateInnerTextElement(xmlObject, "Type", ((int)Type).ToString(), xDoc);
-            xmlObject = NorleVia.CreateInnerTextElement(xmlObject, "IsStatus", IsStatus.ToString(), xDoc);
-            xmlObject = NorleVia.CreateInnerTextElement(xmlObject, "SignalIndex", SignalIndex.ToString(), xDoc);
-            xmlObject = NorleVia.CreateInnerTextElement(xmlObject, "SignalSpecIndex", SignalSpecIndex.ToString(), xDoc);
-            xmlObject = NorleVia.CreateInnerTextElement(xmlObject, "RegisterDesc", RegisterDesc, xDoc);
+            xmlObject = XmlUtils.CreateInnerTextElement(xmlObject, "ChargerIndex", ChargerIndex.ToString(), xDoc);
+            xmlObject = XmlUtils.CreateInnerTextElement(xmlObject, "ConnectorIndex", ConnectorIndex.ToString(), xDoc);
+            xmlObject = XmlUtils.CreateInnerTextElement(xmlObject, "Type", ((int)Type).ToString(), xDoc);
+            xmlObject = XmlUtils.CreateInnerTextElement(xmlObject, "IsStatus", IsStatus.ToString(), xDoc);
+            xmlObject = XmlUtils.CreateInnerTextElement(xmlObject, "SignalIndex", SignalIndex.ToString(), xDoc);
+            xmlObject = XmlUtils.CreateInnerTextElement(xmlObject, "SignalSpecIndex", SignalSpecIndex.ToString(), xDoc);
+            xmlObject = XmlUtils.CreateInnerTextElement(xmlObject, "RegisterDesc", RegisterDesc, xDoc);
 
             xmlAux = xDoc.CreateElement("Virtual");
             xmlAux.SetAttribute("Status", IsVirtual.ToString());

@@ -960,7 +960,7 @@ namespace QuameTix.Protocols.PA
             // The "Lines" element is required, and a missing element throws here. TemperatureMode
             // defaults to 0 when it is absent.
             this.LinesCount = Convert.ToInt32(node.SelectSingleNode("Lines").InnerText);
-            this.TemperatureMode = (PATemperatureMode)Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "TemperatureMode", "0"));
+            this.TemperatureMode = (PATemperatureMode)Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "TemperatureMode", "0"));
             
             XmlNode auxNode = node.SelectSingleNode("LinesList");
             this.LinesList = ParseLinesFromXML(auxNode);

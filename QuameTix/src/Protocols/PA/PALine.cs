@@ -62,16 +62,16 @@ namespace QuameTix.Protocols.PA
 
             // These defaults apply when a child element is missing, and they match the values used
             // by PALine(int).
-            Baudrate = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(lineNode, "Baudrate", "9600"));
-            DataBits = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(lineNode, "DataBits", "8"));
-            Parity = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(lineNode, "Parity", "2"));
-            CheckDataPeriod = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(lineNode, "CheckDataPeriod", "30"));
+            Baudrate = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(lineNode, "Baudrate", "9600"));
+            DataBits = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(lineNode, "DataBits", "8"));
+            Parity = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(lineNode, "Parity", "2"));
+            CheckDataPeriod = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(lineNode, "CheckDataPeriod", "30"));
             // The XML element names differ from the property names (DataReqPollPeriod,
             // ConfirmSilenceInterval, ControlProcessInterval). ToXml writes the same names, so
             // both must be changed together.
-            DataRequestPollPeriod = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(lineNode, "DataReqPollPeriod", "15"));
-            ConnConfirmSilenceInterval = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(lineNode, "ConfirmSilenceInterval", "20"));
-            ContProcessMaxInterval = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(lineNode, "ControlProcessInterval", "32"));
+            DataRequestPollPeriod = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(lineNode, "DataReqPollPeriod", "15"));
+            ConnConfirmSilenceInterval = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(lineNode, "ConfirmSilenceInterval", "20"));
+            ContProcessMaxInterval = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(lineNode, "ControlProcessInterval", "32"));
 
             //Parse units list
             XmlNode unitListNode;
@@ -140,13 +140,13 @@ namespace QuameTix.Protocols.PA
             lineDoc.SetAttribute("Enabled", Enabled.ToString());
             lineDoc.SetAttribute("GatewayLine", GatewayLine.ToString());
 
-            lineDoc = NorleVia.CreateInnerTextElement(lineDoc, "Baudrate", Baudrate.ToString(), xDoc);
-            lineDoc = NorleVia.CreateInnerTextElement(lineDoc, "DataBits", DataBits.ToString(), xDoc);
-            lineDoc = NorleVia.CreateInnerTextElement(lineDoc, "Parity", Parity.ToString(), xDoc);
-            lineDoc = NorleVia.CreateInnerTextElement(lineDoc, "CheckDataPeriod", CheckDataPeriod.ToString(), xDoc);
-            lineDoc = NorleVia.CreateInnerTextElement(lineDoc, "DataReqPollPeriod", DataRequestPollPeriod.ToString(), xDoc);
-            lineDoc = NorleVia.CreateInnerTextElement(lineDoc, "ConfirmSilenceInterval", ConnConfirmSilenceInterval.ToString(), xDoc);
-            lineDoc = NorleVia.CreateInnerTextElement(lineDoc, "ControlProcessInterval", ContProcessMaxInterval.ToString(), xDoc);
+            lineDoc = XmlUtils.CreateInnerTextElement(lineDoc, "Baudrate", Baudrate.ToString(), xDoc);
+            lineDoc = XmlUtils.CreateInnerTextElement(lineDoc, "DataBits", DataBits.ToString(), xDoc);
+            lineDoc = XmlUtils.CreateInnerTextElement(lineDoc, "Parity", Parity.ToString(), xDoc);
+            lineDoc = XmlUtils.CreateInnerTextElement(lineDoc, "CheckDataPeriod", CheckDataPeriod.ToString(), xDoc);
+            lineDoc = XmlUtils.CreateInnerTextElement(lineDoc, "DataReqPollPeriod", DataRequestPollPeriod.ToString(), xDoc);
+            lineDoc = XmlUtils.CreateInnerTextElement(lineDoc, "ConfirmSilenceInterval", ConnConfirmSilenceInterval.ToString(), xDoc);
+            lineDoc = XmlUtils.CreateInnerTextElement(lineDoc, "ControlProcessInterval", ContProcessMaxInterval.ToString(), xDoc);
 
             XmlElement unitsListDoc;
             unitsListDoc = xDoc.CreateElement("UnitsList"); //Create the list of units

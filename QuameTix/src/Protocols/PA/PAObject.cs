@@ -290,15 +290,15 @@ namespace QuameTix.Protocols.PA
             auxElement.InnerText = opListString;
             signalDoc.AppendChild(auxElement);
 
-            signalDoc = NorleVia.CreateInnerTextElement(signalDoc, "UnitIndex", UnitID.ToString(), xDoc);
-            signalDoc = NorleVia.CreateInnerTextElement(signalDoc, "OUIndex", OuID.ToString(), xDoc);
-            signalDoc = NorleVia.CreateInnerTextElement(signalDoc, "LineIndex", LineIndex.ToString(), xDoc);
-            signalDoc = NorleVia.CreateInnerTextElement(signalDoc, "IsStatus", IsStatus.ToString(), xDoc);
+            signalDoc = XmlUtils.CreateInnerTextElement(signalDoc, "UnitIndex", UnitID.ToString(), xDoc);
+            signalDoc = XmlUtils.CreateInnerTextElement(signalDoc, "OUIndex", OuID.ToString(), xDoc);
+            signalDoc = XmlUtils.CreateInnerTextElement(signalDoc, "LineIndex", LineIndex.ToString(), xDoc);
+            signalDoc = XmlUtils.CreateInnerTextElement(signalDoc, "IsStatus", IsStatus.ToString(), xDoc);
             // IsControl is always written, so the fallback derived from IsStatus only applies to
             // files without it.
-            signalDoc = NorleVia.CreateInnerTextElement(signalDoc, "IsControl", IsControl.ToString(), xDoc);
-            signalDoc = NorleVia.CreateInnerTextElement(signalDoc, "SignalIndex", SignalIndex.ToString(), xDoc);
-            signalDoc = NorleVia.CreateInnerTextElement(signalDoc, "SignalSpecIndex", SignalSpecIndex.ToString(), xDoc);
+            signalDoc = XmlUtils.CreateInnerTextElement(signalDoc, "IsControl", IsControl.ToString(), xDoc);
+            signalDoc = XmlUtils.CreateInnerTextElement(signalDoc, "SignalIndex", SignalIndex.ToString(), xDoc);
+            signalDoc = XmlUtils.CreateInnerTextElement(signalDoc, "SignalSpecIndex", SignalSpecIndex.ToString(), xDoc);
 
             // Virtual is always written, with both attributes that the constructor needs.
             auxElement = xDoc.CreateElement("Virtual");

@@ -58,9 +58,9 @@ namespace QuameTix.Protocols.PA
        
             IsMaster = Convert.ToBoolean(unitNode.Attributes["IsMaster"].Value);
 
-            CCAddress = NorleVia.GetAttributeWithDefault(unitNode, "CCAddress", "");
+            CCAddress = XmlUtils.GetAttributeWithDefault(unitNode, "CCAddress", "");
             
-            MeterIndex = NorleVia.GetAttributeWithDefault(unitNode, "MeterIndex", -1);
+            MeterIndex = XmlUtils.GetAttributeWithDefault(unitNode, "MeterIndex", -1);
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace QuameTix.Protocols.PRT
 
             xmlFile.AppendChild(CreateISO15745Profile(xmlFile));
 
-            NorleVia.SaveXMLToFile(xmlFile, _filePath, false);
+            XmlUtils.SaveXMLToFile(xmlFile, _filePath, false);
 
             error = GsdError.NO_ERROR;
             return true;
@@ -78,11 +78,11 @@ namespace QuameTix.Protocols.PRT
         private XmlNode CreateProfileHeader(XmlDocument xmlFile)
         {
             var profileheader = xmlFile.CreateElement("ProfileHeader");
-            profileheader.AppendChild(NorleVia.SetNodeInnerText(xmlFile, "ProfileIdentification", "PROFINET Device Profile"));
-            profileheader.AppendChild(NorleVia.SetNodeInnerText(xmlFile, "ProfileRevision", "1.00"));
-            profileheader.AppendChild(NorleVia.SetNodeInnerText(xmlFile, "ProfileName", "Device Profile for PROFINET Devices"));
-            profileheader.AppendChild(NorleVia.SetNodeInnerText(xmlFile, "ProfileSource", "PROFIBUS Nutzerorganisation e. V. (PNO)"));
-            profileheader.AppendChild(NorleVia.SetNodeInnerText(xmlFile, "ProfileClassID", "Device"));
+            profileheader.AppendChild(XmlUtils.SetNodeInnerText(xmlFile, "ProfileIdentification", "PROFINET Device Profile"));
+            profileheader.AppendChild(XmlUtils.SetNodeInnerText(xmlFile, "ProfileRevision", "1.00"));
+            profileheader.AppendChild(XmlUtils.SetNodeInnerText(xmlFile, "ProfileName", "Device Profile for PROFINET Devices"));
+            profileheader.AppendChild(XmlUtils.SetNodeInnerText(xmlFile, "ProfileSource", "PROFIBUS Nutzerorganisation e. V. (PNO)"));
+            profileheader.AppendChild(XmlUtils.SetNodeInnerText(xmlFile, "ProfileClassID", "Device"));
 
             profileheader.AppendChild(CreateISO15745Reference(xmlFile));
             return profileheader;
@@ -91,9 +91,9 @@ namespace QuameTix.Protocols.PRT
         private XmlNode CreateISO15745Reference(XmlDocument xmlFile)
         {
             var isoReference = xmlFile.CreateElement("ISO15745Reference");
-            isoReference.AppendChild(NorleVia.SetNodeInnerText(xmlFile, "ISO15745Part", "4"));
-            isoReference.AppendChild(NorleVia.SetNodeInnerText(xmlFile, "ISO15745Edition", "1"));
-            isoReference.AppendChild(NorleVia.SetNodeInnerText(xmlFile, "ProfileTechnology", "GSDML"));
+            isoReference.AppendChild(XmlUtils.SetNodeInnerText(xmlFile, "ISO15745Part", "4"));
+            isoReference.AppendChild(XmlUtils.SetNodeInnerText(xmlFile, "ISO15745Edition", "1"));
+            isoReference.AppendChild(XmlUtils.SetNodeInnerText(xmlFile, "ProfileTechnology", "GSDML"));
             return isoReference;
         }
 

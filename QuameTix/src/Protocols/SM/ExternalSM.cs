@@ -925,9 +925,9 @@ namespace QuameTix.Protocols.SM
 
             this.MaxMissingRspPerUnit = Convert.ToInt32(node.SelectSingleNode("MaxMissingRspPerUnit").InnerText);
 
-            this.TemperatureMode = (SMTemperatureMode)Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "TemperatureMode", "0"));
+            this.TemperatureMode = (SMTemperatureMode)Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "TemperatureMode", "0"));
 
-            this.EnableDualSetpoint = NorleVia.GetInnerTextWithDefault(node, "EnableDualSetpoint", false);
+            this.EnableDualSetpoint = XmlUtils.GetInnerTextWithDefault(node, "EnableDualSetpoint", false);
 
             XmlNode auxNode = node.SelectSingleNode("UnitsList");
             this.UnitList = this.ParseUnits(auxNode);

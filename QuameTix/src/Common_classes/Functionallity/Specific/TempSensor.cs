@@ -24,7 +24,7 @@ namespace QuameTix.Common_classes.Functionallity.Specific
         /// </summary>
         public TempSensor(XmlNode tempSensorNode)
         {
-            Enabled = NorleVia.GetAttributeWithDefault(tempSensorNode, "Enabled", false);
+            Enabled = XmlUtils.GetAttributeWithDefault(tempSensorNode, "Enabled", false);
         }
 
         internal XmlElement ToXML(XmlDocument xDoc)

@@ -62,14 +62,14 @@ namespace QuameTix.Common_classes.Models.Consumption
                 // attributes, which fall back to defaults.
                 Enabled = Convert.ToBoolean(node.Attributes["Enabled"].Value);           
 
-                InputMode = (MeterInputMode)NorleVia.GetAttributeWithDefault(node, "InputMode", 0);
+                InputMode = (MeterInputMode)XmlUtils.GetAttributeWithDefault(node, "InputMode", 0);
 
-                SignalMode = (MeterSignalMode)NorleVia.GetAttributeWithDefault(node, "SignalMode", 0);
+                SignalMode = (MeterSignalMode)XmlUtils.GetAttributeWithDefault(node, "SignalMode", 0);
 
-                Units = (MeterUnits)NorleVia.GetAttributeWithDefault(node, "Units", 0);
+                Units = (MeterUnits)XmlUtils.GetAttributeWithDefault(node, "Units", 0);
 
                 FixedAssignments = fixedTable;
-                EnableRestartConsumption = NorleVia.GetAttributeWithDefault(node, "EnableRestartConsumption", false);
+                EnableRestartConsumption = XmlUtils.GetAttributeWithDefault(node, "EnableRestartConsumption", false);
 
                 // Meters are parsed before assignments; a missing Meters node yields the three
                 // default meters.

@@ -164,10 +164,10 @@ namespace QuameTix.Common_classes.Models.Consumption
                 // These attributes are optional and fall back to the defaults given here. Their
                 // names have to stay exactly as ToXML writes them, or a saved value is replaced by
                 // its default on reload.
-                Pulse = (float)NorleVia.GetAttributeWithDefault(node, "PulseMesurement", 1m);
-                TriggerEdge = (TriggerEdgeMode)NorleVia.GetAttributeWithDefault(node, "TriggerEdgeMode", 0);
-                AcRefreshCons = NorleVia.GetAttributeWithDefault(node, "AcRefreshCons", 1);
-                PulseWidth = NorleVia.GetAttributeWithDefault(node, "PulseWidth", 200);
+                Pulse = (float)XmlUtils.GetAttributeWithDefault(node, "PulseMesurement", 1m);
+                TriggerEdge = (TriggerEdgeMode)XmlUtils.GetAttributeWithDefault(node, "TriggerEdgeMode", 0);
+                AcRefreshCons = XmlUtils.GetAttributeWithDefault(node, "AcRefreshCons", 1);
+                PulseWidth = XmlUtils.GetAttributeWithDefault(node, "PulseWidth", 200);
             }
         }
 

@@ -78,7 +78,7 @@ namespace QuameTix.Common_classes.Models.Consumption
                 this.OUIndex = Convert.ToInt32(node.Attributes["OUIndex"].Value);
                 this.MeterIndex = Convert.ToInt32(node.Attributes["MeterIndex"].Value);
 
-                string IUIndexesString = NorleVia.GetAttributeWithDefault(node, "IUIndexes", "");
+                string IUIndexesString = XmlUtils.GetAttributeWithDefault(node, "IUIndexes", "");
                 if (!string.IsNullOrEmpty(IUIndexesString))
                 {
                     // Stored as comma-separated zero-based values, e.g. "0,3,4"; any blank or
@@ -91,7 +91,7 @@ namespace QuameTix.Common_classes.Models.Consumption
                     this.IUIndexes = new List<int>();
                 }
 
-                string UnitIdxsString = NorleVia.GetAttributeWithDefault(node, "UnitIdxs", "");
+                string UnitIdxsString = XmlUtils.GetAttributeWithDefault(node, "UnitIdxs", "");
                 if (!string.IsNullOrEmpty(UnitIdxsString))
                 {
                     this.UnitIdxs = (from idx in UnitIdxsString.Split(',')

@@ -586,22 +586,22 @@ namespace QuameTix.Protocols.ASCII.Internal
         /// </summary>
         internal void ParseProtocolXML(XmlNode node)
         {
-            Media = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "Media", "0"));
-            AnswerRequired = Convert.ToBoolean(NorleVia.GetInnerTextWithDefault(node, "AnswerRequired", "False"));
-            CustomStrings = Convert.ToBoolean(NorleVia.GetInnerTextWithDefault(node, "CustomStrings", "False"));
-            DetectCOV = Convert.ToBoolean(NorleVia.GetInnerTextWithDefault(node, "DetectCOV", "False"));
-            WriteCommand = (NorleVia.GetInnerTextWithDefault(node, "WriteCommand", "="));
-            ReadCommand = (NorleVia.GetInnerTextWithDefault(node, "ReadCommand", "?"));
-            UseAutoASCIIString = Convert.ToBoolean(NorleVia.GetInnerTextWithDefault(node, "AutoASCIIString", "False"));
+            Media = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "Media", "0"));
+            AnswerRequired = Convert.ToBoolean(XmlUtils.GetInnerTextWithDefault(node, "AnswerRequired", "False"));
+            CustomStrings = Convert.ToBoolean(XmlUtils.GetInnerTextWithDefault(node, "CustomStrings", "False"));
+            DetectCOV = Convert.ToBoolean(XmlUtils.GetInnerTextWithDefault(node, "DetectCOV", "False"));
+            WriteCommand = (XmlUtils.GetInnerTextWithDefault(node, "WriteCommand", "="));
+            ReadCommand = (XmlUtils.GetInnerTextWithDefault(node, "ReadCommand", "?"));
+            UseAutoASCIIString = Convert.ToBoolean(XmlUtils.GetInnerTextWithDefault(node, "AutoASCIIString", "False"));
             XmlNode serialNode = node.SelectSingleNode("SerialConfig");
-            BaudRate = Convert.ToInt32(NorleVia.GetAttributeWithDefault(serialNode, "Baudrate", "9600"));
-            DataBits = Convert.ToInt32(NorleVia.GetAttributeWithDefault(serialNode, "DataBits", "8"));
-            Parity = Convert.ToInt32(NorleVia.GetAttributeWithDefault(serialNode, "Parity", "0"));
-            StopBits = Convert.ToInt32(NorleVia.GetAttributeWithDefault(serialNode, "StopBits", "1"));
-            ConnectionType = Convert.ToInt32(NorleVia.GetAttributeWithDefault(serialNode, "ConnType", "0"));
+            BaudRate = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(serialNode, "Baudrate", "9600"));
+            DataBits = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(serialNode, "DataBits", "8"));
+            Parity = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(serialNode, "Parity", "0"));
+            StopBits = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(serialNode, "StopBits", "1"));
+            ConnectionType = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(serialNode, "ConnType", "0"));
             XmlNode tcpNode = node.SelectSingleNode("TCPConfig");
-            TcpPort = Convert.ToInt32(NorleVia.GetAttributeWithDefault(tcpNode, "Port", "502"));
-            KeepAlive = Convert.ToInt32(NorleVia.GetAttributeWithDefault(tcpNode, "KeepAlive", "10"));
+            TcpPort = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(tcpNode, "Port", "502"));
+            KeepAlive = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(tcpNode, "KeepAlive", "10"));
             XmlNode signalsNode = node.SelectSingleNode("Signals");
             ParseASCIIObjects(signalsNode);
         }

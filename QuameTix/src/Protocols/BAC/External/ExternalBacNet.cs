@@ -560,7 +560,7 @@ namespace QuameTix.Protocols.BAC.External
             DevName = node.SelectSingleNode("DevName").InnerText;
             Media = (MediaType)(Convert.ToInt32(node.SelectSingleNode("Media").InnerText));
             Password = node.SelectSingleNode("Password").InnerText;
-            NoPassword = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(node.SelectSingleNode("Password"), "Disabled", default(bool)));
+            NoPassword = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(node.SelectSingleNode("Password"), "Disabled", default(bool)));
             DevInstance = Convert.ToInt32(node.SelectSingleNode("DevInstance").InnerText);
             SeqComms = Convert.ToBoolean(node.SelectSingleNode("SequentialComms").InnerText);
 
@@ -580,8 +580,8 @@ namespace QuameTix.Protocols.BAC.External
             MacAddress = Convert.ToInt32(BACnetMSTP.SelectSingleNode("MACAddress").InnerText);
             BaudRate = Convert.ToInt16(BACnetMSTP.SelectSingleNode("Baudrate").InnerText);
             // Older project files without the timeouts default to 60.
-            PfmTimeout = Convert.ToInt16(NorleVia.GetInnerTextWithDefault(BACnetMSTP, "PfmTimeout", "60"));
-            TpTimeout = Convert.ToInt16(NorleVia.GetInnerTextWithDefault(BACnetMSTP, "TpTimeout", "60"));
+            PfmTimeout = Convert.ToInt16(XmlUtils.GetInnerTextWithDefault(BACnetMSTP, "PfmTimeout", "60"));
+            TpTimeout = Convert.ToInt16(XmlUtils.GetInnerTextWithDefault(BACnetMSTP, "TpTimeout", "60"));
 
             var BacDeviceNode = node.SelectSingleNode("BACnetDevices");
             List<BACnetDevice> parsedDevs = this.ParseBACnetDevices(BacDeviceNode);

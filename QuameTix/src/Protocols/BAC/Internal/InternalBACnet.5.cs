@@ -26,14 +26,14 @@ namespace QuameTix.Protocols.BAC.Internal
             AutoBacName = Convert.ToBoolean(node.SelectSingleNode("AutoBacName").InnerText);
             Password = node.SelectSingleNode("Password").InnerText;
             // Older files without a Disabled attribute on Password read as "password enabled".
-            NoPassword = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(node.SelectSingleNode("Password"), "Disabled", false));
+            NoPassword = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(node.SelectSingleNode("Password"), "Disabled", false));
             DeviceInstance = Convert.ToInt32(node.SelectSingleNode("DevInstance").InnerText);
             // Elements read with a default (InstanceMode, descriptions, timeouts) may be missing
             // in older files. The other elements must be present, or SelectSingleNode returns null
             // and the read throws.
-            InstanceMode = (BacInstanceMode)Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node,"InstanceMode", "0"));
-            IncludeBACDescription = Convert.ToBoolean(NorleVia.GetInnerTextWithDefault(node, "IncludeBACDescription", "False"));
-            HasExtendedBACDescription = Convert.ToBoolean(NorleVia.GetInnerTextWithDefault(node, "HasExtendedBACDescription", "False"));
+            InstanceMode = (BacInstanceMode)Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node,"InstanceMode", "0"));
+            IncludeBACDescription = Convert.ToBoolean(XmlUtils.GetInnerTextWithDefault(node, "IncludeBACDescription", "False"));
+            HasExtendedBACDescription = Convert.ToBoolean(XmlUtils.GetInnerTextWithDefault(node, "HasExtendedBACDescription", "False"));
             XmlNode bacnIpNode = node.SelectSingleNode("BACnetIP");
             //BACnet IP
             UdpPort = Convert.ToUInt16(bacnIpNode.SelectSingleNode("UDPPort").InnerText);
@@ -55,8 +55,8 @@ namespace QuameTix.Protocols.BAC.Internal
             Baudrate = Convert.ToInt16(bacnMstpNode.SelectSingleNode("Baudrate").InnerText);
             // GetXMLProtocol writes the timeouts inside BACnetMSTP; older files without them
             // take 60.
-            PfmTimeout = Convert.ToInt16(NorleVia.GetInnerTextWithDefault(bacnMstpNode, "PfmTimeout", "60"));
-            TpTimeout = Convert.ToInt16(NorleVia.GetInnerTextWithDefault(bacnMstpNode, "TpTimeout", "60"));
+            PfmTimeout = Convert.ToInt16(XmlUtils.GetInnerTextWithDefault(bacnMstpNode, "PfmTimeout", "60"));
+            TpTimeout = Convert.ToInt16(XmlUtils.GetInnerTextWithDefault(bacnMstpNode, "TpTimeout", "60"));
             //MULTISTATE TABLES
             XmlNode multiStatesNode = node.SelectSingleNode("MultiStateTextTables");
             ParseMultiStateTables(multiStatesNode);

@@ -426,14 +426,14 @@ namespace QuameTix.Protocols.BAC.Internal
             Password = node.SelectSingleNode("Password").InnerText;
             // The Disabled attribute is optional and defaults to false, so files without it keep
             // password checking on.
-            NoPassword = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(node.SelectSingleNode("Password"), "Disabled", false));
+            NoPassword = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(node.SelectSingleNode("Password"), "Disabled", false));
             DevInstance = Convert.ToInt32(node.SelectSingleNode("DevInstance").InnerText);
             XmlNode auxNode = node.SelectSingleNode("BACnetIP");
             UdpPort = Convert.ToUInt16(auxNode.SelectSingleNode("UDPPort").InnerText);
             IsBBMD = Convert.ToBoolean(auxNode.SelectSingleNode("BBMD").InnerText);
             // Network numbers are optional in the file and default to 1 for IP and 2 for MS/TP,
             // which keeps them different as CheckBacNetParams requires.
-            IpNetNumber = (ushort)Convert.ToInt32(NorleVia.GetInnerTextWithDefault(auxNode, "IPNetNumber", "1"));
+            IpNetNumber = (ushort)Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(auxNode, "IPNetNumber", "1"));
             auxNode = auxNode.SelectSingleNode("BDTTables");
             ParseBDTTables(auxNode);
             auxNode = node.SelectSingleNode("BACnetMSTP");
@@ -441,7 +441,7 @@ namespace QuameTix.Protocols.BAC.Internal
             MaxInfoFrames = Convert.ToInt16(auxNode.SelectSingleNode("MaxInfoFrames").InnerText);
             MacAddress = Convert.ToInt32(auxNode.SelectSingleNode("MACAddress").InnerText);
             BaudRate = Convert.ToInt16(auxNode.SelectSingleNode("Baudrate").InnerText);
-            MstpNetNumber = (ushort)Convert.ToInt32(NorleVia.GetInnerTextWithDefault(auxNode, "MSTPNetNumber", "2"));
+            MstpNetNumber = (ushort)Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(auxNode, "MSTPNetNumber", "2"));
             // State text tables are parsed before the objects because ParseBACObjects reads
             // _multiStateValues to fill missing state counts.
             auxNode = node.SelectSingleNode("MultiStateTextTables");

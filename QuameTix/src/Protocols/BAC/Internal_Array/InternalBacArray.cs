@@ -1071,7 +1071,7 @@ namespace QuameTix.Protocols.BAC.Internal_Array
 
                 newObject.Prefix = GetPrefixFromObject(newObject);
                 // GatewayIndex is optional in the file and defaults to -1.
-                newObject.GatewayIndex = NorleVia.GetInnerTextWithDefault(_o, "GatewayIndex", -1);
+                newObject.GatewayIndex = XmlUtils.GetInnerTextWithDefault(_o, "GatewayIndex", -1);
 
                 // On load, a LUT or MAP index equal to MAX_TOTAL_BYTES_DESCRIPTION is stored as
                 // -1, the in-memory value for "no table". CreateBacNetObject applies the same

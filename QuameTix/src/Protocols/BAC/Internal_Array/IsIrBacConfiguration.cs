@@ -77,17 +77,17 @@ namespace QuameTix.Protocols.BAC.Internal_Array
 
             if (configNode != null)
             {
-                Name = NorleVia.GetAttributeWithDefault(configNode, "Name", "IS-IR-485");
-                Description = NorleVia.GetAttributeWithDefault(configNode, "Description", "IS-IR-485");
-                Password = NorleVia.GetAttributeWithDefault(configNode, "Password", "");
-                NoPassword = NorleVia.GetAttributeWithDefault(configNode, "NoPassword", false);
-                DevInstance = NorleVia.GetAttributeWithDefault(configNode, "DevInstance", 246000);
-                MaxMasters = NorleVia.GetAttributeWithDefault(configNode, "MaxMasters", 32);
-                MaxInfoFrames = NorleVia.GetAttributeWithDefault(configNode, "MaxInfoFrames", 16);
-                MacAddress = NorleVia.GetAttributeWithDefault(configNode, "MacAddress", 0);
+                Name = XmlUtils.GetAttributeWithDefault(configNode, "Name", "IS-IR-485");
+                Description = XmlUtils.GetAttributeWithDefault(configNode, "Description", "IS-IR-485");
+                Password = XmlUtils.GetAttributeWithDefault(configNode, "Password", "");
+                NoPassword = XmlUtils.GetAttributeWithDefault(configNode, "NoPassword", false);
+                DevInstance = XmlUtils.GetAttributeWithDefault(configNode, "DevInstance", 246000);
+                MaxMasters = XmlUtils.GetAttributeWithDefault(configNode, "MaxMasters", 32);
+                MaxInfoFrames = XmlUtils.GetAttributeWithDefault(configNode, "MaxInfoFrames", 16);
+                MacAddress = XmlUtils.GetAttributeWithDefault(configNode, "MacAddress", 0);
                 // The baud rate is read as an integer, matching the integer form that ToXml
                 // writes.
-                BaudRate = (EnumBaudRate)NorleVia.GetAttributeWithDefault(configNode, "BaudRate", 0);
+                BaudRate = (EnumBaudRate)XmlUtils.GetAttributeWithDefault(configNode, "BaudRate", 0);
             }
             else
             {

@@ -45,14 +45,14 @@ namespace QuameTix.Protocols.DALI.External
                 XmlNode configNode = node.SelectSingleNode(nodeName);
                 if (configNode != null)
                 {
-					ActionType = (DaliActionType)NorleVia.GetAttributeWithDefault(configNode, "ActionType", 0); 
+					ActionType = (DaliActionType)XmlUtils.GetAttributeWithDefault(configNode, "ActionType", 0); 
 					// Missing attributes fall back to the same defaults as the default
 					// constructor, except ActionType and DimmerMode, which fall back to raw values
 					// 0 and 2.
-					Level = NorleVia.GetAttributeWithDefault(configNode, "Level", 100);
-					Scene = NorleVia.GetAttributeWithDefault(configNode, "Scene", 0);
-					DimmerMode = (DaliBiDimmerMode)NorleVia.GetAttributeWithDefault(configNode, "DimmerMode", 2);
-					Time = NorleVia.GetAttributeWithDefault(configNode, "Time", 500);
+					Level = XmlUtils.GetAttributeWithDefault(configNode, "Level", 100);
+					Scene = XmlUtils.GetAttributeWithDefault(configNode, "Scene", 0);
+					DimmerMode = (DaliBiDimmerMode)XmlUtils.GetAttributeWithDefault(configNode, "DimmerMode", 2);
+					Time = XmlUtils.GetAttributeWithDefault(configNode, "Time", 500);
 				}
             }
         }

@@ -35,10 +35,10 @@ namespace QuameTix.Protocols.DALI.External
         /// </summary>
         public DaliArea(XmlNode node, int index, CultureInfo cultureInfo)
         {
-            this.Index = NorleVia.GetAttributeWithDefault(node, "Index", index);
-            this.Id = NorleVia.GetAttributeWithDefault(node, "Id", "");
-            this.Name = NorleVia.GetAttributeWithDefault(node, "Name", "");
-            this.PortIndex = NorleVia.GetAttributeWithDefault(node, "PortIndex", 0);
+            this.Index = XmlUtils.GetAttributeWithDefault(node, "Index", index);
+            this.Id = XmlUtils.GetAttributeWithDefault(node, "Id", "");
+            this.Name = XmlUtils.GetAttributeWithDefault(node, "Name", "");
+            this.PortIndex = XmlUtils.GetAttributeWithDefault(node, "PortIndex", 0);
 
             this.AppControlConfig = new DaliBinaryInput(node.SelectSingleNode("BinaryInput"), cultureInfo);
             this.GroupTarget = JalvirixDali.GetGroupsFromString(node.Attributes["GroupTarget"].Value.ToString());

@@ -1609,21 +1609,21 @@ namespace QuameTix.Protocols.DALI.External
                 DaliPort dp = new DaliPort();
                 dp.Index = Convert.ToInt32(portNode.Attributes["Index"].Value);
                 // ChannelID defaults to the port Index when the attribute is absent.
-                dp.ChannelID = NorleVia.GetAttributeWithDefault(portNode, "ChannelID", dp.Index);
+                dp.ChannelID = XmlUtils.GetAttributeWithDefault(portNode, "ChannelID", dp.Index);
                 // UpdateOnInit is required. A missing element throws, unlike the defaulted fields
                 // that follow.
                 dp.UpdateOnInit = Convert.ToBoolean(portNode.SelectSingleNode("UpdateOnInit").InnerText.ToString());
-                dp.PowerBus = NorleVia.GetInnerTextWithDefault(portNode, "PowerBus", true);
-                dp.FailSafeLevel = NorleVia.GetInnerTextWithDefault(portNode, "FailSafeLevel", 100);
-                dp.EnabledFailsafe = NorleVia.GetInnerTextWithDefault(portNode, "FailSafeEnabled", false);
-                dp.FailSignalMode = (DaliFailSignalMode)NorleVia.GetInnerTextWithDefault(portNode, "FailSignalMode", (int)DaliFailSignalMode.COMM_BALLAST);
-                dp.EnableInstEvents = NorleVia.GetInnerTextWithDefault(portNode, "EnableInstanceEvent", true);
-                dp.EnableInstPoll = NorleVia.GetInnerTextWithDefault(portNode, "EnableInstancePoll", false);
-                dp.TimeInterFrame = NorleVia.GetInnerTextWithDefault(portNode, "TimeInterFrame", 30);
-                dp.DimmingCurve = (DALIDimmingCurve)NorleVia.GetInnerTextWithDefault(portNode, "DimmingCurve", (int)DALIDimmingCurve.LINEAR);
-                dp.LocalMngmntEnabled = NorleVia.GetInnerTextWithDefault(portNode, "LocalMngmntEnabled", true);
-                dp.AreaConfigEnabled = NorleVia.GetInnerTextWithDefault(portNode, "AreaConfigEnabled", false);
-                dp.TimeBetweenPollCycles = NorleVia.GetInnerTextWithDefault(portNode, "TimeBetweenPollCycles", 250);
+                dp.PowerBus = XmlUtils.GetInnerTextWithDefault(portNode, "PowerBus", true);
+                dp.FailSafeLevel = XmlUtils.GetInnerTextWithDefault(portNode, "FailSafeLevel", 100);
+                dp.EnabledFailsafe = XmlUtils.GetInnerTextWithDefault(portNode, "FailSafeEnabled", false);
+                dp.FailSignalMode = (DaliFailSignalMode)XmlUtils.GetInnerTextWithDefault(portNode, "FailSignalMode", (int)DaliFailSignalMode.COMM_BALLAST);
+                dp.EnableInstEvents = XmlUtils.GetInnerTextWithDefault(portNode, "EnableInstanceEvent", true);
+                dp.EnableInstPoll = XmlUtils.GetInnerTextWithDefault(portNode, "EnableInstancePoll", false);
+                dp.TimeInterFrame = XmlUtils.GetInnerTextWithDefault(portNode, "TimeInterFrame", 30);
+                dp.DimmingCurve = (DALIDimmingCurve)XmlUtils.GetInnerTextWithDefault(portNode, "DimmingCurve", (int)DALIDimmingCurve.LINEAR);
+                dp.LocalMngmntEnabled = XmlUtils.GetInnerTextWithDefault(portNode, "LocalMngmntEnabled", true);
+                dp.AreaConfigEnabled = XmlUtils.GetInnerTextWithDefault(portNode, "AreaConfigEnabled", false);
+                dp.TimeBetweenPollCycles = XmlUtils.GetInnerTextWithDefault(portNode, "TimeBetweenPollCycles", 250);
 
                 XmlNode xmlNode = portNode.SelectSingleNode("ECGList");
                 // Gear is parsed with the current EnableRtFeatures, so that flag must be set

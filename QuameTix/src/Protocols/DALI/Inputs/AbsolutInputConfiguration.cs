@@ -66,11 +66,11 @@ namespace QuameTix.Protocols.DALI.Inputs
             if (absNode == null)
                 return;
 
-            BmsSignal = (DaliBmsSignalAbs)NorleVia.GetAttributeWithDefault(absNode, "BmsSignal", (int)BmsSignal);
-            PositionEvEnabled = NorleVia.GetAttributeWithDefault(absNode, "Position", PositionEvEnabled);
-            ReportTime = NorleVia.GetAttributeWithDefault(absNode, "ReportTime", ReportTime);
-            ReportTimeEnabled = NorleVia.GetAttributeWithDefault(absNode, "ReportTimeEnabled", ReportTimeEnabled);
-            DeadTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(absNode, "DeadTime", DeadTime.ToString(cultureInfo)), cultureInfo);
+            BmsSignal = (DaliBmsSignalAbs)XmlUtils.GetAttributeWithDefault(absNode, "BmsSignal", (int)BmsSignal);
+            PositionEvEnabled = XmlUtils.GetAttributeWithDefault(absNode, "Position", PositionEvEnabled);
+            ReportTime = XmlUtils.GetAttributeWithDefault(absNode, "ReportTime", ReportTime);
+            ReportTimeEnabled = XmlUtils.GetAttributeWithDefault(absNode, "ReportTimeEnabled", ReportTimeEnabled);
+            DeadTime = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(absNode, "DeadTime", DeadTime.ToString(cultureInfo)), cultureInfo);
         }
 
         /// <summary>

@@ -58,10 +58,10 @@ namespace QuameTix.Protocols.DALI.Inputs
         /// </summary>
         public DaliInputDevice(XmlNode inputDeviceNode) : this()
         {
-            Idx = NorleVia.GetAttributeWithDefault(inputDeviceNode, "Idx", 0);
-            Description = NorleVia.GetAttributeWithDefault(inputDeviceNode, "Description", "");
-            Enabled = NorleVia.GetAttributeWithDefault(inputDeviceNode, "Enabled", false);
-            ShortAddress = NorleVia.GetAttributeWithDefault(inputDeviceNode, "ShortAddress", -1);
+            Idx = XmlUtils.GetAttributeWithDefault(inputDeviceNode, "Idx", 0);
+            Description = XmlUtils.GetAttributeWithDefault(inputDeviceNode, "Description", "");
+            Enabled = XmlUtils.GetAttributeWithDefault(inputDeviceNode, "Enabled", false);
+            ShortAddress = XmlUtils.GetAttributeWithDefault(inputDeviceNode, "ShortAddress", -1);
 
             XmlNode instancesNode = inputDeviceNode.SelectSingleNode("Instances");
             if (instancesNode != null)

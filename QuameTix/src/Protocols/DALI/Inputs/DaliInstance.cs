@@ -144,18 +144,18 @@ namespace QuameTix.Protocols.DALI.Inputs
             // Each missing attribute falls back to a default. Enabled defaults to False,
             // InstanceActive and ACMEnabled default to True, and AreaIndex defaults to -1, which
             // means the instance has no area.
-            Index = Convert.ToInt32(NorleVia.GetAttributeWithDefault(instanceNode, "Index", "0"));
-            Description = NorleVia.GetAttributeWithDefault(instanceNode, "Description", "");
-            InstanceNumber = Convert.ToInt32(NorleVia.GetAttributeWithDefault(instanceNode, "InstanceNumber", "0"));
-            Enabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(instanceNode, "Enabled", "False"));
-            InstanceActive = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(instanceNode, "InstanceActive", "True"));
-            Type = (DaliInstanceType)Convert.ToInt32(NorleVia.GetAttributeWithDefault(instanceNode, "Type", "0"));
-            Resolution = Convert.ToInt32(NorleVia.GetAttributeWithDefault(instanceNode, "Resolution", "0"));
+            Index = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(instanceNode, "Index", "0"));
+            Description = XmlUtils.GetAttributeWithDefault(instanceNode, "Description", "");
+            InstanceNumber = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(instanceNode, "InstanceNumber", "0"));
+            Enabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(instanceNode, "Enabled", "False"));
+            InstanceActive = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(instanceNode, "InstanceActive", "True"));
+            Type = (DaliInstanceType)Convert.ToInt32(XmlUtils.GetAttributeWithDefault(instanceNode, "Type", "0"));
+            Resolution = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(instanceNode, "Resolution", "0"));
             // This property is stored under the attribute name "ACMEnabled", which must match the
             // name written in ToXML.
-            AppControllerEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(instanceNode, "ACMEnabled", "True"));
-            ModifiedToSend = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(instanceNode, "ModifiedToSend", "False"));
-            AreaIndex = NorleVia.GetAttributeWithDefault(instanceNode, "AreaIndex", -1);
+            AppControllerEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(instanceNode, "ACMEnabled", "True"));
+            ModifiedToSend = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(instanceNode, "ModifiedToSend", "False"));
+            AreaIndex = XmlUtils.GetAttributeWithDefault(instanceNode, "AreaIndex", -1);
 
             OccConfig = new OccupancyConfiguration(instanceNode.SelectSingleNode("OccupancyConfig"), cultureInfo);
             LightConfig = new LightConfiguration(instanceNode.SelectSingleNode("LightConfig"), cultureInfo);

@@ -71,12 +71,12 @@ namespace QuameTix.Protocols.DALI.Inputs
         /// </summary>
         public LightConfiguration(XmlNode lightNode, CultureInfo cultureInfo)
         {
-            IlumEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(lightNode, "Illumination", "False"));
-            ReportTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(lightNode, "ReportTime", "0"), cultureInfo);
-            DeadTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(lightNode, "DeadTime", "0"), cultureInfo);
-            HysteresisMin = Convert.ToSingle(NorleVia.GetAttributeWithDefault(lightNode, "HysteresisMin", "0"), cultureInfo);
-            Hysteresis = Convert.ToSingle(NorleVia.GetAttributeWithDefault(lightNode, "Hysteresis", "0"), cultureInfo);
-            ReportTimeEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(lightNode, "ReportTimeEnabled", "True"));
+            IlumEvEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(lightNode, "Illumination", "False"));
+            ReportTime = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(lightNode, "ReportTime", "0"), cultureInfo);
+            DeadTime = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(lightNode, "DeadTime", "0"), cultureInfo);
+            HysteresisMin = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(lightNode, "HysteresisMin", "0"), cultureInfo);
+            Hysteresis = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(lightNode, "Hysteresis", "0"), cultureInfo);
+            ReportTimeEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(lightNode, "ReportTimeEnabled", "True"));
             // If the CalibrationConfig child is missing, SelectSingleNode returns null, and that
             // null is passed on as it is.
             Calibration = new DaliInstanceCalibration(lightNode.SelectSingleNode("CalibrationConfig"));

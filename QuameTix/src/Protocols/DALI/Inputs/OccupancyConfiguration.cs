@@ -90,22 +90,22 @@ namespace QuameTix.Protocols.DALI.Inputs
 
         public OccupancyConfiguration(XmlNode occNode, CultureInfo cultureInfo)
         {
-            OccEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(occNode, "Occupancy", "False"));
-            VacantEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(occNode, "Vacant", "False"));
-            RepeatEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(occNode, "Repeat", "False"));
-            MovementEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(occNode, "Movement", "False"));
-            NoMovementEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(occNode, "NoMovement", "False"));
+            OccEvEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(occNode, "Occupancy", "False"));
+            VacantEvEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(occNode, "Vacant", "False"));
+            RepeatEvEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(occNode, "Repeat", "False"));
+            MovementEvEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(occNode, "Movement", "False"));
+            NoMovementEvEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(occNode, "NoMovement", "False"));
 
             // The times are read as text, so a fractional value such as the 0.1 s dead time comes
             // back unchanged (an integer default would pick the integer reader, giving 0 for it).
-            HoldTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(occNode, "HoldTime", "0"), cultureInfo);
-            ReportTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(occNode, "ReportTime", "0"), cultureInfo);
-            DeadTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(occNode, "DeadTime", "0"), cultureInfo);
+            HoldTime = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(occNode, "HoldTime", "0"), cultureInfo);
+            ReportTime = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(occNode, "ReportTime", "0"), cultureInfo);
+            DeadTime = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(occNode, "DeadTime", "0"), cultureInfo);
             // A missing TransitionTime loads as 30, the same as the parameterless default. A
             // missing HoldTime, ReportTime or DeadTime loads as 0.
-            TransitionTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(occNode, "TransitionTime", "30"), cultureInfo);
-            HoldTimeEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(occNode, "HoldTimeEnabled", "True"));
-            ReportTimeEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(occNode, "ReportTimeEnabled", "True"));
+            TransitionTime = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(occNode, "TransitionTime", "30"), cultureInfo);
+            HoldTimeEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(occNode, "HoldTimeEnabled", "True"));
+            ReportTimeEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(occNode, "ReportTimeEnabled", "True"));
         }
 
         internal XmlNode ToXML(XmlDocument xDoc, CultureInfo cultureInfo)

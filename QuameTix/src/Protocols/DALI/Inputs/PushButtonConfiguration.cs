@@ -137,22 +137,22 @@ namespace QuameTix.Protocols.DALI.Inputs
         /// </summary>
         public PushButtonConfiguration(XmlNode pushNode, CultureInfo cultureInfo)
         {
-            this.BmsSignal = (DaliBmsSignalPush)Convert.ToInt32(NorleVia.GetAttributeWithDefault(pushNode, "BmsSignal", "0"));
-            this.BmsBitEventTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(pushNode, "BmsBitEventTime", 500), cultureInfo);
-            this.ButtonReleaseEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(pushNode, "ButtonRelease", "True")); 
-            this.ButtonPressedEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(pushNode, "ButtonPressed", "True"));
-            this.ShortPressEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(pushNode, "ShortPress", "True"));
-            this.DoublePressEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(pushNode, "DoublePress", "False"));
-            this.LongPressStartEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(pushNode, "LongPressStart", "True"));
-            this.LongPressRptEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(pushNode, "LongPressRepeat", "True"));
-            this.LongPressStopEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(pushNode, "LongPressStop", "False"));
-            this.ButtonStuckEvEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(pushNode, "ButtonStuck", "True"));
-            this.ShortTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(pushNode, "ShortTime", 500), cultureInfo);
-            this.ShortTimeMin = Convert.ToSingle(NorleVia.GetAttributeWithDefault(pushNode, "ShortTimeMin", 200), cultureInfo);
-            this.DoubleTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(pushNode, "DoubleTime", 0), cultureInfo);
-            this.DoubleTimeMin = Convert.ToSingle(NorleVia.GetAttributeWithDefault(pushNode, "DoubleTimeMin", 0), cultureInfo);
-            this.RepeatTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(pushNode, "RepeatTime", 160), cultureInfo);
-            this.StuckTime = Convert.ToSingle(NorleVia.GetAttributeWithDefault(pushNode, "StuckTime", 20), cultureInfo);
+            this.BmsSignal = (DaliBmsSignalPush)Convert.ToInt32(XmlUtils.GetAttributeWithDefault(pushNode, "BmsSignal", "0"));
+            this.BmsBitEventTime = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(pushNode, "BmsBitEventTime", 500), cultureInfo);
+            this.ButtonReleaseEvEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(pushNode, "ButtonRelease", "True")); 
+            this.ButtonPressedEvEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(pushNode, "ButtonPressed", "True"));
+            this.ShortPressEvEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(pushNode, "ShortPress", "True"));
+            this.DoublePressEvEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(pushNode, "DoublePress", "False"));
+            this.LongPressStartEvEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(pushNode, "LongPressStart", "True"));
+            this.LongPressRptEvEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(pushNode, "LongPressRepeat", "True"));
+            this.LongPressStopEvEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(pushNode, "LongPressStop", "False"));
+            this.ButtonStuckEvEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(pushNode, "ButtonStuck", "True"));
+            this.ShortTime = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(pushNode, "ShortTime", 500), cultureInfo);
+            this.ShortTimeMin = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(pushNode, "ShortTimeMin", 200), cultureInfo);
+            this.DoubleTime = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(pushNode, "DoubleTime", 0), cultureInfo);
+            this.DoubleTimeMin = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(pushNode, "DoubleTimeMin", 0), cultureInfo);
+            this.RepeatTime = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(pushNode, "RepeatTime", 160), cultureInfo);
+            this.StuckTime = Convert.ToSingle(XmlUtils.GetAttributeWithDefault(pushNode, "StuckTime", 20), cultureInfo);
         }
 
         #endregion

@@ -126,12 +126,12 @@ namespace QuameTix.Protocols.I4B.Internal
             // The conversion ID is never read from XML and ToXMLNode never writes it, so a loaded
             // object always starts at 0xFF until it is set elsewhere.
             _conversionID = 0xFF; // Not Set 
-            _description = NorleVia.GetInnerTextWithDefault(objectNode, "Description", "");
+            _description = XmlUtils.GetInnerTextWithDefault(objectNode, "Description", "");
             _devIndex = Convert.ToInt16(objectNode.SelectSingleNode("DeviceIndex").InnerText);
             _widgetIndex = Convert.ToInt16(objectNode.SelectSingleNode("WidgetIndex").InnerText);
             // RWMode is optional, and a file without it loads as mode value 3. Every other element
             // except Description must be present.
-            _rwMode = (I4BObjectRWMode)Convert.ToInt16(NorleVia.GetInnerTextWithDefault(objectNode, "RWMode", "3"));
+            _rwMode = (I4BObjectRWMode)Convert.ToInt16(XmlUtils.GetInnerTextWithDefault(objectNode, "RWMode", "3"));
             _bitIndex = Convert.ToInt16(objectNode.SelectSingleNode("BitIndex").InnerText);
 
             // Parse Virtual 
@@ -176,11 +176,11 @@ namespace QuameTix.Protocols.I4B.Internal
             nodeObject.AppendChild(nodeIdxExternal);
 
             XmlElement nodeIdxOperations = xDoc.CreateElement("IdxOperations");
-            nodeIdxOperations.InnerText = NorleVia.GetConversionIDsXMLString(_operationIDs);
+            nodeIdxOperations.InnerText = XmlUtils.GetConversionIDsXMLString(_operationIDs);
             nodeObject.AppendChild(nodeIdxOperations);
 
             XmlElement nodeIdxFilters = xDoc.CreateElement("IdxFilters");
-            nodeIdxFilters.InnerText = NorleVia.GetConversionIDsXMLString(_filterIDs);
+            nodeIdxFilters.InnerText = XmlUtils.GetConversionIDsXMLString(_filterIDs);
             nodeObject.AppendChild(nodeIdxFilters);
 
             XmlElement nodeDescription = xDoc.CreateElement("Description");

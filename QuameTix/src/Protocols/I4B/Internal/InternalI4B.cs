@@ -349,8 +349,8 @@ namespace QuameTix.Protocols.I4B.Internal
         /// </summary>
         internal void ParseProtocolXML(XmlNode node)
         {
-            _serverName = NorleVia.GetInnerTextWithDefault(node, "ServerName", "prod-istcc");
-            HubPrefix = NorleVia.GetInnerTextWithDefault(node, "HubPrefix", "");
+            _serverName = XmlUtils.GetInnerTextWithDefault(node, "ServerName", "prod-istcc");
+            HubPrefix = XmlUtils.GetInnerTextWithDefault(node, "HubPrefix", "");
             XmlNode node2 = node.SelectSingleNode("Devices");
             _devices = ParseI4BDevices(node2);
             XmlNode node3 = node.SelectSingleNode("Objects");
@@ -374,8 +374,8 @@ namespace QuameTix.Protocols.I4B.Internal
                 I4BDevice i4BDevice = new I4BDevice();
                 i4BDevice.Index = Convert.ToInt32(item.Attributes["Index"].Value);
                 i4BDevice.Name = item.Attributes["Name"].Value.ToString();
-                i4BDevice.UniqueId = new Guid(NorleVia.GetAttributeWithDefault(item, "Guid", Guid.NewGuid().ToString()));
-                i4BDevice.Enabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(item, "Enabled", false));
+                i4BDevice.UniqueId = new Guid(XmlUtils.GetAttributeWithDefault(item, "Guid", Guid.NewGuid().ToString()));
+                i4BDevice.Enabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(item, "Enabled", false));
                 XmlNode widgetsNode = item.SelectSingleNode("Widgets");
                 i4BDevice.Widgets = ParseI4BWidgets(widgetsNode);
                 if (i4BDevice.Widgets.Count > 0 && i4BDevice.Widgets.TrueForAll((I4BWidget x) => x.Enabled))

@@ -58,10 +58,10 @@ namespace QuameTix.Protocols.I4B.Widget
         return;
       }
 
-      MinValue = NorleVia.GetAttributeWithDefault(xmlNode, "MinValue", -1000m);
-      MaxValue = NorleVia.GetAttributeWithDefault(xmlNode, "MaxValue", 1000m);
-      DefaultValue = NorleVia.GetAttributeWithDefault(xmlNode, "DefaultValue", 0m);
-      Step = NorleVia.GetAttributeWithDefault(xmlNode, "Step", 1m);
+      MinValue = XmlUtils.GetAttributeWithDefault(xmlNode, "MinValue", -1000m);
+      MaxValue = XmlUtils.GetAttributeWithDefault(xmlNode, "MaxValue", 1000m);
+      DefaultValue = XmlUtils.GetAttributeWithDefault(xmlNode, "DefaultValue", 0m);
+      Step = XmlUtils.GetAttributeWithDefault(xmlNode, "Step", 1m);
       Units = new I4BAnalogUnits(xmlNode.SelectSingleNode("Units"));
     }
 

@@ -53,8 +53,8 @@ namespace QuameTix.Protocols.I4B.Widget
             {
                 // NumOfBits must be read before the item list is parsed, because the parser pads
                 // bit lists against it.
-                NumOfBits = Convert.ToInt32(NorleVia.GetAttributeWithDefault(xmlNode, "NumOfBits", "0"));
-                NoSignalText = NorleVia.GetAttributeWithDefault(xmlNode, "NoSignalText", "No Signal");
+                NumOfBits = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(xmlNode, "NumOfBits", "0"));
+                NoSignalText = XmlUtils.GetAttributeWithDefault(xmlNode, "NoSignalText", "No Signal");
 
                 XmlNode signalsXMLNode = xmlNode.SelectSingleNode("BinaryItemsList");
                 BinaryItemList = ParseBinaryItemListFromXML(signalsXMLNode, rwMode);
@@ -62,7 +62,7 @@ namespace QuameTix.Protocols.I4B.Widget
                 // The DefaultItem attribute is only a fallback; it is applied when no item carries
                 // IsDefault and the index is in range, so a value of 5 with three items sets
                 // nothing.
-                int defaultItem = Convert.ToInt32(NorleVia.GetAttributeWithDefault(xmlNode, "DefaultItem", "-1"));
+                int defaultItem = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(xmlNode, "DefaultItem", "-1"));
                 if (defaultItem != -1)
                 {
                     if (!BinaryItemList.Any(x => x.IsDefaultItem))
@@ -97,7 +97,7 @@ namespace QuameTix.Protocols.I4B.Widget
                     BinaryItem binaryItem = new BinaryItem();
                     binaryItem.Text = signalNode.Attributes["Text"].Value;
                     binaryItem.ReadOnly = Convert.ToBoolean(signalNode.Attributes["ReadOnly"].Value);
-                    binaryItem.IsDefaultItem = NorleVia.GetAttributeWithDefault(signalNode, "IsDefault", false);
+                    binaryItem.IsDefaultItem = XmlUtils.GetAttributeWithDefault(signalNode, "IsDefault", false);
 
                     // Values are stored as "1;0;1;" with a trailing separator, so the last split
                     // entry is empty and is skipped below.
@@ -121,7 +121,7 @@ namespace QuameTix.Protocols.I4B.Widget
                         }
                     }
 
-                    string[] writeBitValues = NorleVia.GetAttributeWithDefault(signalNode, "WriteBitValues", "").Split(';');
+                    string[] writeBitValues = XmlUtils.GetAttributeWithDefault(signalNode, "WriteBitValues", "").Split(';');
                     binaryItem.WriteBitValues = new List<int>();
                     foreach (string bit in writeBitValues)
                     {

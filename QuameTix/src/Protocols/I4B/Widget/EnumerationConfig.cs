@@ -34,7 +34,7 @@ namespace QuameTix.Protocols.I4B.Widget
         {
             if (xmlNode != null)
             {
-                NoSignalText = NorleVia.GetAttributeWithDefault(xmlNode, "NoSignalText", "No Signal");
+                NoSignalText = XmlUtils.GetAttributeWithDefault(xmlNode, "NoSignalText", "No Signal");
 
                 // Items sit under NumericItemsList; each child needs Value, Text and ReadOnly
                 // attributes or parsing throws.
@@ -43,7 +43,7 @@ namespace QuameTix.Protocols.I4B.Widget
 
                 // The DefaultItem attribute is applied only when no item carries IsDefault and the
                 // index is in range.
-                int defaultItem = Convert.ToInt32(NorleVia.GetAttributeWithDefault(xmlNode, "DefaultItem", "-1"));
+                int defaultItem = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(xmlNode, "DefaultItem", "-1"));
                 if (defaultItem != -1)
                 {
                     if (!EnumItemList.Any(x => x.IsDefaultItem))
@@ -86,7 +86,7 @@ namespace QuameTix.Protocols.I4B.Widget
                     binaryItem.Value = Convert.ToInt32(signalNode.Attributes["Value"].Value);
                     binaryItem.Text = signalNode.Attributes["Text"].Value;
                     binaryItem.ReadOnly = Convert.ToBoolean(signalNode.Attributes["ReadOnly"].Value);
-                    binaryItem.IsDefaultItem = NorleVia.GetAttributeWithDefault(signalNode, "IsDefault", false);
+                    binaryItem.IsDefaultItem = XmlUtils.GetAttributeWithDefault(signalNode, "IsDefault", false);
                     results.Add(binaryItem);
                 }
 

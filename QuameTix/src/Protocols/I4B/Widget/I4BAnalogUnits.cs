@@ -85,9 +85,9 @@ namespace QuameTix.Protocols.I4B.Widget
             // A null node gives the same defaults as the parameterless constructor.
             if (xmlNode != null)
             {
-                Category = NorleVia.GetAttributeWithDefault(xmlNode, "Category", "Other");
-                Code = NorleVia.GetAttributeWithDefault(xmlNode, "Code", "");
-                Description = NorleVia.GetAttributeWithDefault(xmlNode, "Description", "no-units");
+                Category = XmlUtils.GetAttributeWithDefault(xmlNode, "Category", "Other");
+                Code = XmlUtils.GetAttributeWithDefault(xmlNode, "Code", "");
+                Description = XmlUtils.GetAttributeWithDefault(xmlNode, "Description", "no-units");
             }
             else
             {

@@ -73,9 +73,9 @@ namespace QuameTix.Protocols.IR.Models
         {
             XmlNode irConfiguration = gwNode.SelectSingleNode("IrConfig");
 
-            SelectedBrand = NorleVia.GetAttributeWithDefault(irConfiguration, "SelectedBrand", -1);
+            SelectedBrand = XmlUtils.GetAttributeWithDefault(irConfiguration, "SelectedBrand", -1);
 
-            SelectedModel = NorleVia.GetAttributeWithDefault(irConfiguration, "SelectedModel", -1);
+            SelectedModel = XmlUtils.GetAttributeWithDefault(irConfiguration, "SelectedModel", -1);
 
             if(version < new Version("1.1.29.0") && version != new Version("0.0.0.0"))
             {
@@ -91,13 +91,13 @@ namespace QuameTix.Protocols.IR.Models
                 SelectedBrand = JalvirixIr.GetPublicIdFromOldIndex(SelectedBrand);
             }
 
-            TempRegisters = (IrAcTempRegister)NorleVia.GetAttributeWithDefault(irConfiguration, "TempRegisters", 0);
+            TempRegisters = (IrAcTempRegister)XmlUtils.GetAttributeWithDefault(irConfiguration, "TempRegisters", 0);
 
-            TempScale = (IrAcTempScale)NorleVia.GetAttributeWithDefault(irConfiguration, "TempScale", 0);
+            TempScale = (IrAcTempScale)XmlUtils.GetAttributeWithDefault(irConfiguration, "TempScale", 0);
 
-            ConversionF = (IrAcConversionF)NorleVia.GetAttributeWithDefault(irConfiguration, "ConversionF", 0);
+            ConversionF = (IrAcConversionF)XmlUtils.GetAttributeWithDefault(irConfiguration, "ConversionF", 0);
 
-            HumiditySensor = (IrAcHumitySensor)NorleVia.GetAttributeWithDefault(irConfiguration, "HumiditySensor", 0);
+            HumiditySensor = (IrAcHumitySensor)XmlUtils.GetAttributeWithDefault(irConfiguration, "HumiditySensor", 0);
 
             AcParam = new RcfAcParameters(irConfiguration);
 
@@ -365,13 +365,13 @@ namespace QuameTix.Protocols.IR.Models
             {
                 XmlNode acStatu = mbsNode.SelectSingleNode("AcStatus");
 
-                Reset = NorleVia.GetAttributeWithDefault(acStatu, "Reset", false);
-                OnOff = (StatusOnOff)NorleVia.GetAttributeWithDefault(acStatu, "OnOff", 0);
-                Mode = (StatusMode)NorleVia.GetAttributeWithDefault(acStatu, "Mode", 4);
-                SetPoint = NorleVia.GetAttributeWithDefault(acStatu, "SetPoint", 23);
-                FanSpeed = (StatusFanspeed)NorleVia.GetAttributeWithDefault(acStatu, "FanSpeed", 1);
-                VanesUD = (StatusVanes)NorleVia.GetAttributeWithDefault(acStatu, "VanesUD", 0);
-                VanesLR = (StatusVanes)NorleVia.GetAttributeWithDefault(acStatu, "VanesLR", 0);
+                Reset = XmlUtils.GetAttributeWithDefault(acStatu, "Reset", false);
+                OnOff = (StatusOnOff)XmlUtils.GetAttributeWithDefault(acStatu, "OnOff", 0);
+                Mode = (StatusMode)XmlUtils.GetAttributeWithDefault(acStatu, "Mode", 4);
+                SetPoint = XmlUtils.GetAttributeWithDefault(acStatu, "SetPoint", 23);
+                FanSpeed = (StatusFanspeed)XmlUtils.GetAttributeWithDefault(acStatu, "FanSpeed", 1);
+                VanesUD = (StatusVanes)XmlUtils.GetAttributeWithDefault(acStatu, "VanesUD", 0);
+                VanesLR = (StatusVanes)XmlUtils.GetAttributeWithDefault(acStatu, "VanesLR", 0);
             }
             else
             {

@@ -30,7 +30,7 @@ namespace QuameTix.Protocols.IR.Models
         /// <summary>
         /// A null node gives every option set to false, the same as empty attributes. If the node
         /// has no AcParameters child, configNode is null and that case is left to
-        /// NorleVia.GetAttributeWithDefault.
+        /// XmlUtils.GetAttributeWithDefault.
         /// </summary>
         public RcfAcParameters(XmlNode mbsNode)
         {
@@ -39,11 +39,11 @@ namespace QuameTix.Protocols.IR.Models
                 XmlNode configNode = mbsNode.SelectSingleNode("AcParameters");
                 // The attribute names here must match those written by ToXml, or saved selections
                 // load back as all false.
-                this.Mode = ConvertAttributeToMode(NorleVia.GetAttributeWithDefault(configNode, "Mode", ""));
-                this.FanSpeed = ConvertAttributeToFanSpeed(NorleVia.GetAttributeWithDefault(configNode, "FanSpeed", ""));
-                this.Airflow = ConvertAttributeToAirflow(NorleVia.GetAttributeWithDefault(configNode, "Airflow", ""));
-                this.UDVanes = ConvertAttributeToUDVanes(NorleVia.GetAttributeWithDefault(configNode, "UpDownVanes", ""));
-                this.LRVanes = ConvertAttributeToLRVanes(NorleVia.GetAttributeWithDefault(configNode, "LeftRightVanes", ""));
+                this.Mode = ConvertAttributeToMode(XmlUtils.GetAttributeWithDefault(configNode, "Mode", ""));
+                this.FanSpeed = ConvertAttributeToFanSpeed(XmlUtils.GetAttributeWithDefault(configNode, "FanSpeed", ""));
+                this.Airflow = ConvertAttributeToAirflow(XmlUtils.GetAttributeWithDefault(configNode, "Airflow", ""));
+                this.UDVanes = ConvertAttributeToUDVanes(XmlUtils.GetAttributeWithDefault(configNode, "UpDownVanes", ""));
+                this.LRVanes = ConvertAttributeToLRVanes(XmlUtils.GetAttributeWithDefault(configNode, "LeftRightVanes", ""));
             } else
             {
                 this.Mode = ConvertAttributeToMode("");

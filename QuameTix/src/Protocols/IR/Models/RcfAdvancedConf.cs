@@ -42,16 +42,16 @@ namespace QuameTix.Protocols.IR.Models
                 {
                     // The stored integer is cast without checking, so an unknown number becomes an
                     // undefined RcfExternalLed value.
-                    this.ExternalLed = (RcfExternalLed)NorleVia.GetAttributeWithDefault(adConfigNode, "ExternalLed", 1);
+                    this.ExternalLed = (RcfExternalLed)XmlUtils.GetAttributeWithDefault(adConfigNode, "ExternalLed", 1);
 
-                    this.ExternalLedInt = NorleVia.GetAttributeWithDefault(adConfigNode, "ExternalLedIntensity", 3);
+                    this.ExternalLedInt = XmlUtils.GetAttributeWithDefault(adConfigNode, "ExternalLedIntensity", 3);
                     // An intensity of 0 is raised to 1, the lowest level. Other values, including
                     // those above 3, are kept as they are.
                     if (this.ExternalLedInt == 0)
                     {
                         this.ExternalLedInt = 1;
                     }
-                    this.TempOffset = NorleVia.GetAttributeWithDefault(adConfigNode, "TempOffset", 0);
+                    this.TempOffset = XmlUtils.GetAttributeWithDefault(adConfigNode, "TempOffset", 0);
                 }
             }
             else

@@ -661,7 +661,7 @@ namespace QuameTix.Protocols.MB.External
             XmlNode sourceNode;
             bool dualPortRTU = false;
             Media = Convert.ToInt32(node.SelectSingleNode("Media").InnerText);
-            Deadband = (float)NorleVia.GetInnerTextWithDefault(node, "Deadband", 0d);
+            Deadband = (float)XmlUtils.GetInnerTextWithDefault(node, "Deadband", 0d);
 
             bool useNewXML = ParseRtuNodes(node.SelectSingleNode("RtuNodes"));//new XML
             if (!useNewXML)//old XML
@@ -675,8 +675,8 @@ namespace QuameTix.Protocols.MB.External
                     StopBits = Convert.ToInt32(node.SelectSingleNode("StopBits").InnerText),
                     TimeInterFrame = Convert.ToInt32(node.SelectSingleNode("TimeInterFrame").InnerText),
                     PhysicalPort = 0,
-                    PollAfterWrite = Convert.ToBoolean(NorleVia.GetInnerTextWithDefault(node, "PollAfterWrite", "False")),
-                    PollEnableReadSignal = Convert.ToBoolean(NorleVia.GetInnerTextWithDefault(node, "PollReadSignal", "False")),
+                    PollAfterWrite = Convert.ToBoolean(XmlUtils.GetInnerTextWithDefault(node, "PollAfterWrite", "False")),
+                    PollEnableReadSignal = Convert.ToBoolean(XmlUtils.GetInnerTextWithDefault(node, "PollReadSignal", "False")),
                     IsOnlyPortB = _internalProtocol == Internal_Protocol.KNX
                 });
 
@@ -808,7 +808,7 @@ namespace QuameTix.Protocols.MB.External
                     mObject.Port = -1;
                 }
                 mObject.DeviceIndex = Convert.ToInt16(nodeITM.SelectSingleNode("DeviceIndex").InnerText);
-                mObject.IsBroadcast = Convert.ToBoolean(NorleVia.GetInnerTextWithDefault(nodeITM, "IsBroadcast", "False"));
+                mObject.IsBroadcast = Convert.ToBoolean(XmlUtils.GetInnerTextWithDefault(nodeITM, "IsBroadcast", "False"));
                 mObject.ReadFunc = IntesisMb.GetModbusFuncFromString(nodeITM.SelectSingleNode("ReadFunc").InnerText);
                 mObject.WriteFunc = IntesisMb.GetModbusFuncFromString(nodeITM.SelectSingleNode("WriteFunc").InnerText);
                 mObject.DataLength = Convert.ToInt16(nodeITM.SelectSingleNode("LenBits").InnerText);
@@ -823,7 +823,7 @@ namespace QuameTix.Protocols.MB.External
                 if (mObject.NumOfBits == 0)
                     mObject.NumOfBits = 1;
                 mObject.Address = Convert.ToInt32(nodeITM.SelectSingleNode("Address").InnerText);
-                mObject.DeadBand = (float)NorleVia.GetInnerTextWithDefault(nodeITM, "Deadband", 0d);
+                mObject.DeadBand = (float)XmlUtils.GetInnerTextWithDefault(nodeITM, "Deadband", 0d);
 
                 XmlNode nodeVirtual = nodeITM.SelectSingleNode("Virtual");
                 if (nodeVirtual != null)

@@ -128,7 +128,7 @@ namespace QuameTix.Protocols.MB.External
                 // ones Filters.
                 List<Conversion> conversionsOutput;
                 List<Conversion> conversionsInput;
-                if (!NorleVia.ParseConversionsFromXML(nTemplate.SelectSingleNode("Conversions"), out conversionsOutput, out conversionsInput))
+                if (!XmlUtils.ParseConversionsFromXML(nTemplate.SelectSingleNode("Conversions"), out conversionsOutput, out conversionsInput))
                 { err = ModbusTemplateError.PARSE_CONVERSIONS; return false; }
 
                 Operations = conversionsOutput;
@@ -152,7 +152,7 @@ namespace QuameTix.Protocols.MB.External
             {
                 templateVersion = new Version(templateNode.Attributes["Version"].Value);
                 mapsVersion = new Version(templateNode.Attributes["MAPSVersion"].Value);
-                authorOEM = Convert.ToInt32(NorleVia.GetAttributeWithDefault(templateNode, "Author", "-1"));
+                authorOEM = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(templateNode, "Author", "-1"));
             }
             catch (Exception ex)
             {
@@ -652,7 +652,7 @@ namespace QuameTix.Protocols.MB.External
             xTemplateNode.SetAttribute("MAPSVersion", fileVersionInfo.FileVersion);
             xTemplateNode.SetAttribute("CreationDate", DateTime.Now.ToShortDateString());
 
-            xTemplateNode.AppendChild(NorleVia.GetConversionsNode(xDoc, Filters, Operations));
+            xTemplateNode.AppendChild(XmlUtils.GetConversionsNode(xDoc, Filters, Operations));
             xTemplateNode.AppendChild(internalNode(xDoc));
 
             XmlElement xProtocolNode = xDoc.CreateElement("ExternalProtocol");
@@ -726,7 +726,7 @@ namespace QuameTix.Protocols.MB.External
             {
                 return false;
             }
-            if (NorleVia.SaveXMLToFile(xDoc, path, true))
+            if (XmlUtils.SaveXMLToFile(xDoc, path, true))
             {
                 SessionLog.WriteMessage("Modbus Template exported successfully", ActionKinds.Export, ActionTypes.Template);
                 return true;

@@ -788,12 +788,12 @@ namespace QuameTix.Protocols.MB.Internal
             }
             _byteOrder = System.Convert.ToInt32(node.SelectSingleNode("ByteOrder").InnerText);
             _isUpdateCOV = System.Convert.ToBoolean(node.SelectSingleNode("UpdateCOV").InnerText);
-            AddressMode = (MbsAddressMode)System.Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "AddressMode", "0"));
-            TempSetpoint = (MbsTempSetpoint)System.Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "TempSetpoint", "0"));
+            AddressMode = (MbsAddressMode)System.Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "AddressMode", "0"));
+            TempSetpoint = (MbsTempSetpoint)System.Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "TempSetpoint", "0"));
             // Projects without this element default to 180 seconds, which differs from the 500 set
             // by SetDefaultParams.
-            CommErrorTout = System.Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "CommErrorTout", "180"));
-            RegisterBase = (ModbusBase)System.Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "RegisterBase", "0"));
+            CommErrorTout = System.Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "CommErrorTout", "180"));
+            RegisterBase = (ModbusBase)System.Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "RegisterBase", "0"));
             if (node.SelectSingleNode("FormatExtra") != null)
             {
                 _formatExtra = System.Convert.ToInt32(node.SelectSingleNode("FormatExtra").InnerText);
@@ -822,7 +822,7 @@ namespace QuameTix.Protocols.MB.Internal
 
             TempSensorConfig = new TempSensor(node.SelectSingleNode("TemperatureSensor"));
 
-            SlaveAddressMode = (SlaveAddressMode)System.Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "SlaveAddressMode", "0"));
+            SlaveAddressMode = (SlaveAddressMode)System.Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "SlaveAddressMode", "0"));
 
             // The slave list is replaced each time the file is parsed, but signals are appended to
             // _mbsObjects, so a second parse on the same instance would duplicate them.

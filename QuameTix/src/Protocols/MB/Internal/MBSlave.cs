@@ -27,8 +27,8 @@ namespace QuameTix.Protocols.MB.Internal
         /// </summary>
         public MBSlave(XmlNode node)
         {
-            Address = NorleVia.GetAttributeWithDefault(node, "Address", 0);
-            Description = NorleVia.GetAttributeWithDefault(node, "Description", "");
+            Address = XmlUtils.GetAttributeWithDefault(node, "Address", 0);
+            Description = XmlUtils.GetAttributeWithDefault(node, "Description", "");
         }
 
         internal XmlNode ToXml(XmlDocument xDoc)

@@ -241,11 +241,11 @@ namespace QuameTix.Protocols.MB.Router
             // Missing attributes fall back to these defaults: inter-frame time 60, timeout 1000
             // and keep-alive 10. Baudrate, DataBits, Parity, StopBits and Port have no default, so
             // the node must contain them.
-            timeInterFrame = Convert.ToInt32(NorleVia.GetAttributeWithDefault(rtuConfigNode, "TimeInterframe", "60"));
-            timeout = Convert.ToInt32(NorleVia.GetAttributeWithDefault(rtuConfigNode, "Timeout", "1000"));
+            timeInterFrame = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(rtuConfigNode, "TimeInterframe", "60"));
+            timeout = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(rtuConfigNode, "Timeout", "1000"));
 
             tcpPort = Convert.ToInt32(node.SelectSingleNode("TCPConfig").Attributes["Port"].Value);
-            keepAlive = Convert.ToInt32(NorleVia.GetAttributeWithDefault(node.SelectSingleNode("TCPConfig"), "KeepAlive", "10"));
+            keepAlive = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(node.SelectSingleNode("TCPConfig"), "KeepAlive", "10"));
 
             var auxNode = node.SelectSingleNode("Signals");
             ParseMBSObjectsXML(auxNode);
@@ -265,8 +265,8 @@ namespace QuameTix.Protocols.MB.Router
                     // The conversion ID is not stored in the project file. Every loaded signal
                     // starts at 255 until CreateConversionsTable assigns the real value.
                     mbsRouterDevice.ConversionID = 255;
-                    mbsRouterDevice.SignalIndex = Convert.ToInt16(NorleVia.GetInnerTextWithDefault(objectNode, "SignalIndex", "0"));
-                    mbsRouterDevice.SignalSpecIndex = Convert.ToInt16(NorleVia.GetInnerTextWithDefault(objectNode, "SignalSpecIndex", mbsRouterDevice.SignalIndex.ToString()));
+                    mbsRouterDevice.SignalIndex = Convert.ToInt16(XmlUtils.GetInnerTextWithDefault(objectNode, "SignalIndex", "0"));
+                    mbsRouterDevice.SignalSpecIndex = Convert.ToInt16(XmlUtils.GetInnerTextWithDefault(objectNode, "SignalSpecIndex", mbsRouterDevice.SignalIndex.ToString()));
                     // Without a Virtual element, the signal is treated as non-virtual, non-fixed
                     // and non-general.
                     XmlNode virtualNode = objectNode.SelectSingleNode("Virtual");
@@ -274,7 +274,7 @@ namespace QuameTix.Protocols.MB.Router
                     {
                         mbsRouterDevice.IsVirtual = Convert.ToBoolean(virtualNode.Attributes["Status"].Value);
                         mbsRouterDevice.IsFixed = Convert.ToBoolean(virtualNode.Attributes["Fixed"].Value);
-                        mbsRouterDevice.IsGeneral = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(virtualNode, "General", "False"));
+                        mbsRouterDevice.IsGeneral = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(virtualNode, "General", "False"));
                     }
                     else
                     {

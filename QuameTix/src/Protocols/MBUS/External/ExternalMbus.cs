@@ -850,7 +850,7 @@ namespace QuameTix.Protocols.MBUS.External
 		{
 			ConnectionType = Convert.ToInt32(node.SelectSingleNode("ConnType").InnerText);
 			Baudrate = Convert.ToInt32(node.SelectSingleNode("Baudrate").InnerText);
-			var tmpValue = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "TimeInterFrame", "0"));
+			var tmpValue = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "TimeInterFrame", "0"));
 			if (tmpValue > 30000)
 			{
 				TimeInterFrame = 30000;
@@ -860,14 +860,14 @@ namespace QuameTix.Protocols.MBUS.External
 				TimeInterFrame = tmpValue;
 			}
 
-			TimeoutsNKE = JalvirixMbus.ParseTimeouts(NorleVia.GetInnerTextWithDefault(node, "TimeoutsSND_NKE", "10500;5500;3000;1500;1000;500"));
-			TimeoutsUD1 = JalvirixMbus.ParseTimeouts(NorleVia.GetInnerTextWithDefault(node, "TimeoutsSND_UD1", "10500;5500;3000;1500;1000;500"));
+			TimeoutsNKE = JalvirixMbus.ParseTimeouts(XmlUtils.GetInnerTextWithDefault(node, "TimeoutsSND_NKE", "10500;5500;3000;1500;1000;500"));
+			TimeoutsUD1 = JalvirixMbus.ParseTimeouts(XmlUtils.GetInnerTextWithDefault(node, "TimeoutsSND_UD1", "10500;5500;3000;1500;1000;500"));
 			ContinousPoll = Convert.ToBoolean(node.SelectSingleNode("Polling").Attributes["Continuous"].Value);
 			TimePolling = Convert.ToInt32(node.SelectSingleNode("Polling").Attributes["TimePolling"].Value);
 			ReadOnStart = Convert.ToBoolean(node.SelectSingleNode("ReadOnStart").InnerText);
 			EesetOnStart = Convert.ToBoolean(node.SelectSingleNode("ResetOnStart").InnerText);
-			EnableResetSubcode = Convert.ToBoolean(NorleVia.GetInnerTextWithDefault(node, "EnableResetSubcode", "False"));
-			ResetSubCode = Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "ResetSubcode", "0"));
+			EnableResetSubcode = Convert.ToBoolean(XmlUtils.GetInnerTextWithDefault(node, "EnableResetSubcode", "False"));
+			ResetSubCode = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "ResetSubcode", "0"));
 			XmlNode aux = node.SelectSingleNode("MBUSConfigScan");
 			ScanConfig = new MBUSConfigScan(aux);
 			aux = node.SelectSingleNode("Devices");
@@ -896,8 +896,8 @@ namespace QuameTix.Protocols.MBUS.External
 					DeviceIndex = Convert.ToInt16(itemNode.SelectSingleNode("DeviceIndex").InnerText),
 					Code = (MbusCode)Convert.ToInt32(itemNode.SelectSingleNode("Code").InnerText),
 					Register = Convert.ToInt32(itemNode.SelectSingleNode("Register").InnerText),
-					Magnitude = (MbusMagnitud)Convert.ToInt32(NorleVia.GetInnerTextWithDefault(itemNode,"Magnitude",-1)),
-					Units = (MbusUnits)Convert.ToInt32(NorleVia.GetInnerTextWithDefault(itemNode, "Units", -1))
+					Magnitude = (MbusMagnitud)Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(itemNode,"Magnitude",-1)),
+					Units = (MbusUnits)Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(itemNode, "Units", -1))
 				};
 
 				XmlNode tmpNode = itemNode.SelectSingleNode("Virtual");

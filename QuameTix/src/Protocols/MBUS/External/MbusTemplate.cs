@@ -166,7 +166,7 @@ namespace QuameTix.Protocols.MBUS.External
 
 				// The helper returns output conversions first and input conversions second; these
 				// become Operations and Filters.
-				if (!NorleVia.ParseConversionsFromXML(nTemplate.SelectSingleNode("Conversions"), out conversionsOutput, out conversionsInput))
+				if (!XmlUtils.ParseConversionsFromXML(nTemplate.SelectSingleNode("Conversions"), out conversionsOutput, out conversionsInput))
 				{ err = MbusTemplateError.PARSE_CONVERSIONS; return false; }
 			
 				this.Operations = conversionsOutput;
@@ -1144,7 +1144,7 @@ namespace QuameTix.Protocols.MBUS.External
 				mapsVersion = new Version(templateNode.Attributes["MAPSVersion"].Value.ToString());
 
 				//Get the OEM Code of the template
-				authorOEM = Convert.ToInt32(NorleVia.GetAttributeWithDefault(templateNode, "Author", "-1"));
+				authorOEM = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(templateNode, "Author", "-1"));
 			}
 			catch (Exception ex)
 			{
@@ -1365,7 +1365,7 @@ namespace QuameTix.Protocols.MBUS.External
 
 
 			//Save the document
-			if (NorleVia.SaveXMLToFile(xDoc, fName, true))
+			if (XmlUtils.SaveXMLToFile(xDoc, fName, true))
 			{
                 SessionLog.WriteMessage("M-BUS Template exported successfully", ActionKinds.Export, ActionTypes.Template);
                 return true;
@@ -1417,7 +1417,7 @@ namespace QuameTix.Protocols.MBUS.External
 
 
 			//Save the document
-			if (NorleVia.SaveXMLToFile(xDoc, fName, true))
+			if (XmlUtils.SaveXMLToFile(xDoc, fName, true))
 			{
                 SessionLog.WriteMessage("M-BUS Template exported successfully", ActionKinds.Export, ActionTypes.Template);
                 return true;
@@ -1469,7 +1469,7 @@ namespace QuameTix.Protocols.MBUS.External
 
 
 			//Save the document
-			if (NorleVia.SaveXMLToFile(xDoc, fName, true))
+			if (XmlUtils.SaveXMLToFile(xDoc, fName, true))
 			{
                 SessionLog.WriteMessage("M-BM Template exported successfully", ActionKinds.Export, ActionTypes.Template);
                 return true;
@@ -1594,7 +1594,7 @@ namespace QuameTix.Protocols.MBUS.External
 		/// <returns></returns>
 		private XmlElement GenerateXMLConversionsNode(XmlDocument xDoc)
 		{
-			return NorleVia.GetConversionsNode(xDoc, this.Filters, this.Operations);
+			return XmlUtils.GetConversionsNode(xDoc, this.Filters, this.Operations);
 		}
 
 		private XmlElement GenerateXMLTemplateNode(XmlDocument xDoc, string filepath)

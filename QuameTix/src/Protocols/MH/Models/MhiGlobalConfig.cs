@@ -29,7 +29,7 @@ namespace QuameTix.Protocols.MH.Models
         {
             if (auxNode != null)
             {
-                CommProtocol = (MhiCommunicationProtocol)Convert.ToInt32(NorleVia.GetInnerTextWithDefault(auxNode, "CommunicationProtocol", 0));
+                CommProtocol = (MhiCommunicationProtocol)Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(auxNode, "CommunicationProtocol", 0));
 
                 TimeoutResponse = Convert.ToInt32(auxNode.SelectSingleNode("Timeout_Response").InnerText);
 
@@ -45,7 +45,7 @@ namespace QuameTix.Protocols.MH.Models
                 // changes what saved files mean.
                 MHITemperatureResolution = (JalvirixMH.MHITemperatureResolution)Convert.ToInt32(auxNode.SelectSingleNode("Temperature_Resolution").InnerText);
 
-                MonitoringOU = NorleVia.GetInnerTextWithDefault(auxNode, "MonitoringOU", false);
+                MonitoringOU = XmlUtils.GetInnerTextWithDefault(auxNode, "MonitoringOU", false);
 
             }
         }

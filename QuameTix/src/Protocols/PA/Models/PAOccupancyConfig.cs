@@ -54,14 +54,14 @@ namespace QuameTix.Protocols.PA.Models
         public PAOccupancyConfig(XmlNode node)
             : this()
         {
-            Enabled = NorleVia.GetAttributeWithDefault(node, "Enabled", Enabled);
-            Occ_coolSetpoint = (float)NorleVia.GetAttributeWithDefault(node, "OccCoolSetpoint", (decimal)Occ_coolSetpoint);
-            Occ_heatSetpoint = (float)NorleVia.GetAttributeWithDefault(node, "OccHeatSetpoint", (decimal)Occ_heatSetpoint);
-            Unocc_coolSetpoint = (float)NorleVia.GetAttributeWithDefault(node, "UnoccCoolSetpoint", (decimal)Unocc_coolSetpoint);
-            Unocc_heatSetpoint = (float)NorleVia.GetAttributeWithDefault(node, "UnoccHeatSetpoint", (decimal)Unocc_heatSetpoint);
-            ContCheck = NorleVia.GetAttributeWithDefault(node, "ContCheck", false);
-            StandbyUnoc = NorleVia.GetAttributeWithDefault(node, "StandbyUnoc", false);
-            ForceStartup = NorleVia.GetAttributeWithDefault(node, "ForceStartup", false);
+            Enabled = XmlUtils.GetAttributeWithDefault(node, "Enabled", Enabled);
+            Occ_coolSetpoint = (float)XmlUtils.GetAttributeWithDefault(node, "OccCoolSetpoint", (decimal)Occ_coolSetpoint);
+            Occ_heatSetpoint = (float)XmlUtils.GetAttributeWithDefault(node, "OccHeatSetpoint", (decimal)Occ_heatSetpoint);
+            Unocc_coolSetpoint = (float)XmlUtils.GetAttributeWithDefault(node, "UnoccCoolSetpoint", (decimal)Unocc_coolSetpoint);
+            Unocc_heatSetpoint = (float)XmlUtils.GetAttributeWithDefault(node, "UnoccHeatSetpoint", (decimal)Unocc_heatSetpoint);
+            ContCheck = XmlUtils.GetAttributeWithDefault(node, "ContCheck", false);
+            StandbyUnoc = XmlUtils.GetAttributeWithDefault(node, "StandbyUnoc", false);
+            ForceStartup = XmlUtils.GetAttributeWithDefault(node, "ForceStartup", false);
         }
 
         internal XmlElement ToXML(XmlDocument xDoc)

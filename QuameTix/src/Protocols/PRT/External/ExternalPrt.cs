@@ -292,21 +292,21 @@ namespace QuameTix.Protocols.PRT.External
             // DisableStrictIOMatch on, alignment 0. Automatic sizes default to on, with 500 bytes
             // each way.
             var serverBits = node.SelectSingleNode("ServerBits");
-            WebServerEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(serverBits, "WebServer", "False"));
-            HicpEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(serverBits, "HICP", "True"));
-            FtpEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(serverBits,"FTP", "True"));
+            WebServerEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(serverBits, "WebServer", "False"));
+            HicpEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(serverBits, "HICP", "True"));
+            FtpEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(serverBits,"FTP", "True"));
             // The "DisableStrictIOMatch" attribute holds StricIOMatchEnabled as it stands.
             // GetXMLProtocol writes it the same way, so a file loads back unchanged.
-            StricIOMatchEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(serverBits, "DisableStrictIOMatch", "True"));
+            StricIOMatchEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(serverBits, "DisableStrictIOMatch", "True"));
             #endregion
             #region Alignment mode
-            AlignmentMode = (PrtOffsetMode)Convert.ToInt32(NorleVia.GetInnerTextWithDefault(node, "ByteAlignment", "0"));
+            AlignmentMode = (PrtOffsetMode)Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "ByteAlignment", "0"));
             #endregion
             #region Automatic IO sizes
             var autoBlobNode = node.SelectSingleNode("AutomaticIOSizes");
-            AutomaticIOSizes = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(autoBlobNode, "Enabled", "True"));
-            DataSizeTo = Convert.ToInt32(NorleVia.GetAttributeWithDefault(autoBlobNode, "DataSizeTo", "500"));
-            DataSizeFrom = Convert.ToInt32(NorleVia.GetAttributeWithDefault(autoBlobNode, "DataSizeFrom", "500"));
+            AutomaticIOSizes = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(autoBlobNode, "Enabled", "True"));
+            DataSizeTo = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(autoBlobNode, "DataSizeTo", "500"));
+            DataSizeFrom = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(autoBlobNode, "DataSizeFrom", "500"));
             #endregion
             #region PRTObjects
             // The objects are appended to PrtObjects, which is not cleared here. Parsing into a

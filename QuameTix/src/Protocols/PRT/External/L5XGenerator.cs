@@ -44,7 +44,7 @@ namespace QuameTix.Protocols.PRT.External
 
                 // A failed save is reported as ERROR_INVALID_FILE, kept apart from ERROR_UNKNOWN,
                 // which is used only for exceptions.
-                if (!NorleVia.SaveXMLToFile(xmlFile, _filePath, false)) {
+                if (!XmlUtils.SaveXMLToFile(xmlFile, _filePath, false)) {
                     error = EipL5XError.ERROR_INVALID_FILE;
                     return false;
                 }

@@ -15,7 +15,7 @@ namespace QuameTix
     /// node or attribute is missing or does not parse, and the writers use invariant formatting
     /// where noted.
     /// </summary>
-    internal static class NorleVia
+    internal static class XmlUtils
     {
         #region PARSE_METHODS
 
@@ -573,13 +573,13 @@ namespace QuameTix
                 foreach (XmlNode columNode in columnsNode.ChildNodes)
                 {
                     XmlColumn sgCol = new XmlColumn();
-                    sgCol.colName = NorleVia.GetAttributeWithDefault(columNode, "Name", "");
+                    sgCol.colName = XmlUtils.GetAttributeWithDefault(columNode, "Name", "");
                     // "DiangosticEnabled" is spelt the same as in GetColsXMLNode, so the two must
                     // be changed together. A bad value aborts the whole list and returns an empty
                     // one.
-                    sgCol.signalsEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(columNode, "SignalsEnabled", "True"));
-                    sgCol.diagnosticEnabled = Convert.ToBoolean(NorleVia.GetAttributeWithDefault(columNode, "DiangosticEnabled", "True"));
-                    sgCol.Width = Convert.ToInt32(NorleVia.GetAttributeWithDefault(columNode, "Width", "10"));
+                    sgCol.signalsEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(columNode, "SignalsEnabled", "True"));
+                    sgCol.diagnosticEnabled = Convert.ToBoolean(XmlUtils.GetAttributeWithDefault(columNode, "DiangosticEnabled", "True"));
+                    sgCol.Width = Convert.ToInt32(XmlUtils.GetAttributeWithDefault(columNode, "Width", "10"));
                     columnsList.Add(sgCol);
                 }
                 return columnsList;
