@@ -1,7 +1,5 @@
 // Tests of the air-conditioning brands (FJ, HS, ME, PA), their binary-input meters and the
-// consumption function. The classes they use stay out of the program's build until XmlUtils
-// (which needs IntesisProject) and the Modbus external protocol build; the file is compiled once
-// AIRCON_IN_BUILD is defined, or the #if is dropped, when notyetbuilt lists none of them.
+// consumption function.
 using System;
 using System.Collections.Generic;
 using System.Linq;

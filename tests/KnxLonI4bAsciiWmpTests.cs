@@ -1,7 +1,4 @@
-// Tests of the KNX, LON, I4B (cloud), ASCII and WMP protocols. Their classes stay out of the
-// program's build until the files they lean on (SessionLog, XmlUtils, TypeUtils, JalvirixBACnet, the
-// protocol base classes) build; the file is compiled once BUSES_IN_BUILD is defined, or the #if
-// is dropped, when notyetbuilt lists none of them.
+// Tests of the KNX, LON, I4B (cloud), ASCII and WMP protocols.
 using System;
 using System.Collections.Generic;
 using System.IO;

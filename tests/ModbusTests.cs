@@ -1,9 +1,8 @@
 using QuameTix.Enums;
 using QuameTix.Protocols.MBUS.External;
 using Xunit;
-// The Modbus slave and master classes stay out of the program's build until the classes they
-// stand on (the project types, the BACnet and KNX internals) build; the tests below are compiled
-// once MODBUS_IN_BUILD is defined, or the #if is dropped, when notyetbuilt lists none of them.
+// Tests of the Modbus slave and master classes and of the classes they stand on (the project
+// types, the BACnet and KNX internals).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
