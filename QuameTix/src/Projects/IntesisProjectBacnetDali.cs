@@ -180,7 +180,7 @@ namespace QuameTix.Projects
         /// <summary>
         /// Max number of characters in the box password
         /// </summary>
-        public const int MAX_LENGTH_PWD = 20;  // MAPS-1860
+        public const int MAX_LENGTH_PWD = 20;
 
         //comunication with MAPS configuration tool
         private SelroTor.V6CommObject _mComm;
@@ -250,14 +250,13 @@ namespace QuameTix.Projects
             this.mExternal.Enable301_302 = true;
             this.mExternal.EnableRtFeatures = false;
 
-            //MAPS-1349
             this.mExtraMBS = new InternalMbs(true, initializeForm, 30000, false);
             OemCodes.Add((int)JalvirixOem.Code);
         }
 
         public override bool NeedLicenseInfo()
         {
-            //MAPS-1373 Add Second port
+            // Needed once a second port is added
             return mExternal.PortsList.Count == 2;
         }
         
@@ -392,7 +391,6 @@ namespace QuameTix.Projects
         /// <returns></returns>
         public override bool ExtraProtocolEnabled()
         {
-            //MAPS-1349
             return true;
         }
 
@@ -413,7 +411,7 @@ namespace QuameTix.Projects
                 // With the extra MBS protocol, a separate path builds the three tables BACnet,
                 // DALI and Modbus together; the branch below handles only the BACnet and DALI
                 // sides.
-                if (this.InternalExtraProtocol == InternalExtra_Protocol.MBS) // MAPS-1446
+                if (this.InternalExtraProtocol == InternalExtra_Protocol.MBS)
                 {
                     PreXBLActionsWithExtra();
                 }
@@ -426,10 +424,9 @@ namespace QuameTix.Projects
                     //Fill object enabled for DALI protocol
                     mExternal.EnabledDlbjects = new List<DaliObject>();
 
-                    //MAPS-1907 ECGs
+                    // ECGs
                     mExternal.EnabledDLECG = new List<List<DaliEcg>>();
 
-                    //MAPS-1519
                     mExternal.EnabledAreas = new List<List<DaliArea>>();
 
                     //Create enabled objects list without MBs logic
@@ -450,10 +447,10 @@ namespace QuameTix.Projects
                     // partner.
                     mInternal.EnabledBacObjects = mInternal.EnabledBacObjects.OrderBy(x => x.ObjectID).ToList();
 
-                    //MAPS-1899 Fill Bac object aux table for simplify HiddesSize calculation Dlobjects to BacObjez conversion
+                    // Fill Bac object aux table for simplify HiddesSize calculation Dlobjects to BacObjez conversion
                     mInternal.FillBacOnbjectAuxTable();
 
-                    //MAPS-1519, MAPS-1598, MAPS-1899 Copy BacObj external indexes in Dlobjects
+                    // Copy BacObj external indexes in Dlobjects
                     for (int cnt = 0; cnt < mInternal.BacObjectIdTable.Count; cnt++)
                     {
                         // An ExternalID of -1 means the entry has no DALI partner; any other value
@@ -466,7 +463,7 @@ namespace QuameTix.Projects
 
                     CreateConversionsTable();
 
-                    //MAPS-1519 create link tables
+                    // create link tables
                     foreach (var port in mExternal.PortsList)
                     {
                         foreach (var inputDevice in port.InputDeviceList)
@@ -484,7 +481,7 @@ namespace QuameTix.Projects
                                     x.InputDeviceIndex == inputDevice.Idx &&
                                     x.InstanceIndex == instance.Index).ToList();
 
-                                //MAPS-1916 variable signal index
+                                // variable signal index
                                 foreach (var signalIndex in dlObjects.Select(x => x.SignalIndex).Distinct().ToList())
                                 {
                                     // Objects with SignalIndex -1 are left out, so a signal index
@@ -539,7 +536,7 @@ namespace QuameTix.Projects
                         }
                     }
 
-                    //MAPS-1910 generate ECG arrayd, moved from PostXBAactions
+                    // generate ECG arrayd, moved from PostXBAactions
                     mExternal.MountEnabledECGArray();
 
                     // This must come after the link table pass: the DALI object is looked up
@@ -562,10 +559,10 @@ namespace QuameTix.Projects
                     // generated.
                     mInternal.ProcIdGenerator = 0;
 
-                    //MAPS-1896 Create Alarm tables
+                    // Create Alarm tables
                     mInternal.CreateAlarmFaultTables();
 
-                    //MAPS-1631 create states table
+                    // create states table
                     mInternal.CreateStatesTable();
                 }
             }
@@ -591,7 +588,7 @@ namespace QuameTix.Projects
             //Generate three tables. Dali + Bac + Extra
             mInternal.EnabledBacObjects = new List<BACNetSrvObject>();
             mExternal.EnabledDlbjects = new List<DaliObject>();
-            //MAPS-1907 ECGs
+            // ECGs
             mExternal.EnabledDLECG = new List<List<DaliEcg>>();
             mInternal.ErrorSignals = new List<BACNetSrvObject>();
             mExternal.EnabledInstances = new List<List<DaliInstance>>();
@@ -633,13 +630,13 @@ namespace QuameTix.Projects
 
             mInternal.EnabledBacObjects = mInternal.EnabledBacObjects.OrderBy(x => x.ObjectID).ToList();
 
-            //MAPS-1899 Fill Bac object aux table for simplify HiddesSize calculation Dlobjects to BacObjez conversion
+            // Fill Bac object aux table for simplify HiddesSize calculation Dlobjects to BacObjez conversion
             mInternal.FillBacOnbjectAuxTable();
 
-            //MAPS-1910 generate ECG arrayd, moved from PostXBAactions
+            // generate ECG arrayd, moved from PostXBAactions
             mExternal.MountEnabledECGArray();
 
-            //MAPS-1515/MAPS-737 Sort MbsObject
+            // Sort MbsObject
             mExtraMBS.EnabledMbsObjects = mExtraMBS.EnabledMbsObjects.OrderBy(x => x.Bit).ToList();
             mExtraMBS.EnabledMbsObjects = mExtraMBS.EnabledMbsObjects.OrderBy(x => x.Address).ToList();
 
@@ -700,10 +697,10 @@ namespace QuameTix.Projects
             }
 
             mInternal.ProcIdGenerator = 0;
-            //MAPS-1896 Create Alarm tables
+            // Create Alarm tables
             mInternal.CreateAlarmFaultTables();
 
-            //MAPS-1631 create states table
+            // create states table
             mInternal.CreateStatesTable();
         }
     }
