@@ -334,7 +334,7 @@ namespace QuameTix.Projects
                 // Builds BacObjectIdTable from the sorted objects; the next loop depends on it.
                 mInternal.FillBacOnbjectAuxTable();
 
-                //Solves ISC-750 issues, where the idxConfig of PA and BacNet is no longer synchronized.
+                //Keeps the idxConfig of PA and BacNet synchronized.
                 //It needs to match with the corresponding BacNet ObjectId
                 for (int i = 0; i < mInternal.BacObjectIdTable.Count; i++)
                 {
@@ -494,7 +494,7 @@ namespace QuameTix.Projects
 
                 mInternal.FillBacOnbjectAuxTable();
 
-                //Solves ISC-750 issues, where the idxConfig of PA and BacNet is no longer synchronized.
+                //Keeps the idxConfig of PA and BacNet synchronized.
                 //It needs to match with the corresponding BacNet ObjectId
                 for (int i = 0; i < mInternal.BacObjectIdTable.Count; i++)
                 {
