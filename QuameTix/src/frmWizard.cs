@@ -164,7 +164,7 @@ namespace QuameTix
             }
         }
 
-        //IA-1689 Comment: Highlight the selected filter
+        //Highlight the selected filter
         private void SelectThisInternal(string controlName)
         {
             ApplyFilter(tb_filter.Text);
@@ -210,7 +210,7 @@ namespace QuameTix
             dgv_templates.DefaultCellStyle.SelectionBackColor = JalvirixOem.CorporativeColor;
         }
 
-        //IA-1689 Comment: Create the initial list of templates (no filter)
+        //Create the initial list of templates (no filter)
         private void LoadProtocolProjects(string protocolFilter, string protocolExtraFilter = "")
         {
             foreach (var tmp in _templates)
@@ -230,7 +230,7 @@ namespace QuameTix
             }
         }
 
-        //IA-1689 Comment: load all the template projects grouped by internal protocol
+        //load all the template projects grouped by internal protocol
         private void LoadTemplates()
         {
             LoadProtocolProjects("BACnet Server", "BACnet Router");
@@ -266,7 +266,7 @@ namespace QuameTix
             }
         }
 
-        //IA-1689 Comment: Read the information of a template file. The template files are xml
+        //Read the information of a template file. The template files are xml
         private void LoadTemplateInformation(string fileName)
         {
             var doc = new XmlDocument();
@@ -313,7 +313,7 @@ namespace QuameTix
             // up as the topmost matching row.
             for (int i = dgv_templates.Rows.Count - 1; i >= 0; i--)
             {
-                //IA-1689 Comment: orderCode filter
+                //orderCode filter
                 string orderCode = dgv_templates.Rows[i].Cells[INDEX_COL_ORDERCODE].Value.ToString().ToUpper();
                 // An exact order-code match wins over everything else: every other row is hidden
                 // and only the matching ones are shown and selected, and the internal-protocol
@@ -351,7 +351,7 @@ namespace QuameTix
 
         private void CheckRow(string orderCode, string templateString, int i, ref int firstRowVisible)
         {
-            //IA-1689 Comment: internal protocol filter
+            //internal protocol filter
             string internalProtocol = dgv_templates.Rows[i].Cells[INDEX_COL_INTERNAL].Value.ToString();
             // An active protocol button hides every row of another protocol and stops checking
             // that row, so the text filter only narrows the rows of the selected protocol.
@@ -413,7 +413,7 @@ namespace QuameTix
         {
             for (int i = 0; i < dgv_templates.Rows.Count; i++)
             {
-                //IA-1689 Comment: orderCode filter
+                //orderCode filter
                 string orderCode = dgv_templates.Rows[i].Cells[INDEX_COL_ORDERCODE].Value.ToString().ToUpper();
                 if (orderCode.Equals(templateString))
                 {
