@@ -1151,19 +1151,19 @@ namespace QuameTix.Projects
         /// </summary>
         private void UpdateInfoInternal(object sender, EventArgs e)
         {
-            bool tmp1 = false;
-            bool tmp2 = false;
-            bool tmp3 = false;
-            mInternal.UpdateInfoInternal(sender, e, ref tmp1, ref tmp2, ref tmp3);
-            if (tmp1)
+            bool hasChanged = false;
+            bool needUpdateSignals = false;
+            bool needUpdateColumn = false;
+            mInternal.UpdateInfoInternal(sender, e, ref hasChanged, ref needUpdateSignals, ref needUpdateColumn);
+            if (hasChanged)
             {
                 UpdateNeedSave.Invoke(sender, e);
             }
-            if (tmp2)
+            if (needUpdateSignals)
             {
                 UpdateSignalsGridView.Invoke("", e);
             }
-            if (tmp3)
+            if (needUpdateColumn)
             {
                 EventHandler handler = UpdateColumnNameGridView;
                 MyEventArgs meArgs = new MyEventArgs { Args = mInternal.GetNameColumnByBase() };
