@@ -952,16 +952,16 @@ namespace QuameTix.Projects
             int selectedGroup = (int)auxArgs.Args[1];
             bool updateGrid = (bool)auxArgs.Args[2];
 
-            MeController aux50 = new MeController((MeController)sender);
+            MeController meG50 = new MeController((MeController)sender);
             // Virtual signals of this controller are renumbered to the first enabled group of the
             // new controller state.
-            var auxArray = mExternal.MeObjects.Where(x => x.G50ID == aux50.Index && x.IsVirtual).Select(o => o.ConfigID).ToList();
+            var auxArray = mExternal.MeObjects.Where(x => x.G50ID == meG50.Index && x.IsVirtual).Select(o => o.ConfigID).ToList();
             foreach (int configME in auxArray)
             {
-                mInternal.WmpObjects.Find(x => x.ConfigID == configME).AcNum = GetAcNum(aux50);
+                mInternal.WmpObjects.Find(x => x.ConfigID == configME).AcNum = GetAcNum(meG50);
             }
-            mExternal.G50List[selectedController] = aux50;
-            if (aux50.Groups[selectedGroup].Enabled)
+            mExternal.G50List[selectedController] = meG50;
+            if (meG50.Groups[selectedGroup].Enabled)
             {
                 int idOffset;
                 // Controller 0 inserts its controller signal at the front. Other controllers
@@ -974,17 +974,17 @@ namespace QuameTix.Projects
                 {
                     idOffset = mExternal.MeObjects.Count;
                 }
-                CreateControllerSignals(aux50, idOffset);
+                CreateControllerSignals(meG50, idOffset);
                 // CreateGroupSignals takes the index plus one, and a value of 0 is ignored.
-                CreateGroupSignals(aux50, selectedController, (selectedGroup + 1));
+                CreateGroupSignals(meG50, selectedController, (selectedGroup + 1));
 
             }
             else
             {
                 // The group is removed first. Then the controller signal goes only if no group is
                 // left enabled.
-                DeleteGroupSignals(aux50, (selectedGroup + 1));
-                DeleteControllerSignals(aux50);
+                DeleteGroupSignals(meG50, (selectedGroup + 1));
+                DeleteControllerSignals(meG50);
             }
 
             if (updateGrid)
@@ -1013,9 +1013,9 @@ namespace QuameTix.Projects
         private void ModifyControllerNoUpdate(object sender, EventArgs e)
         {
             MyEventArgs auxArgs = (MyEventArgs)e;
-            MeController aux50 = new MeController((MeController)sender);
+            MeController meG50 = new MeController((MeController)sender);
             int selectedController = (int)auxArgs.Args[0];
-            mExternal.G50List[selectedController] = aux50;
+            mExternal.G50List[selectedController] = meG50;
             UpdateNeedSave("", e);
         }
 
@@ -1055,16 +1055,16 @@ namespace QuameTix.Projects
         private void ModifyController(object sender, EventArgs e)
         {
             MyEventArgs auxArgs = (MyEventArgs)e;
-            MeController aux50 = new MeController((MeController)sender);
+            MeController meG50 = new MeController((MeController)sender);
             int selectedController = (int)auxArgs.Args[0];
             EventHandler auxSave = UpdateNeedSave;
-            mExternal.G50List[selectedController] = aux50;
+            mExternal.G50List[selectedController] = meG50;
             // The objects to remove are collected before the early return. If no group is enabled,
             // nothing is deleted.
             var auxObjectsToRemove = mExternal.MeObjects.Where(x => x.G50ID == selectedController).ToList();
 
             bool isSomeThingEnabled = false;
-            foreach (MeGroup group in aux50.Groups)
+            foreach (MeGroup group in meG50.Groups)
             {
                 if (group.Enabled)
                 {
@@ -1084,7 +1084,7 @@ namespace QuameTix.Projects
                 DeleteObject(element.ConfigID);
             }
 
-            CreateControllerSignals(aux50, selectedController == 0 ? 0 : mExternal.MeObjects.Count);
+            CreateControllerSignals(meG50, selectedController == 0 ? 0 : mExternal.MeObjects.Count);
             for (int i = 0; i < mExternal.G50List[selectedController].Groups.Count; i++)
             {
                 if (mExternal.G50List[selectedController].Groups[i].Enabled)
