@@ -324,30 +324,30 @@ namespace QuameTix
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.Load(newProjectTempPath);
-                // An absent root makes tmp[0] throw, which the catch turns into false.
-                XmlNodeList tmp = xmlDoc.SelectNodes("Project");
+                // An absent root makes projectNodes[0] throw, which the catch turns into false.
+                XmlNodeList projectNodes = xmlDoc.SelectNodes("Project");
 
-                if (tmp[0].Attributes["InternalProtocol"] == null)
+                if (projectNodes[0].Attributes["InternalProtocol"] == null)
                 {
                     return false;
                 }
 
-                if (tmp[0].Attributes["ExternalProtocol"] == null)
+                if (projectNodes[0].Attributes["ExternalProtocol"] == null)
                 {
                     return false;
                 }
 
-                if (tmp[0].Attributes["ProjectDescription"] == null)
+                if (projectNodes[0].Attributes["ProjectDescription"] == null)
                 {
                     return false;
                 }
 
-                if (tmp[0].Attributes["ProjectName"] == null)
+                if (projectNodes[0].Attributes["ProjectName"] == null)
                 {
                     return false;
                 }
 
-                if (tmp[0].ChildNodes.Count < 5)
+                if (projectNodes[0].ChildNodes.Count < 5)
                 {
                     return false;
                 }
@@ -937,9 +937,9 @@ namespace QuameTix
                     // Trim is applied to CR and then to LF, so a trailing "\r\n" is removed only
                     // if LF is last after CR removal; "\r\n" leaves "\r" after the first Trim,
                     // which the second does not remove.
-                    string tmp2 = receivedString.Trim('\r').Trim('\n');
+                    string infoLine = receivedString.Trim('\r').Trim('\n');
 
-                    ConnectedDevice.UpdateDeviceInformation(tmp2);
+                    ConnectedDevice.UpdateDeviceInformation(infoLine);
 
                     FillDeviceInformationDataGrid(ConnectedDevice);
                 }
