@@ -581,8 +581,8 @@ namespace QuameTix.Projects
         /// </summary>
         private void PopulateExtraParameters(ref DataGridViewRow row, int i)
         {
-            DataGridViewTextBoxCell fckingCell = new DataGridViewTextBoxCell();
-            fckingCell.Value = "";
+            DataGridViewTextBoxCell conversionCell = new DataGridViewTextBoxCell();
+            conversionCell.Value = "";
 
             DataGridViewTextButtonCell conversions = new DataGridViewTextButtonCell()
             {
@@ -633,10 +633,10 @@ namespace QuameTix.Projects
             }
             else
             {
-                fckingCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs, mExternal.PaAhuObjects[i].FilterIDs, mExternal.PaAhuObjects[i].OperationIDs, -1);
+                conversionCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.MbsObjects[i].FilterIDs, mInternal.MbsObjects[i].OperationIDs, mExternal.PaAhuObjects[i].FilterIDs, mExternal.PaAhuObjects[i].OperationIDs, -1);
                 conversions.Value = Resources.text_enabled;
             }
-            row.Cells.Add(fckingCell);
+            row.Cells.Add(conversionCell);
             row.Cells.Add(conversions);
             // Virtual rows show their conversion state but the button cannot be used on them.
             if (mInternal.MbsObjects[i].IsVirtual)

@@ -434,11 +434,11 @@ namespace QuameTix.Projects
 
         private void PopulateExtraParameters(ref DataGridViewRow row, int i)
         {
-            DataGridViewTextBoxCell c1 = new DataGridViewTextBoxCell();
-            c1.Value = "";
+            DataGridViewTextBoxCell conversionCell = new DataGridViewTextBoxCell();
+            conversionCell.Value = "";
 
-            DataGridViewTextButtonCell c2 = new DataGridViewTextButtonCell();
-            c2.ButtonClickHandler = (object o, TextButton.TextButtonEventArgs e) =>
+            DataGridViewTextButtonCell conversionButtonCell = new DataGridViewTextButtonCell();
+            conversionButtonCell.ButtonClickHandler = (object o, TextButton.TextButtonEventArgs e) =>
             {
                 Control control = (Control)o;
 
@@ -481,17 +481,17 @@ namespace QuameTix.Projects
            
             if (mInternal.WmpObjects[i].FilterIDs.Count != 0 || mInternal.WmpObjects[i].OperationIDs.Count != 0 || mExternal.PaObjects[i].FilterIDs.Count != 0 || mExternal.PaObjects[i].OperationIDs.Count != 0)
             {
-                c1.Value = JalvirixConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs, mExternal.PaObjects[i].FilterIDs, mExternal.PaObjects[i].OperationIDs);
-                c2.Value = Properties.Resources.text_enabled;
+                conversionCell.Value = JalvirixConversion.CreateStringFromConversions(mInternal.WmpObjects[i].FilterIDs, mInternal.WmpObjects[i].OperationIDs, mExternal.PaObjects[i].FilterIDs, mExternal.PaObjects[i].OperationIDs);
+                conversionButtonCell.Value = Properties.Resources.text_enabled;
             }
             else
-                c2.Value = "-";
+                conversionButtonCell.Value = "-";
 
-            row.Cells.Add(c1);
-            row.Cells.Add(c2);
+            row.Cells.Add(conversionCell);
+            row.Cells.Add(conversionButtonCell);
 
             if (mInternal.WmpObjects[i].IsVirtual)
-                c2.ReadOnly = true;
+                conversionButtonCell.ReadOnly = true;
         }
 
         public override void UpdateObjectsFromRowInfo(DataGridViewRow oldDataRow, int rowIndex)
