@@ -1565,33 +1565,33 @@ namespace QuameTix.Projects
 
                 // Virtual, non-general objects are deleted from the highest ConfigID down, so the
                 // remaining ConfigIDs stay valid indexes.
-                List<MbusObject> meveo = mExternal.MbusObjects.Where(x => x.DeviceIndex != -1 && x.IsVirtual && !x.IsGeneral).ToList<MbusObject>();
-                meveo = meveo.OrderByDescending(x => x.ConfigID).ToList<MbusObject>();
-                foreach (MbusObject mo in meveo)
+                List<MbusObject> deviceObjects = mExternal.MbusObjects.Where(x => x.DeviceIndex != -1 && x.IsVirtual && !x.IsGeneral).ToList<MbusObject>();
+                deviceObjects = deviceObjects.OrderByDescending(x => x.ConfigID).ToList<MbusObject>();
+                foreach (MbusObject mo in deviceObjects)
                 {
                     DeleteObject(mo.ConfigID);
                 }
                 // This list is built after the virtual ones are removed, so its ConfigIDs reflect
                 // the renumbered table.
-                meveo = mExternal.MbusObjects.Where(x => x.DeviceIndex != -1 && !x.IsVirtual && !x.IsGeneral).ToList<MbusObject>();
-                meveo = meveo.OrderByDescending(x => x.ConfigID).ToList<MbusObject>();
+                deviceObjects = mExternal.MbusObjects.Where(x => x.DeviceIndex != -1 && !x.IsVirtual && !x.IsGeneral).ToList<MbusObject>();
+                deviceObjects = deviceObjects.OrderByDescending(x => x.ConfigID).ToList<MbusObject>();
                 if (force)
                 {
-                    foreach (var mo in meveo)
+                    foreach (var mo in deviceObjects)
                     {
                         DeleteObject(mo.ConfigID);
                     }
                 }
                 else if (regsSize == 0) //Reinitilize all registers in get and delete them in control list
                 {
-                    for (int i = 0; i < meveo.Count; i++)
+                    for (int i = 0; i < deviceObjects.Count; i++)
                     {
                         // When not forced, the real signals are kept but detached from their
                         // device by setting DeviceIndex to -1. Their ConfigIDs still index the
                         // list, because nothing was deleted in this branch.
-                        MbusObject tempO = new MbusObject(mExternal.MbusObjects[meveo[i].ConfigID]);
+                        MbusObject tempO = new MbusObject(mExternal.MbusObjects[deviceObjects[i].ConfigID]);
                         tempO.DeviceIndex = -1;
-                        mExternal.MbusObjects[meveo[i].ConfigID] = tempO;
+                        mExternal.MbusObjects[deviceObjects[i].ConfigID] = tempO;
                     }
                 }
             }
