@@ -278,7 +278,7 @@ namespace QuameTix.Projects
 
         public override XmlElement GetInternalXMLNode(ref XmlElement node, XmlDocument xDoc)
         {
-            XmlElement kcitNode = mInternal.GetXMLProtocol(node, xDoc);
+            XmlElement internalNode = mInternal.GetXMLProtocol(node, xDoc);
             // The DefaultGA node is written only when defaults were parsed. An empty list leaves
             // the saved file without it.
             if (defaultGAList.Count != 0)
@@ -299,7 +299,7 @@ namespace QuameTix.Projects
                 node.AppendChild(defaultGANode);
             }
 
-            return kcitNode;
+            return internalNode;
         }
 
         public override void ParseExternalProtocol(XmlNode node)

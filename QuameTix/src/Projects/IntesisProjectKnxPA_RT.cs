@@ -288,7 +288,7 @@ namespace QuameTix.Projects
         }
         public override XmlElement GetInternalXMLNode(ref XmlElement node, XmlDocument xDoc)
         {
-            XmlElement IuNode = mInternal.GetXMLProtocol(node, xDoc);
+            XmlElement internalNode = mInternal.GetXMLProtocol(node, xDoc);
             // The DefaultGA element is written only when defaults exist. On load,
             // ParseDefaultGANode is then not fed an empty node, and the saved file stays unchanged
             // for projects that have no defaults.
@@ -309,7 +309,7 @@ namespace QuameTix.Projects
                 }
                 node.AppendChild(defaultGANode);
             }
-            return IuNode;
+            return internalNode;
         }
         public override void ParseExternalProtocol(XmlNode node)
         {
