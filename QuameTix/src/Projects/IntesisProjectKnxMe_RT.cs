@@ -488,9 +488,9 @@ namespace QuameTix.Projects
                 // The list is materialised before the loop because DeleteObject changes MeObjects
                 // while it is being enumerated. Deleting from the highest ConfigID down keeps the
                 // lower IDs still to be deleted where they are if later objects are renumbered.
-                foreach (var siggy in mExternal.MeObjects.Where(meObj => meObj.G50ID == g50.Index && meObj.GroupID == groupIndex).ToList().OrderByDescending(meObj => meObj.ConfigID).ToList())
+                foreach (var meObject in mExternal.MeObjects.Where(meObj => meObj.G50ID == g50.Index && meObj.GroupID == groupIndex).ToList().OrderByDescending(meObj => meObj.ConfigID).ToList())
                 {
-                    DeleteObject(siggy.ConfigID);
+                    DeleteObject(meObject.ConfigID);
                 }
             }
         }
