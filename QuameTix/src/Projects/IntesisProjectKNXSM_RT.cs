@@ -691,21 +691,21 @@ namespace QuameTix.Projects
                 rowExternal.Cells.Add(flags);
                 flags.ReadOnly = false;
 
-                RowValidation b = mExternal.CheckThisExcelRow(rowExternal, out string externalErrorMessage);
+                RowValidation externalValidation = mExternal.CheckThisExcelRow(rowExternal, out string externalErrorMessage);
 
                 // A higher RowValidation value is more severe. The worst result and its message
                 // are returned.
-                if (b > r)
+                if (externalValidation > r)
                 {
                     errorMessage = externalErrorMessage;
-                    return b;
+                    return externalValidation;
                 }
 
                 //Check for filter operation row integrity
                 RowValidation validationConversion = CheckConversionRowIntegrity(row);
 
                 // A conversion problem is returned only when it is worse than the external result.
-                if (validationConversion > b)
+                if (validationConversion > externalValidation)
                     return validationConversion;
             }
             return r;

@@ -1325,16 +1325,16 @@ namespace QuameTix.Projects
                 }
 
                 //Check the row
-                RowValidation ret_ = mExternal.CheckThisExcelRow(tempRow, out string resultError);
-                if ((int)ret_ > (int)ret)
+                RowValidation externalValidation = mExternal.CheckThisExcelRow(tempRow, out string resultError);
+                if ((int)externalValidation > (int)ret)
                 {
                     errorMessage = resultError;
-                    return ret_;
+                    return externalValidation;
                 }
-                RowValidation ret__ = CheckConversionRowIntegrity(row, null);
-                if ((int)ret__ > (int)ret_)
+                RowValidation conversionValidation = CheckConversionRowIntegrity(row, null);
+                if ((int)conversionValidation > (int)externalValidation)
                 {
-                    return ret__;
+                    return conversionValidation;
                 }
             }
 

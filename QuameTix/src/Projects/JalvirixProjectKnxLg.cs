@@ -1298,7 +1298,7 @@ namespace QuameTix.Projects
             valid = mInternal.CheckThisExcelRow(aux, out errorMessage);
             if (valid != RowValidation.ERROR)
             {
-                RowValidation aux2;
+                RowValidation externalValidation;
                 aux = new DataGridViewRow();
                 for (int columnIndex = mInternal.GetInternalCols().Count; 
                     columnIndex < mExternal.GetExternalCols().Count + mInternal.GetInternalCols().Count; 
@@ -1322,17 +1322,17 @@ namespace QuameTix.Projects
                 aux.Cells.Add(acceptedCell2);
                 acceptedCell2.ReadOnly = false;
 
-                aux2 = mExternal.CheckThisExcelRow(aux, out string errorMessage2);
+                externalValidation = mExternal.CheckThisExcelRow(aux, out string errorMessage2);
                 // RowValidation is compared by its underlying value, so a larger value counts as
                 // more severe. The more severe result and its message win.
-                if (aux2 > valid)
+                if (externalValidation > valid)
                 {
                     errorMessage = errorMessage2;
-                    return aux2;
+                    return externalValidation;
                 }
 
                 RowValidation validAux = CheckConversionRowIntegrity(row, null);
-                if (validAux > aux2)
+                if (validAux > externalValidation)
                 {
                     return validAux;
                 }
