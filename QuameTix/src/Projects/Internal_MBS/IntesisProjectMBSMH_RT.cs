@@ -2992,11 +2992,11 @@ namespace QuameTix.Projects.Internal_MBS
             {
 
                 //Buscamos cuál era el objeto del usario
-                MhObject obj2 = _userMHIObjects[i];
+                MhObject userMhiObject = _userMHIObjects[i];
 
 
                 //Buscamos dónde está este objeto en la lista de nuevos objetos (por si eran diferentes)
-                int nuevaPosicionMhiObject = mExternal.MhiObjects.FindIndex(x => x.IUIndex == obj2.IUIndex && x.OUIndex == obj2.OUIndex && x.SignalSpecIndex == obj2.SignalSpecIndex && x.SignalIndex == obj2.SignalIndex);
+                int nuevaPosicionMhiObject = mExternal.MhiObjects.FindIndex(x => x.IUIndex == userMhiObject.IUIndex && x.OUIndex == userMhiObject.OUIndex && x.SignalSpecIndex == userMhiObject.SignalSpecIndex && x.SignalIndex == userMhiObject.SignalIndex);
                 if (nuevaPosicionMhiObject != -1)
                 {
                     //Guardamos el objeto mbs preconfigurado y le ponemos los parámetros guardados
