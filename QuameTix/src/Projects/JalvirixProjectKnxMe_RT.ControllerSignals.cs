@@ -93,8 +93,8 @@ namespace QuameTix.Projects {
 
             // we check that there are enabled groups
             bool selectedMeControllerHasEnabledGroups = false;
-            foreach (MeGroup n1 in meController.Groups) {
-                if (n1.Enabled) {
+            foreach (MeGroup group in meController.Groups) {
+                if (group.Enabled) {
                     selectedMeControllerHasEnabledGroups = true;
                 }
             }
@@ -108,8 +108,8 @@ namespace QuameTix.Projects {
             }
 
             // we remove all my objects
-            foreach (MeObject n2 in mExternal.MeObjects.Where(x => x.G50ID == selectedController).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
-                DeleteObject(n2.ConfigID);
+            foreach (MeObject meObject in mExternal.MeObjects.Where(x => x.G50ID == selectedController).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
+                DeleteObject(meObject.ConfigID);
             }
 
             // we update our controller IDs configuration
@@ -293,8 +293,8 @@ namespace QuameTix.Projects {
 
         private void DeleteThisControllerSignals(MeController g50) {
             // we remove all my objects
-            foreach (MeObject n2 in mExternal.MeObjects.Where(x => x.G50ID == g50.Index).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
-                DeleteObject(n2.ConfigID);
+            foreach (MeObject meObject in mExternal.MeObjects.Where(x => x.G50ID == g50.Index).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
+                DeleteObject(meObject.ConfigID);
             }
         }
 
