@@ -228,8 +228,8 @@ namespace QuameTix
         /// </summary>
         private void ApplyProtocolDescriptors()
         {
-            string str1 = this._internalObject.TypeDescriptor;
-            string str2 = this._externalObject.TypeDescriptor;
+            string internalType = this._internalObject.TypeDescriptor;
+            string externalType = this._externalObject.TypeDescriptor;
             if (this._intProtocol == Internal_Protocol.BACNET)
             {
                 int result = -1;
@@ -241,7 +241,7 @@ namespace QuameTix
                     if (char.IsNumber(typeNumber.First<char>()))
                         result = Convert.ToInt32(typeNumber);
                 }
-                str1 = result <= -1 ? new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>().Value : new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>((Func<KeyValuePair<BacnetType, string>, bool>)(o => (int)o.Key == result)).Value;
+                internalType = result <= -1 ? new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>().Value : new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>((Func<KeyValuePair<BacnetType, string>, bool>)(o => (int)o.Key == result)).Value;
             }
 
             if (this._extProtocol == External_Protocol.BACNET)
@@ -253,13 +253,13 @@ namespace QuameTix
                     if (char.IsNumber(typeNumber.First<char>()))
                         result = Convert.ToInt32(typeNumber);
                 }
-                str2 = result <= -1 ? new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>().Value : new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>((Func<KeyValuePair<BacnetType, string>, bool>)(o => (int)o.Key == result)).Value;
+                externalType = result <= -1 ? new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>().Value : new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>((Func<KeyValuePair<BacnetType, string>, bool>)(o => (int)o.Key == result)).Value;
             }
 
             this.l_internalDescriptor.Text = JalvirixConversion.GetTypeDescriptor(this._intProtocol);
-            this.l_internalType.Text = str1;
+            this.l_internalType.Text = internalType;
             this.l_externalDescriptor.Text = JalvirixConversion.GetTypeDescriptor(this._extProtocol);
-            this.l_externalType.Text = str2;
+            this.l_externalType.Text = externalType;
         }
 
         /// <summary>
@@ -724,42 +724,42 @@ namespace QuameTix
         /// </summary>
         private string GetSimplifiedArithmetic(Conversion operation, bool inverted)
         {
-            string str1;
+            string formula;
             if (!inverted)
             {
                 // When the multiplier is zero, the result is the constant offset whatever x is.
                 if ((double)operation.Param2 == 0.0)
                     return "y = " + operation.Param3.ToString();
-                str1 = "y = x";
+                formula = "y = x";
                 if ((double)operation.Param2 != 0.0)
-                    str1 += " * " + operation.Param2.ToString();
+                    formula += " * " + operation.Param2.ToString();
                 if ((double)operation.Param1 != 0.0)
-                    str1 = str1 + " * 10 ^ " + operation.Param1.ToString();
+                    formula = formula + " * 10 ^ " + operation.Param1.ToString();
                 if ((double)operation.Param3 != 0.0)
-                    str1 = str1 + " + " + operation.Param3.ToString();
+                    formula = formula + " + " + operation.Param3.ToString();
             }
             else
             {
-                string str2 = "y = x";
-                string str3 = "";
+                string numerator = "y = x";
+                string denominator = "";
                 // With a zero multiplier there is no inverse to show, so "y = 0" is printed.
                 if ((double)operation.Param2 == 0.0)
                     return "y = 0";
                 if ((double)operation.Param3 != 0.0)
-                    str2 += " - " + operation.Param3.ToString();
+                    numerator += " - " + operation.Param3.ToString();
                 if ((double)operation.Param2 != 1.0)
                 {
-                    str3 += "( " + operation.Param2.ToString();
+                    denominator += "( " + operation.Param2.ToString();
                     if ((double)operation.Param1 != 0.0)
-                        str3 = str3 + " * 10 ^ " + operation.Param1.ToString() + " )";
+                        denominator = denominator + " * 10 ^ " + operation.Param1.ToString() + " )";
                     else
-                        str3 += " )";
+                        denominator += " )";
                 }
                 else if ((double)operation.Param2 == 1.0 && (double)operation.Param1 != 0.0)
-                    str3 = str3 + "( 10 ^ " + operation.Param1.ToString() + " )";
-                str1 = !(str3 != "") ? str2 : str2 + " / " + str3;
+                    denominator = denominator + "( 10 ^ " + operation.Param1.ToString() + " )";
+                formula = !(denominator != "") ? numerator : numerator + " / " + denominator;
             }
-            return str1;
+            return formula;
         }
 
         /// <summary>
