@@ -329,13 +329,11 @@ namespace QuameTix.Projects
 
         public override bool CreateInternalXBLNode(out XblNode internalNode, out string messageError)
         {
-            bool sucess = mInternal.CreateInternalXBLNode(out internalNode, out messageError);
-            return sucess;
+            return mInternal.CreateInternalXBLNode(out internalNode, out messageError);
         }
         public override bool CreateExternalXBLNode(out XblNode externalNode, out string messageError)
         {
-            bool sucess = mExternal.CreateExternalXBLNode(out externalNode, out messageError, -1);
-            return sucess;
+            return mExternal.CreateExternalXBLNode(out externalNode, out messageError, -1);
         }
 
         public override bool PreXBLActions(out string messageError)

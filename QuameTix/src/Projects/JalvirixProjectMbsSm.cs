@@ -213,8 +213,7 @@ namespace QuameTix.Projects
         {
             // Delegates to the internal protocol, which builds the internal node from its enabled
             // object list.
-            bool operationsResult = this.mInternal.CreateInternalXBLNode(out internalNode, out messageError);
-            return operationsResult;
+            return this.mInternal.CreateInternalXBLNode(out internalNode, out messageError);
         }
 
         /// <summary>
@@ -226,8 +225,7 @@ namespace QuameTix.Projects
         public override bool CreateExternalXBLNode(out XblNode externalNode, out string messageError)
         {
             // The -1 is passed through to the external protocol unchanged.
-            bool operationsResult = this.mExternal.CreateExternalXBLNode(out externalNode, out messageError, -1);
-            return operationsResult;
+            return this.mExternal.CreateExternalXBLNode(out externalNode, out messageError, -1);
         }
 
         /// <summary>
