@@ -1805,8 +1805,7 @@ namespace QuameTix.Projects
         {
             try
             {
-                DataGridViewRow tableRow = mInternal.CheckThisRow(tempDataRow, indexChanged, ref isCorrect);
-                return tableRow;
+                return mInternal.CheckThisRow(tempDataRow, indexChanged, ref isCorrect);
             }
             catch (Exception e)
             {
@@ -1819,8 +1818,7 @@ namespace QuameTix.Projects
         {
             try
             {
-                DataGridViewRow tableRow = mExternal.CheckThisRow(tempDataRow, indexChanged, ref isCorrect);
-                return tableRow;
+                return mExternal.CheckThisRow(tempDataRow, indexChanged, ref isCorrect);
             }
             catch (Exception e)
             {
