@@ -843,8 +843,7 @@ namespace QuameTix.Projects
 
         private bool CheckMEParams()
         {
-            bool isCorrect = true;
-            return isCorrect;
+            return true;
         }
 
         private string CheckObjects(ref int firstError)
