@@ -2051,8 +2051,7 @@ namespace QuameTix.Projects
 
         public override string[] GetAvailableLicense(bool isDualTemplate = false)
         {
-            String[] size = new String[] { "1200 points" };
-            return size;
+            return new String[] { "1200 points" };
         }
 
         public override string[] GetOrderCodes(bool isDualTemplate = false)
