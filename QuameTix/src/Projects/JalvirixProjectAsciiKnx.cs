@@ -1685,8 +1685,7 @@ namespace QuameTix.Projects
         }
         private bool CheckConversionMultiAllowed(int firstRowIndex, int rowIndex)
         {
-            bool list = mInternal.CheckConversionMultiAllowed(firstRowIndex, rowIndex) && mExternal.CheckConversionMultiAllowed(firstRowIndex, rowIndex);
-            return list;
+            return mInternal.CheckConversionMultiAllowed(firstRowIndex, rowIndex) && mExternal.CheckConversionMultiAllowed(firstRowIndex, rowIndex);
         }
         public override InternalProtocol GetInternalProtocol()
         {
