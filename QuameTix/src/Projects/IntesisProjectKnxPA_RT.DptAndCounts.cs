@@ -830,8 +830,7 @@ namespace QuameTix.Projects
         public override string GetExternalDiagnosticTooltip(int objIndex)
         {
             var objCfg = mExternal.PaObjects[objIndex];
-            var allValues = JalvirixPA.GetSignalAllowedValues(objCfg.SignalIndex, objCfg.OuID, objCfg.UnitID, mExternal.TemperatureMode, PlatformGw.RT_AIR);
-            return allValues;
+            return JalvirixPA.GetSignalAllowedValues(objCfg.SignalIndex, objCfg.OuID, objCfg.UnitID, mExternal.TemperatureMode, PlatformGw.RT_AIR);
         }
 
         public override string GetInternalDiagnosticTooltip(int objIndex)
