@@ -1413,8 +1413,7 @@ namespace QuameTix.Projects
         {
             List<BACNetClientObject> deviceObjects = mExternal.BacObjects.Where(x => x.IsVirtual).ToList();
             if (deviceObjects.Count == 0) return 0;
-            int newId = deviceObjects.OrderByDescending(x => x.ConfigID).ToList().First().ConfigID + 1;
-            return newId;
+            return deviceObjects.OrderByDescending(x => x.ConfigID).ToList().First().ConfigID + 1;
         }
 
         /// <summary>
