@@ -1475,18 +1475,18 @@ namespace QuameTix.Projects
 
             for (int i = 0; i < template.Operations.Count; i++)
             {
-                int intex = -1;
-                if (JalvirixConversion.ConversionContained(template.Operations[i], mOperations, out intex))
+                int indexProject = -1;
+                if (JalvirixConversion.ConversionContained(template.Operations[i], mOperations, out indexProject))
                 {
-                    JalvirixKnx.UpdateConversionIdxObjects(i, intex, tempKNXObjects, knxIndexes, isFilter: false);
-                    JalvirixMbus.UpdateConversionIdxObjects(i, intex, tempMBUSObjects, mbusIndexes, isFilter: false);
+                    JalvirixKnx.UpdateConversionIdxObjects(i, indexProject, tempKNXObjects, knxIndexes, isFilter: false);
+                    JalvirixMbus.UpdateConversionIdxObjects(i, indexProject, tempMBUSObjects, mbusIndexes, isFilter: false);
                 }
                 else
                 {
                     mOperations.Add(template.Operations[i]);
-                    intex = mOperations.Count - 1;
-                    JalvirixKnx.UpdateConversionIdxObjects(i, intex, tempKNXObjects, knxIndexes, isFilter: false);
-                    JalvirixMbus.UpdateConversionIdxObjects(i, intex, tempMBUSObjects, mbusIndexes, isFilter: false);
+                    indexProject = mOperations.Count - 1;
+                    JalvirixKnx.UpdateConversionIdxObjects(i, indexProject, tempKNXObjects, knxIndexes, isFilter: false);
+                    JalvirixMbus.UpdateConversionIdxObjects(i, indexProject, tempMBUSObjects, mbusIndexes, isFilter: false);
                 }
             }
         }
