@@ -299,7 +299,7 @@ namespace QuameTix.Projects
         public override XmlElement GetInternalXMLNode(ref XmlElement node, XmlDocument xDoc)
         {
             //HVAC Control Application
-            XmlElement noseq = mInternal.GetXMLProtocol(node, xDoc);
+            XmlElement internalNode = mInternal.GetXMLProtocol(node, xDoc);
 
             // The DefaultGA element is written only when entries exist. Its attribute names must
             // match those read in ParseDefaultGANode.
@@ -317,7 +317,7 @@ namespace QuameTix.Projects
                 }
                 node.AppendChild(defaultGA);
             }
-            return noseq;
+            return internalNode;
 
         }
 
