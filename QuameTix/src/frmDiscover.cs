@@ -382,9 +382,9 @@ namespace QuameTix
 
         private void CompleteReceivedNOK(object sender, EventArgs e)
         {
-            DataReceptionError rside = (DataReceptionError)sender;
+            DataReceptionError receptionError = (DataReceptionError)sender;
             string messageError;
-            switch (rside)
+            switch (receptionError)
             {
                 case DataReceptionError.NOT_CONNECTED:
                     messageError = QuameTix.Forms.Resources.error_notConnected;
