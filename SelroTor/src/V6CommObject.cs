@@ -855,23 +855,23 @@ namespace SelroTor
                 var networkInterfaces = NetworkInterface.GetAllNetworkInterfaces().Where(o => o.OperationalStatus == OperationalStatus.Up && string.IsNullOrEmpty(discoverAddress));
                 foreach (NetworkInterface networkInterface in networkInterfaces)
                 {
-                    List<UnicastIPAddressInformation> uncastIPAddres = null; 
+                    List<UnicastIPAddressInformation> unicastAddresses = null; 
                     try
                     {
                         IPInterfaceProperties properties = networkInterface.GetIPProperties();
-                        uncastIPAddres = new List<UnicastIPAddressInformation>();
+                        unicastAddresses = new List<UnicastIPAddressInformation>();
                         // Only IPv4 addresses that have a mask are used.
                         properties.UnicastAddresses
                             .Where(o => o.Address != null && o.IPv4Mask != null && o.Address.AddressFamily == AddressFamily.InterNetwork)
                             .ToList()
-                            .ForEach(o => { uncastIPAddres.Add(o); });
+                            .ForEach(o => { unicastAddresses.Add(o); });
                     } catch (Exception e)
                     {
                         SessionLog.WriteMessage($"Exception on Discover{e.Message}");
                     }
-                    if (uncastIPAddres != null)
+                    if (unicastAddresses != null)
                     {
-                        foreach (UnicastIPAddressInformation ip in uncastIPAddres)
+                        foreach (UnicastIPAddressInformation ip in unicastAddresses)
                         {
                             IPAddress IpAddress = ip.Address;
                             IPAddress mask = ip.IPv4Mask;
