@@ -282,7 +282,7 @@ namespace QuameTix.Protocols.MB
             bytes = new byte[1];
             // The gateway's read/write code is one higher than the MbsReadWrite value, so value 0
             // is written as 1.
-            Buffer.BlockCopy(BitConverter.GetBytes((uint)this.ReadWrite + 1), 0, bytes, 0, 1); // MBS00034
+            Buffer.BlockCopy(BitConverter.GetBytes((uint)this.ReadWrite + 1), 0, bytes, 0, 1);
             XblNode node5 = new XblNode(5, (uint)bytes.Length, bytes);
             xbl.Add(node5);
 
