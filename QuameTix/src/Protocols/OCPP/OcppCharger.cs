@@ -157,13 +157,13 @@ namespace QuameTix.Protocols.OCPP
         {
             // Only the attributes the XmlNode constructor reads back are written; IP,
             // ProtocolVersions and ExistsInDevice are lost on a save and reload.
-            XmlElement xmlLcoc = xDoc.CreateElement("Charger");
-            xmlLcoc.SetAttribute("Index", Index.ToString());
-            xmlLcoc.SetAttribute("Enabled", Enabled.ToString());
-            xmlLcoc.SetAttribute("Description", Description);
-            xmlLcoc.SetAttribute("Identifier", Identifier);
-            xmlLcoc.SetAttribute("Connectors", Connectors.ToString());
-            return xmlLcoc;
+            XmlElement xmlCharger = xDoc.CreateElement("Charger");
+            xmlCharger.SetAttribute("Index", Index.ToString());
+            xmlCharger.SetAttribute("Enabled", Enabled.ToString());
+            xmlCharger.SetAttribute("Description", Description);
+            xmlCharger.SetAttribute("Identifier", Identifier);
+            xmlCharger.SetAttribute("Connectors", Connectors.ToString());
+            return xmlCharger;
         }
 
         /// <summary>
