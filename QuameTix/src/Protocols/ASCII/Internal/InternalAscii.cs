@@ -259,8 +259,8 @@ namespace QuameTix.Protocols.ASCII.Internal
                 // UpdateNodeLenghtAndData once all children are in.
                 internalNode = new XblNode(14, 0, null, true);
                 // ASCII MEDIA
-                XblNode tanltMode = new XblNode(1, 1, new[] { Convert.ToByte(Media) }, false);
-                internalNode.Items.Add(tanltMode);
+                XblNode mediaNode = new XblNode(1, 1, new[] { Convert.ToByte(Media) }, false);
+                internalNode.Items.Add(mediaNode);
                 // ASCII ANSWER REQUIRED
                 XblNode ansRequired = new XblNode(2, 1, new[] { Convert.ToByte(AnswerRequired) }, false);
                 internalNode.Items.Add(ansRequired);
