@@ -414,9 +414,9 @@ namespace QuameTix.Protocols.MB.External
                 if (EnabledRtuNodes.Count == 1 && EnabledRtuNodes[0].PhysicalPort == 0)
                 {
                     // The original Media value is passed here, not the adjusted newMedia.
-                    var rtuCentceneInfo = EnabledRtuNodes[0].CreateRtuConfigXblNode(Media);
-                    if (rtuCentceneInfo != null)
-                        externalNode.Items.Add(rtuCentceneInfo);
+                    var rtuConfigNode = EnabledRtuNodes[0].CreateRtuConfigXblNode(Media);
+                    if (rtuConfigNode != null)
+                        externalNode.Items.Add(rtuConfigNode);
 
                     var containedDevices = EnabledRtuNodes[0].GetContainedDevicesXblNode(3);
                     if (containedDevices != null)
