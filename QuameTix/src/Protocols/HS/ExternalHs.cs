@@ -236,8 +236,8 @@ namespace QuameTix.Protocols.HS
                 // Baudrate is the only 4-byte field and is byte-reversed before it is written; all
                 // other settings keep only the low byte of their int, so values above 255 wrap.
                 data = BitConverter.GetBytes(XBLParser.ReverseBytes((uint)baudrate));
-                XblNode serialReooNode = new XblNode(JalvirixHs.FIELD_HS_BAUDRATE, sizeof(uint), data);
-                externalNode.Items.Add(serialReooNode);
+                XblNode baudrateNode = new XblNode(JalvirixHs.FIELD_HS_BAUDRATE, sizeof(uint), data);
+                externalNode.Items.Add(baudrateNode);
 
                 data = new byte[1];
                 data[0] = BitConverter.GetBytes(dataBits)[0];
