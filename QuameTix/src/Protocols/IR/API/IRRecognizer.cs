@@ -224,10 +224,10 @@ namespace QuameTix.Protocols.IR.API
             {
                 irResult = (IrResultApiModel)objResult;
             }
-            catch (Exception exKekTv)
+            catch (Exception ex)
             {
-                SessionLog.WriteError($"Exception while casting '{filePath}' as {"IrResult"}:\n{exKekTv.Message}", exKekTv);
-                resultMessage = $"Exception while casting '{filePath}' as {"IrResult"}:\n{exKekTv.Message}";
+                SessionLog.WriteError($"Exception while casting '{filePath}' as {"IrResult"}:\n{ex.Message}", ex);
+                resultMessage = $"Exception while casting '{filePath}' as {"IrResult"}:\n{ex.Message}";
                 return false;
             }
 
