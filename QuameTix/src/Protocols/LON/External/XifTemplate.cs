@@ -109,7 +109,7 @@ namespace QuameTix.Protocols.LON.External
                 // conversion throw.
                 string[] nameLine = fileLines[lineIndex].Split(' ');
                 string unvtName = nameLine[1];
-                int unvtNepa = Convert.ToInt32(nameLine[2]);
+                int unvtAddress = Convert.ToInt32(nameLine[2]);
                 lineIndex++;
                 // The fourth token of the following line selects the direction: 0 maps to WRITE
                 // and any other value to READ.
@@ -165,7 +165,7 @@ namespace QuameTix.Protocols.LON.External
                     {
                         // The current object count is used as both the index and the ID, so IDs
                         // run 0, 1, 2… in parse order.
-                        _lonProtocol.CreateLONObject(_lonProtocol.LonObjects.Count, _lonProtocol.LonObjects.Count, 0, unvtNepa, (int)LONMode, snvtNumber, j, false, false);
+                        _lonProtocol.CreateLONObject(_lonProtocol.LonObjects.Count, _lonProtocol.LonObjects.Count, 0, unvtAddress, (int)LONMode, snvtNumber, j, false, false);
                         CreateInternalObject(unvtName, LONMode, snvtNumber, j);
                     }
                 }
@@ -174,7 +174,7 @@ namespace QuameTix.Protocols.LON.External
                     // An unknown or missing SNVT still creates one LON object with its parsed
                     // direction, but the internal object is forced to READWRITE. In BACnet that
                     // gives an AV.
-                    _lonProtocol.CreateLONObject(_lonProtocol.LonObjects.Count, _lonProtocol.LonObjects.Count, 0, unvtNepa, (int)LONMode, -1, -1, false, false);
+                    _lonProtocol.CreateLONObject(_lonProtocol.LonObjects.Count, _lonProtocol.LonObjects.Count, 0, unvtAddress, (int)LONMode, -1, -1, false, false);
                     CreateInternalObject(unvtName, LonReadWriteMode.READWRITE, -1, -1);
                 }
             }
