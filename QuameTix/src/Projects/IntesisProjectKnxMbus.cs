@@ -1694,7 +1694,7 @@ namespace QuameTix.Projects
             frmExternal.autoCheckNode = true;
             frmExternal.cb_contPolling.Checked = mExternal.ContinousPoll;
             frmExternal.cb_readOnStart.Checked = mExternal.ReadOnStart;
-            frmExternal.cb_resetOnStart.Checked = mExternal.EesetOnStart;
+            frmExternal.cb_resetOnStart.Checked = mExternal.ResetOnStart;
             frmExternal.cb_resetSubcode.Checked = mExternal.EnableResetSubcode;
             frmExternal.cb_appResetSubcode.SelectedIndex = JalvirixMbus.GetIndexByResetSubCode(mExternal.ResetSubCode);
 

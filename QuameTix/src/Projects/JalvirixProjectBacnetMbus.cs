@@ -174,7 +174,7 @@ namespace QuameTix.Projects
             {
                 mExternal.Baudrate = Convert.ToInt32(V4Utils.ExtractV4Value(true, iniFile.IniReadValue("MBus", "Baudios", "")));
                 mExternal.ReadOnStart = Convert.ToBoolean(Convert.ToInt32(iniFile.IniReadValue("MBus", "ReadOnStart", "")));
-                mExternal.EesetOnStart = Convert.ToBoolean(Convert.ToInt32(iniFile.IniReadValue("MBus", "ResetAtStart", "")));
+                mExternal.ResetOnStart = Convert.ToBoolean(Convert.ToInt32(iniFile.IniReadValue("MBus", "ResetAtStart", "")));
                 mExternal.EnableResetSubcode = true;
                 mExternal.ResetSubCode = 0;
                 mExternal.ContinousPoll = Convert.ToBoolean(Convert.ToInt32(iniFile.IniReadValue("MBus", "PollContinuos", "1")));
@@ -1753,7 +1753,7 @@ namespace QuameTix.Projects
             frmExternal.autoCheckNode = true;
             frmExternal.cb_contPolling.Checked = mExternal.ContinousPoll;
             frmExternal.cb_readOnStart.Checked = mExternal.ReadOnStart;
-            frmExternal.cb_resetOnStart.Checked = mExternal.EesetOnStart;
+            frmExternal.cb_resetOnStart.Checked = mExternal.ResetOnStart;
             frmExternal.cb_resetSubcode.Checked = mExternal.EnableResetSubcode;
             frmExternal.cb_appResetSubcode.SelectedIndex = JalvirixMbus.GetIndexByResetSubCode(mExternal.ResetSubCode);
             frmExternal.nb_pollPeriod.Value = mExternal.TimePolling;

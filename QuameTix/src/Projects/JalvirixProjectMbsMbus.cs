@@ -1683,7 +1683,7 @@ namespace QuameTix.Projects
 
             frmExMbus.cb_contPolling.Checked = mExternal.ContinousPoll;
             frmExMbus.cb_readOnStart.Checked = mExternal.ReadOnStart;
-            frmExMbus.cb_resetOnStart.Checked = mExternal.EesetOnStart;
+            frmExMbus.cb_resetOnStart.Checked = mExternal.ResetOnStart;
             frmExMbus.cb_resetSubcode.Checked = mExternal.EnableResetSubcode;
             frmExMbus.cb_appResetSubcode.SelectedIndex = JalvirixMbus.GetIndexByResetSubCode(mExternal.ResetSubCode);
             frmExMbus.nb_pollPeriod.Value = mExternal.TimePolling;

@@ -41,7 +41,7 @@ namespace QuameTix.Protocols.MBUS.External
 
 		public bool ContinousPoll { get; set; }
 		public bool ReadOnStart { get; set; }
-		public bool EesetOnStart { get; set; }
+		public bool ResetOnStart { get; set; }
 		public bool EnableResetSubcode { get; set; }
 		public int ResetSubCode { get; set; }
 
@@ -707,7 +707,7 @@ namespace QuameTix.Protocols.MBUS.External
 				var herd_readonstart = new XblNode(6, 1, BitConverter.GetBytes(ReadOnStart), false);
 				externalNode.Items.Add(herd_readonstart);
 
-				var herd_resetonstart = new XblNode(7, 1, BitConverter.GetBytes(EesetOnStart), false);
+				var herd_resetonstart = new XblNode(7, 1, BitConverter.GetBytes(ResetOnStart), false);
 				externalNode.Items.Add(herd_resetonstart);
 
 				if (IdxCommErr != -1)
@@ -865,7 +865,7 @@ namespace QuameTix.Protocols.MBUS.External
 			ContinousPoll = Convert.ToBoolean(node.SelectSingleNode("Polling").Attributes["Continuous"].Value);
 			TimePolling = Convert.ToInt32(node.SelectSingleNode("Polling").Attributes["TimePolling"].Value);
 			ReadOnStart = Convert.ToBoolean(node.SelectSingleNode("ReadOnStart").InnerText);
-			EesetOnStart = Convert.ToBoolean(node.SelectSingleNode("ResetOnStart").InnerText);
+			ResetOnStart = Convert.ToBoolean(node.SelectSingleNode("ResetOnStart").InnerText);
 			EnableResetSubcode = Convert.ToBoolean(XmlUtils.GetInnerTextWithDefault(node, "EnableResetSubcode", "False"));
 			ResetSubCode = Convert.ToInt32(XmlUtils.GetInnerTextWithDefault(node, "ResetSubcode", "0"));
 			XmlNode aux = node.SelectSingleNode("MBUSConfigScan");
@@ -963,7 +963,7 @@ namespace QuameTix.Protocols.MBUS.External
 			tmpNode.InnerText = ReadOnStart.ToString();
 			node.AppendChild(tmpNode);
 			tmpNode = xDoc.CreateElement("ResetOnStart");
-			tmpNode.InnerText = EesetOnStart.ToString();
+			tmpNode.InnerText = ResetOnStart.ToString();
 			node.AppendChild(tmpNode);
 			tmpNode = xDoc.CreateElement("EnableResetSubcode");
 			tmpNode.InnerText = EnableResetSubcode.ToString();
@@ -1703,8 +1703,8 @@ namespace QuameTix.Protocols.MBUS.External
 				case "cb_resetOnStart":
 				{
 					var chBox = (CheckBox)senderControl;
-					if (!(EesetOnStart == chBox.Checked)) hasChanged = true;
-					EesetOnStart = chBox.Checked;
+					if (!(ResetOnStart == chBox.Checked)) hasChanged = true;
+					ResetOnStart = chBox.Checked;
 					break;
 				}
 				case "cb_resetSubcode":
