@@ -75,7 +75,7 @@ namespace QuameTix.Protocols.OCPP
         /// Initializes a new instance of the <see cref="OcppCharger"/> class taking then parameters from a device OCPP file line.
         /// </summary>
         /// <param name="line">File line.</param>
-        /// <param name="index">Lcoc index.</param>
+        /// <param name="index">Charger index.</param>
         public OcppCharger(string line, int index)
         {
             // Fields are colon-separated; the identifier is read from position 3 (hex-encoded),
@@ -369,7 +369,7 @@ namespace QuameTix.Protocols.OCPP
         /// <returns>The external ids node, or null if there are none.</returns>
         private XblNode GetExternalIDsXBLNode(List<OcppObject> enabledObjects, int connectorIndex)
         {
-            // Select signals belonging to this lcoc and sort by signal index
+            // Select signals belonging to this charger and sort by signal index
             List<OcppObject> statusObjects = enabledObjects.Where(x => x.ChargerIndex == this.Index && x.ConnectorIndex == connectorIndex && x.IsStatus).ToList();
             // Sorting by SignalIndex makes the order of the child nodes deterministic, and means
             // the lowest SignalIndex wins when two signals share a tag.
@@ -430,7 +430,7 @@ namespace QuameTix.Protocols.OCPP
         /// <returns>The conversions node, or null if there are none.</returns>
         private XblNode GetConversionsXBLNode(List<OcppObject> enabledObjects, int connectorIndex)
         {
-            // Select signals belonging to this lcoc and sort by signal index
+            // Select signals belonging to this charger and sort by signal index
             List<OcppObject> statusObjects = enabledObjects.Where(x => x.ChargerIndex == this.Index && x.ConnectorIndex == connectorIndex && x.IsStatus).ToList();
             statusObjects = statusObjects.OrderBy(x => x.SignalIndex).ToList();
 

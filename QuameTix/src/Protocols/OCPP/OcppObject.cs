@@ -281,7 +281,7 @@ namespace QuameTix.Protocols.OCPP
         /// Populates a cell containing the charger name.
         /// </summary>
         /// <param name="row">Datagridview row to be populated.</param>
-        /// <param name="unitDescription">Lcoc description of the lcoc owning this signal.</param>
+        /// <param name="unitDescription">Description of the charger owning this signal.</param>
         private void PopulateCellChargerName(DataGridViewRow row, string unitDescription)
         {
             DataGridViewCell cell = new DataGridViewTextBoxCell();
