@@ -205,8 +205,7 @@ namespace QuameTix.JalvirixUtils
         {
             // The length argument is not passed on or used. The bit count is simply the total
             // length of the joined strings.
-            byte result = ConvertBinaryStringToByte(string.Concat(bitValuesString));
-            return result;
+            return ConvertBinaryStringToByte(string.Concat(bitValuesString));
         }
 
         /// <summary>

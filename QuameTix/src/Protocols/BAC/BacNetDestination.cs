@@ -451,8 +451,7 @@ namespace QuameTix.Protocols.BAC
             // Only the time of day comes from the data; the date is today's, so two reads on
             // different days give different dates. Bytes out of range (hour above 23, minutes or
             // seconds above 59) throw ArgumentOutOfRangeException.
-            DateTime time = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, hour, minutes, seconds);
-            return time;
+            return new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, hour, minutes, seconds);
         }
 
         /// <summary>

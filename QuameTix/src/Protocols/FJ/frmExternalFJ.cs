@@ -925,8 +925,7 @@ namespace QuameTix.Protocols.FJ
             try
             {
                 var thisIndex = (int)node.Tag;
-                FjAirUnit unit = _airUnits.Find(x => x.Index == thisIndex);
-                return unit;
+                return _airUnits.Find(x => x.Index == thisIndex);
             }
             catch
             {

@@ -2334,8 +2334,7 @@ namespace QuameTix.Protocols.OCPP
         /// <returns></returns>
         internal static string ConvertDataTypeToString(OcppObjectType type)
         {
-            String message = "";
-            return message;
+            return "";
         }
 
         /// <summary>

@@ -719,8 +719,7 @@ namespace QuameTix.Protocols.SM
                         return null;
                 }
             }
-            string ret = "";
-            return ret;
+            return "";
         }
 
 

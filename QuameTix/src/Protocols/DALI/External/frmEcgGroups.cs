@@ -75,8 +75,7 @@ namespace QuameTix.Protocols.DALI.External
             // 46. A combo shares its checkbox's Y, so it adds no row.
             yPos = p_external.Controls.Count == 0 ? yPos : yPos += 23;
 
-            var location = new System.Drawing.Point(xPos, yPos);
-            return location;
+            return new System.Drawing.Point(xPos, yPos);
         }
 
 
