@@ -476,19 +476,19 @@ namespace QuameTix.Protocols.BAC.External
             {
                 switch (item.tagId)
                 {
-                    case 1:
+                    case TAG_DEVICE_NAME:
                         this.DevName = XBLParser.ConvertByteArrayFixedToString(item.rawContent);
                         break;
-                    case 4:
+                    case TAG_DEVICE_INSTANCE:
                         // Reverse the array
                         Array.Reverse(item.rawContent);
                         DevInstance = (int)BitConverter.ToUInt32(item.rawContent, 0);
                         break;
-                    case 5:
+                    case TAG_BACIP:
                         XblNode nodeIP = (XblNode)item;
                         UpdateBacNetIPFromXBL(nodeIP);
                         break;
-                    case 6:
+                    case TAG_BACMSTP:
                         XblNode nodeMSTP = (XblNode)item;
                         UpdateBacNetMSTPFromXBL(nodeMSTP);
                         break;
@@ -502,12 +502,12 @@ namespace QuameTix.Protocols.BAC.External
             {
                 switch (item.tagId)
                 {
-                    case 1:
+                    case TAG_UDP_PORT:
                         // Reverse the array
                         Array.Reverse(item.rawContent);
                         this.udpPort = BitConverter.ToUInt16(item.rawContent, 0);
                         break;
-                    case 2:
+                    case TAG_FD_FLAG:
                         foreignDevice = BitConverter.ToBoolean(item.rawContent, 0);
                         break;
                     case 3:
@@ -520,7 +520,7 @@ namespace QuameTix.Protocols.BAC.External
                         Array.Reverse(item.rawContent);
                         this.registrationTTL = BitConverter.ToInt16(item.rawContent, 0);
                         break;
-                    case 5:
+                    case TAG_BBMD:
                         this.isBBMD = BitConverter.ToBoolean(item.rawContent, 0);
                         break;
                     case 6:
@@ -536,16 +536,16 @@ namespace QuameTix.Protocols.BAC.External
             {
                 switch (item.tagId)
                 {
-                    case 1:
+                    case TAG_MAX_MASTERS:
                         MaxMasters = Convert.ToInt16(item.rawContent[0]);
                         break;
-                    case 2:
+                    case TAG_MAX_INFO_FRAMES:
                         MaxInfoFrames = Convert.ToInt16(item.rawContent[0]);
                         break;
                     // The MAC address and baud rate tags are read from the block but not stored.
-                    case 3:
+                    case TAG_MSTP_ADDR:
                         break;
-                    case 4:
+                    case TAG_BAUDRATE:
                         break;
                 }
             }
@@ -1221,12 +1221,12 @@ namespace QuameTix.Protocols.BAC.External
                 // The device name takes a fixed slot of MAX_LENGTH_STRING + 1 bytes, so a longer
                 // name does not change the block layout.
                 byte[] array = XBLParser.ConvertStringToByteArrayFixLen(DevName, MAX_LENGTH_STRING, MAX_LENGTH_STRING + 1);
-                XblNode dev_name = new XblNode(tag: 1, len: (uint)array.Length, val: array, isNode: false);
+                XblNode dev_name = new XblNode(tag: TAG_DEVICE_NAME, len: (uint)array.Length, val: array, isNode: false);
 
                 externalNode.Items.Add(dev_name);
 
                 byte[] array2 = new byte[1] { Convert.ToByte(this.Media) };
-                XblNode media = new XblNode(tag: 2, len: 1, val: array2, isNode: false);
+                XblNode media = new XblNode(tag: TAG_MEDIUM, len: 1, val: array2, isNode: false);
 
                 externalNode.Items.Add(media);
 
@@ -1239,14 +1239,14 @@ namespace QuameTix.Protocols.BAC.External
                     array = XBLParser.ConvertStringToByteArrayNull(Password, MAX_LENGTH_PWD);
                 }
 
-                XblNode pwd = new XblNode(tag: 3, len: (uint)array.Length, val: array, isNode: false);
+                XblNode pwd = new XblNode(tag: TAG_PASSWD, len: (uint)array.Length, val: array, isNode: false);
 
                 externalNode.Items.Add(pwd);
 
                 // The device instance is written big-endian. UpdateBACNetParametersFromXBL
                 // reverses it back when reading.
                 var instanceBytes = BitConverter.GetBytes(XBLParser.ReverseBytes((uint)DevInstance));
-                XblNode dev_instance = new XblNode(tag: 4, len: 4, val: instanceBytes, isNode: false);
+                XblNode dev_instance = new XblNode(tag: TAG_DEVICE_INSTANCE, len: 4, val: instanceBytes, isNode: false);
 
                 externalNode.Items.Add(dev_instance);
 
@@ -1268,7 +1268,7 @@ namespace QuameTix.Protocols.BAC.External
                     Convert.ToByte(SeqComms)
                 };
 
-                XblNode sequential_comms = new XblNode(tag: 7, len: 1, val: array5, isNode: false);
+                XblNode sequential_comms = new XblNode(tag: TAG_SEQ_COMMS, len: 1, val: array5, isNode: false);
 
                 externalNode.Items.Add(sequential_comms);
 
@@ -1297,7 +1297,7 @@ namespace QuameTix.Protocols.BAC.External
 
         private XblNode CreateObjectsXBLNode()
         {
-            XblNode objsNode = new XblNode(9, 0, null, true);
+            XblNode objsNode = new XblNode(TAG_OBJECTS, 0, null, true);
             XblArray objsArray = new XblArray(1, 0, null, true,numElements: this.EnabledBacObjects.Count);
 
             for (int i = 0; i < this.EnabledBacObjects.Count; i++)
@@ -1320,7 +1320,7 @@ namespace QuameTix.Protocols.BAC.External
 
         private XblNode CreateDevicesXBLNode()
         {
-            XblNode mainNode = new XblNode(8, 0, null, true);
+            XblNode mainNode = new XblNode(TAG_DEVICES, 0, null, true);
             XblArray devsArray = new XblArray(1, 0, null, true, numElements: this.EnabledBacDevices.Count);
 
             // With no enabled devices no node is returned, and the caller leaves tag 8 out of the
@@ -1417,7 +1417,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)size)), srcOffset: 0, dst: configStructArray, dstOffset: 7, count: 2);
 
-            XblNode deviceConfigNode = new XblNode(tag: 2, len: (uint)configStructArray.Length, val: configStructArray, isNode: false);
+            XblNode deviceConfigNode = new XblNode(tag: TAG_DEVICE_CONFIG, len: (uint)configStructArray.Length, val: configStructArray, isNode: false);
 
             return deviceConfigNode;
         }
@@ -1487,17 +1487,17 @@ namespace QuameTix.Protocols.BAC.External
                     break;
             }
 
-            return new XblNode(tag: 1, len: (uint)devArray.Length, val: devArray, isNode: false);
+            return new XblNode(tag: TAG_DEVICE_ADDR, len: (uint)devArray.Length, val: devArray, isNode: false);
         }
 
         private XblNode CreateBACNetIpNode()
         {
-            var bacnetIP = new XblNode(5, 0, null, true);
+            var bacnetIP = new XblNode(TAG_BACIP, 0, null, true);
 
-            XblNode bacnetPort = new XblNode(tag: 1, len: 2, val: BitConverter.GetBytes(XBLParser.ReverseBytes(udpPort)), isNode: false);
+            XblNode bacnetPort = new XblNode(tag: TAG_UDP_PORT, len: 2, val: BitConverter.GetBytes(XBLParser.ReverseBytes(udpPort)), isNode: false);
 
             byte[] array = new byte[1] { Convert.ToByte(foreignDevice) };
-            XblNode fdevice = new XblNode(tag: 2, len: 1, val: array, isNode: false);
+            XblNode fdevice = new XblNode(tag: TAG_FD_FLAG, len: 1, val: array, isNode: false);
 
             // bbmdIP must parse as an IP address even when BBMD and foreign device are off;
             // otherwise this throws, and CreateExternalXBLNode reports an error.
@@ -1507,7 +1507,7 @@ namespace QuameTix.Protocols.BAC.External
             XblNode ttl = new XblNode(tag: 4, len: 2, val: BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)registrationTTL)), isNode: false);
 
             array = new byte[1] { Convert.ToByte(isBBMD) };
-            XblNode bbmd = new XblNode(tag: 5, len: 1, val: array, isNode: false);
+            XblNode bbmd = new XblNode(tag: TAG_BBMD, len: 1, val: array, isNode: false);
 
             bacnetIP.Items.Add(bacnetPort);
             bacnetIP.Items.Add(fdevice);
@@ -1709,21 +1709,21 @@ namespace QuameTix.Protocols.BAC.External
 
         private XblNode CreateBACNetMSTPNode()
         {
-            XblNode mstpNode = new XblNode(6, 0, null, true);
+            XblNode mstpNode = new XblNode(TAG_BACMSTP, 0, null, true);
 
             // Each MS/TP value is cut to its low byte. Values above 255 would wrap, which is why
             // CheckPropertiesV4 bounds them.
             byte[] array = new byte[1] { BitConverter.GetBytes(MaxMasters)[0] };
-            XblNode MaxMastersNode = new XblNode(tag: 1, len: 1, val: array, isNode: false);
+            XblNode MaxMastersNode = new XblNode(tag: TAG_MAX_MASTERS, len: 1, val: array, isNode: false);
 
             byte[] array2 = new byte[1] { BitConverter.GetBytes(MaxInfoFrames)[0] };
-            XblNode MaxFramesNode = new XblNode(tag: 2, len: 1, val: array2, isNode: false);
+            XblNode MaxFramesNode = new XblNode(tag: TAG_MAX_INFO_FRAMES, len: 1, val: array2, isNode: false);
 
             byte[] array3 = new byte[1] { BitConverter.GetBytes(MacAddress)[0] };
-            XblNode MstpAddrNode = new XblNode(tag: 3, len: 1, val: array3, isNode: false);
+            XblNode MstpAddrNode = new XblNode(tag: TAG_MSTP_ADDR, len: 1, val: array3, isNode: false);
 
             byte[] array4 = new byte[1] { BitConverter.GetBytes(BaudRate)[0] };
-            XblNode baudNode = new XblNode(tag: 4, len: 1, val: array4, isNode: false);
+            XblNode baudNode = new XblNode(tag: TAG_BAUDRATE, len: 1, val: array4, isNode: false);
 
             byte[] array5 = new byte[1] { BitConverter.GetBytes(PfmTimeout)[0] };
             XblNode pfmTmNode = new XblNode(tag: 5, len: 1, val: array5, isNode: false);
