@@ -44,7 +44,7 @@ namespace QuameTix.Protocols.DALI.External
             TabOrderManager tom = new TabOrderManager(this);
             tom.SetTabOrder();
             // Only 0 is shown as "Logarithmic". Every other value is shown as "Linear".
-            this.cb_oldDimmingCurve.Text = ((int)this._oldDimmingCurve == 0) ? "Logarithmic":"Linear" ;
+            this.cb_oldDimmingCurve.Text = (this._oldDimmingCurve == DALIDimmingCurve.LOGARITHMIC) ? "Logarithmic":"Linear" ;
         }
 
         #endregion
