@@ -225,7 +225,7 @@ namespace QuameTix.Protocols.MB.Internal
 
             // CH ADDRESS
             ch_address = new DataGridViewColumn();
-            ch_address.Name = Resources.mbm_address + ((int)RegisterBase == 0 ? " (0-based)" : " (1-based)");
+            ch_address.Name = Resources.mbm_address + (RegisterBase == ModbusBase.BASE_0 ? " (0-based)" : " (1-based)");
             ch_address.Width = 105;
             ch_address.SortMode = DataGridViewColumnSortMode.Automatic;
             ch_address.Visible = true;
@@ -1139,7 +1139,7 @@ namespace QuameTix.Protocols.MB.Internal
         {
             //#20193: Change based on Modbus base
 
-            return new object[] { Resources.mbm_address + ((int)RegisterBase == 0 ? " (0-based)" : " (1-based)") };
+            return new object[] { Resources.mbm_address + (RegisterBase == ModbusBase.BASE_0 ? " (0-based)" : " (1-based)") };
         }
 
         // Depending on the control that has been changed, update _mbusObject info
