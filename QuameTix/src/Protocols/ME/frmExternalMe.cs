@@ -448,7 +448,7 @@ namespace QuameTix.Protocols.ME
 
             // Model index 0 supports neither dual setpoint nor URC. SaveThisController clears both
             // flags for that model.
-            if ((int)_controllers[selectedController].Model == 0)
+            if (_controllers[selectedController].Model == ControllerModel.AG_150)
             {
                 cb_g50Setpoint.Enabled = false;
                 cb_g50URC.Enabled = false;
@@ -713,7 +713,7 @@ namespace QuameTix.Protocols.ME
 
             // Model index 0 supports neither URC nor dual setpoint. Both flags are cleared on
             // every group so stored data matches the disabled combos.
-            if ((int)thisController.Model == 0)
+            if (thisController.Model == ControllerModel.AG_150)
             {
                 for (int i = 0; i < thisController.Groups.Count; i++)
                 {
