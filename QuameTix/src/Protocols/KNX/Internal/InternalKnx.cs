@@ -733,37 +733,37 @@ namespace QuameTix.Protocols.KNX.Internal
             knxProtocolNode.SetAttribute("ID", KnxObjects[i].ConfigID.ToString());
 
             //<Description>ON/OFF</Description>
-            var conESRevtNode = xDoc.CreateElement("Description");
-            conESRevtNode.InnerText = KnxObjects[i].Description;
-            knxProtocolNode.AppendChild(conESRevtNode);
+            var childNode = xDoc.CreateElement("Description");
+            childNode.InnerText = KnxObjects[i].Description;
+            knxProtocolNode.AppendChild(childNode);
 
             //<Active>True</Active>
-            conESRevtNode = xDoc.CreateElement("Active");
-            conESRevtNode.InnerText = KnxObjects[i].Enabled.ToString();
-            knxProtocolNode.AppendChild(conESRevtNode);
+            childNode = xDoc.CreateElement("Active");
+            childNode.InnerText = KnxObjects[i].Enabled.ToString();
+            knxProtocolNode.AppendChild(childNode);
 
             //<DPT Value="402"/ >
-            conESRevtNode = xDoc.CreateElement("DPT");
-            conESRevtNode.SetAttribute("Value", KnxObjects[i].Dpt.Value.ToString());
-            knxProtocolNode.AppendChild(conESRevtNode);
+            childNode = xDoc.CreateElement("DPT");
+            childNode.SetAttribute("Value", KnxObjects[i].Dpt.Value.ToString());
+            knxProtocolNode.AppendChild(childNode);
 
             //    <SendingAddress Value = "1" String="0/0/1" />
-            conESRevtNode = xDoc.CreateElement("SendingAddress");
-            conESRevtNode.SetAttribute("Value", KnxObjects[i].SendingGA.Address.ToString());
-            conESRevtNode.SetAttribute("String", KnxObjects[i].SendingGA.AddressString);
-            knxProtocolNode.AppendChild(conESRevtNode);
+            childNode = xDoc.CreateElement("SendingAddress");
+            childNode.SetAttribute("Value", KnxObjects[i].SendingGA.Address.ToString());
+            childNode.SetAttribute("String", KnxObjects[i].SendingGA.AddressString);
+            knxProtocolNode.AppendChild(childNode);
 
             //    <ListeningAddresses>
-            conESRevtNode = xDoc.CreateElement("ListeningAddresses");
+            childNode = xDoc.CreateElement("ListeningAddresses");
             foreach (var element in KnxObjects[i].ListeningGAList)
             {
                 //    <Address Value = "3" String="0/0/3" />
                 var subListenNode = xDoc.CreateElement("Address");
                 subListenNode.SetAttribute("Value", element.Address.ToString());
                 subListenNode.SetAttribute("String", element.AddressString);
-                conESRevtNode.AppendChild(subListenNode);
+                childNode.AppendChild(subListenNode);
             }
-            knxProtocolNode.AppendChild(conESRevtNode);
+            knxProtocolNode.AppendChild(childNode);
 
             var subValuesNode = xDoc.CreateElement("Flags");
             subValuesNode.SetAttribute("U", KnxObjects[i].U.ToString());
@@ -773,23 +773,23 @@ namespace QuameTix.Protocols.KNX.Internal
             subValuesNode.SetAttribute("R", KnxObjects[i].R.ToString());
             knxProtocolNode.AppendChild(subValuesNode);
 
-            conESRevtNode = xDoc.CreateElement("Priority");
-            conESRevtNode.InnerText = KnxObjects[i].Priority.ToString();
-            knxProtocolNode.AppendChild(conESRevtNode);
+            childNode = xDoc.CreateElement("Priority");
+            childNode.InnerText = KnxObjects[i].Priority.ToString();
+            knxProtocolNode.AppendChild(childNode);
 
             //    <UpdateGA>0</UpdateGA>
-            conESRevtNode = xDoc.CreateElement("UpdateGA");
-            conESRevtNode.InnerText = KnxObjects[i].UpdateGA.ToString();
-            knxProtocolNode.AppendChild(conESRevtNode);
+            childNode = xDoc.CreateElement("UpdateGA");
+            childNode.InnerText = KnxObjects[i].UpdateGA.ToString();
+            knxProtocolNode.AppendChild(childNode);
 
-            conESRevtNode = xDoc.CreateElement("IdxExternal");
-            conESRevtNode.InnerText = KnxObjects[i].ExternalID.ToString();
-            knxProtocolNode.AppendChild(conESRevtNode);
+            childNode = xDoc.CreateElement("IdxExternal");
+            childNode.InnerText = KnxObjects[i].ExternalID.ToString();
+            knxProtocolNode.AppendChild(childNode);
 
-            conESRevtNode = xDoc.CreateElement("IdxConfig");
-            conESRevtNode.InnerText = KnxObjects[i].ConfigID.ToString();
-            knxProtocolNode.AppendChild(conESRevtNode);
-            conESRevtNode = xDoc.CreateElement("IdxOperations");
+            childNode = xDoc.CreateElement("IdxConfig");
+            childNode.InnerText = KnxObjects[i].ConfigID.ToString();
+            knxProtocolNode.AppendChild(childNode);
+            childNode = xDoc.CreateElement("IdxOperations");
             var operations = "";
 
             for (int j = 0; j < KnxObjects[i].OperationIDs.Count; j++)
@@ -803,9 +803,9 @@ namespace QuameTix.Protocols.KNX.Internal
                 if (j != KnxObjects[i].OperationIDs.Count - 1)
                     operations += ";";
             }
-            conESRevtNode.InnerText = operations;
-            knxProtocolNode.AppendChild(conESRevtNode);
-            conESRevtNode = xDoc.CreateElement("IdxFilters");
+            childNode.InnerText = operations;
+            knxProtocolNode.AppendChild(childNode);
+            childNode = xDoc.CreateElement("IdxFilters");
             var filters = "";
 
             for (int j = 0; j < KnxObjects[i].FilterIDs.Count; j++)
@@ -818,8 +818,8 @@ namespace QuameTix.Protocols.KNX.Internal
                 if (j != KnxObjects[i].FilterIDs.Count - 1)
                     filters += ";";
             }
-            conESRevtNode.InnerText = filters;
-            knxProtocolNode.AppendChild(conESRevtNode);
+            childNode.InnerText = filters;
+            knxProtocolNode.AppendChild(childNode);
 
             subValuesNode = xDoc.CreateElement("Virtual");
             subValuesNode.SetAttribute("Status", KnxObjects[i].IsVirtual.ToString());
