@@ -424,31 +424,31 @@ namespace QuameTix.Protocols.BAC.Internal
         internal XmlElement GetXMLProtocol(XmlElement node, XmlDocument xDoc)
         {
             //BACnet Config
-            XmlElement einnerNode = xDoc.CreateElement("DevName");
-            einnerNode.InnerText = DeviceName;
-            node.AppendChild(einnerNode);
-            einnerNode = xDoc.CreateElement("Media");
-            einnerNode.InnerText = Media.ToString();
-            node.AppendChild(einnerNode);
-            einnerNode = xDoc.CreateElement("AutoBacName");
-            einnerNode.InnerText = AutoBacName.ToString();
-            node.AppendChild(einnerNode);
-            einnerNode = xDoc.CreateElement("Password");
-            einnerNode.InnerText = Password;
-            einnerNode.SetAttribute("Disabled", NoPassword.ToString());
-            node.AppendChild(einnerNode);
-            einnerNode = xDoc.CreateElement("DevInstance");
-            einnerNode.InnerText = DeviceInstance.ToString();
-            node.AppendChild(einnerNode);
-            einnerNode = xDoc.CreateElement("InstanceMode");
-            einnerNode.InnerText = ((int)InstanceMode).ToString();
-            node.AppendChild(einnerNode);
-            einnerNode = xDoc.CreateElement("IncludeBACDescription");
-            einnerNode.InnerText = IncludeBACDescription.ToString();
-            node.AppendChild(einnerNode);
-            einnerNode = xDoc.CreateElement("HasExtendedBACDescription");
-            einnerNode.InnerText = HasExtendedBACDescription.ToString();
-            node.AppendChild(einnerNode);
+            XmlElement innerNode = xDoc.CreateElement("DevName");
+            innerNode.InnerText = DeviceName;
+            node.AppendChild(innerNode);
+            innerNode = xDoc.CreateElement("Media");
+            innerNode.InnerText = Media.ToString();
+            node.AppendChild(innerNode);
+            innerNode = xDoc.CreateElement("AutoBacName");
+            innerNode.InnerText = AutoBacName.ToString();
+            node.AppendChild(innerNode);
+            innerNode = xDoc.CreateElement("Password");
+            innerNode.InnerText = Password;
+            innerNode.SetAttribute("Disabled", NoPassword.ToString());
+            node.AppendChild(innerNode);
+            innerNode = xDoc.CreateElement("DevInstance");
+            innerNode.InnerText = DeviceInstance.ToString();
+            node.AppendChild(innerNode);
+            innerNode = xDoc.CreateElement("InstanceMode");
+            innerNode.InnerText = ((int)InstanceMode).ToString();
+            node.AppendChild(innerNode);
+            innerNode = xDoc.CreateElement("IncludeBACDescription");
+            innerNode.InnerText = IncludeBACDescription.ToString();
+            node.AppendChild(innerNode);
+            innerNode = xDoc.CreateElement("HasExtendedBACDescription");
+            innerNode.InnerText = HasExtendedBACDescription.ToString();
+            node.AppendChild(innerNode);
             // Each element name written here must match the name ParseProtocolXML looks up, or the
             // value is lost on reload.
             node.AppendChild(TempSensorConfig.ToXML(xDoc));
