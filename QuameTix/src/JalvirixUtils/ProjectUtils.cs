@@ -105,9 +105,9 @@ namespace QuameTix.JalvirixUtils
                 return false;
             }
 
-            string[] lsltLocalDirFiles = Directory.GetFiles(Path.GetTempPath() + "\\LB");
+            string[] localDirFiles = Directory.GetFiles(Path.GetTempPath() + "\\LB");
 
-            foreach (string file in lsltLocalDirFiles)
+            foreach (string file in localDirFiles)
             {
                 newProjectTempPath = file;
             }
