@@ -509,8 +509,7 @@ namespace QuameTix.Protocols.KNX
                     return null;
                 }
             }
-            XblNode comObjectNode = new XblNode(0xb, (uint)data.Length, data, false);
-            return comObjectNode;
+            return new XblNode(0xb, (uint)data.Length, data, false);
         }
 
         /// <summary>

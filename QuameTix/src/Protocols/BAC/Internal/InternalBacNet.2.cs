@@ -227,8 +227,7 @@ namespace QuameTix.Protocols.BAC.Internal
 				System.Buffer.BlockCopy(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 }, 0, specblock, 1 + index, 8);
 				index += numBytesPerCalEntry;
 			}
-			XblNode inPointNode = new XblNode(2, (uint)specblock.Length, specblock, false);
-			return inPointNode;
+			return new XblNode(2, (uint)specblock.Length, specblock, false);
 		}
 
 		/// <summary>
@@ -300,8 +299,7 @@ namespace QuameTix.Protocols.BAC.Internal
 			index += weeklyAndExceptionTimeValueBytes;
 			// Exception schedule
 			PopulateExceptionListXBLArray(schedulerObject.ExceptionEventList, specblock, index, type);
-			XblNode inPointNode = new XblNode(2, (uint)specblock.Length, specblock, false);
-			return inPointNode;
+			return new XblNode(2, (uint)specblock.Length, specblock, false);
 		}
 
 		/// <summary>
@@ -363,8 +361,7 @@ namespace QuameTix.Protocols.BAC.Internal
 			byte[] covIncrement = BitConverter.GetBytes(trendLog.CovIncrement);
 			Array.Reverse(covIncrement);
 			System.Buffer.BlockCopy(covIncrement, 0, specblock, 19, 4);
-			XblNode inPointNode = new XblNode(2, (uint)specblock.Length, specblock, false);
-			return inPointNode;
+			return new XblNode(2, (uint)specblock.Length, specblock, false);
 		}
 
 		/// <summary>
@@ -378,8 +375,7 @@ namespace QuameTix.Protocols.BAC.Internal
 			byte[] LOPR = new byte[scheduler.ObjIds.Count * 4];
 			int index = 0;
 			PopulateObjIdsXBLArray(scheduler.ObjIds, LOPR, index);
-			XblNode lopr = new XblNode(7, (uint)LOPR.Length, LOPR, false);
-			return lopr;
+			return new XblNode(7, (uint)LOPR.Length, LOPR, false);
 		}
 
 		/// <summary>
@@ -392,8 +388,7 @@ namespace QuameTix.Protocols.BAC.Internal
 			byte[] LOPR = new byte[trendLog.ObjectIdList.Count * 4];
 			int index = 0;
 			PopulateObjIdsXBLArray(trendLog.ObjectIdList, LOPR, index);
-			XblNode lopr = new XblNode(7, (uint)LOPR.Length, LOPR, false);
-			return lopr;
+			return new XblNode(7, (uint)LOPR.Length, LOPR, false);
 		}
 
 		/// <summary>

@@ -791,8 +791,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         public string GetPrefixFromObject(BACNetSrvObject newObject)
         {
-            string prefix = JalvirixBACnet.GetStringFromBacType(newObject.TypeIndex) + "_" + newObject.BacInstance + "_";
-            return prefix;
+            return JalvirixBACnet.GetStringFromBacType(newObject.TypeIndex) + "_" + newObject.BacInstance + "_";
         }
 
         internal void ParseNotificationClasses(XmlNode auxNode)

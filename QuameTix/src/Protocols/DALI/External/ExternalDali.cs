@@ -783,8 +783,7 @@ namespace QuameTix.Protocols.DALI.External
                 Buffer.BlockCopy(BitConverter.GetBytes(type.Key), 0, bytes, b, 1);
                 b++;
             }
-            XblNode xblDeviceType = new XblNode((uint)IOTags.EcgDeviceType, (uint)nodeLength, bytes, false);
-            return xblDeviceType;
+            return new XblNode((uint)IOTags.EcgDeviceType, (uint)nodeLength, bytes, false);
         }
 
         /// <summary>
