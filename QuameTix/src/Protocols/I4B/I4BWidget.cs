@@ -433,19 +433,14 @@ namespace QuameTix.Protocols.I4B
         /// </summary>
         internal XblNode CreateSpecificWidgetXBLNode()
         {
-            XblNode specificNode;
-
             switch (Type)
             {
                 case I4BWidgetType.BINARY:
-                    specificNode = BinaryConfig.GetSpecificConfigStruct(RWMode);
-                    return specificNode;
+                    return BinaryConfig.GetSpecificConfigStruct(RWMode);
                 case I4BWidgetType.ANALOG:
-                    specificNode = AnalogConfig.GetSpecificConfigStruct();
-                    return specificNode;
+                    return AnalogConfig.GetSpecificConfigStruct();
                 case I4BWidgetType.ENUMERATION:
-                    specificNode = EnumConfig.GetSpecificConfigStruct(RWMode);
-                    return specificNode;
+                    return EnumConfig.GetSpecificConfigStruct(RWMode);
             }
             return null;
         }
