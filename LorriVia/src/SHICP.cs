@@ -143,11 +143,11 @@ namespace LorriVia
                 // The password is attached only when non-empty and the module both supports and
                 // requires authentication; otherwise any earlier Authentication value stays set.
                 if (password != null && password != "" &&
-                ((ShicpModule)module).IsAuthenticationRequiredSupported &&
-                ((ShicpModule)module).IsAuthenticationRequired)
+                module.IsAuthenticationRequiredSupported &&
+                module.IsAuthenticationRequired)
                 {
                     PasswordSecureObject p = new PasswordSecureObject(password);
-                    ((ShicpModule)module).Authentication = p;
+                    module.Authentication = p;
                 }
                 try
                 {
@@ -225,11 +225,11 @@ namespace LorriVia
         {
             ShicpModule module = (ShicpModule)detectedModules.Find(x => ((ShicpModule)x).MacId.Equals(mac));
             if (password != null && password != "" &&
-                 ((ShicpModule)module).IsAuthenticationRequiredSupported &&
-                 ((ShicpModule)module).IsAuthenticationRequired)
+                 module.IsAuthenticationRequiredSupported &&
+                 module.IsAuthenticationRequired)
             {
                 PasswordSecureObject p = new PasswordSecureObject(password);
-                ((ShicpModule)module).Authentication = p;
+                module.Authentication = p;
             }
 
             try
