@@ -37,7 +37,7 @@ namespace SelroTor.Encrypt
             {
                 n = -n;
                 rounds = (uint)(6 + 52 / n);
-                sum = (uint)rounds * DELTA;
+                sum = rounds * DELTA;
                 y = v[0];
                 do
                 {
