@@ -176,7 +176,7 @@ namespace QuameTix
             this.rb_stepOff.Checked = (config.DimmerMode == DaliBiDimmerMode.OFF);
             // The time box accepts 100 to 2000 ms in steps of 20, with 500 as the designer
             // default.
-            this.nb_time.Value = (decimal)config.Time;
+            this.nb_time.Value = config.Time;
         }
 
         public DaliActionConfig GetParameters()

@@ -83,7 +83,7 @@ namespace QuameTix
                     SessionLog.WriteError(messageError);
                     return null;
                 }
-                xblElements.Add((XblElement)headerNode);
+                xblElements.Add(headerNode);
 
                 XblNode iboxNode;
                 if (!CreateXBLIBOXNode(project, out iboxNode, out messageError))
@@ -91,7 +91,7 @@ namespace QuameTix
                     SessionLog.WriteError(messageError);
                     return null;
                 }
-                xblElements.Add((XblElement)iboxNode);
+                xblElements.Add(iboxNode);
 
                 XblNode internalNode;
                 if (!project.CreateInternalXBLNode(out internalNode, out messageError))
@@ -102,7 +102,7 @@ namespace QuameTix
                 // The protocol builders may succeed and still return null, and a null node is then
                 // left out of the list.
                 if (internalNode != null)
-                    xblElements.Add((XblElement)internalNode);
+                    xblElements.Add(internalNode);
 
                 XblNode externalNode;
                 if (!project.CreateExternalXBLNode(out externalNode, out messageError))
@@ -111,7 +111,7 @@ namespace QuameTix
                     return null;
                 }
                 if (externalNode != null)
-                    xblElements.Add((XblElement)externalNode);
+                    xblElements.Add(externalNode);
 
                 if (project.UseDualProtocolXbl)
                 {
@@ -122,7 +122,7 @@ namespace QuameTix
                         return null;
                     }
                     if (dualNode != null)
-                        xblElements.Add((XblElement)dualNode);
+                        xblElements.Add(dualNode);
                 }
 
                 // The extra node is built only when at least one side has an extra protocol.
@@ -135,7 +135,7 @@ namespace QuameTix
                         return null;
                     }
                     if (extraNode != null)
-                        xblElements.Add((XblElement)extraNode);
+                        xblElements.Add(extraNode);
                 }
 
                 if (!project.PostXBLActions(out messageError))
@@ -674,19 +674,19 @@ namespace QuameTix
 
                 if (param.Length > 1)
                 {
-                    check = array.Items[indexArray].Exists(x => ((long)x.tagId) == tagId
+                    check = array.Items[indexArray].Exists(x => x.tagId == tagId
                                                        && BitConverter.ToInt32(content, 0) >= (int)param[0] && !(BitConverter.ToInt32(content, 0) > (int)param[1]));
                 }
                 else
                 {
-                    check = array.Items[indexArray].Exists(x => ((long)x.tagId) == tagId
+                    check = array.Items[indexArray].Exists(x => x.tagId == tagId
                                                        && BitConverter.ToInt32(content, 0) == (int)param[0]);
                 }
 
             }
             else
             {
-                check = array.Items[indexArray].Exists(x => ((long)x.tagId) == tagId);
+                check = array.Items[indexArray].Exists(x => x.tagId == tagId);
             }
 
             return check;
@@ -710,18 +710,18 @@ namespace QuameTix
 
                 if (param.Length > 1)
                 {
-                    check = elements.Exists(x => ((long)x.tagId) == tagId
+                    check = elements.Exists(x => x.tagId == tagId
                                                        && BitConverter.ToInt32(content, 0) >= (int)param[0] && !(BitConverter.ToInt32(content, 0) > (int)param[1]));
                 }
                 else
                 {
-                    check = elements.Exists(x => ((long)x.tagId) == tagId
+                    check = elements.Exists(x => x.tagId == tagId
                                                        && BitConverter.ToInt32(content, 0) == (int)param[0]);
                 }
             }
             else
             {
-                check = elements.Exists(x => ((long)x.tagId) == tagId);
+                check = elements.Exists(x => x.tagId == tagId);
             }
 
             return check;
@@ -752,19 +752,19 @@ namespace QuameTix
 
                 if (param.Length > 1)
                 {
-                    node = (XblNode)array.Items[indexArray].Find(x => ((long)x.tagId) == tagId
+                    node = (XblNode)array.Items[indexArray].Find(x => x.tagId == tagId
                                                        && BitConverter.ToInt32(content, 0) >= (int)param[0] && !(BitConverter.ToInt32(content, 0) > (int)param[1]));
                 }
                 else
                 {
-                    node = (XblNode)array.Items[indexArray].Find(x => ((long)x.tagId) == tagId
+                    node = (XblNode)array.Items[indexArray].Find(x => x.tagId == tagId
                                                        && BitConverter.ToInt32(content, 0) == (int)param[0]);
                 }
 
             }
             else
             {
-                node = (XblNode)array.Items[indexArray].Find(x => ((long)x.tagId) == tagId);
+                node = (XblNode)array.Items[indexArray].Find(x => x.tagId == tagId);
             }
             return node;
         }
@@ -788,18 +788,18 @@ namespace QuameTix
 
                 if (param.Length > 1)
                 {
-                    node = (XblNode)elements.Find(x => ((long)x.tagId) == tagId
+                    node = (XblNode)elements.Find(x => x.tagId == tagId
                                                        && BitConverter.ToInt32(content, 0) >= (int)param[0] && !(BitConverter.ToInt32(content, 0) > (int)param[1]));
                 }
                 else
                 {
-                    node = (XblNode)elements.Find(x => ((long)x.tagId) == tagId
+                    node = (XblNode)elements.Find(x => x.tagId == tagId
                                                        && BitConverter.ToInt32(content, 0) == (int)param[0]);
                 }
             }
             else
             {
-                node = (XblNode)elements.Find(x => ((long)x.tagId) == tagId);
+                node = (XblNode)elements.Find(x => x.tagId == tagId);
             }
             return node;
         }

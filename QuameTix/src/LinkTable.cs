@@ -86,11 +86,11 @@ namespace QuameTix
             {
                 if (externalIDs.Count == (i + 1))
                 {
-                    CreateNewLinkItem(protocolIndex, externalIDs[i], (int)conversionIDs[i], true);
+                    CreateNewLinkItem(protocolIndex, externalIDs[i], conversionIDs[i], true);
                 }
                 else
                 {
-                    CreateNewLinkItem(protocolIndex, externalIDs[i], (int)conversionIDs[i], false);
+                    CreateNewLinkItem(protocolIndex, externalIDs[i], conversionIDs[i], false);
                 }
             }
 

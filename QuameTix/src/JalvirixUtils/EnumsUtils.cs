@@ -28,7 +28,7 @@ namespace QuameTix.JalvirixUtils
         /// </summary>
         public static string GetDescriptionFromEnumValue(this AppId value, bool useSameAppId, string overridedNameProtocol = null)
         {
-            string name = GetDescriptionFromEnumValue((Enum)value);
+            string name = GetDescriptionFromEnumValue(value);
             if (string.IsNullOrEmpty(overridedNameProtocol))
                 return name;
 

@@ -166,7 +166,7 @@ namespace QuameTix.JalvirixUtils
             // input text, not by valueFloat.
             if (value.Equals("-"))
             {
-                valueFloat = (float)0;
+                valueFloat = 0;
                 return true;
             }
 

@@ -47,7 +47,7 @@ namespace OptionsButton
             if (handler != null)
             {
                 // As in TextButtonEditingControl, the sender is the control that has the grid as grandparent.
-                Control grandchild = Parent is DataGridView ? (Control)button : this;
+                Control grandchild = Parent is DataGridView ? button : this;
                 handler(grandchild, new OptionsButtonEventArgs());
             }
         }

@@ -54,7 +54,7 @@ namespace TextButton
             // Handlers reach the grid as sender.Parent.Parent. The grid hosts this control either
             // inside its editing panel or directly, so the sender is whichever of this control
             // and its button has the grid as grandparent.
-            Control grandchild = Parent is DataGridView ? (Control)button : this;
+            Control grandchild = Parent is DataGridView ? button : this;
             handler(grandchild, args);
             if (args.Handled)
             {

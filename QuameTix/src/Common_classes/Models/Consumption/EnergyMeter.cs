@@ -192,8 +192,8 @@ namespace QuameTix.Common_classes.Models.Consumption
             // change, or saved files read back as different settings.
             result.SetAttribute("PulseMesurement", ((float)Pulse).ToString());
             result.SetAttribute("TriggerEdgeMode", ((int)TriggerEdge).ToString());
-            result.SetAttribute("AcRefreshCons", ((int)AcRefreshCons).ToString());
-            result.SetAttribute("PulseWidth", ((int)PulseWidth).ToString());
+            result.SetAttribute("AcRefreshCons", AcRefreshCons.ToString());
+            result.SetAttribute("PulseWidth", PulseWidth.ToString());
 
             return result;
         }

@@ -126,9 +126,9 @@ namespace QuameTix.Forms.Controls.ColorPicker
             // Each box assignment below raises nb_ColorValueChanged; without the lock, writing R
             // alone would send the new R with the old G and B back to the wheel.
             this.lockUpdateColors = true;
-            this.nb_R.Value = (decimal)scp_colorPicker.Color.R;
-            this.nb_G.Value = (decimal)scp_colorPicker.Color.G;
-            this.nb_B.Value = (decimal)scp_colorPicker.Color.B;
+            this.nb_R.Value = scp_colorPicker.Color.R;
+            this.nb_G.Value = scp_colorPicker.Color.G;
+            this.nb_B.Value = scp_colorPicker.Color.B;
             this.lockUpdateColors = false;
         }
 
