@@ -19,7 +19,7 @@ namespace QuameTix
 		{
 			// Owner is set before InitializeComponent so the dialog belongs to the main form from
 			// the start.
-			Owner = (Form)Program.GetMainForm(null);
+			Owner = Program.GetMainForm(null);
 			InitializeComponent();
 
 			JalvirixAnalytics.TrackScreen(this.Name);

@@ -20,7 +20,7 @@ namespace QuameTix
 
         public frmAutoEnum(AutoEnumStruct autoEnumStruct)
         {
-            this.Owner          = (System.Windows.Forms.Form)Program.GetMainForm();
+            this.Owner          = Program.GetMainForm();
             _autoEnumDefinition = autoEnumStruct;
             _autoEnumResult     = new AutoEnumStruct();
             InitializeComponent();

@@ -47,7 +47,7 @@ namespace QuameTix
             else
             {
                 pb.ProgressBarStyle = ProgressBarStyle.Continuous;
-                pb.Increment((int)pb.Step);
+                pb.Increment(pb.Step);
                 pb.Update();
             }
         }
@@ -236,7 +236,7 @@ namespace QuameTix
             // label never shows more than the file size.
             Int32 totalsent = Convert.ToInt32(s);
             if (totalsent > totalBytesCert)
-                totalsent = (int)totalBytesCert;
+                totalsent = totalBytesCert;
             // Each event advances the bar by one Step (1024 set in SendCertificate), independent
             // of totalsent, so the bar only matches the byte count if events arrive once per 1024
             // bytes.

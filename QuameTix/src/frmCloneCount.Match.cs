@@ -17,7 +17,7 @@ namespace QuameTix
         public frmCloneCount(int max, string captionName = "", string labelName = "")
         {            
             //Set the owner
-            Owner = (Form)Program.GetMainForm();
+            Owner = Program.GetMainForm();
 
             //Initialize the component
             InitializeComponent();

@@ -38,7 +38,7 @@ namespace QuameTix
         {
             // The owner is set before InitializeComponent, so the dialog is tied to the main form
             // from the start.
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             // The caller's own list objects are kept, not copies, so every save below edits the
             // caller's lists in place.
             _filterList = _filters;

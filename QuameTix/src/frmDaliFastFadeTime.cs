@@ -8,7 +8,7 @@ namespace QuameTix
     {
         public frmDaliFastFadeTime()
         {
-            Owner = (Form)Program.GetMainForm();
+            Owner = Program.GetMainForm();
             InitializeComponent();
             JalvirixAnalytics.TrackScreen(Name);
             // Rows grow to fit their whole content, so long entries stay readable in this

@@ -32,19 +32,19 @@ namespace QuameTix
         /// </summary>
         private void SetOEMIcons()
         {
-            b_autoLogs.Image = (Image) IntesisImages.ConvertImageByOem(Resources.diag_log, true);
-            b_adminMode.Image = (Image) IntesisImages.ConvertImageByOem(Resources.diag_admin, true);
-            b_supportMode.Image = (Image) IntesisImages.ConvertImageByOem(Resources.diag_support, true);
-            b_testHW.Image = (Image) IntesisImages.ConvertImageByOem(Resources.diag_hardware, true);
-            b_sendInfo.Image = (Image) IntesisImages.ConvertImageByOem(Resources.diag_cmd_info, true);
-            b_sendReset.Image = (Image) IntesisImages.ConvertImageByOem(Resources.diag_cmd_reset, true);
+            b_autoLogs.Image = IntesisImages.ConvertImageByOem(Resources.diag_log, true);
+            b_adminMode.Image = IntesisImages.ConvertImageByOem(Resources.diag_admin, true);
+            b_supportMode.Image = IntesisImages.ConvertImageByOem(Resources.diag_support, true);
+            b_testHW.Image = IntesisImages.ConvertImageByOem(Resources.diag_hardware, true);
+            b_sendInfo.Image = IntesisImages.ConvertImageByOem(Resources.diag_cmd_info, true);
+            b_sendReset.Image = IntesisImages.ConvertImageByOem(Resources.diag_cmd_reset, true);
 
-            b_preset.Image = (Image) IntesisImages.ConvertImageByOem(Resources.diag_preset, true);
-            b_preset1.Image = (Image) IntesisImages.ConvertImageByOem(Resources.diag_preset_p1, true);
-            b_preset2.Image = (Image) IntesisImages.ConvertImageByOem(Resources.diag_preset_p2, true);
-            b_preset3.Image = (Image) IntesisImages.ConvertImageByOem(Resources.diag_preset_p3, true);
-            b_preset4.Image = (Image) IntesisImages.ConvertImageByOem(Resources.diag_preset_p4, true);
-            b_preset5.Image = (Image) IntesisImages.ConvertImageByOem(Resources.diag_preset_p5, true);
+            b_preset.Image = IntesisImages.ConvertImageByOem(Resources.diag_preset, true);
+            b_preset1.Image = IntesisImages.ConvertImageByOem(Resources.diag_preset_p1, true);
+            b_preset2.Image = IntesisImages.ConvertImageByOem(Resources.diag_preset_p2, true);
+            b_preset3.Image = IntesisImages.ConvertImageByOem(Resources.diag_preset_p3, true);
+            b_preset4.Image = IntesisImages.ConvertImageByOem(Resources.diag_preset_p4, true);
+            b_preset5.Image = IntesisImages.ConvertImageByOem(Resources.diag_preset_p5, true);
         }
 
         /// <summary>
@@ -284,7 +284,7 @@ namespace QuameTix
 
         internal void EnableLogs()
         {
-            b_autoLogs.Image = (Image) IntesisImages.SetImageColor(Resources.diag_log, JalvirixColors.DIAG_LOG_ENABLED);
+            b_autoLogs.Image = IntesisImages.SetImageColor(Resources.diag_log, JalvirixColors.DIAG_LOG_ENABLED);
         }
 
         /// <summary>
@@ -293,11 +293,11 @@ namespace QuameTix
         /// </summary>
         internal void DisableLogs(bool commsEnabled, int debugLevel)
         {
-            Invoke((Action) (() =>
+            Invoke(() =>
             {
                 b_autoLogs.BackColor = Color.FromArgb(240, 240, 240);
-                b_autoLogs.Image = (Image) IntesisImages.ConvertImageByOem(Resources.diag_log, true);
-            }));
+                b_autoLogs.Image = IntesisImages.ConvertImageByOem(Resources.diag_log, true);
+            });
             _autoLogsEnabled = false;
         }
 

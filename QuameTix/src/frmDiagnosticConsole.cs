@@ -325,7 +325,7 @@ namespace QuameTix
         {
             if (e.KeyCode == Keys.Enter)
             {
-                SendInfoCallback(cb_consoleText.Text, (EventArgs)e);
+                SendInfoCallback(cb_consoleText.Text, e);
                 SaveCommandToList(cb_consoleText.Text);
                 SetCommandToComboBox(cb_consoleText, cb_consoleText.Text);
                 // Suppressing the key keeps Enter from also reaching the focused control after the

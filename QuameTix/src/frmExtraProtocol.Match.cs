@@ -23,7 +23,7 @@ namespace QuameTix
         public frmExtraProtocol(InternalExtra_Protocol extraProtocol)
         {
             //Set the owner
-            Owner = (Form)Program.GetMainForm();
+            Owner = Program.GetMainForm();
 
             //Initialize the component
             InitializeComponent();

@@ -20,7 +20,7 @@ namespace QuameTix
 
         public frmFilterConfiguration(Forms.Controls.DiagnosticFilter filter)
         {
-            Owner = (Form)Program.GetMainForm();
+            Owner = Program.GetMainForm();
             _filter = filter;
 
             InitializeComponent();

@@ -351,8 +351,8 @@ namespace QuameTix
             List<Conversion> originalOperations = new List<Conversion>(project.mOperations.ToList());
             using (frmConversions formconv = new frmConversions(filters, operations))
             {
-                ((Form)formconv).StartPosition = FormStartPosition.CenterParent;
-                ((Form)formconv).ShowDialog();
+                formconv.StartPosition = FormStartPosition.CenterParent;
+                formconv.ShowDialog();
                 if (formconv.DialogResult == DialogResult.OK)
                 {
                     /*Updates inner lists in project*/

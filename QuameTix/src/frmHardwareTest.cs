@@ -43,7 +43,7 @@ namespace QuameTix
         public frmHardwareTest(SelroTor.V6CommObject comm, Internal_Protocol internalProt, External_Protocol externalProt, bool isSTConnectionTest = false, bool autoLaunch = false)
         {
             //Initializing form owner
-            Owner = (Form)Program.GetMainForm();
+            Owner = Program.GetMainForm();
 
 
             _mComm = comm;

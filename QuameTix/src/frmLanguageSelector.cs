@@ -8,7 +8,7 @@ namespace QuameTix
         public frmLanguageSelector(string languageCode)
         {
             // Owner is set before InitializeComponent so the dialog is tied to the main form.
-            this.Owner = (Form) Program.GetMainForm();
+            this.Owner = Program.GetMainForm();
 
             this.InitializeComponent();
 
