@@ -419,7 +419,7 @@ namespace QuameTix
       // Assumes _mComm is not null; this handler has no null check.
       if (_mComm.Connected)
       {
-        b_subConnect.BackgroundImage = (Image)IntesisImages.ConvertImageByOem(QuameTix.Properties.Resources.tick, true);
+        b_subConnect.BackgroundImage = IntesisImages.ConvertImageByOem(QuameTix.Properties.Resources.tick, true);
       }
       else
       {

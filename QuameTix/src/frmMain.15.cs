@@ -367,7 +367,7 @@ namespace QuameTix
         }
         public static MetroForm About
         {
-            get { return (MetroForm)new frmAbout_IBOX(); }
+            get { return new frmAbout_IBOX(); }
         }
         public static string ForcedTemplate
         {

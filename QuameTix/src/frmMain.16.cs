@@ -185,7 +185,7 @@ namespace QuameTix
 
         private void b_back_MouseEnter(object sender, EventArgs e)
         {
-            b_back.BackgroundImage = (Image)IntesisImages.ConvertImageByOem(Properties.Resources.left, true);
+            b_back.BackgroundImage = IntesisImages.ConvertImageByOem(Properties.Resources.left, true);
         }
 
         private void b_back_MouseLeave(object sender, EventArgs e)

@@ -31,7 +31,7 @@ namespace QuameTix
             tp_uploadDownload.Text = Properties.Resources.tabSendReceive_commissioning;
 
             tp_uploadDownload.Controls.Clear();
-            tp_uploadDownload.Controls.Add(new Panel() { Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right), Dock = DockStyle.Fill, Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(204))) } );
+            tp_uploadDownload.Controls.Add(new Panel() { Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right), Dock = DockStyle.Fill, Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 204) } );
 
             // TopLevel false lets the form be hosted as a child control inside the tab's panel.
             sendReceiveFormMultipe = new Forms.frmSendMulti(mProject, _mComm, ConnectedDevice, mServer) { TopLevel = false };
@@ -60,7 +60,7 @@ namespace QuameTix
             tp_uploadDownload.Text = Properties.Resources.tabSendReceive_send;
 
             tp_uploadDownload.Controls.Clear();
-            tp_uploadDownload.Controls.Add(new Panel() { Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right), Dock = DockStyle.Fill, Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(204))) });
+            tp_uploadDownload.Controls.Add(new Panel() { Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right), Dock = DockStyle.Fill, Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 204) });
 
             
             sendReceiveFormSingle = new Forms.frmSendSingle(mProject, _mComm, ConnectedDevice, mServer, mLog) { TopLevel = false };
@@ -232,7 +232,7 @@ namespace QuameTix
         private void SetSingleGatewayConfig()
         {
             tabPage2.Controls.Clear();
-            tabPage2.Controls.Add(new Panel() { Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right), Dock = DockStyle.Fill, Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(204))) });
+            tabPage2.Controls.Add(new Panel() { Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right), Dock = DockStyle.Fill, Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 204) });
 
             frmGateway frmSingleGateway = new frmGateway(mProject) { TopLevel = false };
             tabPage2.Controls[0].Controls.Add(frmSingleGateway);
@@ -339,7 +339,7 @@ namespace QuameTix
         private void SetMultiGatewayConfig()
         {
             tabPage2.Controls.Clear();
-            tabPage2.Controls.Add(new Panel() { Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right), Dock = DockStyle.Fill, Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(204))) });
+            tabPage2.Controls.Add(new Panel() { Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right), Dock = DockStyle.Fill, Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 204) });
 
             frmMultiGateway frmMultiGateway = new frmMultiGateway(mProject) { TopLevel = false };
             tabPage2.Controls[0].Controls.Add(frmMultiGateway);

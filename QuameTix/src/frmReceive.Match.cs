@@ -157,7 +157,7 @@ namespace QuameTix
         public frmReceive(V6CommObject mComm)
         {
             //Set the owner
-            Owner = (Form)Program.GetMainForm();
+            Owner = Program.GetMainForm();
 
             this._mComm = mComm;
 

@@ -19,7 +19,7 @@ namespace QuameTix
 
         public frmSecuritySettings(SecurityConfig security, CertUpdateConfig certConfig, bool isLow, bool showCertificates, bool customPortAvailable)
         {
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             SecurityConfig = security;
             this.CertificatesConfig = certConfig;
             this.isLow = isLow;

@@ -137,7 +137,7 @@ namespace QuameTix
         /// </summary>
         public frmSelectConversion(List<Conversion> filters, List<Conversion> operations, ConversionObject objectInternal, ConversionObject objectExternal, Internal_Protocol intProtocol, External_Protocol extProtocol)
         {
-            this.Owner = (Form)Program.GetMainForm(null);
+            this.Owner = Program.GetMainForm(null);
             this.mFilters = filters;
             this.mOperations = operations;
             // InitializeComponent must run before InitializeProtocolForms, which adds to
@@ -157,7 +157,7 @@ namespace QuameTix
         /// </summary>
         public frmSelectConversion(List<Conversion> filters, List<Conversion> operations, ConversionObject objectInternal, ConversionObject objectExternal, Internal_Protocol intProtocol, External_Protocol extProtocol, List<BACnetMAPState> multiStateMapping, int mapIndex, bool allowRemapping)
         {
-            this.Owner = (Form)Program.GetMainForm(null);
+            this.Owner = Program.GetMainForm(null);
             this.mFilters = filters;
             this.mOperations = operations;
             this.InitializeComponent();
@@ -185,7 +185,7 @@ namespace QuameTix
                 internalConversionPanel.AutoScroll = true;
                 internalConversionPanel.Dock = DockStyle.Fill;
                 internalConversionPanel.UpdateMAPValue += new EventHandler(this.UpdateMapValue);
-                this.p_internalConversion.Controls.Add((Control)internalConversionPanel);
+                this.p_internalConversion.Controls.Add(internalConversionPanel);
                 // It is the only child added to the panel, so index 0 is the remapping panel.
                 this.p_internalConversion.Controls[0].Show();
             }
@@ -214,7 +214,7 @@ namespace QuameTix
         /// </summary>
         private void frmSelectConversion_Load(object sender, EventArgs e)
         {
-            new TabOrderManager((Control)this).SetTabOrder();
+            new TabOrderManager(this).SetTabOrder();
             this.ApplyProtocolDescriptors();
             this.ApplyOperationsRestrictions();
             this.FillConversionsBoxes();
@@ -241,7 +241,7 @@ namespace QuameTix
                     if (char.IsNumber(typeNumber.First<char>()))
                         result = Convert.ToInt32(typeNumber);
                 }
-                internalType = result <= -1 ? new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>().Value : new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>((Func<KeyValuePair<BacnetType, string>, bool>)(o => (int)o.Key == result)).Value;
+                internalType = result <= -1 ? new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>().Value : new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>(o => (int)o.Key == result).Value;
             }
 
             if (this._extProtocol == External_Protocol.BACNET)
@@ -253,7 +253,7 @@ namespace QuameTix
                     if (char.IsNumber(typeNumber.First<char>()))
                         result = Convert.ToInt32(typeNumber);
                 }
-                externalType = result <= -1 ? new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>().Value : new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>((Func<KeyValuePair<BacnetType, string>, bool>)(o => (int)o.Key == result)).Value;
+                externalType = result <= -1 ? new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>().Value : new BacnetTypeEx().FirstOrDefault<KeyValuePair<BacnetType, string>>(o => (int)o.Key == result).Value;
             }
 
             this.l_internalDescriptor.Text = JalvirixConversion.GetTypeDescriptor(this._intProtocol);
@@ -288,13 +288,13 @@ namespace QuameTix
                 foreach (ConversionId internalFilter in internalFilters)
                 {
                     if (!internalFilter.IsInverted)
-                        return (int)internalFilter.ConversionIndex;
+                        return internalFilter.ConversionIndex;
                 }
 
                 foreach (ConversionId externalFilter in externalFilters)
                 {
                     if (externalFilter.IsInverted)
-                        return (int)externalFilter.ConversionIndex;
+                        return externalFilter.ConversionIndex;
                 }
             }
             else
@@ -302,13 +302,13 @@ namespace QuameTix
                 foreach (ConversionId internalFilter in internalFilters)
                 {
                     if (internalFilter.IsInverted)
-                        return (int)internalFilter.ConversionIndex;
+                        return internalFilter.ConversionIndex;
                 }
 
                 foreach (ConversionId externalFilter in externalFilters)
                 {
                     if (!externalFilter.IsInverted)
-                        return (int)externalFilter.ConversionIndex;
+                        return externalFilter.ConversionIndex;
                 }
             }
 
@@ -326,17 +326,17 @@ namespace QuameTix
             if (internalOperations.Count > 0)
             {
                 if (comboID == 0)
-                    return (int)internalOperations[0].ConversionIndex;
+                    return internalOperations[0].ConversionIndex;
                 if (comboID == 1 && internalOperations.Count > 1)
-                    return (int)internalOperations[1].ConversionIndex;
+                    return internalOperations[1].ConversionIndex;
                 return -1;
             }
             if (externalOperations.Count > 0)
             {
                 if (comboID == 1)
-                    return (int)externalOperations[0].ConversionIndex;
+                    return externalOperations[0].ConversionIndex;
                 if (comboID == 0 && externalOperations.Count > 1)
-                    return (int)externalOperations[1].ConversionIndex;
+                    return externalOperations[1].ConversionIndex;
                 return -1;
             }
             return -1;
@@ -450,21 +450,21 @@ namespace QuameTix
         {
             this.cb_internalFilter.Items.Clear();
             this.cb_externalFilter.Items.Clear();
-            this.cb_internalFilter.Items.Add((object)"-");
-            this.cb_externalFilter.Items.Add((object)"-");
+            this.cb_internalFilter.Items.Add("-");
+            this.cb_externalFilter.Items.Add("-");
             foreach (Conversion mFilter in this.mFilters)
             {
-                this.cb_internalFilter.Items.Add((object)mFilter.Description);
-                this.cb_externalFilter.Items.Add((object)mFilter.Description);
+                this.cb_internalFilter.Items.Add(mFilter.Description);
+                this.cb_externalFilter.Items.Add(mFilter.Description);
             }
             this.cb_Operation1.Items.Clear();
             this.cb_Operation2.Items.Clear();
-            this.cb_Operation1.Items.Add((object)"-");
-            this.cb_Operation2.Items.Add((object)"-");
+            this.cb_Operation1.Items.Add("-");
+            this.cb_Operation2.Items.Add("-");
             foreach (Conversion mOperation in this.mOperations)
             {
-                this.cb_Operation1.Items.Add((object)mOperation.Description);
-                this.cb_Operation2.Items.Add((object)mOperation.Description);
+                this.cb_Operation1.Items.Add(mOperation.Description);
+                this.cb_Operation2.Items.Add(mOperation.Description);
             }
         }
 
@@ -701,7 +701,7 @@ namespace QuameTix
         /// </summary>
         private string GetOperationFormula(Conversion operation, bool inverted = false)
         {
-            switch ((ConversionType)operation.Type)
+            switch (operation.Type)
             {
                 case ConversionType.SCALE:
                     if (!inverted)
@@ -806,16 +806,16 @@ namespace QuameTix
         {
             this.ChangeColorFlowLayout(true, Color.Black);
             this.ChangeColorFlowLayout(false, Color.Gray);
-            this.cb_intOperation1_SelectedIndexChanged((object)"", new EventArgs());
-            this.cb_intOperation2_SelectedIndexChanged((object)"", new EventArgs());
+            this.cb_intOperation1_SelectedIndexChanged("", new EventArgs());
+            this.cb_intOperation2_SelectedIndexChanged("", new EventArgs());
         }
 
         private void l_externalName_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             this.ChangeColorFlowLayout(true, Color.Gray);
             this.ChangeColorFlowLayout(false, Color.Black);
-            this.cb_intOperation1_SelectedIndexChanged((object)"", new EventArgs());
-            this.cb_intOperation2_SelectedIndexChanged((object)"", new EventArgs());
+            this.cb_intOperation1_SelectedIndexChanged("", new EventArgs());
+            this.cb_intOperation2_SelectedIndexChanged("", new EventArgs());
         }
 
         /// <summary>
@@ -832,7 +832,7 @@ namespace QuameTix
                 this.tb_inputTestInternal.Text = "0";
             // The Validating handler stores the value with ',' as the separator. The ',' is turned
             // back into '.' here so the parse works under the invariant culture.
-            decimal num = decimal.Parse(this.tb_inputTestInternal.Text.Replace(",", "."), (IFormatProvider)CultureInfo.InvariantCulture);
+            decimal num = decimal.Parse(this.tb_inputTestInternal.Text.Replace(",", "."), CultureInfo.InvariantCulture);
             bool ok = true;
             try
             {
@@ -874,7 +874,7 @@ namespace QuameTix
                 ok = false;
             }
             if (ok)
-                this.tb_inputTestExternal.Text = num.ToString("0.00", (IFormatProvider)CultureInfo.InvariantCulture);
+                this.tb_inputTestExternal.Text = num.ToString("0.00", CultureInfo.InvariantCulture);
             else
                 this.tb_inputTestExternal.Text = QuameTix.Forms.Conversions.Resources.text_outOfRange;
         }
@@ -890,7 +890,7 @@ namespace QuameTix
                 return;
             if (this.tb_inputTestExternal.Text == "")
                 this.tb_inputTestExternal.Text = "0";
-            decimal num = decimal.Parse(this.tb_inputTestExternal.Text.Replace(",", "."), (IFormatProvider)CultureInfo.InvariantCulture);
+            decimal num = decimal.Parse(this.tb_inputTestExternal.Text.Replace(",", "."), CultureInfo.InvariantCulture);
             // The combo indexes are read before the steps are applied.
             int externalFilterIndex = this.cb_externalFilter.SelectedIndex;
             int operation2Index = this.cb_Operation2.SelectedIndex;
@@ -937,7 +937,7 @@ namespace QuameTix
                 ok = false;
             }
             if (ok)
-                this.tb_inputTestInternal.Text = num.ToString("0.00", (IFormatProvider)CultureInfo.InvariantCulture);
+                this.tb_inputTestInternal.Text = num.ToString("0.00", CultureInfo.InvariantCulture);
             else
                 this.tb_inputTestInternal.Text = QuameTix.Forms.Conversions.Resources.text_outOfRange;
         }
@@ -961,7 +961,7 @@ namespace QuameTix
             }
             else
             {
-                MetroMessageBox.Show((IWin32Window)this, QuameTix.Properties.Resources.message_numericValue, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroMessageBox.Show(this, QuameTix.Properties.Resources.message_numericValue, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;
             }
         }

@@ -23,7 +23,7 @@ namespace QuameTix
 
         public frmTemplateExplorer(Internal_Protocol intProtocol, External_Protocol extProtocol)
         {
-            this.Owner      = (Form)Program.GetMainForm();
+            this.Owner      = Program.GetMainForm();
             _intProtocol    = intProtocol;
             _extProtocol    = extProtocol;
             _tempServer     = new TemplateServer(_intProtocol, _extProtocol);

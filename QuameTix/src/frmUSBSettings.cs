@@ -42,7 +42,7 @@ namespace QuameTix
         // ===========================================================
         public frmUSBSettings(UsbConfig usb, string saveProjectPath, string saveFileName, IntesisProject proj, AppMode appMode)
         {
-            this.Owner = (System.Windows.Forms.Form)Program.GetMainForm();
+            this.Owner = Program.GetMainForm();
             _appMode = appMode;
             Config = usb;
             _mProject = proj;

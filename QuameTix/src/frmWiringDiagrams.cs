@@ -185,7 +185,7 @@ namespace QuameTix
             _link = LINK_SOLSTYCE;
             string fileName = GetTemplateFileName();
 
-            img_diagram.Image = (Image)new Bitmap(fileName);
+            img_diagram.Image = new Bitmap(fileName);
             p_offline.Visible = false;
             p_button.Visible = true;
             p_details.Visible = true;
