@@ -1083,7 +1083,7 @@ namespace QuameTix.Projects
         /// </summary>
         private void ModifyUnitLegacy(object sender, MyEventArgs e)
         {
-            MyEventArgs args = (MyEventArgs)e;
+            MyEventArgs args = e;
             FjAirUnit updatedUnit = new FjAirUnit((FjAirUnit)sender);
             int index = (int)args.Args[0];
             bool updateView = (bool)args.Args[1];
@@ -1105,7 +1105,7 @@ namespace QuameTix.Projects
         /// </summary>
         private void ModifyUnit(object sender, MyEventArgs e)
         {
-            MyEventArgs args = (MyEventArgs)e;
+            MyEventArgs args = e;
             FjAirUnit updatedUnit = new FjAirUnit((FjAirUnit)sender);
             int index = (int)args.Args[0];
             bool resetParams = (bool)args.Args[1];

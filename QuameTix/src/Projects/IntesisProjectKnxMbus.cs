@@ -1698,7 +1698,7 @@ namespace QuameTix.Projects
             frmExternal.cb_resetSubcode.Checked = mExternal.EnableResetSubcode;
             frmExternal.cb_appResetSubcode.SelectedIndex = JalvirixMbus.GetIndexByResetSubCode(mExternal.ResetSubCode);
 
-            frmExternal.nb_pollPeriod.Value = (decimal)mExternal.TimePolling;
+            frmExternal.nb_pollPeriod.Value = mExternal.TimePolling;
             frmExternal.cb_baudrate.Text = mExternal.Baudrate.ToString();
             frmExternal.tv_devices.Nodes.Clear();
             frmExternal.tv_devices.Nodes.Add("M-Bus Devices");

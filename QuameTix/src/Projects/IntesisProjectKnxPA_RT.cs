@@ -218,23 +218,23 @@ namespace QuameTix.Projects
                     // restarts at 1 in each block. Example: line 0, IUIndex 17 gives 3/2/signal.
                     if (IUIndex < SIG_KNX_PA_IU_S_MODE_AUTOCOOL)
                     {
-                        JalvirixKnx.ConvertStringToKNXAddress(((int)(IUIndex + 1)).ToString() + "/1/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1).ToString() + "/1/" + signalIdx.ToString(), out groupAdress);
                     }
                     else if (IUIndex < SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS)
                     {
-                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_MODE_AUTOCOOL).ToString() + "/2/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_MODE_AUTOCOOL).ToString() + "/2/" + signalIdx.ToString(), out groupAdress);
                     }
                     else if (IUIndex < SIG_KNX_PA_IU_S_VANES_POS1)
                     {
-                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS).ToString() + "/3/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS).ToString() + "/3/" + signalIdx.ToString(), out groupAdress);
                     }
                     else if (IUIndex < SIG_KNX_PA_IU_S_AC_TEMP)
                     {
-                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_VANES_POS1).ToString() + "/4/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_VANES_POS1).ToString() + "/4/" + signalIdx.ToString(), out groupAdress);
                     }
                     else
                     {
-                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_AC_TEMP).ToString() + "/5/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_AC_TEMP).ToString() + "/5/" + signalIdx.ToString(), out groupAdress);
                     }
                 }else{
                     // On lines other than line 0, the first block's main group is shifted by 15,
@@ -243,23 +243,23 @@ namespace QuameTix.Projects
                     // IUIndex 17 gives 18/2/signal.
                     if (IUIndex < SIG_KNX_PA_IU_S_MODE_AUTOCOOL)
                     {
-                        JalvirixKnx.ConvertStringToKNXAddress(((int)(IUIndex + 1 + SIG_KNX_PA_IU_S_MODE_AUTOCOOL)).ToString() + "/1/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 + SIG_KNX_PA_IU_S_MODE_AUTOCOOL).ToString() + "/1/" + signalIdx.ToString(), out groupAdress);
                     }
                     else if (IUIndex < SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS)
                     {
-                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1).ToString() + "/2/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1).ToString() + "/2/" + signalIdx.ToString(), out groupAdress);
                     }
                     else if (IUIndex < SIG_KNX_PA_IU_S_VANES_POS1)
                     {
-                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_MODE_AUTOCOOL).ToString() + "/3/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_MODE_AUTOCOOL).ToString() + "/3/" + signalIdx.ToString(), out groupAdress);
                     }
                     else if (IUIndex < SIG_KNX_PA_IU_S_AC_TEMP)
                     {
-                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS).ToString() + "/4/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_FANSPEED_LOWPLUS).ToString() + "/4/" + signalIdx.ToString(), out groupAdress);
                     }
                     else
                     {
-                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_VANES_POS1).ToString() + "/5/" + ((int)(signalIdx)).ToString(), out groupAdress);
+                        JalvirixKnx.ConvertStringToKNXAddress((IUIndex + 1 - SIG_KNX_PA_IU_S_VANES_POS1).ToString() + "/5/" + signalIdx.ToString(), out groupAdress);
                     }
                 }
             }
@@ -465,7 +465,7 @@ namespace QuameTix.Projects
                                     convList.Add(groupObject.ConversionID);
                                 }
 
-                                int auxExternal = this.ProjectLinkTable.CreateLinkTableCollection((byte)0, extList, convList); //0 is FIRST!!!
+                                int auxExternal = this.ProjectLinkTable.CreateLinkTableCollection(0, extList, convList); //0 is FIRST!!!
 
                                 for (int i = 0; i < grouppedObjects.Count; i++)
                                 {
@@ -505,7 +505,7 @@ namespace QuameTix.Projects
                     PAObject pAObject = mExternal.EnabledPAObjects[auxKnxObject.ExternalID];
                     int IUIndex = -1;
                     int OUIndex = -1;
-                    int lineIndex = (int)pAObject.LineIndex;
+                    int lineIndex = pAObject.LineIndex;
                     // Indoor takes precedence over outdoor. Relative indices are counted among the
                     // enabled units of the line, so disabled units leave no gaps in the generated
                     // IDs.

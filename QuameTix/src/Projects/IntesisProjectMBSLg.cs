@@ -453,12 +453,12 @@ namespace QuameTix.Projects
         {
             // The events are raised without a null check, so a subscriber must be attached before
             // any of these handlers fire.
-            UpdateSignalsGridView(("" as object), e);
+            UpdateSignalsGridView("", e);
         }
         private void UpdateThisSignal(object sender, EventArgs e)
         {
             CellModificationModel obj = (CellModificationModel)sender;
-            UpdateThisSignalGridView((obj as object), e);
+            UpdateThisSignalGridView(obj, e);
         }
         private void AutoEnumRegistersHandler(object sender, EventArgs e)
         {
@@ -466,7 +466,7 @@ namespace QuameTix.Projects
         }
         private void UpdateNeedSaveProtocol(object sender, EventArgs e)
         {
-            UpdateNeedSave(("" as object), e);
+            UpdateNeedSave("", e);
         }
         #endregion
 
@@ -605,7 +605,7 @@ namespace QuameTix.Projects
                                     selectConversionForm.ExternalObject.FilterIDs, selectConversionForm.ExternalObject.OperationIDs);
                                 e.Text = Properties.Resources.text_enabled;
                             }
-                            UpdateNeedSave(("" as object), e);
+                            UpdateNeedSave("", e);
                         }
                     }
                     e.Handled = true;
@@ -846,7 +846,7 @@ namespace QuameTix.Projects
             AutoEnumStruct _enumStruct = (AutoEnumStruct)sender;
             DataGridViewSelectedCellCollection selectedRows = (DataGridViewSelectedCellCollection)e.Args[0];
 
-            if (!mInternal.AutoEnumRegisters((int)_enumStruct.StartIndex, _enumStruct.Increment, selectedRows, 0))
+            if (!mInternal.AutoEnumRegisters(_enumStruct.StartIndex, _enumStruct.Increment, selectedRows, 0))
                 return;
 
             foreach (DataGridViewCell s in selectedRows)
@@ -1057,7 +1057,7 @@ namespace QuameTix.Projects
             }
             if (needsUpdateSignals)
             {
-                UpdateSignalsGridView(("" as object), e);
+                UpdateSignalsGridView("", e);
             }
             if (updateNameColumn)
             {
@@ -1113,7 +1113,7 @@ namespace QuameTix.Projects
 
         private void StopUpdate(object sender, EventArgs e)
         {
-            StopUpdateSignalsGridView("" as object, e);
+            StopUpdateSignalsGridView("", e);
         }
         /// <summary>
         /// Args holds [unit index, refresh grid, save needed]. An unchanged unit only triggers an
@@ -1137,8 +1137,8 @@ namespace QuameTix.Projects
             {
                 if (toUpdate && needToSave)
                 {
-                    UpdateSignalsGridView(("" as object), e);
-                    UpdateNeedSave(("" as object), e);
+                    UpdateSignalsGridView("", e);
+                    UpdateNeedSave("", e);
                 }
                 return;
             }
@@ -1155,8 +1155,8 @@ namespace QuameTix.Projects
 
             if (toUpdate)
             {
-                UpdateSignalsGridView(("" as object), e);
-                UpdateNeedSave(("" as object), e);
+                UpdateSignalsGridView("", e);
+                UpdateNeedSave("", e);
             }
         }
         /// <summary>
@@ -1184,9 +1184,9 @@ namespace QuameTix.Projects
             CreateUnitSignals(mExternal.UnitList[idx]);
             if (toUpdate)
             {
-                UpdateSignalsGridView(("" as object), e);
+                UpdateSignalsGridView("", e);
             }
-            UpdateNeedSave(("" as object), e);
+            UpdateNeedSave("", e);
         }
         /// <summary>
         /// Args order: [0] slave configuration, [1] interframe timeout, [2] polling timeout, [3]
@@ -1200,7 +1200,7 @@ namespace QuameTix.Projects
             mExternal.TimeoutInterframe = (int)pairs.Args[1];
             mExternal.SlavesConfig = (LGControllerConfig)pairs.Args[0];
             mExternal.PdiEnabled = (bool)pairs.Args[3];
-            UpdateNeedSave(("" as object), e);
+            UpdateNeedSave("", e);
         }
 
         /// <summary>
@@ -1220,8 +1220,8 @@ namespace QuameTix.Projects
                     CreateUnitSignals(mExternal.UnitList[i]);
                 }
             }
-            UpdateNeedSave(("" as object), new EventArgs());
-            UpdateSignalsGridView(("" as object), new EventArgs());
+            UpdateNeedSave("", new EventArgs());
+            UpdateSignalsGridView("", new EventArgs());
         }
         private void InitializeGlobalSignals()
         {
@@ -1367,8 +1367,8 @@ namespace QuameTix.Projects
                     CreateUnitSignals(unit);
                 }
             }
-            UpdateSignalsGridView("" as object, e);
-            UpdateNeedSave("" as object, e);
+            UpdateSignalsGridView("", e);
+            UpdateNeedSave("", e);
         }
         /// <summary>
         /// Stores unit settings that do not change the signal set, so the signals are not rebuilt.
@@ -1384,7 +1384,7 @@ namespace QuameTix.Projects
                 return;
             }
             mExternal.UnitList[idx] = tempUnit;
-            UpdateNeedSave("" as object, e);
+            UpdateNeedSave("", e);
         }
 
         /// <summary>
@@ -1400,7 +1400,7 @@ namespace QuameTix.Projects
             InitializeGlobalSignals();
             InitializeUnits(mExternal.UnitList, new EventArgs());
             RestoreUserConfig(_mbsTempObjects, _lgTempObjects);
-            UpdateNeedSave("" as object, e);
+            UpdateNeedSave("", e);
         }
 
         private void UpdateConfigurationSlave(object sender, EventArgs e)
@@ -1410,7 +1410,7 @@ namespace QuameTix.Projects
 
             InitializeUnits(mExternal.UnitList, new EventArgs());
             RestoreUserConfig(_mbsTempObjects, _lgTempObjects);
-            UpdateNeedSave("" as object, e);
+            UpdateNeedSave("", e);
         }
         #endregion
 

@@ -967,7 +967,7 @@ namespace QuameTix.Projects
         {
             DaliEcg externalEcg = new DaliEcg((DaliEcg)sender);
 
-            MyEventArgs eSender = (MyEventArgs)e;
+            MyEventArgs eSender = e;
             int portid = (int)eSender.Args[0];
             bool update = (bool)eSender.Args[1];
 

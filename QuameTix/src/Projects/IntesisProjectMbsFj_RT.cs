@@ -1208,7 +1208,7 @@ namespace QuameTix.Projects
         /// </summary>
         private void ModifyUnit(object sender, MyEventArgs e)
         {
-            MyEventArgs ev = ((MyEventArgs)e);
+            MyEventArgs ev = e;
             FjAirUnit newUnit = new FjAirUnit((FjAirUnit)sender);
             int idxModified = (int)ev.Args[0];
             bool update = (bool)ev.Args[1];

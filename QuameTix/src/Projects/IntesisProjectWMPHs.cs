@@ -624,7 +624,7 @@ namespace QuameTix.Projects
             {
                 // Cells are cloned because a cell can belong to only one row; the value is copied
                 // explicitly after the clone.
-                DataGridViewCell cell = (DataGridViewCell)((DataGridViewCell)oldDataRow.Cells[i]).Clone();
+                DataGridViewCell cell = (DataGridViewCell)oldDataRow.Cells[i].Clone();
                 cell.Value = oldDataRow.Cells[i].Value;
                 dataRow.Cells.Add(cell);
             }
@@ -635,7 +635,7 @@ namespace QuameTix.Projects
             // this range starts at the internal column count.
             for (int i = mInternal.GetInternalCols().Count; i < mInternal.GetInternalCols().Count + mExternal.GetExternalCols().Count; i++)
             {
-                DataGridViewCell cell = (DataGridViewCell)((DataGridViewCell)oldDataRow.Cells[i]).Clone();
+                DataGridViewCell cell = (DataGridViewCell)oldDataRow.Cells[i].Clone();
                 cell.Value = oldDataRow.Cells[i].Value;
                 dataRow.Cells.Add(cell);
             }

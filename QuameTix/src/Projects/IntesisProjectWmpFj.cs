@@ -962,9 +962,9 @@ namespace QuameTix.Projects
             CreateUnitSignals(mExternal.AirUnits[index]);
 
             if(updateGui)
-                UpdateSignalsGridView("", (EventArgs)e);
+                UpdateSignalsGridView("", e);
 
-            UpdateNeedSave("", (EventArgs)e);
+            UpdateNeedSave("", e);
         }
 
 

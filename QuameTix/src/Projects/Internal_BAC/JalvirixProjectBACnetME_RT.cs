@@ -4524,7 +4524,7 @@ namespace QuameTix.Projects.Internal_BAC
             this.mOperations.Add(JalvirixConversion.CreateConversion(SIG_BAC_ME_SETPOINT_IC_S, Enums.ConversionType.ARITH, 3, 1, 0, 0)); // 14
 
             //BACnet Only Operations
-            this.mOperations.Add(JalvirixConversion.CreateConversion(SIG_BAC_ME_SETPOINT_ATH_S, Enums.ConversionType.ARITH, (float)-3, 1, 0, 0)); // 15
+            this.mOperations.Add(JalvirixConversion.CreateConversion(SIG_BAC_ME_SETPOINT_ATH_S, Enums.ConversionType.ARITH, -3, 1, 0, 0)); // 15
 
             //Remappings------------------------------------
             float[] mappings;

@@ -864,7 +864,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
 
         private void ModifyUnit(object sender, MyEventArgs e)
         {
-            MyEventArgs args = (MyEventArgs)e;
+            MyEventArgs args = e;
 
             FjAirUnit airUnit = new FjAirUnit((FjAirUnit)sender);
             int index = (int)args.Args[0];
