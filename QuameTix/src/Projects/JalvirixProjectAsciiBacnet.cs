@@ -1798,7 +1798,7 @@ namespace QuameTix.Projects
             var castSender = (AsciiAutoEnumStruct)sender;
             var receivedValue = (DataGridViewSelectedCellCollection)e.Args[0];
 
-            var AsciiProtocol = (InternalAscii)mInternal;
+            var AsciiProtocol = mInternal;
 
             if (!AsciiProtocol.AutoASCIIString(castSender.StartIndex, castSender.Increment, receivedValue, 0)) return;
             UpdateNeedSave(sender, e);
@@ -1809,7 +1809,7 @@ namespace QuameTix.Projects
             var castSender = (AutoEnumStruct)sender;
             var receivedValue = (DataGridViewSelectedCellCollection)e.Args[0];
 
-            var BacnetProtocol = (ExternalBacNet) mExternal;
+            var BacnetProtocol = mExternal;
 
             if (!BacnetProtocol.AutoEnumRegisters(castSender.StartIndex, castSender.Increment, receivedValue, mInternal.ColumnsCount)) return;
 

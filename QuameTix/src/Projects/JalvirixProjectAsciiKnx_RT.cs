@@ -468,13 +468,13 @@ namespace QuameTix.Projects
         {
             // Throws NullReferenceException if no handler is attached. The same applies to the
             // other forwarded events.
-            UpdateSignalsGridView((string)"", e);
+            UpdateSignalsGridView("", e);
         }
 
         private void UpdateThisSignal(Object sender, EventArgs e)
         {
             CellModificationModel model = (CellModificationModel)sender;
-            UpdateThisSignalGridView((Object)model, e);
+            UpdateThisSignalGridView(model, e);
         }
 
         private void AutoEnumASCIIString(Object sender, EventArgs e)
@@ -599,8 +599,8 @@ namespace QuameTix.Projects
             {
                 ad = AsciiAdMode.ANALOG;
             }
-            row.Cells[mInternal.COL_READWRITE].Value = (object)(JalvirixAscii.GetRWStringFromIndex(rw));
-            row.Cells[mInternal.COL_DIGITAL].Value = (object)(JalvirixAscii.ConvertADToString(ad));
+            row.Cells[mInternal.COL_READWRITE].Value = JalvirixAscii.GetRWStringFromIndex(rw);
+            row.Cells[mInternal.COL_DIGITAL].Value = JalvirixAscii.ConvertADToString(ad);
             
             return row;
         }
@@ -1102,7 +1102,7 @@ namespace QuameTix.Projects
                     KnxComObject objKnx = mExternal.ExtractObjectInfoFromRow(excelRows[i], mInternal.ColumnsCount, mExternal.KnxObjects.Count);
                     mExternal.KnxObjects.Add(objKnx);
                 }
-                UpdateSignalsGridView((string)"", new EventArgs());
+                UpdateSignalsGridView("", new EventArgs());
                 return true;
             }
             catch (Exception ex)
@@ -1135,7 +1135,7 @@ namespace QuameTix.Projects
                     KnxComObject objKnx = mExternal.ExtractObjectInfoFromRow(excelRows[i], mInternal.ColumnsCount, mExternal.KnxObjects.Count);
                     mExternal.KnxObjects.Add(objKnx);
                 }
-                UpdateSignalsGridView((string)"", new EventArgs());
+                UpdateSignalsGridView("", new EventArgs());
                 return true;
             }
             catch (Exception ex)
@@ -1284,7 +1284,7 @@ namespace QuameTix.Projects
                     }
                 }
 
-                UpdateSignalsGridView((string)"", new EventArgs());
+                UpdateSignalsGridView("", new EventArgs());
                 mInternal.AsciiObjectsForRestore.Clear();
                 mExternal.KnxObjectsForRestore.Clear();
             }
@@ -1589,7 +1589,7 @@ namespace QuameTix.Projects
 
         public override InternalProtocol GetInternalProtocol()
         {
-            return (InternalProtocol)mInternal;
+            return mInternal;
         }
 
         public override DataGridViewRow CheckInternalRow(DataGridViewRow tempDataRow,

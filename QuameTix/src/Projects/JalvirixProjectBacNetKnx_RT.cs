@@ -504,9 +504,9 @@ namespace QuameTix.Projects
                     // For each sorted BACnet position i, the code looks up the link row for the
                     // BACnet-to-KNX and BACnet-to-Modbus directions by the object's old index. It
                     // then points the partner's link entry at the new position i.
-                    int knxLink = mExternal.EnabledKnxObjects[ProjectLinkTable.GetLinkItem(idx, (short)ProjectLinkTableType.BacToKnx).IdxExternal].ExternalID;
+                    int knxLink = mExternal.EnabledKnxObjects[ProjectLinkTable.GetLinkItem(idx, ProjectLinkTableType.BacToKnx).IdxExternal].ExternalID;
                     ProjectLinkTable.UpdateLinkTable(knxLink, i);
-                    int mbsLink = mExtraMBS.EnabledMbsObjects[ProjectLinkTable.GetLinkItem(idx, (short)ProjectLinkTableType.BacToMbs).IdxExternal].ExternalID;
+                    int mbsLink = mExtraMBS.EnabledMbsObjects[ProjectLinkTable.GetLinkItem(idx, ProjectLinkTableType.BacToMbs).IdxExternal].ExternalID;
                     ProjectLinkTable.UpdateLinkTable(mbsLink, i);
                 }
             }
@@ -1647,7 +1647,7 @@ namespace QuameTix.Projects
                     break;
                 case "nb_slaveNumber":
                     NumericUpDown nb_slaveNumber = (NumericUpDown)control;
-                    if ((decimal)mExtraMBS.SlaveNumber != nb_slaveNumber.Value)
+                    if (mExtraMBS.SlaveNumber != nb_slaveNumber.Value)
                     {
                         isNeedSave = true;
                     }
@@ -1655,7 +1655,7 @@ namespace QuameTix.Projects
                     break;
                 case "nb_tcpPort":
                     NumericUpDown nb_tcpPort = (NumericUpDown)control;
-                    if ((decimal)mExtraMBS.TcpPort != nb_tcpPort.Value)
+                    if (mExtraMBS.TcpPort != nb_tcpPort.Value)
                     {
                         isNeedSave = true;
                     }
@@ -1663,7 +1663,7 @@ namespace QuameTix.Projects
                     break;
                 case "nb_keepAlive":
                     NumericUpDown nb_keepAlive = (NumericUpDown)control;
-                    if ((decimal)mExtraMBS.KeepAlive != nb_keepAlive.Value)
+                    if (mExtraMBS.KeepAlive != nb_keepAlive.Value)
                     {
                         isNeedSave = true;
                     }

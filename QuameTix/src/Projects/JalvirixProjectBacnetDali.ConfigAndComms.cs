@@ -289,7 +289,7 @@ namespace QuameTix.Projects
                     {
                         needSave = true;
                     }
-                    mExtraMBS.Parity = (int)cb_parity.SelectedIndex;
+                    mExtraMBS.Parity = cb_parity.SelectedIndex;
                     break;
                 case "cb_stopBits":
                     ComboBox cb_stopBits = (ComboBox)ctrl;

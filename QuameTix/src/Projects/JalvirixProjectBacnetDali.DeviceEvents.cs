@@ -38,7 +38,7 @@ namespace QuameTix.Projects
             // events fire only for the last device in a batch, so a multi-delete redraws the grid
             // once.
             DaliInputDevice newInputDevice = new DaliInputDevice((DaliInputDevice)sender);
-            MyEventArgs eArgs = e as MyEventArgs;
+            MyEventArgs eArgs = e;
 
             int portIndex = (int)eArgs.Args[0];
             bool isLastDevice = (bool)eArgs.Args[1];
@@ -65,7 +65,7 @@ namespace QuameTix.Projects
             // Args are read as [port, input device, isLast]. A ecgIndex of -1 means no ECG applies
             // to an instance entry.
             DaliInstance newInstance = new DaliInstance((DaliInstance)sender);
-            MyEventArgs eArgs = e as MyEventArgs;
+            MyEventArgs eArgs = e;
 
             int portIndex = (int)eArgs.Args[0];
             int idxInputDevice = (int)eArgs.Args[1];
@@ -98,7 +98,7 @@ namespace QuameTix.Projects
                 {
                     if (conversionId.ConversionIndex > SIG_BAC_DALI_ARC_POWERONOFF)
                     {
-                        mOperations.RemoveAt((int)conversionId.ConversionIndex);
+                        mOperations.RemoveAt(conversionId.ConversionIndex);
                         this.DecrementConversionId(conversionId.ConversionIndex);
                     }
                 }
@@ -130,7 +130,7 @@ namespace QuameTix.Projects
                             // The entry is removed first and the later indices are then shifted
                             // down by one, so every ConversionIndex above it keeps pointing at the
                             // same operation.
-                            mOperations.RemoveAt((int)conversionId.ConversionIndex);
+                            mOperations.RemoveAt(conversionId.ConversionIndex);
                             this.DecrementConversionId(conversionId.ConversionIndex);
                         }
                     }
@@ -358,7 +358,7 @@ namespace QuameTix.Projects
         private void InitializeECGs(object sender, MyEventArgs e)
         {
             List<DaliEcg> newEcg = ((List<DaliEcg>)sender).ToList();
-            MyEventArgs eArgs = e as MyEventArgs;
+            MyEventArgs eArgs = e;
 
             int index = (int)eArgs.Args[0];
 
@@ -409,7 +409,7 @@ namespace QuameTix.Projects
                     {
                         if (conversionId.ConversionIndex > SIG_BAC_DALI_ARC_POWERONOFF)
                         {
-                            mOperations.RemoveAt((int)conversionId.ConversionIndex);
+                            mOperations.RemoveAt(conversionId.ConversionIndex);
                             this.DecrementConversionId(conversionId.ConversionIndex);
                         }
                     }

@@ -286,7 +286,7 @@ namespace QuameTix.Projects
         void RemoveECG(object sender, MyEventArgs e)
         {
             DaliEcg ecg = new DaliEcg((DaliEcg)sender);
-            MyEventArgs ee = (MyEventArgs)e;
+            MyEventArgs ee = e;
             int portIndex = (int)ee.Args[0];
             bool updateAutomated = (bool)ee.Args[1];
 
@@ -408,7 +408,7 @@ namespace QuameTix.Projects
                     {
                         if (oId.ConversionIndex > SIG_BAC_DALI_ARC_POWERONOFF) //If it's a default one, we do not remove it
                         {
-                            mOperations.RemoveAt((int)oId.ConversionIndex);
+                            mOperations.RemoveAt(oId.ConversionIndex);
 
                             //Not only remove from list, but update all items above
                             DecrementConversionId(oId.ConversionIndex);

@@ -244,7 +244,7 @@ namespace QuameTix.Projects
 
             for (int p = 0; p < mExternal.PortsList.Count; p++)
             {
-                InitializeSinglePort(mExternal.PortsList[p], new MyEventArgs((object) mExternal.PortsList[p].Index, (object) true, (object) true));
+                InitializeSinglePort(mExternal.PortsList[p], new MyEventArgs(mExternal.PortsList[p].Index, true, true));
             }
 
             for (int p = 0; p < mExternal.PortsList.Count; p++)

@@ -65,7 +65,7 @@ namespace QuameTix.Projects
                         // conversion indexes down to match the shortened list.
                         if(operation.ConversionIndex > SIG_BAC_DALI_ARC_POWERONOFF)
                         {
-                            mOperations.RemoveAt((int)operation.ConversionIndex);
+                            mOperations.RemoveAt(operation.ConversionIndex);
                             DecrementConversionId(operation.ConversionIndex);
                         }
                     }
@@ -386,7 +386,7 @@ namespace QuameTix.Projects
        
         private void CreateAreaSignals(DaliArea area)
         {
-            int configID = CalculteIdToInsertArea((int)area.PortIndex, area);
+            int configID = CalculteIdToInsertArea(area.PortIndex, area);
             // Must equal the number of objects CreateSignalsWithParamsArea adds to each table:
             // three BACnet and three DALI objects.
             int contSig = 3;

@@ -2702,12 +2702,12 @@ namespace QuameTix.Projects
             RowValidation validation;
             if (colIndex < mInternal.ColumnsCount)
             {
-                return mInternal.CheckAllowedValue((int)colIndex, rowIndex, formattedValue, out errorMessage, out validation);
+                return mInternal.CheckAllowedValue(colIndex, rowIndex, formattedValue, out errorMessage, out validation);
             }
             else if (colIndex >= mInternal.ColumnsCount && colIndex < (mInternal.ColumnsCount + mExternal.ColumnsCount))
             {
                 // External validators expect column indexes relative to their own first column.
-                return mExternal.CheckAllowedValue((int)colIndex - mInternal.ColumnsCount, rowIndex, formattedValue, out errorMessage, out validation);
+                return mExternal.CheckAllowedValue(colIndex - mInternal.ColumnsCount, rowIndex, formattedValue, out errorMessage, out validation);
             }
             else
             {

@@ -2112,19 +2112,19 @@ namespace QuameTix.Projects
                     break;
                 case "nb_slaveNumber":
                     NumericUpDown nb_slaveNumber = (NumericUpDown)ctrl;
-                    if ((decimal)mExtraMBS.SlaveNumber != nb_slaveNumber.Value)
+                    if (mExtraMBS.SlaveNumber != nb_slaveNumber.Value)
                         updateNeedSave = true;
                     mExtraMBS.SlaveNumber = (int)nb_slaveNumber.Value;
                     break;
                 case "nb_tcpPort":
                     NumericUpDown nb_tcpPort = (NumericUpDown)ctrl;
-                    if ((decimal)mExtraMBS.TcpPort != nb_tcpPort.Value)
+                    if (mExtraMBS.TcpPort != nb_tcpPort.Value)
                         updateNeedSave = true;
                     mExtraMBS.TcpPort = (int)nb_tcpPort.Value;
                     break;
                 case "nb_keepAlive":
                     NumericUpDown nb_keepAlive = (NumericUpDown)ctrl;
-                    if ((decimal)mExtraMBS.KeepAlive != nb_keepAlive.Value)
+                    if (mExtraMBS.KeepAlive != nb_keepAlive.Value)
                         updateNeedSave = true;
                     mExtraMBS.KeepAlive = (int)nb_keepAlive.Value;
                     break;

@@ -881,7 +881,7 @@ namespace QuameTix.Projects
                 format = 3;
             }
 
-            mExtraMBS.CreateMBSObject((int)bacObject.ConfigID, bacObject.ExternalID, "", bacObject.Active, length, format, positionReg, device, access, bacObject.IsFixed, bacObject.IsVirtual, bacObject.IsGeneral, (int)bacObject.ConversionID, false, -1);
+            mExtraMBS.CreateMBSObject(bacObject.ConfigID, bacObject.ExternalID, "", bacObject.Active, length, format, positionReg, device, access, bacObject.IsFixed, bacObject.IsVirtual, bacObject.IsGeneral, bacObject.ConversionID, false, -1);
             return new MbsObject(mExtraMBS.MbsObjects.Last());
         }
 

@@ -350,7 +350,7 @@ namespace QuameTix.Projects
             for (int i = 0; i < mInternal.EnabledBacObjects.Count; i++)
             {
                 mInternal.EnabledBacObjects[i].UseLinkTables = true;
-                int LinkPosition = ProjectLinkTable.CreateNewLinkItem(Convert.ToByte(1), mInternal.EnabledBacObjects[i].ExternalID, (int)mInternal.EnabledBacObjects[i].ConversionID, false);
+                int LinkPosition = ProjectLinkTable.CreateNewLinkItem(Convert.ToByte(1), mInternal.EnabledBacObjects[i].ExternalID, mInternal.EnabledBacObjects[i].ConversionID, false);
                 ProjectLinkTable.CreateNewLinkItem(Convert.ToByte(2), mInternal.EnabledBacObjects[i].ExternalID, 255, true);
                 // ExternalID is replaced by the link position, so the old signal ID is gone after
                 // this; do not call this twice without rebuilding the lists.
@@ -368,7 +368,7 @@ namespace QuameTix.Projects
             {
                 mExtraMBS.EnabledMbsObjects[i].UseLinkTables = true;
                 int LinkPosition = ProjectLinkTable.CreateNewLinkItem(Convert.ToByte(0), mExtraMBS.EnabledMbsObjects[i].ExternalID, 255, false);
-                ProjectLinkTable.CreateNewLinkItem(Convert.ToByte(1), mExtraMBS.EnabledMbsObjects[i].ExternalID, (int)mExtraMBS.EnabledMbsObjects[i].ConversionID, true);
+                ProjectLinkTable.CreateNewLinkItem(Convert.ToByte(1), mExtraMBS.EnabledMbsObjects[i].ExternalID, mExtraMBS.EnabledMbsObjects[i].ConversionID, true);
                 mExtraMBS.EnabledMbsObjects[i].ExternalID = (short)LinkPosition;
             }
         }
@@ -425,18 +425,18 @@ namespace QuameTix.Projects
 
         private void UpdateSignals(object sender, EventArgs e)
         {
-            UpdateSignalsGridView((string)"", e);
+            UpdateSignalsGridView("", e);
         }
 
         private void UpdateThisSignal(object sender, EventArgs e)
         {
             CellModificationModel cellModification = (CellModificationModel)sender;
-            UpdateThisSignalGridView((object)cellModification, e);
+            UpdateThisSignalGridView(cellModification, e);
         }
 
         private void UpdateNeedSaveProtocol(object sender, EventArgs e)
         {
-            UpdateNeedSave((string)"", e);
+            UpdateNeedSave("", e);
         }
 
         /// <summary>
@@ -1076,7 +1076,7 @@ namespace QuameTix.Projects
         /// </summary>
         private void DisconnectFromDevice(object sender, EventArgs e)
         {
-            DisconnectFromDeviceEvent((string)"", e);
+            DisconnectFromDeviceEvent("", e);
         }
 
         private void CheckIOSizes(object sender, MyEventArgs e)
@@ -1329,7 +1329,7 @@ namespace QuameTix.Projects
             }
             if (changeMBS)
             {
-                UpdateNeedSave((object)sender, e);
+                UpdateNeedSave(sender, e);
             }
         }
 
@@ -1955,7 +1955,7 @@ namespace QuameTix.Projects
                     NewValue = JalvirixPrt.GetStringFromValue(mExternal.PrtObjects[i].InputByteOffset),
                     ReadOnly = true
                 };
-                UpdateThisSignal((object)cellModification, new EventArgs());
+                UpdateThisSignal(cellModification, new EventArgs());
 
                 cellModification = new CellModificationModel()
                 {
@@ -1964,7 +1964,7 @@ namespace QuameTix.Projects
                     NewValue = JalvirixPrt.GetStringFromValue(mExternal.PrtObjects[i].InputBitOffset),
                     ReadOnly = true
                 };
-                UpdateThisSignal((object)cellModification, new EventArgs());
+                UpdateThisSignal(cellModification, new EventArgs());
 
                 cellModification = new CellModificationModel()
                 {
@@ -1973,7 +1973,7 @@ namespace QuameTix.Projects
                     NewValue = JalvirixPrt.GetStringFromValue(mExternal.PrtObjects[i].OutputByteOffset),
                     ReadOnly = true
                 };
-                UpdateThisSignal((object)cellModification, new EventArgs());
+                UpdateThisSignal(cellModification, new EventArgs());
 
                 cellModification = new CellModificationModel()
                 {
@@ -1982,7 +1982,7 @@ namespace QuameTix.Projects
                     NewValue = JalvirixPrt.GetStringFromValue(mExternal.PrtObjects[i].OutputBitOffset),
                     ReadOnly = true
                 };
-                UpdateThisSignal((object)cellModification, new EventArgs());
+                UpdateThisSignal(cellModification, new EventArgs());
             }
             if (control != null)
             {

@@ -1469,15 +1469,15 @@ namespace QuameTix.Projects
             {
                 // The cast uses ConfigID as an index into I4BObjects, so this relies on ConfigID
                 // being equal to the list position.
-                I4BObject iObj = new I4BObject(mInternal.I4BObjects[(int)mObj.ConfigID]);
+                I4BObject iObj = new I4BObject(mInternal.I4BObjects[mObj.ConfigID]);
                 int newID = mInternal.I4BObjects.Count;
-                mInternal.CreateI4BObject(newID, newID, iObj.Description, iObj.Enabled, (int)iObj.DevIdx, (int)iObj.WidgetIdx, (int)iObj.BitIdx, false, false);
+                mInternal.CreateI4BObject(newID, newID, iObj.Description, iObj.Enabled, iObj.DevIdx, iObj.WidgetIdx, iObj.BitIdx, false, false);
                 // The filter and operation lists are assigned by reference, so the copy shares
                 // them with the source signal.
                 mInternal.I4BObjects.Last().FilterIDs = iObj.FilterIDs;
                 mInternal.I4BObjects.Last().OperationIDs = iObj.OperationIDs;
 
-                mExternal.CreateMBMObject(newID, newID, portIndex, devIndex, (int)mObj.ReadFunc, (int)mObj.WriteFunc, (int)mObj.DataLength, (int)mObj.Format, (int)mObj.ByteOrder, (int)mObj.Bit, (int)mObj.NumOfBits, (int)mObj.Address, false, false, 0);
+                mExternal.CreateMBMObject(newID, newID, portIndex, devIndex, (int)mObj.ReadFunc, (int)mObj.WriteFunc, mObj.DataLength, (int)mObj.Format, mObj.ByteOrder, mObj.Bit, mObj.NumOfBits, mObj.Address, false, false, 0);
                 mExternal.MbmObjects.Last().FilterIDs = mObj.FilterIDs;
                 mExternal.MbmObjects.Last().OperationIDs = mObj.OperationIDs;
             }

@@ -1533,7 +1533,7 @@ namespace QuameTix.Projects
             var updateNeedSave = false;
             var updateSignalsGridView = false;
 
-            ((ExternalBacNet)mExternal).UpdateInfoExternal(sender, e, ref updateNeedSave, ref updateSignalsGridView);
+            mExternal.UpdateInfoExternal(sender, e, ref updateNeedSave, ref updateSignalsGridView);
 
             if (updateNeedSave) UpdateNeedSave(sender, e);
             if (updateSignalsGridView) UpdateSignalsGridView("", e);
@@ -1704,7 +1704,7 @@ namespace QuameTix.Projects
             DeleteDeviceVirtualSignals(device);
 
             // Remove any bacnet object with not valid deviceIndex
-            ((ExternalBacNet)mExternal).DeleteDevice(device);
+            mExternal.DeleteDevice(device);
 
             //After removal and correction into bacnetObjs update other configIds
             for (var i = 0; i < mExternal.BacObjects.Count; i++)
@@ -1824,7 +1824,7 @@ namespace QuameTix.Projects
             AutoEnumStruct aes = (AutoEnumStruct)sender;
             DataGridViewSelectedCellCollection selectedCells = (DataGridViewSelectedCellCollection)e.Args[0];
 
-            if (!((ExternalBacNet)mExternal).AutoEnumRegisters(aes.StartIndex, aes.Increment, selectedCells,
+            if (!mExternal.AutoEnumRegisters(aes.StartIndex, aes.Increment, selectedCells,
                 mInternal.ColumnsCount)) return;
 
             UpdateNeedSave(sender, e);
