@@ -1429,8 +1429,8 @@ namespace QuameTix.Projects
         private void ModifyDeviceUpdate(object sender, MyEventArgs e)
         {
             var updatedDevice = new BACnetDevice((BACnetDevice)sender);
-            int _rowIndex = (int)((MyEventArgs)e).Args[0];
-            bool updateSignalsTab = (bool)((MyEventArgs)e).Args[1];
+            int _rowIndex = (int)e.Args[0];
+            bool updateSignalsTab = (bool)e.Args[1];
 
             // An index past the device list is ignored and nothing is changed.
             if (_rowIndex >= mExternal.BacDevices.Count)

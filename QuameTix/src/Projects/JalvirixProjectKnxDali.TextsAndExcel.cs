@@ -22,13 +22,13 @@ namespace QuameTix.Projects
         {
             if (index == -1)
             {
-                index = (int)newECG.Index;
+                index = newECG.Index;
             }
 
             var obj = mExternal.DlObjects.Where(x => x.EcgIndex == index && x.PortIndex == portIndex).ToList();
 
             //Order must be descending. When deleting an object from a list all other objects are shifted down
-            obj = obj.OrderByDescending(x => (int)x.ConfigID).ToList();
+            obj = obj.OrderByDescending(x => x.ConfigID).ToList();
 
             foreach (var item in obj)
             {
@@ -43,7 +43,7 @@ namespace QuameTix.Projects
             var obj = mExternal.DlObjects.Where(x => x.Type == DaliSignalType.BDCAST && x.PortIndex == portIndex).ToList();
 
             //Order must be descending. When deleting an object from a list all other objects are shifted down
-            obj = obj.OrderByDescending(x => (int)x.ConfigID).ToList();
+            obj = obj.OrderByDescending(x => x.ConfigID).ToList();
 
 
             foreach (var item in obj)
@@ -58,7 +58,7 @@ namespace QuameTix.Projects
             var obj = mExternal.DlObjects.Where(x => x.GroupIndex == group.Index && x.PortIndex == portIndex).ToList();
 
             //Order must be descending. When deleting an object from a list all other objects are shifted down
-            obj = obj.OrderByDescending(x => (int)x.ConfigID).ToList();
+            obj = obj.OrderByDescending(x => x.ConfigID).ToList();
 
 
             foreach (var item in obj)
@@ -542,7 +542,7 @@ namespace QuameTix.Projects
 
                     // DALI cells start right after the KNX columns in the spreadsheet row, so the
                     // internal column count is the offset.
-                    var externalObj = mExternal.ExtractObjectInfoFromRow(excelRows[i], (int)mInternal.ColumnsCount, i, true);
+                    var externalObj = mExternal.ExtractObjectInfoFromRow(excelRows[i], mInternal.ColumnsCount, i, true);
                     _userDALIObjects.Add(externalObj);
 
                 }

@@ -92,8 +92,8 @@ namespace QuameTix.Projects
             else
                 _button.Value = "-";
 
-            row.Cells.Add(_text as DataGridViewCell);
-            row.Cells.Add(_button as DataGridViewCell);
+            row.Cells.Add(_text);
+            row.Cells.Add(_button);
 
             // Virtual rows keep the button but it cannot be edited.
             if (mInternal.KnxObjects[i].IsVirtual)

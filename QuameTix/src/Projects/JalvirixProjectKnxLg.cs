@@ -288,7 +288,7 @@ namespace QuameTix.Projects
 
             // The address is converted to three-level text, honouring the extended-address setting
             // current at call time.
-            return JalvirixKnx.ConvertKNXAddressToString((UInt16)ga, 3, mInternal.UseExtendedAddresses);
+            return JalvirixKnx.ConvertKNXAddressToString(ga, 3, mInternal.UseExtendedAddresses);
         }
         #region ParsingProtocolsXML
         /// <summary>

@@ -350,14 +350,14 @@ namespace QuameTix.Projects
                     // renumbering below never alters the objects shown in the signal table.
                     if (mInternal.KnxObjects[i].Enabled && !mInternal.KnxObjects[i].IsVirtual && mExternal.IsEnabledDevice(mExternal.MbmObjects[i]))
                     {
-                        KnxComObject KnxObject = new KnxComObject((KnxComObject)mInternal.KnxObjects[i]);
+                        KnxComObject KnxObject = new KnxComObject(mInternal.KnxObjects[i]);
                         // ExternalID starts out as the KNX object's own position in
                         // EnabledKnxObjects. The MBM copy keeps the same value, so each side of
                         // the pair can be found from the other after sorting.
                         KnxObject.ExternalID = (Int16)mInternal.EnabledKnxObjects.Count;
                         mInternal.EnabledKnxObjects.Add(KnxObject);
 
-                        MbmObject MBMObject = new MbmObject((MbmObject)mExternal.MbmObjects[i]);
+                        MbmObject MBMObject = new MbmObject(mExternal.MbmObjects[i]);
                         // This points back to the KNX copy that was just added. For example, if it
                         // is the third enabled object, this gives Count 3 minus 1, which is 2.
                         MBMObject.ExternalID = ((Int16)mInternal.EnabledKnxObjects.Count) - 1;
@@ -365,11 +365,11 @@ namespace QuameTix.Projects
 
                     } else if (mInternal.KnxObjects[i].Enabled && mInternal.KnxObjects[i].IsVirtual && mExternal.IsEnabledDevice(mExternal.MbmObjects[i]))
                     {
-                        KnxComObject KnxObject = new KnxComObject((KnxComObject)mInternal.KnxObjects[i]);
+                        KnxComObject KnxObject = new KnxComObject(mInternal.KnxObjects[i]);
                         KnxObject.ExternalID = -1; //temporary ID for error objects
                         mInternal.EnabledKnxObjects.Add(KnxObject);
 
-                        MbmObject MBMObject = new MbmObject((MbmObject)mExternal.MbmObjects[i]);
+                        MbmObject MBMObject = new MbmObject(mExternal.MbmObjects[i]);
                         MBMObject.ExternalID = ((Int16)mInternal.EnabledKnxObjects.Count) - 1;
                         mExternal.EnabledMBMErrorObjects.Add(MBMObject);
                     }
@@ -740,8 +740,8 @@ namespace QuameTix.Projects
                         form.ShowDialog();
                         if (form.SaveResults)
                         {
-                            mInternal.KnxObjects[indexCfg] = JalvirixConversion.ReplaceConversions((KnxComObject)mInternal.KnxObjects[indexCfg], form.InternalObject);
-                            mExternal.MbmObjects[indexCfg] = JalvirixConversion.ReplaceConversions((MbmObject)mExternal.MbmObjects[indexCfg], form.ExternalObject);
+                            mInternal.KnxObjects[indexCfg] = JalvirixConversion.ReplaceConversions(mInternal.KnxObjects[indexCfg], form.InternalObject);
+                            mExternal.MbmObjects[indexCfg] = JalvirixConversion.ReplaceConversions(mExternal.MbmObjects[indexCfg], form.ExternalObject);
                             // If a conversion is left on either side, the button shows as enabled.
                             // Otherwise both the text and the button are cleared.
                             if (form.InternalObject.FilterIDs.Count != 0 || form.InternalObject.OperationIDs.Count != 0 || form.ExternalObject.FilterIDs.Count != 0 || form.ExternalObject.OperationIDs.Count != 0)

@@ -898,10 +898,10 @@ namespace QuameTix.Projects
                                 e.Text = "-";
                             }
 
-                            UpdateNeedSave("", (EventArgs)e);
+                            UpdateNeedSave("", e);
                         }
                     }
-                    ((TextButton.TextButtonEventArgs)e).Handled = true;
+                    e.Handled = true;
                 }
             };
             if (((mInternal.KnxObjects[i].FilterIDs.Count != 0) || (mInternal.KnxObjects[i].OperationIDs.Count != 0)) || ((mExternal.MhiObjects[i].FilterIDs.Count != 0) || (mExternal.MhiObjects[i].OperationIDs.Count != 0)))

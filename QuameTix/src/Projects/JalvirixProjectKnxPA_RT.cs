@@ -620,7 +620,7 @@ namespace QuameTix.Projects
             if (e is MyEventArgs ex)
             {
                 //First check if we have any extra arguments
-                if (ex.Args.Length == (byte)2)
+                if (ex.Args.Length == 2)
                 {
 
                     int rowProtocol = (int)ex.Args[0];

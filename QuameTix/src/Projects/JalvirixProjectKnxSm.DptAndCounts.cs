@@ -38,12 +38,12 @@ namespace QuameTix.Projects
             // From here on, the ids are signal constants cast to int rather than literal 0..16.
             // They must stay equal to the ids used for the matching CreateRemapping calls further
             // down.
-            mOperations.Add(JalvirixConversion.CreateConversion((int)SIG_KNX_SM_IU_C_MODEON_COOL, ConversionType.LUT_REMAP, 11, 0, 0, 0));
-            mOperations.Add(JalvirixConversion.CreateConversion((int)SIG_KNX_SM_IU_C_MODE_AUTO, ConversionType.LUT_REMAP, 12, 0, 0, 0));
-            mOperations.Add(JalvirixConversion.CreateConversion((int)SIG_KNX_SM_IU_S_MODE_AUTO, ConversionType.LUT_REMAP, 13, 0, 0, 0));
-            mOperations.Add(JalvirixConversion.CreateConversion((int)SIG_KNX_SM_IU_C_MODE_HEAT, ConversionType.LUT_REMAP, 14, 1, 0, 0));
-            mOperations.Add(JalvirixConversion.CreateConversion((int)SIG_KNX_SM_IU_S_MODE_HEAT, ConversionType.LUT_REMAP, 15, 0, 0, 0));
-            mOperations.Add(JalvirixConversion.CreateConversion((int)SIG_KNX_SM_IU_C_MODE_COOL, ConversionType.LUT_REMAP, 16, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_SM_IU_C_MODEON_COOL, ConversionType.LUT_REMAP, 11, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_SM_IU_C_MODE_AUTO, ConversionType.LUT_REMAP, 12, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_SM_IU_S_MODE_AUTO, ConversionType.LUT_REMAP, 13, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_SM_IU_C_MODE_HEAT, ConversionType.LUT_REMAP, 14, 1, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_SM_IU_S_MODE_HEAT, ConversionType.LUT_REMAP, 15, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(SIG_KNX_SM_IU_C_MODE_COOL, ConversionType.LUT_REMAP, 16, 0, 0, 0));
 
             // Each remapping lists its id, then the number of pairs, then two arrays. The input
             // and output arrays must both hold exactly that many values. The value at position k
@@ -994,7 +994,7 @@ namespace QuameTix.Projects
             // need.
             if (unit.Type == SmUnitType.ERV || unit.Type == SmUnitType.ERV_PLUS)
             {
-                numSignalsToAdd += (int)SIG_KNX_SM_IU_C_MODE_COOLSTORAGE;
+                numSignalsToAdd += SIG_KNX_SM_IU_C_MODE_COOLSTORAGE;
             }
             return numSignalsToAdd;
         }

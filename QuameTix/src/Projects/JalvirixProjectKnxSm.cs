@@ -470,7 +470,7 @@ namespace QuameTix.Projects
                                         // 255 because the per-object conversions now live in the
                                         // link table.
                                         obj.ExternalID = (short)linkTableID;
-                                        obj.ConversionID = (byte)255;
+                                        obj.ConversionID = 255;
                                         mExternal.EnabledSMObjects[auxIndex] = obj;
                                     }
                                 }

@@ -374,7 +374,7 @@ namespace QuameTix.Projects
                         meterIdx++;
                     }
                 }
-                else if (mExternal.ConsumptionFunc.Enabled && (int)mExternal.ConsumptionFunc.InputMode == (int)MeterInputMode.MODBUS_MASTER)
+                else if (mExternal.ConsumptionFunc.Enabled && mExternal.ConsumptionFunc.InputMode == (int)MeterInputMode.MODBUS_MASTER)
                 {
                     // Allocate memory
                     mExtraMBM = new ExternalMbm(Internal_Protocol.MBS, false);
@@ -493,7 +493,7 @@ namespace QuameTix.Projects
                     // Initialize memory object
                     mExternal.InitializeExtraBIStructure(ref mExtraBI);
                 }
-                else if (mExternal.ConsumptionFunc.Enabled && (int)mExternal.ConsumptionFunc.InputMode == (int)MeterInputMode.MODBUS_MASTER)
+                else if (mExternal.ConsumptionFunc.Enabled && mExternal.ConsumptionFunc.InputMode == (int)MeterInputMode.MODBUS_MASTER)
                 {
                     mExternal.InitializeExtraMBMStructure(ref mExtraMBM, SIG_KNX_SM_IU_C_MODE_FAN);
                 }
