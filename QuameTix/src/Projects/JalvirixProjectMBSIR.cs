@@ -1115,7 +1115,7 @@ namespace QuameTix.Projects
         private string GetAllowedValues(int signalSpecIndex, IrAcTempScale tempScale)
         {
             // Scale value 0 is shown as ºC; any other value is shown as ºF.
-            string temp_scale = ((int)tempScale == 0) ? "ºC" : "ºF";
+            string temp_scale = (tempScale == 0) ? "ºC" : "ºF";
 
             // Cases mix numeric literals and constants, but every number matches the signal
             // constant with that value. Unknown indices return an empty string.
@@ -1132,7 +1132,7 @@ namespace QuameTix.Projects
                 case 4:
                     return temp_scale;
                 case 5:
-                    if ((int)tempScale == 0)
+                    if (tempScale == 0)
                         return "-35..92,5 ºC";
                     else
                         return "-31..198,5 ºF";

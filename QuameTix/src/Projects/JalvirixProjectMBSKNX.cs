@@ -744,7 +744,7 @@ namespace QuameTix.Projects
             // This filter uses ConfigID as an index into MbsObjects, so ConfigIDs must match list
             // positions. It also keeps KNX objects whose own Enabled flag is false, as long as
             // their Modbus partner is enabled.
-            List<KnxComObject> activeExternalObjects = mExternal.KnxObjects.Where(x => mInternal.MbsObjects[(int)x.ConfigID].IsEnabled).ToList();
+            List<KnxComObject> activeExternalObjects = mExternal.KnxObjects.Where(x => mInternal.MbsObjects[x.ConfigID].IsEnabled).ToList();
             string error = mInternal.CheckProjectObjects(activeInternalObjects, ref firstError);
             // "0" is the value meaning no error.
             if (error != "0")

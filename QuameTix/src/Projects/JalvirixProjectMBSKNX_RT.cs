@@ -504,7 +504,7 @@ namespace QuameTix.Projects
 								dataGridViewCell2.Value = "";
 								e.Text = "-";
 							}
-							UpdateNeedSave("", (EventArgs)e);
+							UpdateNeedSave("", e);
 						}
 					}
 					e.Handled = true;

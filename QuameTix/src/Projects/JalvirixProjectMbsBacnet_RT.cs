@@ -659,10 +659,10 @@ namespace QuameTix.Projects
                                                              || mExternal.BacObjects[i].FilterIDs.Count != 0 || mExternal.BacObjects[i].OperationIDs.Count != 0)
             {
                 cellObject.Value = JalvirixConversion.CreateStringFromConversions(
-                    (mInternal as InternalMbs).MbsObjects[i].FilterIDs,
-                    (mInternal as InternalMbs).MbsObjects[i].OperationIDs,
-                    (mExternal as ExternalBacNet).BacObjects[i].FilterIDs,
-                    (mExternal as ExternalBacNet).BacObjects[i].OperationIDs);
+                    mInternal.MbsObjects[i].FilterIDs,
+                    mInternal.MbsObjects[i].OperationIDs,
+                    mExternal.BacObjects[i].FilterIDs,
+                    mExternal.BacObjects[i].OperationIDs);
                 
                 cellButton.Value = Properties.Resources.text_enabled;
             }

@@ -324,7 +324,7 @@ namespace QuameTix.Projects {
                             // RemoveAt uses the conversion index as a list position, so
                             // mOperations must stay aligned with the conversion ids or the wrong
                             // operation is removed.
-                            mOperations.RemoveAt((int) conversionObject.ConversionIndex); //Stored calibration operations in internal manager
+                            mOperations.RemoveAt(conversionObject.ConversionIndex); //Stored calibration operations in internal manager
                             DecrementConversionId(conversionObject.ConversionIndex); //Action to decrement id of the mInternal.mIdxConversion
                         }
                     }

@@ -380,7 +380,7 @@ namespace QuameTix.Projects
                             // The conversion list is position-indexed, so removing one shifts
                             // every later conversion down by one; DecrementConversionId keeps
                             // stored references in step with that shift.
-                            mOperations.RemoveAt((int)opID.ConversionIndex);
+                            mOperations.RemoveAt(opID.ConversionIndex);
                             DecrementConversionId(opID.ConversionIndex);
                         }
                     }

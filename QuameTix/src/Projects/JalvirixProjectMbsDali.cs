@@ -605,7 +605,7 @@ namespace QuameTix.Projects
                     mInternal.PopulateRow(ref dataGridViewRow, i, false);
                     mExternal.PopulateRow(ref dataGridViewRow, i);
                     // ConversionsEnabled is cast to bool and must not return null here.
-                    if ((bool)ConversionsEnabled())
+                    if (ConversionsEnabled())
                         PopulateExtraParameters(ref dataGridViewRow, i);
 
                     // The text colour follows whether the DALI device is enabled, even when the

@@ -253,7 +253,7 @@ namespace QuameTix.Projects
         private void RemoveECG(object sender, MyEventArgs e)
         {
             DaliEcg daliEcg = new DaliEcg((DaliEcg)sender);
-            MyEventArgs eArgs = (MyEventArgs)e;
+            MyEventArgs eArgs = e;
             int portIndex = (int)eArgs.Args[0];
             bool updateDataGridview = (bool)eArgs.Args[1];
 
@@ -302,7 +302,7 @@ namespace QuameTix.Projects
         private void RemoveInputDevice(object sender, MyEventArgs e)
         {
             DaliInputDevice daliInputDevice = new DaliInputDevice((DaliInputDevice)sender);
-            MyEventArgs eArgs = (MyEventArgs)e;
+            MyEventArgs eArgs = e;
             int portIndex = (int)eArgs.Args[0];
             bool updateDataGridview = (bool)eArgs.Args[1];
 
@@ -327,7 +327,7 @@ namespace QuameTix.Projects
         private void RemoveInstance(object sender, MyEventArgs e)
         {
             DaliInstance daliInstance = new DaliInstance((DaliInstance)sender);
-            MyEventArgs eArgs = (MyEventArgs)e;
+            MyEventArgs eArgs = e;
             int portIndex = (int)eArgs.Args[0];
             int inputDeviceIndex = (int)eArgs.Args[1];
             bool updateDataGridview = (bool)eArgs.Args[2];
@@ -615,7 +615,7 @@ namespace QuameTix.Projects
                             {
                                 // The existence check matches on Id, but the removal is by
                                 // position, with the same number used as the list index.
-                                mOperations.RemoveAt((int)convId.ConversionIndex);
+                                mOperations.RemoveAt(convId.ConversionIndex);
                             }
                             // The ID is decremented even when no matching conversion was found.
                             DecrementConversionId(convId.ConversionIndex);

@@ -401,7 +401,7 @@ namespace QuameTix.Projects
             // DALI parameters are checked only for objects whose Modbus signal is enabled;
             // x.ConfigID is used directly as an index into MbsObjects, so ConfigIDs must stay
             // equal to list positions.
-            if (!mExternal.CheckDaliParams(out errorMessage, ((List<DaliObject>)mExternal.DlObjects.Where(x => mInternal.MbsObjects[x.ConfigID].IsEnabled).ToList())))
+            if (!mExternal.CheckDaliParams(out errorMessage, mExternal.DlObjects.Where(x => mInternal.MbsObjects[x.ConfigID].IsEnabled).ToList()))
             {
                 error = ErrorCheckProject.GENERAL;
                 return false;
@@ -684,7 +684,7 @@ namespace QuameTix.Projects
 
             if (needToUpdateGrid)
             {
-                UpdateSignalsGridView((object)"", e);
+                UpdateSignalsGridView("", e);
             }
 
             if (needToUpdateColumns)

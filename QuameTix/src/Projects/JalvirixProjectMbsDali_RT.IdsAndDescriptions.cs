@@ -239,7 +239,7 @@ namespace QuameTix.Projects
                         {
                             // Conversion indexes 0 to 7 are never removed here; only the higher
                             // ones are taken out of mOperations and renumbered.
-                            mOperations.RemoveAt((int)id.ConversionIndex);
+                            mOperations.RemoveAt(id.ConversionIndex);
                             // Each RemoveAt shifts later operations down by one, so every stored
                             // index above the removed one is lowered to keep pointing at the same
                             // operation. Example: removing 10 turns stored 11 and 12 into 10 and

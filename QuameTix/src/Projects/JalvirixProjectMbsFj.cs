@@ -981,7 +981,7 @@ namespace QuameTix.Projects
         private void ModifyUnit(object sender, MyEventArgs e)
         {
             //Modified unit
-            MyEventArgs args = (MyEventArgs)e;
+            MyEventArgs args = e;
             FjAirUnit unit = new FjAirUnit((FjAirUnit)sender);
 
             int selectedUnit = (int)args.Args[0];

@@ -82,12 +82,12 @@ namespace QuameTix.Projects
 
         public override XmlElement GetInternalXMLNode(ref XmlElement node, XmlDocument xDoc)
         {
-            return (XmlElement)mInternal.GetXMLProtocol(node, xDoc);
+            return mInternal.GetXMLProtocol(node, xDoc);
         }
 
         public override XmlElement GetExternalXMLNode(ref XmlElement node, XmlDocument xDoc)
         {
-            return (XmlElement)mExternal.GetXMLProtocol(node, xDoc);
+            return mExternal.GetXMLProtocol(node, xDoc);
         }
 
         #endregion
@@ -1465,7 +1465,7 @@ namespace QuameTix.Projects
             MbusDevice tempDev = new MbusDevice((MbusDevice)sender);
             MbusTemplate template = new MbusTemplate();
 
-            if (template.GenerateTemplate((IntesisProject)(this), tempDev, mInternal.MbsObjects.ToList(), mExternal.MbusObjects.ToList(),
+            if (template.GenerateTemplate(this, tempDev, mInternal.MbsObjects.ToList(), mExternal.MbusObjects.ToList(),
                                             mFilters.ToList(), mOperations.ToList()))
             {
                 MetroMessageBox.Show(Application.OpenForms[0], Protocols.MB.External.Resources.export_template_success, "", MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -2925,7 +2925,7 @@ namespace QuameTix.Projects
                 StoreUserAddress(Convert.ToInt32(selectedCell.OwningRow.Cells[0].Value) - 1);
             }
 
-            UpdateNeedSave(sender, (System.EventArgs)e);
+            UpdateNeedSave(sender, e);
         }
 
         public override bool ColumnAllowMultiChange(int columnIndex)

@@ -184,7 +184,7 @@ namespace QuameTix.Projects
                         // The x1ºC scale is reported only when the V4 compatible address mode is
                         // active, the setpoint option is enabled and its value casts to 0. Every
                         // other combination reports x10ºC.
-                        if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled == true && (int)mInternal.TempSetpoint == 0)
+                        if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled == true && mInternal.TempSetpoint == 0)
                         {
                             return "Individual Temperature Setpoint (x1ºC) (all the groups) ";
                         }
@@ -245,7 +245,7 @@ namespace QuameTix.Projects
                     case 7:
                     case 8:
                         // Both setpoint indices 7 and 8 share this scale rule.
-                        if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled == true && (int)mInternal.TempSetpoint == 0)
+                        if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled == true && mInternal.TempSetpoint == 0)
                         {
                             return "Temperature Setpoint (x1ºC) ";
                         }

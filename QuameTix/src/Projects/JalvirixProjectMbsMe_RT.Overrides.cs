@@ -260,16 +260,16 @@ namespace QuameTix.Projects
             // Each remapping gives the entry count, then the input values, then the output values
             // in matching order. In remapping 11, for example, input 7 maps to 1, 8 maps to 0 and
             // 9 maps to 2, so each pair of arrays must keep the same length.
-            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { (float)0.0f }));
-            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { (float)1.0f }));
-            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { (float)2.0f }));
-            mRemappings.Add(JalvirixConversion.CreateRemapping(3, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { (float)3.0f }));
-            mRemappings.Add(JalvirixConversion.CreateRemapping(4, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { (float)4.0f }));
-            mRemappings.Add(JalvirixConversion.CreateRemapping(5, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { (float)5.0f }));
-            mRemappings.Add(JalvirixConversion.CreateRemapping(6, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { (float)6.0f }));
-            mRemappings.Add(JalvirixConversion.CreateRemapping(7, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { (float)7.0f }));
-            mRemappings.Add(JalvirixConversion.CreateRemapping(8, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { (float)8.0f }));
-            mRemappings.Add(JalvirixConversion.CreateRemapping(9, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { (float)9.0f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(0, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { 0.0f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { 1.0f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(2, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { 2.0f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(3, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { 3.0f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(4, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { 4.0f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(5, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { 5.0f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(6, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { 6.0f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(7, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { 7.0f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(8, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { 8.0f }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(9, 1, 0.0f, 0.0f, new float[] { 1.0f }, new float[] { 9.0f }));
             mRemappings.Add(JalvirixConversion.CreateRemapping(10, 10, 0.0f, 0.0f, new float[] { 0.0f, 1.0f, 2.0f, 3.0f, 4.0f, 5.0f, 6.0f, 7.0f, 8.0f, 9.0f }, new float[] { 4.0f, 2.0f, 3.0f, 1.0f, 0.0f, 5.0f, 6.0f, 7.0f, 8.0f, 9.0f }));
             mRemappings.Add(JalvirixConversion.CreateRemapping(11, 3, 0.0f, 0.0f, new float[] { 7.0f, 8.0f, 9.0f }, new float[] { 1.0f, 0.0f, 2.0f }));
             mRemappings.Add(JalvirixConversion.CreateRemapping(12, 5, 0.0f, 0.0f, new float[] { 0.0f, 1.0f, 2.0f, 3.0f, 4.0f }, new float[] { 4.0f, 3.0f, 2.0f, 1.0f, 0.0f }));

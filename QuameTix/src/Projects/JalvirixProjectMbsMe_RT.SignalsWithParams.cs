@@ -172,7 +172,7 @@ namespace QuameTix.Projects
                 {
                     // The int cast truncates toward zero, so any TempSetpoint strictly between -1
                     // and 1 counts as 0 here.
-                    if ((int)mInternal.TempSetpoint == 0)
+                    if (mInternal.TempSetpoint == 0)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 7, ii++, 16, 1, 255,
                         (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
@@ -198,7 +198,7 @@ namespace QuameTix.Projects
                 // signal from either branch.
                 if ((mInternal.AddressMode == MbsAddressMode.V4_COMP) && (mInternal.TempSetpointEnabled == true))
                 {
-                    if ((int)mInternal.TempSetpoint == 0)
+                    if (mInternal.TempSetpoint == 0)
                     {
                         CreateMEMBSObject(g50Index, group.Idx, 8, ii++, 16, 1, 255,
                         (byte)MbsReadWrite.READWRITE, true, false, slaveAddress, -1, false);
@@ -697,7 +697,7 @@ namespace QuameTix.Projects
                 // pass the final flag is always false.
                 if ((mInternal.AddressMode == MbsAddressMode.V4_COMP) && (mInternal.TempSetpointEnabled == true))
                 {
-                    if ((int)mInternal.TempSetpoint == 0)
+                    if (mInternal.TempSetpoint == 0)
                     {
                         mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 4, 7, -1, false);
                     }
@@ -718,7 +718,7 @@ namespace QuameTix.Projects
             {
                 if ((mInternal.AddressMode == MbsAddressMode.V4_COMP) && (mInternal.TempSetpointEnabled == true))
                 {
-                    if ((int)mInternal.TempSetpoint == 0)
+                    if (mInternal.TempSetpoint == 0)
                     {
                         mExternal.CreateMEObject(ii, ii, group.Idx, g50Index, false, true, true, 4, 8, -1, false);
                     }

@@ -302,7 +302,7 @@ namespace QuameTix.Projects
                     {
                         idxOuAdd = JalvirixSM.GetRelativeOUIndex(enabledObjSM, this.mExternal.EnabledOUUnits);
                     }
-                    enabledObjMbs.ExternalID = JalvirixSM.ConstructSMExternalID((SMObject)enabledObjSM, idxAdd,
+                    enabledObjMbs.ExternalID = JalvirixSM.ConstructSMExternalID(enabledObjSM, idxAdd,
                         idxOuAdd, enabledObjMbs.ReadWrite == MbsReadWrite.READWRITE);
 
                     this.mInternal.EnabledMbsObjects[i] = enabledObjMbs;

@@ -971,7 +971,7 @@ namespace QuameTix.Projects
                     NumericUpDown nb1 = (NumericUpDown)controlSender;
                     // The save flag is raised only when the value actually changed, but the value
                     // is always written.
-                    if ((decimal)mExternal.PollPeriod != nb1.Value) {
+                    if (mExternal.PollPeriod != nb1.Value) {
                         updateNeedSaveProtocol = true;
                     }
                     mExternal.PollPeriod = (int)nb1.Value;
@@ -979,7 +979,7 @@ namespace QuameTix.Projects
 
                 case "nb_ansTout":
                     NumericUpDown nb2 = (NumericUpDown)controlSender;
-                    if ((decimal)mExternal.AnswerTimeout != nb2.Value)
+                    if (mExternal.AnswerTimeout != nb2.Value)
                     {
                         updateNeedSaveProtocol = true;
                     }
@@ -989,7 +989,7 @@ namespace QuameTix.Projects
 
                 case "nb_conTout":
                     NumericUpDown nb3 = (NumericUpDown)controlSender;
-                    if ((decimal)mExternal.ControllerTimeout != nb3.Value)
+                    if (mExternal.ControllerTimeout != nb3.Value)
                     {
                         updateNeedSaveProtocol = true;
                     }

@@ -915,7 +915,7 @@ namespace QuameTix.Projects
             {
                 case "nb_pollPeriod":
                     NumericUpDown thisPeriodo = (NumericUpDown)thisControl;
-                    if ((decimal)mExternal.PollPeriod != thisPeriodo.Value)
+                    if (mExternal.PollPeriod != thisPeriodo.Value)
                     {
                         modificErr = true;
                     }
@@ -923,7 +923,7 @@ namespace QuameTix.Projects
                     break;
                 case "nb_ansTout":
                     NumericUpDown thisAnsTout = (NumericUpDown)thisControl;
-                    if ((decimal)mExternal.AnswerTimeout != thisAnsTout.Value)
+                    if (mExternal.AnswerTimeout != thisAnsTout.Value)
                     {
                         modificErr = true;
                     }
@@ -931,7 +931,7 @@ namespace QuameTix.Projects
                     break;
                 case "nb_conTout":
                     NumericUpDown thisConTout = (NumericUpDown)thisControl;
-                    if ((decimal)mExternal.ControllerTimeout != thisConTout.Value)
+                    if (mExternal.ControllerTimeout != thisConTout.Value)
                     {
                         modificErr = true;
                     }
