@@ -189,7 +189,7 @@ namespace QuameTix.Protocols.BAC
             //Set cell header text
             row.HeaderCell.Value = ConfigID.ToString();
             //Set cell content
-            cellText.Value = ((int)(ConfigID + 1)).ToString();
+            cellText.Value = (ConfigID + 1).ToString();
             // The cell shows ConfigID + 1, giving a 1-based number, while the header cell keeps
             // the raw 0-based ConfigID.
             cellText.Style.Alignment = DataGridViewContentAlignment.MiddleRight;

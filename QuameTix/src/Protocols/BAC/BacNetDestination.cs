@@ -291,7 +291,7 @@ namespace QuameTix.Protocols.BAC
             auxArray = new byte[1];
             Buffer.BlockCopy(rawContent, offset + 22, auxArray, 0, 1);
             // The declared MAC length is clamped to the bytes remaining from offset + 23 onward.
-            int macLength = Math.Min((int)auxArray[0], rawContent.Length - (offset + 23));
+            int macLength = Math.Min(auxArray[0], rawContent.Length - (offset + 23));
 
             //DEVICE
             if (RecipientType == BacRecipientType.DEVICE)

@@ -35,7 +35,7 @@ namespace QuameTix.Protocols.BAC
         public override bool Equals(object obj)
         {
             // Compares references. A non-BacnetTypeEx argument throws on the cast.
-            return (object)this == (object)(BacnetTypeEx)obj;
+            return this == (BacnetTypeEx)obj;
         }
 
         /// <summary>

@@ -351,7 +351,7 @@ namespace QuameTix.Protocols.BAC
             Buffer.BlockCopy(dataBytes, 0, xblData, headerBytes.Length, dataBytes.Length);
             // Node type 6 carries the 8-byte header plus the type-specific bytes; unlisted object
             // types send the header alone.
-            return new XblNode((uint)6, (uint)xblData.Length, xblData, false);
+            return new XblNode(6, (uint)xblData.Length, xblData, false);
         }
 
         internal byte[] GetLimitEnableByte(bool highLimitEnabled, bool lowLimitEnabled)

@@ -113,7 +113,7 @@ namespace QuameTix.Protocols.BAC
             }
             Priority = new int[] { rawContent[0], rawContent[1], rawContent[2] };
             AckRequired = rawContent[3];
-            int count = Math.Min((int)rawContent[4], (rawContent.Length - HEADER_LENGTH) / DESTINATION_LENGTH);
+            int count = Math.Min(rawContent[4], (rawContent.Length - HEADER_LENGTH) / DESTINATION_LENGTH);
 
             List<BacNetDestination> destinations = new List<BacNetDestination>();
             for (int i = 0; i < count; i++)

@@ -152,7 +152,7 @@ namespace QuameTix.Protocols.BAC.External
         {
             // Each call makes a new form and replaces the one made in the constructor.
             _myForm = new frmExternalBacnet();
-            return (Form)_myForm;
+            return _myForm;
         }
 
         public override List<DataGridViewColumn> GetExternalCols()
@@ -813,7 +813,7 @@ namespace QuameTix.Protocols.BAC.External
             // Virtual objects store ObjectID 0.
             if (!this.BacObjects[i].IsVirtual)
             {
-                objID = JalvirixBACnet.GetObjectID(((BacnetType)this.BacObjects[i].Type), this.BacObjects[i].BacInstance);
+                objID = JalvirixBACnet.GetObjectID(this.BacObjects[i].Type, this.BacObjects[i].BacInstance);
 
             }
             valueNode = xDoc.CreateElement("ObjectID");

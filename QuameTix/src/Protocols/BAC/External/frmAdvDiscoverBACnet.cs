@@ -88,7 +88,7 @@ namespace QuameTix.Protocols.BAC.External
 		{
 			// Owner is set before InitializeComponent, so the dialog belongs to the main form from
 			// the start.
-			Owner = (Form)Program.GetMainForm();
+			Owner = Program.GetMainForm();
 			_config = explorerConfig;
 			InitializeComponent();
 			// The router title replaces the MSTP heading only in MSTP mode. In IP mode the flag

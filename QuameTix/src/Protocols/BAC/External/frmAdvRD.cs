@@ -14,7 +14,7 @@ namespace QuameTix.Protocols.BAC.External
 
         public frmAdvRD(BacProperty bacProperty, bool showRDPVSpec, bool enabledRDPVSpec = false)
         {
-            Owner = (Form)Program.GetMainForm();
+            Owner = Program.GetMainForm();
             InitializeComponent();
             BacProperty = bacProperty;
             EnabledRDPVSpec = enabledRDPVSpec;

@@ -430,7 +430,7 @@ namespace QuameTix.Protocols.BAC.External
         public frmDiscoverBacnet(V6CommObject mComm, Internal_Protocol intProt, List<BACnetDevice> userDevices, string prefix)
         {
             // Set owner
-            Owner = (Form)Program.GetMainForm();
+            Owner = Program.GetMainForm();
             // Create lists
             _scannedDevices = new List<BACnetScannedDevice>();
             _devices = new List<BACnetDevice>();

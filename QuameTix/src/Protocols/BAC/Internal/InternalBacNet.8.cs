@@ -406,7 +406,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 isAllOk = false;
             }
             //Baud rate
-            if (this.Baudrate != (short)0)
+            if (this.Baudrate != 0)
             {
                 isAllOk = false;
             }

@@ -24,7 +24,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         public frmCalItemSettings(BacExceptionEvent ev, int id, int type, List<BACCalendar> calendars)
         {
-            Owner = (Form)Program.GetMainForm();
+            Owner = Program.GetMainForm();
             Exception = ev;
             timeValueId = id;
             valueType = type;
@@ -36,26 +36,26 @@ namespace QuameTix.Protocols.BAC.Internal
         private void SetCustomTooltips()
         {
 
-            tt_exception.SetToolTip((Control)tb_calItemName, Properties.Resources.tooltip_sched_tb_excName);
-            tt_exception.SetToolTip((Control)b_addTV, Properties.Resources.tooltip_sched_b_addExcTV);
-            tt_exception.SetToolTip((Control)b_deleteTV, Properties.Resources.tooltip_sched_b_removeExcTV);
-            tt_exception.SetToolTip((Control)dtp_fromTime, Properties.Resources.tooltip_timeValue_fromTime);
-            tt_exception.SetToolTip((Control)dtp_toTime, Properties.Resources.tooltip_timeValue_ToTime);
-            tt_exception.SetToolTip((Control)cb_isEndOfDay, Properties.Resources.tooltip_timeValue_endOfDay);
-            tt_exception.SetToolTip((Control)nb_value, Properties.Resources.tooltip_timeValue_value);
+            tt_exception.SetToolTip(tb_calItemName, Properties.Resources.tooltip_sched_tb_excName);
+            tt_exception.SetToolTip(b_addTV, Properties.Resources.tooltip_sched_b_addExcTV);
+            tt_exception.SetToolTip(b_deleteTV, Properties.Resources.tooltip_sched_b_removeExcTV);
+            tt_exception.SetToolTip(dtp_fromTime, Properties.Resources.tooltip_timeValue_fromTime);
+            tt_exception.SetToolTip(dtp_toTime, Properties.Resources.tooltip_timeValue_ToTime);
+            tt_exception.SetToolTip(cb_isEndOfDay, Properties.Resources.tooltip_timeValue_endOfDay);
+            tt_exception.SetToolTip(nb_value, Properties.Resources.tooltip_timeValue_value);
 
-            tt_exception.SetToolTip((Control)rb_excCalendarID, Properties.Resources.tooltip_sched_rb_date);
-            tt_exception.SetToolTip((Control)rb_excDate, Properties.Resources.tooltip_sched_rb_date);
-            tt_exception.SetToolTip((Control)rb_excDateRange, Properties.Resources.tooltip_sched_rb_date);
-            tt_exception.SetToolTip((Control)rb_excWeekNDay, Properties.Resources.tooltip_sched_rb_date);
+            tt_exception.SetToolTip(rb_excCalendarID, Properties.Resources.tooltip_sched_rb_date);
+            tt_exception.SetToolTip(rb_excDate, Properties.Resources.tooltip_sched_rb_date);
+            tt_exception.SetToolTip(rb_excDateRange, Properties.Resources.tooltip_sched_rb_date);
+            tt_exception.SetToolTip(rb_excWeekNDay, Properties.Resources.tooltip_sched_rb_date);
 
-            tt_exception.SetToolTip((Control)cb_priority, Properties.Resources.tooltip_sched_cb_priority);
-            tt_exception.SetToolTip((Control)cb_month, Properties.Resources.tooltip_cb_month);
-            tt_exception.SetToolTip((Control)cb_week, Properties.Resources.tooltip_cb_week);
-            tt_exception.SetToolTip((Control)cb_weekDay, Properties.Resources.tooltip_cb_weekDay);
+            tt_exception.SetToolTip(cb_priority, Properties.Resources.tooltip_sched_cb_priority);
+            tt_exception.SetToolTip(cb_month, Properties.Resources.tooltip_cb_month);
+            tt_exception.SetToolTip(cb_week, Properties.Resources.tooltip_cb_week);
+            tt_exception.SetToolTip(cb_weekDay, Properties.Resources.tooltip_cb_weekDay);
 
-            tt_exception.SetToolTip((Control)b_save, Properties.Resources.tooltip_b_save);
-            tt_exception.SetToolTip((Control)b_cancel, Properties.Resources.tooltip_b_cancel);
+            tt_exception.SetToolTip(b_save, Properties.Resources.tooltip_b_save);
+            tt_exception.SetToolTip(b_cancel, Properties.Resources.tooltip_b_cancel);
         }
 
         private void frmCalItemSettings_Load(object sender, EventArgs e)

@@ -37,7 +37,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         public frmCalendars(List<BACCalendar> calendars, int maxNameLength)
         {
-            this.Owner = (Form)Program.GetMainForm(null);
+            this.Owner = Program.GetMainForm(null);
 
             this._calendars = new List<BACCalendar>();
             foreach (BACCalendar calendar in calendars)

@@ -68,7 +68,7 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary>
         public frmNC(List<NotificationClassObject> nc,int maxNameLength)
         {
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             NcList = new List<NotificationClassObject>();
             foreach (var n in nc)
             {

@@ -16,7 +16,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             // The owner is set before InitializeComponent so the dialog is tied to the main form
             // from the start.
-            Owner = (Form)Program.GetMainForm();
+            Owner = Program.GetMainForm();
             ModifiedObject = bacObject;
             currentNC = ncObjects;
             InitializeComponent();

@@ -2903,7 +2903,7 @@ namespace QuameTix.Protocols.BAC.Internal
             {
                 // Func<int> lets the worker thread read SelectedIndex synchronously on the UI
                 // thread.
-                return (int)tc_scheduler.Invoke((Func<int>)(() => tc_scheduler.SelectedIndex));
+                return (int)tc_scheduler.Invoke(() => tc_scheduler.SelectedIndex);
             }
             else
             {

@@ -24,7 +24,7 @@ namespace QuameTix.Protocols.BAC.Internal
         public frmTrendLogs(List<BacTrendLog> tlArray, List<BACNetSrvObject> objects, int maxNameLength)
         {
             // Owner is set before InitializeComponent so the dialog is tied to the main window.
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             TrendLogsArray = new List<BacTrendLog>();
             // Each log is copied, so Cancel leaves the caller's list unchanged; the caller reads
             // TrendLogsArray only after OK.

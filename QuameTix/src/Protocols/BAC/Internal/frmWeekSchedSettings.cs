@@ -36,7 +36,7 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary> 
         public frmWeekSchedSettings(List<BacTimeValue> tv, int type, int selectedDay)
         {
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             TimeValues = tv;
             valueType = type;
 

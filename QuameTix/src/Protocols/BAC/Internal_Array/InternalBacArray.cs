@@ -1332,7 +1332,7 @@ namespace QuameTix.Protocols.BAC.Internal_Array
                     }
                     // The selected cell's row index is used directly as an index into BacObjects,
                     // which assumes grid rows are in list order.
-                    selectedObjects.Add(BacObjects[(int)sel.RowIndex]);
+                    selectedObjects.Add(BacObjects[sel.RowIndex]);
                 }
                 foreach (BACNetSrvObject aux in selectedObjects)
                 {
@@ -2035,25 +2035,25 @@ namespace QuameTix.Protocols.BAC.Internal_Array
 
             auxObject.ConfigID = (short)(Convert.ToInt32(tempDataRow.Cells[COL_CONFIGID].Value.ToString()) - 1);
             auxObject.ExternalID = auxObject.ConfigID;
-            auxObject.Name = (string)tempDataRow.Cells[COL_BACNAME].Value.ToString();
+            auxObject.Name = tempDataRow.Cells[COL_BACNAME].Value.ToString();
             if (tempDataRow.Cells[COL_DESCRIPTION].Value == null)
             {
                 auxObject.Description = "";
             }
             else
             {
-                auxObject.Description = (string)tempDataRow.Cells[COL_DESCRIPTION].Value.ToString();
+                auxObject.Description = tempDataRow.Cells[COL_DESCRIPTION].Value.ToString();
             }
             auxObject.TypeIndex = JalvirixBACnet.ParseBacType(tempDataRow.Cells[COL_BACTYPE].Value.ToString());
             auxObject.BacInstance = Convert.ToInt32(tempDataRow.Cells[COL_BACID].Value.ToString());
             auxObject.Active = Convert.ToBoolean(tempDataRow.Cells[COL_ENABLED].Value);
             // The units cell holds an int index here; a non-int value would fail this cast.
             auxObject.BacUnits = GetUnitsFromIndex((int)tempDataRow.Cells[COL_UNITS].Value);
-            auxObject.NcConfig.NotificationIndex =ParseLutIndex( (string)tempDataRow.Cells[COL_NC].Value.ToString());
-            auxObject.LutIndex = ParseLutIndex((string)tempDataRow.Cells[COL_MAPVALUE].Value.ToString());
-            auxObject.StatesCount = GetNumOfStatesFromString((string)tempDataRow.Cells[COL_NUMSTATES].Value.ToString());
-            auxObject.RelinquishDefault=GetRDFromString((string)tempDataRow.Cells[COL_RELDEFAULT].Value.ToString());
-            auxObject.Cov = GetCOVIncrementFromString((string)tempDataRow.Cells[COL_COVINCREMENT].Value.ToString());
+            auxObject.NcConfig.NotificationIndex =ParseLutIndex(tempDataRow.Cells[COL_NC].Value.ToString());
+            auxObject.LutIndex = ParseLutIndex(tempDataRow.Cells[COL_MAPVALUE].Value.ToString());
+            auxObject.StatesCount = GetNumOfStatesFromString(tempDataRow.Cells[COL_NUMSTATES].Value.ToString());
+            auxObject.RelinquishDefault=GetRDFromString(tempDataRow.Cells[COL_RELDEFAULT].Value.ToString());
+            auxObject.Cov = GetCOVIncrementFromString(tempDataRow.Cells[COL_COVINCREMENT].Value.ToString());
             auxObject.ObjectID = JalvirixBACnet.GetObjectID(auxObject.TypeIndex, auxObject.BacInstance);
             
             BacObjects[indexChanged] = auxObject;
