@@ -2924,7 +2924,7 @@ namespace QuameTix.Protocols.DALI.External
         public override bool CheckIntegrityXBL(XblNode protocolXblNode)
         {
             if (!JalvirixXBL.CheckElementsByTag(protocolXblNode.Items, (int)IOTags.Ports)
-                || !CheckPortsInfoFromXBL((XblNode)JalvirixXBL.FindNodeByTag(protocolXblNode.Items, (int)IOTags.Ports)))
+                || !CheckPortsInfoFromXBL(JalvirixXBL.FindNodeByTag(protocolXblNode.Items, (int)IOTags.Ports)))
             {
                 return false;
             }
@@ -2947,13 +2947,13 @@ namespace QuameTix.Protocols.DALI.External
                 if (!JalvirixXBL.CheckArrayByTag(portArray, i, (int)IOTags.ChannelID))
                     return false;
                 if (JalvirixXBL.CheckArrayByTag(portArray, i, (int)IOTags.Ecgs))
-                    if (!CheckCGInfoFromXBL((XblNode)JalvirixXBL.FindNodeByTag(portArray, i, (int)IOTags.Ecgs)))
+                    if (!CheckCGInfoFromXBL(JalvirixXBL.FindNodeByTag(portArray, i, (int)IOTags.Ecgs)))
                         return false;
                 if (JalvirixXBL.CheckArrayByTag(portArray, i, (int)IOTags.InputsArray))
-                    if (!CheckBinInInfoFromXBL((XblNode)JalvirixXBL.FindNodeByTag(portArray, i, (int)IOTags.InputsArray)))
+                    if (!CheckBinInInfoFromXBL(JalvirixXBL.FindNodeByTag(portArray, i, (int)IOTags.InputsArray)))
                         return false;
                 if (JalvirixXBL.CheckArrayByTag(portArray, i, (int)IOTags.Instances))
-                    if (!CheckInstancesInfoFromXBL((XblNode)JalvirixXBL.FindNodeByTag(portArray, i, (int)IOTags.Instances)))
+                    if (!CheckInstancesInfoFromXBL(JalvirixXBL.FindNodeByTag(portArray, i, (int)IOTags.Instances)))
                         return false;
                 if (!JalvirixXBL.CheckArrayByTag(portArray, i, (int)IOTags.BusPower))
                     return false;

@@ -1158,7 +1158,7 @@ namespace QuameTix.Protocols.DALI.External
                         {
                             return;
                         }
-                        area.AppControlConfig.WorkingMode = (DaliBiMode)GetModeByIndex(cb_mode.SelectedIndex);
+                        area.AppControlConfig.WorkingMode = GetModeByIndex(cb_mode.SelectedIndex);
                         break;
 
                     case "cb_sensorsChannel":

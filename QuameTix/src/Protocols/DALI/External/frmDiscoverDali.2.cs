@@ -63,10 +63,10 @@ namespace QuameTix.Protocols.DALI.External
                     dummyInstance.InstanceNumber = newInstance.InstanceNumber;
                     dummyInstance.Resolution = newInstance.Resolution;
                     dummyInstance.Type = newInstance.Type;
-                    _ = this.BeginInvoke((Action)(() =>
+                    _ = this.BeginInvoke(() =>
                     {
                         this.dgv_scanList.Rows.RemoveAt(dummyInstance.RowIndex);
-                    }));
+                    });
                     this.InsertRowInDataGridView(this.dgv_scanList, this.GetScannedInstanceRow(dummyInstance), dummyInstance.RowIndex);
                 }
                 else
@@ -188,13 +188,13 @@ namespace QuameTix.Protocols.DALI.External
         private void SetSAECGFinish(object sender, EventArgs e)
         {
             // Runs on the UI thread because the grid is changed.
-            _ = this.Invoke((Action)(() => this.UpdateScannedECGArray(this._oldChgECG, this._newSA)));
+            _ = this.Invoke(() => this.UpdateScannedECGArray(this._oldChgECG, this._newSA));
         }
 
         private void SetSAInstFinish(object sender, EventArgs e)
         {
             // Invoke blocks until the update has run, so the flag is cleared only afterwards.
-            _ = this.Invoke((Action)(() => this.UpdateScannedInstanceArray(this._oldChgInstance, this._newSA)));
+            _ = this.Invoke(() => this.UpdateScannedInstanceArray(this._oldChgInstance, this._newSA));
             this._isSetSAInst = false;
         }
 

@@ -373,7 +373,7 @@ namespace QuameTix.Protocols.DALI.External
         {
             // The owner is set before InitializeComponent so the form is tied to the main window
             // from the start.
-            this.Owner = (Form)Program.GetMainForm();
+            this.Owner = Program.GetMainForm();
             _visualizationMode = VisualitzationMode.BOTH;
 
             this.isConnected = connected;

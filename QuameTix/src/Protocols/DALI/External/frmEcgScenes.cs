@@ -31,7 +31,7 @@ namespace QuameTix.Protocols.DALI.External
 
         public frmEcgScenes(DaliEcg ecg, List<DaliScene> allScenes, bool enabledRtFeatures)
         {
-            this.Owner = (Form)Program.GetMainForm();
+            this.Owner = Program.GetMainForm();
             // SelectedScenes starts as the very list held by ecg.Scenes, so the Clear and Add
             // calls in SaveConfiguration act on ecg.Scenes itself until the final OrderBy gives
             // SelectedScenes a new list.

@@ -720,7 +720,7 @@ namespace QuameTix.Protocols.DALI.External
                     {
                         return false;
                     }
-                    newEcg.FastFadeTime = (int)cb_ecgFastFadeTRange.SelectedIndex;
+                    newEcg.FastFadeTime = cb_ecgFastFadeTRange.SelectedIndex;
                     break;
                 case "nb_ecgBurnTime":
                     if (newEcg.BurnInTime == (int)nb_ecgBurnTime.Value)

@@ -339,13 +339,13 @@ namespace QuameTix.Protocols.DALI.External
             cb_ecgDimmingCurve.SelectedIndex = (int)_portList[portIndex].EcgList[id].DimmingCurve;
             cb_ecgFastFadeTRange.SelectedIndex = _portList[portIndex].EcgList[id].FastFadeTime;
             tb_ecgMinFastFadeTime.Text = _portList[portIndex].EcgList[id].MinFastFadeTime.ToString();
-            nb_ecgBurnTime.Value = (decimal)_portList[portIndex].EcgList[id].BurnInTime;
+            nb_ecgBurnTime.Value = _portList[portIndex].EcgList[id].BurnInTime;
             if (_portList[portIndex].EcgList[id].AutoBurnIn) rb_autoBurnInON.Checked = true;
             else rb_autoBurnInOFF.Checked = true;
-            nb_ecgProlongTime.Value = (decimal)_portList[portIndex].EcgList[id].ProlongMinutes;
-            nb_ecgDurationTest.Value = (decimal)_portList[portIndex].EcgList[id].WeeksDurationTest;
-            nb_ecgFunctionTest.Value = (decimal)_portList[portIndex].EcgList[id].DaysFunctionTest;
-            nb_ecgTestExecutionTout.Value = (decimal)_portList[portIndex].EcgList[id].ToutExecutionTest;
+            nb_ecgProlongTime.Value = _portList[portIndex].EcgList[id].ProlongMinutes;
+            nb_ecgDurationTest.Value = _portList[portIndex].EcgList[id].WeeksDurationTest;
+            nb_ecgFunctionTest.Value = _portList[portIndex].EcgList[id].DaysFunctionTest;
+            nb_ecgTestExecutionTout.Value = _portList[portIndex].EcgList[id].ToutExecutionTest;
             if (_portList[portIndex].EcgList[id].TestAvailable) rb_ecgAutoTestEnabled.Checked = true;
             else rb_ecgAutoTestDisabled.Checked = true;
             if (_portList[portIndex].EcgList[id].EmgLevelAvailable) rb_emgLevelYes.Checked = true;
@@ -384,10 +384,10 @@ namespace QuameTix.Protocols.DALI.External
             rb_powerOnColour.Checked = _portList[portIndex].EcgList[id].ColourBehaviourPowerOnColour;
             rb_transactionsActiveColour.Checked = _portList[portIndex].EcgList[id].ColourTransactionsActive;
             rb_transactionsInactiveColour.Checked = !_portList[portIndex].EcgList[id].ColourTransactionsActive;
-            nb_powerOnColour.Value = (decimal)_portList[portIndex].EcgList[id].PowerOnColourInt;
-            nb_systemFailColour.Value = (decimal)_portList[portIndex].EcgList[id].SystemFailColourInt;
-            nb_MinColourRange.Value = (decimal)_portList[portIndex].EcgList[id].MinColourRangeInt;
-            nb_maxColourRange.Value = (decimal)_portList[portIndex].EcgList[id].MaxColourRangeInt;
+            nb_powerOnColour.Value = _portList[portIndex].EcgList[id].PowerOnColourInt;
+            nb_systemFailColour.Value = _portList[portIndex].EcgList[id].SystemFailColourInt;
+            nb_MinColourRange.Value = _portList[portIndex].EcgList[id].MinColourRangeInt;
+            nb_maxColourRange.Value = _portList[portIndex].EcgList[id].MaxColourRangeInt;
 
             // With several ECGs selected, the per-device fields show "-" and per-device actions
             // are disabled. The type stays editable only according to FindEcgCommissioned.

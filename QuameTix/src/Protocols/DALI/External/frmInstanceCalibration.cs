@@ -107,13 +107,13 @@ namespace QuameTix.Protocols.DALI.External
         private void InputValueReceived(object sender, EventArgs e)
         {
             int value = (int)sender;
-            BeginInvoke((Action)(() =>
+            BeginInvoke(() =>
             {
                 if (dgv_measures.CurrentRow != null)
                 {
                     dgv_measures.CurrentRow.Cells[COL_RAW].Value = value.ToString();
                 }
-            }));
+            });
         }
 
         private bool StoreMeasures()

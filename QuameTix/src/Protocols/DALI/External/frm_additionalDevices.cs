@@ -18,7 +18,7 @@ namespace QuameTix.Protocols.DALI.External
 
 		public frm_additionalDevices(Dictionary<int, bool> _types)
 		{
-			Owner = Program.GetMainForm() as Form;
+			Owner = Program.GetMainForm();
 			types = _types;
 			InitializeComponent();
 			JalvirixAnalytics.TrackScreen(Name);

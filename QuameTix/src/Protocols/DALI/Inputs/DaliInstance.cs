@@ -243,7 +243,7 @@ namespace QuameTix.Protocols.DALI.Inputs
                 // the configured BMS signal.
                 byte[] uShort0_eEvent1 = new byte[1];
                 if (!insEvents)
-                    uShort0_eEvent1[0] = BitConverter.GetBytes((int)0)[0];
+                    uShort0_eEvent1[0] = BitConverter.GetBytes(0)[0];
                 else
                     uShort0_eEvent1[0] = BitConverter.GetBytes((int)PushConfig.BmsSignal)[0];
                 XblNode signal = new XblNode(0x07, 0x01, uShort0_eEvent1);
