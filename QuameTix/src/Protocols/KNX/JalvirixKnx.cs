@@ -59,7 +59,7 @@ namespace QuameTix.Protocols.KNX
                             return false;
                         }
 
-                        address = (ushort)max;
+                        address = max;
                         return true;
                     }
                     else
@@ -1714,7 +1714,7 @@ namespace QuameTix.Protocols.KNX
         /// </summary>
         public static DptGroup? GetDPTGroup(UInt16 value)
         {
-            switch (((UInt16)value & 0xFF00) >> 8)
+            switch ((value & 0xFF00) >> 8)
             {
                 case 1:
                     return DptGroup.X1; 
@@ -1893,7 +1893,7 @@ namespace QuameTix.Protocols.KNX
         {
             for (int i = 0; i < tempKNXObjects.Count; i++)
             {
-                if (!changedObjects.Contains((int)(tempKNXObjects[i].ConfigID)))
+                if (!changedObjects.Contains(tempKNXObjects[i].ConfigID))
                 {
                     if (isFilter)
                     {
@@ -1908,7 +1908,7 @@ namespace QuameTix.Protocols.KNX
                                 newValue.ConversionIndex = (short)newIndex;
                                 tempKNXObjects[i].FilterIDs[k] = newValue;
 
-                                changedObjects.Add((int)tempKNXObjects[i].ConfigID);
+                                changedObjects.Add(tempKNXObjects[i].ConfigID);
                             }
                         }
                     }
@@ -1921,7 +1921,7 @@ namespace QuameTix.Protocols.KNX
                                 ConversionId newValue = tempKNXObjects[i].OperationIDs[k];
                                 newValue.ConversionIndex = (short)newIndex;
                                 tempKNXObjects[i].OperationIDs[k] = newValue;
-                                changedObjects.Add((int)tempKNXObjects[i].ConfigID);
+                                changedObjects.Add(tempKNXObjects[i].ConfigID);
                             }
                         }
                     }

@@ -309,7 +309,7 @@ namespace QuameTix.Protocols.KNX.External
         {
             for (int l = 0; l < EnabledKnxObjects.Count; l++)
             {
-                int convId = (int)byte.MaxValue;
+                int convId = byte.MaxValue;
                 if ((EnabledKnxObjects[l].FilterIDs.Count > 0) || (EnabledKnxObjects[l].OperationIDs.Count > 0))
                 {
                     convId = JalvirixConversion.CreateConversionList(EnabledKnxObjects[l].FilterIDs, EnabledKnxObjects[l].OperationIDs, mFilters, mOperations, activeConversions);
@@ -833,7 +833,7 @@ namespace QuameTix.Protocols.KNX.External
 
             _obj.ListeningGAList = new List<GroupAddress>();
             GroupAddress sendingAdd = new GroupAddress();
-            ushort sendingECValue = (ushort)1;
+            ushort sendingECValue = 1;
             // If the sending text does not parse as a group address, the next free address from
             // GetNextGA is used. Its text is always built at three levels.
             if (JalvirixKnx.ConvertStringToKNXAddress(sendingAddress, out sendingECValue))
@@ -856,10 +856,10 @@ namespace QuameTix.Protocols.KNX.External
             }
 
             _obj.FilterIDs = new List<ConversionId>();
-            _obj.ConversionID = (short)255;
+            _obj.ConversionID = 255;
             _obj.FilterIDs = new List<ConversionId>();
             _obj.OperationIDs = new List<ConversionId>();
-            _obj.ConversionID = (short)255;
+            _obj.ConversionID = 255;
             KnxObjects.Add(_obj);
         }
 
@@ -1319,7 +1319,7 @@ namespace QuameTix.Protocols.KNX.External
                 int newtmpID = KnxObjects[i].ConfigID + increment;
                 KnxComObject _obj = new KnxComObject(KnxObjects[i]);
                 _obj.ConfigID = (short)newtmpID;
-                _obj.ExternalID = (int)newtmpID;
+                _obj.ExternalID = newtmpID;
                 KnxObjects[i] = _obj;
             }
         }

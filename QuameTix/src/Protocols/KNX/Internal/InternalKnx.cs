@@ -443,7 +443,7 @@ namespace QuameTix.Protocols.KNX.Internal
             //Check if cells count is different than 12 return error
             if (tempRow.Cells.Count != ColumnsCount)
             {
-                errorColumn = (int)0;//config ID
+                errorColumn = 0;//config ID
                 return RowValidation.ERROR;
             }
 
@@ -564,7 +564,7 @@ namespace QuameTix.Protocols.KNX.Internal
             ParseKNXObjects(objects);
             var defaultGANode = node.SelectSingleNode("DefaultGA");
             if (defaultGANode != null)
-                ParseDefaultGANode((object)defaultGANode, new EventArgs());
+                ParseDefaultGANode(defaultGANode, new EventArgs());
         }
 
         /// <summary>
@@ -1295,7 +1295,7 @@ namespace QuameTix.Protocols.KNX.Internal
                 tempGA.AddressString = JalvirixKnx.ConvertKNXAddressToString(actualGA, level, false);
                 temp.SendingGA = tempGA;
                 KnxObjects[an] = temp;
-                UpdateObjectInDataGridView((object)new CellModificationModel
+                UpdateObjectInDataGridView(new CellModificationModel
                 {
                     ColIndex = COL_SENDING,
                     NewValue = temp.SendingGA.AddressString,

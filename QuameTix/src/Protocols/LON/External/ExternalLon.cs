@@ -474,7 +474,7 @@ namespace QuameTix.Protocols.LON.External
                 {
                     node = new Byte[3];
                     Buffer.BlockCopy(BitConverter.GetBytes((uint)EnabledLonObjects[i].Address), 0, node, 0, 2);
-                    Buffer.BlockCopy(BitConverter.GetBytes((Int32)0), 0, node, 2, 1);
+                    Buffer.BlockCopy(BitConverter.GetBytes(0), 0, node, 2, 1);
                 }
                 aNode = new XblNode(3, (uint)node.Length, node);
                 lonObjectsArray.Items[j].Add(aNode);

@@ -190,7 +190,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             this.ch_configId.ValueType = typeof(UInt32);
             this.ch_configId.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
             this.ch_configId.Visible = true;
-            (this.ch_configId as DataGridViewColumn).CellTemplate = dgvCell;
+            this.ch_configId.CellTemplate = dgvCell;
             this.ch_configId.ToolTipText = QuameTix.Properties.Resources.knx_indexTooltip;
 
             // Add checkbox column
@@ -965,8 +965,8 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((UInt16)this.Associations.Count)), 0, data, 0, 2);
             for (Int32 i = 0; i < this.Associations.Count; i++)
             {
-                Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((UInt16)((Association)this.Associations[i]).AddressIndex)), 0, data, (Int32)(2 + i * 4), 2);
-                Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((UInt16)((Association)this.Associations[i]).GroupObjectIndex)), 0, data, 4 + i * 4, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((UInt16)this.Associations[i].AddressIndex)), 0, data, 2 + i * 4, 2);
+                Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((UInt16)this.Associations[i].GroupObjectIndex)), 0, data, 4 + i * 4, 2);
             }
             return new XblNode(10, (UInt32)data.Length, data, false);
         }
