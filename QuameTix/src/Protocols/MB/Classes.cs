@@ -281,7 +281,7 @@ namespace QuameTix.Protocols.MB
 			// Multi-byte values are byte-reversed before BitConverter, so on a little-endian host
 			// they are written big-endian. For example, 9600 (0x2580) becomes the bytes 00 00 25
 			// 80.
-			XblNode b = new XblNode(1, 4, BitConverter.GetBytes((uint)XBLParser.ReverseBytes((uint)BaudRate)), false);
+			XblNode b = new XblNode(1, 4, BitConverter.GetBytes(XBLParser.ReverseBytes((uint)BaudRate)), false);
 			temp.Add(b);
 
 			data = new byte[1];
@@ -301,7 +301,7 @@ namespace QuameTix.Protocols.MB
 			XblNode sb = new XblNode(4, 1, data, false);
 			temp.Add(sb);
 
-			XblNode tif = new XblNode(5, 4, BitConverter.GetBytes((uint)XBLParser.ReverseBytes((uint)TimeInterFrame)), false);
+			XblNode tif = new XblNode(5, 4, BitConverter.GetBytes(XBLParser.ReverseBytes((uint)TimeInterFrame)), false);
 			temp.Add(tif);
 
 			data = new byte[1];
@@ -475,19 +475,19 @@ namespace QuameTix.Protocols.MB
 			// The value is truncated to 16 bits and sent big-endian. For example, port 502
 			// (0x01F6) becomes the bytes 01 F6. The timeouts below are encoded the same way, so
 			// values above 65535 wrap.
-			XblNode tcpPort = new XblNode(2, 2, BitConverter.GetBytes((ushort)XBLParser.ReverseBytes((ushort)this.Port)), false);
+			XblNode tcpPort = new XblNode(2, 2, BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)this.Port)), false);
 			temp.Add(tcpPort);
 
-			XblNode tif = new XblNode(3, 2, BitConverter.GetBytes((ushort)XBLParser.ReverseBytes((ushort)this.TimeInterFrameOnSlvChg)), false);
+			XblNode tif = new XblNode(3, 2, BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)this.TimeInterFrameOnSlvChg)), false);
 			temp.Add(tif);
 
-			XblNode trt = new XblNode(4, 2, BitConverter.GetBytes((ushort)XBLParser.ReverseBytes((ushort)this.TimeoutRetry)), false);
+			XblNode trt = new XblNode(4, 2, BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)this.TimeoutRetry)), false);
 			temp.Add(trt);
 
-			XblNode tct = new XblNode(5, 2, BitConverter.GetBytes((ushort)XBLParser.ReverseBytes((ushort)this.TimeoutConn)), false);
+			XblNode tct = new XblNode(5, 2, BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)this.TimeoutConn)), false);
 			temp.Add(tct);
 
-			XblNode trx = new XblNode(6, 2, BitConverter.GetBytes((ushort)XBLParser.ReverseBytes((ushort)this.TimeoutRx)), false);
+			XblNode trx = new XblNode(6, 2, BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)this.TimeoutRx)), false);
 			temp.Add(trx);
 
 			XblNode ContainedDevicesList = new XblNode(7, 0, null, true);
@@ -517,7 +517,7 @@ namespace QuameTix.Protocols.MB
 
 			// TimeInterFrame uses 4 bytes under tag 8, while TimeInterFrameOnSlvChg uses 2 bytes
 			// under tag 3.
-			XblNode TimeInterFrame = new XblNode(8, 4, BitConverter.GetBytes((uint)XBLParser.ReverseBytes((uint)this.TimeInterFrame)), false);
+			XblNode TimeInterFrame = new XblNode(8, 4, BitConverter.GetBytes(XBLParser.ReverseBytes((uint)this.TimeInterFrame)), false);
 			temp.Add(TimeInterFrame);
 
 			return temp;
@@ -639,13 +639,13 @@ namespace QuameTix.Protocols.MB
 			// 0x0010 and 0x0020 become 00 10 00 20.
 			System.Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)FirstIndex)), 0, data, 0, 2);
 			System.Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)LastIndex)), 0, data, 2, 2);
-			XblNode idx = new XblNode((uint)tIdFirstAddr, (uint)data.Length, data, false);
+			XblNode idx = new XblNode(tIdFirstAddr, (uint)data.Length, data, false);
 			temp.Add(idx);
 
 			if (ErrExternalID != -1)
 			{
 				byte[] errIdBytes = JalvirixBinaryOps.GetExternalIdBytes(ErrExternalID, UseLinkTables);
-				XblNode errId = new XblNode((uint)tIdLastAddr, (uint)errIdBytes.Length, errIdBytes, false);
+				XblNode errId = new XblNode(tIdLastAddr, (uint)errIdBytes.Length, errIdBytes, false);
 				temp.Add(errId);
 			}
 			return temp;

@@ -3342,7 +3342,7 @@ namespace QuameTix.Protocols.MB.External
             if (_hashMapDevices == null || !_hashMapDevices.TryGetValue(actualPort, out Dictionary<uint, int> modbNodeAddressesTemp))
             {
                 modbNodeAddressesTemp = new Dictionary<uint, int>();
-                modbNodeAddressesTemp.Add((uint)uintResult, -1);
+                modbNodeAddressesTemp.Add(uintResult, -1);
 
                 if (_hashMapDevices == null)
                 {
@@ -3356,9 +3356,9 @@ namespace QuameTix.Protocols.MB.External
                 return;
             }
 
-            if (!modbNodeAddressesTemp.TryGetValue((uint)uintResult, out var _))
+            if (!modbNodeAddressesTemp.TryGetValue(uintResult, out var _))
             {
-                modbNodeAddressesTemp.Add((uint)uintResult, -1);
+                modbNodeAddressesTemp.Add(uintResult, -1);
             }
         }
 
@@ -3367,7 +3367,7 @@ namespace QuameTix.Protocols.MB.External
             if (_hashMapTcpNodes == null || !_hashMapTcpNodes.TryGetValue(actualPort, out Dictionary<uint, int> modbNodeAddressesTemp))
             {
                 modbNodeAddressesTemp = new Dictionary<uint, int>();
-                modbNodeAddressesTemp.Add((uint)uintResult, -1);
+                modbNodeAddressesTemp.Add(uintResult, -1);
 
                 if (_hashMapTcpNodes == null)
                 {
@@ -3381,9 +3381,9 @@ namespace QuameTix.Protocols.MB.External
                 return;
             }
 
-            if (!modbNodeAddressesTemp.TryGetValue((uint)uintResult, out var _))
+            if (!modbNodeAddressesTemp.TryGetValue(uintResult, out var _))
             {
-                modbNodeAddressesTemp.Add((uint)uintResult, -1);
+                modbNodeAddressesTemp.Add(uintResult, -1);
             }
         }
 

@@ -596,7 +596,7 @@ namespace QuameTix.Protocols.MB.External
 
         private void control_Leave(object sender, EventArgs e)
         {
-            UpdateInfo((object)sender,e);
+            UpdateInfo(sender,e);
         }
 
         /// <summary>

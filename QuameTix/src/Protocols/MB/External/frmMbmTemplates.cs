@@ -26,7 +26,7 @@ namespace QuameTix.Protocols.MB.External
         {
             // Owner is set before InitializeComponent so the dialog is parented to the main form
             // from the start.
-            Owner = (Form)Program.GetMainForm();
+            Owner = Program.GetMainForm();
             _mProject = project;
             _template = new ModbusTemplate();
             _MBMdevicesList = devicesList;

@@ -770,7 +770,7 @@ namespace QuameTix.Protocols.MB.Internal
             }
             // The conversion value of 255 is passed in the bit position and the BACnet conversion
             // ID goes in as an operation, so the new signal's Bit becomes 255.
-            CreateMBSObject((int)bacObject.ConfigID, bacObject.ExternalID, "", bacObject.Active, dataLength, format, address, conversionId, rw, bacObject.IsFixed, bacObject.IsVirtual, bacObject.IsGeneral, (int)bacObject.ConversionID);
+            CreateMBSObject(bacObject.ConfigID, bacObject.ExternalID, "", bacObject.Active, dataLength, format, address, conversionId, rw, bacObject.IsFixed, bacObject.IsVirtual, bacObject.IsGeneral, bacObject.ConversionID);
 
             // This returns a copy, so changing it does not affect the stored list entry.
             return new MbsObject(MbsObjects.Last());

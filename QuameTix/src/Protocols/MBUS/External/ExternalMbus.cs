@@ -783,7 +783,7 @@ namespace QuameTix.Protocols.MBUS.External
 			for (int i = 0; i < EnabledDevices.Count; i++)
 			{
 				objectsArray.Items[i] = EnabledDevices[i].GenerateXBLItem();
-				XBLParser.UpdateArrayLenghtAndData(ref objectsArray, (int)i);
+				XBLParser.UpdateArrayLenghtAndData(ref objectsArray, i);
 			}
 
 			if (objectsArray.Items.Length == 0)
@@ -826,7 +826,7 @@ namespace QuameTix.Protocols.MBUS.External
 			for (int i = 0; i < EnabledMbusObjects.Count; i++)
 			{
 				objectsArray.Items[i] = EnabledMbusObjects[i].GenerateXBLItem();
-				XBLParser.UpdateArrayLenghtAndData(ref objectsArray, (int)i);
+				XBLParser.UpdateArrayLenghtAndData(ref objectsArray, i);
 			}
 			if (EnabledMbusObjects.Count > 0)
 			{

@@ -84,7 +84,7 @@ namespace QuameTix.Protocols.MBUS.External
         {
             // Owner must be set before InitializeComponent so the form is parented to the main
             // window.
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             _mComm = mComm;
             _meterLimits = meterLimit;
             _regLimits = regLimits;

@@ -687,7 +687,7 @@ namespace QuameTix.Protocols.MBUS.External
                 MbusDevice tmp;
 
                 tmp = new MbusDevice(_devicesList[e.Node.Index]);
-                tmp.Enabled = ((TriStateTreeView.CheckState)tv_devices.GetChecked(e.Node) == TriStateTreeView.CheckState.Checked);
+                tmp.Enabled = (tv_devices.GetChecked(e.Node) == TriStateTreeView.CheckState.Checked);
                 _devicesList[e.Node.Index] = tmp;
                 ModifyDeviceLocal(tmp, new MyEventArgs(true));//Comprovem si s'ha seleccionat el checkbox del pare, per tant, actualizar-nos donarà error 
             }
@@ -701,7 +701,7 @@ namespace QuameTix.Protocols.MBUS.External
                     MbusDevice tmp;
 
                     tmp = new MbusDevice(_devicesList[e.Node.Index]);
-                    tmp.Enabled = ((TriStateTreeView.CheckState)tv_devices.GetChecked(e.Node) == TriStateTreeView.CheckState.Checked);
+                    tmp.Enabled = (tv_devices.GetChecked(e.Node) == TriStateTreeView.CheckState.Checked);
                     _devicesList[e.Node.Index] = tmp;
                     ModifyDeviceLocal(tmp, new MyEventArgs(true));//Comprovem si s'ha seleccionat el checkbox del pare, per tant, actualizar-nos donarà error 
                 }
@@ -710,7 +710,7 @@ namespace QuameTix.Protocols.MBUS.External
                     MbusDevice tmp;
 
                     tmp = new MbusDevice(_devicesList[e.Node.Index]);
-                    tmp.Enabled = ((TriStateTreeView.CheckState)tv_devices.GetChecked(e.Node) == TriStateTreeView.CheckState.Checked);
+                    tmp.Enabled = (tv_devices.GetChecked(e.Node) == TriStateTreeView.CheckState.Checked);
                     _devicesList[e.Node.Index] = tmp;
                     ModifyDeviceLocal(tmp, new MyEventArgs(false));//Comprovem si s'ha seleccionat el checkbox del pare, per tant, actualizar-nos donarà error 
                 }
