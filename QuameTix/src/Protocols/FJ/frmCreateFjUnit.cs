@@ -73,8 +73,8 @@ namespace QuameTix.Protocols.FJ
             // A duplicate matches on unit number, circuit number and indoor/outdoor type together,
             // so the same numbers are accepted for the other type. The ids are cast to decimal to
             // compare them with the box values.
-            if (airUnits.FindIndex(x => (decimal)x.UnitID == nb_unitNo.Value
-                                        && (decimal)x.RefrigID == nb_refrigNo.Value
+            if (airUnits.FindIndex(x => x.UnitID == nb_unitNo.Value
+                                        && x.RefrigID == nb_refrigNo.Value
                                         && x.IsIndoor == rb_typeIndoor.Checked
             ) != -1)
             {

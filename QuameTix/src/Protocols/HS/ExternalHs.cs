@@ -638,7 +638,7 @@ namespace QuameTix.Protocols.HS
                 // The PSC6RAD flag is written only for Hitachi units in CSNET working mode.
                 if ((enabledUnits[i].Psc6RadEnabled) && (WorkingMode == HsConfigMode.CSNET) && _isHitachi)
                 {
-                    XblNode extraConfigurations = new XblNode(JalvirixHs.FIELD_HS_IUNIT_PSC6RAD_IN_CSNET, sizeof(byte), new byte[] { (byte)1 }, false);
+                    XblNode extraConfigurations = new XblNode(JalvirixHs.FIELD_HS_IUNIT_PSC6RAD_IN_CSNET, sizeof(byte), new byte[] { 1 }, false);
                     array_units.Items[i].Add(extraConfigurations);
                 }
                 // MeterIndex is filled from ConsumptionFunc.Assignments by

@@ -354,7 +354,7 @@ namespace QuameTix.Protocols.IR
             // Values must lie within the boxes' designer ranges: intensity 1 to 5, offset -15 to
             // 15, set point 16 to 30.
             nb_extLedIntesity.Value = rcfConfig.AdvancedConf.ExternalLedInt;
-            nb_tempOffset.Value = (decimal)rcfConfig.AdvancedConf.TempOffset;
+            nb_tempOffset.Value = rcfConfig.AdvancedConf.TempOffset;
 
             ch_sendStatus.Checked = rcfConfig.Status.Reset;
             cb_onoff.SelectedIndex = (int)rcfConfig.Status.OnOff;

@@ -23,7 +23,7 @@ namespace QuameTix.Protocols.IR
             this.rcfManager = rcfManager;
             this.appName = appName;
 
-            this.Owner = (Form)Program.GetMainForm();
+            this.Owner = Program.GetMainForm();
             InitializeComponent();
             JalvirixAnalytics.TrackScreen(this.Name);
         }

@@ -79,7 +79,7 @@ namespace QuameTix.Protocols.ME
             // controls stay null, so only the non-UI members such as ParseScannedGroup and
             // GenerateGroupFromRow can be used.
             if (initializeForm)
-                Owner = (Form)Program.GetMainForm(null);
+                Owner = Program.GetMainForm(null);
 
             _mComm = mComm;
             this.groupLimits = groupLimits;
@@ -478,10 +478,10 @@ namespace QuameTix.Protocols.ME
             string lossConnection_msg = sender.ToString();
             if (lossConnection_msg != "")
             {
-                Invoke((Action)(() =>
+                Invoke(() =>
                 {
                     MetroMessageBox.Show(this, lossConnection_msg, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                }));
+                });
             }
             if (_mComm != null)
             {
@@ -516,19 +516,19 @@ namespace QuameTix.Protocols.ME
                 {
                     // Message boxes and grid updates go through Invoke because they touch controls
                     // owned by the form's thread.
-                    Invoke((Action)(() =>
+                    Invoke(() =>
                     {
 
                         MetroMessageBox.Show(this, QuameTix.Properties.Resources.message_me_scanFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    }));
+                    });
                     StopScanning();
                 }
                 if (line.Contains("1ME:CMD:BUSSCAN:ERR"))
                 {
-                    Invoke((Action)(() =>
+                    Invoke(() =>
                     {
                         MetroMessageBox.Show(this, QuameTix.Properties.Resources.message_me_scanFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    }));
+                    });
                     isScanning = false;
                     startScan = false;
                     ArrangeControls(false);

@@ -232,14 +232,14 @@ namespace QuameTix.Protocols.PA
             messageError = "";
             try
             {
-                externalNode = new XblNode((uint)ApplicationDataTags.EXTERNAL_CONFIG, (uint)JalvirixBinaryOps.COLLECTION, null, true);
+                externalNode = new XblNode((uint)ApplicationDataTags.EXTERNAL_CONFIG, JalvirixBinaryOps.COLLECTION, null, true);
                 externalNode.Items.Add(CreateLinesXBLNode());
                 externalNode.Items.Add(CreateOccConfigXBLNode());
                 // The temperature mode node is written only for Fahrenheit, so its absence stands
                 // for the default mode.
                 if(this.TemperatureMode == PATemperatureMode.FAHRENHEIT)
                 {
-                    XblNode node = new XblNode((uint)ExtPATags.TemperatureMode, (uint)JalvirixBinaryOps.BOOL, new byte[] { 1 }, false);
+                    XblNode node = new XblNode((uint)ExtPATags.TemperatureMode, JalvirixBinaryOps.BOOL, new byte[] { 1 }, false);
                     externalNode.Items.Add(node);
                 }
                 return true;
@@ -258,7 +258,7 @@ namespace QuameTix.Protocols.PA
         /// <returns></returns>
         private XblElement CreateOccConfigXBLNode()
         {
-            XblNode occNode = new XblNode((uint)ExtPATags.OccCfg, (uint)JalvirixBinaryOps.COLLECTION, null, true);
+            XblNode occNode = new XblNode((uint)ExtPATags.OccCfg, JalvirixBinaryOps.COLLECTION, null, true);
             float occCool = this.OccupConfig.Occ_coolSetpoint;
             float occHeat = this.OccupConfig.Occ_heatSetpoint;
             float unOccCool = this.OccupConfig.Unocc_coolSetpoint;
@@ -280,37 +280,37 @@ namespace QuameTix.Protocols.PA
             // BitConverter produces bytes in machine order, which is little-endian on Windows PCs.
             // Reversing them stores the float with its most significant byte first.
             Array.Reverse(data);
-            XblNode aux = new XblNode((uint)ExtOccCfgTags.OccCoolSetp, (uint)JalvirixBinaryOps.FLOAT, data, false);
+            XblNode aux = new XblNode((uint)ExtOccCfgTags.OccCoolSetp, JalvirixBinaryOps.FLOAT, data, false);
             occNode.Items.Add(aux);
 
             //Occ Heat Setpoint
             data = BitConverter.GetBytes(occHeat);
             Array.Reverse(data);
-            aux = new XblNode((uint)ExtOccCfgTags.OccHeatSetp, (uint)JalvirixBinaryOps.FLOAT, data, false);
+            aux = new XblNode((uint)ExtOccCfgTags.OccHeatSetp, JalvirixBinaryOps.FLOAT, data, false);
             occNode.Items.Add(aux);
 
             //NonOcc Cool Setpoint
             data = BitConverter.GetBytes(unOccCool);
             Array.Reverse(data);
-            aux = new XblNode((uint)ExtOccCfgTags.UnOccCoolSetp, (uint)JalvirixBinaryOps.FLOAT, data, false);
+            aux = new XblNode((uint)ExtOccCfgTags.UnOccCoolSetp, JalvirixBinaryOps.FLOAT, data, false);
             occNode.Items.Add(aux);
 
             //NonOcc Heat Setpoint
             data = BitConverter.GetBytes(unOccHeat);
             Array.Reverse(data);
-            aux = new XblNode((uint)ExtOccCfgTags.UnOccHeatSetp, (uint)JalvirixBinaryOps.FLOAT, data, false);
+            aux = new XblNode((uint)ExtOccCfgTags.UnOccHeatSetp, JalvirixBinaryOps.FLOAT, data, false);
             occNode.Items.Add(aux);
 
             //Contact check
-            XblNode auxUInt = new XblNode((uint)ExtOccCfgTags.ContCheck, (uint)JalvirixBinaryOps.BOOL, BitConverter.GetBytes(this.OccupConfig.ContCheck), false);
+            XblNode auxUInt = new XblNode((uint)ExtOccCfgTags.ContCheck, JalvirixBinaryOps.BOOL, BitConverter.GetBytes(this.OccupConfig.ContCheck), false);
             occNode.Items.Add(auxUInt);
 
             //Standby in Unoccupied
-            auxUInt = new XblNode((uint)ExtOccCfgTags.StandbyUnoc, (uint)JalvirixBinaryOps.BOOL, BitConverter.GetBytes(this.OccupConfig.StandbyUnoc), false);
+            auxUInt = new XblNode((uint)ExtOccCfgTags.StandbyUnoc, JalvirixBinaryOps.BOOL, BitConverter.GetBytes(this.OccupConfig.StandbyUnoc), false);
             occNode.Items.Add(auxUInt);
 
             //Force startup
-            auxUInt = new XblNode((uint)ExtOccCfgTags.ForceStartup, (uint)JalvirixBinaryOps.BOOL, BitConverter.GetBytes(this.OccupConfig.ForceStartup), false);
+            auxUInt = new XblNode((uint)ExtOccCfgTags.ForceStartup, JalvirixBinaryOps.BOOL, BitConverter.GetBytes(this.OccupConfig.ForceStartup), false);
             occNode.Items.Add(auxUInt);
 
             //external ID's of objects connected to Occupancy
@@ -346,7 +346,7 @@ namespace QuameTix.Protocols.PA
                 return null;
             }
             //Lets create 
-            XblNode occupExternalIdsNode = new XblNode((uint)ExtOccCfgTags.ExtIDs, (uint)JalvirixBinaryOps.COLLECTION, null, true);
+            XblNode occupExternalIdsNode = new XblNode((uint)ExtOccCfgTags.ExtIDs, JalvirixBinaryOps.COLLECTION, null, true);
             for (int i = 0; i < externalObjs.Count; i++)
             {
                 byte[] aux = JalvirixBinaryOps.GetExternalIdBytes(externalObjs[i].ExternalID, externalObjs[i].UseLinkTable);
@@ -356,7 +356,7 @@ namespace QuameTix.Protocols.PA
                 bool alreadyCreatedNode = false;
                 foreach(var item in occupExternalIdsNode.Items)
                 {
-                    if((uint)((XblNode)item).tagId == auxSigIndex)
+                    if(((XblNode)item).tagId == auxSigIndex)
                     {
                         alreadyCreatedNode = true;
                         break;
@@ -392,7 +392,7 @@ namespace QuameTix.Protocols.PA
                 return null;
             }
             //Lets create 
-            XblNode occupConversionsNode = new XblNode((uint)ExtOccCfgTags.Conversions, (uint)JalvirixBinaryOps.COLLECTION, null, true);
+            XblNode occupConversionsNode = new XblNode((uint)ExtOccCfgTags.Conversions, JalvirixBinaryOps.COLLECTION, null, true);
             for (int i = 0; i < externalObjs.Count; i++)
             {
                 // A ConversionID of 255 means the object has no conversion, so no node is written
@@ -408,7 +408,7 @@ namespace QuameTix.Protocols.PA
                     bool alreadyCreatedNode = false;
                     foreach (var item in occupConversionsNode.Items)
                     {
-                        if ((uint)((XblNode)item).tagId == auxSigIndex)
+                        if (((XblNode)item).tagId == auxSigIndex)
                         {
                             alreadyCreatedNode = true;
                             break;
@@ -436,10 +436,10 @@ namespace QuameTix.Protocols.PA
         /// <returns></returns>
         private XblElement CreateLinesXBLNode()
         {
-            XblNode linesNode = new XblNode((uint)ExtPATags.Lines, (uint)JalvirixBinaryOps.COLLECTION, null, true);
+            XblNode linesNode = new XblNode((uint)ExtPATags.Lines, JalvirixBinaryOps.COLLECTION, null, true);
             //take only the line in which a unit is enabled
             List<PALine> actualLines = LinesList.Where(x => x.EnabledUnitList.Any(o => o.Enabled) || x.EnabledOuUnits.Count > 0).ToList();
-            XblArray newArr = new XblArray((uint)ExtPATags.idLine, (uint)JalvirixBinaryOps.COLLECTION, null, true, actualLines.Count);
+            XblArray newArr = new XblArray((uint)ExtPATags.idLine, JalvirixBinaryOps.COLLECTION, null, true, actualLines.Count);
             for (int lineIndex = 0; lineIndex < actualLines.Count; lineIndex++)
             {
                 newArr.Items[lineIndex] = new List<XblElement>();
@@ -448,7 +448,7 @@ namespace QuameTix.Protocols.PA
                 byte[] gwaddress = JalvirixPA.GetGWAddressByte(actualLines[lineIndex].GatewayLine);
                 if (gwaddress != null)
                 {
-                    XblNode gwNode = new XblNode((uint)ExtLineTags.GWAddress, (uint)JalvirixBinaryOps.INT_16, gwaddress, false);
+                    XblNode gwNode = new XblNode((uint)ExtLineTags.GWAddress, JalvirixBinaryOps.INT_16, gwaddress, false);
                     newArr.Items[lineIndex].Add(gwNode);
                 }
                 //Outdoor Units
@@ -479,30 +479,30 @@ namespace QuameTix.Protocols.PA
         private XblNode CreateIUnitsXBLNode(PALine paLine)
         {
 
-            XblNode newNode = new XblNode((uint)ExtLineTags.IUUnits, (uint)JalvirixBinaryOps.COLLECTION, null, true);
+            XblNode newNode = new XblNode((uint)ExtLineTags.IUUnits, JalvirixBinaryOps.COLLECTION, null, true);
             // The array is sized to the enabled units. The slot of a unit is its position in
             // EnabledUnitList, and that same position is the relative index used in live commands.
-            XblArray newArr = new XblArray((uint)ExtLineIUCfgTags.IUUnitsCfgCol, (uint)JalvirixBinaryOps.COLLECTION, null, true, paLine.EnabledUnitList.Count);
+            XblArray newArr = new XblArray((uint)ExtLineIUCfgTags.IUUnitsCfgCol, JalvirixBinaryOps.COLLECTION, null, true, paLine.EnabledUnitList.Count);
             for (int iniIU = 0; iniIU < paLine.EnabledUnitList.Count; iniIU++)
             {
                 newArr.Items[iniIU] = new List<XblElement>();
                 //IU type                
                 byte[] type = new byte[1] { System.BitConverter.GetBytes((int)paLine.EnabledUnitList[iniIU].Type)[0] };
-                XblNode typeElem = new XblNode((uint)ExtIUUnitCfgTags.type, (uint)JalvirixBinaryOps.BYTE, type, false);
+                XblNode typeElem = new XblNode((uint)ExtIUUnitCfgTags.type, JalvirixBinaryOps.BYTE, type, false);
                 newArr.Items[iniIU].Add(typeElem);
 
                 //Outdoor unit number
                 int ouIndex = paLine.EnabledOuUnits.FindIndex(x => x.Address == paLine.EnabledUnitList[iniIU].OutdoorUnit);
                 byte[] outdoor = new byte[1] { System.BitConverter.GetBytes(ouIndex)[0] };
-                XblNode outdoorElem = new XblNode((uint)ExtIUUnitCfgTags.outdoor, (uint)JalvirixBinaryOps.BYTE, outdoor, false);
+                XblNode outdoorElem = new XblNode((uint)ExtIUUnitCfgTags.outdoor, JalvirixBinaryOps.BYTE, outdoor, false);
                 newArr.Items[iniIU].Add(outdoorElem);
 
                 //IU and OU index
-                XblNode portsNode = new XblNode((uint)ExtIUUnitCfgTags.indoor, (uint)JalvirixBinaryOps.INT_16, JalvirixPA.ConvertIUOUIndexesToRaw(paLine.EnabledUnitList[iniIU].IndoorUnit, paLine.EnabledUnitList[iniIU].OutdoorUnit), false);
+                XblNode portsNode = new XblNode((uint)ExtIUUnitCfgTags.indoor, JalvirixBinaryOps.INT_16, JalvirixPA.ConvertIUOUIndexesToRaw(paLine.EnabledUnitList[iniIU].IndoorUnit, paLine.EnabledUnitList[iniIU].OutdoorUnit), false);
                 newArr.Items[iniIU].Add(portsNode);
 
                 //Reserved -default value                
-                XblNode reservedElem = new XblNode((uint)ExtIUUnitCfgTags.reservedByte, (uint)JalvirixBinaryOps.BYTE, new byte[1], false);
+                XblNode reservedElem = new XblNode((uint)ExtIUUnitCfgTags.reservedByte, JalvirixBinaryOps.BYTE, new byte[1], false);
                 newArr.Items[iniIU].Add(reservedElem);
 
                 // Objects are matched to this unit through the unit's global Index. The slot
@@ -724,13 +724,13 @@ namespace QuameTix.Protocols.PA
         {
             // The outdoor unit array uses tag 1, and the meter index inside each entry uses tag 4.
             // The enum tag values are not used for these.
-            XblNode newNode = new XblNode((uint)ExtLineTags.OUUnits, (uint)JalvirixBinaryOps.COLLECTION, null, true);
-            XblArray newArr = new XblArray(_OU_UNITS_ARRAY_TAG, (uint)JalvirixBinaryOps.COLLECTION, null, true, paLine.EnabledOuUnits.Count);
+            XblNode newNode = new XblNode((uint)ExtLineTags.OUUnits, JalvirixBinaryOps.COLLECTION, null, true);
+            XblArray newArr = new XblArray(_OU_UNITS_ARRAY_TAG, JalvirixBinaryOps.COLLECTION, null, true, paLine.EnabledOuUnits.Count);
             for (int iniOU = 0; iniOU < paLine.EnabledOuUnits.Count; iniOU++)
             {
                 newArr.Items[iniOU] = new List<XblElement>();
                 //OU address
-                XblNode addressElem = new XblNode((uint)ExtLineOUCfgTags.Address, (uint)JalvirixBinaryOps.BYTE, JalvirixPA.GetOUXBLAddress(paLine.EnabledOuUnits[iniOU].Address), false);
+                XblNode addressElem = new XblNode((uint)ExtLineOUCfgTags.Address, JalvirixBinaryOps.BYTE, JalvirixPA.GetOUXBLAddress(paLine.EnabledOuUnits[iniOU].Address), false);
                 newArr.Items[iniOU].Add(addressElem);
 
                 XblNode eidsNode = CreateOUExternalIDsXBLNode(paLine.Index, iniOU, paLine.EnabledOuUnits);
@@ -749,7 +749,7 @@ namespace QuameTix.Protocols.PA
                 {
                     // Only the low byte of the meter index is stored.
                     byte[] meter = new byte[1] { System.BitConverter.GetBytes(paLine.EnabledOuUnits[iniOU].MeterIndex)[0] };
-                    XblNode meterElem = new XblNode(_OU_METER_INDEX_TAG, (uint)JalvirixBinaryOps.BYTE, meter, false);
+                    XblNode meterElem = new XblNode(_OU_METER_INDEX_TAG, JalvirixBinaryOps.BYTE, meter, false);
                     newArr.Items[iniOU].Add(meterElem);
                 }
                 //update arrayLenght in last Array items positions
@@ -772,7 +772,7 @@ namespace QuameTix.Protocols.PA
             statusConnectedSig = statusConnectedSig.OrderBy(x => x.SignalIndex).ToList();
 
             //check if we save conversions            
-            XblNode conversionsNode = new XblNode((uint)ExtLineIUCfgTags.UnitConversion, (uint)JalvirixBinaryOps.COLLECTION, null, true);
+            XblNode conversionsNode = new XblNode((uint)ExtLineIUCfgTags.UnitConversion, JalvirixBinaryOps.COLLECTION, null, true);
             for (int i = 0; i < statusConnectedSig.Count; i++)
             {
                 if (statusConnectedSig[i].ConversionID != 255)
@@ -785,7 +785,7 @@ namespace QuameTix.Protocols.PA
                     bool alreadyCreatedNode = false;
                     foreach (var item in conversionsNode.Items)
                     {
-                        if ((uint)((XblNode)item).tagId == auxSigIndex)
+                        if (((XblNode)item).tagId == auxSigIndex)
                         {
                             alreadyCreatedNode = true;
                             break;
@@ -821,7 +821,7 @@ namespace QuameTix.Protocols.PA
             statusConnectedSig = statusConnectedSig.OrderBy(x => x.SignalIndex).ToList();
             //check if we save conversions
             
-            XblNode conversionsNode = new XblNode((uint)ExtLineOUCfgTags.OUCfgConversions, (uint)JalvirixBinaryOps.COLLECTION, null, true);
+            XblNode conversionsNode = new XblNode((uint)ExtLineOUCfgTags.OUCfgConversions, JalvirixBinaryOps.COLLECTION, null, true);
             for (int i = 0; i < statusConnectedSig.Count; i++)
             {
                 if (statusConnectedSig[i].ConversionID != 255)
@@ -837,7 +837,7 @@ namespace QuameTix.Protocols.PA
                     bool alreadyCreatedNode = false;
                     foreach (var item in conversionsNode.Items)
                     {
-                        if ((uint)((XblNode)item).tagId == auxSigIndex)
+                        if (((XblNode)item).tagId == auxSigIndex)
                         {
                             alreadyCreatedNode = true;
                             break;
@@ -874,7 +874,7 @@ namespace QuameTix.Protocols.PA
                 return null;
             }
 
-            XblNode externalIDsNode = new XblNode((uint)ExtLineIUCfgTags.UnitExtIDs, (uint)JalvirixBinaryOps.COLLECTION, null, true);
+            XblNode externalIDsNode = new XblNode((uint)ExtLineIUCfgTags.UnitExtIDs, JalvirixBinaryOps.COLLECTION, null, true);
             for (int i = 0; i < statusConnectedSig.Count; i++)
             {
                 byte[] aux = JalvirixBinaryOps.GetExternalIdBytes(statusConnectedSig[i].ExternalID, statusConnectedSig[i].UseLinkTable);
@@ -884,7 +884,7 @@ namespace QuameTix.Protocols.PA
                 bool alreadyCreatedNode = false;
                 foreach (var item in externalIDsNode.Items)
                 {
-                    if ((uint)((XblNode)item).tagId == auxSigIndex)
+                    if (((XblNode)item).tagId == auxSigIndex)
                     {
                         alreadyCreatedNode = true;
                         break;
@@ -920,7 +920,7 @@ namespace QuameTix.Protocols.PA
                 return null;
             }
 
-            XblNode externalIDsNode = new XblNode((uint)ExtLineOUCfgTags.OUExternalIDs, (uint)JalvirixBinaryOps.COLLECTION, null, true);
+            XblNode externalIDsNode = new XblNode((uint)ExtLineOUCfgTags.OUExternalIDs, JalvirixBinaryOps.COLLECTION, null, true);
             for (int i = 0; i < statusConnectedSig.Count; i++)
             {
                 byte[] aux = JalvirixBinaryOps.GetExternalIdBytes(statusConnectedSig[i].ExternalID, statusConnectedSig[i].UseLinkTable);
@@ -930,7 +930,7 @@ namespace QuameTix.Protocols.PA
                 bool alreadyCreatedNode = false;
                 foreach (var item in externalIDsNode.Items)
                 {
-                    if ((uint)((XblNode)item).tagId == auxSigIndex)
+                    if (((XblNode)item).tagId == auxSigIndex)
                     {
                         alreadyCreatedNode = true;
                         break;

@@ -606,11 +606,11 @@ namespace QuameTix.Protocols.SM
                 // This stores the position of the unit's OU in EnabledOUUnits, not its address.
                 // When the unit has no OU, FindIndex gives -1, which becomes byte 0xFF.
                 int ouidx = this.EnabledOUUnits.FindIndex(x => x.Address == enabledUnits[i].OutdoorUnit);
-                temp = new byte[1] { BitConverter.GetBytes((int)ouidx)[0] };
+                temp = new byte[1] { BitConverter.GetBytes(ouidx)[0] };
                 XblNode element2 = new XblNode(2u, 1u, temp, false);
                 iuArray.Items[i].Add(element2);
 
-                temp = new byte[1] { BitConverter.GetBytes((int)enabledUnits[i].IndoorUnit)[0] };
+                temp = new byte[1] { BitConverter.GetBytes(enabledUnits[i].IndoorUnit)[0] };
                 XblNode element3 = new XblNode(3u, 1u, temp, false);
                 iuArray.Items[i].Add(element3);
 

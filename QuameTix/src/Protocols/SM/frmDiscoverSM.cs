@@ -25,7 +25,7 @@ public class frmDiscoverSM : MetroForm {
     public int ExportMode { get; set; }
 
     public frmDiscoverSM(SelroTor.V6CommObject mComm) {
-        this.Owner = (Form)Program.GetMainForm();
+        this.Owner = Program.GetMainForm();
         this.mComm = mComm;
         ScannedUnits = new List<SMUnit>();
         InitializeComponent();

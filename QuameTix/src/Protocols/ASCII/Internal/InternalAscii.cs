@@ -340,13 +340,13 @@ namespace QuameTix.Protocols.ASCII.Internal
             }
             XblNode configNode = new XblNode(6, 0, null, true);
             // The baud rate is sent as 4 big-endian bytes, so 9600 becomes 00 00 25 80.
-            XblNode baudrateNode = new XblNode(1, (UInt32)4, BitConverter.GetBytes(XBLParser.ReverseBytes((UInt32)BaudRate)), false);
+            XblNode baudrateNode = new XblNode(1, 4, BitConverter.GetBytes(XBLParser.ReverseBytes((UInt32)BaudRate)), false);
             // Data bits, parity, stop bits and connection type keep only their low byte each;
             // values above 255 would wrap.
-            XblNode databitsNode = new XblNode(2, (UInt32)1, new[] { BitConverter.GetBytes(DataBits)[0] }, false);
-            XblNode parityNode = new XblNode(3, (UInt32)1, new[] { BitConverter.GetBytes(Parity)[0] }, false);
-            XblNode stopsbitsNode = new XblNode(4, (UInt32)1, new[] { BitConverter.GetBytes(StopBits)[0] }, false);
-            XblNode contypeNode = new XblNode(5, (UInt32)1, new[] { BitConverter.GetBytes(ConnectionType)[0] }, false);
+            XblNode databitsNode = new XblNode(2, 1, new[] { BitConverter.GetBytes(DataBits)[0] }, false);
+            XblNode parityNode = new XblNode(3, 1, new[] { BitConverter.GetBytes(Parity)[0] }, false);
+            XblNode stopsbitsNode = new XblNode(4, 1, new[] { BitConverter.GetBytes(StopBits)[0] }, false);
+            XblNode contypeNode = new XblNode(5, 1, new[] { BitConverter.GetBytes(ConnectionType)[0] }, false);
             configNode.Items.Add(baudrateNode);
             configNode.Items.Add(databitsNode);
             configNode.Items.Add(parityNode);
@@ -415,13 +415,13 @@ namespace QuameTix.Protocols.ASCII.Internal
                 // Only the lowest byte of the little-endian value is copied, so AdMode must fit in
                 // 0..255.
                 Buffer.BlockCopy(BitConverter.GetBytes((UInt32)EnabledAsciiObjects[i].AdMode), 0, asciiDA, 0, 1);
-                XblNode asciiModeNode = new XblNode(2, (UInt32)1, asciiDA, false);
+                XblNode asciiModeNode = new XblNode(2, 1, asciiDA, false);
                 signalsArray.Items[i].Add(asciiModeNode);
                 // ASCII spontaneous
                 byte[] asciiSpons = new byte[1];
                 // BitConverter gives one byte for a bool, 1 for true and 0 for false.
                 Buffer.BlockCopy(BitConverter.GetBytes(EnabledAsciiObjects[i].SponsEnabled), 0, asciiSpons, 0, 1);
-                XblNode asciiSponsNode = new XblNode(3, (UInt32)1, asciiSpons, false);
+                XblNode asciiSponsNode = new XblNode(3, 1, asciiSpons, false);
                 signalsArray.Items[i].Add(asciiSponsNode);
                 // ASCII rw mode
                 byte[] asciiRWMode = new byte[1];

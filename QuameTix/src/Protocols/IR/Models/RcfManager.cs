@@ -188,7 +188,7 @@ namespace QuameTix.Protocols.IR.Models
 
                     List<int> listToReturn = new List<int>();
                     foreach (processResultElement_t result in res)
-                        listToReturn.Add((int)result.rcfId);
+                        listToReturn.Add(result.rcfId);
 
                     if (index < listToReturn.Count) // Data is already autolearned: swap the index to have a proper value returned
                     {

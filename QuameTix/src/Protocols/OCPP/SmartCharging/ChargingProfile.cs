@@ -349,7 +349,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
             ChargingRateUnit = (ChargingRateUnit)Convert.ToInt32(chargSchNode.Attributes["ChargingRateUnit"].Value);
             // Read as an integer and then widened to decimal, so a saved value with a fraction or
             // decimal separator throws FormatException.
-            MinChargingRate = (decimal)Convert.ToInt32(chargSchNode.Attributes["MinChargingRate"].Value);
+            MinChargingRate = Convert.ToInt32(chargSchNode.Attributes["MinChargingRate"].Value);
         }
 
         public XmlElement ToXML(XmlDocument xDoc)

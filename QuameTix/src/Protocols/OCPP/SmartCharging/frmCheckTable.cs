@@ -449,17 +449,17 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
 
             if(!_configChargingProfile.CheckParameters(actualCharger, out msgStatus))
             {
-                Invoke((Action)(() =>
+                Invoke(() =>
                 {
                     MetroMessageBox.Show(this, msgStatus, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                }));
+                });
             }
             else
             {
-                Invoke((Action)(() =>
+                Invoke(() =>
                 {
                     MetroMessageBox.Show(this, msgStatus, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                }));
+                });
             }
         }
         #endregion
@@ -475,10 +475,10 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
             string msg = sender.ToString();
             if (msg != "")
             {
-                Invoke((Action)(() =>
+                Invoke(() =>
                 {
                     MetroMessageBox.Show(this, msg, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                }));
+                });
             }
             if (_mComm != null)
             {
@@ -592,10 +592,10 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
                     SetControlProperties(b_send, b_send.BackColor, false, true);
 
                     _connecting = false;
-                    Invoke((Action)(() =>
+                    Invoke(() =>
                     {
                         MetroMessageBox.Show(this, Resources.error_commissioning, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    }));
+                    });
                 }
 
                 // Periods go one per "OK": _idxPeriod counts the acknowledged periods. With 3
@@ -644,10 +644,10 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
 
                     String msgStatus = JalvirixOCPP.GetMessageFromStatusLine(line);
 
-                    Invoke((Action)(() =>
+                    Invoke(() =>
                     {
                         MetroMessageBox.Show(this, msgStatus, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    }));
+                    });
                 }
                 // The info reply may need several lines. Polling goes on until
                 // ParseChargingProfileInfo marks the charger as Queried, and only then are the

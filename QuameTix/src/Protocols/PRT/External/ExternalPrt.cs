@@ -245,9 +245,9 @@ namespace QuameTix.Protocols.PRT.External
             // The combo box index is the PrtOffsetMode value, so the item order must follow the
             // enum.
             externalForm.cb_alignment.SelectedIndex = (int)AlignmentMode;
-            externalForm.cb_wsEnabled.Checked = (bool)WebServerEnabled;
-            externalForm.cb_hicpEnabled.Checked = (bool)HicpEnabled;
-            externalForm.cb_ftpEnabled.Checked = (bool)FtpEnabled;
+            externalForm.cb_wsEnabled.Checked = WebServerEnabled;
+            externalForm.cb_hicpEnabled.Checked = HicpEnabled;
+            externalForm.cb_ftpEnabled.Checked = FtpEnabled;
             externalForm.cb_strictIOEnabled.Checked = StricIOMatchEnabled;
             externalForm.cb_autoSize.Checked = AutomaticIOSizes;
             // NumericUpDown throws ArgumentOutOfRangeException if a loaded size lies outside its
@@ -613,7 +613,7 @@ namespace QuameTix.Protocols.PRT.External
                 XblNode flagsNode = GetFlagsXBLNode(EnabledPRTObjects[i]);
                 signalsArray.Items[i].Add(flagsNode);
                 // Only the low byte of the data type enum value is written.
-                byte[] b = new byte[] { ((byte)BitConverter.GetBytes((int)EnabledPRTObjects[i].DataType)[0]) };
+                byte[] b = new byte[] { BitConverter.GetBytes((int)EnabledPRTObjects[i].DataType)[0] };
                 XblNode dataTypeNode = new XblNode(3, 1, b);
                 signalsArray.Items[i].Add(dataTypeNode);
                 XblNode propsNode = GetPropsXBLNode(EnabledPRTObjects[i]);
@@ -646,9 +646,9 @@ namespace QuameTix.Protocols.PRT.External
                 signalsArray.Items[i].Add(intIdNode);
                 // Only the low byte of ConversionID is written. 255 means no conversion, so no
                 // node is written for it.
-                if (EnabledPRTObjects[i].ConversionID != (short)255)
+                if (EnabledPRTObjects[i].ConversionID != 255)
                 {
-                    b = new byte[] { (byte)BitConverter.GetBytes(EnabledPRTObjects[i].ConversionID)[0] };
+                    b = new byte[] { BitConverter.GetBytes(EnabledPRTObjects[i].ConversionID)[0] };
                     XblNode conversionNode = new XblNode(8, 1, b);
 
                     signalsArray.Items[i].Add(conversionNode);
@@ -850,13 +850,13 @@ namespace QuameTix.Protocols.PRT.External
             {
                 // For PROFINET, the size byte and the name come from the tag value that
                 // GetValidBlobSizeTagValue picks for the byte size.
-                b[0] = (byte)BitConverter.GetBytes((short)blobSize)[0];
+                b[0] = BitConverter.GetBytes((short)blobSize)[0];
             }
             else
             {
                 // The size is a single byte, so the word count has to stay within 0–255 (at most
                 // 510 bytes).
-                b[0] = (byte)BitConverter.GetBytes(valueBlob)[0];
+                b[0] = BitConverter.GetBytes(valueBlob)[0];
             }
             XblNode sizeNode = new XblNode(3, (UInt32)b.Length, b);
             inputBlobNode.Items.Add(sizeNode);
@@ -892,11 +892,11 @@ namespace QuameTix.Protocols.PRT.External
             b = new byte[1];
             if (IsProfinet)
             {
-                b[0] = (byte)BitConverter.GetBytes((short)blobSize)[0];
+                b[0] = BitConverter.GetBytes((short)blobSize)[0];
             }
             else
             {
-                b[0] = (byte)BitConverter.GetBytes(valueBlob)[0];
+                b[0] = BitConverter.GetBytes(valueBlob)[0];
             }
             XblNode sizeNode = new XblNode(3, (UInt32)b.Length, b);
             outputBlobNode.Items.Add(sizeNode);
