@@ -1,7 +1,7 @@
 namespace QuameTix.Protocols.MB
 {
     /// <summary>
-    /// The file is named ModbusAddressMode but the type is MbsAddressMode.
+    /// FIXED is the first member, so it is the default address mode.
     /// </summary>
     public enum MbsAddressMode
     {
