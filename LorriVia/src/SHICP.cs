@@ -146,8 +146,7 @@ namespace LorriVia
                 module.IsAuthenticationRequiredSupported &&
                 module.IsAuthenticationRequired)
                 {
-                    PasswordSecureObject p = new PasswordSecureObject(password);
-                    module.Authentication = p;
+                    module.Authentication = new PasswordSecureObject(password);
                 }
                 try
                 {
@@ -228,8 +227,7 @@ namespace LorriVia
                  module.IsAuthenticationRequiredSupported &&
                  module.IsAuthenticationRequired)
             {
-                PasswordSecureObject p = new PasswordSecureObject(password);
-                module.Authentication = p;
+                module.Authentication = new PasswordSecureObject(password);
             }
 
             try
