@@ -205,9 +205,7 @@ namespace QuameTix.Forms.Controls.DatePicker
             {
                 year = DateTime.Now.Year;
             }
-            DateTime date = new DateTime(year, month, day);
-
-            return date;
+            return new DateTime(year, month, day);
         }
 
         private void OnPopupClosed(object sender, EventArgs e)
