@@ -424,8 +424,7 @@ namespace QuameTix.JalvirixUtils
             public event EventHandler GetCustomFilter;
             void OnGetCustomFilter(object sender, ref GetCustomFilterEventArgs e)
             {
-                GetCustomFilterEventArgs ea = new GetCustomFilterEventArgs(e.FormatValues, e.Filter);
-                e = ea;   
+                e = new GetCustomFilterEventArgs(e.FormatValues, e.Filter);
                 EventHandler handler = GetCustomFilter;
             }
             /// <summary>
