@@ -2017,8 +2017,7 @@ namespace QuameTix.Projects.Internal_BAC
         private void InstanceModeChanged(object sender, EventArgs e)
         {
             // The sender carries the new BacInstanceMode value itself.
-            BacInstanceMode newInstanceMode = (BacInstanceMode)sender;
-            this.mInternal.InstanceMode = newInstanceMode;
+            this.mInternal.InstanceMode = (BacInstanceMode)sender;
 
             this.UpdateSignalsWithReadMode();
 

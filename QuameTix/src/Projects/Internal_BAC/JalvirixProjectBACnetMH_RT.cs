@@ -1259,8 +1259,7 @@ namespace QuameTix.Projects.Internal_BAC
 
         private void InstanceModeChanged(object sender, EventArgs e)
         {
-            var newMode = (BacInstanceMode)sender;
-            mInternal.InstanceMode = newMode;
+            mInternal.InstanceMode = (BacInstanceMode)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);
         }

@@ -531,8 +531,7 @@ namespace QuameTix.Projects.Internal_BAC
             //Update, no need to change code
             if (sender != null)
             {
-                var brands = (List<IrBrand>)sender;
-                mExternal.Brands = brands;
+                mExternal.Brands = (List<IrBrand>)sender;
             }
         }
 

@@ -1153,8 +1153,7 @@ namespace QuameTix.Projects.Internal_MBS
         /// </summary>
         private void AddressModeChanged(object sender, EventArgs e)
         {
-            MbsAddressMode addressMode = (MbsAddressMode)sender;
-            mInternal.AddressMode = addressMode;
+            mInternal.AddressMode = (MbsAddressMode)sender;
             this.UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);
         }

@@ -1288,8 +1288,7 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
 
     private void InstanceModeChanged(object sender, EventArgs e)
     {
-      BacInstanceMode mode = (BacInstanceMode)sender;
-      mInternal.InstanceMode = mode;
+      mInternal.InstanceMode = (BacInstanceMode)sender;
       UpdateSignalsWithReadMode();
       UpdateNeedSave(sender, e);
     }
@@ -1478,9 +1477,8 @@ namespace QuameTix.Projects.Internal_BAC.RT_AIR
 
     private void UpdateUnits(object sender, EventArgs e)
     {
-      List<FjAirUnit> newUnits = (List<FjAirUnit>)sender;
       // copy external units to main table
-      mExternal.AirUnits = newUnits;
+      mExternal.AirUnits = (List<FjAirUnit>)sender;
       UpdateSignalsGridView(string.Empty, e);
     }
 

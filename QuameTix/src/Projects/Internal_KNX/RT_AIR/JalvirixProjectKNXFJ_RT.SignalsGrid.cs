@@ -938,8 +938,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
 
         private void UpdateUnits(object sender, EventArgs e)
         {
-            List<FjAirUnit> units = (List<FjAirUnit>)sender;
-            mExternal.AirUnits = units;
+            mExternal.AirUnits = (List<FjAirUnit>)sender;
             UpdateSignalsGridView("", e);
         }
 

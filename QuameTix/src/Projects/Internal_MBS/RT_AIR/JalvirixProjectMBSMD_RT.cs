@@ -1222,8 +1222,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
 
         private void AddressModeChanged(object sender, EventArgs e)
         {
-            MbsAddressMode _mode = (MbsAddressMode)sender;
-            mInternal.AddressMode = _mode;
+            mInternal.AddressMode = (MbsAddressMode)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);
         }
@@ -2196,8 +2195,7 @@ namespace QuameTix.Projects.Internal_MBS.RT_AIR
         /// </summary>
         private void UpdateTemperatureMode(object sender, EventArgs e)
         {
-            MdTemperatureMode _new = (MdTemperatureMode)sender;
-            mExternal.TemperatureMode = _new;
+            mExternal.TemperatureMode = (MdTemperatureMode)sender;
             List<MbsObject> userMBSObjects = mInternal.MbsObjects.ToList();
             List<MdObject> userMDObjects = mExternal.MdObjects.ToList();
             this.InitializeSignals(mExternal.LinesList, new EventArgs());
