@@ -959,8 +959,7 @@ namespace QuameTix.Projects
         {
             try
             {
-                string[] lines = new string[] { mInternal.CreateInternalAskValueLine(objConfigID), mExternal.CreateExternalAskValueLine(objConfigID, false) };
-                return lines;
+                return new string[] { mInternal.CreateInternalAskValueLine(objConfigID), mExternal.CreateExternalAskValueLine(objConfigID, false) };
             }
             catch (Exception e)
             {

@@ -1100,9 +1100,8 @@ namespace QuameTix.Projects
             {
                 // Index 0 is the internal ask line and index 1 the external one; on error both are
                 // empty.
-                string[] lines = {mInternal.CreateInternalAskValueLine(objConfigID),
+                return new string[] {mInternal.CreateInternalAskValueLine(objConfigID),
                                 mExternal.CreateExternalAskValueLine(objConfigID) };
-                return lines;
             }
             catch (Exception ex)
             {

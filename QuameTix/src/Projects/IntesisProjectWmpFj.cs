@@ -879,9 +879,7 @@ namespace QuameTix.Projects
             {
                 // Element 0 is the internal line and element 1 is the external line. If either one
                 // fails, both come back empty.
-                var res = new string[] { mInternal.CreateInternalAskValueLine(objConfigID), mExternal.CreateExternalAskValueLine(objConfigID, true) };
-
-                return res;
+                return new string[] { mInternal.CreateInternalAskValueLine(objConfigID), mExternal.CreateExternalAskValueLine(objConfigID, true) };
             }
             catch (Exception ex)
             {

@@ -1063,8 +1063,7 @@ namespace QuameTix.Projects
             {
                 // Element 0 is the ASCII ask line and element 1 is the KNX ask line. If either
                 // fails, both come back empty.
-                string[] cmd = new string[] { mInternal.CreateInternalAskValueLine(objConfigID), mExternal.CreateExternalAskValueLine(objConfigID) };
-                return cmd;
+                return new string[] { mInternal.CreateInternalAskValueLine(objConfigID), mExternal.CreateExternalAskValueLine(objConfigID) };
             }
             catch (Exception ex)
             {

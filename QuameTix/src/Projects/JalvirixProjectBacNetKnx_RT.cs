@@ -2046,8 +2046,7 @@ namespace QuameTix.Projects
 
             try
             {
-                string[] result = new string[2] {mInternal.CreateInternalAskValueLine(objConfigID) , mExternal.CreateExternalAskValueLine(objConfigID)};
-                return result;
+                return new string[2] {mInternal.CreateInternalAskValueLine(objConfigID) , mExternal.CreateExternalAskValueLine(objConfigID)};
             }
             catch (Exception e)
             {

@@ -640,8 +640,7 @@ namespace QuameTix.Projects
         {
             try
             {
-                string[] lines = new string[] { mInternal.CreateInternalAskValueLine(objConfigID) };
-                return lines;
+                return new string[] { mInternal.CreateInternalAskValueLine(objConfigID) };
             }
             catch (Exception ex)
             {

@@ -566,7 +566,7 @@ namespace QuameTix.Projects
 
         private List<BacnetType> GetBACTypesList()
         {
-            List<BacnetType> bacTypes = new List<BacnetType>
+            return new List<BacnetType>
             {
                 BacnetType.AI,
                 BacnetType.AO,
@@ -575,7 +575,6 @@ namespace QuameTix.Projects
                 BacnetType.MI,
                 BacnetType.MO
             };
-            return bacTypes;
         }
 
         /// <summary>
@@ -1711,9 +1710,8 @@ namespace QuameTix.Projects
         {
             try
             {
-                String[] returnedString = {mInternal.CreateInternalAskValueLine(objConfigID),
+                return new String[] {mInternal.CreateInternalAskValueLine(objConfigID),
                         mExternal.CreateExternalAskValueLine(objConfigID)};
-                return returnedString;
             }
             catch (Exception e)
             {

@@ -481,8 +481,7 @@ namespace QuameTix.Projects
         {
             get
             {
-                string[] tempString = { "*Some extra features are only available for S700 products" };
-                return tempString;
+                return new string[] { "*Some extra features are only available for S700 products" };
             }
         }
         public override string[] GetAvailableLicense(bool isDualTemplate=false)

@@ -86,10 +86,9 @@ namespace QuameTix.Projects
         /// </summary>
         private string GetSendingGAFromSMUnit(int iuIndex, int signalIdx, int ouIndex = -1)
         {
-            string sendingGA = AddressesStorer.Contains(signalIdx, iuIndex, ouIndex, -1, true) ?
+            return AddressesStorer.Contains(signalIdx, iuIndex, ouIndex, -1, true) ?
                 AddressesStorer.GetAddress(signalIdx, iuIndex, ouIndex) :
                 GetDefaultGAValue(iuIndex, ouIndex, signalIdx);
-            return sendingGA;
         }
 
         /// <summary>

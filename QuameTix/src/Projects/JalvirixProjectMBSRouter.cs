@@ -653,8 +653,7 @@ namespace QuameTix.Projects
         {
             try
             {
-                string[] askValueLines = { mInternal.CreateInternalAskValueLine(objConfigID) };
-                return askValueLines;
+                return new string[] { mInternal.CreateInternalAskValueLine(objConfigID) };
             }
             catch (Exception e)
             {

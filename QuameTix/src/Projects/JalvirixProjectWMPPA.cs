@@ -231,9 +231,7 @@ namespace QuameTix.Projects
 
         public override bool UpdateProjectParametersFromXBL(List<XblElement> xblInfo)
         {
-            bool result = true;
-
-            return result;
+            return true;
         }
 
         public override void UpdateProjectLicense(string appLicense)
@@ -808,13 +806,11 @@ namespace QuameTix.Projects
         {
             try
             {
-                string[] res =
+                return new string[]
                 {
                     mInternal.CreateInternalAskValueLine(objConfigID),
                     mExternal.CreateExternalAskValueLine(objConfigID)
                 };
-
-                return res;
             }
             catch (Exception e)
             {

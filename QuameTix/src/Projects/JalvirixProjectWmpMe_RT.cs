@@ -876,8 +876,7 @@ namespace QuameTix.Projects
             {
                 string InResponse = mInternal.CreateInternalAskValueLine(objConfigID);
                 string ExResponse = mExternal.CreateExternalAskValueLine(objConfigID);
-                string[] tempResponse = new string[] { InResponse, ExResponse };
-                return tempResponse;
+                return new string[] { InResponse, ExResponse };
             }
             catch (Exception e)
             {
