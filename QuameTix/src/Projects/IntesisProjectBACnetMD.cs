@@ -1127,8 +1127,7 @@ namespace QuameTix.Projects
         private void InstanceModeChanged(object sender, EventArgs e)
         {
             // The sender is the new BacInstanceMode value, not a control.
-            BacInstanceMode actual = (BacInstanceMode)sender;
-            mInternal.InstanceMode = actual;
+            mInternal.InstanceMode = (BacInstanceMode)sender;
 
             UpdateSignalsWithReadMode();
 

@@ -1713,9 +1713,7 @@ namespace QuameTix.Projects
         private void InstanceModeChanged(object sender, EventArgs e)
         {
             // The form sends the new mode as sender.
-            BacInstanceMode instanceMode = (BacInstanceMode)sender;
-
-            mInternal.InstanceMode = instanceMode;
+            mInternal.InstanceMode = (BacInstanceMode)sender;
 
             // In FIXED mode this recalculates every instance and removes stored custom
             // addresses. Switching to CUSTOM keeps the current instances as they are.

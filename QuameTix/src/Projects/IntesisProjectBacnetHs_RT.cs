@@ -1597,8 +1597,7 @@ namespace QuameTix.Projects
         private void InstanceModeChanged(object sender, EventArgs e)
         {
             // The new mode arrives as the sender, not in the event arguments.
-            BacInstanceMode mode = (BacInstanceMode)sender;
-            mInternal.InstanceMode = mode;
+            mInternal.InstanceMode = (BacInstanceMode)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);
         }

@@ -1070,8 +1070,7 @@ namespace QuameTix.Projects
         /// </summary>
         private void AddressModeChanged(object sender, EventArgs e)
         {
-            MbsAddressMode addressMode = (MbsAddressMode)sender;
-            mInternal.AddressMode = addressMode;
+            mInternal.AddressMode = (MbsAddressMode)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);
         }

@@ -610,9 +610,7 @@ namespace QuameTix.Projects
 
         private void AddressModeChanged(object sender, EventArgs e)
         {
-            MbsAddressMode addressMode = (MbsAddressMode)sender;
-
-            mInternal.AddressMode = addressMode;
+            mInternal.AddressMode = (MbsAddressMode)sender;
 
             UpdateSignalsWithReadMode();
 
@@ -914,8 +912,7 @@ namespace QuameTix.Projects
             // compared.
             if (sender != null)
             {
-                OCPPWorkingMode value = (OCPPWorkingMode)sender;
-                mExternal.WorkingMode = value;
+                mExternal.WorkingMode = (OCPPWorkingMode)sender;
 
                 updateNeedSaveEvent("", e);
             }

@@ -1377,8 +1377,7 @@ namespace QuameTix.Projects {
 
         private void AddressModeChanged(object sender, EventArgs e)
         {
-            var mode = (Protocols.MB.MbsAddressMode)sender;
-            mInternal.AddressMode = mode;
+            mInternal.AddressMode = (Protocols.MB.MbsAddressMode)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);
         }

@@ -1475,8 +1475,7 @@ namespace QuameTix.Projects
         /// </summary>
         private void AddressModeChanged(object sender, EventArgs e)
         {
-            MbsAddressMode mode = (MbsAddressMode)sender;
-            mInternal.AddressMode = mode;
+            mInternal.AddressMode = (MbsAddressMode)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave.Invoke(sender, e);
         }

@@ -332,8 +332,7 @@ namespace QuameTix.Projects
 
         private void TempSetpointChanged(Object sender, EventArgs e)
         {
-            MbsTempSetpoint tempSetpoint = (MbsTempSetpoint)sender;
-            mInternal.TempSetpoint = tempSetpoint;
+            mInternal.TempSetpoint = (MbsTempSetpoint)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);
         }

@@ -1377,8 +1377,7 @@ namespace QuameTix.Projects
 
         private void InstanceModeChanged(object sender, EventArgs e)
         {
-            BacInstanceMode mode = (BacInstanceMode)sender;
-            this.mInternal.InstanceMode = mode;
+            this.mInternal.InstanceMode = (BacInstanceMode)sender;
 
             this.UpdateSignalsWithReadMode();
 

@@ -1719,8 +1719,7 @@ namespace QuameTix.Projects
 
         private void InstanceModeChanged(object sender, EventArgs e)
         {
-            BacInstanceMode tempInstance = (BacInstanceMode)sender;
-            mInternal.InstanceMode = tempInstance;
+            mInternal.InstanceMode = (BacInstanceMode)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);
         }

@@ -1128,8 +1128,7 @@ namespace QuameTix.Projects
         }
         void InstanceModeChanged(object sender, EventArgs e)
         {
-            BacInstanceMode newMode = (BacInstanceMode)sender;
-            mInternal.InstanceMode = newMode;
+            mInternal.InstanceMode = (BacInstanceMode)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);
         }

@@ -1281,8 +1281,7 @@ namespace QuameTix.Projects
         private void InstanceModeChanged(object sender, EventArgs e)
         {
             // The sender carries the new mode, not a control.
-            var tempMode = (BacInstanceMode)sender;
-            mInternal.InstanceMode = tempMode;
+            mInternal.InstanceMode = (BacInstanceMode)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);
         }

@@ -1163,8 +1163,7 @@ namespace QuameTix.Projects
 
         private void InstanceModeChanged(object sender, EventArgs e)
         {
-            BacInstanceMode mode = (BacInstanceMode)sender;
-            mInternal.InstanceMode = mode;
+            mInternal.InstanceMode = (BacInstanceMode)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);
         }

@@ -1601,8 +1601,7 @@ namespace QuameTix.Projects
 
         private void ModifyMedia(object sender, EventArgs e)
         {
-            int modifiedMedia = (int)sender;
-            mExternal.Media = modifiedMedia;
+            mExternal.Media = (int)sender;
             UpdateNeedSave("", e);
             UpdateSignalsGridView("", e);
         }

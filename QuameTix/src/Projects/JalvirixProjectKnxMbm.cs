@@ -1669,8 +1669,7 @@ namespace QuameTix.Projects
 
         private void ModifyMedia(object sender, EventArgs e)
         {
-            int newMedia = (int)sender;
-            mExternal.Media = newMedia;
+            mExternal.Media = (int)sender;
             UpdateNeedSave("", e);
             UpdateSignalsGridView("", e);
         }

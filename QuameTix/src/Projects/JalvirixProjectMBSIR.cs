@@ -597,8 +597,7 @@ namespace QuameTix.Projects
             // A null sender leaves the current brand list in place.
             if (sender != null)
             {
-                List<IrBrand> brands = (List<IrBrand>)sender;
-                mExternal.Brands = brands;
+                mExternal.Brands = (List<IrBrand>)sender;
             }
         }
         private void ProtocolTreeViewSelectedCallback(object sender, EventArgs e)
@@ -1401,8 +1400,7 @@ namespace QuameTix.Projects
             {
                 // A row stays visible only when both its IR device and its Modbus object are
                 // enabled, and only while disabled rows are being hidden.
-                bool visible = mExternal.IsEnabledDevice(mExternal.IrObjects[objCfgId]) && mInternal.MbsObjects[objCfgId].IsEnabled;
-                row.Visible = visible;
+                row.Visible = mExternal.IsEnabledDevice(mExternal.IrObjects[objCfgId]) && mInternal.MbsObjects[objCfgId].IsEnabled;
             }
             else
             {

@@ -1214,8 +1214,7 @@ namespace QuameTix.Projects
         /// </summary>
         private void AddressModeChanged(object sender, EventArgs e)
         {
-            MbsAddressMode _mode = (MbsAddressMode)sender;
-            mInternal.AddressMode = _mode;
+            mInternal.AddressMode = (MbsAddressMode)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);
         }

@@ -900,8 +900,7 @@ namespace QuameTix.Projects
 
         private void AddressModeChanged(object sender, EventArgs e)
         {
-            MbsAddressMode newAddressMode = (MbsAddressMode)sender;
-            mInternal.AddressMode = newAddressMode;
+            mInternal.AddressMode = (MbsAddressMode)sender;
 
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);

@@ -1238,8 +1238,7 @@ namespace QuameTix.Projects
         /// </summary>
         private void AddressModeChanged(object sender, EventArgs e)
         {
-            MbsAddressMode addressMode = (MbsAddressMode)sender;
-            this.mInternal.AddressMode = addressMode;
+            this.mInternal.AddressMode = (MbsAddressMode)sender;
             UpdateSignalsWithReadMode();
             this.UpdateNeedSave(sender, e);
         }

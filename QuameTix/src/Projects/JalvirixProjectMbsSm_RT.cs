@@ -1173,9 +1173,7 @@ namespace QuameTix.Projects
 
         private void AddressModeChanged(object sender, EventArgs e)
         {
-            MbsAddressMode mode = (MbsAddressMode)sender;
-
-            mInternal.AddressMode = mode;
+            mInternal.AddressMode = (MbsAddressMode)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave.Invoke(sender, e);
         }

@@ -1845,8 +1845,7 @@ namespace QuameTix.Projects
             {
                 // With disabled rows hidden, a row is shown only if both its device and its
                 // internal object are enabled.
-                bool enabled = mExternal.IsEnabledDevice(mExternal.MeObjects[objCfgId]) && mInternal.WmpObjects[objCfgId].IsEnabled;
-                row.Visible = enabled;
+                row.Visible = mExternal.IsEnabledDevice(mExternal.MeObjects[objCfgId]) && mInternal.WmpObjects[objCfgId].IsEnabled;
             }
             else
             {
