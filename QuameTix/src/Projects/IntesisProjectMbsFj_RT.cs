@@ -1050,8 +1050,7 @@ namespace QuameTix.Projects
         {
             try
             {
-                string[] aux = { mInternal.CreateInternalAskValueLine(objConfigID), mExternal.CreateExternalAskValueLine(objConfigID) };
-                return aux;
+                return new string[] { mInternal.CreateInternalAskValueLine(objConfigID), mExternal.CreateExternalAskValueLine(objConfigID) };
             }
             catch (Exception ex)
             {
@@ -1091,8 +1090,7 @@ namespace QuameTix.Projects
         /// </summary>
         private void AddressModeChanged(object sender, EventArgs e)
         {
-            MbsAddressMode addressMode = (MbsAddressMode)sender;
-            mInternal.AddressMode = addressMode;
+            mInternal.AddressMode = (MbsAddressMode)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);
         }

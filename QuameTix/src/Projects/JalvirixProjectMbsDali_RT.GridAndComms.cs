@@ -653,9 +653,7 @@ namespace QuameTix.Projects
         {
             try
             {
-                string[] result = { mInternal.CreateInternalAskValueLine(objConfigID), mExternal.CreateExternalAskValueLine(objConfigID) };
-
-                return result;
+                return new string[] { mInternal.CreateInternalAskValueLine(objConfigID), mExternal.CreateExternalAskValueLine(objConfigID) };
             }
             catch (Exception ex)
             {
@@ -697,8 +695,7 @@ namespace QuameTix.Projects
         private void AddressModeChanged(object sender, EventArgs e)
         {
             // The new mode arrives through the sender argument, not through the event arguments.
-            MbsAddressMode mode = (MbsAddressMode)sender;
-            mInternal.AddressMode = mode;
+            mInternal.AddressMode = (MbsAddressMode)sender;
 
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);

@@ -991,8 +991,7 @@ namespace QuameTix.Projects
             try
             {
                 // The array order is fixed: Modbus request first, then Me.
-                string[] _lineTU = { mInternal.CreateInternalAskValueLine(objConfigID), mExternal.CreateExternalAskValueLine(objConfigID) };
-                return _lineTU;
+                return new string[] { mInternal.CreateInternalAskValueLine(objConfigID), mExternal.CreateExternalAskValueLine(objConfigID) };
             }
             catch (Exception ex)
             {
@@ -1056,8 +1055,7 @@ namespace QuameTix.Projects
         {
             // The setpoint scale decides whether setpoint signals carry the x10 conversion, so the
             // signals are rebuilt.
-            MbsTempSetpoint tempSetpoint = (MbsTempSetpoint)sender;
-            mInternal.TempSetpoint = tempSetpoint;
+            mInternal.TempSetpoint = (MbsTempSetpoint)sender;
             UpdateSignalsWithReadMode();
             UpdateNeedSave(sender, e);
         }
