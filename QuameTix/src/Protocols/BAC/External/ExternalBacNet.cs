@@ -584,8 +584,7 @@ namespace QuameTix.Protocols.BAC.External
             TpTimeout = Convert.ToInt16(XmlUtils.GetInnerTextWithDefault(BACnetMSTP, "TpTimeout", "60"));
 
             var BacDeviceNode = node.SelectSingleNode("BACnetDevices");
-            List<BACnetDevice> parsedDevs = this.ParseBACnetDevices(BacDeviceNode);
-            this.BacDevices = parsedDevs;
+            this.BacDevices = this.ParseBACnetDevices(BacDeviceNode);
 
             var BacObjectNode = node.SelectSingleNode("Objects");
             this.ParseBACnetObjects(BacObjectNode);
@@ -1417,9 +1416,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)size)), srcOffset: 0, dst: configStructArray, dstOffset: 7, count: 2);
 
-            XblNode deviceConfigNode = new XblNode(tag: TAG_DEVICE_CONFIG, len: (uint)configStructArray.Length, val: configStructArray, isNode: false);
-
-            return deviceConfigNode;
+            return new XblNode(tag: TAG_DEVICE_CONFIG, len: (uint)configStructArray.Length, val: configStructArray, isNode: false);
         }
 
         private XblNode GetDeviceAddressStruct(BACnetDevice device)

@@ -706,8 +706,7 @@ namespace QuameTix.Protocols.BAC.Internal
             idwithoutinstance += "0000000000000000000000";
             nc.ObjectId = Convert.ToInt32(idwithoutinstance, 2) + nc.BacInstance;
 
-            var priority = new[] {140, 140, 140};
-            nc.Priority = priority;
+            nc.Priority = new[] {140, 140, 140};
 
             nc.BacDestinationArray = new List<BacNetDestination>();
 
