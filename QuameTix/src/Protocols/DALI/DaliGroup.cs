@@ -44,13 +44,11 @@ namespace QuameTix.Protocols.DALI {
                 return false;
             }
 
-            bool isEqual = Index == other.Index &&
+            return Index == other.Index &&
                            Description == other.Description &&
                            Enabled == other.Enabled &&
                            Port == other.Port &&
                            DimmingCurve == other.DimmingCurve;
-
-            return isEqual;
         }
 
         /// <summary>

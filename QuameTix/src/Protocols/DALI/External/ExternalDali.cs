@@ -338,11 +338,10 @@ namespace QuameTix.Protocols.DALI.External
         /// <returns></returns>
         public override List<DataGridViewColumn> GetExternalCols()
         {
-            List<DataGridViewColumn> colsToReturn = new List<DataGridViewColumn>()
+            return new List<DataGridViewColumn>()
             {
                 ch_index, ch_port, ch_ecg, ch_triggerPoll
             };
-            return colsToReturn;
         }
 
         /// <summary>
@@ -1768,7 +1767,7 @@ namespace QuameTix.Protocols.DALI.External
         /// <returns></returns>
         internal DaliCharacter GetDaliCharacter(int idxConfig)
         {
-            DaliCharacter daliCharacter = new DaliCharacter
+            return new DaliCharacter
             {
                 SpecSignalIndex = this.DlObjects[idxConfig].SignalSpecIndex,
                 ECGIndex = this.DlObjects[idxConfig].EcgIndex,
@@ -1779,7 +1778,6 @@ namespace QuameTix.Protocols.DALI.External
                 PortIndex = this.DlObjects[idxConfig].PortIndex,
                 Type = this.DlObjects[idxConfig].Type
             };
-            return daliCharacter;
         }
 
         /// <summary>

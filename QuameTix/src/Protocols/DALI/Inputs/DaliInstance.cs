@@ -804,13 +804,12 @@ namespace QuameTix.Protocols.DALI.Inputs
         public TreeNode GetInstanceTreeNode()
         {
             // The check box shows whether the app controller is enabled.
-            TreeNode instanceNode = new TreeNode()
+            return new TreeNode()
             {
                 Name = GetInstanceNodeName(),
                 Text = GetInstanceNodeName(),
                 Checked = AppControllerEnabled
             };
-            return instanceNode;
         }
 
         /// <summary>
