@@ -715,9 +715,7 @@ namespace QuameTix.Protocols.I4B
             Buffer.BlockCopy(new byte[] { (byte)(UInt16)TriggerMode }, 0, trigger, 0, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((UInt32)_triggerTime)), 0, trigger, 1, 4);
             Buffer.BlockCopy(BitConverter.GetBytes(0), 0, trigger, 5, 4);
-            var triggerNode = new XblNode((uint)XBLParser.widgetConfigParameter.Trigger, (uint)trigger.Length, trigger);
-
-            return triggerNode;
+            return new XblNode((uint)XBLParser.widgetConfigParameter.Trigger, (uint)trigger.Length, trigger);
         }
 
         private Int32 GetDefaultTriggerTime()

@@ -39,13 +39,11 @@ namespace QuameTix.Protocols.I4B.Internal
 
         private HwTest InitializeTest(string code, string description)
         {
-            HwTest test = new HwTest
+            return new HwTest
             {
                 Code = code,
                 Description = description
             };
-
-            return test;
         }
     }
 }
