@@ -285,9 +285,7 @@ namespace QuameTix.Protocols.KNX
                     area_i = Convert.ToInt32(area_s, 2);
                     line_i = Convert.ToInt32(line_s, 2);
                     section = Convert.ToInt32(values[2]);
-                    int send = area_i + line_i + section;
-
-                    return send;
+                    return area_i + line_i + section;
                 }
                 else
                 {

@@ -1215,9 +1215,7 @@ namespace QuameTix.Protocols.KNX.External
             // this and skips the object.
             int idx = comObjectRef.IndexOf("_R");
 
-            string comObjectName = comObjectRef.Substring(0, idx);
-
-            return comObjectName;
+            return comObjectRef.Substring(0, idx);
         }
 
         private void GetDeviceInstanceNodes(XmlDocument projectXML)

@@ -157,7 +157,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
 
         public override List<DataGridViewColumn> GetInternalCols()
         {
-            List<DataGridViewColumn> aux_list = new List<DataGridViewColumn>(new DataGridViewColumn[]
+            return new List<DataGridViewColumn>(new DataGridViewColumn[]
             {
                 this.ch_configId,
                 this.ch_active,
@@ -173,7 +173,6 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
                 this.ch_r,
                 this.ch_priority
             });
-            return aux_list;
         }
 
         public void InitializeDataColumns()
