@@ -733,8 +733,7 @@ namespace QuameTix.Protocols.LON.External
             UnvtCollection = ParseUNVTItems(auxNode);
             //Parse Devices items
             auxNode = node.SelectSingleNode("Devices");
-            List<LonDevice> auxDevices = ParseLONDevices(auxNode);
-            Devices = auxDevices;
+            Devices = ParseLONDevices(auxNode);
 
             auxNode = node.SelectSingleNode("Signals"); //Parse points data
             ParseLONObjects(auxNode);

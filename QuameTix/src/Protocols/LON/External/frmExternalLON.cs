@@ -287,14 +287,12 @@ namespace QuameTix.Protocols.LON.External
 
         public TreeNode GetDeviceTreeNode(LonDevice dev)
         {
-            TreeNode newNode = new TreeNode()
+            return new TreeNode()
             {
                 Name = dev.Name,
                 Text = dev.Name,
                 Checked = dev.Enabled
             };
-
-            return newNode;
         }
 
         /// <summary>
