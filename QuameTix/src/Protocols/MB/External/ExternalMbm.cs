@@ -1220,13 +1220,11 @@ namespace QuameTix.Protocols.MB.External
                     Param4 = 0.0f,//value
                     Type = QuameTix.Enums.ConversionType.ARITH
                 };
-                ConversionV4 newV4Conv = new ConversionV4()
+                return new ConversionV4()
                 {
                     Conversion = newConv,
                     ConfigID = cfgId
                 };
-
-                return newV4Conv;
             }
             return null;
         }
