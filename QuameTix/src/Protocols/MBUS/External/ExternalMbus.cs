@@ -871,8 +871,7 @@ namespace QuameTix.Protocols.MBUS.External
 			XmlNode aux = node.SelectSingleNode("MBUSConfigScan");
 			ScanConfig = new MBUSConfigScan(aux);
 			aux = node.SelectSingleNode("Devices");
-			var mbusDevices = ParseMBUSDevices(aux);
-			MbusDevices = mbusDevices;
+			MbusDevices = ParseMBUSDevices(aux);
 			aux = node.SelectSingleNode("Objects");
 			ParseMBUSObjects(aux);
 		}
