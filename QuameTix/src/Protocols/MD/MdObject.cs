@@ -921,7 +921,7 @@ namespace QuameTix.Protocols.MD
         /// <returns></returns>
         internal DataGridViewRow GetDiscoverRow()
         {
-            DataGridViewRow newRow = new DataGridViewRow()
+            return new DataGridViewRow()
             {
                 Cells =
                 {
@@ -930,7 +930,6 @@ namespace QuameTix.Protocols.MD
                     new DataGridViewTextBoxCell() { Value = JalvirixMD.GetTypeTextFromIndex(this.Type) }
                 }
             };
-            return newRow;
         }
         #endregion
     }
