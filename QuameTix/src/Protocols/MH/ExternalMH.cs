@@ -1089,9 +1089,7 @@ namespace QuameTix.Protocols.MH
             // "1<prefix>:<id>?".
             string hexID = JalvirixMH.ConstructMHExternalID(sortedObject, iuIndex, ouIndex, false).ToString("X");
             hexID = hexID.PadLeft(8, '0');
-            string line = "1" + JalvirixMH.GetMHPrefix() + ":" + hexID + "?";
-            
-            return line;
+            return "1" + JalvirixMH.GetMHPrefix() + ":" + hexID + "?";
         }
 
         internal string CreateExternalUpdateValueLine(string value, int id, bool needControl= false)
