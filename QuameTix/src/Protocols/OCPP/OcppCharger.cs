@@ -174,7 +174,7 @@ namespace QuameTix.Protocols.OCPP
         {
             // Column order here is the one the Discover Devices grid expects. string.Join throws
             // if ProtocolVersions is null, as it is for a charger loaded from project XML.
-            DataGridViewRow dataGridViewRow = new DataGridViewRow
+            return new DataGridViewRow
             {
                 Cells =
                 {
@@ -184,7 +184,6 @@ namespace QuameTix.Protocols.OCPP
                     new DataGridViewTextBoxCell { Value = string.Join(",", ProtocolVersions) }
                 }
             };
-            return dataGridViewRow;
         }
 
         /// <summary>
@@ -196,7 +195,7 @@ namespace QuameTix.Protocols.OCPP
             // Cell order must match COL_ENABLED, COL_IDENTIFIER, COL_CONNECTORS and
             // COL_DESCRIPTION, which UpdateUnitFromRow and IsValidCellValue use to read the cells
             // back.
-            DataGridViewRow row = new DataGridViewRow()
+            return new DataGridViewRow()
             {
                 Cells =
                                                                 {
@@ -212,7 +211,6 @@ namespace QuameTix.Protocols.OCPP
                                                                     new DataGridViewTextBoxCell() { Value = Description },
                                                                 }
             };
-            return row;
         }
 
         /// <summary>

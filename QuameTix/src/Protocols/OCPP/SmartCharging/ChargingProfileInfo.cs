@@ -136,7 +136,7 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
         {
             // The cell order must match the grid columns: an unchecked selection box, then the
             // identifier, then the connector count.
-            var newRow = new DataGridViewRow
+            return new DataGridViewRow
             {
                 Cells =
                 {
@@ -148,8 +148,6 @@ namespace QuameTix.Protocols.OCPP.SmartCharging
                         {Value = NumConnectors}
                 }
             };
-
-            return newRow;
         }
     }
 }
