@@ -666,7 +666,7 @@ namespace QuameTix.Protocols.PA
 
         private DataGridViewRow GetRowFromUnit(PAUnit unit)
         {
-            DataGridViewRow row = new DataGridViewRow()
+            return new DataGridViewRow()
             {
                 Tag = unit,
                 Cells =
@@ -679,7 +679,6 @@ namespace QuameTix.Protocols.PA
                     new DataGridViewTextBoxCell{Value = JalvirixPA.GetCCAddressTextScan(unit)}
                 }
             };
-            return row;
         }
 
         private void UpdateScanProgressBar(string line)
