@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Windows.Forms;
+using QuameTix.Protocols.DALI.External;
 
 namespace QuameTix.Protocols.DALI.Inputs
 {
@@ -215,11 +216,11 @@ namespace QuameTix.Protocols.DALI.Inputs
                 biMode = DaliBiMode.DAYLIGHT;
             // Single-byte fields keep only the lowest byte of the int, since BitConverter gives
             // little-endian bytes here. For example, 300 would be written as 44.
-            XblNode addr = new XblNode(0x01, 0x01, new byte[1] { BitConverter.GetBytes(ShortAddress)[0] });
+            XblNode addr = new XblNode((uint)IOTags.DALIShortAddr, 0x01, new byte[1] { BitConverter.GetBytes(ShortAddress)[0] });
             items.Add(addr);
-            XblNode daliType = new XblNode(0x02, 0x01, new byte[1] { BitConverter.GetBytes(GetInstanceTypeXBLValue(Type))[0] });
+            XblNode daliType = new XblNode((uint)IOTags.InputDeviceType, 0x01, new byte[1] { BitConverter.GetBytes(GetInstanceTypeXBLValue(Type))[0] });
             items.Add(daliType);
-            XblNode instanceNum = new XblNode(0x03, 0x01, new byte[1] { BitConverter.GetBytes(InstanceNumber)[0] });
+            XblNode instanceNum = new XblNode((uint)IOTags.InstanceNumber, 0x01, new byte[1] { BitConverter.GetBytes(InstanceNumber)[0] });
             items.Add(instanceNum);
             // Tags 0x04 and 0x05 are present only when the signals of this instance allow a single
             // instance-level id, as decided in CreateInstancesExternalIDsXBLNode.
@@ -233,7 +234,7 @@ namespace QuameTix.Protocols.DALI.Inputs
             // value therefore stays lowered after the tree is built and is saved that way.
             if ((insEvents & insPoll) & Resolution > CFG_R_PUSH_SHORT)
                 Resolution = CFG_R_PUSH_SHORT;          //If insert events and polling together, we need to set resolution to a lower value for avoiding spammig the bus.
-            XblNode resolution = new XblNode(0x06, 0x01, new byte[1] { BitConverter.GetBytes(Resolution)[0] });
+            XblNode resolution = new XblNode((uint)IOTags.Resolution, 0x01, new byte[1] { BitConverter.GetBytes(Resolution)[0] });
             items.Add(resolution);
 
 
