@@ -5,6 +5,7 @@ using System.Text;
 using System.Xml;
 using System.Windows.Forms;
 using QuameTix.Common;
+using QuameTix.Protocols.MB.Internal;
 
 namespace QuameTix.Protocols.MB
 {
@@ -276,14 +277,14 @@ namespace QuameTix.Protocols.MB
                 Array.Resize(ref bytes, 1);
             }
 
-            XblNode node4 = new XblNode(4, (uint)bytes.Length, bytes);
+            XblNode node4 = new XblNode((uint)MbsParamTags.REG_ADDRESS, (uint)bytes.Length, bytes);
             xbl.Add(node4);
 
             bytes = new byte[1];
             // The gateway's read/write code is one higher than the MbsReadWrite value, so value 0
             // is written as 1.
             Buffer.BlockCopy(BitConverter.GetBytes((uint)this.ReadWrite + 1), 0, bytes, 0, 1);
-            XblNode node5 = new XblNode(5, (uint)bytes.Length, bytes);
+            XblNode node5 = new XblNode((uint)MbsParamTags.KNX_RW, (uint)bytes.Length, bytes);
             xbl.Add(node5);
 
             bytes = JalvirixBinaryOps.GetExternalIdBytes(this.ExternalID, this.UseLinkTables);
@@ -299,7 +300,7 @@ namespace QuameTix.Protocols.MB
                 bytes[0] = bytes[1];
                 Array.Resize(ref bytes, 1);
             }
-            XblNode node7 = new XblNode(7, (uint)bytes.Length, bytes);
+            XblNode node7 = new XblNode((uint)MbsParamTags.KNX_ENABLED, (uint)bytes.Length, bytes);
             xbl.Add(node7);
 
             // 255 marks no conversion, and the XML constructor always sets it, so node 8 appears
