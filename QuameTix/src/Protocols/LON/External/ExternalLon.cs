@@ -59,11 +59,11 @@ namespace QuameTix.Protocols.LON.External
         public const int _COL_RW = 4;
 
         public int ColumnsCount { get; set; } = 5;
-        public int COL_INDEX { get { return 0; } }
-        public int COL_DEVICE { get { return 1; } }
-        public int COL_SNVTNAME { get { return 2; } }
-        public int COL_ADDRESS { get { return 3; } }
-        public int COL_RW { get { return 4; } }
+        public int COL_INDEX { get { return _COL_INDEX; } }
+        public int COL_DEVICE { get { return _COL_DEVICE; } }
+        public int COL_SNVTNAME { get { return _COL_SNVTNAME; } }
+        public int COL_ADDRESS { get { return _COL_ADDRESS; } }
+        public int COL_RW { get { return _COL_RW; } }
 
         private readonly string _myTabName = "LON";
         private readonly string _myPrefix = "LN";
@@ -1325,14 +1325,14 @@ namespace QuameTix.Protocols.LON.External
             //FILL INTERNALS
             switch (columnIndex)
             {
-                case 0://ROW INDEX
+                case _COL_INDEX://ROW INDEX
                     //no need to check as we only paste over visible rows 
                     error = RowValidation.OK;
                     return true;
-                case 1: //DEVICE
+                case _COL_DEVICE: //DEVICE
                     error = RowValidation.OK;
                     return true;
-                case 2: //SNVT NAME
+                case _COL_SNVTNAME: //SNVT NAME
                     try
                     {
                         // "-" (no SNVT) is accepted. So is an index of 0 that is not in
@@ -1373,7 +1373,7 @@ namespace QuameTix.Protocols.LON.External
                         error = RowValidation.ERROR_FORMAT;
                         return false;
                     }
-                case 3://lon IndEX
+                case _COL_ADDRESS://lon IndEX
 
                     // Accepts an unsigned value from 0 to 65535, or a dash.
                     if (TypeUtils.CheckUIntAndDash((string)value, out _, 0, 65535))
@@ -1385,7 +1385,7 @@ namespace QuameTix.Protocols.LON.External
                     error = RowValidation.ERROR_FORMAT;
                     return false;
 
-                case 4://RW
+                case _COL_RW://RW
                     error = RowValidation.OK;
                     return true;
 
