@@ -111,13 +111,13 @@ namespace QuameTix.Protocols.BAC.Internal
             switch (columnIndex)
             {
                 // Columns 0, 2 and 7 have no rule and always pass.
-                case 0:
-                case 2:
-                case 7:
+                case _COL_CONFIGID:
+                case _COL_DESCRIPTION:
+                case _COL_NC:
                     break;
 
                 //ENABLED
-                case 1:
+                case _COL_ENABLED:
                     if (!TypeUtils.CheckBoolean(value, out bResult, new List<System.Type>() { typeof(string), typeof(bool) }))
                     {
                         errorMessage = Resources.error_colEnabled;
@@ -127,7 +127,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     break;
 
                 //BAC NAME
-                case 3:
+                case _COL_BACNAME:
                     // An over-long name is only a warning with options, not a hard format error.
                     // The limit is counted in bytes, not characters.
                     if (!TypeUtils.CheckByteLength((string)value, MAX_BACNAME_LENGTH))
@@ -139,7 +139,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     break;
 
                 //BACnet TYPE
-                case 4:
+                case _COL_BACTYPE:
                     // The type string is only checked when args is given. Without args any text is
                     // accepted here.
                     if (args != null)
@@ -158,7 +158,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     break;
 
                 //BACnet INSTANCE
-                case 5:
+                case _COL_BACID:
                     // BACnet object instances may run from 0 to 4194302. For example "4194303" is
                     // rejected and "4194302" is accepted.
                     if (!TypeUtils.CheckIntegerFormat((string)value) || !TypeUtils.CheckUInt32((string)value, out uIntResult, UInt32.MinValue, 4194302))
@@ -170,7 +170,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     break;
 
                 //BACnet UNITS
-                case 6:
+                case _COL_UNITS:
                     // Unit strings that do not resolve to a known unit come back with Description
                     // "unknown".
                     if (JalvirixBACnet.GetUnitsFromFullString(value.ToString()).Description == "unknown")
@@ -182,7 +182,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     break;
 
                 //TEXT
-                case 8:
+                case _COL_MAPVALUE:
                     // GetIndexFromString returns -1 both for "-" and for text it cannot parse, so
                     // the literal "-" check is what tells "no state table chosen" apart from a bad
                     // entry.
@@ -251,7 +251,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     break;
 
                 //NUMERIC STATES
-                case 9:
+                case _COL_NUMSTATES:
                     uint numStatesvalue;
                     if (!TypeUtils.CheckIntegerFormat((string)value) || !TypeUtils.CheckUIntAndDash((string)value, out numStatesvalue, 0, 65535))
                     {
@@ -285,7 +285,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     break;
 
                 //RELINQUISH DEFAULT
-                case 10:
+                case _COL_RELDEFAULT:
                     float relinquishDef;
                     // The integer format check runs before the float parse, so a default with a
                     // fractional part does not pass this column, while the COV column below
@@ -318,7 +318,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     break;
 
                 //COVINCREMENT
-                case 11:
+                case _COL_COVINCREMENT:
                     float cov;
                     if (!TypeUtils.CheckFloatFormat((string)value) || !TypeUtils.CheckFloatAndDash((string)value, out cov, float.MinValue, float.MaxValue))
                     {

@@ -16,16 +16,16 @@ namespace QuameTix.Protocols.BAC.Internal
 
         public int ColumnsCount { get; set; } = 12;
 
-        public int COL_CONFIGID => 0;
-        public int COL_ENABLED => 1;
-        public int COL_DESCRIPTION => 2;
-        public int COL_BACNAME => 3;
-        public int COL_BACTYPE => 4;
-        public int COL_BACID => 5;
-        public int COL_UNITS => 6;
-        public int COL_NC => 7;
-        public int COL_MAPVALUE => 8;
-        public int COL_NUMSTATES => 9;
+        public int COL_CONFIGID => _COL_CONFIGID;
+        public int COL_ENABLED => _COL_ENABLED;
+        public int COL_DESCRIPTION => _COL_DESCRIPTION;
+        public int COL_BACNAME => _COL_BACNAME;
+        public int COL_BACTYPE => _COL_BACTYPE;
+        public int COL_BACID => _COL_BACID;
+        public int COL_UNITS => _COL_UNITS;
+        public int COL_NC => _COL_NC;
+        public int COL_MAPVALUE => _COL_MAPVALUE;
+        public int COL_NUMSTATES => _COL_NUMSTATES;
         public int COL_RELDEFAULT => _COL_RELDEFAULT;
         public int COL_COVINCREMENT => _COL_COVINCREMENT;
 
