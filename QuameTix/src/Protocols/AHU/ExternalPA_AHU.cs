@@ -498,7 +498,7 @@ namespace QuameTix.Protocols.AHU
             bool ok = true;
             switch(columnIndex)
             {
-                case 1:
+                case _COL_IU:
                     // Indoor and outdoor unit cells accept an unsigned value from 0 to 65535, or a
                     // dash.
                     if(!JalvirixUtils.TypeUtils.CheckUIntAndDash((string)value, out _, 0, 65535))
@@ -508,7 +508,7 @@ namespace QuameTix.Protocols.AHU
                         return false;
                     }
                     break;
-                case 2:
+                case _COL_OU:
                     if (!JalvirixUtils.TypeUtils.CheckUIntAndDash((string)value, out _, 0, 65535))
                     {
                         errorMessage = "";
