@@ -1451,7 +1451,7 @@ namespace QuameTix.Protocols.I4B.Internal
             errorMessage = QuameTix.Properties.Resources.error_invalidValue;
             switch (columnIndex)
             {
-                case 0:
+                case _COL_CONFIGID:
                     {
                         if (!TypeUtils.CheckUInt16((string)value, out ushort _))
                         {
@@ -1460,7 +1460,7 @@ namespace QuameTix.Protocols.I4B.Internal
                         }
                         break;
                     }
-                case 1:
+                case _COL_ENABLED:
                     {
                         List<Type> types = new List<Type>
                         {
@@ -1474,7 +1474,7 @@ namespace QuameTix.Protocols.I4B.Internal
                         }
                         break;
                     }
-                case 3:
+                case _COL_DEVICE:
                     {
                         // Reset before checking, so a rejected or "-" device leaves the widget
                         // check with no device to look in.
@@ -1486,7 +1486,7 @@ namespace QuameTix.Protocols.I4B.Internal
                         }
                         break;
                     }
-                case 4:
+                case _COL_WIDGET:
                     {
                         actualWidgetIdx = -1;
                         if (!CheckWidgetFromString((string)value))
@@ -1496,7 +1496,7 @@ namespace QuameTix.Protocols.I4B.Internal
                         }
                         break;
                     }
-                case 5:
+                case _COL_RW:
                     {
                         if (!JalvirixI4B.GetRWModeFromRWString((string)value).HasValue || !CheckRWFromString((string)value))
                         {
@@ -1505,7 +1505,7 @@ namespace QuameTix.Protocols.I4B.Internal
                         }
                         break;
                     }
-                case 6:
+                case _COL_BIT:
                     {
                         if (!CheckBitFromString((string)value))
                         {
