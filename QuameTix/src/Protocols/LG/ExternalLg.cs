@@ -755,7 +755,7 @@ namespace QuameTix.Protocols.LG
             bool isValid = true;
             switch (columnIndex)
             {
-                case 3: //IU Index Hex or Dash
+                case _COL_IU: //IU Index Hex or Dash
                     {
                         // Column 3 takes a hex value from 0 to FFFF, or a dash. Every other column
                         // is accepted.
@@ -766,8 +766,8 @@ namespace QuameTix.Protocols.LG
                         }
                         break;
                     }
-                case 0:
-                case 2:
+                case _COL_INDEX:
+                case _COL_TYPE:
                 default:
                     error = RowValidation.OK;
                     return isValid;
