@@ -1409,7 +1409,7 @@ namespace QuameTix.Protocols.MBUS.External
 			{
 				// Column 3 is the register column; it accepts "-" or a whole number from 0 to
 				// 65535.
-				case 3: //Register
+				case _COL_REGISTER: //Register
 				{
 					if (!TypeUtils.CheckUIntAndDash((string)value, out uint regValue, 0, 65535))
 					{
