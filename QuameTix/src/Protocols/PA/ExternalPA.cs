@@ -1461,9 +1461,9 @@ namespace QuameTix.Protocols.PA
             // other column sorts as text.
             switch (index)
             {
-                case 0:
-                case 2:
-                case 3:
+                case _COL_INDEX:
+                case _COL_IU:
+                case _COL_OU:
                     return true;
                 default:
                     return false;
@@ -1486,7 +1486,7 @@ namespace QuameTix.Protocols.PA
             uint auxUint;
             switch (columnIndex)
             {
-                case 2:
+                case _COL_IU:
                     // Indoor and outdoor cells accept a number from 0 to 65535, or a dash.
                     if (QuameTix.JalvirixUtils.TypeUtils.CheckUIntAndDash((string)value, out auxUint, 0, 65535))
                     {
@@ -1497,7 +1497,7 @@ namespace QuameTix.Protocols.PA
                         error = RowValidation.ERROR_FORMAT;
                         return false;
                     }
-                case 3:
+                case _COL_OU:
                     if (QuameTix.JalvirixUtils.TypeUtils.CheckUIntAndDash((string)value, out auxUint, 0, 65535))
                     {
                         break;
@@ -1508,7 +1508,7 @@ namespace QuameTix.Protocols.PA
                         error = RowValidation.ERROR_FORMAT;
                         return false;
                     }
-                case 4:
+                case _COL_LINE:
                     if (CheckLineDescription((string)value))
                     {
                         break;
