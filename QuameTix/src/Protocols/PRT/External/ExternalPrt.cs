@@ -1199,7 +1199,7 @@ namespace QuameTix.Protocols.PRT.External
             // columns are always accepted.
             switch (columnIndex)
             {
-                case 1:
+                case _COL_TYPE:
                     {
                         if (JalvirixAb.GetIndexFromTypeString((string)value) == null)
                         {
@@ -1208,7 +1208,7 @@ namespace QuameTix.Protocols.PRT.External
                         }
                         break;
                     }
-                case 2:
+                case _COL_DIRECTION:
                     {
                         if (JalvirixPrt.GetIndexFromDirectionString((string)value) == null)
                         {
@@ -1217,7 +1217,7 @@ namespace QuameTix.Protocols.PRT.External
                         }
                         break;
                     }
-                case 3:
+                case _COL_CYCLIC:
                     {
                         bool b;
 
