@@ -473,7 +473,7 @@ namespace QuameTix.Protocols.AHU
         public override bool SortByNumber(int index)
         {
             // Columns 0, 1 and 2 sort as numbers and all others as text.
-            if (index == 1 || index == 2 || index == 0)
+            if (index == _COL_IU || index == _COL_OU || index == _COL_INDEX)
                 return true;
             else
                 return false;
