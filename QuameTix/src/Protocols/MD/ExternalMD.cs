@@ -587,7 +587,7 @@ namespace QuameTix.Protocols.MD
         public override bool SortByNumber(int index)
         {
             // Columns 0 and 2 are sorted as numbers, and the others as text.
-            if (index == 0 || index == 2)
+            if (index == _COL_INDEX || index == _COL_IU)
             {
                 return true;
             }
