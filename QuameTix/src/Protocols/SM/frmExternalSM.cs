@@ -131,12 +131,12 @@ namespace QuameTix.Protocols.SM
         {
             tt_sm.SetToolTip(b_discoverUnits, Properties.Resources.sm_b_scanTooltip);
             tt_sm.SetToolTip(cb_enableDsp, Resources.sm_cb_enableDspTooltip);
-            dgv_units.Columns[0].ToolTipText = Properties.Resources.sm_unitTooltip;
-            dgv_units.Columns[1].ToolTipText = Properties.Resources.sm_typeTooltip;
-            dgv_units.Columns[2].ToolTipText = Properties.Resources.sm_IUTooltip;
-            dgv_units.Columns[3].ToolTipText = Properties.Resources.sm_OUTooltip;
-            dgv_units.Columns[5].ToolTipText = Properties.Resources.sm_descriptionTooltip;
-            dgv_units.Columns[4].ToolTipText = Properties.Resources.sm_optionalTempSensor;
+            dgv_units.Columns[COL_ENABLED].ToolTipText = Properties.Resources.sm_unitTooltip;
+            dgv_units.Columns[COL_TYPE].ToolTipText = Properties.Resources.sm_typeTooltip;
+            dgv_units.Columns[COL_IU].ToolTipText = Properties.Resources.sm_IUTooltip;
+            dgv_units.Columns[COL_OU].ToolTipText = Properties.Resources.sm_OUTooltip;
+            dgv_units.Columns[COL_DESCRIPTION].ToolTipText = Properties.Resources.sm_descriptionTooltip;
+            dgv_units.Columns[COL_TEMP].ToolTipText = Properties.Resources.sm_optionalTempSensor;
         }
         private void SetLabelProperties(Label l, string text)
         {
@@ -222,24 +222,24 @@ namespace QuameTix.Protocols.SM
                 JalvirixUtils.CommonUtils.StoreEditedValue(dgv_units[e.ColumnIndex, e.RowIndex]);
             }
             //Process types
-            if (e.ColumnIndex == 1)
+            if (e.ColumnIndex == COL_TYPE)
             {
                 // Changing the type keeps the temperature cell consistent with it. Non-EHS units
                 // are locked to NA, and an EHS unit coming from NA starts at DISABLED so it never
                 // keeps the non-EHS value.
-                if (SM.JalvirixSM.GetTypeFromText(dgv_units.Rows[e.RowIndex].Cells[1].Value.ToString()) != SmUnitType.EHS)
+                if (SM.JalvirixSM.GetTypeFromText(dgv_units.Rows[e.RowIndex].Cells[COL_TYPE].Value.ToString()) != SmUnitType.EHS)
                 {
-                    dgv_units.Rows[e.RowIndex].Cells[4].ReadOnly = true;
-                    dgv_units.Rows[e.RowIndex].Cells[4].Value = JalvirixSM.GetTempSensorTextFromIndex(SmTempSensor.NA);
-                    dgv_units.Rows[e.RowIndex].Cells[4].Style.BackColor = SystemColors.Control;
+                    dgv_units.Rows[e.RowIndex].Cells[COL_TEMP].ReadOnly = true;
+                    dgv_units.Rows[e.RowIndex].Cells[COL_TEMP].Value = JalvirixSM.GetTempSensorTextFromIndex(SmTempSensor.NA);
+                    dgv_units.Rows[e.RowIndex].Cells[COL_TEMP].Style.BackColor = SystemColors.Control;
                 }
                 else
                 {
-                    dgv_units.Rows[e.RowIndex].Cells[4].ReadOnly = false;
-                    dgv_units.Rows[e.RowIndex].Cells[4].Style.BackColor = SystemColors.Window;
-                    if (dgv_units.Rows[e.RowIndex].Cells[4].Value.ToString() == JalvirixSM.GetTempSensorTextFromIndex(SmTempSensor.NA))
+                    dgv_units.Rows[e.RowIndex].Cells[COL_TEMP].ReadOnly = false;
+                    dgv_units.Rows[e.RowIndex].Cells[COL_TEMP].Style.BackColor = SystemColors.Window;
+                    if (dgv_units.Rows[e.RowIndex].Cells[COL_TEMP].Value.ToString() == JalvirixSM.GetTempSensorTextFromIndex(SmTempSensor.NA))
                     {
-                        dgv_units.Rows[e.RowIndex].Cells[4].Value = JalvirixSM.GetTempSensorTextFromIndex(SmTempSensor.DISABLED);
+                        dgv_units.Rows[e.RowIndex].Cells[COL_TEMP].Value = JalvirixSM.GetTempSensorTextFromIndex(SmTempSensor.DISABLED);
                     }
                 }
 
@@ -254,7 +254,7 @@ namespace QuameTix.Protocols.SM
                 {
                     SaveUnitInformation(e.RowIndex);
                     // Checkbox
-                    if (e.ColumnIndex == 0)
+                    if (e.ColumnIndex == COL_ENABLED)
                     {
                         // The unit passed here is the one that SaveUnitInformation has just
                         // rebuilt from the row.
@@ -278,7 +278,7 @@ namespace QuameTix.Protocols.SM
                         // Only the enable flag and the indoor and outdoor addresses (columns 0, 2
                         // and 3) change the meter assignments, so only they rebuild the assignment
                         // list.
-                        if (e.ColumnIndex == 0 || e.ColumnIndex == 2 || e.ColumnIndex == 3)
+                        if (e.ColumnIndex == COL_ENABLED || e.ColumnIndex == COL_IU || e.ColumnIndex == COL_OU)
                         {
                             _consFunction.GenerateAssignmentsList(units);
                             UpdateConsumptionTable();
@@ -375,7 +375,7 @@ namespace QuameTix.Protocols.SM
                     // The temperature sensor is only editable on EHS units, so a bulk temperature
                     // edit skips every other type. All other columns apply to every selected row
                     // whatever its type.
-                    if (selected[i].ColumnIndex != 4 || type == SmUnitType.EHS)
+                    if (selected[i].ColumnIndex != COL_TEMP || type == SmUnitType.EHS)
                     {
                         // The grid cell is written first because SaveUnitInformation reads the row
                         // back from the grid, not from newValue.
