@@ -196,7 +196,7 @@ namespace QuameTix.Protocols.LG
                 SaveUnitInformation(e.RowIndex);
 
                 // check which column was validated to emmit the correspondig event
-                if (e.ColumnIndex == 0)
+                if (e.ColumnIndex == COL_ENABLED)
                     AddRemoveUnit(_units[e.RowIndex], new MyEventArgs(e.RowIndex, true, false));
 
                 if (RequiresRecreateSignals(e.ColumnIndex))
@@ -255,7 +255,7 @@ namespace QuameTix.Protocols.LG
             {
                 // Column 1 is the IU column; its typed text is forced to upper case before it is
                 // validated or copied to other cells.
-                if(selected[0].ColumnIndex == 1 )
+                if(selected[0].ColumnIndex == COL_IU )
                     dgv_units.CurrentCell.Value = dgv_units.CurrentCell.EditedFormattedValue.ToString().ToUpper();
 
                 // A multi-cell edit copies the new value to every captured cell. Each row is saved
@@ -263,13 +263,13 @@ namespace QuameTix.Protocols.LG
                 if (selected.Count > 1)
                 {
                     // Text cells turn dirty on the first keystroke: wait for the committed value.
-                    if ((selected[0].ColumnIndex == 1 || selected[0].ColumnIndex == 3) && dgv_units.IsCurrentCellDirty)
+                    if ((selected[0].ColumnIndex == COL_IU || selected[0].ColumnIndex == COL_DESCRIPTION) && dgv_units.IsCurrentCellDirty)
                         return;
                     object newValue = null;
                     // StopUpdate is raised once before the batch so listeners can hold back work
                     // until the last cell's event arrives.
                     StopUpdate(null, new MyEventArgs());
-                    if (selected[0].ColumnIndex == 0)
+                    if (selected[0].ColumnIndex == COL_ENABLED)
                     {
                         // The checkbox edit is not yet committed while the cell is dirty, so Value
                         // still holds the old state and its inverse is the state the user just
@@ -279,9 +279,9 @@ namespace QuameTix.Protocols.LG
                         else
                             newValue = true;
                     }
-                    else if (selected[0].ColumnIndex == 1)
+                    else if (selected[0].ColumnIndex == COL_IU)
                         newValue = dgv_units.CurrentCell.EditedFormattedValue;
-                    else if (selected[0].ColumnIndex == 2 || selected[0].ColumnIndex == 3)
+                    else if (selected[0].ColumnIndex == COL_TYPE || selected[0].ColumnIndex == COL_DESCRIPTION)
                         newValue = dgv_units.CurrentCell.EditedFormattedValue;
 
                     for (int i = 0; i < selected.Count; i++)
@@ -290,7 +290,7 @@ namespace QuameTix.Protocols.LG
                         SaveUnitInformation(selected[i].RowIndex);
 
                         // check which column was validated to emmit the correspondig event
-                        if (selected[i].ColumnIndex == 0)
+                        if (selected[i].ColumnIndex == COL_ENABLED)
                         {
                             // Only the last cell passes true, so listeners recreate once for the
                             // whole batch rather than once per row.
