@@ -1665,19 +1665,19 @@ namespace QuameTix.Protocols.FJ
             // column and needs no rebuild.
             switch (columnIndex)
             {
-                case 0:
+                case COL_ENABLED:
                     {
                         return true;
                     }
-                case 4:
+                case COL_DESCRIPTION:
                     {
                         return true;
                     }
-                case 2:
+                case COL_UNIT_ADDRESS:
                     {
                         return true;
                     }
-                case 1:
+                case COL_REFRIGERANT:
                     {
                         return true;
                     }
