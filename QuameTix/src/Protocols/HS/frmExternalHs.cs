@@ -510,26 +510,25 @@ namespace QuameTix.Protocols.HS
         }
 
         /// <summary>
-        /// The case numbers are the COL_ constants: every column except PSC6RAD needs signals
-        /// recreated. Keep these numbers in step if columns move.
+        /// Every column except PSC6RAD needs signals recreated.
         /// </summary>
         private bool RequiresRecreateSignals(int columnIndex)
         {
             switch (columnIndex)
             {
-                case 0:
+                case COL_ENABLED:
                     return true;//Checkbox
-                case 5:
+                case COL_DESCRIPTION:
                     return true;//Description
-                case 3:
+                case COL_IU:
                     return true;//IU
-                case 2:
+                case COL_OU:
                     return true;//OU
-                case 4:
+                case COL_CSNET:
                     return true;//CSNET
-                case 1:
+                case COL_TYPE:
                     return true;//Type
-                case 6:
+                case COL_PSC6RAD:
                     return false;//PSC6RAD
             }
             return false;
