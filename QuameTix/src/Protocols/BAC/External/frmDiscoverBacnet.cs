@@ -1186,7 +1186,7 @@ namespace QuameTix.Protocols.BAC.External
                 int columnIndex = dgv_bacObjects.SelectedCells[0].ColumnIndex;
                 foreach (DataGridViewCell cell in dgv_bacObjects.SelectedCells)
                 {
-                    if (columnIndex != 0)
+                    if (columnIndex != COL_OBJ_CHECK)
                     {
                         columnIndex = -1;
                         break;
@@ -1206,7 +1206,7 @@ namespace QuameTix.Protocols.BAC.External
                 // to a whole selection.
                 if (selected.Count <= 1) return;
                 Object newValue = null;
-                if (selected[0].ColumnIndex == 0) // CheckCell
+                if (selected[0].ColumnIndex == COL_OBJ_CHECK) // CheckCell
                 {
                     // The dirty event fires before the edit is committed, so the current value is
                     // inverted to get the new state for all selected cells.
@@ -1216,7 +1216,7 @@ namespace QuameTix.Protocols.BAC.External
                 for (int i = 0; i < selected.Count; i++)
                 {
                     selected[i].Value = newValue;
-                    if (selected[i].ColumnIndex == 0) // CheckCell
+                    if (selected[i].ColumnIndex == COL_OBJ_CHECK) // CheckCell
                     {
                         // Objects belong to the one selected device, so its row index is used for
                         // every cell.
@@ -1230,7 +1230,7 @@ namespace QuameTix.Protocols.BAC.External
         private void dgv_bacObjects_CellValidated(object sender, DataGridViewCellEventArgs e)
         {
             // Stores the committed checkbox value of a single object in the scanned device.
-            if (e.ColumnIndex == 0)  // CheckCell
+            if (e.ColumnIndex == COL_OBJ_CHECK)  // CheckCell
             {
                 try
                 {
