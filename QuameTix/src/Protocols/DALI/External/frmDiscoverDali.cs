@@ -467,9 +467,8 @@ namespace QuameTix.Protocols.DALI.External
         private void NewRtFeaturesVisualization()
         {
             p_winkIdentify.Visible = _enableRtFeatures;
-            // Column 5 is COL_SCAN_RESET, the reset checkbox column, which exists only with RT
-            // features.
-            dgv_scanList.Columns[5].Visible = _enableRtFeatures;
+            // The reset checkbox column exists only with RT features.
+            dgv_scanList.Columns[COL_SCAN_RESET].Visible = _enableRtFeatures;
             b_resetID.Visible = _enableRtFeatures;
             cb_selectionAllReset.Visible = _enableRtFeatures;
         }
