@@ -1376,7 +1376,7 @@ namespace QuameTix.Protocols.LON.External
                 case _COL_ADDRESS://lon IndEX
 
                     // Accepts an unsigned value from 0 to 65535, or a dash.
-                    if (TypeUtils.CheckUIntAndDash((string)value, out _, 0, 65535))
+                    if (TypeUtils.CheckUIntAndDash((string)value, out _, 0, MAX_ADDRESS_VALUE))
                     {
                         error = RowValidation.OK;
                         return true;
