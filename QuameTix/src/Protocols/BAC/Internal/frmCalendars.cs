@@ -396,8 +396,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         private bool CreateCalendar()
         {
-            // Uses a literal 10 that matches MAX_CALENDARS; both have to change together.
-            if (this._calendars.Count >= 10)
+            if (this._calendars.Count >= MAX_CALENDARS)
             {
                 MetroFramework.MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_maxCalendars, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
