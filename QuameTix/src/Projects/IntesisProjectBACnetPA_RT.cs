@@ -2931,29 +2931,29 @@ namespace QuameTix.Projects
                 // catches values outside 0..10.
                 switch (signalSpecIndex)
                 {
-                    case 6:
+                    case SIG_BAC_PA_GLOBAL_ONOFF:
                         return "On/Off (all units)";
-                    case 7:
+                    case SIG_BAC_PA_GLOBAL_MODE:
                         return "Mode (all units)";
-                    case 8:
+                    case SIG_BAC_PA_GLOBAL_FANSPEED:
                         return "FanSpeed (all units)";
-                    case 9:
+                    case SIG_BAC_PA_GLOBAL_VANEPOS:
                         return "Vane Position (all units)";
-                    case 10:
+                    case SIG_BAC_PA_GLOBAL_SETPOINT:
                         return "Temperature Setpoint (all units)";
                     default:
                         return "";
-                    case 0:
+                    case SIG_BAC_PA_GLOBAL_OCC_COOLSETP:
                         return "Occupancy Cool Setpoint";
-                    case 1:
+                    case SIG_BAC_PA_GLOBAL_OCC_HEATSETP:
                         return "Occupancy Heat Setpoint";
-                    case 2:
+                    case SIG_BAC_PA_GLOBAL_UNOCC_COOLSETP:
                         return "Unoccupancy Cool Setpoint";
-                    case 3:
+                    case SIG_BAC_PA_GLOBAL_UNOCC_HEATSETP:
                         return "Unoccupancy Heat Setpoint";
-                    case 4:
+                    case SIG_BAC_PA_GLOBAL_OCC_CONTCHECK:
                         return "Occupancy Continuous Check";
-                    case 5:
+                    case SIG_BAC_PA_GLOBAL_OCC_DEADBAND:
                         return "Unoccupancy Deadband Action";
                 }
             }
@@ -3285,15 +3285,15 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 6:
+                    case SIG_BAC_PA_GLOBAL_ONOFF:
                         return "0-Off,1-On";
-                    case 7:
+                    case SIG_BAC_PA_GLOBAL_MODE:
                         return "1-Heat,2-Cool,3-Fan,4-Dry,5-Auto";
-                    case 8:
+                    case SIG_BAC_PA_GLOBAL_FANSPEED:
                         return "1-Auto,2-Low,3-Med,4-High";
-                    case 9:
+                    case SIG_BAC_PA_GLOBAL_VANEPOS:
                         return "1-Stop,2-Pos1,3-Pos2,4-Pos3,5-Pos4,6-Pos5,7-Swing";
-                    case 10:
+                    case SIG_BAC_PA_GLOBAL_SETPOINT:
                         {
                             if (tempMode == PATemperatureMode.CELSIUS)
                             {
