@@ -1864,12 +1864,12 @@ namespace QuameTix.Projects
                 }
                 else
                 {
-                    CreateMDBacNetObject(lineIdx, unitIdx, 20, cfgId++, BacnetType.AI, true, iuIndex2, 0, false, false, conversionID: units2);
+                    CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_CONS_YESTERDAY_HEAT, cfgId++, BacnetType.AI, true, iuIndex2, 0, false, false, conversionID: units2);
                     CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_CONS_TODAY_HEAT, cfgId++, BacnetType.AI, true, iuIndex2, 0, false, false, conversionID: units2);
                     CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_CONS_TOTAL_HEAT, cfgId++, BacnetType.AI, true, iuIndex2, 0, false, false, conversionID: units2);
 
                     CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_CONS_YESTERDAY_COOL, cfgId++, BacnetType.AI, true, iuIndex2, 0, false, false, conversionID: units2);
-                    CreateMDBacNetObject(lineIdx, unitIdx, 24, cfgId++, BacnetType.AI, true, iuIndex2, 0, false, false, conversionID: units2);
+                    CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_CONS_TODAY_COOL, cfgId++, BacnetType.AI, true, iuIndex2, 0, false, false, conversionID: units2);
                     CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_CONS_TOTAL_COOL, cfgId++, BacnetType.AI, true, iuIndex2, 0, false, false, conversionID: units2);
                 }
             }
@@ -1945,12 +1945,12 @@ namespace QuameTix.Projects
                 else
                 {
                     // Heat / Cool consumption
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_YEST_HEAT, 20, conversionID: convIndex, conversionInverted: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_YEST_HEAT, SIG_BAC_MD_CONS_YESTERDAY_HEAT, conversionID: convIndex, conversionInverted: true);
                     mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TODAY_HEAT, SIG_BAC_MD_CONS_TODAY_HEAT, conversionID: convIndex, conversionInverted: true);
                     mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TOTAL_HEAT, SIG_BAC_MD_CONS_TOTAL_HEAT, conversionID: convIndex, conversionInverted: true);
 
                     mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_YEST_COOL, SIG_BAC_MD_CONS_YESTERDAY_COOL, conversionID: convIndex, conversionInverted: true);
-                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TODAY_COOL, 24, conversionID: convIndex, conversionInverted: true);
+                    mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TODAY_COOL, SIG_BAC_MD_CONS_TODAY_COOL, conversionID: convIndex, conversionInverted: true);
                     mExternal.CreateMDObject(cfgId, cfgId++, lineIdx, unitIdx, false, true, true, JalvirixMD.SIG_IU_CONSUMPTION_TOTAL_COOL, SIG_BAC_MD_CONS_TOTAL_COOL, conversionID: convIndex, conversionInverted: true);
                 }
             }
@@ -1975,31 +1975,31 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case SIG_BAC_MD_ONOFF_S:
+                    case SIG_BAC_MD_GLOBAL_ONOFF:
                         lastNumber = 0;
                         break;
 
-                    case 1:
+                    case SIG_BAC_MD_GLOBAL_MODE:
                         lastNumber = 0;
                         break;
 
-                    case 2:
+                    case SIG_BAC_MD_GLOBAL_FANSPEED:
                         lastNumber = 1;
                         break;
 
-                    case 3:
+                    case SIG_BAC_MD_GLOBAL_VANEPOS:
                         lastNumber = 1;
                         break;
 
-                    case 4:
+                    case SIG_BAC_MD_GLOBAL_SETPOINT:
                         lastNumber = 0;
                         break;
 
-                    case 5:
+                    case SIG_BAC_MD_GLOBAL_OPMODE_FORCE:
                         lastNumber = 2;
                         break;
 
-                    case 6:
+                    case SIG_BAC_MD_GLOBAL_RC_LOCK:
                         lastNumber = 3;
                         break;
 
@@ -2013,107 +2013,107 @@ namespace QuameTix.Projects
 
             switch (signalSpecIndex)
             {
-                case 0:
+                case SIG_BAC_MD_ONOFF_S:
                     lastNumber = 0;
                     break;
 
-                case 1:
+                case SIG_BAC_MD_ONOFF_C:
                     lastNumber = 0;
                     break;
 
-                case 2:
+                case SIG_BAC_MD_MODE_S:
                     lastNumber = 0;
                     break;
 
-                case 3:
+                case SIG_BAC_MD_MODE_C:
                     lastNumber = 0;
                     break;
 
-                case 4:
+                case SIG_BAC_MD_SETPOINT_S:
                     lastNumber = 0;
                     break;
 
-                case 5:
+                case SIG_BAC_MD_SETPOINT_C:
                     lastNumber = 0;
                     break;
 
-                case 6:
+                case SIG_BAC_MD_FANSPEED_S:
                     lastNumber = 1;
                     break;
 
-                case 7:
+                case SIG_BAC_MD_FANSPEED_C:
                     lastNumber = 1;
                     break;
 
-                case 8:
+                case SIG_BAC_MD_VANEPOS_S:
                     lastNumber = 1;
                     break;
 
-                case 9:
+                case SIG_BAC_MD_VANEPOS_C:
                     lastNumber = 1;
                     break;
 
-                case 10:
+                case SIG_BAC_MD_ROOMTEMP_S:
                     lastNumber = 1;
                     break;
 
-                case 11:
+                case SIG_BAC_MD_UNIT_ERRORCODE_S:
                     lastNumber = 2;
                     break;
 
-                case 12:
+                case SIG_BAC_MD_COMMERROR_S:
                     lastNumber = 2;
                     break;
 
-                case 13:
+                case SIG_BAC_MD_RC_LOCK_S:
                     lastNumber = 3;
                     break;
 
-                case 14:
+                case SIG_BAC_MD_RC_LOCK_C:
                     lastNumber = 2;
                     break;
 
-                case 15:
+                case SIG_BAC_MD_OPMODE_FORCE_S:
                     lastNumber = 4;
                     break;
 
-                case 16:
+                case SIG_BAC_MD_OPMODE_FORCE_C:
                     lastNumber = 3;
                     break;
 
-                case 17:
+                case SIG_BAC_MD_CONS_YESTERDAY:
                     lastNumber = 3;
                     break;
 
-                case 18:
+                case SIG_BAC_MD_CONS_TODAY:
                     lastNumber = 4;
                     break;
 
-                case 19:
+                case SIG_BAC_MD_CONS_TOTAL:
                     lastNumber = 5;
                     break;
 
-                case 20:
+                case SIG_BAC_MD_CONS_YESTERDAY_HEAT:
                     lastNumber = 6;
                     break;
 
-                case 21:
+                case SIG_BAC_MD_CONS_TODAY_HEAT:
                     lastNumber = 7;
                     break;
 
-                case 22:
+                case SIG_BAC_MD_CONS_TOTAL_HEAT:
                     lastNumber = 8;
                     break;
 
-                case 23:
+                case SIG_BAC_MD_CONS_YESTERDAY_COOL:
                     lastNumber = 9;
                     break;
 
-                case 24:
+                case SIG_BAC_MD_CONS_TODAY_COOL:
                     lastNumber = SIG_BAC_MD_ROOMTEMP_S;
                     break;
 
-                case 25:
+                case SIG_BAC_MD_CONS_TOTAL_COOL:
                     lastNumber = SIG_BAC_MD_UNIT_ERRORCODE_S;
                     break;
 
@@ -2137,25 +2137,25 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 0:
+                    case SIG_BAC_MD_GLOBAL_ONOFF:
                         return "On/Off (all units)";
 
-                    case 1:
+                    case SIG_BAC_MD_GLOBAL_MODE:
                         return "Mode (all units)";
 
-                    case 2:
+                    case SIG_BAC_MD_GLOBAL_FANSPEED:
                         return "FanSpeed (all units)";
 
-                    case 3:
+                    case SIG_BAC_MD_GLOBAL_VANEPOS:
                         return "Vane Position (all units)";
 
-                    case 4:
+                    case SIG_BAC_MD_GLOBAL_SETPOINT:
                         return "Temperature Setpoint (all units)";
 
-                    case 5:
+                    case SIG_BAC_MD_GLOBAL_OPMODE_FORCE:
                         return "Operating mode force (all Units)";
 
-                    case 6:
+                    case SIG_BAC_MD_GLOBAL_RC_LOCK:
                         return "Remote control lock (all units)";
 
                     default:
