@@ -1578,38 +1578,38 @@ namespace QuameTix.Projects
         {
             if (OUIdx != -1)
             {
-                if (signalSpecIndex == 9) return "OK/ERR";
+                if (signalSpecIndex == SIG_WMP_SM_OU_COMMERROR) return "OK/ERR";
                 else return "";
             }
             else if (IUIdx != -1)
             {
                 switch (signalSpecIndex)
                 {
-                    case 0:
+                    case SIG_WMP_SM_IU_ONOFF:
                         return "ON/OFF";
 
-                    case 1:
+                    case SIG_WMP_SM_IU_MODE_IU_AHU:
                         return "HEAT/COOL/FAN/DRY/AUTO";
 
-                    case 2:
+                    case SIG_WMP_SM_IU_MODE_HE:
                         return "HEAT/COOL";
 
-                    case 3:
+                    case SIG_WMP_SM_IU_MODE_EHS_ERV:
                         return "HEAT/COOL/AUTO";
 
-                    case 4:
+                    case SIG_WMP_SM_IU_FANSPEED:
                         return "1/2/3/AUTO";
 
-                    case 5:
+                    case SIG_WMP_SM_IU_VANEPOS:
                         return "AUTO/SWING";
 
-                    case 6:
+                    case SIG_WMP_SM_IU_SETPOINT:
                         return "(ºC)";
 
-                    case 7:
+                    case SIG_WMP_SM_IU_AMBTEMP:
                         return "(ºC)";
 
-                    case 8:
+                    case SIG_WMP_SM_IU_UNIT_ERRORCODE:
                         return "0/X (see user manual)";
 
                     default:
@@ -1623,38 +1623,38 @@ namespace QuameTix.Projects
         {
             if (ouIndex != -1)
             {
-                if (signalSpecIndex == 9) return "Outdoor unit communication error";
+                if (signalSpecIndex == SIG_WMP_SM_OU_COMMERROR) return "Outdoor unit communication error";
                 else return "";
             }
             else if (iuIndex != -1)
             {
                 switch (signalSpecIndex)
                 {
-                    case 0:
+                    case SIG_WMP_SM_IU_ONOFF:
                         return "On/Off";
 
-                    case 1:
+                    case SIG_WMP_SM_IU_MODE_IU_AHU:
                         return "Operation Mode IU/AHU";
 
-                    case 2:
+                    case SIG_WMP_SM_IU_MODE_HE:
                         return "Operation Mode HE";
 
-                    case 3:
+                    case SIG_WMP_SM_IU_MODE_EHS_ERV:
                         return "Operation Mode EHS/ERV+";
 
-                    case 4:
+                    case SIG_WMP_SM_IU_FANSPEED:
                         return "Fan Speed";
 
-                    case 5:
+                    case SIG_WMP_SM_IU_VANEPOS:
                         return "Vane Position";
 
-                    case 6:
+                    case SIG_WMP_SM_IU_SETPOINT:
                         return "Temperature Setpoint (x10) (ºC)";
 
-                    case 7:
+                    case SIG_WMP_SM_IU_AMBTEMP:
                         return "AC Ambient Temperature (x10)";
 
-                    case 8:
+                    case SIG_WMP_SM_IU_UNIT_ERRORCODE:
                         return "Unit Error code (0-No Error,X-Error)";
 
                     default:
