@@ -1439,7 +1439,7 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 8:
+                    case SIG_WMP_ME_OU_COMMERROR:
                         return "Comm Error OU";
                     default:
                         return "";
@@ -1449,28 +1449,28 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 0:
+                    case SIG_WMP_ME_IU_ONOFF:
                         return "On/Off";
 
-                    case 1:
+                    case SIG_WMP_ME_IU_MODE:
                         return "Operation Mode";
 
-                    case 2:
+                    case SIG_WMP_ME_IU_FANSPEED:
                         return "Fan Speed";
 
-                    case 3:
+                    case SIG_WMP_ME_IU_VANEPOS:
                         return "Vane Position";
 
-                    case 4:
+                    case SIG_WMP_ME_IU_SETPOINT:
                         return "Temperature Setpoint (x10) (ºC) ";
 
-                    case 5:
+                    case SIG_WMP_ME_IU_AMBTEMP:
                         return "AC Ambient Temperature (x10) (-35..92,5ºC)";
 
-                    case 6:
+                    case SIG_WMP_ME_IU_UNIT_ERRORCODE:
                         return "Unit Error code (0-No Error,X-Error)";
 
-                    case 7:
+                    case SIG_WMP_ME_IU_COMMERROR:
                         return "Error IU ";
 
                     default:
@@ -1485,7 +1485,7 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 8:
+                    case SIG_WMP_ME_OU_COMMERROR:
                         return "OK/ERR";
                     default:
                         return "";
@@ -1495,28 +1495,28 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 0:
+                    case SIG_WMP_ME_IU_ONOFF:
                         return "ON/OFF";
 
-                    case 1:
+                    case SIG_WMP_ME_IU_MODE:
                         return "HEAT/COOL/FAN/DRY/AUTO";
 
-                    case 2:
+                    case SIG_WMP_ME_IU_FANSPEED:
                         return "1/2/3/4/5/AUTO";
 
-                    case 3:
+                    case SIG_WMP_ME_IU_VANEPOS:
                         return "1/2/3/4/5/AUTO/SWING";
 
-                    case 4:
+                    case SIG_WMP_ME_IU_SETPOINT:
                         return "(ºC)";
 
-                    case 5:
+                    case SIG_WMP_ME_IU_AMBTEMP:
                         return "(ºC)";
 
-                    case 6:
+                    case SIG_WMP_ME_IU_UNIT_ERRORCODE:
                         return "0/X (see user manual)";
 
-                    case 7:
+                    case SIG_WMP_ME_IU_COMMERROR:
                         return "OK/ERR";
 
                     default:
