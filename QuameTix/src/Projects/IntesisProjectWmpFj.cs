@@ -1322,9 +1322,9 @@ namespace QuameTix.Projects
             if (ouIndex != -1)
                 switch (signalIndex)
                 {
-                    case 10:
+                    case SIG_WMP_FJ_OU_UNITERROR:
                         return "0/X (see user manual)";
-                    case 11:
+                    case SIG_WMP_FJ_OU_ERRORCODE:
                         return "OK/ERR";
                     default:
                         return "";
@@ -1333,25 +1333,25 @@ namespace QuameTix.Projects
                 // Indoor Units
                 switch (signalIndex)
                 {
-                    case 0:
+                    case SIG_WMP_FJ_IU_ONOFF:
                         return "ON/OFF";
-                    case 1:
+                    case SIG_WMP_FJ_IU_MODE:
                         return "HEAT/COOL/FAN/DRY/AUTO";
-                    case 2:
+                    case SIG_WMP_FJ_IU_FANSPEED:
                         return "1/2/3/4/AUTO";
-                    case 3:
+                    case SIG_WMP_FJ_IU_FANSPEED_MED:
                         return "1/2/3/4/5/AUTO";
-                    case 4:
+                    case SIG_WMP_FJ_IU_VANEPOS_UD:
                         return "1/2/3/4/SWING";
-                    case 5:
+                    case SIG_WMP_FJ_IU_VANEPOS_LR:
                         return "1/2/3/4/5/SWING";
-                    case 6:
+                    case SIG_WMP_FJ_IU_SETPOINT:
                         return "(ºC)";
-                    case 7:
+                    case SIG_WMP_FJ_IU_AMBTEMP:
                         return "(ºC)";
-                    case 8:
+                    case SIG_WMP_FJ_IU_UNITERROR:
                         return "0/X (see user manual)";
-                    case 9:
+                    case SIG_WMP_FJ_IU_ERRORCODE:
                         return "OK/ERR";
                     default:
                         return "";
@@ -1370,9 +1370,9 @@ namespace QuameTix.Projects
             {
                 switch (signalIndex)
                 {
-                    case 10:
+                    case SIG_WMP_FJ_OU_UNITERROR:
                         return "Outdoor unit error code";
-                    case 11:
+                    case SIG_WMP_FJ_OU_ERRORCODE:
                         return "Error OU";
                     default:
                         return "";
@@ -1383,25 +1383,25 @@ namespace QuameTix.Projects
             {
                 switch (signalIndex)
                 {
-                    case 0:
+                    case SIG_WMP_FJ_IU_ONOFF:
                         return "On/Off";
-                    case 1:
+                    case SIG_WMP_FJ_IU_MODE:
                         return "Operation Mode";
-                    case 2:
+                    case SIG_WMP_FJ_IU_FANSPEED:
                         return "Fan Speed";
-                    case 3:
+                    case SIG_WMP_FJ_IU_FANSPEED_MED:
                         return "Fan Speed";
-                    case 4:
+                    case SIG_WMP_FJ_IU_VANEPOS_UD:
                         return "Vane Position UD";
-                    case 5:
+                    case SIG_WMP_FJ_IU_VANEPOS_LR:
                         return "Vane Position LR";
-                    case 6:
+                    case SIG_WMP_FJ_IU_SETPOINT:
                         return "Temperature Setpoint (x10) (ºC)";
-                    case 7:
+                    case SIG_WMP_FJ_IU_AMBTEMP:
                         return "AC Ambient Temperature (x10)(ºC)";
-                    case 8:
+                    case SIG_WMP_FJ_IU_UNITERROR:
                         return "Unit Error code (0-No Error,X-Error)";
-                    case 9:
+                    case SIG_WMP_FJ_IU_ERRORCODE:
                         return "Error IU";
                     default:
                         return "";
