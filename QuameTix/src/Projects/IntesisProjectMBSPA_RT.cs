@@ -2401,79 +2401,79 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 0: //OCCUPIED_COOLSETPOINT
+                    case SIG_MBS_PA_ALL_OCC_COOLSETP: //OCCUPIED_COOLSETPOINT
                         address = 0;
                         break;
-                    case 1: //OCCUPIED_HEATSETPOINT
+                    case SIG_MBS_PA_ALL_OCC_HEATSETP: //OCCUPIED_HEATSETPOINT
                         address = 1;
                         break;
-                    case 2: //UNOCCUPIED_COOLSETPOINT
+                    case SIG_MBS_PA_ALL_UNOCC_COOLSETP: //UNOCCUPIED_COOLSETPOINT
                         address = 2;
                         break;
-                    case 3: //UNOCCUPIED_HEATSETPOINT
+                    case SIG_MBS_PA_ALL_UNOCC_HEATSETP: //UNOCCUPIED_HEATSETPOINT
                         address = 3;
                         break;
-                    case 4: //OCC_CONTCHECK
+                    case SIG_MBS_PA_ALL_OCC_CONTCHECK: //OCC_CONTCHECK
                         address = 4;
                         break;
-                    case 5: //OCC_DEADBAND
+                    case SIG_MBS_PA_ALL_OCC_DEADBAND: //OCC_DEADBAND
                         address = 5;
                         break;
-                    case 6: //ONOFF_ON
+                    case SIG_MBS_PA_ALL_ON: //ONOFF_ON
                         address = 6;
                         break;
-                    case 7: //ONOFF_OFF
+                    case SIG_MBS_PA_ALL_OFF: //ONOFF_OFF
                         address = 7;
                         break;
-                    case 8: //MODE_AUTO
+                    case SIG_MBS_PA_ALL_MODE_AUTO: //MODE_AUTO
                         address = 8;
                         break;
-                    case 9: //MODE_HEAT
+                    case SIG_MBS_PA_ALL_MODE_HEAT: //MODE_HEAT
                         address = 9;
                         break;
-                    case 10: //MODE_DRY
+                    case SIG_MBS_PA_ALL_MODE_DRY: //MODE_DRY
                         address = 10;
                         break;
-                    case 11: //MODE_FAN
+                    case SIG_MBS_PA_ALL_MODE_FAN: //MODE_FAN
                         address = 11;
                         break;
-                    case 12: //MODE_COOL
+                    case SIG_MBS_PA_ALL_MODE_COOL: //MODE_COOL
                         address = 12;
                         break;
-                    case 13: //FANSPEED_AUTO
+                    case SIG_MBS_PA_ALL_FANSPEED_AUTO: //FANSPEED_AUTO
                         address = 13;
                         break;
-                    case 14: //FANSPEED_LOW
+                    case SIG_MBS_PA_ALL_FANSPEED_LOW: //FANSPEED_LOW
                         address = 14;
                         break;
-                    case 15: //FANSPEED_MED
+                    case SIG_MBS_PA_ALL_FANSPEED_MED: //FANSPEED_MED
                         address = 15;
                         break;
-                    case 16: //FANSPEED_HIGH
+                    case SIG_MBS_PA_ALL_FANSPEED_HIGH: //FANSPEED_HIGH
                         address = 16;
                         break;
-                    case 17: //VANEPOS_STOP
+                    case SIG_MBS_PA_ALL_VANE_STOP: //VANEPOS_STOP
                         address = 17;
                         break;
-                    case 18: //VANEPOS_POS1
+                    case SIG_MBS_PA_ALL_VANE_POS1: //VANEPOS_POS1
                         address = 18;
                         break;
-                    case 19: //VANEPOS_POS2
+                    case SIG_MBS_PA_ALL_VANE_POS2: //VANEPOS_POS2
                         address = 19;
                         break;
-                    case 20: //VANEPOS_POS3
+                    case SIG_MBS_PA_ALL_VANE_POS3: //VANEPOS_POS3
                         address = 20;
                         break;
-                    case 21: //VANEPOS_POS4
+                    case SIG_MBS_PA_ALL_VANE_POS4: //VANEPOS_POS4
                         address = 21;
                         break;
-                    case 22: //VANEPOS_POS5
+                    case SIG_MBS_PA_ALL_VANE_POS5: //VANEPOS_POS5
                         address = 22;
                         break;
-                    case 23: //VANEPOS_SWING
+                    case SIG_MBS_PA_ALL_VANE_SWING: //VANEPOS_SWING
                         address = 23;
                         break;
-                    case 24: //SETPOINT
+                    case SIG_MBS_PA_ALL_SETPOINT: //SETPOINT
                         address = 24;
                         break;
                     default:
@@ -2485,25 +2485,25 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 0: //COMMERROR_S
+                    case SIG_MBS_PA_OU_COMMERROR_S: //COMMERROR_S
                         address = 0;
                         break;
-                    case 1: //DEMANDLIMIT
+                    case SIG_MBS_PA_OU_DEMANDLIMIT: //DEMANDLIMIT
                         address = 1;
                         break;
-                    case 2: //HIGHPRESSURE_S
+                    case SIG_MBS_PA_OU_HIGHPRESSURE_S: //HIGHPRESSURE_S
                         address = 2;
                         break;
-                    case 3: //LOWPRESSURE_S
+                    case SIG_MBS_PA_OU_LOWPRESSURE_S: //LOWPRESSURE_S
                         address = 3;
                         break;
-                    case 4: //COMPRESS1
+                    case SIG_MBS_PA_OU_COMPRESS1: //COMPRESS1
                         address = 4;
                         break;
-                    case 5: //COMPRESS2
+                    case SIG_MBS_PA_OU_COMPRESS2: //COMPRESS2
                         address = 5;
                         break;
-                    case 6: //COMPRESS3
+                    case SIG_MBS_PA_OU_COMPRESS3: //COMPRESS3
                         address = 6;
                         break;
                     default:
@@ -2523,123 +2523,123 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 0: //ONOFF
+                    case SIG_MBS_PA_IU_ONOFF: //ONOFF
                         address = 0;
                         break;
-                    case 1: //MODE
+                    case SIG_MBS_PA_IU_MODE: //MODE
                         address = 1;
                         break;
-                    case 2: //FANSPEED
+                    case SIG_MBS_PA_IU_FANSPEED: //FANSPEED
                         address = 2;
                         break;
-                    case 3: //VANEPOS
+                    case SIG_MBS_PA_IU_VANEPOS: //VANEPOS
                         address = 3;
                         break;
-                    case 4: //SETPOINT
+                    case SIG_MBS_PA_IU_SETPOINT: //SETPOINT
                         address = 4;
                         break;
-                    case 5: //AMBTEMP_S
+                    case SIG_MBS_PA_IU_AMBTEMP_S: //AMBTEMP_S
                         address = 5;
                         break;
 
-                    case 28: //MBS_TEMP_AMB
+                    case SIG_MBS_PA_IU_MBS_TEMP_AMB: //MBS_TEMP_AMB
                         address = SIG_MBS_PA_IU_MBS_TEMP_AMB;
                         break;
-                    case 29: //REAL_TEMP_SP
+                    case SIG_MBS_PA_IU_REAL_TEMP_SP: //REAL_TEMP_SP
                         address = SIG_MBS_PA_IU_REAL_TEMP_SP;
                         break;
 
-                    case 6: //REMOTECONTROL
+                    case SIG_MBS_PA_IU_REMOTECONTROL: //REMOTECONTROL
                         address = 6;
                         break;
-                    case 7: //DISCH_SETP_COOL
+                    case SIG_MBS_PA_IU_DISCH_SETP_COOL: //DISCH_SETP_COOL
                         address = 7;
                         break;
-                    case 8: //DISCH_SETP_HEAT
+                    case SIG_MBS_PA_IU_DISCH_SETP_HEAT: //DISCH_SETP_HEAT
                         address = 8;
                         break;
-                    case 9: //DISCH_CURRTEMP_S
+                    case SIG_MBS_PA_IU_DISCH_CURRTEMP_S: //DISCH_CURRTEMP_S
                         address = 9;
                         break;
-                    case 10: //HEAT_EXCHANGTEMP_S
+                    case SIG_MBS_PA_IU_HEAT_EXCHANGTEMP_S: //HEAT_EXCHANGTEMP_S
                         address = 10;
                         break;
-                    case 11: //HEAT_SETP_UPLIMIT_S
+                    case SIG_MBS_PA_IU_HEAT_SETP_UPLIMIT_S: //HEAT_SETP_UPLIMIT_S
                         address = 11;
                         break;
-                    case 12: //HEAT_SETP_LOWLIMIT_S
+                    case SIG_MBS_PA_IU_HEAT_SETP_LOWLIMIT_S: //HEAT_SETP_LOWLIMIT_S
                         address = 12;
                         break;
-                    case 13: //COOL_SETP_UPLIMIT_S
+                    case SIG_MBS_PA_IU_COOL_SETP_UPLIMIT_S: //COOL_SETP_UPLIMIT_S
                         address = 13;
                         break;
-                    case 14: //COOL_SETP_LOWLIMIT_S
+                    case SIG_MBS_PA_IU_COOL_SETP_LOWLIMIT_S: //COOL_SETP_LOWLIMIT_S
                         address = 14;
                         break;
-                    case 15: //DRY_SETP_UPLIMIT_S
+                    case SIG_MBS_PA_IU_DRY_SETP_UPLIMIT_S: //DRY_SETP_UPLIMIT_S
                         address = 15;
                         break;
-                    case 16: //DRY_SETP_LOWLIMIT_S
+                    case SIG_MBS_PA_IU_DRY_SETP_LOWLIMIT_S: //DRY_SETP_LOWLIMIT_S
                         address = 16;
                         break;
-                    case 17: //AUTO_SETP_UPLIMIT_S
+                    case SIG_MBS_PA_IU_AUTO_SETP_UPLIMIT_S: //AUTO_SETP_UPLIMIT_S
                         address = 17;
                         break;
-                    case 18: //AUTO_SETP_LOWLIMIT_S
+                    case SIG_MBS_PA_IU_AUTO_SETP_LOWLIMIT_S: //AUTO_SETP_LOWLIMIT_S
                         address = 18;
                         break;
-                    case 19: //UNIT_ERRORCODE_S
+                    case SIG_MBS_PA_IU_UNIT_ERRORCODE_S: //UNIT_ERRORCODE_S
                         address = 19;
                         break;
-                    case 20: //FILTERALARM_S
+                    case SIG_MBS_PA_IU_FILTERALARM_S: //FILTERALARM_S
                         address = 20;
                         break;
-                    case 21: //FILTERRESET
+                    case SIG_MBS_PA_IU_FILTERRESET: //FILTERRESET
                         address = 21;
                         break;
-                    case 22: //COMMERROR_S
+                    case SIG_MBS_PA_IU_COMMERROR_S: //COMMERROR_S
                         address = 22;
                         break;
-                    case 23: //ALLOW_ONOFF
+                    case SIG_MBS_PA_IU_ALLOW_ONOFF: //ALLOW_ONOFF
                         address = 23;
                         break;
-                    case 24: //ALLOW_MODE
+                    case SIG_MBS_PA_IU_ALLOW_MODE: //ALLOW_MODE
                         address = 24;
                         break;
-                    case 25: //ALLOW_SETPOINT
+                    case SIG_MBS_PA_IU_ALLOW_SETPOINT: //ALLOW_SETPOINT
                         address = SIG_MBS_PA_IU_ALLOW_SETPOINT;
                         break;
-                    case 26: //UNITTYPE_S
+                    case SIG_MBS_PA_IU_UNITTYPE_S: //UNITTYPE_S
                         address = SIG_MBS_PA_IU_UNITTYPE_S;
                         break;
-                    case 27: //OCCUPANCY
+                    case SIG_MBS_PA_IU_OCCUPANCY: //OCCUPANCY
                         address = SIG_MBS_PA_IU_OCCUPANCY;
                         break;
-                    case 30: //CONSUMPTION YESTERDAY
+                    case SIG_MBS_PA_CONS_YESTERDAY: //CONSUMPTION YESTERDAY
                         address = SIG_MBS_PA_CONS_YESTERDAY;
                         break;
-                    case 31: //CONSUMPTION TODAY
+                    case SIG_MBS_PA_CONS_TODAY: //CONSUMPTION TODAY
                         address = SIG_MBS_PA_CONS_TOTAL;
                         break;
-                    case 32: //CONSUMPTION TOTAL
+                    case SIG_MBS_PA_CONS_TOTAL: //CONSUMPTION TOTAL
                         address = SIG_MBS_PA_CONS_TODAY_HEAT;
                         break;
-                    case 33: //CONSUMPTION YESTERDAY HEAT
+                    case SIG_MBS_PA_CONS_YESTERDAY_HEAT: //CONSUMPTION YESTERDAY HEAT
                         address = SIG_MBS_PA_CONS_YESTERDAY_COOL;
                         break;
-                    case 34: //CONSUMPTION TODAY HEAT
+                    case SIG_MBS_PA_CONS_TODAY_HEAT: //CONSUMPTION TODAY HEAT
                         address = SIG_MBS_PA_CONS_TOTAL_COOL;
                         break;
-                    case 35: //CONSUMPTION TOTAL HEAT
+                    case SIG_MBS_PA_CONS_TOTAL_HEAT: //CONSUMPTION TOTAL HEAT
                         address = 40;
                         break;
-                    case 36: //CONSUMPTION YESTERDAY COOL
+                    case SIG_MBS_PA_CONS_YESTERDAY_COOL: //CONSUMPTION YESTERDAY COOL
                         address = 42;
                         break;
-                    case 37: //CONSUMPTION TODAY COOL
+                    case SIG_MBS_PA_CONS_TODAY_COOL: //CONSUMPTION TODAY COOL
                         address = 44;
                         break;
-                    case 38: //CONSUMPTION TOTAL COOL
+                    case SIG_MBS_PA_CONS_TOTAL_COOL: //CONSUMPTION TOTAL COOL
                         address = 46;
                         break;
                     default:
@@ -2830,55 +2830,55 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 0: //OCCUPIED_COOLSETPOINT
+                    case SIG_MBS_PA_ALL_OCC_COOLSETP: //OCCUPIED_COOLSETPOINT
                         return "(x10) -15..60ºC/4..140ºF";
-                    case 1: //OCCUPIED_HEATSETPOINT
+                    case SIG_MBS_PA_ALL_OCC_HEATSETP: //OCCUPIED_HEATSETPOINT
                         return "(x10) -15..60ºC/4..140ºF";
-                    case 2: //UNOCCUPIED_COOLSETPOINT
+                    case SIG_MBS_PA_ALL_UNOCC_COOLSETP: //UNOCCUPIED_COOLSETPOINT
                         return "(x10) -15..60ºC/4..140ºF";
-                    case 3: //UNOCCUPIED_HEATSETPOINT
+                    case SIG_MBS_PA_ALL_UNOCC_HEATSETP: //UNOCCUPIED_HEATSETPOINT
                         return "(x10) -15..60ºC/4..140ºF";
-                    case 4: //OCC_CONTCHECK
+                    case SIG_MBS_PA_ALL_OCC_CONTCHECK: //OCC_CONTCHECK
                         return "0-Disabled, 1-Enabled";
-                    case 5: //OCC_DEADBAND
+                    case SIG_MBS_PA_ALL_OCC_DEADBAND: //OCC_DEADBAND
                         return "0-Off,1-Current mode";
-                    case 6: //ONOFF_ON
+                    case SIG_MBS_PA_ALL_ON: //ONOFF_ON
                         return "1-Set the units On";
-                    case 7: //ONOFF_OFF
+                    case SIG_MBS_PA_ALL_OFF: //ONOFF_OFF
                         return "1-Set the units Off";
-                    case 8: //MODE_AUTO
+                    case SIG_MBS_PA_ALL_MODE_AUTO: //MODE_AUTO
                         return "1-Set Auto Mode";
-                    case 9: //MODE_HEAT
+                    case SIG_MBS_PA_ALL_MODE_HEAT: //MODE_HEAT
                         return "1-Set Heat Mode";
-                    case 10: //MODE_DRY
+                    case SIG_MBS_PA_ALL_MODE_DRY: //MODE_DRY
                         return "1-Set Dry Mode";
-                    case 11: //MODE_FAN
+                    case SIG_MBS_PA_ALL_MODE_FAN: //MODE_FAN
                         return "1-Set Fan Mode";
-                    case 12: //MODE_COOL
+                    case SIG_MBS_PA_ALL_MODE_COOL: //MODE_COOL
                         return "1-Set Cool Mode";
-                    case 13: //FANSPEED_AUTO
+                    case SIG_MBS_PA_ALL_FANSPEED_AUTO: //FANSPEED_AUTO
                         return "1-Set Fan Speed Auto";
-                    case 14: //FANSPEED_LOW
+                    case SIG_MBS_PA_ALL_FANSPEED_LOW: //FANSPEED_LOW
                         return "1-Set Fan Speed Low";
-                    case 15: //FANSPEED_MED
+                    case SIG_MBS_PA_ALL_FANSPEED_MED: //FANSPEED_MED
                         return "1-Set Fan Speed Med";
-                    case 16: //FANSPEED_HIGH
+                    case SIG_MBS_PA_ALL_FANSPEED_HIGH: //FANSPEED_HIGH
                         return "1-Set Fan Speed High";
-                    case 17: //VANEPOS_STOP
+                    case SIG_MBS_PA_ALL_VANE_STOP: //VANEPOS_STOP
                         return "1-Set Vanes Stop";
-                    case 18: //VANEPOS_POS1
+                    case SIG_MBS_PA_ALL_VANE_POS1: //VANEPOS_POS1
                         return "1-Set Vanes Pos1";
-                    case 19: //VANEPOS_POS2
+                    case SIG_MBS_PA_ALL_VANE_POS2: //VANEPOS_POS2
                         return "1-Set Vanes Pos2";
-                    case 20: //VANEPOS_POS3
+                    case SIG_MBS_PA_ALL_VANE_POS3: //VANEPOS_POS3
                         return "1-Set Vanes Pos3";
-                    case 21: //VANEPOS_POS4
+                    case SIG_MBS_PA_ALL_VANE_POS4: //VANEPOS_POS4
                         return "1-Set Vanes Pos4";
-                    case 22: //VANEPOS_POS5
+                    case SIG_MBS_PA_ALL_VANE_POS5: //VANEPOS_POS5
                         return "1-Set Vanes Pos5";
-                    case 23: //VANEPOS_SWING
+                    case SIG_MBS_PA_ALL_VANE_SWING: //VANEPOS_SWING
                         return "1-Set Vanes Swing";
-                    case 24: //SETPOINT
+                    case SIG_MBS_PA_ALL_SETPOINT: //SETPOINT
                         return "x10ºC/ºF";
                     default:
                         return "";
@@ -2888,19 +2888,19 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 0: //COMMERROR_S
+                    case SIG_MBS_PA_OU_COMMERROR_S: //COMMERROR_S
                         return "0-No error,1-Error";
-                    case 1: //DEMANDLIMIT
+                    case SIG_MBS_PA_OU_DEMANDLIMIT: //DEMANDLIMIT
                         return "0..200 % - 255-No limit";
-                    case 2: //HIGHPRESSURE_S
+                    case SIG_MBS_PA_OU_HIGHPRESSURE_S: //HIGHPRESSURE_S
                         return "(x10) bar";
-                    case 3: //LOWPRESSURE_S
+                    case SIG_MBS_PA_OU_LOWPRESSURE_S: //LOWPRESSURE_S
                         return "(x10) bar";
-                    case 4: //COMPRESS1
+                    case SIG_MBS_PA_OU_COMPRESS1: //COMPRESS1
                         return "0..16777215 hours";
-                    case 5: //COMPRESS2
+                    case SIG_MBS_PA_OU_COMPRESS2: //COMPRESS2
                         return "0..16777215 hours";
-                    case 6: //COMPRESS3
+                    case SIG_MBS_PA_OU_COMPRESS3: //COMPRESS3
                         return "0..16777215 hours";
                     default:
                         return "";
@@ -2910,75 +2910,75 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 0: //ONOFF
+                    case SIG_MBS_PA_IU_ONOFF: //ONOFF
                         return "0-Off, 1-On";
-                    case 1: //MODE
+                    case SIG_MBS_PA_IU_MODE: //MODE
                         return "0-Auto,1-Heat,2-Dry,3-Fan,4-Cool,5-AutoHeat,6-AutoCool";
-                    case 2: //FANSPEED
+                    case SIG_MBS_PA_IU_FANSPEED: //FANSPEED
                         return "0-Auto,1-Low,2-Low+,3-Med,4-Med+,5-High";
-                    case 3: //VANEPOS
+                    case SIG_MBS_PA_IU_VANEPOS: //VANEPOS
                         return "0-Stop,1-Pos1,2-Pos2,3-Pos3,4-Pos4,5-Pos5,10-Swing";
-                    case 4: //SETPOINT
+                    case SIG_MBS_PA_IU_SETPOINT: //SETPOINT
                         return "(x10) ºC/ºF";
-                    case 5: //AMBTEMP_S
+                    case SIG_MBS_PA_IU_AMBTEMP_S: //AMBTEMP_S
                         return "(x10) -35..92,5ºC/-31..198,5ºF";
-                    case 28: //MBS_TEMP_AMB
+                    case SIG_MBS_PA_IU_MBS_TEMP_AMB: //MBS_TEMP_AMB
                         return "(x10) (ºC/ºF)";
-                    case 29: //REAL_TEMP_SP
+                    case SIG_MBS_PA_IU_REAL_TEMP_SP: //REAL_TEMP_SP
                         return "(x10) (ºC/ºF)";
-                    case 6: //REMOTECONTROL
+                    case SIG_MBS_PA_IU_REMOTECONTROL: //REMOTECONTROL
                         return "0-Body sensor,1-Remote control sensor";
-                    case 7: //DISCH_SETP_COOL
+                    case SIG_MBS_PA_IU_DISCH_SETP_COOL: //DISCH_SETP_COOL
                         return "(x10) -10..10ºC/13..50ºF";
-                    case 8: //DISCH_SETP_HEAT
+                    case SIG_MBS_PA_IU_DISCH_SETP_HEAT: //DISCH_SETP_HEAT
                         return "(x10) -10..10ºC/13..50ºF";
-                    case 9: //DISCH_CURRTEMP_S
+                    case SIG_MBS_PA_IU_DISCH_CURRTEMP_S: //DISCH_CURRTEMP_S
                         return "(x10) -35..92,5ºC/-31..198,5ºF";
-                    case 10: //HEAT_EXCHANGTEMP_S
+                    case SIG_MBS_PA_IU_HEAT_EXCHANGTEMP_S: //HEAT_EXCHANGTEMP_S
                         return "(x10) -1..26ºC/30..79ºF";
-                    case 11: //HEAT_SETP_UPLIMIT_S
+                    case SIG_MBS_PA_IU_HEAT_SETP_UPLIMIT_S: //HEAT_SETP_UPLIMIT_S
                         return "(x10) -35..92,5ºC/-31..198,5ºF";
-                    case 12: //HEAT_SETP_LOWLIMIT_S
+                    case SIG_MBS_PA_IU_HEAT_SETP_LOWLIMIT_S: //HEAT_SETP_LOWLIMIT_S
                         return "(x10) -35..92,5ºC/-31..198,5ºF";
-                    case 13: //COOL_SETP_UPLIMIT_S
+                    case SIG_MBS_PA_IU_COOL_SETP_UPLIMIT_S: //COOL_SETP_UPLIMIT_S
                         return "(x10) -35..92,5ºC/-31..198,5ºF";
-                    case 14: //COOL_SETP_LOWLIMIT_S
+                    case SIG_MBS_PA_IU_COOL_SETP_LOWLIMIT_S: //COOL_SETP_LOWLIMIT_S
                         return "(x10) -35..92,5ºC/-31..198,5ºF";
-                    case 15: //DRY_SETP_UPLIMIT_S
+                    case SIG_MBS_PA_IU_DRY_SETP_UPLIMIT_S: //DRY_SETP_UPLIMIT_S
                         return "(x10) -35..92,5ºC/-31..198,5ºF";
-                    case 16: //DRY_SETP_LOWLIMIT_S
+                    case SIG_MBS_PA_IU_DRY_SETP_LOWLIMIT_S: //DRY_SETP_LOWLIMIT_S
                         return "(x10) -35..92,5ºC/-31..198,5ºF";
-                    case 17: //AUTO_SETP_UPLIMIT_S
+                    case SIG_MBS_PA_IU_AUTO_SETP_UPLIMIT_S: //AUTO_SETP_UPLIMIT_S
                         return "(x10) -35..92,5ºC/-31..198,5ºF";
-                    case 18: //AUTO_SETP_LOWLIMIT_S
+                    case SIG_MBS_PA_IU_AUTO_SETP_LOWLIMIT_S: //AUTO_SETP_LOWLIMIT_S
                         return "(x10) -35..92,5ºC/-31..198,5ºF";
-                    case 19: //UNIT_ERRORCODE_S
+                    case SIG_MBS_PA_IU_UNIT_ERRORCODE_S: //UNIT_ERRORCODE_S
                         return "0-No Error,X-Error(0..255)";
-                    case 20: //FILTERALARM_S
+                    case SIG_MBS_PA_IU_FILTERALARM_S: //FILTERALARM_S
                         return "0-Normal,1-Alarm";
-                    case 21: //FILTERRESET
+                    case SIG_MBS_PA_IU_FILTERRESET: //FILTERRESET
                         return "0-No reset,1-Reset";
-                    case 22: //COMMERROR_S
+                    case SIG_MBS_PA_IU_COMMERROR_S: //COMMERROR_S
                         return "0-No error,1-Error";
-                    case 23: //ALLOW_ONOFF
+                    case SIG_MBS_PA_IU_ALLOW_ONOFF: //ALLOW_ONOFF
                         return "0-Allow,1-Not allow";
-                    case 24: //ALLOW_MODE
+                    case SIG_MBS_PA_IU_ALLOW_MODE: //ALLOW_MODE
                         return "0-Allow,1-Not allow";
-                    case 25: //ALLOW_SETPOINT
+                    case SIG_MBS_PA_IU_ALLOW_SETPOINT: //ALLOW_SETPOINT
                         return "0-Allow,1-Not allow";
-                    case 26: //UNITTYPE_S
+                    case SIG_MBS_PA_IU_UNITTYPE_S: //UNITTYPE_S
                         return "0-Not Defined,1-TBD,2-GHP,3-PAC,4-VRF";
-                    case 27: //OCCUPANCY
+                    case SIG_MBS_PA_IU_OCCUPANCY: //OCCUPANCY
                         return "1-Occupied, 2-Unoccupied, 3-Disable";
-                    case 30: //CONSUMPTION YESTERDAY
-                    case 31: //CONSUMPTION TODAY
-                    case 32: //CONSUMPTION TOTAL
-                    case 33: //CONS YESTERDAY HEAT
-                    case 34: //CONS TODAY HEAT
-                    case 35: //CONS TOTAL HEAT
-                    case 36: //CONS YESTERDAY COOL
-                    case 37: //CONS TODAY COOL
-                    case 38: //CONS TOTAL COOL
+                    case SIG_MBS_PA_CONS_YESTERDAY: //CONSUMPTION YESTERDAY
+                    case SIG_MBS_PA_CONS_TODAY: //CONSUMPTION TODAY
+                    case SIG_MBS_PA_CONS_TOTAL: //CONSUMPTION TOTAL
+                    case SIG_MBS_PA_CONS_YESTERDAY_HEAT: //CONS YESTERDAY HEAT
+                    case SIG_MBS_PA_CONS_TODAY_HEAT: //CONS TODAY HEAT
+                    case SIG_MBS_PA_CONS_TOTAL_HEAT: //CONS TOTAL HEAT
+                    case SIG_MBS_PA_CONS_YESTERDAY_COOL: //CONS YESTERDAY COOL
+                    case SIG_MBS_PA_CONS_TODAY_COOL: //CONS TODAY COOL
+                    case SIG_MBS_PA_CONS_TOTAL_COOL: //CONS TOTAL COOL
                         if (mExternal.ConsumptionFunction.Units == MeterUnits.KWH)
                         {
                             return "kWh";
