@@ -2249,19 +2249,19 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             {
                 switch (signalIndex)
                 {
-                    case 0: //Global OnOff
+                    case SIG_KNX_MD_ALL_ONOFF: //Global OnOff
                         return "0-Off, 1-On";
-                    case 1: //KNX Operating mode HVAC format
+                    case SIG_KNX_MD_ALL_OPMODE_HVAC: //KNX Operating mode HVAC format
                         return "0-Auto, 1-Heat, 3-Cool, 9-Fan, 14-Dry";
-                    case 2: //KNX Operating mode
+                    case SIG_KNX_MD_ALL_OPMODE: //KNX Operating mode
                         return "0-Auto, 1-Heat, 2-Dry, 3-Fan, 4-Cool";
-                    case 3: //KNX Operating mode LEGACY ME
+                    case SIG_KNX_MD_ALL_OPMODE_LEG: //KNX Operating mode LEGACY ME
                         return "0-Cool, 1-Heat, 2-Fan, 3-Dry, 4-Auto";
-                    case 4: //KNX Fan speed
+                    case SIG_KNX_MD_ALL_FANSPEED: //KNX Fan speed
                         return "0-Low, 1-Medium, 2-High, 3-Powerful";
-                    case 5: //KNX Fan speed Auto
+                    case SIG_KNX_MD_ALL_FANSPEED_AUTO: //KNX Fan speed Auto
                         return "1-Set auto fan; 0-Stop auto fan";
-                    case 6: //KNX Temperature setpoint
+                    case SIG_KNX_MD_ALL_SETPOINT: //KNX Temperature setpoint
                         switch (tempMode)
                         {
                             case MdTemperatureMode.CELSIUS:
@@ -2270,9 +2270,9 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                                 return "62..86ºF";
                         }
                         break;
-                    case 7: //Force operating mode
+                    case SIG_KNX_MD_ALL_OPMODE_FORCE: //Force operating mode
                         return "0-No force, 1-Force";
-                    case 8: //Remote lock
+                    case SIG_KNX_MD_ALL_LOCK: //Remote lock
                         return "0-Unlock, 1-Lock";
                     default:
                         return "";
@@ -2282,50 +2282,50 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             {
                 switch (signalIndex)
                 {
-                    case 0:
+                    case SIG_KNX_MD_IU_COMM_ERR_S:
                         return "0-No error, 1-Error";
-                    case 1: //Unit OnOff
+                    case SIG_KNX_MD_IU_ON_OFF_C: //Unit OnOff
                         return "0-Off, 1-On";
-                    case 2: //Unit OnOff
+                    case SIG_KNX_MD_IU_ON_OFF_S: //Unit OnOff
                         return "0-Off, 1-On";
-                    case 3: //KNX Operating mode HVAC format
+                    case SIG_KNX_MD_IU_OPMODE_HVAC_C: //KNX Operating mode HVAC format
                         return "0-Auto, 1-Heat, 3-Cool, 9-Fan, 14-Dry";
-                    case 4: //KNX Operating mode HVAC format
+                    case SIG_KNX_MD_IU_OPMODE_HVAC_S: //KNX Operating mode HVAC format
                         return "0-Auto, 1-Heat, 3-Cool, 9-Fan, 14-Dry";
-                    case 5: //KNX Operating mode
+                    case SIG_KNX_MD_IU_OPMODE_C: //KNX Operating mode
                         return "0-Auto, 1-Heat, 2-Dry, 3-Fan, 4-Cool";
-                    case 6: //KNX Operating mode
+                    case SIG_KNX_MD_IU_OPMODE_S: //KNX Operating mode
                         return "0-Auto, 1-Heat, 2-Dry, 3-Fan, 4-Cool";
-                    case 7: //KNX Operating mode LEGACY ME
+                    case SIG_KNX_MD_IU_OPMODE_LEG_C: //KNX Operating mode LEGACY ME
                         return "0-Cool, 1-Heat, 2-Fan, 3-Dry, 4-Auto";
-                    case 8: //KNX Operating mode LEGACY ME
+                    case SIG_KNX_MD_IU_OPMODE_LEG_S: //KNX Operating mode LEGACY ME
                         return "0-Cool, 1-Heat, 2-Fan, 3-Dry, 4-Auto";
-                    case 9: //KNX Operating mode 1100
+                    case SIG_KNX_MD_IU_MODE_COOL_HEAT_C: //KNX Operating mode 1100
                         return "0-Cool, 1-Heat";
-                    case 10: //KNX Operating mode 1100
+                    case SIG_KNX_MD_IU_MODE_COOL_HEAT_S: //KNX Operating mode 1100
                         return "0-Cool, 1-Heat";
-                    case 11: //KNX Operating mode Auto
+                    case SIG_KNX_MD_IU_AUTO_MODE_C: //KNX Operating mode Auto
                         return "1-Set auto mode";
-                    case 12: //KNX Operating mode Auto
+                    case SIG_KNX_MD_IU_AUTO_MODE_S: //KNX Operating mode Auto
                         return "1-Auto mode active, 0-Auto mode not active";
-                    case 13: //KNX Operating mode Heat
+                    case SIG_KNX_MD_IU_HEAT_MODE_C: //KNX Operating mode Heat
                         return "1-Set heat mode";
-                    case 14: //KNX Operating mode Heat
+                    case SIG_KNX_MD_IU_HEAT_MODE_S: //KNX Operating mode Heat
                         return "1-Heat mode active, 0-Heat mode not active";
-                    case 15: //KNX Operating mode Cool
+                    case SIG_KNX_MD_IU_COOL_MODE_C: //KNX Operating mode Cool
                         return "1-Set cool mode";
-                    case 16: //KNX Operating mode Cool
+                    case SIG_KNX_MD_IU_COOL_MODE_S: //KNX Operating mode Cool
                         return "1-Cool mode active, 0-Cool mode not active";
-                    case 17: //KNX Operating mode Fan
+                    case SIG_KNX_MD_IU_FAN_MODE_C: //KNX Operating mode Fan
                         return "1-Set fan mode";
-                    case 18: //KNX Operating mode Fan
+                    case SIG_KNX_MD_IU_FAN_MODE_S: //KNX Operating mode Fan
                         return "1-Fan mode active, 0-Fan mode not active";
-                    case 19: //KNX Operating mode Dry
+                    case SIG_KNX_MD_IU_DRY_MODE_C: //KNX Operating mode Dry
                         return "1-Set dry mode";
-                    case 20: //KNX Operating mode Dry
+                    case SIG_KNX_MD_IU_DRY_MODE_S: //KNX Operating mode Dry
                         return "1-Dry mode active, 0-Dry mode not active";
-                    case 21: //Temperature setpoint
-                    case 22: //Temperature setpoint
+                    case SIG_KNX_MD_IU_TEMP_SETPOINT_C: //Temperature setpoint
+                    case SIG_KNX_MD_IU_TEMP_SETPOINT_S: //Temperature setpoint
                         switch (tempMode)
                         {
                             case MdTemperatureMode.CELSIUS:
@@ -2334,38 +2334,38 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                                 return "62..86ºF";
                         }
                         break;
-                    case 23: //KNX fan speed enumerated
+                    case SIG_KNX_MD_IU_FAN_SPEED_ENUM_C: //KNX fan speed enumerated
                         return "0-Low, 1-Medium, 2-High";
-                    case 24: //KNX fan speed enumerated
+                    case SIG_KNX_MD_IU_FAN_SPEED_ENUM_S: //KNX fan speed enumerated
                         return "0-Low, 1-Medium, 2-High";
                     // Scaling control and status show different threshold texts. They match
                     // remappings 14 and 15 in InitializeConversions.
-                    case 25: //KNX fan speed scaling
+                    case SIG_KNX_MD_IU_FAN_SPEED_SCAL_C: //KNX fan speed scaling
                         return FAN_SPEED_SCALING_THRESHOLDS_2BYTE;
-                    case 26: //KNX fan speed scaling
+                    case SIG_KNX_MD_IU_FAN_SPEED_SCAL_S: //KNX fan speed scaling
                         return FAN_SPEED_SCALING_THRESHOLDS_1BYTE;
-                    case 27: //KNX Fan speed low
+                    case SIG_KNX_MD_IU_FAN_SPEED_LOW_C: //KNX Fan speed low
                         return "1-Set fan speed low";
-                    case 28: //KNX Fan speed low
+                    case SIG_KNX_MD_IU_FAN_SPEED_LOW_S: //KNX Fan speed low
                         return "1-Speed low active, 0-Speed low not active";
-                    case 29: //KNX Fan speed medium
+                    case SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_C: //KNX Fan speed medium
                         return "1-Set fan speed medium";
-                    case 30: //KNX Fan speed medium
+                    case SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_S: //KNX Fan speed medium
                         return "1-Speed medium active, 0-Speed medium not active";
-                    case 31: //KNX Fan speed high
+                    case SIG_KNX_MD_IU_FAN_SPEED_HIGH_C: //KNX Fan speed high
                         return "1-Set fan speed high";
-                    case 32: //KNX Fan speed high
+                    case SIG_KNX_MD_IU_FAN_SPEED_HIGH_S: //KNX Fan speed high
                         return "1-Speed high active, 0-Speed high not active";
-                    case 33: //KNX Fan speed Man Auto
+                    case SIG_KNX_MD_IU_FAN_SPEED_MAN_AUTO_C: //KNX Fan speed Man Auto
                         return "0-Manual; 1-Auto";
-                    case 34: //KNX Fan speed Man Auto
+                    case SIG_KNX_MD_IU_FAN_SPEED_MAN_AUTO_S: //KNX Fan speed Man Auto
                         return "0-Manual; 1-Auto";
-                    case 35: //KNX VanesUD position swing
+                    case SIG_KNX_MD_IU_VANE_POS_SWING_C: //KNX VanesUD position swing
                         return "0-Swing off; 1-Swing on";
-                    case 36: //KNX VanesUD position swing
+                    case SIG_KNX_MD_IU_VANE_POS_SWING_S: //KNX VanesUD position swing
                         return "0-Swing off; 1-Swing on";
-                    case 37: //AC ambient temperature
-                    case 38: //KNX ambient temperature
+                    case SIG_KNX_MD_IU_AC_AMB_TEMP_S: //AC ambient temperature
+                    case SIG_KNX_MD_IU_KNX_AMB_TEMP_C: //KNX ambient temperature
                         switch (tempMode)
                         {
                             case MdTemperatureMode.CELSIUS:
@@ -2374,27 +2374,27 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                                 return "32..86ºF";
                         }
                         break;
-                    case 39:
+                    case SIG_KNX_MD_IU_UNIT_ERROR_S:
                         return "0-No Error, X-Error (0..255)";
-                    case 40: //Remote lock
+                    case SIG_KNX_MD_IU_REMOTE_LOCK_C: //Remote lock
                         return "0-Unlock, 1-Lock";
-                    case 41: //Remote lock
+                    case SIG_KNX_MD_IU_REMOTE_LOCK_S: //Remote lock
                         return "0-Unlock, 1-Lock";
-                    case 42: //Force operating mode
+                    case SIG_KNX_MD_IU_FORCE_OP_MODE_C: //Force operating mode
                         return "0-No force, 1-Force";
-                    case 43: //Force operating mode
+                    case SIG_KNX_MD_IU_FORCE_OP_MODE_S: //Force operating mode
                         return "0-No force, 1-Force";
                     // All consumption signals share one unit label, chosen by the meter units
                     // setting.
-                    case 44:
-                    case 45:
-                    case 46:
-                    case 47:
-                    case 48:
-                    case 49:
-                    case 50:
-                    case 51:
-                    case 52:
+                    case SIG_KNX_MD_CONS_YESTERDAY:
+                    case SIG_KNX_MD_CONS_TODAY:
+                    case SIG_KNX_MD_CONS_TOTAL:
+                    case SIG_KNX_MD_CONS_YESTERDAY_HEAT:
+                    case SIG_KNX_MD_CONS_TODAY_HEAT:
+                    case SIG_KNX_MD_CONS_TOTAL_HEAT:
+                    case SIG_KNX_MD_CONS_YESTERDAY_COOL:
+                    case SIG_KNX_MD_CONS_TODAY_COOL:
+                    case SIG_KNX_MD_CONS_TOTAL_COOL:
                         if (mExternal.ConsumptionFunc.Units == MeterUnits.KWH)
                             return "kWh";
                         else
@@ -2411,21 +2411,21 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             {
                 switch (signalIndex)
                 {
-                    case 0: //Global OnOff
+                    case SIG_KNX_MD_ALL_ONOFF: //Global OnOff
                         return "Control_On/Off (all units)";
-                    case 1: //KNX Operating mode HVAC format
-                    case 2: //KNX Operating mode
-                    case 3: //KNX Operating mode LEGACY ME
+                    case SIG_KNX_MD_ALL_OPMODE_HVAC: //KNX Operating mode HVAC format
+                    case SIG_KNX_MD_ALL_OPMODE: //KNX Operating mode
+                    case SIG_KNX_MD_ALL_OPMODE_LEG: //KNX Operating mode LEGACY ME
                         return "Control_Operating Mode (all units)";
-                    case 4: //KNX Fan speed
+                    case SIG_KNX_MD_ALL_FANSPEED: //KNX Fan speed
                         return "Control_Fan Speed (all units)";
-                    case 5: //KNX Fan speed Auto
+                    case SIG_KNX_MD_ALL_FANSPEED_AUTO: //KNX Fan speed Auto
                         return "Control_Fan Speed AUTO (all units)";
-                    case 6: //KNX Temperature setpoint
+                    case SIG_KNX_MD_ALL_SETPOINT: //KNX Temperature setpoint
                         return "Control_Setpoint (all the units)";
-                    case 7: //Force operating mode
+                    case SIG_KNX_MD_ALL_OPMODE_FORCE: //Force operating mode
                         return "Control_Operating Mode force (all the units)";
-                    case 8: //Remote lock
+                    case SIG_KNX_MD_ALL_LOCK: //Remote lock
                         return "Control_Remote Lock/Unlock (all the units)";
                     default:
                         return "";
@@ -2435,112 +2435,112 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             {
                 switch (signalIndex)
                 {
-                    case 0: //Communications errors
+                    case SIG_KNX_MD_IU_COMM_ERR_S: //Communications errors
                         return "Status_CommError";
-                    case 1:
+                    case SIG_KNX_MD_IU_ON_OFF_C:
                         return "Control_On/Off";
-                    case 2:
+                    case SIG_KNX_MD_IU_ON_OFF_S:
                         return "Status_On/Off";
-                    case 3:
+                    case SIG_KNX_MD_IU_OPMODE_HVAC_C:
                         return "Control_Operation mode";
-                    case 4:
+                    case SIG_KNX_MD_IU_OPMODE_HVAC_S:
                         return "Status_Operation mode";
-                    case 5:
+                    case SIG_KNX_MD_IU_OPMODE_C:
                         return "Control_Operation mode";
-                    case 6:
+                    case SIG_KNX_MD_IU_OPMODE_S:
                         return "Status_Operation mode";
-                    case 7:
+                    case SIG_KNX_MD_IU_OPMODE_LEG_C:
                         return "Control_Operation mode";
-                    case 8:
+                    case SIG_KNX_MD_IU_OPMODE_LEG_S:
                         return "Status_Operation mode";
-                    case 9:
+                    case SIG_KNX_MD_IU_MODE_COOL_HEAT_C:
                         return "Control_Mode Cool/Heat";
-                    case 10:
+                    case SIG_KNX_MD_IU_MODE_COOL_HEAT_S:
                         return "Status_Mode Cool/Heat";
-                    case 11:
+                    case SIG_KNX_MD_IU_AUTO_MODE_C:
                         return "Control_Auto mode";
-                    case 12:
+                    case SIG_KNX_MD_IU_AUTO_MODE_S:
                         return "Status_Auto mode";
-                    case 13:
+                    case SIG_KNX_MD_IU_HEAT_MODE_C:
                         return "Control_Heat mode";
-                    case 14:
+                    case SIG_KNX_MD_IU_HEAT_MODE_S:
                         return "Status_Heat mode";
-                    case 15:
+                    case SIG_KNX_MD_IU_COOL_MODE_C:
                         return "Control_Cool mode";
-                    case 16:
+                    case SIG_KNX_MD_IU_COOL_MODE_S:
                         return "Status_Cool mode";
-                    case 17:
+                    case SIG_KNX_MD_IU_FAN_MODE_C:
                         return "Control_Fan mode";
-                    case 18:
+                    case SIG_KNX_MD_IU_FAN_MODE_S:
                         return "Status_Fan mode";
-                    case 19:
+                    case SIG_KNX_MD_IU_DRY_MODE_C:
                         return "Control_Dry mode";
-                    case 20:
+                    case SIG_KNX_MD_IU_DRY_MODE_S:
                         return "Status_Dry mode";
-                    case 21:
+                    case SIG_KNX_MD_IU_TEMP_SETPOINT_C:
                         return "Control_Temperature setpoint";
-                    case 22:
+                    case SIG_KNX_MD_IU_TEMP_SETPOINT_S:
                         return "Status_Temperature setpoint";
 
-                    case 23: //KNX fan speed enumerated
+                    case SIG_KNX_MD_IU_FAN_SPEED_ENUM_C: //KNX fan speed enumerated
                         return "Control_Fan speed enumerated";
-                    case 24: //KNX fan speed enumerated
+                    case SIG_KNX_MD_IU_FAN_SPEED_ENUM_S: //KNX fan speed enumerated
                         return "Status_Fan speed enumerated";
-                    case 25: //KNX fan speed scaling
+                    case SIG_KNX_MD_IU_FAN_SPEED_SCAL_C: //KNX fan speed scaling
                         return "Control_Fan speed scaling";
-                    case 26: //KNX fan speed scaling
+                    case SIG_KNX_MD_IU_FAN_SPEED_SCAL_S: //KNX fan speed scaling
                         return "Status_Fan speed scaling";
-                    case 27: //KNX Fan speed low
+                    case SIG_KNX_MD_IU_FAN_SPEED_LOW_C: //KNX Fan speed low
                         return "Control_Fan speed low";
-                    case 28: //KNX Fan speed low
+                    case SIG_KNX_MD_IU_FAN_SPEED_LOW_S: //KNX Fan speed low
                         return "Status_Fan speed low";
-                    case 29: //KNX Fan speed medium
+                    case SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_C: //KNX Fan speed medium
                         return "Control_Fan speed medium";
-                    case 30: //KNX Fan speed medium
+                    case SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_S: //KNX Fan speed medium
                         return "Status_Fan speed medium";
-                    case 31: //KNX Fan speed high
+                    case SIG_KNX_MD_IU_FAN_SPEED_HIGH_C: //KNX Fan speed high
                         return "Control_Fan speed high";
-                    case 32: //KNX Fan speed high
+                    case SIG_KNX_MD_IU_FAN_SPEED_HIGH_S: //KNX Fan speed high
                         return "Status_Fan speed high";
-                    case 33: //KNX Fan speed Man Auto
+                    case SIG_KNX_MD_IU_FAN_SPEED_MAN_AUTO_C: //KNX Fan speed Man Auto
                         return "Control_Fan speed Man/Auto";
-                    case 34: //KNX Fan speed Man Auto
+                    case SIG_KNX_MD_IU_FAN_SPEED_MAN_AUTO_S: //KNX Fan speed Man Auto
                         return "Status_Fan speed Man/Auto";
-                    case 35: //KNX VanesUD position swing
+                    case SIG_KNX_MD_IU_VANE_POS_SWING_C: //KNX VanesUD position swing
                         return "Control_VanesUD position swing";
-                    case 36: //KNX VanesUD position swing
+                    case SIG_KNX_MD_IU_VANE_POS_SWING_S: //KNX VanesUD position swing
                         return "Status_VanesUD position swing";
-                    case 37: //ambient temperature
+                    case SIG_KNX_MD_IU_AC_AMB_TEMP_S: //ambient temperature
                         return "Status_AC ambient temperature";
-                    case 38: //ambient temperature
+                    case SIG_KNX_MD_IU_KNX_AMB_TEMP_C: //ambient temperature
                         return "Control_KNX ambient temperature";
-                    case 39: //Error code
+                    case SIG_KNX_MD_IU_UNIT_ERROR_S: //Error code
                         return "Status_Unit error code";
-                    case 40: //Remote lock
+                    case SIG_KNX_MD_IU_REMOTE_LOCK_C: //Remote lock
                         return "Control_Remote control lock";
-                    case 41: //Remote lock
+                    case SIG_KNX_MD_IU_REMOTE_LOCK_S: //Remote lock
                         return "Status_Remote control lock";
-                    case 42: //Force operating mode
+                    case SIG_KNX_MD_IU_FORCE_OP_MODE_C: //Force operating mode
                         return "Control_Force operating mode";
-                    case 43: //Force operating mode
+                    case SIG_KNX_MD_IU_FORCE_OP_MODE_S: //Force operating mode
                         return "Status_Force operating mode";
-                    case 44:
+                    case SIG_KNX_MD_CONS_YESTERDAY:
                         return "Status_Consumption Yesterday";
-                    case 45:
+                    case SIG_KNX_MD_CONS_TODAY:
                         return "Status_Consumption Today";
-                    case 46:
+                    case SIG_KNX_MD_CONS_TOTAL:
                         return "Status_Consumption Total";
-                    case 47:
+                    case SIG_KNX_MD_CONS_YESTERDAY_HEAT:
                         return "Status_Consumption Yesterday Heat";
-                    case 48:
+                    case SIG_KNX_MD_CONS_TODAY_HEAT:
                         return "Status_Consumption Today Heat";
-                    case 49:
+                    case SIG_KNX_MD_CONS_TOTAL_HEAT:
                         return "Status_Consumption Total Heat";
-                    case 50:
+                    case SIG_KNX_MD_CONS_YESTERDAY_COOL:
                         return "Status_Consumption Yesterday Cool";
-                    case 51:
+                    case SIG_KNX_MD_CONS_TODAY_COOL:
                         return "Status_Consumption Today Cool";
-                    case 52:
+                    case SIG_KNX_MD_CONS_TOTAL_COOL:
                         return "Status_Consumption Total Cool";
                     default:
                         return "";
@@ -2664,19 +2664,19 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             {
                 switch (signalIndex)
                 {
-                    case 0: //Global OnOff
+                    case SIG_KNX_MD_ALL_ONOFF: //Global OnOff
                         return "1.001: switch";
-                    case 1: //KNX Operating mode HVAC format
+                    case SIG_KNX_MD_ALL_OPMODE_HVAC: //KNX Operating mode HVAC format
                         return "20.105: HVAC ContrMode";
-                    case 2: //KNX Operating mode
+                    case SIG_KNX_MD_ALL_OPMODE: //KNX Operating mode
                         return "5.x: (8-bit, Unsigned Value)";
-                    case 3: //KNX Operating mode LEGACY ME
+                    case SIG_KNX_MD_ALL_OPMODE_LEG: //KNX Operating mode LEGACY ME
                         return "5.x: (8-bit, Unsigned Value)";
-                    case 4: //KNX Fan speed
+                    case SIG_KNX_MD_ALL_FANSPEED: //KNX Fan speed
                         return "5.x: (8-bit, Unsigned Value)";
-                    case 5: //KNX Fan speed Auto
+                    case SIG_KNX_MD_ALL_FANSPEED_AUTO: //KNX Fan speed Auto
                         return "1.001: switch";
-                    case 6: //KNX Temperature setpoint
+                    case SIG_KNX_MD_ALL_SETPOINT: //KNX Temperature setpoint
                         switch (tempMode)
                         {
                             case MdTemperatureMode.CELSIUS:
@@ -2685,9 +2685,9 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                                 return "9.027: temperature (ºF)";
                         }
                         break;
-                    case 7: //Force operating mode
+                    case SIG_KNX_MD_ALL_OPMODE_FORCE: //Force operating mode
                         return "1.002: boolean";
-                    case 8: //Remote lock
+                    case SIG_KNX_MD_ALL_LOCK: //Remote lock
                         return "1.002: boolean";
                     default:
                         return "";
@@ -2697,50 +2697,50 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             {
                 switch (signalIndex)
                 {
-                    case 0: //Communications errors
+                    case SIG_KNX_MD_IU_COMM_ERR_S: //Communications errors
                         return "1.005: alarm";
-                    case 1:
+                    case SIG_KNX_MD_IU_ON_OFF_C:
                         return "1.001: switch"; //Control on/off
-                    case 2:
+                    case SIG_KNX_MD_IU_ON_OFF_S:
                         return "1.001: switch"; //Status on/off
-                    case 3:
+                    case SIG_KNX_MD_IU_OPMODE_HVAC_C:
                         return "20.105: HVAC ContrMode";
-                    case 4:
+                    case SIG_KNX_MD_IU_OPMODE_HVAC_S:
                         return "20.105: HVAC ContrMode";
-                    case 5:
+                    case SIG_KNX_MD_IU_OPMODE_C:
                         return "5.x: (8-bit, Unsigned Value)";
-                    case 6:
+                    case SIG_KNX_MD_IU_OPMODE_S:
                         return "5.x: (8-bit, Unsigned Value)";
-                    case 7:
+                    case SIG_KNX_MD_IU_OPMODE_LEG_C:
                         return "5.x: (8-bit, Unsigned Value)";
-                    case 8:
+                    case SIG_KNX_MD_IU_OPMODE_LEG_S:
                         return "5.x: (8-bit, Unsigned Value)";
-                    case 9:
+                    case SIG_KNX_MD_IU_MODE_COOL_HEAT_C:
                         return "1.100: cooling/heating";
-                    case 10:
+                    case SIG_KNX_MD_IU_MODE_COOL_HEAT_S:
                         return "1.100: cooling/heating";
-                    case 11:
+                    case SIG_KNX_MD_IU_AUTO_MODE_C:
                         return "1.001: switch";
-                    case 12:
+                    case SIG_KNX_MD_IU_AUTO_MODE_S:
                         return "1.001: switch";
-                    case 13:
+                    case SIG_KNX_MD_IU_HEAT_MODE_C:
                         return "1.001: switch";
-                    case 14:
+                    case SIG_KNX_MD_IU_HEAT_MODE_S:
                         return "1.001: switch";
-                    case 15:
+                    case SIG_KNX_MD_IU_COOL_MODE_C:
                         return "1.001: switch";
-                    case 16:
+                    case SIG_KNX_MD_IU_COOL_MODE_S:
                         return "1.001: switch";
-                    case 17:
+                    case SIG_KNX_MD_IU_FAN_MODE_C:
                         return "1.001: switch";
-                    case 18:
+                    case SIG_KNX_MD_IU_FAN_MODE_S:
                         return "1.001: switch";
-                    case 19:
+                    case SIG_KNX_MD_IU_DRY_MODE_C:
                         return "1.001: switch";
-                    case 20:
+                    case SIG_KNX_MD_IU_DRY_MODE_S:
                         return "1.001: switch";
-                    case 21:
-                    case 22: // Temperature setpoints
+                    case SIG_KNX_MD_IU_TEMP_SETPOINT_C:
+                    case SIG_KNX_MD_IU_TEMP_SETPOINT_S: // Temperature setpoints
                         switch (tempMode) {
                             case MdTemperatureMode.CELSIUS:
                                 return "9.001: temperature (ºC)";
@@ -2748,36 +2748,36 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                                 return "9.027: temperature (ºF)";
                         }
                         break;
-                    case 23:
+                    case SIG_KNX_MD_IU_FAN_SPEED_ENUM_C:
                         return "5.x: (8-bit, Unsigned Value)";
-                    case 24:
+                    case SIG_KNX_MD_IU_FAN_SPEED_ENUM_S:
                         return "5.x: (8-bit, Unsigned Value)";
-                    case 25:
+                    case SIG_KNX_MD_IU_FAN_SPEED_SCAL_C:
                         return "5.001: percentage (0..100%)";
-                    case 26:
+                    case SIG_KNX_MD_IU_FAN_SPEED_SCAL_S:
                         return "5.001: percentage (0..100%)";
-                    case 27:
+                    case SIG_KNX_MD_IU_FAN_SPEED_LOW_C:
                         return "1.001: switch";
-                    case 28:
+                    case SIG_KNX_MD_IU_FAN_SPEED_LOW_S:
                         return "1.001: switch";
-                    case 29:
+                    case SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_C:
                         return "1.001: switch";
-                    case 30:
+                    case SIG_KNX_MD_IU_FAN_SPEED_MEDIUM_S:
                         return "1.001: switch";
-                    case 31:
+                    case SIG_KNX_MD_IU_FAN_SPEED_HIGH_C:
                         return "1.001: switch";
-                    case 32:
+                    case SIG_KNX_MD_IU_FAN_SPEED_HIGH_S:
                         return "1.001: switch";
-                    case 33:
+                    case SIG_KNX_MD_IU_FAN_SPEED_MAN_AUTO_C:
                         return "1.001: switch";
-                    case 34:
+                    case SIG_KNX_MD_IU_FAN_SPEED_MAN_AUTO_S:
                         return "1.001: switch";
-                    case 35:
+                    case SIG_KNX_MD_IU_VANE_POS_SWING_C:
                         return "1.001: switch";
-                    case 36:
+                    case SIG_KNX_MD_IU_VANE_POS_SWING_S:
                         return "1.001: switch";
-                    case 37:
-                    case 38: //TemperatureC
+                    case SIG_KNX_MD_IU_AC_AMB_TEMP_S:
+                    case SIG_KNX_MD_IU_KNX_AMB_TEMP_C: //TemperatureC
                         switch (tempMode)
                         {
                             case MdTemperatureMode.CELSIUS:
@@ -2786,25 +2786,25 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
                                 return "9.027: temperature (ºF)";
                         }
                         break;
-                    case 39: // Error code
+                    case SIG_KNX_MD_IU_UNIT_ERROR_S: // Error code
                         return "8.x: (2-byte, Signed Value)";
-                    case 40: //Remote lock
+                    case SIG_KNX_MD_IU_REMOTE_LOCK_C: //Remote lock
                         return "1.002: boolean";
-                    case 41: //Remote lock
+                    case SIG_KNX_MD_IU_REMOTE_LOCK_S: //Remote lock
                         return "1.002: boolean";
-                    case 42: //Force operating mode
+                    case SIG_KNX_MD_IU_FORCE_OP_MODE_C: //Force operating mode
                         return "1.002: boolean";
-                    case 43: //Force operating mode
+                    case SIG_KNX_MD_IU_FORCE_OP_MODE_S: //Force operating mode
                         return "1.002: boolean";
-                    case 44:
-                    case 45:
-                    case 46:
-                    case 47:
-                    case 48:
-                    case 49:
-                    case 50:
-                    case 51:
-                    case 52:
+                    case SIG_KNX_MD_CONS_YESTERDAY:
+                    case SIG_KNX_MD_CONS_TODAY:
+                    case SIG_KNX_MD_CONS_TOTAL:
+                    case SIG_KNX_MD_CONS_YESTERDAY_HEAT:
+                    case SIG_KNX_MD_CONS_TODAY_HEAT:
+                    case SIG_KNX_MD_CONS_TOTAL_HEAT:
+                    case SIG_KNX_MD_CONS_YESTERDAY_COOL:
+                    case SIG_KNX_MD_CONS_TODAY_COOL:
+                    case SIG_KNX_MD_CONS_TOTAL_COOL:
                         if (mExternal.ConsumptionFunc.Units == MeterUnits.KWH)
                             return "13.013: active energy (kWh)";
                         else 
