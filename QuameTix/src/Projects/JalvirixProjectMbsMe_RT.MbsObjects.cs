@@ -119,68 +119,68 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 0:
+                    case SIG_MBS_ME_ALL_COMERR:
                         return "Centralized controller communication error " ;
-                    case 1:
+                    case SIG_MBS_ME_ALL_W_RESET:
                         return "Reset errors for all the groups ";
-                    case 2:
+                    case SIG_MBS_ME_ALL_W_ON:
                         return "On (all the groups) ";
-                    case 3:
+                    case SIG_MBS_ME_ALL_W_OFF:
                         return "Off (all the groups) ";
-                    case 4:
+                    case SIG_MBS_ME_ALL_W_MODE_IC_AUTO:
                         return "Operation Mode Auto (all the IC groups) ";
-                    case 5:
+                    case SIG_MBS_ME_ALL_W_MODE_IC_HEAT:
                         return "Operation Mode Heat (all the IC groups) ";
-                    case 6:
+                    case SIG_MBS_ME_ALL_W_MODE_IC_DRY:
                         return "Operation Mode Dry (all the IC groups) ";
-                    case 7:
+                    case SIG_MBS_ME_ALL_W_MODE_IC_FAN:
                         return "Operation Mode Fan (all the IC groups) ";
-                    case 8:
+                    case SIG_MBS_ME_ALL_W_MODE_IC_COOL:
                         return "Operation Mode Cool (all the IC groups) ";
-                    case 9:
+                    case SIG_MBS_ME_ALL_W_MODE_IC_SETBACK:
                         return "Operation Mode Setback (all the IC groups) ";
-                    case 10:
+                    case SIG_MBS_ME_ALL_W_MODE_LC_LCAUTO:
                         return "Operation Mode LC_Auto (all the LOSSNAY groups) ";
-                    case 11:
+                    case SIG_MBS_ME_ALL_W_MODE_LC_HEATREC:
                         return "Operation Mode Heat Recovery (all the LOSSNAY groups) ";
-                    case 12:
+                    case SIG_MBS_ME_ALL_W_MODE_LC_BYPASS:
                         return "Operation Mode Bypass (all the LOSSNAY groups) ";
-                    case 13:
+                    case SIG_MBS_ME_ALL_W_FS_IC_AUTO:
                         return "Fan Speed (all the IC groups) ";
-                    case 14:
+                    case SIG_MBS_ME_ALL_W_FS_IC_LOW:
                         return "Fan Speed (all the IC groups) ";
-                    case 15:
+                    case SIG_MBS_ME_ALL_W_FS_IC_MID1:
                         return "Fan Speed (all the IC groups) ";
-                    case 16:
+                    case SIG_MBS_ME_ALL_W_FS_IC_MID2:
                         return "Fan Speed (all the IC groups) ";
-                    case 17:
+                    case SIG_MBS_ME_ALL_W_FS_IC_HIGH:
                         return "Fan Speed (all the IC groups) ";
-                    case 18:
+                    case SIG_MBS_ME_ALL_W_FS_LC_LOW:
                         return "Fan Speed (all the LOSSNAY groups) ";
                     // Cases 28 and 29 are listed out of numeric order between 18 and 19. These are
                     // the two middle LOSSNAY fan-speed commands, and they match the same
                     // out-of-order entries in GetAllowedValues.
-                    case 28:
+                    case SIG_MBS_ME_ALL_W_FS_LC_MID1:
                         return "Fan Speed (all the LOSSNAY groups) ";
-                    case 29:
+                    case SIG_MBS_ME_ALL_W_FS_LC_MID2:
                         return "Fan Speed (all the LOSSNAY groups) ";
-                    case 19:
+                    case SIG_MBS_ME_ALL_W_FS_LC_HIGH:
                         return "Fan Speed (all the LOSSNAY groups) ";
-                    case 20:
+                    case SIG_MBS_ME_ALL_W_VANES_AUTO:
                         return "Vane position (all the IC groups) ";
-                    case 21:
+                    case SIG_MBS_ME_ALL_W_VANES_HORIZ:
                         return "Vane position (all the IC groups) ";
-                    case 22:
+                    case SIG_MBS_ME_ALL_W_VANES_POS2:
                         return "Vane position (all the IC groups) ";
-                    case 23:
+                    case SIG_MBS_ME_ALL_W_VANES_POS3:
                         return "Vane position (all the IC groups) ";
-                    case 24:
+                    case SIG_MBS_ME_ALL_W_VANES_POS4:
                         return "Vane position (all the IC groups) ";
-                    case 25:
+                    case SIG_MBS_ME_ALL_W_VANES_VERT:
                         return "Vane position (all the IC groups) ";
-                    case 26:
+                    case SIG_MBS_ME_ALL_W_VANES_SWING:
                         return "Vane position (all the IC groups) ";
-                    case 27:
+                    case SIG_MBS_ME_ALL_W_SETPOINT:
                         // The x1ºC scale is reported only when the V4 compatible address mode is
                         // active, the setpoint option is enabled and its value casts to 0. Every
                         // other combination reports x10ºC.
@@ -215,35 +215,35 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 0:
+                    case SIG_MBS_ME_ONOFF:
                         return "On/Off ";
-                    case 1:
+                    case SIG_MBS_ME_OPMODE_IC:
                         return "Operation Mode IC ";
-                    case 2:
+                    case SIG_MBS_ME_OPMODE_LOSS:
                         return "Operation Mode LOSSNAY ";
-                    case 3:
+                    case SIG_MBS_ME_OPMODE_ATW:
                         return "Operation Mode ATW & HWHP ";
                     // Indices 47 to 51 are the V4 variants of operation mode, fan speed and vane
                     // position. Only GetAddressFromSignalV4 gives them a register. In the default
                     // mapping they fall to -1.
-                    case 47:
+                    case SIG_MBS_ME_OPMODE_IC_V4:
                         return "Operation Mode IC";
-                    case 48:
+                    case SIG_MBS_ME_OPMODE_LOSS_V4:
                         return "Operation Mode LC & LOSSNAY";
-                    case 49:
+                    case SIG_MBS_ME_OPMODE_ATW_V4:
                         return "Operation Mode ATW & HWHP";
-                    case 4:
+                    case SIG_MBS_ME_FANSPEED_IC:
                         return "Fan Speed IC ";
-                    case 5:
+                    case SIG_MBS_ME_FANSPEED_LOSS:
                         return "Fan Speed LOSSNAY ";
-                    case 50:
+                    case SIG_MBS_ME_FANSPEED_V4:
                         return "Fan Speed IC & LOSSNAY ";
-                    case 6:
+                    case SIG_MBS_ME_VANEPOS:
                         return "Vane position ";
-                    case 51:
+                    case SIG_MBS_ME_VANEPOS_V4:
                         return "Vane position ";
-                    case 7:
-                    case 8:
+                    case SIG_MBS_ME_SETPOINT_FU:
+                    case SIG_MBS_ME_SETPOINT_OTHER:
                         // Both setpoint indices 7 and 8 share this scale rule.
                         if (mInternal.AddressMode == MbsAddressMode.V4_COMP && mInternal.TempSetpointEnabled == true && mInternal.TempSetpoint == 0)
                         {
@@ -253,99 +253,99 @@ namespace QuameTix.Projects
                         {
                             return "Temperature Setpoint (x10ºC) ";
                         }
-                    case 9:
+                    case SIG_MBS_ME_AMBTEMP:
                         return "Ambient Temperature (x10ºC) ";
-                    case 10:
+                    case SIG_MBS_ME_OPSTATUS_LOSS:
                         return "Operational Status for Lossnay or OA ";
-                    case 11:
+                    case SIG_MBS_ME_OPTIME_X100:
                         return "Group operation time (x100 hours) ";
-                    case 12:
+                    case SIG_MBS_ME_OPTIME_100:
                         return "Group operation time (%100 hours) ";
-                    case 13:
+                    case SIG_MBS_ME_ERRORSTATUS:
                         return "Group error status ";
-                    case 14:
+                    case SIG_MBS_ME_ERRORCODE:
                         return "Group error code ";
-                    case 15:
+                    case SIG_MBS_ME_ERRORRESET:
                         return "Group error reset ";
-                    case 16:
+                    case SIG_MBS_ME_MODEL:
                         return "Group model ";
-                    case 17:
+                    case SIG_MBS_ME_DRIVEITEM:
                         return "Allow ON/OFF control from the local panel ";
-                    case 18:
+                    case SIG_MBS_ME_MODEITEM:
                         return "Allow operation mode control from the local panel ";
-                    case 19:
+                    case SIG_MBS_ME_SETTEMPITEM:
                         return "Allow set point control from the local panel ";
-                    case 20:
+                    case SIG_MBS_ME_FILTERITEM:
                         return "Allow filter reset control from the local panel ";
-                    case 21:
+                    case SIG_MBS_ME_AIRDIRITEM:
                         return "Allow air direction control from the local panel ";
-                    case 22:
+                    case SIG_MBS_ME_FANSPEEDITEM:
                         return "Allow fan speed control from the local panel ";
-                    case 23:
+                    case SIG_MBS_ME_TIMERITEM:
                         return "Allow timer control from the local panel ";
-                    case 24:
+                    case SIG_MBS_ME_SETBACKCTRL:
                         return "Setback control ";
-                    case 25:
+                    case SIG_MBS_ME_COOLMIN:
                         return "Minimum cool setpoint restriction (x10ºC) ";
-                    case 26:
+                    case SIG_MBS_ME_COOLMAX:
                         return "Maximum cool setpoint restriction (x10ºC) ";
-                    case 27:
+                    case SIG_MBS_ME_HEATMIN:
                         return "Minimum heat setpoint restriction (x10ºC) ";
-                    case 28:
+                    case SIG_MBS_ME_HEATMAX:
                         return "Maximum heat setpoint restriction (x10ºC) ";
-                    case 29:
+                    case SIG_MBS_ME_AUTOMIN:
                         return "Minimum auto setpoint restriction (x10ºC) ";
-                    case 30:
+                    case SIG_MBS_ME_AUTOMAX:
                         return "Maximum auto setpoint restriction (x10ºC) ";
-                    case 31:
+                    case SIG_MBS_ME_SETTEMP1:
                         return "Cool/dry/auto(upper) dual temperature setpoint (x10ºC) ";
-                    case 32:
+                    case SIG_MBS_ME_SETTEMP1_ATW:
                         return "Heating ATW & HWHP temperature setpoint (x10ºC) ";
-                    case 33:
+                    case SIG_MBS_ME_SETTEMP2:
                         return "Heat/auto(lower) dual temperature setpoint (x10ºC) ";
-                    case 34:
+                    case SIG_MBS_ME_SETTEMP2_ATW:
                         return "Heating ECO ATW temperature setpoint (x10ºC) ";
-                    case 35:
+                    case SIG_MBS_ME_SETTEMP3:
                         return "Auto single temperature setpoint (x10ºC) ";
-                    case 36:
+                    case SIG_MBS_ME_SETTEMP3_ATW:
                         return "Hot water ATW & HWHP temperature setpoint (x10ºC) ";
-                    case 37:
+                    case SIG_MBS_ME_SETTEMP4:
                         return "Setback upper temperature setpoint (x10ºC) ";
-                    case 38:
+                    case SIG_MBS_ME_SETTEMP4_ATW:
                         return "Anti-Freeze ATW temperature setpoint (x10ºC) ";
-                    case 39:
+                    case SIG_MBS_ME_SETTEMP5:
                         return "Setback lower temperature setpoint (x10ºC) ";
-                    case 40:
+                    case SIG_MBS_ME_SETTEMP5_ATW:
                         return "Cooling ATW temperature setpoint (x10ºC) ";
-                    case 41:
+                    case SIG_MBS_ME_ROOMHUMIDTY:
                         return "Room Humidity ";
-                    case 42:
+                    case SIG_MBS_ME_BRIGHTNESS:
                         return "Brightness status ";
-                    case 43:
+                    case SIG_MBS_ME_OCCUPANCY:
                         return "Occupancy ";
-                    case 44:
+                    case SIG_MBS_ME_OUTDOORTEMP:
                         return "Outdoor temperature ";
-                    case 45:
+                    case SIG_MBS_ME_FILTERSIGN:
                         return "Filter status ";
-                    case 46:
+                    case SIG_MBS_ME_FILTERSIGN_TGR:
                         return "Dirty filter indication reset ";
-                    case 52:
+                    case SIG_MBS_ME_CONS_YESTERDAY:
                         return "Consumption Yesterday";
-                    case 53:
+                    case SIG_MBS_ME_CONS_TODAY:
                         return "Consumption Today";
-                    case 54:
+                    case SIG_MBS_ME_CONS_TOTAL:
                         return "Consumption Total";
-                    case 55:
+                    case SIG_MBS_ME_CONS_YESTERDAY_HEAT:
                         return "Consumption Yesterday Heat";
-                    case 56:
+                    case SIG_MBS_ME_CONS_TODAY_HEAT:
                         return "Consumption Today Heat";
-                    case 57:
+                    case SIG_MBS_ME_CONS_TOTAL_HEAT:
                         return "Consumption Total Heat";
-                    case 58:
+                    case SIG_MBS_ME_CONS_YESTERDAY_COOL:
                         return "Consumption Yesterday Cool";
-                    case 59:
+                    case SIG_MBS_ME_CONS_TODAY_COOL:
                         return "Consumption Today Cool";
-                    case 60:
+                    case SIG_MBS_ME_CONS_TOTAL_COOL:
                         return "Consumption Total Cool";
                     default:
                         return "";
@@ -365,65 +365,65 @@ namespace QuameTix.Projects
             {
                 switch (signalSpecIndex)
                 {
-                    case 0:
+                    case SIG_MBS_ME_ALL_COMERR:
                         return "[0-Ok, 1-Communication error]";
-                    case 1:
+                    case SIG_MBS_ME_ALL_W_RESET:
                         return "[1-Reset the errors]";
-                    case 2:
+                    case SIG_MBS_ME_ALL_W_ON:
                         return "[1-Set the groups On]";
-                    case 3:
+                    case SIG_MBS_ME_ALL_W_OFF:
                         return "[1-Set the groups Off]";
-                    case 4:
+                    case SIG_MBS_ME_ALL_W_MODE_IC_AUTO:
                         return "[1-Set Auto Mode]";
-                    case 5:
+                    case SIG_MBS_ME_ALL_W_MODE_IC_HEAT:
                         return "[1-Set Heat Mode]";
-                    case 6:
+                    case SIG_MBS_ME_ALL_W_MODE_IC_DRY:
                         return "[1-Set Dry Mode]";
-                    case 7:
+                    case SIG_MBS_ME_ALL_W_MODE_IC_FAN:
                         return "[1-Set Fan Mode]";
-                    case 8:
+                    case SIG_MBS_ME_ALL_W_MODE_IC_COOL:
                         return "[1-Set Cool Mode]";
-                    case 9:
+                    case SIG_MBS_ME_ALL_W_MODE_IC_SETBACK:
                         return "[1-Set Setback Mode]";
-                    case 10:
+                    case SIG_MBS_ME_ALL_W_MODE_LC_LCAUTO:
                         return "[1-Set LC_Auto Mode]";
-                    case 11:
+                    case SIG_MBS_ME_ALL_W_MODE_LC_HEATREC:
                         return "[1-Set Heat Recovery Mode]";
-                    case 12:
+                    case SIG_MBS_ME_ALL_W_MODE_LC_BYPASS:
                         return "[1-Set Bypass Mode]";
-                    case 13:
+                    case SIG_MBS_ME_ALL_W_FS_IC_AUTO:
                         return "[1-Set Fan Speed Auto]";
-                    case 14:
+                    case SIG_MBS_ME_ALL_W_FS_IC_LOW:
                         return "[1-Set Fan Speed Low]";
-                    case 15:
+                    case SIG_MBS_ME_ALL_W_FS_IC_MID1:
                         return "[1-Set Fan Speed Mid-1]";
-                    case 16:
+                    case SIG_MBS_ME_ALL_W_FS_IC_MID2:
                         return "[1-Set Fan Speed Mid-2]";
-                    case 17:
+                    case SIG_MBS_ME_ALL_W_FS_IC_HIGH:
                         return "[1-Set Fan Speed High]";
-                    case 18:
+                    case SIG_MBS_ME_ALL_W_FS_LC_LOW:
                         return "[1-Set Fan Speed Low]";
-                    case 28:
+                    case SIG_MBS_ME_ALL_W_FS_LC_MID1:
                         return "[1-Set Fan Speed Mid-1]";
-                    case 29:
+                    case SIG_MBS_ME_ALL_W_FS_LC_MID2:
                         return "[1-Set Fan Speed Mid-2]";
-                    case 19:
+                    case SIG_MBS_ME_ALL_W_FS_LC_HIGH:
                         return "[1-Set Fan Speed High]";
-                    case 20:
+                    case SIG_MBS_ME_ALL_W_VANES_AUTO:
                         return "[1-Set Vanes Auto]";
-                    case 21:
+                    case SIG_MBS_ME_ALL_W_VANES_HORIZ:
                         return "[1-Set Vanes Horizontal]";
-                    case 22:
+                    case SIG_MBS_ME_ALL_W_VANES_POS2:
                         return "[1-Set Vanes Position-2]";
-                    case 23:
+                    case SIG_MBS_ME_ALL_W_VANES_POS3:
                         return "[1-Set Vanes Position-3]";
-                    case 24:
+                    case SIG_MBS_ME_ALL_W_VANES_POS4:
                         return "[1-Set Vanes Position-4]";
-                    case 25:
+                    case SIG_MBS_ME_ALL_W_VANES_VERT:
                         return "[1-Set Vanes Vertical]";
-                    case 26:
+                    case SIG_MBS_ME_ALL_W_VANES_SWING:
                         return "[1-Set Vanes Swing]";
-                    case 27:
+                    case SIG_MBS_ME_ALL_W_SETPOINT:
                         return "[5..90 ºC]";
                     default:
                         return "";
@@ -442,21 +442,21 @@ namespace QuameTix.Projects
                 MeGroup mg = mExternal.G50List[g50id].Groups[groupId];
                 switch (signalSpecIndex)
                 {
-                    case 0:
+                    case SIG_MBS_ME_ONOFF:
                         return "[0-Off, 1-On]";
-                    case 1:
+                    case SIG_MBS_ME_OPMODE_IC:
                         return "[0-Auto, 1-Heat, 2-Dry, 3-Fan, 4-Cool, 5-Auto Heat, 6-Auto Cool, 7-Setback, 8-Setbackheat, 9-Setbackcool]";
-                    case 2:
+                    case SIG_MBS_ME_OPMODE_LOSS:
                         return "[0-LC_Auto, 1-Heat Recovery, 2-Bypass]";
-                    case 3:
+                    case SIG_MBS_ME_OPMODE_ATW:
                         return "[0-Hot_Water, 1-Heating, 2-Heating_Eco, 3-Anti_Freeze, 4-Cooling]";
-                    case 47:
+                    case SIG_MBS_ME_OPMODE_IC_V4:
                         return "[0-Cool,1-Dry,2-Fan,3-Heat,4-Auto,5-AutoHeat,6-AutoCool,7-SetBack,8-SetbackHeat,9-SetbackCool]";
-                    case 48:
+                    case SIG_MBS_ME_OPMODE_LOSS_V4:
                         return "[7-HeatRecovery, 8-LcAuto, 9-Bypass]";
-                    case 49:
+                    case SIG_MBS_ME_OPMODE_ATW_V4:
                         return "[0-Cooling,1-AntiFreeze,2-HeatingEco,3-Heating,4-HotWater]";
-                    case 4:
+                    case SIG_MBS_ME_FANSPEED_IC:
                         // The group's FanSpeed selects the number of steps: 2 gives Auto/Low/High
                         // and 3 adds Mid1. Any other value, including 0 or more than 4, falls back
                         // to the full five-step list.
@@ -472,7 +472,7 @@ namespace QuameTix.Projects
                         {
                             return "[0-Auto, 1-Low, 2-Mid2, 3-Mid1, 4-High]";
                         }
-                    case 5:
+                    case SIG_MBS_ME_FANSPEED_LOSS:
                         // Same step rule as the IC fan speed, without an Auto value.
                         if (mg.FanSpeed == 2)
                         {
@@ -486,103 +486,103 @@ namespace QuameTix.Projects
                         {
                             return "[1-Low, 2-Mid2, 3-Mid1, 4-High]";
                         }
-                    case 50:
+                    case SIG_MBS_ME_FANSPEED_V4:
                         return "[0-Low, 1-MedL, 2-MedH, 3-High, 4-Auto]";
-                    case 6:
+                    case SIG_MBS_ME_VANEPOS:
                         return "[0-Auto, 1-Horizontal, 2-Position-2, 3-Position-3, 4-Position-4, 5-Vertical, 6-Swing]";
-                    case 51:
+                    case SIG_MBS_ME_VANEPOS_V4:
                         return "[0-Horizontal, 1-Mid1, 2-Mid2, 3-Vertical, 4-Swing, 5-Auto, 6-Mid3]";
-                    case 7:
+                    case SIG_MBS_ME_SETPOINT_FU:
                         return "[Cool or dry:19..30 ºC; Heat or Auto:17..28 ºC]";
-                    case 8:
+                    case SIG_MBS_ME_SETPOINT_OTHER:
                         return "[5..90 ºC]";
-                    case 9:
+                    case SIG_MBS_ME_AMBTEMP:
                         return "[0.0..99.9]";
-                    case 10:
+                    case SIG_MBS_ME_OPSTATUS_LOSS:
                         return "[0-Off, 1-Low, 2-High]";
-                    case 11:
+                    case SIG_MBS_ME_OPTIME_X100:
                         return "[0..9999]";
-                    case 12:
+                    case SIG_MBS_ME_OPTIME_100:
                         return "[0..99]";
-                    case 13:
+                    case SIG_MBS_ME_ERRORSTATUS:
                         return "[0-No error; 1-Group error]";
-                    case 14:
+                    case SIG_MBS_ME_ERRORCODE:
                         return "[Number of the error code (XXXX)]";
-                    case 15:
+                    case SIG_MBS_ME_ERRORRESET:
                         return "[1-Reset the error]";
-                    case 16:
+                    case SIG_MBS_ME_MODEL:
                         return "[Model of units connected to group ]";
-                    case 17:
+                    case SIG_MBS_ME_DRIVEITEM:
                         return "[0-Allow, 1-Not allow]";
-                    case 18:
+                    case SIG_MBS_ME_MODEITEM:
                         return "[0-Allow, 1-Not allow]";
-                    case 19:
+                    case SIG_MBS_ME_SETTEMPITEM:
                         return "[0-Allow, 1-Not allow]";
-                    case 20:
+                    case SIG_MBS_ME_FILTERITEM:
                         return "[0-Allow, 1-Not allow]";
-                    case 21:
+                    case SIG_MBS_ME_AIRDIRITEM:
                         return "[0-Allow, 1-Not allow]";
-                    case 22:
+                    case SIG_MBS_ME_FANSPEEDITEM:
                         return "[0-Allow, 1-Not allow]";
-                    case 23:
+                    case SIG_MBS_ME_TIMERITEM:
                         return "[0-Allow, 1-Not allow]";
-                    case 24:
+                    case SIG_MBS_ME_SETBACKCTRL:
                         return "[0-Disable, 1-Enable]";
-                    case 25:
+                    case SIG_MBS_ME_COOLMIN:
                         return "[4.5..35ºC]";
-                    case 26:
+                    case SIG_MBS_ME_COOLMAX:
                         return "[4.5..35ºC]";
-                    case 27:
+                    case SIG_MBS_ME_HEATMIN:
                         return "[4.5..35ºC]";
-                    case 28:
+                    case SIG_MBS_ME_HEATMAX:
                         return "[4.5..35ºC]";
-                    case 29:
+                    case SIG_MBS_ME_AUTOMIN:
                         return "[4.5..35ºC]";
-                    case 30:
+                    case SIG_MBS_ME_AUTOMAX:
                         return "[4.5..35ºC]";
-                    case 31:
+                    case SIG_MBS_ME_SETTEMP1:
                         return "[4.5..90ºC]";
-                    case 32:
+                    case SIG_MBS_ME_SETTEMP1_ATW:
                         return "[4.5..90ºC]";
-                    case 33:
+                    case SIG_MBS_ME_SETTEMP2:
                         return "[4.5..90ºC]";
-                    case 34:
+                    case SIG_MBS_ME_SETTEMP2_ATW:
                         return "[4.5..90ºC]";
-                    case 35:
+                    case SIG_MBS_ME_SETTEMP3:
                         return "[4.5..90ºC]";
-                    case 36:
+                    case SIG_MBS_ME_SETTEMP3_ATW:
                         return "[4.5..90ºC]";
-                    case 37:
+                    case SIG_MBS_ME_SETTEMP4:
                         return "[4.5..90ºC]";
-                    case 38:
+                    case SIG_MBS_ME_SETTEMP4_ATW:
                         return "[4.5..90ºC]";
-                    case 39:
+                    case SIG_MBS_ME_SETTEMP5:
                         return "[4.5..90ºC]";
-                    case 40:
+                    case SIG_MBS_ME_SETTEMP5_ATW:
                         return "[4.5..90ºC]";
-                    case 41:
+                    case SIG_MBS_ME_ROOMHUMIDTY:
                         return "[0..100%]";
-                    case 42:
+                    case SIG_MBS_ME_BRIGHTNESS:
                         return "[0: Dark, 1: Bright]";
-                    case 43:
+                    case SIG_MBS_ME_OCCUPANCY:
                         return "[0: Absence, 1:Occupancy]";
-                    case 44:
+                    case SIG_MBS_ME_OUTDOORTEMP:
                         return "[0.0..99.9]";
-                    case 45:
+                    case SIG_MBS_ME_FILTERSIGN:
                         return "[0-Ok, 1-Dirty]";
-                    case 46:
+                    case SIG_MBS_ME_FILTERSIGN_TGR:
                         return "[1: Reset the filter]";
-                    case 52:
-                    case 53:
-                    case 54:
-                    case 55:
-                    case 56:
-                    case 57:
-                    case 58:
-                    case 59:
+                    case SIG_MBS_ME_CONS_YESTERDAY:
+                    case SIG_MBS_ME_CONS_TODAY:
+                    case SIG_MBS_ME_CONS_TOTAL:
+                    case SIG_MBS_ME_CONS_YESTERDAY_HEAT:
+                    case SIG_MBS_ME_CONS_TODAY_HEAT:
+                    case SIG_MBS_ME_CONS_TOTAL_HEAT:
+                    case SIG_MBS_ME_CONS_YESTERDAY_COOL:
+                    case SIG_MBS_ME_CONS_TODAY_COOL:
                     // All nine consumption signals share one unit string, taken from the
                     // consumption meter setting. Any unit other than kWh is reported as Wh.
-                    case 60:
+                    case SIG_MBS_ME_CONS_TOTAL_COOL:
                         if (mExternal.ConsumptionFunc.Units == Common_classes.Models.Consumption.MeterUnits.KWH) { return "[kWh]"; }
                         else { return "[Wh]"; }
                     default:
@@ -645,178 +645,178 @@ namespace QuameTix.Projects
             }
 
             // Maps signal indices to register offsets inside a group's block. Several signals
-            // share one offset, for example all three operation modes use 1. The SIG_MBS_ME_*
-            // constants are used here only for their numeric values (30 to 54), not for the
-            // meaning of their names.
+            // share one offset, for example all three operation modes use 1. In the offsets
+            // assigned, the SIG_MBS_ME_* constants are used only for their numeric values (30 to
+            // 54), not for the meaning of their names.
             int signalIdx;
             switch (signalSpecIndex)
             {
-                case 0:
+                case SIG_MBS_ME_ONOFF:
                     signalIdx = 0; // On/Off
                     break;
-                case 1:
+                case SIG_MBS_ME_OPMODE_IC:
                     signalIdx = 1; // Operation Mode IC
                     break;
-                case 2:
+                case SIG_MBS_ME_OPMODE_LOSS:
                     signalIdx = 1; // Operation Mode LOSSNAY
                     break;
-                case 3:
+                case SIG_MBS_ME_OPMODE_ATW:
                     signalIdx = 1; // Operation Mode ATW & HWHP
                     break;
-                case 4:
+                case SIG_MBS_ME_FANSPEED_IC:
                     signalIdx = 2; // Fan Speed IC
                     break;
-                case 5:
+                case SIG_MBS_ME_FANSPEED_LOSS:
                     signalIdx = 2; // Fan Speed LOSSNAY
                     break;
-                case 6:
+                case SIG_MBS_ME_VANEPOS:
                     signalIdx = 3; // Vane position
                     break;
-                case 7:
+                case SIG_MBS_ME_SETPOINT_FU:
                     signalIdx = 4; // Temperature Setpoint
                     break;
-                case 8:
+                case SIG_MBS_ME_SETPOINT_OTHER:
                     signalIdx = 4; // Temperature Setpoint
                     break;
-                case 9:
+                case SIG_MBS_ME_AMBTEMP:
                     signalIdx = 5; // Ambient Temperature
                     break;
-                case 10:
+                case SIG_MBS_ME_OPSTATUS_LOSS:
                     signalIdx = 6; // Operational Status for Lossnay or OA
                     break;
-                case 11:
+                case SIG_MBS_ME_OPTIME_X100:
                     signalIdx = 7; // Group operation time (x100 hours)
                     break;
-                case 12:
+                case SIG_MBS_ME_OPTIME_100:
                     signalIdx = 8; // Group operation time (%100 hours)
                     break;
-                case 13:
+                case SIG_MBS_ME_ERRORSTATUS:
                     signalIdx = 9; // Group error status
                     break;
-                case 14:
+                case SIG_MBS_ME_ERRORCODE:
                     signalIdx = 10; // Group error code
                     break;
-                case 15:
+                case SIG_MBS_ME_ERRORRESET:
                     signalIdx = 11; // Group error reset
                     break;
-                case 16:
+                case SIG_MBS_ME_MODEL:
                     signalIdx = 12; // Group model
                     break;
-                case 17:
+                case SIG_MBS_ME_DRIVEITEM:
                     signalIdx = 13; // Allow ON/OFF control from the local panel
                     break;
-                case 18:
+                case SIG_MBS_ME_MODEITEM:
                     signalIdx = 14; // Allow operation mode control from the local panel
                     break;
-                case 19:
+                case SIG_MBS_ME_SETTEMPITEM:
                     signalIdx = 15; // Allow set point control from the local panel
                     break;
-                case 20:
+                case SIG_MBS_ME_FILTERITEM:
                     signalIdx = 16; // Allow filter reset control from the local panel
                     break;
-                case 21:
+                case SIG_MBS_ME_AIRDIRITEM:
                     signalIdx = 17; // Allow air direction control from the local panel
                     break;
-                case 22:
+                case SIG_MBS_ME_FANSPEEDITEM:
                     signalIdx = 18; // Allow fan speed control from the local panel
                     break;
-                case 23:
+                case SIG_MBS_ME_TIMERITEM:
                     signalIdx = 19; // Allow timer control from the local panel
                     break;
-                case 24:
+                case SIG_MBS_ME_SETBACKCTRL:
                     signalIdx = 20; // Setback control
                     break;
-                case 25:
+                case SIG_MBS_ME_COOLMIN:
                     signalIdx = 21; // Minimum cool setpoint restriction
                     break;
-                case 26:
+                case SIG_MBS_ME_COOLMAX:
                     signalIdx = 22; // Maximum cool setpoint restriction
                     break;
-                case 27:
+                case SIG_MBS_ME_HEATMIN:
                     signalIdx = 23; // Minimum heat setpoint restriction
                     break;
-                case 28:
+                case SIG_MBS_ME_HEATMAX:
                     signalIdx = 24; // Maximum heat setpoint restriction
                     break;
-                case 29:
+                case SIG_MBS_ME_AUTOMIN:
                     signalIdx = 25; // Minimum auto setpoint restriction
                     break;
-                case 30:
+                case SIG_MBS_ME_AUTOMAX:
                     signalIdx = 26; // Maximum auto setpoint restriction
                     break;
-                case 31:
+                case SIG_MBS_ME_SETTEMP1:
                     signalIdx = 27; // Cool/dry/auto(upper) dual temperature setpoint
                     break;
-                case 32:
+                case SIG_MBS_ME_SETTEMP1_ATW:
                     signalIdx = 27; // Heating ATW & HWHP temperature setpoint
                     break;
-                case 33:
+                case SIG_MBS_ME_SETTEMP2:
                     signalIdx = 28; // Heat/auto(lower) dual temperature setpoint
                     break;
-                case 34:
+                case SIG_MBS_ME_SETTEMP2_ATW:
                     signalIdx = 28; // Heating ECO ATW temperature setpoint
                     break;
-                case 35:
+                case SIG_MBS_ME_SETTEMP3:
                     signalIdx = 29; 
                     break;
-                case 36:
+                case SIG_MBS_ME_SETTEMP3_ATW:
                     signalIdx = 29; 
                     break;
-                case 37:
+                case SIG_MBS_ME_SETTEMP4:
                     signalIdx = SIG_MBS_ME_AUTOMAX; // Setback upper temperature setpoint
                     break;
-                case 38:
+                case SIG_MBS_ME_SETTEMP4_ATW:
                     signalIdx = SIG_MBS_ME_AUTOMAX; // Anti-Freeze ATW temperature setpoint
                     break;
-                case 39:
+                case SIG_MBS_ME_SETTEMP5:
                     signalIdx = SIG_MBS_ME_SETTEMP1; // Setback lower temperature setpoint
                     break;
-                case 40:
+                case SIG_MBS_ME_SETTEMP5_ATW:
                     signalIdx = SIG_MBS_ME_SETTEMP1; // Cooling ATW temperature setpoint
                     break;
-                case 41:
+                case SIG_MBS_ME_ROOMHUMIDTY:
                     signalIdx = SIG_MBS_ME_SETTEMP1_ATW; // Room Humidity
                     break;
-                case 42:
+                case SIG_MBS_ME_BRIGHTNESS:
                     signalIdx = SIG_MBS_ME_SETTEMP2; // Brightness status
                     break;
-                case 43:
+                case SIG_MBS_ME_OCCUPANCY:
                     signalIdx = SIG_MBS_ME_SETTEMP2_ATW; // Occupancy
                     break;
-                case 44:
+                case SIG_MBS_ME_OUTDOORTEMP:
                     signalIdx = SIG_MBS_ME_SETTEMP3; 
                     break;
-                case 45:
+                case SIG_MBS_ME_FILTERSIGN:
                     signalIdx = SIG_MBS_ME_SETTEMP3_ATW; 
                     break;
-                case 46:
+                case SIG_MBS_ME_FILTERSIGN_TGR:
                     signalIdx = SIG_MBS_ME_SETTEMP4;
                     break;
-                case 52:
+                case SIG_MBS_ME_CONS_YESTERDAY:
                     signalIdx = SIG_MBS_ME_SETTEMP4_ATW; 
                     break;
-                case 53:
+                case SIG_MBS_ME_CONS_TODAY:
                     signalIdx = SIG_MBS_ME_SETTEMP5_ATW; 
                     break;
-                case 54:
+                case SIG_MBS_ME_CONS_TOTAL:
                     signalIdx = SIG_MBS_ME_BRIGHTNESS; 
                     break;
-                case 55:
+                case SIG_MBS_ME_CONS_YESTERDAY_HEAT:
                     signalIdx = SIG_MBS_ME_OUTDOORTEMP; 
                     break;
-                case 56:
+                case SIG_MBS_ME_CONS_TODAY_HEAT:
                     signalIdx = SIG_MBS_ME_FILTERSIGN_TGR; 
                     break;
-                case 57:
+                case SIG_MBS_ME_CONS_TOTAL_HEAT:
                     signalIdx = SIG_MBS_ME_OPMODE_LOSS_V4; 
                     break;
-                case 58:
+                case SIG_MBS_ME_CONS_YESTERDAY_COOL:
                     signalIdx = SIG_MBS_ME_FANSPEED_V4; 
                     break;
-                case 59:
+                case SIG_MBS_ME_CONS_TODAY_COOL:
                     signalIdx = SIG_MBS_ME_CONS_YESTERDAY;
                     break;
-                case 60:
+                case SIG_MBS_ME_CONS_TOTAL_COOL:
                     signalIdx = SIG_MBS_ME_CONS_TOTAL;
                     break;
                 // Unlisted signals, including the V4 indices 47 to 51, give -1. That subtracts one
@@ -867,189 +867,189 @@ namespace QuameTix.Projects
             int signalIdx;
             switch (signalSpecIndex)
             {
-                case 0:
+                case SIG_MBS_ME_ONOFF:
                     signalIdx = 1; // On/Off
                     break;
-                case 1:
+                case SIG_MBS_ME_OPMODE_IC:
                     // The non-V4 mode, fan and vane indices 1 to 6 have no register in this
                     // layout. They map to -1, which resolves to one below the group block base.
                     signalIdx = -1; // Operation Mode IC
                     break;
-                case 2:
+                case SIG_MBS_ME_OPMODE_LOSS:
                     signalIdx = -1; // Operation Mode LOSSNAY
                     break;
-                case 3:
+                case SIG_MBS_ME_OPMODE_ATW:
                     signalIdx = -1; // Operation Mode ATW & HWHP
                     break;
-                case 47:
+                case SIG_MBS_ME_OPMODE_IC_V4:
                     signalIdx = 2; // Operation Mode IC 
                     break;
-                case 48:
+                case SIG_MBS_ME_OPMODE_LOSS_V4:
                     signalIdx = 2; // Operation Mode LOSSNAY 
                     break;
-                case 49:
+                case SIG_MBS_ME_OPMODE_ATW_V4:
                     signalIdx = 2; // Operation Mode ATW & HWHP 
                     break;
-                case 4:
+                case SIG_MBS_ME_FANSPEED_IC:
                     signalIdx = -1; // Fan Speed IC
                     break;
-                case 5:
+                case SIG_MBS_ME_FANSPEED_LOSS:
                     signalIdx = -1; // Fan Speed LOSSNAY
                     break;
-                case 50:
+                case SIG_MBS_ME_FANSPEED_V4:
                     signalIdx = 5; // Fan Speed IC & LOSSNAY
                     break;
-                case 6:
+                case SIG_MBS_ME_VANEPOS:
                     signalIdx = -1; // Vane position
                     break;
-                case 51:
+                case SIG_MBS_ME_VANEPOS_V4:
                     signalIdx = 4; // Vane position
                     break;
-                case 7:
+                case SIG_MBS_ME_SETPOINT_FU:
                     signalIdx = 3; // Temperature Setpoint
                     break;
-                case 8:
+                case SIG_MBS_ME_SETPOINT_OTHER:
                     signalIdx = 3; // Temperature Setpoint
                     break;
-                case 9:
+                case SIG_MBS_ME_AMBTEMP:
                     signalIdx = 14; // Ambient Temperature
                     break;
-                case 10:
+                case SIG_MBS_ME_OPSTATUS_LOSS:
                     signalIdx = 11; // Operational Status for Lossnay or OA
                     break;
-                case 11:
+                case SIG_MBS_ME_OPTIME_X100:
                     signalIdx = 24; // Group operation time (x100 hours)
                     break;
-                case 12:
+                case SIG_MBS_ME_OPTIME_100:
                     signalIdx = 25; // Group operation time (%100 hours)
                     break;
-                case 13:
+                case SIG_MBS_ME_ERRORSTATUS:
                     signalIdx = 17; // Group error status
                     break;
-                case 14:
+                case SIG_MBS_ME_ERRORCODE:
                     signalIdx = 26; // Group error code
                     break;
-                case 15:
+                case SIG_MBS_ME_ERRORRESET:
                     signalIdx = 16; // Group error reset
                     break;
-                case 16:
+                case SIG_MBS_ME_MODEL:
                     signalIdx = 27; // Group model
                     break;
-                case 17:
+                case SIG_MBS_ME_DRIVEITEM:
                     signalIdx = 7; // Allow ON/OFF control from the local panel
                     break;
-                case 18:
+                case SIG_MBS_ME_MODEITEM:
                     signalIdx = 8; // Allow operation mode control from the local panel
                     break;
-                case 19:
+                case SIG_MBS_ME_SETTEMPITEM:
                     signalIdx = 9; // Allow set point control from the local panel
                     break;
-                case 20:
+                case SIG_MBS_ME_FILTERITEM:
                     signalIdx = 10; // Allow filter reset control from the local panel
                     break;
-                case 21:
+                case SIG_MBS_ME_AIRDIRITEM:
                     signalIdx = 28; // Allow air direction control from the local panel
                     break;
-                case 22:
+                case SIG_MBS_ME_FANSPEEDITEM:
                     signalIdx = 29; // Allow fan speed control from the local panel
                     break;
-                case 23:
+                case SIG_MBS_ME_TIMERITEM:
                     signalIdx = SIG_MBS_ME_AUTOMAX; // Allow timer control from the local panel
                     break;
-                case 24:
+                case SIG_MBS_ME_SETBACKCTRL:
                     signalIdx = SIG_MBS_ME_SETTEMP1; // Setback control
                     break;
-                case 25:
+                case SIG_MBS_ME_COOLMIN:
                     signalIdx = SIG_MBS_ME_SETTEMP1_ATW; // Minimum cool setpoint restriction
                     break;
-                case 26:
+                case SIG_MBS_ME_COOLMAX:
                     signalIdx = SIG_MBS_ME_SETTEMP2; // Maximum cool setpoint restriction
                     break;
-                case 27:
+                case SIG_MBS_ME_HEATMIN:
                     signalIdx = SIG_MBS_ME_SETTEMP2_ATW; // Minimum heat setpoint restriction
                     break;
-                case 28:
+                case SIG_MBS_ME_HEATMAX:
                     signalIdx = SIG_MBS_ME_SETTEMP3; // Maximum heat setpoint restriction
                     break;
-                case 29:
+                case SIG_MBS_ME_AUTOMIN:
                     signalIdx = SIG_MBS_ME_SETTEMP3_ATW; // Minimum auto setpoint restriction
                     break;
-                case 30:
+                case SIG_MBS_ME_AUTOMAX:
                     signalIdx = SIG_MBS_ME_SETTEMP4; // Maximum auto setpoint restriction
                     break;
-                case 31:
+                case SIG_MBS_ME_SETTEMP1:
                     signalIdx = 19; // Cool/dry/auto dual temperature setpoint
                     break;
-                case 32:
+                case SIG_MBS_ME_SETTEMP1_ATW:
                     signalIdx = SIG_MBS_ME_SETTEMP4_ATW; // Heating ATW & HWHP temperature setpoint
                     break;
-                case 33:
+                case SIG_MBS_ME_SETTEMP2:
                     signalIdx = 20; // Heat/auto dual temperature setpoint
                     break;
-                case 34:
+                case SIG_MBS_ME_SETTEMP2_ATW:
                     signalIdx = SIG_MBS_ME_SETTEMP5; 
                     break;
-                case 35:
+                case SIG_MBS_ME_SETTEMP3:
                     signalIdx = SIG_MBS_ME_SETTEMP5_ATW; 
                     break;
-                case 36:
+                case SIG_MBS_ME_SETTEMP3_ATW:
                     signalIdx = SIG_MBS_ME_ROOMHUMIDTY; 
                     break;
-                case 37:
+                case SIG_MBS_ME_SETTEMP4:
                     signalIdx = SIG_MBS_ME_BRIGHTNESS; // Setback upper temperature setpoint
                     break;
-                case 38:
+                case SIG_MBS_ME_SETTEMP4_ATW:
                     signalIdx = SIG_MBS_ME_OCCUPANCY; // Anti-Freeze ATW temperature setpoint
                     break;
-                case 39:
+                case SIG_MBS_ME_SETTEMP5:
                     signalIdx = SIG_MBS_ME_OUTDOORTEMP; // Setback lower temperature setpoint
                     break;
-                case 40:
+                case SIG_MBS_ME_SETTEMP5_ATW:
                     signalIdx = SIG_MBS_ME_FILTERSIGN; // Cooling ATW temperature setpoint
                     break;
-                case 41:
+                case SIG_MBS_ME_ROOMHUMIDTY:
                     signalIdx = SIG_MBS_ME_FILTERSIGN_TGR; // Room Humidity
                     break;
-                case 42:
+                case SIG_MBS_ME_BRIGHTNESS:
                     signalIdx = SIG_MBS_ME_OPMODE_IC_V4; // Brightness status
                     break;
-                case 43:
+                case SIG_MBS_ME_OCCUPANCY:
                     signalIdx = SIG_MBS_ME_OPMODE_LOSS_V4; // Occupancy
                     break;
-                case 44:
+                case SIG_MBS_ME_OUTDOORTEMP:
                     signalIdx = SIG_MBS_ME_OPMODE_ATW_V4; // Outdoor temperature
                     break;
-                case 45:
+                case SIG_MBS_ME_FILTERSIGN:
                     signalIdx = 12; // Filter status
                     break;
-                case 46:
+                case SIG_MBS_ME_FILTERSIGN_TGR:
                     signalIdx = 15; // Dirty filter indication reset
                     break;
-                case 52:
+                case SIG_MBS_ME_CONS_YESTERDAY:
                     signalIdx = SIG_MBS_ME_FANSPEED_V4;
                     break;
-                case 53:
+                case SIG_MBS_ME_CONS_TODAY:
                     signalIdx = SIG_MBS_ME_VANEPOS_V4;
                     break;
-                case 54:
+                case SIG_MBS_ME_CONS_TOTAL:
                     signalIdx = SIG_MBS_ME_CONS_YESTERDAY;
                     break;
-                case 55:
+                case SIG_MBS_ME_CONS_YESTERDAY_HEAT:
                     signalIdx = SIG_MBS_ME_FANSPEED_V4;
                     break;
-                case 56:
+                case SIG_MBS_ME_CONS_TODAY_HEAT:
                     signalIdx = SIG_MBS_ME_VANEPOS_V4;
                     break;
-                case 57:
+                case SIG_MBS_ME_CONS_TOTAL_HEAT:
                     signalIdx = SIG_MBS_ME_CONS_YESTERDAY;
                     break;
-                case 58:
+                case SIG_MBS_ME_CONS_YESTERDAY_COOL:
                     signalIdx = SIG_MBS_ME_CONS_TODAY;
                     break;
-                case 59:
+                case SIG_MBS_ME_CONS_TODAY_COOL:
                     signalIdx = SIG_MBS_ME_CONS_TOTAL;
                     break;
-                case 60:
+                case SIG_MBS_ME_CONS_TOTAL_COOL:
                     signalIdx = SIG_MBS_ME_CONS_YESTERDAY_HEAT;
                     break;
                 default:
