@@ -1116,21 +1116,20 @@ namespace QuameTix.Projects
             // Scale value 0 is shown as ºC; any other value is shown as ºF.
             string temp_scale = (tempScale == 0) ? "ºC" : "ºF";
 
-            // Cases mix numeric literals and constants, but every number matches the signal
-            // constant with that value. Unknown indices return an empty string.
+            // Unknown indices return an empty string.
             switch (signalSpecIndex)
             {
-                case 0:
+                case SIG_MBS_IR_ONOFF:
                     return "0-OFF; 1-ON";
-                case 1:
+                case SIG_MBS_IR_MODE:
                     return "0-AUTO; 1-HEAT; 2-DRY; 3-FAN; 4-COOL";
-                case 2:
+                case SIG_MBS_IR_FANSPEED:
                     return "0-AUTO; 1-SP1 … 5-SP5 => 10-FAN STOP";
-                case 3:
+                case SIG_MBS_IR_VANEPOS_UD:
                     return "0-AUTO; 1-POS1 … 9-POS9; 10-SWING";
-                case 4:
+                case SIG_MBS_IR_SETPOINT:
                     return temp_scale;
-                case 5:
+                case SIG_MBS_IR_AMBTEMP_S:
                     if (tempScale == 0)
                         return "-35..92,5 ºC";
                     else
@@ -1139,57 +1138,57 @@ namespace QuameTix.Projects
                     return "0-CTRL OBJ ENABLED; 1-CTRL OBJ DISABLED";
                 case SIG_MBS_IR_REMOTE_DIS:
                     return "0-REMOTE ENABLED; 1-REMOTE DISABLED";
-                case 8:
+                case SIG_MBS_IR_OPTIME:
                     return "Number of operating hours";
-                case 32:
+                case SIG_MBS_IR_ALARMSTATUS:
                     return "0-No Error present; 1-Error present";
-                case 33:
+                case SIG_MBS_IR_ERRORCODE:
                     return "0-No Error; Other-Check manufacturer Manual";
-                case 9:
+                case SIG_MBS_IR_VANEPOS_LR:
                     return "0-AUTO; 1-POS1 … 9-POS9; 10-SWING";
-                case 10:
+                case SIG_MBS_IR_VANEPULSE_UD:
                     return "1-Pulse";
-                case 11:
+                case SIG_MBS_IR_VANEPULSE_LR:
                     return "1-Pulse";
-                case 12:
+                case SIG_MBS_IR_HUMIDTY:
                     return "0-100%";
-                case 24:
+                case SIG_MBS_IR_BAUDRATE:
                     return "2400, 4800, 9600, 19200 bps";
-                case 25:
+                case SIG_MBS_IR_MBS_ADDRESS:
                     return "1..63";
-                case 26:
+                case SIG_MBS_IR_DEV_DEFINITION:
                     return "Device ID";
-                case 27:
+                case SIG_MBS_IR_SWVERSION:
                     return "Software version";
-                case 28:
+                case SIG_MBS_IR_BLCK_SENDINGS:
                     return "0-NotBlock, 1-Block";
-                case 29:
+                case SIG_MBS_IR_RESET:
                     return "1-RESET";
-                case 16:
+                case SIG_MBS_IR_PARROTMODE:
                     return "0-Disabled; 1-Enabled";
-                case 30:
+                case SIG_MBS_IR_RGBCRITERIA:
                     return "0-LED ALWAYS OFF; 1-LED ALWAYS ON; 2-LED REPORT CHANGES";
-                case 31:
+                case SIG_MBS_IR_RGBINTESITY:
                     return "0..5 (Default:4)";
-                case 13:
+                case SIG_MBS_IR_FANSPEED_COUNT:
                     return "Max. Number of AC fan speeds";
-                case 14:
+                case SIG_MBS_IR_SETPOINT_MAX:
                     return temp_scale;
-                case 15:
+                case SIG_MBS_IR_SETPOINT_MIN:
                     return temp_scale;
-                case 17:
+                case SIG_MBS_IR_STARTUP_RSTOP:
                     return "0-Do not send default settings to AC after reset; 1-Send default settings to AC after reset";
-                case 18:
+                case SIG_MBS_IR_STARTUP_ONOFF:
                     return "0-OFF; 1-ON";
-                case 19:
+                case SIG_MBS_IR_STARTUP_OPMODE:
                     return "0-AUTO; 1-HEAT; 2-DRY; 3-FAN; 4-COOL";
-                case 20:
+                case SIG_MBS_IR_STARTUP_FANSPEED:
                     return "0-AUTO; 1-SP1 … 5-SP5 => 10-FAN STOP";
-                case 21:
+                case SIG_MBS_IR_STARTUP_SETPOINT:
                     return temp_scale;
-                case 22:
+                case SIG_MBS_IR_STARTUP_VANE_UD:
                     return "0-AUTO; 1-POS1 … 9-POS9; 10-SWING";
-                case 23:
+                case SIG_MBS_IR_STARTUP_VANE_LR:
                     return "0-AUTO; 1-POS1 … 9-POS9; 10-SWING";
                 default:
                     return "";
