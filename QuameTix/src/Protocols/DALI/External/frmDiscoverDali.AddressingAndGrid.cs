@@ -261,7 +261,7 @@ namespace QuameTix.Protocols.DALI.External
         private void dgv_scanList_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
         {
             //This method manage two events, cell validation for SAInstance and cb_selectionAllReset checked CellValueChange for the other cbs.
-            if (e.ColumnIndex == 0) // SA column
+            if (e.ColumnIndex == COL_SCAN_SA) // SA column
             {
                 // While a command is pending, any SA edit is cancelled so a second request is
                 // never sent on top of the first.
@@ -322,7 +322,7 @@ namespace QuameTix.Protocols.DALI.External
                             e.Cancel = true;
                             return;
                         }
-                        var instRandom = dgv_scanList[1, e.RowIndex].Value.ToString();
+                        var instRandom = dgv_scanList[COL_SCAN_RA, e.RowIndex].Value.ToString();
                         // An unaddressed instance whose random address reads FFFFFF cannot be
                         // given a short address until it has been scanned.
                         if (oldSAValue == "na" && e.FormattedValue.ToString() != "na" && instRandom == "FFFFFF")
@@ -346,22 +346,22 @@ namespace QuameTix.Protocols.DALI.External
                     }
                 }
             }
-            else if (e.ColumnIndex == 5 && dgv_scanList.IsCurrentCellInEditMode)
+            else if (e.ColumnIndex == COL_SCAN_RESET && dgv_scanList.IsCurrentCellInEditMode)
             {
                 if (!RowIsECG(dgv_scanList.Rows[e.RowIndex]))
                 {
-                    var rowSA = dgv_scanList[0, e.RowIndex].Value.ToString();
+                    var rowSA = dgv_scanList[COL_SCAN_SA, e.RowIndex].Value.ToString();
                     if (rowSA != "na")
                     {
                         for (int i = 0; i < dgv_scanList.Rows.Count; i++)
                         {
                             if (!(RowIsECG(dgv_scanList.Rows[i])) && (i != e.RowIndex))
                             {
-                                if (dgv_scanList[0, i].Value.ToString() == rowSA)
+                                if (dgv_scanList[COL_SCAN_SA, i].Value.ToString() == rowSA)
                                 {
                                     // Reset ticks are per short address: every other instance row
                                     // sharing this SA mirrors the new value.
-                                    dgv_scanList[5, (i)].Value = (bool)e.FormattedValue;
+                                    dgv_scanList[COL_SCAN_RESET, (i)].Value = (bool)e.FormattedValue;
                                 }
                             }
 
@@ -385,25 +385,25 @@ namespace QuameTix.Protocols.DALI.External
 
         private void dgv_scanList_CellValidated(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.ColumnIndex == 5) // RESET checkbox
+            if (e.ColumnIndex == COL_SCAN_RESET) // RESET checkbox
             {
                 if ((dgv_scanList.IsCurrentCellInEditMode) && !(RowIsECG(dgv_scanList.Rows[e.RowIndex])) &&
-                    (dgv_scanList[0, e.RowIndex].Value.ToString() == "na"))
+                    (dgv_scanList[COL_SCAN_SA, e.RowIndex].Value.ToString() == "na"))
                 {
                     // An input device without a short address can never stay marked for reset.
-                    dgv_scanList[5, e.RowIndex].Value = false;
+                    dgv_scanList[COL_SCAN_RESET, e.RowIndex].Value = false;
                 }
             }
-            else if (e.ColumnIndex == 0)
+            else if (e.ColumnIndex == COL_SCAN_SA)
             {
                 if ((dgv_scanList.IsCurrentCellInEditMode) && !(RowIsECG(dgv_scanList.Rows[e.RowIndex])))
                 {
                     // Needed to clean selection for ghost instances
-                    var instRandom = dgv_scanList[1, e.RowIndex].Value.ToString();
-                    if (dgv_scanList[0, e.RowIndex].Value.ToString() == "na")
+                    var instRandom = dgv_scanList[COL_SCAN_RA, e.RowIndex].Value.ToString();
+                    if (dgv_scanList[COL_SCAN_SA, e.RowIndex].Value.ToString() == "na")
                     {
                         // Clearing an instance's address also clears its reset tick.
-                        dgv_scanList[5, e.RowIndex].Value = false;
+                        dgv_scanList[COL_SCAN_RESET, e.RowIndex].Value = false;
                     }
                 }
             }
@@ -424,7 +424,7 @@ namespace QuameTix.Protocols.DALI.External
                     // FormattedValue and is not yet committed.
                     if (i != actualRow) // Ignoring modified row
                     {
-                        if (!((bool)dgv_scanList[5, i].Value) && (dgv_scanList[5, i].Value.ToString() != "na"))
+                        if (!((bool)dgv_scanList[COL_SCAN_RESET, i].Value) && (dgv_scanList[COL_SCAN_RESET, i].Value.ToString() != "na"))
                         {
                             return false;
                         }
@@ -816,14 +816,14 @@ namespace QuameTix.Protocols.DALI.External
 
         private void ChangeWinkVisualization(bool legacyWink)
         {
-            dgv_ecgList.Columns[6].HeaderText = legacyWink ? ECG.Resources.cell_wink : Inputs.Resources.cell_identify;
+            dgv_ecgList.Columns[COL_ECG_WINK].HeaderText = legacyWink ? ECG.Resources.cell_wink : Inputs.Resources.cell_identify;
 
             foreach (DataGridViewRow row in dgv_ecgList.Rows)
             {
                 // ECG-list rows whose second cell reads "na" keep their column 6 text unchanged.
-                if (row.Cells[1].Value.ToString() != "na")
+                if (row.Cells[COL_ECG_ADDRESS].Value.ToString() != "na")
                 {
-                    row.Cells[6].Value = (legacyWink) ? ECG.Resources.cell_wink : Inputs.Resources.cell_identify;
+                    row.Cells[COL_ECG_WINK].Value = (legacyWink) ? ECG.Resources.cell_wink : Inputs.Resources.cell_identify;
                 }
             }
 
@@ -832,7 +832,7 @@ namespace QuameTix.Protocols.DALI.External
                 // Only ECG rows of the scan list carry the wink or identify text.
                 if (RowIsECG(row))
                 {
-                    row.Cells[6].Value = (legacyWink) ? ECG.Resources.cell_wink : Inputs.Resources.cell_identify;
+                    row.Cells[COL_SCAN_WINK].Value = (legacyWink) ? ECG.Resources.cell_wink : Inputs.Resources.cell_identify;
                 }
             }
         }
@@ -848,14 +848,14 @@ namespace QuameTix.Protocols.DALI.External
                 List<int> instToResetList = new List<int>();
                 for (int i = 0; i < dgv_scanList.Rows.Count; i++)
                 {
-                    if (!(RowIsECG(dgv_scanList.Rows[i])) && (bool)dgv_scanList[5, i].Value) // If is an instance and was selected
+                    if (!(RowIsECG(dgv_scanList.Rows[i])) && (bool)dgv_scanList[COL_SCAN_RESET, i].Value) // If is an instance and was selected
                     {
                         // Consecutive instance rows with the same short address give one entry;
                         // the SA text is parsed as a decimal integer.
-                        if (lastInstSA != dgv_scanList[0, i].Value.ToString() && lastInstSA != "na" &&
-                            dgv_scanList[0, i].Value.ToString() != "na")
+                        if (lastInstSA != dgv_scanList[COL_SCAN_SA, i].Value.ToString() && lastInstSA != "na" &&
+                            dgv_scanList[COL_SCAN_SA, i].Value.ToString() != "na")
                         {
-                            lastInstSA = dgv_scanList[0, i].Value.ToString();
+                            lastInstSA = dgv_scanList[COL_SCAN_SA, i].Value.ToString();
                             instToResetList.Add(int.Parse(lastInstSA));
                         }
                     }
@@ -899,9 +899,9 @@ namespace QuameTix.Protocols.DALI.External
                 {
                     if (!RowIsECG(dgv_scanList.Rows[i]))
                     {
-                        if (dgv_scanList[0, i].Value.ToString() != "na")
+                        if (dgv_scanList[COL_SCAN_SA, i].Value.ToString() != "na")
                         {
-                            dgv_scanList[5, i].Value = cb_selectionAllReset.Checked;
+                            dgv_scanList[COL_SCAN_RESET, i].Value = cb_selectionAllReset.Checked;
                         }
 
                     }

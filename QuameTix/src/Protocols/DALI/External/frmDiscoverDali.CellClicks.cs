@@ -159,7 +159,7 @@ namespace QuameTix.Protocols.DALI.External
 
             switch (e.ColumnIndex)
             {
-                case 6: // Wink ECG
+                case COL_ECG_WINK: // Wink ECG
                     if (!_daliComm.IsConnected())
                     {
                         MetroMessageBox.Show(this, QuameTix.Protocols.DALI.External.Comissioning.Resources.msg_gwNotConnected, string.Empty,
@@ -201,7 +201,7 @@ namespace QuameTix.Protocols.DALI.External
                     }
                     break;
 
-                case 4: // Get ECG configuration link
+                case COL_ECG_GET: // Get ECG configuration link
                     if (!_daliComm.WinkActive)
                     {
                         if (!_daliComm.IsConnected())
@@ -224,7 +224,7 @@ namespace QuameTix.Protocols.DALI.External
                     }
                     break;
 
-                case 5: // Link logic ECG
+                case COL_ECG_SET: // Link logic ECG
                     if (!_daliComm.WinkActive)
                     {
                         if (!_daliComm.IsConnected())
@@ -273,12 +273,12 @@ namespace QuameTix.Protocols.DALI.External
             if (!DeviceUtils.IsANonHeaderLinkCell(e) || !(dgv_inputDevList[e.ColumnIndex, e.RowIndex] is DataGridViewButtonCell) || e.RowIndex < 0) return;
             // Row position is not used as an index here. The device and instance indexes come from
             // cells 1 and 2 of the row, and Convert.ToInt32 turns a null cell value into 0.
-            int newInputDevIdx = Convert.ToInt32(dgv_inputDevList.Rows[e.RowIndex].Cells[1].Value);
-            int newInstanceIdx = Convert.ToInt32(dgv_inputDevList.Rows[e.RowIndex].Cells[2].Value);
+            int newInputDevIdx = Convert.ToInt32(dgv_inputDevList.Rows[e.RowIndex].Cells[COL_INST_IDIDX].Value);
+            int newInstanceIdx = Convert.ToInt32(dgv_inputDevList.Rows[e.RowIndex].Cells[COL_INST_INSTIDX].Value);
 
             switch (e.ColumnIndex)
             {
-                case 6: // Get INPUT configuration link
+                case COL_INST_GET: // Get INPUT configuration link
                     {
                         if (!_daliComm.WinkActive)
                         {
@@ -304,7 +304,7 @@ namespace QuameTix.Protocols.DALI.External
 
                         break;
                     }
-                case 7: // link instance
+                case COL_INST_SET: // link instance
                     {
                         if (!_daliComm.WinkActive)
                         {
@@ -328,7 +328,7 @@ namespace QuameTix.Protocols.DALI.External
 
                         break;
                     }
-                case 8: // Identify instance
+                case COL_INST_IDENTIFY: // Identify instance
                     {
                         if (!_daliComm.IsConnected())
                         {
@@ -366,7 +366,7 @@ namespace QuameTix.Protocols.DALI.External
                         }
                         break;
                     }
-                case 9: // Instance Calibration
+                case COL_INST_CALIBRATION: // Instance Calibration
                     {
                         if (!_daliComm.IsConnected())
                         {
@@ -403,7 +403,7 @@ namespace QuameTix.Protocols.DALI.External
             // Ignore clicks that are not on button cells
             if (!DeviceUtils.IsANonHeaderLinkCell(e) || !(dgv_scanList[e.ColumnIndex, e.RowIndex] is DataGridViewButtonCell)) return;
             // Only column 6, the wink/identify button, is handled in the scan grid.
-            if (e.RowIndex < 0 || e.ColumnIndex != 6) return;
+            if (e.RowIndex < 0 || e.ColumnIndex != COL_SCAN_WINK) return;
 
             // While any wink is active, a click on any row takes the stop path. That path refuses
             // unless the row is the one winking.
@@ -452,7 +452,7 @@ namespace QuameTix.Protocols.DALI.External
                         enableRtFeatures = rb_wink.Checked;
                     }
                     PerformStopWinkOnScanECG(rowIndex);
-                    dgv_scanList[6, rowIndex].Value = enableRtFeatures ? QuameTix.Protocols.DALI.External.ECG.Resources.cell_wink : Comissioning.Resources.text_identify;
+                    dgv_scanList[COL_SCAN_WINK, rowIndex].Value = enableRtFeatures ? QuameTix.Protocols.DALI.External.ECG.Resources.cell_wink : Comissioning.Resources.text_identify;
                 }
                 else
                     MetroMessageBox.Show(this, Comissioning.Resources.stopWinkDevice, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -464,7 +464,7 @@ namespace QuameTix.Protocols.DALI.External
                     (_daliComm.WinkInstance == _scannedInstances[_selectedPort][indexInstance].InstanceNumber))
                 {
                     PerformStopWinkOnScanInstance(indexInstance);
-                    dgv_scanList[6, rowIndex].Value = Comissioning.Resources.text_identify;
+                    dgv_scanList[COL_SCAN_WINK, rowIndex].Value = Comissioning.Resources.text_identify;
                 }
                 else
                     MetroMessageBox.Show(this, Comissioning.Resources.stopWinkDevice, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

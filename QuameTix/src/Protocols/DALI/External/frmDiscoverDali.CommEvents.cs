@@ -348,10 +348,10 @@ namespace QuameTix.Protocols.DALI.External
             DaliStatusCode response = (DaliStatusCode)e.Args[0];
             for (int i = 0; i < this.dgv_ecgList.Rows.Count; i++)
             {
-                if (this.dgv_ecgList.Rows[i].Cells[1].Value.ToString() == shortAdress.ToString())
+                if (this.dgv_ecgList.Rows[i].Cells[COL_ECG_ADDRESS].Value.ToString() == shortAdress.ToString())
                 {
                     DataGridViewProgressCell progressCell;
-                    progressCell = (DataGridViewProgressCell)this.dgv_ecgList.Rows[i].Cells[7];
+                    progressCell = (DataGridViewProgressCell)this.dgv_ecgList.Rows[i].Cells[COL_ECG_STATUS];
                     // Value shows only OK or ERR, and ErrorText carries the detail. A code not
                     // listed leaves the previous value but still sets the style.
                     switch (response)
@@ -401,9 +401,9 @@ namespace QuameTix.Protocols.DALI.External
                 // or instance number. Both positions are the same on every pass of the loop.
                 int row = this._portList[this._selectedPort].InputDeviceList.FindIndex(x => x.ShortAddress == sa);
                 int instanceIndexRow = this._portList[this._selectedPort].InputDeviceList[row].Instances.FindIndex(x => x.InstanceNumber == instanceNum);
-                if (this.dgv_inputDevList.Rows[i].Cells[1].Value.ToString() == row.ToString() && this.dgv_inputDevList.Rows[i].Cells[2].Value.ToString() == instanceIndexRow.ToString())
+                if (this.dgv_inputDevList.Rows[i].Cells[COL_INST_IDIDX].Value.ToString() == row.ToString() && this.dgv_inputDevList.Rows[i].Cells[COL_INST_INSTIDX].Value.ToString() == instanceIndexRow.ToString())
                 {
-                    DataGridViewProgressCell progressCell = (DataGridViewProgressCell)this.dgv_inputDevList.Rows[i].Cells[10];
+                    DataGridViewProgressCell progressCell = (DataGridViewProgressCell)this.dgv_inputDevList.Rows[i].Cells[COL_INST_STATUS];
                     switch (response)
                     {
                         case DaliInstanceStatusCode.ERROR_ACTIVE:

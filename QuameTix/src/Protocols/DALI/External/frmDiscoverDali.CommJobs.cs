@@ -131,10 +131,10 @@ namespace QuameTix.Protocols.DALI.External
             {
                 // In the ECG grid the short address is in column 1, while in the scan grid it is
                 // in column 0.
-                DataGridViewTextBoxCell cell = (DataGridViewTextBoxCell)row.Cells[1];
+                DataGridViewTextBoxCell cell = (DataGridViewTextBoxCell)row.Cells[COL_ECG_ADDRESS];
                 if (cell.Value.ToString() == shortAddress.ToString())
                 {
-                    dgv_ecgList[6, cell.RowIndex].Value = Inputs.Resources.cell_identify;
+                    dgv_ecgList[COL_ECG_WINK, cell.RowIndex].Value = Inputs.Resources.cell_identify;
                     PerformStopWink();
                 }
             }
@@ -144,10 +144,10 @@ namespace QuameTix.Protocols.DALI.External
                 // the short address.
                 if (RowIsECG(row))
                 {
-                    DataGridViewTextBoxCell cell = (DataGridViewTextBoxCell)row.Cells[0];
+                    DataGridViewTextBoxCell cell = (DataGridViewTextBoxCell)row.Cells[COL_SCAN_SA];
                     if (cell.Value.ToString() == shortAddress.ToString())
                     {
-                        dgv_scanList[6, cell.RowIndex].Value = Inputs.Resources.cell_identify;
+                        dgv_scanList[COL_SCAN_WINK, cell.RowIndex].Value = Inputs.Resources.cell_identify;
                         PerformStopWinkOnScanECG(cell.RowIndex);
                     }
                 }
@@ -248,13 +248,13 @@ namespace QuameTix.Protocols.DALI.External
             // rows show as pending while the devices are queried one at a time.
             foreach (DataGridViewRow row in dgv_ecgList.Rows)
             {
-                ((DataGridViewProgressCell)row.Cells[7]).ProgressBarStyle = ProgressBarStyle.Marquee;
+                ((DataGridViewProgressCell)row.Cells[COL_ECG_STATUS]).ProgressBarStyle = ProgressBarStyle.Marquee;
             }
             foreach (DataGridViewRow row in dgv_ecgList.Rows)
             {
                 int selectedIndex = row.Index;
                 row.DefaultCellStyle.BackColor = Color.White;
-                DataGridViewProgressCell statusCell = (DataGridViewProgressCell)row.Cells[7];
+                DataGridViewProgressCell statusCell = (DataGridViewProgressCell)row.Cells[COL_ECG_STATUS];
                 statusCell.ProgressBarStyle = ProgressBarStyle.Marquee;
                 // The grid row index is used directly as the EcgList index. This relies on
                 // dgv_ecgList listing the ECGs in the same order and count as EcgList.
@@ -296,14 +296,14 @@ namespace QuameTix.Protocols.DALI.External
                 // Input grid rows carry their device index in column 1 and their instance index in
                 // column 2. Rows map to InputDeviceList through these values, not through their
                 // grid position.
-                int selectedDevIndex = Convert.ToInt32(row.Cells[1].Value);
-                int selectedInstanceIndex = Convert.ToInt32(row.Cells[2].Value);
+                int selectedDevIndex = Convert.ToInt32(row.Cells[COL_INST_IDIDX].Value);
+                int selectedInstanceIndex = Convert.ToInt32(row.Cells[COL_INST_INSTIDX].Value);
 
                 var selectedInputDevice = _portList[_selectedPort].InputDeviceList[selectedDevIndex];
 
                 DaliInstance selectedInstance = selectedInputDevice.Instances[selectedInstanceIndex];
                 row.DefaultCellStyle.BackColor = Color.White;
-                DataGridViewProgressCell statusCell = (DataGridViewProgressCell)row.Cells[10];
+                DataGridViewProgressCell statusCell = (DataGridViewProgressCell)row.Cells[COL_INST_STATUS];
                 statusCell.ProgressBarStyle = ProgressBarStyle.Marquee;
                 if (!_daliComm.GetInstanceStatus(selectedInputDevice, selectedInstance))
                 {
@@ -422,8 +422,8 @@ namespace QuameTix.Protocols.DALI.External
             _isSetGetConfig = true;
             foreach (DataGridViewRow row in dgv_inputDevList.Rows)
             {
-                int selectedDevIndex = Convert.ToInt32(row.Cells[1].Value);
-                int selectedInstanceIndex = Convert.ToInt32(row.Cells[2].Value);
+                int selectedDevIndex = Convert.ToInt32(row.Cells[COL_INST_IDIDX].Value);
+                int selectedInstanceIndex = Convert.ToInt32(row.Cells[COL_INST_INSTIDX].Value);
 
                 // Only rows whose device is addressed and whose instance has a number are read.
                 // The last-row flag still depends on the grid position alone.
@@ -590,8 +590,8 @@ namespace QuameTix.Protocols.DALI.External
             _isSetGetConfig = true;
             foreach (DataGridViewRow row in dgv_inputDevList.Rows)
             {
-                int selectedDevIndex = Convert.ToInt32(row.Cells[1].Value);
-                int selectedInstanceIndex = Convert.ToInt32(row.Cells[2].Value);
+                int selectedDevIndex = Convert.ToInt32(row.Cells[COL_INST_IDIDX].Value);
+                int selectedInstanceIndex = Convert.ToInt32(row.Cells[COL_INST_INSTIDX].Value);
                 if (_portList[_selectedPort].InputDeviceList[selectedDevIndex].ShortAddress != -1 &&
                     _portList[_selectedPort].InputDeviceList[selectedDevIndex].Instances[selectedInstanceIndex].InstanceNumber != -1)
                 {
@@ -647,8 +647,8 @@ namespace QuameTix.Protocols.DALI.External
                 int selectedScannedIndex = GetInstanceIndexFromScannedRow(dgv_scanList.SelectedRows[0]);
                 if (selectedScannedIndex != -1)
                 {
-                    int selectedDevIndex = Convert.ToInt32(dgv_inputDevList.SelectedRows[0].Cells[1].Value);
-                    int selectedInstanceIndex = Convert.ToInt32(dgv_inputDevList.SelectedRows[0].Cells[2].Value);
+                    int selectedDevIndex = Convert.ToInt32(dgv_inputDevList.SelectedRows[0].Cells[COL_INST_IDIDX].Value);
+                    int selectedInstanceIndex = Convert.ToInt32(dgv_inputDevList.SelectedRows[0].Cells[COL_INST_INSTIDX].Value);
                     if (!LinkInstance(selectedDevIndex, selectedInstanceIndex, _scannedInstances[_selectedPort][selectedScannedIndex]))
                     {
                         SessionLog.WriteError("Unable to LinkECG");
@@ -689,8 +689,8 @@ namespace QuameTix.Protocols.DALI.External
                 // other input-device loops.
                 foreach (DataGridViewRow row in dgv_inputDevList.SelectedRows)
                 {
-                    int selectedDevIndex = Convert.ToInt32(row.Cells[1].Value);
-                    int selectedInstanceIndex = Convert.ToInt32(row.Cells[2].Value);
+                    int selectedDevIndex = Convert.ToInt32(row.Cells[COL_INST_IDIDX].Value);
+                    int selectedInstanceIndex = Convert.ToInt32(row.Cells[COL_INST_INSTIDX].Value);
                     if (!UnlinkInstance(selectedDevIndex, selectedInstanceIndex))
                     {
                         SessionLog.WriteError("Unable to UnlinkECG");

@@ -71,7 +71,7 @@ namespace QuameTix.Protocols.DALI.External
             l_configuredECG.Text = Resources.discover_l_statusECG + "- (" + Comissioning.Resources.text_winkActive + " " + _portList[_selectedPort].EcgList[selectedIndex].Description + " ...)";
             // Column 6 becomes a stop button, and the grid is re-enabled so that button stays
             // usable while everything else is locked.
-            dgv_ecgList[6, selectedIndex].Value = Comissioning.Resources.row_stop;
+            dgv_ecgList[COL_ECG_WINK, selectedIndex].Value = Comissioning.Resources.row_stop;
             dgv_ecgList.Enabled = true;
         }
 
@@ -92,7 +92,7 @@ namespace QuameTix.Protocols.DALI.External
             Cursor.Current = Cursors.WaitCursor;
 
             // Column 8 is the stop button in the input device grid.
-            dgv_inputDevList[8, rowIndex].Value = Comissioning.Resources.row_stop;
+            dgv_inputDevList[COL_INST_IDENTIFY, rowIndex].Value = Comissioning.Resources.row_stop;
             dgv_inputDevList.Enabled = true;
         }
 
@@ -132,7 +132,7 @@ namespace QuameTix.Protocols.DALI.External
                 MetroMessageBox.Show(this, Resources.msg_cms_errorWINK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             SetTextInLabel(l_configuredScan, Resources.discover_l_statusScan + " - " + string.Format(Resources.discover_winkSA, _scannedECGs[_selectedPort][indexRow].ShortAddress));
-            dgv_scanList[6, indexRow].Value = Comissioning.Resources.row_stop;
+            dgv_scanList[COL_SCAN_WINK, indexRow].Value = Comissioning.Resources.row_stop;
         }
 
         /// <summary>
@@ -202,7 +202,7 @@ namespace QuameTix.Protocols.DALI.External
                 MetroMessageBox.Show(this, Resources.msg_cms_errorWINK, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             SetTextInLabel(l_configuredScan, Resources.discover_l_statusScan + " - " + string.Format(Resources.discover_winkSA, _scannedInstances[_selectedPort][selectedIndex].ShortAddress));
-            dgv_scanList[6, indexRow].Value = Comissioning.Resources.row_stop;
+            dgv_scanList[COL_SCAN_WINK, indexRow].Value = Comissioning.Resources.row_stop;
         }
 
         /// <summary>

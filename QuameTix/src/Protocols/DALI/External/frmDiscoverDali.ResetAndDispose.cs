@@ -18,8 +18,8 @@ namespace QuameTix.Protocols.DALI.External
             for (int i = 0; i < dgv_scanList.Rows.Count; i++)
             {
                 // Column 0 holds the short address as decimal text, so it is compared as a string.
-                if (!RowIsECG(dgv_scanList.Rows[i]) && dgv_scanList[0, i].Value.ToString() == sa.ToString())
-                    dgv_scanList[1, i].Value = "FFFFFF";
+                if (!RowIsECG(dgv_scanList.Rows[i]) && dgv_scanList[COL_SCAN_SA, i].Value.ToString() == sa.ToString())
+                    dgv_scanList[COL_SCAN_RA, i].Value = "FFFFFF";
             }
         }
 
