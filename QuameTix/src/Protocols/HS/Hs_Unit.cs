@@ -166,13 +166,13 @@ namespace QuameTix.Protocols.HS {
             if (removeOffset == true) {
                 offset = 0;
             }
-            Enabled = System.Convert.ToBoolean(row.Cells[0].Value);
-            Type = JalvirixHs.GetTypeFromText(row.Cells[1].Value.ToString());
-            IndoorUnit = System.Convert.ToInt32(row.Cells[3].Value) - offset;
-            OutdoorUnit = System.Convert.ToInt32(row.Cells[2].Value) - offset;
-            CsnetIndex = System.Convert.ToInt32(row.Cells[4].Value);
-            Description = row.Cells[5].Value == null ? "" : row.Cells[5].Value.ToString();
-            Psc6RadEnabled = System.Convert.ToBoolean(row.Cells[6].Value);
+            Enabled = System.Convert.ToBoolean(row.Cells[COL_ENABLED].Value);
+            Type = JalvirixHs.GetTypeFromText(row.Cells[COL_TYPE].Value.ToString());
+            IndoorUnit = System.Convert.ToInt32(row.Cells[COL_IU].Value) - offset;
+            OutdoorUnit = System.Convert.ToInt32(row.Cells[COL_OU].Value) - offset;
+            CsnetIndex = System.Convert.ToInt32(row.Cells[COL_CSNETIDX].Value);
+            Description = row.Cells[COL_DESCRIPTION].Value == null ? "" : row.Cells[COL_DESCRIPTION].Value.ToString();
+            Psc6RadEnabled = System.Convert.ToBoolean(row.Cells[COL_PSC6RAD].Value);
         }
     }
 
