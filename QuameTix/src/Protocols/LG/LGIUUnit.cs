@@ -92,9 +92,9 @@ namespace QuameTix.Protocols.LG
 
             // These cell indexes must match the order in which GetRow adds its cells: enabled,
             // address, type, description. A null type or address cell throws here.
-            Enabled = Convert.ToBoolean(row.Cells[0].Value);
-            Description = row.Cells[3].Value == null ? "" : row.Cells[3].Value.ToString();
-            Type = JalvirixLG.GetTypeFromText(row.Cells[2].Value.ToString());
+            Enabled = Convert.ToBoolean(row.Cells[COL_ENABLED].Value);
+            Description = row.Cells[COL_DESCRIPTION].Value == null ? "" : row.Cells[COL_DESCRIPTION].Value.ToString();
+            Type = JalvirixLG.GetTypeFromText(row.Cells[COL_TYPE].Value.ToString());
             // Expects at most two hex digits, as IsValidCellValue enforces, so only the first byte
             // parsed is used.
             IndoorUnit = TypeUtils.StringToByteArray(row.Cells[COL_IU].Value.ToString())[0];
