@@ -166,14 +166,13 @@ namespace QuameTix.Protocols.MH
             tt_mh.SetToolTip(cb_temperatureResolution, Resources.tooltip_cb_temperatureResolution);
             tt_mh.SetToolTip(b_discoverUnits, Resources.tooltip_b_discoverUnits);
 
-            // Column indices here follow the COL_ constants and the designer's column order.
-            dgv_outdoorUnits.Columns[0].ToolTipText = Properties.Resources.sm_unitTooltip;
-            dgv_outdoorUnits.Columns[1].ToolTipText = Properties.Resources.sm_IUTooltip;
-            dgv_outdoorUnits.Columns[2].ToolTipText = Properties.Resources.sm_descriptionTooltip;
+            dgv_outdoorUnits.Columns[COL_ENABLED].ToolTipText = Properties.Resources.sm_unitTooltip;
+            dgv_outdoorUnits.Columns[COL_UNIT_ADDRESS].ToolTipText = Properties.Resources.sm_IUTooltip;
+            dgv_outdoorUnits.Columns[COL_DESCRIPTION].ToolTipText = Properties.Resources.sm_descriptionTooltip;
 
-            dgv_indoorUnits.Columns[0].ToolTipText = Properties.Resources.sm_unitTooltip;
-            dgv_indoorUnits.Columns[1].ToolTipText = Properties.Resources.sm_OUTooltip;
-            dgv_indoorUnits.Columns[2].ToolTipText = Properties.Resources.sm_descriptionTooltip;
+            dgv_indoorUnits.Columns[COL_ENABLED].ToolTipText = Properties.Resources.sm_unitTooltip;
+            dgv_indoorUnits.Columns[COL_UNIT_ADDRESS].ToolTipText = Properties.Resources.sm_OUTooltip;
+            dgv_indoorUnits.Columns[COL_DESCRIPTION].ToolTipText = Properties.Resources.sm_descriptionTooltip;
         }
 
         private void SetLabelProperties(Label l, string text)
