@@ -2421,31 +2421,31 @@ namespace QuameTix.Projects.Internal_BAC
             }
 
             // ON/OFF_S
-            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 9, 0);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 9, SIG_BAC_ME_ALL_COMM_ERR);
 
             // ON/OFF_C
-            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 11, 1);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 11, SIG_BAC_ME_ALL_RESET_ERR);
 
             // Mode_IC_S
-            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 0, 2);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 0, SIG_BAC_ME_ALL_ON_OFF);
 
             // Mode_Loss_S
-            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 41, 3);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 41, SIG_BAC_ME_ALL_MODE_IC);
 
             // Mode_ATH_S
-            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 42, 4);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 42, SIG_BAC_ME_ALL_MODE_LOSSNAY);
 
             // Mode_IC_C
-            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 44, 5);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 44, SIG_BAC_ME_ALL_FANSPEED_IC);
 
             // Mode_Loss_C
-            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 45, 6);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 45, SIG_BAC_ME_ALL_FANSPEED_LOSSNAY);
 
             // Mode_Ath_C
-            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 3, 7);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50Index, true, true, false, 3, SIG_BAC_ME_ALL_VANE_POS);
 
             // FanSpeed_IC_S
-            this.mExternal.CreateMEObject(configOffset, configOffset, -1, g50Index, true, true, false, 4, 8);
+            this.mExternal.CreateMEObject(configOffset, configOffset, -1, g50Index, true, true, false, 4, SIG_BAC_ME_ALL_SETPOINT);
         }
 
         /// <summary>
@@ -2576,12 +2576,12 @@ namespace QuameTix.Projects.Internal_BAC
             for (int i = 0; i < 50; i++)
             {
                 // The last argument selects the indoor (0) or outdoor (1) kind of error object.
-                this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50.Index, i, true, false, true, true, JalvirixMe.SIGNAL_IUOU_ALARMCODE, 0);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50.Index, i, true, false, true, true, JalvirixMe.SIGNAL_IUOU_ALARMCODE, SIG_BAC_ME_IU_ERROR_CODE_S);
             }
 
             for (int i = 50; i < 100; i++)
             {
-                this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50.Index, i, false, false, true, true, JalvirixMe.SIGNAL_IUOU_ALARMCODE, 1);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, -1, g50.Index, i, false, false, true, true, JalvirixMe.SIGNAL_IUOU_ALARMCODE, SIG_BAC_ME_OU_ERROR_CODE_S);
             }
         }
 
@@ -3508,37 +3508,37 @@ namespace QuameTix.Projects.Internal_BAC
             }
 
             // ID0 ON/OFF_S
-            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 0, 0);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 0, SIG_BAC_ME_ONOFF_S);
 
             // ID1 ON/OFF_C
-            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 0, 1);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 0, SIG_BAC_ME_ONOFF_C);
 
             if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // ID2 Mode_IC_S
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 1, 2, 5, true);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 1, SIG_BAC_ME_MODE_IC_S, 5, true);
 
                 // ID5 Mode_IC_C
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 1, 5);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 1, SIG_BAC_ME_MODE_IC_C);
 
                 if (group.FanSpeed == 4)
                 {
                     // ID8 FanSpeed_IC_S
-                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 2, 8, 2, true);
+                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 2, SIG_BAC_ME_FANSPEED_IC_S, 2, true);
                     // ID10 FanSpeed_IC_C
                     this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 2, SIG_BAC_ME_FANSPEED_IC_C);
                 }
                 else if (group.FanSpeed == 3)
                 {
                     // ID8 FanSpeed_IC_S
-                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 2, 8, SIG_BAC_ME_VANES_IC_S, true);
+                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 2, SIG_BAC_ME_FANSPEED_IC_S, SIG_BAC_ME_VANES_IC_S, true);
                     // ID10 FanSpeed_IC_C
                     this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 2, SIG_BAC_ME_FANSPEED_IC_C);
                 }
                 else if (group.FanSpeed == 2)
                 {
                     // ID8 FanSpeed_IC_S
-                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 2, 8, SIG_BAC_ME_VANES_IC_C, true);
+                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 2, SIG_BAC_ME_FANSPEED_IC_S, SIG_BAC_ME_VANES_IC_C, true);
                     // ID10 FanSpeed_IC_C
                     this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 2, SIG_BAC_ME_FANSPEED_IC_C);
                 }
@@ -3546,55 +3546,55 @@ namespace QuameTix.Projects.Internal_BAC
                 if (group.Type == MEGroupType.IC)
                 {
                     // ID12 Vanes_IC_S
-                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 3, 12, 8, true);
+                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 3, SIG_BAC_ME_VANES_IC_S, 8, true);
 
                     // ID13 Vanes_IC_C
-                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 3, 13);
+                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 3, SIG_BAC_ME_VANES_IC_C);
                 }
 
                 // ID14 Setpoint_IC_S
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 4, 14);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 4, SIG_BAC_ME_SETPOINT_IC_S);
 
                 // ID16 Setpoint_IC_C
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 4, 16);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 4, SIG_BAC_ME_SETPOINT_IC_C);
 
                 // ID18 Temperature Ambient
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 5, 18);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 5, SIG_BAC_ME_AMB_TEMP_S);
 
                 if (group.Type == MEGroupType.IC)
                 {
                     // ID19 OperationalStatus Low/High S
-                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 6, 19, 1, true);
+                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 6, SIG_BAC_ME_OP_STATUS_S, 1, true);
                     // ID20 OperationalStatus Low/High C
-                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 6, 20);
+                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 6, SIG_BAC_ME_OP_STATUS_C);
                 }
             }
             else if (group.Type == MEGroupType.LC)
             {
                 // ID3 Mode_LOSS_S
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 1, 3, 1, true);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 1, SIG_BAC_ME_MODE_LOSS_S, 1, true);
 
                 // ID6 Mode_LOSS_C
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 1, 6);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 1, SIG_BAC_ME_MODE_LOSS_C);
 
                 if (group.FanSpeed == 4)
                 {
                     // ID9 FanSpeed_LOSS_S
-                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 2, 9, SIG_BAC_ME_FANSPEED_LOSS_C, true);
+                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 2, SIG_BAC_ME_FANSPEED_LOSS_S, SIG_BAC_ME_FANSPEED_LOSS_C, true);
                     // ID11 FanSpeed_LOSS_C
                     this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 2, SIG_BAC_ME_FANSPEED_LOSS_C);
                 }
                 else if (group.FanSpeed == 3)
                 {
                     // ID9 FanSpeed_LOSS_S
-                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 2, 9, SIG_BAC_ME_FANSPEED_IC_C, true);
+                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 2, SIG_BAC_ME_FANSPEED_LOSS_S, SIG_BAC_ME_FANSPEED_IC_C, true);
                     // ID11 FanSpeed_LOSS_C
                     this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 2, SIG_BAC_ME_FANSPEED_LOSS_C);
                 }
                 else if (group.FanSpeed == 2)
                 {
                     // ID9 FanSpeed_LOSS_S
-                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 2, 9, 7, true);
+                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 2, SIG_BAC_ME_FANSPEED_LOSS_S, 7, true);
                     // ID11 FanSpeed_LOSS_C
                     this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 2, SIG_BAC_ME_FANSPEED_LOSS_C);
                 }
@@ -3602,77 +3602,77 @@ namespace QuameTix.Projects.Internal_BAC
             else if (group.Type == MEGroupType.BU || group.Type == MEGroupType.WH || group.Type == MEGroupType.CEH)
             {
                 // ID4  MODE_ATH_S
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 1, 4, 2, true);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 1, SIG_BAC_ME_MODE_ATH_S, 2, true);
 
                 // ID7  MODE_ATH_C
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 1, 7);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 1, SIG_BAC_ME_MODE_ATH_C);
 
                 // ID15 Setpoint_ATH_S
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 4, 15);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 4, SIG_BAC_ME_SETPOINT_ATH_S);
 
                 // ID17 Setpoint_ATH_C
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 4, 17);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 4, SIG_BAC_ME_SETPOINT_ATH_C);
 
                 // ID18 Temperature Ambient
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 5, 18);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 5, SIG_BAC_ME_AMB_TEMP_S);
             }
 
             //ID21 OPERATION_TIMEx100
-            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 8, 21);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 8, SIG_BAC_ME_OP_TIME_x100_S);
 
             //ID22 OPERATION_TIME%100
-            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 48, 22);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 48, SIG_BAC_ME_OP_TIME_d100_S);
 
             // ID23 Error_Status_S
-            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 9, 23);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 9, SIG_BAC_ME_ERR_STATUS_S);
 
             //ID24 ERROR_CODE_S
-            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 10, 24);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 10, SIG_BAC_ME_ERR_CODE_S);
 
             // ID25 Error Reset C
-            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 11, 25);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 11, SIG_BAC_ME_ERR_RESET_C);
 
             // ID26 MODEL_S
-            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 12, 26, 9, true);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 12, SIG_BAC_ME_MODEL_S, 9, true);
 
             // ID27 ALLOW_ONOFF_PANEL_S
-            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 13, 27);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 13, SIG_BAC_ME_ALLOW_ONOFF_PANEL_S);
 
             // ID28 ALLOW_ONOFF_PANEL_C
-            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 13, 28);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 13, SIG_BAC_ME_ALLOW_ONOFF_PANEL_C);
 
             // ID29 ALLOW_MODE_PANEL_S
-            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 14, 29);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 14, SIG_BAC_ME_ALLOW_MODE_PANEL_S);
 
             // ID30 ALLOW_MODE_PANEL_C
-            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 14, 30);
+            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 14, SIG_BAC_ME_ALLOW_MODE_PANEL_C);
 
             if (group.Type != MEGroupType.LC)
             {
                 // ID31 ALLOW_SETPOINT_PANEL_S
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 15, 31);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 15, SIG_BAC_ME_ALLOW_SETPOINT_PANEL_S);
 
                 // ID32 ALLOW_SETPOINT_PANEL_C
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 15, 32);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 15, SIG_BAC_ME_ALLOW_SETPOINT_PANEL_C);
             }
 
             if (group.Type == MEGroupType.IC || group.Type == MEGroupType.LC || group.Type == MEGroupType.FU)
             {
                 // ID33 ALLOW_FILTRESET_PANEL_S
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 16, 33);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 16, SIG_BAC_ME_ALLOW_FILTERRESET_PANEL_S);
 
                 // ID34 ALLOW_FILTRESET_PANEL_C
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 16, 34);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 16, SIG_BAC_ME_ALLOW_FILTERRESET_PANEL_C);
 
                 if (controllerModel == ControllerModel.AE_200 || controllerModel == ControllerModel.EB_50GU)
                 {
                     if (compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         // ID35 ALLOW_FANSPEED_PANEL_S
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 18, 35);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 18, SIG_BAC_ME_ALLOW_FANSPEED_PANEL_S);
 
                         // ID36 ALLOW_FANSPEED_PANEL_C
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 18, 36);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 18, SIG_BAC_ME_ALLOW_FANSPEED_PANEL_C);
                     }
                 }
             }
@@ -3684,10 +3684,10 @@ namespace QuameTix.Projects.Internal_BAC
                     if (compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         // ID37 ALLOW_VANES_PANEL_S
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 17, 37);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 17, SIG_BAC_ME_ALLOW_VANES_PANEL_S);
 
                         // ID38 ALLOW_VANES_PANEL_C
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 17, 38);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 17, SIG_BAC_ME_ALLOW_VANES_PANEL_C);
                     }
                 }
             }
@@ -3699,10 +3699,10 @@ namespace QuameTix.Projects.Internal_BAC
                     if (compatibility == CompatibilityMode.NEW_MODEL)
                     {
                         // ID39 ALLOW_TIMER_PANEL_S
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 19, 39);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 19, SIG_BAC_ME_ALLOW_TIMER_PANEL_S);
 
                         // ID40 ALLOW_TIMER_PANEL_C
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 19, 40);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 19, SIG_BAC_ME_ALLOW_TIMER_PANEL_C);
                     }
                 }
             }
@@ -3712,50 +3712,50 @@ namespace QuameTix.Projects.Internal_BAC
                 if (controllerModel == ControllerModel.AE_200 || controllerModel == ControllerModel.EB_50GU)
                 {
                     // ID41 SetbackControl_S
-                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 20, 41);
+                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 20, SIG_BAC_ME_SETBACK_CONTROL_S);
 
                     // ID42 SetbackControl_C
-                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 20, 42);
+                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 20, SIG_BAC_ME_SETBACK_CONTROL_C);
                 }
             }
 
             if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
                 // ID43 Min_Cool_Setpoint_S
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 21, 43);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 21, SIG_BAC_ME_MIN_COOL_SETPOPINT_S);
 
                 // ID44 Min_Cool_Setpoint_C
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 21, 44);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 21, SIG_BAC_ME_MIN_COOL_SETPOPINT_C);
 
                 // ID45 Max_Cool_Setpoint_S
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 22, 45);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 22, SIG_BAC_ME_MAX_COOL_SETPOPINT_S);
 
                 // ID46 AMax_Cool_Setpoint_C
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 22, 46);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 22, SIG_BAC_ME_MAX_COOL_SETPOPINT_C);
 
                 // ID47 Min_Heat_Setpoint_S
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 23, 47);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 23, SIG_BAC_ME_MIN_HEAT_SETPOPINT_S);
 
                 // ID48 Min_Heat_Setpoint_C
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 23, 48);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 23, SIG_BAC_ME_MIN_HEAT_SETPOPINT_C);
 
                 // ID49 Max_Heat_Setpoint_S
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 24, 49);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 24, SIG_BAC_ME_MAX_HEAT_SETPOPINT_S);
 
                 // ID50 Max_Heat_Setpoint_C
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 24, 50);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 24, SIG_BAC_ME_MAX_HEAT_SETPOPINT_C);
 
                 // ID51 Min_Auto_Setpoint_S
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 25, 51);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 25, SIG_BAC_ME_MIN_AUTO_SETPOPINT_S);
 
                 // ID52 Min_Auto_Setpoint_C
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 25, 52);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 25, SIG_BAC_ME_MIN_AUTO_SETPOPINT_C);
 
                 // ID53 Max_Auto_Setpoint_S
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 26, 53);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 26, SIG_BAC_ME_MAX_AUTO_SETPOPINT_S);
 
                 // ID54 Max_Auto_Setpoint_C
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 26, 54);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 26, SIG_BAC_ME_MAX_AUTO_SETPOPINT_C);
             }
 
             if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
@@ -3767,35 +3767,35 @@ namespace QuameTix.Projects.Internal_BAC
                         if (compatibility == CompatibilityMode.NEW_MODEL)
                         {
                             //ID55 Cool_dry_Auto_Setpoint_S
-                            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 27, 55);
+                            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 27, SIG_BAC_ME_COOL_DRY_AUTO_UPPER_DUAL_SETPOINT_S);
 
                             // ID56 Cool_dry_Auto_Setpoint_C
-                            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 27, 56);
+                            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 27, SIG_BAC_ME_COOL_DRY_AUTO_UPPER_DUAL_SETPOINT_C);
 
                             //ID59 AUTO_HEAT_LOWER_DUAL_SETPOINT_S
-                            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 28, 59);
+                            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 28, SIG_BAC_ME_AUTO_HEAT_LOWER_DUAL_SETPOINT_S);
 
                             // ID60 AUTO_HEAT_LOWER_DUAL_SETPOINT_C
-                            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 28, 60);
+                            this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 28, SIG_BAC_ME_AUTO_HEAT_LOWER_DUAL_SETPOINT_C);
                         }
 
                         //ID63 AUTOSINGLE_SETPOINT_S
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 29, 63);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 29, SIG_BAC_ME_AUTOSINGLE_SETPOINT_S);
 
                         // ID64 AUTOSINGLE_SETPOINT_C
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 29, 64);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 29, SIG_BAC_ME_AUTOSINGLE_SETPOINT_C);
 
                         //ID67 SETBACK_UPPER_SETPOINT_S
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 30, 67);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 30, SIG_BAC_ME_SETBACK_UPPER_SETPOINT_S);
 
                         // ID68 SETBACK_UPPER_SETPOINT_C
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 30, 68);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 30, SIG_BAC_ME_SETBACK_UPPER_SETPOINT_C);
 
                         //ID69 SETBACK_LOWER_SETPOINT_S
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 31, 69);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 31, SIG_BAC_ME_SETBACK_LOWER_SETPOINT_S);
 
                         // ID70 SETBACK_LOWER_SETPOINT_C
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 31, 70);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 31, SIG_BAC_ME_SETBACK_LOWER_SETPOINT_C);
                     }
                 }
             }
@@ -3807,29 +3807,29 @@ namespace QuameTix.Projects.Internal_BAC
                     if (group.DualSetPoint)
                     {
                         //ID57 HEATING_ATW_HWHPSETPOINT_S
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 27, 57);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 27, SIG_BAC_ME_HEATING_ATW_HWHPSETPOINT_S);
                         // ID58 HEATING_ATW_HWHPSETPOINT_C
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 27, 58);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 27, SIG_BAC_ME_HEATING_ATW_HWHPSETPOINT_C);
 
                         //ID61 HEATING_ECO_SETPOINT_S
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 28, 61);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 28, SIG_BAC_ME_HEATING_ECO_SETPOINT_S);
                         // ID62 HEATING_ECO_SETPOINT_C
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 28, 62);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 28, SIG_BAC_ME_HEATING_ECO_SETPOINT_C);
 
                         //ID65 HOTWATER_SETPOINT_S
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 29, 65);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 29, SIG_BAC_ME_HOTWATER_SETPOINT_S);
                         // ID66 HOTWATER_SETPOINT_C
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 29, 66);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 29, SIG_BAC_ME_HOTWATER_SETPOINT_C);
 
                         //ID71 ANTIFREEZE_SETPOINT_S
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 30, 71);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 30, SIG_BAC_ME_ANTIFREEZE_SETPOINT_S);
                         // ID72 ANTIFREEZE_SETPOINT_C
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 30, 72);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 30, SIG_BAC_ME_ANTIFREEZE_SETPOINT_C);
 
                         //ID73 COOLING_SETPOINT_S
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 31, 73);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 31, SIG_BAC_ME_COOLING_SETPOINT_S);
                         // ID74 COOLING_SETPOINT_C
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 31, 74);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, false, 31, SIG_BAC_ME_COOLING_SETPOINT_C);
                     }
                 }
             }
@@ -3841,9 +3841,9 @@ namespace QuameTix.Projects.Internal_BAC
                     if (group.Urc)
                     {
                         //ID75 Relative Room Humidity
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 32, 75);
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 33, 76);
-                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 34, 77);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 32, SIG_BAC_ME_ROOM_HUMIDITY_S);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 33, SIG_BAC_ME_BRIGHTNESS_S);
+                        this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 34, SIG_BAC_ME_OCCUPANCY_S);
                     }
                 }
             }
@@ -3852,17 +3852,17 @@ namespace QuameTix.Projects.Internal_BAC
                 if (controllerModel == ControllerModel.AE_200)
                 {
                     // ID78 Outdoor Temperature S
-                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 35, 78);
+                    this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 35, SIG_BAC_ME_OUTDOOR_TEMP_S);
                 }
             }
 
             if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU || group.Type == MEGroupType.LC)
             {
                 //ID79 Filter Status S
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 36, 79);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 36, SIG_BAC_ME_FILTER_STATUS_S);
 
                 //ID80 Filter Reset C
-                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 37, 80);
+                this.mExternal.CreateMEObject(configOffset, configOffset++, group.Idx, g50Index, false, true, true, 37, SIG_BAC_ME_DIRTY_FILTER_RESET_S);
             }
 
             if (this.mExternal.ConsumptionFunc.Enabled)
