@@ -1985,16 +1985,16 @@ namespace QuameTix.Projects
             }
 
             //Internal Protocol
-            CreatePABacNetObject(lineIdx, -1, ouIndex, 0, paObjectConfigID++, BacnetType.BI, true, -1, 3, true); //OU Common Error 
-            CreatePABacNetObject(lineIdx, -1, ouIndex, 1, paObjectConfigID++, BacnetType.AI, true, 95, -1, true); //OU Demand Limit S
-            CreatePABacNetObject(lineIdx, -1, ouIndex, 7, paObjectConfigID++, BacnetType.AO, true, 95, -1, true); //OU Demand Limit C
-            CreatePABacNetObject(lineIdx, -1, ouIndex, 2, paObjectConfigID++, BacnetType.AI, true, 95, -1, true); //OU High Pressure
-            CreatePABacNetObject(lineIdx, -1, ouIndex, 3, paObjectConfigID++, BacnetType.AI, true, 95, -1, true); //OU Low Pressure
-            CreatePABacNetObject(lineIdx, -1, ouIndex, 4, paObjectConfigID++, BacnetType.AI, true, 95, -1, true); //OU WorkingTime 1
+            CreatePABacNetObject(lineIdx, -1, ouIndex, SIG_BAC_PA_OU_COMMERROR_S, paObjectConfigID++, BacnetType.BI, true, -1, 3, true); //OU Common Error 
+            CreatePABacNetObject(lineIdx, -1, ouIndex, SIG_BAC_PA_OU_DEMANDLIMIT_S, paObjectConfigID++, BacnetType.AI, true, 95, -1, true); //OU Demand Limit S
+            CreatePABacNetObject(lineIdx, -1, ouIndex, SIG_BAC_PA_OU_DEMANDLIMIT_C, paObjectConfigID++, BacnetType.AO, true, 95, -1, true); //OU Demand Limit C
+            CreatePABacNetObject(lineIdx, -1, ouIndex, SIG_BAC_PA_OU_HIGHPRESSURE_S, paObjectConfigID++, BacnetType.AI, true, 95, -1, true); //OU High Pressure
+            CreatePABacNetObject(lineIdx, -1, ouIndex, SIG_BAC_PA_OU_LOWPRESSURE_S, paObjectConfigID++, BacnetType.AI, true, 95, -1, true); //OU Low Pressure
+            CreatePABacNetObject(lineIdx, -1, ouIndex, SIG_BAC_PA_OU_WORKINGTIME1_S, paObjectConfigID++, BacnetType.AI, true, 95, -1, true); //OU WorkingTime 1
             if (!isPACLine)                                                                                     //Only VRF lines have these signals
             {
-                CreatePABacNetObject(lineIdx, -1, ouIndex, 5, paObjectConfigID++, BacnetType.AI, true, 95, -1, true); //OU WorkingTime 2
-                CreatePABacNetObject(lineIdx, -1, ouIndex, 6, paObjectConfigID++, BacnetType.AI, true, 95, -1, true); //OU WorkingTime 3
+                CreatePABacNetObject(lineIdx, -1, ouIndex, SIG_BAC_PA_OU_WORKINGTIME2_S, paObjectConfigID++, BacnetType.AI, true, 95, -1, true); //OU WorkingTime 2
+                CreatePABacNetObject(lineIdx, -1, ouIndex, SIG_BAC_PA_OU_WORKINGTIME3_S, paObjectConfigID++, BacnetType.AI, true, 95, -1, true); //OU WorkingTime 3
             }
 
             // The counter is reset so the PA objects get the same ConfigIDs as the BACnet objects
@@ -2009,18 +2009,18 @@ namespace QuameTix.Projects
             }
 
             //External Protocol
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, -1, ouIndex, true, true, true, 4, 0);
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, -1, ouIndex, true, true, true, 0, 1);
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, -1, ouIndex, true, true, false, 0, 7);
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, -1, ouIndex, true, true, true, 1, 2);
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, -1, ouIndex, true, true, true, 2, 3);
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, -1, ouIndex, true, true, true, 3, 4);
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, -1, ouIndex, true, true, true, 4, SIG_BAC_PA_OU_COMMERROR_S);
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, -1, ouIndex, true, true, true, 0, SIG_BAC_PA_OU_DEMANDLIMIT_S);
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, -1, ouIndex, true, true, false, 0, SIG_BAC_PA_OU_DEMANDLIMIT_C);
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, -1, ouIndex, true, true, true, 1, SIG_BAC_PA_OU_HIGHPRESSURE_S);
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, -1, ouIndex, true, true, true, 2, SIG_BAC_PA_OU_LOWPRESSURE_S);
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, -1, ouIndex, true, true, true, 3, SIG_BAC_PA_OU_WORKINGTIME1_S);
             if (!isPACLine) //Only VRF lines have this signal
             {
-                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, -1, ouIndex, true, true, true, 5, 5);
+                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, -1, ouIndex, true, true, true, 5, SIG_BAC_PA_OU_WORKINGTIME2_S);
                 // The last object does not increment the counter, which is not used after this
                 // point.
-                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID, lineIdx, -1, ouIndex, true, true, true, 6, 6);
+                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID, lineIdx, -1, ouIndex, true, true, true, 6, SIG_BAC_PA_OU_WORKINGTIME3_S);
             }
 
         }
@@ -2098,21 +2098,21 @@ namespace QuameTix.Projects
             {
                 // Global objects are virtual and general. General ones are shown with the general
                 // back colour in the grid.
-                CreatePABacNetObject(-1, -1, -1, 0, paObjectConfigID++, BacnetType.AV, true, temp, -1, true, true); //Global Occupancy CoolSetPoint
-                CreatePABacNetObject(-1, -1, -1, 1, paObjectConfigID++, BacnetType.AV, true, temp, -1, true, true); //Global Occupancy HeatSetPoint
-                CreatePABacNetObject(-1, -1, -1, 2, paObjectConfigID++, BacnetType.AV, true, temp, -1, true, true); //Global Unoccupancy CoolSetPoint
-                CreatePABacNetObject(-1, -1, -1, 3, paObjectConfigID++, BacnetType.AV, true, temp, -1, true, true); //Global Unoccupancy HeatSetPoint
-                CreatePABacNetObject(-1, -1, -1, 4, paObjectConfigID++, BacnetType.BV, true, -1, 0, true, true); //Occupancy Continuous Check
-                CreatePABacNetObject(-1, -1, -1, 5, paObjectConfigID++, BacnetType.BV, true, -1, 1, true, true); //UnOccupancy Deadband Action
+                CreatePABacNetObject(-1, -1, -1, SIG_BAC_PA_GLOBAL_OCC_COOLSETP, paObjectConfigID++, BacnetType.AV, true, temp, -1, true, true); //Global Occupancy CoolSetPoint
+                CreatePABacNetObject(-1, -1, -1, SIG_BAC_PA_GLOBAL_OCC_HEATSETP, paObjectConfigID++, BacnetType.AV, true, temp, -1, true, true); //Global Occupancy HeatSetPoint
+                CreatePABacNetObject(-1, -1, -1, SIG_BAC_PA_GLOBAL_UNOCC_COOLSETP, paObjectConfigID++, BacnetType.AV, true, temp, -1, true, true); //Global Unoccupancy CoolSetPoint
+                CreatePABacNetObject(-1, -1, -1, SIG_BAC_PA_GLOBAL_UNOCC_HEATSETP, paObjectConfigID++, BacnetType.AV, true, temp, -1, true, true); //Global Unoccupancy HeatSetPoint
+                CreatePABacNetObject(-1, -1, -1, SIG_BAC_PA_GLOBAL_OCC_CONTCHECK, paObjectConfigID++, BacnetType.BV, true, -1, 0, true, true); //Occupancy Continuous Check
+                CreatePABacNetObject(-1, -1, -1, SIG_BAC_PA_GLOBAL_OCC_DEADBAND, paObjectConfigID++, BacnetType.BV, true, -1, 1, true, true); //UnOccupancy Deadband Action
             }
 
-            CreatePABacNetObject(-1, -1, -1, 6, paObjectConfigID++, BacnetType.BO, true, -1, 2, true, true); //Global On/Off
+            CreatePABacNetObject(-1, -1, -1, SIG_BAC_PA_GLOBAL_ONOFF, paObjectConfigID++, BacnetType.BO, true, -1, 2, true, true); //Global On/Off
             // The last argument picks the conversion. Mode uses 0, fan speed 4 and vane 2, which
             // are indexes into the operations created by InitializeConversions.
-            CreatePABacNetObject(-1, -1, -1, 7, paObjectConfigID++, BacnetType.MO, true, -1, 0, true, true, 0); //Global Mode
-            CreatePABacNetObject(-1, -1, -1, 8, paObjectConfigID++, BacnetType.MO, true, -1, 1, true, true, 4); //Global Fan Speed
-            CreatePABacNetObject(-1, -1, -1, 9, paObjectConfigID++, BacnetType.MO, true, -1, 2, true, true, 2); //Global Vane Position
-            CreatePABacNetObject(-1, -1, -1, 10, paObjectConfigID++, BacnetType.AO, true, temp, -1, true, true); //Global Setpoint
+            CreatePABacNetObject(-1, -1, -1, SIG_BAC_PA_GLOBAL_MODE, paObjectConfigID++, BacnetType.MO, true, -1, 0, true, true, 0); //Global Mode
+            CreatePABacNetObject(-1, -1, -1, SIG_BAC_PA_GLOBAL_FANSPEED, paObjectConfigID++, BacnetType.MO, true, -1, 1, true, true, 4); //Global Fan Speed
+            CreatePABacNetObject(-1, -1, -1, SIG_BAC_PA_GLOBAL_VANEPOS, paObjectConfigID++, BacnetType.MO, true, -1, 2, true, true, 2); //Global Vane Position
+            CreatePABacNetObject(-1, -1, -1, SIG_BAC_PA_GLOBAL_SETPOINT, paObjectConfigID++, BacnetType.AO, true, temp, -1, true, true); //Global Setpoint
 
             if (position == -1)
             {
@@ -2128,18 +2128,18 @@ namespace QuameTix.Projects
             {
                 // The occupancy external signal indexes run 5..10 while their signal indexes run
                 // 0..5. The five group commands use external indexes 0..4.
-                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, true, 5, 0);
-                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, true, 6, 1);
-                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, true, 7, 2);
-                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, true, 8, 3);
-                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, true, 9, 4);
-                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, true, 10, 5);
+                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, true, 5, SIG_BAC_PA_GLOBAL_OCC_COOLSETP);
+                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, true, 6, SIG_BAC_PA_GLOBAL_OCC_HEATSETP);
+                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, true, 7, SIG_BAC_PA_GLOBAL_UNOCC_COOLSETP);
+                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, true, 8, SIG_BAC_PA_GLOBAL_UNOCC_HEATSETP);
+                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, true, 9, SIG_BAC_PA_GLOBAL_OCC_CONTCHECK);
+                mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, true, 10, SIG_BAC_PA_GLOBAL_OCC_DEADBAND);
             }
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, false, 0, 6);
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, false, 1, 7);
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, false, 2, 8);
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, false, 3, 9);
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID, -1, -1, -1, true, true, false, 4, 10);
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, false, 0, SIG_BAC_PA_GLOBAL_ONOFF);
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, false, 1, SIG_BAC_PA_GLOBAL_MODE);
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, false, 2, SIG_BAC_PA_GLOBAL_FANSPEED);
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, -1, -1, -1, true, true, false, 3, SIG_BAC_PA_GLOBAL_VANEPOS);
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID, -1, -1, -1, true, true, false, 4, SIG_BAC_PA_GLOBAL_SETPOINT);
         }
 
         private void DeleteGlobalSignals()
@@ -2429,17 +2429,17 @@ namespace QuameTix.Projects
             }
 
             //Internal Protocol
-            CreatePABacNetObject(lineIdx, unitIdx, -1, 0, paObjectConfigID++, BacnetType.BI, true, -1, 2, false); //On/Off S
-            CreatePABacNetObject(lineIdx, unitIdx, -1, 1, paObjectConfigID++, BacnetType.BO, true, -1, 2, false); //On/Off C
-            CreatePABacNetObject(lineIdx, unitIdx, -1, 2, paObjectConfigID++, BacnetType.MI, true, -1, 4, false); //Mode S
-            CreatePABacNetObject(lineIdx, unitIdx, -1, 3, paObjectConfigID++, BacnetType.MO, true, -1, 0, false, false, 0); //Mode C
-            CreatePABacNetObject(lineIdx, unitIdx, -1, 4, paObjectConfigID++, BacnetType.AI, true, temp, -1, false); //Setpoint S
-            CreatePABacNetObject(lineIdx, unitIdx, -1, 5, paObjectConfigID++, BacnetType.AO, true, temp, -1, false); //Setpoint C // FAHRENHEIT
-            CreatePABacNetObject(lineIdx, unitIdx, -1, 6, paObjectConfigID++, BacnetType.MI, true, -1, 3, false); //FanSpeed S
-            CreatePABacNetObject(lineIdx, unitIdx, -1, 7, paObjectConfigID++, BacnetType.MO, true, -1, 1, false, false, 4); //FanSpeed C
-            CreatePABacNetObject(lineIdx, unitIdx, -1, 8, paObjectConfigID++, BacnetType.MI, true, -1, 2, false); //VanePos S
-            CreatePABacNetObject(lineIdx, unitIdx, -1, 9, paObjectConfigID++, BacnetType.MO, true, -1, 2, false, false, 2); //VanePos C
-            CreatePABacNetObject(lineIdx, unitIdx, -1, 10, paObjectConfigID++, BacnetType.AI, true, temp, -1, false); //RoomTemp
+            CreatePABacNetObject(lineIdx, unitIdx, -1, SIG_BAC_PA_ONOFF_S, paObjectConfigID++, BacnetType.BI, true, -1, 2, false); //On/Off S
+            CreatePABacNetObject(lineIdx, unitIdx, -1, SIG_BAC_PA_ONOFF_C, paObjectConfigID++, BacnetType.BO, true, -1, 2, false); //On/Off C
+            CreatePABacNetObject(lineIdx, unitIdx, -1, SIG_BAC_PA_MODE_S, paObjectConfigID++, BacnetType.MI, true, -1, 4, false); //Mode S
+            CreatePABacNetObject(lineIdx, unitIdx, -1, SIG_BAC_PA_MODE_C, paObjectConfigID++, BacnetType.MO, true, -1, 0, false, false, 0); //Mode C
+            CreatePABacNetObject(lineIdx, unitIdx, -1, SIG_BAC_PA_SETPOINT_S, paObjectConfigID++, BacnetType.AI, true, temp, -1, false); //Setpoint S
+            CreatePABacNetObject(lineIdx, unitIdx, -1, SIG_BAC_PA_SETPOINT_C, paObjectConfigID++, BacnetType.AO, true, temp, -1, false); //Setpoint C // FAHRENHEIT
+            CreatePABacNetObject(lineIdx, unitIdx, -1, SIG_BAC_PA_FANSPEED_S, paObjectConfigID++, BacnetType.MI, true, -1, 3, false); //FanSpeed S
+            CreatePABacNetObject(lineIdx, unitIdx, -1, SIG_BAC_PA_FANSPEED_C, paObjectConfigID++, BacnetType.MO, true, -1, 1, false, false, 4); //FanSpeed C
+            CreatePABacNetObject(lineIdx, unitIdx, -1, SIG_BAC_PA_VANEPOS_S, paObjectConfigID++, BacnetType.MI, true, -1, 2, false); //VanePos S
+            CreatePABacNetObject(lineIdx, unitIdx, -1, SIG_BAC_PA_VANEPOS_C, paObjectConfigID++, BacnetType.MO, true, -1, 2, false, false, 2); //VanePos C
+            CreatePABacNetObject(lineIdx, unitIdx, -1, SIG_BAC_PA_ROOMTEMP_S, paObjectConfigID++, BacnetType.AI, true, temp, -1, false); //RoomTemp
 
             // Inserted right after room temperature, so the objects that follow shift by one when
             // the sensor is on.
@@ -2532,17 +2532,17 @@ namespace QuameTix.Projects
             }
 
             //External Protocol
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, true, 0, 0);
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, false, 0, 1);
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, true, 1, 2, 1, true); //Mode (S)
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, false, 1, 3);  //Mode (W)
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, true, 2, 4); //Setpoint (S)
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, false, 2, 5); //Setpoint (W)
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, true, 3, 6); //FanSpeed (S)
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, false, 3, 7); //FanSpeed (W)
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, true, 4, 8, 2, true); //VanePosition (S)
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, false, 4, 9); //VanePosition (W)
-            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, true, 5, 10); //RoomTemperature (R)
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, true, 0, SIG_BAC_PA_ONOFF_S);
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, false, 0, SIG_BAC_PA_ONOFF_C);
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, true, 1, SIG_BAC_PA_MODE_S, 1, true); //Mode (S)
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, false, 1, SIG_BAC_PA_MODE_C);  //Mode (W)
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, true, 2, SIG_BAC_PA_SETPOINT_S); //Setpoint (S)
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, false, 2, SIG_BAC_PA_SETPOINT_C); //Setpoint (W)
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, true, 3, SIG_BAC_PA_FANSPEED_S); //FanSpeed (S)
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, false, 3, SIG_BAC_PA_FANSPEED_C); //FanSpeed (W)
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, true, 4, SIG_BAC_PA_VANEPOS_S, 2, true); //VanePosition (S)
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, false, 4, SIG_BAC_PA_VANEPOS_C); //VanePosition (W)
+            mExternal.CreatePAObject(paObjectConfigID, paObjectConfigID++, lineIdx, unitIdx, -1, false, true, true, 5, SIG_BAC_PA_ROOMTEMP_S); //RoomTemperature (R)
 
             if (bacTempSensor.Enabled)
             {
