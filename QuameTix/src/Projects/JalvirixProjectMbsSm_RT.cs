@@ -1779,29 +1779,29 @@ namespace QuameTix.Projects
             {
                 // The first two arguments both take opIdx, which keeps each external object's
                 // index equal to the ConfigID of its internal partner.
-                mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 0, 0);
+                mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 0, SIG_MBS_SM_ONOFF);
                 if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU)
                 {
-                    mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 1, 2);
+                    mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 1, SIG_MBS_SM_MODE_IUAHU);
                 }
                 else if (unit.Type == SmUnitType.HE)
                 {
-                    mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 1, 3);
+                    mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 1, SIG_MBS_SM_MODE_HE);
                 }
                 else if (unit.Type == SmUnitType.EHS || unit.Type == SmUnitType.ERV_PLUS)
                 {
-                    mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 1, 4);
+                    mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 1, SIG_MBS_SM_MODE_EHSERVPLUS);
                 }
                 else if (unit.Type == SmUnitType.CHILLER)
                 {
-                    mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 1, 5);
+                    mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 1, SIG_MBS_SM_MODE_CHL);
                 }
             }
 
             if (unit.Type == SmUnitType.IU)
             {
-                mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 3, 6);
-                mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 4, 7);
+                mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 3, SIG_MBS_SM_FANSPEED);
+                mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 4, SIG_MBS_SM_VANEPOSITION);
             }
 
             if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU || unit.Type == SmUnitType.EHS && unit.TempSensor == SmTempSensor.ENABLED)
@@ -2022,27 +2022,27 @@ namespace QuameTix.Projects
 
             // The external broadcast objects start at the same position as the internal ones so
             // that both lists stay paired by ConfigID.
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 1, 20);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 1, 21);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 2, 22);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 2, 23);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 2, 24);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 2, 25);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 2, 26);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 2, 27);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 2, 28);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 3, 29);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 3, 30);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 3, 31);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 3, 32);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 4, 33);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 4, 34);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 5, 35);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 6, 36);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 6, 37);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 7, 38);
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 7, 39);
-            mExternal.CreateSMObject(opIdx, opIdx, -1, true, true, true, 0, 16);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 1, SIG_MBS_SM_GLOBAL_ON);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 1, SIG_MBS_SM_GLOBAL_OFF);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 2, SIG_MBS_SM_GLOBAL_MODE_AUTO);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 2, SIG_MBS_SM_GLOBAL_MODE_HEAT);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 2, SIG_MBS_SM_GLOBAL_MODE_DRY);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 2, SIG_MBS_SM_GLOBAL_MODE_FAN);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 2, SIG_MBS_SM_GLOBAL_MODE_COOL);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 2, SIG_MBS_SM_GLOBAL_MODE_COOLSTG);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 2, SIG_MBS_SM_GLOBAL_MODE_HEATSTG);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 3, SIG_MBS_SM_GLOBAL_FAN_AUTO);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 3, SIG_MBS_SM_GLOBAL_FAN_LOW);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 3, SIG_MBS_SM_GLOBAL_FAN_MID);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 3, SIG_MBS_SM_GLOBAL_FAN_HIGH);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 4, SIG_MBS_SM_GLOBAL_VANES_ON);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 4, SIG_MBS_SM_GLOBAL_VANES_OFF);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 5, SIG_MBS_SM_GLOBAL_SETPOINT);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 6, SIG_MBS_SM_GLOBAL_VENT_ON);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 6, SIG_MBS_SM_GLOBAL_VENT_OFF);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 7, SIG_MBS_SM_GLOBAL_HOTWATER_ON);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, false, 7, SIG_MBS_SM_GLOBAL_HOTWATER_OFF);
+            mExternal.CreateSMObject(opIdx, opIdx, -1, true, true, true, 0, SIG_MBS_SM_GLOBAL_OU_ADDR_ERR);
         }
 
         /// <summary>
