@@ -1806,13 +1806,13 @@ namespace QuameTix.Projects
 
             if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU || unit.Type == SmUnitType.EHS && unit.TempSensor == SmTempSensor.ENABLED)
             {
-                mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 2, 8, -1, 7, true);
-                mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 5, 9, -1, 7, true);
+                mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 2, SIG_MBS_SM_TEMPSETPOINT, -1, 7, true);
+                mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 5, SIG_MBS_SM_AMBTEMP, -1, 7, true);
             }
 
             if (unit.Type == SmUnitType.IU)
             {
-                mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 6, 10, -1, 7, true);
+                mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 6, SIG_MBS_SM_DISCH_SETPOINT_COOL_IU, -1, 7, true);
             }
             else if (unit.Type == SmUnitType.AHU)
             {
@@ -1821,7 +1821,7 @@ namespace QuameTix.Projects
 
             if (unit.Type == SmUnitType.IU)
             {
-                mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 7, 12, -1, 7, true);
+                mExternal.CreateSMObject(opIdx, opIdx++, unit.Index, false, true, true, 7, SIG_MBS_SM_DISCH_SETPOINT_HEAT_IU, -1, 7, true);
             }
             else if (unit.Type == SmUnitType.AHU)
             {
@@ -2692,8 +2692,8 @@ namespace QuameTix.Projects
             {
                 opIdx = configID;
             }
-            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, true, 0, 0, ouIndex);
-            mExternal.CreateSMObject(opIdx, opIdx, -1, true, true, true, 1, 1, ouIndex);
+            mExternal.CreateSMObject(opIdx, opIdx++, -1, true, true, true, 0, SIG_MBS_SM_OU_COMMERR, ouIndex);
+            mExternal.CreateSMObject(opIdx, opIdx, -1, true, true, true, 1, SIG_MBS_SM_OU_MASTER_MODE, ouIndex);
 
 
         }
