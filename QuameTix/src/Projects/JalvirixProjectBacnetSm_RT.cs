@@ -1715,41 +1715,41 @@ namespace QuameTix.Projects
                 // SIG_BAC_SM_* constants are passed only for their numeric value in these
                 // positions. Renumbering those constants therefore changes the exported external
                 // IDs as well as the BACnet side.
-                mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, 0, 0);
-                mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, false, 0, 1);
+                mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, 0, SIG_BAC_SM_ONOFF_S);
+                mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, false, 0, SIG_BAC_SM_ONOFF_C);
                 if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU)
                 {
-                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, 1, 2, -1, 0, true);
+                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, 1, SIG_BAC_SM_MODE_IUAHU_S, -1, 0, true);
                 }
                 else if (unit.Type == SmUnitType.HE)
                 {
-                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, 1, 3, -1, 0, true);
+                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, 1, SIG_BAC_SM_MODE_HE_S, -1, 0, true);
                 }
                 else if (unit.Type == SmUnitType.EHS || unit.Type == SmUnitType.ERV_PLUS)
                 {
-                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, 1, 4, -1, 0, true);
+                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, 1, SIG_BAC_SM_MODE_EHSERVPLUS_S, -1, 0, true);
                 }
                 else if (unit.Type == SmUnitType.CHILLER)
                 {
-                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, 1, 5, -1, 0, true);
+                    mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, true, 1, SIG_BAC_SM_MODE_CHL_S, -1, 0, true);
                 }
                 if (unit.Type != SmUnitType.HT)
                 {
                     if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU)
                     {
-                        mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, false, 1, 6);
+                        mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, false, 1, SIG_BAC_SM_MODE_IUAHU_C);
                     }
                     else if (unit.Type == SmUnitType.HE)
                     {
-                        mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, false, 1, 7);
+                        mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, false, 1, SIG_BAC_SM_MODE_HE_C);
                     }
                     else if (unit.Type == SmUnitType.EHS || unit.Type == SmUnitType.ERV_PLUS)
                     {
-                        mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, false, 1, 8);
+                        mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, false, 1, SIG_BAC_SM_MODE_EHSERVPLUS_C);
                     }
                     else if (unit.Type == SmUnitType.CHILLER)
                     {
-                        mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, false, 1, 9);
+                        mExternal.CreateSMObject(num_bac2, num_bac2++, unit.Index, false, true, false, 1, SIG_BAC_SM_MODE_CHL_C);
                     }
                 }
             }
@@ -1993,16 +1993,16 @@ namespace QuameTix.Projects
             {
                 num_bac2 = position;
             }
-            mExternal.CreateSMObject(num_bac2, num_bac2++, -1, true, true, false, 1, 0);
-            mExternal.CreateSMObject(num_bac2, num_bac2++, -1, true, true, false, 2, 1);
-            mExternal.CreateSMObject(num_bac2, num_bac2++, -1, true, true, false, 3, 2);
-            mExternal.CreateSMObject(num_bac2, num_bac2++, -1, true, true, false, 4, 3);
-            mExternal.CreateSMObject(num_bac2, num_bac2++, -1, true, true, false, 5, 4);
-            mExternal.CreateSMObject(num_bac2, num_bac2++, -1, true, true, false, 6, 5);
-            mExternal.CreateSMObject(num_bac2, num_bac2++, -1, true, true, false, 7, 6);
+            mExternal.CreateSMObject(num_bac2, num_bac2++, -1, true, true, false, 1, SIG_BAC_SM_GLOBAL_ONOFF);
+            mExternal.CreateSMObject(num_bac2, num_bac2++, -1, true, true, false, 2, SIG_BAC_SM_GLOBAL_MODE);
+            mExternal.CreateSMObject(num_bac2, num_bac2++, -1, true, true, false, 3, SIG_BAC_SM_GLOBAL_FANSPEED);
+            mExternal.CreateSMObject(num_bac2, num_bac2++, -1, true, true, false, 4, SIG_BAC_SM_GLOBAL_VANEPOS);
+            mExternal.CreateSMObject(num_bac2, num_bac2++, -1, true, true, false, 5, SIG_BAC_SM_GLOBAL_SETPOINT);
+            mExternal.CreateSMObject(num_bac2, num_bac2++, -1, true, true, false, 6, SIG_BAC_SM_GLOBAL_VENT);
+            mExternal.CreateSMObject(num_bac2, num_bac2++, -1, true, true, false, 7, SIG_BAC_SM_GLOBAL_HOTWATER);
             // Only this last external object is flagged as readable. The seven before it are
             // write-only broadcast commands.
-            mExternal.CreateSMObject(num_bac2, num_bac2, -1, true, true, true, 0, 7);
+            mExternal.CreateSMObject(num_bac2, num_bac2, -1, true, true, true, 0, SIG_BAC_SM_GLOBAL_OU_ADDR_ERR);
         }
 
         /// <summary>
@@ -2923,7 +2923,7 @@ namespace QuameTix.Projects
             }
             // The OU object is flagged both virtual and readable, and its internal counterpart is
             // a BI with no state text (255).
-            mExternal.CreateSMObject(num_bac2, num_bac2, -1, true, true, true, 0, 0, ouIndex);
+            mExternal.CreateSMObject(num_bac2, num_bac2, -1, true, true, true, 0, SIG_BAC_SM_OU_COMMERR, ouIndex);
         }
 
         public override List<int> GetListVisibleCols()
