@@ -1304,25 +1304,25 @@ namespace QuameTix.Projects
             // Both arguments are evaluated left to right. The first receives n, the second also
             // receives n, and only then is the counter increased. ConfigID and the second argument
             // are therefore equal.
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 0, 0);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 0, 1);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 3, 2);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 3, 3);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 3, 4);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 3, 5);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 3, 6);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 13, 7);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 13, 8);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 12, 9);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 12, 10);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 12, 11);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 5, 12);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 5, 13);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 5, 14);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 5, 15);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 4, 16);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 4, 17);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset, -1, true, true, false, 6, 18);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 0, SIG_MBS_LG_ALL_ON);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 0, SIG_MBS_LG_ALL_OFF);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 3, SIG_MBS_LG_ALL_MODE_AUTO);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 3, SIG_MBS_LG_ALL_MODE_HEAT);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 3, SIG_MBS_LG_ALL_MODE_DRY);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 3, SIG_MBS_LG_ALL_MODE_FAN);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 3, SIG_MBS_LG_ALL_MODE_COOL);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 13, SIG_MBS_LG_VANE_ON);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 13, SIG_MBS_LG_VANE_OFF);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 12, SIG_MBS_LG_VANE_MODE_NORMAL);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 12, SIG_MBS_LG_VANE_MODE_HEATER);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 12, SIG_MBS_LG_VANE_MODE_AUTO);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 5, SIG_MBS_LG_ALL_FANSPEED_AUTO);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 5, SIG_MBS_LG_ALL_FANSPEED_LOW);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 5, SIG_MBS_LG_ALL_FANSPEED_MED);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 5, SIG_MBS_LG_ALL_FANSPEED_HIGH);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 4, SIG_MBS_LG_ALL_VANE_POSITION_ON);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, -1, true, true, false, 4, SIG_MBS_LG_ALL_VANE_POSITION_OFF);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset, -1, true, true, false, 6, SIG_MBS_LG_ALL_SETPOINT);
         }
         /// <summary>
         /// Deleted from the highest ConfigID down, so each deletion leaves the lower ConfigIDs of
@@ -1525,41 +1525,41 @@ namespace QuameTix.Projects
             }
             configIDOffset = num;
             if (unit.Type != LGUnitType.VENT)
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 0, 0, -1, false);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 0, SIG_MBS_LG_IU_ONOFF, -1, false);
             if (unit.Type == LGUnitType.AC)
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 3, 1, 5, true);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 3, SIG_MBS_LG_IU_MODE, 5, true);
             if (unit.Type == LGUnitType.DX || unit.Type == LGUnitType.AWHP)
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 3, 2, 9, true);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 3, SIG_MBS_LG_IU_MODE_DX_AWHP, 9, true);
             if (unit.Type != LGUnitType.AWHP)
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 5, 3, -1, false);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 5, SIG_MBS_LG_IU_FANSPEED, -1, false);
             if (unit.Type == LGUnitType.AC)
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 4, 4, -1, false);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 4, SIG_MBS_LG_IU_VANEPOS, -1, false);
             if ((unit.Type == LGUnitType.AC) || (unit.Type == LGUnitType.DX))
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 6, 5, 8, true);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 6, SIG_MBS_LG_IU_SETPOINT, 8, true);
             if (unit.Type != LGUnitType.VENT)
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 19, 6, 8, true);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 1, 7, -1, false);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 18, 8, 6, true);
-            mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 18, 9, -1, false);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 19, SIG_MBS_LG_IU_AMBTEMP_S, 8, true);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 1, SIG_MBS_LG_IU_REMOTECONTROL, -1, false);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 18, SIG_MBS_LG_IU_UNIT_ERROR_S, 6, true);
+            mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 18, SIG_MBS_LG_IU_UNIT_ERRORCODE_S, -1, false);
 
             if ((unit.Type == LGUnitType.VENT) || (unit.Type == LGUnitType.DX))
             {
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 13, 10, -1, false);
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 12, 11, -1, false);
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 11, 12, -1, false);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 13, SIG_MBS_LG_IU_VENT_ONOFF, -1, false);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 12, SIG_MBS_LG_IU_VENT_MODE, -1, false);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 11, SIG_MBS_LG_IU_FILTERALARM_S, -1, false);
             }
             if (unit.Type == LGUnitType.DX)
             {
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, SIG_MBS_LG_IU_HOTWATER_ON_OFF, 13, 8, true);
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, SIG_MBS_LG_IU_HOTWATER_ONLY_S, 14, 8, true);
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 10, 15, -1, false);
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 9, 16, -1, false);
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 8, 17, -1, false);
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 7, 18, -1, false);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, SIG_MBS_LG_IU_HOTWATER_ON_OFF, SIG_MBS_LG_IU_SUPPLYAIR_TEMP_S, 8, true);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, SIG_MBS_LG_IU_HOTWATER_ONLY_S, SIG_MBS_LG_IU_OUTTEMP_S, 8, true);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 10, SIG_MBS_LG_IU_HEATER, -1, false);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 9, SIG_MBS_LG_IU_POWER_SAVING, -1, false);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 8, SIG_MBS_LG_IU_RAPIDITY, -1, false);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 7, SIG_MBS_LG_IU_HUMIDITY_S, -1, false);
             }
             if (unit.Type == LGUnitType.AWHP)
             {
-                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 15, 19, -1, false);
+                mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 15, SIG_MBS_LG_IU_A2W_SETMODE_S, -1, false);
                 mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 14, SIG_MBS_LG_IU_A2W_SETPOINT, 8, true);
                 mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 17, SIG_MBS_LG_IU_HOTWATER_ON_OFF, -1, false);
                 mExternal.CreateLGObject(configIDOffset, configIDOffset++, index, false, true, true, 28, SIG_MBS_LG_IU_HOTWATER_ONLY_S, -1, false);
