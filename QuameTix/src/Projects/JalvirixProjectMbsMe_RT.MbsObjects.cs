@@ -44,13 +44,13 @@ namespace QuameTix.Projects
                 // The eleventh argument is a bool, so this call binds to the unit overload of
                 // CreateMEMBSObject, not the group one. The slave index goes to that overload's
                 // own slaveIndex parameter, not to its conversion.
-                CreateMEMBSObject(g50.Index, i, 0, idxConfigOffset, 16, 1, 255, 0, true, false, true, -1, false, slaveIndex);
+                CreateMEMBSObject(g50.Index, i, SIG_MBS_ME_IU_ERRORCODE, idxConfigOffset, 16, 1, 255, 0, true, false, true, -1, false, slaveIndex);
                 ++idxConfigOffset;
             }
             //OUTDOOR
             for (int i = SIG_MBS_ME_VANEPOS_V4; i <= 100; ++i)
             {
-                CreateMEMBSObject(g50.Index, i, 0, idxConfigOffset, 16, 1, 255, 0, true, false, false, -1, false, slaveIndex);
+                CreateMEMBSObject(g50.Index, i, SIG_MBS_ME_OU_ERRORCODE, idxConfigOffset, 16, 1, 255, 0, true, false, false, -1, false, slaveIndex);
                 ++idxConfigOffset;
             }
 
@@ -64,12 +64,12 @@ namespace QuameTix.Projects
                 // Arguments are evaluated left to right. The first argument reads the counter and
                 // the second reads the same value before incrementing it. Both ids are therefore
                 // equal, for example 7 and 7, and the counter then becomes 8.
-                mExternal.CreateMEObject(idxConfigOffset, idxConfigOffset++, -1, g50.Index, i, true, false, true, true, 0, 0);
+                mExternal.CreateMEObject(idxConfigOffset, idxConfigOffset++, -1, g50.Index, i, true, false, true, true, 0, SIG_MBS_ME_IU_ERRORCODE);
             }
             //OUTDOOR
             for (int i = SIG_MBS_ME_FANSPEED_V4; i < 100; ++i)
             {
-                mExternal.CreateMEObject(idxConfigOffset, idxConfigOffset++, -1, g50.Index, i, false, false, true, true, 0, 0);
+                mExternal.CreateMEObject(idxConfigOffset, idxConfigOffset++, -1, g50.Index, i, false, false, true, true, 0, SIG_MBS_ME_OU_ERRORCODE);
             }
         }
 
