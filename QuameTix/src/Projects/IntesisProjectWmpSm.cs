@@ -1245,31 +1245,31 @@ namespace QuameTix.Projects
                 {
                     // External signal index is the second-to-last positional argument before the
                     // conversion. The conversion IDs pair with the WMP objects created above.
-                    mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 0, 0);
+                    mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 0, SIG_WMP_SM_IU_ONOFF);
                     if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU)
                     {
-                        mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 1, 1, conversionID: 2, conversionInverted: true);
+                        mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 1, SIG_WMP_SM_IU_MODE_IU_AHU, conversionID: 2, conversionInverted: true);
                     }
                     else if (unit.Type == SmUnitType.HE)
                     {
-                        mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 1, 2, conversionID: 3, conversionInverted: true);
+                        mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 1, SIG_WMP_SM_IU_MODE_HE, conversionID: 3, conversionInverted: true);
                     }
                     else if (unit.Type == SmUnitType.EHS || unit.Type == SmUnitType.ERV_PLUS)
                     {
-                        mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 1, 3, conversionID: 4, conversionInverted: true);
+                        mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 1, SIG_WMP_SM_IU_MODE_EHS_ERV, conversionID: 4, conversionInverted: true);
                     }
                 }
                 if (unit.Type == SmUnitType.IU)
                 {
-                    mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 3, 4, conversionID: 5, conversionInverted: true);
-                    mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 4, 5, conversionID: 6, conversionInverted: true);
+                    mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 3, SIG_WMP_SM_IU_FANSPEED, conversionID: 5, conversionInverted: true);
+                    mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 4, SIG_WMP_SM_IU_VANEPOS, conversionID: 6, conversionInverted: true);
                 }
                 if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU || (unit.Type == SmUnitType.EHS && unit.TempSensor == SmTempSensor.ENABLED))
                 {
-                    mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 2, 6, conversionID: 0, conversionInverted: true);
-                    mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 5, 7, conversionID: 0, conversionInverted: true);
+                    mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 2, SIG_WMP_SM_IU_SETPOINT, conversionID: 0, conversionInverted: true);
+                    mExternal.CreateSMObject(idConf, idConf++, unit.Index, false, true, true, 5, SIG_WMP_SM_IU_AMBTEMP, conversionID: 0, conversionInverted: true);
                 }
-                mExternal.CreateSMObject(idConf, idConf, unit.Index, false, true, true, 9, 8);
+                mExternal.CreateSMObject(idConf, idConf, unit.Index, false, true, true, 9, SIG_WMP_SM_IU_UNIT_ERRORCODE);
             }
         }
 
@@ -1458,7 +1458,7 @@ namespace QuameTix.Projects
 
             // Outdoor objects carry UnitID -1 and the OU index; this is how the rest of the class
             // tells them from unit objects.
-            mExternal.CreateSMObject(idConf, idConf, -1, true, true, true, 0, 9, ouIndex, 1, true);
+            mExternal.CreateSMObject(idConf, idConf, -1, true, true, true, 0, SIG_WMP_SM_OU_COMMERROR, ouIndex, 1, true);
         }
         #endregion Modify
 
