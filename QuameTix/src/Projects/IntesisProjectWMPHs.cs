@@ -1362,16 +1362,16 @@ namespace QuameTix.Projects
             }
             // The external block reuses the same starting ConfigID so each external object pairs
             // with the internal object of the same position.
-            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 0, 0); // RWW
-            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 1, 1, 1, true); // RWW
-            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 3, 2, 2, true); // RWW
-            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 4, 3, 3, true); // RWW
+            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 0, SIG_WMP_HS_IU_ONOFF); // RWW
+            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 1, SIG_WMP_HS_IU_MODE, 1, true); // RWW
+            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 3, SIG_WMP_HS_IU_FANSPEED, 2, true); // RWW
+            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 4, SIG_WMP_HS_IU_VANEPOS, 3, true); // RWW
             // The setpoint goes fifth in the external block, in the same order as the internal
             // list, so the rows stay paired.
-            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 2, 4, 0, true); // RWW
-            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 5, 5, 0, true); // RO
-            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 10, 7); // RO
-            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 13, 6); // RO
+            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 2, SIG_WMP_HS_IU_SETPOINT, 0, true); // RWW
+            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 5, SIG_WMP_HS_IU_AMBTEMP, 0, true); // RO
+            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 10, SIG_WMP_HS_IU_UNIT_ERRORCODE); // RO
+            mExternal.CreateHIObject(idConfig, idConfig++, unit.Index, -1, false, true, true, 13, SIG_WMP_HS_IU_UNITERROR); // RO
         }
 
         private int GetAcNum(int outdoorUnit)
@@ -1544,7 +1544,7 @@ namespace QuameTix.Projects
             }
             // The first argument takes the pre-increment value and the second the incremented one,
             // so for a config ID of 3 they are 3 and 4.
-            mExternal.CreateHIObject(idConfig++, idConfig, -1, ouIndex, true, true, true, 7, 8); // RO
+            mExternal.CreateHIObject(idConfig++, idConfig, -1, ouIndex, true, true, true, 7, SIG_WMP_HS_OU_COMMERROR); // RO
         }
         #endregion
         #region Config methods
