@@ -1773,13 +1773,13 @@ namespace QuameTix.Projects
             }
 
             // <<MD>/COM_INFO<x1>/GLOBAL_POWER_BEHAVIOURS<0-0>>>
-            CreateMDBacNetObject(-1, -1, 0, cfgId++, BacnetType.BO, true, -1, 0, true, true);        // ON_OFF pb
-            CreateMDBacNetObject(-1, -1, 1, cfgId++, BacnetType.MO, true, -1, 0, true, true, 0);      // Mode pb
-            CreateMDBacNetObject(-1, -1, 2, cfgId++, BacnetType.MO, true, -1, 1, true, true, 1);    // Fan Speed pb
-            CreateMDBacNetObject(-1, -1, 3, cfgId++, BacnetType.BO, true, -1, 1, true, true, 2);      // Vane position pb
-            CreateMDBacNetObject(-1, -1, 4, cfgId++, BacnetType.AO, true, units, -1, true, true);   // Setpoint pb
-            CreateMDBacNetObject(-1, -1, 5, cfgId++, BacnetType.BO, true, -1, 4, true, true);   // operation mode forcing pb
-            CreateMDBacNetObject(-1, -1, 6, cfgId, BacnetType.BO, true, -1, 3, true, true);   // remote control lock (on-off) pb
+            CreateMDBacNetObject(-1, -1, SIG_BAC_MD_GLOBAL_ONOFF, cfgId++, BacnetType.BO, true, -1, 0, true, true);        // ON_OFF pb
+            CreateMDBacNetObject(-1, -1, SIG_BAC_MD_GLOBAL_MODE, cfgId++, BacnetType.MO, true, -1, 0, true, true, 0);      // Mode pb
+            CreateMDBacNetObject(-1, -1, SIG_BAC_MD_GLOBAL_FANSPEED, cfgId++, BacnetType.MO, true, -1, 1, true, true, 1);    // Fan Speed pb
+            CreateMDBacNetObject(-1, -1, SIG_BAC_MD_GLOBAL_VANEPOS, cfgId++, BacnetType.BO, true, -1, 1, true, true, 2);      // Vane position pb
+            CreateMDBacNetObject(-1, -1, SIG_BAC_MD_GLOBAL_SETPOINT, cfgId++, BacnetType.AO, true, units, -1, true, true);   // Setpoint pb
+            CreateMDBacNetObject(-1, -1, SIG_BAC_MD_GLOBAL_OPMODE_FORCE, cfgId++, BacnetType.BO, true, -1, 4, true, true);   // operation mode forcing pb
+            CreateMDBacNetObject(-1, -1, SIG_BAC_MD_GLOBAL_RC_LOCK, cfgId, BacnetType.BO, true, -1, 3, true, true);   // remote control lock (on-off) pb
 
             // The config id is reset so the MD objects get the same ids as the BACnet objects just
             // created, pair by pair.
@@ -1825,16 +1825,16 @@ namespace QuameTix.Projects
             }
 
             // <<MD>/LINE_INFO<x1-x2>/UNIT_INFO<y1-y2>/GENERAL_POWER_BEHAVIOURS<0-0>>>
-            CreateMDBacNetObject(lineIdx, unitIdx, 0, cfgId++, BacnetType.BI, true, -1, 0, false, false);       // ON_OFF_READ pb
-            CreateMDBacNetObject(lineIdx, unitIdx, 1, cfgId++, BacnetType.BO, true, -1, 0, false, false);       // ON_OFF_RED_WRITE pb
-            CreateMDBacNetObject(lineIdx, unitIdx, 2, cfgId++, BacnetType.MI, true, -1, 0, false, false);       // MODE_READ pb
-            CreateMDBacNetObject(lineIdx, unitIdx, 3, cfgId++, BacnetType.MO, true, -1, 0, false, false, conversionID: 0);       // MODE_WRITE pb
-            CreateMDBacNetObject(lineIdx, unitIdx, 4, cfgId++, BacnetType.AI, true, units, -1, false, false);   // SETPOINT_READ pb
-            CreateMDBacNetObject(lineIdx, unitIdx, 5, cfgId++, BacnetType.AO, true, units, -1, false, false);   // SETPOINT_WRITE pb
-            CreateMDBacNetObject(lineIdx, unitIdx, 6, cfgId++, BacnetType.MI, true, -1, 1, false, false);   // FANSPEED_READ pb
-            CreateMDBacNetObject(lineIdx, unitIdx, 7, cfgId++, BacnetType.MO, true, -1, 1, false, false, conversionID: 1);   // FANSPEED_WRITE pb
-            CreateMDBacNetObject(lineIdx, unitIdx, 8, cfgId++, BacnetType.BI, true, -1, 1, false, false);   // VANEPOS_READ pb
-            CreateMDBacNetObject(lineIdx, unitIdx, 9, cfgId++, BacnetType.BO, true, -1, 1, false, false, conversionID: 2);   // VANEPOS_WRITE pb
+            CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_ONOFF_S, cfgId++, BacnetType.BI, true, -1, 0, false, false);       // ON_OFF_READ pb
+            CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_ONOFF_C, cfgId++, BacnetType.BO, true, -1, 0, false, false);       // ON_OFF_RED_WRITE pb
+            CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_MODE_S, cfgId++, BacnetType.MI, true, -1, 0, false, false);       // MODE_READ pb
+            CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_MODE_C, cfgId++, BacnetType.MO, true, -1, 0, false, false, conversionID: 0);       // MODE_WRITE pb
+            CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_SETPOINT_S, cfgId++, BacnetType.AI, true, units, -1, false, false);   // SETPOINT_READ pb
+            CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_SETPOINT_C, cfgId++, BacnetType.AO, true, units, -1, false, false);   // SETPOINT_WRITE pb
+            CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_FANSPEED_S, cfgId++, BacnetType.MI, true, -1, 1, false, false);   // FANSPEED_READ pb
+            CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_FANSPEED_C, cfgId++, BacnetType.MO, true, -1, 1, false, false, conversionID: 1);   // FANSPEED_WRITE pb
+            CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_VANEPOS_S, cfgId++, BacnetType.BI, true, -1, 1, false, false);   // VANEPOS_READ pb
+            CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_VANEPOS_C, cfgId++, BacnetType.BO, true, -1, 1, false, false, conversionID: 2);   // VANEPOS_WRITE pb
 
             CreateMDBacNetObject(lineIdx, unitIdx, SIG_BAC_MD_ROOMTEMP_S, cfgId++, BacnetType.AI, true, units, -1, false, false);  // ROOMTEMP_READ pb
 
