@@ -1881,27 +1881,27 @@ namespace QuameTix.Projects
                 // The state index given to each internal object selects an entry in the tables
                 // from InitializeStateTexts. Binary objects use BinaryStateValues and multistate
                 // objects use MultiStateValues, so the same number can mean different tables.
-                mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, true, 0, 0, -1, -1, false);
-                mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, false, 0, 1, -1, -1, false);
+                mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, true, 0, SIG_BAC_SM_ONOFF_S, -1, -1, false);
+                mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, false, 0, SIG_BAC_SM_ONOFF_C, -1, -1, false);
                 if (unit.Type == SmUnitType.IU || unit.Type == SmUnitType.AHU)
                 {
-                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, true, 1, 2, -1, 0, true);
-                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, false, 1, 6, -1, -1, false);
+                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, true, 1, SIG_BAC_SM_MODE_IUAHU_S, -1, 0, true);
+                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, false, 1, SIG_BAC_SM_MODE_IUAHU_C, -1, -1, false);
                 }
                 else if (unit.Type == SmUnitType.HE)
                 {
-                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, true, 1, 3, -1, 0, true);
-                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, false, 1, 7, -1, -1, false);
+                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, true, 1, SIG_BAC_SM_MODE_HE_S, -1, 0, true);
+                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, false, 1, SIG_BAC_SM_MODE_HE_C, -1, -1, false);
                 }
                 else if (unit.Type == SmUnitType.EHS || unit.Type == SmUnitType.ERV_PLUS)
                 {
-                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, true, 1, 4, -1, 0, true);
-                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, false, 1, 8, -1, -1, false);
+                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, true, 1, SIG_BAC_SM_MODE_EHSERVPLUS_S, -1, 0, true);
+                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, false, 1, SIG_BAC_SM_MODE_EHSERVPLUS_C, -1, -1, false);
                 }
                 else if (unit.Type == SmUnitType.CHILLER)
                 {
-                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, true, 1, 5, -1, 0, true);
-                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, false, 1, 9, -1, -1, false);
+                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, true, 1, SIG_BAC_SM_MODE_CHL_S, -1, 0, true);
+                    mExternal.CreateSMObject(idxSignals, idxSignals++, unit.Index, false, true, false, 1, SIG_BAC_SM_MODE_CHL_C, -1, -1, false);
                 }
             }
             //IU AHU EHS IR ERV+
@@ -2162,14 +2162,14 @@ namespace QuameTix.Projects
             #region External
             // External broadcast objects follow the same order as the internal ones above, so the
             // pairs match index by index.
-            mExternal.CreateSMObject(idxConfig, idxConfig++, -1, true, true, false, 1, 0, -1, -1, false);
-            mExternal.CreateSMObject(idxConfig, idxConfig++, -1, true, true, false, 2, 1, -1, -1, false);
-            mExternal.CreateSMObject(idxConfig, idxConfig++, -1, true, true, false, 3, 2, -1, -1, false);
-            mExternal.CreateSMObject(idxConfig, idxConfig++, -1, true, true, false, 4, 3, -1, -1, false);
-            mExternal.CreateSMObject(idxConfig, idxConfig++, -1, true, true, false, 5, 4, -1, -1, false);
-            mExternal.CreateSMObject(idxConfig, idxConfig++, -1, true, true, false, 6, 5, -1, -1, false);
-            mExternal.CreateSMObject(idxConfig, idxConfig++, -1, true, true, false, 7, 6, -1, -1, false);
-            mExternal.CreateSMObject(idxConfig, idxConfig, -1, true, true, true, 0, 7, -1, -1, false);
+            mExternal.CreateSMObject(idxConfig, idxConfig++, -1, true, true, false, 1, SIG_BAC_SM_GLOBAL_ONOFF, -1, -1, false);
+            mExternal.CreateSMObject(idxConfig, idxConfig++, -1, true, true, false, 2, SIG_BAC_SM_GLOBAL_MODE, -1, -1, false);
+            mExternal.CreateSMObject(idxConfig, idxConfig++, -1, true, true, false, 3, SIG_BAC_SM_GLOBAL_FANSPEED, -1, -1, false);
+            mExternal.CreateSMObject(idxConfig, idxConfig++, -1, true, true, false, 4, SIG_BAC_SM_GLOBAL_VANEPOS, -1, -1, false);
+            mExternal.CreateSMObject(idxConfig, idxConfig++, -1, true, true, false, 5, SIG_BAC_SM_GLOBAL_SETPOINT, -1, -1, false);
+            mExternal.CreateSMObject(idxConfig, idxConfig++, -1, true, true, false, 6, SIG_BAC_SM_GLOBAL_VENT, -1, -1, false);
+            mExternal.CreateSMObject(idxConfig, idxConfig++, -1, true, true, false, 7, SIG_BAC_SM_GLOBAL_HOTWATER, -1, -1, false);
+            mExternal.CreateSMObject(idxConfig, idxConfig, -1, true, true, true, 0, SIG_BAC_SM_GLOBAL_OU_ADDR_ERR, -1, -1, false);
             #endregion
         }
 
