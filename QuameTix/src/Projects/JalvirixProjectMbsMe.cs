@@ -1660,36 +1660,36 @@ namespace QuameTix.Projects
             // In the (index++, index) pair the first argument is evaluated before the increment.
             // For start 0 the first call passes (0, 1), so the second value is one ahead of the
             // ConfigID.
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, true, 9, 0, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 11, 1, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 0, 2, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 0, 3, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_ROOMHUMIDTY, 4, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_ROOMHUMIDTY, 5, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_ROOMHUMIDTY, 6, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_ROOMHUMIDTY, 7, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_ROOMHUMIDTY, 8, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_ROOMHUMIDTY, 9, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_BRIGHTNESS, 10, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_BRIGHTNESS, 11, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_BRIGHTNESS, 12, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_OUTDOORTEMP, 13, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_OUTDOORTEMP, 14, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_OUTDOORTEMP, 15, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_OUTDOORTEMP, 16, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_OUTDOORTEMP, 17, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_FILTERSIGN, 18, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_FILTERSIGN, 28, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_FILTERSIGN, 29, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_FILTERSIGN, 19, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 3, 20, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 3, 21, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 3, 22, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 3, 23, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 3, 24, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 3, 25, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 3, 26, -1, false);
-            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 4, 27, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, true, 9, SIG_MBS_ME_ALL_COMERR, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 11, SIG_MBS_ME_ALL_W_RESET, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 0, SIG_MBS_ME_ALL_W_ON, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 0, SIG_MBS_ME_ALL_W_OFF, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_ROOMHUMIDTY, SIG_MBS_ME_ALL_W_MODE_IC_AUTO, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_ROOMHUMIDTY, SIG_MBS_ME_ALL_W_MODE_IC_HEAT, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_ROOMHUMIDTY, SIG_MBS_ME_ALL_W_MODE_IC_DRY, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_ROOMHUMIDTY, SIG_MBS_ME_ALL_W_MODE_IC_FAN, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_ROOMHUMIDTY, SIG_MBS_ME_ALL_W_MODE_IC_COOL, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_ROOMHUMIDTY, SIG_MBS_ME_ALL_W_MODE_IC_SETBACK, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_BRIGHTNESS, SIG_MBS_ME_ALL_W_MODE_LC_LCAUTO, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_BRIGHTNESS, SIG_MBS_ME_ALL_W_MODE_LC_HEATREC, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_BRIGHTNESS, SIG_MBS_ME_ALL_W_MODE_LC_BYPASS, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_OUTDOORTEMP, SIG_MBS_ME_ALL_W_FS_IC_AUTO, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_OUTDOORTEMP, SIG_MBS_ME_ALL_W_FS_IC_LOW, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_OUTDOORTEMP, SIG_MBS_ME_ALL_W_FS_IC_MID1, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_OUTDOORTEMP, SIG_MBS_ME_ALL_W_FS_IC_MID2, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_OUTDOORTEMP, SIG_MBS_ME_ALL_W_FS_IC_HIGH, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_FILTERSIGN, SIG_MBS_ME_ALL_W_FS_LC_LOW, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_FILTERSIGN, SIG_MBS_ME_ALL_W_FS_LC_MID1, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_FILTERSIGN, SIG_MBS_ME_ALL_W_FS_LC_MID2, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, SIG_MBS_ME_FILTERSIGN, SIG_MBS_ME_ALL_W_FS_LC_HIGH, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 3, SIG_MBS_ME_ALL_W_VANES_AUTO, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 3, SIG_MBS_ME_ALL_W_VANES_HORIZ, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 3, SIG_MBS_ME_ALL_W_VANES_POS2, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 3, SIG_MBS_ME_ALL_W_VANES_POS3, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 3, SIG_MBS_ME_ALL_W_VANES_POS4, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 3, SIG_MBS_ME_ALL_W_VANES_VERT, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 3, SIG_MBS_ME_ALL_W_VANES_SWING, -1, false);
+            mExternal.CreateMEObject(index++, index, -1, g50.Index, true, true, false, 4, SIG_MBS_ME_ALL_W_SETPOINT, -1, false);
         }
 
         /// <summary>
