@@ -1478,15 +1478,15 @@ namespace QuameTix.Projects
             {
                 idx = position;
             }
-            mExternal.CreateMDObject(idx, idx++, -1, -1, true, true, false, 0, 0, -1, false);
-            mExternal.CreateMDObject(idx, idx++, -1, -1, true, true, false, 1, 1, -1, false);
-            mExternal.CreateMDObject(idx, idx++, -1, -1, true, true, false, 2, 2, -1, false);
+            mExternal.CreateMDObject(idx, idx++, -1, -1, true, true, false, 0, SIG_BAC_MD_GLOBAL_ONOFF, -1, false);
+            mExternal.CreateMDObject(idx, idx++, -1, -1, true, true, false, 1, SIG_BAC_MD_GLOBAL_MODE, -1, false);
+            mExternal.CreateMDObject(idx, idx++, -1, -1, true, true, false, 2, SIG_BAC_MD_GLOBAL_FANSPEED, -1, false);
             // The MD side numbers setpoint and vane differently from the BACnet order: fourth
             // BACnet is vane, fourth MD is setpoint. Keep both lists in step.
-            mExternal.CreateMDObject(idx, idx++, -1, -1, true, true, false, 4, 3, -1, false);
-            mExternal.CreateMDObject(idx, idx++, -1, -1, true, true, false, 3, 4, -1, false);
-            mExternal.CreateMDObject(idx, idx++, -1, -1, true, true, false, 5, 5, -1, false);
-            mExternal.CreateMDObject(idx, idx, -1, -1, true, true, false, 6, 6, -1, false);
+            mExternal.CreateMDObject(idx, idx++, -1, -1, true, true, false, 4, SIG_BAC_MD_GLOBAL_VANEPOS, -1, false);
+            mExternal.CreateMDObject(idx, idx++, -1, -1, true, true, false, 3, SIG_BAC_MD_GLOBAL_SETPOINT, -1, false);
+            mExternal.CreateMDObject(idx, idx++, -1, -1, true, true, false, 5, SIG_BAC_MD_GLOBAL_OPMODE_FORCE, -1, false);
+            mExternal.CreateMDObject(idx, idx, -1, -1, true, true, false, 6, SIG_BAC_MD_GLOBAL_RC_LOCK, -1, false);
         }
 
 
