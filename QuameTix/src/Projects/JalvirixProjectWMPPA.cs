@@ -1200,7 +1200,7 @@ namespace QuameTix.Projects
                 configSignalOffset = position;
 
             //PA Outdoor Unit Objects
-            mExternal.CreatePAObject(configSignalOffset, configSignalOffset, lineIdx, -1, ouIndex, true, true, true, false, 4, 8, 1, true);
+            mExternal.CreatePAObject(configSignalOffset, configSignalOffset, lineIdx, -1, ouIndex, true, true, true, false, 4, SIG_WMP_PA_OU_COMMERROR, 1, true);
         }
 
         #region Initialize Signals
