@@ -1164,23 +1164,23 @@ namespace QuameTix.Projects
             else
                 iConfigID = configID;
 
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_ONOFF, 0, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_OPMODE, 1, true, 2, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_ONOFF, SIG_WMP_FJ_IU_ONOFF, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_OPMODE, SIG_WMP_FJ_IU_MODE, true, 2, true);
             if (!medEnabled)
             {
-                mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_FANSPEED, 2, true, 4, true);
+                mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_FANSPEED, SIG_WMP_FJ_IU_FANSPEED, true, 4, true);
             }
             else
             {
-                mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_FANSPEED, 3, true, 5, true);
+                mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_FANSPEED, SIG_WMP_FJ_IU_FANSPEED_MED, true, 5, true);
             }
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_AIRFLOWVT, 4, true, 3, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_AIRFLOWHT, 5, true, 6, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_AIRFLOWVT, SIG_WMP_FJ_IU_VANEPOS_UD, true, 3, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_AIRFLOWHT, SIG_WMP_FJ_IU_VANEPOS_LR, true, 6, true);
 
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_SETTEMP, 6, true, 0, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_S_SPACETEMP, 7, true, 0, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_S_ERROR, 8, true);
-            mExternal.CreateFJObject(iConfigID, iConfigID, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_S_ERRORSTATUS, 9, true, 1, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_C_SETTEMP, SIG_WMP_FJ_IU_SETPOINT, true, 0, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_S_SPACETEMP, SIG_WMP_FJ_IU_AMBTEMP, true, 0, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID++, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_S_ERROR, SIG_WMP_FJ_IU_UNITERROR, true);
+            mExternal.CreateFJObject(iConfigID, iConfigID, unitIndex, false, true, true, IntesisFj.SIGNAL_IU_S_ERRORSTATUS, SIG_WMP_FJ_IU_ERRORCODE, true, 1, true);
         }
 
         private void CreateOutdoorSignalsWithParams(FjAirUnit newUnit, int configID = -1)
