@@ -1323,7 +1323,7 @@ namespace QuameTix.Projects
 
             // A controller-wide signal has unit index -1, marking it as general. Its spec 8 maps
             // to the Comm Error OU name and the OK/ERR values.
-            CreateMEWMPObject(g50.Index, -1, 9, 8, configIDUsed, acNum, 0, true, true, true, 1, false);
+            CreateMEWMPObject(g50.Index, -1, 9, SIG_WMP_ME_OU_COMMERROR, configIDUsed, acNum, 0, true, true, true, 1, false);
 
             if (configID == -1)
             {
@@ -1386,17 +1386,17 @@ namespace QuameTix.Projects
             // only for IU groups, in both lists.
             if (group.Type == MEGroupType.IC || group.Type == MEGroupType.FU)
             {
-                CreateMEWMPObject(g50Index, group.Idx, SIG_WMP_ME_IU_ONOFF, 0, configIDUsed++, acNum, 2, true, false, false);
-                CreateMEWMPObject(g50Index, group.Idx, SIG_WMP_ME_IU_MODE, 1, configIDUsed++, acNum, 2, true, false, false, 2);
-                CreateMEWMPObject(g50Index, group.Idx, SIG_WMP_ME_IU_FANSPEED, 2, configIDUsed++, acNum, 2, true, false, false, 3);
+                CreateMEWMPObject(g50Index, group.Idx, SIG_WMP_ME_IU_ONOFF, SIG_WMP_ME_IU_ONOFF, configIDUsed++, acNum, 2, true, false, false);
+                CreateMEWMPObject(g50Index, group.Idx, SIG_WMP_ME_IU_MODE, SIG_WMP_ME_IU_MODE, configIDUsed++, acNum, 2, true, false, false, 2);
+                CreateMEWMPObject(g50Index, group.Idx, SIG_WMP_ME_IU_FANSPEED, SIG_WMP_ME_IU_FANSPEED, configIDUsed++, acNum, 2, true, false, false, 3);
                 if (group.Type == MEGroupType.IC)
                 {
-                    CreateMEWMPObject(g50Index, group.Idx, SIG_WMP_ME_IU_VANEPOS, 3, configIDUsed++, acNum, 2, true, false, false, 4);
+                    CreateMEWMPObject(g50Index, group.Idx, SIG_WMP_ME_IU_VANEPOS, SIG_WMP_ME_IU_VANEPOS, configIDUsed++, acNum, 2, true, false, false, 4);
                 }
-                CreateMEWMPObject(g50Index, group.Idx, 5, 4, configIDUsed++, acNum, 2, true, false, false, 0);
-                CreateMEWMPObject(g50Index, group.Idx, 6, 5, configIDUsed++, acNum, 0, true, false, false, 0);
-                CreateMEWMPObject(g50Index, group.Idx, 7, 6, configIDUsed++, acNum, 0, true, false, false);
-                CreateMEWMPObject(g50Index, group.Idx, 8, 7, configIDUsed, acNum, 0, true, false, false, 1);
+                CreateMEWMPObject(g50Index, group.Idx, 5, SIG_WMP_ME_IU_SETPOINT, configIDUsed++, acNum, 2, true, false, false, 0);
+                CreateMEWMPObject(g50Index, group.Idx, 6, SIG_WMP_ME_IU_AMBTEMP, configIDUsed++, acNum, 0, true, false, false, 0);
+                CreateMEWMPObject(g50Index, group.Idx, 7, SIG_WMP_ME_IU_UNIT_ERRORCODE, configIDUsed++, acNum, 0, true, false, false);
+                CreateMEWMPObject(g50Index, group.Idx, 8, SIG_WMP_ME_IU_COMMERROR, configIDUsed, acNum, 0, true, false, false, 1);
             }
 
             // configIDUsed starts again at the same value so the external ConfigIDs match the
