@@ -257,6 +257,13 @@ namespace QuameTix.Tests
             Assert.Equal("192.168.1.20", read.RecipientAddressIP);
             Assert.Equal(47808, read.RecipientAddressPort);
         }
+
+        [Fact]
+        public void WeekNDay_CountsWeeksInSevenDayBlocksFromTheFirst()
+        {
+            // May 2024 starts on a Wednesday; BACnet's week 1 is days 1-7, week 2 days 8-14.
+            Assert.Equal(new[] { 1, 1, 1, 2, 2, 5 }, new[] { 1, 3, 7, 8, 14, 29 }.Select(d => frmSchedulers.GetWeekOfMonth(new DateTime(2024, 5, d))));
+        }
     }
 
     /// <summary>

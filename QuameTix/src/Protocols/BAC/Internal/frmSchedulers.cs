@@ -1504,16 +1504,10 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             DateTime beginningOfMonth = new DateTime(date.Year, date.Month, 1);
 
-            // Week boundaries follow the current culture's first day of the week, not the Monday
-            // set on the calendar control. The same date can therefore fall in a different week
-            // number on another machine.
-            while (date.Date.DayOfWeek != CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek)
-                date = date.AddDays(1);
-
-            // Worked example, with Monday as the culture's first day of the week: Wednesday the
-            // 3rd of a month that starts on a Monday advances to Monday the 8th. That is 7 days
-            // after the 1st, and 7/7 truncated plus 1 gives week 2. A date already on the first
-            // day of the week does not move.
+            // Weeks are counted from the 1st as BACnet does: days 1-7 are week 1, 8-14 week 2,
+            // 15-21 week 3, 22-28 week 4 and 29-31 week 5, whatever their day of the week. For
+            // example Wednesday the 3rd is 2 days after the 1st, and 2/7 truncated plus 1 gives
+            // week 1; the 8th is 7 days after, giving week 2.
             return (int)Math.Truncate((double)date.Subtract(beginningOfMonth).TotalDays / 7f) + 1;
         }
 
