@@ -263,6 +263,14 @@ namespace QuameTix.Tests
         {
             // May 2024 starts on a Wednesday; BACnet's week 1 is days 1-7, week 2 days 8-14.
             Assert.Equal(new[] { 1, 1, 1, 2, 2, 5 }, new[] { 1, 3, 7, 8, 14, 29 }.Select(d => frmSchedulers.GetWeekOfMonth(new DateTime(2024, 5, d))));
+
+            // Of May's Mondays (6, 13, 20, 27) week 1 takes only the 6th and week 6, the last 7
+            // days, only the 27th.
+            var match = typeof(frmSchedulers).GetMethod("WeekNDayMatch", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            object form = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(frmSchedulers));
+            Func<int, int[]> mondays = week => new[] { 6, 13, 20, 27 }.Where(d => (bool)match.Invoke(form, new object[] { new DateTime(2024, 5, d), 255, week, 1 })).ToArray();
+            Assert.Equal(new[] { 6 }, mondays(1));
+            Assert.Equal(new[] { 27 }, mondays(6));
         }
     }
 

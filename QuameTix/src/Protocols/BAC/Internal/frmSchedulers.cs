@@ -1312,17 +1312,18 @@ namespace QuameTix.Protocols.BAC.Internal
                 iterationWeekInMonth = GetWeekOfMonth(iterationDate);
             }
 
-            // check if date is into last 7 days.
+            // Weeks 1 to 5 are counted from the 1st; week 6 is the last 7 days of the month.
             if (iterationWeekInMonth != 6)
             {
-                //check if is into last 7 days
-                if (GetWeekOfMonth(iterationDate, true) != 6)
+                if (GetWeekOfMonth(iterationDate) != iterationWeekInMonth)
                 {
-                    if (GetWeekOfMonth(iterationDate) != iterationWeekInMonth)
-                    {
-                        return false;
-                    }
+                    return false;
                 }
+            }
+            //check if date is into last 7 days
+            else if (GetWeekOfMonth(iterationDate, true) != 6)
+            {
+                return false;
             }
 
             // Identify WeekDay
