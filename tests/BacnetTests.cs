@@ -272,6 +272,19 @@ namespace QuameTix.Tests
             Assert.Equal(new[] { 6 }, mondays(1));
             Assert.Equal(new[] { 27 }, mondays(6));
         }
+
+        [Fact]
+        public void NotificationClassConfig_CopyKeepsItsOwnAlarmAndFaultValues()
+        {
+            var original = new NotificationClassConfig { AlarmValues = new List<int> { 1, 2 }, FaultValues = new List<int> { 3 } };
+            var copy = new NotificationClassConfig(original);
+            copy.AlarmValues.Add(4);
+            original.FaultValues.Clear();
+
+            Assert.Equal(new[] { 1, 2 }, original.AlarmValues);
+            Assert.Equal(new[] { 1, 2, 4 }, copy.AlarmValues);
+            Assert.Equal(new[] { 3 }, copy.FaultValues);
+        }
     }
 
     /// <summary>

@@ -121,13 +121,13 @@ namespace QuameTix.Protocols.BAC
         {
 
             AlarmValueActive = baseObject.AlarmValueActive;
-            // The lists are shared with baseObject, not copied, so changing one object's
-            // AlarmValues or FaultValues changes the other's.
-            AlarmValues = baseObject.AlarmValues;
+            // The lists are copied, so changing one object's AlarmValues or FaultValues leaves
+            // the other's as they were.
+            AlarmValues = new List<int>(baseObject.AlarmValues);
             AlarmValuesId = baseObject.AlarmValuesId;
             DeadBand = baseObject.DeadBand;
             EventEnabled = baseObject.EventEnabled;
-            FaultValues = baseObject.FaultValues;
+            FaultValues = new List<int>(baseObject.FaultValues);
             FeedbackValue = baseObject.FeedbackValue;
             FaultValuesId = baseObject.FaultValuesId;
             HighLimit = baseObject.HighLimit;
