@@ -121,6 +121,10 @@ namespace QuameTix.Tests
             Assert.Equal(BacnetType.MO, output);
             Assert.False(JalvirixBACnet.ValidTypeFromString("6: Calendar", out BacnetType? calendar));
             Assert.Null(calendar);
+            Assert.Equal(BacnetType.MV, BacnetTypeEx.GetEnum(19));
+            Assert.Equal(BacnetType.UNKNOWN, BacnetTypeEx.GetEnum(7));
+            Assert.Equal(BacnetType.UNKNOWN, BacnetTypeEx.GetEnum(99));
+            Assert.Equal(BacnetType.UNKNOWN, BacnetTypeEx.GetEnum("XX"));
         }
 
         [Fact]

@@ -20,16 +20,15 @@ namespace QuameTix.Protocols.BAC
         public static BacnetType GetEnum(int value)
         {
             BacnetTypeEx self = new BacnetTypeEx();
-            // Unknown values return default(BacnetType), the enum's zero value, instead of
-            // failing.
-            return self.Keys.FirstOrDefault(o => (int)o == value);
+            // Unknown values return UNKNOWN instead of failing.
+            return self.Keys.Where(o => (int)o == value).DefaultIfEmpty(BacnetType.UNKNOWN).First();
         }
 
         // Gets the enum element by the string descriptor
         public static BacnetType GetEnum(string value)
         {
             BacnetTypeEx self = new BacnetTypeEx();
-            return self.Keys.FirstOrDefault(o => o.ToString() == value);
+            return self.Keys.Where(o => o.ToString() == value).DefaultIfEmpty(BacnetType.UNKNOWN).First();
         }
 
         public override bool Equals(object obj)
