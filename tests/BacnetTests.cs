@@ -694,6 +694,17 @@ namespace QuameTix.Tests
             Assert.Single(parsed.Schedules.Single().WeekSchedule.WeekTimeValues[today]);
         }
 
+        [Fact]
+        public void BacnetMbus_MstpTimeouts_AreReadBackAsSaved()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_MBUS BACNET-MBUS", PlatformGw.NONE);
+            var server = (InternalBacNet)ProjectJobs.Member(project, "mInternal");
+            server.PfmTimeout = 20;
+            server.TpTimeout = 30;
+            var parsed = (InternalBacNet)ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mInternal");
+            Assert.Equal(new[] { 20, 30 }, new int[] { parsed.PfmTimeout, parsed.TpTimeout });
+        }
+
         /// <summary>
         /// BACnet - Modbus master, Schedulers: an exception made "Exc week n day" March / 2 /
         /// Wednesday is kept when Add scheduler is pressed before it is written, and changed to
