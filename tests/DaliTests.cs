@@ -273,6 +273,31 @@ namespace QuameTix.Tests
             Assert.Equal(all, project.mExternal.DlObjects.Count);
         }
 
+        /// <summary>
+        /// A colour gear at short address 32 on the first channel of a two-channel 700 Series
+        /// Modbus project and one at 0 on the second: no register is given twice (100 registers a
+        /// gear ran past the 3200 between channels).
+        /// </summary>
+        [Fact]
+        public void MbsDaliColourGearOfTwoChannels_GetRegistersOfTheirOwn()
+        {
+            var project = (JalvirixProjectMbsDali_RT)ProjectJobs.FromTemplate("IBOX_MBS_DALI (0) MBS-DALI", PlatformGw.RT);
+            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
+            project.mExternal.PortsList.Add(new DaliPort(project.mExternal.PortsList[0]) { Index = 1, ChannelID = 1 });
+            foreach (int port in new[] { 0, 1 })
+            {
+                DaliEcg ecg = Ecg(32 - 32 * port);
+                ecg.Index = ecg.ShortAddress;
+                ecg.Type = DaliTypeEcg.COLOUR;
+                project.mExternal.PortsList[port].EcgList.Add(ecg);
+                Call(project, "CreateSignalsWithParamsECG", port, ecg, -1, -1);
+            }
+
+            List<int> colour = project.mInternal.MbsObjects.Select(x => x.Address).Where(x => x >= 25000).ToList();
+            Assert.NotEmpty(colour);
+            Assert.Equal(colour.Count, colour.Distinct().Count());
+        }
+
         [Theory]
         [InlineData("IBOX_BAC_DALI (0) BACNET-DALI")]
         [InlineData("IBOX_MBS_DALI (0) MBS-DALI")]

@@ -440,11 +440,12 @@ namespace QuameTix.Projects
                                 if (typeEcg == DaliTypeEcg.COLOUR || typeEcg == DaliTypeEcg.ENERGY_REPORT ||
                                     typeEcg == DaliTypeEcg.DIAGNOSTIC)
                                 {
-                                    // Colour, energy-report and diagnostic ECG signals use a
-                                    // 3200-per-port stride instead of 7000, with 100 registers per
-                                    // ECG. Example: port 1, idx 2, signalIndex 25000 gives 3200 +
-                                    // 200 + 25000 = 28400.
-                                    return 3200 * portIndex + 100 * idx + signalIndex;
+                                    // Colour, energy-report and diagnostic ECG signals start at
+                                    // their signal index (25000 and up), with the 7000-per-port
+                                    // stride and 100 registers per ECG, so the 64 ECGs of a port
+                                    // do not reach the next port's. Example: port 1, idx 2,
+                                    // signalIndex 25000 gives 7000 + 200 + 25000 = 32200.
+                                    return 7000 * portIndex + 100 * idx + signalIndex;
                                 }
 
                                 // Plain ECG signals get 100 registers per ECG inside the
