@@ -298,6 +298,28 @@ namespace QuameTix.Tests
             Assert.Equal(colour.Count, colour.Distinct().Count());
         }
 
+        /// <summary>
+        /// The broadcast points of a new BACnet or KNX DALI project: the one named Set Fade Time
+        /// drives the DALI fade time command (136) and Set Fade Rate the fade rate one (137).
+        /// </summary>
+        [Theory]
+        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI", PlatformGw.KTS)]
+        [InlineData("IBOX_BAC_DALI (0) BACNET-DALI", PlatformGw.RT)]
+        [InlineData("IBOX_KNX_DALI (0) KNX-DALI", PlatformGw.KTS)]
+        public void BroadcastFadePoints_DriveTheirOwnDaliCommand(string template, PlatformGw platform)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate(template, platform);
+            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
+            var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
+            object internalSide = ProjectJobs.Member(project, "mInternal");
+            Func<int, string> name = id => internalSide is QuameTix.Protocols.BAC.Internal.InternalBacNet bac
+                ? bac.BacObjects.Single(x => x.ConfigID == id).Name
+                : ((QuameTix.Protocols.KNX.Internal.InternalKnx)internalSide).KnxObjects.Single(x => x.ConfigID == id).Description;
+
+            Assert.Contains("Fade Time", name(dali.DlObjects.Single(x => x.Type == DaliSignalType.BDCAST && x.SignalIndex == 136).ConfigID));
+            Assert.Contains("Fade Rate", name(dali.DlObjects.Single(x => x.Type == DaliSignalType.BDCAST && x.SignalIndex == 137).ConfigID));
+        }
+
         [Theory]
         [InlineData("IBOX_BAC_DALI (0) BACNET-DALI")]
         [InlineData("IBOX_MBS_DALI (0) MBS-DALI")]

@@ -97,10 +97,10 @@ namespace QuameTix.Projects
             //Creation of parameter - remove scene
             this.mExternal.CreateDaliObject(lBacObjectIndex++, portIndex, -1, -1, -1, -1, -1, false, true, false, 135, SIG_BAC_DALI_BDCAST_CLEARREMOVE_SCENE, type, DaliReadType.NONE);
 
-            //Creation of parameter - fade rate
-            this.mExternal.CreateDaliObject(lBacObjectIndex++, portIndex, -1, -1, -1, -1, -1, false, true, false, 136, SIG_BAC_DALI_BDCAST_SET_FADERATE, type, DaliReadType.NONE);
             //Creation of parameter - fade time
             this.mExternal.CreateDaliObject(lBacObjectIndex++, portIndex, -1, -1, -1, -1, -1, false, true, false, 137, SIG_BAC_DALI_BDCAST_SET_FADETIME, type, DaliReadType.NONE);
+            //Creation of parameter - fade rate
+            this.mExternal.CreateDaliObject(lBacObjectIndex++, portIndex, -1, -1, -1, -1, -1, false, true, false, 136, SIG_BAC_DALI_BDCAST_SET_FADERATE, type, DaliReadType.NONE);
             //Creation of parameter - min brighness
             this.mExternal.CreateDaliObject(lBacObjectIndex++, portIndex, -1, -1, -1, -1, -1, false, true, false, 138, SIG_BAC_DALI_BDCAST_SET_MINLVL, type, DaliReadType.NONE);
             //Creation of parameter - max brighness

@@ -244,8 +244,8 @@ namespace QuameTix.Projects
             // Because of the fade-rate and fade-time swap in the constants, the pairing here is by
             // signal name, not by numeric order. This keeps external item k paired with internal
             // item k.
-            mExternal.CreateDaliObject(idx++, portIndex, -1, -1, -1, -1, -1, false, true, false, SIG_BAC_COLOUR_SYSTEM_FAIL_WHITE_RGBW, SIG_BAC_DALI_BDCAST_SET_FADERATE, DaliSignalType.BDCAST, DaliReadType.NONE);
             mExternal.CreateDaliObject(idx++, portIndex, -1, -1, -1, -1, -1, false, true, false, SIG_BAC_COLOUR_MIN_RANGE, SIG_BAC_DALI_BDCAST_SET_FADETIME, DaliSignalType.BDCAST, DaliReadType.NONE);
+            mExternal.CreateDaliObject(idx++, portIndex, -1, -1, -1, -1, -1, false, true, false, SIG_BAC_COLOUR_SYSTEM_FAIL_WHITE_RGBW, SIG_BAC_DALI_BDCAST_SET_FADERATE, DaliSignalType.BDCAST, DaliReadType.NONE);
             mExternal.CreateDaliObject(idx++, portIndex, -1, -1, -1, -1, -1, false, true, false, SIG_BAC_COLOUR_MAX_RANGE, SIG_BAC_DALI_BDCAST_SET_MINLVL, DaliSignalType.BDCAST, DaliReadType.NONE);
             mExternal.CreateDaliObject(idx++, portIndex, -1, -1, -1, -1, -1, false, true, false, SIG_BAC_COLOUR_SET_POWER_ON, SIG_BAC_DALI_BDCAST_SET_MAXLVL, DaliSignalType.BDCAST, DaliReadType.NONE);
             mExternal.CreateDaliObject(idx++, portIndex, -1, -1, -1, -1, -1, false, true, false, SIG_BAC_COLOUR_SET_POWER_ON_WHITE_RGBW, SIG_BAC_DALI_BDCAST_SET_POWERON_LVL, DaliSignalType.BDCAST, DaliReadType.NONE);

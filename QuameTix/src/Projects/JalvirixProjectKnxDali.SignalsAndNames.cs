@@ -132,8 +132,8 @@ namespace QuameTix.Projects
             mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 133, SIG_KNX_DALI_BDCAST_GOTO_SCENE, bdcast, DaliReadType.NONE, -1, false);
             mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 134, SIG_KNX_DALI_BDCAST_STORE_CURRLVL_ASSCENE, bdcast, DaliReadType.NONE, -1, false);
             mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 135, SIG_KNX_DALI_BDCAST_CLEARREMOVE_SCENE, bdcast, DaliReadType.NONE, -1, false);
-            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 136, SIG_KNX_DALI_BDCAST_SET_FADERATE, bdcast, DaliReadType.NONE, -1, false);
             mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 137, SIG_KNX_DALI_BDCAST_SET_FADETIME, bdcast, DaliReadType.NONE, -1, false);
+            mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 136, SIG_KNX_DALI_BDCAST_SET_FADERATE, bdcast, DaliReadType.NONE, -1, false);
             mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 138, SIG_KNX_DALI_BDCAST_SET_MINLVL, bdcast, DaliReadType.NONE, -1, false);
             mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 139, SIG_KNX_DALI_BDCAST_SET_MAXLVL, bdcast, DaliReadType.NONE, -1, false);
             mExternal.CreateDaliObject(num++, portIndex, -1, -1, -1, -1, -1, false, true, false, 140, SIG_KNX_DALI_BDCAST_SET_POWERON_LVL, bdcast, DaliReadType.NONE, -1, false);
