@@ -188,6 +188,18 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void MideaKnxLegacyOperatingMode_ReachesTheUnitAsTheSameHvacMode()
+        {
+            var project = (QuameTix.Projects.Internal_KNX.RT_AIR.IntesisProjectKnxMD_RT)ProjectJobs.FromTemplate("MD_AC_KNX KNX_HVAC-MD", PlatformGw.NONE);
+            project.InitializeConversions();
+            RemapLut hvac = project.mRemappings[0], legacy = project.mRemappings[1];
+            // Legacy 0-Cool, 1-Heat, 2-Fan, 3-Dry, 4-Auto are the HVAC modes 3, 1, 9, 14, 0.
+            float[] hvacModes = { 3, 1, 9, 14, 0 };
+            for (int mode = 0; mode < hvacModes.Length; mode++)
+                Assert.Equal(hvac.OutputValues[hvac.InputValues.IndexOf(hvacModes[mode])], legacy.OutputValues[legacy.InputValues.IndexOf(mode)]);
+        }
+
+        [Fact]
         public void MideaUnitEnabledInTheUnitsTable_BringsItsSignalsIntoTheCheckAndTheSavedXbl()
         {
             IntesisProject project = ProjectJobs.FromTemplate("MD_AC_BAC BACNET-MD", PlatformGw.NONE);

@@ -2634,7 +2634,7 @@ namespace QuameTix.Projects.Internal_KNX.RT_AIR
             // Each remap pairs KNX values with MD values by position. For example, remap 0 turns
             // KNX HVAC mode 3 (Cool) into 4, and 9 (Fan) into 3.
             mRemappings.Add(JalvirixConversion.CreateRemapping(0, 5, 0, 0, new float[] { 0, 1, 3, 9, 14 }, new float[] { 0, 1, 4, 3, 2 }));
-            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 5, 0, 0, new float[] { 0, 1, 3, 9, 14 }, new float[] { 4, 1, 3, 2, 0 }));
+            mRemappings.Add(JalvirixConversion.CreateRemapping(1, 5, 0, 0, new float[] { 0, 1, 2, 3, 4 }, new float[] { 4, 1, 3, 2, 0 }));
             // Fan speed 0, 1, 2 (low, medium, high) maps to 3, 4, 5.
             mRemappings.Add(JalvirixConversion.CreateRemapping(2, 3, 0, 0, new float[] { 0, 1, 2 }, new float[] { 3, 4, 5 }));
             mRemappings.Add(JalvirixConversion.CreateRemapping(3, 2, 0, 0, new float[] { 1, 0 }, new float[] { 0, 1 }));
