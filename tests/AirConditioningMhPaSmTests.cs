@@ -191,6 +191,19 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void MitsubishiHeavyWmpUnitTicked_EachSignalIsDescribedAsItsWmpSide()
+        {
+            IntesisProject project = Open("WMP", "Mitsubishi Heavy Industries", PlatformGw.KTS);
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+                TickFirstUnit(externalForm);
+            // The setpoint (MH signal 6) and room temperature (13) rows carry their own allowed values.
+            var wmp = (QuameTix.Protocols.WMP.Internal.InternalWMP)ProjectJobs.Member(project, "mInternal");
+            Assert.NotEmpty(wmp.WmpObjects);
+            for (int i = 0; i < wmp.WmpObjects.Count; i++)
+                Assert.Equal(wmp.WmpObjects[i].Value, project.GetInternalDiagnosticTooltip(i));
+        }
+
+        [Fact]
         public void KnxSamsungOnKts_OffersNoConsumption()
         {
             // The project has no consumption signals and takes no consumption settings from the

@@ -1348,8 +1348,8 @@ namespace QuameTix.Projects.Internal_WMP
             {
                 _idxcfg = configID;
             }
-            // The external objects are created in a different order than the internal ones: room
-            // temp comes before setpoint here, the reverse of the internal order. Pairing follows
+            // The external objects are created in the internal order: MH signal 6 (setpoint status)
+            // pairs with the setpoint and 13 (room temp) with the room temp. Pairing follows
             // ConfigID order, so reordering either block changes which internal signal maps to
             // which MH offset.
             mExternal.CreateMhiObject(_idxcfg, _idxcfg++, unit.Index, -1, false, true, true, 2, (int)IU_OFFSET.ON_OFF, -1);
@@ -1358,8 +1358,8 @@ namespace QuameTix.Projects.Internal_WMP
             mExternal.CreateMhiObject(_idxcfg, _idxcfg++, unit.Index, -1, false, true, true, 12, (int)IU_OFFSET.VANE, 4, true);
             // The trailing conversion IDs index the operations built in InitializeConversions: 0
             // is the arithmetic sign flip, and 1..4 select the remap tables 0..3.
-            mExternal.CreateMhiObject(_idxcfg, _idxcfg++, unit.Index, -1, false, true, true, 6, (int)IU_OFFSET.ROOM_TEMP, 0, true);
-            mExternal.CreateMhiObject(_idxcfg, _idxcfg++, unit.Index, -1, false, true, true, 13, (int)IU_OFFSET.SETPOINT_TEMP, 0, true);
+            mExternal.CreateMhiObject(_idxcfg, _idxcfg++, unit.Index, -1, false, true, true, 6, (int)IU_OFFSET.SETPOINT_TEMP, 0, true);
+            mExternal.CreateMhiObject(_idxcfg, _idxcfg++, unit.Index, -1, false, true, true, 13, (int)IU_OFFSET.ROOM_TEMP, 0, true);
             mExternal.CreateMhiObject(_idxcfg, _idxcfg++, unit.Index, -1, false, true, true, 15, (int)IU_OFFSET.ERROR, -1);
             mExternal.CreateMhiObject(_idxcfg, _idxcfg, unit.Index, -1, false, true, true, 0, (int)IU_OFFSET.IU_ERROR,1,true);
         }
