@@ -199,6 +199,24 @@ namespace QuameTix.Tests
                 Assert.Equal(hvac.OutputValues[hvac.InputValues.IndexOf(hvacModes[mode])], legacy.OutputValues[legacy.InputValues.IndexOf(mode)]);
         }
 
+        [Theory]
+        [InlineData(PlatformGw.KTS)]
+        [InlineData(PlatformGw.KTS_RT)]
+        public void HisenseWmpUnitFoundByAScan_GivesItsOutdoorUnitSignalTheIdOfItsWmpObject(PlatformGw platform)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("HS_AC_MBS WMP-HISENSE", platform);
+            FillSignals(project).Dispose();
+            var hs = (QuameTix.Protocols.HS.ExternalHs)ProjectJobs.Member(project, "mExternal");
+            // As the form hands over the units after a scan found the first one.
+            var units = hs.UnitList.Select(x => new QuameTix.Protocols.HS.HsUnit(x)).ToList();
+            units[0].Enabled = true;
+            project.GetType().GetMethod("InitializeUnits", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(project, new object[] { units, EventArgs.Empty });
+
+            Assert.Contains(hs.HsObjects, x => x.UnitID == -1 && x.Ouid != -1);
+            Assert.All(hs.HsObjects, x => Assert.Equal(x.ConfigID, x.ExternalID));
+        }
+
         [Fact]
         public void MideaUnitEnabledInTheUnitsTable_BringsItsSignalsIntoTheCheckAndTheSavedXbl()
         {

@@ -1542,9 +1542,8 @@ namespace QuameTix.Projects
             {
                 idConfig = configID;
             }
-            // The first argument takes the pre-increment value and the second the incremented one,
-            // so for a config ID of 3 they are 3 and 4.
-            mExternal.CreateHIObject(idConfig++, idConfig, -1, ouIndex, true, true, true, 7, SIG_WMP_HS_OU_COMMERROR); // RO
+            // The config id and the external id are both idConfig, as for the paired WMP object.
+            mExternal.CreateHIObject(idConfig, idConfig, -1, ouIndex, true, true, true, 7, SIG_WMP_HS_OU_COMMERROR); // RO
         }
         #endregion
         #region Config methods

@@ -1865,9 +1865,8 @@ namespace QuameTix.Projects
             {
                 templateOffset = configID;
             }
-            // The post-increment applies after the first argument is evaluated. The config id is
-            // therefore templateOffset and the second id is templateOffset + 1.
-            mExternal.CreateHIObject(templateOffset++, templateOffset, -1, ouIndex, true, true, true, (int)AC_FUNCTION.AC_OU_COMM_ERROR, SIG_WMP_HS_OU_COMMERROR, -1, false);
+            // The config id and the external id are both templateOffset, as for the paired WMP object.
+            mExternal.CreateHIObject(templateOffset, templateOffset, -1, ouIndex, true, true, true, (int)AC_FUNCTION.AC_OU_COMM_ERROR, SIG_WMP_HS_OU_COMMERROR, -1, false);
         }
         #endregion // Update Project Configuration Parameters Methods
 
