@@ -204,6 +204,26 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void SamsungWmpIndoorSignalDisabledInASavedProject_StaysDisabledWhenItsSignalsAreRebuilt()
+        {
+            IntesisProject project = Open("WMP", "Samsung NASA", PlatformGw.KTS_RT);
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+                TickFirstUnit(externalForm);
+            var sm = (QuameTix.Protocols.SM.ExternalSM)ProjectJobs.Member(project, "mExternal");
+            QuameTix.Protocols.SM.SMObject indoor = sm.SmObjects.First(x => x.UnitID == 0);
+            ((QuameTix.Protocols.WMP.Internal.InternalWMP)ProjectJobs.Member(project, "mInternal")).WmpObjects[sm.SmObjects.IndexOf(indoor)].IsEnabled = false;
+
+            // A project saved by an older version is rebuilt when opened.
+            IntesisProject saved = ProjectJobs.SaveAndParse(project);
+            saved.UpdateSignalsGridView += (s, e) => { };
+            saved.UpdateNeedSave += (s, e) => { };
+            saved.RecreateSignals(saved.HeaderVersion);
+            var rebuilt = (QuameTix.Protocols.SM.ExternalSM)ProjectJobs.Member(saved, "mExternal");
+            int index = rebuilt.SmObjects.FindIndex(x => x.UnitID == 0 && x.SignalSpecIndex == indoor.SignalSpecIndex && x.SignalIndex == indoor.SignalIndex);
+            Assert.False(((QuameTix.Protocols.WMP.Internal.InternalWMP)ProjectJobs.Member(saved, "mInternal")).WmpObjects[index].IsEnabled);
+        }
+
+        [Fact]
         public void KnxSamsungOnKts_OffersNoConsumption()
         {
             // The project has no consumption signals and takes no consumption settings from the

@@ -1554,7 +1554,7 @@ namespace QuameTix.Projects
                 // signal spec and signal index; when several match, the first in config order
                 // wins, and an object with no match keeps its freshly created enabled state.
                 int newIndex = mExternal.SmObjects.FindIndex(x => x.UnitID == _userSMObjects[i].UnitID
-                && x.OUid == _userSMObjects[i].UnitID
+                && x.OUid == _userSMObjects[i].OUid
                 && x.SignalSpecIndex == _userSMObjects[i].SignalSpecIndex
                 && x.SignalIndex == _userSMObjects[i].SignalIndex);
                 if (newIndex != -1)
