@@ -70,6 +70,17 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void MbsSignal_SavedAndReadBack_KeepsItsExternalId()
+        {
+            var signal = new MbsObject { ConfigID = 2, ExternalID = 5, Description = "signal" };
+
+            MbsObject read = new MbsObject(signal.ToXml(new System.Xml.XmlDocument()));
+
+            Assert.Equal(2, read.ConfigID);
+            Assert.Equal(5, read.ExternalID);
+        }
+
+        [Fact]
         public void InternalMbs_XblBlockOfTcpSlave_PassesItsOwnCheck()
         {
             InternalMbs mbs = SlaveWithSignals(2);

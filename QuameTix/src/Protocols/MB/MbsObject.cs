@@ -155,10 +155,8 @@ namespace QuameTix.Protocols.MB
             xExternalId.InnerText = this.ConfigID.ToString();
             xSignal.AppendChild(xExternalId);
 
-            // idxExternal is written from ConfigID, not ExternalID, so after a save and reload
-            // ExternalID equals ConfigID.
             xExternalId = xDoc.CreateElement("idxExternal");
-            xExternalId.InnerText = this.ConfigID.ToString();
+            xExternalId.InnerText = this.ExternalID.ToString();
             xSignal.AppendChild(xExternalId);
 
             xExternalId = xDoc.CreateElement("IdxOperations");
