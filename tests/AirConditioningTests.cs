@@ -147,6 +147,24 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void HsForm_ConsumptionTicked_SendsTheHostTheAssignmentsOfItsUnits()
+        {
+            using (var form = new frmExternalHs(false))
+            {
+                const System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                typeof(frmExternalHs).GetMethod("InitializeConsumption", hidden).Invoke(form, new object[] { new ConsumptionFunction() });
+                typeof(frmExternalHs).GetField("_units", hidden).SetValue(form, new List<HsUnit> { new HsUnit { Enabled = true, OutdoorUnit = 2 } });
+                List<int> sent = null;
+                // The host keeps a copy of what it is sent, as the project types do.
+                form.UpdateConsumptionFunction += (s, e) => sent = new ConsumptionFunction((ConsumptionFunction)s).Assignments.Select(x => x.OUIndex).ToList();
+
+                ((CheckBox)form.Controls.Find("cb_enableConsumption", true)[0]).Checked = true;
+
+                Assert.Equal(new List<int> { 2 }, sent);
+            }
+        }
+
+        [Fact]
         public void PaExternalNode_WritesOccupancySetpointsMostSignificantByteFirst()
         {
             var pa = new ExternalPA(false) { EnabledPAObjects = new List<PAObject>() };

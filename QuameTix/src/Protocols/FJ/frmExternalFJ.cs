@@ -631,13 +631,13 @@ namespace QuameTix.Protocols.FJ
 
                 _consFunction.Enabled = cb_enableConsumption.Checked;
 
-                UpdateConsumptionFunction.Invoke(_consFunction, null);
-
                 if (_consFunction.Enabled)
                 {
                     _consFunction.GenerateAssignmentsList(_airUnits);
                     UpdateConsumptionTable();
                 }
+
+                UpdateConsumptionFunction.Invoke(_consFunction, null);
             }
         }
 

@@ -654,19 +654,19 @@ namespace QuameTix.Protocols.HS
         }
 
         /// <summary>
-        /// The host is notified before assignments are regenerated. Turning the function off keeps
+        /// The host is notified after assignments are regenerated. Turning the function off keeps
         /// the current assignment table as it is.
         /// </summary>
         private void cb_enableConsumption_CheckedChanged(object sender, EventArgs e)
         {
             p_consumptionFunc.Visible = cb_enableConsumption.Checked;
             _consFunction.Enabled = cb_enableConsumption.Checked;
-            UpdateConsumptionFunction(_consFunction, null);
             if (_consFunction.Enabled)
             {
                 _consFunction.GenerateAssignmentsList(_units);
                 UpdateConsumptionTable();
             }
+            UpdateConsumptionFunction(_consFunction, null);
         }
 
         internal void InitizalizeConsumptionColumns()

@@ -732,12 +732,12 @@ namespace QuameTix.Protocols.MD
             {
                 p_consumptionFunc.Visible = cb_enableConsumption.Checked;
                 _consFunction.Enabled = cb_enableConsumption.Checked;
-                UpdateConsumptionFunction.Invoke(_consFunction, null);
                 if (_consFunction.Enabled)
                 {
                     _consFunction.GenerateAssignmentsList(_lines);
                     UpdateConsumptionTable();
                 }
+                UpdateConsumptionFunction.Invoke(_consFunction, null);
             }
         }
         #endregion

@@ -1099,16 +1099,16 @@ namespace QuameTix.Protocols.ME
 
         private void cb_enableConsumption_CheckedChanged(object sender, EventArgs e)
         {
-            // The stored Enabled flag follows the checkbox and is reported before the table is
+            // The stored Enabled flag follows the checkbox and is reported after the table is
             // rebuilt.
             p_consumptionFunc.Visible = cb_enableConsumption.Checked;
             _consFunction.Enabled = cb_enableConsumption.Checked;
-            UpdateConsumptionFunction(_consFunction, null);
             if (_consFunction.Enabled)
             {
                 _consFunction.GenerateAssignmentsList(_controllers);
                 UpdateConsumptionTable();
             }
+            UpdateConsumptionFunction(_consFunction, null);
         }
 
         internal void InitizalizeConsumptionColumns()

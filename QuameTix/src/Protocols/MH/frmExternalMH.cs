@@ -935,13 +935,13 @@ namespace QuameTix.Protocols.MH
             p_consumptionFunc.Visible = cb_enableConsumption.Checked;
             _consFunction.Enabled = cb_enableConsumption.Checked;
 
-            UpdateConsumptionFunction(_consFunction, null);
-
             if (_consFunction.Enabled)
             {
             _consFunction.GenerateAssignmentsList(_indoorUnits);
             UpdateConsumptionTable();
             }
+
+            UpdateConsumptionFunction(_consFunction, null);
         }
 
 

@@ -762,12 +762,12 @@ namespace QuameTix.Protocols.SM
                 // The flag is changed on the local copy and then sent to the host. The assignment
                 // list is rebuilt only when consumption is switched on.
                 _consFunction.Enabled = cb_enableConsumption.Checked;
-                UpdateConsumptionFunction(_consFunction, null);
                 if (_consFunction.Enabled)
                 {
                     _consFunction.GenerateAssignmentsList(units);
                     UpdateConsumptionTable();
                 }
+                UpdateConsumptionFunction(_consFunction, null);
             }
         }
 
