@@ -181,6 +181,18 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void PaUnitCopy_KeepsTheScannedCentralAddressAndItsState()
+        {
+            var scanned = new PAUnit(0) { CCAddress = "41", CCAddressAllowed = true, CCAddressError = "" };
+
+            PAUnit copy = new PAUnit(scanned);
+
+            Assert.Equal("41", copy.CCAddress);
+            Assert.True(copy.CCAddressAllowed);
+            Assert.Equal("", copy.CCAddressError);
+        }
+
+        [Fact]
         public void PaMeterOfOutdoorUnitsOnTwoLines_LinksEachLinesOutdoorUnit()
         {
             var pa = new ExternalPA(false);

@@ -34,6 +34,8 @@ namespace QuameTix.Protocols.PA
             Type = baseObject.Type;
             MeterIndex = baseObject.MeterIndex;
             CCAddress = baseObject.CCAddress;
+            CCAddressError = baseObject.CCAddressError;
+            CCAddressAllowed = baseObject.CCAddressAllowed;
         }
 
         /// <summary>
