@@ -114,6 +114,23 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void EmptyDatePicker_OpensOnTodayAndTakesTheAcceptedDate()
+        {
+            using (var form = new Form())
+            {
+                var picker = new QuameTix.Forms.Controls.DatePicker.AdvancedDatePicker();
+                form.Controls.Add(picker);
+                form.Show();
+                ((Button)picker.Controls[0]).PerformClick();
+                var popup = (Form)Application.OpenForms["frmDatePicker"];
+                foreach (Control c in popup.Controls)
+                    if (c.Text == "Accept") ((Button)c).PerformClick();
+                DateTime now = DateTime.Now;
+                Assert.Equal(now.Day + "/" + now.Month + "/" + now.Year + "/" + now.DayOfWeek, picker.Text);
+            }
+        }
+
+        [Fact]
         public void CheckConversionsTable_CountsImportedFiltersAndOperationsApart()
         {
             var imported = new List<Conversion>

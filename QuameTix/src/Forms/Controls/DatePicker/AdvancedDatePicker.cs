@@ -102,12 +102,14 @@ namespace QuameTix.Forms.Controls.DatePicker
             frmDatePicker p = new frmDatePicker(this.HeaderColor, this.AllowCheckboxes);
             p.FormClosed += new FormClosedEventHandler(OnPopupClosed);
 
+            // An empty box, as before any date is set, opens on today's date.
+            string text = this.Text.Length > 0 ? this.Text : DateTime.Now.ToString("d/M/yyyy/", System.Globalization.CultureInfo.InvariantCulture);
             p.cmb_Cal = new DateTimePicker();
-            p.cmb_Cal.Value = ParseDateTimeFromAdvancedText(this.Text);
+            p.cmb_Cal.Value = ParseDateTimeFromAdvancedText(text);
 
             // Text must have at least four '/'-separated parts because a[3] is read. A day or
             // month that is none of the keywords must be an integer, or Convert.ToInt32 throws.
-            string[] a = this.Text.Split('/');
+            string[] a = text.Split('/');
 
             p.DaysMode = DaysSelectionMode.DEFAULT;
             p.MonthsMode = MonthsSelectionMode.DEFAULT;
