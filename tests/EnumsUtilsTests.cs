@@ -22,6 +22,17 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void RemoveNegativeSignFromZero_KeepsTheSignOfANonZeroValue()
+        {
+            Assert.Equal("0", CommonUtils.RemoveNegativeSignFromZero("-0"));
+            Assert.Equal("1.1.0", CommonUtils.RemoveNegativeSignFromZero("1.1.-0"));
+            Assert.Equal("0.1.1", CommonUtils.RemoveNegativeSignFromZero("-0.1.1"));
+            Assert.Equal("-0.5", CommonUtils.RemoveNegativeSignFromZero("-0.5"));
+            Assert.Equal("-05", CommonUtils.RemoveNegativeSignFromZero("-05"));
+            Assert.Equal("1E-05", CommonUtils.RemoveNegativeSignFromZero("1E-05"));
+        }
+
+        [Fact]
         public void AppIdName_TakesTheOverridingBrand()
         {
             Assert.Equal("CAR_AC_KNX", AppId.MD_AC_KNX.GetDescriptionFromEnumValue(false, "CAR"));

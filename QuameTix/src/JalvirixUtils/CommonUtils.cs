@@ -240,8 +240,8 @@ namespace QuameTix.JalvirixUtils
 
 
         /// <summary>
-        /// Only the first "-0" is replaced, so "-0.5" becomes "0.5"; null and empty input are
-        /// returned unchanged.
+        /// Only the first negative zero loses its sign: "-0", "-0.0" or the "-0" part of "1.-0.1"
+        /// or "-0.1.1"; "-0.5" and "1E-05" keep theirs. Null and empty input are returned unchanged.
         /// </summary>
         public static string RemoveNegativeSignFromZero(string text)
         {
@@ -250,11 +250,13 @@ namespace QuameTix.JalvirixUtils
                 return text;
             }
 
-            int zeroIndex = text.IndexOf("-0");
+            // A "-" before zeros that no other digit follows, unless they start a fraction
+            // such as "0.5" that is not itself a part of a dotted address.
+            Match zero = Regex.Match(text, @"-(?=0+(?!\d))(?:(?<=\.-)|(?!0+[.,]\d*[1-9]\d*(?![\d.,])))");
 
-            if (zeroIndex >= 0)
+            if (zero.Success)
             {
-                text = text.Remove(zeroIndex, 2).Insert(zeroIndex, "0");
+                text = text.Remove(zero.Index, 2).Insert(zero.Index, "0");
             }
 
             return text;
