@@ -33,6 +33,14 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void ExtractV4ValueWitDefault_GivesTheDefaultForAMissingValue()
+        {
+            Assert.Equal("110", V4Utils.ExtractV4ValueWitDefault(true, "FR(110)", "-1"));
+            Assert.Equal("-1", V4Utils.ExtractV4ValueWitDefault(true, "ON", "-1"));
+            Assert.Equal("-1", V4Utils.ExtractV4ValueWitDefault(false, null, "-1"));
+        }
+
+        [Fact]
         public void AppIdName_TakesTheOverridingBrand()
         {
             Assert.Equal("CAR_AC_KNX", AppId.MD_AC_KNX.GetDescriptionFromEnumValue(false, "CAR"));

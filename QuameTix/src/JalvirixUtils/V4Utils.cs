@@ -50,7 +50,7 @@ namespace QuameTix.JalvirixUtils
 
         /// <summary>
         /// Same extraction, but with no pre-check. A value with no "(" fails at index 1 and returns
-        /// "0" through the exception path. The same happens for null input.
+        /// defValue through the exception path. The same happens for null input.
         /// </summary>
         public static string ExtractV4ValueWitDefault(bool getBracketsValue, string value, string defValue = "")
         {
@@ -70,7 +70,7 @@ namespace QuameTix.JalvirixUtils
             catch (Exception ex)
             {
                 SessionLog.WriteError(ex);
-                return "0";
+                return defValue;
             }
         }
     }
