@@ -157,6 +157,63 @@ namespace QuameTix.Tests
             });
         }
 
+        [Theory]
+        [InlineData("isScanning")]
+        [InlineData("isDiscovering")]
+        public void MbusCancel_AnsweredNo_CarriesOnWithTheScanAndTheDiscoveryOfEveryMeter(string running)
+        {
+            string answers = Path.GetTempFileName();
+            string meter1 = "TYPE[S]:ADDR[1]:ID[12345678]:MAN[KAM]:VER[1B]:MED[04]", meter2 = "TYPE[S]:ADDR[2]:ID[87654321]:MAN[ZRI]:VER[01]:MED[07]";
+            File.WriteAllLines(answers, new[]
+            {
+                "1MU:CMD:BUSSCAN,S,2400,  wait 200", "1MU:CMD:BUSSCAN,S,2400,  1MU:CMD:OK",
+                "1MU:CMD:BUSSCAN,S,2400,  1MU:CMD:BUSSCAN:" + meter1, "1MU:CMD:BUSSCAN,S,2400,  1MU:CMD:BUSSCAN:" + meter2,
+                "1MU:CMD:BUSSCAN,S,2400,  wait 1500", "1MU:CMD:BUSSCAN,S,2400,  1MU:CMD:BUSSCAN:END",
+                "1MU:CMD:DISCOVER,S,12345678,  wait 200", "1MU:CMD:DISCOVER,S,12345678,  1MU:CMD:OK",
+                "1MU:CMD:DISCOVER,S,12345678,  1MU:CMD:DISCOVER:" + meter1 + ":REG[0]:DESC[Energy]:SCALE[0]:UNITS[kWh]",
+                "1MU:CMD:DISCOVER,S,12345678,  wait 1500", "1MU:CMD:DISCOVER,S,12345678,  1MU:CMD:DISCOVER:END",
+                "1MU:CMD:DISCOVER,S,87654321,  wait 200", "1MU:CMD:DISCOVER,S,87654321,  1MU:CMD:OK",
+                "1MU:CMD:DISCOVER,S,87654321,  1MU:CMD:DISCOVER:" + meter2 + ":REG[0]:DESC[Volume]:SCALE[-3]:UNITS[m3]",
+                "1MU:CMD:DISCOVER,S,87654321,  1MU:CMD:DISCOVER:END",
+            });
+            try
+            {
+                WithConnectedForms(answers, "IBOX_MBS_MBUS MBS-MBUS", (project, externalForm) =>
+                {
+                    int stage = 0;
+                    Scan<frmDiscoverMbus>(externalForm, "b_scanDevices", (window, shown) =>
+                    {
+                        if (stage == 0)
+                        {
+                            stage = 1;
+                            Click(window, "b_scanStart");
+                        }
+                        // Cancel while the scan (or the first meter's discovery) runs; the question
+                        // is closed without a Yes.
+                        else if (stage == 1 && (bool)ProjectJobs.Member(window, running))
+                        {
+                            stage = 2;
+                            Click(window, "b_cancel");
+                        }
+                        else if (stage == 2 && shown.Count == 1 && !(bool)ProjectJobs.Member(window, "isScanning") && !(bool)ProjectJobs.Member(window, "isDiscovering")
+                            && ((Control)ProjectJobs.Member(window, "b_save")).Enabled)
+                        {
+                            stage = 3;
+                            Click(window, "b_save");
+                        }
+                    }, 30);
+
+                    Assert.Equal(3, stage);
+                    var mbus = (ExternalMbus)ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mExternal");
+                    Assert.Equal(new[] { "12345678", "87654321" }, mbus.MbusDevices.Where(x => x.Enabled).Select(x => x.Identifier));
+                });
+            }
+            finally
+            {
+                File.Delete(answers);
+            }
+        }
+
         [Fact]
         public void BacnetDiscoverDevices_NamesTheObjectsOfEveryDeviceUpToTheLast()
         {

@@ -919,9 +919,6 @@ namespace QuameTix.Protocols.MBUS.External
         #region EDITING
         private void b_cancel_Click(object sender, EventArgs e)
         {
-            // Set before the question, so that even when the user answers No, no further meter
-            // discovery will start.
-            isCancelled = true;
             if (isScanning)
             {
                 DialogResult result = MetroMessageBox.Show(this, QuameTix.Properties.Resources.message_questionStopScan, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
@@ -946,6 +943,9 @@ namespace QuameTix.Protocols.MBUS.External
                     return;
                 }
             }
+            // Set only after a Yes (or when nothing runs), so that a No lets the scan and the
+            // discovery carry on where they were.
+            isCancelled = true;
             _scannedMeters = null;
             _mbusDevices = null;
             DialogResult = DialogResult.Cancel;
