@@ -260,6 +260,20 @@ namespace QuameTix.Tests
                     return valueCell.Value?.ToString();
                 };
 
+                // A value's highlight is painted by the window's thread, not while that is busy.
+                call("StartChangeColorThread", new object[0]);
+                Thread.Sleep(300);
+                call("UpdateGridView", new object[] { (int)DeviceType.Internal, 0, 0.0, false, "", -1 });
+                Thread.Sleep(600);
+                Assert.NotEqual(System.Drawing.Color.Wheat, valueCell.Style.BackColor);
+                for (int wait = 0; wait < 50 && valueCell.Style.BackColor != System.Drawing.Color.Wheat; wait++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+                Assert.Equal(System.Drawing.Color.Wheat, valueCell.Style.BackColor);
+                signals.StopChangeColorThread = true;
+
                 refresh.PerformClick();
                 Assert.Equal("21.5", shown());
 

@@ -1000,22 +1000,28 @@ namespace QuameTix
                         {
                             try
                             {
-                                if( cellArray[ i ].RowIndex < this.dgv_signals.Rows.Count )
+                                // The grid is only touched on the UI thread; the entry is copied
+                                // for it, as i moves on.
+                                ChangeCellColorModel entry = cellArray[ i ];
+                                BeginInvoke( ( MethodInvoker )delegate
                                 {
-                                    DataGridViewCell cell = this.dgv_signals[ cellArray[ i ].ColIndex, cellArray[ i ].RowIndex ];
-                                    MarkDataGridViewCell auxCell = cell as MarkDataGridViewCell;
-                                    if( auxCell != null )
+                                    if( entry.RowIndex < this.dgv_signals.Rows.Count )
                                     {
-                                        // Style is reassigned to itself before the color is set;
-                                        // the color change is what takes effect.
-                                        auxCell.Style = cell.Style;
-                                        auxCell.Style.BackColor = JalvirixColors.DIAGNOSTIC_UPDATECELL;
+                                        DataGridViewCell cell = this.dgv_signals[ entry.ColIndex, entry.RowIndex ];
+                                        MarkDataGridViewCell auxCell = cell as MarkDataGridViewCell;
+                                        if( auxCell != null )
+                                        {
+                                            // Style is reassigned to itself before the color is set;
+                                            // the color change is what takes effect.
+                                            auxCell.Style = cell.Style;
+                                            auxCell.Style.BackColor = JalvirixColors.DIAGNOSTIC_UPDATECELL;
+                                        }
+                                        else
+                                        {
+                                            cell.Style.BackColor = JalvirixColors.DIAGNOSTIC_UPDATECELL;
+                                        }
                                     }
-                                    else
-                                    {
-                                        cell.Style.BackColor = JalvirixColors.DIAGNOSTIC_UPDATECELL;
-                                    }
-                                }
+                                } );
 
                                 // Entries are read, changed and written back into the list, so the
                                 // model is treated as a value copy.
@@ -1055,20 +1061,24 @@ namespace QuameTix
                         {
                             try
                             {
-                                if( cellArray[ i ].RowIndex < this.dgv_signals.Rows.Count )
+                                ChangeCellColorModel entry = cellArray[ i ];
+                                BeginInvoke( ( MethodInvoker )delegate
                                 {
-                                    DataGridViewCell cell = this.dgv_signals[ cellArray[ i ].ColIndex, cellArray[ i ].RowIndex ];
-                                    MarkDataGridViewCell auxCell = cell as MarkDataGridViewCell;
-                                    if( auxCell != null )
+                                    if( entry.RowIndex < this.dgv_signals.Rows.Count )
                                     {
-                                        auxCell.Style = cell.Style;
-                                        auxCell.Style.BackColor = cellArray[ i ].OriginalColor;
+                                        DataGridViewCell cell = this.dgv_signals[ entry.ColIndex, entry.RowIndex ];
+                                        MarkDataGridViewCell auxCell = cell as MarkDataGridViewCell;
+                                        if( auxCell != null )
+                                        {
+                                            auxCell.Style = cell.Style;
+                                            auxCell.Style.BackColor = entry.OriginalColor;
+                                        }
+                                        else
+                                        {
+                                            cell.Style.BackColor = entry.OriginalColor;
+                                        }
                                     }
-                                    else
-                                    {
-                                        cell.Style.BackColor = cellArray[ i ].OriginalColor;
-                                    }
-                                }
+                                } );
                                 // The entry is removed and i is decremented to compensate for the
                                 // shift. Entries not yet Updated are left for a later pass.
                                 cellArray.RemoveAt( i );
