@@ -273,6 +273,8 @@ namespace QuameTix.Tests
                 }
                 Assert.Equal(System.Drawing.Color.Wheat, valueCell.Style.BackColor);
                 signals.StopChangeColorThread = true;
+                // A value that comes once they are told to stop does not keep them from ending.
+                call("UpdateGridView", new object[] { (int)DeviceType.Internal, 1, 0.0, false, "", -1 });
 
                 refresh.PerformClick();
                 Assert.Equal("21.5", shown());
@@ -287,6 +289,12 @@ namespace QuameTix.Tests
 
                 refresh.PerformClick();
                 Assert.Equal("7", shown());
+                for (int wait = 0; wait < 100 && (signals.UpdateColorThreadRunning || signals.RestoreColorThreadRunning); wait++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+                Assert.False(signals.UpdateColorThreadRunning || signals.RestoreColorThreadRunning);
             }
             File.Delete(values);
         }

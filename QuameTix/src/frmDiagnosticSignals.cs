@@ -1057,7 +1057,7 @@ namespace QuameTix
                 {
                     for( int i = 0; i < cellArray.Count; i++ )
                     {
-                        if( this.cellArray[ i ].Updated )
+                        if( this.cellArray[ i ].Updated || this.StopChangeColorThread )
                         {
                             try
                             {
@@ -1080,7 +1080,8 @@ namespace QuameTix
                                     }
                                 } );
                                 // The entry is removed and i is decremented to compensate for the
-                                // shift. Entries not yet Updated are left for a later pass.
+                                // shift. Entries not yet Updated are left for a later pass,
+                                // unless the threads are stopping: nothing marks them any more.
                                 cellArray.RemoveAt( i );
                                 --i;
                             }
