@@ -182,6 +182,22 @@ namespace QuameTix
 
     private void b_Save_Click(object sender, EventArgs e)
     {
+      // Save needs at least one visible internal column and, if any external columns exist, at
+      // least one visible external column. With no external columns only the internal check
+      // applies.
+      bool result = this.flp_internal.Controls.Cast<JalvirixCheckBox>().Any(x => x.Checked);
+      bool external = this.flp_external.Controls.Cast<JalvirixCheckBox>().Any(x => x.Checked);
+      if ((this.ExternalCols.Count == 0 && result == false))
+      {
+        MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_columnSelect, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+        // Returning here leaves the dialog open and the lists as they were.
+        return;
+      }
+      if ((this.ExternalCols.Count != 0 && (result == false || external == false)))
+      {
+        MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_columnSelect, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+        return;
+      }
       // The caller's lists are emptied first. The new columns carry only Visible, matched to the
       // original columns by position, not by name.
       this.FormModified = this.FormModified || VisibilityChanged(this.flp_common, this.CommonCols) || VisibilityChanged(this.flp_internal, this.InternalCols)
@@ -227,22 +243,6 @@ namespace QuameTix
           gridViewColumn.Visible = false;
         }
         this.ExternalCols.Add(gridViewColumn);
-      }
-      // Save needs at least one visible internal column and, if any external columns exist, at
-      // least one visible external column. With no external columns only the internal check
-      // applies.
-      bool result = this.InternalCols.Exists((System.Windows.Forms.DataGridViewColumn x) => x.Visible); 
-      bool external = this.ExternalCols.Exists((System.Windows.Forms.DataGridViewColumn x) => x.Visible);
-      if ((this.ExternalCols.Count == 0 && result == false))
-      {
-        MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_columnSelect, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-        // Returning here leaves the dialog open, but the lists have already been refilled.
-        return;
-      }
-      if ((this.ExternalCols.Count != 0 && (result == false || external == false)))
-      {
-        MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_columnSelect, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-        return;
       }
       this.DialogResult = DialogResult.OK;
       this.Close();
