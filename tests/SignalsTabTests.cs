@@ -159,6 +159,12 @@ namespace QuameTix.Tests
             return OnWindow(main => Enumerable.Range(0, rows).Select(row => Convert.ToString(Signals(main)[column, row].Value)).ToArray());
         }
 
+        /// <summary>The main window's selected tab as GetSelectedTab gives it on the window's thread and on another.</summary>
+        public int[] SelectedTab()
+        {
+            return new[] { OnWindow(main => main.GetSelectedTab()), Main.GetSelectedTab() };
+        }
+
         /// <summary>The addresses the project holds for the Modbus slave signals of the first rows.</summary>
         public int[] SlaveAddresses(int rows)
         {
@@ -456,6 +462,8 @@ namespace QuameTix.Tests
                 Assert.Equal("", window.WaitForProject(-1, 60));
                 Assert.Equal(new[] { "100", "105", "110" }, window.EnumerateColumn("Address", 3, 100, 5));
                 Assert.Equal(new[] { 100, 105, 110 }, window.SlaveAddresses(3));
+                int[] tab = window.SelectedTab();
+                Assert.Equal(tab[0], tab[1]);
             }
             finally
             {

@@ -950,16 +950,14 @@ public partial class frmMain : MetroForm
     private delegate int GetSelectedTabCallback();
 
     /// <summary>
-    /// When called from a worker thread, the marshalled call's result is thrown away and -1 is
-    /// returned, so callers off the UI thread never get the real tab index.
+    /// When called from a worker thread, the index is read on the UI thread and returned.
     /// </summary>
     public int GetSelectedTab()
     {
         if (ct_mainControlTab.InvokeRequired)
         {
             GetSelectedTabCallback d = GetSelectedTab;
-            Invoke(d, new object[] { });
-            return -1;
+            return (int)Invoke(d, new object[] { });
         }
 
         return ct_mainControlTab.SelectedIndex;
