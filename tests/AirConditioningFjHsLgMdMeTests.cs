@@ -218,6 +218,16 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void HisenseWmpFormTcpFieldLeft_ThrowsNothingWithNoHostToTell()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("HS_AC_MBS WMP-HISENSE", PlatformGw.KTS);
+            // The CSNET TCP fields tell only the BACnet projects of a change; leaving one must not throw here.
+            using (ShowForms(project, out _, out Form externalForm))
+                externalForm.GetType().GetMethod("CsnetParamValidated", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(externalForm, new object[] { null, EventArgs.Empty });
+        }
+
+        [Fact]
         public void MideaUnitEnabledInTheUnitsTable_BringsItsSignalsIntoTheCheckAndTheSavedXbl()
         {
             IntesisProject project = ProjectJobs.FromTemplate("MD_AC_BAC BACNET-MD", PlatformGw.NONE);

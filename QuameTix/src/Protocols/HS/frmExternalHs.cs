@@ -775,7 +775,8 @@ namespace QuameTix.Protocols.HS
         private void CsnetParamValidated(object sender, EventArgs e)
         {
             SaveCsnetConfig();
-            CsnetUpdate(_csnetConfig, new MyEventArgs());
+            if (CsnetUpdate != null)
+                CsnetUpdate(_csnetConfig, new MyEventArgs());
         }
 
         private void WorkingModeChanged(object sender, EventArgs e)
