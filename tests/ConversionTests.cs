@@ -114,7 +114,7 @@ namespace QuameTix.Tests
         }
 
         [Fact]
-        public void EmptyDatePicker_OpensOnTodayAndTakesTheAcceptedDate()
+        public void DatePicker_OpensOnAValidDateAndTakesTheAcceptedDate()
         {
             using (var form = new Form())
             {
@@ -127,6 +127,14 @@ namespace QuameTix.Tests
                     if (c.Text == "Accept") ((Button)c).PerformClick();
                 DateTime now = DateTime.Now;
                 Assert.Equal(now.Day + "/" + now.Month + "/" + now.Year + "/" + now.DayOfWeek, picker.Text);
+
+                // A day the month does not have opens on the month's last day.
+                picker.Text = "31/4/2024/*";
+                ((Button)picker.Controls[0]).PerformClick();
+                popup = (Form)Application.OpenForms["frmDatePicker"];
+                foreach (Control c in popup.Controls)
+                    if (c.Text == "Accept") ((Button)c).PerformClick();
+                Assert.Equal("30/4/2024/*", picker.Text);
             }
         }
 

@@ -160,18 +160,19 @@ namespace QuameTix.Forms.Controls.DatePicker
             p.CurrentDate = DateTime.Now;
             // A zero component leaves today's value in place; year, month and day are applied in
             // that order, each on the result of the previous step, and the month step already
-            // takes the stored day when one is set.
+            // takes the stored day when one is set. A day past the end of its month becomes its
+            // last day.
             if (p.Year != 0)
             {
-                p.CurrentDate = new DateTime(p.Year, p.CurrentDate.Month, p.CurrentDate.Day);
+                p.CurrentDate = new DateTime(p.Year, p.CurrentDate.Month, Math.Min(p.CurrentDate.Day, DateTime.DaysInMonth(p.Year, p.CurrentDate.Month)));
             }
             if (p.Month != 0)
             {
-                p.CurrentDate = new DateTime(p.CurrentDate.Year, p.Month, p.Day != 0 ? p.Day : p.CurrentDate.Day);
+                p.CurrentDate = new DateTime(p.CurrentDate.Year, p.Month, Math.Min(p.Day != 0 ? p.Day : p.CurrentDate.Day, DateTime.DaysInMonth(p.CurrentDate.Year, p.Month)));
             }
             if (p.Day != 0)
             {
-                p.CurrentDate = new DateTime(p.CurrentDate.Year, p.CurrentDate.Month, p.Day);
+                p.CurrentDate = new DateTime(p.CurrentDate.Year, p.CurrentDate.Month, Math.Min(p.Day, DateTime.DaysInMonth(p.CurrentDate.Year, p.CurrentDate.Month)));
             }
 
             // Places the popup below the button with its left edge near the text box's left edge:
@@ -182,9 +183,8 @@ namespace QuameTix.Forms.Controls.DatePicker
         }
 
         /// <summary>
-        /// Non-numeric parts such as "*", "Last Day" or "Odd" take today's day, month or year; the
-        /// combination must still be a valid date or the DateTime constructor throws, for example
-        /// day 31 with month 4.
+        /// Non-numeric parts such as "*", "Last Day" or "Odd" take today's day, month or year; a
+        /// day past the end of the month, such as day 31 with month 4, becomes its last day.
         /// </summary>
         private DateTime ParseDateTimeFromAdvancedText(string text)
         {
@@ -207,7 +207,7 @@ namespace QuameTix.Forms.Controls.DatePicker
             {
                 year = DateTime.Now.Year;
             }
-            return new DateTime(year, month, day);
+            return new DateTime(year, month, Math.Min(day, DateTime.DaysInMonth(year, month)));
         }
 
         private void OnPopupClosed(object sender, EventArgs e)
