@@ -299,6 +299,28 @@ namespace QuameTix.Tests
         }
 
         /// <summary>
+        /// A gear added to a Modbus DALI project: its error point gets the external id of its
+        /// DALI signal (its config id), not the next signal's.
+        /// </summary>
+        [Theory]
+        [InlineData(PlatformGw.KTS)]
+        [InlineData(PlatformGw.RT)]
+        public void MbsDaliGear_GetsTheIdsOfItsDaliSignals(PlatformGw platform)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_MBS_DALI (0) MBS-DALI", platform);
+            AirConditioningFjHsLgMdMeTests.FillSignals(project).Dispose();
+            var mbs = (QuameTix.Protocols.MB.Internal.InternalMbs)ProjectJobs.Member(project, "mInternal");
+            var dali = (ExternalDali)ProjectJobs.Member(project, "mExternal");
+            DaliEcg ecg = Ecg(5);
+            ecg.Index = ecg.ShortAddress;
+            dali.PortsList[0].EcgList.Add(ecg);
+            Call(project, "CreateSignalsWithParamsECG", 0, ecg, -1, -1);
+
+            Assert.Contains(dali.DlObjects, x => x.Type == DaliSignalType.ERROR && x.EcgIndex == 5);
+            Assert.Equal(dali.DlObjects.Select(x => x.ExternalID), mbs.MbsObjects.Select(x => x.ExternalID));
+        }
+
+        /// <summary>
         /// The broadcast points of a new BACnet or KNX DALI project: the one named Set Fade Time
         /// drives the DALI fade time command (136) and Set Fade Rate the fade rate one (137).
         /// </summary>

@@ -38,11 +38,11 @@ namespace QuameTix.Projects
             // so it alone can start disabled. Every other signal is created through
             // CreateDALIMBSObject.
             bool master_device = GetEnabledProperty(portIndex, newECG.Index, -1, deviceToClone, 1, Protocols.DALI.DaliSignalType.ERROR);
-            // C# evaluates arguments left to right, so j++ passes the current j and the following
-            // j sees the incremented value. With j = 100, the two arguments are 100 and 101, and j
-            // is 101 afterwards. sigIndex is the remainder of newECG.Index by
+            // C# evaluates arguments left to right, so j and j++ both pass the current j, as the
+            // external block below gives its error signal. With j = 100, the two arguments are 100
+            // and 100, and j is 101 afterwards. sigIndex is the remainder of newECG.Index by
             // SIG_DALI_ARC_POWERONOFF, so for a non-negative index it lies below that constant.
-            mInternal.CreateMBSObject(j++, j, GetSignalDescriptionFromIndex(1, mExternal.PortsList[portIndex].FailSignalMode) + " " + GetAllowedValues(1, mExternal.PortsList[portIndex].FailSignalMode), master_device, SIG_DALI_ARC_POWERONOFF, 4, GetRegisterFromSpecIndex(portIndex, 1, newECG.Index, Protocols.DALI.DaliSignalType.ERROR, -1), sigIndex, 0, true, true, false, deviceToClone);
+            mInternal.CreateMBSObject(j, j++, GetSignalDescriptionFromIndex(1, mExternal.PortsList[portIndex].FailSignalMode) + " " + GetAllowedValues(1, mExternal.PortsList[portIndex].FailSignalMode), master_device, SIG_DALI_ARC_POWERONOFF, 4, GetRegisterFromSpecIndex(portIndex, 1, newECG.Index, Protocols.DALI.DaliSignalType.ERROR, -1), sigIndex, 0, true, true, false, deviceToClone);
 
             //others
             CreateDALIMBSObject(newECG.Index, 4, portIndex, j++, -1, Protocols.DALI.DaliSignalType.ECG, 2, false, false, deviceToClone);

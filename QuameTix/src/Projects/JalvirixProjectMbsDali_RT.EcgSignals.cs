@@ -35,11 +35,11 @@ namespace QuameTix.Projects
             // so a cloned device takes its enabled flags from deviceToClone rather than using a
             // fixed default.
             bool signalEnabled = GetEnabledProperty(portIndex, newECG.Index, -1, deviceToClone, 1, DaliSignalType.ERROR, -1);
-            // Arguments are evaluated left to right, so the first one takes the current index and
-            // the second sees it already incremented. With index 10 the call gets 10 and 11, and
+            // Arguments are evaluated left to right, so both take the current index, as the
+            // external block gives its failure signal. With index 10 the call gets 10 and 10, and
             // index is left at 11. The failure signal is therefore always one before the first ECG
             // signal created below.
-            mInternal.CreateMBSObject(index++, index, GetSignalDescriptionFromIndex(1, mExternal.PortsList[portIndex].FailSignalMode) + " " + GetAllowedValues(1, mExternal.PortsList[portIndex].FailSignalMode),
+            mInternal.CreateMBSObject(index, index++, GetSignalDescriptionFromIndex(1, mExternal.PortsList[portIndex].FailSignalMode) + " " + GetAllowedValues(1, mExternal.PortsList[portIndex].FailSignalMode),
                 signalEnabled, SIG_DALI_ARC_POWERONOFF, 4, GetRegisterFromSpecIndex(portIndex, 1, newECG.Index, DaliSignalType.ERROR, -1, 0, DaliTypeEcg.UNKNOWN), register, 0, true, true, false, deviceToClone, false, -1);
 
             // From here every call takes index++ and gets a consecutive slot. The order of these
