@@ -156,6 +156,42 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void FirmwareCatalogueAtStart_DownloadsAgainAFirmwareWhoseDownloadFailed()
+        {
+            // As the main window does at each start, on a thread of its own.
+            var manager = new GwManager();
+            Func<bool> start = () =>
+            {
+                bool done = false;
+                var thread = new Thread(() => done = (bool)typeof(GwManager).GetMethod("GetFirmwaresFromApi", ANY).Invoke(manager, null));
+                thread.Start();
+                thread.Join();
+                return done;
+            };
+            Assert.True(start());
+            string firmware = manager.GetFwFile(manager.Firmwares[0]);
+            string served = Path.Combine(web.Root, "downloads.example", "firmware", "IBOX-BAC-KNX_1.2.0.is6");
+            WaitFor(() => File.Exists(firmware) && new FileInfo(firmware).Length > 0, "firmware file not downloaded: " + firmware);
+
+            // The firmware file lost, and the server failing its download at this start.
+            File.Delete(firmware);
+            File.Move(served, served + ".gone");
+            try
+            {
+                Assert.True(start());
+            }
+            finally
+            {
+                File.Move(served + ".gone", served);
+            }
+
+            // The next start downloads it again.
+            Assert.True(start());
+            WaitFor(() => File.Exists(firmware) && new FileInfo(firmware).Length > 0, "firmware file not downloaded again: " + firmware);
+            Assert.Equal(File.ReadAllBytes(served), File.ReadAllBytes(firmware));
+        }
+
+        [Fact]
         public void NewProjectWizard_ShowsTheGatewayImageOfTheCatalogue()
         {
             var manager = new GwManager();

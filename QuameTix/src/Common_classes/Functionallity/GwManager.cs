@@ -282,7 +282,7 @@ namespace QuameTix.Common_classes.Functionallity
                                 webClientFileDownload = new WebClient();
                                 webClientFileDownload.DownloadFileCompleted += OnDownloadComplete;
                                 Uri uri = new Uri(WebAddress.Resolve(file.Url));
-                                webClientFileDownload.DownloadFileAsync(uri, fmwApi.GetLocalFileName(temporalFolder, extensionFw));
+                                webClientFileDownload.DownloadFileAsync(uri, fmwApi.GetLocalFileName(temporalFolder, extensionFw), fmwApi.GetLocalFileName(temporalFolder, extensionFw));
                             }
                         }                    
                     }
@@ -331,7 +331,7 @@ namespace QuameTix.Common_classes.Functionallity
                             webClientFileDownload = new WebClient();
                             webClientFileDownload.DownloadFileCompleted += OnDownloadComplete;
                             Uri uri = new Uri(WebAddress.Resolve(file.Url));
-                            webClientFileDownload.DownloadFileAsync(uri, fmwApi.GetLocalFileName(imagesFolder, "jpg", file.Slug + "_" + fmwApi.Family.Slug, true));
+                            webClientFileDownload.DownloadFileAsync(uri, fmwApi.GetLocalFileName(imagesFolder, "jpg", file.Slug + "_" + fmwApi.Family.Slug, true), fmwApi.GetLocalFileName(imagesFolder, "jpg", file.Slug + "_" + fmwApi.Family.Slug, true));
                         }
                     }
                 }
@@ -352,6 +352,8 @@ namespace QuameTix.Common_classes.Functionallity
             {
                 webClientFileDownload.Dispose();
                 semaphoreDownload.Release();
+                if (e.Error != null || e.Cancelled)
+                    File.Delete((string)e.UserState);
             }
             catch (Exception ex)
             {
