@@ -153,6 +153,8 @@ namespace QuameTix.Tests
             Assert.Equal(File.ReadAllBytes(Path.Combine(web.Examples, "downloads.example", "firmware", "IBOX-BAC-KNX_1.2.0.is6")), File.ReadAllBytes(firmware));
             Assert.True(manager.GetImageFileFromAppId(AppId.IBOX_BAC_KNX, out string image, "connection-diagram_kt", PlatformGw.KTS));
             WaitFor(() => File.Exists(image), "image not downloaded: " + image);
+            // The wiring diagram of 128 units, which the catalogue does not link, is not found.
+            Assert.False(manager.GetImageFileFromAppId(AppId.IBOX_BAC_KNX, out image, out string link, "connection-diagram-128_kt", GwManager.LINK_SLUG, PlatformGw.KTS));
         }
 
         [Fact]

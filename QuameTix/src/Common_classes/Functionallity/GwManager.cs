@@ -614,7 +614,7 @@ namespace QuameTix.Common_classes.Functionallity
                 SessionLog.WriteError("Error GetImageFileFromAppId() ", e);
             }
 
-            return true;
+            return File.Exists(imagePath);
         }
 
         public bool GetImageFileFromAppId(AppId applicationID, out string imagePath, string fileName, PlatformGw platform)
@@ -660,7 +660,7 @@ namespace QuameTix.Common_classes.Functionallity
                 SessionLog.WriteError("Error GetImageFileFromAppId() ", e);
             }
 
-            return true;
+            return File.Exists(imagePath);
         }
 
         public bool DownloadFirmwareFromBackOffice(string appId, out Firmware fwDownloaded, out string tempPath)
