@@ -157,6 +157,35 @@ namespace QuameTix.Tests
             });
         }
 
+        [Fact]
+        public void MbusScan_WithASavedConfigOf9600Only_ScansAndSavesOnly9600()
+        {
+            WithConnectedForms(Answers("mbus.answers"), "IBOX_MBS_MBUS MBS-MBUS", (project, externalForm) =>
+            {
+                ((ExternalMbus)ProjectJobs.Member(project, "mExternal")).ScanConfig.Baudrates = new List<int> { 9600 };
+                int stage = 0;
+                Scan<frmDiscoverMbus>(externalForm, "b_scanDevices", (window, shown) =>
+                {
+                    if (stage == 0)
+                    {
+                        stage = 1;
+                        Click(window, "b_scanStart");
+                    }
+                    else if (stage == 1 && !(bool)ProjectJobs.Member(window, "isScanning") && !(bool)ProjectJobs.Member(window, "isDiscovering")
+                        && ((Control)ProjectJobs.Member(window, "b_save")).Enabled)
+                    {
+                        stage = 2;
+                        Click(window, "b_save");
+                    }
+                }, 60);
+
+                // Only the heat meter answers at 9600; the water meter answers at 2400 only.
+                var mbus = (ExternalMbus)ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mExternal");
+                Assert.Equal(new[] { "12345678" }, mbus.MbusDevices.Where(x => x.Enabled).Select(x => x.Identifier));
+                Assert.Equal(new[] { 9600 }, mbus.ScanConfig.Baudrates);
+            });
+        }
+
         [Theory]
         [InlineData("isScanning")]
         [InlineData("isDiscovering")]

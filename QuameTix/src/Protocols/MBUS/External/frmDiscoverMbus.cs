@@ -2054,8 +2054,8 @@ namespace QuameTix.Protocols.MBUS.External
             // cb_baudrate2400
             // 
             resources.ApplyResources(this.cb_baudrate2400, "cb_baudrate2400");
-            this.cb_baudrate2400.Checked = true;
-            this.cb_baudrate2400.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.cb_baudrate2400.Checked = false;
+            this.cb_baudrate2400.CheckState = System.Windows.Forms.CheckState.Unchecked;
             this.cb_baudrate2400.JalvirixStyle = QuameTix.JalvirixCheckboxStyle.OEM;
             this.cb_baudrate2400.Name = "cb_baudrate2400";
             // 
