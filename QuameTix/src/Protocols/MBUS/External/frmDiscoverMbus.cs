@@ -1025,10 +1025,9 @@ namespace QuameTix.Protocols.MBUS.External
                     {
                         if (register.MeterIndex == i && register.Enabled)
                         {
-                            // Aliasing a reference type here also changes the entry in
-                            // _tempRegisters, so a save that fails the limit checks afterwards
-                            // leaves MeterIndex and Description already rewritten.
-                            var newReg = register;
+                            // A copy, so that a save that fails the limit checks afterwards
+                            // leaves the entry in _tempRegisters with its MeterIndex and Description.
+                            var newReg = new MbusRegister { Description = register.Description, Scale = register.Scale, Units = register.Units, Exp = register.Exp, RegNum = register.RegNum, Tariff = register.Tariff, Dif = register.Dif, Vif = register.Vif, HasAllParams = register.HasAllParams, Enabled = register.Enabled };
                             newReg.MeterIndex = _mbusDevices.Count - 1;
                             //Add Tariff or Dif/Vif to Description if required
                             newReg.Description = UpdateDescriptionCells(newReg);
