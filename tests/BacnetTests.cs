@@ -694,6 +694,65 @@ namespace QuameTix.Tests
             Assert.Single(parsed.Schedules.Single().WeekSchedule.WeekTimeValues[today]);
         }
 
+        /// <summary>
+        /// Records the thread of each change made to a calendar's items.
+        /// </summary>
+        private sealed class ChangingThreads : System.Collections.ObjectModel.Collection<CalendarItem>
+        {
+            public readonly List<int> Threads = new List<int>();
+
+            protected override void ClearItems()
+            {
+                lock (Threads) Threads.Add(System.Threading.Thread.CurrentThread.ManagedThreadId);
+                base.ClearItems();
+            }
+
+            protected override void InsertItem(int index, CalendarItem item)
+            {
+                lock (Threads) Threads.Add(System.Threading.Thread.CurrentThread.ManagedThreadId);
+                base.InsertItem(index, item);
+            }
+        }
+
+        /// <summary>
+        /// BACnet - M-Bus, Schedulers: Add scheduler, a time value for today, then the "Week
+        /// scheduler" tab, whose calendar a thread of its own loads: the calendar's items are
+        /// cleared and added only on the window's thread, where its own events change them too.
+        /// </summary>
+        [Fact]
+        public void BacnetMbus_WeekScheduler_ItsItemsChangeOnlyOnTheWindowsThread()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_MBUS BACNET-MBUS", PlatformGw.NONE);
+            var changes = new ChangingThreads();
+            int windowThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            DateTime until = DateTime.MinValue;
+            DriveDialog<frmSchedulers>(project, "b_schedulers", dialog =>
+            {
+                var tabs = (TabControl)ProjectJobs.Member(dialog, "tc_scheduler");
+                var calendar = (Calendar)ProjectJobs.Member(dialog, "cal_weekSchedule");
+                if (until == DateTime.MinValue)
+                {
+                    until = DateTime.Now.AddSeconds(20);
+                    typeof(System.Collections.ObjectModel.Collection<CalendarItem>).GetField("items", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(calendar.Items, changes);
+                    ProjectJobs.Press(dialog, "b_addScheduler");
+                    tabs.SelectedIndex = 2;
+                    ((ComboBox)ProjectJobs.Member(dialog, "cb_weekSchedDay")).SelectedIndex = ((int)DateTime.Now.DayOfWeek + 6) % 7;
+                    ProjectJobs.Press(dialog, "b_addWeekTV");
+                    tabs.SelectedIndex = 4;
+                    return false;
+                }
+                if ((calendar.Visible && calendar.Items.Count > 0) || DateTime.Now > until)
+                {
+                    ProjectJobs.Press(dialog, "b_cancel");
+                    return true;
+                }
+                return false;
+            });
+
+            Assert.Contains(windowThread, changes.Threads);
+            Assert.All(changes.Threads, thread => Assert.Equal(windowThread, thread));
+        }
+
         [Fact]
         public void BacnetMbus_MstpTimeouts_AreReadBackAsSaved()
         {

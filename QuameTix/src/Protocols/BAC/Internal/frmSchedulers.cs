@@ -2709,7 +2709,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             stopReloadCalendar = false;
             // The load runs on its own thread so the dialog stays responsive. Every control access
-            // from it must go through the Invoke helpers further down.
+            // from it must go through Invoke, as the helpers further down do.
             new Thread(() =>
             {
                 ReloadCalendarItemsThread();
@@ -2781,8 +2781,13 @@ namespace QuameTix.Protocols.BAC.Internal
                 // 4 is the calendar page (tabPage2 is the fifth page added to tc_scheduler).
                 if (GetTabSelectedIndex() == 4)
                 {
-                    _calendarItems.Clear();
-                    LoadWeeklySchedulerItems(currentSelectedSchedule);
+                    // The calendar and its item list belong to the UI thread, where the calendar's
+                    // own events change them too: the loads run there.
+                    Invoke((MethodInvoker)delegate ()
+                    {
+                        _calendarItems.Clear();
+                        LoadWeeklySchedulerItems(currentSelectedSchedule);
+                    });
 
                     foreach (BacExceptionEvent exc in _schedules[currentSelectedSchedule].ExceptionEventList)
                     {
@@ -2793,7 +2798,10 @@ namespace QuameTix.Protocols.BAC.Internal
                         {
                             break;
                         }
-                        LoadExceptionItemInCalendarView(exc);
+                        Invoke((MethodInvoker)delegate ()
+                        {
+                            LoadExceptionItemInCalendarView(exc);
+                        });
                     }
 
                     if (!stopReloadCalendar)
