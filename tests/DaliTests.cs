@@ -475,6 +475,40 @@ namespace QuameTix.Tests
             return tree;
         }
 
+        /// <summary>
+        /// The copy dialogs of an input device and of an instance: the item chosen gives the
+        /// device and instance it stands for, though the source shows the same text (the first
+        /// device and instance of that text were given, the source itself here).
+        /// </summary>
+        [Fact]
+        public void CopyDialog_ItemChosen_GivesItsOwnDeviceThoughTheSourceShowsTheSameText()
+        {
+            var devices = new List<DaliInputDevice>();
+            for (int i = 0; i < 2; i++)
+            {
+                DaliInputDevice device = JalvirixDali.CreateDefaultInputDevice(devices);
+                // As cloning one device a second time names its first clone again.
+                device.Description = "Input device 1_0";
+                device.Instances.Add(JalvirixDali.CreateDefaultInstance(i, device.Instances, false, false, 0));
+                devices.Add(device);
+            }
+            using (var copy = new frmDaliCopy(devices, devices[0]))
+            {
+                copy.Show();
+                ((ListBox)ProjectJobs.Member(copy, "lb_items")).SetSelected(0, true);
+                ProjectJobs.Press(copy, "b_save");
+                Assert.Equal(new[] { 1 }, copy.SelectedInputDevices);
+            }
+            using (var copy = new frmDaliCopy(devices, devices[0].Instances[0], 0))
+            {
+                copy.Show();
+                ((ListBox)ProjectJobs.Member(copy, "lb_items")).SetSelected(0, true);
+                ProjectJobs.Press(copy, "b_save");
+                Assert.Equal(new[] { 1 }, copy.SelectedInputDevices);
+                Assert.Equal(new[] { 0 }, copy.SelectedInstances.Single());
+            }
+        }
+
         [Theory]
         [MemberData(nameof(DaliProjectTypes))]
         public void NewProject_DevicesAddedAndCheckedInTheForm_GiveSignalsThatAreSavedAndReadBack(string template, PlatformGw platform)

@@ -30,6 +30,12 @@ namespace QuameTix.Protocols.DALI.External
         /// Input device index
         /// </summary>
         int _indexInputDev;
+        /// <summary>
+        /// Input device and instance of each listbox item, in item order (no instance in device
+        /// mode), so that items of the same text are told apart
+        /// </summary>
+        List<DaliInputDevice> _itemDevices = new List<DaliInputDevice>();
+        List<DaliInstance> _itemInstances = new List<DaliInstance>();
         #endregion Attributes
         #region Properties
         /// <summary>
@@ -143,7 +149,7 @@ namespace QuameTix.Protocols.DALI.External
                     // if is ok, add the description
                     if (isEqual) 
                     {
-                        AddItemToListBox(idx.Description);
+                        AddItemToListBox(idx.Description, idx, null);
                     }
                 }
             }
@@ -170,7 +176,7 @@ namespace QuameTix.Protocols.DALI.External
                              idx.Idx != _indexInputDev
                            )
                             AddItemToListBox(ints.Description + " - " + 
-                                JalvirixDali.GetInstanceTypePrefix(ints.Type));
+                                JalvirixDali.GetInstanceTypePrefix(ints.Type), idx, ints);
                             // next instances in other input-device
                     }
                 }
@@ -180,9 +186,13 @@ namespace QuameTix.Protocols.DALI.External
         /// Add item to listbox
         /// </summary>
         /// <param name="description">Item description</param>
-        private void AddItemToListBox(string description)
+        /// <param name="inputDevice">Input device of the item</param>
+        /// <param name="instance">Instance of the item, null in device mode</param>
+        private void AddItemToListBox(string description, DaliInputDevice inputDevice, DaliInstance instance)
         {
             lb_items.Items.Add(description);
+            _itemDevices.Add(inputDevice);
+            _itemInstances.Add(instance);
         }
         /// <summary>
         /// Custom tootltips
@@ -222,14 +232,14 @@ namespace QuameTix.Protocols.DALI.External
             // The lists are recreated here, so each confirmation replaces any earlier result.
             SelectedInputDevices = new List<int>();
             SelectedInstances = new List<List<int>>();
-            for (int i = 0; i < lb_items.SelectedItems.Count; i++)
+            for (int i = 0; i < lb_items.SelectedIndices.Count; i++)
             {
-                // The mode fixed by the constructor decides how each displayed text is turned back
+                // The mode fixed by the constructor decides how each selected item is turned back
                 // into indexes.
                 if (_isInstance)
-                    GetSelectedInstance(lb_items.SelectedItems[i].ToString());
+                    GetSelectedInstance(lb_items.SelectedIndices[i]);
                 else
-                    GetSelectedInputDevice(lb_items.SelectedItems[i].ToString());
+                    GetSelectedInputDevice(lb_items.SelectedIndices[i]);
             }
         }
         private void lb_items_SelectedIndexChanged(object sender, EventArgs e)
@@ -241,39 +251,30 @@ namespace QuameTix.Protocols.DALI.External
         /// <summary>
         /// Update indexInputDevice
         /// </summary>
-        /// <param name="description">Selected description</param>
-        private void GetSelectedInputDevice(string description)
+        /// <param name="item">Selected item</param>
+        private void GetSelectedInputDevice(int item)
         {
-            // Lookup is by description, so with duplicate descriptions the first device in the
-            // list wins. A description with no match would leave Find returning null.
-            SelectedInputDevices.Add(_inputDeviceList.Find(x => x.Description == description).Idx);
+            // The device is the one the item was filled from, so two devices of the same
+            // description are not mistaken for each other.
+            SelectedInputDevices.Add(_itemDevices[item].Idx);
         }
         /// <summary>
         /// Update indexInputDevice and indexInstance
         /// </summary>
-        /// <param name="description">Selected instance description</param>
-        private void GetSelectedInstance(string description)
+        /// <param name="item">Selected item</param>
+        private void GetSelectedInstance(int item)
         {
-            foreach (DaliInputDevice inputDev in this._inputDeviceList)
+            // The device and instance are the ones the item was filled from, so instances that
+            // show the same text in other devices are not mistaken for each other.
+            DaliInputDevice inputDev = _itemDevices[item];
+            // Add only one time the inputdevice
+            if (!SelectedInputDevices.Exists(x => x == inputDev.Idx))
             {
-                // Items are matched back by their displayed text. When two instances show the same
-                // text, the first device and first instance in list order are taken.
-                if (inputDev.Instances.Any(x => (x.Description + " - " + 
-                           JalvirixDali.GetInstanceTypePrefix(x.Type)) == description))
-                {
-                    // Add only one time the inputdevice
-                    if (!SelectedInputDevices.Exists(x => x == inputDev.Idx))
-                    {
-                        SelectedInputDevices.Add(inputDev.Idx);
-                        SelectedInstances.Add(new List<int>());
-                    }
-                    // Add instance
-                    SelectedInstances[SelectedInputDevices.Count - 1].Add(
-                        inputDev.Instances.Find(x => (x.Description + " - " +
-                        JalvirixDali.GetInstanceTypePrefix(x.Type)) == description).Index);
-                    return; // if found input-device and instance exit loop
-                }
+                SelectedInputDevices.Add(inputDev.Idx);
+                SelectedInstances.Add(new List<int>());
             }
+            // Add instance
+            SelectedInstances[SelectedInputDevices.Count - 1].Add(_itemInstances[item].Index);
         }
         #endregion Events
     }
