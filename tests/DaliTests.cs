@@ -274,6 +274,35 @@ namespace QuameTix.Tests
         }
 
         /// <summary>
+        /// An enabled light instance with a calibration, which gives its signal a conversion of its
+        /// own, changed to occupancy: the conversion goes with the signal (it stayed behind in the
+        /// operations list).
+        /// </summary>
+        [Theory]
+        [InlineData(typeof(JalvirixProjectKnxDali), Internal_Protocol.KNX)]
+        [InlineData(typeof(JalvirixProjectBacnetDali), Internal_Protocol.BACNET)]
+        [InlineData(typeof(JalvirixProjectBacnetDali_RT), Internal_Protocol.BACNET)]
+        [InlineData(typeof(JalvirixProjectMbsDali), Internal_Protocol.MBS)]
+        [InlineData(typeof(JalvirixProjectMbsDali_RT), Internal_Protocol.MBS)]
+        public void CalibratedLightInstanceChangedToOccupancy_LeavesNoConversionBehind(Type type, Internal_Protocol internalProtocol)
+        {
+            Func<IntesisProject, ExternalDali> daliOf = x => (ExternalDali)ProjectJobs.Member(x, "mExternal");
+            var project = ChannelProject(() => (IntesisProject)Activator.CreateInstance(type, internalProtocol, External_Protocol.DALI, false), daliOf, DaliInstanceType.OCCUPANCY);
+            // The fixed conversions the project keeps first, as when its signals are made.
+            type.GetMethod("InitializeConversions").Invoke(project, null);
+            int operations = project.mOperations.Count;
+            DaliInstance light = WithType(daliOf(project), DaliInstanceType.LIGHT);
+            light.LightConfig.Calibration.Measures[0] = new CalibrationMeasure { Lux = 0, Raw = 0 };
+            light.LightConfig.Calibration.Measures[1] = new CalibrationMeasure { Lux = 500, Raw = 100 };
+            Call(project, "ModifyInstanceUpdate", light, new MyEventArgs(0, 0, 0));
+            Assert.Equal(operations + 1, project.mOperations.Count);
+
+            Call(project, "ModifyInstanceUpdate", WithType(daliOf(project), DaliInstanceType.OCCUPANCY), new MyEventArgs(0, 0, 0));
+
+            Assert.Equal(operations, project.mOperations.Count);
+        }
+
+        /// <summary>
         /// A colour gear at short address 32 on the first channel of a two-channel 700 Series
         /// Modbus project and one at 0 on the second: no register is given twice (100 registers a
         /// gear ran past the 3200 between channels).

@@ -53,6 +53,16 @@ namespace QuameTix.Projects
             List<DaliObject> instanceList = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.InputDeviceIndex == inputDevIdx && x.InstanceIndex == instanceIdx && x.Type == DaliSignalType.INSTANCE).ToList().OrderByDescending(x => x.ConfigID).ToList();
             foreach (DaliObject item in instanceList)
             {
+                // The conversions of the deleted objects go too, as in DeleteInstanceSignals; the
+                // fixed ones up to SIG_BAC_DALI_ARC_POWERONOFF stay.
+                foreach (ConversionId conversionId in item.OperationIDs)
+                {
+                    if (conversionId.ConversionIndex > SIG_BAC_DALI_ARC_POWERONOFF)
+                    {
+                        mOperations.RemoveAt(conversionId.ConversionIndex);
+                        this.DecrementConversionId(conversionId.ConversionIndex);
+                    }
+                }
                 DeleteObject(item.ConfigID);
             }
 

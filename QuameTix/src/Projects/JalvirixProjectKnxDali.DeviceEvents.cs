@@ -518,6 +518,12 @@ namespace QuameTix.Projects
 
                 foreach (var obj in daliObjectsToRemove)
                 {
+                    // The conversions of the deleted objects go too, as in DeleteInstanceSignals.
+                    foreach (var operationId in obj.OperationIDs)
+                    {
+                        mOperations.RemoveAt(operationId.ConversionIndex);
+                        DecrementConversionId(operationId.ConversionIndex);
+                    }
                     DeleteObject(obj.ConfigID);
                 }
 

@@ -595,6 +595,14 @@ namespace QuameTix.Projects {
             }
             // This instance's objects are deleted in descending ConfigID order and then recreated.
             foreach (DaliObject device in mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.InputDeviceIndex == inputDevIdx && x.InstanceIndex == instanceIdx).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
+                // The conversions of the deleted objects go too, as in DeleteInstanceSignals; the
+                // fixed ones at 0 to 7 stay.
+                foreach (ConversionId opID in device.OperationIDs) {
+                    if (opID.ConversionIndex > 7) {
+                        mOperations.RemoveAt(opID.ConversionIndex);
+                        DecrementConversionId(opID.ConversionIndex);
+                    }
+                }
                 DeleteObject(device.ConfigID);
             }
 

@@ -239,6 +239,16 @@ namespace QuameTix.Projects
                 Where(x => x.InputDeviceIndex == inputDevIdx && x.InstanceIndex == instanceIdx).ToList()
                 .OrderByDescending(x => x.ConfigID).ToList())
             {
+                // The conversions of the deleted objects go too, as in DeleteInstanceSignals; the
+                // fixed ones at 0 to 7 stay.
+                foreach (ConversionId id in obj.OperationIDs)
+                {
+                    if (id.ConversionIndex > 7)
+                    {
+                        mOperations.RemoveAt(id.ConversionIndex);
+                        DecrementConversionId(id.ConversionIndex);
+                    }
+                }
                 DeleteObject(obj.ConfigID);
             }
             CreateInstanceSignals(portIndex, inputDevIdx,
