@@ -538,6 +538,30 @@ namespace QuameTix.Tests
             }
         }
 
+        /// <summary>
+        /// The scenes dialog of a colour gear with the RT features off: a scene the gear did not
+        /// have, ticked and saved, comes with the dialog's first colour (its colour box was never
+        /// made, and saving threw).
+        /// </summary>
+        [Fact]
+        public void EcgScenesWithoutRtFeatures_SceneTickedOnAColourGear_IsSavedWithItsColour()
+        {
+            DaliEcg ecg = JalvirixDali.CreateDefaultECG(new List<DaliEcg>(), 0);
+            ecg.Type = DaliTypeEcg.COLOUR;
+            ecg.ColourType = DaliTypeColor.RGB;
+            using (ProjectJobs.BareMainWindow())
+            using (var scenes = new frmEcgScenes(ecg, JalvirixDali.GetDefaultScenes(), false))
+            {
+                scenes.Show();
+                ((CheckBox)ProjectJobs.Member(scenes, "cb_s3")).Checked = true;
+                ProjectJobs.Press(scenes, "b_save");
+
+                DaliScene scene = Assert.Single(scenes.SelectedScenes);
+                Assert.Equal(3, scene.Index);
+                Assert.Equal("8700FF", scene.ColorRGB);
+            }
+        }
+
         [Theory]
         [MemberData(nameof(DaliProjectTypes))]
         public void NewProject_DevicesAddedAndCheckedInTheForm_GiveSignalsThatAreSavedAndReadBack(string template, PlatformGw platform)

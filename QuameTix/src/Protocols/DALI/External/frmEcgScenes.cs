@@ -607,7 +607,8 @@ namespace QuameTix.Protocols.DALI.External
 
         /// <summary>
         /// Shows or hides the level box, D marker and colour panel as a scene is ticked. With RT
-        /// features off, only the level box follows the tick.
+        /// features off, only the level box follows the tick, and a colour scene ticked for the
+        /// first time gets its colour controls, which SaveConfiguration reads.
         /// </summary>
         private void sceneCheckChanged(object sender, EventArgs e)
         {
@@ -685,6 +686,10 @@ namespace QuameTix.Protocols.DALI.External
                     if (checkedbox.Checked)
                     {
                         numbericBoxValue.Visible = true;
+                        if (_ecg.Type == DaliTypeEcg.COLOUR && this.p_scenes.Controls.Find((_ecg.ColourType == DaliTypeColor.TUNEABLE_WHITE ? "nb_c" : "tb_c") + id, true).Length == 0)
+                        {
+                            CreateColorControl(this._allScenes[intid], numbericBoxValue as NumericBoxEx);
+                        }
                     }
                     else
                     {
