@@ -217,6 +217,27 @@ namespace QuameTix.Tests
             Assert.All(hs.HsObjects, x => Assert.Equal(x.ConfigID, x.ExternalID));
         }
 
+        [Theory]
+        [InlineData(PlatformGw.KTS)]
+        [InlineData(PlatformGw.KTS_RT)]
+        public void HisenseWmpFirstUnitMovedToAnotherOutdoorUnit_HandsTheOldOutdoorSignalToTheUnitLeftOnIt(PlatformGw platform)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("HS_AC_MBS WMP-HISENSE", platform);
+            FillSignals(project).Dispose();
+            var hs = (QuameTix.Protocols.HS.ExternalHs)ProjectJobs.Member(project, "mExternal");
+            var wmp = (QuameTix.Protocols.WMP.Internal.InternalWMP)ProjectJobs.Member(project, "mInternal");
+            const System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            // Units 1 and 2 on outdoor unit 0, then the user sets unit 1's outdoor unit to 1.
+            var units = hs.UnitList.Select(x => new QuameTix.Protocols.HS.HsUnit(x)).ToList();
+            for (int i = 0; i < 2; i++) { units[i].Enabled = true; units[i].OutdoorUnit = 0; }
+            project.GetType().GetMethod("InitializeUnits", hidden).Invoke(project, new object[] { units, EventArgs.Empty });
+            project.GetType().GetMethod("ModifyUnit", hidden).Invoke(project, new object[] { new QuameTix.Protocols.HS.HsUnit(units[0]) { OutdoorUnit = 1 }, new MyEventArgs(0, true) });
+
+            Func<int, int> acNum = ou => wmp.WmpObjects.Single(w => w.ConfigID == hs.HsObjects.Single(x => x.UnitID == -1 && x.Ouid == ou).ConfigID).AcNum;
+            Assert.Equal(2, acNum(0));
+            Assert.Equal(1, acNum(1));
+        }
+
         [Fact]
         public void HisenseWmpFormTcpFieldLeft_ThrowsNothingWithNoHostToTell()
         {

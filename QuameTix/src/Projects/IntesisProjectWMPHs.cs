@@ -1218,8 +1218,13 @@ namespace QuameTix.Projects
             bool fromCheckbox = (bool)MyEvent.Args[1];
             int oldOuIndex = mExternal.UnitList[selectedUnit].OutdoorUnit;
             int newOuIndex = newUnit.OutdoorUnit;
-            // AcNum is refreshed before the equality check, so this runs even when the unit did
-            // not change.
+            if (JalvirixHs.HSUnitsEqual(newUnit, mExternal.UnitList[selectedUnit]))
+            {
+                return;
+            }
+            mExternal.UnitList[selectedUnit] = newUnit;
+            // AcNum is refreshed once the changed unit is stored, so an outdoor unit left by its
+            // first unit goes to the next enabled unit on it.
             foreach (HsUnit unit in mExternal.UnitList)
             {
                 if (unit.Enabled)
@@ -1232,11 +1237,6 @@ namespace QuameTix.Projects
                     }
                 }
             }
-            if (JalvirixHs.HSUnitsEqual(newUnit, mExternal.UnitList[selectedUnit]))
-            {
-                return;
-            }
-            mExternal.UnitList[selectedUnit] = newUnit;
             // A disabled unit is stored but its signals are not touched here.
             if (!newUnit.Enabled)
             {

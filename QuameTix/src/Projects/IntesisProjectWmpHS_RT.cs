@@ -1444,14 +1444,21 @@ namespace QuameTix.Projects
         /// </summary>
         private void ModifyUnit(object sender, EventArgs e)
         {
-            // Unlike AddRemoveUnit, AcNum is recomputed before the unit is replaced, so it
-            // reflects the unit list as it was.
+            // As in AddRemoveUnit, AcNum is recomputed after the unit is replaced, so it reflects
+            // the unit list as it now is.
             MyEventArgs mArgs = (MyEventArgs)e;
             HsUnit newUnit = new HsUnit((HsUnit)sender);
             int unitIndex = (int)mArgs.Args[0];
             bool refreshGrid = (bool)mArgs.Args[1];
             int oldOU = mExternal.UnitList[unitIndex].OutdoorUnit;
             int newOU = newUnit.OutdoorUnit;
+
+            if (JalvirixHs.HSUnitsEqual(newUnit, mExternal.UnitList[unitIndex]))
+            {
+                return;
+            }
+
+            mExternal.UnitList[unitIndex] = newUnit;
 
             //Update ACNum for all signals
             foreach (HsUnit unit in mExternal.UnitList)
@@ -1464,13 +1471,6 @@ namespace QuameTix.Projects
                     }
                 }
             }
-
-            if (JalvirixHs.HSUnitsEqual(newUnit, mExternal.UnitList[unitIndex]))
-            {
-                return;
-            }
-
-            mExternal.UnitList[unitIndex] = newUnit;
 
             // A disabled unit is stored but its signals are not touched, and no refresh or save
             // request is raised.
