@@ -223,6 +223,49 @@ namespace QuameTix.Tests
             Assert.False(((QuameTix.Protocols.WMP.Internal.InternalWMP)ProjectJobs.Member(saved, "mInternal")).WmpObjects[index].IsEnabled);
         }
 
+        [Theory]
+        [InlineData(PlatformGw.KTS)]
+        [InlineData(PlatformGw.KTS_RT)]
+        public void SamsungWmpFirstUnitMovedToAnotherOutdoorUnit_HandsTheOldOutdoorSignalToTheUnitLeftOnIt(PlatformGw platform)
+        {
+            IntesisProject project = Open("WMP", "Samsung NASA", platform);
+            var sm = (QuameTix.Protocols.SM.ExternalSM)ProjectJobs.Member(project, "mExternal");
+            var wmp = (QuameTix.Protocols.WMP.Internal.InternalWMP)ProjectJobs.Member(project, "mInternal");
+            // Units 1 and 2 on outdoor unit 0, then the user sets unit 1's outdoor unit to 1.
+            var units = sm.UnitList.Select(x => new QuameTix.Protocols.SM.SMUnit(x)).ToList();
+            for (int i = 0; i < 2; i++) { units[i].Enabled = true; units[i].OutdoorUnit = 0; }
+            Call(project, "InitializeUnits", units, EventArgs.Empty);
+            Call(project, "ModifyUnit", new QuameTix.Protocols.SM.SMUnit(units[0]) { OutdoorUnit = 1 }, new MyEventArgs(0, true));
+
+            Func<int, int> acNum = ou => wmp.WmpObjects.Single(w => w.ConfigID == sm.SmObjects.Single(x => x.UnitID == -1 && x.OUid == ou).ConfigID).AcNum;
+            Assert.Equal(2, acNum(0));
+            Assert.Equal(1, acNum(1));
+        }
+
+        [Theory]
+        [InlineData(PlatformGw.KTS)]
+        [InlineData(PlatformGw.KTS_RT)]
+        public void PanasonicWmpFirstUnitLeavingItsOutdoorUnit_HandsTheOutdoorSignalToTheNextUnitOnIt(PlatformGw platform)
+        {
+            IntesisProject project = Open("WMP", "Panasonic", platform);
+            var pa = (QuameTix.Protocols.PA.ExternalPA)ProjectJobs.Member(project, "mExternal");
+            var wmp = (QuameTix.Protocols.WMP.Internal.InternalWMP)ProjectJobs.Member(project, "mInternal");
+            Action<string, QuameTix.Protocols.PA.PAUnit, MyEventArgs> raise = (name, unit, args) =>
+                typeof(JalvirixProjectWMPPA).GetMethod(name, Private).Invoke(project, new object[] { unit, args });
+            Func<int, int> acNum = ou => wmp.WmpObjects.Single(w => w.ConfigID == pa.PaObjects.Single(x => x.LineIndex == 0 && x.UnitID == -1 && x.OuID == ou).ConfigID).AcNum;
+            // Units 1 to 3 of line 1 ticked on outdoor unit 0.
+            for (int i = 0; i < 3; i++)
+                raise("AddRemoveUnit", new QuameTix.Protocols.PA.PAUnit(pa.LinesList[0].UnitsList[i]) { Enabled = true, OutdoorUnit = 0 }, new MyEventArgs(0, i, true, true));
+
+            // Unit 1 unticked: unit 2 is the first left on outdoor unit 0.
+            raise("AddRemoveUnit", new QuameTix.Protocols.PA.PAUnit(pa.LinesList[0].UnitsList[0]) { Enabled = false }, new MyEventArgs(0, 0, true, true));
+            Assert.Equal(2, acNum(0));
+            // Unit 2 moved to outdoor unit 1: unit 3 is the first left on outdoor unit 0.
+            raise("ModifyUnit", new QuameTix.Protocols.PA.PAUnit(pa.LinesList[0].UnitsList[1]) { OutdoorUnit = 1 }, new MyEventArgs(0, 1, true));
+            Assert.Equal(3, acNum(0));
+            Assert.Equal(2, acNum(1));
+        }
+
         [Fact]
         public void KnxSamsungOnKts_OffersNoConsumption()
         {

@@ -1058,8 +1058,8 @@ namespace QuameTix.Projects
         }
 
         /// <summary>
-        /// Unlike AddRemoveUnit, the AC numbers are refreshed even when nothing changed. A disabled
-        /// unit is stored but its signals are left untouched.
+        /// As in AddRemoveUnit, the AC numbers are refreshed once the changed unit is stored. A
+        /// disabled unit is stored but its signals are left untouched.
         /// </summary>
         private void ModifyUnit(object sender, EventArgs e)
         {
@@ -1071,6 +1071,13 @@ namespace QuameTix.Projects
 
             int oldOUFunIndex = mExternal.UnitList[idxUnit].OutdoorUnit;
             int newOUIdx = tmpSender.OutdoorUnit;
+
+            if (JalvirixSM.SMUnitsEqual(tmpSender, mExternal.UnitList[idxUnit]))
+            {
+                return;
+            }
+
+            mExternal.UnitList[idxUnit] = tmpSender;
             foreach (SMUnit unit in mExternal.UnitList)
             {
                 if (unit.Enabled)
@@ -1082,13 +1089,6 @@ namespace QuameTix.Projects
                     }
                 }
             }
-
-            if (JalvirixSM.SMUnitsEqual(tmpSender, mExternal.UnitList[idxUnit]))
-            {
-                return;
-            }
-
-            mExternal.UnitList[idxUnit] = tmpSender;
 
             if (!tmpSender.Enabled)
             {

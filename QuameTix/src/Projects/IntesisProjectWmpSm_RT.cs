@@ -965,6 +965,12 @@ namespace QuameTix.Projects
             int oldOUIndex = mExternal.UnitList.ElementAt(unitIndex).OutdoorUnit;
             int newOUIndex = _unit.OutdoorUnit;
 
+                if (JalvirixSM.SMUnitsEqual(_unit, mExternal.UnitList.ElementAt(unitIndex)))
+                return;// unit not modified, don't reorder or recreate signals
+
+            //replace unit in unit list
+            mExternal.UnitList[unitIndex] = _unit;
+
             //search all indoors connected to the outdoor unit, including the current unit
             foreach (var unit in mExternal.UnitList)
             {
@@ -976,14 +982,6 @@ namespace QuameTix.Projects
                     }
                 }
             }
-
-                // Unlike AddRemoveUnit, the AcNum pass above has already run before this equality
-                // check, so an unchanged unit still gets its outdoor AcNums recomputed.
-                if (JalvirixSM.SMUnitsEqual(_unit, mExternal.UnitList.ElementAt(unitIndex)))
-                return;// unit not modified, don't reorder or recreate signals
-
-            //replace unit in unit list
-            mExternal.UnitList[unitIndex] = _unit;
 
             // Disabling a unit through this path only stores the new unit; its signals are left in
             // the list.

@@ -980,6 +980,22 @@ namespace QuameTix.Projects
             bool newUnitEnabled = newUnitModified.Enabled;
 
 
+            // The equality check runs against the list before replacement; an identical unit only
+            // triggers a table refresh.
+            if (JalvirixPA.PAUnitsEqual(newUnitModified, mExternal.LinesList[_lineIndex].UnitsList[_unitIndex]))
+            {
+                // No need to update anything.
+                if (_ShowMessage && _UpdateTable)
+                {
+                    UpdateSignalsGridView(string.Empty, e);
+                    UpdateNeedSave(string.Empty, e);
+                }
+
+                return;
+            }
+
+            mExternal.LinesList[_lineIndex].UnitsList[_unitIndex] = newUnitModified;
+
             // Change AC numbers
             foreach (PALine line in mExternal.LinesList)
             {
@@ -997,22 +1013,6 @@ namespace QuameTix.Projects
                     }
                 }
             }
-
-            // The equality check runs against the list before replacement; an identical unit only
-            // triggers a table refresh.
-            if (JalvirixPA.PAUnitsEqual(newUnitModified, mExternal.LinesList[_lineIndex].UnitsList[_unitIndex]))
-            {
-                // No need to update anything.
-                if (_ShowMessage && _UpdateTable)
-                {
-                    UpdateSignalsGridView(string.Empty, e);
-                    UpdateNeedSave(string.Empty, e);
-                }
-
-                return;
-            }
-
-            mExternal.LinesList[_lineIndex].UnitsList[_unitIndex] = newUnitModified;
 
             // A unit on a disabled line or a disabled unit loses its rows, then outdoor rows are
             // adjusted since this unit may have been the last user of its outdoor unit.
@@ -1051,6 +1051,14 @@ namespace QuameTix.Projects
             int newOU = mExternal.LinesList[_lineIndex].UnitsList[_unitIndex].OutdoorUnit;
             int oldOU = newUnitModified.OutdoorUnit;
 
+            if (JalvirixPA.PAUnitsEqual(newUnitModified, mExternal.LinesList[_lineIndex].UnitsList[_unitIndex]))
+            {
+                // No need to update anything.
+                return;
+            }
+
+            mExternal.LinesList[_lineIndex].UnitsList[_unitIndex] = newUnitModified;
+
             // Change AC numbers
             foreach (PALine line in mExternal.LinesList)
             {
@@ -1066,14 +1074,6 @@ namespace QuameTix.Projects
                     }
                 }
             }
-
-            if (JalvirixPA.PAUnitsEqual(newUnitModified, mExternal.LinesList[_lineIndex].UnitsList[_unitIndex]))
-            {
-                // No need to update anything.
-                return;
-            }
-
-            mExternal.LinesList[_lineIndex].UnitsList[_unitIndex] = newUnitModified;
 
             // When the modified unit is disabled the new state is stored but its existing rows are
             // left as they are.
