@@ -248,6 +248,21 @@ namespace QuameTix.Tests
                     .Invoke(externalForm, new object[] { null, EventArgs.Empty });
         }
 
+        [Theory]
+        [InlineData(PlatformGw.KTS)]
+        [InlineData(PlatformGw.KTS_RT)]
+        public void MideaBacnetMultistateObjects_NameEachValueAsTheirAllowedValues(PlatformGw platform)
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("MD_AC_BAC BACNET-MD", platform);
+            FillSignals(project).Dispose();
+            var bac = (QuameTix.Protocols.BAC.Internal.InternalBacNet)ProjectJobs.Member(project, "mInternal");
+            // Such as the mode's "1-Heat, 2-Cool, 3-Fan, 4-Dry, 5-Auto": state text n is value n's name.
+            var multistates = bac.BacObjects.Where(x => x.TypeIndex == QuameTix.Protocols.BAC.BacnetType.MO && x.Description.StartsWith("1-")).ToList();
+            Assert.NotEmpty(multistates);
+            foreach (var state in multistates)
+                Assert.Equal(state.Description.Split(',').Select(x => x.Split('-')[1].Trim()), bac.MultiStateValues[state.LutIndex].TextsList);
+        }
+
         [Fact]
         public void MideaUnitEnabledInTheUnitsTable_BringsItsSignalsIntoTheCheckAndTheSavedXbl()
         {

@@ -1969,7 +1969,7 @@ namespace QuameTix.Projects
             mInternal.BinaryStateValues.Clear();
 
             //Conversion stateText
-            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(0, 5, new string[] { "Auto", "Heat", "Dry", "Fan", "Cool" }, ""));
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(0, 5, new string[] { "Heat", "Cool", "Fan", "Dry", "Auto" }, ""));
             mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(1, 4, new string[] { "Auto", "Low", "Med", "High" }, ""));
             mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(0, "Off", "On", ""));
             mInternal.BinaryStateValues.Add(JalvirixBACnet.CreateBxStateText(1, "Swing Off", "Swing On", ""));

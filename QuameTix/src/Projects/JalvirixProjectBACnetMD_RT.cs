@@ -2493,7 +2493,7 @@ namespace QuameTix.Projects
 
             // State text indexes 0 and 1 are the stateIndex values passed when the multistate
             // objects are created.
-            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(0, 5, new string[] { "Auto", "Heat", "Dry", "Fan", "Cool" }));
+            mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(0, 5, new string[] { "Heat", "Cool", "Fan", "Dry", "Auto" }));
             mInternal.MultiStateValues.Add(JalvirixBACnet.CreateMxStateText(1, 4, new string[] { "Auto", "Low", "Med", "High" }));
 
             // Binary state indexes 0..4 are the stateIndex values used for on/off, swing, error,
