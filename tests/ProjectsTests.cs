@@ -119,5 +119,18 @@ namespace QuameTix.Tests
 
             Assert.Equal(CertUpdateConfig.MAX_INTERVAL, new CertUpdateConfig(doc.DocumentElement).CAUpdateInterval);
         }
+
+        [Fact]
+        public void SamsungProject_AdvancedMeterSettings_AreReadBackAsSaved()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("SM_ACN_MBS MBS-SM", PlatformGw.KTS);
+            var advanced = ((QuameTix.Protocols.SM.ExternalSM)ProjectJobs.Member(project, "mExternal")).ConsumptionFunc.AdvancedConfig;
+            advanced.ToutRx = 2500;
+            advanced.TimeSlaveChg = 300;
+
+            var parsed = ((QuameTix.Protocols.SM.ExternalSM)ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mExternal")).ConsumptionFunc.AdvancedConfig;
+
+            Assert.Equal(new[] { 2500, 300 }, new[] { parsed.ToutRx, parsed.TimeSlaveChg });
+        }
     }
 }

@@ -317,8 +317,12 @@ namespace QuameTix.Common_classes.Models.Consumption
             }
             xRoot.AppendChild(xMeters);            
 
-            // AdvancedConfig and FixedAssignments are not written here, so they do not round-trip
-            // through this element.
+            if (AdvancedConfig != null)
+            {
+                xRoot.AppendChild(AdvancedConfig.ToXML(xDoc));
+            }
+
+            // FixedAssignments is not written here: the owner passes it again when reading.
             xRoot.SetAttribute("EnableRestartConsumption", EnableRestartConsumption.ToString());
 
             return xRoot;
