@@ -626,9 +626,12 @@ namespace QuameTix
                 InitializeMessageManager();
             }
 
-            // Append is not under the lock the worker uses, so it can interleave with the worker's
-            // snapshot and clear.
-            SessionLog.Messages.Append(stringBuilder.ToString());
+            // Append takes the lock the worker snapshots and clears under, so text appended
+            // meanwhile goes to the next pass.
+            lock (SessionLog.Messages)
+            {
+                SessionLog.Messages.Append(stringBuilder.ToString());
+            }
         }
 
         private static string getBlockTitle(ActionKinds action)
