@@ -430,6 +430,23 @@ namespace QuameTix.Tests
             Assert.Equal(new byte[] { (byte)SnvtDataType.BIT8_SIG }, signal.First(x => x.tagId == 6).rawContent);
         }
 
+        [Fact]
+        public void ExternalLon_XblBlockOfADeviceWithoutErrorSignal_PassesItsOwnCheck()
+        {
+            foreach (LonAddressing addressing in new[] { LonAddressing.NEURONID, LonAddressing.SUBNET })
+            {
+                var lon = new ExternalLon(Internal_Protocol.BACNET, false) { SnvtCollection = IntesisLon.PopulateSNVTTable(), Domain = new byte[1], LenghtDomain = 1, AddressingMode = addressing };
+                lon.Devices.Add(IntesisLon.CreateDefaultDevice(0));
+                lon.CreateLONObject(0, 0, 0, 12, 0, 95, 1, false, false);
+                lon.EnabledDevices = lon.Devices.ToList();
+                lon.EnabledLonObjects = lon.LonObjects.ToList();
+
+                Assert.True(lon.CreateExternalXBLNode(out XblNode node, out string message), message);
+
+                Assert.True(lon.CheckIntegrityXBL(node), addressing.ToString());
+            }
+        }
+
         // ---- ASCII ----
 
         [Fact]

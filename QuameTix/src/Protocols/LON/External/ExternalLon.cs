@@ -1491,14 +1491,17 @@ namespace QuameTix.Protocols.LON.External
         }
 
         /// <summary>
-        /// Each device entry must have tag 4, the communication-error ID, to pass this check.
+        /// Each device entry must have its address, tag 1 (Neuron ID) or tags 2 and 3 (subnet and
+        /// node), to pass this check. Tag 4, the communication-error ID, is left out for a device
+        /// without that signal.
         /// </summary>
         private bool CheckDevicesfoFromXBL(XblNode portsNode)
         {
             XblArray aArray = (XblArray)portsNode.Items[0];
             for (int j = 0; j < aArray.Items.Count(); j++)
             {
-                if (!JalvirixXBL.CheckArrayByTag(aArray, j, 4, null))
+                if (!JalvirixXBL.CheckArrayByTag(aArray, j, 1, null)
+                    && !(JalvirixXBL.CheckArrayByTag(aArray, j, 2, null) && JalvirixXBL.CheckArrayByTag(aArray, j, 3, null)))
                 {
                     return false;
                 }
