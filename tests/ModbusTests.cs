@@ -95,6 +95,22 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void InternalMbs_Base1XblBlockMadeTwice_WritesTheAddressOneLowerBothTimes()
+        {
+            InternalMbs mbs = SlaveWithSignals(1);
+            mbs.RegisterBase = ModbusBase.BASE_1;
+
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True(mbs.CreateInternalXBLNode(out XblNode node, out string message), message);
+                XblNode signals = (XblNode)node.Items.Single(x => x.tagId == (uint)MbsConfigTags.SIGNALS);
+                List<XblElement> signal = ((XblArray)signals.Items[0]).Items[0];
+                Assert.Equal(new byte[] { 9 }, signal.Single(x => x.tagId == (uint)MbsParamTags.REG_ADDRESS).rawContent);
+            }
+            Assert.Equal(10, mbs.MbsObjects[0].Address);
+        }
+
+        [Fact]
         public void InternalMbs_XblBlockWithoutSignals_FailsTheCheck()
         {
             InternalMbs mbs = SlaveWithSignals(0);

@@ -261,11 +261,12 @@ namespace QuameTix.Protocols.MB
             }
 
             bytes = new byte[2];
+            // In base-1 mode the written address is one lower than the stored one, which is left
+            // as it is; the mask to UInt16 keeps only the low 16 bits.
+            int address = this.Address;
             if (registerBase == ModbusBase.BASE_1)
-                Address -= 1;
-            // In base-1 mode this decrements the stored Address itself, so calling this twice
-            // shifts the signal by two; the mask to UInt16 keeps only the low 16 bits.
-            Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((UInt16)this.Address)), 0, bytes, 0, 2);
+                address -= 1;
+            Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((UInt16)address)), 0, bytes, 0, 2);
 
             // Drop a zero high byte so the node is one byte long: address 0x0012 is sent as the
             // single byte 0x12, while 0x0112 stays two bytes.
