@@ -53,6 +53,45 @@ namespace QuameTix.Tests
             Assert.NotNull(new MbusRegister { Scale = "0" }.GetConversion(0, 2));
         }
 
+        /// <summary>
+        /// Scanned registers of one meter, each with no scale of its own and the given units,
+        /// imported into the project as the scan window hands them over; gives the operation
+        /// each register's signal got.
+        /// </summary>
+        private static Conversion[] ImportedOperations(IntesisProject project, params string[] units)
+        {
+            project.UpdateNeedSave += (s, e) => { };
+            project.UpdateSignalsGridView += (s, e) => { };
+            var meter = new MbusDevice { Index = 0, Name = "Meter", Enabled = true, Identifier = "12345678", Manufacturer = "", Address = 1 };
+            var registers = units.Select((u, i) => new MbusRegister { Units = u, Scale = "0", Description = u, RegNum = i, MeterIndex = 0 }).ToList();
+
+            project.GetType().GetMethod("InitializeDevices").Invoke(project, new object[] { new List<MbusDevice> { meter }, new QuameTix.MyEventArgs(false, registers, 0) });
+
+            var mbus = (ExternalMbus)ProjectJobs.Member(project, "mExternal");
+            return mbus.MbusObjects.Where(x => !x.IsVirtual).Select(x => project.mOperations[x.OperationIDs.Single().ConversionIndex]).ToArray();
+        }
+
+        [Fact]
+        public void KnxMbus_RegistersInMultiplesOfTheDatapointUnit_AreScaledUp()
+        {
+            var project = new IntesisProjectKnxMbus(Internal_Protocol.KNX, External_Protocol.MBUS, false);
+
+            Conversion[] operations = ImportedOperations(project, "kJ", "MJ", "GJ", "MWh", "MW", "ml", "American GALOON/min");
+
+            // kJ, MJ and GJ go to J, MWh to kWh, MW to kW; ml goes down to litres.
+            Assert.Equal(new[] { 3f, 6f, 9f, 3f, 3f, -3f }, operations.Take(6).Select(x => x.Param1));
+            // A gallon a minute is 3.785 litres 60 times an hour.
+            Assert.Equal(227.12, System.Math.Pow(10, operations[6].Param1) * operations[6].Param2, 2);
+        }
+
+        [Fact]
+        public void BacnetMbus_RegisterInGigajoules_IsScaledUpToMegajoules()
+        {
+            var project = new JalvirixProjectBacnetMbus(Internal_Protocol.BACNET, External_Protocol.MBUS, false);
+
+            Assert.Equal(new[] { 3f, -3f }, ImportedOperations(project, "GJ", "ml/h").Select(x => x.Param1));
+        }
+
         private static uint[] Tags(IEnumerable<XblElement> items)
         {
             return items.Select(x => x.tagId).ToArray();

@@ -382,7 +382,7 @@ namespace QuameTix.Protocols.BAC
                 case "MJ":
                     return 126;
                 case "GJ":
-                    scale = -3;
+                    scale = 3;
                     return 126;
                 case "Wh":
                     return 18;

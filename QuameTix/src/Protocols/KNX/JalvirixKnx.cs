@@ -1747,7 +1747,7 @@ namespace QuameTix.Protocols.KNX
 
         /// <summary>
         /// Maps a unit label to the datapoint entry used for it, with two scaling parameters.
-        /// param1conversion is a power-of-ten exponent (for example, kJ gives -3) and
+        /// param1conversion is a power-of-ten exponent (for example, kJ gives 3) and
         /// param2conversion is a multiplier. The defaults 0 and 1 mean no scaling. Unknown or
         /// unitless labels give 9.x.
         /// </summary>
@@ -1780,20 +1780,20 @@ namespace QuameTix.Protocols.KNX
                 case "J":
                     return "14.031: energy (J)";
                 case "kJ":
-                    param1conversion = -3;
+                    param1conversion = 3;
                     return "14.031: energy (J)";
                 case "MJ":
-                    param1conversion = -6;
+                    param1conversion = 6;
                     return "14.031: energy (J)";
                 case "GJ":
-                    param1conversion = -9;
+                    param1conversion = 9;
                     return "14.031: energy (J)";
                 case "Wh":
                     return "13.010: active energy (Wh)";
                 case "kWh":
                     return "13.013: active energy (kWh)";
                 case "MWh":
-                    param1conversion = -3;
+                    param1conversion = 3;
                     return "13.013: active energy (kWh)";
                 case "kg":
                     return "14.051: mass (kg)";
@@ -1806,7 +1806,7 @@ namespace QuameTix.Protocols.KNX
                 case "kW":
                     return "9.024: power (kW)";
                 case "MW":
-                    param1conversion = -3;
+                    param1conversion = 3;
                     return "9.024: power (kW)";
                 case "BAR":
                     // Here the exponent is used as it stands, so bar maps to pascals with 10^5.
@@ -1857,8 +1857,8 @@ namespace QuameTix.Protocols.KNX
                 case "l/h":
                     return "9.025: volumne flow (l/h)";
                 case "American GALOON/min":
-                    param1conversion = -3;
-                    param2conversion = 4.40287F;
+                    param1conversion = 3;
+                    param2conversion = 0.2271247F;
                     return "9.025: volumne flow (l/h)";
                 case "American GALOON/h":
                     param2conversion = 3.7854118F;
