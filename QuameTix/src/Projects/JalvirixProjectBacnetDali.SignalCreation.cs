@@ -48,23 +48,8 @@ namespace QuameTix.Projects
             if (!mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx].Enabled)
                 return;
 
-            // Deleting in descending ConfigID order keeps the IDs of items not yet deleted valid,
-            // assuming DeleteObject shifts the IDs above the removed one down.
-            List<DaliObject> instanceList = mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.InputDeviceIndex == inputDevIdx && x.InstanceIndex == instanceIdx && x.Type == DaliSignalType.INSTANCE).ToList().OrderByDescending(x => x.ConfigID).ToList();
-            foreach (DaliObject item in instanceList)
-            {
-                // The conversions of the deleted objects go too, as in DeleteInstanceSignals; the
-                // fixed ones up to SIG_BAC_DALI_ARC_POWERONOFF stay.
-                foreach (ConversionId conversionId in item.OperationIDs)
-                {
-                    if (conversionId.ConversionIndex > SIG_BAC_DALI_ARC_POWERONOFF)
-                    {
-                        mOperations.RemoveAt(conversionId.ConversionIndex);
-                        this.DecrementConversionId(conversionId.ConversionIndex);
-                    }
-                }
-                DeleteObject(item.ConfigID);
-            }
+            // The old signals go with their conversions, before the new ones are made.
+            DeleteInstanceSignals(portIndex, inputDevIdx, newInstance, instanceIdx);
 
             CreateInstanceSignals(portIndex, inputDevIdx, mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx]);
         }

@@ -302,20 +302,7 @@ namespace QuameTix.Projects
                 return;
             }
 
-            foreach (DaliObject dlObj in mExternal.DlObjects.Where(x => x.InputDeviceIndex == inputDevIdx && x.InstanceIndex == instanceIdx && x.PortIndex == portIndex && x.Type == DaliSignalType.INSTANCE).ToList().OrderByDescending(x => x.ConfigID).ToList())
-            {
-                // The conversions of the deleted objects go too, as in DeleteInstanceSignals; the
-                // fixed ones up to SIG_BAC_DALI_ARC_POWERONOFF stay.
-                foreach (var oId in dlObj.OperationIDs)
-                {
-                    if (oId.ConversionIndex > SIG_BAC_DALI_ARC_POWERONOFF)
-                    {
-                        mOperations.RemoveAt(oId.ConversionIndex);
-                        DecrementConversionId(oId.ConversionIndex);
-                    }
-                }
-                DeleteObject(dlObj.ConfigID);
-            }
+            DeleteInstanceSignals(portIndex, inputDevIdx, newInstance, instanceIdx);
 
             CreateInstanceSignals(portIndex, inputDevIdx, mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx]);
         }

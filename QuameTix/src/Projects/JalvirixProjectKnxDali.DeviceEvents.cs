@@ -512,20 +512,8 @@ namespace QuameTix.Projects
                     return;
                 }
 
-                //Delete old signals
-                List<DaliObject> daliObjectsToRemove = mExternal.DlObjects.Where(x => x.InstanceIndex == instanceIdx && x.Type == DaliSignalType.INSTANCE && x.InputDeviceIndex == inputDevIdx && x.PortIndex == portIndex)
-                    .ToList().OrderByDescending(x => x.ConfigID).ToList();
-
-                foreach (var obj in daliObjectsToRemove)
-                {
-                    // The conversions of the deleted objects go too, as in DeleteInstanceSignals.
-                    foreach (var operationId in obj.OperationIDs)
-                    {
-                        mOperations.RemoveAt(operationId.ConversionIndex);
-                        DecrementConversionId(operationId.ConversionIndex);
-                    }
-                    DeleteObject(obj.ConfigID);
-                }
+                //Delete old signals, with their conversions
+                DeleteInstanceSignals(portIndex, inputDevIdx, modifiedInstance, instanceIdx);
 
                 //Create new signals
                 CreateInstanceSignals(portIndex, inputDevIdx, mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx]);
