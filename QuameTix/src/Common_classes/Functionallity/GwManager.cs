@@ -282,7 +282,8 @@ namespace QuameTix.Common_classes.Functionallity
                                 webClientFileDownload = new WebClient();
                                 webClientFileDownload.DownloadFileCompleted += OnDownloadComplete;
                                 Uri uri = new Uri(WebAddress.Resolve(file.Url));
-                                webClientFileDownload.DownloadFileAsync(uri, fmwApi.GetLocalFileName(temporalFolder, extensionFw), fmwApi.GetLocalFileName(temporalFolder, extensionFw));
+                                string localFile = fmwApi.GetLocalFileName(temporalFolder, extensionFw);
+                                webClientFileDownload.DownloadFileAsync(uri, localFile, localFile);
                             }
                         }                    
                     }
@@ -331,7 +332,8 @@ namespace QuameTix.Common_classes.Functionallity
                             webClientFileDownload = new WebClient();
                             webClientFileDownload.DownloadFileCompleted += OnDownloadComplete;
                             Uri uri = new Uri(WebAddress.Resolve(file.Url));
-                            webClientFileDownload.DownloadFileAsync(uri, fmwApi.GetLocalFileName(imagesFolder, "jpg", file.Slug + "_" + fmwApi.Family.Slug, true), fmwApi.GetLocalFileName(imagesFolder, "jpg", file.Slug + "_" + fmwApi.Family.Slug, true));
+                            string localFile = fmwApi.GetLocalFileName(imagesFolder, "jpg", file.Slug + "_" + fmwApi.Family.Slug, true);
+                            webClientFileDownload.DownloadFileAsync(uri, localFile, localFile);
                         }
                     }
                 }
