@@ -194,6 +194,39 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void FirmwareCatalogueAtStart_GoesOnPastAFirmwareWhoseSavedDescriptionReadsAsNothing()
+        {
+            var manager = new GwManager();
+            MethodInfo start = typeof(GwManager).GetMethod("GetFirmwaresFromApi", ANY);
+            Assert.True((bool)start.Invoke(manager, null));
+            string firmware = manager.GetFwFile(manager.Firmwares[0]);
+            WaitFor(() => File.Exists(firmware) && new FileInfo(firmware).Length > 0, "firmware file not downloaded: " + firmware);
+            File.WriteAllText(Path.Combine(Path.GetDirectoryName(firmware), "firmware.json"), "null");
+
+            Assert.True((bool)start.Invoke(manager, null));
+            Assert.Equal(ApiStatus.FINISHED, manager.Status);
+        }
+
+        [Fact]
+        public void DownloadsFromTheCatalogue_FailWhenTheServerAnswersNothing()
+        {
+            var manager = new GwManager();
+            string catalogue = Path.Combine(web.Root, "api.firmware-portal.example", "v1", "firmware", "index.json");
+            string served = File.ReadAllText(catalogue);
+            File.WriteAllText(catalogue, "null");
+            try
+            {
+                Assert.False(manager.DownloadFirmwareFromBackOffice("1", out Firmware firmware, out string path));
+                Assert.False(manager.DownloadImageFromBackOffice(AppId.IBOX_BAC_KNX, out path, "template_kt", PlatformGw.KTS));
+                Assert.False(manager.DownloadImageFromBackOffice(AppId.IBOX_BAC_KNX, out string link, out path, GwManager.LINK_SLUG, PlatformGw.KTS));
+            }
+            finally
+            {
+                File.WriteAllText(catalogue, served);
+            }
+        }
+
+        [Fact]
         public void NewProjectWizard_ShowsTheGatewayImageOfTheCatalogue()
         {
             var manager = new GwManager();

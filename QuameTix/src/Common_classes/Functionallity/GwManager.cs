@@ -526,6 +526,7 @@ namespace QuameTix.Common_classes.Functionallity
             catch (Exception e)
             {
                 SessionLog.WriteError("Error LoadFirmware() ", e);
+                return false;
             }
 
             return true;
@@ -722,6 +723,7 @@ namespace QuameTix.Common_classes.Functionallity
             catch (Exception e)
             {
                 SessionLog.WriteError("Error DownloadFirmwareFromBackOffice() ", e);
+                return false;
             }
 
             return true;
@@ -803,6 +805,7 @@ namespace QuameTix.Common_classes.Functionallity
             catch (Exception e)
             {
                 SessionLog.WriteError("Error DownloadImageFromBackOffice() ", e);
+                return false;
             }
 
             return true;
@@ -877,6 +880,7 @@ namespace QuameTix.Common_classes.Functionallity
             catch (Exception e)
             {
                 SessionLog.WriteError("Error DownloadImageFromBackOffice() ", e);
+                return false;
             }
 
             return true;
