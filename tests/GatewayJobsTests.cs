@@ -300,6 +300,35 @@ namespace QuameTix.Tests
         }
 
         /// <summary>
+        /// Clear values blanks the value cells only: with the Modbus router, whose external side
+        /// has no value column, the signal columns keep what they show.
+        /// </summary>
+        [Fact]
+        public void ClearValuesKeepsTheSignalColumnsWhenTheExternalSideHasNoValueColumn()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_MBS_ROUTER MBS-MBSROUTER", PlatformGw.NONE);
+            // As the main window opens it: the router's fixed signals are made on opening.
+            Assert.True(project.NeedRecreateSignals(project.HeaderVersion));
+            project.RecreateSignals(project.HeaderVersion);
+            using (var signals = new frmDiagnosticSignals())
+            {
+                Func<string, object[], object> call = (name, arguments) => typeof(frmDiagnosticSignals).GetMethod(name, ANY).Invoke(signals, arguments);
+                call("CreateColumns", new object[] { project.GetInternalColumnHeaders(), project.GetExternalColumnHeaders(), project.GetSpecificColumnHeaders(),
+                    project.GetListVisibleCols(), project._internalProtocol, project._externalProtocol, new List<XmlColumn>(), new List<XmlColumn>(), new List<XmlColumn>() });
+                Assert.True(project.PopulateSignalsGridView(out List<DataGridViewRow> rows, out string error), error);
+                foreach (DataGridViewRow row in rows)
+                    call("CreateRow", new object[] { row, project.CheckWriteEnabledInternal(rows.IndexOf(row)), project.CheckWriteEnabledExternal(rows.IndexOf(row)), false, null, null });
+                signals.Show();
+                Func<string[]> shown = () => signals.dgv_signals.Rows.Cast<DataGridViewRow>().SelectMany(x => x.Cells.Cast<DataGridViewCell>().Skip(2)).Select(x => x.Value?.ToString()).ToArray();
+                string[] before = shown();
+
+                call("ClearValues", new object[0]);
+                Application.DoEvents();
+                Assert.Equal(before, shown());
+            }
+        }
+
+        /// <summary>
         /// The discovery window matches the HICP module with the gateway's MAC to the gateway
         /// (frmDiscover.SHICPModuleDetected drops the colons of the gateway's MAC): the gateway
         /// stays one device, now HICP enabled. Its "Edit config IP settings" opens the IP settings

@@ -1158,7 +1158,8 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// Blanks the internal and external value cells of every row on the UI thread.
+        /// Blanks the internal and external value cells of every row on the UI thread; DUMMY and
+        /// MBSROUTER have no external value cell.
         /// </summary>
         internal void ClearValues( )
         {
@@ -1167,7 +1168,10 @@ namespace QuameTix
                 foreach( DataGridViewRow row in dgv_signals.Rows )
                 {
                     row.Cells[ internal_value ].Value = "";
-                    row.Cells[ external_value ].Value = "";
+                    if( _externalProtocol != External_Protocol.DUMMY && _externalProtocol != External_Protocol.MBSROUTER )
+                    {
+                        row.Cells[ external_value ].Value = "";
+                    }
                 }
             } );
         }
