@@ -500,6 +500,7 @@ namespace SelroTor
 
                 if (namefound)
                 {
+                    serialListener?.Dispose();
                     serialListener = new SerialPort(portSerial)
                     {
                         RtsEnable = serialPinsEnabled,
@@ -663,6 +664,8 @@ namespace SelroTor
             serialBuffer = "";
             _connectionMode = ConnMode.USB;
             _isDiscovering = true;
+            // A port an earlier query or an unanswered connect left open is closed first.
+            serialListener?.Dispose();
             // A ReadTimeout of -1 is SerialPort.InfiniteTimeout.
             serialListener = new SerialPort(comPort, BaudRate, Parity.None, 8, StopBits.One)
             {
