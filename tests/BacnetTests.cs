@@ -810,6 +810,31 @@ namespace QuameTix.Tests
         }
 
         /// <summary>
+        /// BACnet - M-Bus, Schedulers: two exceptions added, the first removed, and one more added:
+        /// each exception keeps an Id of its own, which the week calendar's items carry to open and
+        /// delete it, and Save hands both to the saved project.
+        /// </summary>
+        [Fact]
+        public void BacnetMbus_ExceptionAddedAfterARemoval_TakesAnIdOfItsOwn()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_MBUS BACNET-MBUS", PlatformGw.NONE);
+            DriveDialog<frmSchedulers>(project, "b_schedulers", dialog =>
+            {
+                ProjectJobs.Press(dialog, "b_addScheduler");
+                ProjectJobs.Raise(dialog, "b_addException_Click_1", null, EventArgs.Empty);
+                ProjectJobs.Raise(dialog, "b_addException_Click_1", null, EventArgs.Empty);
+                ((ListBox)ProjectJobs.Member(dialog, "lb_exceptions")).SelectedIndex = 0;
+                ProjectJobs.Raise(dialog, "b_removeException_Click_1", null, EventArgs.Empty);
+                ProjectJobs.Raise(dialog, "b_addException_Click_1", null, EventArgs.Empty);
+                ProjectJobs.Press(dialog, "b_save");
+                return true;
+            });
+
+            var parsed = (InternalBacNet)ProjectJobs.Member(ProjectJobs.SaveAndParse(project), "mInternal");
+            Assert.Equal(new[] { 1, 2 }, parsed.Schedules.Single().ExceptionEventList.Select(exception => exception.Index));
+        }
+
+        /// <summary>
         /// BACnet - Modbus master, Calendars: an entry named "Xmas" and left by Tab, then the
         /// calendar's name box left, and a second entry made Week n days April / 3 / Monday, then
         /// the name box left, are both kept by Save; a third entry added, then the name box left,

@@ -509,10 +509,11 @@ namespace QuameTix.Protocols.BAC.Internal
             endDate = endDate.AddMinutes(30);
 
             BacExceptionEvent newException = new BacExceptionEvent();
-            // The new exception's Index and default name both come from the current count.
-            // Example: with 3 exceptions the new one is Exception_3 with Index 3.
+            // The new exception's default name comes from the current count, its Index is one past
+            // the highest in use, so it stays its own after an earlier exception is removed.
+            // Example: with 3 exceptions, Index 0 to 2, the new one is Exception_3 with Index 3.
             newException.Name = "Exception_" + _schedules[currentSelectedSchedule].ExceptionEventList.Count;
-            newException.Index = _schedules[currentSelectedSchedule].ExceptionEventList.Count;
+            newException.Index = _schedules[currentSelectedSchedule].ExceptionEventList.Select(x => x.Index).DefaultIfEmpty(-1).Max() + 1;
             newException.TimeValues = new List<BacTimeValue>();
             newException.Type = ScheduleUtils.ExceptionType.DATE;
             newException.SingleDate = new BacnetDateEntry(startDate);
@@ -2165,7 +2166,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             BacExceptionEvent newException = new BacExceptionEvent();
             newException.Name = "Exception_" + _schedules[currentSelectedSchedule].ExceptionEventList.Count;
-            newException.Index = _schedules[currentSelectedSchedule].ExceptionEventList.Count;
+            newException.Index = _schedules[currentSelectedSchedule].ExceptionEventList.Select(x => x.Index).DefaultIfEmpty(-1).Max() + 1;
             newException.TimeValues = new List<BacTimeValue>();
             //by default exception type date.
             newException.Type = ScheduleUtils.ExceptionType.DATE;
