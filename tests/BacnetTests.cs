@@ -278,6 +278,22 @@ namespace QuameTix.Tests
         }
 
         [Fact]
+        public void DateRange_TakesEachDayOfARangeOverAMonthEnd()
+        {
+            // An exception, and a calendar entry, from 28 January to 3 February 2024 take the days
+            // from the 28th to the 3rd, the 31st and the 1st too, and not the 27th nor the 4th.
+            var from = new BacnetDateEntry(new DateTime(2024, 1, 28));
+            var to = new BacnetDateEntry(new DateTime(2024, 2, 3));
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            object form = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(frmSchedulers));
+            typeof(frmSchedulers).GetField("_calendars", flags).SetValue(form, new List<BACCalendar> { new BACCalendar { CalEntries = new List<CalendarEntry> { new CalendarEntry { Type = 1, DateFrom = from, DateTo = to } } } });
+            DateTime[] days = new[] { 27, 28, 31, 32, 34, 35 }.Select(d => new DateTime(2024, 1, 1).AddDays(d - 1)).ToArray();
+            var taken = new[] { false, true, true, true, true, false };
+            Assert.Equal(taken, days.Select(d => (bool)typeof(frmSchedulers).GetMethod("DateTimeRangeMatch", flags).Invoke(form, new object[] { d, from, to })));
+            Assert.Equal(taken, days.Select(d => (bool)typeof(frmSchedulers).GetMethod("CalendarIDMatch", flags).Invoke(form, new object[] { d, 0 })));
+        }
+
+        [Fact]
         public void NotificationClassConfig_CopyKeepsItsOwnAlarmAndFaultValues()
         {
             var original = new NotificationClassConfig { AlarmValues = new List<int> { 1, 2 }, FaultValues = new List<int> { 3 } };

@@ -1226,48 +1226,49 @@ namespace QuameTix.Protocols.BAC.Internal
         // Return true if matches
         private bool DateTimeRangeMatch(DateTime iterationDate, BacnetDateEntry dateFrom, BacnetDateEntry dateTo)
         {
-            // Day, month and year are each tested separately against their own From/To bounds
-            // rather than as one combined date. A 255 lower bound becomes 0 so that it never
-            // excludes anything.
+            // Day, month and year are compared as one date, year first, so a range may run over
+            // a month or year end. A 255 bound takes the date's own field, so that it never
+            // excludes anything: 1/3/* to 31/5/* takes March to May of every year.
             int iterationDayFrom = dateFrom.Day;
             int iterationDayTo = dateTo.Day;
             if (iterationDayFrom == 255)
             {
-                iterationDayFrom = 0;
+                iterationDayFrom = iterationDate.Day;
             }
 
-            if (iterationDate.Day < iterationDayFrom || iterationDate.Day > iterationDayTo)
+            if (iterationDayTo == 255)
             {
-                return false;
+                iterationDayTo = iterationDate.Day;
             }
 
             int iterationMonthFrom = dateFrom.Month;
             int iterationMonthTo = dateTo.Month;
             if (iterationMonthFrom == 255)
             {
-                iterationMonthFrom = 0;
+                iterationMonthFrom = iterationDate.Month;
             }
 
-            if (iterationDate.Month < iterationMonthFrom || iterationDate.Month > iterationMonthTo)
+            if (iterationMonthTo == 255)
             {
-                return false;
+                iterationMonthTo = iterationDate.Month;
             }
 
             int iterationYearFrom = dateFrom.Year;
             int iterationYearTo = dateTo.Year;
             if (iterationYearFrom == 255)
             {
-                iterationYearFrom = 0;
+                iterationYearFrom = iterationDate.Year;
             }
 
-            // An open upper year (255) is replaced by 3000 so that the range has no practical end.
-            // The day and month upper bounds get no such substitution.
             if (iterationYearTo == 255)
             {
-                iterationYearTo = 3000;
+                iterationYearTo = iterationDate.Year;
             }
 
-            if (iterationDate.Year < iterationYearFrom || iterationDate.Year > iterationYearTo)
+            // Day and month fit in a byte each, so year, month and day packed as 16, 8 and 0 bits
+            // order as the dates do.
+            int iterationDateKey = (iterationDate.Year << 16) | (iterationDate.Month << 8) | iterationDate.Day;
+            if (iterationDateKey < ((iterationYearFrom << 16) | (iterationMonthFrom << 8) | iterationDayFrom) || iterationDateKey > ((iterationYearTo << 16) | (iterationMonthTo << 8) | iterationDayTo))
             {
                 return false;
             }
@@ -1427,47 +1428,48 @@ namespace QuameTix.Protocols.BAC.Internal
                         }
                         break;
 
-                    // Same per-field range rule as DateTimeRangeMatch: 255 on a lower bound
-                    // becomes 0, and an open upper year becomes 3000.
+                    // Same range rule as DateTimeRangeMatch: a 255 bound takes the date's own
+                    // field, and the date is compared as one, year first.
                     case 1:
                         match = true;
                         int iterationDayFrom = entry.DateFrom.Day;
                         int iterationDayTo = entry.DateTo.Day;
                         if (iterationDayFrom == 255)
                         {
-                            iterationDayFrom = 0;
+                            iterationDayFrom = iterationDate.Day;
                         }
 
-                        if (iterationDate.Day < iterationDayFrom || iterationDate.Day > iterationDayTo)
+                        if (iterationDayTo == 255)
                         {
-                            match = false;
+                            iterationDayTo = iterationDate.Day;
                         }
 
                         int iterationMonthFrom = entry.DateFrom.Month;
                         int iterationMonthTo = entry.DateTo.Month;
                         if (iterationMonthFrom == 255)
                         {
-                            iterationMonthFrom = 0;
+                            iterationMonthFrom = iterationDate.Month;
                         }
 
-                        if (iterationDate.Month < iterationMonthFrom || iterationDate.Month > iterationMonthTo)
+                        if (iterationMonthTo == 255)
                         {
-                            match = false;
+                            iterationMonthTo = iterationDate.Month;
                         }
 
                         int iterationYearFrom = entry.DateFrom.Year;
                         int iterationYearTo = entry.DateTo.Year;
                         if (iterationYearFrom == 255)
                         {
-                            iterationYearFrom = 0;
+                            iterationYearFrom = iterationDate.Year;
                         }
 
                         if (iterationYearTo == 255)
                         {
-                            iterationYearTo = 3000;
+                            iterationYearTo = iterationDate.Year;
                         }
 
-                        if (iterationDate.Year < iterationYearFrom || iterationDate.Year > iterationYearTo)
+                        int iterationDateKey = (iterationDate.Year << 16) | (iterationDate.Month << 8) | iterationDate.Day;
+                        if (iterationDateKey < ((iterationYearFrom << 16) | (iterationMonthFrom << 8) | iterationDayFrom) || iterationDateKey > ((iterationYearTo << 16) | (iterationMonthTo << 8) | iterationDayTo))
                         {
                             match = false;
                         }
