@@ -851,6 +851,63 @@ namespace QuameTix.Tests
         }
 
         /// <summary>
+        /// BACnet - M-Bus, Schedulers: a schedule made Binary (another schedule clicked, then this
+        /// one again), an exception for today with a time value, then its item on the "Week
+        /// scheduler" tab opened by Item settings: the dialog shows the schedule's value type.
+        /// </summary>
+        [Fact]
+        public void BacnetMbus_ExceptionItemSettings_ShowTheSchedulesValueType()
+        {
+            IntesisProject project = ProjectJobs.FromTemplate("IBOX_BAC_MBUS BACNET-MBUS", PlatformGw.NONE);
+            string shownType = null;
+            DateTime until = DateTime.MinValue;
+            DriveDialog<frmSchedulers>(project, "b_schedulers", dialog =>
+            {
+                var calendar = (Calendar)ProjectJobs.Member(dialog, "cal_weekSchedule");
+                if (until == DateTime.MinValue)
+                {
+                    until = DateTime.Now.AddSeconds(20);
+                    ProjectJobs.Press(dialog, "b_addScheduler");
+                    ((ComboBox)ProjectJobs.Member(dialog, "cb_schType")).SelectedIndex = 1;
+                    ProjectJobs.Press(dialog, "b_addScheduler");
+                    ((ListBox)ProjectJobs.Member(dialog, "lb_schedulers")).SelectedIndex = 0;
+                    ProjectJobs.Raise(dialog, "b_addException_Click_1", null, EventArgs.Empty);
+                    ProjectJobs.Press(dialog, "b_addExcTV");
+                    ((TabControl)ProjectJobs.Member(dialog, "tc_scheduler")).SelectedIndex = 4;
+                    return false;
+                }
+                if (calendar.Visible && calendar.Items.Count > 0)
+                {
+                    calendar.Items[0].Selected = true;
+                    // The settings window is read and closed by a timer of its own: a timer does
+                    // not tick again while its own tick waits on a modal window.
+                    using (var settingsTimer = new Timer { Interval = 300 })
+                    {
+                        settingsTimer.Tick += (s, e) =>
+                        {
+                            Form settings = Application.OpenForms.OfType<frmCalItemSettings>().FirstOrDefault();
+                            if (settings != null)
+                            {
+                                shownType = ((Control)ProjectJobs.Member(settings, "l_valueType")).Text;
+                                settings.Close();
+                            }
+                        };
+                        settingsTimer.Start();
+                        ProjectJobs.Press(dialog, "mi_itemSettings");
+                    }
+                }
+                if (shownType != null || DateTime.Now > until)
+                {
+                    ProjectJobs.Press(dialog, "b_cancel");
+                    return true;
+                }
+                return false;
+            });
+
+            Assert.Equal("Binary", shownType);
+        }
+
+        /// <summary>
         /// BACnet - Modbus master, Calendars: an entry named "Xmas" and left by Tab, then the
         /// calendar's name box left, and a second entry made Week n days April / 3 / Monday, then
         /// the name box left, are both kept by Save; a third entry added, then the name box left,

@@ -1549,9 +1549,8 @@ namespace QuameTix.Protocols.BAC.Internal
                     BacExceptionEvent dummy = new BacExceptionEvent(_schedules[currentSelectedSchedule].ExceptionEventList[i]);
                     dummy.TimeValues = new List<BacTimeValue>(_schedules[currentSelectedSchedule].ExceptionEventList[i].TimeValues.ToList());
 
-                    // The value type passed to the dialog comes from the clicked item's
-                    // TimeValueID, not from the schedule's ValueType.
-                    int valueTypeID = item.TimeValueID;
+                    // The value type passed to the dialog is the schedule's, as for a new exception.
+                    int valueTypeID = _schedules[currentSelectedSchedule].ValueType;
                     frmCalItemSettings frm = new frmCalItemSettings(dummy, 0, valueTypeID, _calendars);
                     frm.StartPosition = FormStartPosition.CenterParent;
                     frm.ShowDialog();
