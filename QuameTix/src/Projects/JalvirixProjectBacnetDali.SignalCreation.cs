@@ -43,15 +43,13 @@ namespace QuameTix.Projects
         private void ModifyInstanceUpdate(DaliInstance newInstance, int portIndex, int inputDevIdx, int instanceIdx)
         {
             mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx] = newInstance;
-            // A disabled instance is stored but keeps its old signals; its points are only rebuilt
-            // while it is enabled.
-            if (!mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx].Enabled)
-                return;
 
-            // The old signals go with their conversions, before the new ones are made.
+            // The old signals go with their conversions, before the new ones are made; its points
+            // are only rebuilt while it is enabled.
             DeleteInstanceSignals(portIndex, inputDevIdx, newInstance, instanceIdx);
 
-            CreateInstanceSignals(portIndex, inputDevIdx, mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx]);
+            if (mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx].Enabled)
+                CreateInstanceSignals(portIndex, inputDevIdx, mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx]);
         }
         #endregion
 

@@ -295,16 +295,13 @@ namespace QuameTix.Projects
         {
             mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx] = newInstance;
 
-            // A disabled instance keeps its old signals. Only enabled instances are deleted and
-            // recreated.
-            if (!mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx].Enabled)
-            {
-                return;
-            }
-
             DeleteInstanceSignals(portIndex, inputDevIdx, newInstance, instanceIdx);
 
-            CreateInstanceSignals(portIndex, inputDevIdx, mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx]);
+            // Only an enabled instance gets its signals recreated.
+            if (mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx].Enabled)
+            {
+                CreateInstanceSignals(portIndex, inputDevIdx, mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx]);
+            }
         }
 
 

@@ -506,17 +506,14 @@ namespace QuameTix.Projects
                 //Update info
                 mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx] = modifiedInstance;
 
-                //Check if it's enabled
-                if (!mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx].Enabled)
-                {
-                    return;
-                }
-
                 //Delete old signals, with their conversions
                 DeleteInstanceSignals(portIndex, inputDevIdx, modifiedInstance, instanceIdx);
 
-                //Create new signals
-                CreateInstanceSignals(portIndex, inputDevIdx, mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx]);
+                //Create new signals, if it's enabled
+                if (mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx].Enabled)
+                {
+                    CreateInstanceSignals(portIndex, inputDevIdx, mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx]);
+                }
             }
             UpdateSignalsGridView("", e);
             UpdateNeedSave("", e);

@@ -585,14 +585,11 @@ namespace QuameTix.Projects {
         }
 
         /// <summary>
-        /// The new instance is stored first. If it is disabled, the method returns, leaving the
-        /// port's existing signals as they were.
+        /// The new instance is stored first. Its old signals are deleted, and new ones are made
+        /// only while it is enabled.
         /// </summary>
         private void ModifyInstanceUpdate(DaliInstance newInstance, int portIndex, int inputDevIdx, int instanceIdx) {
             mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx] = newInstance;
-            if (!mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx].Enabled) {
-                return;
-            }
             // This instance's objects are deleted in descending ConfigID order and then recreated.
             foreach (DaliObject device in mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.InputDeviceIndex == inputDevIdx && x.InstanceIndex == instanceIdx).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
                 // The conversions of the deleted objects go too, as in DeleteInstanceSignals; the
@@ -606,7 +603,9 @@ namespace QuameTix.Projects {
                 DeleteObject(device.ConfigID);
             }
 
-            CreateInstanceSignals(portIndex, inputDevIdx, mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx]);
+            if (mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx].Enabled) {
+                CreateInstanceSignals(portIndex, inputDevIdx, mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx]);
+            }
         }
     }
 }

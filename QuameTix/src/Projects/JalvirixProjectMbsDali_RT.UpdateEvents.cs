@@ -226,13 +226,6 @@ namespace QuameTix.Projects
             mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].Instances[instanceIdx] =
                 newInstance;
 
-            // A disabled instance keeps whatever signals it already has, and only the stored
-            // instance is replaced.
-            if (!mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].
-                Instances[instanceIdx].Enabled)
-            {
-                return;
-            }
             // The match is on port, input device and instance index together, so other instances
             // of the same device are untouched.
             foreach (DaliObject obj in mExternal.DlObjects.Where(x => x.PortIndex == portIndex).ToList().
@@ -251,9 +244,14 @@ namespace QuameTix.Projects
                 }
                 DeleteObject(obj.ConfigID);
             }
-            CreateInstanceSignals(portIndex, inputDevIdx,
-                mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].
-                    Instances[instanceIdx]);
+            // A disabled instance gets no new signals.
+            if (mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].
+                Instances[instanceIdx].Enabled)
+            {
+                CreateInstanceSignals(portIndex, inputDevIdx,
+                    mExternal.PortsList[portIndex].InputDeviceList[inputDevIdx].
+                        Instances[instanceIdx]);
+            }
         }
 
         /// <summary>
