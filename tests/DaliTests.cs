@@ -685,6 +685,40 @@ namespace QuameTix.Tests
         }
 
         /// <summary>
+        /// The type of a gear, and of an instance, left unticked changed in the DALI form: the
+        /// project is marked to be saved (a disabled gear's handler, and KNX's for an instance,
+        /// returned before it, so closing lost the change without asking).
+        /// </summary>
+        [Theory]
+        [MemberData(nameof(DaliProjectTypes))]
+        public void TypeOfADisabledGearOrInstanceChangedInTheForm_MarksTheProjectToBeSaved(string template, PlatformGw platform)
+        {
+            IntesisProject project = Open(template, platform, out ExternalDali dali);
+            int saves = 0;
+            project.UpdateNeedSave += (s, e) => saves++;
+            using (ProjectJobs.ShowForms(project, out _, out Form externalForm))
+            {
+                var tree = AddGear(externalForm, 1);
+                tree.SelectedNode = tree.Nodes[0].Nodes[1];
+                ProjectJobs.Press(externalForm, "b_addInputDevice");
+                tree.SelectedNode = tree.Nodes[0].Nodes[1].Nodes[0];
+                ProjectJobs.Press(externalForm, "b_addInstance");
+                foreach (var (node, box) in new[] { (tree.Nodes[0].Nodes[0].Nodes[0], "cb_ecgType"), (tree.Nodes[0].Nodes[1].Nodes[0].Nodes[0], "cb_instanceType") })
+                {
+                    tree.SelectedNodes = new List<TreeNode> { node };
+                    tree.SelectedNode = node;
+                    var type = (ComboBox)ProjectJobs.Member(externalForm, box);
+                    type.SelectedIndex = type.SelectedIndex == 0 ? 1 : 0;
+                    saves = 0;
+                    ProjectJobs.Raise(externalForm, box + "_Validated", type, EventArgs.Empty);
+                    Assert.True(saves > 0, box);
+                }
+                Assert.False(dali.PortsList[0].EcgList[0].Enabled);
+                Assert.DoesNotContain(dali.DlObjects, x => x.EcgIndex == 0 || x.InputDeviceIndex == 0);
+            }
+        }
+
+        /// <summary>
         /// The first of two gear deleted in the DALI form and its question answered Yes: none of
         /// its rows is left, its error row included, the second's come once each under its new
         /// index and the rest stay, so the project checks and counts its active signals (rows left

@@ -529,8 +529,8 @@ namespace QuameTix.Projects
             int selectedDevice = (int)eArgs.Args[1];
 
             // If the type is unchanged, only the stored ECG is replaced and its signals stay as
-            // they are. A type change rebuilds its signals, unless the new ECG is disabled, in
-            // which case the method returns before either refresh event fires.
+            // they are. A type change deletes its signals and, while the new ECG is enabled,
+            // recreates them.
             if (mExternal.PortsList[groupIndex].EcgList[selectedDevice].Type == newEcg.Type)
             {
                 mExternal.PortsList[groupIndex].EcgList[selectedDevice] = newEcg;
@@ -538,8 +538,6 @@ namespace QuameTix.Projects
             else
             {
                 mExternal.PortsList[groupIndex].EcgList[selectedDevice] = newEcg;
-
-                if (!mExternal.PortsList[groupIndex].EcgList[selectedDevice].Enabled) return;
 
                 // Here the first Arg serves as the port index, and its signals are matched by
                 // EcgIndex == selectedDevice.
@@ -550,7 +548,7 @@ namespace QuameTix.Projects
                     DeleteObject(objectToDelete.ConfigID);
                 }
 
-                CreateDeviceSignals(groupIndex, mExternal.PortsList[groupIndex].EcgList[selectedDevice], selectedDevice);
+                if (mExternal.PortsList[groupIndex].EcgList[selectedDevice].Enabled) CreateDeviceSignals(groupIndex, mExternal.PortsList[groupIndex].EcgList[selectedDevice], selectedDevice);
             }
 
             UpdateSignalsGridView.Invoke("", e);

@@ -212,20 +212,16 @@ namespace QuameTix.Projects
             {
                 mExternal.PortsList[portIndex].EcgList[selectedDevice] = newDevice;
 
-                // A disabled device returns early, so its old signals are left in place and the
-                // grid refresh and save flag below are skipped.
-                if (!mExternal.PortsList[portIndex].EcgList[selectedDevice].Enabled)
-                {
-                    return;
-                }
-
-
                 foreach (DaliObject dlObj in mExternal.DlObjects.Where(x => x.EcgIndex == selectedDevice && x.PortIndex == portIndex && (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR)).ToList().OrderByDescending(x => x.ConfigID).ToList())
                 {
                     DeleteObject(dlObj.ConfigID);
                 }
 
-                CreateDeviceSignals(portIndex, mExternal.PortsList[portIndex].EcgList[selectedDevice], selectedDevice);
+                // A disabled device gets no new signals.
+                if (mExternal.PortsList[portIndex].EcgList[selectedDevice].Enabled)
+                {
+                    CreateDeviceSignals(portIndex, mExternal.PortsList[portIndex].EcgList[selectedDevice], selectedDevice);
+                }
             }
 
             UpdateSignalsGridView.Invoke("", e);

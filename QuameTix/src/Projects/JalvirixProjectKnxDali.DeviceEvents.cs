@@ -453,14 +453,6 @@ namespace QuameTix.Projects
                 //Update info
                 mExternal.PortsList[portIndex].EcgList[selectedDevice] = modifiedDevice;
 
-                //Check if it's enabled
-                if (!mExternal.PortsList[portIndex].EcgList[selectedDevice].Enabled)
-                {
-                    // A disabled device whose type changed returns before the signal grid and the
-                    // save state are updated.
-                    return;
-                }
-
                 //Delete old signals
                 List<DaliObject> daliObjectsToRemove =
                     mExternal.DlObjects.Where(x => x.EcgIndex == selectedDevice && (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR) && x.PortIndex == portIndex).ToList().OrderByDescending(x => x.ConfigID).ToList();
@@ -469,9 +461,12 @@ namespace QuameTix.Projects
                     DeleteObject(obj.ConfigID);
                 }
 
-                //Create new signals
-                CreateDeviceSignals(portIndex, mExternal.PortsList[portIndex].EcgList[selectedDevice],
-                    selectedDevice);
+                //Create new signals, if it's enabled
+                if (mExternal.PortsList[portIndex].EcgList[selectedDevice].Enabled)
+                {
+                    CreateDeviceSignals(portIndex, mExternal.PortsList[portIndex].EcgList[selectedDevice],
+                        selectedDevice);
+                }
             }
             UpdateSignalsGridView("", e);
             UpdateNeedSave("", e);

@@ -528,17 +528,14 @@ namespace QuameTix.Projects {
                 mExternal.PortsList[portIndex].EcgList[selectedDevice] = newDaliEcg;
             } else {
                 mExternal.PortsList[portIndex].EcgList[selectedDevice] = newDaliEcg;
-                // If the new type is disabled, the method returns before deleting. The old signals
-                // stay, and the project is not flagged or refreshed.
-                if (!mExternal.PortsList[portIndex].EcgList[selectedDevice].Enabled) {
-                    return;
-                }
                 // A type change deletes this ECG's signals (its error signal included) and
-                // recreates them.
+                // recreates them while it is enabled.
                 foreach (DaliObject device in mExternal.DlObjects.Where(x => x.PortIndex == portIndex && x.EcgIndex == selectedDevice && (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR)).ToList().OrderByDescending(x => x.ConfigID).ToList()) {
                     DeleteObject(device.ConfigID);
                 }
-                CreateDeviceSignals(portIndex, mExternal.PortsList[portIndex].EcgList[selectedDevice], selectedDevice);
+                if (mExternal.PortsList[portIndex].EcgList[selectedDevice].Enabled) {
+                    CreateDeviceSignals(portIndex, mExternal.PortsList[portIndex].EcgList[selectedDevice], selectedDevice);
+                }
             }
 
             UpdateSignalsGridView("", e);

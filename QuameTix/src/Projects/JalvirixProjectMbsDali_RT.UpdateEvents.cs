@@ -126,20 +126,18 @@ namespace QuameTix.Projects
             }
             else
             {
-                // A disabled device is stored without rebuilding its signals, and the method
-                // returns before the grid refresh and the save flag.
                 mExternal.PortsList[portIndex].EcgList[selectedDevice] = newDevice;
-                if (!mExternal.PortsList[portIndex].EcgList[selectedDevice].Enabled)
-                {
-                    return;
-                }
                 // Only this device's signals on this port (its error signal included) are removed,
-                // highest ConfigID first, and then they are recreated from the new settings.
+                // highest ConfigID first, and then, while it is enabled, they are recreated from
+                // the new settings.
                 foreach (DaliObject obj in mExternal.DlObjects.Where(x => x.PortIndex == portIndex).ToList().Where(x => (x.Type == DaliSignalType.ECG || x.Type == DaliSignalType.ERROR) && x.EcgIndex == selectedDevice).ToList().OrderByDescending(x => x.ConfigID).ToList())
                 {
                     DeleteObject(obj.ConfigID);
                 }
-                CreateDeviceSignals(portIndex, mExternal.PortsList[portIndex].EcgList[selectedDevice], selectedDevice);
+                if (mExternal.PortsList[portIndex].EcgList[selectedDevice].Enabled)
+                {
+                    CreateDeviceSignals(portIndex, mExternal.PortsList[portIndex].EcgList[selectedDevice], selectedDevice);
+                }
             }
 
             UpdateSignalsGridView("", e);
