@@ -214,6 +214,26 @@ namespace QuameTix.Tests
             Assert.Equal(Register(first).rawContent, Register(second).rawContent);
         }
 
+        /// <summary>
+        /// Holding-register rows of a legacy signals file, read and written: the 32-bit value is
+        /// written with function 16 and the bit of a register with function 6 (the format code
+        /// stood for the bit length, giving 6 and 16).
+        /// </summary>
+        [Fact]
+        public void ExternalMbm_LegacyHoldingRegisterRows_TakeTheWriteFunctionOfTheirLength()
+        {
+            var mbm = new ExternalMbm(Internal_Protocol.KNX, false);
+            string file = Path.GetTempFileName();
+            // Header lines, then: device, function, format (5 unsigned 32 bits, 1 one bit), address, bit, ..., R, W, T, U.
+            File.WriteAllLines(file, new[] { "", "", "", "", "1\t1\t3-Holding\t5-Int32\t10\t-\t\t\t\t\tR\tW\t\t", "2\t1\t3-Holding\t1-Bit\t11\t3\t\t\t\t\tR\tW\t\t" });
+
+            typeof(ExternalMbm).GetMethod("ParseMBM_RTUObjectsFromEIBV4", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(mbm, new object[] { file, true, true });
+            File.Delete(file);
+
+            Assert.Equal(new[] { 32, 1 }, mbm.MbmObjects.Select(x => x.DataLength));
+            Assert.Equal(new[] { ModbusFunction.WRITE_MULT_REGS, ModbusFunction.WRITE_SINGLE_REG }, mbm.MbmObjects.Select(x => x.WriteFunc).ToArray());
+        }
+
         [Fact]
         public void ExternalMbm_EnabledDevicesList_KeepsATcpBroadcastSignalOnItsTcpNode()
         {

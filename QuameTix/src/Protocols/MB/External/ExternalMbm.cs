@@ -1053,7 +1053,7 @@ namespace QuameTix.Protocols.MB.External
                 }
                 int readFunc, writeFunc;
                 var readWriteMode = QuameTix.Protocols.KNX.JalvirixKnx.GetV4ReadWriteMode(lineCotents[10].Contains("R"), lineCotents[11].Contains("W"), lineCotents[12].Contains("T"), lineCotents[13].Contains("U"));
-                ParseMBMFunctionFromV4(Convert.ToInt32(lineCotents[2].Split('-')[0]), format, out readFunc, out writeFunc, readWriteMode);
+                ParseMBMFunctionFromV4(Convert.ToInt32(lineCotents[2].Split('-')[0]), lenBits, out readFunc, out writeFunc, readWriteMode);
                 int bit = -1;
                 if (lineCotents[5] != "-" && lineCotents[5] != "")
                     bit = Convert.ToInt32(lineCotents[5]);
@@ -1167,7 +1167,7 @@ namespace QuameTix.Protocols.MB.External
                 }
                 int readFunc, writeFunc;
                 var readWriteMode = QuameTix.Protocols.BAC.JalvirixBACnet.GetV4ReadWriteMode((QuameTix.Protocols.BAC.BacnetType)Convert.ToInt32(lineCotents[8].Split('-')[0]));
-                ParseMBMFunctionFromV4(Convert.ToInt32(lineCotents[2].Split('-')[0]), format, out readFunc, out writeFunc, readWriteMode);
+                ParseMBMFunctionFromV4(Convert.ToInt32(lineCotents[2].Split('-')[0]), lenBits, out readFunc, out writeFunc, readWriteMode);
                 int bit = -1;
                 if (lineCotents[5] != "-" && lineCotents[5] != "")
                     bit = Convert.ToInt32(lineCotents[5]);
@@ -1268,7 +1268,7 @@ namespace QuameTix.Protocols.MB.External
                 }
                 int readFunc, writeFunc;
                 var readWriteMode = QuameTix.Protocols.BAC.JalvirixBACnet.GetV4ReadWriteMode((QuameTix.Protocols.BAC.BacnetType)Convert.ToInt32(lineCotents[9].Split('-')[0]));
-                ParseMBMFunctionFromV4(Convert.ToInt32(lineCotents[3].Split('-')[0]), format, out readFunc, out writeFunc, readWriteMode);
+                ParseMBMFunctionFromV4(Convert.ToInt32(lineCotents[3].Split('-')[0]), lenBits, out readFunc, out writeFunc, readWriteMode);
                 int bit = -1;
 
                 if (lineCotents[6] != "-" && lineCotents[6] != "")
@@ -1325,7 +1325,7 @@ namespace QuameTix.Protocols.MB.External
                 }
                 int readFunc, writeFunc;
                 var readWriteMode = QuameTix.Protocols.KNX.JalvirixKnx.GetV4ReadWriteMode(lineCotents[11].Contains("R"), lineCotents[12].Contains("W"), lineCotents[13].Contains("T"), lineCotents[14].Contains("U"));
-                ParseMBMFunctionFromV4(Convert.ToInt32(lineCotents[3].Split('-')[0]), format, out readFunc, out writeFunc, readWriteMode);
+                ParseMBMFunctionFromV4(Convert.ToInt32(lineCotents[3].Split('-')[0]), lenBits, out readFunc, out writeFunc, readWriteMode);
                 int bit = -1;
 
                 if (lineCotents[6] != "-" && lineCotents[6] != "")
