@@ -1428,52 +1428,9 @@ namespace QuameTix.Protocols.BAC.Internal
                         }
                         break;
 
-                    // Same range rule as DateTimeRangeMatch: a 255 bound takes the date's own
-                    // field, and the date is compared as one, year first.
+                    // Same range rule as DateTimeRangeMatch, which it calls.
                     case 1:
-                        match = true;
-                        int iterationDayFrom = entry.DateFrom.Day;
-                        int iterationDayTo = entry.DateTo.Day;
-                        if (iterationDayFrom == 255)
-                        {
-                            iterationDayFrom = iterationDate.Day;
-                        }
-
-                        if (iterationDayTo == 255)
-                        {
-                            iterationDayTo = iterationDate.Day;
-                        }
-
-                        int iterationMonthFrom = entry.DateFrom.Month;
-                        int iterationMonthTo = entry.DateTo.Month;
-                        if (iterationMonthFrom == 255)
-                        {
-                            iterationMonthFrom = iterationDate.Month;
-                        }
-
-                        if (iterationMonthTo == 255)
-                        {
-                            iterationMonthTo = iterationDate.Month;
-                        }
-
-                        int iterationYearFrom = entry.DateFrom.Year;
-                        int iterationYearTo = entry.DateTo.Year;
-                        if (iterationYearFrom == 255)
-                        {
-                            iterationYearFrom = iterationDate.Year;
-                        }
-
-                        if (iterationYearTo == 255)
-                        {
-                            iterationYearTo = iterationDate.Year;
-                        }
-
-                        int iterationDateKey = (iterationDate.Year << 16) | (iterationDate.Month << 8) | iterationDate.Day;
-                        if (iterationDateKey < ((iterationYearFrom << 16) | (iterationMonthFrom << 8) | iterationDayFrom) || iterationDateKey > ((iterationYearTo << 16) | (iterationMonthTo << 8) | iterationDayTo))
-                        {
-                            match = false;
-                        }
-
+                        match = DateTimeRangeMatch(iterationDate, entry.DateFrom, entry.DateTo);
                         if (match)
                         {
                             return true;
